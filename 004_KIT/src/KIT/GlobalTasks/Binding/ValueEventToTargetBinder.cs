@@ -1,0 +1,40 @@
+using IxvoTia.OfficeKit.Business;
+using IxvoTia.OfficeKit.Business.Logic;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
+using IxvoTia.OfficeKit.Remoting;
+using System;
+using OfficeKit.IxvoTia.GlobalTasks;
+
+namespace KIT.GlobalTasks.Binding
+{
+    /// <summary>
+    ///  Bind Property to the Value of a ValueEvent.
+    /// </summary>
+    [TaskDescription("Allows Binding one Property to another based on a ProvideValue Event of the Source Property")]
+    [TaskEvent(category: EventAccessCategory.Standartevent3, description: "ParentProperties Value of the Event is copied to Target Parameter", valueType: typeof(object))]
+    [TaskFlowDescision(FlowDescision.equalValue, "not used")]
+    [TaskParameter(index: (int)Parameters.BindingTarget, type: typeof(object), expectsPropertyAccess: true, connectable: false, canDisplayValue:true, description: "Target for Binding")]
+    public sealed class ValueEventToTargetBinder : OfficeKit_GlobalTasks_Task
+    {
+        /// <summary>
+        /// BindingTarget is the only parameter.
+        /// </summary>
+        internal enum Parameters
+        {
+            BindingTarget
+        }
+
+        public ValueEventToTargetBinder() : base() { }
+
+        /// <summary>
+        /// The source value is converted to the target's property type before it is stored, so a
+        /// string "42" becomes the int 42 for an Int32 target.
+        /// </summary>
+        public override FlowDescision Invoke(IEventAccess EventArgs)
+        {
+            ((IPropertyAccessSetValue)this[(int)Parameters.BindingTarget]).Value = Convert.ChangeType(((IPropertyAccessGetValue)EventArgs.ParentPropertyAccess).Value , this[(int)Parameters.BindingTarget].PropertyType);
+            // Always returns equalValue, the only decision this task declares.
+            return FlowDescision.equalValue;
+        }
+    }
+}

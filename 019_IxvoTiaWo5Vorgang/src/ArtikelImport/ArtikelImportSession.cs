@@ -1,0 +1,68 @@
+using IxvoTia.OfficeKit.Business.DataModification;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.DataAccess.Storage;
+using IxvoTia.OfficeKit.Data.Storage;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.ImportFramework;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using IxvoTia.OfficeKit.Remoting;
+using IxvoTia.OfficeKit.Storage;
+using IxvoTia.OfficeKit.Storage.DataTableTyping;
+using IxvoTia.OfficeKit.Storage.TableNames;
+using IxvoTia.Wo5.Storage.SyncAndCallbacks;
+using IxvoTia.Wo5.Remoting.DataTransfer;
+using IxvoTia.Wo5.Remoting.SystemIdLists;
+using SimmoTech.Data.Access.Exceptions;
+using SimmoTech.Utils.Data;
+using SimmoTech.Utils.Extensions.Strings;
+using System.Data;
+using System.Windows.Forms;
+
+namespace IxvoTia.Wo5.Vorgang.ArtikelImport
+{
+    /// <summary>
+    /// Import session for article lines; carries the VAT rate and unit that the worker writes into
+    /// rows that lack them.
+    /// </summary>
+    public sealed class ArtikelImportSession : ImportSession
+    {
+        public decimal MWSt { get; set; }
+        public string Einheit { get; set; }
+        /// <summary>
+        /// Settings persisted by the caller and handed in once at construction; the setter is
+        /// private so the session never swaps them.
+        /// </summary>
+        public SettingsDictionaryContainer GlobalSettings { get; private set; }
+        public ArtikelImportMapping Mapping { get { return (ArtikelImportMapping)base.Mapping; } }
+
+        public ArtikelImportSession(TargetAccess TargetAccess, SettingsDictionaryContainer PersistedGlobalSettings)
+            : base(TargetAccess)
+        {
+            GlobalSettings = PersistedGlobalSettings;
+        }
+
+        protected override bool UseImportDataSetColumn4Mapping(DataColumn Column)
+        {
+            return base.UseImportDataSetColumn4Mapping(Column);
+        }
+
+        protected override ImportMapping CreateMappingInfrastructure()
+        {
+            // The header text identifies the stored mapping, so changing it detaches previously
+            // saved column assignments.
+            return new ArtikelImportMapping(this, "OfficeFreund - IMPORTMAPPING VORGANG DETAIL");
+        }
+
+        protected override void CreateExtraImportColumns()
+        {
+            base.CreateExtraImportColumns();
+        }
+
+        protected override void PublishTablesAndFields(bool IsRefresh)
+        {
+            base.PublishTablesAndFields(IsRefresh);
+        }
+    }
+}

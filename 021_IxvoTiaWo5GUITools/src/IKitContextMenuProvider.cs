@@ -1,0 +1,31 @@
+using System.ComponentModel.Design;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Design;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.OldDataReload;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using IxvoTia.OfficeKit.ShortCutKeys;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+
+
+namespace IxvoTia.Wo5.GUITools
+{
+	/// <summary>
+	/// Controls that supply a context menu and carry a plugin color style.
+	/// </summary>
+	public interface IKitContextMenuProvider
+	{
+		KitContextMenuProviderBase KitContextMenu
+		{
+			get;
+		}
+		PluginColorStyle PluginStyle
+		{
+			get;
+			set;
+		}
+	}
+}

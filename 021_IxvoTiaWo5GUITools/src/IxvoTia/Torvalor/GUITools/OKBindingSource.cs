@@ -1,0 +1,127 @@
+using System;
+using System.Windows.Forms;
+using System.Reflection;
+using System.Security;
+using System.Security.Permissions;
+
+namespace IxvoTia.Torvalor.GUITools
+{
+    /// <summary>
+    /// BindingSource whose list, position and current events can be paused, with nesting, and which
+    /// raises FilterChanged when a Reset follows a change of Filter.
+    /// </summary>
+    public class OKBindingSource : BindingSource
+    {
+        public OKBindingSource() { }
+        public OKBindingSource(System.ComponentModel.IContainer container) : base(container) { }
+        public OKBindingSource(object dataSource, string dataMember) : base(dataSource, dataMember) { }
+
+        void CheckContext()
+        {
+            Type MyType = GetType();
+            System.Reflection.AssemblyName saveAssemblyName;
+            // Only subclasses from other assemblies are checked. Only this field decides whether
+            // OnListChanged asserts full permissions.
+            if (!object.Equals(MyType, typeof(OKBindingSource)))
+                SecureContext = IxvoTia.OfficeKit.Security.FrameworkSecurityHelper.IsSaveAssembly(MyType.Assembly, out saveAssemblyName);
+        }
+
+        bool SecureContext = true;
+        int SuspendEventCount = 0;
+        bool RaiseListChangedHelper;
+
+        readonly Lazy<MethodInfo> miChangeRecordState = new Lazy<MethodInfo>(() => 
+            typeof(CurrencyManager).GetMethod("ChangeRecordState", System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Instance));
+
+        public bool IsEventSuspended { get { return SuspendEventCount > 0; } }
+
+        /// <summary>
+        /// Calls nest. Only the outermost call saves and turns off RaiseListChangedEvents, and each
+        /// call must be matched by one Resume.
+        /// </summary>
+        public virtual void SuspendListChangedEvents()
+        {
+            if (SuspendEventCount++ == 0)
+            {
+                RaiseListChangedHelper = RaiseListChangedEvents;
+                RaiseListChangedEvents = false;
+            }
+        }
+
+        public virtual void ResumeListChangedEvents()
+        {
+            if (--SuspendEventCount == 0)
+            {
+                RaiseListChangedEvents = RaiseListChangedHelper;
+            }
+        }
+
+        public override int Add(object value)
+        {
+            return base.Add(value);
+        }
+
+        protected override void OnCurrentChanged(EventArgs e)
+        {
+            if (!IsEventSuspended)
+                base.OnCurrentChanged(e);
+        }
+
+        protected override void OnPositionChanged(EventArgs e)
+        {
+            if (!IsEventSuspended)
+                base.OnPositionChanged(e);
+        }
+
+        [System.Diagnostics.DebuggerStepThrough]
+        protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
+        {
+            if (!IsEventSuspended)
+            {
+                // A filter change only shows as a Reset, so the last seen filter is compared to
+                // tell it apart from other resets.
+                if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset && !string.Equals(LastFilter, this.Filter))
+                {
+                    OnFilterChanged(EventArgs.Empty);
+                    LastFilter = this.Filter;
+                }
+                if (SecureContext)
+                {
+                    PermissionSet ps = new PermissionSet(PermissionState.Unrestricted);
+                    ps.Assert();
+                }
+    			base.OnListChanged(e);
+            }
+        }
+
+        string LastFilter;
+
+        protected void OnFilterChanged(EventArgs eventArgs)
+        {
+            if (FilterChanged != null)
+                FilterChanged(this, eventArgs);
+        }
+
+        public event EventHandler FilterChanged;
+
+        protected override void OnCurrentItemChanged(EventArgs e)
+        {
+            if (!IsEventSuspended)
+                base.OnCurrentItemChanged(e);
+        }
+
+        /// <summary>
+        /// Moves the position through the CurrencyManager's non-public ChangeRecordState, bypassing
+        /// the normal position change path.
+        /// </summary>
+        internal void SmuggleInPosition(int value)
+        {
+            if (value == Position)
+                return;
+            ((Action<int, bool, bool, bool, bool>)this.miChangeRecordState.Value.CreateDelegate(
+                typeof(Action<int, bool, bool, bool, bool>),
+                CurrencyManager))
+                .Invoke(value, false, false, true, false);
+        }
+    }
+}

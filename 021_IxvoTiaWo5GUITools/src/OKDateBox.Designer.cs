@@ -1,0 +1,42 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace IxvoTia.Wo5.GUITools
+{
+    using OfficeKit.Krypton.Toolkit;
+    using OfficeKit.Objects.Resources;
+
+    public partial class OKDateBox
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+        }
+
+        #endregion Windows Form Designer generated code
+    }
+}

@@ -1,0 +1,347 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.Linq;
+
+using IxvoTia.Wo5.Constants;
+using IxvoTia.Wo5.GUITools;
+using IxvoTia.OfficeKit.GUITools;
+using IxvoTia.Wo5.DB.DataTableTyping;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.GUITools.BaseForms;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit.Regex;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Business.BaseForms;
+using IxvoTia.OfficeKit.Business;
+
+namespace IxvoTia.Wo5.Artikel
+{
+    public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
+    {
+        /// <summary>
+        /// Fills a fixed-choice combo box from a table of the working data set and keeps it in both
+        /// directions in sync with the first row of the first table. Does nothing when no working
+        /// data set exists.
+        /// </summary>
+        private void SetCBXDataSource(OKCombobox cbx, string TableName, object[] FilterToValues = null)
+        {
+            if (WorkingDataSet != null)
+            {
+
+                // Table lookup ignores case; if no table matches, RefTble is null and the column
+                // lookups below fail.
+                DataTable RefTble = ((DataSet)WorkingDataSet).Tables.Cast<DataTable>().Where(a => String.Equals(a.TableName, TableName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                DataColumn RefKeyCol = DataColumnParser.FindColumn("Bezeichnung", RefTble);
+                // The reference table's first primary-key column gives both the stored value and
+                // the column name looked up in the working table.
+                DataColumn RefValueCol = DbManager.EnsurePrimaryKey(RefTble, false)[0];
+
+                // Builds display-name/key pairs from the reference table, keeping only keys listed
+                // in FilterToValues when it is given, and sorts by display name. Matching uses
+                // object.Equals, so a filter of boxed ints only matches keys stored as Int32; keys
+                // of another numeric type are dropped.
+                List<KeyValuePair<string, object>> Display = RefTble.Rows.Cast<DataRow>().Select(r => new KeyValuePair<string, object>((string)r[RefKeyCol], r[RefValueCol])).Where(kv => FilterToValues == null || FilterToValues.Any(a => object.Equals(a, kv.Value))).OrderBy(kv => kv.Key).ToList();
+                // The first entry maps to DBNull, so choosing it writes DBNull into the working
+                // row; it is always at index 0 regardless of the sort.
+                Display.Insert(0, new KeyValuePair<string, object>("<nicht überschreiben>", DBNull.Value));
+
+                cbx.DataSource = Display;
+                cbx.DisplayMember = "Key";
+                cbx.ValueMember = "Value";
+                
+                DataTable WTbl = ((DataSet)WorkingDataSet).Tables[0];
+                // The working table must have a column named like the reference key column;
+                // otherwise TargetCol is null.
+                DataColumn TargetCol = WTbl.Columns[RefValueCol.ColumnName];
+                DataRow row = WTbl.Rows[0];
+
+                // Binding happens after DataSource is set so SelectedValue can be resolved against
+                // the new items.
+                CBX_BindToGUI(cbx, row, TargetCol);
+                
+                // CBXRefresh re-applies the row value to the combo box each time it fires, keeping
+                // the captured row and column.
+                CBXRefresh += () =>
+                {
+                    CBX_BindToGUI(cbx, row, TargetCol);
+                };
+
+                // Every selection change, including the one caused by CBX_BindToGUI, writes the
+                // selected value back into the row.
+                cbx.SelectedIndexChanged += (s, args) =>
+                {
+                    CBX_SelectedIndexChanged(cbx, row, TargetCol);
+                };
+            }
+        }
+
+        private void CBX_BindToGUI(OKCombobox cbx, DataRow row, DataColumn col)
+        {
+            cbx.SelectedValue = row[col];
+        }
+
+        private void CBX_SelectedIndexChanged(OKCombobox cbx, DataRow row, DataColumn col)
+        {
+            row[col] = cbx.SelectedValue;
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            // Dirty tracking is hooked up only here, after loading and binding in OnLoad, so the
+            // values set during setup do not count as user edits.
+            FocusFirstNeededControl(PageName_PageAllgemein);
+            Artikelnummer.LostFocus += this.CustomPluginTitle;
+            Artikelnummer.TextChanged += SetIsDirty;
+            Bezeichnung.TextChanged += SetIsDirty;
+            Einheit.SelectedIndexChanged += SetIsDirty;
+            BestandFrei.TextChanged += SetIsDirty;
+            Lagerort.SelectedIndexChanged += SetIsDirty;
+            EK.TextChanged += SetIsDirty;
+            NettoVK1.TextChanged += SetIsDirty;
+            MWSt.SelectedIndexChanged += SetIsDirty;
+            BruttoVK1.TextChanged += SetIsDirty;
+            Matchcode.TextChanged += SetIsDirty;
+            EANCode.TextChanged += SetIsDirty;
+            Gewicht.TextChanged += SetIsDirty;
+            Breite.TextChanged += SetIsDirty;
+            Hoehe.TextChanged += SetIsDirty;
+            Tiefe.TextChanged += SetIsDirty;
+            Gruppen.SelectedIndexChanged += SetIsDirty;
+            EK1.TextChanged += SetIsDirty;
+            MWSt1.SelectedIndexChanged += SetIsDirty;
+            Marge.TextChanged += SetIsDirty;
+            Decimalplaces.ValueChanged += SetIsDirty;
+            Lieferant.PersonIDChanged += SetIsDirty;
+            ArtikelnummerBeiLieferant.TextChanged += SetIsDirty;
+            DGVKalkulation.CurrentCellDirtyStateChanged += SetIsDirty;
+            // Clears any dirty flag set before the handlers were attached, so the form opens as
+            // unchanged.
+            IsDirty = false;
+            base.OnShown(e);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+
+            // Sets the title once at load; afterwards it is refreshed whenever the article number
+            // loses focus.
+            CustomPluginTitle(null, EventArgs.Empty);
+
+            // Drop-down lists are made as wide as their combo boxes.
+            Einheit.DropDownWidth = Einheit.Width;
+            Lagerort.DropDownWidth = Lagerort.Width;
+            MWSt.DropDownWidth = MWSt.Width;
+            MWSt1.DropDownWidth = MWSt1.Width;
+
+            if (FixedSizeBindingList_PreisGruppe.DataSource != null)
+            { //Preisdetails
+                
+                ((BindingSource)FixedSizeBindingList_PreisGruppe.DataSource).ListChanged += VKDetailsToControlBinder_FilteredSource_ListChanged;
+                DB_BruttoVK1.ValueObjectChanged += VK1_ValueObjectChanged;
+                DB_NettoVK1.ValueObjectChanged += VK1_ValueObjectChanged;
+
+                // The first entry of the price-group list is kept even when it is empty.
+                FixedSizeBindingList_PreisGruppe.SetDeleteIfEmpty(0, false);
+                // A simulated Reset applies the current price-group list to the controls once, as
+                // no ListChanged has fired yet.
+                VKDetailsToControlBinder_FilteredSource_ListChanged(FixedSizeBindingList_PreisGruppe, new ListChangedEventArgs(ListChangedType.Reset, -1));
+
+            }
+            // The fixed-choice combo boxes exist only for the "Einzelartikel" configuration. Typ
+            // is limited to the keys 9 and 12.
+            if (ConfigIdF == "Einzelartikel")
+            {
+                SetCBXDataSource(Gruppe, "TBerechnungsGruppe_FixedChoice");
+                SetCBXDataSource(Typ, "TVorgangDetailTyp_FixedChoice", new object[] { 9, 12 });
+                SetCBXDataSource(Berechnungsvorschrift, "TBerechnungsVorschrift_FixedChoice");
+            }
+
+            // Calculation is turned on only after the bindings and combo sources above are in
+            // place.
+            CalculationActive = true;
+
+            // Without the price-change right in the master-data editing scope, purchase-price
+            // fields are shown in info style.
+            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.StammdatenBearbeiten, UserAccessRights.Right.Articles_Prices_Change))
+            {
+                BerechungsInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                EKLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                EK1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                GUIHelpers.SetInputControlInfoStyle(EK, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(EK1, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+            }
+
+            // This second check uses the query scope; without the right there, calculation fields
+            // get info style and the calculation and price-group buttons are disabled.
+            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Stammdatenabfragen, UserAccessRights.Right.Articles_Prices_Change))
+            {
+                KalkulationInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                EK1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                MWSt1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                FesterAufschlagLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                FesterAufschlagInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                KalkulationLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                DecimalplacesLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+                GUIHelpers.SetInputControlInfoStyle(EK1, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(MWSt1, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(Marge, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(DGVKalkulation, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(Decimalplaces, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+
+                BtnPreiseBerechnen.Enabled = false;
+                BtnAlleErzeugen.Enabled = false;
+                BtnVorhandeneErzeugen.Enabled = false;
+                BtnVorhandeneErzeugen_0.Enabled = false;
+                BtnStandardPreisStufenEinlesen.Enabled = false;
+                PreisGruppenEdit.Enabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Turns an empty gross or net VK1 value into 0.0, skipped during a data set refresh so
+        /// that reloaded values stay untouched. The sender must be a DetailBinding.
+        /// </summary>
+        private void VK1_ValueObjectChanged(object sender, EventArgs e)
+        {
+            if (RefreshingDataSet)
+                return;
+
+            var Binding = (OKDetailBusinessObjectToControlBinder.DetailBinding)sender;
+            if (object.Equals(Binding.ValueObject, String.Empty))
+                Binding.ValueObject = (double)0;
+        }
+
+
+        private void SetLableForeColors()
+        {
+            ArtikelnummerLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            BezeichnungLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EinheitLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            MWStLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            MWStWert.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            BestandFreiLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            LagerortLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EKLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            NettoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            BruttoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            VK1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            VK2Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            VK3Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            VK4Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            VK5Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            MatchcodeLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EANCodeLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EANCodePruefzifferLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EANCodeErgebnisLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EANCodeStellenInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EANCodePlusLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            FesterAufschlagInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            GewichtLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            BreiteLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            HoeheLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            TiefeLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            GruppenLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            EK1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            BerechungsInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            KalkulationInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            MWSt1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            MWStWert1.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            FesterAufschlagLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            KalkulationLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            DecimalplacesLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+            ArtikelnummerBeiLieferantLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
+        }
+        private void SetLableBackColors()
+        {
+            ArtikelnummerLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            BezeichnungLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EinheitLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            MWStLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            MWStWert.BackColor = Wo5Colors.DescriptionLableBackColor;
+            BestandFreiLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            LagerortLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EKLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            NettoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            BruttoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            VK1Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            VK2Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            VK3Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            VK4Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            VK5Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            MatchcodeLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EANCodeLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EANCodePruefzifferLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EANCodeErgebnisLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EANCodeStellenInfoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EANCodePlusLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            FesterAufschlagInfoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            GewichtLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            BreiteLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            HoeheLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            TiefeLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            GruppenLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            EK1Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            BerechungsInfoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            KalkulationInfoLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            MWSt1Lbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            MWStWert1.BackColor = Wo5Colors.DescriptionLableBackColor;
+            FesterAufschlagLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            KalkulationLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            DecimalplacesLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+            ArtikelnummerBeiLieferantLbl.BackColor = Wo5Colors.DescriptionLableBackColor;
+        }
+
+        /// <summary>
+        /// Chooses how the working data set is created from the ConfigIdP prefix; unknown prefixes
+        /// fall back to the zero enum value.
+        /// </summary>
+        protected override void HandleConfigIdPsOnInitialization()
+        {
+            base.HandleConfigIdPsOnInitialization();
+
+            WorkingDataSetType DesiredWorkingDataSetType;
+            switch (ConfigIdP)
+            {
+                case "Bearbeiten":
+                    DesiredWorkingDataSetType = WorkingDataSetType.FromMainKeyWithTimestampCheck;
+                    break;
+                case "NeuAlsKopie":
+                    DesiredWorkingDataSetType = WorkingDataSetType.FromOtherBusinessLogic;
+                    break;
+                case "NeuVonTemplate":
+                    DesiredWorkingDataSetType = WorkingDataSetType.FromOtherDataSet;
+                    break;
+                case "VonSichSelbst":
+                    // The "VonSichSelbst" prefix always throws here.
+                    throw new InvalidOperationException("ConfigIdPraefix.VonSichSelbst ist nicht implementiert!");
+                case "Grundeinstellung":
+                    DesiredWorkingDataSetType = WorkingDataSetType.FreshFromDB;
+                    break;
+                default:
+                    DesiredWorkingDataSetType = 0;
+                    break;
+            }
+
+
+            // Format string for the business-logic id; it uses placeholders 0, 1 and 5 of whatever
+            // arguments the base class supplies.
+            BLidFormat = "{0}.{1}.{5}";
+            WorkingDataSet = CreatedBusinessLogic<TArtikel>((TypedTableKey<TArtikel>)CtorID, DesiredWorkingDataSetType, BC_Type, lateBinder1);
+
+            // For a new article from a template, the article type key in the first row is
+            // overwritten with ArtikelTypeID, whatever the template held.
+            if (DesiredWorkingDataSetType == WorkingDataSetType.FromOtherDataSet)
+                ((DataSet)WorkingDataSet).Tables[0].Rows[0][((AnyTable)new TArtikelTyp_FixedChoice()).PrimaryKey] = ArtikelTypeID;
+
+        }
+
+
+
+    }
+}

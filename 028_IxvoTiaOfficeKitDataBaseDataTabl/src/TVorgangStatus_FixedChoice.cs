@@ -1,0 +1,23 @@
+using System;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
+{
+	[Serializable]
+	public sealed class TVorgangStatus_FixedChoice : INTHardDelNoRelTT
+    {
+		public TVorgangStatus_FixedChoice() { }
+
+		/// <summary>
+		/// Document states; stored IDs, so existing numbers must not change.
+		/// </summary>
+		public enum ID
+		{
+			keinStatus = 1,
+			wartend = 2,
+			bestellt = 3,
+			fertig = 4,
+			gebucht = 5,
+			storniert = 6,
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Data.Common;
+using SimmoTech.Utils.Data;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Bool;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Data.Conditions.Functions;
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
+{
+	/// <summary>
+	/// Typed description of the lookup table; it adds no members and relies on the base type.
+	/// </summary>
+	[Serializable]
+	public sealed class TVorgangZuschlagAbzugArt_LookUp : INTHardDelNoRelTT
+	{
+	}
+}

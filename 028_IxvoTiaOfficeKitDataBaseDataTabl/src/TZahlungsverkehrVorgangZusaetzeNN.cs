@@ -1,0 +1,19 @@
+using System;
+using System.Data.Common;
+using SimmoTech.Utils.Data;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Bool;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Data.Conditions.Functions;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
+{
+	/// <summary>
+	/// Typed description of the link table between transactions and add-ons; no members of its own.
+	/// </summary>
+	[Serializable]
+	public sealed class TZahlungsverkehrVorgangZusaetzeNN : INTHardDelNoRelTT
+	{
+	}
+}

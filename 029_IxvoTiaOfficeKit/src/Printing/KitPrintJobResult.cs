@@ -1,0 +1,17 @@
+namespace IxvoTia.OfficeKit.Printing
+{
+	public enum KitPrintJobResult
+	{
+		/// <summary>
+		/// None is zero, so an unset result reports no outcome rather than Success.
+		/// </summary>
+		None = 0,
+		Success = 1,
+		RequestRetryIncludingUserInteraction = 2,
+		RequestRetryWithoutUserInteraction = 3,
+		DataMismatchError = 4,
+		PrintingError = 5,
+		UserAborted = 6,
+		ServiceNotAvailable = 7,
+	}
+}

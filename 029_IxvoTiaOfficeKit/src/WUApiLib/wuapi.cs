@@ -1,0 +1,274 @@
+namespace WUApiLib
+{
+	
+	
+	
+	
+	
+	
+	
+	
+	
+	/// <summary>
+	/// TypeIdentifier with scope and name makes this local copy equivalent to the library's enum,
+	/// so values cross without the interop assembly.
+	/// </summary>
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute(
+	 "b596cc9f-56e5-419e-a622-e01bb457431e", "WUApiLib.DownloadPriority")]
+	public enum DownloadPriority
+	{
+		
+		/// <summary>
+		/// Values start at 1; zero is no defined priority, so a default DownloadPriority matches no
+		/// member.
+		/// </summary>
+		dpLow = 1,
+
+		
+		dpNormal = 2,
+
+		
+		dpHigh = 3,
+
+		
+		dpExtraHigh = 4
+	}
+
+	
+
+	
+
+
+	/// <summary>
+	/// ComImport with this GUID binds the interface to the existing COM interface; change the GUID
+	/// and casts from COM objects fail.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "81DDC1B8-9D35-47A6-B471-5B80F519223B")]
+	[global::System.Reflection.DefaultMemberAttribute("Name")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface ICategory
+	{
+		
+		/// <summary>
+		/// DispId 0 makes Name the default member, matching DefaultMember above.
+		/// </summary>
+		[global::System.Runtime.InteropServices.DispIdAttribute(0)]
+		string Name
+		{
+			// InternalCall means the runtime supplies the body; no implementation belongs here.
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(0)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.BStr)]
+			get;
+		}
+	}
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+	
+
+
+	/// <summary>
+	/// Title has DispId 0 and is the default member; DispIds must match the type library or
+	/// late-bound calls reach the wrong member.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Reflection.DefaultMemberAttribute("Title")]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "6A92B07A-D821-4682-B423-5C805022CC4D")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface IUpdate
+	{
+		
+		[global::System.Runtime.InteropServices.DispIdAttribute(0)]
+		string Title
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(0)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.BStr)]
+			get;
+		}
+
+		
+		/// <summary>
+		/// Marshaled as an interface pointer, unlike the string members, which come back as BSTR.
+		/// </summary>
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743812)]
+		WUApiLib.ICategoryCollection Categories
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743812)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+			get;
+		}
+
+		
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743816)]
+		string Description
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743816)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.BStr)]
+			get;
+		}
+
+		
+		/// <summary>
+		/// No MarshalAs here: a bool in a COM interface uses the default VARIANT_BOOL mapping.
+		/// </summary>
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743827)]
+		bool IsMandatory
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743827)]
+			get;
+		}
+
+		
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743834)]
+		string MsrcSeverity
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743834)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.BStr)]
+			get;
+		}
+
+		
+		/// <summary>
+		/// The returned integer is not checked against UpdateType, so unlisted values still arrive
+		/// as an enum.
+		/// </summary>
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743843)]
+		WUApiLib.UpdateType Type
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743843)]
+			get;
+		}
+
+		
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743851)]
+		WUApiLib.DownloadPriority DownloadPriority
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743851)]
+			get;
+		}
+
+		
+
+		
+
+		
+
+		
+
+	}
+
+	
+
+	 
+
+	
+
+
+	/// <summary>
+	/// ComImport binding to the installer interface by GUID; IsBusy is read-only.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "7B929C68-CCDC-4226-96B1-8724600B54C2")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface IUpdateInstaller
+	{
+		
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743820)]
+		bool IsBusy
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[global::System.Runtime.InteropServices.DispIdAttribute(1610743820)]
+			get;
+		}
+	}
+
+	
+
+
+	/// <summary>
+	/// Same type-library scope as DownloadPriority, so both resolve against one library.
+	/// </summary>
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute(
+	 "b596cc9f-56e5-419e-a622-e01bb457431e", "WUApiLib.UpdateType")]
+	public enum UpdateType
+	{
+		
+		/// <summary>
+		/// Starts at 1, like DownloadPriority, so zero matches no member.
+		/// </summary>
+		utSoftware = 1,
+
+		
+		utDriver = 2
+	}
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+
+	
+}

@@ -1,0 +1,100 @@
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
+using IxvoTia.OfficeKit.RemoteLoader;
+
+namespace IxvoTia.OfficeKit.WinForms
+{
+    /// <summary>
+    /// The private constructor means no instance is ever created, so only the static members are
+    /// used.
+    /// </summary>
+    public abstract class ModelessDialogUIHandling
+    {
+        private ModelessDialogUIHandling() { }
+
+        /// <summary>
+        /// Returns Unknown when the client is not a Windows Forms Form, without touching it.
+        /// </summary>
+        public static State Start(IModelessDialogUIHandling Client)
+        {
+            System.Windows.Forms.Form F = Client as System.Windows.Forms.Form;
+
+            if (F == null)
+            {
+                return State.Unknown;
+            }
+
+            if (F.InvokeRequired)
+            {
+                // The queued call re-enters this method on the UI thread, where InvokeRequired is
+                // false, so Show runs there; BeginInvoke does not wait, so Loaded is reported
+                // before the form is shown.
+                F.BeginInvoke(new Invoker(Start), Client);
+
+                return State.Loaded;
+            }
+
+            F.Show();
+
+            return State.Loaded;
+        }
+
+        public static State Pause(IModelessDialogUIHandling Client)
+        {
+            System.Windows.Forms.Form F = Client as System.Windows.Forms.Form;
+
+            if (F == null)
+            {
+                return State.Unknown;
+            }
+
+            if (F.InvokeRequired)
+            {
+                F.BeginInvoke(new Invoker(Pause), Client);
+
+                return State.Paused;
+            }
+
+            F.Hide();
+
+            return State.Paused;
+        }
+
+        public static State End(IModelessDialogUIHandling Client)
+        {
+            System.Windows.Forms.Form F = Client as System.Windows.Forms.Form;
+
+            if (F == null)
+            {
+                return State.Unknown;
+            }
+
+            if (F.InvokeRequired)
+            {
+                F.BeginInvoke(new Invoker(End), Client);
+
+                return State.Closed;
+            }
+
+            // Close may also dispose the form, so a later Start on the same client may fail.
+            F.Close();
+
+            return State.Closed;
+        }
+
+        public static RemoteEventHandler AddStateChangedEventHandler(IModelessDialogUIHandling Client)
+        {
+            return PluginStateHandling.AddStateChangedEventHandler(Client);
+        }
+
+        public static bool RemoveStateChangedEventHandler(IModelessDialogUIHandling Client, RemoteEventHandler Handler)
+        {
+            return PluginStateHandling.RemoveStateChangedEventHandler(Client, Handler);
+        }
+
+        /// <summary>
+        /// Matches Start, Pause and End so each can marshal itself onto the form's thread.
+        /// </summary>
+        private delegate State Invoker(IModelessDialogUIHandling Client);
+    }
+}
