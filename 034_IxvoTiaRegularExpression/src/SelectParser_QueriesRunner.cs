@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace IxvoTia.RegularExpression
 {
-internal partial class SelectParser_QueriesRunner46 : System.Text.RegularExpressions.RegexRunner {
+internal partial class SelectParser_QueriesRunner46 : InterpretedRegexRunner {
     protected override bool FindFirstChar() {
         if (runtextpos > runtextbeg) {
             runtextpos = runtextend;
