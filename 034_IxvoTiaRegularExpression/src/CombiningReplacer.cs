@@ -556,7 +556,7 @@ namespace IxvoTia.RegularExpression
                         runstack[--runstackpos] = runtextpos;
                         runtrack[--runtrackpos] = 1;
                         this.CheckTimeout();
-                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], ""))
+                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\0\a\0\u0002\u0004\u0005\u0003\u0001\0"))
                         {
                             state = Backtrack;
                             break;
@@ -565,7 +565,7 @@ namespace IxvoTia.RegularExpression
                         i = (j = runtextend - runtextpos) + 1;
                         while (--i > 0)
                         {
-                            if (!System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], ""))
+                            if (!System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\0\a\0\u0002\u0004\u0005\u0003\u0001\0"))
                             {
                                 runtextpos--;
                                 break;
@@ -592,7 +592,7 @@ namespace IxvoTia.RegularExpression
                         runtrack[--runtrackpos] = runtextpos;
                         runtrack[--runtrackpos] = 4;
                         this.CheckTimeout();
-                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], ""))
+                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\0\a\0\uFFFE\uFFFC\uFFFB\uFFFD\uFFFF\0"))
                         {
                             state = Backtrack;
                             break;
@@ -703,7 +703,7 @@ namespace IxvoTia.RegularExpression
             int runtextpos = this.runtextpos;
             for (; runtextpos < runtextend; runtextpos++)
             {
-                if (System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos], ""))
+                if (System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos], "\0\0\a\0\u0002\u0004\u0005\u0003\u0001\0"))
                 {
                     this.runtextpos = runtextpos;
                     return true;

@@ -833,7 +833,7 @@ namespace IxvoTia.RegularExpression {
                     stack[--stackPos] = pos;
                     track[--trackPos] = 1;
                     CheckTimeout();
-                    if (1 > (textEnd - pos) || !RegexRunner.CharInClass(text[pos++], @"" + ((char)(0)) + ((char)(0)) + ((char)(0)) + ((char)(0)) + "")) {
+                    if (1 > (textEnd - pos) || !RegexRunner.CharInClass(text[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
                         state = Backtrack;
                         break;
                     }
@@ -841,7 +841,7 @@ namespace IxvoTia.RegularExpression {
                     int count = textEnd - pos;
                     int left = count + 1;
                     while (--left > 0) {
-                        if (!RegexRunner.CharInClass(text[pos++], @"" + ((char)(0)) + ((char)(0)) + ((char)(0)) + ((char)(0)) + "")) {
+                        if (!RegexRunner.CharInClass(text[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
                             pos--;
                             break;
                         }
@@ -917,7 +917,7 @@ namespace IxvoTia.RegularExpression {
         if (remaining > 0) {
             do {
                 remaining--;
-                if (RegexRunner.CharInClass(text[pos++], @"" + ((char)(0)) + ((char)(0)) + ((char)(0)) + ((char)(0)) + "")) {
+                if (RegexRunner.CharInClass(text[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
                     this.runtextpos = pos - 1;
                     return true;
                 }
@@ -1024,7 +1024,7 @@ namespace IxvoTia.RegularExpression {
                     stack[--stackPos] = pos;
                     track[--trackPos] = 1;
                     CheckTimeout();
-                    if (1 > (textEnd - pos) || !RegexRunner.CharInClass(text[pos++], @"" + ((char)(0)) + ((char)(0)) + ((char)(0)) + ((char)(0)) + "")) {
+                    if (1 > (textEnd - pos) || !RegexRunner.CharInClass(text[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
                         state = Backtrack;
                         break;
                     }
@@ -1032,7 +1032,7 @@ namespace IxvoTia.RegularExpression {
                     int count = textEnd - pos;
                     int left = count + 1;
                     while (--left > 0) {
-                        if (!RegexRunner.CharInClass(text[pos++], @"" + ((char)(0)) + ((char)(0)) + ((char)(0)) + ((char)(0)) + "")) {
+                        if (!RegexRunner.CharInClass(text[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
                             pos--;
                             break;
                         }

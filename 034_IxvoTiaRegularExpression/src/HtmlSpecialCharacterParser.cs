@@ -56,7 +56,7 @@ namespace IxvoTia.RegularExpression {
 					case MatchChar:
 						step = Backtrack;
 						CheckTimeout();
-						if (Testpos >= Runtextend || !RegexRunner.CharInClass(Runtext[Testpos++], "")) break;
+						if (Testpos >= Runtextend || !RegexRunner.CharInClass(Runtext[Testpos++], "\0\u0002\v#$\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0\t")) break;
 						CheckTimeout();
 						Count = Stack[StackPos71++];
 						Mark = Stack[StackPos71++];

@@ -4,7 +4,7 @@ namespace IxvoTia.RegularExpression;
 
 internal class FilterParser_BindingSourceRunner39 : System.Text.RegularExpressions.RegexRunner
 {
-    private const string WordClass = "";
+    private const string WordClass = "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0";
     private const string SpaceClass = "\0\0\u0001d";
     private const string DigitClass = "\0\0\u0001\t";
 

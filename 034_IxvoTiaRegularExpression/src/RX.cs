@@ -1056,7 +1056,7 @@ public class StartingNumber : Regex
 							step = StepBacktrack;
 							break;
 						}
-						Scanned = ScanClass(runtext0, Pos0, End0, "");
+						Scanned = ScanClass(runtext0, Pos0, End0, "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0");
 						if (Scanned > Pos0)
 						{
 							Track0[--TrackPos0] = Scanned - Pos0 - 1;

@@ -36,7 +36,7 @@ internal class SQLFullNameFinderRunner49 : System.Text.RegularExpressions.RegexR
         runstack[--runstackpos] = base.Crawlpos();
         runtrack[--runtrackpos] = 2;
         CheckTimeout();
-        if (pos >= runtextend || !CharInClass(runtext[pos++], "")) goto L11;
+        if (pos >= runtextend || !CharInClass(runtext[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) goto L11;
         CheckTimeout();
         runstack[--runstackpos] = -1;
         runtrack[--runtrackpos] = 1;
@@ -65,7 +65,7 @@ L0:
         
 L2:
         CheckTimeout();
-        if (pos >= runtextend || !CharInClass(runtext[pos++], "")) goto L11;
+        if (pos >= runtextend || !CharInClass(runtext[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) goto L11;
 
 L3:
         CheckTimeout();
@@ -107,7 +107,7 @@ L4:
         runstack[--runstackpos] = base.Crawlpos();
         runtrack[--runtrackpos] = 2;
         CheckTimeout();
-        if (pos >= runtextend || !CharInClass(runtext[pos++], "")) goto L11;
+        if (pos >= runtextend || !CharInClass(runtext[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) goto L11;
         CheckTimeout();
         runstack[--runstackpos] = -1;
         runtrack[--runtrackpos] = 1;
@@ -136,7 +136,7 @@ L5:
         
 L7:
         CheckTimeout();
-        if (pos >= runtextend || !CharInClass(runtext[pos++], "")) goto L11;
+        if (pos >= runtextend || !CharInClass(runtext[pos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) goto L11;
 
 L8:
         CheckTimeout();

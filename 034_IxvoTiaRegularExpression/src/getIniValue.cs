@@ -52,12 +52,12 @@ namespace IxvoTia.RegularExpression {
 						Stack[--StackPos70] = Testpos;
 						Tracker[--Trackerpos] = 1;
 						CheckTimeout();
-						if (1 > Runtextend - Testpos || !RegexRunner.CharInClass(Runtext[Testpos++], "")) break;
+						if (1 > Runtextend - Testpos || !RegexRunner.CharInClass(Runtext[Testpos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) break;
 						CheckTimeout();
 						Length = Runtextend - Testpos;
 						Remaining = Length + 1;
 						while (--Remaining > 0) {
-							if (!RegexRunner.CharInClass(Runtext[Testpos++], "")) {
+							if (!RegexRunner.CharInClass(Runtext[Testpos++], "\0\0\n\0\u0002\u0004\u0005\u0003\u0001\u0006\t\u0013\0")) {
 								Testpos--;
 								break;
 							}
