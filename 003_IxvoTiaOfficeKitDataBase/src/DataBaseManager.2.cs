@@ -3,7 +3,7 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.LifetimeServices;
 using System;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using System.Collections.Generic;
 using System.Data;
 using IxvoTia.OfficeKit.Data;

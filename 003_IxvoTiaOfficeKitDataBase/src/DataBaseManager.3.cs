@@ -12,21 +12,16 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 
 using SimmoTech.Utils.Data;
-using SimmoTech.VBUtils.Macros;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Helpers.DesignByContract;
-using IxvoTia.OfficeKit.Helpers.Communications;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.ConfigurationFiles;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.ConfigFiles.Toolbar_Config;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Helpers;
@@ -516,7 +511,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 this.ConfigId = ConfigId;
                 this.Owner = (DataBaseManager)Owner;
                 this.URI = URI;
-                this.Condition = Condition;
+                this.Condition = (SqlConditionObject<bool>)Condition;
                 this.RefreshCallback = RefreshCallback;
 
                 // This records whether the callback lives in another AppDomain, in which case
@@ -664,7 +659,7 @@ namespace IxvoTia.OfficeKit.DataBase
             }
             public bool UpdateDataSet(FastSerializableDataSet theDataSet, DbManager.DbCallbackMessage[] CallbackHandler)
             {
-                return UpdateDataSet(theDataSet, CallbackHandler, RefreshType.Update);
+                return UpdateDataSet(theDataSet, CallbackHandler, RefreshType.Auto);
             }
 
 

@@ -4,18 +4,10 @@ using System.Collections.Generic;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Remoting;
 using System.Threading;
-using SimmoTech.Utils;
 using System.Data.SqlClient;
 using System.Data;
-using SimmoDB.SqlUtils;
 using System.Linq;
-using IxvoTia.OfficeKit.Data.Conditions.JOIN;
 using System.Text;
-using IxvoTia.OfficeKit.Configuration;
-using SimmoTech.IO;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.OfficeKit.Services.Base;
-using IxvoTia.OfficeKit.Collections;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -30,8 +22,6 @@ namespace IxvoTia.OfficeKit.DataBase
     using IxvoTia.OfficeKit.Data;
     using IxvoTia.OfficeKit.Data.Conditions.Sorting;
     using IxvoTia.OfficeKit.Plugin;
-    using IxvoTia.OfficeKit.Services;
-    using SimmoDB.SqlUtils.sqlBase;
 
     /// <summary>
     /// Verwaltung der DataGestütztKlassen.

@@ -9,11 +9,9 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.DataBasePluginInterface;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Attributes;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
@@ -161,7 +159,7 @@ namespace IxvoTia.OfficeKit.DataBase {
               TableHelper ChildTableHelper = lookupTable[ParentTableDefinition.RelationChildTableNames[i]];
               // For a OneToMany relation the DataSet relation is later created with parent and
               // child swapped. See CreateRelations.
-              bool NeedsReversedRelation = ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.OneToMany;
+              bool NeedsReversedRelation = ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.privateDetail;
               DataTable ChildDataTable = ChildTableHelper.Table;
               string ChildColumnName = ParentTableDefinition.MyChildrensKeys[i];
               int ChildColumnOrdinal = ParentTableDefinition.MyChildrenKeysOrdinals[i];
@@ -187,13 +185,13 @@ namespace IxvoTia.OfficeKit.DataBase {
                 } else {
                   // With allChoices set, the child of a OneToOne relation is flagged as a choice
                   // table.
-                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.OneToOne) && allChoices) {
+                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
                     ChildTableHelper.isChoice = true;
                   }
                   createTreeConnection();
                 }
               } else {
-                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.OneToOne) && allChoices) {
+                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
                   ChildTableHelper.isChoice = true;
                 }
                 createTreeConnection();
@@ -225,6 +223,14 @@ namespace IxvoTia.OfficeKit.DataBase {
           throw (new Exception(string.Format("Seite {1} existiert nicht! Es gibt nur {2} Seiten!", Environment.NewLine, Page, Math.Ceiling((double)AmountRows / (double)RowsPerPage))));
         TH.RowsPerPage = RowsPerPage;
         Fill(TH, MainCondition, Sorting);
+      }
+      /// <summary>
+      /// Renders the main-table condition for the database type; a missing or TRUE condition
+      /// becomes "1=1", so it can stand after WHERE and inside the sub-select formats.
+      /// </summary>
+      static string CreateMainCondition(DataBaseTypes DbType, SqlConditionObject<Boolean> Condition, List<object> Parameters) {
+        if(SqlConditionObject<Boolean>.IsNullOrTRUE(Condition)) return "1=1";
+        return DbAccessHelpers.RenderSqlCondition(DbType, new StringBuilder(), Condition, Parameters).ToString();
       }
       static void Fill(TableHelper TH, SqlConditionObject<Boolean> MainCondition, SORT Sorting) {
         List<object> parsObject = new List<object>();

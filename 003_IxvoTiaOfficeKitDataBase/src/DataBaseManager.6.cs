@@ -13,7 +13,6 @@ using Regex = System.Text.RegularExpressions.Regex;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Interfaces;
 using DataSet = SimmoTech.Utils.Data.FastSerializableDataSet;
 using DataTable = System.Data.DataTable;
 using IxvoTia.OfficeKit.Remoting.Data;

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Data.SQL;
 
 namespace IxvoTia.OfficeKit.DataBase
 {
@@ -21,7 +20,7 @@ namespace IxvoTia.OfficeKit.DataBase
     using OfficeKit.Helpers;
     using OfficeKit.LifetimeServices;
     using OfficeKit.Plugin;
-    using OfficeKit.Plugin.DbManager;
+    using static IxvoTia.OfficeKit.Plugin.DbManager;
     using OfficeKit.Plugin.HandlingInterfaces;
     using OfficeKit.Plugin.PluginInterfaces;
     using OfficeKit.RemoteLoader;
@@ -34,7 +33,7 @@ namespace IxvoTia.OfficeKit.DataBase
           IDataBaseManager
     {
         private const string sTraceDataBaseManager = nameof(DataBaseManager);
-        private const string sTraceUpdate = nameof(DataBaseManager) + "." + nameof(Update);
+        private const string sTraceUpdate = nameof(DataBaseManager) + ".Update";
         private const string sTraceDataSetFactory = nameof(DataBaseManager) + "." + nameof(DataSetFactory);
         private const string sTraceRefreshService = nameof(DataBaseManager) + "." + nameof(RefreshService);
 
@@ -166,7 +165,7 @@ namespace IxvoTia.OfficeKit.DataBase
         private sqlWHERE GetWhereFromQuery(string Query)
         {
             return new sqlWHERE(
-                new OfficeKit.Data.Conditions.sqlConditionString(
+                new sqlConditionString(
                     System.Web.HttpUtility.ParseQueryString(Query)["mainCondition"]
                     )
                 );

@@ -22,7 +22,7 @@ namespace IxvoTia.Wo5.Constants
         {
             // Enum.GetValues returns members in ascending numeric order, not by SortAttribute; use
             // Sort for display order.
-            var values = (MenuCategorys[])Enum.GetValues(typeof(MenuCategorys));
+            var values = (MenuCategorys[])System.Enum.GetValues(typeof(MenuCategorys));
             var properties = new MenuCategoryProperties[values.Length];
             for (int i = 0; i < properties.Length; i++)
             {

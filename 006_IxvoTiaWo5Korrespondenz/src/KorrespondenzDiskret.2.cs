@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using SimmoTech.Utils.Extensions;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;

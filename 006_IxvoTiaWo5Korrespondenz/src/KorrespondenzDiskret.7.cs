@@ -38,10 +38,6 @@ using IxvoTia.OfficeKit.Communication;
 using System.ComponentModel.Design;
 using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using System.Data.Common;
-using SimmoTech.Network.DataBase;
-using SimmoTech.Utils.ExceptionHandling;
-using SimmoTech.Utils.Stat.Form;
-using SimmoTech.Utils.Form.ResizeAndMove;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Korrespondenz

@@ -468,7 +468,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 {
                     // With no refresh service nothing is written, yet the method still reports
                     // success.
-                    TransferOk = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Normal);
+                    TransferOk = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto);
 
                     if (WorkingDataSet.Tables.Count > 0 && (WorkingDataSet.Tables[0].Rows.Count > 0))
                     {

@@ -1,4 +1,3 @@
-using SimmoTech.Utils;
 using SimmoTech.Utils.Data;
 using System;
 using System.Collections.Generic;

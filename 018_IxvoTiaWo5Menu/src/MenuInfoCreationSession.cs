@@ -1,7 +1,5 @@
 using System;
-using SimmoTech.Utils;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Data.DataSetTools;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1453,7 +1451,7 @@ namespace IxvoTia.Wo5.Menu
             }
             while (toRemove.Count > 0)
                 table.Rows.Remove(toRemove.Pop());
-            return MenuConfigRefreshService.UpdateDataSet(MenuConfigDataSet, null, RefreshType.NONE);
+            return MenuConfigRefreshService.UpdateDataSet(MenuConfigDataSet, null, RefreshType.None);
         }
         /// <summary>
         /// Rebuilds as a refresh, so the initial save path is skipped and nothing is stored until

@@ -28,7 +28,6 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Vorgang.PrintReports.Rechnung;
-using SimmoTech.Utils.InfoForms;
 using SimmoTech.Utils.Serialization;
 using DateTimePicker = IxvoTia.OfficeKit.GUIBase.Components.DateTimePicker;
 using Title = IxvoTia.Wo5.Base.Title;

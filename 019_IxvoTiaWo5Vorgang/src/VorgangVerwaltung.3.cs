@@ -23,7 +23,6 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Plugin.HandlingInterfaces;
 using IxvoTia.Wo5.Prices.Helpers;
 using IxvoTia.Wo5.UserAccessRights;
-using SimmoTech.Map.Collections;
 using SimmoTech.Utils.Data;
 using System;
 using System.Collections.Generic;

@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO.Utils;
-using IxvoTia.Wo5.GUITools.DOKFiles;
 using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 
 

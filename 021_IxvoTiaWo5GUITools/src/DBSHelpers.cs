@@ -1,12 +1,11 @@
 using IxvoTia.OfficeKit.Shared;
-using OKControlExtension;
-using OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using SimmoTech.Utils.Data;
 using System;
 using System.Data;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using static OKDataBaseSearch.SearchTrigger;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger;
 
 namespace IxvoTia.Wo5.GUITools
 {

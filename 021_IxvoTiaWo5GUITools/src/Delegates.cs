@@ -1,8 +1,7 @@
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.OldDataReload;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -6,7 +6,15 @@ namespace IxvoTia.Wo5.GUITools
 	public enum EmptyRendering
 	{
 		Yes,
-		No
+		No,
+		/// <summary>Absatz wie er ist.</summary>
+		Normal,
+		/// <summary>Ohne Text entsteht kein Absatz.</summary>
+		Zero,
+		/// <summary>Der Absatz entsteht auch ohne Text.</summary>
+		CREATE,
+		/// <summary>Nach dem Absatz folgt eine Leerzeile.</summary>
+		INCLUDE_ADDEMPTYLINE
 	}
 	#region public enum RtfColor
 	/// <summary>
@@ -29,7 +37,8 @@ namespace IxvoTia.Wo5.GUITools
 		Blue,
 		Fuchsia,
 		Aqua,
-		White
+		White,
+		DarkRed
 	}
 	#endregion
 	#region public enum UnderlineColor
@@ -103,6 +112,9 @@ namespace IxvoTia.Wo5.GUITools
 		Green,
 		Blue,
 		Gray,
+		Black,
+		/// <summary>Keine eigene Farbe: die Standardfarbe des Textes.</summary>
+		Transparent,
 		Default = 0
 	}
 	#endregion
@@ -136,7 +148,8 @@ namespace IxvoTia.Wo5.GUITools
 		pts90,
 		pts95,
 		pts100,
-		Default
+		Default,
+		_20mm
 	}
 	#endregion
 	#region public enum _Size
@@ -154,7 +167,9 @@ namespace IxvoTia.Wo5.GUITools
 		pt10,
 		pt11,
 		pt12,
-		Default
+		Default,
+		SIZE14,
+		Normal = Default
 	}
 	#endregion
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using IxvoTia.WO5.Datenbasis;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Localization;
 using IxvoTia.OfficeKit;
 
 namespace IxvoTia.Wo5.GUITools

@@ -5,12 +5,9 @@ using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Comparisons;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Data.FixedChoice.BusinessBinder;
 using IxvoTia.OfficeKit.Business;
 
 using SIO = System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.OfficeKit.Data.Conditions;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;

@@ -18,7 +18,6 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.General;
 
 
 namespace IxvoTia.Wo5.GUITools

@@ -1,4 +1,3 @@
-using IxvoTia.Wo5.GUITools.DataLibrary;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -1,13 +1,10 @@
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Design;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.OldDataReload;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
-using IxvoTia.OfficeKit.ShortCutKeys;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 

@@ -2,11 +2,8 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Design;
-using IxvoTia.OfficeKit.PropertyEditors;
-using IxvoTia.OfficeKit.BaseControls;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Business;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Wellknown;
 
 // ReSharper disable InconsistentNaming
 #pragma warning disable CS1584, CS1581, CS1580

@@ -1,23 +1,8 @@
-using IxvoTia.OfficeKit.Helfer;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.Wo5.UserInterface;
 
 namespace IxvoTia.Wo5.GUITools
 {
-    /// <summary>
-    /// Palette states of a button, gathered behind one interface.
-    /// </summary>
-    internal interface IOKButtonCommon
-    {
-        PaletteTripleRedirect StateCommon { get; }
-        PaletteTriple StateTracking { get; }
-        PaletteTriple StateDisabled { get; }
-        PaletteTriple StatePressed { get; }
-        PaletteTripleRedirect OverrideDefault { get; }
-        PaletteTripleRedirect OverrideFocus { get; }
-    }
-
     /// <summary>
     /// Krypton button that implements IOKButtonCommon explicitly. Its palette members appear only
     /// through the interface and return the button's own palette objects from the base properties.

@@ -5,8 +5,6 @@ using System.Data.Common;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
-using IxvoTia.Wo5.GUITools.KoeColumns;
-using IxvoTia.Wo5.WinFormsDBVerwaltung;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 namespace IxvoTia.Wo5.GUITools {
     /// <summary>

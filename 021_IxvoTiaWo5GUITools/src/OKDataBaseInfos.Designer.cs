@@ -1,8 +1,4 @@
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.GUITools;
-using IxvoTia.OfficeKit.GUITools.GridTypes;
-using IxvoTia.OfficeKit.GUITools.GridTypes.Krypton;
-using OKGrid;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.Common;

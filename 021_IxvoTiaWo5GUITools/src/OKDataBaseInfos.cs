@@ -1,9 +1,5 @@
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.GUITools;
-using IxvoTia.OfficeKit.GUITools.GridTypes;
-using IxvoTia.OfficeKit.GUITools.GridTypes.Krypton;
-using OKGrid;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -337,7 +333,7 @@ namespace IxvoTia.Wo5.GUITools
         public static string GetDbFilesFolderPath(DataBaseTypes DbType, string ConnectionString, CancellationToken token)
         {
             string r = null;
-            if (DbType == DataBaseTypes.MSAccess || DbType == DataBaseTypes.MSSQLServer)
+            if (DbType == DataBaseTypes.MSAccess || DbType == DataBaseTypes.SqlServer)
             {
                 r = GetDbFilesFolder(DbType, ConnectionString, token).Where(tuple => tuple.Item1.Equals("Daten-Datei")).Select(tuple => tuple.Item2).FirstOrDefault();
 
@@ -362,7 +358,7 @@ namespace IxvoTia.Wo5.GUITools
                     var ocb = new System.Data.OleDb.OleDbConnectionStringBuilder(ConnString);
                     yield return new Tuple<string, string>("Daten-Datei", ocb.DataSource);
                     break;
-                case DataBaseTypes.MSSQLServer:
+                case DataBaseTypes.SqlServer:
                     var scb = new SqlConnectionStringBuilder(ConnString);
 
                     string server = scb.DataSource;

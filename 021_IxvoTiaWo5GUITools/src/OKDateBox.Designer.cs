@@ -3,8 +3,7 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.GUITools
 {
-    using OfficeKit.Krypton.Toolkit;
-    using OfficeKit.Objects.Resources;
+    using IxvoTia.OfficeKit.Krypton.Toolkit;
 
     public partial class OKDateBox
     {

@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using IxvoTia.Wo5.GUITools.Constants;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.Wo5.GUITools

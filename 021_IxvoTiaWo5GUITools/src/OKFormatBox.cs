@@ -50,7 +50,7 @@ namespace IxvoTia.Wo5.GUITools
         [
         Category("KIT.Behavior"),
         Description("Defines the Format behavior of the Textbox."),
-        DefaultValue(FormatTyp.UselessText)
+        DefaultValue(FormatTyp.Text)
         ]
         public FormatTyp Format
         {
@@ -78,7 +78,7 @@ namespace IxvoTia.Wo5.GUITools
             get
             {
                 // An explicit format string wins. Otherwise it is read from Settings on every
-                // call, so changed settings apply at the next formatting. UselessText gets an
+                // call, so changed settings apply at the next formatting. Text gets an
                 // empty string, which decimal.ToString treats as the general format.
                 if (_FormatString != null)
                     return _FormatString;
@@ -177,7 +177,7 @@ namespace IxvoTia.Wo5.GUITools
         {
             get
             {
-                // Without a value this returns an empty string for UselessText and the double 0.0
+                // Without a value this returns an empty string for Text and the double 0.0
                 // for the numeric formats.
                 if (LastValue == null)
                     return DefaultValue();
@@ -202,7 +202,7 @@ namespace IxvoTia.Wo5.GUITools
                 try
                 {
                     object h = value;
-                    if (value is string && Format != FormatTyp.UselessText)
+                    if (value is string && Format != FormatTyp.Text)
                     {
                         h = this.ParseToObject((String)value);
 
@@ -362,14 +362,14 @@ namespace IxvoTia.Wo5.GUITools
             return IxvoTia.OfficeKit.Shared.FloatFormatHelpers.Parse(s, this.Format, this.Settings);
         }
         /// <summary>
-        /// Returns a string for UselessText and a decimal for the numeric formats. It returns null
+        /// Returns a string for Text and a decimal for the numeric formats. It returns null
         /// when parsing fails or the format is not listed.
         /// </summary>
         private object ParseToObject(String FormattedValue)
         {
             switch (Format)
             {
-                case FormatTyp.UselessText:
+                case FormatTyp.Text:
                     string t;
                     if (IxvoTia.OfficeKit.Shared.FloatFormatHelpers.TryParse<string>(FormattedValue, this.Format, this.Settings, out t))
                         return t;
@@ -392,7 +392,7 @@ namespace IxvoTia.Wo5.GUITools
         {
             switch (Format)
             {
-                case FormatTyp.UselessText:
+                case FormatTyp.Text:
                     return String.Empty;
                 case FormatTyp.Naturalnumber:
                 case FormatTyp.Prozent:
@@ -464,7 +464,7 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     switch (Format)
                     {
-                        case FormatTyp.UselessText:
+                        case FormatTyp.Text:
                             InvokeEvents = !object.Equals(LastValue, Text);
 
                             if (InvokeEvents || ResetTextAsFormatted)

@@ -17,13 +17,13 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Remoting.Helpers;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.Wo5.GUITools.Controls;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 using IxvoTia.OfficeKit.Memento;
 
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting.Caching;
 using System.Text;
 using IxvoTia.OfficeKit.ErrorHandling;

@@ -17,7 +17,7 @@ using IxvoTia.OfficeKit.Remoting.Helpers;
 using IxvoTia.Wo5.GUITools.Helpers;
 using IxvoTia.OfficeKit.Helpers;
 using System.Diagnostics;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 namespace IxvoTia.Wo5.GUITools
 {
@@ -1386,6 +1386,10 @@ namespace IxvoTia.Wo5.GUITools
 			Bottom = 0x0c,
 			First = 0x0e,
 			Last = 0x10,
+			/// <summary>
+			/// Wie die Tab-Taste: nach rechts, am Zeilenende in die nächste Zeile.
+			/// </summary>
+			TabForward = Right | DoWrap,
 		}
 		BitVector32 CellNavigationFlags;
 		/// <summary>
@@ -1645,6 +1649,22 @@ namespace IxvoTia.Wo5.GUITools
 				CellNavigation_PerformTicket = new InvokeTicket();
 				BeginInvoke(new CellNavigationPerformWithTicketDelegate(CellNavigation_PerformWithTicket), lnewcp, CellNavigation_PerformTicket);
 			}
+		}
+
+		/// <summary>
+		/// Führt eine Standard-Navigation von der aktuellen Zelle aus (eingereiht wie die
+		/// Tastatur-Navigation).
+		/// </summary>
+		public void PerformCellNavigation(CellNav_StandardAction Action)
+		{
+			Point lcp = CurrentCellAddress;
+			if (lcp.X < 0 || lcp.Y < 0) return;
+			Point lnewcp = CalculateNavigationTargetCellAddress(lcp, Action);
+			if (lnewcp.Equals(lcp) || lnewcp.X == -1 || lnewcp.Y == -1) return;
+			if (CellNavigation_PerformTicket is InvokeTicket)
+				((InvokeTicket)CellNavigation_PerformTicket).CleanUp();
+			CellNavigation_PerformTicket = new InvokeTicket();
+			BeginInvoke(new CellNavigationPerformWithTicketDelegate(CellNavigation_PerformWithTicket), lnewcp, CellNavigation_PerformTicket);
 		}
 
 		object CellNavigation_PerformTicket = null;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using IxvoTia.Wo5.GUITools.Constants;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Security;
-using IxvoTia.OfficeKit.Util;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

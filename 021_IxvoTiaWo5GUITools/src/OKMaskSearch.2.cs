@@ -9,13 +9,11 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Business.Validation;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
 

@@ -5,7 +5,6 @@
 
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.DB;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.Constants;
 using System;
@@ -41,16 +40,6 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
-        /// Where the layout places its second block of fields; any change goes through
-        /// AdjustLayout.
-        /// </summary>
-        public enum Orientation
-        {
-            PosUnten,
-            PosRechts
-        }
-        private Orientation orientationMode = Orientation.PosUnten;
-        /// <summary>
         /// AdjustLayout runs only on a real change, so setting the current value does not rebuild
         /// the layout.
         /// </summary>
@@ -67,16 +56,6 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        /// <summary>
-        /// Plus1Zeile is a layout variant; like the other modes it takes effect only through
-        /// AdjustLayout.
-        /// </summary>
-        public enum View
-        {
-            Standard,
-            Plus1Zeile
-        }
-        private View viewMode = View.Standard;
         public View ViewMode
         {
             get { return viewMode; }
@@ -90,18 +69,6 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        public enum Search
-        {
-            Alle,
-            Firma,
-            Nachname,
-            Ort
-        }
-        /// <summary>
-        /// Defaults to Alle, so SetSearchComponent is not called for Alle until the mode changes
-        /// away from it and back.
-        /// </summary>
-        private Search searchMode = Search.Alle;
         [Category("KIT.Behavior")]
         [Description("Sets the SearchMode.")]
         public Search SearchMode
@@ -120,15 +87,6 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        /// <summary>
-        /// AnschriftStandard or AnschriftKomplett decides how much of the address the layout shows.
-        /// </summary>
-        public enum Mode
-        {
-            AnschriftStandard,
-            AnschriftKomplett
-        }
-        private Mode showMode = Mode.AnschriftStandard;
         [Category("KIT.Behavior")]
         [Description("Sets the ShowMode.")]
         public Mode ShowMode

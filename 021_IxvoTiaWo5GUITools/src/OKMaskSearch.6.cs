@@ -1,21 +1,16 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.ObjectModelLink;
-using IxvoTia.OfficeKit.TransactionModell;
-using OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.OfficeKit.Shared.DataBaseSearchDataSet;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using System.Windows.Forms.Design;
-using IxvoTia.OfficeKit.RegEx;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.Wo5.GUITools.Controls.OKMaskSearch;
 using SimmoTech.Utils.Data;
-using KeyValuePairs;
 
 namespace IxvoTia.Wo5.GUITools
   {

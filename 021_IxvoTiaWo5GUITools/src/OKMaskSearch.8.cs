@@ -13,24 +13,9 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Xml.Serialization;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Exceptions.SubTypes;
-using IxvoTia.OfficeKit.GUI;
-using IxvoTia.OfficeKit.GUI.Indexe;
-using IxvoTia.OfficeKit.GUI.Inputs;
-using IxvoTia.OfficeKit.GUI.Inputs.Numeral;
-using IxvoTia.OfficeKit.GUI.Inputs.Regex;
-using IxvoTia.OfficeKit.GUI.Inputs.Timerange;
-using IxvoTia.OfficeKit.GUI.Lookups;
-using IxvoTia.OfficeKit.GUI.Security;
-using IxvoTia.OfficeKit.GUI.Tables.Settings.Fields;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools.Properties;
-using IxvoTia.Wo5.GUITools.Utils;
 using SimmoTech.Utils.Serialization;
-using static IxvoTia.Wo5.DBTyping.Mitarbeiter;
-using static OFC.GUI.HtmlInputField;
 
 namespace IxvoTia.Wo5.GUITools
 {

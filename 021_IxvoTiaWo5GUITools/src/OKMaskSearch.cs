@@ -9,13 +9,10 @@ using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
-using IxvoTia.OfficeKit.Wusel;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools.Controls;
-using IxvoTia.Wo5.GUITools.DataManagement;
-using IxvoTia.Wo5.GUITools.SettingsParticipant;
 
 namespace IxvoTia.Wo5.GUITools
 {
@@ -172,15 +169,6 @@ namespace IxvoTia.Wo5.GUITools
         #endregion EditCalls
         #region Person_Fields
 
-        private int _PersonID;
-        private int _PersonBewertung_FixedChoiceID;
-        private int _PersonPreisGruppe_FixedChoiceID = 1;
-        private int _PersonTyp_FixedChoiceID = 1;
-        private string _Bemerkung;
-        private string _LeitwegNr;
-        private string _SuchNotiz;
-        private string _AnredeInKorrespondenz;
-        private string _UnsereNummerdort;
         private int _ZahlungsverkehrKontoID;
         private bool _IsEditedKundennummer = true;
 

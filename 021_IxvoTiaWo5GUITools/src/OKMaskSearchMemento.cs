@@ -1,12 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.GUI.Indexe;
-using IxvoTia.OfficeKit.GUI.Lookups;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.GUITools.Properties;
 using SimmoTech.Utils.Serialization;
-using static OFC.GUI.HtmlInputField;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -1,6 +1,4 @@
-using IxvoTia.OfficeKit.ObjectStorage;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Util;
 using IxvoTia.Wo5.Constants;
 using System.ComponentModel;
 using System;

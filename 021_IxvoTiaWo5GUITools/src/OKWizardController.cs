@@ -1,4 +1,3 @@
-using OF.Base.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using System;
@@ -6,14 +5,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using GUIHelpers;
 
 namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
     /// OKWizardController-Class
     /// </summary>	
-    public sealed class OKWizardController : UserControl, ICustomTabOrder
+    public sealed class OKWizardController : UserControl, GUIHelpers.ICustomTabOrder
     {
         public enum Mode
         { 

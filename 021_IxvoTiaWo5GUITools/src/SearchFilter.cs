@@ -4,8 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.PropertyEditors;
-using IxvoTia.OfficeKit.Design;
 using IxvoTia.OfficeKit.Helpers;
 
 namespace IxvoTia.Wo5.GUITools

@@ -2,7 +2,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.OldDataReload;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
 

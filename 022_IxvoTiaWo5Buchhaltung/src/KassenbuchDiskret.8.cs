@@ -4,7 +4,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Runtime.Serialization;
 using KitConstants = IxvoTia.OfficeKit.Constants;
-using WizBaseSet = SimmoTech.WizBase.Data.DB.Set;
 using BaseSet = IxvoTia.OfficeKit.Data.DB.Set;
 using System.Data;
 using IxvoTia.OfficeKit.Data.Collection.Registering;

@@ -1,5 +1,4 @@
 using System;
-using SimmoTech.Erp.Report;
 using System.Windows.Forms;
 using System.Data;
 using SimmoTech.Utils.Data;

@@ -754,7 +754,7 @@ namespace IxvoTia.Wo5.Sonstiges
           {
             if (WorkingDataSet_RefreshService != null)
             {
-              UpdatedGood = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Strong);
+              UpdatedGood = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.EnsureRefresh);
               // A failed update cancels closing and keeps the form dirty. KonkurrenzSimpleHandling
               // is called in the finally block when the update did not succeed.
               e.Cancel = !UpdatedGood;

@@ -73,7 +73,7 @@ namespace IxvoTia.OfficeKit
             return ps.CheckFolderForPlugins(session, PluginFolderPath);
         }
 
-        internal void AddPluginsToFramework(AssemblyInfo AI, bool TryAsRequiredComponent)
+        internal void AddPluginsToFramework(AssemblyInfo AI, bool TryAsRequiredComponent = false)
         {
             ps.AddPluginsToFramework(AI, TryAsRequiredComponent);
         }
@@ -98,7 +98,7 @@ namespace IxvoTia.OfficeKit
             return pf.RemoteLoader_PluginCreationRequested(PluginCreationId, CtorParams);
         }
 
-        internal PluginInterfaceType CreatePlugin<PluginInterfaceType>(string PluginCreationId, object[] CtorParams) where PluginInterfaceType : class
+        internal PluginInterfaceType CreatePlugin<PluginInterfaceType>(string PluginCreationId, params object[] CtorParams) where PluginInterfaceType : class
         {
             return pf.CreatePlugin<PluginInterfaceType>(PluginCreationId, CtorParams);
         }
@@ -160,6 +160,11 @@ namespace IxvoTia.OfficeKit
         {
             var list = GetMenuEntriesImpl();
             return list[MenuIndex];
+        }
+
+        internal List<string> GetPluginCreationIds(params Type[] HostTypes)
+        {
+            return ps.GetPluginCreationIds(HostTypes);
         }
 
         internal void TryUnloadAllDomains()

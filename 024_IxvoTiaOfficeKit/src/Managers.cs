@@ -86,10 +86,7 @@ namespace IxvoTia.OfficeKit
         {
             System.Diagnostics.Trace.WriteLineIf(Loader.PublicTrace.TraceInfo, Message, this.GetType().Name);
 
-            // The null check and the call read the field twice without the lock, so an unsubscribe
-            // from another thread in between can cause a NullReferenceException.
-            if (_InitializationMessage != null)
-                _InitializationMessage(this, new SplashScreenBase.InitializationMessageEventArgs(Message));
+            _InitializationMessage?.Invoke(this, new SplashScreenBase.InitializationMessageEventArgs(Message));
         }
 
         internal virtual string Name { get { return this.GetType().Name; } }

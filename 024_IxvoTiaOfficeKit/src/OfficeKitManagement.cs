@@ -188,13 +188,12 @@ namespace IxvoTia.OfficeKit
 						this.actualPage = new CleanupManagerInfoPage();
 						break;
 
-                    // No case assigns a new page here, so actualPage still points to the removed
-                    // page and gets disposed below while it is added back.
+                    // These entries have no page of their own and show the plain page.
                     case "PluginManagerEntry":
-						break;
-					
                     case "MainMenuEntry":
-						break;
+                        this.actualPage = new ManagementPageBase();
+                        this.actualPage.groupBox1.Text = e.Node.Text;
+                        break;
                 }
 				this.splitContainer1.Panel2.Controls.Add(this.actualPage);
 				page?.Dispose();

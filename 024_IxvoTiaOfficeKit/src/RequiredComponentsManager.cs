@@ -2,10 +2,9 @@ namespace IxvoTia.OfficeKit
 {
     using Microsoft.Win32;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-    using IxvoTia.OfficeKit.Plugin.Printing;
     using IxvoTia.OfficeKit.Plugin;
 
-    using IxvoTia.OfficeKit.Helpers.OperationThread;
+    using static IxvoTia.OfficeKit.Helpers.OperationThread;
 
     using System;
     using System.Windows.Forms;
@@ -1203,8 +1202,11 @@ namespace IxvoTia.OfficeKit
             OnInitMessage("Druck-Manager: initialisieren");
 
             // Lets the print manager create plugins through the local component manager. It must
-            // be set before StandardManager is read. Each call adds the handler again.
+            // be set before StandardManager is read; it is removed first, so a repeated call
+            // keeps one handler.
+            PrintManager.CallToLocalComponentManager -= Managers.Components.CreatePlugin;
             PrintManager.CallToLocalComponentManager += Managers.Components.CreatePlugin;
+            PrintManager.RegisterManagers(Managers.Components.GetPluginCreationIds(typeof(PrintManager), typeof(IPrintManager)));
             _StandardPrintManager = PrintManager.StandardManager;
 
             return CheckPrintManager();

@@ -1,4 +1,5 @@
 using IxvoTia.OfficeKit.ComponentManagerTools;
+using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.RemoteLoader;
 using System;
 

@@ -29,7 +29,6 @@ using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Logon;
-using Managers;
 using IxvoTia.Wo5.Constants;
 
 

@@ -5,11 +5,9 @@ namespace IxvoTia.Wo5.Personen
     using System.Linq;
     using System.Text;
     using System.Windows.Forms;
-    using OfficeKit.Krypton.Toolkit;
-    using OfficeKit.Krypton.Navigator;
-    using OfficeKit.Krypton.Navigator.PkGui;
+    using IxvoTia.OfficeKit.Krypton.Toolkit;
+    using IxvoTia.OfficeKit.Krypton.Navigator;
 
-    using SimmoTech.Utils;
     using SimmoTech.Utils.Data;
 
     using Wo5.Constants;

@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 using System.Windows.Forms;
 
 using IxvoTia.GongLib.DataExchangeLib.Remoting.RemotingBaseTypes;
-using IxvoTia.GUILib.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.GongLib.DataExchangeLib.CommonEmbedding;
 using IxvoTia.GUILib.GUITools;
 using IxvoTia.GongLib.Constants;

@@ -1,7 +1,6 @@
 using IxvoTia.OfficeKit.Business.LateBind;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Krypton.Toolkit.Cell;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;
 using System.Windows.Forms;

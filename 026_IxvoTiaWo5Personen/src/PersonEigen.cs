@@ -21,7 +21,6 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants.Images;
 
 using PluginErrorProvider = IxvoTia.Wo5.GUITools.PluginErrorProvider;
-using IxvoTia.OfficeKit.Krypton.Toolkit.Cell;
 
 namespace IxvoTia.Wo5.Personen
 {

@@ -1,6 +1,5 @@
 #region Using directives
 
-using SimmoTech.Utils.Numbers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -48,8 +47,6 @@ using IxvoTia.OfficeKit.DataBase.StandardTables;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.System.ADO_Net;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Data.StreamExtensions;
-using SimmoTech.Utils.NToolbox;
 using IxvoTia.OfficeKit.Mail.Constants;
 using IxvoTia.OfficeKit.Constants.MailValues;
 using IxvoTia.OfficeKit.Mail;

@@ -57,7 +57,6 @@ using IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUITools.Results;
 									 
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Krypton.Ribbon;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Regex;
 using IxvoTia.Wo5.Personen.DataBase.DataTableTyping;

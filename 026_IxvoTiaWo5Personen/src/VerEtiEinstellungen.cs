@@ -7,7 +7,7 @@ using System.Windows.Forms;
 #endregion System usings
 
 #region OfficeKit usings
-using OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 using OfficeKit.Plugin;
 
 using OfficeKit.Data;

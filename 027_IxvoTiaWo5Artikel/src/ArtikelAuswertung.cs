@@ -1,4 +1,3 @@
-using SimmoTech.Utils;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
 using System.Collections.Specialized;

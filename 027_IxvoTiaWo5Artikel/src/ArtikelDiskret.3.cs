@@ -4,10 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using SimmoTech.Utils.Conversion;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.GUI;
-using SimmoTech.Utils.IO;
 
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;

@@ -13,7 +13,6 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUIBase.DialogTaskScheduler;
 using IxvoTia.OfficeKit.GUIBase.DialogTaskScheduler.Tasks;
 using IxvoTia.OfficeKit.GUITools.Dialogs;
-using IxvoTia.OfficeKit.GUITools.Kryptons;
 using IxvoTia.OfficeKit.Interfaces;
 using IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;

@@ -3,12 +3,9 @@ using System.Data.Common;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Bool;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.Conditions.Functions;
 using System.Data;
 using System.Text;
-using IxvoTia.OfficeKit.Extensions;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 {

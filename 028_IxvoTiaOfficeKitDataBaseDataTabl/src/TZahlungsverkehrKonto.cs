@@ -3,9 +3,7 @@ using System.Data.Common;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Bool;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.Conditions.Functions;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 {

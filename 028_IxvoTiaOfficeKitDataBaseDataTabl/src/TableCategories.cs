@@ -1,6 +1,5 @@
 using System;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Data.DataSetHandling;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 {

@@ -1,7 +1,6 @@
 using System;
 using SimmoTech.Utils.Data;
 using System.Security.Permissions;
-using IxvoTia.OfficeKit.Data.DataSetHandling;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 {

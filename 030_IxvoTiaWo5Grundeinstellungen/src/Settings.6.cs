@@ -458,7 +458,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 base.WorkingDataSet_IsInsideUpdate = true;
                 try     //schützen vor updates des gesamten dataSets
                 {
-                    if (WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.NoMessageBoxOnError))
+                    if (WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto))
                     {
                         // AcceptChanges runs only after a successful write; on failure the pending
                         // changes stay in the DataSet so the user's edits are not lost.

@@ -589,5 +589,25 @@ namespace IxvoTia.WinOfficePro5.DataBase
             ResumeLayout(false);
         }
 
+        private OKNavigator OkNavigatorDetail;
+        private OKPage PageDetailBenutzerRollen;
+        private BenutzerDetails benutzerDetails1;
+        private OKGrid DGVDetailBenutzerRollen;
+        private KryptonPage PageDetailBenutzerMandanten;
+        private OKGrid DGVDetailBenutzerMandanten;
+        private KryptonPage PageDetailMandanten;
+        private OKDataBaseInfos okDataBaseInfos1;
+        private OKGrid DGVDetailMandanten;
+        private OKGrid DGVBenutzer;
+        private OKGrid DGVMandanten;
+        private DataGridViewImageColumn dgvcStatusPic;
+        private KryptonDataGridViewTextBoxColumn dgvcLizenz;
+        private OKBorderEdge BE_Navigator_BT;
+        private OKCommand cmdLocalAbout;
+        private OKSplitButton OkButtonBackupSplit;
+        private OKButton OKButtonMigrateToCloud;
+        private OKCommand CmdBackupDropDown;
+        private OKCommand CmdMigrateToCloud;
+
     }
 }

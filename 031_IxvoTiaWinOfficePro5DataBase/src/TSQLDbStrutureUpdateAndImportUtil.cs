@@ -32,7 +32,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
                 "AccessMigration",
                 MSAccess.GetConnectionString(_AccessDbFilePath, string.Empty,
                 MSAccess.DbVersions.Access2000, false),
-                DataBaseTypes.Access);
+                DataBaseTypes.MSAccess);
             AccessConnection.Open();
             base.Init();
         }

@@ -1,4 +1,3 @@
-using Factories;
 using IxvoTia.OfficeKit.Data;
 using System;
 using System.Collections.Generic;

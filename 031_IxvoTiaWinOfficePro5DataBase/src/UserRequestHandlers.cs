@@ -2,8 +2,8 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.Migration;
 using IxvoTia.OfficeKit.DataBaseUpdate;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,8 +18,6 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Helpers.NetworkHandler;
 using IxvoTia.OfficeKit.XmlWorks;
 using IxvoTia.WinOfficePro5.DataBase.NetworkHelper;
-using KF_Regex_Utils;
-using KF_Regex_Utils.RegexBuilder;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers.GUI;
@@ -94,7 +92,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             string conString = null;
             switch (DbType)
             {
-                case DataBaseTypes.MSAccess2000: conString = MSAccess.GetConnectionString(newDb, Password, MSAccess.DbVersions.Access2000); break;
+                case DataBaseTypes.MSAccess: conString = MSAccess.GetConnectionString(newDb, Password, MSAccess.DbVersions.Access2000); break;
                 case DataBaseTypes.SqlServer: conString = MSSqlServer.GetConnectionString(DbServerSelectionInfo.SqlServerType, DbServerSelectionInfo.SqlServerName, newDb, DbServerSelectionInfo.SqlCredential, false, true); break;
                 case DataBaseTypes.MYSQL: break;
                 default: Debug.Fail(DbType.ToString()); break;
@@ -142,7 +140,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             string conString = null;
             switch (DbType)
             {
-                case DataBaseTypes.MSAccess2000: conString = MSAccess.GetConnectionString(newDb, Password, MSAccess.DbVersions.Access2000); break;
+                case DataBaseTypes.MSAccess: conString = MSAccess.GetConnectionString(newDb, Password, MSAccess.DbVersions.Access2000); break;
                 case DataBaseTypes.SqlServer: conString = MSSqlServer.GetConnectionString(DbServerSelectionInfo.SqlServerType, DbServerSelectionInfo.SqlServerName, newDb, DbServerSelectionInfo.SqlCredential, false, true); break;
                 // Data databases support only Access and SQL Server. Any other type throws before
                 // a connection is opened.
@@ -202,7 +200,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             bool logoError;
             switch (DbType)
             {
-                case DataBaseTypes.MSAccess2000:
+                case DataBaseTypes.MSAccess:
                 case DataBaseTypes.SqlServer:
                     // newDb serves as a directory here, since the temporary file is placed inside
                     // it.

@@ -4,7 +4,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Krypton.DataGridView.Common;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Meta.Widgets;

@@ -15,7 +15,6 @@ using System.IO;
 using System.Text;
 using SimmoTech.Utils.Data;
 
-using SimmoTech.Utils.String;
 using System.Collections;
 
 namespace IxvoTia.Wo5.Datenpflege

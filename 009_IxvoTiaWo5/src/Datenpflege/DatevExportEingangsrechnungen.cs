@@ -19,7 +19,6 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Shared;
-using SimmoTech.Utils.fastIO;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;

@@ -14,9 +14,7 @@ using IxvoTia.OfficeKit.Storage.TableNames;
 using IxvoTia.Wo5.Storage.SyncAndCallbacks;
 using IxvoTia.Wo5.Remoting.DataTransfer;
 using IxvoTia.Wo5.Remoting.SystemIdLists;
-using SimmoTech.Data.Access.Exceptions;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Extensions.Strings;
 using System.Data;
 using System.Windows.Forms;
 

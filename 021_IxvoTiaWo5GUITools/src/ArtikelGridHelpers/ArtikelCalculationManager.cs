@@ -11,9 +11,9 @@ using System.Collections.ObjectModel;
 using SimmoTech.Utils.Data;
 
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Calculations;
+using static IxvoTia.OfficeKit.Shared.Calculations;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
@@ -31,7 +31,7 @@ using MSGS = IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting;
 using CST = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice;
 using System.Diagnostics;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.ErrorHandling;
 
 using System.Threading.Tasks;
@@ -4104,7 +4104,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       // Writing is retried after merging concurrent changes as long as the user agrees. Declining
       // aborts the page with false.
       lock (RSS)
-        while (!RSS.RefreshService.UpdateDataSet(ds, null, RefreshType.Current))
+        while (!RSS.RefreshService.UpdateDataSet(ds, null, RefreshType.Auto))
         {
           if (ShowMessages &&
                 DialogResult.Yes == MessageBox.Show("Schreiben der neu berechneten Daten ist fehlgeschlagen." + Environment.NewLine

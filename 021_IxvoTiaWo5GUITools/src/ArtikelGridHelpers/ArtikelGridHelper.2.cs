@@ -10,15 +10,13 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.PropertyGrid;
-using IxvoTia.Wo5.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Shared;
-using OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {
-    public partial class ArtikelGridHelper : Component, ISupportInitialize, IMementoOwner, OKDataBaseSearch.INeedOwnedSearchDefinitionExtender
+    public partial class ArtikelGridHelper : Component, ISupportInitialize, IMementoOwner, INeedOwnedSearchDefinitionExtender
     {
         [Description("Allows to set the PersistedGlobalSettings from the Owner Form")]
         [DefaultValue(null)]
@@ -29,7 +27,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         }
 
         [Description("The DetailTyp that is used if a null value is found.")]
-        [DefaultValue(TVorgangDetailTyp_FixedChoice.ID.NormalArtikel)]
+        [DefaultValue(TVorgangDetailTyp_FixedChoice.ID.Artikel)]
         public TVorgangDetailTyp_FixedChoice.ID StandardVorgangDetailTyp
         {
             get { return _StandardVorgangDetailTyp; }

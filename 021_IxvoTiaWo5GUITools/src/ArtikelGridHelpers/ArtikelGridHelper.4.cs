@@ -8,16 +8,15 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using DatVis = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice.ID;
 using GUI = IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using System;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using SearchStarter = IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {

@@ -1,15 +1,10 @@
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Navigation.Position;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
-using IxvoTia.Wo5.GUITools.ToolTips;
-using IxvoTia.Wo5.GUITools.WinFormsControls;
-using SimmoTech.Krypton.Toolkit;
 using SimmoTech.Utils.Data;
 using System;
 using System.Collections.Generic;

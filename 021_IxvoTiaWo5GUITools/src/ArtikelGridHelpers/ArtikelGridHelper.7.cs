@@ -1,8 +1,4 @@
-using IxvoTia.OfficeKit.DataBase.CalculationTyping;
-using IxvoTia.OfficeKit.DataBase.CalculationTyping.Calculation.MengenBerechnung;
-using IxvoTia.OfficeKit.DataBase.CalculationTyping.Calculation.PreisBerechnung;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Forms.OfficeCalc.ArtikelGrid;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;

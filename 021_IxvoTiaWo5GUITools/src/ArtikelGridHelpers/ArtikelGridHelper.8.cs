@@ -1,11 +1,10 @@
-using OKDataBaseSearch;
-using OKDataBaseSearch.Plugin;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -13,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.DBSearch;
 using IxvoTia.OfficeKit.DataBase;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
@@ -622,7 +620,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 		private void RequestNewPluginID_Artikel(object sender,SearchTrigger.RequestPluginCreationIDEventArgs e)
 		{
 			string SubType="Einzelartikel";
-			OKDataBaseSearch.Plugin.OKDataBaseSearch OwnerSearch=null;
+			OKDataBaseSearch OwnerSearch=null;
 			// With no result set the type stays at -1, so every branch below chooses
 			// NeuVonTemplate. NeuAlsKopie is used only when the selected article already has the
 			// matching type.

@@ -18,8 +18,6 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {
 	public partial class ArtikelGridHelper : Component
 	{
-		public delegate int GetIDCallback();
-		public delegate DataRow[] GetDataRowsCallback();
 		public delegate void ArtikelEditRequestNotification(int ArtikelID, TArtikelTyp_FixedChoice.ID Typ);
 
 		#region Types

@@ -8,33 +8,18 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Shared.ConfigPersistence;
-using IxvoTia.OfficeKit.Logic;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.Wo5.Constants.ClassIDs;
-using IxvoTia.Wo5.GUITools.Classes;
-using Wo;
-using IxvoTia.Wo5.Search.Wrapper;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.Constants;
-using Wo.Remoting.Base4SMP;
 using System.ComponentModel.Design;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using Wo.ObjectModel;
-using IxvoTia.Wo5.Constants.TableNames;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Remoting.Data;
-using SimmoTech.Utils.Extensions;
 using SimmoTech.Utils.Serialization;
-using IxvoTia.OfficeKit.Komponents.Konsts;
-using IxvoTia.Wo5.Constants.ClassIDs.EnumEx;
-using IxvoTia.OfficeKit.Remoting.Documents;
-using IxvoTia.Wo5.Constants.FixedValueChoices;
-using IxvoTia.Wo5.Constants.ObjectIDs;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {
@@ -273,6 +258,16 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 {
                     Preisgruppe = reader.ReadOptimizedInt32();
                 }
+            }
+
+            // Alle Daten gehen über SerializeOwnedData; es gibt keine internen oder geschachtelten Datensätze.
+            public IEnumerable<Memento.Accessor> GetInternalData()
+            {
+                yield break;
+            }
+            public IEnumerable<gnesteddel> GetNestedData()
+            {
+                yield break;
             }
 
             private ClipboardRowData(SerializationInfo info, StreamingContext context)
@@ -528,10 +523,6 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             internal byte[] MWStSearch;
             internal byte[] PreisSearch;
 
-            private const int HasArtikelSearch = 1;
-            private const int HasArtikelSearch_ExtraView = 2;
-            private const int HasEinzelArtikelSearch = 4;
-            private const int HasEinzelArtikelSearch_ExtraView = 8;
             private const int HasKombiArtikelSearch = 16;
             private const int HasKombiArtikelSearch_ExtraView = 32;
             private const int HasEinheitSearch = 64;

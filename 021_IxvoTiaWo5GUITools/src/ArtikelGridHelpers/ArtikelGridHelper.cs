@@ -6,23 +6,17 @@ using System.Linq;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.ComponentModel;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.ADOBinding;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Numerics;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.Wo5.General;
-using IxvoTia.Wo5.GUITools.Extras;
-using IxvoTia.Wo5.GUITools.VorgangDetailCalculationHelpers;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.Wo5.GUITools.Controls;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers

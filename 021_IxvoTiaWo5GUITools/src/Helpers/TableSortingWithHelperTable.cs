@@ -31,7 +31,7 @@ namespace IxvoTia.Wo5.GUITools.Helpers
 
         // Members -- needed to sorted
 
-        private IxvoTia.OfficeKit.Krypton.Toolkit.OKBindingSource _BindingSourceToSort;
+        private IxvoTia.Wo5.GUITools.OKBindingSource _BindingSourceToSort;
 
         private DataTable _TableToSort;
 
@@ -115,7 +115,7 @@ namespace IxvoTia.Wo5.GUITools.Helpers
         /// <summary>
         /// Kennt die Tabelle, auf der sortiert wird. Wenn dieses Objekt nicht gebunden ist und die Helfertabelle existiert, wird sie entfernt.
         /// </summary>
-        public IxvoTia.OfficeKit.Krypton.Toolkit.OKBindingSource BindingSourceToSort
+        public IxvoTia.Wo5.GUITools.OKBindingSource BindingSourceToSort
         {
             get
             {

@@ -1,7 +1,6 @@
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
-using SimmoTech.Errors;
 using System.Data;
 
 namespace IxvoTia.Wo5.Buchhaltung.BankauszugImport {

@@ -5,8 +5,6 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Shared;
-using SimmoTech.Errors;
-using SimmoTech.Utils.Operators;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -6,8 +6,6 @@ using System.Reflection;
 using System.Security.Policy;
 using System.Threading;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.ComponentManager;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.ManagementPages;

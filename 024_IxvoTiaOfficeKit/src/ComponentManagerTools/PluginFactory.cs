@@ -14,7 +14,7 @@ using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Security;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
 #endregion
@@ -151,7 +151,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
                     if (Wo5.GUITools.GUIHelpers.HasUserRight(UserAccessRights.StandardScopes.Administration, UserAccessRights.Right.Delete, true) &&
                         DialogResult.Yes == MessageBox.Show("Programm beenden und neu Einrichten (Erster Start)?",
                                                             "Sicherheits-Rückfrage", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
-                        RestartWithAdminAndArgs(new string[] { "CHANGEINFO", FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID) });
+                        RestartWithAdminAndArgs(new string[] { "CHANGEINFO", Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID) });
                     return null;
 
                 case "#Internal.CallFirstStartHandling":
@@ -235,7 +235,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
                     string[] adminWithPublicArgs = new string[
                         ctorParams.Length + 4];
                     adminWithPublicArgs[0] = "DBADMINISTRATION";
-                    adminWithPublicArgs[1] = FrameworkSecurity.SecurityCodeNumbers.ToString(
+                    adminWithPublicArgs[1] = Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(
                         PrincipalAccess.CurrentIdentity.ComputerUID);
                     adminWithPublicArgs[2] = ctorParams[0].ToString();
                     // The database name is quoted because the arguments are later joined with
@@ -257,7 +257,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
 
                     string[] userManagAdminWithPublicArgs = new string[5];
                     userManagAdminWithPublicArgs[0] = "DBADMINISTRATION";
-                    userManagAdminWithPublicArgs[1] = FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
+                    userManagAdminWithPublicArgs[1] = Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
                     // This produces "KIT.BenutzerVerwaltung.Allgemein+Benutzer" with the quotes
                     // included.
                     userManagAdminWithPublicArgs[2] = string.Format("\"{0}.{1}.{2}\"",
@@ -280,7 +280,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
 
                     string[] mandantAdminWithPublicArgs = new string[5];
                     mandantAdminWithPublicArgs[0] = "DBADMINISTRATION";
-                    mandantAdminWithPublicArgs[1] = FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
+                    mandantAdminWithPublicArgs[1] = Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
                     mandantAdminWithPublicArgs[2] = string.Format("\"{0}.{1}.{2}\"",
                                                                     "KIT",
                                                                     "MandantenVerwaltung",
@@ -300,7 +300,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
 
                     string[] restoreAdminWithPublicArgs = new string[5];
                     restoreAdminWithPublicArgs[0] = "DBADMINISTRATION";
-                    restoreAdminWithPublicArgs[1] = FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
+                    restoreAdminWithPublicArgs[1] = Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID);
                     restoreAdminWithPublicArgs[2] = string.Format("\"{0}.{1}.{2}\"",
                                                                     "KIT",
                                                                     "Backup",
@@ -317,6 +317,12 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
                 #endregion
 
                 #region Internal
+
+                case Plugin.PrintManager.FindCommand:
+                    // A plugin domain asks for a print manager by its display name; the search
+                    // runs here, where all print managers are known.
+                    string printManagerId = Plugin.PrintManager.FindCreationID((string)((object[])CtorParams)[0]);
+                    return printManagerId == null ? null : CreatePlugin(printManagerId, new ParamContainer());
 
                 case "#Internal.BlockConnections":
                     // This forwards the raw parameter array; the command produces no object.

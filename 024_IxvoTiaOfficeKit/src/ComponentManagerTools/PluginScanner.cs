@@ -372,6 +372,20 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
         #endregion
 
         /// <summary>
+        /// The creation ids of all known plugins hosted as one of the given types.
+        /// </summary>
+        internal List<string> GetPluginCreationIds(params Type[] HostTypes)
+        {
+            lock (this.PluginCreationIdToPluginHostInfo)
+            {
+                return this.PluginCreationIdToPluginHostInfo
+                    .Where(kv => HostTypes.Contains(kv.Value.PluginType))
+                    .Select(kv => kv.Key)
+                    .ToList();
+            }
+        }
+
+        /// <summary>
         /// Entries that need no rights are always listed. All others appear only if the user holds
         /// MinimalRight in the given scope. Hosts without menu info are skipped.
         /// </summary>

@@ -1,3 +1,4 @@
+using static IxvoTia.OfficeKit.Managers;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -17,7 +18,6 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Properties;
 using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
@@ -2369,7 +2369,7 @@ namespace IxvoTia.OfficeKit.Logon
 
                 FirstStartTools.TrySolveInavailableDataDbPath(
                         message,
-                        DisplayName, Data.DataBaseTypes.Access, Session.Db.Con,
+                        DisplayName, Data.DataBaseTypes.MSAccess, Session.Db.Con,
                         Session.AuthenticationId, Session.Db.ComputerIdentity,
                         CryptingHelpers.CreateSHAHash(Session.Db.CompanyKey)
                     );
@@ -2441,7 +2441,7 @@ namespace IxvoTia.OfficeKit.Logon
                 
             #endregion
 
-                case Data.DataBaseTypes.Access:
+                case Data.DataBaseTypes.MSAccess:
                     return con; // Access Versionen: kein Pooling möglich
             }
         }

@@ -1,6 +1,6 @@
+using static IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.wuapi;
@@ -190,7 +190,7 @@ namespace IxvoTia.OfficeKit.Logon
         /// </summary>
         internal static bool UserDbNotAvailableForcesFirstStartDialog(string ConnectionString, System.Net.IPAddress[] ServerAdresses = null)
         {
-            bool isClient = DbAccessHelpers.IsClient(DataBaseTypes.UserDb, ConnectionString);
+            bool isClient = DbAccessHelpers.IsClient(DataBaseTypes.SqlServer, ConnectionString);
             int count = -1;
             string sTestText = "";
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(ConnectionString);

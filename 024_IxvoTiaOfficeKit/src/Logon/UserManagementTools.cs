@@ -99,7 +99,7 @@ namespace IxvoTia.OfficeKit.Logon
 				{
 					link.Description = string.Format(
 							"{0} Programm-Daten Ordner: Nur mit Anleitung durch Support!",
-							Wo5Consts.OF_Company);
+							Wo5Consts.Company);
 					link.DisplayMode = ShellLink.LinkDisplayMode.edmNormal;
 					// The icon comes from the running executable, index 0.
 					link.IconPath = Environment.GetCommandLineArgs()[0];
@@ -122,7 +122,7 @@ namespace IxvoTia.OfficeKit.Logon
 				{
 					link.Description = string.Format(
 							"{0} Programm Ordner: Nur mit Anleitung durch Support!",
-							Wo5Consts.OF_Company);
+							Wo5Consts.Company);
 					link.DisplayMode = ShellLink.LinkDisplayMode.edmNormal;
 					link.IconPath = Environment.GetCommandLineArgs()[0];
 					string s = OfficeKitHelpers.GetInstallationBasePath(); 

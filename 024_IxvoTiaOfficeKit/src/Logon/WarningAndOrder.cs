@@ -43,8 +43,8 @@ namespace IxvoTia.OfficeKit.Logon
 
 			AutoScaleDimensions = new System.Drawing.SizeF(96.0F, 96.0F);
 			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-			llblOrder.Text = string.Format(llblOrder.Text, Wo5Consts.OF_Company);
-			textBox1.Text = string.Format(textBox1.Text, Wo5Consts.OF_Company);
+			llblOrder.Text = string.Format(llblOrder.Text, Wo5Consts.Company);
+			textBox1.Text = string.Format(textBox1.Text, Wo5Consts.Company);
 			ResumeLayout(false);
 			// Clicking the logo opens the shop as well.
 			llblOrder.LinkClicked += new LinkLabelLinkClickedEventHandler(Order_LinkClicked);

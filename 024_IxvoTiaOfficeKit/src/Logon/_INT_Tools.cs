@@ -14,7 +14,6 @@ using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.ModificationInfo;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -22,11 +21,7 @@ using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.Wo5.GUITools;
 using System.Security;
-using IxvoTia.OfficeKit.Documentation;
-using IxvoTia.OfficeKit.Globalisation;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.SplashScreen;
-using OF.Constants;
 
 namespace IxvoTia.OfficeKit.Logon
 {
@@ -56,7 +51,7 @@ namespace IxvoTia.OfficeKit.Logon
 			// The defaults are set before the admin check, so the out values are valid even when
 			// false is returned. ComputerIdentity and CompanyKey are fresh 20-byte random arrays.
 			// The dialog may replace CompanyKey.
-			DbType = DataBaseTypes.SqlServerExpress;
+			DbType = DataBaseTypes.SqlServer;
 			ConnectionString = null;
 			ComputerName = Environment.MachineName;
 			ComputerIdentity = CryptingHelpers.CreateRandomArray(20);

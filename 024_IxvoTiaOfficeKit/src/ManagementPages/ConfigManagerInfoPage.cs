@@ -1,5 +1,5 @@
+using static IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.RemoteLoader;
 using System;

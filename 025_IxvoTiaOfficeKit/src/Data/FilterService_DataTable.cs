@@ -7,7 +7,6 @@ using System.Text;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.FixMeBag;
 using IxvoTia.OfficeKit.Framework.Shared;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;

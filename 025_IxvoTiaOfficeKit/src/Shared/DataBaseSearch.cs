@@ -1009,7 +1009,25 @@ namespace IxvoTia.OfficeKit.Shared {
             Edit,
             Delete,
             Ok,
-            Cancel
+            Cancel,
+            /// <summary>
+            /// Suche beendet, ohne etwas zu finden
+            /// </summary>
+            NotFound,
+            /// <summary>
+            /// Keine Suche: nur den Wert des Auslösers formatieren
+            /// </summary>
+            FormatOnly,
+            Search,
+            Refresh,
+            Close,
+            /// <summary>
+            /// Andere Schreibweisen von Ok (Ergebnis übernommen)
+            /// </summary>
+            OK = Ok,
+            Default = Ok,
+            Lookup = Ok,
+            VIEW = Ok
         }
 
         public delegate DataTable GetColumnDescriptionDelegate(FastSerializableDataSet ResultDataSetStructure, out string ColumnName_DisplayName, out string ColumnName_Name, out string ColumnName_Type);
@@ -1651,17 +1669,27 @@ namespace IxvoTia.OfficeKit.Shared {
                 Search,
                 ComboBox,
                 AutoComplete,
-                MultiSelectSearch
+                MultiSelectSearch,
+                /// <summary>
+                /// Andere Schreibweisen: volle Suche und Nachschlagen in einer festen Liste
+                /// </summary>
+                Full = Search,
+                Lookup = ComboBox
             }
             public enum ExtraSelection {
                 None,
-                ButtonSelector
+                ButtonSelector,
+                Radio_Selection = ButtonSelector
             }
             public enum ExtraView {
                 None,
                 Text,
                 RTF,
-                Grid
+                Grid,
+                /// <summary>
+                /// Feste Ansicht der Einkaufs- und Verkaufspreise eines Artikels
+                /// </summary>
+                EK_VK_Fixed
             }
 
             public int PrimaryKey;

@@ -157,7 +157,7 @@ namespace IxvoTia.OfficeKit.Data
 
                     break;
 
-                case DataBaseTypes.SQLServer:
+                case DataBaseTypes.SqlServer:
 
                     List<string[]> sqlServerReplacements = new List<string[]>(SqlServerReplacements);
                     
@@ -209,7 +209,7 @@ namespace IxvoTia.OfficeKit.Data
 
                 // The Replacer stays null here and for unlisted types, so Optimize returns
                 // statements unchanged.
-                case DataBaseTypes.OracleServer:
+                case DataBaseTypes.Oracle:
                     break;
             }
         }

@@ -1,5 +1,4 @@
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Log;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using System;
 using System.Collections.Generic;

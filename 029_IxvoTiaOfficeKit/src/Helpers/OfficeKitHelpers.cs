@@ -385,9 +385,9 @@ namespace IxvoTia.OfficeKit.Helpers
         ///                  ist gültig nur für untergeordneter Ordner und Dateien</param>
         [FrameworkSecurityHelper.KnownStrongNamePermission(
             SecurityAction.LinkDemand,
-            Key = FrameworkSecurityHelper.KnownPublicKeys.RenveNia |
-                FrameworkSecurityHelper.KnownPublicKeys.TelritoJava |
-                FrameworkSecurityHelper.KnownPublicKeys.IxvoTiaOfficeKit)]
+            Key = FrameworkSecurityHelper.KnownPublicKeys.FrameworkKey |
+                FrameworkSecurityHelper.KnownPublicKeys.RequiredComponentsKey |
+                FrameworkSecurityHelper.KnownPublicKeys.ImplementationKey)]
         public static void AddDirectorySecurity(string dirPath, FileSystemRights rights, AccessControlType controlType, WellKnownSidType sidType, PropagationFlags propagation = PropagationFlags.InheritOnly)
         {
             SecurityIdentifier sid = new SecurityIdentifier(sidType, null);
@@ -546,16 +546,16 @@ namespace IxvoTia.OfficeKit.Helpers
             // write its destination and the rename to .old finds a free name.
             if (Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Exists(NewFilePath))
             {
-                Feedback.SendMessage("Lösche Datei: " + NewFilePath, Remoting.Models.KitMessageType.Doing);
+                Feedback.SendMessage("Lösche Datei: " + NewFilePath, KitMessageType.Doing);
                 Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Delete(NewFilePath);
-                Feedback.SendMessage("Datei gelöscht: " + NewFilePath, Remoting.Models.KitMessageType.Done);
+                Feedback.SendMessage("Datei gelöscht: " + NewFilePath, KitMessageType.Done);
 
             }
             if (Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Exists(OrigFilePath))
             {
-                Feedback.SendMessage("Lösche Datei: " + OrigFilePath, Remoting.Models.KitMessageType.Doing);
+                Feedback.SendMessage("Lösche Datei: " + OrigFilePath, KitMessageType.Doing);
                 Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Delete(OrigFilePath);
-                Feedback.SendMessage("Datei gelöscht: " + OrigFilePath, Remoting.Models.KitMessageType.Done);
+                Feedback.SendMessage("Datei gelöscht: " + OrigFilePath, KitMessageType.Done);
             }
 
 
@@ -566,50 +566,50 @@ namespace IxvoTia.OfficeKit.Helpers
 
             if (!Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Exists(PSI.FileName))
             {
-                Feedback.SendMessage("JetComp.exe existiert nicht im erwarteten Pfad: " + PSI.FileName, Remoting.Models.KitMessageType.Error);
+                Feedback.SendMessage("JetComp.exe existiert nicht im erwarteten Pfad: " + PSI.FileName, KitMessageType.Error);
                 return false;
             }
             PSI.Arguments = $"-src: \"{FilePath}\" -dest: \"{NewFilePath}\"";
 
             try
             {
-                Feedback.SendMessage("JetComp ausführen... ", Remoting.Models.KitMessageType.Doing);
+                Feedback.SendMessage("JetComp ausführen... ", KitMessageType.Doing);
                 ImpersonatedIOExtensions.InvokeAs<Impersonator>(() =>
                 {
                     // WaitForExit makes sure JetComp has finished writing the .new file before the
                     // files are swapped.
                     System.Diagnostics.Process.Start(PSI).WaitForExit();
                 });
-                Feedback.SendMessage("JetComp wurde ausführt", Remoting.Models.KitMessageType.Done);
+                Feedback.SendMessage("JetComp wurde ausführt", KitMessageType.Done);
 
-                Feedback.SendMessage("Dateien aus Temp- ins Arbeitsverzeichnis verschieben...", Remoting.Models.KitMessageType.Doing);
+                Feedback.SendMessage("Dateien aus Temp- ins Arbeitsverzeichnis verschieben...", KitMessageType.Doing);
                 // The order matters. The original is moved aside to .old before the compacted .new
                 // takes its name, and .old is deleted only after rights are set. Passing true
                 // makes a failed rename throw into the catch below, so no half-swapped state
                 // counts as success.
                 OfficeKitHelpers<Impersonator>.Rename(FilePath, OrigFilePath, true);
                 OfficeKitHelpers<Impersonator>.Rename(NewFilePath, FilePath, true);
-                Feedback.SendMessage("Dateien aus Temp- ins Arbeitsverzeichnis verschoben.", Remoting.Models.KitMessageType.Done);
+                Feedback.SendMessage("Dateien aus Temp- ins Arbeitsverzeichnis verschoben.", KitMessageType.Done);
 
-                Feedback.SendMessage("Dateirechte setzen: " + FilePath, Remoting.Models.KitMessageType.Doing);
+                Feedback.SendMessage("Dateirechte setzen: " + FilePath, KitMessageType.Doing);
                 OfficeKitHelpers<Impersonator>.SetFileNormal(FilePath);
                 // This uses the WorldSid overload, so everyone gets Modify on the repaired file.
                 OfficeKitHelpers<Impersonator>.AddFileSecurity(FilePath, FileSystemRights.Modify, System.Security.AccessControl.AccessControlType.Allow);
-                Feedback.SendMessage("Dateirechte gesetzt: " + FilePath, Remoting.Models.KitMessageType.Done);
+                Feedback.SendMessage("Dateirechte gesetzt: " + FilePath, KitMessageType.Done);
 
                 if (Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Exists(OrigFilePath))
                 {
-                    Feedback.SendMessage("Lösche Datei: " + OrigFilePath, Remoting.Models.KitMessageType.Doing);
+                    Feedback.SendMessage("Lösche Datei: " + OrigFilePath, KitMessageType.Doing);
                     Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Delete(OrigFilePath);
-                    Feedback.SendMessage("Datei gelöscht: " + OrigFilePath, Remoting.Models.KitMessageType.Done);
+                    Feedback.SendMessage("Datei gelöscht: " + OrigFilePath, KitMessageType.Done);
                     
                 }
 
                 if (Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Exists(LockFilePath))
                 {
-                    Feedback.SendMessage("Lösche Datei: " + LockFilePath, Remoting.Models.KitMessageType.Doing);
+                    Feedback.SendMessage("Lösche Datei: " + LockFilePath, KitMessageType.Doing);
                     Remoting.Helpers.ImpersonatedIO.File<Impersonator>.Delete(LockFilePath);
-                    Feedback.SendMessage("Datei gelöscht: " + LockFilePath, Remoting.Models.KitMessageType.Done);
+                    Feedback.SendMessage("Datei gelöscht: " + LockFilePath, KitMessageType.Done);
                 }
             }
             catch (Exception ex)
@@ -617,7 +617,7 @@ namespace IxvoTia.OfficeKit.Helpers
                 // Any failure in the run, swap or rights step is logged together with the feedback
                 // messages collected so far, and the method reports false instead of throwing.
                 ErrorHandler.WriteMessageFileToLog("RepairDatabase_With_JetComp.err", Feedback.GetMessageLog() + Environment.NewLine + ErrorHandler.GetDebugInfo(ex));
-                Feedback.SendMessage(ErrorHandler.GetErrorMessages(ex), Remoting.Models.KitMessageType.Error);
+                Feedback.SendMessage(ErrorHandler.GetErrorMessages(ex), KitMessageType.Error);
                 return false;
             }
             return true;

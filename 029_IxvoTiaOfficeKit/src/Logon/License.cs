@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 using SimmoTech.Utils.Serialization;
 

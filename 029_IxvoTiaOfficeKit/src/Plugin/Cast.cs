@@ -1,4 +1,4 @@
-using DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.LifetimeServices;

@@ -13,7 +13,7 @@ using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.OfficeKit.Plugin

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Log;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -95,7 +94,7 @@ namespace IxvoTia.OfficeKit.Plugin
         public enum GlobalSetting
         {
             [SettingsTypeAttribute(typeof(SettingsRefreshMode))]
-            [System.ComponentModel.DefaultValue(SettingsRefreshMode.LazyNetworkPublish)]
+            [System.ComponentModel.DefaultValue(SettingsManager.SettingsRefreshMode.LazyNetworkPublish)]
             SettingsRefreshMode = 1 | (4 << 6),
             [SettingsTypeAttribute(typeof(bool))]
             [System.ComponentModel.DefaultValue(true)]

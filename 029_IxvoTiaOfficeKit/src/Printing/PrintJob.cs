@@ -582,6 +582,18 @@ namespace IxvoTia.OfficeKit.Printing
 
 #endregion
 
+        #region ISerializationDataNesting Members
+        // Alle Daten gehen über SerializeOwnedData; es gibt keine internen oder geschachtelten Datensätze.
+        public IEnumerable<Memento.Memento.Accessor> GetInternalData()
+        {
+            yield break;
+        }
+        public IEnumerable<gnesteddel> GetNestedData()
+        {
+            yield break;
+        }
+        #endregion
+
         #region Serialization MetaData
         /// <summary>
         /// Specifies if any ownershop-data is stored. (Serialization related)

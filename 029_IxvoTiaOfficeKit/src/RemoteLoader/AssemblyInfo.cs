@@ -309,5 +309,17 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             if (sc[HasPluginInfo])
                 _PluginInfo = reader.ReadList<PluginHostInfo>();
         }
+
+        #region ISerializationDataNesting Members
+        // Alle Daten gehen über SerializeOwnedData; es gibt keine internen oder geschachtelten Datensätze.
+        public IEnumerable<Memento.Memento.Accessor> GetInternalData()
+        {
+            yield break;
+        }
+        public IEnumerable<gnesteddel> GetNestedData()
+        {
+            yield break;
+        }
+        #endregion
     }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.Remoting;
 using System.Security;
 using System.Security.Permissions;
-using IxvoTia.OfficeKit.IO;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;

@@ -3,7 +3,6 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Loaders;
 using IxvoTia.OfficeKit.Security;
-using OFCore;
 using SimmoTech.Utils.Serialization;
 using System;
 using System.Collections.Generic;

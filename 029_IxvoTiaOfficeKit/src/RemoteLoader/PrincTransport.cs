@@ -3,7 +3,7 @@ using System.Runtime.Remoting.Contexts;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Services;
 using System.Security.Principal;
-using IxvoTia.OfficeKit.Logon.PrincipalAccess;
+using static IxvoTia.OfficeKit.Logon.PrincipalAccess;
 
 namespace IxvoTia.OfficeKit.RemoteLoader
 {

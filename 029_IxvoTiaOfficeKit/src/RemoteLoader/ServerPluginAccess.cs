@@ -1,9 +1,6 @@
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.ServerInterfaces;
-using IxvoTia.OfficeKit.Remoting.Proxies.Extenders;
-using IxvoTia.OfficeKit.WebServices;
 using System;
 using System.Collections;
 using System.Collections.Generic;

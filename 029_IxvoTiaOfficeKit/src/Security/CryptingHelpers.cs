@@ -76,7 +76,7 @@ namespace IxvoTia.OfficeKit.Security
 			return CreateSHAHash(Encoding.Unicode.GetBytes(Source), Salt);
 		}
 
-		public static byte[] CreateSHAHash(string Source)
+		public static byte[] CreateSHAHash(this string Source)
 		{
 			return CreateSHAHash(Encoding.Unicode.GetBytes(Source));
 		}
@@ -96,7 +96,7 @@ namespace IxvoTia.OfficeKit.Security
 			return CreateSHAHash(AddSalt(Source, Salt));
 		}
 
-		public static byte[] CreateSHAHash(byte[] Source)
+		public static byte[] CreateSHAHash(this byte[] Source)
 		{
 			try
 			{
@@ -236,7 +236,7 @@ namespace IxvoTia.OfficeKit.Security
 			return null;
 		}
 
-		public static bool ByteArraysEqual(byte[] p1, byte[] p2)
+		public static bool ByteArraysEqual(this byte[] p1, byte[] p2)
 		{
 			if (p1 == null)
 			{

@@ -2,7 +2,6 @@ namespace IxvoTia.OfficeKit.Security
 {
     using System.Security;
     using System.Security.Cryptography;
-    using IxvoTia.OfficeKit.Extension;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -33,7 +32,7 @@ namespace IxvoTia.OfficeKit.Security
         /// </summary>
         public static readonly KnownPublicKeys[] CurrentVersionKeys = new KnownPublicKeys[] { KnownPublicKeys.OKDUS1_FrameworkKey, KnownPublicKeys.OKDUS1_RequiredComponentsKey, KnownPublicKeys.DUS1_ImplementationKey, KnownPublicKeys.VersionDUS1 };
 
-        public static StrongName GetStrongName(Assembly Assembly, out AssemblyName AN)
+        public static StrongName GetStrongName(this Assembly Assembly, out AssemblyName AN)
         {
             // The name is filled in even when no strong name is found.
             AN = Assembly.GetName();
@@ -231,7 +230,7 @@ namespace IxvoTia.OfficeKit.Security
             return IdentifyPublicKey(StrongName) != KnownPublicKeys.Unknown;
         }
 
-        public static bool IsKnownKey(byte[] PublicKey)
+        public static bool IsKnownKey(this byte[] PublicKey)
         {
             return IdentifyPublicKey(new StrongNamePublicKeyBlob(PublicKey).ToString()) != KnownPublicKeys.Unknown;
         }
@@ -241,7 +240,7 @@ namespace IxvoTia.OfficeKit.Security
             return IdentifyPublicKey(StrongName) != KnownPublicKeys.Unknown;
         }
 
-        public static bool IsSaveKey(byte[] PublicKey)
+        public static bool IsSaveKey(this byte[] PublicKey)
         {
             // Null returns false here instead of reaching the blob constructor, which rejects
             // null.

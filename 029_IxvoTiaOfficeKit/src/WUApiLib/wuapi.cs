@@ -99,6 +99,46 @@ namespace WUApiLib
 
 
 	/// <summary>
+	/// The categories of an update; enumerable through _NewEnum (DispId -4). Item is the default
+	/// member (the indexer). The members stand in type-library order: Item, _NewEnum, Count.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "3A56BFB8-576C-43F7-9335-FE4838FD7E37")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface ICategoryCollection : global::System.Collections.IEnumerable
+	{
+		[global::System.Runtime.InteropServices.DispIdAttribute(0)]
+		ICategory this[int index]
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+			get;
+		}
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(-4)]
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(
+		 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		[return:
+		 global::System.Runtime.InteropServices.MarshalAs(
+		 global::System.Runtime.InteropServices.UnmanagedType.CustomMarshaler,
+		 MarshalTypeRef = typeof(global::System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler))]
+		new global::System.Collections.IEnumerator GetEnumerator();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743809)]
+		int Count
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			get;
+		}
+	}
+
+
+	/// <summary>
 	/// Title has DispId 0 and is the default member; DispIds must match the type library or
 	/// late-bound calls reach the wrong member.
 	/// </summary>

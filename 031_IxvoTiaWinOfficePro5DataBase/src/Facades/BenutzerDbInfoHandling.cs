@@ -117,10 +117,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 				FastSerializableDataSet ds;
 				OfficeKit.Plugin.DbManager PlugIn = Loader.GetLocalLoader().CreatePluginInstance(
 													"KIT.DataBaseManager.Default",
-													DataBaseTypes.MSSqlServer,
+													DataBaseTypes.SqlServer,
 													ConStr) as DbManager;
 
-				using (IDbAccessHelpers dah = DbAccessHelpers.New("UDbRegJobs", ConStr, DataBaseTypes.MSSqlServer))
+				using (IDbAccessHelpers dah = DbAccessHelpers.New("UDbRegJobs", ConStr, DataBaseTypes.SqlServer))
 				{
 					using (DbManager.ISession s = DbManager.CreateSession(
 						PlugIn, "grid://localhost/Tools/KIT_DbAdminTools/KIT.BenutzerVerwaltung_Mandanten.Allgemein", Sorting.SORT.Empty))
@@ -189,7 +189,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			false, true);
 
 					FastSerializableDataSet fds = ds;
-					DataBaseTypes dbt = DataBaseTypes.MSSqlServer;
+					DataBaseTypes dbt = DataBaseTypes.SqlServer;
 					string mn = item.Name;
 					string md = item.AnzeigeName;
 					// A missing licence id is stored as the 16 bytes of Guid.Empty, never as null.

@@ -1,4 +1,4 @@
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Facades

@@ -1,4 +1,5 @@
 #region Using directives
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -11,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
+using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Providers;
 using IxvoTia.OfficeKit.DataBase;

@@ -18,7 +18,6 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
     using System.Resources;
     using System.Runtime.Serialization;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Krypton.Toolkit.Themes;
     using IxvoTia.OfficeKit.Plugin.SettingsManager;
     using Wo5.Constants;
     using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
@@ -98,7 +97,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                             // A run counts as single-seat when chosen so, when no server is given,
                             // or when the server is LocalDB; this decides whether a network share
                             // and firewall rules are made.
-                            bool IsEinzelplatz = rslt.InstallType == FirstStartInstallType.Einzelplatz || rslt.Server2Use == null || MSSqlServer.IsLocalDb(rslt.Server2Use);
+                            bool IsEinzelplatz = rslt.InstallType == InstallType.Einzelplatz || rslt.Server2Use == null || MSSqlServer.IsLocalDb(rslt.Server2Use);
                             switch(rslt.FirstStartType)
                             {
                                 case FirstStartType.DbAnbinden:
@@ -108,14 +107,14 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                                     // must the local firewall be opened.
                                     if (rslt.FirstStartType == FirstStartType.DbAnbinden)
                                         FirewallIfLocalFile = !string.IsNullOrEmpty(rslt.ConnectionString) && rslt.Server2Use != null && rslt.Server2Use.ToUpper().Contains(Environment.MachineName.ToUpper());
-                                    Callbacks.DbType = DataBaseTypes.mdbSqlServer;
+                                    Callbacks.DbType = DataBaseTypes.SqlServer;
                                     Callbacks.ConnectionString = result.BenutzerDbConnectionString = !string.IsNullOrEmpty(rslt.ConnectionString) ? rslt.ConnectionString : result.CreateConStrForBenutzerDb(feedback, rslt);
                                     Callbacks.CompanyKey = rslt.CompanyKey;
                                     Callbacks.LicenseBytes = rslt.MainLicense.SerializeToBuffer();
 
                                     // The helper is disposed in finally even when reading the
                                     // shared folder throws.
-                                    var cs = DbAccessHelpers.New("gtCmnShare", result.BenutzerDbConnectionString, DataBaseTypes.mdbSqlServer);
+                                    var cs = DbAccessHelpers.New("gtCmnShare", result.BenutzerDbConnectionString, DataBaseTypes.SqlServer);
                                     string sharepath;
                                     try
                                     {
@@ -167,7 +166,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                                                                                                                : MSSqlServer.GetConnectionString(Type, Server, rslt.DataBaseName, ActLogon, false, true);
 
                                         feedback.SendMessage("DatenbankManager bereitstellen");
-                                        var DbManager = IxvoTia.OfficeKit.RemoteLoader.Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", DataBaseTypes.mdbSqlServer, BenutzerDbConnStr) as DbManager;
+                                        var DbManager = IxvoTia.OfficeKit.RemoteLoader.Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", DataBaseTypes.SqlServer, BenutzerDbConnStr) as DbManager;
                                         feedback.SendMessage("DatenbankManager verfügbar", KitMessageType.Notification);
 
                                         DbBackupFacade.PCS = PCS;
@@ -189,7 +188,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                                         }
 
                                         Callbacks.ConnectionString = BenutzerDbConnStr;
-                                        Callbacks.DbType = DataBaseTypes.mdbSqlServer;
+                                        Callbacks.DbType = DataBaseTypes.SqlServer;
                                         Callbacks.CompanyKey = rslt.CompanyKey;
                                         Callbacks.LicenseBytes = rslt.MainLicense.SerializeToBuffer();
                                         break;
@@ -437,13 +436,13 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             Feedback.SendMessage("Anmeldedatenbank erzeugen." + ActType.ToString());
 
             // UseAccessDb was set to false just above, so SQL Server is always chosen here.
-            string Res = UserRequestHandlers.CreateNewUserDB(Feedback, Path.GetDirectoryName(DbFile), info.DataBaseName, DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.Access : DataBaseTypes.mdbSqlServer, "", CommonShare, CompanyKey, UndoActions);
+            string Res = UserRequestHandlers.CreateNewUserDB(Feedback, Path.GetDirectoryName(DbFile), info.DataBaseName, DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer, "", CommonShare, CompanyKey, UndoActions);
             if (Res == null)
                 return false;
             Feedback.SendMessage("Anmeldedatenbank erzeugt.", KitMessageType.Notification);
 
             session.BenutzerDbConnectionString = Res;
-            session.BenutzerDbType = DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.Access : DataBaseTypes.mdbSqlServer;
+            session.BenutzerDbType = DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer;
 
             return true;
         }
@@ -466,7 +465,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             Feedback.SendMessage("Anmeldedatenbank befüllen.");
 
             string Res = MSSqlServer.GetConnectionString(DbServerSelectionInfo.SqlServerType, DbServerSelectionInfo.SqlServerName, info.DataBaseName, DbServerSelectionInfo.SqlCredential, false, true);
-            UserRequestHandlers.CreateNewUserDbStructure(Feedback, Res, DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.Access : DataBaseTypes.mdbSqlServer, CommonShare, CompanyKey);
+            UserRequestHandlers.CreateNewUserDbStructure(Feedback, Res, DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer, CommonShare, CompanyKey);
             // The structure is made before this null check, so the check only guards the values
             // stored afterwards.
             if (Res == null)
@@ -474,7 +473,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             Feedback.SendMessage("Anmeldedatenbank befüllen.", KitMessageType.Notification);
 
             session.BenutzerDbConnectionString = Res;
-            session.BenutzerDbType = DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.Access : DataBaseTypes.mdbSqlServer;
+            session.BenutzerDbType = DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer;
 
             return true;
         }
@@ -497,11 +496,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             sRes = MSSqlServer.GetConnectionString(srvType, Server, info.DataBaseName, Logon, false, true);
 
             session.BenutzerDbConnectionString = sRes;
-            session.BenutzerDbType = DataBaseTypes.mdbSqlServer;
+            session.BenutzerDbType = DataBaseTypes.SqlServer;
 
             if (DoStructureCheck)
             {
-                using (var helper = DbAccessHelpers.New("", sRes, DataBaseTypes.mdbSqlServer))
+                using (var helper = DbAccessHelpers.New("", sRes, DataBaseTypes.SqlServer))
                 {
                     if (Feedback != null)
                         helper.Message += Feedback.SendMessageHandler;

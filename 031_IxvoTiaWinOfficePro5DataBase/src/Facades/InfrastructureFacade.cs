@@ -5,7 +5,7 @@ using System.Text;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.Startup.HandleRestart;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
@@ -404,7 +404,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 // both write through identical credentials.
                 var connectionString = MSSqlServer.GetConnectionString(benutzerDb.ServerType, benutzerDb.Server, benutzerDb.DbName, OfficeKit.DataBase.Maintenance.DbServerSelectionInfo.SqlCredential, false, true);
 
-                using (IDbAccessHelpers helper = DbAccessHelpers.New("BckpSetShare", connectionString, DataBaseTypes.eCore))
+                using (IDbAccessHelpers helper = DbAccessHelpers.New("BckpSetShare", connectionString, DataBaseTypes.SqlServer))
                 {
                     OfficeKit.DataBase.Maintenance.DataBaseWinOffice5.SetSharedFolder(helper, null, benutzerDb.SharedFolder);
                 }
@@ -1079,7 +1079,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 {
                     var connectionString = MSSqlServer.GetConnectionString(current.ServerType, current.Server, current.DbName, OfficeKit.DataBase.Maintenance.DbServerSelectionInfo.SqlCredential, false, true);
 
-                    using (IDbAccessHelpers helper = DbAccessHelpers.New("BckpSetShare", connectionString, DataBaseTypes.eCore))
+                    using (IDbAccessHelpers helper = DbAccessHelpers.New("BckpSetShare", connectionString, DataBaseTypes.SqlServer))
                     {
                         OfficeKit.DataBase.Maintenance.DataBaseWinOffice5.SetSharedFolder(helper, null, SharedFolder);
                     }

@@ -1,10 +1,11 @@
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using System;
 using System.Data;
 using OF.GUITools.Tools;
 using SimmoTech.Utils.Data;
 
 using IxvoTia.OfficeKit.Remoting.Helpers;
-using static IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
+using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using kk = IxvoTia.OfficeKit.Helpers;
 using System.Text;
 using System.Linq;

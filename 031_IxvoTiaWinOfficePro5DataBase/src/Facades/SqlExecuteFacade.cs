@@ -2,7 +2,7 @@ using System.Data.SqlClient;
 using System;
 using System.Linq;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Text.RegularExpressions;
 using IxvoTia.OfficeKit.ErrorHandling;
 

@@ -113,7 +113,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
             // Ignores the DbType argument (that one goes to UserDbType) and takes the server kind
             // from the global selection instead.
             DataBaseType = OfficeKit.DataBase.Maintenance.DbServerSelectionInfo.UseAccessDb ?
-                                OfficeKit.Data.DataBaseTypes.Access : OfficeKit.Data.DataBaseTypes.SqlServer;
+                                OfficeKit.Data.DataBaseTypes.MSAccess : OfficeKit.Data.DataBaseTypes.SqlServer;
             // Command-line argument 6 is an optional weekday name or number. If it is missing or
             // cannot be parsed, Offset stays at -1, which means run on every day. A failed
             // TryParse sets its out value to default, Sunday, and not to -1.

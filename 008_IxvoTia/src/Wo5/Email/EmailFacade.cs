@@ -8,7 +8,6 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Net.Mail;
 using System.Diagnostics;
-using SimmoTech.Utils;
 using SimmoTech.Utils.Serialization;
 using SimmoTech.Utils.Data;
 using Microsoft.Identity.Client;

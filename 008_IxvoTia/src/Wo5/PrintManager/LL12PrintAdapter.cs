@@ -21,7 +21,6 @@ using IxvoTia.Wo5.PrintManager.LocalizedStrings;
 using IxvoTia.Wo5.PrintMAnager.LocalizedStrings;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
-using SimmoTechNetInterface;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Forms;
-using SimmoTech.Utils;
-using SimmoTech.Utils.Exceptions;
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit.DBTyping.Database;
 using IxvoTia.OfficeKit.DBTyping.DataTypes;

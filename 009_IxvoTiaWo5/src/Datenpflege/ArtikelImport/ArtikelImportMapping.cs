@@ -6,7 +6,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.InfoElement;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Shared.Text;
-using SimmoTech.Windows.Forms;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Datenpflege.ArtikelImport

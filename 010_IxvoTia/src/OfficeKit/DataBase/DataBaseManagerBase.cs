@@ -11,7 +11,6 @@ using System.Diagnostics;
 using System.Linq;
 
 
-using SimmoTech.Utils;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
 
@@ -643,7 +642,8 @@ namespace IxvoTia.OfficeKit.DataBase
                 UserWriteWins,
                 AskForChangedFieldsOnly,
                 AskForChangedRowsOnly,
-                AskForAllRowsWithStateChange
+                AskForAllRowsWithStateChange,
+                AbortSynchronisationAndThrowException
             }
 
             public enum RelationTypes

@@ -28,7 +28,6 @@ using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.RegularExpression;
 using IxvoTia.Wo5.Constants;
 
-using VersionCompareResult=IxvoTia.OfficeKit.Plugin.ConfigDeploymentManager.VersionCompareResult;
 
 namespace IxvoTia.Wo5.ConfigurationManager
 {
@@ -461,22 +460,22 @@ namespace IxvoTia.Wo5.ConfigurationManager
                     CompareResult = CompareConfigVersion(newestConfigVersion, ConfigVersion);
                     switch (CompareResult)
                     {
-                        case VersionCompareResult.MajorVersionDownGrade:
-                        case VersionCompareResult.MinorVersionDownGrade:
+                        case VersionCompareResult.MajorVersionDowngrade:
+                        case VersionCompareResult.MinorVersionDowngrade:
                             throw new Exception("Es können keine neuen Packs erzeugt werden. Daten stammen von neuerer Assembly als der benutzen: " + assembly.FullName + " (" + newestConfigAccessString + ", Version: " + newestConfigVersion + ")");
 
-                        case VersionCompareResult.BuildVersionDownGrade:
-                        case VersionCompareResult.Equal:
-                        case VersionCompareResult.BuildVersionUpGrade:
+                        case VersionCompareResult.BuildVersionDowngrade:
+                        case VersionCompareResult.VersionsIdentical:
+                        case VersionCompareResult.BuildVersionUpgrade:
                             break;
 
-                        case VersionCompareResult.MinorVersionUpGrade:
+                        case VersionCompareResult.MinorVersionUpgrade:
                             if (MessageBox.Show(string.Format("Die Assembly {1} hat eine höhere Minor-Versionsnummer als die neueste zu verpackende Konfiguration.{0}Soll trotzdem verpackt werden?", Environment.NewLine, assembly.FullName), "Minor Version Upgrade!", MessageBoxButtons.OKCancel) != DialogResult.OK)
                                 throw new Exception("Unwanted Version Minor Upgrade! " + newestConfigAccessString + " (Version " + newestConfigVersion + ")");
                             newestConfigVersion = new System.Version(newestConfigVersion.Major, newestConfigVersion.Minor, 0);
                             break;
 
-                        case VersionCompareResult.MajorVersionUpGrade:
+                        case VersionCompareResult.MajorVersionUpgrade:
                             if (MessageBox.Show(string.Format("Die Assembly {1} hat eine höhere Major-Versionsnummer als die neueste zu verpackende Konfiguration.{0}Soll trotzdem verpackt werden?", Environment.NewLine, assembly.FullName), "Major Version Upgrade!", MessageBoxButtons.OKCancel) != DialogResult.OK)
                                 throw new Exception("Unwanted Version Major Upgrade!" + newestConfigAccessString + " (Version " + newestConfigVersion + ")");
                             newestConfigVersion = new System.Version(newestConfigVersion.Major, newestConfigVersion.Minor, 0);
@@ -616,22 +615,22 @@ namespace IxvoTia.Wo5.ConfigurationManager
 
                         switch (CompareConfigVersion(KnownConfigs, ConfigAccessString, ConfigVersion, out ConfigVersions))
                         {
-                            case VersionCompareResult.MajorVersionDownGrade:
+                            case VersionCompareResult.MajorVersionDowngrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> ignore: MajorVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                 break;
 
-                            case VersionCompareResult.MinorVersionDownGrade:
+                            case VersionCompareResult.MinorVersionDowngrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> ignore: MinorVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                 break;
 
-                            case VersionCompareResult.BuildVersionDownGrade:
+                            case VersionCompareResult.BuildVersionDowngrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> ignore: BuildVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                 break;
 
-                            case VersionCompareResult.BuildVersionUpGrade:
+                            case VersionCompareResult.BuildVersionUpgrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> BuildVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                 InitMessages.SendMessage(String.Format("Build Upgrade: {0}", ConfigAccessString));
@@ -644,7 +643,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                                 }
                                 break;
 
-                            case VersionCompareResult.MinorVersionUpGrade:
+                            case VersionCompareResult.MinorVersionUpgrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> MinorVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                 InitMessages.SendMessage(String.Format("Minor Upgrade: {0}", ConfigAccessString));
@@ -657,7 +656,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                                 }
                                 break;
 
-                            case VersionCompareResult.MajorVersionUpGrade:
+                            case VersionCompareResult.MajorVersionUpgrade:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> MajorVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                 InitMessages.SendMessage(String.Format("Major Upgrade: {0}", ConfigAccessString));
@@ -665,7 +664,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                                 CopyToNewVersion(ConfigVersions[0], Pack.DataArrays[i], ConfigVersion);
                                 break;
 
-                            case VersionCompareResult.Unknown:
+                            case VersionCompareResult.NoVersionAvailable:
                                 if (Loader.PublicTrace.TraceVerbose)
                                     Trace.WriteLine(string.Format("RefreshDefaultConfig: -> ADD for {0}", ConfigAccessString), "ConfigManager");
                                 InitMessages.SendMessage(String.Format("Registrieren für Hinzufügen: {0}", ConfigAccessString));
@@ -689,36 +688,36 @@ namespace IxvoTia.Wo5.ConfigurationManager
 
                             switch (CompareConfigVersion(KnownConfigs, ConfigAccessString, ConfigVersion, out ConfigVersions))
                             {
-                                case VersionCompareResult.MajorVersionDownGrade:
+                                case VersionCompareResult.MajorVersionDowngrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> ignore: MajorVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                     break;
 
-                                case VersionCompareResult.MinorVersionDownGrade:
+                                case VersionCompareResult.MinorVersionDowngrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> ignore: MinorVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                     break;
 
-                                case VersionCompareResult.BuildVersionDownGrade:
+                                case VersionCompareResult.BuildVersionDowngrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> ignore: BuildVersionDownGrade for {0}", ConfigAccessString), "ConfigManager");
                                     break;
 
-                                case VersionCompareResult.BuildVersionUpGrade:
+                                case VersionCompareResult.BuildVersionUpgrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> BuildVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                     InitMessages.SendMessage(String.Format("Build Upgrage: {0}", ConfigAccessString));
                                     UpdateToNewVersion(ConfigVersions, ConfigVersion.Minor, ConfigVersion.Build);
                                     break;
 
-                                case VersionCompareResult.MinorVersionUpGrade:
+                                case VersionCompareResult.MinorVersionUpgrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> MinorVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                     InitMessages.SendMessage(String.Format("Minor Upgrage: {0}", ConfigAccessString));
                                     UpdateToNewVersion(ConfigVersions, ConfigVersion.Minor, ConfigVersion.Build);
                                     break;
 
-                                case VersionCompareResult.MajorVersionUpGrade:
+                                case VersionCompareResult.MajorVersionUpgrade:
                                     if (Loader.PublicTrace.TraceVerbose)
                                         Trace.WriteLine(string.Format("RefreshOptionalConfig: -> MajorVersionUpGrade for {0}", ConfigAccessString), "ConfigManager");
                                     InitMessages.SendMessage(String.Format("Major Upgrage: {0}", ConfigAccessString));
@@ -726,7 +725,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                                     CopyToNewVersion(ConfigVersions, ConfigVersion);
                                     continue;
 
-                                case VersionCompareResult.Unknown:
+                                case VersionCompareResult.NoVersionAvailable:
                                     copyToNewMajorVersionInfo.Add(ConfigAccessString, ConfigVersion);
                                     continue;
                             }

@@ -54,12 +54,12 @@ namespace IxvoTia.Wo5.GUITools.Controls.OKMaskSearch
         /// der Inhalt der Methode darf nicht mit dem Code-Editor geändert werden.
         /// </summary>
         private void InitializeComponent() {
-			this.OkButton = new IxvoTia.OfficeKit.Krypton.Toolkit.OKButton();
+			this.OkButton = new IxvoTia.Wo5.GUITools.OKButton();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
-			this.Lieferant = new IxvoTia.OfficeKit.Krypton.Toolkit.OKRadioButton();
-			this.Vertreter = new IxvoTia.OfficeKit.Krypton.Toolkit.OKRadioButton();
-			this.Kunde = new IxvoTia.OfficeKit.Krypton.Toolkit.OKRadioButton();
-			this.cancelButton = new IxvoTia.OfficeKit.Krypton.Toolkit.OKButton();
+			this.Lieferant = new IxvoTia.Wo5.GUITools.OKRadioButton();
+			this.Vertreter = new IxvoTia.Wo5.GUITools.OKRadioButton();
+			this.Kunde = new IxvoTia.Wo5.GUITools.OKRadioButton();
+			this.cancelButton = new IxvoTia.Wo5.GUITools.OKButton();
 			this.groupBox1.SuspendLayout();
 			this.SuspendLayout();
 			// 

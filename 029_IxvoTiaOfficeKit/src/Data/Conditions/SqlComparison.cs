@@ -1,7 +1,6 @@
 namespace IxvoTia.OfficeKit.Data.Conditions
 {
     using System;
-    using IxvoTia.OfficeKit.Data.Conditions.Tools;
 
     /// <summary>
     /// A comparison whose two sides share one type.

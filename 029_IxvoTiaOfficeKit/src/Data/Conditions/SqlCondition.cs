@@ -4,7 +4,6 @@ namespace IxvoTia.OfficeKit.Data.Conditions
     using System.Diagnostics.CodeAnalysis;
     using Newtonsoft.Json;
     using IxvoTia.OfficeKit.Helpers;
-    using IxvoTia.OfficeKit.Data.Conditions.Tools;
     using IxvoTia.OfficeKit.Remoting.Caching;
 
 

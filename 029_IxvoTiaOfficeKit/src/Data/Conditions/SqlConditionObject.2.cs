@@ -6,7 +6,6 @@ namespace IxvoTia.OfficeKit.Data.Conditions
     using Newtonsoft.Json;
     using IxvoTia.OfficeKit.Helpers;
     using IxvoTia.OfficeKit.Data.Conditions.Objects;
-    using IxvoTia.OfficeKit.Data.Conditions.Tools;
 
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace IxvoTia.OfficeKit.Data.Conditions
 {
     using System;
-    using IxvoTia.OfficeKit.Data.Conditions.Tools;
 
     /// <summary>
     /// Arithmetic on two operands of one numeric type, yielding that type: int with int gives int.

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.Logon;
 using System;
-using IxvoTia.OfficeKit.Version;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -23,7 +23,7 @@ using IxvoTia.Wo5.DataBase.Classes.DataBaseTableDefinition;
 using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 

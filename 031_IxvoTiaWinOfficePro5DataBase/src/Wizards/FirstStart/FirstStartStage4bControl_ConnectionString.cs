@@ -121,7 +121,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                 // Only the connection string is tested, not the four fields; listing the tables
                 // counts as a successful access, and the helper is disposed before the result is
                 // shown.
-                using (var formed = DbAccessHelpers.New("TEST", tbConnectionString.Text, DataBaseTypes.TBD))
+                using (var formed = DbAccessHelpers.New("TEST", tbConnectionString.Text, DataBaseTypes.Unknown))
                 {
                     formed.GetTables();
                 }

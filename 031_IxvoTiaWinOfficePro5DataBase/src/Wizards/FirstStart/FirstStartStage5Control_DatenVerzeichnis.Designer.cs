@@ -1,6 +1,6 @@
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 {
-    using OfficeKit.Krypton.Toolkit;
+    using IxvoTia.OfficeKit.Krypton.Toolkit;
     using Wo5.GUIBase.Helpers;
     using Wo5.GUITools;
 

@@ -1,7 +1,7 @@
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 {
     using OfficeKit.Framework.Shared.Wizard;
-    using OfficeKit.Krypton.Toolkit;
+    using IxvoTia.OfficeKit.Krypton.Toolkit;
     using OfficeKit.Logon;
 
     public class FirstStartWizard : OfficeKit.Framework.Shared.Wizard.Wizard

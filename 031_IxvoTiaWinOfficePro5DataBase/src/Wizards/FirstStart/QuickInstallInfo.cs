@@ -1,3 +1,4 @@
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;

@@ -16,6 +16,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
             this.filterCode = FilterCode;
         }
 
+        public FilterAttribute(MandantNeuWizardAllowance Allowance)
+            : this((int)Allowance)
+        {
+        }
+
         public int FilterCode
         {
             get { return this.filterCode; }

@@ -1,3 +1,4 @@
+using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.DataBase.Wizards.MandantNeu;
 using IxvoTia.OfficeKit.Helpers;

@@ -26,18 +26,18 @@ namespace IxvoTia.OfficeKit.Helpers
             this.components = new System.ComponentModel.Container();
             this.SubProgressBar = new System.Windows.Forms.ProgressBar();
             this.MainprogressBar = new System.Windows.Forms.ProgressBar();
-            this.DoingPanel = new Krypton.Toolkit.KryptonPanel();
+            this.DoingPanel = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel();
             this.AkutellAusgefuertLbl = new System.Windows.Forms.Label();
-            this.DoingTextBox = new Krypton.Toolkit.KryptonTextBox();
-            this.LogingPanel = new Krypton.Toolkit.KryptonPanel();
+            this.DoingTextBox = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonTextBox();
+            this.LogingPanel = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel();
             this.BereitsAusgefuertLbl = new System.Windows.Forms.Label();
-            this.LogingTextBox = new Krypton.Toolkit.KryptonTextBox();
-            this.ProgressPanel = new Krypton.Toolkit.KryptonPanel();
+            this.LogingTextBox = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonTextBox();
+            this.ProgressPanel = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel();
             this.FortschrittLbl = new System.Windows.Forms.Label();
-            this.SubProgressPanel = new Krypton.Toolkit.KryptonPanel();
+            this.SubProgressPanel = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel();
             this.TeilaufgabeLbl = new System.Windows.Forms.Label();
-            this.AbortPanel = new Krypton.Toolkit.KryptonPanel();
-            this.AbortOperationButton = new Krypton.Toolkit.KryptonButton();
+            this.AbortPanel = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel();
+            this.AbortOperationButton = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonButton();
             this.DelayShowTimer = new System.Windows.Forms.Timer(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.DoingPanel)).BeginInit();
             this.DoingPanel.SuspendLayout();
@@ -84,7 +84,7 @@ namespace IxvoTia.OfficeKit.Helpers
             this.DoingPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.DoingPanel.Location = new System.Drawing.Point(0, 0);
             this.DoingPanel.Name = "DoingPanel";
-            this.DoingPanel.PaletteMode = Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
+            this.DoingPanel.PaletteMode = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
             this.DoingPanel.Size = new System.Drawing.Size(431, 180);
             this.DoingPanel.TabIndex = 2;
             this.DoingPanel.UseWaitCursor = true;
@@ -126,7 +126,7 @@ namespace IxvoTia.OfficeKit.Helpers
             this.LogingPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.LogingPanel.Location = new System.Drawing.Point(0, 180);
             this.LogingPanel.Name = "LogingPanel";
-            this.LogingPanel.PaletteMode = Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
+            this.LogingPanel.PaletteMode = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
             this.LogingPanel.Size = new System.Drawing.Size(431, 213);
             this.LogingPanel.TabIndex = 3;
             this.LogingPanel.UseWaitCursor = true;
@@ -217,17 +217,17 @@ namespace IxvoTia.OfficeKit.Helpers
             this.AbortPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.AbortPanel.Location = new System.Drawing.Point(0, 514);
             this.AbortPanel.Name = "AbortPanel";
-            this.AbortPanel.PaletteMode = Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
+            this.AbortPanel.PaletteMode = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
             this.AbortPanel.Size = new System.Drawing.Size(431, 50);
             this.AbortPanel.TabIndex = 5;
             this.AbortPanel.UseWaitCursor = true;
             // 
             // AbortOperationButton
             // 
-            this.AbortOperationButton.ButtonStyle = Krypton.Toolkit.ButtonStyle.Workspace;
+            this.AbortOperationButton.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.Workspace;
             this.AbortOperationButton.Location = new System.Drawing.Point(170, 12);
             this.AbortOperationButton.Name = "AbortOperationButton";
-            this.AbortOperationButton.PaletteMode = Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
+            this.AbortOperationButton.PaletteMode = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
             this.AbortOperationButton.Size = new System.Drawing.Size(106, 28);
             this.AbortOperationButton.TabIndex = 0;
             this.AbortOperationButton.UseWaitCursor = true;
@@ -251,7 +251,7 @@ namespace IxvoTia.OfficeKit.Helpers
             this.MaximizeBox = false;
             this.MaximumSize = new System.Drawing.Size(447, 600);
             this.Name = "OperationFeedbackForm";
-            this.PaletteMode = Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
+            this.PaletteMode = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteMode.ProfessionalMicrosoft365Blue;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Hintergrund Operation";
             this.UseWaitCursor = true;
@@ -274,14 +274,14 @@ namespace IxvoTia.OfficeKit.Helpers
 
         private System.Windows.Forms.ProgressBar SubProgressBar;
         private System.Windows.Forms.ProgressBar MainprogressBar;
-        private Krypton.Toolkit.KryptonPanel DoingPanel;
-        private Krypton.Toolkit.KryptonPanel LogingPanel;
-        private Krypton.Toolkit.KryptonPanel ProgressPanel;
-        private Krypton.Toolkit.KryptonTextBox DoingTextBox;
-        private Krypton.Toolkit.KryptonTextBox LogingTextBox;
-        private Krypton.Toolkit.KryptonPanel SubProgressPanel;
-        private Krypton.Toolkit.KryptonPanel AbortPanel;
-        private Krypton.Toolkit.KryptonButton AbortOperationButton;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel DoingPanel;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel LogingPanel;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel ProgressPanel;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonTextBox DoingTextBox;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonTextBox LogingTextBox;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel SubProgressPanel;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonPanel AbortPanel;
+        private IxvoTia.OfficeKit.Krypton.Toolkit.KryptonButton AbortOperationButton;
         private System.Windows.Forms.Timer DelayShowTimer;
         private System.Windows.Forms.Label BereitsAusgefuertLbl;
         private System.Windows.Forms.Label FortschrittLbl;

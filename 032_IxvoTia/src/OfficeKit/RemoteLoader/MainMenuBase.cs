@@ -6,7 +6,7 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Logon.PrincipalAccess;
+using static IxvoTia.OfficeKit.Logon.PrincipalAccess;
 using IxvoTia.OfficeKit.Shared.GUIBase.Helpers;
 using System.Threading;
 

@@ -1,8 +1,5 @@
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Business.Logic;
-using IxvoTia.OfficeKit.Business.Logic.Events;
-using IxvoTia.OfficeKit.Business.Logic.TaskDescription;
-using IxvoTia.OfficeKit.Business.MethodDescription;
 using System;
 using System.Windows.Forms;
 

@@ -11,9 +11,9 @@ namespace KIT.GlobalTasks.Binding
     ///  Bind Property to the Value of a ValueEvent.
     /// </summary>
     [TaskDescription("Allows Binding one Property to another based on a ProvideValue Event of the Source Property")]
-    [TaskEvent(category: EventAccessCategory.Standartevent3, description: "ParentProperties Value of the Event is copied to Target Parameter", valueType: typeof(object))]
+    [TaskEvent(null, null, typeof(object), EventAccessCategory.Standartevent3, "ParentProperties Value of the Event is copied to Target Parameter")]
     [TaskFlowDescision(FlowDescision.equalValue, "not used")]
-    [TaskParameter(index: (int)Parameters.BindingTarget, type: typeof(object), expectsPropertyAccess: true, connectable: false, canDisplayValue:true, description: "Target for Binding")]
+    [TaskParameter((int)Parameters.BindingTarget, typeof(object), true, false, true, "Target for Binding")]
     public sealed class ValueEventToTargetBinder : OfficeKit_GlobalTasks_Task
     {
         /// <summary>

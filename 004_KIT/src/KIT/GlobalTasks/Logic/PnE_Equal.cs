@@ -15,8 +15,8 @@ namespace KIT.GlobalTasks.Logic
     [TaskFlowDescision(FlowDescision.Failed, "Comparing failed!")]
     [TaskFlowDescision(FlowDescision.otherValue, "!=")]
     [TaskFlowDescision(FlowDescision.equalValue, "==")]
-    [TaskEvent(category: EventAccessCategory.data_Valuechanged, description: "Provides Property as a part for Equal Testing")]
-    [TaskParameter(index: (int)Parameters.Property, type: typeof(object), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "Property tested against the Events PropertySource")]
+    [TaskEvent(null, null, null, EventAccessCategory.data_Valuechanged, "Provides Property as a part for Equal Testing")]
+    [TaskParameter((int)Parameters.Property, typeof(object), false, true, true, "Property tested against the Events PropertySource")]
     public sealed class PnE_Equal : OfficeKit_GlobalTasks_Task        
     {
         internal enum Parameters

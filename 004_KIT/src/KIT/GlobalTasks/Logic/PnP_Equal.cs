@@ -15,9 +15,9 @@ namespace KIT.GlobalTasks.Logic
     [TaskFlowDescision(FlowDescision.Failed, "Comparing failed!")]
     [TaskFlowDescision(FlowDescision.otherValue, "!=")]
     [TaskFlowDescision(FlowDescision.equalValue, "==")]
-    [TaskEvent(category: EventAccessCategory.Standartevent2, description: "just a Trigger")]
-    [TaskParameter(index: (int)Parameters.Property1, type: typeof(object), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "Property1 tested against the Property2 (empty == null)")]
-    [TaskParameter(index: (int)Parameters.Property2, type: typeof(object), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "Property2 tested against the Property2 (empty == null)")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent2, "just a Trigger")]
+    [TaskParameter((int)Parameters.Property1, typeof(object), false, true, true, "Property1 tested against the Property2 (empty == null)")]
+    [TaskParameter((int)Parameters.Property2, typeof(object), false, true, true, "Property2 tested against the Property2 (empty == null)")]
     public sealed class PnP_Equal : OfficeKit_GlobalTasks_Task
     {
         internal enum Parameters

@@ -14,7 +14,7 @@ namespace KIT.GlobalTasks.Validation
     /// emptied.
     /// </summary>
     [TaskDescription("Clear ValidationResults.")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "not used!")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "not used!")]
     [TaskFlowDescision(FlowDescision.Default, "not used!")]
     [TaskParameter((int)Parameters.ValidationResultsCollection, typeof(ValidationResultCollection), true, true, false, "Collecting Validation Results. New Results are added to existing ones.")]
     sealed public class ClearValidationResults : OfficeKit_GlobalTasks_Task

@@ -13,7 +13,7 @@ namespace KIT.GlobalTasks.Validation
     /// Only writes the parameter and never reads it, so a connection without read access is enough.
     /// </summary>
     [TaskDescription("Nulls ValidationResults (needs no read access to Collection object!).")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "not used!")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "not used!")]
     [TaskFlowDescision(FlowDescision.Default, "not used!")]
     [TaskParameter((int)Parameters.ValidationResultsCollection, typeof(ValidationResultCollection), true, false, false, "Collecting Validation Results. New Results are added to existing ones.")]
     sealed public class NullValidationResults : OfficeKit_GlobalTasks_Task

@@ -14,7 +14,7 @@ namespace KIT.GlobalTasks.Validation
     /// old value first.
     /// </summary>
     [TaskDescription("Sets ValidationResults to new Empty Collection (needs no read access to Collection object!).")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "not used!")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "not used!")]
     [TaskFlowDescision(FlowDescision.Default, "not used!")]
     [TaskParameter((int)Parameters.ValidationResultsCollection, typeof(ValidationResultCollection), true, false, false, "Collecting Validation Results. New Results are added to existing ones.")]
     sealed public class SetEmptyValidationResults : OfficeKit_GlobalTasks_Task

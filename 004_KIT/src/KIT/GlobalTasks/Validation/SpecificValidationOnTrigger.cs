@@ -14,11 +14,11 @@ namespace KIT.GlobalTasks.Validation
     /// parent property.
     /// </summary>
     [TaskDescription("Calls Validation for the parameter if triggered by event. Provides Results as Collection and as FlowDescision.")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "Triggers Validation.")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "Triggers Validation.")]
     [TaskFlowDescision(FlowDescision.Default, "Validation has been successfull.")]
     [TaskFlowDescision(FlowDescision.Failed, "Validation failed.")]
     [TaskParameter((int)Parameters.ValidationResultsCollection, typeof(ValidationResultCollection), true, true, true, "Collecting Validation Results. New Results are added to existing ones.")]
-    [TaskParameter((int)Parameters.PropertyToValidate, typeof(object), expectsPropertyAccess: false, connectable: true, canDisplayValue: false, description: "Property to be validated.")]
+    [TaskParameter((int)Parameters.PropertyToValidate, typeof(object), false, true, false, "Property to be validated.")]
     sealed public class SpecificValidationOnTrigger : OfficeKit_GlobalTasks_Task
     {
         internal enum Parameters

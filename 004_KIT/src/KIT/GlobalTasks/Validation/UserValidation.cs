@@ -14,11 +14,11 @@ namespace KIT.GlobalTasks.Validation
     /// result on the event.
     /// </summary>
     [TaskDescription("Validation by User.")]
-    [TaskEvent(typeof(ValidationEventArgs), category: EventAccessCategory.valid_ValEvent, description: "Request for the validation.")]
+    [TaskEvent(typeof(ValidationEventArgs), null, null, EventAccessCategory.valid_ValEvent, "Request for the validation.")]
     [TaskFlowDescision(FlowDescision.Default, "Validation succeeded!")]
     [TaskFlowDescision(FlowDescision.Failed, "Validation failed!")]
-    [TaskParameter(index: (int)Parameters.Prompt, type: typeof(string), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "User Prompt!")]
-    [TaskParameter(index: (int)Parameters.Header, type: typeof(string), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "MessageBox Header")]
+    [TaskParameter((int)Parameters.Prompt, typeof(string), false, true, true, "User Prompt!")]
+    [TaskParameter((int)Parameters.Header, typeof(string), false, true, true, "MessageBox Header")]
     sealed public class UserValidation : OfficeKit_GlobalTasks_Task   
     {      
         internal enum Parameters

@@ -14,11 +14,11 @@ namespace KIT.GlobalTasks.Validation
     /// returns Default.
     /// </summary>
     [TaskDescription("Displays the results of a negative validation.")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "not used!")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "not used!")]
     [TaskFlowDescision(FlowDescision.Default, "not used!")]
-    [TaskParameter(index: (int)Parameters.Prompt, type: typeof(string), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "User Prompt shown above the Validation Results")]
-    [TaskParameter(index: (int)Parameters.Header, type: typeof(string), expectsPropertyAccess: false, connectable: true, canDisplayValue: true, description: "MessageBox Header")]
-    [TaskParameter(index: (int)Parameters.ValidationResults, type: typeof(ValidationResultCollection), expectsPropertyAccess: false, connectable: true, canDisplayValue: false, description: "Validation Results")]
+    [TaskParameter((int)Parameters.Prompt, typeof(string), false, true, true, "User Prompt shown above the Validation Results")]
+    [TaskParameter((int)Parameters.Header, typeof(string), false, true, true, "MessageBox Header")]
+    [TaskParameter((int)Parameters.ValidationResults, typeof(ValidationResultCollection), false, true, false, "Validation Results")]
     sealed public class ValidationFeedback : OfficeKit_GlobalTasks_Task
     {
         internal enum Parameters

@@ -14,7 +14,7 @@ namespace KIT.GlobalTasks.Validation
     /// decision and, when the parameter is connected, as the collected results.
     /// </summary>
     [TaskDescription("Calls Validation for the parent property of the trigger event. Provides Results as Collection and as FlowDescision.")]
-    [TaskEvent(category: EventAccessCategory.Standartevent1, description: "Calls Validation for the ParentPropertyAccess of the Event.")]
+    [TaskEvent(null, null, null, EventAccessCategory.Standartevent1, "Calls Validation for the ParentPropertyAccess of the Event.")]
     [TaskFlowDescision(FlowDescision.Default, "Validation has been successfull.")]
     [TaskFlowDescision(FlowDescision.Failed, "Validation failed.")]
     [TaskParameter((int)Parameters.ValidationResultsCollection, typeof(ValidationResultCollection), true, true, true, "Collecting Validation Results. New Results are added to existing ones.")]

@@ -96,7 +96,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 
                 DataTable SourceDataTable = DataTableInBindingSourceTools.GetAttachedDataTable(sourceBs);
                 if (SourceDataTable == null) { return FlowDescision.exit; }//falls Sicht keinte tabelle hat, dann mimimi
-                DataColumn KeyCol = IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(KeyName, SourceDataTable);
+                DataColumn KeyCol = global::IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(KeyName, SourceDataTable);
                 if (KeyCol == null) { return FlowDescision.exit; }//falls keyCol nicht existiert, dann mimimi
                 // Only the first child column of each parent relation is compared, so a relation
                 // on several key columns matches by its first column alone.

@@ -94,7 +94,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 BS = sourceBs;
                 DataTable SourceDataTable = DataTableInBindingSourceTools.GetAttachedDataTable(sourceBs);
                 if (SourceDataTable == null) { return FlowDescision.exit; }//falls Sicht keinte tabelle hat, dann mimimi
-                DataColumn KeyCol = IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(KeyName, SourceDataTable);
+                DataColumn KeyCol = global::IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(KeyName, SourceDataTable);
                 if (KeyCol == null) { return FlowDescision.exit; }//falls keyCol nicht existiert, dann mimimi
                 // Only the first child column of each relation is compared with the key column.
                 foreach (DataRelation relation in SourceDataTable.ParentRelations)

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Business.TypeDescription;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 using IxvoTia.OfficeKit.Plugin;
 
 namespace IxvoTia.OfficeKit.Business.BusinessObjects

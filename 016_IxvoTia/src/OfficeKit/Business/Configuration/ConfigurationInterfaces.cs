@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Collections;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 
 namespace IxvoTia.OfficeKit.Business.Configuration

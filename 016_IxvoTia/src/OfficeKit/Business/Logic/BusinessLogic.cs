@@ -12,7 +12,7 @@ using System.Collections.Specialized;
 using IxvoTia.OfficeKit.Business.Validation;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 
-using IxvoTia.OfficeKit.Business.TypeDescription.BusinessEventArrays;
+using static IxvoTia.OfficeKit.Business.TypeDescription.BusinessEventArrays;
 using IxvoTia.OfficeKit.Memento;
 
 namespace IxvoTia.OfficeKit.Business.Logic

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using IxvoTia.OfficeKit.Business.TypeDescription;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Business.TypeDescription.BusinessEventArrays;
+using static IxvoTia.OfficeKit.Business.TypeDescription.BusinessEventArrays;
 using SimmoTech.Utils.Serialization;
 using System.Collections.Specialized;
 using IxvoTia.OfficeKit.Business.Validation;

@@ -360,7 +360,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         }
 
         // --- internal nested ---
-        protected class TaskVariable : IMementoOwner, IPropertyAccess
+        protected class TaskVariable : IMementoOwner, IPropertyAccess, IPropertyAccessGetSetValue
         {
             // --- Fields ---
             private ReaderWriterLock BLSync;

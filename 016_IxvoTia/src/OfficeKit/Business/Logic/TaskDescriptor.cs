@@ -4,16 +4,22 @@ using System.ComponentModel.Design.Serialization;
 using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Collections;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Business.Validation;
 
 namespace IxvoTia.OfficeKit.Business.Logic
 {
     /// <summary>
-    /// Exit is 0, so an unset FlowDescision means Exit.
+    /// Exit is 0, so an unset FlowDescision means Exit. A task names the flows it supports with
+    /// TaskFlowDescisionAttribute; each flow can point to its own successor task. The lower-case
+    /// names are the same flows under the names older tasks use.
     /// </summary>
-    public enum FlowDescision { Exit = 0, Continue = 1, Next = 2, Jump = 3 }
+    public enum FlowDescision
+    {
+        Exit = 0, Continue = 1, Next = 2, Jump = 3,
+        Default, Failed, Yes, No, Cancel, Neutral, equalValue, otherValue, StaticFollowers,
+        exit = Exit, proceed = Continue, next = Next, jump = Jump
+    }
 
     public interface IRunningTask
     {

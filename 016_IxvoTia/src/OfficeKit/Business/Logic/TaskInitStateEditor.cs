@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.Business.Configuration;
 using IxvoTia.OfficeKit.GUITools;
-using IxvoTia.OfficeKit.Memento.Memento;
 
 namespace IxvoTia.OfficeKit.Business.Logic
 {

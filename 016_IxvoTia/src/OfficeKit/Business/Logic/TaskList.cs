@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
-using SimmoTech.Utils;
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Business.TypeDescription;

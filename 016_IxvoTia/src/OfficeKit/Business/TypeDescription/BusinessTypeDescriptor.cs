@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase;
+using static IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription

@@ -8,13 +8,11 @@ using System.Reflection;
 
 using System.Windows.Forms.Design;
 
-using IxvoTia.OfficeKit.Collections;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.Wo5.GUITools.Design;
 using IxvoTia.OfficeKit.Business.Validation;
-using IxvoTia.OfficeKit.Remoting.Client;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription
 {

@@ -33,7 +33,7 @@ namespace IxvoTia.Wo5.GUITools.Design
             this.toolStripContainer1 = new System.Windows.Forms.ToolStripContainer();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.toolStripTextBox1 = new System.Windows.Forms.ToolStripTextBox();
-            this.okToolStripMenuItem1 = new IxvoTia.Wo5.GUITools.Design.OKToolStripMenuItem();
+            this.okToolStripMenuItem1 = new IxvoTia.Wo5.GUITools.OKToolStripMenuItem();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.textBox1 = new System.Windows.Forms.TextBox();
             this.splitContainer1.Panel1.SuspendLayout();

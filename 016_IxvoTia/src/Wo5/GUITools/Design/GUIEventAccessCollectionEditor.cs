@@ -51,7 +51,7 @@ namespace IxvoTia.Wo5.GUITools.Design
     {
       GUIEventAccessCollection collection = (GUIEventAccessCollection)value;
       List<IGUIEventAccess> list = new List<IGUIEventAccess>();
-      foreach (var item in collection)
+      foreach (IGUIEventAccess item in collection)
       {
         list.Add(item);
       }

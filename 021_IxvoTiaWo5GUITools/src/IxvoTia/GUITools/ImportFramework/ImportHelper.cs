@@ -6,15 +6,13 @@ using System.Linq;
 using System.Windows.Forms;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.OwnExceptions;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.ImportFramework;
 
 using IxvoTia.Wo5;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Krypton.Navigator;
+using IxvoTia.OfficeKit.Krypton.Navigator;
 
 namespace IxvoTia.GUITools.ImportFramework
 {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Helpers;
 
 using SIO = System.Collections.Generic;

@@ -10,7 +10,7 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 
-namespace IxvoTia.Torvalor.GUITools
+namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
     /// One row of the filter grid: a field, a comparison type, a value and, for detail fields,

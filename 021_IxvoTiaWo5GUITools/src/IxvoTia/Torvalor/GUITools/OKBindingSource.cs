@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Security;
 using System.Security.Permissions;
 
-namespace IxvoTia.Torvalor.GUITools
+namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
     /// BindingSource whose list, position and current events can be paused, with nesting, and which

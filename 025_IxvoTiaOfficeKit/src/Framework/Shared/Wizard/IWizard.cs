@@ -1,6 +1,5 @@
 using System;
 
-using IxvoTia.OfficeKit.Plugin.GUI.Wizard;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 
 namespace IxvoTia.OfficeKit.Framework.Shared.Wizard

@@ -6,7 +6,6 @@ using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.RessourceHandling;
 
 namespace IxvoTia.Wo5.Email
 {

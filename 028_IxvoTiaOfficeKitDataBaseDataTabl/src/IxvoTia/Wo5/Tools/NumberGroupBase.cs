@@ -505,19 +505,19 @@ namespace IxvoTia.Wo5.Tools
             {
                 case NumberGroupIdentifer.Angebot:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Angebot);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Angebot_netto);
                     break;
                 case NumberGroupIdentifer.Kostenschätzung:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto);
                     break;
                 case NumberGroupIdentifer.Auftragsbestätigung:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto);
                     break;
                 case NumberGroupIdentifer.Rechnung:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Rechnung);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto);
                     break;
                 case NumberGroupIdentifer.Lieferschein:
                     TableName = new TVorgangNummer().Name;
@@ -525,11 +525,11 @@ namespace IxvoTia.Wo5.Tools
                     break;
                 case NumberGroupIdentifer.Korrekturrechnung:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto);
                     break;
                 case NumberGroupIdentifer.Bestellung:
                     TableName = new TVorgangNummer().Name;
-                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Bestellung);
+                    PrimaryKeyName = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto);
                     break;
                 case NumberGroupIdentifer.Kunde:
                     TableName = new TPersonNummer().Name;

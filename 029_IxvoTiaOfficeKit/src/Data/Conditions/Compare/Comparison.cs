@@ -2,8 +2,6 @@ using System;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Remoting.Caching;
-using WorkerThread;
-using IxvoTia.OfficeKit.Utility;
 
 
 namespace IxvoTia.OfficeKit.Data.Conditions.Compare

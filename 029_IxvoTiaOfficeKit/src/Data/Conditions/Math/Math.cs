@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Utility;
 using IxvoTia.OfficeKit.Remoting.Caching;
 
 namespace IxvoTia.OfficeKit.Data.Conditions.Math

@@ -7,7 +7,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using static IxvoTia.OfficeKit.Data.Conditions.StringRenderingAttribute;
 using IxvoTia.OfficeKit.Remoting.Caching;
-using System.ComponentModel.DataAnnotations;
 
 namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
 {
@@ -16,7 +15,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
     /// in one call.
     /// </summary>
     [Serializable]
-    sealed class SORT_ListPart : Helpers.ListPartConditionObject<Data.Conditions.Sorting>, IRenderInverted
+    sealed class SORT_ListPart : Helpers.ListPartConditionObject<Sorting>, IRenderInverted
     {
         /// <summary>
         /// True only while RenderInverted runs. The dispatcher reads it to flip every child term.
@@ -27,7 +26,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
         {
         }
 
-        internal override void Init(SqlConditionObject<Data.Conditions.Sorting> LS, SqlConditionObject<Data.Conditions.Sorting> RS)
+        internal override void Init(SqlConditionObject<Sorting> LS, SqlConditionObject<Sorting> RS)
         {
             base.Init(LS, RS);
         }
@@ -98,7 +97,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
     /// Ascending sort term on one field. Rendered inverted, it emits DESC instead.
     /// </summary>
     [Serializable]
-    public sealed class ASC<FieldType> : SqlConditionObject<Data.Conditions.Sorting>, IRenderInverted
+    public sealed class ASC<FieldType> : SqlConditionObject<Sorting>, IRenderInverted
         where FieldType : IComparable
     {
         SqlConditionObject<FieldType> LS;
@@ -165,7 +164,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
     /// Mirror of ASC: descending by default, ascending when inverted.
     /// </summary>
     [Serializable]
-    public sealed class DESC<FieldType> : SqlConditionObject<Data.Conditions.Sorting>, IRenderInverted
+    public sealed class DESC<FieldType> : SqlConditionObject<Sorting>, IRenderInverted
         where FieldType : IComparable
     {
         SqlConditionObject<FieldType> LS;

@@ -12,6 +12,9 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
 
         public override bool NeedsImpersonation => false;
 
+        /// <summary>Das eigene Konto.</summary>
+        internal override string Name => System.Security.Principal.WindowsIdentity.GetCurrent().Name;
+
         /// <summary>
         /// Leaves psi unchanged, so a process started with it runs under the caller's own account.
         /// </summary>

@@ -1,6 +1,5 @@
 using System.DirectoryServices.AccountManagement;
 using System.Security.AccessControl;
-using IOKIT = IxvoTia.OfficeKit.IO;
 
 
 

@@ -1345,9 +1345,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 // The inner control of a Krypton input wrapper is a separate window that receives
                 // the input, so its handle is yielded too. This can repeat a handle already
                 // yielded by the recursive walk above.
-                if (ctrl is Krypton.Toolkit.IContainedInputControl)
+                if (ctrl is IxvoTia.OfficeKit.Krypton.Toolkit.IContainedInputControl)
                 {
-                    Control cctrl = ((Krypton.Toolkit.IContainedInputControl)ctrl).ContainedControl;
+                    Control cctrl = ((IxvoTia.OfficeKit.Krypton.Toolkit.IContainedInputControl)ctrl).ContainedControl;
                     if (cctrl.Enabled && ctrl.Visible)
                     {
                         yield return cctrl.Handle;

@@ -18,7 +18,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 	/// <summary>
 	/// Summary description for Wo5BasisWindow.
 	/// </summary>
-	public class Wo5BasisWindow : KitMainWindow, IxvoTia.OfficeKit.Krypton.Toolkit.IDirtyHandling
+	public class Wo5BasisWindow : KitMainWindow, IDirtyHandling
 	{
 		private bool _ShowHelpButton = false;
 		private bool _IsDirty = false;

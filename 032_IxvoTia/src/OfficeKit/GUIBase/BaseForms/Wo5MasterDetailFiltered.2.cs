@@ -19,8 +19,6 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.Dialogs;
 using IxvoTia.Wo5.SqlBuilding;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Helpers;
-using SimmoTech.Utils.Wcf;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {

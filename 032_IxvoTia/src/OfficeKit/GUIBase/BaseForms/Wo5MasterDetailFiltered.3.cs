@@ -167,7 +167,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             // All refresh events are held while the data sets are saved on close. The previous
             // mode is put back in finally, even when saving throws.
             RefreshType tmp = ActualRefreshType;
-            ActualRefreshType = RefreshType.HaltAtAllEvents;
+            ActualRefreshType = RefreshType.None;
 
             base.OnSaveOnExit(e);
        

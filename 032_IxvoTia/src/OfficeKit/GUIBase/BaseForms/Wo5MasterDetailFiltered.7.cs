@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 
-using SimmoTech.Utils;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
 

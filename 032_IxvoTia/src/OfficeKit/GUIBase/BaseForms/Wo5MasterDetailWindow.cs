@@ -12,7 +12,6 @@ using IxvoTia.Wo5.Constants;
 using KryptonControls = System.Windows.Forms;
 using IxvoTia.Wo5.GUITools.OkHelpers;
 using IxvoTia.Wo5.Configs.Entities;
-using IxvoTia.OfficeKit.Krypton.Constants;
 using IxvoTia.OfficeKit.Base.Basics;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using IxvoTia.OfficeKit.Helpers;
-using LANNELIX.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 using LANNELIX.DBTyping;
 using LANNELIX.Resources;
 using GCC = LANNELIX.Resources.TMultiLanguageContainer.TCulture;

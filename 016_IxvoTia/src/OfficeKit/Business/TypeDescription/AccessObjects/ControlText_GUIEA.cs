@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Business.TypeDescription.Binding;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.Design;
 

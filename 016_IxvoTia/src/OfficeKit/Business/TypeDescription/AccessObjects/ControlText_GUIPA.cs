@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Threading;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Binding;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.Business.TypeDescription.Binding;
 using IxvoTia.OfficeKit.Business.Validation;
 using IxvoTia.Wo5.GUITools.Design;
 

@@ -14,8 +14,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
     public sealed class GUIEventAccessCollection : IEventAccessCollection, IContextProvider
     {
         private ITypeDescriptorContext _Context;
-        private Business.TypeDescription.LateBinder Owner;
-        public GUIEventAccessCollection (Business.TypeDescription.LateBinder Owner)
+        private Business.LateBinder Owner;
+        public GUIEventAccessCollection (Business.LateBinder Owner)
         {
             this.Owner = Owner;
         }

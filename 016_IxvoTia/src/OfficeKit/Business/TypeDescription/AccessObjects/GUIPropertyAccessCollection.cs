@@ -17,9 +17,9 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         /// <summary>
         /// Reassigning Owner only affects items that are added or replaced afterwards.
         /// </summary>
-        public Business.TypeDescription.LateBinder Owner;
+        public Business.LateBinder Owner;
 
-        public GUIPropertyAccessCollection(Business.TypeDescription.LateBinder Owner)
+        public GUIPropertyAccessCollection(Business.LateBinder Owner)
         {
             this.Owner = Owner;
         }

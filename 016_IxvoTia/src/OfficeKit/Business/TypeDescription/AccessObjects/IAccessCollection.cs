@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using IxvoTia.OfficeKit.Business.BindingMapper;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
     /// <summary>

@@ -18,7 +18,24 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         Cancel,
         ProvideValue,
         ValidateValue,
-        ValidateValueCancel
+        ValidateValueCancel,
+        /// <summary>
+        /// Only as a task's triggering category: the task accepts events of every category.
+        /// </summary>
+        All,
+
+        // Names older tasks use for the same categories. The order matters: categories before
+        // ProvideValue carry no value of their own.
+        none = Unspecified,
+        Initialized = TriggerAction,
+        BeforeTaskExecution = TriggerAction,
+        Standartevent1 = TriggerAction,
+        Standartevent2 = TriggerAction,
+        Standartevent3 = ProvideValue,
+        ValueProvided = ProvideValue,
+        valueEvent = ProvideValue,
+        data_Valuechanged = ProvideValue,
+        valid_ValEvent = ValidateValue
     }
 
     public interface IEventAccess: IAccess, IDisposable

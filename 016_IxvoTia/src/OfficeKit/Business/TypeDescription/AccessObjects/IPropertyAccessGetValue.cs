@@ -3,7 +3,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
     /// <summary>
     /// This interface provides access to get the value of a property
     /// </summary>
-    public interface IPropertyAccessGetValue
+    public interface IPropertyAccessGetValue : IPropertyAccess
     {
         /// <summary>
         /// Read-only view of a property value.

@@ -8,11 +8,11 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using System.IO;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -309,7 +309,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         internal KitServiceResult CheckStructure_DBUser(String connectionString, IOperationFeedback Feedback, Boolean WithVersionCheck)
         {
             // The connection string is always treated as an MsSql database.
-            using (IDbAccessHelpers dbAH = DbAccessHelpers.New("DbStrckChk_CS", connectionString, DataBaseTypes.MsSql))
+            using (IDbAccessHelpers dbAH = DbAccessHelpers.New("DbStrckChk_CS", connectionString, DataBaseTypes.SqlServer))
             {
                 return this.CheckStructure_DBUser(dbAH, Feedback, WithVersionCheck);
             }

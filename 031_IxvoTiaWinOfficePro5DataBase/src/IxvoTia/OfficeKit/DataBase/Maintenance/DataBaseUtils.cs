@@ -94,7 +94,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             DataTable FKTable = Db.GetForeignKeys(MasterTableName);
             // The schema table names the constraint-name column differently for Access than for
             // other databases.
-            string fkName = (Db.GetDbType() == DataBaseTypes.MICROSOFT_ACCESS) ? "FK_NAME" : "FK_CONSTRAINT_NAME";
+            string fkName = (Db.GetDbType() == DataBaseTypes.MSAccess) ? "FK_NAME" : "FK_CONSTRAINT_NAME";
             bNotEqual = false;
 
             #region Wurde der Fremdschlüssel explizit vorgegeben?

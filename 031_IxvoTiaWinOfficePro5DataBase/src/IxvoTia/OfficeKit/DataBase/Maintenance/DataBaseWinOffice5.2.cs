@@ -1,5 +1,5 @@
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using System;
 using System.Collections.Generic;
 using System.Data;

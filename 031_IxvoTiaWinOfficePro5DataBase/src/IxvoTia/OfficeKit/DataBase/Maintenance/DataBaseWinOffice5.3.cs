@@ -126,7 +126,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 
         internal static void CleanLostDetails(IDbAccessHelpers Db, string MainTable, string PrimaryKey, string[] DetailTables, string DetailKey = null)
         {
-            bool IsOledb = Db.GetDbType() == DataBaseTypes.OleDB;
+            bool IsOledb = Db.GetDbType() == DataBaseTypes.MSAccess;
             // Without an explicit detail key, the detail tables are assumed to use the same column
             // name as the primary key.
             if (DetailKey == null)
@@ -167,7 +167,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     , "Aufräumen für Constraints", Helpers.KitMessageType.Info);
                 // OLE DB runs each delete on its own, while the other providers receive all
                 // deletes as one batch separated by line breaks.
-                if (Db.GetDbType() == DataBaseTypes.OleDB)
+                if (Db.GetDbType() == DataBaseTypes.MSAccess)
                 {
                      foreach(string deleteStmt in deleteStatements) {
                         Db.ExecuteQueryExt(deleteStmt);

@@ -1,3 +1,4 @@
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
@@ -142,7 +143,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             Feedback.SendMessage("Access-Datenbank existiert bereits.", KitMessageType.Error);
           return AccessPath;
 
-        case DataBaseTypes.MSSQLServer:
+        case DataBaseTypes.SqlServer:
         {
           Feedback.SendMessage("SqlServer-Datenbank erzeugen.", KitMessageType.Status);
           string filename = MSSqlServer.CreateFullUserDbFileName(DatenDirectory, BenutzerDbName);

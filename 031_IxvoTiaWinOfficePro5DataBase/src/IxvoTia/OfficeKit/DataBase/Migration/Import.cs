@@ -1,7 +1,7 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.WinOfficePro5.DataBase;
@@ -43,7 +43,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
                 Feedback.SendMessage("Die bisherigen Daten werden in die neue Datenstruktur überführt.", "Import ");
                 // The database type comes from the global server selection, not from a parameter,
                 // so the caller must set DbServerSelectionInfo first.
-                if (!import.Migrate(DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.MSSqlServer,
+                if (!import.Migrate(DbServerSelectionInfo.UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer,
                         GlobalSettingsCollection, out ConnectionString, out LogoNeedsNewInsert)) return false;
                 Feedback.SendMessage("Die bisherigen Daten wurden in die neue Struktur überführt.", "Import", KitMessageType.ActionSucceeded);
 
@@ -175,7 +175,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
                         Directory<Admin>.Delete(tempDir, true);
                 });
 
-                string databaseName = DataBaseWinOffice5.CreateDB(Feedback, TargetDirectoryPath, MandantName, DataBaseTypes.MSSqlServer, null, UndoActions);
+                string databaseName = DataBaseWinOffice5.CreateDB(Feedback, TargetDirectoryPath, MandantName, DataBaseTypes.SqlServer, null, UndoActions);
 
                 Feedback.SendMessage("Connection-String bestimmen.", "Import");
                 ConnectionString = MSSqlServer.GetConnectionString(DbServerSelectionInfo.SqlServerType, DbServerSelectionInfo.SqlServerName, databaseName, DbServerSelectionInfo.SqlCredential, false);
@@ -187,7 +187,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
             if (!(calledByMigrateWo4x && UseAccessDb))
             {
                 Feedback.SendMessage("Struktur der Datendatei überprüfen.", "Import");
-                using (var con = DbAccessHelpers.New("DbMig_Wo52Wo51", ConnectionString, UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.MSSqlServer))
+                using (var con = DbAccessHelpers.New("DbMig_Wo52Wo51", ConnectionString, UseAccessDb ? DataBaseTypes.MSAccess : DataBaseTypes.SqlServer))
                 {
                     bool hasErrors = false;
                     string firstError = null;

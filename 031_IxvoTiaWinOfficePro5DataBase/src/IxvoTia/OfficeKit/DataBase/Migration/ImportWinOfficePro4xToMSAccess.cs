@@ -1,8 +1,8 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Helpers.ConstantsBaseWinOffice51;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.Wo5.GUITools;

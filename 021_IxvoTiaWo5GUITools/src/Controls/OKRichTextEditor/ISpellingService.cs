@@ -1,0 +1,19 @@
+namespace IxvoTia.Wo5.GUITools.Controls.OKRichTextEditor
+{
+    /// <summary>
+    /// Rechtschreib- und Thesaurusdienst (Dienst "KIT.Tools.Services").
+    /// </summary>
+    public interface ISpellingService
+    {
+        bool SpellCheck(string Word);
+
+        /// <summary>
+        /// Ein Ergebnis je Wort, in derselben Reihenfolge.
+        /// </summary>
+        bool[] SpellCheck(string[] Words);
+
+        string[] SpellSuggest(string Word);
+
+        string[][] ThesLookup(string Word);
+    }
+}

@@ -1,0 +1,14 @@
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+
+namespace IxvoTia.Wo5.GUITools
+{
+    /// <summary>
+    /// Krypton-Panel der Office-Freund-Oberflächen; Farben kommen über StyleHelper.ActiveStyle.
+    /// </summary>
+    public class OKPanel : KryptonPanel
+    {
+        public OKPanel()
+        {
+        }
+    }
+}

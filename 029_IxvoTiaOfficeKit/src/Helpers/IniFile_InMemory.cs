@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
+
+namespace IxvoTia.OfficeKit.Helpers
+{
+    /// <summary>
+    /// Eine INI-Datei im Speicher: Abschnitte [Name] mit Zeilen Schlüssel=Wert; Zeilen mit ; oder #
+    /// am Anfang sind Kommentare. Die Reihenfolge der Abschnitte und Schlüssel bleibt erhalten.
+    /// Ein fehlender Wert liest sich als null.
+    /// </summary>
+    public abstract class IniFile_InMemory
+    {
+        private readonly StringComparer Comparer;
+        private readonly List<KeyValuePair<string, List<KeyValuePair<string, string>>>> Sections
+            = new List<KeyValuePair<string, List<KeyValuePair<string, string>>>>();
+
+        protected IniFile_InMemory(bool IgnoreCase)
+        {
+            Comparer = IgnoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal;
+        }
+
+        public string this[string Section, string Key]
+        {
+            get
+            {
+                var Entries = FindSection(Section);
+                if (Entries == null)
+                    return null;
+                int i = Entries.FindIndex(e => Comparer.Equals(e.Key, Key));
+                return i < 0 ? null : Entries[i].Value;
+            }
+            set
+            {
+                var Entries = FindSection(Section);
+                if (Entries == null)
+                {
+                    Entries = new List<KeyValuePair<string, string>>();
+                    Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Section, Entries));
+                }
+                int i = Entries.FindIndex(e => Comparer.Equals(e.Key, Key));
+                if (value == null)
+                {
+                    if (i >= 0)
+                        Entries.RemoveAt(i);
+                }
+                else if (i < 0)
+                    Entries.Add(new KeyValuePair<string, string>(Key, value));
+                else
+                    Entries[i] = new KeyValuePair<string, string>(Entries[i].Key, value);
+            }
+        }
+
+        /// <summary>Die Abschnitte mit ihren Einträgen in Dateireihenfolge.</summary>
+        public IEnumerable<KeyValuePair<string, IEnumerable<KeyValuePair<string, string>>>> Enumerate()
+        {
+            return Sections.Select(s => new KeyValuePair<string, IEnumerable<KeyValuePair<string, string>>>(s.Key, s.Value.ToArray()));
+        }
+
+        private List<KeyValuePair<string, string>> FindSection(string Section)
+        {
+            int i = Sections.FindIndex(s => Comparer.Equals(s.Key, Section));
+            return i < 0 ? null : Sections[i].Value;
+        }
+
+        /// <summary>Liest INI-Text ein; Einträge vor dem ersten Abschnitt gehören zum Abschnitt "".</summary>
+        protected void Parse(string Text)
+        {
+            string Section = string.Empty;
+            using (var Reader = new StringReader(Text ?? string.Empty))
+            {
+                string Line;
+                while ((Line = Reader.ReadLine()) != null)
+                {
+                    Line = Line.Trim();
+                    if (Line.Length == 0 || Line[0] == ';' || Line[0] == '#')
+                        continue;
+                    if (Line[0] == '[' && Line[Line.Length - 1] == ']')
+                    {
+                        Section = Line.Substring(1, Line.Length - 2).Trim();
+                        if (FindSection(Section) == null)
+                            Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Section, new List<KeyValuePair<string, string>>()));
+                        continue;
+                    }
+                    int Split = Line.IndexOf('=');
+                    if (Split <= 0)
+                        continue;
+                    this[Section, Line.Substring(0, Split).Trim()] = Line.Substring(Split + 1).Trim();
+                }
+            }
+        }
+
+        /// <summary>Der Inhalt als INI-Text.</summary>
+        protected string Render()
+        {
+            var sb = new StringBuilder();
+            foreach (var Section in Sections)
+            {
+                if (Section.Key.Length > 0 || sb.Length > 0)
+                    sb.Append('[').Append(Section.Key).AppendLine("]");
+                foreach (var Entry in Section.Value)
+                    sb.Append(Entry.Key).Append('=').AppendLine(Entry.Value);
+                sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Eine INI-Datei, die unter dem Konto Impersonator gelesen und geschrieben wird.
+    /// </summary>
+    public class IniFile_InMemory<Impersonator> : IniFile_InMemory
+        where Impersonator : ImpersonatorBase, new()
+    {
+        private readonly bool ReadOnly;
+
+        /// <summary>
+        /// CreateIfMissing: eine fehlende Datei beginnt leer, statt ein Fehler zu sein.
+        /// ReadOnly: Write ist nicht erlaubt.
+        /// </summary>
+        public IniFile_InMemory(string Path, bool CreateIfMissing, bool IgnoreCase, bool ReadOnly = false)
+            : base(IgnoreCase)
+        {
+            this.Path = Path ?? throw new ArgumentNullException(nameof(Path));
+            this.ReadOnly = ReadOnly;
+            if (File<Impersonator>.Exists(Path))
+                Parse(File<Impersonator>.ReadAllText(Path));
+            else if (!CreateIfMissing)
+                throw new FileNotFoundException("Die INI-Datei fehlt.", Path);
+        }
+
+        public string Path { get; private set; }
+
+        public void Write()
+        {
+            if (ReadOnly)
+                throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
+            File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
+        }
+    }
+}

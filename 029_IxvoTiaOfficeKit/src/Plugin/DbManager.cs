@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Logic;
+using IxvoTia.OfficeKit.Data.Conditions.Sorting;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using SimmoTech.Utils.Data;
+
+namespace IxvoTia.OfficeKit.Plugin
+{
+    /// <summary>
+    /// Basis des Datenbank-Managers (Plug-in "KIT.DataBaseManager.Default"). Er beschreibt DataSets
+    /// über ihre URI (Struktur-Konfiguration), lädt und schreibt sie. Sitzungen (ISession,
+    /// ITopSession, IPagedSession) holen sich vom Manager die Ladeinformationen eines DataSets
+    /// (Abfragen je Tabelle, Beziehungen) einmal und laden die Daten dann selbst über eine eigene
+    /// Verbindung.
+    /// </summary>
+    public abstract partial class DbManager : KitService, IDataBaseManager
+    {
+        #region Plug-in
+
+        public abstract HandlingInterfaces.State PluginState { get; protected set; }
+        public abstract RemoteEventHandler AddStateChangedEventHandler();
+        public abstract bool RemoveStateChangedEventHandler(RemoteEventHandler Handler);
+        public abstract event HandlingInterfaces.PluginStateChangedHandler PluginStateChanged;
+
+        #endregion
+
+        #region IDataBaseManager
+
+        public FastSerializableDataSet GetDataSet(string URI, DbCallbackMessage[] CallbackHandler)
+        {
+            return GetDataSet(URI, null, null, CallbackHandler);
+        }
+
+        public FastSerializableDataSet GetDataSet(string URI, SqlConditionObject Condition, DbCallbackMessage[] CallbackHandler)
+        {
+            return GetDataSet(URI, Condition, null, CallbackHandler);
+        }
+
+        public FastSerializableDataSet GetDataSet(string URI, SORT Sorting, DbCallbackMessage[] CallbackHandler)
+        {
+            return GetDataSet(URI, null, Sorting, CallbackHandler);
+        }
+
+        public abstract FastSerializableDataSet GetDataSet(string URI, SqlConditionObject Condition, SORT Sorting, DbCallbackMessage[] CallbackHandler);
+        public abstract bool UpdateDataSet(string FilePath, DbCallbackMessage[] CallbackHandler);
+        public abstract bool UpdateDataSet(FastSerializableDataSet theDataSet, DbCallbackMessage[] CallbackHandler);
+        public abstract int ExecuteQuery(string sqlCmd, string message, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
+        public abstract DataTable LookUp(string DataField, string DataSource, string WhereClause, string OrderByClause, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
+        public abstract string[] LookUpString(string DataField, string DataSource, string WhereClause, string OrderByClause, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
+        public abstract object[] LookUpValue(string DataField, string DataSource, string WhereClause, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
+        public abstract int UpdateDataBase(DbCallbackMessage[] CallbackHandler);
+        public abstract void PerformRefreshFrom(FastSerializableDataSet DataSetForRefresh);
+
+        #endregion
+
+        #region Ladeinformationen
+
+        /// <summary>
+        /// Die Ladeinformationen des DataSets der URI in der gewünschten Art (alle, erste N, Seite).
+        /// </summary>
+        protected abstract DataSetInfos GetDataSetInfos(string URI, SORT Sorting, GetDataSetMode Mode, DbCallbackMessage[] CallbackHandler);
+
+        /// <summary>
+        /// Wie oben; IncludeColumnAnalysisRegex lässt den Manager zusätzlich beschreiben, wie sich
+        /// die Felder einer Abfrage zerlegen lassen.
+        /// </summary>
+        protected virtual DataSetInfos GetDataSetInfos(string URI, SORT Sorting, GetDataSetMode Mode, DbCallbackMessage[] CallbackHandler, bool IncludeColumnAnalysisRegex)
+        {
+            return GetDataSetInfos(URI, Sorting, Mode, CallbackHandler);
+        }
+
+        /// <summary>Die Ladeinformationen des DataSets, das ein RefreshService hält.</summary>
+        protected abstract DataSetInfos GetDataSetInfos(IRefreshService Service, SORT Sorting, GetDataSetMode Mode);
+
+        /// <summary>Übergibt ein selbst geladenes DataSet an einen RefreshService.</summary>
+        protected abstract void ProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, IRefreshService Service);
+
+        /// <summary>
+        /// Zugang für die Sitzungen (auch über AppDomain-Grenzen) zu den Ladeinformationen.
+        /// </summary>
+        public DataSetInfos RequestDataSetInfos(string URI, SORT Sorting, GetDataSetMode Mode, bool IncludeColumnAnalysisRegex)
+        {
+            return GetDataSetInfos(URI, Sorting, Mode, null, IncludeColumnAnalysisRegex);
+        }
+
+        public DataSetInfos RequestDataSetInfos(IRefreshService Service, SORT Sorting, GetDataSetMode Mode)
+        {
+            return GetDataSetInfos(Service, Sorting, Mode);
+        }
+
+        public void RequestProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, IRefreshService Service)
+        {
+            ProvideDataSetForRefresh(DataSetForRefresh, Service);
+        }
+
+        #endregion
+
+        #region statische Hilfen
+
+        /// <summary>
+        /// Eine eigene Verbindung zur Datenbank des angemeldeten Mandanten; der Aufrufer gibt sie frei.
+        /// </summary>
+        public static IDbAccessHelpers CreateMainDbAccess(string Name)
+        {
+            return PrincipalAccess.CreateDbAccessHelper(Name);
+        }
+
+        /// <summary>
+        /// Gibt den Primärschlüssel einer Tabelle. Fehlt er, wird er aus der ersten Spalte gebildet,
+        /// sofern forceCreate gesetzt ist; sonst ist das Fehlen ein Fehler.
+        /// </summary>
+        public static DataColumn[] EnsurePrimaryKey(DataTable Table, bool forceCreate = true)
+        {
+            if (Table == null)
+                throw new ArgumentNullException(nameof(Table));
+            DataColumn[] Key = Table.PrimaryKey;
+            if (Key != null && Key.Length > 0)
+                return Key;
+            if (!forceCreate || Table.Columns.Count == 0)
+                throw new MissingPrimaryKeyException($"Die Tabelle {Table.TableName} hat keinen Primärschlüssel.");
+            Key = new DataColumn[] { Table.Columns[0] };
+            Table.PrimaryKey = Key;
+            return Key;
+        }
+
+        /// <summary>
+        /// Legt im DataSet der Tabellen die Beziehung RelationName zwischen den Spalten mit den
+        /// Ordinalzahlen an, ohne Einschränkungen (das DataSet enthält nicht alle Elternzeilen).
+        /// Gibt die vorhandene Beziehung zurück, wenn es sie schon gibt.
+        /// </summary>
+        public static DataRelation CreateRelations(string RelationName, DataTable ParentTable, DataTable ChildTable, int ParentKeyOrdinal, int ChildKeyOrdinal)
+        {
+            DataSet Set = ParentTable.DataSet ?? ChildTable.DataSet;
+            if (Set == null)
+                throw new InvalidOperationException($"Die Beziehung {RelationName} braucht Tabellen in einem DataSet.");
+            if (Set.Relations.Contains(RelationName))
+                return Set.Relations[RelationName];
+            return Set.Relations.Add(RelationName, ParentTable.Columns[ParentKeyOrdinal], ChildTable.Columns[ChildKeyOrdinal], false);
+        }
+
+        /// <summary>
+        /// Reicht eine Datenbankverbindung über AppDomain-Grenzen (Cast.Box/Unbox).
+        /// </summary>
+        public sealed class DbAccessContainer : LifetimeServices.KITDisposableMarshalByRefObject
+        {
+            public DbAccessContainer(IDbAccessHelpers Db)
+            {
+                this.Db = Db ?? throw new ArgumentNullException(nameof(Db));
+            }
+
+            public IDbAccessHelpers Db { get; private set; }
+        }
+
+        #endregion
+
+        #region Sitzungen
+
+        /// <summary>
+        /// Eine Sitzung auf ein DataSet: lädt das ganze DataSet zu einer Bedingung der Haupttabelle.
+        /// </summary>
+        public interface ISession : IDisposable
+        {
+            /// <summary>
+            /// Höchstzahl der Zeilen der Haupttabelle; mehr ist ein Fehler. 0 oder weniger: keine
+            /// Grenze.
+            /// </summary>
+            int MaxRowCount { get; set; }
+
+            FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, SORT Sorting = null, bool AllChoices = true);
+        }
+
+        /// <summary>Eine Sitzung, die nur die ersten N Zeilen der Haupttabelle lädt.</summary>
+        public interface ITopSession : ISession
+        {
+            FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowCount, SORT Sorting = null);
+        }
+
+        /// <summary>Eine Sitzung, die die Haupttabelle seitenweise lädt.</summary>
+        public interface IPagedSession : ISession
+        {
+            int GetMainTableCount(SqlConditionObject<bool> Condition);
+
+            /// <summary>Die Seite Page (ab 0) mit RowsPerPage Zeilen; null hinter der letzten Seite.</summary>
+            FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowsPerPage, int Page);
+
+            void ProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, DbManager Manager, IRefreshService Service);
+        }
+
+        public static ISession CreateSession(DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.All);
+        }
+
+        public static ISession CreateSession(IDbAccessHelpers Db, DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(Db, Manager, URI, Sorting, GetDataSetMode.All);
+        }
+
+        public static ITopSession CreateTopSession(DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.TopN);
+        }
+
+        public static ITopSession CreateTopSession(IDbAccessHelpers Db, DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(Db, Manager, URI, Sorting, GetDataSetMode.TopN);
+        }
+
+        public static IPagedSession CreatePagedSession(DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.Paging);
+        }
+
+        public static IPagedSession CreatePagedSession(IDbAccessHelpers Db, DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(Db, Manager, URI, Sorting, GetDataSetMode.Paging);
+        }
+
+        /// <summary>
+        /// Lädt nach den Ladeinformationen des Managers. In den Abfragen steht {0} für die
+        /// Einschränkung der Tabelle, {1} für die Bedingung der Haupttabelle, {2} für die Zahl der
+        /// Zeilen und {3} für den Versatz einer Seite.
+        /// </summary>
+        private sealed class Session : ITopSession, IPagedSession
+        {
+            private readonly DbManager Manager;
+            private readonly string URI;
+            private readonly SORT Sorting;
+            private readonly GetDataSetMode Mode;
+            private readonly IDbAccessHelpers GivenDb;
+            private readonly Dictionary<string, DataSetInfos> InfoCache = new Dictionary<string, DataSetInfos>();
+
+            public Session(IDbAccessHelpers Db, DbManager Manager, string URI, SORT Sorting, GetDataSetMode Mode)
+            {
+                this.Manager = Manager ?? throw new ArgumentNullException(nameof(Manager), "Kein Datenbank-Manager für die Sitzung.");
+                this.URI = URI ?? throw new ArgumentNullException(nameof(URI));
+                this.Sorting = Sorting;
+                this.Mode = Mode;
+                GivenDb = Db;
+            }
+
+            public int MaxRowCount { get; set; }
+
+            private DataSetInfos GetInfos(SORT sorting, GetDataSetMode mode)
+            {
+                string Key = mode + "|" + (sorting == null ? string.Empty : sorting.ToString());
+                lock (InfoCache)
+                {
+                    if (!InfoCache.TryGetValue(Key, out DataSetInfos Infos))
+                    {
+                        Infos = Manager.RequestDataSetInfos(URI, sorting, mode, false);
+                        if (Infos == null)
+                            throw new InvalidOperationException($"Für {URI} gibt es keine Ladeinformationen.");
+                        InfoCache.Add(Key, Infos);
+                    }
+                    return Infos;
+                }
+            }
+
+            /// <summary>
+            /// Führt Work mit der übergebenen oder einer eigenen, danach freigegebenen Verbindung aus.
+            /// </summary>
+            private T WithDb<T>(Func<IDbAccessHelpers, T> Work)
+            {
+                if (GivenDb != null)
+                    lock (GivenDb)
+                        return Work(GivenDb);
+                using (IDbAccessHelpers Db = CreateMainDbAccess("Session:" + URI))
+                    return Work(Db);
+            }
+
+            private static SqlConditionObject<bool> Combine(SqlConditionObject<bool> Condition, SqlConditionObject<bool> MainCondition)
+            {
+                if (SqlConditionObject<bool>.IsNullOrTRUE(MainCondition))
+                    return Condition;
+                if (SqlConditionObject<bool>.IsNullOrTRUE(Condition))
+                    return MainCondition;
+                return new AND(Condition, MainCondition);
+            }
+
+            private static string Render(IDbAccessHelpers Db, SqlConditionObject<bool> Condition, List<object> Parameters)
+            {
+                if (SqlConditionObject<bool>.IsNullOrTRUE(Condition))
+                    Condition = Data.Conditions.Objects.CONST_LITERAL.TRUE_BOOL;
+                return DbAccessHelpers.RenderSqlCondition(Db.GetDbType(), new StringBuilder(), Condition, Parameters).ToString();
+            }
+
+            private FastSerializableDataSet Load(IDbAccessHelpers Db, DataSetInfos Infos, SqlConditionObject<bool> Condition, int RowCount, int Offset)
+            {
+                var Parameters = new List<object>();
+                string MainConditionString = Render(Db, Combine(Condition, Infos.MainCondition), Parameters);
+                object[] Params = Parameters.ToArray();
+
+                var Set = new FastSerializableDataSet();
+                bool first = true;
+                foreach (DataSetTableInfo TableInfo in Infos.Tables)
+                {
+                    DataTable Table = TableInfo.Table.Clone();
+                    string Restriction = "(1=1)";
+                    object[] TableParams = Params;
+                    if (!SqlConditionObject<bool>.IsNullOrTRUE(TableInfo.Restriction))
+                    {
+                        var RestrictionParameters = new List<object>(Parameters);
+                        Restriction = Render(Db, TableInfo.Restriction, RestrictionParameters);
+                        TableParams = RestrictionParameters.ToArray();
+                    }
+                    string Sql = string.Format(CultureInfo.InvariantCulture, TableInfo.Select, Restriction, MainConditionString, RowCount, Offset);
+                    Db.FillTable(Table, Sql, MissingSchemaAction.AddWithKey, TableParams);
+                    Set.Tables.Add(Table);
+
+                    if (first)
+                    {
+                        first = false;
+                        if (MaxRowCount > 0 && Table.Rows.Count > MaxRowCount)
+                            throw new InvalidOperationException($"{URI}: {Table.Rows.Count} Zeilen gefunden, erlaubt sind höchstens {MaxRowCount}.");
+                    }
+                }
+                foreach (DataSetRelationInfo Relation in Infos.Relations)
+                    CreateRelations(Relation.RelationName, Set.Tables[Relation.ParentTableName], Set.Tables[Relation.ChildTableName], Relation.ParentKeyOrdinal, Relation.ChildKeyOrdinal);
+                Set.AcceptChanges();
+                return Set;
+            }
+
+            public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, SORT Sorting = null, bool AllChoices = true)
+            {
+                DataSetInfos Infos = GetInfos(Sorting ?? this.Sorting, GetDataSetMode.All);
+                return WithDb(Db => Load(Db, Infos, Condition, 0, 0));
+            }
+
+            public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowCount, SORT Sorting = null)
+            {
+                if (RowCount <= 0)
+                    throw new ArgumentOutOfRangeException(nameof(RowCount));
+                DataSetInfos Infos = GetInfos(Sorting ?? this.Sorting, GetDataSetMode.TopN);
+                return WithDb(Db => Load(Db, Infos, Condition, RowCount, 0));
+            }
+
+            public int GetMainTableCount(SqlConditionObject<bool> Condition)
+            {
+                DataSetInfos Infos = GetInfos(Sorting, GetDataSetMode.Paging);
+                return WithDb(Db =>
+                {
+                    var Parameters = new List<object>();
+                    string Sql = string.Format(CultureInfo.InvariantCulture, Infos.GetCountCommand, Render(Db, Combine(Condition, Infos.MainCondition), Parameters));
+                    return System.Convert.ToInt32(Db.ExecuteScalarExt(Sql, Parameters.ToArray()), CultureInfo.InvariantCulture);
+                });
+            }
+
+            /// <summary>
+            /// Die Abfrage einer Seite nimmt die Zeilen, die nach der Seite übrig bleiben, als
+            /// Versatz ({3}); so lädt sie die Seite von hinten her ab.
+            /// </summary>
+            public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowsPerPage, int Page)
+            {
+                if (RowsPerPage <= 0)
+                    throw new ArgumentOutOfRangeException(nameof(RowsPerPage));
+                if (Page < 0)
+                    throw new ArgumentOutOfRangeException(nameof(Page));
+                int Count = GetMainTableCount(Condition);
+                int Offset = Count - RowsPerPage * Page;
+                if (Offset <= 0)
+                    return null;
+                DataSetInfos Infos = GetInfos(Sorting, GetDataSetMode.Paging);
+                return WithDb(Db => Load(Db, Infos, Condition, Math.Min(RowsPerPage, Offset), Offset));
+            }
+
+            public void ProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, DbManager Manager, IRefreshService Service)
+            {
+                (Manager ?? this.Manager).RequestProvideDataSetForRefresh(DataSetForRefresh, Service);
+            }
+
+            public void Dispose()
+            {
+                lock (InfoCache)
+                    InfoCache.Clear();
+            }
+        }
+
+        #endregion
+    }
+}

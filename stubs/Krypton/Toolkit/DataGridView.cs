@@ -1,0 +1,156 @@
+// Stand-in für das Krypton-Toolkit (IxvoTia.OfficeKit.Krypton.Toolkit): die Tabelle
+// (KryptonDataGridView) mit ihren Spalten und Zellen. Ersetzt die Krypton-Tabelle durch die
+// Windows-Forms-DataGridView, die die Palettenfarben in ihre Zellstile übernimmt.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace IxvoTia.OfficeKit.Krypton.Toolkit
+{
+	/// <summary>Die Stile der Tabellenbereiche.</summary>
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public class DataGridViewStyles
+	{
+		public DataGridViewStyle Style { get; set; } = DataGridViewStyle.List;
+		public PaletteBackStyle StyleBackground { get; set; } = PaletteBackStyle.GridBackgroundList;
+		public GridStyle StyleColumn { get; set; } = GridStyle.List;
+		public GridStyle StyleRow { get; set; } = GridStyle.List;
+		public GridStyle StyleDataCells { get; set; } = GridStyle.List;
+	}
+
+	/// <summary>Eine Tabelle mit Krypton-Paletten für Hintergrund, Kopfzellen und Datenzellen.</summary>
+	public class KryptonDataGridView : DataGridView, VisualControlBase
+	{
+		private bool _HideOuterBorders;
+
+		public KryptonDataGridView()
+		{
+			StateCommon = new PaletteDataGridViewAll();
+			StateNormal = new PaletteDataGridViewAll();
+			StateDisabled = new PaletteDataGridViewAll();
+			StateTracking = new PaletteDataGridViewAll();
+			StatePressed = new PaletteDataGridViewAll();
+			StateSelected = new PaletteDataGridViewAll();
+			foreach (var p in new[] { StateCommon, StateNormal, StateDisabled, StateTracking, StatePressed, StateSelected })
+				p.Changed += (s, e) => ApplyPalette();
+			GridStyles = new DataGridViewStyles();
+		}
+
+		public PaletteDataGridViewAll StateCommon { get; }
+		public PaletteDataGridViewAll StateNormal { get; }
+		public PaletteDataGridViewAll StateDisabled { get; }
+		public PaletteDataGridViewAll StateTracking { get; }
+		public PaletteDataGridViewAll StatePressed { get; }
+		public PaletteDataGridViewAll StateSelected { get; }
+		public DataGridViewStyles GridStyles { get; }
+		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
+		public IPalette Palette { get; set; }
+		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
+
+		/// <summary>Ohne äußeren Rahmen.</summary>
+		public bool HideOuterBorders
+		{
+			get => _HideOuterBorders;
+			set { _HideOuterBorders = value; BorderStyle = value ? BorderStyle.None : BorderStyle.FixedSingle; }
+		}
+
+		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
+
+		private static Color First(params Color[] colors)
+		{
+			foreach (var c in colors) if (!c.IsEmpty) return c;
+			return Color.Empty;
+		}
+
+		private static Color Text(PaletteTriple t) => t.Content.EffectiveColor;
+
+		/// <summary>Übernimmt die Palettenfarben in Hintergrund, Kopf- und Zellstile.</summary>
+		protected void ApplyPalette()
+		{
+			var st = Enabled ? StateNormal : StateDisabled;
+			var c = StateCommon;
+			Color bg = First(st.Background.Color1, c.Background.Color1);
+			if (!bg.IsEmpty) BackgroundColor = Color.FromArgb(255, bg);
+
+			Color cellBack = First(st.DataCell.Back.Color1, c.DataCell.Back.Color1);
+			if (!cellBack.IsEmpty) DefaultCellStyle.BackColor = Color.FromArgb(255, cellBack);
+			Color cellFore = First(Text(st.DataCell), Text(c.DataCell));
+			if (!cellFore.IsEmpty) DefaultCellStyle.ForeColor = cellFore;
+			Font cellFont = st.DataCell.Content.EffectiveFont ?? c.DataCell.Content.EffectiveFont;
+			if (cellFont != null) DefaultCellStyle.Font = cellFont;
+
+			Color selBack = First(StateSelected.DataCell.Back.Color1);
+			if (!selBack.IsEmpty) DefaultCellStyle.SelectionBackColor = Color.FromArgb(255, selBack);
+			Color selFore = First(Text(StateSelected.DataCell));
+			if (!selFore.IsEmpty) DefaultCellStyle.SelectionForeColor = selFore;
+
+			Color colBack = First(st.HeaderColumn.Back.Color1, c.HeaderColumn.Back.Color1);
+			Color colFore = First(Text(st.HeaderColumn), Text(c.HeaderColumn));
+			if (!colBack.IsEmpty || !colFore.IsEmpty) EnableHeadersVisualStyles = false;
+			if (!colBack.IsEmpty) ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(255, colBack);
+			if (!colFore.IsEmpty) ColumnHeadersDefaultCellStyle.ForeColor = colFore;
+
+			Color rowBack = First(st.HeaderRow.Back.Color1, c.HeaderRow.Back.Color1);
+			if (!rowBack.IsEmpty) { EnableHeadersVisualStyles = false; RowHeadersDefaultCellStyle.BackColor = Color.FromArgb(255, rowBack); }
+
+			Color grid = First(st.DataCell.Border.Color1, c.DataCell.Border.Color1);
+			if (!grid.IsEmpty) GridColor = Color.FromArgb(255, grid);
+		}
+	}
+
+	/// <summary>Eine Textzelle der Krypton-Tabelle.</summary>
+	public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell { }
+
+	/// <summary>Eine Textspalte der Krypton-Tabelle; kann in ihren Zellen eine Suche anbieten.</summary>
+	public class KryptonDataGridViewTextBoxColumn : DataGridViewTextBoxColumn
+	{
+		public KryptonDataGridViewTextBoxColumn()
+		{
+			CellTemplate = new KryptonDataGridViewTextBoxCell();
+		}
+
+		/// <summary>Ob die Zellen eine Aufklapp-Suche anbieten.</summary>
+		public bool IsDropDownSearch { get; set; }
+
+		/// <summary>Der Auslöser der Spaltensuche (ein Such-Auslöser der Masken), oder null.</summary>
+		public object SearchTrigger { get; set; }
+
+		public override object Clone()
+		{
+			var c = (KryptonDataGridViewTextBoxColumn)base.Clone();
+			c.IsDropDownSearch = IsDropDownSearch;
+			c.SearchTrigger = SearchTrigger;
+			return c;
+		}
+	}
+
+	/// <summary>Eine Kontrollkästchen-Spalte der Krypton-Tabelle.</summary>
+	public class KryptonDataGridViewCheckBoxColumn : DataGridViewCheckBoxColumn { }
+
+	/// <summary>Eine Schaltflächen-Spalte der Krypton-Tabelle.</summary>
+	public class KryptonDataGridViewButtonColumn : DataGridViewButtonColumn
+	{
+		/// <summary>Der Stil der Zellknöpfe: flach für die Stile ohne eigenen Rahmen.</summary>
+		public ButtonStyle ButtonStyle
+		{
+			get => _ButtonStyle;
+			set
+			{
+				_ButtonStyle = value;
+				FlatStyle = value == ButtonStyle.LowProfile || value == ButtonStyle.ListItem || value == ButtonStyle.ButtonSpec ? FlatStyle.Flat : FlatStyle.Standard;
+			}
+		}
+		private ButtonStyle _ButtonStyle = ButtonStyle.Standalone;
+
+		public override object Clone()
+		{
+			var c = (KryptonDataGridViewButtonColumn)base.Clone();
+			c._ButtonStyle = _ButtonStyle;
+			return c;
+		}
+	}
+
+	/// <summary>Eine Verweis-Spalte der Krypton-Tabelle.</summary>
+	public class KryptonDataGridViewLinkColumn : DataGridViewLinkColumn { }
+}
