@@ -122,7 +122,7 @@ namespace IxvoTia.Wo5.GUITools
                                 if (!String.IsNullOrWhiteSpace(dirname))
                                 {
                                     Path_VerknuepfteDateien_Detail = System.IO.Path.Combine(Path_VerknuepfteDateien_Root,
-                                                                                dirname.CleanPathName(' ').Replace(" ", "_"));
+                                                                                OfficeKitHelpers.CleanPathName(dirname, ' ').Replace(" ", "_"));
                                     if (token.IsCancellationRequested)
                                         return String.Empty;
 

@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.GUITools {
         protected Tuple<bool, string> CopyFile(string path, string fileName) {
             string targetFileName = Path.Combine(path, Path.GetFileName(fileName));
 
-            if (ImpersonatedIO.File<OFUser>.Exists(targetFileName)
+            if (File<OFUser>.Exists(targetFileName)
                 && MessageBox.Show("Die Datei: '" + fileName + "' wurde bereits dem ausgewählten Datensatz hinzugefügt!"
                                     + System.Environment.NewLine + System.Environment.NewLine
                                     + "Soll die bestehende Datei überschrieben werden?",

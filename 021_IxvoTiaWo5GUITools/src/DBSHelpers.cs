@@ -12,6 +12,16 @@ namespace IxvoTia.Wo5.GUITools
     public static class DBSHelpers
     {
         /// <summary>
+        /// Die Spalte mit diesem (geparsten) Namen in Table, z.B. die Such- oder Sortierspalte eines
+        /// Suchergebnisses; null, wenn der Name leer ist oder die Spalte fehlt.
+        /// </summary>
+        public static DataColumn FindColumn(this string ColumnName, DataTable Table)
+        {
+            if (string.IsNullOrEmpty(ColumnName) || Table == null) return null;
+            return DataColumnParser.FindColumn(ColumnName, Table);
+        }
+
+        /// <summary>
         /// Returns the named column of the first result row for a Lookup; any other action, or no
         /// rows, gives an empty string.
         /// </summary>

@@ -81,7 +81,7 @@ namespace IxvoTia.Wo5.GUITools
 		/// </summary>
 		/// <param name="dataRow"></param>
 		/// <param name="Filters"></param>
-		public static void ApplyFiltersToRow(DataRow dataRow, string[] Filters)
+		public static void ApplyFiltersToRow(this DataRow dataRow, string[] Filters)
 		{
 			// Remembers the value each column received so that two filters demanding different
 			// values for the same column are detected.
@@ -130,14 +130,14 @@ namespace IxvoTia.Wo5.GUITools
 
 		#region Util Methods
 
-		public static bool DataAvailable(BindingSource bs)
+		public static bool DataAvailable(this BindingSource bs)
 		{
 			if (bs == null || bs.Count == 0)
 				return false;
 			return true;
 		}
 
-		public static DataRowView GetDataRowView(BindingSource bindingSource, int Index)
+		public static DataRowView GetDataRowView(this BindingSource bindingSource, int Index)
 		{
 			if (Index < 0)
 				return null;
@@ -147,7 +147,7 @@ namespace IxvoTia.Wo5.GUITools
 			return bindingSource[Index] as DataRowView;
 		}
 
-		public static DataRow GetDataRow(BindingSource bindingSource, int Index)
+		public static DataRow GetDataRow(this BindingSource bindingSource, int Index)
 		{
 			if (Index < 0)
 				return null;
@@ -161,7 +161,17 @@ namespace IxvoTia.Wo5.GUITools
 
 			return drv.Row;
 		}
-		public static DataRow GetDataRow(DataGridViewRow dgvr)
+		/// <summary>
+		/// Der Wert der Spalte als T; DBNull und null ergeben default(T).
+		/// </summary>
+		public static T GetValue<T>(this DataRow dataRow, DataColumn Column)
+		{
+			object value = dataRow[Column];
+			if (value == null || value == DBNull.Value) return default(T);
+			return (T)value;
+		}
+
+		public static DataRow GetDataRow(this DataGridViewRow dgvr)
 		{
 			if (dgvr == null)
 				return null;
@@ -183,7 +193,7 @@ namespace IxvoTia.Wo5.GUITools
 		/// <typeparam name="TableType"></typeparam>
 		/// <param name="DGV"></param>
 		/// <returns></returns>
-		public static int GetGenericTyp_FixedChoiceID<TableType>(OKGrid DGV) where TableType : AnyTable, new()
+		public static int GetGenericTyp_FixedChoiceID<TableType>(this OKGrid DGV) where TableType : AnyTable, new()
 		{
 			// -1 stands for "no matching relation or no data"; the cast below throws if Current is
 			// not a DataRowView.
@@ -219,7 +229,7 @@ namespace IxvoTia.Wo5.GUITools
 		/// <param name="bindingSource"></param>
 		/// <param name="dataRow"></param>
 		/// <returns></returns>
-		public static int GetRowsIndexInBindingSource(BindingSource bindingSource, DataRow dataRow)
+		public static int GetRowsIndexInBindingSource(this BindingSource bindingSource, DataRow dataRow)
 		{
 			#region SchlüsselSuche
 
@@ -268,7 +278,7 @@ namespace IxvoTia.Wo5.GUITools
 			return -1;
 		}
 
-		public static DataTable GetAttachedDataTable(BindingSource bindingSource, out string[] Filters)
+		public static DataTable GetAttachedDataTable(this BindingSource bindingSource, out string[] Filters)
 		{
 			var DRV = GetAttachedDataView(bindingSource, out Filters);
 
@@ -277,7 +287,7 @@ namespace IxvoTia.Wo5.GUITools
 			return null;
 		}
 
-		public static DataTable GetAttachedDataTable(BindingSource bindingSource)
+		public static DataTable GetAttachedDataTable(this BindingSource bindingSource)
 		{
 			string[] Filters;
 			var DT = GetAttachedDataTable(bindingSource, out Filters);
@@ -304,13 +314,13 @@ namespace IxvoTia.Wo5.GUITools
 			return null;
 		}
 
-		public static DataView GetAttachedDataView(BindingSource bindingSource)
+		public static DataView GetAttachedDataView(this BindingSource bindingSource)
 		{
 			string[] Filters;
 			return GetAttachedDataView(bindingSource, out Filters);
 		}
 
-		public static DataView GetAttachedDataView(BindingSource bindingSource, out string[] Filters)
+		public static DataView GetAttachedDataView(this BindingSource bindingSource, out string[] Filters)
 		{
 			DataView DRV;
 
@@ -349,7 +359,7 @@ namespace IxvoTia.Wo5.GUITools
 			return null;
 		}
 
-		public static DataRow CreateNewShownDataRow(BindingSource bindingSource)
+		public static DataRow CreateNewShownDataRow(this BindingSource bindingSource)
 		{
 			if (!(bindingSource.List is DataView))
 				return null;

@@ -149,7 +149,8 @@ namespace IxvoTia.Wo5.GUITools
 		pts95,
 		pts100,
 		Default,
-		_20mm
+		_20mm,
+		_2cm = _20mm
 	}
 	#endregion
 	#region public enum _Size

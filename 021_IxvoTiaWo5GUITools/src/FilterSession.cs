@@ -147,6 +147,12 @@ namespace IxvoTia.Wo5.GUITools
 			return SetFilterImp( Filter, this.FilterParts );
 		}
 
+		/// <summary>
+		/// Marke für eine einzelne Filterzeile (weder AND noch OR); liegt außerhalb der
+		/// ConditionObjects-Werte und bleibt, anders als None, unter NOT negierbar.
+		/// </summary>
+		private const ConditionObjects END = (ConditionObjects)1000;
+
 		private ConditionObjects SetFilterImp(SqlConditionObject<Boolean> Filter, IList<FilterPart> FilterParts )
 		{
 			// Returns how this subtree is joined: AND, OR, END for a single row, or a negated
@@ -197,7 +203,7 @@ namespace IxvoTia.Wo5.GUITools
 					// either.
 					if (!this.SetFilterRow(Filter, FilterParts))
 						throw this.FilterTypeNotSupportedByEditor();
-					return ConditionObjects.END;
+					return END;
 			}
 		}
 
@@ -221,30 +227,23 @@ namespace IxvoTia.Wo5.GUITools
 
 			switch (Filter.GetCorrespondingEnum())
 			{
-				case ConditionObjects.DTL_CONTAINS:
-				case ConditionObjects.DTL_ENDS_WITH:
-				case ConditionObjects.DTL_STARTS_WITH:
-
-				case ConditionObjects.EQU:
-				case ConditionObjects.GREQ_THAN:
-				case ConditionObjects.GRT_THAN:
-				case ConditionObjects.LKE:
-				case ConditionObjects.LSEQ_THAN:
-				case ConditionObjects.LST_THAN:
-				case ConditionObjects.NOT_EQU:
-				case ConditionObjects.NOT_GREQ_THAN:
-				case ConditionObjects.NOT_GRT_THAN:
-				case ConditionObjects.NOT_LKE:
-				case ConditionObjects.NOT_LSEQ_THAN:
-				case ConditionObjects.NOT_LST_THAN:
+				case ConditionObjects.EQUAL:
+				case ConditionObjects.MOREOREQUAL:
+				case ConditionObjects.MORE:
+				case ConditionObjects.LIKE:
+				case ConditionObjects.LESSOREQUAL:
+				case ConditionObjects.LESS:
+				case ConditionObjects.NOTEQUAL:
+				case ConditionObjects.NOTLIKE:
 					IsDualCondition = true;
 					return true;
 
-				case ConditionObjects.IS_NOT_NULL:
-				case ConditionObjects.IS_NULL:
+				case ConditionObjects.NOTNULL:
+				case ConditionObjects.ISNULL:
 					return true;
 
-				case ConditionObjects.DTL:
+				case ConditionObjects.DtlCONTAINS:
+				case ConditionObjects.DtlALL:
 					return this.TestFilterType((SqlConditionObject<Boolean>)((IDtlSqlCondition)Filter).SubCondtion, out IsDualCondition);
 
 				default:
@@ -268,12 +267,12 @@ namespace IxvoTia.Wo5.GUITools
 			SqlConditionObject LS = Filter.GetObjectTreeLeftSide();
 			// The left side must be a column reference and the right side a string literal;
 			// anything else is reported as unsupported.
-			if (LS.GetCorrespondingEnum() != ConditionObjects.OLS) return false;
+			if (LS.GetCorrespondingEnum() != ConditionObjects.DBFIELD) return false;
 			Object RS_Value = null;
 			if (IsDualCondition)
 			{
 				SqlConditionObject RS = Filter.GetObjectTreeRightSide();
-				if (RS.GetCorrespondingEnum() != ConditionObjects.CLS_STRING) return false;
+				if (RS.GetCorrespondingEnum() != ConditionObjects.LITERAL || !(RS.GetValueObject() is string)) return false;
 				RS_Value = RS.GetValueObject();
 			}
 			SqlConditionObject dbField = this.FindDbField(LS, DtlSqlContext);

@@ -146,7 +146,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Returns the inner Windows Forms control of the four Krypton wrappers; any other control
         /// is returned unchanged.
         /// </summary>
-        public static Control TabControlTranslator(Control ctrl)
+        public static Control TabControlTranslator(this Control ctrl)
         {
             if (ctrl is KryptonTextBox)
             {
@@ -174,7 +174,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Sums the column over the rows the grid's DataView shows; the grid must be bound to a
         /// DataView.
         /// </summary>
-        public static decimal CalculateColumnSum<SourceType>(OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors) where SourceType : IConvertible
+        public static decimal CalculateColumnSum<SourceType>(this OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors) where SourceType : IConvertible
         {
             var myRelevantDataView = DGV.DataSource.List as System.Data.DataView;
             decimal summe = decimal.Zero;
@@ -190,7 +190,7 @@ namespace IxvoTia.Wo5.GUITools
         /// "A&gt;1" with condition "B=2" gives "(A&gt;1) AND (B=2)". The view keeps the grid's sort
         /// and row-state filter.
         /// </summary>
-        public static decimal CalculateColumnSum<SourceType>(OKGrid DGV, DataColumn SourceColumn, string Condition,  bool IgnoreErrors)
+        public static decimal CalculateColumnSum<SourceType>(this OKGrid DGV, DataColumn SourceColumn, string Condition,  bool IgnoreErrors)
         {
             var defaultDataView = (System.Data.DataView)(DGV.DataSource.List as System.Data.DataView);
 
@@ -220,7 +220,7 @@ namespace IxvoTia.Wo5.GUITools
             return Calculations.AddPositions(summe, calc);
         }
 
-        public static decimal CaluculateColumnSum_SelectedRows<SourceType>(OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors) where SourceType : IConvertible
+        public static decimal CaluculateColumnSum_SelectedRows<SourceType>(this OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors) where SourceType : IConvertible
         {
 
             OKBindingSource dataSource = DGV.DataSource;
@@ -894,7 +894,7 @@ namespace IxvoTia.Wo5.GUITools
         #endregion
 
         #region DataGridView
-        public static void SetInputControlInfoStyle(OKGrid Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKGrid Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
@@ -903,7 +903,7 @@ namespace IxvoTia.Wo5.GUITools
         /// AllowUserToDeleteRows changes only when modifyAllowUserToDeleteRows is true; otherwise
         /// it is left as it was.
         /// </summary>
-        public static void SetInputControlInfoStyle(OKGrid Ctrl, Color BackColor, Color ForeColor, bool ReadOnly, Boolean modifyAllowUserToDeleteRows=false)
+        public static void SetInputControlInfoStyle(this OKGrid Ctrl, Color BackColor, Color ForeColor, bool ReadOnly, Boolean modifyAllowUserToDeleteRows=false)
         {
             Ctrl.StateNormal.DataCell.Back.Color1 = BackColor;
             Ctrl.StateNormal.DataCell.Content.Color1 = ForeColor;
@@ -916,7 +916,7 @@ namespace IxvoTia.Wo5.GUITools
             Ctrl.TabStop = !ReadOnly;
         }
 
-        public static void GetInputControlStyleParameters(OKGrid Ctrl, out Color BackColor, out Color ForeColor, out bool ReadOnly)
+        public static void GetInputControlStyleParameters(this OKGrid Ctrl, out Color BackColor, out Color ForeColor, out bool ReadOnly)
         {
             BackColor = Ctrl.StateNormal.DataCell.Back.Color1;
             ForeColor = Ctrl.StateNormal.DataCell.Content.Color1;

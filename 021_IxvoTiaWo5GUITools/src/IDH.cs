@@ -170,26 +170,26 @@ namespace IxvoTia.Wo5.GUITools
             return AddParagraph(sb, new[] { Text }, Empty);
         }
 
-        public static StringBuilder AddParagraph(StringBuilder sb, string Text, FontStyle Style, _Color Color, EmptyRendering Empty = EmptyRendering.Normal)
+        public static StringBuilder AddParagraph(StringBuilder sb, string text, FontStyle style = FontStyle.Regular, _Color color = _Color.Default, EmptyRendering empty = EmptyRendering.Normal)
         {
-            return AddParagraph(sb, Text, Style, Color, _Indent.Default, _Size.Default, Empty);
+            return AddParagraph(sb, text, style, color, _Indent.Default, _Size.Default, empty);
         }
 
         /// <summary>
         /// Ein formatierter Absatz mit Einzug und Schriftgröße.
         /// </summary>
-        public static StringBuilder AddParagraph(StringBuilder sb, string Text, FontStyle Style, _Color Color, _Indent Indent, _Size Size, EmptyRendering Empty = EmptyRendering.Normal)
+        public static StringBuilder AddParagraph(StringBuilder sb, string text, FontStyle style, _Color color, _Indent indent, _Size size, EmptyRendering empty = EmptyRendering.Normal)
         {
-            if (string.IsNullOrEmpty(Text) && (Empty == EmptyRendering.Zero || Empty == EmptyRendering.No))
+            if (string.IsNullOrEmpty(text) && (empty == EmptyRendering.Zero || empty == EmptyRendering.No))
                 return sb;
             sb.Append('{').Append(@"\pard");
-            var indent = IndentTwips(Indent);
-            if (indent > 0) sb.Append(@"\li").Append(indent);
-            var fs = HalfPoints(Size);
+            var twips = IndentTwips(indent);
+            if (twips > 0) sb.Append(@"\li").Append(twips);
+            var fs = HalfPoints(size);
             if (fs > 0) sb.Append(@"\fs").Append(fs);
             sb.Append(' ');
-            AddSingleText(sb, Text, Style, Color);
-            AddParagraph(sb, Empty);
+            AddSingleText(sb, text, style, color);
+            AddParagraph(sb, empty);
             return sb.Append('}');
         }
         #endregion

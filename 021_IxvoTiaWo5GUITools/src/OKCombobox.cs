@@ -635,7 +635,7 @@ namespace IxvoTia.Wo5.GUITools
 				filterPattern = haveSourceFilter ? "(" + sourceFilter + ") AND ((NOT [{0}]) OR ([{1}]={2}))" : "(NOT [{0}]) OR ([{1}]={2})";
 				// Only the first primary key column is used, so a row of a table with a composite
 				// key is matched on that column alone.
-				pkColumnName = item.DataView.Table.EnsurePrimaryKey(false)[0].ColumnName;
+				pkColumnName = DbManager.EnsurePrimaryKey(item.DataView.Table, false)[0].ColumnName;
 				pkValue = item[pkColumnName];
 			}
 			this.BaseSource.Filter = string.Format(filterPattern,this._DeletedColumnName,pkColumnName,pkValue);

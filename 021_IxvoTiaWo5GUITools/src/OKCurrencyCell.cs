@@ -53,7 +53,7 @@ namespace IxvoTia.Wo5.GUITools {
             // if Currency like "TTTT €" remove the "€"
             if (formattedValue is String) {
                 // Throws if the owning column is not an OKCurrencyColumn.
-                String cur = (String)((OKCurrencyColumn)OwningColumn).Settings[SettingsManager.GlobalSetting.UI_Currency_Currency];
+                String cur = (String)((OKCurrencyColumn)OwningColumn).Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol];
                 if (String.IsNullOrEmpty(cur)) {
                     formattedValue = ((String)formattedValue).Replace(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyGroupSeparator, String.Empty).Trim();
                 }

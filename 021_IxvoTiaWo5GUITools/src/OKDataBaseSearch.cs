@@ -96,6 +96,17 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         [Category("KIT.Behavior"), DefaultValue(null)]
         public Control OwnerControl { get; set; }
+
+        /// <summary>
+        /// Formular des Plugins, über dem das Such-Fenster erscheint (andere Schreibweise von
+        /// OwnerControl).
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Control Owner
+        {
+            get { return OwnerControl; }
+            set { OwnerControl = value; }
+        }
         #endregion
 
         #region ISupportInitialize
@@ -181,7 +192,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         private static void OpenPlugin(SearchTrigger.RequestPluginCreationIDEventArgs e, DataBaseSearch.SearchResultInfos result)
         {
-            if (string.IsNullOrEmpty(e.CreationID)) return;
+            if (string.IsNullOrEmpty(e.CreationID) || e.TriggerFinishing == DataBaseSearch.RequestedAction.None) return;
             object key = GetFirstPrimaryKey(result.ResultSet);
             if (key == null)
                 GUIHelpers.ShowModalPlugin(e.CreationID);
@@ -286,6 +297,24 @@ namespace IxvoTia.Wo5.GUITools
             public string _InitialSearchText { get; set; }
 
             /// <summary>
+            /// Größte Breite/Höhe der Drop-Down-Suche (0: ohne Grenze).
+            /// </summary>
+            [Category("KIT.Behavior"), DefaultValue(0)]
+            public int DropDown_MaxWidth { get; set; }
+
+            [Category("KIT.Behavior"), DefaultValue(0)]
+            public int DropDown_MaxHeight { get; set; }
+
+            /// <summary>
+            /// True, wenn die Suche als Drop-Down an einem Eingabefeld erscheint.
+            /// </summary>
+            [Browsable(false)]
+            public virtual bool IsDropDown
+            {
+                get { return false; }
+            }
+
+            /// <summary>
             /// True, solange die Suche dieses Auslösers läuft.
             /// </summary>
             [Browsable(false)]
@@ -360,12 +389,19 @@ namespace IxvoTia.Wo5.GUITools
                 public SearchResultDataAvailableEventArgs(DataBaseSearch.SearchResultInfos Result)
                 {
                     this.Result = Result;
+                    TriggerFinishing = Result.Action;
                     ParseSortString(Result.SortString, out string first, out SortOrder direction);
                     FirstSortColumn = first;
                     SortDirection = direction;
                 }
 
                 public DataBaseSearch.RequestedAction Action { get { return Result.Action; } }
+
+                /// <summary>
+                /// Was der Auslöser nach den Handlern tut; anfangs die Aktion der Suche
+                /// (NotFound/Cancel: Eingabe verwerfen).
+                /// </summary>
+                public DataBaseSearch.RequestedAction TriggerFinishing { get; set; }
 
                 public bool HasResultSet
                 {
@@ -429,7 +465,13 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     this.Result = Result;
                     CreationID = DefaultCreationID;
+                    TriggerFinishing = Result.Action;
                 }
+
+                /// <summary>
+                /// None: nach der Anfrage nichts weiter tun (kein Plugin öffnen).
+                /// </summary>
+                public DataBaseSearch.RequestedAction TriggerFinishing { get; set; }
 
                 /// <summary>
                 /// Das zu öffnende Plugin; null öffnet keines.
@@ -476,17 +518,8 @@ namespace IxvoTia.Wo5.GUITools
             [Category("KIT.Behavior"), DefaultValue(null)]
             public Control DropDownControl { get; set; }
 
-            [Category("KIT.Behavior"), DefaultValue(0)]
-            public int DropDown_MaxWidth { get; set; }
-
-            [Category("KIT.Behavior"), DefaultValue(0)]
-            public int DropDown_MaxHeight { get; set; }
-
-            /// <summary>
-            /// True, wenn die Suche als Drop-Down an einem Eingabefeld erscheint.
-            /// </summary>
             [Browsable(false)]
-            public bool IsDropDown
+            public override bool IsDropDown
             {
                 get { return GetDropDownTextBox() != null; }
             }
@@ -614,11 +647,11 @@ namespace IxvoTia.Wo5.GUITools
                 }
             }
 
-            [Category("KIT.Behavior"), DefaultValue(0)]
-            public int DropDown_MaxWidth { get; set; }
-
-            [Category("KIT.Behavior"), DefaultValue(0)]
-            public int DropDown_MaxHeight { get; set; }
+            [Browsable(false)]
+            public override bool IsDropDown
+            {
+                get { return true; }
+            }
 
             /// <summary>
             /// Das Editing-Control der Triggerspalte, solange eine ihrer Zellen bearbeitet wird.
@@ -758,14 +791,7 @@ namespace IxvoTia.Wo5.GUITools
                 public DGVSearchResultDataAvailableEventArgs(DataBaseSearch.SearchResultInfos Result)
                     : base(Result)
                 {
-                    TriggerFinishing = Result.Action;
                 }
-
-                /// <summary>
-                /// Was der Auslöser nach dem Handler mit der Zelle tut (NotFound/Cancel: Eingabe
-                /// verwerfen).
-                /// </summary>
-                public DataBaseSearch.RequestedAction TriggerFinishing { get; set; }
 
                 /// <summary>
                 /// Wohin das Grid danach wechselt.

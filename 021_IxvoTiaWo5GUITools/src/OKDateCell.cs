@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
+using static IxvoTia.Wo5.GUITools.Helpers.PI;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -85,14 +85,14 @@ namespace IxvoTia.Wo5.GUITools
 
                 switch (_Format)
                 {
-                    case FormatTyp.Prozent:
-                        return (string)Settings[SettingsManager.GlobalSetting.ProzentFormat];
-                    case FormatTyp.Geldbetrag:
-                        return (string)Settings[SettingsManager.GlobalSetting.GeldFormat];
+                    case FormatTyp.Percent:
+                        return (string)Settings[SettingsManager.GlobalSetting.Format_Percent];
+                    case FormatTyp.Currency:
+                        return (string)Settings[SettingsManager.GlobalSetting.Format_CurrencyShort];
                     case FormatTyp.Naturalnumber:
-                        return (string)Settings[SettingsManager.GlobalSetting.NaturalnumberFormat];
-                    case FormatTyp.Gewicht:
-                        return (string)Settings[SettingsManager.GlobalSetting.GewichtFormat];
+                        return (string)Settings[SettingsManager.GlobalSetting.Format_Integer];
+                    case FormatTyp.Weight_Kg:
+                        return (string)Settings[SettingsManager.GlobalSetting.Format_Weight_Kg];
                     default:
                         return String.Empty;
                 }
@@ -206,7 +206,7 @@ namespace IxvoTia.Wo5.GUITools
                     {
                         h = this.ParseToObject((String)value);
 
-                        if (_Format == FormatTyp.Prozent && h is decimal && !((string)value).Contains("%"))
+                        if (_Format == FormatTyp.Percent && h is decimal && !((string)value).Contains("%"))
                             h = (decimal)h * 100;
                     }
 
@@ -303,13 +303,13 @@ namespace IxvoTia.Wo5.GUITools
             {
                 switch (_Format)
                 {
-                    case FormatTyp.Prozent:
+                    case FormatTyp.Percent:
                         return string.Format("{0}%", ((double)value) * 100);
 
-                    case FormatTyp.Geldbetrag:
-                        return string.Format("{0} {1}", (double)value, this.Settings[SettingsManager.GlobalSetting.Währung]);
+                    case FormatTyp.Currency:
+                        return string.Format("{0} {1}", (double)value, this.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol]);
 
-                    case FormatTyp.Gewicht:
+                    case FormatTyp.Weight_Kg:
                         return string.Format("{0}kg", (double)value);
 
                     default:
@@ -320,13 +320,13 @@ namespace IxvoTia.Wo5.GUITools
             {
                 switch (_Format)
                 {
-                    case FormatTyp.Prozent:
+                    case FormatTyp.Percent:
                         return string.Format("{0}%", ((decimal)value) * 100);
 
-                    case FormatTyp.Geldbetrag:
-                        return string.Format("{0} {1}", (decimal)value, this.Settings[SettingsManager.GlobalSetting.Währung]);
+                    case FormatTyp.Currency:
+                        return string.Format("{0} {1}", (decimal)value, this.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol]);
 
-                    case FormatTyp.Gewicht:
+                    case FormatTyp.Weight_Kg:
                         return string.Format("{0}kg", (decimal)value);
 
                     default:
@@ -339,14 +339,14 @@ namespace IxvoTia.Wo5.GUITools
             {
                 switch (_Format)
                 {
-                    case FormatTyp.Prozent:
+                    case FormatTyp.Percent:
                         t = t * 100;
                         return string.Format("{0}%", t);
 
-                    case FormatTyp.Geldbetrag:
-                        return string.Format("{0} {1}", t, this.Settings[SettingsManager.GlobalSetting.Währung]);
+                    case FormatTyp.Currency:
+                        return string.Format("{0} {1}", t, this.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol]);
 
-                    case FormatTyp.Gewicht:
+                    case FormatTyp.Weight_Kg:
                         return string.Format("{0}kg", t);
 
                     default:
@@ -376,9 +376,9 @@ namespace IxvoTia.Wo5.GUITools
                     else
                         return null;
                 case FormatTyp.Naturalnumber:
-                case FormatTyp.Prozent:
-                case FormatTyp.Geldbetrag:
-                case FormatTyp.Gewicht:
+                case FormatTyp.Percent:
+                case FormatTyp.Currency:
+                case FormatTyp.Weight_Kg:
                     decimal d;
                     if (IxvoTia.OfficeKit.Shared.FloatFormatHelpers.TryParse<decimal>(FormattedValue, this.Format, this.Settings, out d))
                         return d;
@@ -395,9 +395,9 @@ namespace IxvoTia.Wo5.GUITools
                 case FormatTyp.Text:
                     return String.Empty;
                 case FormatTyp.Naturalnumber:
-                case FormatTyp.Prozent:
-                case FormatTyp.Geldbetrag:
-                case FormatTyp.Gewicht:
+                case FormatTyp.Percent:
+                case FormatTyp.Currency:
+                case FormatTyp.Weight_Kg:
                     return 0.0;
             }
 
@@ -476,7 +476,7 @@ namespace IxvoTia.Wo5.GUITools
                             decimal temp3;
                             if (decimal.TryParse(Parse(Text), out temp3))
                             {
-                                if (this.Format == FormatTyp.Prozent)
+                                if (this.Format == FormatTyp.Percent)
                                 {
                                     // Percent is typed in percent and stored as a fraction: a
                                     // typed 15 becomes 0.15.

@@ -24,6 +24,7 @@ using IxvoTia.OfficeKit.Memento;
 
 using static IxvoTia.OfficeKit.UserAccessRights;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
+using SettingsManager = IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting.Caching;
 using System.Text;
 using IxvoTia.OfficeKit.ErrorHandling;
@@ -173,7 +174,7 @@ namespace IxvoTia.Wo5.GUITools
 				MenuItems.Items.Add(CMCHelper.CreateItem("Alles markieren", null, SelectAllRowsInGrid));
 				// Row copying needs a specific user right. Select all is offered in multi-select
 				// mode without this check.
-				if (GUIHelpers.HasUserRight(StandardScopes.Applications, Right.SecurityOfficeFreundXp, false, false))
+				if (GUIHelpers.HasUserRight(StandardScopes.Applications, IxvoTia.OfficeKit.UserAccessRights.Right.SecurityOfficeFreundXp, false, false))
 				{
 					MenuItems.Items.Add(CMCHelper.CreateItem("Zeilen kopieren", false, CopySelectRowsToClipBoard));
 					MenuItems.Items.Add(CMCHelper.CreateItem("Zeilen kopieren (inklusive Überschriften)", true, CopySelectRowsToClipBoard));

@@ -1390,6 +1390,10 @@ namespace IxvoTia.Wo5.GUITools
 			/// Wie die Tab-Taste: nach rechts, am Zeilenende in die nächste Zeile.
 			/// </summary>
 			TabForward = Right | DoWrap,
+			/// <summary>
+			/// Nach der Übernahme eines Drop-Down-Suchergebnisses: weiter wie mit Tab.
+			/// </summary>
+			DropDownSearchResult = TabForward,
 		}
 		BitVector32 CellNavigationFlags;
 		/// <summary>

@@ -23,7 +23,7 @@ namespace IxvoTia.Wo5.GUITools
 		[Category("KIT.ColumnDesign")]
 		public List<OKGridColumnConfiguration> ColumnConfList { get { return _ColumnConfList; } private set { _ColumnConfList = value; } }
 
-		OKGrid.RowHeightEnum _DefaultRowHeight=OKGrid.RowHeightEnum.Default;
+		OKGrid.RowHeightEnum _DefaultRowHeight=OKGrid.RowHeightEnum.Normal;
 		[Category("KIT.RowDesign")]
 		public OKGrid.RowHeightEnum DefaultRowHeight { get { return _DefaultRowHeight; } set { _DefaultRowHeight = value; } }
 		public OKGridConfiguration() 
@@ -55,7 +55,7 @@ namespace IxvoTia.Wo5.GUITools
 			BitVector32 context = new BitVector32();
 			// The default row height is not written. The reader leaves the current value in place
 			// when the bit is clear.
-			context[HasDefaultRowHeight] = (DefaultRowHeight != OKGrid.RowHeightEnum.Default);
+			context[HasDefaultRowHeight] = (DefaultRowHeight != OKGrid.RowHeightEnum.Normal);
 			// An empty list writes no count at all, and reading it leaves the list untouched.
 			context[HasColumnList] = (ColumnConfList != null && ColumnConfList.Count > 0);
 			return context;

@@ -206,13 +206,13 @@ namespace IxvoTia.Wo5.GUITools
                     TPersonTyp_FixedChoice.ID cellChoiceID = (TPersonTyp_FixedChoice.ID)((int)cellVal);
                     switch (cellChoiceID)
                     {
-                        case TPersonTyp_FixedChoice.ID.KUNDE:
+                        case TPersonTyp_FixedChoice.ID.Kunde:
                             e.CreationID = GetEditPluginCreationID(Search.Kunde);
                             break;
-                        case TPersonTyp_FixedChoice.ID.LIEFERANT:
+                        case TPersonTyp_FixedChoice.ID.Lieferant:
                             e.CreationID = GetEditPluginCreationID(Search.Lieferant);
                             break;
-                        case TPersonTyp_FixedChoice.ID.VERTRETER:
+                        case TPersonTyp_FixedChoice.ID.Vertreter:
                             e.CreationID = GetEditPluginCreationID(Search.Vertreter);
                             break;
                         default:
@@ -244,13 +244,13 @@ namespace IxvoTia.Wo5.GUITools
               // hold a boxed integer value.
               switch ((TPersonTyp_FixedChoice.ID)TypRow[TypCol])
                 {
-                case TPersonTyp_FixedChoice.ID.KUNDE:
+                case TPersonTyp_FixedChoice.ID.Kunde:
                   TemplateData=Search.Kunde;
                   break;
-                case TPersonTyp_FixedChoice.ID.LIEFERANT:
+                case TPersonTyp_FixedChoice.ID.Lieferant:
                   TemplateData=Search.Lieferant;
                   break;
-                case TPersonTyp_FixedChoice.ID.VERTRETER:
+                case TPersonTyp_FixedChoice.ID.Vertreter:
                   TemplateData=Search.Vertreter;
                   break;
                 default:

@@ -35,6 +35,10 @@ namespace IxvoTia.Wo5.GUITools
 			search_not_editable_with_clearbutton,
 			search_not_editable_without_editbutton,
 			only_Information,
+			/// <summary>
+			/// Ohne Suchfeld: die Suchleiste ist ausgeblendet.
+			/// </summary>
+			none,
 		}
 		public enum Search
 		{

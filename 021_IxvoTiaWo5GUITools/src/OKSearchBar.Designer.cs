@@ -34,7 +34,7 @@ partial class OKSearchBar {
         this.LabelSearch2 = new System.Windows.Forms.Label();
         this.TopBorder = new OKBorderEdge();
         this.TextBoxSearch = new OKTextboxLight();
-        this.BtnSpcAlle = new OfficeKit.Krypton.Toolkit.ButtonSpecAny();
+        this.BtnSpcAlle = new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny();
         this.LabelSearch1 = new OKLabel();
         this.ComboboxSearch = new OKCombobox();
         this.OkContainer.BeginInit();
@@ -56,7 +56,7 @@ partial class OKSearchBar {
         this.OkContainer.Dock = System.Windows.Forms.DockStyle.Fill;
         this.OkContainer.Location = new System.Drawing.Point(0, 0);
         this.OkContainer.Name = "OkContainer";
-        this.OkContainer.PanelBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.ControlClient;
+        this.OkContainer.PanelBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.ControlClient;
         this.OkContainer.Size = new System.Drawing.Size(957, 40);
         this.OkContainer.TabIndex = 9;
         // 
@@ -77,7 +77,7 @@ partial class OKSearchBar {
         this.TopBorder.Name = "TopBorder";
         this.TopBorder.Size = new System.Drawing.Size(957, 1);
         this.TopBorder.StateCommon.Color1 = System.Drawing.Color.DarkGray;
-        this.TopBorder.StateCommon.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+        this.TopBorder.StateCommon.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
         this.TopBorder.StateCommon.Width = 1;
         this.TopBorder.TabIndex = 12;
         this.TopBorder.TabStop = false;
@@ -85,7 +85,7 @@ partial class OKSearchBar {
         // 
         // TextBoxSearch
         // 
-        this.TextBoxSearch.ButtonSpecs.AddRange(new OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
+        this.TextBoxSearch.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcAlle});
         this.TextBoxSearch.Chars_Allowed = "";
         this.TextBoxSearch.Location = new System.Drawing.Point(86, 8);
@@ -101,7 +101,7 @@ partial class OKSearchBar {
         // 
         // BtnSpcAlle
         // 
-        this.BtnSpcAlle.Style = OfficeKit.Krypton.Toolkit.PaletteButtonStyle.Form;
+        this.BtnSpcAlle.Style = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteButtonStyle.Form;
         this.BtnSpcAlle.Text = "Alle";
         this.BtnSpcAlle.UniqueName = "FF4A195CD72C4000FF4A195CD72C4000";
         this.BtnSpcAlle.Visible = false;
@@ -113,7 +113,7 @@ partial class OKSearchBar {
         this.LabelSearch1.Name = "LabelSearch1";
         this.LabelSearch1.Size = new System.Drawing.Size(56, 20);
         this.LabelSearch1.StateCommon.ShortText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-        this.LabelSearch1.StateCommon.ShortText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
+        this.LabelSearch1.StateCommon.ShortText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
         this.LabelSearch1.TabIndex = 11;
         this.LabelSearch1.TabStop = false;
         this.LabelSearch1.Values.Text = "Suche:";
@@ -158,7 +158,7 @@ partial class OKSearchBar {
     public OKCombobox ComboboxSearch;
     private OKBorderEdge TopBorder;
     private System.Windows.Forms.Label LabelSearch2;
-    public OfficeKit.Krypton.Toolkit.ButtonSpecAny BtnSpcAlle;
+    public IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny BtnSpcAlle;
 
     #endregion
 }

@@ -21,7 +21,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			else { ContextMenuDetail.Items.Clear(); }
 			// The items are first collected in a temporary KCMI container so that one build serves
 			// both targets.
-			OfficeKit.Krypton.Toolkit.KryptonContextMenuItems KCMI = new OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
+			IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems KCMI = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
 			ContextMenuDetail.PluginStyle = PCS;
 			int Status = -1;
 			// Without write rights on VSOS, the menu holds only a notice heading and no action

@@ -7,8 +7,8 @@ namespace IxvoTia.Wo5.Buchhaltung {
             GroupContent = new GUITools.OKGroup();
             SplitContainerContent = new GUITools.OKSplitContainer();
             OKNavigatorContent = new GUITools.OKNavigator();
-            PageKassenbuchInformationen = new OfficeKit.Krypton.Navigator.KryptonPage();
-            PageZaehlprotokoll = new OfficeKit.Krypton.Navigator.KryptonPage();
+            PageKassenbuchInformationen = new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage();
+            PageZaehlprotokoll = new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage();
             RtfZaehlprotokoll = new GUITools.OKRichTextBox();
             GroupZaehlprotokoll = new GUITools.OKGroup();
             DGVZaehlprotokoll = new GUITools.OKGrid();
@@ -16,7 +16,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             fbSumme = new GUITools.OKFormatBox();
             fbKassendifferenz = new GUITools.OKFormatBox();
             fbKassenbuchSoll = new GUITools.OKFormatBox();
-            PageTagesabschluss = new OfficeKit.Krypton.Navigator.KryptonPage();
+            PageTagesabschluss = new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage();
             RtfTagesabschlussUnten = new GUITools.OKRichTextBox();
             RtfTagesabschlussOben = new GUITools.OKRichTextBox();
             GroupAusgaben = new GUITools.OKGroup();
@@ -46,7 +46,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             BtnLockPrevious = new GUITools.OKButton();
             RtfInfo = new GUITools.OKRichTextBox();
             OKNavigatorInfos = new GUITools.OKNavigator();
-            PageKassenbuchInfos = new OfficeKit.Krypton.Navigator.KryptonPage();
+            PageKassenbuchInfos = new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage();
             RtfKassenbuchInformationen = new GUITools.OKRichTextBox();
             BtnForewardOK = new GUITools.OKButton();
             btClose = new GUITools.OKButton();
@@ -122,21 +122,21 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // OKNavigatorContent
             // 
             OKNavigatorContent.Bar.BarFirstItemInset = 5;
-            OKNavigatorContent.Bar.TabBorderStyle = OfficeKit.Krypton.Toolkit.TabBorderStyle.SquareEqualSmall;
-            OKNavigatorContent.Bar.TabStyle = OfficeKit.Krypton.Toolkit.TabStyle.DockAutoHidden;
-            OKNavigatorContent.Button.ButtonDisplayLogic = OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
-            OKNavigatorContent.Button.CloseButtonAction = OfficeKit.Krypton.Navigator.CloseButtonAction.None;
-            OKNavigatorContent.Button.CloseButtonDisplay = OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
+            OKNavigatorContent.Bar.TabBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabBorderStyle.SquareEqualSmall;
+            OKNavigatorContent.Bar.TabStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabStyle.DockAutoHidden;
+            OKNavigatorContent.Button.ButtonDisplayLogic = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
+            OKNavigatorContent.Button.CloseButtonAction = IxvoTia.OfficeKit.Krypton.Navigator.CloseButtonAction.None;
+            OKNavigatorContent.Button.CloseButtonDisplay = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
             OKNavigatorContent.Dock = DockStyle.Right;
-            OKNavigatorContent.Group.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelAlternate;
-            OKNavigatorContent.Group.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            OKNavigatorContent.Group.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelAlternate;
+            OKNavigatorContent.Group.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             OKNavigatorContent.Location = new System.Drawing.Point(322, 10);
             OKNavigatorContent.Name = "OKNavigatorContent";
-            OKNavigatorContent.PageBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            OKNavigatorContent.Pages.AddRange(new OfficeKit.Krypton.Navigator.KryptonPage[] { PageKassenbuchInformationen, PageZaehlprotokoll, PageTagesabschluss });
+            OKNavigatorContent.PageBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            OKNavigatorContent.Pages.AddRange(new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage[] { PageKassenbuchInformationen, PageZaehlprotokoll, PageTagesabschluss });
             OKNavigatorContent.PCS = null;
             OKNavigatorContent.Size = new System.Drawing.Size(535, 470);
-            OKNavigatorContent.StateCommon.HeaderGroup.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
+            OKNavigatorContent.StateCommon.HeaderGroup.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
             OKNavigatorContent.StateCommon.HeaderGroup.Border.Width = 1;
             OKNavigatorContent.TabIndex = 0;
             OKNavigatorContent.Text = "OKNavigatorContent";
@@ -171,14 +171,14 @@ namespace IxvoTia.Wo5.Buchhaltung {
             RtfZaehlprotokoll.Dock = DockStyle.Left;
             RtfZaehlprotokoll.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfZaehlprotokoll.ForeColor = System.Drawing.Color.Black;
-            RtfZaehlprotokoll.InputControlStyle = OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
+            RtfZaehlprotokoll.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
             RtfZaehlprotokoll.Location = new System.Drawing.Point(10, 10);
             RtfZaehlprotokoll.Name = "RtfZaehlprotokoll";
             RtfZaehlprotokoll.ReadOnly = true;
             RtfZaehlprotokoll.ScrollBars = RichTextBoxScrollBars.Both;
             RtfZaehlprotokoll.Size = new System.Drawing.Size(226, 429);
-            RtfZaehlprotokoll.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            RtfZaehlprotokoll.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            RtfZaehlprotokoll.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            RtfZaehlprotokoll.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             RtfZaehlprotokoll.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             RtfZaehlprotokoll.StateCommon.Content.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfZaehlprotokoll.TabIndex = 14;
@@ -188,8 +188,8 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // GroupZaehlprotokoll
             // 
             GroupZaehlprotokoll.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            GroupZaehlprotokoll.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            GroupZaehlprotokoll.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            GroupZaehlprotokoll.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            GroupZaehlprotokoll.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             GroupZaehlprotokoll.Location = new System.Drawing.Point(249, 13);
             GroupZaehlprotokoll.Name = "GroupZaehlprotokoll";
             // 
@@ -220,7 +220,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // OkButtonPrintZaehlprotokollSplit
             // 
             OkButtonPrintZaehlprotokollSplit.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            OkButtonPrintZaehlprotokollSplit.ButtonStyle = OfficeKit.Krypton.Toolkit.ButtonStyle.Alternate;
+            OkButtonPrintZaehlprotokollSplit.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.Alternate;
             OkButtonPrintZaehlprotokollSplit.Location = new System.Drawing.Point(408, 408);
             OkButtonPrintZaehlprotokollSplit.Name = "OkButtonPrintZaehlprotokollSplit";
             OkButtonPrintZaehlprotokollSplit.PluginStyle = null;
@@ -296,15 +296,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // 
             RtfTagesabschlussUnten.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfTagesabschlussUnten.ForeColor = System.Drawing.Color.Black;
-            RtfTagesabschlussUnten.InputControlStyle = OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
+            RtfTagesabschlussUnten.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
             RtfTagesabschlussUnten.Location = new System.Drawing.Point(10, 333);
             RtfTagesabschlussUnten.Name = "RtfTagesabschlussUnten";
             RtfTagesabschlussUnten.ReadOnly = true;
             RtfTagesabschlussUnten.ScrollBars = RichTextBoxScrollBars.Both;
             RtfTagesabschlussUnten.Size = new System.Drawing.Size(283, 90);
             RtfTagesabschlussUnten.StateCommon.Back.Color1 = System.Drawing.Color.FromArgb(237, 237, 237);
-            RtfTagesabschlussUnten.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            RtfTagesabschlussUnten.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            RtfTagesabschlussUnten.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            RtfTagesabschlussUnten.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             RtfTagesabschlussUnten.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             RtfTagesabschlussUnten.StateCommon.Content.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfTagesabschlussUnten.TabIndex = 16;
@@ -316,15 +316,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
             RtfTagesabschlussOben.Dock = DockStyle.Top;
             RtfTagesabschlussOben.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfTagesabschlussOben.ForeColor = System.Drawing.Color.Black;
-            RtfTagesabschlussOben.InputControlStyle = OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
+            RtfTagesabschlussOben.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
             RtfTagesabschlussOben.Location = new System.Drawing.Point(10, 10);
             RtfTagesabschlussOben.Name = "RtfTagesabschlussOben";
             RtfTagesabschlussOben.ReadOnly = true;
             RtfTagesabschlussOben.ScrollBars = RichTextBoxScrollBars.Both;
             RtfTagesabschlussOben.Size = new System.Drawing.Size(513, 110);
             RtfTagesabschlussOben.StateCommon.Back.Color1 = System.Drawing.Color.FromArgb(237, 237, 237);
-            RtfTagesabschlussOben.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            RtfTagesabschlussOben.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            RtfTagesabschlussOben.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            RtfTagesabschlussOben.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             RtfTagesabschlussOben.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             RtfTagesabschlussOben.StateCommon.Content.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfTagesabschlussOben.TabIndex = 15;
@@ -333,8 +333,8 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // 
             // GroupAusgaben
             // 
-            GroupAusgaben.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            GroupAusgaben.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            GroupAusgaben.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            GroupAusgaben.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             GroupAusgaben.Location = new System.Drawing.Point(10, 126);
             GroupAusgaben.Name = "GroupAusgaben";
             // 
@@ -366,7 +366,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // OkButtonPrintTagesberichtSplit
             // 
             OkButtonPrintTagesberichtSplit.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            OkButtonPrintTagesberichtSplit.ButtonStyle = OfficeKit.Krypton.Toolkit.ButtonStyle.Alternate;
+            OkButtonPrintTagesberichtSplit.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.Alternate;
             OkButtonPrintTagesberichtSplit.Location = new System.Drawing.Point(408, 408);
             OkButtonPrintTagesberichtSplit.Name = "OkButtonPrintTagesberichtSplit";
             OkButtonPrintTagesberichtSplit.PluginStyle = null;
@@ -669,7 +669,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             lblGesperrt.Location = new System.Drawing.Point(653, 17);
             lblGesperrt.Name = "lblGesperrt";
             lblGesperrt.Size = new System.Drawing.Size(90, 20);
-            lblGesperrt.StateCommon.ShortText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
+            lblGesperrt.StateCommon.ShortText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
             lblGesperrt.TabIndex = 12;
             lblGesperrt.TabStop = false;
             lblGesperrt.Values.Text = "gesperrt am:";
@@ -681,7 +681,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             lblVom.Location = new System.Drawing.Point(479, 17);
             lblVom.Name = "lblVom";
             lblVom.Size = new System.Drawing.Size(46, 20);
-            lblVom.StateCommon.ShortText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
+            lblVom.StateCommon.ShortText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
             lblVom.TabIndex = 12;
             lblVom.TabStop = false;
             lblVom.Values.Text = "vom:";
@@ -693,15 +693,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
             lblAbschlussNummer.Name = "lblAbschlussNummer";
             lblAbschlussNummer.Size = new System.Drawing.Size(70, 20);
             lblAbschlussNummer.StateCommon.ShortText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            lblAbschlussNummer.StateCommon.ShortText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
+            lblAbschlussNummer.StateCommon.ShortText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
             lblAbschlussNummer.TabIndex = 12;
             lblAbschlussNummer.TabStop = false;
             lblAbschlussNummer.Values.Text = "Bericht:";
             // 
             // GroupHeader
             // 
-            GroupHeader.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            GroupHeader.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            GroupHeader.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            GroupHeader.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             GroupHeader.Location = new System.Drawing.Point(22, 15);
             GroupHeader.Name = "GroupHeader";
             // 
@@ -723,7 +723,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // BtnLockPrevious
             // 
             BtnLockPrevious.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            BtnLockPrevious.ButtonStyle = OfficeKit.Krypton.Toolkit.ButtonStyle.LowProfile;
+            BtnLockPrevious.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.LowProfile;
             BtnLockPrevious.Location = new System.Drawing.Point(681, 59);
             BtnLockPrevious.Name = "BtnLockPrevious";
             BtnLockPrevious.Size = new System.Drawing.Size(168, 30);
@@ -736,15 +736,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
             RtfInfo.Dock = DockStyle.Bottom;
             RtfInfo.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfInfo.ForeColor = System.Drawing.Color.Black;
-            RtfInfo.InputControlStyle = OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
+            RtfInfo.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
             RtfInfo.Location = new System.Drawing.Point(15, 43);
             RtfInfo.Name = "RtfInfo";
             RtfInfo.ReadOnly = true;
             RtfInfo.ScrollBars = RichTextBoxScrollBars.Vertical;
             RtfInfo.Size = new System.Drawing.Size(837, 51);
             RtfInfo.StateCommon.Back.Color1 = System.Drawing.Color.WhiteSmoke;
-            RtfInfo.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            RtfInfo.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            RtfInfo.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            RtfInfo.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             RtfInfo.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             RtfInfo.StateCommon.Content.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfInfo.TabIndex = 13;
@@ -776,21 +776,21 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // 
             // OKNavigatorInfos
             // 
-            OKNavigatorInfos.Bar.TabBorderStyle = OfficeKit.Krypton.Toolkit.TabBorderStyle.SquareEqualSmall;
-            OKNavigatorInfos.Bar.TabStyle = OfficeKit.Krypton.Toolkit.TabStyle.DockAutoHidden;
-            OKNavigatorInfos.Button.ButtonDisplayLogic = OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
-            OKNavigatorInfos.Button.CloseButtonAction = OfficeKit.Krypton.Navigator.CloseButtonAction.None;
-            OKNavigatorInfos.Button.CloseButtonDisplay = OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
+            OKNavigatorInfos.Bar.TabBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabBorderStyle.SquareEqualSmall;
+            OKNavigatorInfos.Bar.TabStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabStyle.DockAutoHidden;
+            OKNavigatorInfos.Button.ButtonDisplayLogic = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
+            OKNavigatorInfos.Button.CloseButtonAction = IxvoTia.OfficeKit.Krypton.Navigator.CloseButtonAction.None;
+            OKNavigatorInfos.Button.CloseButtonDisplay = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
             OKNavigatorInfos.Dock = DockStyle.Left;
-            OKNavigatorInfos.Group.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelAlternate;
-            OKNavigatorInfos.Group.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            OKNavigatorInfos.Group.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelAlternate;
+            OKNavigatorInfos.Group.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             OKNavigatorInfos.Location = new System.Drawing.Point(10, 10);
             OKNavigatorInfos.Name = "OKNavigatorInfos";
-            OKNavigatorInfos.PageBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            OKNavigatorInfos.Pages.AddRange(new OfficeKit.Krypton.Navigator.KryptonPage[] { PageKassenbuchInfos });
+            OKNavigatorInfos.PageBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            OKNavigatorInfos.Pages.AddRange(new IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage[] { PageKassenbuchInfos });
             OKNavigatorInfos.PCS = null;
             OKNavigatorInfos.Size = new System.Drawing.Size(296, 470);
-            OKNavigatorInfos.StateCommon.HeaderGroup.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
+            OKNavigatorInfos.StateCommon.HeaderGroup.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
             OKNavigatorInfos.StateCommon.HeaderGroup.Border.Width = 1;
             OKNavigatorInfos.TabIndex = 2;
             OKNavigatorInfos.Text = "OKNavigatorInfos";
@@ -802,7 +802,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             PageKassenbuchInfos.Name = "PageKassenbuchInfos";
             PageKassenbuchInfos.Padding = new Padding(5, 10, 5, 5);
             PageKassenbuchInfos.Size = new System.Drawing.Size(294, 444);
-            PageKassenbuchInfos.StateCommon.HeaderGroup.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
+            PageKassenbuchInfos.StateCommon.HeaderGroup.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
             PageKassenbuchInfos.Text = "Kassenbuch - Tagesinfos";
             PageKassenbuchInfos.ToolTipTitle = "Page ToolTip";
             PageKassenbuchInfos.UniqueName = "5E3EEDA799FE43D75E3EEDA799FE43D7";
@@ -813,14 +813,14 @@ namespace IxvoTia.Wo5.Buchhaltung {
             RtfKassenbuchInformationen.Dock = DockStyle.Fill;
             RtfKassenbuchInformationen.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfKassenbuchInformationen.ForeColor = System.Drawing.Color.Black;
-            RtfKassenbuchInformationen.InputControlStyle = OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
+            RtfKassenbuchInformationen.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Ribbon;
             RtfKassenbuchInformationen.Location = new System.Drawing.Point(5, 10);
             RtfKassenbuchInformationen.Name = "RtfKassenbuchInformationen";
             RtfKassenbuchInformationen.ReadOnly = true;
             RtfKassenbuchInformationen.ScrollBars = RichTextBoxScrollBars.Both;
             RtfKassenbuchInformationen.Size = new System.Drawing.Size(284, 429);
-            RtfKassenbuchInformationen.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            RtfKassenbuchInformationen.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            RtfKassenbuchInformationen.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            RtfKassenbuchInformationen.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             RtfKassenbuchInformationen.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             RtfKassenbuchInformationen.StateCommon.Content.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             RtfKassenbuchInformationen.TabIndex = 4;
@@ -829,7 +829,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // 
             // BtnForewardOK
             // 
-            BtnForewardOK.ButtonStyle = OfficeKit.Krypton.Toolkit.ButtonStyle.LowProfile;
+            BtnForewardOK.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.LowProfile;
             BtnForewardOK.Dock = DockStyle.Right;
             BtnForewardOK.Location = new System.Drawing.Point(752, 0);
             BtnForewardOK.Name = "BtnForewardOK";
@@ -839,7 +839,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // 
             // GroupContent
             // 
-            GroupContent.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
+            GroupContent.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.GroupPanel;
             GroupContent.Location = new System.Drawing.Point(22, 114);
             GroupContent.Name = "GroupContent";
             // 
@@ -867,7 +867,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             MinimumSize = new System.Drawing.Size(1024, 690);
             Name = "Zaehlprotokoll";
             StartPosition = FormStartPosition.CenterParent;
-            StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
+            StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right;
             Text = "Zählprotokoll / Tagesabschluss";
             ((System.ComponentModel.ISupportInitialize)OKNavigatorContent).EndInit();
             OKNavigatorContent.ResumeLayout(false);

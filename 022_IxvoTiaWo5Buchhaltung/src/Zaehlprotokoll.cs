@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 	public partial class Zaehlprotokoll : BaseForms.KitModelessWindow
 	{
 		#region Properties
-		public OfficeKit.Krypton.Toolkit.PluginColorStyle PCS { get; private set; }
+		public IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle PCS { get; private set; }
 
 		/// <summary>
 		/// Hides Form.Owner with the concrete owner type; the cast yields null if the owner is some
@@ -73,9 +73,9 @@ namespace IxvoTia.Wo5.Buchhaltung
 		private OKFormatBox fbSumme;
 		private OKButton btClose;
 		private OKNavigator OKNavigatorContent;
-		private OfficeKit.Krypton.Navigator.KryptonPage PageKassenbuchInformationen;
-		private OfficeKit.Krypton.Navigator.KryptonPage PageZaehlprotokoll;
-		private OfficeKit.Krypton.Navigator.KryptonPage PageTagesabschluss;
+		private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageKassenbuchInformationen;
+		private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageZaehlprotokoll;
+		private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageTagesabschluss;
 		private OKFormatBox fbTagesdifferenz;
 		private OKFormatBox fbKassenanfangsbestand;
 		private OKFormatBox fbKassenendbestand;
@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		private OKDateBox dtInit;
 		private OKRichTextBox RtfInfo;
 		private OKNavigator OKNavigatorInfos;
-		private OfficeKit.Krypton.Navigator.KryptonPage PageKassenbuchInfos;
+		private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageKassenbuchInfos;
 		private OKRichTextBox RtfKassenbuchInformationen;
 		private OKGroup GroupZaehlprotokoll;
 		private OKGrid DGVZaehlprotokoll;
@@ -123,7 +123,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		/// The designer constructor runs first, so all controls exist before styling, table lookups
 		/// and event wiring here.
 		/// </summary>
-		internal Zaehlprotokoll(KassenbuchDiskret Owner, FastSerializableDataSet DS, DateTime InitDatum, DateTime? MinDate, DateTime? MaxDate, GetTagesabschlussDataHandler GetData, SaveWorkingDataSet4KassenberichtSperrungHandler SaveCurrentKassenBuchChanges, KassenbuchDetail_RowTypesHelper rth, OfficeKit.Krypton.Toolkit.PluginColorStyle PCS)
+		internal Zaehlprotokoll(KassenbuchDiskret Owner, FastSerializableDataSet DS, DateTime InitDatum, DateTime? MinDate, DateTime? MaxDate, GetTagesabschlussDataHandler GetData, SaveWorkingDataSet4KassenberichtSperrungHandler SaveCurrentKassenBuchChanges, KassenbuchDetail_RowTypesHelper rth, IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle PCS)
 			: this()
 		{
 			this.PCS = PCS;
@@ -170,11 +170,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 			GUITools.StyleHelper.ActiveStyle(DGVZaehlprotokoll, PCS);
 
 			GUITools.StyleHelper.ActiveStyle(OKNavigatorInfos, PCS);
-			OKNavigatorInfos.StateCommon.HeaderGroup.Border.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			OKNavigatorInfos.StateCommon.HeaderGroup.Border.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			OKNavigatorInfos.StateCommon.HeaderGroup.Border.Color1 = Constants.Wo5Colors.DetailFormBackColor;
 
 			GUITools.StyleHelper.ActiveStyle(OKNavigatorContent, PCS);
-			OKNavigatorContent.StateCommon.HeaderGroup.Border.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			OKNavigatorContent.StateCommon.HeaderGroup.Border.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			OKNavigatorContent.StateCommon.HeaderGroup.Border.Color1 = Constants.Wo5Colors.DetailFormBackColor;
 
 			OkButtonPrintZaehlprotokollSplit.ActiveStyle(PCS);
@@ -209,32 +209,32 @@ namespace IxvoTia.Wo5.Buchhaltung
 			BackColor = PCS.Mittel;
 
 			// Speichern und weiter OK Button...
-			BtnForewardOK.OverrideDefault.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
-			BtnForewardOK.OverrideDefault.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+			BtnForewardOK.OverrideDefault.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.OverrideDefault.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
 			BtnForewardOK.OverrideDefault.Back.Color1 = PCS.Mittel;
-			BtnForewardOK.OverrideDefault.Content.ShortText.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.OverrideDefault.Content.ShortText.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			BtnForewardOK.OverrideDefault.Content.ShortText.Color1 = Constants.Wo5Colors.MainFormBackColor;
 
-			BtnForewardOK.StateCommon.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
-			BtnForewardOK.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+			BtnForewardOK.StateCommon.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
 			BtnForewardOK.StateCommon.Back.Color1 = PCS.Mittel;
 
-			BtnForewardOK.StatePressed.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
-			BtnForewardOK.StatePressed.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+			BtnForewardOK.StatePressed.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.StatePressed.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
 			BtnForewardOK.StatePressed.Back.Color1 = PCS.Dunkel;
-			BtnForewardOK.StatePressed.Content.ShortText.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.StatePressed.Content.ShortText.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			BtnForewardOK.StatePressed.Content.ShortText.Color1 = Constants.Wo5Colors.MainFormBackColor;
 
-			BtnForewardOK.StateTracking.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
-			BtnForewardOK.StateTracking.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+			BtnForewardOK.StateTracking.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.StateTracking.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
 			BtnForewardOK.StateTracking.Back.Color1 = PCS.Dunkel;
-			BtnForewardOK.StateTracking.Content.ShortText.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.StateTracking.Content.ShortText.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			BtnForewardOK.StateTracking.Content.ShortText.Color1 = Constants.Wo5Colors.MainFormBackColor;
 
-			BtnForewardOK.OverrideFocus.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
-			BtnForewardOK.OverrideFocus.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+			BtnForewardOK.OverrideFocus.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.OverrideFocus.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
 			BtnForewardOK.OverrideFocus.Back.Color1 = PCS.Dunkel;
-			BtnForewardOK.OverrideFocus.Content.ShortText.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+			BtnForewardOK.OverrideFocus.Content.ShortText.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
 			BtnForewardOK.OverrideFocus.Content.ShortText.Color1 = Constants.Wo5Colors.MainFormBackColor;
 		}
 

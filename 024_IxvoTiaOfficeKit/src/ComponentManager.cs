@@ -28,7 +28,7 @@ namespace IxvoTia.OfficeKit
             return Managers.Components;
         }
 
-        PluginScanner ps;
+        ComponentManagerTools.PluginScanner ps;
         PluginFactory pf;
         AppDomainController adc;
 
@@ -48,7 +48,7 @@ namespace IxvoTia.OfficeKit
 
             // The tools get this instance and call back through IComponentManagerToolAccess, so
             // they are built only after the event hooks are in place.
-            ps = new PluginScanner(this);
+            ps = new ComponentManagerTools.PluginScanner(this);
             pf = new PluginFactory(this);
             adc = new AppDomainController(this);
         }

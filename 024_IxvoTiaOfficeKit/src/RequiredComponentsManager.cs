@@ -538,7 +538,7 @@ namespace IxvoTia.OfficeKit
                 // Recalculation runs when the settings flag is set or when the database check
                 // finds documents with missing totals. The flag stays true after a failure, so the
                 // next start tries again.
-                if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.RefreshVorgangSummen)
+                if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.NeedsMigrateVorgangSummen)
                     || TestVorgangSummenNeedRefresh())
                 {
                     OnInitMessage("Vorgangssummen berechnen (einmalig)...");
@@ -550,12 +550,12 @@ namespace IxvoTia.OfficeKit
                     bool success = ArtikelCalculationManager.NettoErloesUndVorgangSummenNeuBerechnen((DbManager)this._DataBaseManager, splashFeedback, SettingsManager.GetSettings(false));
                     if (success)
                     {
-                        this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.RefreshVorgangSummen, false);
+                        this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.NeedsMigrateVorgangSummen, false);
                         OnInitMessage("Erfolg: Vorgangssummen berechnen");
                     }
                     else
                     {
-                        this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.RefreshVorgangSummen, true);
+                        this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.NeedsMigrateVorgangSummen, true);
                         OnInitMessage("Fehlgeschlagen: Vorgangssummen berechnen");
                     }
                     splashFeedback.Finished();
@@ -804,7 +804,7 @@ namespace IxvoTia.OfficeKit
             #region check _and_configure_ settins options for eigen addresse
             bool result = true;
 
-            object raw = SettingsManager.GetSetting(SettingsManager.GlobalSetting.EigeneDatenPersonID);
+            object raw = SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
             // Valid only when the setting is a positive int and points to an existing own-company
             // record. Zero, negatives and non-int values fall back to the first own-company
             // record.
@@ -857,7 +857,7 @@ namespace IxvoTia.OfficeKit
                                         , string.IsNullOrEmpty(Zusatz) ? string.Empty : Zusatz
                                         );
 
-                                    this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.EigeneDatenPersonID, iid);
+                                    this._ConfigurationManager.SetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten, iid);
 
                                     // During a forced plugin scan and deploy update no dialog is
                                     // shown, and the automatic choice counts as a success. That
@@ -888,7 +888,7 @@ namespace IxvoTia.OfficeKit
             #region check _and_configure_ setting for standard Waehrung
             // -1 means no default currency. The code sets currency ID 1, which the message calls
             // Euro.
-            if (-1 == (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.StandardWaehrungID))
+            if (-1 == (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_Waehrung))
             {
                 result = false;
                 SettingsManagerHelpers.SetStandardWaehrung(this._ConfigurationManager, 1);
@@ -928,7 +928,7 @@ namespace IxvoTia.OfficeKit
             if (zugferdPlugin == null)
                 throw new InvalidProgramException("ZUGFeRD-PrintManager Plugin wird nicht gefunden!");
 
-            ObjRef autoSettingsRef = ((KitService)zugferdPlugin).GetService("AutoSettings");
+            ObjRef autoSettingsRef = ((KitService)zugferdPlugin).GetService("AutoSettings", new object[0]);
             if (autoSettingsRef == null)
                 throw new InvalidProgramException("ZUGFeRD: automatische Konfiguration kann nicht gefunden werden!");
 
@@ -964,9 +964,9 @@ namespace IxvoTia.OfficeKit
                     // wording shows the hint again. string.GetHashCode is not guaranteed to be
                     // stable across runtime versions or processes.
                     int messageHash = resultMessage.GetHashCode();
-                    // The suppression setting is cast to int without a type check here, unlike in
-                    // the failure branch below.
-                    if (messageHash != (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.FZUGFeRD_Sprache_Erlaubt))
+                    // An unset suppression setting (no int stored yet) suppresses nothing.
+                    object suppressedHash = SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingWarning);
+                    if (!(suppressedHash is int) || messageHash != (int)suppressedHash)
                     {
                         var splash = Splash;
                         // Splash is cleared before the dialog, so the dialog is not hidden behind
@@ -990,7 +990,7 @@ namespace IxvoTia.OfficeKit
                             {
                                 if (configManager == null)
                                     throw new InvalidProgramException("ConfigManager should be available, but is not!");
-                                configManager.SetSetting(SettingsManager.GlobalSetting.FZUGFeRD_Sprache_Erlaubt, messageHash);
+                                configManager.SetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingWarning, messageHash);
                             }
                         });
 
@@ -1006,7 +1006,7 @@ namespace IxvoTia.OfficeKit
                 else if (!string.IsNullOrEmpty(resultMessage))
                 {
                     int messageHash = resultMessage.GetHashCode();
-                    object suppressedHash = SettingsManager.GetSetting(SettingsManager.GlobalSetting.FZUGFeRD_Sprache_Erlaubt);
+                    object suppressedHash = SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingWarning);
                     if (!(suppressedHash is int) || messageHash != (int)suppressedHash)
                     {
                         var splash = Splash;
@@ -1025,7 +1025,7 @@ namespace IxvoTia.OfficeKit
                             {
                                 if (configManager == null)
                                     throw new InvalidProgramException("ConfigManager should be available, but is not!");
-                                configManager.SetSetting(SettingsManager.GlobalSetting.FZUGFeRD_Sprache_Erlaubt, messageHash);
+                                configManager.SetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingWarning, messageHash);
                             }
                         });
 

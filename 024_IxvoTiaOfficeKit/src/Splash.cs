@@ -55,8 +55,9 @@ else _OfficeKitInfoShows=value;
 }
 private void MadeWithOfficeKitLabel_Click(object sender,EventArgs e)
 {if(closing) return;
-using(new OfficeKitInfo()) 
+using(var info=new OfficeKitInfo()) 
  try { OfficeKitInfoShows=true;
+  info.ShowDialog(this);
 }
 finally { OfficeKitInfoShows=false;}}
 #endregion
@@ -407,8 +408,15 @@ protected virtual string SetSubVersionInfo()
 {
  if(this.InvokeRequired) 
    { BeginInvoke(new SetSubVersionInfoInvoker(SetSubVersionInfo)); return "unbekannt";}
+ SubVersionInfo.Text=LicenseStateText;
  return  LicenseStateText;
 }
+
+/// <summary>
+/// Text for the licence state below the version: marks a test licence, nothing for a full one.
+/// </summary>
+string LicenseStateText
+{get{return PrincipalAccess.IsTestLicense ? Wo5Consts.PrgSubVersion_Test : string.Empty;}}
 
 #region " Plugins during start "
 void SelectExternalPlugins(bool LoadExternals)

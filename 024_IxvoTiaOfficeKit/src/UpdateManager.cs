@@ -13,6 +13,7 @@ using AdvancedInstallerAutoUpdate;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.Wo5.Constants;
 
 using System.Diagnostics;
@@ -50,7 +51,13 @@ namespace IxvoTia.OfficeKit {
         private UpdateManager() {
         }
 
+        /// <summary>
+        /// Der Ordner im gemeinsamen Datenverzeichnis, in dem der Updater die Updates ablegt.
+        /// </summary>
+        private string DownloadPfad;
+
         public bool SetDownloadPfad(string path) {
+            DownloadPfad = path;
             return true;
         }
 
@@ -83,7 +90,7 @@ namespace IxvoTia.OfficeKit {
                 return false;
             }
 
-            var qi = UpdateQueryInfo.Create(MainLicense, Wo5Consts.Version_Wo5);
+            var qi = UpdateQueryInfo.Create(MainLicense, Wo5Consts.Version_Wo5, DownloadPfad);
             // startUpdaterIfAvailable chooses the quick-start branch, which goes straight to the
             // updater's own dialog instead of this class's choice dialogs.
             CheckForUpdatesAsyncAndNotifyImp(qi, false, startUpdaterIfAvailable);
@@ -97,7 +104,7 @@ namespace IxvoTia.OfficeKit {
                 return false;
             }
 
-            var qi = UpdateQueryInfo.Create(MainLicense, Wo5Consts.Version_Wo5);
+            var qi = UpdateQueryInfo.Create(MainLicense, Wo5Consts.Version_Wo5, DownloadPfad);
             // The task returned by the updater dialog is not awaited here, so true means only that
             // the dialog was started.
             ControlAutoUpdateFacade.StartUpdateDialog(qi, null);
@@ -140,7 +147,7 @@ namespace IxvoTia.OfficeKit {
                         dialogTask.Wait();
                         ResultCode dialogResult = dialogTask.IsCompleted ? dialogTask.Result : ResultCode.ERROR_UNKNOWN;
                         switch (dialogResult) {
-                            case ResultCode.SilentCall_UpdateAvailable:
+                            case ResultCode.UpdateAvailable:
                                 return UpdateResultCode.UpdateOnServerAvailable;
                             case ResultCode.NoUpdatesAvailable:
                             case ResultCode.SilentCall_UpdateDisabled:
@@ -229,9 +236,9 @@ namespace IxvoTia.OfficeKit {
                 return ReturnErrorCode(u);
             }
             switch (u) {
-                // Only SilentCall_UpdateAvailable counts as success. Every other non-error code
+                // Only UpdateAvailable counts as success. Every other non-error code
                 // means nothing was done.
-                case ResultCode.SilentCall_UpdateAvailable:
+                case ResultCode.UpdateAvailable:
                     return UpdateResultCode.OK;
             }
 
@@ -280,7 +287,7 @@ namespace IxvoTia.OfficeKit {
                 return ReturnErrorCode(u);
             }
             switch (u) {
-                case ResultCode.SilentCall_UpdateAvailable:
+                case ResultCode.UpdateAvailable:
                     // The download continues in the background after this returns, so the result
                     // is DownloadInProgress, not OK.
                     return UpdateResultCode.DownloadInProgress;
@@ -425,7 +432,7 @@ namespace IxvoTia.OfficeKit {
                 return ReturnErrorCode(u);
             }
             switch (u) {
-                case ResultCode.SilentCall_UpdateAvailable:
+                case ResultCode.UpdateAvailable:
                     return UpdateResultCode.UpdateOnServerAvailable;
                 case ResultCode.JustCheck_FoundButOutsideLicense:
                     return UpdateResultCode.UpdateOnServerAvailableButNotLicensed;

@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Plugin;
 
 namespace IxvoTia.Wo5.Artikel
 {
-    public sealed partial class ArtikelListChoices : OfficeKit.Krypton.Toolkit.KryptonForm
+    public sealed partial class ArtikelListChoices : IxvoTia.OfficeKit.Krypton.Toolkit.KryptonForm
     {
         private DataTable dtPreisgruppe;
         /// <summary>

@@ -27,7 +27,11 @@ namespace IxvoTia.OfficeKit
             Month,
             QuarterYear,
             Year,
-            HalfYear
+            HalfYear,
+            /// <summary>
+            /// Andere Schreibweise von Week (Beginn der Woche)
+            /// </summary>
+            StartOfWeek = Week
         }
         /// <summary>
         /// The static presets below are single shared instances. Assigning to these fields on a

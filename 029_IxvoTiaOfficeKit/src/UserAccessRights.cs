@@ -98,6 +98,10 @@ namespace IxvoTia.OfficeKit
             Dokument = StandardScopesDb.Dokumente,
             AuftragBearbeiten = StandardScopesDb.Vorgaenge,
             Development = StandardScopesDb.Entwicklung,
+            Mandant = StandardScopesDb.Datenbankverwaltung,
+            System = StandardScopesDb.Administration,
+            ProgramSystemSettings = StandardScopesDb.Administration,
+            Benutzer = StandardScopesDb.Benutzerverwaltung,
         }
 
         /// <summary>
@@ -123,6 +127,26 @@ namespace IxvoTia.OfficeKit
             SecurityOfficeFreundXp = UpdateAndSetup,
             Developer = 1 << 7,
             FullAccess = Read | Create | Edit | Delete | Execute | Administrator | UpdateAndSetup | Developer,
+            ReadOnly = Read,
+            AddEdit = Create | Edit,
+            DeleteRow = Delete,
+            AdministrateUsers = Administrator,
+            MandantenUndBenutzerVerwalten = Administrator,
+            ChangeProfileSettings = Edit,
+        }
+
+        /// <summary>
+        /// Einzelrechte im Bereich Verwaltung, jeweils auf ein Recht gelegt.
+        /// </summary>
+        public enum Verwaltung
+        {
+            /// <summary>Einstellungen der Ersteinrichtung und Lizenz ändern.</summary>
+            KonfigurationsEinstellungen = Right.UpdateAndSetup,
+        }
+
+        public static bool HasUserRight(StandardScopes Scope, Verwaltung Right, bool IgnoreReadOnly = false)
+        {
+            return HasUserRight(Scope, (Right)(int)Right, IgnoreReadOnly);
         }
 
         /// <summary>

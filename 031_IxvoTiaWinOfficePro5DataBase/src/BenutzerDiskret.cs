@@ -1,3 +1,4 @@
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +10,6 @@ using System.Security.Principal;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
@@ -186,7 +186,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             {
                 // The branches go from the widest right to the narrowest, and foundRight makes
                 // only the first match apply.
-                if (_Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, Right.MandantenUndBenutzerVerwalten))
+                if (_Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, OfficeKit.UserAccessRights.Right.MandantenUndBenutzerVerwalten))
                 {
                     // Admin
                     GrpAnmeldedaten.Visible = true;
@@ -197,7 +197,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
                     foundRight = true;
                 }
 
-                if (!foundRight && _Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, Right.ChangeProfileSettings))
+                if (!foundRight && _Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, OfficeKit.UserAccessRights.Right.ChangeProfileSettings))
                 {
                     // Inhaber
                     GrpAnmeldedaten.Visible = true;
@@ -247,7 +247,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
                     foundRight = true;
                 }
 
-                if (!foundRight && _Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, Right.AdministrateUsers))
+                if (!foundRight && _Owner.CheckUserRight(StandardScopes.ProgramSystemSettings, OfficeKit.UserAccessRights.Right.AdministrateUsers))
                 {
                     // Anwender
                     GrpAnmeldedaten.Visible = true;

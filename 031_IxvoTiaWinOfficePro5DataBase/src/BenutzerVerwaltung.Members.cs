@@ -1,3 +1,4 @@
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,34 +15,22 @@ using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using OM = IxvoTia.OfficeKit.Data.Models;
-using IxvoTia.OfficeKit.Logging.Metrics;
-using IxvoTia.OfficeKit.Plugin.Features;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Dialogs.DefaultTableEditor;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.SharedPluginMethods;
-using IxvoTia.WinOfficePro5.DataBase.Helpers;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.CloudMandantErotional;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.DataBase.MandantLicense;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.Wo5.DataAccess;
 using DataRelation = IxvoTia.Wo5.Dialogs.DefaultTableEditor.DataRelation;
-using IxvoTia.OfficeKit.MenuHandling;
-using IxvoTia.OfficeKit.Plugin.Helpers;
 
 namespace IxvoTia.WinOfficePro5.DataBase;
 
@@ -49,13 +38,13 @@ namespace IxvoTia.WinOfficePro5.DataBase;
        "#Internal", "UserManagement", "Allgemein+Benutzer",
        "Verwaltung", "", "Verwalten Sie Ihre Benutzer.", "#270EE2",
        MenuCategorys.Administration, "Benutzer (verwalten)", "KIT0.0002",
-       StandardScopes.Mandant, Right.ReadOnly, "", true)
+       StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.ReadOnly, "", true)
 ]
 [MenuListedPluginExt(
        "#Internal", "MandantenManagement", "Allgemein+Mandanten",
        "Verwaltung", "", "Verwalten Sie Ihre Mandanten.",
        "#270EE2", MenuCategorys.Administration, "Mandanten (verwalten)",
-       "KIT0.0003", StandardScopes.Mandant, Right.ReadOnly, "",
+       "KIT0.0003", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.ReadOnly, "",
        true)
 ]
 [GUIPlugin(moduleName: "KIT", pluginName: "BenutzerVerwaltung", menuName: "Allgemein+Benutzer",
@@ -426,7 +415,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             var my_id = IDH.GetInt(Col_BenutzerID.ColumnName, rv.Row);
             if (b_New)
             {
-                if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: Right.FullAccess) == false)
+                if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: OfficeKit.UserAccessRights.Right.FullAccess) == false)
                 {
                     MessageBox.Show(text: @"Der aktuelle Benutzer hat nicht die benötigten Rechte um einen neuen Benutzer anzulegen!",
                         caption: @"office freund", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Information);
@@ -435,9 +424,9 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             }
             else
             {
-                if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: Right.AddEdit) == false)
+                if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: OfficeKit.UserAccessRights.Right.AddEdit) == false)
                 {
-                    if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: Right.ReadOnly) == false)
+                    if (CheckUserRight(requestedScope: StandardScopes.System, requestedRight: OfficeKit.UserAccessRights.Right.ReadOnly) == false)
                     {
                         MessageBox.Show(text: @"Der aktuelle Benutzer hat nicht die benötigten Rechte um das Benutzerfenster einzusehen!",
                             caption: @"office freund", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Information);
@@ -501,7 +490,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             // yes perform action 
             if (b_New)
             {
-                if (CheckUserRight(requestedScope: StandardScopes.Mandant, requestedRight: Right.FullAccess) == false)
+                if (CheckUserRight(requestedScope: StandardScopes.Mandant, requestedRight: OfficeKit.UserAccessRights.Right.FullAccess) == false)
                 {
                     MessageBox.Show(text: @"Der aktuelle Benutzer hat nicht die benötigten Rechte um einen Mandanten anzulegen!",
                         caption: @"office freund", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Information);
@@ -510,7 +499,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             }
             else
             {
-                if (CheckUserRight(requestedScope: StandardScopes.Mandant, requestedRight: Right.AddEdit) == false)
+                if (CheckUserRight(requestedScope: StandardScopes.Mandant, requestedRight: OfficeKit.UserAccessRights.Right.AddEdit) == false)
                 {
                     MessageBox.Show(text: @"Der aktuelle Benutzer hat nicht die benötigten Rechte um den Mandanten neu anzubinden!",
                         caption: @"office freund", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Information);

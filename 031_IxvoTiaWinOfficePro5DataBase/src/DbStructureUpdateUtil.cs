@@ -1,5 +1,4 @@
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.AccessConnection;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 
 namespace IxvoTia.WinOfficePro5.DataBase

@@ -98,7 +98,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             return DataBaseUtils.ExistColumn(Db, TableName, ColumnName);
         }
 
-        public virtual bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, string DefaultValue, bool isNullable)
+        public virtual bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, string DefaultValue, bool isNullable = true)
         {
             return DataBaseUtils.ExistColumn(Db, TableName, ColumnName);
         }
@@ -128,7 +128,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             string DetailTableName,
             string DetailColumnName,
             bool bDeleteCascade,
-            bool bUpdateCascade)
+            bool bUpdateCascade = false)
         {
             bool bNotEqual;
             string FK_NAME;

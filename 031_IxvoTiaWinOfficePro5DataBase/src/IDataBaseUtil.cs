@@ -23,11 +23,11 @@ namespace IxvoTia.WinOfficePro5.DataBase
         bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, bool IsPrimaryKey, bool IsAutoIncrement, string DefaultValue);
         bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, bool IsPrimaryKey, bool IsAutoIncrement);
         bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ);
-        bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, string DefaultValue, bool isNullable);
+        bool CheckColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ, string DefaultValue, bool isNullable = true);
         bool AlterColumn(IDbAccessHelpers Db, string TableName, string ColumnName, string Typ);
         bool DeleteColumn(IDbAccessHelpers Db, string TableName, string ColumnName);
         bool CheckIndex(IDbAccessHelpers Db, string TableName, string FieldNames, string IndexName, bool IsUnique);
-        bool CheckForeignKey(IDbAccessHelpers Db, string MasterTableName, string MasterColumnName, string DetailTableName, string DetailColumnName, bool bDeleteCascade, bool bUpdateCascade);
+        bool CheckForeignKey(IDbAccessHelpers Db, string MasterTableName, string MasterColumnName, string DetailTableName, string DetailColumnName, bool bDeleteCascade, bool bUpdateCascade = false);
         bool CheckForeignKey(IDbAccessHelpers Db, string MasterTableName, string MasterColumnName, string DetailTableName, string DetailColumnName, bool bDeleteCascade, bool bUpdateCascade, out bool bNotEqual, out string FK_NAME);
 
         event EventHandler<DbChangeExecutedEventArgs> DbChangeExecuted;

@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
-using IxvoTia.Tools;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;

@@ -7,7 +7,7 @@ namespace IxvoTia.OfficeKit.LifetimeServices
     /// Basis der Objekte, die über AppDomain-Grenzen gereicht werden und ihre Lebensdauer selbst
     /// bestimmen: kein Leasing (lebt bis Dispose), Dispose trennt das Objekt vom Remoting.
     /// </summary>
-    public class KITDisposableMarshalByRefObject : MarshalByRefObject, IDisposable
+    public class KITDisposableMarshalByRefObject : MarshalByRefObject, IDisposable, IDisposedState
     {
         ~KITDisposableMarshalByRefObject()
         {

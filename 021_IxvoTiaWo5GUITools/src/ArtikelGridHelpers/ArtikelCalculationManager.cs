@@ -1663,7 +1663,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
     /// </summary>
     static Func<CalcGroupProperties, bool> keinProz = a => (a.CalcType & CalculationType.OnlyFlags).HasFlag(CalculationType.KeinProzAbzug);
     static Func<CalcGroupProperties, bool> keinSkonto = a => (a.CalcType & CalculationType.OnlyFlags).HasFlag(CalculationType.KeinSkonto);
-    static Func<CalcGroupProperties, bool> durchlauf = a => a.Gruppe == Grp.Durchlaufend;
+    static Func<CalcGroupProperties, bool> durchlauf = a => a.Gruppe == Grp.DurchlaufenderPosten;
     #endregion Result Keys
 
     #region Hilfsbibliotheken
@@ -2029,7 +2029,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       GFilter_Durchlaufend = Help.Append('[')
                              .Append(CalculationGroup.ColumnName)
                              .Append("]=")
-                             .Append((int)TBerechnungsGruppe_FixedChoice.ID.Durchlaufend)
+                             .Append((int)TBerechnungsGruppe_FixedChoice.ID.DurchlaufenderPosten)
                              .ToString();
 
       ColumnsInitialized = true;
@@ -2588,7 +2588,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
           case TBerechnungsGruppe_FixedChoice.ID.OhneMWSt:
           case TBerechnungsGruppe_FixedChoice.ID.Normal:
             break;
-          case TBerechnungsGruppe_FixedChoice.ID.Durchlaufend:
+          case TBerechnungsGruppe_FixedChoice.ID.DurchlaufenderPosten:
             isDurchlaufend = true;
             break;
           default:

@@ -559,7 +559,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 // The filter becomes NOT ([pk] IN(a,b,...)) built from the selected rows' primary
                 // key values. For example, keys 4 and 9 give NOT ([ID] IN(4,9)). It assumes the
                 // key values can be written as plain literals.
-                DataColumn p = Rows[0].Table.EnsurePrimaryKey(false)[0];
+                DataColumn p = DbManager.EnsurePrimaryKey(Rows[0].Table, false)[0];
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 sb.Append("NOT ([").Append(p.ColumnName).Append("] IN(").Append(Rows[0][p]);
                 for (int i = 1; i < Rows.Count; i++)
@@ -573,12 +573,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 // the source's stored totals are never carried over.
                 if (System.String.Equals(TBL.Namespace, typeof(TVorgangDetail).FullName))
                 {
-                    Dictionary<string, DataColumn> mapping_col = (Dictionary<string, DataColumn>)(TBL.GetMappingDictionary(true));
+                    Dictionary<string, DataColumn> mapping_col = (Dictionary<string, DataColumn>)(DataColumnParser.GetMappingDictionary(TBL, true));
                     DataColumn tmp;
-                    tmp = mapping_col[nameof(TVorgangDetail.Brutto)];
+                    tmp = mapping_col["Brutto"];
                     if (tmp != null)
                         TBL.Columns.Remove(tmp);
-                    tmp = mapping_col[nameof(TVorgangDetail.Netto)];
+                    tmp = mapping_col["Netto"];
                     if (tmp != null)
                         TBL.Columns.Remove(tmp);
                 }

@@ -6,6 +6,8 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
+using Compare = IxvoTia.OfficeKit.Data.Conditions.Compare;
+using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {

@@ -382,7 +382,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						else
 						{
 							ST.Owner.Settings.Preselect =
-								new IxvoTia.OfficeKit.Data.Conditions.Logic.AND(this.ArtikelPreFilter, ST.Owner.Settings.Preselect);
+								new IxvoTia.OfficeKit.Data.Conditions.Logic.AND(this.ArtikelPreFilter, (SqlConditionObject<bool>)ST.Owner.Settings.Preselect);
 						}
 					}; break;
 				case ArtikelSearchType.FullSearch_Unfiltered:
@@ -400,7 +400,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						else
 						{
 							ST.Owner.Settings.Preselect =
-								new AND(freitextFilter, ST.Owner.Settings.Preselect);
+								new AND(freitextFilter, (SqlConditionObject<bool>)ST.Owner.Settings.Preselect);
 						}
 					}; break;
 					case ArtikelSearchType.Unknown:

@@ -52,7 +52,17 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			[EnumDisplayText("Freitext")]
 			FreiText = 1 << 3,
 			[EnumDisplayText("Zwischensumme")]
-			Zwischensumme = 1 << 4
+			Zwischensumme = 1 << 4,
+			[EnumDisplayText("nur sichtbare Zeilen")]
+			VisibleRows = 1 << 5,
+			[EnumDisplayText("Positionstext")]
+			PositionText = 1 << 6,
+			[EnumDisplayText("nur leere Zellen")]
+			OnlyEmptyCells = 1 << 7,
+			[EnumDisplayText("einschließlich Einzelartikel")]
+			InclOnlySingleArt = 1 << 8,
+			[EnumDisplayText("einschließlich Textartikel")]
+			InclOnlyTextArt = 1 << 9
 		}
 		#endregion
 		#region class IndexedRow

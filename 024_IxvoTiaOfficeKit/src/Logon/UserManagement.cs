@@ -792,7 +792,7 @@ namespace IxvoTia.OfficeKit.Logon
                                         else
                                         {
                                             WebLiz = cache_WebLic =
-                                                ThreadingExtensions.Await<MainLicense>(() => OnlineLicenseTools.GetCurrentLicenseFromPortal(Liz).Result);
+                                                OnlineLicenseTools.GetCurrentLicenseFromPortal(Liz).GetResult();
                                         }
                                     }
                                     catch
@@ -884,11 +884,11 @@ namespace IxvoTia.OfficeKit.Logon
                         {
                             if (AskedForAdminRestart)
                             {
-                                throw new LicenseException("Keine gültige Lizenz! Bitte als Admin neu starten! Lizenz liegt schon bereit.");
+                                throw new LicenseException("Keine gültige Lizenz! Bitte als Admin neu starten! Lizenz liegt schon bereit.", null);
                             }
                             else
                             {
-                                throw new LicenseException("Keine gültige Lizenz!");
+                                throw new LicenseException("Keine gültige Lizenz!", null);
                             }
                         }
                         return new UserManagement.Info(this.ConnectionString, this.ServerIP, this.DBType, this.ComputerName, this.ComputerIdentity, this.CompanyKey, Liz, NeedPersisting, AskedForAdminRestart);
@@ -1548,7 +1548,7 @@ namespace IxvoTia.OfficeKit.Logon
                     byte[] LicenseBytes;
                     if (FirstStartTools.GetOnlineLicense(Data.DbAccessHelpers.GetDbSharedFolder(II.DbType, II.Con), out LicenseBytes))
                     {
-                        this.ChangeLicenseInfoNET(new LicenseInfo(LicenseBytes).SerializeToBuffer());
+                        this.ChangeLicenseInfoNET(LicenseBytes);
                     }                
                 }                
             }
@@ -1591,7 +1591,7 @@ namespace IxvoTia.OfficeKit.Logon
             UserManagement.InitInfo.CleanCache();
             var confolder = Data.DbAccessHelpers.GetDbSharedFolder(II.DbType, II.Con);
 
-            if (FirstStartTools.ChangeLicenseInfo(LicenseRequired, CalledFromMenu, (CalledFromMenu ? FirstStartTools.ChangeLicenseInfoMode.showExisting : FirstStartTools.ChangeLicenseInfoMode.autodetect), confolder, out LicenseBytes))
+            if (FirstStartTools.ChangeLicenseInfo(LicenseRequired, CalledFromMenu, (CalledFromMenu ? FirstStartTools.ChangeLicenseInfoMode.Ask : FirstStartTools.ChangeLicenseInfoMode.Default), confolder, out LicenseBytes))
             {
                 if (null != LicenseBytes) // Do import automatically
                 {

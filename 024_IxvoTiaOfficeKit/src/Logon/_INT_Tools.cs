@@ -125,7 +125,7 @@ namespace IxvoTia.OfficeKit.Logon
             FirstStartLicenseDetailsRequestMessages _LicenseDetailsRequest = new FirstStartLicenseDetailsRequestMessages(SyncObject);
             FirstStartLicenseCallbackMessages _LicenseCallback = new FirstStartLicenseCallbackMessages(SyncObject, _LicenseDetailsRequest);
 #pragma warning disable 413
-            using (ObjectContainer<KITMarshalByRefObject> __FirstStartContainer = new ObjectContainer<KITMarshalByRefObject>(
+            using (ObjectContainer<MarshalByRefObject> __FirstStartContainer = new ObjectContainer<MarshalByRefObject>(
                 _connectionString,
                 _selecteddb,
                 _CompanyKeyCallback,
@@ -292,20 +292,26 @@ namespace IxvoTia.OfficeKit.Logon
 			}
 		}
 
+        /// <summary>
+        /// Role of the test signing key. IdentifyPublicKey knows no test key in this build, so it
+        /// never reports this role and no caller gets a test licence.
+        /// </summary>
+        private const FrameworkSecurityHelper.KnownPublicKeys TestPublicKey = (FrameworkSecurityHelper.KnownPublicKeys)0x80;
+
         [DebuggerStepThrough]
         internal static byte[] CreateTestLicense()
         {
             System.Reflection.AssemblyName NameCaller;
             System.Security.Policy.StrongName strongName = FrameworkSecurityHelper.GetCallingStrongName(out NameCaller);
 
-            Enum.IdentificationResult result = FrameworkSecurityHelper.IdentifyPublicKey(strongName);
+            FrameworkSecurityHelper.KnownPublicKeys result = FrameworkSecurityHelper.IdentifyPublicKey(strongName);
 
             System.Reflection.AssemblyName NameCalled;
             System.Security.Policy.StrongName OwnNameOrg = FrameworkSecurityHelper.GetStrongName(typeof(License).Assembly, out NameCalled);
             // Only the low byte of the identification result is compared. The test license is also
             // issued only when the caller's public key matches the public key of the assembly
             // defining License. Any other caller is logged and gets null.
-            if ((((int)result & 0xFF) == (int)Enum.IdentificationResult.TestPublicKey &&
+            if ((((int)result & 0xFF) == (int)TestPublicKey &&
                 strongName.PublicKey.ToString() == OwnNameOrg.PublicKey.ToString()))
             {
                 return MainLicense.CreateTestLicense("OF").SerializeToBuffer();
@@ -320,7 +326,7 @@ namespace IxvoTia.OfficeKit.Logon
         private static bool ChangeLicenseInfoImp(ref byte[] LicenseBytes)
         {
             FirstStartLicenseCallbackMessages _LicenseCallback = new FirstStartLicenseCallbackMessages(new object(), null);
-            using (ObjectContainer<KITMarshalByRefObject> __LicenseContainer = new ObjectContainer<KITMarshalByRefObject>(
+            using (ObjectContainer<MarshalByRefObject> __LicenseContainer = new ObjectContainer<MarshalByRefObject>(
                 _LicenseCallback))
             {
                 try
@@ -727,6 +733,47 @@ namespace IxvoTia.OfficeKit.Logon
 			: base(Owner)
 		{
 		}
-	}        
+	}
+
+	/// <summary>
+	/// Receives what the licence dialog sends back. Only bytes that form a licence (a serialized
+	/// MainLicense) count as licence; anything else, such as a bare key, leaves LicenseBytes null.
+	/// </summary>
+	internal sealed class FirstStartLicenseCallbackMessages : FirstStartCallbackMessages<byte[]>
+	{
+		/// <summary>
+		/// DetailsRequest is the channel on which the dialog asks for licence details; it is
+		/// passed to the dialog separately and needs nothing from this receiver.
+		/// </summary>
+		public FirstStartLicenseCallbackMessages(object Owner, FirstStartLicenseDetailsRequestMessages DetailsRequest)
+			: base(Owner)
+		{
+		}
+
+		/// <summary>The licence bytes received, or null when no licence was sent.</summary>
+		public byte[] LicenseBytes
+		{
+			get
+			{
+				byte[] received = this.Value;
+				if (received == null || received.Length == 0)
+					return null;
+				try
+				{
+					return Memento.Memento.Deserializer.FromBuffer(received) is MainLicense ? received : null;
+				}
+				catch
+				{
+					return null;
+				}
+			}
+		}
+
+		public byte[] GetLicenseInfoBytes()
+		{
+			return this.LicenseBytes;
+		}
+
+	}
     #endregion
 }

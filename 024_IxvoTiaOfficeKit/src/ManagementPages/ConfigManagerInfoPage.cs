@@ -21,7 +21,7 @@ namespace IxvoTia.OfficeKit.ManagementPages
             // The result is enumerated as an object array. DataSet entries are skipped, attribute
             // arrays list only plugin unique ids, and every other entry is listed by its ToString
             // text.
-            ParamContainer result = KitService.GetManagementInfo(RequiredComponents.ConfigurationManager);
+            ParamContainer result = KitService.GetManagementInfo(RequiredComponents.ConfigurationManager as KitService);
             if (result != null)
             {
                 foreach (object o in (object[])result)
@@ -100,7 +100,7 @@ namespace IxvoTia.OfficeKit.ManagementPages
 
                 // Sends an EDIT command for the text of the clicked line and then reloads the
                 // page. Any exception is swallowed.
-                KitService.DoManagementCommand(RequiredComponents.ConfigurationManager, new ParamContainer("EDIT", textBox1.Lines[ln]));
+                KitService.DoManagementCommand(RequiredComponents.ConfigurationManager as KitService, new ParamContainer("EDIT", textBox1.Lines[ln]));
                 this.InitPage();
             }
             catch (Exception)

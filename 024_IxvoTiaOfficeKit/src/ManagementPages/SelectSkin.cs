@@ -15,12 +15,13 @@ using IxvoTia.OfficeKit.WinForms;
 using IxvoTia.Wo5.Constants;
 
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 
 
 namespace IxvoTia.OfficeKit.ManagementPages
 {
     [PluginItemCaption("Farbeinstellungen"), PluginItemFlag(PluginItemFlagAttribute.PluginFlags.SubMenu, "Oberfläche")]
-    public partial class SelectSkin : KitWindow, IModalUIPlugin, IKitLifetimeHandling
+    public partial class SelectSkin : KitWindow, IModalUIPlugin, IModalDialogUIHandling, IKitLifetimeClient
     {
 
         /// <summary>
@@ -171,8 +172,29 @@ namespace IxvoTia.OfficeKit.ManagementPages
 
         public void ResetSkins()
         {
-            IxvoTia.OfficeKit.Managers.RequiredComponents.ConfigurationManager.ForceSkinReset();
+            ((Plugin.SettingsManager)IxvoTia.OfficeKit.Managers.RequiredComponents.ConfigurationManager).ForceSkinReset();
         }
+
+        #region IKitLifetimeHandling
+
+        public void LiveWith(object LifetimeGuard)
+        {
+            KITLifetimeService.LiveWith(this, LifetimeGuard);
+        }
+
+        public void LiveWithout(object LifetimeGuard)
+        {
+            KITLifetimeService.LiveWithout(this, LifetimeGuard);
+        }
+
+        private readonly System.Collections.Generic.List<IKitSponsor> _LifetimeGuards = new System.Collections.Generic.List<IKitSponsor>();
+
+        public System.Collections.Generic.List<IKitSponsor> LifetimeGuards
+        {
+            get { return _LifetimeGuards; }
+        }
+
+        #endregion
 
         public KitDialogResult OpenModal()
         {

@@ -26,7 +26,7 @@ namespace IxvoTia.OfficeKit.Data
 	/// <summary>
 	/// Ermöglicht das definieren und Filtern von Daten für DataTables.
 	/// </summary>
-	public sealed class FilterService_DataTable : KITDisposableMarshalByRefObject, IFilterService_DataTable, IPluginStateHandling
+	public sealed class FilterService_DataTable : KITDisposableMarshalByRefObject, IFilterService_DataTable, IPluginStateHandling, IMementoOwner
 	{
 		#region Special Filters
 

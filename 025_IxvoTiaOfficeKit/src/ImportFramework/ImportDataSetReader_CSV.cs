@@ -5,6 +5,7 @@ using SimmoTech.Utils.Data;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Helpers;
 
 namespace IxvoTia.OfficeKit.ImportFramework

@@ -13,5 +13,13 @@ namespace IxvoTia.OfficeKit.ImportFramework
         MustSync = 2,
         ShouldSync = 3,
         flag_Allowed4Mapping = 4,
+        /// <summary>
+        /// Das Ziel kann streng (exakt) verglichen werden
+        /// </summary>
+        CanUseStrictCompare = 8,
+        /// <summary>
+        /// Das Ziel erlaubt den Abgleich über den Lic-Schlüssel
+        /// </summary>
+        CanUseLic = 16,
     }
 }

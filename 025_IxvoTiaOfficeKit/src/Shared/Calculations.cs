@@ -1254,7 +1254,7 @@ namespace IxvoTia.OfficeKit.Shared
             public override void UseSettings(SettingsManager.SettingsDictionaryContainer Settings)
             {
                 if (Settings != null)
-                    RoundingDecimalPlace = (int)Settings[SettingsManager.GlobalSetting.Post_Netto_Rounding];
+                    RoundingDecimalPlace = (int)Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
                 if (RoundingDecimalPlace < 0)
                     RoundingDecimalPlace = 6;
             }
@@ -1434,7 +1434,7 @@ namespace IxvoTia.OfficeKit.Shared
             public override void UseSettings(SettingsManager.SettingsDictionaryContainer Settings)
             {
                 if (Settings != null)
-                    RoundingDecimalPlace = (int)Settings[SettingsManager.GlobalSetting.Post_Netto_Rounding];
+                    RoundingDecimalPlace = (int)Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
                 if (RoundingDecimalPlace < 0)
                     RoundingDecimalPlace = 6;
             }
@@ -2067,7 +2067,7 @@ namespace IxvoTia.OfficeKit.Shared
             IEnumerator<OwnerType> Enumerator;
             PropertyDescriptor PD;
             ValueTranslate<Type> Translator = NullTranslation;
-            public PDEnumerator(PropertyDescriptor PD, IEnumerator<OwnerType> Enumerator, ValueTranslate<Type> Translator)
+            public PDEnumerator(PropertyDescriptor PD, IEnumerator<OwnerType> Enumerator, ValueTranslate<Type> Translator = null)
             {
                 if (!typeof(OwnerType).IsAssignableFrom(PD.ComponentType))
                     throw new ArgumentException("PropertyDescriptor passt nicht zum Enumerierten Objekt!");
@@ -2138,13 +2138,13 @@ namespace IxvoTia.OfficeKit.Shared
                 Enumerator = Table.Rows.GetEnumerator();
             }
 
-            public DataColumnValuesEnumerator(DataColumn SourceColumn, DataView View, ValueTranslate<Type, InputType> Translator)
+            public DataColumnValuesEnumerator(DataColumn SourceColumn, DataView View, ValueTranslate<Type, InputType> Translator = null)
                 : this(SourceColumn, Translator)
             {
                 Enumerator = View.GetEnumerator();
             }
 
-            public DataColumnValuesEnumerator(DataColumn SourceColumn, DataRowView[] Views, ValueTranslate<Type, InputType> Translator)
+            public DataColumnValuesEnumerator(DataColumn SourceColumn, DataRowView[] Views, ValueTranslate<Type, InputType> Translator = null)
                 : this(SourceColumn, Translator)
             {
                 Enumerator = Views.GetEnumerator();

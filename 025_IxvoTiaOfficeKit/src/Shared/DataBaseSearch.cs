@@ -273,6 +273,7 @@ namespace IxvoTia.OfficeKit.Shared {
             Type CompareT;
             switch(Mode) {
                 case FilterFilters.LIKE:
+                case FilterFilters.StringOnly:
                     CompareT = typeof(Compare.LIKE);
                     break;
                 case FilterFilters.NOT_LIKE:
@@ -293,6 +294,9 @@ namespace IxvoTia.OfficeKit.Shared {
                 }
 
                 Type FilterType = (Type)eq.Key[_ColumnType];
+                // StringOnly takes only the text columns, NoString only the others.
+                if((Mode == FilterFilters.StringOnly && FilterType != typeof(string)) || (Mode == FilterFilters.NoString && FilterType == typeof(string)))
+                    continue;
                 // The typed path is used only when the value already has exactly the column type,
                 // as Parse produces it. A value of any other type goes to the column-parser path
                 // below.
@@ -324,6 +328,7 @@ namespace IxvoTia.OfficeKit.Shared {
                             Type NonBasicOperand=null;
                             switch(Mode) {
                                 case FilterFilters.LIKE:
+                                case FilterFilters.StringOnly:
                                     NonBasicOperator = typeof(Logic.OR);
                                     NonBasicOperand = typeof(Compare.ISNULL<>).MakeGenericType(FilterType);
                                     break;
@@ -430,7 +435,15 @@ namespace IxvoTia.OfficeKit.Shared {
         public enum FilterFilters {
             EQUAL,
             LIKE,
-            NOT_LIKE
+            NOT_LIKE,
+            /// <summary>
+            /// Nur Textspalten vergleichen (LIKE)
+            /// </summary>
+            StringOnly,
+            /// <summary>
+            /// Nur Spalten, die keine Texte sind (Gleichheit)
+            /// </summary>
+            NoString
         }
 
         /// <summary>
@@ -453,6 +466,9 @@ namespace IxvoTia.OfficeKit.Shared {
                 else {
                     for(int k = j;k<Columns.Length;k++) {
                         Type ColumnType = (Type)Columns[k][_ColumnType];
+                        // StringOnly passes over columns that hold no text.
+                        if(Mode == FilterFilters.StringOnly && ColumnType != typeof(string))
+                            continue;
                         // Any mode other than EQUAL is a pattern search and is only allowed on
                         // text columns. One non-text column anywhere from the current one onwards
                         // throws.
@@ -1025,6 +1041,7 @@ namespace IxvoTia.OfficeKit.Shared {
             /// Andere Schreibweisen von Ok (Ergebnis übernommen)
             /// </summary>
             OK = Ok,
+            NONE = None,
             Default = Ok,
             Lookup = Ok,
             VIEW = Ok
@@ -1674,7 +1691,8 @@ namespace IxvoTia.OfficeKit.Shared {
                 /// Andere Schreibweisen: volle Suche und Nachschlagen in einer festen Liste
                 /// </summary>
                 Full = Search,
-                Lookup = ComboBox
+                Lookup = ComboBox,
+                DropDownList = ComboBox
             }
             public enum ExtraSelection {
                 None,

@@ -486,7 +486,23 @@ namespace IxvoTia.OfficeKit.Shared
             Percent,
             Combination,
             Image,
-            Weight_Kg
+            Weight_Kg,
+            /// <summary>
+            /// Textfeld, dessen Zahlenwert verschlüsselt (blind) angezeigt wird
+            /// </summary>
+            TextBoxBlind,
+            /// <summary>
+            /// Schreibgeschütztes Textfeld
+            /// </summary>
+            TextBoxReadOnly,
+            /// <summary>
+            /// Andere Schreibweisen
+            /// </summary>
+            TextBox = Standard,
+            DateTime = Date,
+            RichText = Rtf,
+            Weight_kg = Weight_Kg,
+            Decimal = Float
         }
 
         public enum IDTypes
@@ -494,7 +510,19 @@ namespace IxvoTia.OfficeKit.Shared
             None,
             Standard,
             Choice,
-            FixedChoice
+            FixedChoice,
+            /// <summary>
+            /// Fremdschlüssel, im Grid als Auswahlliste
+            /// </summary>
+            IDForeignKeyComboBox,
+            /// <summary>
+            /// Fremdschlüssel, im Grid als Anzeige des verknüpften Textes
+            /// </summary>
+            IDForeignKeyTextBox,
+            /// <summary>
+            /// Fremdschlüssel, im Grid verdeckt angezeigt
+            /// </summary>
+            IDForeignKeyTextBoxBlind
         }
 
         #endregion enums

@@ -226,13 +226,13 @@ namespace IxvoTia.OfficeKit.Shared
             FormatStringEditor Edit;
             switch (FormatSetting)
             {
-                case GlobalSetting.CurrencyNumberFormat:
-                case GlobalSetting.AbbreviationCurrencyNumberFormat:
+                case GlobalSetting.Format_CurrencyShort:
+                case GlobalSetting.Format_CurrencyLong:
                     Edit = new DotNetFormatStringEditor();
                     break;
 
-                case GlobalSetting.ReportCurrencyNumberFormat:
-                case GlobalSetting.ReportDoubleCurrencyNumberFormat:
+                case GlobalSetting.FormatReport_CurrencyShort:
+                case GlobalSetting.FormatReport_CurrencyLong:
                     Edit = new ReportFormatStringEditor();
                     break;
 
@@ -250,19 +250,19 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 switch (FormatSetting)
                 {
-                    case GlobalSetting.CurrencyNumberFormat:
-                    case GlobalSetting.ReportCurrencyNumberFormat:
+                    case GlobalSetting.Format_CurrencyShort:
+                    case GlobalSetting.FormatReport_CurrencyShort:
                         {
-                            string CultureCurrencySymbol = (string)SettingsManager.GetSetting(GlobalSetting.CurrencySymbol);
+                            string CultureCurrencySymbol = (string)SettingsManager.GetSetting(GlobalSetting.Format_WaehrungSymbol);
                             // Fallback rebuilds the format from the setting's display template
                             // with the escaped culture symbol inserted, and passes null settings
                             // so the symbol is then looked up from the global settings.
                             return FloatFormatHelpers.AdjustCurrencyFormat(Edit, string.Format(EnumProperties<GlobalSetting>.GetDisplay(FormatSetting), Edit.EscapeForFormat(CultureCurrencySymbol)), decimals, Symbol, AddOptionalDecimals, null);
                         }
-                    case GlobalSetting.AbbreviationCurrencyNumberFormat:
-                    case GlobalSetting.ReportDoubleCurrencyNumberFormat:
+                    case GlobalSetting.Format_CurrencyLong:
+                    case GlobalSetting.FormatReport_CurrencyLong:
                         {
-                            string CultureCurrencySymbol = (string)SettingsManager.GetSetting(GlobalSetting.CurrencyAbbreviation);
+                            string CultureCurrencySymbol = (string)SettingsManager.GetSetting(GlobalSetting.Format_WaehrungKuerzel);
                             return FloatFormatHelpers.AdjustCurrencyFormat(Edit, string.Format(EnumProperties<GlobalSetting>.GetDisplay(FormatSetting), Edit.EscapeForFormat(CultureCurrencySymbol)), decimals, Symbol, AddOptionalDecimals, null);
                         }
                     default:
@@ -367,7 +367,7 @@ namespace IxvoTia.OfficeKit.Shared
         private static string FindCurrencySymbol(SettingsDictionaryContainer Settings, FormatStringEditor Editor, string Format, out int SymbolIndex)
         {
             //Remark: CurrencySymbol has no influence on the Reporting...Currencyformats, therefore it is only needed to process Currency-Formats
-            string CultureCurrencySymbol = (string)Settings[GlobalSetting.CurrencySymbol];
+            string CultureCurrencySymbol = (string)Settings[GlobalSetting.Format_WaehrungSymbol];
             // The out parameter replaces the plain symbol with its escaped form; the symbol is
             // searched first, then the abbreviation.
             SymbolIndex = Editor.LastIndexOfText(Format, CultureCurrencySymbol, out CultureCurrencySymbol);
@@ -375,7 +375,7 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 return CultureCurrencySymbol;
             }
-            CultureCurrencySymbol = (string)Settings[GlobalSetting.CurrencyAbbreviation];
+            CultureCurrencySymbol = (string)Settings[GlobalSetting.Format_WaehrungKuerzel];
             SymbolIndex = Editor.LastIndexOfText(Format, CultureCurrencySymbol, out CultureCurrencySymbol);
             if (SymbolIndex != -1)
             {
@@ -436,9 +436,9 @@ namespace IxvoTia.OfficeKit.Shared
                 case -1:
                     return null;
                 case 0:
-                    return Settings[GlobalSetting.FloatNumberFormat] as string;
+                    return Settings[GlobalSetting.Format_Float] as string;
                 default:
-                    return AdjustFloatFormat<DotNetFormatStringEditor>(Settings[GlobalSetting.FloatNumberFormat] as string, TypeNumParam);
+                    return AdjustFloatFormat<DotNetFormatStringEditor>(Settings[GlobalSetting.Format_Float] as string, TypeNumParam);
             }
         }
 
@@ -449,9 +449,9 @@ namespace IxvoTia.OfficeKit.Shared
                 case -1:
                     return null;
                 case 0:
-                    return Settings[GlobalSetting.PercentNumberFormat] as string;
+                    return Settings[GlobalSetting.Format_Percent] as string;
                 default:
-                    return AdjustPercentFormat<DotNetFormatStringEditor>(Settings[GlobalSetting.PercentNumberFormat] as string, TypeNumParam, false);
+                    return AdjustPercentFormat<DotNetFormatStringEditor>(Settings[GlobalSetting.Format_Percent] as string, TypeNumParam, false);
             }
         }
 
@@ -461,13 +461,13 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 // -2 keeps the stored decimals and adds optional "#" digits up to six places.
                 case -2:
-                    return AdjustCurrencyFormat(GlobalSetting.CurrencyNumberFormat, Settings, -1, null, true);
+                    return AdjustCurrencyFormat(GlobalSetting.Format_CurrencyShort, Settings, -1, null, true);
                 case -1:
                     return null;
                 case 0:
-                    return Settings[GlobalSetting.CurrencyNumberFormat] as string;
+                    return Settings[GlobalSetting.Format_CurrencyShort] as string;
                 default:
-                    return AdjustCurrencyFormat(GlobalSetting.CurrencyNumberFormat, Settings, TypeNumParam, null);
+                    return AdjustCurrencyFormat(GlobalSetting.Format_CurrencyShort, Settings, TypeNumParam, null);
             }
         }
 
@@ -478,11 +478,11 @@ namespace IxvoTia.OfficeKit.Shared
                 case -1:
                     return null;
                 case 0:
-                    return Settings[GlobalSetting.WeightKgNumberFormat] as string;
+                    return Settings[GlobalSetting.Format_Weight_Kg] as string;
                 default:
                     // A decimal count is ignored for weights; the stored format is always
                     // returned.
-                    return Settings[GlobalSetting.WeightKgNumberFormat] as string;
+                    return Settings[GlobalSetting.Format_Weight_Kg] as string;
             }
         }
 
@@ -508,7 +508,7 @@ namespace IxvoTia.OfficeKit.Shared
                     return s.Replace("kg", "").Trim();
 
                 case FormatTyp.Currency:
-                    string csym = (string)Settings[GlobalSetting.CurrencySymbol];
+                    string csym = (string)Settings[GlobalSetting.Format_WaehrungSymbol];
                     // An empty symbol is replaced by a space so Replace gets a non-empty search
                     // string; this strips inner spaces too.
                     if (String.IsNullOrEmpty(csym)) csym = " ";

@@ -4,7 +4,7 @@ using System.Data;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.StaticHelper;
+using static IxvoTia.OfficeKit.Printing.StaticHelper;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 namespace IxvoTia.OfficeKit.Shared
@@ -81,7 +81,7 @@ namespace IxvoTia.OfficeKit.Shared
             var ret2 = new List<object>();
             switch (Result.IDType)
             {
-                case DataColumnParser.IDTypes.LookupKey:
+                case DataColumnParser.IDTypes.None:
                     // Lookup-key columns whose name starts with an underscore give no variables at
                     // all.
                     if (Result.DataColumnName.StartsWith("_") == false)

@@ -172,7 +172,7 @@ namespace IxvoTia.OfficeKit.Shared
 				if (_PersonFremdSession == null)
 				{
 					_PersonFremdSession = CreateSession(Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", PrincipalAccess.GetMainDbType(), PrincipalAccess.SelectedDataBase) as DbManager,
-														OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonFremd.OnDemand")));
+														OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonFremd.OnDemand")));
 				}
 				return _PersonFremdSession;
 			}
@@ -185,7 +185,7 @@ namespace IxvoTia.OfficeKit.Shared
 				if (_PersonEigenSession == null)
 				{
 					_PersonEigenSession = CreateSession(Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", PrincipalAccess.GetMainDbType(), PrincipalAccess.SelectedDataBase) as DbManager,
-														OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand")));
+														OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand")));
 				}
 				return _PersonEigenSession;
 			}
@@ -198,7 +198,7 @@ namespace IxvoTia.OfficeKit.Shared
 				if (_PersonEigenHistorieSession == null)
 				{
 					_PersonEigenHistorieSession = CreateSession(Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", PrincipalAccess.GetMainDbType(), PrincipalAccess.SelectedDataBase) as DbManager,
-																OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigenHistorie.OnDemand")));
+																OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigenHistorie.OnDemand")));
 				}
 				return _PersonEigenHistorieSession;
 			}
@@ -286,7 +286,7 @@ namespace IxvoTia.OfficeKit.Shared
 
 		public static bool ExistsPersonEigenDataSet(DbManager DBM, int EigenID)
 		{
-			using (var ses = DbManager.CreateSession(DBM, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand"))))
+			using (var ses = DbManager.CreateSession(DBM, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand"))))
 			{
 				var ds = ses.GetDataSet(new AND(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TPerson].[Geloescht]"), new LITERAL<int>(0)),
 											   new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TPersonEigenZusaetze].[PersonID]"), new LITERAL<int>(EigenID))));
@@ -359,7 +359,7 @@ namespace IxvoTia.OfficeKit.Shared
 		{
 			if (_EigenID == null)
 			{
-				_EigenID = (int?)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MyEigenID);
+				_EigenID = (int?)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
 			}
 			// The setting is read only once per instance. When it is missing or -1, the first
 			// non-deleted person with PersonTyp_FixedChoiceID 7 is used; that query must return a
@@ -375,7 +375,7 @@ namespace IxvoTia.OfficeKit.Shared
 
 		public static FastSerializableDataSet GetFirstPersonEigenOnDemand(DbManager DBM)
 		{
-			using (var ses = DbManager.CreateTopSession(DBM, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand"))))
+			using (var ses = DbManager.CreateTopSession(DBM, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, Path.Combine(OfficeKitHelpers.GetSharedAssemblyStorageFolder(), "KIT.PersonEigen.OnDemand"))))
 			{
 				var ds = ses.GetDataSet(new AND(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TPerson().Name, "Geloescht"), new LITERAL<int>(0)),
 											   new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TPerson().Name, "PersonTyp_FixedChoiceID"), new LITERAL<int>(7))), 1);

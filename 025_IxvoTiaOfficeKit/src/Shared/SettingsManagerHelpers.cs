@@ -71,21 +71,21 @@ namespace IxvoTia.OfficeKit.Shared
 
             // -1 keeps each format's own decimal count and only swaps the currency symbol or
             // abbreviation.
-            string SymbFormatCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.CurrencyNumberFormat, Base, -1, WSymbol);
-            string AbbrFormatCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.AbbreviationCurrencyNumberFormat, Base, -1, WKuerzel);
-            string SymbFormatReportCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.ReportCurrencyNumberFormat, Base, -1, WSymbol);
-            string AbbrFormatReportCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.ReportDoubleCurrencyNumberFormat, Base, -1, WKuerzel);
+            string SymbFormatCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.Format_CurrencyShort, Base, -1, WSymbol);
+            string AbbrFormatCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.Format_CurrencyLong, Base, -1, WKuerzel);
+            string SymbFormatReportCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.FormatReport_CurrencyShort, Base, -1, WSymbol);
+            string AbbrFormatReportCurrency = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.FormatReport_CurrencyLong, Base, -1, WKuerzel);
 
             // The ID, the symbol, the abbreviation and all four formats are returned together so
             // they stay consistent.
             return new[] {
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Waehrung_ID, WID),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.CurrencySymbol, WSymbol),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.CurrencyAbbreviation, WKuerzel),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.CurrencyNumberFormat, SymbFormatCurrency),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.AbbreviationCurrencyNumberFormat, AbbrFormatCurrency),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.ReportCurrencyNumberFormat, SymbFormatReportCurrency),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.ReportDoubleCurrencyNumberFormat, AbbrFormatReportCurrency),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Reference_Waehrung, WID),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_WaehrungSymbol, WSymbol),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_WaehrungKuerzel, WKuerzel),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_CurrencyShort, SymbFormatCurrency),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_CurrencyLong, AbbrFormatCurrency),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.FormatReport_CurrencyShort, SymbFormatReportCurrency),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.FormatReport_CurrencyLong, AbbrFormatReportCurrency),
             };
         }
     }

@@ -54,6 +54,27 @@ namespace IxvoTia.OfficeKit.Helpers
             }
         }
 
+        /// <summary>
+        /// Die Einträge eines Abschnitts als Wörterbuch (eine Kopie, bei doppelten Schlüsseln gilt
+        /// der letzte); null, wenn es den Abschnitt nicht gibt.
+        /// </summary>
+        public Dictionary<string, string> this[string Section]
+        {
+            get
+            {
+                var Entries = FindSection(Section);
+                if (Entries == null)
+                    return null;
+                var result = new Dictionary<string, string>(Comparer);
+                foreach (var e in Entries)
+                    result[e.Key] = e.Value;
+                return result;
+            }
+        }
+
+        /// <summary>Schreibt den Inhalt in die Datei.</summary>
+        public abstract void Write();
+
         /// <summary>Die Abschnitte mit ihren Einträgen in Dateireihenfolge.</summary>
         public IEnumerable<KeyValuePair<string, IEnumerable<KeyValuePair<string, string>>>> Enumerate()
         {
@@ -115,28 +136,40 @@ namespace IxvoTia.OfficeKit.Helpers
     public class IniFile_InMemory<Impersonator> : IniFile_InMemory
         where Impersonator : ImpersonatorBase, new()
     {
-        private readonly bool ReadOnly;
+        private readonly bool isReadOnly;
+        private readonly bool firstStart;
 
         /// <summary>
-        /// CreateIfMissing: eine fehlende Datei beginnt leer, statt ein Fehler zu sein.
-        /// ReadOnly: Write ist nicht erlaubt.
+        /// isReadOnly: die Datei wird nur gelesen; schreiben darf nur, wer sie beim ersten Start
+        /// (firstStart) anlegt. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
+        /// Lesefehler (auch eine fehlende Datei außerhalb des ersten Starts) werden geworfen, sonst
+        /// protokolliert, und die Datei beginnt leer. Schlüssel gelten ohne Rücksicht auf
+        /// Groß-/Kleinschreibung.
         /// </summary>
-        public IniFile_InMemory(string Path, bool CreateIfMissing, bool IgnoreCase, bool ReadOnly = false)
-            : base(IgnoreCase)
+        public IniFile_InMemory(string Path, bool isReadOnly, bool firstStart, bool bubbleExceptions = false)
+            : base(true)
         {
             this.Path = Path ?? throw new ArgumentNullException(nameof(Path));
-            this.ReadOnly = ReadOnly;
-            if (File<Impersonator>.Exists(Path))
-                Parse(File<Impersonator>.ReadAllText(Path));
-            else if (!CreateIfMissing)
-                throw new FileNotFoundException("Die INI-Datei fehlt.", Path);
+            this.isReadOnly = isReadOnly;
+            this.firstStart = firstStart;
+            try
+            {
+                if (File<Impersonator>.Exists(Path))
+                    Parse(File<Impersonator>.ReadAllText(Path));
+                else if (!firstStart)
+                    throw new FileNotFoundException("Die INI-Datei fehlt.", Path);
+            }
+            catch (Exception ex) when (!bubbleExceptions)
+            {
+                System.Diagnostics.Trace.TraceWarning("INI-Datei {0} konnte nicht gelesen werden: {1}", Path, ex.Message);
+            }
         }
 
         public string Path { get; private set; }
 
-        public void Write()
+        public override void Write()
         {
-            if (ReadOnly)
+            if (isReadOnly && !firstStart)
                 throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
             File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
         }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using IxvoTia.OfficeKit.RemoteLoader;
 
 namespace IxvoTia.OfficeKit.Helpers
@@ -95,6 +97,73 @@ namespace IxvoTia.OfficeKit.Helpers
         }
 
         /// <summary>
+        /// Der Datenordner der aufrufenden Assembly (wie GetAssemblyStorageFolder).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCallerAssemblyFolder()
+        {
+            return GetAssemblyStorageFolder(Assembly.GetCallingAssembly());
+        }
+
+        /// <summary>
+        /// Verbindet die nicht leeren Teile (ohne umgebende Leerzeichen) mit Separator:
+        /// { "Acme", "", "4711" } und "_" ergibt "Acme_4711".
+        /// </summary>
+        public static string ConcatStrings(string[] Parts, string Separator)
+        {
+            if (Parts == null)
+                return string.Empty;
+            return string.Join(Separator ?? string.Empty, Parts.Where(p => !string.IsNullOrWhiteSpace(p)).Select(p => p.Trim()));
+        }
+
+        /// <summary>
+        /// Ersetzt die Zeichen, die in einem Ordnernamen nicht erlaubt sind, durch Replacement.
+        /// </summary>
+        public static string CleanPathName(string Name, char Replacement)
+        {
+            if (string.IsNullOrEmpty(Name))
+                return Name;
+            var Invalid = Path.GetInvalidFileNameChars();
+            return new string(Name.Select(c => Invalid.Contains(c) ? Replacement : c).ToArray()).Trim();
+        }
+
+        /// <summary>
+        /// Ersetzt die Zeichen, die in einem Dateinamen nicht erlaubt sind, durch '_'.
+        /// </summary>
+        public static string CleanFileName(string Name)
+        {
+            return CleanPathName(Name, '_');
+        }
+
+        /// <summary>
+        /// Trägt den Mandanten in die Markierungsdatei ein, die ein erneutes Auspacken der Updates
+        /// und einen neuen Plugin-Scan verlangt (siehe Exist_/Delete_Force_Update_...); false, wenn
+        /// das nicht gelang.
+        /// </summary>
+        public static bool Create_Force_Update_Deployment_And_PluginsScan_File(string Folder, string FileName, string MandantName)
+        {
+            if (string.IsNullOrEmpty(Folder))
+                return false;
+            try
+            {
+                Directory.CreateDirectory(Folder);
+                string FilePath = Path.Combine(Folder, FileName);
+                var Lines = File.Exists(FilePath)
+                    ? File.ReadAllLines(FilePath).Select(l => l.Trim()).Where(l => l.Length > 0).ToList()
+                    : new System.Collections.Generic.List<string>();
+                if (!string.IsNullOrEmpty(MandantName) && !Lines.Contains(MandantName, StringComparer.OrdinalIgnoreCase))
+                    Lines.Add(MandantName);
+                File.WriteAllLines(FilePath, Lines);
+                return true;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                System.Diagnostics.Trace.TraceError("Markierungsdatei {0} konnte nicht geschrieben werden: {1}", FileName, ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Die Adresse einer DataSet-Beschreibung, wie sie der Datenbank-Manager liest:
         /// grid://localhost/Plugins/KIT.ConfigurationAccess.Memento. File ist der Pfad der
         /// Beschreibung ohne Endung, relativ zum Programmordner oder darin.
@@ -107,6 +176,23 @@ namespace IxvoTia.OfficeKit.Helpers
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
             return $"{Target}://localhost/{File.Replace('\\', '/')}";
+        }
+
+        /// <summary>
+        /// Die Adresse einer DataSet-Beschreibung eines Plugins: die Datei Name (ohne Endung) im
+        /// Ordner der Plugin-Assembly.
+        /// </summary>
+        public static string GetDataSetURI(DataSetTarget Target, Plugin.HandlingInterfaces.PluginInfo Plugin, string Name)
+        {
+            if (Plugin == null)
+                throw new ArgumentNullException(nameof(Plugin));
+            if (string.IsNullOrEmpty(Name))
+                throw new ArgumentNullException(nameof(Name));
+            Assembly PluginAssembly = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => AssemblyName.ReferenceMatchesDefinition(Plugin.AssemblyName, a.GetName()));
+            string Folder = PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
+                ? Path.GetDirectoryName(PluginAssembly.Location)
+                : GetInstallationBasePath();
+            return GetDataSetURI(Target, Path.Combine(Folder, Name));
         }
     }
 }

@@ -6,6 +6,13 @@ namespace IxvoTia.OfficeKit.Helpers
 
     public class SortableArrayKey : ArrayKey, IComparable
     {
+        protected SortableArrayKey() { }
+
+        /// <summary>
+        /// Schlüssel aus den gegebenen, paarweise vergleichbaren Teilen.
+        /// </summary>
+        public SortableArrayKey(IComparable[] Keys) { this.Keys = Keys.Cast<object>().ToArray(); }
+
         public int CompareTo(object obj)
         {
             // Null or any object that is not a SortableArrayKey throws ArgumentException.

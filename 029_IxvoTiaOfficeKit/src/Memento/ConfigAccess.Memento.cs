@@ -414,7 +414,7 @@ namespace IxvoTia.OfficeKit.Memento
 									int fromPos = Query.ToLower().LastIndexOf(" from ");
 									Query = Query.Substring(0, fromPos);
 									Query = string.Format("{0} FROM [{1}]", Query, Table.TableName);
-									Db.UpdateDataTable(Table, Query, OnRowUpdated);
+									Db.UpdateDataTable(Table, Query, new DbAccessHelpers.KITRowUpdatedEventHandler(OnRowUpdated));
 								}
 								// This is set only when the loop ends without throwing. A run cut
 								// short by a failed row still reaches this line with Result false.

@@ -18,7 +18,7 @@ using SimmoTech.Utils.Data;
 
 namespace IxvoTia.OfficeKit.Plugin
 {
-    public abstract class ConfigDeploymentManager : KITDisposableMarshalByRefObject, IDisposableModalServicePlugin
+    public abstract class ConfigDeploymentManager : KITDisposableMarshalByRefObject, IDisposableModalServicePlugin, IPluginEqualityHandling
     {
         /// <summary>
         /// The sign gives the direction and the size gives which part differs (4 major, 2 minor, 1

@@ -26,6 +26,12 @@ namespace IxvoTia.OfficeKit.Plugin
     {
         #region Plug-in
 
+        /// <summary>
+        /// true, wenn der Manager als Server-Plug-in für andere Rechner läuft (vom RemoteLoader
+        /// gesetzt, wenn die AppDomain einen Server-Zugang hat).
+        /// </summary>
+        public bool IsRunningOnServer { get; internal set; }
+
         public abstract HandlingInterfaces.State PluginState { get; protected set; }
         public abstract RemoteEventHandler AddStateChangedEventHandler();
         public abstract bool RemoveStateChangedEventHandler(RemoteEventHandler Handler);
@@ -53,6 +59,12 @@ namespace IxvoTia.OfficeKit.Plugin
         public abstract FastSerializableDataSet GetDataSet(string URI, SqlConditionObject Condition, SORT Sorting, DbCallbackMessage[] CallbackHandler);
         public abstract bool UpdateDataSet(string FilePath, DbCallbackMessage[] CallbackHandler);
         public abstract bool UpdateDataSet(FastSerializableDataSet theDataSet, DbCallbackMessage[] CallbackHandler);
+
+        /// <summary>Schreibt die Änderungen des DataSets zurück, ohne Meldungsempfänger.</summary>
+        public bool UpdateDataSet(FastSerializableDataSet theDataSet)
+        {
+            return UpdateDataSet(theDataSet, null);
+        }
         public abstract int ExecuteQuery(string sqlCmd, string message, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
         public abstract DataTable LookUp(string DataField, string DataSource, string WhereClause, string OrderByClause, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
         public abstract string[] LookUpString(string DataField, string DataSource, string WhereClause, string OrderByClause, DbCallbackMessage[] CallbackHandler, params object[] Parameters);
@@ -115,6 +127,18 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
+        /// Eine eigene Verbindung zur Benutzerdatenbank (Anmeldung, Rechte, Lizenzen) der
+        /// angemeldeten Sitzung; der Aufrufer gibt sie frei.
+        /// </summary>
+        public static IDbAccessHelpers CreateLogonDbAccess(string Name)
+        {
+            var principal = PrincipalAccess.CheckPrincipal();
+            if (principal == null || string.IsNullOrEmpty(principal.UserConnection))
+                throw new InvalidOperationException("Zugriff auf die Benutzerdatenbank erst nach der Anmeldung möglich.");
+            return DbAccessHelpers.New(Name, principal.UserConnection, principal.UserDBType);
+        }
+
+        /// <summary>
         /// Gibt den Primärschlüssel einer Tabelle. Fehlt er, wird er aus der ersten Spalte gebildet,
         /// sofern forceCreate gesetzt ist; sonst ist das Fehlen ein Fehler.
         /// </summary>
@@ -160,6 +184,97 @@ namespace IxvoTia.OfficeKit.Plugin
             public IDbAccessHelpers Db { get; private set; }
         }
 
+        /// <summary>
+        /// Fragt während eines längeren Abgleichs, ob er abgebrochen werden soll (true: abbrechen).
+        /// </summary>
+        public delegate bool JobBreak();
+
+        /// <summary>
+        /// Übernimmt ein Refresh-DataSet (vom RefreshService) in ein geladenes DataSet: gelöschte
+        /// Zeilen werden entfernt, die übrigen nach dem Primärschlüssel eingefügt oder
+        /// aktualisiert. InsideDbUpdate: das Refresh-DataSet ist die Antwort auf das eigene
+        /// Zurückschreiben; dann gelten seine Werte, Zeilenzustände und Fehler. Sonst (Änderungen
+        /// anderer) bleiben eigene, noch nicht geschriebene Änderungen erhalten.
+        /// true, wenn sich dabei etwas geändert hat; false auch, wenn Break abbricht.
+        /// </summary>
+        public static bool RefreshDataSet(FastSerializableDataSet Target, FastSerializableDataSet RefreshSet, bool InsideDbUpdate, JobBreak Break = null)
+        {
+            if (Target == null || RefreshSet == null)
+                return false;
+            bool Changed = false;
+            bool Constraints = Target.EnforceConstraints;
+            Target.EnforceConstraints = false;
+            try
+            {
+                foreach (DataTable Refresh in RefreshSet.Tables)
+                {
+                    DataTable Table = Target.Tables[Refresh.TableName];
+                    if (Table == null || Refresh.Rows.Count == 0)
+                        continue;
+                    if (Break != null && Break())
+                        return false;
+                    if (Table.PrimaryKey.Length == 0 && Refresh.PrimaryKey.Length > 0)
+                        Table.PrimaryKey = Refresh.PrimaryKey.Select(c => Table.Columns[c.ColumnName]).ToArray();
+                    DataColumn[] Key = EnsurePrimaryKey(Table, false);
+
+                    Table.BeginLoadData();
+                    try
+                    {
+                        foreach (DataRow Row in Refresh.Rows)
+                        {
+                            if (Row.RowState == DataRowState.Deleted)
+                            {
+                                object[] KeyValues = Key.Select(c => Row[c.ColumnName, DataRowVersion.Original]).ToArray();
+                                DataRow Existing = Table.Rows.Find(KeyValues);
+                                if (Existing != null && Existing.RowState != DataRowState.Deleted)
+                                {
+                                    Existing.Delete();
+                                    Existing.AcceptChanges();
+                                    Changed = true;
+                                }
+                                continue;
+                            }
+                            object[] Values = Table.Columns.Cast<DataColumn>()
+                                .Select(c => Refresh.Columns.Contains(c.ColumnName) ? Row[c.ColumnName] : null).ToArray();
+                            if (InsideDbUpdate)
+                            {
+                                DataRow Loaded = Table.LoadDataRow(Values, LoadOption.OverwriteChanges);
+                                switch (Row.RowState)
+                                {
+                                    case DataRowState.Added:
+                                        Loaded.SetAdded();
+                                        break;
+                                    case DataRowState.Modified:
+                                        Loaded.SetModified();
+                                        break;
+                                }
+                                Loaded.RowError = Row.RowError;
+                            }
+                            else
+                                Table.LoadDataRow(Values, LoadOption.PreserveChanges);
+                            Changed = true;
+                        }
+                    }
+                    finally
+                    {
+                        Table.EndLoadData();
+                    }
+                }
+            }
+            finally
+            {
+                try
+                {
+                    Target.EnforceConstraints = Constraints;
+                }
+                catch (ConstraintException ex)
+                {
+                    System.Diagnostics.Trace.TraceWarning("RefreshDataSet: Einschränkungen nach dem Abgleich verletzt: {0}", ex.Message);
+                }
+            }
+            return Changed;
+        }
+
         #endregion
 
         #region Sitzungen
@@ -170,8 +285,8 @@ namespace IxvoTia.OfficeKit.Plugin
         public interface ISession : IDisposable
         {
             /// <summary>
-            /// Höchstzahl der Zeilen der Haupttabelle; mehr ist ein Fehler. 0 oder weniger: keine
-            /// Grenze.
+            /// Höchstzahl der Zeilen der Haupttabelle, die GetDataSet lädt (die ersten nach der
+            /// Sortierung). 0 oder weniger (etwa int.MinValue): alle Zeilen.
             /// </summary>
             int MaxRowCount { get; set; }
 
@@ -226,6 +341,49 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
+        /// Suchsitzungen laden wie die übrigen, lassen aber die Abfrage der Haupttabelle ersetzen
+        /// (SearchSessionSetMainSelect) und die Felder ihrer Abfragen auflösen
+        /// (GetAliasToDbFieldDictionary).
+        /// </summary>
+        public static ISession CreateSearchSession(DbManager Manager, string URI, SORT Sorting = null)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.All) { IsSearch = true };
+        }
+
+        public static ITopSession CreateSearchTopSession(DbManager Manager, string URI, SORT Sorting, int RowCount)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.TopN) { IsSearch = true, MaxRowCount = RowCount };
+        }
+
+        /// <summary>RowsPerPage und Page sind die Vorgaben für GetDataSet ohne eigene Seitenangabe.</summary>
+        public static IPagedSession CreateSearchPagedSession(DbManager Manager, string URI, SORT Sorting, int RowsPerPage, int Page)
+        {
+            return new Session(null, Manager, URI, Sorting, GetDataSetMode.Paging) { IsSearch = true, MaxRowCount = RowsPerPage, DefaultPage = Page };
+        }
+
+        /// <summary>
+        /// Ersetzt die Abfrage der Haupttabelle einer Suchsitzung; "{1}" darin steht für die
+        /// Bedingung der Suche.
+        /// </summary>
+        public static void SearchSessionSetMainSelect(ISession SearchSession, string MainSelect)
+        {
+            if (!(SearchSession is Session session) || !session.IsSearch)
+                throw new ArgumentException("Keine Suchsitzung des Datenbank-Managers.", nameof(SearchSession));
+            session.MainSelect = MainSelect;
+        }
+
+        /// <summary>
+        /// Die Felder der Abfrage, aus der Table geladen wurde: Spaltenname (Alias) -&gt;
+        /// [Tabelle].[Feld] in der Datenbank.
+        /// </summary>
+        public static Dictionary<string, string> GetAliasToDbFieldDictionary(ISession SearchSession, DataTable Table)
+        {
+            if (!(SearchSession is Session session))
+                throw new ArgumentException("Keine Sitzung des Datenbank-Managers.", nameof(SearchSession));
+            return session.GetAliasToDbFieldDictionary(Table);
+        }
+
+        /// <summary>
         /// Lädt nach den Ladeinformationen des Managers. In den Abfragen steht {0} für die
         /// Einschränkung der Tabelle, {1} für die Bedingung der Haupttabelle, {2} für die Zahl der
         /// Zeilen und {3} für den Versatz einer Seite.
@@ -250,6 +408,15 @@ namespace IxvoTia.OfficeKit.Plugin
 
             public int MaxRowCount { get; set; }
 
+            /// <summary>Suchsitzung: die Ladeinformationen enthalten die Feldanalyse.</summary>
+            internal bool IsSearch { get; set; }
+
+            /// <summary>Ersatz für die Abfrage der Haupttabelle (nur Suchsitzungen).</summary>
+            internal string MainSelect { get; set; }
+
+            /// <summary>Seite für GetDataSet ohne Seitenangabe einer seitenweisen Sitzung.</summary>
+            internal int DefaultPage { get; set; }
+
             private DataSetInfos GetInfos(SORT sorting, GetDataSetMode mode)
             {
                 string Key = mode + "|" + (sorting == null ? string.Empty : sorting.ToString());
@@ -257,7 +424,7 @@ namespace IxvoTia.OfficeKit.Plugin
                 {
                     if (!InfoCache.TryGetValue(Key, out DataSetInfos Infos))
                     {
-                        Infos = Manager.RequestDataSetInfos(URI, sorting, mode, false);
+                        Infos = Manager.RequestDataSetInfos(URI, sorting, mode, IsSearch);
                         if (Infos == null)
                             throw new InvalidOperationException($"Für {URI} gibt es keine Ladeinformationen.");
                         InfoCache.Add(Key, Infos);
@@ -266,11 +433,36 @@ namespace IxvoTia.OfficeKit.Plugin
                 }
             }
 
+            private readonly object InjectionLock = new object();
+            private IDbAccessHelpers InjectedDb;
+
             /// <summary>
-            /// Führt Work mit der übergebenen oder einer eigenen, danach freigegebenen Verbindung aus.
+            /// Lässt die Sitzung bis Release über Db laden; wartet höchstens Timeout, bis eine andere
+            /// Einspeisung zurückgegeben ist.
+            /// </summary>
+            internal void Inject(IDbAccessHelpers Db, TimeSpan Timeout)
+            {
+                if (!System.Threading.Monitor.TryEnter(InjectionLock, Timeout))
+                    throw new TimeoutException($"Die Sitzung für {URI} ist belegt.");
+                InjectedDb = Db;
+            }
+
+            internal void Release()
+            {
+                InjectedDb = null;
+                System.Threading.Monitor.Exit(InjectionLock);
+            }
+
+            /// <summary>
+            /// Führt Work mit der eingespeisten, der übergebenen oder einer eigenen, danach
+            /// freigegebenen Verbindung aus.
             /// </summary>
             private T WithDb<T>(Func<IDbAccessHelpers, T> Work)
             {
+                var Injected = InjectedDb;
+                if (Injected != null)
+                    lock (Injected)
+                        return Work(Injected);
                 if (GivenDb != null)
                     lock (GivenDb)
                         return Work(GivenDb);
@@ -313,16 +505,12 @@ namespace IxvoTia.OfficeKit.Plugin
                         Restriction = Render(Db, TableInfo.Restriction, RestrictionParameters);
                         TableParams = RestrictionParameters.ToArray();
                     }
-                    string Sql = string.Format(CultureInfo.InvariantCulture, TableInfo.Select, Restriction, MainConditionString, RowCount, Offset);
+                    string Select = first && !string.IsNullOrEmpty(MainSelect) ? MainSelect : TableInfo.Select;
+                    string Sql = string.Format(CultureInfo.InvariantCulture, Select, Restriction, MainConditionString, RowCount, Offset);
                     Db.FillTable(Table, Sql, MissingSchemaAction.AddWithKey, TableParams);
                     Set.Tables.Add(Table);
 
-                    if (first)
-                    {
-                        first = false;
-                        if (MaxRowCount > 0 && Table.Rows.Count > MaxRowCount)
-                            throw new InvalidOperationException($"{URI}: {Table.Rows.Count} Zeilen gefunden, erlaubt sind höchstens {MaxRowCount}.");
-                    }
+                    first = false;
                 }
                 foreach (DataSetRelationInfo Relation in Infos.Relations)
                     CreateRelations(Relation.RelationName, Set.Tables[Relation.ParentTableName], Set.Tables[Relation.ChildTableName], Relation.ParentKeyOrdinal, Relation.ChildKeyOrdinal);
@@ -332,8 +520,40 @@ namespace IxvoTia.OfficeKit.Plugin
 
             public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, SORT Sorting = null, bool AllChoices = true)
             {
+                if (Mode == GetDataSetMode.Paging && MaxRowCount > 0)
+                    return GetDataSet(Condition, MaxRowCount, DefaultPage);
+                if (MaxRowCount > 0)
+                    return GetDataSet(Condition, MaxRowCount, Sorting);
                 DataSetInfos Infos = GetInfos(Sorting ?? this.Sorting, GetDataSetMode.All);
                 return WithDb(Db => Load(Db, Infos, Condition, 0, 0));
+            }
+
+            internal Dictionary<string, string> GetAliasToDbFieldDictionary(DataTable Table)
+            {
+                if (Table == null)
+                    throw new ArgumentNullException(nameof(Table));
+                DataSetInfos Infos = GetInfos(Sorting, MaxRowCount > 0 ? (Mode == GetDataSetMode.Paging ? GetDataSetMode.Paging : GetDataSetMode.TopN) : GetDataSetMode.All);
+                if (string.IsNullOrEmpty(Infos.ColumnAnalysisRegex))
+                    throw new InvalidOperationException($"Für {URI} gibt es keine Feldanalyse (nur Suchsitzungen).");
+                string Select = (Infos.EP_Select == null ? null : Table.ExtendedProperties[Infos.EP_Select] as string)
+                    ?? Infos.Tables.Where(t => t.Table.TableName == Table.TableName).Select(t => t.Select).FirstOrDefault();
+                if (Select == null)
+                    throw new ArgumentException($"Die Tabelle {Table.TableName} gehört nicht zu {URI}.", nameof(Table));
+                var Result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (System.Text.RegularExpressions.Match m in new System.Text.RegularExpressions.Regex(Infos.ColumnAnalysisRegex).Matches(Select))
+                {
+                    var Alias = m.Groups[Infos.GN_FieldAlias];
+                    var FieldTable = m.Groups[Infos.GN_FieldTable];
+                    var FieldName = m.Groups[Infos.GN_FieldName];
+                    if (!FieldName.Success)
+                        continue;
+                    string Name = Alias.Success && Alias.Value.Length > 0 ? Alias.Value : FieldName.Value;
+                    string Field = "[" + FieldName.Value.Trim('[', ']') + "]";
+                    if (FieldTable.Success && FieldTable.Value.Length > 0)
+                        Field = "[" + FieldTable.Value.Trim('[', ']') + "]." + Field;
+                    Result[Name.Trim('[', ']')] = Field;
+                }
+                return Result;
             }
 
             public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowCount, SORT Sorting = null)

@@ -102,6 +102,14 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(60)]
             SettingsRefreshRateInSeconds = 3 | (4 << 6),
+            /// <summary>Abstand der Prüfung, ob der Mandant offline geschaltet wurde, in Minuten.</summary>
+            [SettingsTypeAttribute(typeof(int))]
+            [System.ComponentModel.DefaultValue(60)]
+            OfflineCheckIntervalMinutes = 4 | (4 << 6),
+            /// <summary>Ob diese Prüfung läuft (nur im Mehrplatzbetrieb nötig).</summary>
+            [SettingsTypeAttribute(typeof(bool))]
+            [System.ComponentModel.DefaultValue(true)]
+            OfflineCheckEnabled = 5 | (4 << 6),
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(1)]
             Reference_Waehrung = 1 | (8 << 6),
@@ -231,12 +239,22 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(0)]
             BAR_DisabledDialogs = 18 | (12 << 6),
+            /// <summary>
+            /// Hybrid-PDF (ZUGFeRD-XML in der Rechnungs-PDF): ein YesOrNoAsk-Wert.
+            /// </summary>
+            [SettingsTypeAttribute(typeof(int))]
+            [System.ComponentModel.DefaultValue(0)]
+            FZUGFeRDPDF_Hybrid = 19 | (12 << 6),
         }
         public enum SettingsRefreshMode
         {
             NoNetworkPublish,// = 0
             LazyNetworkPublish,// = 1 
-            FastNetworkPublish// = 2
+            FastNetworkPublish,// = 2
+            /// <summary>Einzelplatz: nichts wird im Netz veröffentlicht.</summary>
+            None = NoNetworkPublish,
+            /// <summary>Mehrplatz: Änderungen werden im Abstand einiger Minuten abgeglichen.</summary>
+            OnceIntervalMinutes = LazyNetworkPublish,
         }
         private static ISettingsManager Instance;
         public static object GetSetting(GlobalSetting Setting)
@@ -298,7 +316,7 @@ namespace IxvoTia.OfficeKit.Plugin
                     }
                     data = writer.ToArray();
                 }
-                using (var session = Helpers.FileAccessRightsSession<Helpers.AccessInfo<Helpers.StoreSetting2FileRights>>.New<Impersonator>(Path, writeAccess: true, createPath: true))
+                using (var session = Helpers.FileAccessRightsSession<Helpers.AccessInfo<Helpers.StoreSetting2FileRights>>.New<Impersonator>(Path, EnsureDirectory: true))
                     Remoting.Helpers.ImpersonatedIO.File<Remoting.Helpers.ImpersonatedIO.OFAdmin>.WriteAllBytes(session.File, data);
                 return true;
             }

@@ -1,4 +1,5 @@
 using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Loaders;

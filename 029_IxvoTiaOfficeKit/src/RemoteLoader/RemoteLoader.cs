@@ -220,6 +220,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 
                 // Marshalled under the caller's interface type before Initialize runs.
                 var oref = RemotingServices.Marshal(x as MarshalByRefObject, null, PluginType);
+                KITLifetimeService.RegisterRemotePlugin((MarshalByRefObject)x);
                 try
                 {
                     x.Initialize(PluginInit, ObjectBag);

@@ -282,7 +282,7 @@ namespace IxvoTia.OfficeKit.Security
             }
         }
 
-        public static byte[] PublicKeyToByteArray(StrongName StrongName)
+        public static byte[] PublicKeyToByteArray(this StrongName StrongName)
         {
             // A null strong name gives an empty array, not null.
             if (StrongName == null)

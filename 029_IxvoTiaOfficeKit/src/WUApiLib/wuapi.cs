@@ -311,4 +311,126 @@ namespace WUApiLib
 	
 
 	
+
+	/// <summary>
+	/// The session of the Windows Update Agent; creates the searcher and the installer. Embedded
+	/// like the other interfaces here; _VtblGap members stand for the slots not used, so the used
+	/// ones keep their type-library position.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "816858A4-260D-4260-933A-2585F1ABC76B")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface IUpdateSession
+	{
+		void _VtblGap1_5();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743813)]
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(
+		 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		[return:
+		 global::System.Runtime.InteropServices.MarshalAs(
+		 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+		IUpdateSearcher CreateUpdateSearcher();
+
+		void _VtblGap2_1();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743815)]
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(
+		 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		[return:
+		 global::System.Runtime.InteropServices.MarshalAs(
+		 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+		IUpdateInstaller CreateUpdateInstaller();
+	}
+
+	/// <summary>
+	/// The creatable session object (CLSID of the UpdateSession coclass); "new UpdateSession()"
+	/// creates the COM object.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "816858A4-260D-4260-933A-2585F1ABC76B")]
+	[global::System.Runtime.InteropServices.CoClassAttribute(typeof(UpdateSessionClass))]
+	public interface UpdateSession : IUpdateSession
+	{
+	}
+
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "4CB43D7F-7EEE-4906-8698-60DA1C38F2FE")]
+	[global::System.Runtime.InteropServices.ClassInterfaceAttribute(
+	 global::System.Runtime.InteropServices.ClassInterfaceType.None)]
+	public class UpdateSessionClass
+	{
+	}
+
+	/// <summary>
+	/// Searches updates by a criterion such as "IsInstalled=0".
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "8F45ABF1-F9AE-4B95-A933-F0F66E5056EA")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface IUpdateSearcher
+	{
+		void _VtblGap1_12();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743820)]
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(
+		 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		[return:
+		 global::System.Runtime.InteropServices.MarshalAs(
+		 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+		ISearchResult Search(
+			[global::System.Runtime.InteropServices.In]
+			[global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.BStr)]
+			string criteria);
+	}
+
+	/// <summary>
+	/// The result of a search; Updates holds the updates found.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "D40CFF62-E08C-4498-941A-01E25F0FD33C")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface ISearchResult
+	{
+		void _VtblGap1_2();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(1610743811)]
+		IUpdateCollection Updates
+		{
+			[global::System.Runtime.CompilerServices.MethodImplAttribute(
+			 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+			[return:
+			 global::System.Runtime.InteropServices.MarshalAs(
+			 global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+			get;
+		}
+	}
+
+	/// <summary>
+	/// A list of updates, enumerable through _NewEnum (DispId -4), the third slot after Item's
+	/// getter and setter.
+	/// </summary>
+	[global::System.Runtime.InteropServices.ComImportAttribute()]
+	[global::System.Runtime.InteropServices.GuidAttribute(
+	 "07F7438C-7709-4CA5-B518-91279288134E")]
+	[global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+	public interface IUpdateCollection : global::System.Collections.IEnumerable
+	{
+		void _VtblGap1_2();
+
+		[global::System.Runtime.InteropServices.DispIdAttribute(-4)]
+		[global::System.Runtime.CompilerServices.MethodImplAttribute(
+		 global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		[return:
+		 global::System.Runtime.InteropServices.MarshalAs(
+		 global::System.Runtime.InteropServices.UnmanagedType.CustomMarshaler,
+		 MarshalTypeRef = typeof(global::System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler))]
+		new global::System.Collections.IEnumerator GetEnumerator();
+	}
 }

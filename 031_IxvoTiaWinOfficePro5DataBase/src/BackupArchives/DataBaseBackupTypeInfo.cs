@@ -22,6 +22,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.BackupArchives
         public string Share { get; set; }
         /// <summary>Name der Sicherungsdatei (.bak) im Block.</summary>
         public string BackupFileName { get; set; }
+        /// <summary>Ob der Block auch die Dateien der Freigabe (angehängte Dateien) enthält.</summary>
+        public bool MitAngehaengtenDateien { get; set; }
         /// <summary>Die Datenbank-IDs, die die Datenbank bisher hatte, die letzte ist die aktuelle.</summary>
         public byte[][] UniqueDbIdHistory { get; set; }
     }

@@ -347,7 +347,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			var name = Value(MandantRow, ColName(table)) as string;
 			if (string.IsNullOrEmpty(dbName) && !string.IsNullOrEmpty(name))
 				dbName = MSSqlServer.CreateNewFullDbName(name);
-			var info = CreateInfo(Value(MandantRow, ColDisplayName(table)) as string ?? name, name, dbName, server);
+			var info = CreateInfo(Value(MandantRow, ColDisplayName(table)) as string ?? name, name, dbName, server, cs);
 			info.MandantRow = MandantRow;
 			info.DataBaseID = Value(MandantRow, ColDbId(table)) as byte[];
 			info.DbIdHistory = info.DataBaseID == null ? null : new[] { new ArrayKey<byte>(info.DataBaseID) };
@@ -355,7 +355,24 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			return info;
 		}
 
-		private static OFDataBaseInfo CreateInfo(string DisplayName, string Name, string DbName, string Server)
+		/// <summary>
+		/// Die Freigabe einer Mandantendatenbank steht in ihrer Tabelle TSharedFolder (Zeile 1).
+		/// </summary>
+		private static string ReadSharedFolder(string ConnectionString)
+		{
+			try
+			{
+				using (var db = DbAccessHelpers.New("MandantSharedFolder", ConnectionString, DataBaseTypes.SqlServer))
+					return db.ExecuteScalarExt("SELECT SharedFolderUNC FROM TSharedFolder WHERE SharedFolderID = 1") as string;
+			}
+			catch (Exception ex)
+			{
+				System.Diagnostics.Trace.TraceWarning($"Freigabe des Mandanten nicht lesbar: {ex.Message}");
+				return null;
+			}
+		}
+
+		private static OFDataBaseInfo CreateInfo(string DisplayName, string Name, string DbName, string Server, string ConnectionString = null)
 		{
 			MSSqlServer.IsServerValid(Server, out var type);
 			string[] files = null;
@@ -370,7 +387,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 					System.Diagnostics.Trace.TraceWarning($"Dateien der Datenbank {DbName} auf {Server} nicht ermittelbar: {ex.Message}");
 				}
 			}
-			return new OFDataBaseInfo(DisplayName, Name, DbName, Server, type, files, null);
+			var share = string.IsNullOrEmpty(ConnectionString) ? null : ReadSharedFolder(ConnectionString);
+			return new OFDataBaseInfo(DisplayName, Name, DbName, Server, type, files, share);
 		}
 
 		/// <summary>
@@ -397,7 +415,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 		public static OFDataBaseInfo GetMandantInfoForBenutzerDb(string Connection)
 		{
 			GetNamesFromBenutzerDbConnection(Connection, out var server, out var db);
-			var info = CreateInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), db, server);
+			DataBaseTypeProperties.SplitConnectionKey(Connection, out var cs);
+			var info = CreateInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), db, server, cs);
 			info.IsBenutzerDb = true;
 			return info;
 		}
@@ -411,7 +430,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			var db = MSSqlServer.HasDbWithName(string.IsNullOrEmpty(DbName) ? MSSqlServer.GetUserDbName("") : DbName, Server, type, true);
 			if (db == null)
 				return null;
-			var info = new OFDataBaseInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), db.DbName, Server, type, db.DataBaseFileNames.ToArray(), db.Share);
+			var share = db.Share ?? ReadSharedFolder(MSSqlServer.GetConnectionString(type, Server, db.DbName, DbServerSelectionInfo.SqlCredential, false, true));
+			var info = new OFDataBaseInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), db.DbName, Server, type, db.DataBaseFileNames.ToArray(), share);
 			info.IsBenutzerDb = true;
 			return info;
 		}
@@ -437,18 +457,13 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			return GetMandantInfosForBackup(BenutzerDb.Server, BenutzerDb.ServerType, BenutzerDb.DbName, BenutzerDb.SharedFolder);
 		}
 
-		public static OFDataBaseInfo[] GetMandantInfosForBackup(MSSqlServer.DbInfo BenutzerDb, DbManager DbManager)
-		{
-			return GetMandantInfosForBackup(BenutzerDb.ServerName, BenutzerDb.SqlServerType, BenutzerDb.DbName, BenutzerDb.Share);
-		}
-
 		private static OFDataBaseInfo[] GetMandantInfosForBackup(string Server, MSSqlServer.ServerType Type, string DbName, string Share)
 		{
 			var result = new List<OFDataBaseInfo>();
-			var userDb = CreateInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), DbName, Server);
+			var cs = MSSqlServer.GetConnectionString(Type, Server, DbName, DbServerSelectionInfo.SqlCredential, false, true);
+			var userDb = CreateInfo("Benutzerdatenbank", MSSqlServer.GetUserDbName(""), DbName, Server, cs);
 			userDb.IsBenutzerDb = true;
 			result.Add(userDb);
-			var cs = MSSqlServer.GetConnectionString(Type, Server, DbName, DbServerSelectionInfo.SqlCredential, false, true);
 			using (var db = DbAccessHelpers.New("MandantInfos4Backup", cs, DataBaseTypes.SqlServer))
 			{
 				var table = db.DbQueryTable("SELECT d.Bezeichnung, d.DisplayName, d.UniqueDbId, d.UniqueLicenseId, c.ConnectionString, c.ConStrEncrypted FROM TDataBase d LEFT JOIN TConnection c ON c.DataBaseID = d.DataBaseID WHERE d.Disabled IS NULL");
@@ -465,7 +480,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 						server = builder.DataSource;
 						dbName = builder.InitialCatalog;
 					}
-					var info = CreateInfo(r["DisplayName"] as string ?? name, name, dbName, server);
+					var info = CreateInfo(r["DisplayName"] as string ?? name, name, dbName, server,
+						MSSqlServer.GetConnectionString(MSSqlServer.IsServerValid(server, out var t) ? t : Type, server, dbName, DbServerSelectionInfo.SqlCredential, false, true));
 					info.DataBaseID = r["UniqueDbId"] as byte[];
 					info.DbIdHistory = info.DataBaseID == null ? null : new[] { new ArrayKey<byte>(info.DataBaseID) };
 					var lic = r["UniqueLicenseId"] as byte[];

@@ -123,11 +123,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 				using (IDbAccessHelpers dah = DbAccessHelpers.New("UDbRegJobs", ConStr, DataBaseTypes.SqlServer))
 				{
 					using (DbManager.ISession s = DbManager.CreateSession(
-						PlugIn, "grid://localhost/Tools/KIT_DbAdminTools/KIT.BenutzerVerwaltung_Mandanten.Allgemein", Sorting.SORT.Empty))
+						PlugIn, "grid://localhost/Tools/KIT_DbAdminTools/KIT.BenutzerVerwaltung_Mandanten.Allgemein", OfficeKit.Data.Conditions.Sorting.SORT.Empty))
 					{
 						// Injects the helper session around GetDataSet with a 500 ms timespan.
 						using (DbManager.InjectDbAccessHelpersSession<DbManager.ISession> isdahs = new DbManager.InjectDbAccessHelpersSession<DbManager.ISession>("MINf4Bckp", s, dah, TimeSpan.FromMilliseconds(500)))
-							ds = s.GetDataSet(Objects.CONST_LITERAL.TRUE_BOOL);
+							ds = s.GetDataSet(OfficeKit.Data.Conditions.Objects.CONST_LITERAL.TRUE_BOOL);
 					}
 				}
 				

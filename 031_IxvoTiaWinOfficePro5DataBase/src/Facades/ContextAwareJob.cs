@@ -1,3 +1,4 @@
+using IxvoTia.OfficeKit.Helpers;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System;
 

@@ -14,20 +14,14 @@ using System.Windows.Forms;
 
 using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.Providers;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.HelperTools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Helpers;
-using IxvoTia.OfficeKit.ZipStorer;
-using IxvoTia.Wo5.Common;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Data;
-using IxvoTia.Wo5.Misc;
 using IxvoTia.Wo5.Tools;
 using IxvoTia.WinOfficePro5.DataBase.BackupArchives;
 using IxvoTia.WinOfficePro5.DataBase.Plugins;
@@ -1063,7 +1057,7 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
       /// </summary>
       internal static ProcessStartInfo GetAutoBackupCmd(string Name, string folder, byte[] ComputerID, DayOfWeek offset = (DayOfWeek)(-1)) {
          var path = Environment.GetCommandLineArgs()[0];
-         var id = FrameworkSecurity.SecurityCodeNumbers.ToString(ComputerID);
+         var id = IxvoTia.OfficeKit.Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(ComputerID);
          var CommandInfo = string.Format("{0} {1} {2} \"{4}\\{3}{6}\" {5}{7}", "DBADMINISTRATION", id, "KIT.AutoBackup.Full", Name, folder,
             1, ".of.dump.komplett", offset != (DayOfWeek)(-1) ? " " + offset : "");
 
@@ -2028,20 +2022,20 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
                   IEnumerable<ContextAwareJob> TransformCurrentMandantJobs, TransformBenutzerDbJobs, TransformRestoredMandantJobs, TransformFileSystemJobs;
 
                   if (!InfrastructureFacade.CreateInfraStructureJobs(
-                     TargetUserDbInfo: RestoreUserDb
+                     RestoreUserDb
                                        ? (IBenutzerDbInfo)UserDb
                                        : (IBenutzerDbInfo)UserDbAtTargetServer,
-                     RestoredMandants: RestoreUserDb
+                     RestoreUserDb
                                        ? UserDb.ArchivBlock.Info.Mandanten.Cast<IMandantIdentity>()
                                        : CurrentMandants.Cast<IMandantIdentity>(),
-                     RestoredMandantDbInfos: MandantDbs.Cast<IRestoredMandantDbInfo>(),
-                     CurrentMandantDbInfos: CurrentMandants.Cast<IMandantDbInfo>(),
-                     Feedback: MessageCallback,
-                     BenutzerDbJobs: out TransformBenutzerDbJobs,
-                     filesystemJobs: out TransformFileSystemJobs,
-                     restoredMandantJobs: out TransformRestoredMandantJobs,
-                     currentMandantJobs: out TransformCurrentMandantJobs,
-                     UndoActions: UndoActions)) {
+                     MandantDbs.Cast<IRestoredMandantDbInfo>(),
+                     CurrentMandants.Cast<IMandantDbInfo>(),
+                     MessageCallback,
+                     out TransformBenutzerDbJobs,
+                     out TransformFileSystemJobs,
+                     out TransformRestoredMandantJobs,
+                     out TransformCurrentMandantJobs,
+                     UndoActions)) {
                      var errorMessage = "Fehler beim Vorbereiten der Infrastrukturjobs!";
                      Trace.TraceError(errorMessage);
                      SendMessage(errorMessage, KitMessageType.Error);

@@ -10,7 +10,6 @@ using System.IO;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.GraphicsConfiguration;
 using IxvoTia.OfficeKit.ErrorHandling;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Facades
@@ -18,24 +17,15 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
     using System.Resources;
     using System.Runtime.Serialization;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Plugin.SettingsManager;
-    using Wo5.Constants;
+    using static IxvoTia.OfficeKit.Plugin.SettingsManager;
     using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
     using IxvoTia.WinOfficePro5.DataBase.Plugins;
     using IxvoTia.OfficeKit.Remoting.Helpers;
     using IxvoTia.OfficeKit.Logon;
-    using IxvoTia.OfficeKit.Data.Mandanten;
-    using IxvoTia.OfficeKit.Localization;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-    using IxvoTia.OfficeKit.Database;
-    using IxvoTia.OfficeKit.Plugin.UpdateStructure;
-    using IxvoTia.OfficeKit.Plugin.HandlingInterfaces.Updates;
-    using IxvoTia.OfficeKit.Drawing;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Memento;
-    using IxvoTia.OfficeKit.Security.Cryptography;
-    using IxvoTia.OfficeKit.UserControlHelpers;
-    using IxvoTia.OfficeKit.Forms.Icons;
+    using Wo5.Constants;
 
     /// <summary>
     /// Runs the first-start wizard and then connects, fills, creates or restores the login

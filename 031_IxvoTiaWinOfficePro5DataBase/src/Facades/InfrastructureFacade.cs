@@ -6,7 +6,6 @@ using System.Text;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.Startup.HandleRestart;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
 using IxvoTia.OfficeKit.ErrorHandling;

@@ -1,4 +1,3 @@
-using OF.GUIBase;
 using System;
 using System.Linq;
 using System.Text;

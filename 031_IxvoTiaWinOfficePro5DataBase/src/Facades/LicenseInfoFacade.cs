@@ -19,11 +19,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             IDH.StartDoc(sb);
             if (License == null)
             {
-                IDH.AddParagraph(sb, "Es liegt keine Lizenz vor.", System.Drawing.FontStyle.Bold, GUITools._Color.Red);
+                IDH.AddParagraph(sb, "Es liegt keine Lizenz vor.", System.Drawing.FontStyle.Bold, _Color.Red);
             }
             else
             {
-                IDH.AddParagraph(sb, "Lizenz:", System.Drawing.FontStyle.Bold, GUITools._Color.Black, GUITools._Indent._2cm, GUITools._Size.Normal);
+                IDH.AddParagraph(sb, "Lizenz:", System.Drawing.FontStyle.Bold, _Color.Black, _Indent._2cm, _Size.Normal);
                 IDH.AddParagraph(sb);
                 IDH.AddSingleText(sb, "Registriert für:", System.Drawing.FontStyle.Regular);
                 IDH.Tab(sb, 2);
@@ -116,7 +116,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
         {
             if (client == null)
             {
-                IDH.AddParagraph(sb, "Es wurde keine Lizenz gefunden!", System.Drawing.FontStyle.Bold, GUITools._Color.Red);
+                IDH.AddParagraph(sb, "Es wurde keine Lizenz gefunden!", System.Drawing.FontStyle.Bold, _Color.Red);
             }
             else
             {
@@ -129,7 +129,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 bool hasFolgeLicense = Nachfolge.Length > 0;
                 string HasFolgePlaces = string.Join(", ", Nachfolge.Select(cl => cl.ComputerCount));
 
-                IDH.AddParagraph(sb, "Mandant " + (i + 1) + ":", System.Drawing.FontStyle.Bold, GUITools._Color.Black, GUITools._Indent._2cm, GUITools._Size.Normal);
+                IDH.AddParagraph(sb, "Mandant " + (i + 1) + ":", System.Drawing.FontStyle.Bold, _Color.Black, _Indent._2cm, _Size.Normal);
                 IDH.AddParagraph(sb);
 
                 IDH.AddSingleText(sb, "Mandantlizenzname:", System.Drawing.FontStyle.Regular);
@@ -141,10 +141,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 IDH.AddParagraph(sb, client.ComputerCount.ToString(), hasFolgeLicense ? " Nachfolge: " + HasFolgePlaces : "");
 
 
-                IDH.AddSingleText(sb, "gültig von:", System.Drawing.FontStyle.Regular, valid ? GUITools._Color.Green : GUITools._Color.Red);
+                IDH.AddSingleText(sb, "gültig von:", System.Drawing.FontStyle.Regular, valid ? _Color.Green : _Color.Red);
                 IDH.Tab(sb, 3);
                 IDH.AddParagraph(sb, client.ValidFrom.ToShortDateString());
-                IDH.AddSingleText(sb, "gültig bis:", System.Drawing.FontStyle.Regular, valid ? GUITools._Color.Green : GUITools._Color.Red);
+                IDH.AddSingleText(sb, "gültig bis:", System.Drawing.FontStyle.Regular, valid ? _Color.Green : _Color.Red);
                 IDH.Tab(sb, 3);
                 IDH.AddParagraph(sb, client.ValidUntil.AddDays(-1).ToShortDateString(), hasFolgeLicense ? " Folgelizenz: " + endDateTime.AddDays(-1).ToShortDateString() : "");
 
@@ -176,7 +176,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                     var Addon = Addons[index3];
                     IDH.AddParagraph(sb);
                     IDH.AddParagraph(sb, "------------------------------");
-                    IDH.AddParagraph(sb, "Addon " + (index3 + 1) + ":", System.Drawing.FontStyle.Bold, GUITools._Color.Black, GUITools._Indent._2cm, GUITools._Size.Normal);
+                    IDH.AddParagraph(sb, "Addon " + (index3 + 1) + ":", System.Drawing.FontStyle.Bold, _Color.Black, _Indent._2cm, _Size.Normal);
                     IDH.AddParagraph(sb);
 
                     // An add-on counts only if both it and its owning client license are valid. A
@@ -200,10 +200,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                         IDH.AddSingleText(sb, "Menge:", System.Drawing.FontStyle.Regular);
                         IDH.Tab(sb, 3);
                         IDH.AddParagraph(sb, addOn.ComputerCount.ToString());
-                        IDH.AddSingleText(sb, "Laufzeit von:", System.Drawing.FontStyle.Regular, hasAddOn ? GUITools._Color.Green : GUITools._Color.Red);
+                        IDH.AddSingleText(sb, "Laufzeit von:", System.Drawing.FontStyle.Regular, hasAddOn ? _Color.Green : _Color.Red);
                         IDH.Tab(sb, 3);
                         IDH.AddParagraph(sb, addOn.Owner.ValidFrom.ToShortDateString());
-                        IDH.AddSingleText(sb, "Laufzeit bis:", System.Drawing.FontStyle.Regular, hasAddOn ? GUITools._Color.Green : GUITools._Color.Red);
+                        IDH.AddSingleText(sb, "Laufzeit bis:", System.Drawing.FontStyle.Regular, hasAddOn ? _Color.Green : _Color.Red);
                         IDH.Tab(sb, 3);
                         IDH.AddParagraph(sb, addOn.ValidUntil.AddDays(-1).ToShortDateString());
                     }

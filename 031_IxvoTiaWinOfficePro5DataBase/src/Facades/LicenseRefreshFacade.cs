@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.Logon.MainLicenseExtension;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.PluginTestLicense;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData;
 using System;

@@ -263,7 +263,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 					return true;
 				}
 
-				var li = NetworkHelpers.AdminEnumNetShares();
+				var li = NetworkHelpers.AdminEnumNetShares(null);
 				var netName = Path.GetFileName(Share).ToLower();
 				// The share's details are read before deletion so an undo can recreate it on the
 				// same path.

@@ -8,7 +8,6 @@ using System.IO;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.GraphicsConfiguration;
 using IxvoTia.OfficeKit.ErrorHandling;
 
 

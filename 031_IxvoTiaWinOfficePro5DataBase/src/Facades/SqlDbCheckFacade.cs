@@ -1,7 +1,6 @@
 using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using System;
 using System.Data;
-using OF.GUITools.Tools;
 using SimmoTech.Utils.Data;
 
 using IxvoTia.OfficeKit.Remoting.Helpers;

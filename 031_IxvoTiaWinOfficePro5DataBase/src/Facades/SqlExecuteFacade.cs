@@ -104,8 +104,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
         /// Exceptions from the worker are reported and logged, and false is returned. Exceptions
         /// from opening the connection are not caught here.
         /// </summary>
-        public static bool SqlExecuteWorker(IOperationFeedback feedback, Func<SqlConnection> CreateConnection, string Context, Func<Session, bool> SqlWorker)
+        public static bool SqlExecuteWorker(IOperationFeedback feedback, Func<SqlConnection> connectionProvider, string Action, Func<Session, bool> Call)
         {
+            Func<SqlConnection> CreateConnection = connectionProvider;
+            string Context = Action;
+            Func<Session, bool> SqlWorker = Call;
             SqlInfoMessageEventHandler d = (s, a) => CreateFeedback(feedback, Context, a);
             bool WorkResult = false;
             using (var db = CreateConnection())

@@ -209,4 +209,27 @@ namespace NetFwTypeLib
         [DispId(9)]
         void EnableRuleGroup([In] int profileTypesBitmask, [In][MarshalAs(UnmanagedType.BStr)] string group, [In] bool enable);
     }
+
+    /// <summary>
+    /// The IP protocol a firewall rule applies to (IANA protocol numbers; ANY matches all).
+    /// </summary>
+    [TypeIdentifierAttribute("58fbcf7c-e7a9-467c-80b3-fc65e8fcca08", "NetFwTypeLib.NET_FW_IP_PROTOCOL_")]
+    public enum NET_FW_IP_PROTOCOL_
+    {
+        NET_FW_IP_PROTOCOL_TCP = 6,
+        NET_FW_IP_PROTOCOL_UDP = 17,
+        NET_FW_IP_PROTOCOL_ANY = 256,
+    }
+
+    /// <summary>
+    /// The network profiles a firewall rule applies to; the values combine as flags.
+    /// </summary>
+    [TypeIdentifierAttribute("58fbcf7c-e7a9-467c-80b3-fc65e8fcca08", "NetFwTypeLib.NET_FW_PROFILE_TYPE2_")]
+    public enum NET_FW_PROFILE_TYPE2_
+    {
+        NET_FW_PROFILE2_DOMAIN = 1,
+        NET_FW_PROFILE2_PRIVATE = 2,
+        NET_FW_PROFILE2_PUBLIC = 4,
+        NET_FW_PROFILE2_ALL = 0x7FFFFFFF,
+    }
 }

@@ -11,7 +11,6 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Remoting.Marshalling.ObjectChaching;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 using System.Threading.Tasks;
 

@@ -18,7 +18,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
 	/// <summary>
 	/// The menu entry requires the same scope and right that the parameterless constructor checks.
 	/// </summary>
-	[MenuListedPluginExt("KIT", "DbAdminTools", "RefreshLicense", "Lizenz auffrischen", "", "Lizenz aus Zwischenablage, Datei einlesen oder von Webservice abholen.", "#270EE2", MenuCategorys.SystemChange, "Lizenz auffrischen", "KIT0.0000", StandardScopes.Datenbankverwaltung, OfficeKit.UserAccessRights.Right.Richtig, "", true)]
+	[MenuListedPluginExt("KIT", "DbAdminTools", "RefreshLicense", "Lizenz auffrischen", "", "Lizenz aus Zwischenablage, Datei einlesen oder von Webservice abholen.", "#270EE2", MenuCategorys.Administration, "Lizenz auffrischen", "KIT0.0000", StandardScopes.Datenbankverwaltung, OfficeKit.UserAccessRights.Right.Richtig, "", true)]
 	public class RefreshLicensePlugin : KITDisposableMarshalByRefObject, IModalUIPlugin
 	{
 		private bool IsAuthenticatedCall;

@@ -1,14 +1,13 @@
 using System;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.PluginHostHelpers;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.Wo5.GUIBase.WindowHistory_Interfaces;
 using IxvoTia.Wo5.GUIBase.WindowHistory_Interfaces_and_Classes;
 using IxvoTia.OfficeKit.Remoting.Helpers;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Plugin;
 
 

@@ -12,15 +12,15 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.OfficeKit.Krypton.Navigator
 {
-	public enum NavigatorMode { BarTabGroup, BarTabOnly, BarCheckButtonGroupOutside, HeaderGroup, Panel }
-	public enum ButtonDisplay { Hide, ShowDisabled, ShowEnabled, Logic, None }
-	public enum ButtonDisplayLogic { None, Context, NextPrevious, ContextNextPrevious }
-	public enum CloseButtonAction { None, RemovePage, RemovePageAndDispose, HidePage }
-	public enum ContextButtonAction { None, SelectPage }
-	public enum DirectionButtonAction { None, SelectPage, MoveBar, ModeAppropriateAction }
-	public enum MapKryptonPageText { None, Text, TextTitle, TextDescription }
-	public enum MapKryptonPageImage { None, Small, Medium, Large }
-	public enum BarItemSizing { Individual, SameHeight, SameWidth, SameWidthAndHeight }
+	public enum NavigatorMode { BarTabGroup, BarTabOnly }
+	public enum ButtonDisplay { Hide, ShowEnabled, Logic, None }
+	public enum ButtonDisplayLogic { None, NextPrevious }
+	public enum CloseButtonAction { None }
+	public enum ContextButtonAction { SelectPage }
+	public enum DirectionButtonAction { ModeAppropriateAction }
+	public enum MapKryptonPageText { None, TextTitle }
+	public enum MapKryptonPageImage { Small }
+	public enum BarItemSizing { SameHeight, SameWidthAndHeight }
 
 	/// <summary>Angaben zu einer Seite (Auswahl, Abwahl).</summary>
 	public class KryptonPageEventArgs : EventArgs
@@ -72,11 +72,14 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 		public string TextTitle { get => _TextTitle; set => _TextTitle = value ?? ""; }
 		public string TextDescription { get => _TextDescription; set => _TextDescription = value ?? ""; }
 		public string ToolTipTitle { get => _ToolTipTitle; set { _ToolTipTitle = value ?? ""; ToolTipText = _ToolTipTitle; } }
-		public string ToolTipBody { get; set; }
 		public LabelStyle ToolTipStyle { get; set; } = LabelStyle.ToolTip;
-		public Image ImageSmall { get; set; }
-		public Image ImageMedium { get; set; }
-		public Image ImageLarge { get; set; }
+		/// <summary>Das kleine Bild der Seite; der Reiter zeigt es.</summary>
+		public Image ImageSmall
+		{
+			get => _ImageSmall;
+			set { _ImageSmall = value; Navigator?.RefreshImage(this); }
+		}
+		private Image _ImageSmall;
 
 		public PaletteNavigator StateCommon { get; }
 		public PaletteNavigator StateNormal { get; }
@@ -148,6 +151,7 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 			if (item == null) throw new ArgumentNullException(nameof(item));
 			base.InsertItem(index, item);
 			item.Navigator = _Owner;
+			if (item.ImageSmall != null) _Owner.RefreshImage(item);
 			_Owner.SyncTabs();
 		}
 
@@ -224,8 +228,8 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class NavigatorButton
 	{
-		public ButtonDisplayLogic ButtonDisplayLogic { get; set; } = ButtonDisplayLogic.Context;
-		public CloseButtonAction CloseButtonAction { get; set; } = CloseButtonAction.RemovePageAndDispose;
+		public ButtonDisplayLogic ButtonDisplayLogic { get; set; } = ButtonDisplayLogic.None;
+		public CloseButtonAction CloseButtonAction { get; set; } = CloseButtonAction.None;
 		public ButtonDisplay CloseButtonDisplay { get; set; } = ButtonDisplay.Logic;
 		public ContextButtonAction ContextButtonAction { get; set; } = ContextButtonAction.SelectPage;
 		public ButtonDisplay ContextButtonDisplay { get; set; } = ButtonDisplay.Logic;
@@ -244,9 +248,6 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 		public HeaderStyle HeaderStyleBar { get; set; } = HeaderStyle.Secondary;
 		public HeaderStyle HeaderStylePrimary { get; set; } = HeaderStyle.Primary;
 		public HeaderStyle HeaderStyleSecondary { get; set; } = HeaderStyle.Secondary;
-		public bool HeaderVisibleBar { get; set; } = true;
-		public bool HeaderVisiblePrimary { get; set; } = true;
-		public bool HeaderVisibleSecondary { get; set; } = true;
 	}
 
 	/// <summary>Einstellungen der Gruppe um den Navigator.</summary>
@@ -408,6 +409,16 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 			}
 			finally { _Syncing = false; }
 			if (SelectedPage != _LastSelected) RaiseSelectionChanged();
+		}
+
+		/// <summary>Zeigt das kleine Bild einer Seite auf ihrem Reiter.</summary>
+		internal void RefreshImage(KryptonPage p)
+		{
+			if (p.ImageSmall == null) { p.ImageKey = ""; return; }
+			if (ImageList == null) ImageList = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
+			if (ImageList.Images.ContainsKey(p.UniqueName)) ImageList.Images.RemoveByKey(p.UniqueName);
+			ImageList.Images.Add(p.UniqueName, p.ImageSmall);
+			p.ImageKey = p.UniqueName;
 		}
 
 		internal void ApplyItemSize()

@@ -171,7 +171,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteButtonStyle Style { get; set; } = PaletteButtonStyle.Inherit;
 		public PaletteButtonSpecStyle Type { get; set; } = PaletteButtonSpecStyle.Generic;
 		public PaletteButtonOrientation Orientation { get; set; } = PaletteButtonOrientation.Inherit;
-		public PaletteRelativeEdgeAlign Edge { get; set; } = PaletteRelativeEdgeAlign.Inherit;
 		public string UniqueName { get; set; }
 		public bool Visible { get => _Visible; set { _Visible = value; OnChanged(); } }
 		public ButtonEnabled Enabled { get => _Enabled; set { _Enabled = value; OnChanged(); } }
@@ -223,12 +222,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	public class ButtonSpecAny : ButtonSpec { }
 
 	/// <summary>Ein Zusatzknopf im Kopf einer Kopfgruppe.</summary>
-	public class ButtonSpecHeaderGroup : ButtonSpec
-	{
-		public HeaderLocation HeaderLocation { get; set; } = HeaderLocation.PrimaryHeader;
-	}
-
-	public enum HeaderLocation { PrimaryHeader, SecondaryHeader }
+	public class ButtonSpecHeaderGroup : ButtonSpec { }
 
 	/// <summary>Die Zusatzknöpfe eines Steuerelements.</summary>
 	public class ButtonSpecCollection<T> : Collection<T> where T : ButtonSpec
@@ -320,6 +314,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		private void Spec_Changed(object sender, EventArgs e) { Refresh(); }
 
+		/// <summary>Das Zeichen eines Knopfes ohne Bild und Text, nach seiner Art.</summary>
+		private static string Glyph(PaletteButtonSpecStyle type)
+		{
+			switch (type)
+			{
+				case PaletteButtonSpecStyle.DropDown: return "\u25BE";
+				case PaletteButtonSpecStyle.FormCheckForErrors: return "!";
+				default: return "";
+			}
+		}
+
 		public void Refresh()
 		{
 			foreach (var kv in _Buttons)
@@ -327,7 +332,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				var spec = kv.Key;
 				var b = kv.Value;
 				b.Image = spec.EffectiveImage;
-				b.Text = b.Image == null ? spec.EffectiveText : "";
+				b.Text = b.Image != null ? "" : !string.IsNullOrEmpty(spec.EffectiveText) ? spec.EffectiveText : Glyph(spec.Type);
 				b.Visible = spec.EffectiveVisible;
 				b.Enabled = spec.EffectiveEnabled(_Owner.Enabled);
 				string tip = string.IsNullOrEmpty(spec.ToolTipBody) ? spec.ToolTipTitle : (string.IsNullOrEmpty(spec.ToolTipTitle) ? spec.ToolTipBody : spec.ToolTipTitle + "\n" + spec.ToolTipBody);
@@ -383,15 +388,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			OverrideFocus = new PaletteTripleRedirect();
 			StateCheckedNormal = new PaletteTriple();
 			StateCheckedTracking = new PaletteTriple();
-			StateCheckedPressed = new PaletteTriple();
-			foreach (var p in new PaletteTriple[] { StateCommon, StateNormal, StateDisabled, StateTracking, StatePressed, OverrideDefault, OverrideFocus, StateCheckedNormal, StateCheckedTracking, StateCheckedPressed })
+			foreach (var p in new PaletteTriple[] { StateCommon, StateNormal, StateDisabled, StateTracking, StatePressed, OverrideDefault, OverrideFocus, StateCheckedNormal, StateCheckedTracking })
 				p.Changed += (s, e) => ApplyPalette();
 			UseVisualStyleBackColor = true;
 		}
 
 		public ButtonValues Values { get; }
 		public ButtonStyle ButtonStyle { get; set; } = ButtonStyle.Standalone;
-		public ButtonOrientation Orientation { get; set; } = ButtonOrientation.Auto;
 		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
@@ -405,7 +408,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteTripleRedirect OverrideFocus { get; }
 		public PaletteTriple StateCheckedNormal { get; }
 		public PaletteTriple StateCheckedTracking { get; }
-		public PaletteTriple StateCheckedPressed { get; }
 
 		/// <summary>Ein angebundener Befehl: Text, Bild und Freigabe kommen von ihm, der Klick führt ihn aus.</summary>
 		public KryptonCommand KryptonCommand
@@ -418,15 +420,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				_KryptonCommand = value;
 				if (_KryptonCommand != null) _KryptonCommand.PropertyChanged += Command_PropertyChanged;
 				UpdateFromValues();
-				OnKryptonCommandChanged(EventArgs.Empty);
 			}
-		}
-
-		public event EventHandler KryptonCommandChanged;
-
-		protected virtual void OnKryptonCommandChanged(EventArgs e)
-		{
-			KryptonCommandChanged?.Invoke(this, e);
 		}
 
 		/// <summary>Das Kontextmenü, das ein Rechtsklick zeigt.</summary>
@@ -507,7 +501,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			PaletteTriple state;
 			if (!Enabled) state = StateDisabled;
-			else if (IsCheckedState) state = _Pressed ? StateCheckedPressed : _Tracking ? StateCheckedTracking : StateCheckedNormal;
+			else if (IsCheckedState) state = _Tracking || _Pressed ? StateCheckedTracking : StateCheckedNormal;
 			else state = _Pressed ? StatePressed : _Tracking ? StateTracking : StateNormal;
 			PaletteTriple focus = Focused ? (PaletteTriple)OverrideFocus : null;
 			PaletteBack[] backs = { focus?.Back, state.Back, StateCommon.Back };
@@ -589,8 +583,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>True: nur der rechte Teil klappt auf, der Rest klickt. False: die ganze Fläche klappt auf.</summary>
 		public bool Splitter { get; set; } = true;
 
-		public VisualOrientation DropDownOrientation { get; set; } = VisualOrientation.Bottom;
-
 		protected virtual void OnDropDown(ContextPositionMenuArgs e)
 		{
 			DropDown?.Invoke(this, e);
@@ -616,7 +608,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		}
 
 		/// <summary>Klappt das Menü unter der Schaltfläche auf.</summary>
-		public void PerformDropDown()
+		private void PerformDropDown()
 		{
 			var args = new ContextPositionMenuArgs(KryptonContextMenu, KryptonContextMenuPositionH.Left, KryptonContextMenuPositionV.Below);
 			OnDropDown(args);
@@ -665,7 +657,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		public PaletteColorButtonStrings Strings { get; } = new PaletteColorButtonStrings();
 		public bool VisibleMoreColors { get; set; } = true;
-		public bool VisibleNoColor { get; set; } = true;
 
 		public Color SelectedColor
 		{
@@ -696,7 +687,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				using (var g = Graphics.FromImage(bmp)) g.Clear(col);
 				menu.Items.Add(col.Name, bmp, (s, a) => SelectedColor = col);
 			}
-			if (VisibleNoColor) menu.Items.Add(Strings.NoColor, null, (s, a) => SelectedColor = Color.Empty);
+			menu.Items.Add(Strings.NoColor, null, (s, a) => SelectedColor = Color.Empty);
 			if (VisibleMoreColors)
 				menu.Items.Add(Strings.MoreColors, null, (s, a) =>
 				{

@@ -179,7 +179,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteTriple StateNormal { get; }
 		public PaletteTriple StateDisabled { get; }
 		public HeaderStyle HeaderStyle { get; set; } = HeaderStyle.Primary;
-		public VisualOrientation Orientation { get; set; } = VisualOrientation.Top;
 		public ButtonSpecCollection<ButtonSpecAny> ButtonSpecs { get; }
 		public bool AllowButtonSpecToolTips { get; set; }
 		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
@@ -221,7 +220,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		}
 	}
 
-	public enum HeaderGroupCollapsedTarget { CollapsedToPrimary, CollapsedToSecondary, CollapsedToBoth }
+	public enum HeaderGroupCollapsedTarget { CollapsedToPrimary }
 
 	/// <summary>Eine Kopfgruppe: erster Kopf oben, zweiter unten, dazwischen die innere Fläche.</summary>
 	public class KryptonHeaderGroup : Panel, VisualControlBase, ISupportInitialize
@@ -506,7 +505,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteContent StateNormal { get; }
 		public PaletteContent StateDisabled { get; }
 		public LabelStyle LabelStyle { get; set; } = LabelStyle.NormalControl;
-		public VisualOrientation Orientation { get; set; } = VisualOrientation.Top;
 		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
@@ -570,16 +568,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
 
-		/// <summary>Wann der Verweis unterstrichen ist.</summary>
+		/// <summary>Wann der Verweis unterstrichen ist (hier: immer).</summary>
 		public new KryptonLinkBehavior LinkBehavior
 		{
 			get => _LinkBehavior;
 			set
 			{
 				_LinkBehavior = value;
-				base.LinkBehavior = value == KryptonLinkBehavior.AlwaysUnderline ? System.Windows.Forms.LinkBehavior.AlwaysUnderline
-					: value == KryptonLinkBehavior.HoverUnderline ? System.Windows.Forms.LinkBehavior.HoverUnderline
-					: System.Windows.Forms.LinkBehavior.NeverUnderline;
+				base.LinkBehavior = System.Windows.Forms.LinkBehavior.AlwaysUnderline;
 			}
 		}
 

@@ -48,9 +48,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		public KryptonContextMenuCollection Items { get; } = new KryptonContextMenuCollection();
 
-		/// <summary>Ob links Platz für Bilder bleibt.</summary>
-		public bool ImageColumn { get; set; } = true;
-
 		internal override void AddTo(ToolStripItemCollection target, KryptonContextMenu owner)
 		{
 			Items.AddTo(target, owner);
@@ -121,7 +118,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		public event EventHandler Click;
 		public event EventHandler CheckedChanged;
-		public event EventHandler CheckStateChanged;
 
 		public string Text { get; set; }
 		public string ExtraText { get; set; }
@@ -132,7 +128,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public bool CheckOnClick { get; set; }
 		public Keys ShortcutKeys { get; set; }
 		public string ShortcutKeyDisplayString { get; set; }
-		public bool LargeKryptonCommandImage { get; set; }
 
 		/// <summary>Die Einträge des Untermenüs.</summary>
 		public KryptonContextMenuCollection Items { get; } = new KryptonContextMenuCollection();
@@ -147,7 +142,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				_CheckState = value ? CheckState.Checked : CheckState.Unchecked;
 				if (_KryptonCommand != null) _KryptonCommand.Checked = value;
 				CheckedChanged?.Invoke(this, EventArgs.Empty);
-				CheckStateChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -161,7 +155,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				_CheckState = value;
 				_Checked = value != CheckState.Unchecked;
 				if (wasChecked != _Checked) CheckedChanged?.Invoke(this, EventArgs.Empty);
-				CheckStateChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
@@ -306,7 +299,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>Zeigt das Menü an einem Bildschirmpunkt.</summary>
 		public new bool Show(Point screenPt)
 		{
-			return Show(screenPt, KryptonContextMenuPositionH.Left, KryptonContextMenuPositionV.Top);
+			return Show(screenPt, KryptonContextMenuPositionH.Left, KryptonContextMenuPositionV.Below);
 		}
 
 		public bool Show(Point screenPt, KryptonContextMenuPositionH horz, KryptonContextMenuPositionV vert)
@@ -331,8 +324,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private bool _PlaceConstrain, _PlacePending;
 
 		/// <summary>
-		/// Zeigt das Menü neben einem Bildschirmrechteck: waagrecht links/rechts bündig oder davor/dahinter,
-		/// senkrecht darüber/oben/unten/darunter. Die Opening-Empfänger können das Menü noch füllen.
+		/// Zeigt das Menü neben einem Bildschirmrechteck: waagrecht links oder rechts bündig, senkrecht
+		/// unten bündig oder darunter. Die Opening-Empfänger können das Menü noch füllen.
 		/// Gibt false zurück, wenn nichts gezeigt wurde.
 		/// </summary>
 		public bool Show(Rectangle screenRect, KryptonContextMenuPositionH horz, KryptonContextMenuPositionV vert, bool keyboardActivated, bool constrain)
@@ -363,16 +356,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			switch (_PlaceH)
 			{
 				case KryptonContextMenuPositionH.Right: x = r.Right - size.Width; break;
-				case KryptonContextMenuPositionH.Before: x = r.Left - size.Width; break;
-				case KryptonContextMenuPositionH.After: x = r.Right; break;
 				default: x = r.Left; break;
 			}
 			switch (_PlaceV)
 			{
-				case KryptonContextMenuPositionV.Above: y = r.Top - size.Height; break;
 				case KryptonContextMenuPositionV.Bottom: y = r.Bottom - size.Height; break;
-				case KryptonContextMenuPositionV.Below: y = r.Bottom; break;
-				default: y = r.Top; break;
+				default: y = r.Bottom; break;
 			}
 			if (_PlaceConstrain)
 			{

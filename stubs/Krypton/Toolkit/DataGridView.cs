@@ -102,8 +102,25 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	/// <summary>Eine Textzelle der Krypton-Tabelle.</summary>
 	public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell { }
 
+	/// <summary>Eine Tabellenspalte, die in ihren Zellen eine Aufklapp-Suche anbieten kann.</summary>
+	public interface IColumnSearchDropDownHandling
+	{
+		bool IsDropDownSearch { get; set; }
+		IColumnSearchTrigger SearchTrigger { get; set; }
+	}
+
+	/// <summary>Der Auslöser der Suche einer Spalte.</summary>
+	public interface IColumnSearchTrigger
+	{
+		/// <summary>True, solange die ausgelöste Suche läuft.</summary>
+		bool Searching { get; }
+
+		/// <summary>Startet die Suche für die aktuelle Zelle; false, wenn keine gestartet wurde.</summary>
+		bool TryTriggerSearch();
+	}
+
 	/// <summary>Eine Textspalte der Krypton-Tabelle; kann in ihren Zellen eine Suche anbieten.</summary>
-	public class KryptonDataGridViewTextBoxColumn : DataGridViewTextBoxColumn
+	public class KryptonDataGridViewTextBoxColumn : DataGridViewTextBoxColumn, IColumnSearchDropDownHandling
 	{
 		public KryptonDataGridViewTextBoxColumn()
 		{
@@ -113,8 +130,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>Ob die Zellen eine Aufklapp-Suche anbieten.</summary>
 		public bool IsDropDownSearch { get; set; }
 
-		/// <summary>Der Auslöser der Spaltensuche (ein Such-Auslöser der Masken), oder null.</summary>
-		public object SearchTrigger { get; set; }
+		/// <summary>Der Auslöser der Spaltensuche, oder null.</summary>
+		public IColumnSearchTrigger SearchTrigger { get; set; }
 
 		public override object Clone()
 		{

@@ -14,80 +14,59 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	[Flags]
 	public enum PaletteDrawBorders
 	{
-		None = 0, Top = 1, Bottom = 2, Left = 4, Right = 8,
-		TopBottom = Top | Bottom, LeftRight = Left | Right,
-		TopLeftRight = Top | Left | Right, BottomLeftRight = Bottom | Left | Right,
-		TopBottomLeft = Top | Bottom | Left, TopBottomRight = Top | Bottom | Right,
-		All = Top | Bottom | Left | Right, Inherit = 16
+		None = 0, Top = 1, Bottom = 2, Left = 4, Right = 8, TopLeftRight = Top | Left | Right, BottomLeftRight = Bottom | Left | Right, TopBottomLeft = Top | Bottom | Left, All = Top | Bottom | Left | Right, Inherit = 16
 	}
 
 	public enum PaletteColorStyle
 	{
-		Inherit, Solid, Switch25, Switch33, Switch50, Switch90, Linear, Rounded, Rounding4, SolidRange, SolidTopToBottom,
-		SolidRightDiagonalMiddle, RadialDiagonal, ButtonListItem, OneNote, Sigma, Glass
+		Inherit, Solid, Switch90, Linear, Rounded, Rounding4, SolidRange, SolidTopToBottom, SolidRightDiagonalMiddle, RadialDiagonal, ButtonListItem, OneNote
 	}
 
 	public enum PaletteBackStyle
 	{
-		ButtonStandalone, ButtonListItem, ButtonNavigatorStack, ButtonCustom1, ButtonCustom2, ButtonCustom2CheckedButton,
-		ContainerCustom1, ControlClient, ControlClientLast, ControlAlternate, ControlGroupBox, ControlLowProfile, ControlRibbon,
-		ControlStandaloneButtonGroupInactive, DockingTab, FormMain, FormMainClient, FormMainLight, FormClientAlternate, FormCustom1,
-		GridBackgroundList, GridBackgroundCustom3, GroupToolbarStandalone, HeaderPrimary, HeaderSecondary, HeaderForm, HeaderCustom1,
-		InputControlStandalone, InputControlRibbon, InputControlSand, PanelClient, PanelAlternate, PanelCustom1, PanelCustom3,
-		PanelHeader, PanelStandalone, PanelStandardForm, PanelStandardListArea, PanelStandardTable, PanelWeb,
-		SeparatorLowProfile, TabHighProfile, TabNavigatorPage, TabNavigatorStack
+		ButtonStandalone, ButtonListItem, ButtonNavigatorStack, ButtonCustom1, ButtonCustom2, ButtonCustom2CheckedButton, ContainerCustom1, ControlClient, ControlClientLast, ControlGroupBox, ControlLowProfile, ControlRibbon, ControlStandaloneButtonGroupInactive, DockingTab, FormMainClient, FormMainLight, FormClientAlternate, FormCustom1, GridBackgroundList, GridBackgroundCustom3, GroupToolbarStandalone, HeaderPrimary, HeaderForm, HeaderCustom1, InputControlStandalone, InputControlRibbon, InputControlSand, PanelClient, PanelAlternate, PanelCustom1, PanelCustom3, PanelHeader, PanelStandalone, PanelStandardForm, PanelStandardListArea, PanelStandardTable, PanelWeb, SeparatorLowProfile, TabHighProfile, TabNavigatorPage, TabNavigatorStack
 	}
 
 	public enum PaletteBorderStyle
 	{
-		ButtonStandalone, ButtonCustom2, ButtonListItem, ButtonListItemPressedTracking, ButtonLowProfile, ButtonNavigatorMini,
-		ContainerCustom1, ControlClient, ControlClientLast, ControlAlternate, ControlCustom1, ControlGroupBox, ControlLowProfile,
-		ControlToolTip, FormMain, FormMainClient, FormClientArea, FormClientAlternate, FormCustom1, FormCustom2, FormDocked, FormStrong,
-		GridDataCellSheet, GroupClient, GroupCustom3, GroupPanel, GroupToolbarStandalone, GroupWholeRoundNoHeaderProfessional,
-		HeaderPrimary, HeaderSecondary, HeaderAlternate, HeaderForm, HeaderGroup, HeaderCustom1, InputControlStandalone, ListItem,
-		ListTripleCustom1, SeparatorLowProfile, TabHighProfile, TabNavigatorStack, click_form_fill
+		ButtonCustom2, ButtonListItem, ButtonListItemPressedTracking, ButtonLowProfile, ButtonNavigatorMini, ContainerCustom1, ControlClient, ControlClientLast, ControlAlternate, ControlCustom1, ControlGroupBox, ControlLowProfile, ControlToolTip, FormMainClient, FormClientArea, FormClientAlternate, FormCustom1, FormCustom2, FormDocked, FormStrong, GridDataCellSheet, GroupClient, GroupCustom3, GroupPanel, GroupToolbarStandalone, GroupWholeRoundNoHeaderProfessional, HeaderPrimary, HeaderSecondary, HeaderAlternate, HeaderForm, HeaderGroup, HeaderCustom1, InputControlStandalone, ListItem, ListTripleCustom1, SeparatorLowProfile, TabHighProfile, TabNavigatorStack, click_form_fill
 	}
 
 	public enum PaletteContentStyle
 	{
-		ButtonStandalone, ButtonGroupLabel, HeaderForm, InputControlStandalone, InputControlSand, LabelNormalControl,
-		LabelNormalPanel, LabelStandalone
+		ButtonGroupLabel, HeaderForm, InputControlStandalone, InputControlSand, LabelNormalPanel, LabelStandalone
 	}
 
 	public enum PaletteButtonStyle
 	{
-		Inherit, Standalone, Alternate, Alternate2, LowProfile, ButtonStandalone, ButtonCommandClusterStandalone,
-		ButtonContextMenuItem, ControlBorderAlternate, Form, Gallery, InputControl, NavigatorOverflow, NavigatorStack, OfficeQAT
+		Inherit, Standalone, Alternate2, LowProfile, ButtonStandalone, ButtonCommandClusterStandalone, ButtonContextMenuItem, ControlBorderAlternate, Form, Gallery, InputControl, NavigatorOverflow, NavigatorStack, OfficeQAT
 	}
 
 	public enum PaletteButtonSpecStyle
 	{
-		Generic, Close, Context, Next, Previous, ArrowLeft, ArrowRight, ArrowUp, ArrowDown, DropDown, FormCheckForErrors
+		Generic, DropDown, FormCheckForErrors
 	}
 
-	public enum PaletteButtonOrientation { Inherit, Auto, FixedTop, FixedBottom, FixedLeft, FixedRight }
+	public enum PaletteButtonOrientation { Inherit }
 
 	public enum PaletteRelativeAlign { Inherit, Near, Center, Far }
 
-	public enum PaletteRelativeEdgeAlign { Inherit, Near, Far }
-
-	public enum PaletteRectangleAlign { Inherit, Local, Control, Form }
+	public enum PaletteRectangleAlign { Inherit, Control }
 
 	public enum PaletteImageStyle
 	{
-		Inherit, Stretch, Tile, TileFlipX, TileFlipY, TileFlipXY, CenterLeft, CenterMiddle, CenterRight, TopLeft, TopMiddle,
-		TopRight, BottomLeft, BottomMiddle, BottomRight, FlowLeftTop, Normal
+		Inherit, TopMiddle, FlowLeftTop, Normal
 	}
 
-	public enum PaletteImageEffect { Inherit, Normal, Disabled, Light, GrayScale }
+	public enum PaletteImageEffect { Inherit }
 
-	public enum PaletteTextTrim { Inherit, Default, Hide, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+	public enum PaletteTextTrim { Inherit, Default, EllipsisCharacter, EllipsisWord }
 
-	public enum PaletteGraphicsHint { Inherit, None, AntiAlias }
+	public enum PaletteGraphicsHint { Inherit, AntiAlias }
 
 	public enum PaletteState
 	{
-		Normal, Disabled, Tracking, Pressed, CheckedNormal, CheckedTracking, CheckedPressed, FocusOverride, Selected
+		Normal, Disabled, Tracking, Pressed, CheckedNormal
 	}
 
 	public enum InheritBool { Inherit, True, False }
@@ -96,8 +75,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 	public enum TabBorderStyle
 	{
-		None, SquareEqualSmall, SquareEqualMedium, RoundedEqual, RoundedEqualMedium, RoundedOutsizeMenuLookAndFeel,
-		FourSidesSquare, OneNote
+		None, SquareEqualSmall, RoundedEqual, RoundedEqualMedium, RoundedOutsizeMenuLookAndFeel, FourSidesSquare, OneNote
 	}
 
 	public enum TabStyle
@@ -105,9 +83,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		StandardProfile, LowProfile, OneNote, Dock, DockActive, DockAutoHidden, DockEnabled, FormTabMenus, VisualStudio
 	}
 
-	public enum GridStyle { List, Sheet, Lowprofile, Custom1 }
+	public enum GridStyle { List, Lowprofile, Custom1 }
 
-	public enum DataGridViewStyle { List, Sheet, Custom, Custom1 }
+	public enum DataGridViewStyle { List, Custom, Custom1 }
 
 	public enum ButtonStyle
 	{
@@ -124,13 +102,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 	public enum SeparatorStyle { LowProfile, HighProfile }
 
-	public enum ButtonOrientation { Auto, FixedTop, FixedBottom, FixedLeft, FixedRight }
+	public enum ButtonOrientation { Auto, FixedTop }
 
 	public enum VisualOrientation { Top, Bottom, Left, Right }
 
-	public enum KryptonLinkBehavior { AlwaysUnderline, HoverUnderline, NeverUnderline }
+	public enum KryptonLinkBehavior { AlwaysUnderline }
 
-	public enum KryptonContextMenuPositionH { Left, Right, Before, After }
+	public enum KryptonContextMenuPositionH { Left, Right }
 
-	public enum KryptonContextMenuPositionV { Above, Top, Bottom, Below }
+	public enum KryptonContextMenuPositionV { Bottom, Below }
 }

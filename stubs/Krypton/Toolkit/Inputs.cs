@@ -291,7 +291,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteContent StateNormal { get; }
 		public PaletteContent StateDisabled { get; }
 		public LabelStyle LabelStyle { get; set; } = LabelStyle.NormalControl;
-		public VisualOrientation Orientation { get; set; } = VisualOrientation.Top;
 		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
@@ -326,7 +325,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteContent StateNormal { get; }
 		public PaletteContent StateDisabled { get; }
 		public LabelStyle LabelStyle { get; set; } = LabelStyle.NormalControl;
-		public VisualOrientation Orientation { get; set; } = VisualOrientation.Top;
 		public PaletteMode PaletteMode { get; set; } = PaletteMode.Global;
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
@@ -410,7 +408,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			StatePressed = new PaletteListState();
 			StateCheckedNormal = new PaletteListState();
 			StateCheckedTracking = new PaletteListState();
-			StateCheckedPressed = new PaletteListState();
 			OverrideFocus = new PaletteListState();
 			_Palette = new InputPaletteBehaviour(this, StateCommon, StateNormal, StateActive, StateDisabled, () => AlwaysActive);
 			DrawMode = DrawMode.OwnerDrawFixed;
@@ -425,7 +422,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteListState StatePressed { get; }
 		public PaletteListState StateCheckedNormal { get; }
 		public PaletteListState StateCheckedTracking { get; }
-		public PaletteListState StateCheckedPressed { get; }
 		public PaletteListState OverrideFocus { get; }
 		public bool AlwaysActive { get; set; } = true;
 		public PaletteBackStyle BackStyle { get; set; } = PaletteBackStyle.InputControlStandalone;
@@ -483,7 +479,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			StatePressed = new PaletteListState();
 			StateCheckedNormal = new PaletteListState();
 			StateCheckedTracking = new PaletteListState();
-			StateCheckedPressed = new PaletteListState();
 			OverrideFocus = new PaletteListState();
 			_Palette = new InputPaletteBehaviour(this, StateCommon, StateNormal, StateActive, StateDisabled, () => AlwaysActive);
 			FormattingEnabled = true;
@@ -497,7 +492,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public PaletteListState StatePressed { get; }
 		public PaletteListState StateCheckedNormal { get; }
 		public PaletteListState StateCheckedTracking { get; }
-		public PaletteListState StateCheckedPressed { get; }
 		public PaletteListState OverrideFocus { get; }
 		public bool AlwaysActive { get; set; } = true;
 		public PaletteBackStyle BackStyle { get; set; } = PaletteBackStyle.InputControlStandalone;

@@ -87,7 +87,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private InheritBool _MultiLine = InheritBool.Inherit;
 		private PaletteTextTrim _Trim = PaletteTextTrim.Inherit;
 		private PaletteRectangleAlign _ImageAlign = PaletteRectangleAlign.Inherit;
-		private PaletteTextHint _Hint = PaletteTextHint.Inherit;
 
 		public Font Font { get => _Font; set => Set(ref _Font, value); }
 		public PaletteRelativeAlign TextH { get => _TextH; set => Set(ref _TextH, value); }
@@ -96,10 +95,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public InheritBool MultiLine { get => _MultiLine; set => Set(ref _MultiLine, value); }
 		public PaletteTextTrim Trim { get => _Trim; set => Set(ref _Trim, value); }
 		public PaletteRectangleAlign ImageAlign { get => _ImageAlign; set => Set(ref _ImageAlign, value); }
-		public PaletteTextHint Hint { get => _Hint; set => Set(ref _Hint, value); }
 	}
-
-	public enum PaletteTextHint { Inherit, AntiAlias, ClearTypeGridFit, SystemDefault }
 
 	/// <summary>Bild-Teil eines Inhalts.</summary>
 	public class PaletteContentImage : PaletteElement
@@ -228,10 +224,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	/// <summary>Abstände der Reiterleiste eines Navigators.</summary>
 	public class PaletteNavigatorBar : PaletteElement
 	{
-		private Padding _BarPaddingTabs = new Padding(-1), _BarPaddingInside = new Padding(-1), _BarPaddingOutside = new Padding(-1);
+		private Padding _BarPaddingTabs = new Padding(-1), _BarPaddingInside = new Padding(-1);
 		public Padding BarPaddingTabs { get => _BarPaddingTabs; set => Set(ref _BarPaddingTabs, value); }
 		public Padding BarPaddingInside { get => _BarPaddingInside; set => Set(ref _BarPaddingInside, value); }
-		public Padding BarPaddingOutside { get => _BarPaddingOutside; set => Set(ref _BarPaddingOutside, value); }
 	}
 
 	/// <summary>Zustand eines Navigators oder einer Seite: Leiste, Kopfgruppe, Seite, Fläche und Reiter.</summary>

@@ -44,8 +44,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (state == PaletteState.Disabled) return SystemColors.Control;
 			string n = style.ToString();
 			if (n.StartsWith("InputControl") || n.StartsWith("GridBackground")) return SystemColors.Window;
-			if (state == PaletteState.Tracking || state == PaletteState.Pressed || state == PaletteState.Selected
-				|| state == PaletteState.CheckedNormal || state == PaletteState.CheckedPressed || state == PaletteState.CheckedTracking)
+			if (state == PaletteState.Tracking || state == PaletteState.Pressed || state == PaletteState.CheckedNormal)
 				return _Tint.IsEmpty ? SystemColors.Highlight : _Tint;
 			if (n.StartsWith("Header") || n.StartsWith("Separator"))
 				return _Tint.IsEmpty ? SystemColors.ControlDark : _Tint;

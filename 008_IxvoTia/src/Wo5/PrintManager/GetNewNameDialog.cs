@@ -9,7 +9,7 @@ using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-    internal partial class GetNewNameDialog : OfficeKit.Krypton.Toolkit.KryptonForm
+    internal partial class GetNewNameDialog : IxvoTia.OfficeKit.Krypton.Toolkit.KryptonForm
 
     {
         #region Fields

@@ -3,7 +3,7 @@ using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-    internal partial class LabelOffsetDialog : OfficeKit.Krypton.Toolkit.KryptonForm
+    internal partial class LabelOffsetDialog : IxvoTia.OfficeKit.Krypton.Toolkit.KryptonForm
     {
         #region Constructors
 

@@ -31,6 +31,13 @@ namespace IxvoTia.OfficeKit.Data
         /// </summary>
         public static string GetDbProvider(DataBaseTypes DbType)
         {
+            // Die Anwendungskonfiguration kann einen anderen Provider nennen
+            // (appSettings "DbProvider.SqlServer" usw.): Mono hält die Namen seiner eingebauten
+            // Provider (System.Data.SqlClient, System.Data.OleDb) fest, dort läßt sich kein
+            // anderer Provider unter diesen Namen eintragen.
+            string configured = System.Configuration.ConfigurationManager.AppSettings["DbProvider." + DbType];
+            if (!string.IsNullOrEmpty(configured))
+                return configured;
             switch (DbType)
             {
                 case DataBaseTypes.MSAccess: return "System.Data.OleDb";

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
@@ -95,6 +96,12 @@ namespace IxvoTia.OfficeKit.Data
             return new DbAccessHelpers(Name, conString, DbType);
         }
 
+        /// <summary>Ein Zugriff, dessen Datenbankart aus der Verbindungszeichenfolge folgt.</summary>
+        public static IDbAccessHelpers New(string Name, string ConnectionString)
+        {
+            return New(Name, ConnectionString, DataBaseTypes.Unknown);
+        }
+
         /// <summary>Die aktuelle Zeit für Zeitstempel in der Datenbank.</summary>
         public static DateTime Db_NOW => DateTime.Now;
 
@@ -133,6 +140,122 @@ namespace IxvoTia.OfficeKit.Data
                     return false;
                 Thread.Sleep(Math.Max(1, BlindTimeMS));
             }
+        }
+
+        /// <summary>Solange true, öffnet kein Datenzugriff eine neue Verbindung (z.B. während einer Sicherung).</summary>
+        public static bool BlockAllNewConnections { get; set; }
+
+        /// <summary>Liefert den gemeinsamen Ordner der Installation (von der Anmeldung gesetzt).</summary>
+        public static Func<string> GetGlobalShare { get; set; }
+
+        /// <summary>
+        /// true bei Fehlern, nach denen ein erneuter Versuch sinnvoll ist: Verklemmung (1205),
+        /// Zeitüberschreitung (-2), abgerissene oder noch nicht bereite Verbindung, gesperrte Datei.
+        /// </summary>
+        public static bool UseRetryForDbException(Exception Exception)
+        {
+            for (Exception ex = Exception; ex != null; ex = ex.InnerException)
+            {
+                if (ex is SqlException sql)
+                    foreach (SqlError error in sql.Errors)
+                        switch (error.Number)
+                        {
+                            case 1205: case -2: case 53: case 64: case 233: case 4060: case 10053: case 10054: case 10060: case 40613:
+                                return true;
+                        }
+                if (ex is DbException && (ex.Message.IndexOf("gesperrt", StringComparison.OrdinalIgnoreCase) >= 0
+                                          || ex.Message.IndexOf("locked", StringComparison.OrdinalIgnoreCase) >= 0))
+                    return true;
+            }
+            return false;
+        }
+
+        public static bool IsDbAvailable(DataBaseTypes DbType, string ConnectionString)
+        {
+            return IsDbAvailable(DbType, ConnectionString, out _);
+        }
+
+        /// <summary>true, wenn sich die Datenbank öffnen läßt; sonst steht der Grund in Exception.</summary>
+        public static bool IsDbAvailable(DataBaseTypes DbType, string ConnectionString, out Exception Exception)
+        {
+            Exception = null;
+            try
+            {
+                using (var db = (DbAccessHelpers)New("DbAvail", ConnectionString, DbType))
+                {
+                    db.Open();
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Exception = ex;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// true, wenn in die Datenbank geschrieben werden kann: bei SQL Server meldet die Datenbank
+        /// READ_WRITE, bei Access ist die Datei nicht schreibgeschützt.
+        /// </summary>
+        public static bool IsDbWritable(DataBaseTypes DbType, string ConnectionString)
+        {
+            using (var db = (DbAccessHelpers)New("DbWrite", ConnectionString, DbType))
+            {
+                switch (db.DbType)
+                {
+                    case DataBaseTypes.SqlServer:
+                        return string.Equals(db.ExecuteScalarExt("SELECT CONVERT(nvarchar(20), DATABASEPROPERTYEX(DB_NAME(), 'Updateability'))") as string, "READ_WRITE", StringComparison.OrdinalIgnoreCase);
+                    case DataBaseTypes.MSAccess:
+                        var builder = new DbConnectionStringBuilder { ConnectionString = db.ConnectionString };
+                        string file = builder.TryGetValue("Data Source", out object source) ? source as string : null;
+                        db.Open();
+                        db.Close(true);
+                        return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file)
+                               && (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.ReadOnly) == 0;
+                    default:
+                        db.Open();
+                        db.Close(true);
+                        return true;
+                }
+            }
+        }
+
+        /// <summary>true, wenn die Datenbank eine Mandanten-Datenbank des Programms ist (TVersion mit dem KIT-Eintrag).</summary>
+        public static bool IsMainDbCorrect(DataBaseTypes DbType, string ConnectionString)
+        {
+            try
+            {
+                using (IDbAccessHelpers db = New("DbCorrect", ConnectionString, DbType))
+                    return db.TestExistance("TVersion", new[] { "CompanyId" }, "KIT");
+            }
+            catch (DbException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// true, wenn dieser Rechner ein Client ist: der Datenbank-Server läuft auf einem anderen
+        /// Rechner. Eine Access-Datei oder ein lokaler Server ("(local)", ".", "localhost",
+        /// "(localdb)", der eigene Rechnername) heißt: kein Client.
+        /// </summary>
+        public static bool IsClient(DataBaseTypes DbType, string ConnectionString)
+        {
+            DataBaseTypes found = DataBaseTypeProperties.SplitConnectionKey(ConnectionString, out string conString);
+            if (DbType == DataBaseTypes.Unknown)
+                DbType = found;
+            if (DbType != DataBaseTypes.SqlServer)
+                return false;
+            string server = new SqlConnectionStringBuilder(conString).DataSource ?? string.Empty;
+            if (server.StartsWith("tcp:", StringComparison.OrdinalIgnoreCase) || server.StartsWith("np:", StringComparison.OrdinalIgnoreCase))
+                server = server.Substring(server.IndexOf(':') + 1);
+            string host = server.Split('\\', ',')[0].Trim();
+            if (host.Length == 0 || host == "." || host.StartsWith("(local", StringComparison.OrdinalIgnoreCase))
+                return false;
+            return !string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
+                && !string.Equals(host, "127.0.0.1", StringComparison.Ordinal)
+                && !string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool IsMainDbLazyWrite()
@@ -203,6 +326,20 @@ namespace IxvoTia.OfficeKit.Data
 
         #region Verbindung und Transaktion
 
+        public bool IsAvailable()
+        {
+            try
+            {
+                bool opened = Open();
+                Close(opened);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         public bool Open()
         {
             lock (SyncRoot)
@@ -210,6 +347,8 @@ namespace IxvoTia.OfficeKit.Data
                 if (disposed) throw new ObjectDisposedException(Name);
                 if (Connection.State == ConnectionState.Open)
                     return false;
+                if (BlockAllNewConnections)
+                    throw new DbAccessHelperException("Neue Datenbank-Verbindungen sind gerade gesperrt (" + Name + ").");
                 if (Connection.State != ConnectionState.Closed)
                     Connection.Close();
                 try
@@ -523,6 +662,37 @@ namespace IxvoTia.OfficeKit.Data
             return ExecuteQuery(sql.ToString(), "InsertData " + Table, parameters.ToArray());
         }
 
+        /// <summary>
+        /// Wie InsertData; IdentityInsert erlaubt beim SQL Server einen ausdrücklichen Wert für die
+        /// Identitätsspalte (SET IDENTITY_INSERT), ReturnIdentity liefert statt der Zeilenzahl den
+        /// neuen Identitätswert.
+        /// </summary>
+        public int InsertData(string Table, string[] Fields, object[] Values, bool ReturnIdentity, bool IdentityInsert)
+        {
+            if (!ReturnIdentity && !(IdentityInsert && DbType == DataBaseTypes.SqlServer))
+                return InsertData(Table, Fields, Values);
+            StringBuilder sql = new StringBuilder();
+            bool identityInsert = IdentityInsert && DbType == DataBaseTypes.SqlServer;
+            if (identityInsert)
+                sql.Append("SET IDENTITY_INSERT ").Append(Quote(Table)).Append(" ON; ");
+            sql.Append("INSERT INTO ").Append(Quote(Table)).Append(" (");
+            StringBuilder values = new StringBuilder();
+            var parameters = new List<object>();
+            for (int i = 0; i < Fields.Length; i++)
+            {
+                if (i > 0) { sql.Append(", "); values.Append(", "); }
+                sql.Append(Quote(Fields[i]));
+                AppendValue(values, parameters, "@ins", i, Values[i]);
+            }
+            sql.Append(") VALUES (").Append(values).Append(");");
+            if (identityInsert)
+                sql.Append(" SET IDENTITY_INSERT ").Append(Quote(Table)).Append(" OFF;");
+            if (!ReturnIdentity)
+                return ExecuteQuery(sql.ToString(), "InsertData " + Table, parameters.ToArray());
+            sql.Append(DbType == DataBaseTypes.SqlServer ? " SELECT CAST(SCOPE_IDENTITY() AS int);" : " SELECT @@IDENTITY;");
+            return Convert.ToInt32(ExecuteScalarExt(sql.ToString(), parameters.ToArray()));
+        }
+
         public int UpdateData(string Table, string WhereClause, string[] Fields, object[] Values, DbParameter[] Parameters = null)
         {
             StringBuilder sql = new StringBuilder("UPDATE ").Append(Quote(Table)).Append(" SET ");
@@ -578,6 +748,148 @@ namespace IxvoTia.OfficeKit.Data
                 }
                 return result;
             });
+        }
+
+        public void FillTableSet(Func<DataTable> NextTable, string Query, params object[] Parameters)
+        {
+            Run(Query, null, () =>
+            {
+                using (DbCommand cmd = CreateCommand(Query, Parameters))
+                using (DbDataReader reader = cmd.ExecuteReader())
+                {
+                    do
+                    {
+                        DataTable table = NextTable();
+                        if (table == null)
+                            break;
+                        table.Load(reader, LoadOption.OverwriteChanges);
+                        // DataTable.Load geht selbst zur nächsten Ergebnismenge weiter.
+                    }
+                    while (!reader.IsClosed);
+                }
+                return 0;
+            });
+        }
+
+        public void DoBulkCopy(string Table, DataTable Source, IDbAccessHelpers SourceDb)
+        {
+            if (Source.Rows.Count == 0)
+                return;
+            string[] fields = Source.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            bool transaction = OpenRegisterTransaction();
+            bool ok = false;
+            try
+            {
+                foreach (DataRow row in Source.Rows)
+                    if (row.RowState != DataRowState.Deleted)
+                        InsertData(Table, fields, row.ItemArray);
+                ok = true;
+            }
+            finally
+            {
+                if (transaction)
+                    CloseUnregisterTransaction(ok);
+            }
+        }
+
+        #region Schema
+
+        private DataTable SchemaQuery(string Query, params object[] Parameters)
+        {
+            return DbQueryTable(Query, Parameters);
+        }
+
+        private DataTable ProviderSchema(string Collection, params string[] Restrictions)
+        {
+            return Run(Collection, "GetSchema " + Collection, () => Restrictions.Length == 0 ? Connection.GetSchema(Collection) : Connection.GetSchema(Collection, Restrictions));
+        }
+
+        public DataTable GetTables()
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery("SELECT TABLE_CATALOG, TABLE_SCHEMA, TABLE_NAME, TABLE_TYPE FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE='BASE TABLE'");
+            return ProviderSchema("Tables", null, null, null, "TABLE");
+        }
+
+        public DataTable GetUserTables()
+        {
+            return GetTables();
+        }
+
+        public DataTable GetViews()
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery("SELECT TABLE_CATALOG, TABLE_SCHEMA, TABLE_NAME FROM INFORMATION_SCHEMA.VIEWS");
+            return ProviderSchema("Views");
+        }
+
+        public DataTable GetColumns(string TableName)
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery("SELECT TABLE_NAME, COLUMN_NAME, ORDINAL_POSITION, COLUMN_DEFAULT, IS_NULLABLE, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME=@param0 ORDER BY ORDINAL_POSITION", TableName);
+            return ProviderSchema("Columns", null, null, TableName, null);
+        }
+
+        public DataTable GetIndexes(string TableName)
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery(
+                    "SELECT t.name AS TABLE_NAME, i.name AS INDEX_NAME, c.name AS COLUMN_NAME, i.is_primary_key AS PRIMARY_KEY, i.is_unique AS [UNIQUE], ic.key_ordinal AS ORDINAL_POSITION " +
+                    "FROM sys.indexes i INNER JOIN sys.tables t ON t.object_id = i.object_id " +
+                    "INNER JOIN sys.index_columns ic ON ic.object_id = i.object_id AND ic.index_id = i.index_id " +
+                    "INNER JOIN sys.columns c ON c.object_id = ic.object_id AND c.column_id = ic.column_id " +
+                    "WHERE t.name=@param0 AND i.name IS NOT NULL ORDER BY i.name, ic.key_ordinal", TableName);
+            return ProviderSchema("Indexes", null, null, null, null, TableName);
+        }
+
+        public DataTable GetForeignKeys(string MasterTableName)
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery(
+                    "SELECT fk.name AS FK_CONSTRAINT_NAME, tp.name AS PK_TABLE_NAME, cp.name AS PK_COLUMN_NAME, tr.name AS FK_TABLE_NAME, cr.name AS FK_COLUMN_NAME, " +
+                    "REPLACE(fk.update_referential_action_desc, '_', ' ') AS UPDATE_RULE, REPLACE(fk.delete_referential_action_desc, '_', ' ') AS DELETE_RULE " +
+                    "FROM sys.foreign_keys fk INNER JOIN sys.foreign_key_columns fkc ON fkc.constraint_object_id = fk.object_id " +
+                    "INNER JOIN sys.tables tp ON tp.object_id = fkc.referenced_object_id INNER JOIN sys.columns cp ON cp.object_id = fkc.referenced_object_id AND cp.column_id = fkc.referenced_column_id " +
+                    "INNER JOIN sys.tables tr ON tr.object_id = fkc.parent_object_id INNER JOIN sys.columns cr ON cr.object_id = fkc.parent_object_id AND cr.column_id = fkc.parent_column_id " +
+                    "WHERE tp.name=@param0", MasterTableName);
+            return ProviderSchema("ForeignKeys", null, null, MasterTableName, null, null, null);
+        }
+
+        public DataTable GetProcedures()
+        {
+            if (DbType == DataBaseTypes.SqlServer)
+                return SchemaQuery("SELECT ROUTINE_CATALOG AS PROCEDURE_CATALOG, ROUTINE_SCHEMA AS PROCEDURE_SCHEMA, ROUTINE_NAME AS PROCEDURE_NAME FROM INFORMATION_SCHEMA.ROUTINES WHERE ROUTINE_TYPE='PROCEDURE'");
+            return ProviderSchema("Procedures");
+        }
+
+        #endregion
+
+        private const string SelectVersionDerivat = "SELECT [Derivat] FROM [TVersion] WHERE [CompanyId]=@param0";
+
+        /// <summary>
+        /// Vergleicht das Derivat, für das die Datenbank angelegt wurde (TVersion, CompanyId "KIT"),
+        /// mit dem der Software: gleich ist Perfect; ohne Eintrag (neue oder alte Datenbank) läßt sie
+        /// sich heben (Upgradable); ein anderes Derivat paßt nicht (NoWrongDbDerivat).
+        /// </summary>
+        public VersionDerivatCompatibility WorksWithCurrentSoftware(string Derivat)
+        {
+            if (string.IsNullOrEmpty(Derivat))
+                return VersionDerivatCompatibility.Unknown;
+            DataTable version;
+            try
+            {
+                version = DbQueryTable(SelectVersionDerivat, "KIT");
+            }
+            catch (DbException)
+            {
+                // Ohne Tabelle TVersion: die Struktur wird erst angelegt.
+                return VersionDerivatCompatibility.Upgradable;
+            }
+            if (version.Rows.Count == 0 || !(version.Rows[0][0] is string stored) || stored.Trim().Length == 0)
+                return VersionDerivatCompatibility.Upgradable;
+            return string.Equals(stored.Trim(), Derivat, StringComparison.OrdinalIgnoreCase)
+                ? VersionDerivatCompatibility.Perfect
+                : VersionDerivatCompatibility.NoWrongDbDerivat;
         }
 
         private const string SelectSharedFolder = "SELECT [SharedFolderUNC] FROM [TSharedFolder] WHERE [SharedFolderID]=1";

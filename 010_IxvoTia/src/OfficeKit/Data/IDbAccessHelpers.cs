@@ -18,6 +18,8 @@ namespace IxvoTia.OfficeKit.Data
 
         DataBaseTypes GetDbType();
 
+        /// <summary>true, wenn sich die Verbindung öffnen läßt.</summary>
+        bool IsAvailable();
         /// <summary>Öffnet die Verbindung; true, wenn dieser Aufruf sie geöffnet hat.</summary>
         bool Open();
         /// <summary>Schließt die Verbindung, wenn CloseConnection true ist und keine Transaktion läuft.</summary>
@@ -51,11 +53,38 @@ namespace IxvoTia.OfficeKit.Data
         DataTable DbQueryTable(string Query, params object[] Parameters);
         bool TestExistance(string Table, string[] Fields, params object[] Values);
         int InsertData(string Table, string[] Fields, object[] Values);
+        int InsertData(string Table, string[] Fields, object[] Values, bool ReturnIdentity, bool IdentityInsert);
         int UpdateData(string Table, string WhereClause, string[] Fields, object[] Values, DbParameter[] Parameters = null);
         int UpdateDataTable(DataTable Table, string SelectCommand, DbAccessHelpers.KITRowUpdatedEventHandler rowUpdated = null, bool ContinueUpdateOnError = false);
         int CallProcedureNonQuery(string Procedure, params object[] Parameters);
         FastSerializableDataSet GetDataSetFromProcedure(string Procedure, params object[] Parameters);
         DbParameter CreateParameter(object Value, string Name);
+        /// <summary>Füllt je Ergebnismenge der Abfrage eine Tabelle, die NextTable liefert (null: Rest überspringen).</summary>
+        void FillTableSet(Func<DataTable> NextTable, string Query, params object[] Parameters);
+        /// <summary>Schreibt alle Zeilen von Source in die Tabelle (die Spalten heißen gleich).</summary>
+        void DoBulkCopy(string Table, DataTable Source, IDbAccessHelpers SourceDb);
+
+        #region Schema (Spaltennamen wie die OLE DB Schema-Rowsets)
+        /// <summary>Die Benutzer-Tabellen (TABLE_NAME).</summary>
+        DataTable GetTables();
+        DataTable GetUserTables();
+        DataTable GetViews();
+        /// <summary>Die Spalten einer Tabelle (COLUMN_NAME, DATA_TYPE, ...).</summary>
+        DataTable GetColumns(string TableName);
+        /// <summary>Die Indizes einer Tabelle je Spalte (INDEX_NAME, COLUMN_NAME, PRIMARY_KEY, UNIQUE).</summary>
+        DataTable GetIndexes(string TableName);
+        /// <summary>
+        /// Die Fremdschlüssel, deren Eltern-Tabelle MasterTableName ist (PK_TABLE_NAME, PK_COLUMN_NAME,
+        /// FK_TABLE_NAME, FK_COLUMN_NAME, UPDATE_RULE, DELETE_RULE und FK_NAME bei Access bzw.
+        /// FK_CONSTRAINT_NAME bei SQL Server).
+        /// </summary>
+        DataTable GetForeignKeys(string MasterTableName);
+        DataTable GetProcedures();
+        #endregion
+
+        /// <summary>Paßt die Datenbank (Derivat in TVersion) zur laufenden Software des Derivats?</summary>
+        VersionDerivatCompatibility WorksWithCurrentSoftware(string Derivat);
+
         /// <summary>Der gemeinsame Ordner, den die Datenbank nennt (TSharedFolder); null, wenn keiner eingetragen ist.</summary>
         string GetDbSharedFolder();
         /// <summary>true, wenn der Fehler das ganze Zurückschreiben abbrechen muss (nicht nur die Zeile).</summary>

@@ -50,8 +50,9 @@ namespace IxvoTia.OfficeKit.Logon
             }
 
             /// <summary>Die Rückmeldung, die während einer Lizenz-Prüfung angezeigt wird.</summary>
-            public interface ILizenceFeedback
+            public interface ILizenceFeedback : IDisposable
             {
+                void Init(string Title, string Message, bool CanAbort);
             }
 
             public delegate ObjRef PluginCreationRequestHandler(string PluginCreationId, ParamContainer CtorParams);

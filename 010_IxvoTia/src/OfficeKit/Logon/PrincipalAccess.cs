@@ -46,6 +46,15 @@ namespace IxvoTia.OfficeKit.Logon
             _Principal = principal;
             Thread.CurrentPrincipal = principal;
             CallContext.SetData(PrincipalSlot, new PrincTransport { princ = principal });
+            try
+            {
+                // Neue Threads der AppDomain erhalten den Principal; das geht nur einmal je
+                // AppDomain, bei einer erneuten Anmeldung hilft CheckPrincipal über _Principal.
+                AppDomain.CurrentDomain.SetThreadPrincipal(principal);
+            }
+            catch (System.Security.Policy.PolicyException)
+            {
+            }
         }
 
         /// <summary>

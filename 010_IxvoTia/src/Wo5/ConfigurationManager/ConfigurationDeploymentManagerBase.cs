@@ -795,7 +795,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                     DataColumn VersionRevision = dataTable.Columns["VersionRevision"];
                     DataColumn CAS = dataTable.Columns["AccessString"];
                     DataColumn Data = dataTable.Columns["Data"];
-                    DataColumn ConfigDataPrimaryKey = dataTable.EnsurePrimaryKey(false)[0];
+                    DataColumn ConfigDataPrimaryKey = DbManager.EnsurePrimaryKey(dataTable, false)[0];
 
                     using (new ResolveAllAssemblies(AppDomain.CurrentDomain.BaseDirectory))
                     {

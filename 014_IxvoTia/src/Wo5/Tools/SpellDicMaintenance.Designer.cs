@@ -59,14 +59,14 @@ namespace IxvoTia.Wo5.Tools
             // OkNavigatorContent
             // 
             this.OkNavigatorContent.Bar.BarFirstItemInset = 5;
-            this.OkNavigatorContent.Bar.TabBorderStyle = OfficeKit.Krypton.Toolkit.TabBorderStyle.FourSidesSquare;
-            this.OkNavigatorContent.Bar.TabStyle = OfficeKit.Krypton.Toolkit.TabStyle.Dock;
-            this.OkNavigatorContent.Button.ButtonDisplayLogic = OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
-            this.OkNavigatorContent.Button.CloseButtonAction = OfficeKit.Krypton.Navigator.CloseButtonAction.None;
-            this.OkNavigatorContent.Button.CloseButtonDisplay = OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
-            this.OkNavigatorContent.Group.GroupBackStyle = OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
-            this.OkNavigatorContent.Group.GroupBorderStyle = OfficeKit.Krypton.Toolkit.PaletteBorderStyle.ControlClient;
-            this.OkNavigatorContent.StateCommon.HeaderGroup.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top;
+            this.OkNavigatorContent.Bar.TabBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabBorderStyle.FourSidesSquare;
+            this.OkNavigatorContent.Bar.TabStyle = IxvoTia.OfficeKit.Krypton.Toolkit.TabStyle.Dock;
+            this.OkNavigatorContent.Button.ButtonDisplayLogic = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplayLogic.None;
+            this.OkNavigatorContent.Button.CloseButtonAction = IxvoTia.OfficeKit.Krypton.Navigator.CloseButtonAction.None;
+            this.OkNavigatorContent.Button.CloseButtonDisplay = IxvoTia.OfficeKit.Krypton.Navigator.ButtonDisplay.Hide;
+            this.OkNavigatorContent.Group.GroupBackStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBackStyle.PanelClient;
+            this.OkNavigatorContent.Group.GroupBorderStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteBorderStyle.ControlClient;
+            this.OkNavigatorContent.StateCommon.HeaderGroup.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top;
             this.OkNavigatorContent.StateCommon.HeaderGroup.Border.Width = 1;
             
             // 
@@ -89,18 +89,18 @@ namespace IxvoTia.Wo5.Tools
             // OkHeaderGroupMain
             // 
             this.OkHeaderGroupMain.StateCommon.Back.Color1 = System.Drawing.Color.FromArgb(((int)(((byte)(237)))), ((int)(((byte)(237)))), ((int)(((byte)(237)))));
-            this.OkHeaderGroupMain.StateCommon.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Linear;
-            this.OkHeaderGroupMain.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            this.OkHeaderGroupMain.StateCommon.Back.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Linear;
+            this.OkHeaderGroupMain.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             this.OkHeaderGroupMain.StateCommon.Border.Width = 1;
-            this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Border.Width = 1;
             this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.LongText.Color1 = System.Drawing.Color.WhiteSmoke;
-            this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.LongText.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Linear;
+            this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.LongText.ColorStyle = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteColorStyle.Linear;
             this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.Padding = new System.Windows.Forms.Padding(-1, 7, -1, 5);
             this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.ShortText.Color1 = System.Drawing.Color.White;
             this.OkHeaderGroupMain.StateCommon.HeaderPrimary.Content.ShortText.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F);
-            this.OkHeaderGroupMain.StateNormal.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
-            this.OkHeaderGroupMain.StateNormal.HeaderPrimary.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            this.OkHeaderGroupMain.StateNormal.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
+            this.OkHeaderGroupMain.StateNormal.HeaderPrimary.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.None;
             this.OkHeaderGroupMain.ValuesPrimary.Description = "12.02.2008";
             this.OkHeaderGroupMain.ValuesPrimary.Heading = "... PluginTitle";
             this.OkHeaderGroupMain.ValuesPrimary.Image = null;
@@ -220,7 +220,7 @@ namespace IxvoTia.Wo5.Tools
             this.FromDictionary.Location = new System.Drawing.Point(206, 191);
             this.FromDictionary.Name = "FromDictionary";
             this.FromDictionary.Size = new System.Drawing.Size(481, 25);
-            this.FromDictionary.StateCommon.Content.LongText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
+            this.FromDictionary.StateCommon.Content.LongText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Far;
             this.FromDictionary.TabIndex = 2;
             this.FromDictionary.UseMnemonic = false;
             this.FromDictionary.Values.Text = "Suffixes und Prefixes aus Wörterbuch übernehmen =>";
@@ -230,7 +230,7 @@ namespace IxvoTia.Wo5.Tools
             this.ToDictionary.Location = new System.Drawing.Point(206, 160);
             this.ToDictionary.Name = "ToDictionary";
             this.ToDictionary.Size = new System.Drawing.Size(481, 25);
-            this.ToDictionary.StateCommon.Content.LongText.TextH = OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
+            this.ToDictionary.StateCommon.Content.LongText.TextH = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteRelativeAlign.Near;
             this.ToDictionary.TabIndex = 2;
             this.ToDictionary.Values.Text = "<= Prefixes und Suffixes in Wörterbuch übernehmen";
             // 

@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.Wo5.GUITools.Controls.OKMaskSearch
 {
-    internal class PersonTypAuswahl : OfficeKit.Krypton.Toolkit.KryptonForm
+    internal class PersonTypAuswahl : IxvoTia.OfficeKit.Krypton.Toolkit.KryptonForm
     {
         /// <summary>
         /// Erforderliche Designervariable.

@@ -3,7 +3,7 @@ namespace IxvoTia.Wo5.GUITools.Controls.OKRichTextEditor
     /// <summary>
     /// Rechtschreib- und Thesaurusdienst (Dienst "KIT.Tools.Services").
     /// </summary>
-    public interface ISpellingService
+    public interface ISpellingService : IxvoTia.OfficeKit.Plugin.IKitServiceService
     {
         bool SpellCheck(string Word);
 

@@ -15,6 +15,11 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingImplementations
             // Binds the client to the event by its fixed name "PluginStateChanged".
             return RemoteEventHandler.AddHandler(Client, "PluginStateChanged");
         }
+
+        public static bool RemoveStateChangedEventHandler(IPluginStateHandling Client, RemoteEventHandler Handler)
+        {
+            return RemoteEventHandler.RemoveHandler(Client, "PluginStateChanged", Handler);
+        }
     }
 
     public static class RemoteEventHandling

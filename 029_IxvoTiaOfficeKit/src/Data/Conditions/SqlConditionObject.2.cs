@@ -83,7 +83,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions
         public static ConditionObjectProperties[] GetAll()
         {
             // One entry per enum value, in Enum.GetValues order.
-            ConditionObjects[] vals = (ConditionObjects[])Enum.GetValues(typeof(ConditionObjects));
+            ConditionObjects[] vals = (ConditionObjects[])System.Enum.GetValues(typeof(ConditionObjects));
             ConditionObjectProperties[] ret = new ConditionObjectProperties[vals.Length];
             for (int cnt = 0; cnt < vals.Length; cnt++)
             {

@@ -13,6 +13,7 @@ namespace IxvoTia.wuapi
     using IxvoTia.OfficeKit.Helpers;
     using IxvoTia.OfficeKit.ErrorHandling;
     using IxvoTia.OfficeKit.Remoting.Helpers;
+    using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 
     /// <summary>
     /// Reads the Windows Update state through the Windows Update Agent. Each check returns a

@@ -10,7 +10,7 @@ namespace IxvoTia.OfficeKit.Plugin.PluginInterfaces
     /// Der Einstellungs-Manager (Plug-in "KIT.SettingsManager.Default"): hält die globalen
     /// Einstellungen des Mandanten und das gemeinsame Aussehen (GUI-Setup) und meldet Änderungen.
     /// </summary>
-    public interface ISettingsManager : IPlugin
+    public interface ISettingsManager : IPlugin, IPluginEqualityHandling
     {
         SettingsDictionaryContainer Settings { get; }
         uint SettingsGeneration { get; }
@@ -19,6 +19,7 @@ namespace IxvoTia.OfficeKit.Plugin.PluginInterfaces
 
         byte[] GlobalGUISetup { get; set; }
         void AttachGUISetupChangedCallback(ICallbackMessages<byte[]> GUISetupChangedCallback);
+        void ForceSkinReset();
 
         KitServiceResult InvokeService(params object[] Params);
     }

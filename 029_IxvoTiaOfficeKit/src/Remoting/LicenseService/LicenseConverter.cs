@@ -87,7 +87,7 @@ namespace IxvoTia.OfficeKit.Remoting.LicenseService
             catch (FormatException fEx)
             {
                 // The log includes the full blob for diagnosis.
-                ErrorHandler.WriteMessageFileToLog("LicenseExctractionError.log", string.Format("{1}{0}{0}Lizenz-Blob:{0}[[{2}]]", Environment.NewLine, ErrorHandler.GetDebugInfo(fEx), blob));
+                ErrorHandling.ErrorHandler.WriteMessageFileToLog("LicenseExctractionError.log", string.Format("{1}{0}{0}Lizenz-Blob:{0}[[{2}]]", Environment.NewLine, ErrorHandling.ErrorHandler.GetDebugInfo(fEx), blob));
                 Message = "Kein gültiges Format: Keine Base64-Kodierung.";
                 return null;
             }
@@ -106,7 +106,7 @@ namespace IxvoTia.OfficeKit.Remoting.LicenseService
             }
             catch (Exception Ex)
             {
-                ErrorHandler.WriteMessageFileToLog("LicenseExctractionError.log", ErrorHandler.GetDebugInfo(Ex));
+                ErrorHandling.ErrorHandler.WriteMessageFileToLog("LicenseExctractionError.log", ErrorHandling.ErrorHandler.GetDebugInfo(Ex));
                 Message = "Bei der Lizenzentschlüsselung ist ein unbekannter Fehler ist aufgetreten:" + Environment.NewLine + Ex.Message;
                 return null;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using IxvoTia.OfficeKit.Logon;
 
@@ -25,7 +26,7 @@ namespace IxvoTia.OfficeKit.Remoting.Logon
 		{
 			var Addons = License.Clients
 				.Where( cl => cl.ClientUID == ClientGUID )
-				.Select( a => a.Addons )
+				.Select( a => (IEnumerable<AddonLicense>)a.Addons )
 				.Where( a => a != null )
 				.ToArray();
 

@@ -1,7 +1,6 @@
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.DbBackup
 {
 	using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-	using IxvoTia.OfficeKit.Framework.UITypes.Wizard;
 
 	using System;
 
@@ -30,6 +29,14 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.DbBackup
 		#endregion
 
 		#region überschreibbare Methoden
+
+		/// <summary>
+		/// Only the frame: the wizard has no steps of its own.
+		/// </summary>
+		protected override void RegisterGUIElements()
+		{
+			RegisterGUIFrame(new AdministrationWizardBase());
+		}
 
 		/// <summary>
 		/// Adds nothing beyond the base finalisation.

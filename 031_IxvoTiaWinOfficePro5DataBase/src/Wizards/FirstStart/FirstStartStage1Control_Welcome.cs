@@ -7,20 +7,10 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using IxvoTia.WinOfficePro5.DataBase.ClassParts.DbUpdater;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.WinOfficePro5.DataBase.Forms;
-using IxvoTia.Wo5.GUIBase.BaseClasses;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DataBase.Classes;
-using IxvoTia.Wo5.DataBase.Classes.DataBaseTypeHandling;
-using IxvoTia.WinOfficePro5.DataBase.Classes;
-using IxvoTia.Wo5.DataBase.Classes.BusinessLogic;
-using IxvoTia.Wo5.DataBase.Classes.DataBaseBusinessLogic;
-using IxvoTia.Wo5.DataBase.Classes.DataBaseTableDefinition;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Helpers;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
@@ -97,7 +87,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                 FirstStartType initialTypeTmp;
                 // The detected start type only fills an unset value, and only when it parses as a
                 // FirstStartType.
-                if (!String.IsNullOrEmpty(tryTypeTmp) && Session.FirstStartTyp == FirstStartType.NotSet && Enum.TryParse(tryTypeTmp, out initialTypeTmp))
+                if (!String.IsNullOrEmpty(tryTypeTmp) && Session.FirstStartTyp == FirstStartType.None && Enum.TryParse(tryTypeTmp, out initialTypeTmp))
                 {
                     Session.FirstStartTyp = initialTypeTmp;
                 }

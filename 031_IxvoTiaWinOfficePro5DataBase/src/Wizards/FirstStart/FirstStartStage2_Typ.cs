@@ -3,7 +3,6 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUIBase.Wizard;
 using System;
-using IxvoTia.OfficeKit.Framework.Shared.CommandNames;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 {

@@ -47,7 +47,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             // 
             // btnSelectFolder
             // 
-            this.btnSelectFolder.ButtonStyle = OfficeKit.Krypton.Toolkit.ButtonStyle.Custom1;
+            this.btnSelectFolder.ButtonStyle = IxvoTia.OfficeKit.Krypton.Toolkit.ButtonStyle.Custom1;
             this.btnSelectFolder.Location = new System.Drawing.Point(568, 208);
             this.btnSelectFolder.Margin = new System.Windows.Forms.Padding(6);
             this.btnSelectFolder.Name = "btnSelectFolder";
@@ -131,8 +131,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             this.rtbInfo.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
             this.rtbInfo.Size = new System.Drawing.Size(576, 89);
             this.rtbInfo.StateCommon.Back.Color1 = System.Drawing.SystemColors.Control;
-            this.rtbInfo.StateCommon.Border.Draw = OfficeKit.Krypton.Toolkit.InheritBool.False;
-            this.rtbInfo.StateCommon.Border.DrawBorders = OfficeKit.Krypton.Toolkit.PaletteDrawBorders.All;
+            this.rtbInfo.StateCommon.Border.Draw = IxvoTia.OfficeKit.Krypton.Toolkit.InheritBool.False;
+            this.rtbInfo.StateCommon.Border.DrawBorders = IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.All;
             this.rtbInfo.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             this.rtbInfo.StateCommon.Content.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.rtbInfo.TabIndex = 6;

@@ -1,20 +1,12 @@
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 {
 	using IxvoTia.WinOfficePro5.DataBase.NetworkHelper;
-	using IxvoTia.OfficeKit.Calculation.Numeric;
 	using IxvoTia.OfficeKit.ErrorHandling;
 	using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-	using IxvoTia.OfficeKit.Framework.UITypes.Wizard;
 	using IxvoTia.OfficeKit.Helpers;
 	using IxvoTia.OfficeKit.Logon;
 	using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-	using IxvoTia.OfficeKit.Remoting.Security;
 	using IxvoTia.Wo5.Constants;
-	using IxvoTia.Wo5.DataBase.ServerMgmt;
-	using IxvoTia.Wo5.DataBase.ServerMgmt.Queries;
-	using IxvoTia.Wo5.DataBase.Shared.DBUtils;
-	using IxvoTia.Wo5.DataBase.Shared.DbConnectionDefinition;
-	using IxvoTia.Wo5.GUIBase.Layout;
 	using IxvoTia.Wo5.GUITools;
 
 	using System;

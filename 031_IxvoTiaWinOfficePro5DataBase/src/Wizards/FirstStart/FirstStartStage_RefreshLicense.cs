@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Microsoft;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.Wo5.GUIBase.Wizard;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData;

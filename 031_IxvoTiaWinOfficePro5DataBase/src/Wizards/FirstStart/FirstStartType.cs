@@ -1,4 +1,3 @@
-using OfficeFreund.GUIBase.Wizard;
 using System.ComponentModel;
 
 using IxvoTia.OfficeKit.Helpers;

@@ -1,9 +1,6 @@
 using System;
 
-using OfficeFreund.GUIBase.Wizard;
-using IxvoTia.WinOfficePro5.Facades;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.UwsLicense;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 

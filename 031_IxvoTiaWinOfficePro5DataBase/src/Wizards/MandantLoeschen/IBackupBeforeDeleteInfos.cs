@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using IxvoTia.WinOfficePro5.Facades;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 
 

@@ -6,22 +6,9 @@ using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.Wo5.CommonNamespace.Remoting;
-using IxvoTia.Wo5.DataBase.Enums.Languages;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.MessageBus;
-using IxvoTia.Wo5.GUIBase.Registering;
-using IxvoTia.Wo5.GUIBase.Remoting;
-using IxvoTia.Wo5.GUIBase.UpdateWindow;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Remoting.AdministrationStuff;
-using IxvoTia.WinOfficePro5.CommonNamespace.AdministrationNamespace.Remoting;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.WinOfficePro5.DataBase.Utility;
-using IxvoTia.WinOfficePro5.Remoting.AdministrationStuff;
-using No.OfficeFreund.WinOfficePro5.Constants;
-using No.OfficeFreund.WinOfficePro5.Gopher;
-using OFCore.Remoting;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen
 {
@@ -176,7 +163,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen
 							, string.Format("Unbekannter Status bei Mandant {1}:{0}{2}"
 								, Environment.NewLine
 								, session.MandantInfo.Name, session.MandantInfo)
-							, LogLevelErrors.Warningmessages);
+							, System.Diagnostics.Tracing.EventLevel.Warning);
 
 						this.rbDeleteAll.Enabled = false;
 						this.rbDeregister.Enabled = false;

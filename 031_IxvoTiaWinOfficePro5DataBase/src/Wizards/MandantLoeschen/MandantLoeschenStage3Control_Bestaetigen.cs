@@ -2,9 +2,7 @@
 
 using IxvoTia.Wo5.GUIBase.Wizard;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.WinOfficePro5.DataBase.Backup;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.OfficeKit.Framework.Helpers;
 using IxvoTia.OfficeKit.Helpers;
 
 using System.IO;
@@ -116,9 +114,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen
             this.okRichTextBox1.ReadOnly = true;
             this.okRichTextBox1.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
             this.okRichTextBox1.Size = new System.Drawing.Size(580, 300);
-            this.okRichTextBox1.StateCommon.Border.DrawBorders = ((OfficeKit.Krypton.Toolkit.PaletteDrawBorders)((((OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom)
-            | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left)
-            | OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right)));
+            this.okRichTextBox1.StateCommon.Border.DrawBorders = ((IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders)((((IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Top | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Bottom)
+            | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Left)
+            | IxvoTia.OfficeKit.Krypton.Toolkit.PaletteDrawBorders.Right)));
             this.okRichTextBox1.StateCommon.Content.Color1 = System.Drawing.Color.Black;
             this.okRichTextBox1.StateCommon.Content.Font = new System.Drawing.Font("Segoe UI", 9F);
             this.okRichTextBox1.TabIndex = 0;

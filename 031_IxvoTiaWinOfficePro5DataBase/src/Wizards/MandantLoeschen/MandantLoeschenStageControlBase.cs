@@ -1,9 +1,7 @@
 #region Using Directives
 
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.WinOfficePro5.DataBase.Backup;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.WinOfficePro5.DataBase.Tools;
 using IxvoTia.Wo5.GUIBase.Wizard;
 
 #endregion

@@ -2,7 +2,6 @@
 
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.WinOfficePro5.DataBase.Backup;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 
 using System;

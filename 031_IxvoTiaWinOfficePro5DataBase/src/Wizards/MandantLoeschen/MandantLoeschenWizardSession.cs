@@ -1,9 +1,7 @@
 #region Using Directives
 
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-using IxvoTia.WinOfficePro5.DataBase.Backup;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.WinOfficePro5.DataBase.Tools;
 
 using System;
 

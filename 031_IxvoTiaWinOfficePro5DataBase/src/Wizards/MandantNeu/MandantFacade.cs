@@ -22,7 +22,6 @@ using IxvoTia.OfficeKit.Security;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.WinOfficePro5.Constants;
 
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 
@@ -197,7 +196,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu {
 								Environment.NewLine + ex1.Message);
 							fromEx.Data.Add("Undo-Error-Full", ErrorHandler.GetDebugInfo(ex1));
 						}
-						ErrorHandler.WriteMessageFileToLog("MandantNeu.err", logMessage, Error.LogType.All);
+						ErrorHandler.WriteMessageFileToLog("MandantNeu.err", logMessage, ErrorHandler.LogLevel.Error);
 						// Rethrown so the outer handler shows a message box and turns the failure
 						// into ErrorUnknown, after the log file has been written.
 						throw;
@@ -362,6 +361,21 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu {
 		/// an existing database. Unknown types are refused without any wait, and the 3600 default
 		/// is never used.
 		/// </summary>
+		/// <summary>
+		/// Hält die Wartezeit ein, während die Rückmeldung angezeigt wird; die Oberfläche bleibt
+		/// dabei bedienbar. Ohne Rückmeldung wird nichts erlaubt.
+		/// </summary>
+		private static bool ShowWait(PrincipalAccess.LicenseManagement.ILizenceFeedback wait, int Seconds2Wait) {
+			if (wait == null)
+				return false;
+			var until = DateTime.Now.AddSeconds(Seconds2Wait);
+			while (DateTime.Now < until) {
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(100);
+			}
+			return true;
+		}
+
 		private static bool GetSpecialAllowance(SpecialAllowanceType specialAllowanceType, MainLicense mainLicense) {
 			var Seconds2Wait = 3600;
 			string msg;

@@ -1,6 +1,5 @@
 using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.DataBase.Wizards.MandantNeu;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.DataBase.Maintenance;

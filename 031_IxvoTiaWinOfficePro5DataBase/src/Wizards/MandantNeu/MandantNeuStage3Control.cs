@@ -222,7 +222,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 					yield break;
 			}
 			// Reversed so the last listed folder, when present, becomes the start directory.
-			foreach (var a in toAdd.Reverse())
+			foreach (var a in Enumerable.Reverse(toAdd))
 				if (System.IO.Directory.Exists(a))
 					yield return new System.Tuple<FileDialogCustomPlace, string>(new FileDialogCustomPlace(a), Append);
 		}

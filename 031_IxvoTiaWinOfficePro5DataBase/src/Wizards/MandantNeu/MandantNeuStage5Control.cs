@@ -71,7 +71,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 			IDH.AddParagraph(doc, EnumProperties<UebernameTyp>.GetDisplay(Session.UebernameTyp), System.Drawing.FontStyle.Regular, _Color.Transparent, EmptyRendering.Zero);
 
 			// Source and source company are listed only when data is actually being transferred.
-			if (Session.UebernameTyp != UebernameTyp.Leer)
+			if (Session.UebernameTyp != UebernameTyp.None)
 			{
 				IDH.AddSingleText(doc, "Quelle:");
 				IDH.Tab(doc, 2);

@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Framework.Shared.Application;
 using IxvoTia.OfficeKit.Framework.Shared.GUIBase;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Resources;
-using IxvoTia.OfficeKit.Updates;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;

@@ -12,49 +12,20 @@ using Microsoft.Web.WebView2.Core;
 
 using IxvoTia.OfficeKit.Framework.Shared;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-using IxvoTia.OfficeKit.WindowOrganizer.Windows;
-using IxvoTia.OfficeKit.GUIBaseReferenceProvider;
-using IxvoTia.OfficeKit.GUIBaseLayout;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Data.Field.ControlAdapters;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
-using IxvoTia.OfficeKit.DataBase.DataAdaption;
-using IxvoTia.OfficeKit.Logging;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Logon.Dialogs;
-using IxvoTia.OfficeKit.Data.Search;
-using IxvoTia.OfficeKit.Data.Search.Format;
 
-using IxvoTia.OfficeKit.Mail;
-using IxvoTia.OfficeKit.ComponentModel;
 
 using IxvoTia.Wo5.GUIBase.Wizard; 
 
-using IxvoTia.WinOfficePro5.Connector.Data;
-using IxvoTia.WinOfficePro5.DataBase.DSArchive;
-using IxvoTia.WinOfficePro5.DataBase.DataAccess;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
-using IxvoTia.WinOfficePro5.DataBase.CustomControls;
-using IxvoTia.WinOfficePro5.DataBase.AccessLog;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.BackupArchiv;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.MoreInfo;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.Customers;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.TransitionWizard;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.ImportWo5ExportArchive;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.ImportWindowsOffice50;
-using IxvoTia.WinOfficePro5.DataBase.OfficeFreundInstalation;
-using IxvoTia.WinOfficePro5.DataBase.SqlSetup;
-using IxvoTia.WinOfficePro5.DataBase.SqlResourceHelper;
 
 using IxvoTia.WinOfficePro5.DataBase.BackupArchives;
-using IxvoTia.WinOfficePro5.DataBase.Security;
 using System.Text.RegularExpressions;
-using IxvoTia.WinOfficePro5.DataBase.WindowsServices;
-using IxvoTia.WinOfficePro5.DataBase.Verifications;
-using IxvoTia.WinOfficePro5.DataBase.WO5Export;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 {

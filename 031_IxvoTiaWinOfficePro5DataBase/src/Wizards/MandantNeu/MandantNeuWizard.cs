@@ -1,6 +1,5 @@
 using System;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
-using IxvoTia.OfficeKit.Framework.Shared.Application;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Logon;
@@ -8,7 +7,6 @@ using IxvoTia.WinOfficePro5.DataBase.Facades;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart;
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.Wo5.Controls;
 using IxvoTia.Wo5.Constants;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu

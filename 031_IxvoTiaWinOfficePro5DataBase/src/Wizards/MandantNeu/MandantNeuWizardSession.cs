@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.DataBase.Defaults;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.WinOfficePro5.DataBase.DbModel;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.Wo5.Constants;
 

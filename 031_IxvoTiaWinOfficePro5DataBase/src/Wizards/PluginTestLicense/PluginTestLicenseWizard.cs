@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
-using IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicense;
 using IxvoTia.Wo5.GUITools;
 using System;
 using System.Windows.Forms;

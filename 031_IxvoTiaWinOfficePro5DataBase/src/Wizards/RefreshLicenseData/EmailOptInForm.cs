@@ -1,4 +1,3 @@
-using IxvoTia.Wo5.Base.Interfaces;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;

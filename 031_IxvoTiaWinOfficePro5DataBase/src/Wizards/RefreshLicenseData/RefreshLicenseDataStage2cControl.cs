@@ -361,7 +361,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
 
         private void tbEmail_TextChanged(object sender, EventArgs e)
         {
-            var Valid = tbEmail.Text.IsEmailValid();
+            var Valid = IxvoTia.Wo5.GUITools.GUIHelpers.IsEmailValid(tbEmail.Text);
             SetValidationAndColor(tbEmail, ValidationType.EmailCorrect, Valid);
         }
 

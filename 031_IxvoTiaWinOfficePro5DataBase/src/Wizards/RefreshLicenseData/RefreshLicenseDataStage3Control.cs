@@ -1,5 +1,4 @@
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-using IxvoTia.OfficeKit.Framework.Shared.Wizard.GUI;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
@@ -10,7 +9,6 @@ using System.Windows.Forms;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Templates.Helpers;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
 {

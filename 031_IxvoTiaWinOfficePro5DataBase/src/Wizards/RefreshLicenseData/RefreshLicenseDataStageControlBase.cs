@@ -1,5 +1,4 @@
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
-using IxvoTia.OfficeKit.Framework.Shared.Wizard.GUI;
 using IxvoTia.Wo5.GUIBase.Wizard;
 using System.Windows.Forms;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Templates.Helpers;
 using IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu;
 using System;
 using System.Text.RegularExpressions;

@@ -1,13 +1,10 @@
 using System;
-using IxvoTia.OfficeKit.Framework.Preheating;
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.Wo5.DBTyping.Sql;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUIBase.Wizard;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.TimeLine;
 
 namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
 {

@@ -1,12 +1,8 @@
-using IxvoTia.OfficeKit.Framework.Preheating;
-using IxvoTia.OfficeKit.Localization;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.Wo5.DBTyping.Sql;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUIBase.Wizard;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.TimeLine;
 
 
 using IxvoTia.OfficeKit.Framework.Shared.Wizard;

@@ -157,7 +157,7 @@ public static class ApplicationErrorHandling
 
             // Write rights to the logging folder are granted only for the scope of this file
             // write.
-            using (FileAccessRightsSession<LoggingAccessInfo>.New<ImpersonatedIO.OFAdmin>(fileName, includeDirectory: true, recursive: false, undo: null))
+            using (FileAccessRightsSession<LoggingAccessInfo>.New<Remoting.Helpers.ImpersonatedIO.OFAdmin>(fileName, true))
             {
                 ApplicationErrorHandling.ScreenShot(screens[i], fileName);
             }
@@ -387,7 +387,7 @@ public static class ApplicationErrorHandling
                     // exception; both are kept for 30 days.
                     WriteMessageFileToLog(nameBase + ".info", ErrorHandler.GetDebugInfo(configEx) + Environment.NewLine + Environment.NewLine + "Backup of user.config: " + backup, 30);
 
-                    using (FileAccessRightsSession<AccessInfo<LoggingRights>>.New<ImpersonatedIO.OFAdmin>(backup, includeDirectory: true, recursive: false, undo: null))
+                    using (FileAccessRightsSession<AccessInfo<LoggingRights>>.New<Remoting.Helpers.ImpersonatedIO.OFAdmin>(backup, true))
                     {
                         // Move, not copy: the broken file must be gone from its original place or
                         // the configuration system would read it again.

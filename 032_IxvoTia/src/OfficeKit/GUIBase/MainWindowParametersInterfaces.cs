@@ -51,7 +51,7 @@ namespace IxvoTia.OfficeKit.GUIBase
     /// <summary>
     /// IWin32Window lets an implementation be passed as the owner of dialogs and message boxes.
     /// </summary>
-    public interface IWindowParameters : IWindowParametersCallback, IWindowNotify,IPluginEqualityHandling,IWin32Window, ISuppressUnFocusRendering
+    public interface IWindowParameters : IWindowParametersCallback, IWindowNotify,IPluginEqualityHandling,IWin32Window, ISuppressUnFocusRendering, IDisposable
     {
 
         bool Visible { get; set; }

@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using IxvoTia.OfficeKit.Base;
-using OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Windows.Forms;
 using System.Threading;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -11,9 +10,10 @@ using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.OfficeKit.Helpers
 {
-    public partial class OperationFeedbackForm : KitWindow, IOperationFeedback
+    public partial class OperationFeedbackForm : KitWindow, IOperationFeedback, IxvoTia.OfficeKit.LifetimeServices.IKitLifetimeClient
     {
         public event AbortRequestHandler AbortRequest;
+        private delegate void KitMessageHandler(int ID, KitMessage Message);
         private Thread thread;
         private bool ShowNow = true;
         private string OwnContext;
@@ -693,5 +693,26 @@ namespace IxvoTia.OfficeKit.Helpers
             }
             return tLogging + LogingTextBox.Text;
         }
+
+        #region IKitLifetimeHandling
+
+        public void LiveWith(object LifetimeGuard)
+        {
+            IxvoTia.OfficeKit.LifetimeServices.KITLifetimeService.LiveWith(this, LifetimeGuard);
+        }
+
+        public void LiveWithout(object LifetimeGuard)
+        {
+            IxvoTia.OfficeKit.LifetimeServices.KITLifetimeService.LiveWithout(this, LifetimeGuard);
+        }
+
+        private readonly System.Collections.Generic.List<IxvoTia.OfficeKit.LifetimeServices.IKitSponsor> _LifetimeGuards = new System.Collections.Generic.List<IxvoTia.OfficeKit.LifetimeServices.IKitSponsor>();
+
+        public System.Collections.Generic.List<IxvoTia.OfficeKit.LifetimeServices.IKitSponsor> LifetimeGuards
+        {
+            get { return _LifetimeGuards; }
+        }
+
+        #endregion
     }
 }

@@ -20,6 +20,15 @@ namespace IxvoTia.OfficeKit.Plugin.Communication
         /// <summary>Der Empfänger, für den der Kanal angelegt wurde.</summary>
         public object Owner { get; private set; }
 
+        /// <summary>
+        /// Setzt den Handler nachträglich, für Ableitungen, deren Handler erst im eigenen
+        /// Konstruktor bereitsteht.
+        /// </summary>
+        protected void SetHandler(CallbackMessageHandler<Type> Handler)
+        {
+            this.Handler = Handler;
+        }
+
         /// <summary>Der Kanal, wie er an andere AppDomains übergeben wird.</summary>
         public ICallbackMessages<Type> Marshalled => this;
 

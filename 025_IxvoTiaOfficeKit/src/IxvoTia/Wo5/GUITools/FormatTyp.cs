@@ -12,5 +12,9 @@ namespace IxvoTia.Wo5.GUITools
         Float = 3,
         Weight_Kg = 4,
         StripToFloat = 5,
+        /// <summary>
+        /// Ganze Zahlen
+        /// </summary>
+        Naturalnumber = 6,
     }
 }

@@ -97,6 +97,33 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         /// <summary>Trägt das Konto in die Startdaten eines Prozesses ein.</summary>
         internal abstract void SetLogonInfo(ProcessStartInfo psi);
 
+        private SecurityIdentifier groupSID;
+        private bool groupSIDResolved;
+
+        /// <summary>
+        /// Die SID der Gruppe des Kontos, einmal aufgelöst und dann gemerkt; null, wo es die
+        /// Gruppe nicht gibt oder nicht impersoniert wird.
+        /// </summary>
+        internal SecurityIdentifier GetGroupSID()
+        {
+            if (!groupSIDResolved)
+            {
+                if (!MustNotImpersonate)
+                {
+                    try
+                    {
+                        groupSID = (SecurityIdentifier)new NTAccount(GroupName).Translate(typeof(SecurityIdentifier));
+                    }
+                    catch (IdentityNotMappedException)
+                    {
+                        groupSID = null;
+                    }
+                }
+                groupSIDResolved = true;
+            }
+            return groupSID;
+        }
+
         private bool RunsDirect => NoImpersonation || MustNotImpersonate || !validationComplete || !NeedsImpersonation;
 
         public void Impersonate(Action action)
@@ -148,6 +175,9 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         /// Die gemeinsame Instanz des Impersonators.
         /// </summary>
         public static Impersonator i => instance;
+
+        /// <summary>Die SID der Gruppe des Kontos (gemerkt); null, wo es sie nicht gibt.</summary>
+        public static SecurityIdentifier GetGroupSID() => instance.GetGroupSID();
     }
 
     /// <summary>
@@ -171,13 +201,18 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
                 Credentials[AccountName] = Password;
         }
 
+        /// <summary>
+        /// Nicht nötig, wenn das Programm schon unter dem Konto oder einem Mitglied seiner Gruppe läuft.
+        /// </summary>
         public override bool NeedsImpersonation
         {
             get
             {
-                if (Security.FrameworkSecurityHelper.IsWindowsAdministrator())
-                    return false;
                 var current = WindowsIdentity.GetCurrent();
+                string CurrentName = current.Name ?? string.Empty;
+                if (CurrentName.Equals(Name, StringComparison.OrdinalIgnoreCase)
+                    || CurrentName.EndsWith("\\" + Name, StringComparison.OrdinalIgnoreCase))
+                    return false;
                 try
                 {
                     return !new WindowsPrincipal(current).IsInRole(GroupName);
@@ -188,6 +223,9 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
                 }
             }
         }
+
+        /// <summary>Der Kontoname; null, wo es die Programmkonten nicht gibt.</summary>
+        public string GetUserName() => MustNotImpersonate ? null : Name;
 
         internal override string GroupName => Name + "s";
 
@@ -250,7 +288,17 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
 
         public static SecurityIdentifier GetSID() => GetAccountSID(AccountName);
 
-        public static SecurityIdentifier GetGroupSID() => GetAccountSID(IIO<OFAdmin>.i.GroupName);
+        public static SecurityIdentifier GetGroupSID() => IIO<OFAdmin>.GetGroupSID();
+    }
+
+    /// <summary>
+    /// Ein Windows-Administrator arbeitet unter dem eigenen Konto, jeder andere unter OFAdmin.
+    /// </summary>
+    public sealed class AdminOrOFAdmin : OFAdminBase
+    {
+        internal override string Name => OFAdmin.AccountName;
+
+        public override bool NeedsImpersonation => !Security.FrameworkSecurityHelper.IsWindowsAdministrator() && base.NeedsImpersonation;
     }
 
     /// <summary>

@@ -251,9 +251,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        void IWindowParameters.set_Bounds(System.Drawing.Rectangle value)
+        System.Drawing.Rectangle IWindowParameters.Bounds
         {
-            this.Bounds = value;
+            get { return this.Bounds; }
+            set { this.Bounds = value; }
         }
 
 

@@ -12,7 +12,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 	/// <summary>
 	/// Base for modal plugin windows; showing is left entirely to ModalDialogUIHandling.
 	/// </summary>
-	public class KitModalWindow : KitWindow, IModalUIPlugin
+	public class KitModalWindow : KitWindow, IModalUIPlugin, IModalDialogUIHandling
 	{
 		/// <summary> 
 		/// Erforderliche Designervariable.

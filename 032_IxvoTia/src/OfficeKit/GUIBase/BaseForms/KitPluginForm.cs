@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
 
@@ -18,6 +18,7 @@ using System.Reflection;
 using System.Runtime.Remoting.Contexts;
 using System.Windows.Forms;
 using LizenceState = IxvoTia.OfficeKit.Logon.PrincipalAccess.LicenseManagement.LizenceState;
+using License = IxvoTia.OfficeKit.Logon.License;
 
 
 

@@ -1079,9 +1079,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             this.SendToBack();
         }
 
-        void IWindowParameters.set_Bounds(Rectangle value)
+        Rectangle IWindowParameters.Bounds
         {
-            this.Bounds = value;
+            get { return this.Bounds; }
+            set { this.Bounds = value; }
         }
         #endregion
 

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Base.Constant;
-using IxvoTia.OfficeKit.GUIBase.WinControls;
-using IxvoTia.OfficeKit.Base;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
     /// <summary>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Resources;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Plugin;

@@ -4,15 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.Wo5.Base;
-using IxvoTia.Wo5.Base.Constant;
-using IxvoTia.Wo5.Base.Data;
-using IxvoTia.Wo5.Business;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.WinControls;
-using IxvoTia.OfficeKit.GUITools.WinFormsUtilities;
-using IxvoTia.OfficeKit.GUIBase.WinControls;
-using IxvoTia.OfficeKit.Base;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
     public partial class Wo5MainWindow : Wo5BasisWindow {
@@ -146,18 +138,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             NewWithSettings = 1,
             NewAsCopy,
             Edit
-        }
-
-        protected enum GridAppearance {
-            /// <summary>
-            /// DGV with ReadOnly is for Masterlist 
-            /// </summary>
-            MasterReadOnly,
-            MasterReadOnly_NoAutomaticLayout,
-            MasterEditable,
-            MasterEditable_NoAutomticLayout,
-            DetailReadOnly,
-            SettingsEditable
         }
 
         /* *************************************************************************

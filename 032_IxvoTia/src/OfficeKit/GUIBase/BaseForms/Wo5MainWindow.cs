@@ -7,15 +7,13 @@ using IxvoTia.OfficeKit.Logon;
 
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using OfficeKit.Utilities.ExceptionManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.Wo5.DateTimeUtilities;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {

@@ -9,15 +9,8 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Tools;
-using IxvoTia.OfficeKit.Tools.Base.CustomValues;
-using IxvoTia.OfficeKit.Tools.Forms;
-using IxvoTia.Wo5.DBTypes;
-using IxvoTia.Wo5.GUIBase.Data;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Dialogs;
-using IxvoTia.Wo5.SqlBuilding;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
@@ -473,12 +466,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>
-        /// Overrides can choose per page how the filter manager shows tables; the base shows any
-        /// table.
+        /// Overrides can choose per page how the filter manager shows tables; the base applies
+        /// every filter kind.
         /// </summary>
         protected virtual FilteredDataSetManager.FilterDisplayMode GetPageDisplayMode(string PageKey)
         {
-            return FilteredDataSetManager.FilterDisplayMode.AnyTable;
+            return FilteredDataSetManager.FilterDisplayMode.SearchBar | FilteredDataSetManager.FilterDisplayMode.FilterService
+                | FilteredDataSetManager.FilterDisplayMode.ChangesSinceLastFilter | FilteredDataSetManager.FilterDisplayMode.TabFiltering;
         }
 
         protected virtual void ShowPage(KryptonPage PageToShow)
@@ -687,7 +681,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 if (info.Grid is OKGridBase)
                 {
-                    ((OKGridBase)info.Grid).ResumePaint(doNotRestoreScrollPositions: false);
+                    ((OKGridBase)info.Grid).ResumePaint();
                 }
             }
         }

@@ -18,9 +18,9 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.ConfigAccess;
+using static IxvoTia.OfficeKit.Memento.ConfigAccess;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
@@ -904,7 +904,7 @@ und öffnen Sie es erneut.",
             // each plugin gets its own filter config.
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.LDBIN, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName);
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName);
         }
 
         protected virtual bool FinishInitDefault(string DataSetKey, bool IsDataSetOnDemand)

@@ -5,7 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using System.Threading;
 using IxvoTia.OfficeKit.Data;
 using System.Reflection;
@@ -19,7 +19,7 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Remoting.Data;
 
@@ -140,7 +140,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                                 case DataSetLoaderMode.RefreshService:
                                 case DataSetLoaderMode.RefreshService_BigSet:
                                     var refreshCallback = GetRefreshCallback(e.Key);
-                                    LoaderHelper = KitService.GetService<IRefreshService>(ObjectBag.DataBaseManager, Infos.DataSetURL,
+                                    LoaderHelper = KitService.GetService<IRefreshService>((DbManager)ObjectBag.DataBaseManager, Infos.DataSetURL,
                                         new WrappedSqlConditionObject(Infos.WhereCondition), refreshCallback.Marshalled);
                                     if (Infos.ExtraRefreshWhereCondition != null)
                                     {
@@ -148,13 +148,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                                     }
                                     break;
                                 case DataSetLoaderMode.PageSession:
-                                    LoaderHelper = ObjectBag.DataBaseManager.CreatePagedSession(Infos.DataSetURL, Infos.Sorting);
+                                    LoaderHelper = DbManager.CreatePagedSession((DbManager)ObjectBag.DataBaseManager, Infos.DataSetURL, Infos.Sorting);
                                     break;
                                 case DataSetLoaderMode.TopSession:
-                                    LoaderHelper = ObjectBag.DataBaseManager.CreateTopSession(Infos.DataSetURL, Infos.Sorting);
+                                    LoaderHelper = DbManager.CreateTopSession((DbManager)ObjectBag.DataBaseManager, Infos.DataSetURL, Infos.Sorting);
                                     break;
                                 case DataSetLoaderMode.Session:
-                                    LoaderHelper = ObjectBag.DataBaseManager.CreateSession(Infos.DataSetURL, Infos.Sorting);
+                                    LoaderHelper = DbManager.CreateSession((DbManager)ObjectBag.DataBaseManager, Infos.DataSetURL, Infos.Sorting);
                                     break;
                                 case DataSetLoaderMode.DirectQueryAccess:
                                     throw new InvalidProgramException("DirectQueryAccess-LoaderHelper must be registered manually in GetDataSetLoaderInfos");
@@ -187,17 +187,15 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         case DataSetLoaderMode.RefreshService:
                             return ((IRefreshService)LoaderHelper).GetDataSet(null, null, Infos.Sorting, sqlCallback);
                         case DataSetLoaderMode.RefreshService_BigSet:
-                            // The big-set refresh variant runs through the database manager with
-                            // the refresh service and e.InitFinishedSync instead of calling the
-                            // service's own GetDataSet.
-                            return ObjectBag.DataBaseManager.GetDataSet(Infos.DataSetURL, ((IRefreshService)LoaderHelper),
-                                sqlCallback, Feedback, e.InitFinishedSync);
+                            // The big set is loaded through the refresh service like the normal
+                            // refresh variant.
+                            return ((IRefreshService)LoaderHelper).GetDataSet(null, null, Infos.Sorting, sqlCallback);
                         case DataSetLoaderMode.PageSession:
-                            return ((IPagedSession)LoaderHelper).GetDataSet(Infos.WhereCondition, Infos.Count, Infos.Page, sqlCallback);
+                            return ((IPagedSession)LoaderHelper).GetDataSet(Infos.WhereCondition, Infos.Count, Infos.Page);
                         case DataSetLoaderMode.TopSession:
-                            return ((ITopSession)LoaderHelper).GetDataSet(Infos.WhereCondition, Infos.Count, sqlCallback);
+                            return ((ITopSession)LoaderHelper).GetDataSet(Infos.WhereCondition, Infos.Count);
                         case DataSetLoaderMode.Session:
-                            return ((ISession)LoaderHelper).GetDataSet(Infos.WhereCondition, sqlCallback);
+                            return ((ISession)LoaderHelper).GetDataSet(Infos.WhereCondition);
                         case DataSetLoaderMode.DirectQueryAccess:
                             return ((DirectQueryHandler)LoaderHelper)(Infos.WhereCondition, Infos.Sorting);
                         default:
@@ -299,11 +297,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     // one are cleaned so neither is left bound to disposed controls.
                     if (IsDisposed || Disposing)
                     {
-                        ds.CleanDS();
+                        DataSetHelpers.CleanDS(ds);
                         ds = null;
                         if (e.Data != null)
                         {
-                            e.Data.CleanDS();
+                            DataSetHelpers.CleanDS(e.Data);
                         }
 
                         e.Data = null;
@@ -327,7 +325,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
                     if (IsDisposed || Disposing)
                     {
-                        ds.CleanDS();
+                        DataSetHelpers.CleanDS(ds);
                         ds = null;
                         return;
                     }
@@ -358,7 +356,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 // cleanup touches it only when the window is closing.
                 if (IsDisposed || Disposing)
                 {
-                    ds.CleanDS();
+                    DataSetHelpers.CleanDS(ds);
                     ds = null;
                     return;
                 }

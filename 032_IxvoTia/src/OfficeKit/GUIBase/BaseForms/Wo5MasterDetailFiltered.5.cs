@@ -31,7 +31,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
                 // One session per DataSetURL is opened lazily and then reused for later calls;
                 // they are only released in Dispose.
                 if (!DbSession4DataSetURL.TryGetValue(DataSetURL, out var session)) {
-                    session = IxvoTia.OfficeKit.Plugin.DbManager.CreateSession(ObjectBag.DataBaseManager, DataSetURL, IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT.Empty);
+                    session = IxvoTia.OfficeKit.Plugin.DbManager.CreateSession((IxvoTia.OfficeKit.Plugin.DbManager)ObjectBag.DataBaseManager, DataSetURL, IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT.Empty);
                     DbSession4DataSetURL[DataSetURL] = session;
                 }
 
@@ -71,7 +71,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
                 if (UseArraySorting) {
                     //Set sorting with OrderByWrapper within ArraySortingHelper
                     SortingHelper ArraySortingHelper = new SortingHelper(order);
-                    IxvoTia.Wo5.GUITools.OKBindingSource bs = new IxvoTia.Wo5.GUITools.OKBindingSource(DS.Tables[0]);
+                    IxvoTia.Wo5.GUITools.OKBindingSource bs = new IxvoTia.Wo5.GUITools.OKBindingSource(DS.Tables[0], null);
                     ArraySortingHelper.BindingSourceToSort = bs;
                     ArraySortingHelper.CalculateSorting();
                 }

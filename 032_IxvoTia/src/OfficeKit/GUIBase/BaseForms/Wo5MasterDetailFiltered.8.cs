@@ -6,35 +6,18 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.DataBase.CommandBase;
-using IxvoTia.OfficeKit.DataBase.ConnectionBase;
-using IxvoTia.OfficeKit.DataBase.DatabaseObjects;
-using IxvoTia.OfficeKit.Global;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.DataBase.DataBaseTools;
-using IxvoTia.OfficeKit.GUIBase._Window.ISvcListener;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Global.Helpers;
-using IxvoTia.OfficeKit.GUI.Common;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Global.SystemExtensions;
-using IxvoTia.OfficeKit.GUIBase._Window;
-using IxvoTia.OfficeKit.GUIBase.Applications;
-using IxvoTia.OfficeKit.GUIBase.NumpadCore;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
-using IxvoTia.Wo5.GUITools.Extensions;
+using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
 using IxvoTia.Wo5.GUITools.Helpers;
-using IxvoTia.OfficeKit.GUIBase._Window.Ctrl.IFullChunkSelectable;
 using IxvoTia.Wo5;
-using IxvoTia.OfficeKit.Plugin.EventArguments;
 
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.Datasets;
-using IxvoTia.OfficeKit.GUIBase._Window.Ctrl;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
@@ -263,7 +246,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
                 // The index on the primary key property backs the Source.Find lookups, which may
                 // run on pool threads in PrepareRestoreSelection.
-                Source.AddIndex(PrimaryKeyPropertyDescriptor);
+                ((System.ComponentModel.IBindingList)Source).AddIndex(PrimaryKeyPropertyDescriptor);
             }
 
             protected override object PrepareRestoreSelection(DataGridView Grid)

@@ -11,10 +11,10 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Remoting.Data;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
+using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUIBase;
 using SimmoTech.Utils.Data;
@@ -399,7 +399,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
 					// Detail data is reloaded only when the master ID differs from the one last
 					// loaded or when a refresh is forced.
-					if ((lastID != ID) || (refreshData == RefreshData.Yes))
+					if ((lastID != ID) || (refreshData == RefreshData.Always))
 					{
 						// SetLastParentKeyID replaces the DetailPage entry with a new object, so
 						// any other field on the old entry is dropped.

@@ -5,14 +5,10 @@ using System.Linq;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.Wo5.GUITools.ExtendedControls;
 using System.Windows.Forms;
 using System.ComponentModel;
 using IxvoTia.Wo5.Constants;
 using KryptonControls = System.Windows.Forms;
-using IxvoTia.Wo5.GUITools.OkHelpers;
-using IxvoTia.Wo5.Configs.Entities;
-using IxvoTia.OfficeKit.Base.Basics;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {

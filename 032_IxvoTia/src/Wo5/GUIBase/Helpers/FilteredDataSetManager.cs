@@ -3,7 +3,7 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Memento.ConfigAccess;
+using static IxvoTia.OfficeKit.Memento.ConfigAccess;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.Wo5.GUITools;
@@ -1153,7 +1153,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                             {
                                 if (dtfi.SearchBar != null)
                                 {
-                                    dtfi.SearchBar.Init(OKSearchBar.Mode.DataDependent, dtfi.DataTable, "_SearchBar");
+                                    dtfi.SearchBar.Init(OKSearchBar.Mode.DataColumnExpression, dtfi.DataTable, "_SearchBar");
                                 }
                             }
                             catch (Exception ex)

@@ -1,5 +1,5 @@
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 
 namespace IxvoTia.Wo5.GUIBase.WindowHistory_Interfaces

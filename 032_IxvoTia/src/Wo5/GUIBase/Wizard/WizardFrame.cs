@@ -436,6 +436,14 @@ namespace IxvoTia.Wo5.GUIBase.Wizard
         }
 
         /// <summary>
+        /// Bricht den Assistenten ab, als wäre Abbrechen geklickt worden.
+        /// </summary>
+        public void RequestAbort()
+        {
+            btnAbort_Click(btnAbort, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Notices are held until the next page switch delivers them.
         /// </summary>
         public bool AppendPendingNotifyControl(string messageShort, string messageLong, string messageContext)

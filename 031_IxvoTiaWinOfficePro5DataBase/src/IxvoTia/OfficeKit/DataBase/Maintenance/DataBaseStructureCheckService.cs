@@ -17,7 +17,6 @@ using System.IO;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using IxvoTia.WinOfficePro5.DataBase;
-using IxvoTia.WinOfficePro5.DataBase.XmlXSDcs.DataBase;
 
 namespace IxvoTia.OfficeKit.DataBase.Maintenance
 {

@@ -14,7 +14,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 		/// cleanup with foreign keys, data inserts, and finally the version row. Table and column
 		/// checks must come before anything that indexes, joins or keys those columns.
 		/// </summary>
-		internal static bool CheckStructure(IDbAccessHelpers Db, WinOfficePro5.DataBase.IDataBaseUtil DbUtil, List<KeyValuePair<GlobalSetting, object>> GlobalSettingsCollection, params object[] args)
+		internal static bool CheckStructure(IDbAccessHelpers Db, WinOfficePro5.DataBase.IDataBaseUtil DbUtil, List<KeyValuePair<GlobalSetting, object>> GlobalSettingsCollection = null, params object[] args)
 		{
 
 			bool result = true;

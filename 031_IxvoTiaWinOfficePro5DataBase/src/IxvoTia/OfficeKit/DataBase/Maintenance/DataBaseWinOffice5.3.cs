@@ -3,13 +3,9 @@ using System.Text;
 using System.Data;
 using System.Collections.Generic;
 using IxvoTia.WinOfficePro5.DataBase;
-using IxvoTia.WinOfficePro5.Tools;
-using IxvoTia.WinOfficePro5.GuiDataHelpers;
-using IxvoTia.OfficeKit.Configuration;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using System.Resources;
-using IxvoTia.WinOfficePro5.GuiTools;
 
 namespace IxvoTia.OfficeKit.DataBase.Maintenance
 {

@@ -2,13 +2,8 @@ using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.DataSetAndXML;
-using IxvoTia.OfficeKit.OfficeKitAdapt;
 using IxvoTia.OfficeKit.Remoting.Helpers;
-using IxvoTia.OfficeKit.Reporting;
-using IxvoTia.OfficeKit.Runtime;
 using IxvoTia.OfficeKit.Security;
-using IxvoTia.OfficeKit.Value;
 using IxvoTia.WinOfficePro5.DataBase;
 using System;
 using System.Data;
@@ -494,7 +489,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
           DbParameter par = Db.CreateParameter("KIT", "_CompanyId");
           Db.UpdateData(TVersion, "WHERE CompanyId = @_CompanyId",
             new string[] { cVersion, cZeitStempel, "Derivat" },
-            new object[] { 1.4, new DbAccessHelpers.SqlInjection("CURRENT_TIMESTAMP"), "OF" }, par);
+            new object[] { 1.4, new DbAccessHelpers.SqlInjection("CURRENT_TIMESTAMP"), "OF" }, new[] { par });
         }
         else
         {
@@ -518,7 +513,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
     {
       int AuthentifizierungID = 1;
 
-      byte[] offlineKey = CreateSHAHash(InstallationKey);
+      byte[] offlineKey = IxvoTia.OfficeKit.Security.CryptingHelpers.CreateSHAHash(InstallationKey);
 
       if (Db.TestExistance(TAuthentifizierung, new string[0], new object[0]))
       {
@@ -528,9 +523,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
       }
       else
       {
-        // The stored service value is InstallationKey XORed with its own SHA hash in xor64 mode.
-        // It is written only on first setup.
-        byte[] value = XOR(InstallationKey, offlineKey, xor_mode.xor64);
+        // The stored service value is InstallationKey XORed with its own SHA hash over the longer
+        // of the two lengths. It is written only on first setup.
+        byte[] value = XOR(InstallationKey, offlineKey, xor_mode.longerlength);
         Db.InsertData(TService, new string[] { cValue }, new object[] { value });
 
         //Wenn kein aktiver Benutzer angelegt ist.

@@ -46,8 +46,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException if the ini has no "database" section, unlike Ini_installer
-        /// which is null-checked below.
+        /// Null if the ini has no "database" section; unlike Ini_installer it is not null-checked
+        /// below, so reading a key then fails.
         /// </summary>
         static internal Dictionary<string, string> Ini_database => InstallInfo.Value["database"];
         static internal Dictionary<string, string> Ini_installer => InstallInfo.Value["installer"];
@@ -124,7 +124,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         /// Access2000 without password or exclusive mode gives "Provider=...;Data Source=path;Jet
         /// OLEDB:Engine Type=5;".
         /// </summary>
-        public static string GetConnectionString(string FilePath, string PassWord, DbVersions DbVersion, bool OpenExclusiv)
+        public static string GetConnectionString(string FilePath, string PassWord, DbVersions DbVersion = DbVersions.Access2000, bool OpenExclusiv = false)
         {
             var Provider = string.Empty;
             var PassWordString = string.Empty;

@@ -57,7 +57,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             public string DbName { get; set; }
             public string ServerName { get; set; }
             public ServerType SqlServerType { get; set; }
-            public List<string> DataBaseFileNames { get; set; } = new List<string>();
+            public ReadOnlyCollection<string> DataBaseFileNames { get; set; } = new ReadOnlyCollection<string>(new string[0]);
             public string DbFilesPath { get; set; }
             public string Share { get; set; }
 
@@ -79,7 +79,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 
             public override string ToString()
             {
-                return $"{DbName} auf {ServerName} ({string.Join("; ", DataBaseFileNames ?? new List<string>())})";
+                return $"{DbName} auf {ServerName} ({string.Join("; ", DataBaseFileNames ?? new ReadOnlyCollection<string>(new string[0]))})";
             }
         }
 
@@ -87,8 +87,38 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         /// Die Benutzerdatenbank auf einem Server.
         /// </summary>
         [Serializable]
-        public class BenutzerDbInfo : DbInfo
+        public class BenutzerDbInfo : DbInfo, IBenutzerDbInfoInternal
         {
+            [NonSerialized]
+            private System.Collections.Concurrent.ConcurrentDictionary<object, object> _SessionTable;
+            [NonSerialized]
+            private IBenutzerDbAccessSessionEngine _Engine;
+            [NonSerialized]
+            private Func<IBenutzerDbInfo, IBenutzerDbAccessSessionEngine> _EngineFactory;
+
+            public BenutzerDbInfo()
+            {
+                BenutzerDbInfoHandling.SetEngineFactory(this);
+            }
+
+            string IDbInfo.Server => ServerName;
+            ServerType IDbInfo.ServerType => SqlServerType;
+            string IDbInfo.DbName => DbName;
+            string IDbInfo.DatenDirectory => DbFilesPath;
+            string IDbInfo.SharedFolder => Share;
+            string[] IBenutzerDbInfo.DataBaseFileNames => DataBaseFileNames?.ToArray();
+
+            public IBenutzerDbAccessSession GetDbTodosAccessSession()
+            {
+                return BenutzerDbInfoHandling.GetDbAccessSession(this);
+            }
+
+            System.Collections.Concurrent.ConcurrentDictionary<object, object> IBenutzerDbInfoInternal.SessionTable
+                => _SessionTable ?? (_SessionTable = new System.Collections.Concurrent.ConcurrentDictionary<object, object>());
+            IBenutzerDbAccessSessionEngine IBenutzerDbInfoInternal.Engine { get => _Engine; set => _Engine = value; }
+            Func<IBenutzerDbInfo, IBenutzerDbAccessSessionEngine> IBenutzerDbInfoInternal.EngineFactory { get => _EngineFactory; set => _EngineFactory = value; }
+            void IBenutzerDbInfoInternal.RegisterSession(IBenutzerDbAccessSession Session) => BenutzerDbInfoHandling.RegisterSession(this, Session);
+            void IBenutzerDbInfoInternal.RemoveSession(IBenutzerDbAccessSession Session) => BenutzerDbInfoHandling.RemoveSession(this, Session);
         }
         #endregion
 
@@ -454,7 +484,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     var info = new T { DbName = name, ServerName = Server, SqlServerType = Type };
                     if (WithFiles)
                     {
-                        info.DataBaseFileNames = ReadDbFiles(con, name);
+                        info.DataBaseFileNames = ReadDbFiles(con, name).AsReadOnly();
                         info.DbFilesPath = info.DataBaseFileNames.Select(Path.GetDirectoryName).FirstOrDefault();
                     }
                     return info;
@@ -527,7 +557,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         {
             var info = new DbInfo
             {
-                DataBaseFileNames = new List<string> { FullDbFileName },
+                DataBaseFileNames = new List<string> { FullDbFileName }.AsReadOnly(),
                 DbFilesPath = Path.GetDirectoryName(FullDbFileName),
             };
             Info = info;
@@ -547,7 +577,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         {
                             var dbName = cmd.ExecuteScalar() as string;
                             if (dbName != null)
-                                info.DataBaseFileNames = ReadDbFiles(con, dbName);
+                                info.DataBaseFileNames = ReadDbFiles(con, dbName).AsReadOnly();
                             return dbName;
                         }
                     });

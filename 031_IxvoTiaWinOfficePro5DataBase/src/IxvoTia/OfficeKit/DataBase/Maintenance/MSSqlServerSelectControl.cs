@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.Wo5.GUITools;
-using OF.DBTyping;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

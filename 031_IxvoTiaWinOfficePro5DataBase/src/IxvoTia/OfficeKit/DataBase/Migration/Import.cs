@@ -143,7 +143,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
                 string tempDir = Path.GetDirectoryName(UpdateDbFilePath);
 
                 var createdDirectories = new List<string>();
-                DirectoryCreated = OfficeKitHelpers<Admin>.EnsureDirectoryExists(tempDir, createDirIfNotExist: true, createdDirectories: createdDirectories);
+                DirectoryCreated = OfficeKitHelpers<Admin>.EnsureDirectoryExists(tempDir, createdDirectories);
                 // Unlike the Access branch, UndoActions is used here without a null check, so this
                 // SQL Server path needs a non-null UndoActions.
                 if (DirectoryCreated && createdDirectories != null && createdDirectories.Count > 0)
@@ -224,7 +224,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
                                     + Environment.NewLine + Environment.NewLine
                                     + "Bitte wenden Sie sich an \u200Bhilfe@helpdesk.example");
 
-                            WinOfficePro5.DataBase.DataBaseWinOffice5.SetSharedFolder(con, dbUpdateUtil, MandantShare);
+                            DataBaseWinOffice5.SetSharedFolder(con, dbUpdateUtil, MandantShare);
 
                             // When importing into SQL Server, failing to insert the mandant name
                             // is accepted and the first existing UniqueDbId row is read instead;

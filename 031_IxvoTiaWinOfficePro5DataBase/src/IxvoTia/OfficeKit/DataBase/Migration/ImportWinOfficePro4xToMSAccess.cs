@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.ConstantsBaseWinOffice51;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.DataBase.Maintenance;

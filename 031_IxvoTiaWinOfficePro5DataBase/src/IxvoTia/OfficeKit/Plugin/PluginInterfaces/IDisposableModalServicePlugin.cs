@@ -1,11 +1,12 @@
 using System;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 
 namespace IxvoTia.OfficeKit.Plugin.PluginInterfaces
 {
     /// <summary>
-    /// Modaler Service, dessen Ressourcen der Aufrufer nach InvokeService freigibt.
+    /// Modaler Service mit Zustand, dessen Ressourcen der Aufrufer nach InvokeService freigibt.
     /// </summary>
-    public interface IDisposableModalServicePlugin : IModalServicePlugin, IDisposable
+    public interface IDisposableModalServicePlugin : IModalServicePlugin, IPluginEqualityHandling, IPluginStateHandling, IDisposable
     {
     }
 }

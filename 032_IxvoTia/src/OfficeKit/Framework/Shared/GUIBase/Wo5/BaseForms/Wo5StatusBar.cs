@@ -3,11 +3,9 @@ using System.Drawing;
 
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.PluginClasses;
 using IxvoTia.Wo5.Constants;
 
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.MetaContext;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
@@ -180,24 +178,24 @@ namespace IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms
             string PanelLabel;
 
             // Chooses a format prefix. {0} is the main progress and {1} the sub progress, in
-            // percent. None and any unlisted mode get no prefix; only None stops the animation.
+            // percent. Off and any unlisted mode get no prefix; only Off stops the animation.
             switch (getPromilleMode(S))
             {
-                case PromilleMode.None:
+                case PromilleMode.Off:
                     Animate = false;
                     PanelLabel = string.Empty; break;
 
                 default: PanelLabel = string.Empty; break;
 
-                case PromilleMode.Main:
-                case PromilleMode.MainSubStarted:
-                case PromilleMode.MainSubRunning:
+                case PromilleMode.MainPromille:
+                case PromilleMode.MainPromille_SubStepping:
+                case PromilleMode.MainPromille_SubRunning:
                     PanelLabel = "({0}%) "; break;
-                case PromilleMode.Sub:
-                case PromilleMode.SubMainStarted:
-                case PromilleMode.SubMainRunning:
+                case PromilleMode.SubPromille:
+                case PromilleMode.MainStepping_SubPromille:
+                case PromilleMode.MainRunning_SubPromille:
                     PanelLabel = "({1}%) "; break;
-                case PromilleMode.Both: PanelLabel = "({0}%|{1}%) "; break;
+                case PromilleMode.MainPromille_SubPromille: PanelLabel = "({0}%|{1}%) "; break;
             }
 
             // In this mode the work column shows the session's background message instead of

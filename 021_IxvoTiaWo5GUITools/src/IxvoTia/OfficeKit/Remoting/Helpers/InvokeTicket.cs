@@ -1,4 +1,4 @@
-namespace IxvoTia.Wo5.GUITools
+namespace IxvoTia.OfficeKit.Remoting.Helpers
 {
     /// <summary>
     /// Marke für einen per BeginInvoke/ThreadPool eingereihten Aufruf. Der Aufrufer merkt sich die

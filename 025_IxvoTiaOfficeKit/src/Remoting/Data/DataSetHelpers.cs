@@ -1,0 +1,146 @@
+using System;
+using System.Data;
+
+namespace IxvoTia.OfficeKit.Remoting.Data
+{
+    /// <summary>
+    /// Hilfen für DataSets, DataTables und DataRows: Speicher freigeben, Daten austauschen und
+    /// Werte setzen, ohne den Zeilenstatus oder einen Schreibschutz zu beachten.
+    /// </summary>
+    public static class DataSetHelpers
+    {
+        /// <summary>
+        /// Gibt den Speicher eines DataSets frei: Beziehungen, Einschränkungen, Zeilen und Tabellen
+        /// werden entfernt und das DataSet entsorgt. Danach ist es leer.
+        /// </summary>
+        public static void CleanDS(DataSet ds)
+        {
+            if (ds == null)
+                return;
+
+            bool enforce = ds.EnforceConstraints;
+            try
+            {
+                ds.EnforceConstraints = false;
+                ds.Relations.Clear();
+                foreach (DataTable table in ds.Tables)
+                    table.Constraints.Clear();
+                foreach (DataTable table in ds.Tables)
+                    CleanDT(table);
+                ds.Tables.Clear();
+            }
+            catch (Exception)
+            {
+                // a data set that is still bound cannot give up its tables; its rows are gone anyway
+                ds.EnforceConstraints = enforce;
+            }
+            ds.Dispose();
+        }
+
+        /// <summary>
+        /// Gibt den Speicher einer DataTable frei: Zeilen und Ausdrucksspalten werden entfernt und
+        /// die Tabelle entsorgt.
+        /// </summary>
+        public static void CleanDT(DataTable dt)
+        {
+            if (dt == null)
+                return;
+
+            dt.BeginLoadData();
+            try
+            {
+                dt.Clear();
+            }
+            finally
+            {
+                dt.EndLoadData();
+            }
+            dt.Dispose();
+        }
+
+        /// <summary>
+        /// Löst eine DataView von ihrer Tabelle (Filter und Sortierung gehen mit) und entsorgt sie;
+        /// die Tabelle selbst bleibt.
+        /// </summary>
+        public static void CleanDV(DataView dv)
+        {
+            if (dv == null)
+                return;
+
+            dv.RowFilter = null;
+            dv.Sort = null;
+            dv.Table = null;
+            dv.Dispose();
+        }
+
+        /// <summary>
+        /// Setzt den Wert der Spalte auch dann, wenn sie schreibgeschützt ist.
+        /// </summary>
+        public static void ForceSetColumnOnRow(DataRow Row, int ColumnIndex, object Value)
+        {
+            DataColumn column = Row.Table.Columns[ColumnIndex];
+            bool readOnly = column.ReadOnly;
+            column.ReadOnly = false;
+            try
+            {
+                Row[ColumnIndex] = Value ?? DBNull.Value;
+            }
+            finally
+            {
+                column.ReadOnly = readOnly;
+            }
+        }
+
+        public static void ForceSetColumnOnRow(DataRow Row, DataColumn Column, object Value)
+        {
+            ForceSetColumnOnRow(Row, Column.Ordinal, Value);
+        }
+
+        /// <summary>
+        /// Ersetzt die Daten von Target durch die von Source, Tabelle für Tabelle (nach Namen).
+        /// Target bleibt dasselbe Objekt, damit Bindungen an es bestehen bleiben; Tabellen, die es
+        /// noch nicht hat, werden übernommen.
+        /// </summary>
+        public static void ReplaceDataInDataSet(DataSet Target, DataSet Source)
+        {
+            if (Target == null || Source == null || ReferenceEquals(Target, Source))
+                return;
+
+            bool enforce = Target.EnforceConstraints;
+            Target.EnforceConstraints = false;
+            try
+            {
+                foreach (DataTable table in Target.Tables)
+                    table.Clear();
+                Target.Merge(Source, false, MissingSchemaAction.Add);
+            }
+            finally
+            {
+                Target.EnforceConstraints = enforce;
+            }
+        }
+
+        /// <summary>
+        /// Für einen using-Block: Änderungen an der Zeile lassen ihren Zeilenstatus
+        /// (unverändert, neu, geändert) unberührt.
+        /// </summary>
+        public sealed class KeepRowState : IDisposable
+        {
+            private DataRow Row;
+            private readonly DataRowState State;
+
+            public KeepRowState(DataRow Row)
+            {
+                this.Row = Row;
+                this.State = Row.RowState;
+            }
+
+            public void Dispose()
+            {
+                DataRow row = Row;
+                Row = null;
+                IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.EnsureRowState(row, State);
+            }
+        }
+    }
+}

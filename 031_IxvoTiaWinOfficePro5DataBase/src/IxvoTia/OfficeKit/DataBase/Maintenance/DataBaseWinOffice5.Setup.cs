@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.WinOfficePro5.DataBase;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
+
+namespace IxvoTia.OfficeKit.DataBase.Maintenance
+{
+    /// <summary>
+    /// Anlegen einer Mandantendatenbank, ihre Freigabe, die Netzwerk-Aktualisierung über die
+    /// Spalte TouchDate und der Ablauf Reparieren/Prüfen/Einfügen.
+    /// </summary>
+    public partial class DataBaseWinOffice5
+    {
+        /// <summary>
+        /// Spalte, die jede Änderung einer Zeile mit der Serverzeit stempelt; die
+        /// Netzwerk-Aktualisierung lädt nur Zeilen nach, deren Stempel jünger ist als der letzte
+        /// Abgleich.
+        /// </summary>
+        internal const string cTouchDate = "TouchDate";
+
+        /// <summary>
+        /// Wann Inserts läuft: vor dem Befüllen (Pre) oder danach, mit oder ohne übernommene Daten.
+        /// </summary>
+        internal enum Insertpoint
+        {
+            Pre,
+            Post_WithMigration,
+            Post_WithoutMigration,
+        }
+
+        /// <summary>
+        /// Legt die Datenbank des Mandanten an und liefert ihre Verbindungszeichenfolge (bei Access
+        /// den Dateipfad): Access als Datei OF_&lt;Mandant&gt;Data.ofdb im Verzeichnis, SQL Server
+        /// als Datenbank OF_&lt;Mandant&gt; auf dem Server des Programms, mit den Dateien im
+        /// Verzeichnis. Null, wenn es sie schon gibt oder das Anlegen scheitert.
+        /// </summary>
+        internal static string CreateDB(IOperationFeedback Feedback, string DatenDirectory, string MandantName, DataBaseTypes DataBaseType, string Password, UndoActions UndoActions)
+        {
+            switch (DataBaseType)
+            {
+                case DataBaseTypes.MSAccess:
+                    {
+                        var path = MSAccess.CreateFullFileName(DatenDirectory, MandantName);
+                        if (File.Exists(path))
+                        {
+                            Feedback?.SendMessage("Access-Datenbank existiert bereits: " + path, KitMessageType.Error);
+                            return null;
+                        }
+                        MSAccess.CreateEmptyDatabase(path, Password ?? string.Empty, MSAccess.DbVersions.Access2000, UndoActions);
+                        Feedback?.SendMessage("Access-Datenbank erzeugt.", KitMessageType.Done);
+                        return path;
+                    }
+                case DataBaseTypes.SqlServer:
+                    {
+                        var file = MSSqlServer.CreateFullDatenDbFileName(DatenDirectory, MandantName);
+                        if (File.Exists(file))
+                        {
+                            Feedback?.SendMessage("SqlServer-Datenbankdatei existiert bereits: " + file, KitMessageType.Error);
+                            return null;
+                        }
+                        return MSSqlServer.EnsureDataBase(Feedback, DatenDirectory, MSSqlServer.CreateNewFullDbName(MandantName), DbServerSelectionInfo.SqlCredential,
+                            DbServerSelectionInfo.SqlServerType, DbServerSelectionInfo.SqlServerName, UndoActions, false, false);
+                    }
+                default:
+                    throw new NotSupportedException(DataBaseType.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Es gibt genau eine Freigabe-Zeile mit der ID 1; sie wird beim ersten Mal mit festem
+        /// Schlüssel eingefügt und danach geändert.
+        /// </summary>
+        internal static void SetSharedFolder(IDbAccessHelpers Db, IDataBaseUtil DbUpdateUtil, string MandantShare)
+        {
+            if (!Db.TestExistance("TSharedFolder", new[] { "SharedFolderID" }, new object[] { 1 }))
+                Db.InsertData("TSharedFolder", new[] { "SharedFolderID", "SharedFolderUNC" }, new object[] { 1, MandantShare }, false, true);
+            else
+                Db.UpdateData("TSharedFolder", "WHERE SharedFolderID=1", new[] { "SharedFolderUNC" }, new object[] { MandantShare });
+        }
+
+        /// <summary>
+        /// Stand der Struktur, den CheckStructure in TVersion (CompanyId "KIT") einträgt.
+        /// </summary>
+        private const double cStructureVersion = 2.6;
+
+        /// <summary>
+        /// Die Struktur muss geprüft werden, wenn TVersion fehlt, keinen Eintrag für "KIT" hat oder
+        /// dieser einen anderen Stand nennt.
+        /// </summary>
+        internal static bool MustCheckStructure(IDbAccessHelpers Db)
+        {
+            try
+            {
+                var version = Db.ExecuteScalarExt("SELECT Version FROM TVersion WHERE CompanyId = @_CompanyId", Db.CreateParameter("KIT", "_CompanyId"));
+                return version == null || version == DBNull.Value || Math.Abs(Convert.ToDouble(version) - cStructureVersion) > 0.0001;
+            }
+            catch (System.Data.Common.DbException)
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Der Reparaturlauf: bringt die Struktur auf den erwarteten Stand und räumt dabei verwaiste
+        /// Detaildaten auf (CheckStructure); die Meldungen des Laufs landen, wenn gewünscht, in
+        /// sErrors.
+        /// </summary>
+        internal static void ReorganizeCheckRepairInsert(IDbAccessHelpers Db, IDataBaseUtil DbUtil, List<KeyValuePair<GlobalSetting, object>> GlobalSettingsCollection, System.Text.StringBuilder sErrors = null)
+        {
+            Trace.TraceInformation("IN: ReorganizeCheckRepairInsert({0}, {1})", Db.GetDbType(), DbUtil.GetType().Name);
+            EventHandler<DbChangeExecutedEventArgs> collect = (s, e) => sErrors?.AppendLine($"{e.ChangeType} {e.TableName} {e.Details}".TrimEnd());
+            DbUtil.DbChangeExecuted += collect;
+            try
+            {
+                CheckStructure(Db, DbUtil, GlobalSettingsCollection);
+            }
+            finally
+            {
+                DbUtil.DbChangeExecuted -= collect;
+            }
+            Trace.TraceInformation("OUT: ReorganizeCheckRepairInsert({0}, {1})", Db.GetDbType(), DbUtil.GetType().Name);
+        }
+
+        /// <summary>
+        /// Verhindert, dass die Stempel-Trigger sich über ihr eigenes UPDATE erneut auslösen.
+        /// </summary>
+        private static void EnsureNetworkRefreshProcedures(IDataBaseUtil DbUtil, IDbAccessHelpers Db)
+        {
+            if (DbUtil is DbVerifyUtil || Db.GetDbType() != DataBaseTypes.SqlServer)
+                return;
+            Db.ExecuteQueryExt("DECLARE @sql nvarchar(max) = N'ALTER DATABASE ' + QUOTENAME(DB_NAME()) + N' SET RECURSIVE_TRIGGERS OFF'; EXEC (@sql);");
+        }
+
+        /// <summary>
+        /// Liefert den Schritt, der auf dem SQL Server den Trigger "&lt;Tabelle&gt;_touched"
+        /// anlegt: er stempelt eingefügte und geänderte Zeilen in TouchDate mit der Serverzeit,
+        /// außer TouchDate wurde ausdrücklich gesetzt. Der Schlüssel ist der Tabellenname ohne das
+        /// erste Zeichen plus "ID", z.B. TPerson und PersonID. Eine reine Prüfung ändert nichts.
+        /// </summary>
+        private static Action CreateNetworkRefreshChangeColumn(IDataBaseUtil DbUtil, IDbAccessHelpers Db, string TableName)
+        {
+            return () =>
+            {
+                if (DbUtil is DbVerifyUtil || Db.GetDbType() != DataBaseTypes.SqlServer)
+                    return;
+                var trigger = TableName + "_touched";
+                var exists = Db.ExecuteScalarExt("SELECT name FROM sysobjects WHERE name = @name", Db.CreateParameter(trigger, "name"));
+                if (exists is string)
+                    return;
+                var schema = MSSqlServer.GetSchema();
+                var key = TableName.Substring(1) + "ID";
+                Db.ExecuteQueryExt(string.Format(@"
+                    CREATE TRIGGER [{0}].[{1}]
+                    ON [{0}].[{2}] FOR INSERT, UPDATE AS
+                    BEGIN
+                        IF UPDATE({3})
+                            RETURN
+                        UPDATE t
+                            SET t.{3} = GetDate()
+                            FROM [{0}].[{2}] AS t
+                            INNER JOIN inserted AS i
+                            ON t.{4} = i.{4};
+                    END
+", schema, trigger, TableName, cTouchDate, key));
+            };
+        }
+
+        /// <summary>
+        /// Standardeinträge einer Mandantendatenbank. Erhalten ist davon nur die Freigabe-Zeile
+        /// (ID 1), die vor dem Befüllen angelegt wird, damit SetSharedFolder sie nur noch ändert;
+        /// die übrigen Standarddaten dieser Version liegen nicht vor (die Einstellungen des neuen
+        /// Mandanten schreibt MandantFacade in DbInit/Settings.init seiner Freigabe).
+        /// </summary>
+        internal static void Inserts(IDbAccessHelpers Db, IDataBaseUtil DbUtil, Insertpoint Point, string MandantShare, List<KeyValuePair<GlobalSetting, object>> GlobalSettingsCollection, params object[] args)
+        {
+            if (DbUtil is DbVerifyUtil || Point != Insertpoint.Pre)
+                return;
+            if (!Db.TestExistance("TSharedFolder", new[] { "SharedFolderID" }, new object[] { 1 }))
+                Db.InsertData("TSharedFolder", new[] { "SharedFolderID", "SharedFolderUNC" }, new object[] { 1, (object)MandantShare ?? DBNull.Value }, false, true);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.Wo5.GUITools;
+using SimmoTech.Utils.Data;
+using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
+
+namespace IxvoTia.OfficeKit.GUIBase.BaseForms
+{
+    /// <summary>
+    /// Zurückschreiben der DataSets und Anlegen/Bearbeiten aus einem Grid.
+    /// </summary>
+    public partial class Wo5MasterDetailFiltered
+    {
+        /// <summary>
+        /// Schreibt die Änderungen des DataSets über seinen Lade-Helfer zurück: über den
+        /// Refresh-Dienst mit der verlangten Refresh-Art, sonst über den Datenbank-Manager. Während
+        /// des Schreibens gilt das DataSet als "in eigener Aktualisierung" (IsInsideDbUpdate), so
+        /// dass die eigenen Änderungen nicht als fremde Refreshs ankommen. Ohne Änderungen: true.
+        /// </summary>
+        protected virtual bool UpdateDataSetWithLoader(string DataSetKey, FastSerializableDataSet dataSet, RefreshType RefreshType)
+        {
+            if (dataSet == null || !dataSet.HasChanges())
+                return true;
+
+            object LoaderHelper;
+            DataSetKey2LoaderHelpers.TryGetValue(DataSetKey, out LoaderHelper);
+
+            lock (InsideDbUpdateLock)
+            {
+                string Previous = InsideDbUpdate;
+                InsideDbUpdate = DataSetKey;
+                try
+                {
+                    if (LoaderHelper is IRefreshService RefreshService)
+                        return RefreshService.UpdateDataSet(dataSet, null, RefreshType);
+                    return ObjectBag.DataBaseManager.UpdateDataSet(dataSet, null);
+                }
+                finally
+                {
+                    InsideDbUpdate = Previous;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Öffnet das Plugin creationId zum Anlegen oder Bearbeiten der aktuellen Zeile von DGV.
+        /// Die vom Plugin gemeldete Id wird im Grid gewählt; im Haupt-Grid werden danach die
+        /// Details der Zeile neu gelesen. extraAction erhält Id, Zeilenwähler und Dialogergebnis.
+        /// </summary>
+        protected void NewEdit<TableType>(OKGrid DGV, String primaryKeyColumnName, String creationId, Wo5MainWindow.CallMode mode, TableKey RelatedID, Boolean IsMainGrid, Dictionary<String, String> Presets, Action<int, CurrentRowSelector, KitDialogResult> extraAction) where TableType : AnyTable, new()
+        {
+            CurrentRowSelector Selector = new CurrentRowSelector(DGV, primaryKeyColumnName);
+            KitDialogResult Result;
+            int ID = CmdNewEditRemote_FromGrid<TableType>(DGV, creationId, mode, Selector, RelatedID, Presets, out Result);
+            if (ID > 0 && IsMainGrid)
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
+            extraAction?.Invoke(ID, Selector, Result);
+        }
+    }
+}
