@@ -142,11 +142,10 @@ namespace IxvoTia.Wo5.GUITools
                 OKSearchDataSetDefinitionBase definition =
                     (trigger.UseFullSearch || trigger.FastSearch == null) ? SearchDataSetConfig_Full : trigger.FastSearch;
 
-                DataBaseSearch.SearchSettings settings = Settings.Copy();
-                // Copy packs and unpacks; the session and the start values are set on the copy.
+                // The start values of this search go straight into Settings: SearchSettings.Copy
+                // drops almost everything while no session is set.
+                DataBaseSearch.SearchSettings settings = Settings;
                 settings.SearchSession = definition == null ? null : definition.SearchSession;
-                settings.Preselect = Settings.Preselect;
-                settings.CallingPluginColor = Settings.CallingPluginColor;
                 settings.PrimaryKey = trigger.InitialPrimaryKey;
                 if (!string.IsNullOrEmpty(trigger.SearchColumn))
                     settings.SelectedColumn = trigger.SearchColumn;

@@ -18,7 +18,7 @@ namespace IxvoTia.OfficeKit.Helpers
     {
         private readonly List<string> Lines = new List<string>();
 
-        public event AbortRequestHandler AbortRequest;
+        public event OperationThread.AbortRequestHandler AbortRequest;
 
         public bool IsAbortable { get; set; }
 

@@ -293,7 +293,7 @@ public sealed partial class BenutzerVerwaltung : OfficeKit.GUIBase.BaseForms.Wo5
             if (mem == null && System.IO.File.Exists(MemInstallPath))
                 mem = OfficeKit.Memento.Memento.Deserializer.FromDisk(MemInstallPath, false);
             if (mem == null)
-                mem = base.GetDefaultPageMemento(ConfigLevel);
+                mem = base.GetFallbackPageMemento(ConfigLevel);
         });
         return mem;
     }

@@ -589,6 +589,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             ResumeLayout(false);
         }
 
+        private System.ComponentModel.IContainer components;
         private OKNavigator OkNavigatorDetail;
         private OKPage PageDetailBenutzerRollen;
         private BenutzerDetails benutzerDetails1;

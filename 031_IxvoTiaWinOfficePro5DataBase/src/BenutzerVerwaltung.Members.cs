@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using BFill = IxvoTia.Wo5.GUIBase.Helpers.BindingFillingHelper;
 using IDH = IxvoTia.Wo5.GUITools.IDH;
 using DataTableInBindingSourceTools = IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
-using ShellProviderResult = IxvoTia.Wo5.SharedPluginMethods.ShellProviderResult;
 using FilterableObjectInfo = IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo;
 using MenuAccess = IxvoTia.Wo5.GUITools.KitContextMenuProviderBase.MenuAccess;
 using ResultInfo = IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.MandantFacade.ResultInfo;
@@ -20,7 +18,6 @@ using IxvoTia.OfficeKit.Krypton;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using OM = IxvoTia.OfficeKit.Data.Models;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
@@ -30,7 +27,6 @@ using IxvoTia.OfficeKit.Data;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.WinOfficePro5.DataBase.Facades;
 using IxvoTia.OfficeKit.Logon;
-using DataRelation = IxvoTia.Wo5.Dialogs.DefaultTableEditor.DataRelation;
 
 namespace IxvoTia.WinOfficePro5.DataBase;
 
@@ -47,12 +43,12 @@ namespace IxvoTia.WinOfficePro5.DataBase;
        "KIT0.0003", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.ReadOnly, "",
        true)
 ]
-[GUIPlugin(moduleName: "KIT", pluginName: "BenutzerVerwaltung", menuName: "Allgemein+Benutzer",
-    menuFolder: "Verwaltung", subMenuFolder: "",
-    tooltip: "Verwalten Sie Ihre Benutzer.", imageColor: "#270EE2")]
-[GUIPlugin(moduleName: "KIT", pluginName: "MandantenVerwaltung", menuName: "Allgemein+Mandanten",
-    menuFolder: "Verwaltung", subMenuFolder: "",
-    tooltip: "Verwalten Sie Ihre Mandanten.", imageColor: "#270EE2")]
+[GUIPlugin("KIT", "BenutzerVerwaltung", "Allgemein+Benutzer",
+    "Verwaltung", "",
+    "Verwalten Sie Ihre Benutzer.", "#270EE2")]
+[GUIPlugin("KIT", "MandantenVerwaltung", "Allgemein+Mandanten",
+    "Verwaltung", "",
+    "Verwalten Sie Ihre Mandanten.", "#270EE2")]
 public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
 {
     protected override void AdjustPageContents_PostShown(KryptonPage PageToShow, List<GridSelectionRestoreInfos> GridsToPaint)
@@ -61,15 +57,15 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
         if (PageKeyToActualDetailPage.TryGetValue(key: PageToShow.Name, value: out var detailPage))
             if (detailPage != null)
             {
-                OkNavigatorDetail.ResumeSelect(page: detailPage);
-                UpdateOnDemandDetailDataHandler(t: TriggerTyp.NewDetailPage,
-                    r: RefreshData.FromDatabase, detailPageName: detailPage.Name);
+                OkNavigatorDetail.ResumeSelect(detailPage);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
+                    RefreshData.Always, detailPage.Name);
             }
             else
             {
                 OkNavigatorDetail.ResumeSelect();
-                UpdateOnDemandDetailDataHandler(t: TriggerTyp.EmptyDetailArea, r: RefreshData.FromDatabase,
-                    detailPageName: PageToShow.Name);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.ActualMasterPage, RefreshData.Always,
+                    PageToShow.Name);
             }
         else
             OkNavigatorDetail.ResumeSelect();
@@ -103,8 +99,8 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             }
         };
 
-        base.InitOnDemandDetailDataHandler(GridDefs: gridDefs, DetailPageDefinitions: detailPageDefinitions,
-            NavigatorDetail: OkNavigatorDetail);
+        base.InitOnDemandDetailDataHandler(gridDefs, detailPageDefinitions,
+            OkNavigatorDetail);
     }
 
     protected override void RefreshOnDemandDetailData(string detailPageName, DataRowView dataRowView, int masterID,
@@ -113,16 +109,16 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
         // configIdF decides whether the client list is shown, independent of which detail page
         // triggered the refresh.
         if (configIdF == "Mandanten")
-            if (DataTableInBindingSourceTools.DataAvailable(source: DGVMandanten.DataSource as BindingSource))
+            if (DataTableInBindingSourceTools.DataAvailable(DGVMandanten.DataSource as BindingSource))
             {
-                var dataView = DataTableInBindingSourceTools.GetAttachedDataView(bs: DGVMandanten.DataSource as BindingSource);
+                var dataView = DataTableInBindingSourceTools.GetAttachedDataView(DGVMandanten.DataSource as BindingSource);
                 // InitialPositioning makes this jump to the current database happen only once;
                 // later refreshes keep the user's own selection.
                 if (dataView != null && InitialPositioning == false)
                 {
                     DataTableInBindingSourceTools.CurrentRowSelector c = null;
-                    c = new DataTableInBindingSourceTools.CurrentRowSelector(Grid: DGVMandanten,
-                        ColumnNames: Col_ColumnName_DataBaseID);
+                    c = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMandanten,
+                        Col_ColumnName_DataBaseID);
 
                     // Falls back to the first row when no row's third column equals DatenDBName,
                     // so a missing or null name still selects something.
@@ -178,7 +174,9 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
         {
             case "Authentifizierung":
                 yl.AttachServices = DataSet_AttachServices;
-                yl.Mode = DataSetLoaderMode.UseExistingDataSchema;
+                // The base window knows no separate mode for loading into an existing schema; the
+                // standard load fills the set through the data base manager.
+                yl.Mode = DataSetLoaderMode.Standard;
                 // Only the data set belonging to the page being opened loads at once; the other
                 // becomes on demand. Both cases mirror each other, so changing one branch without
                 // the other can leave both sets on demand or both loaded eagerly.
@@ -194,7 +192,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 break;
             case "Mandanten":
                 yl.AttachServices = DataSet_AttachServices;
-                yl.Mode = DataSetLoaderMode.UseExistingDataSchema;
+                yl.Mode = DataSetLoaderMode.Standard;
                 // Inverse of the Authentifizierung rule above: the client data loads eagerly only
                 // when the client page is the one being shown.
                 if (StartPageMaster == PageName_Benutzer)
@@ -225,8 +223,8 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
         // apart between companies; the same name also forms the data set address.
         FilterConfigName = $"{PluginInit.CompanyId}.BenutzerVerwaltung_{DataSetKey}";
         DataSetURL =
-            OfficeKitHelpers.GetDataSetURI(target: OfficeKitHelpers.DataSetTarget.AuthData,
-                ((IPluginHelperHandling)this).GetPluginInfo(), dataSetName: $"{FilterConfigName}", "Allgemein");
+            OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.AuthData,
+                ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
     }
 
     private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches,
@@ -246,7 +244,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             // A table with no mapping under its own name is tried under each parent relation name
             // until one matches.
             for (var j = 0; j < t.ParentRelations.Count && mapping == null; j++)
-                mapping = GetBinding(DataSetKey, RelationName: t.ParentRelations[j].RelationName);
+                mapping = GetBinding(DataSetKey, t.ParentRelations[j].RelationName);
 
             if (mapping != null)
             {
@@ -256,10 +254,10 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 // filter drop-down.
                 if (i == 0)
                 {
-                    Searches[i] = OkSearchBarMaster.CreateSession(PropertyName: null);
+                    Searches[i] = OkSearchBarMaster.CreateSession(null);
                     var mas = new MenuAccess[]
                     {
-                        mapping.Grid.KitContextMenu.AvailableMenuAccesses[0],
+                        ((OKGrid)mapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
                         OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0]
                     };
                     string tt = null;
@@ -273,9 +271,9 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                             break;
                     }
 
-                    FilterableObjectInfo foi = new(Sender: DataSetKey,
-                        ToolTip: tt, AssignedMenuAccess: mas,
-                        DataTable: t);
+                    FilterableObjectInfo foi = new(DataSetKey,
+                        tt, mas,
+                        t);
 
                     ObjectsWithFilterDropDownList.Add(item: foi);
                 }
@@ -321,7 +319,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             // already loaded; child rows link to the first table's primary key.
             Relation_Auth_Rechte = new System.Data.DataRelation(
                 relationName: DataSet_BenutzerRollen,
-                parentColumn: DbManager.EnsurePrimaryKey(table: pt, false)[0],
+                parentColumn: DbManager.EnsurePrimaryKey(pt, false)[0],
                 childColumn: Col_Recht_ParentAuth, createConstraints: false);
             t.ParentRelations.Add(relation: Relation_Auth_Rechte);
         }
@@ -334,7 +332,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
         if (DataSetKey.Equals(value: "Authentifizierung") &&
             t.TableName.Equals(value: TableName_AuthRightScopeDetail)) Create_Rechte_Cols_And_Relation(t: t);
 
-        return GetBinding(DataSetKey: DataSetKey, RelationName: t.TableName);
+        return GetBinding(DataSetKey, t.TableName);
     }
 
     protected override void FinishInitDefault_PreBinding(string DataSetKey,
@@ -454,7 +452,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
 
             using (var f = new BenutzerDiskret(this, b_New, my_UserNames, PCS))
             {
-                f.DataSource = DGVBenutzer.DataSource as BindingSource;
+                f.DataSource = DGVBenutzer.DataSource as OKBindingSource;
                 f.CompanyKey = CompanyID;
                 switch (f.ShowDialog())
                 {
@@ -548,14 +546,14 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                     try
                     {
                         nret = MandantFacade.CreateNewMandant(
-                            pcs: PCS,
-                            knownMainLicenses: License,
-                            singleUser: IsEinzelPlatz,
-                            assignedMandants: s_DatenDBNames,
-                            sourceBs: DGVMandanten.DataSource,
-                            serverName: GetBenutzerDbServer(),
+                            PCS,
+                            License,
+                            IsEinzelPlatz,
+                            s_DatenDBNames,
+                            DGVMandanten.DataSource,
+                            GetBenutzerDbServer(),
                             AdminID,
-                            CompanyKey: CompanyID,
+                            CompanyID,
                             out info);
 
 
@@ -572,13 +570,13 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 else
                 {
                     eret = MandantFacade.EditMandant(
-                        knownMainLicenses: License,
-                        assignedMandants: s_DatenDBNames,
-                        sourceBs: DGVMandanten.DataSource,
-                        serverName: GetBenutzerDbServer(),
-                        AdminID: AdminID,
-                        CompanyKey: CompanyID,
-                        result: out info, pcs: PCS);
+                        License,
+                        s_DatenDBNames,
+                        DGVMandanten.DataSource,
+                        GetBenutzerDbServer(),
+                        AdminID,
+                        CompanyID,
+                        out info, PCS);
 
                     // An edit that succeeds without data changes is treated like no change, so
                     // nothing is saved.
@@ -588,7 +586,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 if (hasChanges)
                 {
                     DGVMandanten.InvalidateColumn(dgvcStatusPic.Index);
-                    DGVMandanten.InvalidateCell(colIndex: dgvcLizenz.Index, rowIndex: DGVMandanten.CurrentCellAddress.Y);
+                    DGVMandanten.InvalidateCell(dgvcLizenz.Index, DGVMandanten.CurrentCellAddress.Y);
                 }
 
                 // info can be null, for instance when the wizard is aborted; then neither the
@@ -600,7 +598,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                         // A newly obtained licence is kept in the window and written to the shared
                         // folder so that other workstations see it.
                         License = info.MainLicense;
-                        LicenseRefreshFacade.WriteSharedLicenseBlob(licenseBlob: info.MainLicenseBlob, GlobalSharedFolder);
+                        LicenseRefreshFacade.WriteSharedLicenseBlob(info.MainLicenseBlob, GlobalSharedFolder);
                     }
 
                     if (hasChanges)
@@ -610,7 +608,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                             // Die Datentabellen müssen existieren, da diese als Zielobjekte im Managerfenster benötigt werden ...
                             // Und die aktuellen Deployment Methoden müssen mindestens einmal aufgerufen werden,
                             // da sie Einfluss auf die "Richtigkeit" von Sudofunktionen haben!
-                            Force_UpdateDeployment_And_PluginScan(dbName: info.MandantName);
+                            Force_UpdateDeployment_And_PluginScan(info.MandantName);
                         }
                         else
                         {
@@ -627,8 +625,8 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 // set, whatever the outcome.
                 GUIRefreshLook = false;
                 if (OkNavigatorDetail.SelectedPage != null)
-                    UpdateOnDemandDetailDataHandler(t: TriggerTyp.NewDetailPage, r: RefreshData.FromDataSet,
-                        detailPageName: OkNavigatorDetail.SelectedPage.Name);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded,
+                        OkNavigatorDetail.SelectedPage.Name);
             }
 
             if (hasChanges == false)

@@ -206,7 +206,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 		#endregion
 		bool CheckDeleteBenutzer(DataRow[] RowsForDelete)
 		{
-			if(CheckUserRight(StandardScopes.Mandant | StandardScopes.Benutzer, Right.DeleteRow) == false)
+			if(CheckUserRight(StandardScopes.Mandant | StandardScopes.Benutzer, OfficeKit.UserAccessRights.Right.DeleteRow) == false)
 			{
 				MessageBox.Show("Der aktuelle Benutzer hat nicht die benötigten Rechte um den Benutzer zu löschen!", "office freund", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return false;
@@ -225,7 +225,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 		
 		bool CheckDeleteMandanten(DataRow[] RowsForDelete)
 		{
-			if ( CheckUserRight(StandardScopes.Mandant | StandardScopes.Benutzer, Right.DeleteRow) == false)
+			if ( CheckUserRight(StandardScopes.Mandant | StandardScopes.Benutzer, OfficeKit.UserAccessRights.Right.DeleteRow) == false)
 			{
 				MessageBox.Show("Der aktuelle Benutzer hat nicht die benötigten Rechte um den Mandanten zu löschen!", "office freund", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return false;
@@ -434,7 +434,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 								{
 									DGV.DataSource.ResetBindings(true);
 								}
-								UpdateOnDemandDetailDataHandler(TriggerTyp.OnTransit, RefreshData.Fill, ((Control)OkNavigatorDetail.SelectedPage).Name);
+								UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, ((Control)OkNavigatorDetail.SelectedPage).Name);
 
 							}
 						}

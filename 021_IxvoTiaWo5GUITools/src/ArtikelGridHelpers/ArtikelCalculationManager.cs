@@ -277,7 +277,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         if (UseRounding(ValueIndex) || ValueIndex == -1)
           if (_Settings != null)
           {
-            int RoundingDigits = (int)_Settings[MSGS.Pref_Kundenpopup_Rounding_Betrag];
+            int RoundingDigits = (int)_Settings[MSGS.Calculation_RoundingDecimalPlaceSum];
             if (RoundingDigits > -1)
               return Round(Input, RoundingDigits);
           }
@@ -3302,7 +3302,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
           // A rounding setting of -1 or lower means no rounding. Raw and rounded sums are then
           // compared as they are.
-          int RoundPlaces = (int)Settings[MSGS.Pref_Kundenpopup_Rounding_Betrag];
+          int RoundPlaces = (int)Settings[MSGS.Calculation_RoundingDecimalPlaceSum];
 
           var resultRaw = AddPositions(0, enumRaw);
           var resultRound = AddPositions(0, enumRaund);
@@ -3355,7 +3355,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         var enumRaw = new PDEnumerator<VorgangGroupResults, decimal>(targetProp, StockSource.Source.GetEnumerator());
         var enumRaund = new PDEnumerator<VorgangGroupResults, decimal>(targetProp, TempSource.Source.GetEnumerator());
 
-        int RoundPlaces = (int)Settings[MSGS.Pref_Kundenpopup_Rounding_Betrag];
+        int RoundPlaces = (int)Settings[MSGS.Calculation_RoundingDecimalPlaceSum];
 
         var resultRaw = AddPositions(0, enumRaw);
         var resultRound = AddPositions(0, enumRaund);
@@ -3473,22 +3473,22 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         // document takes over the global one, but only when ChangeRow is set.
         if (CustomizedValue is int || CustomizedValue is byte)
         {
-          Settings.Customize(MSGS.Pref_Kundenpopup_Rounding_Betrag, CustomizedValue);
+          Settings.Customize(MSGS.Calculation_RoundingDecimalPlaceSum, CustomizedValue);
         }
         else
           if (ChangeRow)
-          MainRow[summenColumn] = Settings[MSGS.Pref_Kundenpopup_Rounding_Betrag];
+          MainRow[summenColumn] = Settings[MSGS.Calculation_RoundingDecimalPlaceSum];
       }
       if (positionColumn != null)
       {
         var CustomizedValue = MainRow[positionColumn];
         if (CustomizedValue is int || CustomizedValue is byte)
         {
-          Settings.Customize(MSGS.Pref_General_Rounding_Default, CustomizedValue);
+          Settings.Customize(MSGS.Calculation_RoundingDecimalPlacePartsOfSum, CustomizedValue);
         }
         else
           if (ChangeRow)
-          MainRow[positionColumn] = Settings[MSGS.Pref_General_Rounding_Default];
+          MainRow[positionColumn] = Settings[MSGS.Calculation_RoundingDecimalPlacePartsOfSum];
       }
     }
 

@@ -508,7 +508,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								{ MWStWert = Convert.ToDecimal(Obj); }
 								// Unlike the article-based prices, the rounding here uses the
 								// global price-decimals setting.
-								int DecPlaces = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.IntPreisStellen];
+								int DecPlaces = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
 								TargetRow[TargetColMaps["Preis"]] = IsNetto ? Calculations.Round(Calculations.BruttoToNetto(Preis, MWStWert), DecPlaces) : Calculations.Round(Calculations.NettoToBrutto(Preis, MWStWert), DecPlaces);
 							}
 						}

@@ -542,9 +542,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     {
                     /* unser "CE" zu geben, setzt voraus, daß wir schon die RICHTOGEN Columns haben
                      * jede andere Lösung löst beim Bearbeiten der Daten einen EXCEPTION aus*/
-                    string FormatString = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.MAINSERVICE_CURRENCY_FORMAT,
-                            this.PersistedGlobalSettings.Settings, (int)this.PersistedGlobalSettings.Settings[GlobalSetting.LOCALOBJECT_CURRENTCULTURE],
-                            (string)this.PersistedGlobalSettings.Settings[GlobalSetting.TRANSLATE_CURRENCY_ISOTYPE]);
+                    string FormatString = FloatFormatHelpers.AdjustCurrencyFormat(GlobalSetting.Format_CurrencyShort,
+                            this.PersistedGlobalSettings.Settings, (int)this.PersistedGlobalSettings.Settings[GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem],
+                            (string)this.PersistedGlobalSettings.Settings[GlobalSetting.Format_WaehrungSymbol]);
                     // The currency format is applied only when the grid does its own binding. The
                     // three per-unit price columns are optional and get a format only when they
                     // are present.

@@ -21,6 +21,10 @@ namespace IxvoTia.OfficeKit.Helpers
             grid,
             bo,
             view,
+            /// <summary>
+            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung).
+            /// </summary>
+            AuthData,
         }
 
         /// <summary>
@@ -29,6 +33,44 @@ namespace IxvoTia.OfficeKit.Helpers
         public static string GetInstallationBasePath()
         {
             return Path.GetDirectoryName(typeof(OfficeKitHelpers).Assembly.Location);
+        }
+
+        /// <summary>
+        /// Name der Datei, in die das Setup die Angaben dieser Installation schreibt (Abschnitte
+        /// [installer] mit installtype/firststarttype, [database] mit instancename, sa, sapw,
+        /// dbfilepath, [support], [printmanager]).
+        /// </summary>
+        public const string InstallationIniFileName = "Installation.ini";
+
+        /// <summary>
+        /// Die Installations-INI: Folder (oder, wenn null, der Programmordner) + Installation.ini.
+        /// Eine fehlende oder unlesbare Datei ergibt eine leere INI (alle Werte null); gelesen wird
+        /// ohne Impersonation. isReadOnly: die INI kann nicht zurückgeschrieben werden.
+        /// </summary>
+        public static IniFile_InMemory GetInstallationIni(bool isReadOnly = true, string Folder = null)
+        {
+            string IniPath = Path.Combine(string.IsNullOrEmpty(Folder) ? GetInstallationBasePath() : Folder, InstallationIniFileName);
+            return new IniFile_InMemory<Remoting.Helpers.ImpersonatedIO.NoImpersonation>(IniPath, isReadOnly, true, false);
+        }
+
+        /// <summary>
+        /// Die Installationsart dieses Rechners aus der Installations-INI ([installer] installtype,
+        /// Name eines InstallType-Wertes, Groß-/Kleinschreibung egal); NotRelevant, wenn sie fehlt
+        /// oder unbekannt ist. Server ist [database] instancename, FirstStartType [installer]
+        /// firststarttype (der Name des vorgesehenen Ersteinrichtungstyps); beide null, wenn nicht
+        /// eingetragen.
+        /// </summary>
+        public static global::IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart.InstallType GetInstallTypeOfThisInstance(out string Server, out string FirstStartType)
+        {
+            var Ini = GetInstallationIni(true, null);
+            Server = Ini["database", "instancename"];
+            FirstStartType = Ini["installer", "firststarttype"];
+            string TypeName = Ini["installer", "installtype"];
+            if (!string.IsNullOrWhiteSpace(TypeName)
+                && Enum.TryParse(TypeName.Trim(), true, out global::IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart.InstallType Result)
+                && !int.TryParse(TypeName.Trim(), out _))
+                return Result;
+            return global::IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart.InstallType.NotRelevant;
         }
 
         /// <summary>
@@ -193,6 +235,19 @@ namespace IxvoTia.OfficeKit.Helpers
                 ? Path.GetDirectoryName(PluginAssembly.Location)
                 : GetInstallationBasePath();
             return GetDataSetURI(Target, Path.Combine(Folder, Name));
+        }
+
+        /// <summary>
+        /// Wie GetDataSetURI(Target, Plugin, Name), die Beschreibung liegt aber im Unterordner
+        /// Category des Plugin-Ordners (z.B. "Allgemein"); ohne Category wie ohne Unterordner.
+        /// </summary>
+        public static string GetDataSetURI(DataSetTarget Target, Plugin.HandlingInterfaces.PluginInfo Plugin, string Name, string Category)
+        {
+            if (string.IsNullOrEmpty(Category))
+                return GetDataSetURI(Target, Plugin, Name);
+            if (string.IsNullOrEmpty(Name))
+                throw new ArgumentNullException(nameof(Name));
+            return GetDataSetURI(Target, Plugin, Path.Combine(Category, Name));
         }
     }
 }

@@ -766,6 +766,7 @@ namespace IxvoTia.OfficeKit.Memento
             using (SimmoTech.Utils.Serialization.SerializationReader reader = new SimmoTech.Utils.Serialization.SerializationReader((byte[])info.GetValue("_", typeof(byte[]))))
             {
                 memento = (Memento)reader.ReadObject();
+                needs_rewrite = reader.needs_rewrite;
             }
         }
 

@@ -234,6 +234,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			foreach (var s in specs) Add(s);
 		}
 
+		/// <summary>Der Zusatzknopf mit diesem UniqueName; null, wenn es keinen gibt.</summary>
+		public T this[string uniqueName]
+		{
+			get
+			{
+				foreach (var s in this)
+					if (s.UniqueName == uniqueName) return s;
+				return null;
+			}
+		}
+
 		protected override void InsertItem(int index, T item)
 		{
 			base.InsertItem(index, item);

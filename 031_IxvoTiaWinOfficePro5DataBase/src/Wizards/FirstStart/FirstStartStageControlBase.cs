@@ -56,16 +56,16 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
         protected void RequestNextStep(object ticket = null) {
             if (Session != null && ticket == InvokeTicket) {
                 try {
-					if (Session.LastStepDirection == WizardStepDirection.Forward) {
+					if (Session.LastStepDirection == WizardStepDirection.Forwards) {
 						// Steps only when the stage is unchanged since Initialize, so a manual
 						// step in between is not followed by a second one.
 						if (Session.HasNext && current == Session.CurrentStageIndex && WFOwner != null) {
-							WFOwner.RequestNextStep(setCancelOnVoidRequest: false);
+							WFOwner.RequestNextStep();
 						}
 					}
-					else if (Session.LastStepDirection == WizardStepDirection.Backward) {
+					else if (Session.LastStepDirection == WizardStepDirection.Backwards) {
 						if (Session.HasPrevious && current == Session.CurrentStageIndex && WFOwner != null) {
-							WFOwner.RequestPreviousStep(setCancelOnVoidRequest: false);
+							WFOwner.RequestPreviousStep();
 						}
 					}
 				}

@@ -36,6 +36,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu {
 			ErrorNoValidRow = -1,
 			ErrorInvalidDataSource = -2,
 			ErrorWithLicenseActivation = -3,
+			/// <summary>Die Verbindung zur Datenbank des Mandanten ließ sich nicht herstellen.</summary>
+			ErrorWithTestConnection = -4,
+			/// <summary>Die Marke für die erfolgreiche Anlage ließ sich nicht schreiben.</summary>
+			ErrorFaillingCreateSuccessMarker = -5,
 			SuccessWithDataChanges = 1,
 			SuccessWithoutChanges = 2
 		}

@@ -129,7 +129,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 
         private void tbVerzeichnis_TextChanged(object sender, EventArgs e)
         {
-            var result = OnValidationRequest(sender);
+            var result = OnValidationRequest(sender, null);
 
             // A null result counts as not valid, so the used name is left as it was.
             if (result != null && result.Value)

@@ -52,7 +52,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
             {
                 s = SetInitialGUIElement<MandantNeuStage1Control, Stage1, MandantNeuWizardSession>();
                 s.MainLicense = License;
-                AppendGUIElement<MandantNeuStage2Control, Stage2, MandantNeuWizardSession>(InitData: s);
+                AppendGUIElement<MandantNeuStage2Control, Stage2, MandantNeuWizardSession>(s);
                 
 
             }
@@ -60,9 +60,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
             {
                 s = SetInitialGUIElement<MandantNeuServerSelectControl, StageServerSelect, MandantNeuWizardSession>();
                 s.MainLicense = License;
-                AppendGUIElement<MandantNeuStage1Control, Stage1, MandantNeuWizardSession>(InitData: s);
+                AppendGUIElement<MandantNeuStage1Control, Stage1, MandantNeuWizardSession>(s);
 
-                AppendGUIElement<MandantNeuStage2Control, Stage2, MandantNeuWizardSession>(InitData: s);
+                AppendGUIElement<MandantNeuStage2Control, Stage2, MandantNeuWizardSession>(s);
             }
 
 
@@ -83,18 +83,18 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
                                         FirstStartFacade.FirstStartType == FirstStart.FirstStartType.DbErzeugen && License.Clients.Count > MandantFacade.MandantCount
                                    ))
                                    || (License.OnlyTestLicenses && !License.IsValid))
-                AppendGUIElement<MandantNeuStageWantRefreshLicense, StageWantRefreshLicense, MandantNeuWizardSession>(InitData: s);
+                AppendGUIElement<MandantNeuStageWantRefreshLicense, StageWantRefreshLicense, MandantNeuWizardSession>(s);
 
             
-            AppendGUIElement<MandantNeuStageLizenzControl, StageLizenz, MandantNeuWizardSession>(InitData: s);
+            AppendGUIElement<MandantNeuStageLizenzControl, StageLizenz, MandantNeuWizardSession>(s);
 
 
-            AppendGUIElement<MandantNeuStage3Control, Stage3, MandantNeuWizardSession>(InitData: s);
-            AppendGUIElement<MandantNeuStage5Control, Stage5, MandantNeuWizardSession>(InitData: s);
+            AppendGUIElement<MandantNeuStage3Control, Stage3, MandantNeuWizardSession>(s);
+            AppendGUIElement<MandantNeuStage5Control, Stage5, MandantNeuWizardSession>(s);
 
 
             // Stage 4 is optional and is only shown when other stages request it.
-            RegisterOptionalGUIElement<MandantNeuStage4Control, Stage4, MandantNeuWizardSession>(InitData: s);
+            RegisterOptionalGUIElement<MandantNeuStage4Control, Stage4, MandantNeuWizardSession>(s);
 
 
         }

@@ -194,7 +194,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
                 {
                     // Moving forward resumes without asking; coming back to this step asks first,
                     // so that answering No leaves the user on this step.
-                    if (Session.LastStepDirection != WizardStepDirection.Backward ||
+                    if (Session.LastStepDirection != WizardStepDirection.Backwards ||
                         DialogResult.Yes == MessageBox.Show("Nochmals zurück zur Eingabe des Aktivierungscodes?", "Unvollständige Accounterzeugung", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                     {
                         // The stored flag decides which free option is resumed, because the next

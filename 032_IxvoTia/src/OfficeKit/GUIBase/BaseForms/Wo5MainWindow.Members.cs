@@ -383,6 +383,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             int Border = ContentAreaBorders ? _ChildNullDist : 0;
             System.Drawing.Rectangle Area = new System.Drawing.Rectangle(0, _MenuStripHeight, ClientSize.Width, Math.Max(0, ClientSize.Height - _MenuStripHeight));
             Area.Inflate(-Border, -Border);
+            Area.Width = Math.Max(0, Area.Width);
+            Area.Height = Math.Max(0, Area.Height);
             if (ContentAreaFixedSize)
             {
                 Size Optimized = new Size(_OptimizedResolution.Width - (Size.Width - ClientSize.Width), _OptimizedResolution.Height - (Size.Height - ClientSize.Height) - _MenuStripHeight);
@@ -393,7 +395,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Area.Height > Optimized.Height)
                     Area = new System.Drawing.Rectangle(Area.X, Area.Y + (Area.Height - Optimized.Height) / 2, Area.Width, Optimized.Height);
             }
-            int StatusHeight = Wo5StatusBarMain.Visible ? _StatusBarHeight : 0;
+            int StatusHeight = Math.Min(_StatusBarHeight, Area.Height);
             OkHeaderGroupMain.SetBounds(Area.X, Area.Y, Area.Width, Math.Max(0, Area.Height - StatusHeight));
             Wo5StatusBarMain.SetBounds(Area.X, Area.Bottom - StatusHeight, Area.Width, StatusHeight);
             OkPanelButtonBar.Width = _ButtonBarWidth;

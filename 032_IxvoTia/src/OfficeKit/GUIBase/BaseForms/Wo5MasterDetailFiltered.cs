@@ -34,7 +34,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 	/// </remarks>
 	public partial class Wo5MasterDetailFiltered : Wo5MasterDetailWindow, IMementoOwner
 	{
-		private PluginColorStyle PCS;
+		protected PluginColorStyle PCS;
 		private OKNavigator DetailNavigator;
 		private String mainPageName;
 		private String lastDetailPageName;

@@ -1,0 +1,659 @@
+// Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): schreibt die T-SQL-Formen um,
+// die SQLite nicht kennt, und nur diese. Alles andere geht unverändert an SQLite.
+//
+// Ausdrücke (in jeder Anweisung):
+//   SELECT [DISTINCT] TOP n / TOP (n) ...      -> SELECT [DISTINCT] ... LIMIT n (auch in Unterabfragen)
+//   GETDATE(), SYSDATETIME(), NOW()            -> datetime('now','localtime');  GETUTCDATE() -> datetime('now')
+//   @@IDENTITY, SCOPE_IDENTITY()               -> last_insert_rowid()
+//   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  YEAR/MONTH/DAY(x) -> CAST(strftime(..) AS INTEGER)
+//   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  'a' + x (neben einer Zeichenkette) -> 'a' || x
+//   N'..' -> '..';  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
+//   datetime2(n) -> DATETIME (so liest Mono.Data.Sqlite sie als DateTime)
+//   DB_NAME(), DB_ID(x), DB_NAME(id), OBJECT_ID(x), SERVERPROPERTY('..'), DATABASEPROPERTYEX(..,
+//   'Updateability'), @@SPID, @@VERSION -> Werte bzw. Unterabfragen auf sys.* (siehe StandInCatalog)
+//   ? (Access-Platzhalter) -> der Name des Parameters an dieser Stelle
+// Anweisungen:
+//   SET IDENTITY_INSERT / SET NOCOUNT / SET ...  -> entfällt (SQLite nimmt ausdrückliche Schlüsselwerte)
+//   CREATE TABLE: Spalte "int ... IDENTITY(1,1) ... PRIMARY KEY" -> "INTEGER ... PRIMARY KEY AUTOINCREMENT";
+//     "CREATE TABLE X;" ohne Spalten (Access-Weg) -> Tabelle mit der verborgenen Platzhalterspalte
+//   ALTER TABLE T ADD [COLUMN] a .., b ..       -> je Spalte ADD COLUMN, wo SQLite es kann, sonst Neuaufbau
+//   ALTER TABLE T ALTER COLUMN c typ            -> Neuaufbau der Tabelle mit dem neuen Typ
+//   ALTER TABLE T ADD CONSTRAINT n FOREIGN KEY  -> Eintrag in [__ixvotia_fk] und Trigger (CASCADE / NO ACTION)
+//   ALTER TABLE T ADD CONSTRAINT n UNIQUE|PRIMARY KEY (..) -> eindeutiger Index n
+//   ALTER TABLE T DROP CONSTRAINT n             -> Fremdschlüssel bzw. Index n entfernen
+//   CREATE [UNIQUE] [NON]CLUSTERED INDEX        -> ohne [NON]CLUSTERED;  DROP INDEX T.I / I ON T -> DROP INDEX I
+//   CREATE TRIGGER .. ON T FOR INSERT, UPDATE AS BEGIN IF [NOT] UPDATE(c) RETURN / BEGIN..END,
+//     UPDATE t SET t.c = .. FROM T AS t INNER JOIN inserted AS i ON t.k = i.k END -> SQLite-Trigger
+//   Server-Anweisungen (CREATE/DROP/ALTER DATABASE, sp_detach_db, BACKUP/RESTORE, KILL): StandInServer.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace IxvoTia.Stubs.SqlServer
+{
+    /// <summary>Was das Umschreiben von der Verbindung wissen muss.</summary>
+    internal interface IDialectContext
+    {
+        string DatabaseName { get; }
+        string ServerProperty(string Name);
+        string DatabaseUpdateability { get; }
+        int Spid { get; }
+    }
+
+    /// <summary>Ein Teil einer übersetzten Anweisung: SQL für SQLite oder ein eigener Schritt.</summary>
+    internal sealed class SqlPiece
+    {
+        public string Sql;
+        public Func<StandInCommand, int> Special;
+        public bool ReturnsRows;
+        public static SqlPiece Plain(string Sql) => new SqlPiece { Sql = Sql, ReturnsRows = LooksLikeQuery(Sql) };
+        public static SqlPiece Step(Func<StandInCommand, int> Step) => new SqlPiece { Special = Step };
+        private static bool LooksLikeQuery(string Sql)
+        {
+            var s = Sql.TrimStart().ToUpperInvariant();
+            return s.StartsWith("SELECT") || s.StartsWith("WITH") || s.StartsWith("PRAGMA") || s.StartsWith("(");
+        }
+    }
+
+    internal static class TSqlDialect
+    {
+        /// <summary>Name der verborgenen Spalte einer Tabelle, die ohne Spalten angelegt wurde.</summary>
+        public const string PlaceholderColumn = "__ixvotia_leer";
+
+        #region Anweisungen
+
+        public static List<SqlPiece> Translate(List<Tok> Statement, IDialectContext Ctx)
+        {
+            var s = TSqlTokens.Solid(Statement);
+            var pieces = new List<SqlPiece>();
+            if (s.Count == 0)
+                return pieces;
+            if (s[0].Is("SET") && s.Count > 1 && !s[1].IsOp("@") && s[1].Kind != TokKind.Param)
+                return pieces;
+            if (s[0].Is("CREATE"))
+            {
+                int k = 1;
+                if (s.Count > k && s[k].Is("TABLE"))
+                    return CreateTable(s, Ctx);
+                if (s.Count > k && s[k].Is("TRIGGER"))
+                {
+                    pieces.AddRange(TSqlTrigger.Translate(TSqlTokens.Render(Statement), Ctx));
+                    return pieces;
+                }
+                if (s.Any(t => t.Is("INDEX")))
+                {
+                    var tokens = Statement.Where(t => !t.Is("CLUSTERED") && !t.Is("NONCLUSTERED")).ToList();
+                    pieces.Add(SqlPiece.Plain(Expressions(StripDbo(tokens), Ctx)));
+                    return pieces;
+                }
+            }
+            if (s[0].Is("ALTER") && s.Count > 2 && s[1].Is("TABLE"))
+                return AlterTable(s, Ctx);
+            if (s[0].Is("DROP") && s.Count > 2 && s[1].Is("INDEX"))
+            {
+                // DROP INDEX [T].[I] bzw. DROP INDEX [I] ON [T]
+                string index = s.Count > 4 && s[3].IsOp(".") ? s[4].Name : s[2].Name;
+                pieces.Add(SqlPiece.Plain("DROP INDEX " + TSqlTokens.Quote(index)));
+                return pieces;
+            }
+            if (s[0].Is("DROP") && s.Count > 2 && s[1].Is("TABLE"))
+            {
+                var table = ObjectName(s, 2, out _);
+                pieces.Add(SqlPiece.Step(cmd => { StandInSchema.ForgetForeignKeysOf(cmd, table); return 0; }));
+                pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
+                return pieces;
+            }
+            pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
+            return pieces;
+        }
+
+        /// <summary>Liest [schema].[name] ab Index i; Next zeigt hinter den Namen.</summary>
+        public static string ObjectName(List<Tok> s, int i, out int Next)
+        {
+            string name = s[i].Name;
+            Next = i + 1;
+            while (Next + 1 < s.Count && s[Next].IsOp(".") && (s[Next + 1].Kind == TokKind.Ident || s[Next + 1].Kind == TokKind.Word))
+            {
+                name = s[Next + 1].Name;
+                Next += 2;
+            }
+            return name;
+        }
+
+        private static List<SqlPiece> CreateTable(List<Tok> s, IDialectContext Ctx)
+        {
+            int next;
+            string table = ObjectName(s, 2, out next);
+            var pieces = new List<SqlPiece>();
+            if (next >= s.Count || !s[next].IsOp("("))
+            {
+                // Access legt Tabellen ohne Spalten an; SQLite braucht eine: die verborgene Platzhalterspalte.
+                pieces.Add(SqlPiece.Plain("CREATE TABLE " + TSqlTokens.Quote(table) + " (" + TSqlTokens.Quote(PlaceholderColumn) + " INTEGER)"));
+                return pieces;
+            }
+            int close = TSqlTokens.Matching(s, next);
+            var items = TSqlTokens.SplitTopLevel(s.GetRange(next + 1, close - next - 1));
+            bool tablePk = items.Any(it => IsTableConstraint(it) && it.Any(t => t.Is("PRIMARY")));
+            var rendered = new List<string>();
+            foreach (var item in items)
+                rendered.Add(IsTableConstraint(item) ? TableConstraint(item, Ctx) : ColumnDefinition(item, Ctx, tablePk).Sql);
+            pieces.Add(SqlPiece.Plain("CREATE TABLE " + TSqlTokens.Quote(table) + " (" + string.Join(", ", rendered) + ")"));
+            return pieces;
+        }
+
+        public static bool IsTableConstraint(List<Tok> Item)
+        {
+            return Item.Count > 0 && (Item[0].Is("CONSTRAINT") || Item[0].Is("PRIMARY") || Item[0].Is("FOREIGN") || Item[0].Is("UNIQUE") || Item[0].Is("CHECK"));
+        }
+
+        private static string TableConstraint(List<Tok> Item, IDialectContext Ctx)
+        {
+            return string.Join(" ", StripDbo(Item).Where(t => !t.Is("CLUSTERED") && !t.Is("NONCLUSTERED")).Select(t => t.Text));
+        }
+
+        /// <summary>Eine übersetzte Spaltendefinition.</summary>
+        internal sealed class ColumnDef
+        {
+            public string Name;
+            public string Sql;
+            public bool PrimaryKey, Unique, NotNull, HasDefault, NonConstantDefault;
+        }
+
+        /// <summary>
+        /// Übersetzt "[c] typ [NOT] NULL [IDENTITY(1,1)] [CONSTRAINT x] [PRIMARY KEY] [DEFAULT (..)]".
+        /// IDENTITY wird zur SQLite-Schlüsselspalte INTEGER PRIMARY KEY AUTOINCREMENT.
+        /// </summary>
+        public static ColumnDef ColumnDefinition(List<Tok> Item, IDialectContext Ctx, bool TableHasPrimaryKey)
+        {
+            var def = new ColumnDef { Name = Item[0].Name };
+            int i = 1;
+            var type = new List<Tok>();
+            // Typname aus einem oder mehreren Wörtern (z.B. "double precision"), dann (..)
+            while (i < Item.Count && Item[i].Kind == TokKind.Word && !IsConstraintWord(Item[i]))
+                type.Add(Item[i++]);
+            if (i < Item.Count && Item[i].IsOp("("))
+            {
+                int close = TSqlTokens.Matching(Item, i);
+                type.AddRange(Item.GetRange(i, close - i + 1));
+                i = close + 1;
+            }
+            var rest = new List<Tok>();
+            bool identity = false;
+            for (; i < Item.Count; i++)
+            {
+                var t = Item[i];
+                if (t.Is("IDENTITY"))
+                {
+                    identity = true;
+                    if (i + 1 < Item.Count && Item[i + 1].IsOp("("))
+                        i = TSqlTokens.Matching(Item, i + 1);
+                    continue;
+                }
+                if (t.Is("CLUSTERED") || t.Is("NONCLUSTERED") || t.Is("ROWGUIDCOL"))
+                    continue;
+                rest.Add(t);
+            }
+            for (int k = 0; k < rest.Count; k++)
+            {
+                if (rest[k].Is("PRIMARY")) def.PrimaryKey = true;
+                if (rest[k].Is("UNIQUE")) def.Unique = true;
+                if (rest[k].Is("NOT") && k + 1 < rest.Count && rest[k + 1].Is("NULL")) def.NotNull = true;
+                if (rest[k].Is("DEFAULT"))
+                {
+                    def.HasDefault = true;
+                    // SQLite nimmt als DEFAULT nur Konstanten oder einen Ausdruck in Klammern.
+                    if (k + 1 < rest.Count && !rest[k + 1].IsOp("(") && k + 2 < rest.Count && rest[k + 2].IsOp("("))
+                    {
+                        int close = TSqlTokens.Matching(rest, k + 2);
+                        rest.Insert(close + 1, new Tok(TokKind.Op, ")"));
+                        rest.Insert(k + 1, new Tok(TokKind.Op, "("));
+                    }
+                    if (k + 1 < rest.Count && rest[k + 1].IsOp("("))
+                    {
+                        int close = TSqlTokens.Matching(rest, k + 1);
+                        var inner = rest.GetRange(k + 2, Math.Max(0, close - k - 2));
+                        def.NonConstantDefault = inner.Any(t => t.Kind == TokKind.Word && !t.Is("NULL"));
+                    }
+                }
+            }
+            var sb = new StringBuilder(TSqlTokens.Quote(def.Name)).Append(' ');
+            if (identity)
+            {
+                sb.Append("INTEGER");
+                var restText = Expressions(rest, Ctx);
+                if (def.PrimaryKey)
+                    restText = Regex.Replace(restText, @"\bPRIMARY\s+KEY\b", "PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
+                else if (!TableHasPrimaryKey)
+                {
+                    restText += " PRIMARY KEY AUTOINCREMENT";
+                    def.PrimaryKey = true;
+                }
+                sb.Append(' ').Append(restText.Trim());
+            }
+            else
+            {
+                sb.Append(TypeName(type));
+                if (rest.Count > 0) sb.Append(' ').Append(Expressions(rest, Ctx).Trim());
+            }
+            def.Sql = sb.ToString().TrimEnd();
+            return def;
+        }
+
+        private static bool IsConstraintWord(Tok t)
+        {
+            return t.Is("NOT") || t.Is("NULL") || t.Is("IDENTITY") || t.Is("PRIMARY") || t.Is("CONSTRAINT") || t.Is("DEFAULT")
+                || t.Is("UNIQUE") || t.Is("REFERENCES") || t.Is("CHECK") || t.Is("COLLATE") || t.Is("CLUSTERED") || t.Is("NONCLUSTERED") || t.Is("ROWGUIDCOL");
+        }
+
+        /// <summary>
+        /// SQL-Server-Typnamen, die SQLite nicht lesen kann oder die Mono.Data.Sqlite nicht als
+        /// Datum erkennt: (max) fällt weg, smalldatetime/datetime2/datetimeoffset werden DATETIME.
+        /// </summary>
+        public static string TypeName(List<Tok> Type)
+        {
+            if (Type.Count == 0)
+                return string.Empty;
+            string name = string.Join(" ", Type.TakeWhile(t => !t.IsOp("(")).Select(t => t.Text));
+            string lower = name.ToLowerInvariant();
+            if (lower == "smalldatetime" || lower == "datetime2" || lower == "datetimeoffset")
+                return "DATETIME";
+            int open = Type.FindIndex(t => t.IsOp("("));
+            if (open < 0)
+                return name;
+            var args = Type.GetRange(open, Type.Count - open);
+            if (args.Any(t => t.Is("MAX")))
+                return name;
+            return name + TSqlTokens.Render(args);
+        }
+
+        private static List<SqlPiece> AlterTable(List<Tok> s, IDialectContext Ctx)
+        {
+            int next;
+            string table = ObjectName(s, 2, out next);
+            var pieces = new List<SqlPiece>();
+            if (next >= s.Count)
+                throw new StandInException("ALTER TABLE ohne Änderung.");
+            var action = s[next];
+            var rest = s.GetRange(next + 1, s.Count - next - 1);
+            if (action.Is("ADD"))
+            {
+                if (rest.Count > 0 && rest[0].Is("COLUMN"))
+                    rest = rest.GetRange(1, rest.Count - 1);
+                foreach (var item in TSqlTokens.SplitTopLevel(rest))
+                {
+                    if (item.Count == 0) continue;
+                    if (IsTableConstraint(item))
+                        pieces.Add(AddConstraint(table, item));
+                    else
+                    {
+                        var def = ColumnDefinition(item, Ctx, false);
+                        pieces.Add(SqlPiece.Step(cmd => StandInSchema.AddColumn(cmd, table, def)));
+                    }
+                }
+                return pieces;
+            }
+            if (action.Is("DROP"))
+            {
+                if (rest.Count > 1 && rest[0].Is("CONSTRAINT"))
+                {
+                    string name = rest[1].Name;
+                    pieces.Add(SqlPiece.Step(cmd => StandInSchema.DropConstraint(cmd, table, name)));
+                    return pieces;
+                }
+                if (rest.Count > 0 && rest[0].Is("COLUMN"))
+                    rest = rest.GetRange(1, rest.Count - 1);
+                foreach (var item in TSqlTokens.SplitTopLevel(rest))
+                    pieces.Add(SqlPiece.Plain("ALTER TABLE " + TSqlTokens.Quote(table) + " DROP COLUMN " + TSqlTokens.Quote(item[0].Name)));
+                return pieces;
+            }
+            if (action.Is("ALTER") && rest.Count > 1 && rest[0].Is("COLUMN"))
+            {
+                var def = ColumnDefinition(rest.GetRange(1, rest.Count - 1), Ctx, true);
+                pieces.Add(SqlPiece.Step(cmd => StandInSchema.AlterColumn(cmd, table, def)));
+                return pieces;
+            }
+            // ALTER TABLE .. NOCHECK/CHECK CONSTRAINT, ENABLE/DISABLE TRIGGER und ähnliches: SQLite kennt es nicht.
+            throw new StandInException("ALTER TABLE " + action.Text + " wird vom SQLite-Stand-in nicht unterstützt: " + TSqlTokens.Render(s.Select(t => new Tok(t.Kind, t.Text + " "))));
+        }
+
+        private static SqlPiece AddConstraint(string Table, List<Tok> Item)
+        {
+            int i = 0;
+            string name = null;
+            if (Item[0].Is("CONSTRAINT")) { name = Item[1].Name; i = 2; }
+            if (Item[i].Is("FOREIGN"))
+            {
+                // FOREIGN KEY (c) REFERENCES [M] ([mc]) [ON DELETE x] [ON UPDATE y]
+                int open = Item.FindIndex(i, t => t.IsOp("("));
+                int close = TSqlTokens.Matching(Item, open);
+                var columns = TSqlTokens.SplitTopLevel(Item.GetRange(open + 1, close - open - 1)).Select(c => c[0].Name).ToList();
+                int refs = Item.FindIndex(close, t => t.Is("REFERENCES"));
+                int next;
+                string master = ObjectName(Item, refs + 1, out next);
+                int mopen = Item.FindIndex(next, t => t.IsOp("("));
+                int mclose = TSqlTokens.Matching(Item, mopen);
+                var masterColumns = TSqlTokens.SplitTopLevel(Item.GetRange(mopen + 1, mclose - mopen - 1)).Select(c => c[0].Name).ToList();
+                string onDelete = "NO ACTION", onUpdate = "NO ACTION";
+                for (int k = mclose + 1; k + 2 < Item.Count + 1; k++)
+                {
+                    if (k + 1 < Item.Count && Item[k].Is("ON"))
+                    {
+                        string rule = k + 2 < Item.Count && Item[k + 2].Is("CASCADE") ? "CASCADE"
+                            : k + 3 < Item.Count && Item[k + 2].Is("SET") ? "SET " + Item[k + 3].Text.ToUpperInvariant() : "NO ACTION";
+                        if (Item[k + 1].Is("DELETE")) onDelete = rule; else if (Item[k + 1].Is("UPDATE")) onUpdate = rule;
+                    }
+                }
+                if (name == null) name = "FK_" + Table + "_" + master;
+                var fk = new StandInSchema.ForeignKey { Name = name, DetailTable = Table, DetailColumn = columns[0], MasterTable = master, MasterColumn = masterColumns[0], DeleteRule = onDelete, UpdateRule = onUpdate };
+                return SqlPiece.Step(cmd => StandInSchema.AddForeignKey(cmd, fk));
+            }
+            if (Item[i].Is("PRIMARY") || Item[i].Is("UNIQUE"))
+            {
+                int open = Item.FindIndex(i, t => t.IsOp("("));
+                int close = TSqlTokens.Matching(Item, open);
+                var cols = string.Join(" ", Item.GetRange(open + 1, close - open - 1).Select(t => t.Text));
+                string index = name ?? ((Item[i].Is("PRIMARY") ? "PK_" : "UQ_") + Table);
+                return SqlPiece.Plain("CREATE UNIQUE INDEX " + TSqlTokens.Quote(index) + " ON " + TSqlTokens.Quote(Table) + " (" + cols + ")");
+            }
+            throw new StandInException("ADD CONSTRAINT dieser Art wird vom SQLite-Stand-in nicht unterstützt: " + string.Join(" ", Item.Select(t => t.Text)));
+        }
+
+        #endregion
+
+        #region Ausdrücke
+
+        /// <summary>Läßt dbo. bzw. [dbo]. vor Namen weg (SQLite kennt kein Schema dbo).</summary>
+        public static List<Tok> StripDbo(List<Tok> Tokens)
+        {
+            var list = new List<Tok>(Tokens.Count);
+            for (int i = 0; i < Tokens.Count; i++)
+            {
+                var t = Tokens[i];
+                if ((t.Kind == TokKind.Word || t.Kind == TokKind.Ident) && string.Equals(t.Name, "dbo", StringComparison.OrdinalIgnoreCase)
+                    && i + 1 < Tokens.Count && Tokens[i + 1].IsOp(".") && (i == 0 || !Tokens[i - 1].IsOp(".")))
+                {
+                    i++;
+                    continue;
+                }
+                list.Add(t);
+            }
+            return list;
+        }
+
+        /// <summary>Schreibt die Ausdrucksformen in Tokens um und liefert den SQL-Text.</summary>
+        public static string Expressions(List<Tok> Tokens, IDialectContext Ctx)
+        {
+            var t = new List<Tok>(Tokens);
+            Functions(t, Ctx);
+            Top(t);
+            Concat(t);
+            return TSqlTokens.Render(t);
+        }
+
+        private static int NextSolid(List<Tok> t, int i)
+        {
+            for (int k = i + 1; k < t.Count; k++)
+                if (t[k].Kind != TokKind.Space) return k;
+            return -1;
+        }
+
+        private static int PrevSolid(List<Tok> t, int i)
+        {
+            for (int k = i - 1; k >= 0; k--)
+                if (t[k].Kind != TokKind.Space) return k;
+            return -1;
+        }
+
+        private static void Replace(List<Tok> t, int From, int To, string Text)
+        {
+            t.RemoveRange(From, To - From + 1);
+            t.Insert(From, new Tok(TokKind.Word, Text));
+        }
+
+        /// <summary>Die Argumente eines Aufrufs, dessen Klammer bei Open steht.</summary>
+        private static List<string> Arguments(List<Tok> t, int Open, int Close, IDialectContext Ctx)
+        {
+            var inner = t.GetRange(Open + 1, Close - Open - 1);
+            if (TSqlTokens.Solid(inner).Count == 0)
+                return new List<string>();
+            return TSqlTokens.SplitTopLevel(inner).Select(a => Expressions(a, Ctx).Trim()).ToList();
+        }
+
+        private static void Functions(List<Tok> t, IDialectContext Ctx)
+        {
+            for (int i = 0; i < t.Count; i++)
+            {
+                var tok = t[i];
+                if (tok.Kind == TokKind.Param)
+                {
+                    if (tok.Is("@@IDENTITY")) Replace(t, i, i, "last_insert_rowid()");
+                    else if (tok.Is("@@SPID")) Replace(t, i, i, Ctx.Spid.ToString(CultureInfo.InvariantCulture));
+                    else if (tok.Is("@@VERSION")) Replace(t, i, i, "('SQLite ' || sqlite_version())");
+                    else if (tok.Is("@@ROWCOUNT")) Replace(t, i, i, "changes()");
+                    continue;
+                }
+                if (tok.Kind == TokKind.Word && t.Count > i + 1)
+                {
+                    // SQL-Server-Typen in CAST(x AS typ)
+                    if (tok.Is("AS"))
+                    {
+                        int n = NextSolid(t, i);
+                        if (n > 0 && t[n].Kind == TokKind.Word && IsCastContext(t, i))
+                        {
+                            int end = n;
+                            int open = NextSolid(t, n);
+                            if (open > 0 && t[open].IsOp("(")) end = TSqlTokens.Matching(t, open);
+                            var type = t.GetRange(n, end - n + 1).Where(x => x.Kind != TokKind.Space).ToList();
+                            Replace(t, n, end, TypeName(type));
+                        }
+                        continue;
+                    }
+                }
+                if (tok.Kind != TokKind.Word)
+                    continue;
+                int o = NextSolid(t, i);
+                if (tok.Is("CURRENT_TIMESTAMP") && (o < 0 || !t[o].IsOp("(")))
+                {
+                    // SQL Server liefert die Ortszeit, SQLite die UTC-Zeit.
+                    Replace(t, i, i, "(datetime('now','localtime'))");
+                    continue;
+                }
+                if (o < 0 || !t[o].IsOp("("))
+                    continue;
+                int prev = PrevSolid(t, i);
+                if (prev >= 0 && t[prev].IsOp("."))
+                    continue;
+                int c = TSqlTokens.Matching(t, o);
+                if (c < 0)
+                    continue;
+                string name = tok.Text.ToUpperInvariant();
+                switch (name)
+                {
+                    case "GETDATE":
+                    case "SYSDATETIME":
+                        Replace(t, i, c, "datetime('now','localtime')");
+                        break;
+                    case "GETUTCDATE":
+                    case "SYSUTCDATETIME":
+                        Replace(t, i, c, "datetime('now')");
+                        break;
+                    case "SCOPE_IDENTITY":
+                        Replace(t, i, c, "last_insert_rowid()");
+                        break;
+                    case "ISNULL":
+                        t[i] = new Tok(TokKind.Word, "IFNULL");
+                        break;
+                    case "LEN":
+                        t[i] = new Tok(TokKind.Word, "LENGTH");
+                        break;
+                    case "YEAR":
+                    case "MONTH":
+                    case "DAY":
+                        {
+                            var args = Arguments(t, o, c, Ctx);
+                            string f = name == "YEAR" ? "%Y" : name == "MONTH" ? "%m" : "%d";
+                            Replace(t, i, c, "CAST(strftime('" + f + "', " + args[0] + ") AS INTEGER)");
+                            break;
+                        }
+                    case "CONVERT":
+                        {
+                            var inner = t.GetRange(o + 1, c - o - 1);
+                            var parts = TSqlTokens.SplitTopLevel(inner);
+                            string type = TypeName(TSqlTokens.Solid(parts[0]));
+                            Replace(t, i, c, "CAST(" + Expressions(parts[1], Ctx).Trim() + " AS " + type + ")");
+                            break;
+                        }
+                    case "DB_NAME":
+                        {
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, args.Count == 0 ? TSqlTokens.Literal(Ctx.DatabaseName)
+                                : "(SELECT name FROM sys.databases WHERE database_id = " + args[0] + ")");
+                            break;
+                        }
+                    case "DB_ID":
+                        {
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, "(SELECT database_id FROM sys.databases WHERE name = " + (args.Count == 0 ? TSqlTokens.Literal(Ctx.DatabaseName) : args[0]) + " COLLATE NOCASE)");
+                            break;
+                        }
+                    case "OBJECT_ID":
+                        {
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, "(SELECT object_id FROM sys.objects WHERE name = " + ObjectNameExpression(args[0]) + ")");
+                            break;
+                        }
+                    case "SERVERPROPERTY":
+                        {
+                            var inner = TSqlTokens.Solid(t.GetRange(o + 1, c - o - 1));
+                            string value = inner.Count == 1 && inner[0].Kind == TokKind.Str ? Ctx.ServerProperty(inner[0].StrValue) : null;
+                            Replace(t, i, c, TSqlTokens.Literal(value));
+                            break;
+                        }
+                    case "DATABASEPROPERTYEX":
+                        {
+                            var inner = TSqlTokens.Solid(t.GetRange(o + 1, c - o - 1));
+                            var last = inner.Count > 0 ? inner[inner.Count - 1] : null;
+                            string value = last != null && last.Kind == TokKind.Str && string.Equals(last.StrValue, "Updateability", StringComparison.OrdinalIgnoreCase)
+                                ? Ctx.DatabaseUpdateability : null;
+                            Replace(t, i, c, TSqlTokens.Literal(value));
+                            break;
+                        }
+                }
+            }
+        }
+
+        private static string ObjectNameExpression(string Arg)
+        {
+            // OBJECT_ID('dbo.X') bzw. OBJECT_ID(N'[dbo].[X]'): nur der letzte Teil des Namens zählt.
+            var m = Regex.Match(Arg, @"^'(.*)'$", RegexOptions.Singleline);
+            if (!m.Success)
+                return Arg;
+            string name = m.Groups[1].Value.Replace("''", "'");
+            int dot = name.LastIndexOf('.');
+            if (dot >= 0) name = name.Substring(dot + 1);
+            return TSqlTokens.Literal(name.Trim('[', ']'));
+        }
+
+        private static bool IsCastContext(List<Tok> t, int As)
+        {
+            // AS innerhalb von CAST( ... ) auf derselben Klammerebene
+            int depth = 0;
+            for (int k = As - 1; k >= 0; k--)
+            {
+                if (t[k].IsOp(")")) depth++;
+                else if (t[k].IsOp("("))
+                {
+                    if (depth == 0)
+                    {
+                        int f = PrevSolid(t, k);
+                        return f >= 0 && (t[f].Is("CAST") || t[f].Is("TRY_CAST"));
+                    }
+                    depth--;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>SELECT [DISTINCT|ALL] TOP n / TOP (n) -> ... LIMIT n am Ende derselben Klammerebene.</summary>
+        private static void Top(List<Tok> t)
+        {
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!t[i].Is("SELECT"))
+                    continue;
+                int k = NextSolid(t, i);
+                if (k > 0 && (t[k].Is("DISTINCT") || t[k].Is("ALL")))
+                    k = NextSolid(t, k);
+                if (k < 0 || !t[k].Is("TOP"))
+                    continue;
+                int v = NextSolid(t, k);
+                string limit;
+                int end;
+                if (t[v].IsOp("("))
+                {
+                    int close = TSqlTokens.Matching(t, v);
+                    limit = TSqlTokens.Render(t.GetRange(v + 1, close - v - 1)).Trim();
+                    end = close;
+                }
+                else
+                {
+                    limit = t[v].Text;
+                    end = v;
+                }
+                int after = NextSolid(t, end);
+                if (after > 0 && t[after].Is("PERCENT"))
+                    throw new StandInException("TOP ... PERCENT wird vom SQLite-Stand-in nicht unterstützt.");
+                if (after > 0 && t[after].Is("WITH") && NextSolid(t, after) > 0 && t[NextSolid(t, after)].Is("TIES"))
+                    end = NextSolid(t, after);
+                t.RemoveRange(k, end - k + 1);
+                t.Insert(k, new Tok(TokKind.Space, ""));
+                // Ende dieser SELECT-Ebene: schließende Klammer der Ebene, UNION, ';' oder Textende
+                int depth = 0, pos = t.Count;
+                for (int j = k; j < t.Count; j++)
+                {
+                    if (t[j].IsOp("(")) depth++;
+                    else if (t[j].IsOp(")")) { if (depth == 0) { pos = j; break; } depth--; }
+                    else if (depth == 0 && (t[j].IsOp(";") || t[j].Is("UNION") || t[j].Is("EXCEPT") || t[j].Is("INTERSECT"))) { pos = j; break; }
+                }
+                while (pos > 0 && t[pos - 1].Kind == TokKind.Space && pos - 1 > k) pos--;
+                t.Insert(pos, new Tok(TokKind.Word, " LIMIT " + limit));
+            }
+        }
+
+        /// <summary>'a' + x bzw. x + 'a': Verkettung von Zeichenketten ist in SQLite ||.</summary>
+        private static void Concat(List<Tok> t)
+        {
+            bool changed = true;
+            while (changed)
+            {
+                changed = false;
+                for (int i = 0; i < t.Count; i++)
+                {
+                    if (!t[i].IsOp("+"))
+                        continue;
+                    int p = PrevSolid(t, i), n = NextSolid(t, i);
+                    bool left = p >= 0 && t[p].Kind == TokKind.Str;
+                    bool right = n >= 0 && t[n].Kind == TokKind.Str;
+                    // Kette: x + 'a' + y -> alle + dieser Kette werden ||
+                    bool chain = p >= 0 && n >= 0 && (IsConcatNeighbour(t, p, -1) || IsConcatNeighbour(t, n, +1));
+                    if (left || right || chain)
+                    {
+                        t[i] = new Tok(TokKind.Op, "||");
+                        changed = true;
+                    }
+                }
+            }
+        }
+
+        private static bool IsConcatNeighbour(List<Tok> t, int At, int Direction)
+        {
+            int k = Direction < 0 ? PrevSolid(t, At) : NextSolid(t, At);
+            return k >= 0 && t[k].IsOp("||");
+        }
+
+        #endregion
+    }
+}
