@@ -6,7 +6,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
-    /// Krypton-Navigator der Office-Freund-Fenster. Die Seitenauswahl kann angehalten werden
+    /// Krypton-Navigator der Programmfenster. Die Seitenauswahl kann angehalten werden
     /// (SuspendSelect/ResumeSelect, verschachtelbar): solange sie angehalten ist, melden
     /// Seitenwechsel kein SelectedPageChanged; ResumeSelect meldet danach die dann gewählte Seite
     /// einmal, damit Zuhörer genau diese Seite laden.

@@ -3,7 +3,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
-    /// Krypton-Panel der Office-Freund-Oberflächen; Farben kommen über StyleHelper.ActiveStyle.
+    /// Krypton-Panel der Programmoberflächen; Farben kommen über StyleHelper.ActiveStyle.
     /// </summary>
     public class OKPanel : KryptonPanel
     {

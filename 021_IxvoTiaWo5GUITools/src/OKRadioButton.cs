@@ -3,7 +3,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
-    /// Krypton-RadioButton der Office-Freund-Oberflächen.
+    /// Krypton-RadioButton der Programmoberflächen.
     /// </summary>
     public class OKRadioButton : KryptonRadioButton
     {

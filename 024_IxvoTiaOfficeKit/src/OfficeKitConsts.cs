@@ -10,7 +10,7 @@ namespace IxvoTia.OfficeKit
     /// Feste Angaben des Frameworks: die Adressen der Online-Dienste (Lizenz-API, Web, Shop,
     /// Warte-Seite, Validierung, Wiederherstellung), eigene Pfade für Updater und Updates und die
     /// Funktionen, die diese Programmversion unterstützt. Die Adressen lassen sich in der
-    /// Konfiguration der Anwendung (appSettings, Schlüssel "OfficeKit.&lt;Name&gt;") setzen.
+    /// Konfiguration der Anwendung (appSettings, Schlüssel "OfficeKit.&lt;Name&gt;") setzen; ohne Eintrag zeigen sie auf diesen Rechner.
     /// </summary>
     public static class OfficeKitConsts
     {
@@ -40,12 +40,12 @@ namespace IxvoTia.OfficeKit
         /// <summary>Das Derivat dieses Programms (für Lizenzen und Datenbanken).</summary>
         public static string CurrentDerivat => Wo5Consts.PrgDerivat;
 
-        public static string API_Location => Setting(nameof(API_Location), "https://api.officefreund.example");
-        public static string WWW_Location => Setting(nameof(WWW_Location), "https://www.officefreund.example");
-        public static string SHOP_Location => Setting(nameof(SHOP_Location), "https://shop.officefreund.example");
-        public static string WAITDIALOG_Location => Setting(nameof(WAITDIALOG_Location), "https://www.officefreund.example/bitte-warten");
-        public static string VALIDATOR_Location => Setting(nameof(VALIDATOR_Location), "https://validator.officefreund.example");
-        public static string RECOVERY_Location => Setting(nameof(RECOVERY_Location), "https://www.officefreund.example/lizenz-wiederherstellen");
+        public static string API_Location => Setting(nameof(API_Location), "http://localhost/api");
+        public static string WWW_Location => Setting(nameof(WWW_Location), "http://localhost");
+        public static string SHOP_Location => Setting(nameof(SHOP_Location), "http://localhost/shop");
+        public static string WAITDIALOG_Location => Setting(nameof(WAITDIALOG_Location), "http://localhost/bitte-warten");
+        public static string VALIDATOR_Location => Setting(nameof(VALIDATOR_Location), "http://localhost/validator");
+        public static string RECOVERY_Location => Setting(nameof(RECOVERY_Location), "http://localhost/lizenz-wiederherstellen");
 
         /// <summary>Eigener Pfad des Updaters; leer: der Updater im Programmordner.</summary>
         public static string UPDATER_CustomPath => Setting(nameof(UPDATER_CustomPath), string.Empty);

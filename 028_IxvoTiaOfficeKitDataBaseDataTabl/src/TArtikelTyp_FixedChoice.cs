@@ -20,6 +20,22 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			ArtikelAuswahlKopf_Template = 6,
 			Freitext = 7,
 			Freitext_Template = 8,
+			// weitere Artikelarten: ungerade IDs, die geraden bleiben den Vorlagen vorbehalten
+			Leistung = 9,
+			Material = 11,
+			Regie_Stunden = 13,
+			Regie_Normstunden = 15,
+			Regie_KM = 17,
+			Gruppe_geschlossen = 19,
+			Gruppe_geöffnet = 21,
+			Info = 23,
+			Textbaustein = 25,
+			// andere Namen derselben Artikelart (gleiche ID)
+			Einzelartikel = Artikel,
+			Einzelstück = Artikel,
+			KombinationArtikel = ArtikelSetKopf,
+			Kombistück = ArtikelSetKopf,
+			Text = Freitext,
 		}
     }
 }

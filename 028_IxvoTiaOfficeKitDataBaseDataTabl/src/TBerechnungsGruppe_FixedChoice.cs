@@ -19,6 +19,15 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Materialkosten = 3,
 			[EnumDisplayText("durchlaufend")]
 			DurchlaufenderPosten = 4,
+			[EnumDisplayText("mit MWSt")]
+			MitMWSt = 5,
+			[EnumDisplayText("ohne MWSt")]
+			OhneMWSt = 6,
+			[EnumDisplayText("Brutto")]
+			Brutto = 7,
+			// anderer Name derselben Gruppe (gleiche ID)
+			[EnumDisplayText("Neutral")]
+			Normal = Neutral,
 		}
 
 		public TBerechnungsGruppe_FixedChoice() { }

@@ -19,6 +19,16 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			nicht_rabattierbar = 3,
 			[DefaultValue(3)]
 			weder_skont_noch_rabattierbar = 4,
+			// andere Namen derselben Vorschrift (gleiche ID): MitMWStAbzug ohne Einschränkung,
+			// KeinSkonto nicht skontierbar, KeinMWStAbzug kein prozentualer Abzug, KeinMWSt beides
+			[DefaultValue(0)]
+			MitMWStAbzug = Neutral,
+			[DefaultValue(1)]
+			KeinSkonto = nicht_skontierbar,
+			[DefaultValue(2)]
+			KeinMWStAbzug = nicht_rabattierbar,
+			[DefaultValue(3)]
+			KeinMWSt = weder_skont_noch_rabattierbar,
 		}
 
 		public TBerechnungsVorschrift_FixedChoice() { }

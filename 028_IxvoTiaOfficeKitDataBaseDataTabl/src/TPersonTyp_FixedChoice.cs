@@ -20,6 +20,13 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Vertreter_Template = 6,
 			Eigen = 7,
 			Eigen_Template = 8,
+			// weitere Rollen: ungerade IDs, die geraden bleiben den Vorlagen vorbehalten
+			PrivatKunde = 9,
+			PrivatLieferant = 11,
+			Geschäftskunde = 13,
+			Geschäftslieferant = 15,
+			Geschäftspartner = 17,
+			Mitarbeiter = 19,
 		}
     }
 }

@@ -18,6 +18,10 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			fertig = 4,
 			gebucht = 5,
 			storniert = 6,
+			Abgeschlossen = 7,
+			aktiv = 8,
+			bezahlt = 9,
+			ZahlungskulanzGewährt = 10,
 		}
 	}
 }

@@ -44,6 +44,25 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Rechnung_netto_ABO_Template = 32,
 			Rechnung_brutto_ABO = 33,
 			Rechnung_brutto_ABO_Template = 34,
+			// weitere Vorgangsarten: ungerade IDs, die geraden bleiben den Vorlagen vorbehalten
+			Mahnung = 35,
+			MahnungKorrektur = 37,
+			RechnungKorrekturKV = 39,
+			MahnungKorrekturKV = 41,
+			Gutschrift = 43,
+			KorrekturGutschrift = 45,
+			Sonstiges = 47,
+			Bestelleingang = 49,
+			Gutschriftsanzeige = 51,
+			Abschlagsrechnung = 53,
+			Teilrechnung = 55,
+			Zwischenrechnung = 57,
+			NettoSammelrechnung = 59,
+			Sammelrechnung = 61,
+			// andere Namen derselben Vorgangsart (gleiche ID); ohne Zusatz ist die Bruttoform gemeint
+			Rechnung = Rechnung_brutto,
+			RechnungKorrektur = Korrekturrechnung_brutto,
+			KorrekturRechnung = Korrekturrechnung_brutto,
 		}
 
 		/// <summary>

@@ -179,6 +179,7 @@ namespace IxvoTia.Stubs.SqlServer
         private static readonly Regex Backup = new Regex(@"\bBACKUP\s+DATABASE\b", RegexOptions.IgnoreCase);
         private static readonly Regex Verify = new Regex(@"\bRESTORE\s+VERIFYONLY\b", RegexOptions.IgnoreCase);
         private static readonly Regex Restore = new Regex(@"\bRESTORE\s+DATABASE\b", RegexOptions.IgnoreCase);
+        private static readonly Regex Dynamic = new Regex(@"^\s*(?:IF\s+DB_ID\s*\(\s*@\w+\s*\)\s+IS\s+NOT\s+NULL\s+BEGIN\s+)?DECLARE\s+@sql\b.*\bEXEC\s*\(\s*@sql\s*\)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         /// <summary>
         /// Führt eine Server-Anweisung aus; false, wenn der Text keine ist. Namen kommen aus dem Text
@@ -203,7 +204,10 @@ namespace IxvoTia.Stubs.SqlServer
                 RestoreDatabase(Sql);
                 return true;
             }
-            bool create = CreateDb.IsMatch(Sql), drop = DropDb.IsMatch(Sql), detach = Detach.IsMatch(plain);
+            // In der Form DECLARE @sql = N'..'; EXEC (@sql) steht die Anweisung in Zeichenketten; sonst zählt nur Text außerhalb.
+            bool dynamic = Dynamic.IsMatch(Sql);
+            string text = dynamic ? Sql : plain;
+            bool create = CreateDb.IsMatch(text), drop = DropDb.IsMatch(text), detach = Detach.IsMatch(plain);
             if (create)
             {
                 CreateDatabase(Sql, Parameter);
@@ -235,7 +239,7 @@ namespace IxvoTia.Stubs.SqlServer
                 Unregister(entry.Name);
                 return true;
             }
-            if (AlterDb.IsMatch(Sql) || Kill.IsMatch(plain))
+            if (AlterDb.IsMatch(text) || (dynamic && Kill.IsMatch(text)))
                 // SINGLE_USER, RECURSIVE_TRIGGERS, KILL: eine SQLite-Datei hat keine fremden Sitzungen, die
                 // Trigger laufen ohnehin nicht rekursiv.
                 return true;

@@ -5,13 +5,17 @@
 //   SELECT [DISTINCT] TOP n / TOP (n) ...      -> SELECT [DISTINCT] ... LIMIT n (auch in Unterabfragen)
 //   GETDATE(), SYSDATETIME(), NOW()            -> datetime('now','localtime');  GETUTCDATE() -> datetime('now')
 //   @@IDENTITY, SCOPE_IDENTITY()               -> last_insert_rowid()
-//   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  YEAR/MONTH/DAY(x) -> CAST(strftime(..) AS INTEGER)
+//   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
+//   AS INTEGER) (Woche/Wochentag wie SET DATEFIRST 1);  CONCAT(a, b, ..) -> (IFNULL(a,'') || IFNULL(b,'') ..)
 //   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  'a' + x (neben einer Zeichenkette) -> 'a' || x
 //   N'..' -> '..';  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
 //   datetime2(n) -> DATETIME (so liest Mono.Data.Sqlite sie als DateTime)
-//   DB_NAME(), DB_ID(x), DB_NAME(id), OBJECT_ID(x), SERVERPROPERTY('..'), DATABASEPROPERTYEX(..,
-//   'Updateability'), @@SPID, @@VERSION -> Werte bzw. Unterabfragen auf sys.* (siehe StandInCatalog)
+//   DB_NAME() -> Name der Datenbank der Verbindung; DB_ID(x)/DB_NAME(id) -> SQLite-Funktionen
+//   (StandInFunctions); OBJECT_ID(x) -> Unterabfrage auf sys.objects; SERVERPROPERTY('..'),
+//   DATABASEPROPERTYEX(.., 'Updateability'), @@SPID, @@VERSION -> Werte (siehe StandInConnection)
 //   ? (Access-Platzhalter) -> der Name des Parameters an dieser Stelle
+//   Text-Spalten (char/varchar/nchar/nvarchar/text/ntext) bekommen beim Anlegen COLLATE IXCI: Vergleich
+//   ohne Groß-/Kleinschreibung wie die Standardsortierung des SQL Servers (StandInFunctions)
 // Anweisungen:
 //   SET IDENTITY_INSERT / SET NOCOUNT / SET ...  -> entfällt (SQLite nimmt ausdrückliche Schlüsselwerte)
 //   CREATE TABLE: Spalte "int ... IDENTITY(1,1) ... PRIMARY KEY" -> "INTEGER ... PRIMARY KEY AUTOINCREMENT";
@@ -223,7 +227,7 @@ namespace IxvoTia.Stubs.SqlServer
             if (identity)
             {
                 sb.Append("INTEGER");
-                var restText = Expressions(rest, Ctx);
+                var restText = Expressions(Spaced(rest), Ctx);
                 if (def.PrimaryKey)
                     restText = Regex.Replace(restText, @"\bPRIMARY\s+KEY\b", "PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
                 else if (!TableHasPrimaryKey)
@@ -236,7 +240,11 @@ namespace IxvoTia.Stubs.SqlServer
             else
             {
                 sb.Append(TypeName(type));
-                if (rest.Count > 0) sb.Append(' ').Append(Expressions(rest, Ctx).Trim());
+                // Text vergleicht der SQL Server (Sortierung ..._CI_AS) ohne Groß-/Kleinschreibung.
+                string typeName = TypeName(type).ToLowerInvariant();
+                if ((typeName.Contains("char") || typeName.Contains("text")) && !rest.Any(x => x.Is("COLLATE")))
+                    sb.Append(" COLLATE ").Append(StandInFunctions.CaseInsensitive);
+                if (rest.Count > 0) sb.Append(' ').Append(Expressions(Spaced(rest), Ctx).Trim());
             }
             def.Sql = sb.ToString().TrimEnd();
             return def;
@@ -256,7 +264,7 @@ namespace IxvoTia.Stubs.SqlServer
         {
             if (Type.Count == 0)
                 return string.Empty;
-            string name = string.Join(" ", Type.TakeWhile(t => !t.IsOp("(")).Select(t => t.Text));
+            string name = string.Join(" ", Type.TakeWhile(t => !t.IsOp("(")).Where(t => t.Kind != TokKind.Space).Select(t => t.Text));
             string lower = name.ToLowerInvariant();
             if (lower == "smalldatetime" || lower == "datetime2" || lower == "datetimeoffset")
                 return "DATETIME";
@@ -364,6 +372,18 @@ namespace IxvoTia.Stubs.SqlServer
         #endregion
 
         #region Ausdrücke
+
+        /// <summary>Tokens ohne Leerraum wieder mit Leerzeichen dazwischen, damit sie als Text lesbar bleiben.</summary>
+        public static List<Tok> Spaced(IEnumerable<Tok> Solid)
+        {
+            var list = new List<Tok>();
+            foreach (var t in Solid)
+            {
+                if (list.Count > 0) list.Add(new Tok(TokKind.Space, " "));
+                list.Add(t);
+            }
+            return list;
+        }
 
         /// <summary>Läßt dbo. bzw. [dbo]. vor Namen weg (SQLite kennt kein Schema dbo).</summary>
         public static List<Tok> StripDbo(List<Tok> Tokens)
@@ -498,25 +518,42 @@ namespace IxvoTia.Stubs.SqlServer
                             Replace(t, i, c, "CAST(strftime('" + f + "', " + args[0] + ") AS INTEGER)");
                             break;
                         }
+                    case "DATEPART":
+                        {
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, DatePart(args[0], args[1]));
+                            break;
+                        }
+                    case "CONCAT":
+                        {
+                            // CONCAT nimmt NULL als leere Zeichenkette.
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, "(" + string.Join(" || ", args.Select(a => "IFNULL(" + a + ", '')")) + ")");
+                            break;
+                        }
                     case "CONVERT":
                         {
                             var inner = t.GetRange(o + 1, c - o - 1);
                             var parts = TSqlTokens.SplitTopLevel(inner);
                             string type = TypeName(TSqlTokens.Solid(parts[0]));
+                            if (parts.Count < 2)
+                                break;
                             Replace(t, i, c, "CAST(" + Expressions(parts[1], Ctx).Trim() + " AS " + type + ")");
                             break;
                         }
                     case "DB_NAME":
                         {
+                            // Ohne Argument: die Datenbank der Verbindung; mit Argument die SQLite-Funktion DB_NAME (StandInFunctions).
                             var args = Arguments(t, o, c, Ctx);
-                            Replace(t, i, c, args.Count == 0 ? TSqlTokens.Literal(Ctx.DatabaseName)
-                                : "(SELECT name FROM sys.databases WHERE database_id = " + args[0] + ")");
+                            if (args.Count == 0)
+                                Replace(t, i, c, TSqlTokens.Literal(Ctx.DatabaseName));
                             break;
                         }
                     case "DB_ID":
                         {
                             var args = Arguments(t, o, c, Ctx);
-                            Replace(t, i, c, "(SELECT database_id FROM sys.databases WHERE name = " + (args.Count == 0 ? TSqlTokens.Literal(Ctx.DatabaseName) : args[0]) + " COLLATE NOCASE)");
+                            if (args.Count == 0)
+                                Replace(t, i, c, "DB_ID(" + TSqlTokens.Literal(Ctx.DatabaseName) + ")");
                             break;
                         }
                     case "OBJECT_ID":
@@ -542,6 +579,30 @@ namespace IxvoTia.Stubs.SqlServer
                             break;
                         }
                 }
+            }
+        }
+
+        /// <summary>
+        /// DATEPART(teil, x) über strftime. Wochentag und Woche rechnen wie ein deutscher SQL Server
+        /// (SET DATEFIRST 1: die Woche beginnt am Montag; Woche 1 enthält den 1. Januar).
+        /// </summary>
+        private static string DatePart(string Part, string Value)
+        {
+            Func<string, string> f = fmt => "CAST(strftime('" + fmt + "', " + Value + ") AS INTEGER)";
+            switch (Part.Trim().Trim('\'').ToLowerInvariant())
+            {
+                case "year": case "yyyy": case "yy": return f("%Y");
+                case "quarter": case "qq": case "q": return "((" + f("%m") + " + 2) / 3)";
+                case "month": case "mm": case "m": return f("%m");
+                case "dayofyear": case "dy": case "y": return f("%j");
+                case "day": case "dd": case "d": return f("%d");
+                case "weekday": case "dw": return "(((" + f("%w") + " + 6) % 7) + 1)";
+                case "week": case "wk": case "ww":
+                    return "((" + f("%j") + " - 1 + ((CAST(strftime('%w', " + Value + ", 'start of year') AS INTEGER) + 6) % 7)) / 7 + 1)";
+                case "hour": case "hh": return f("%H");
+                case "minute": case "mi": case "n": return f("%M");
+                case "second": case "ss": case "s": return f("%S");
+                default: throw new StandInException("DATEPART(" + Part + ", ..) wird vom SQLite-Stand-in nicht unterstützt.");
             }
         }
 

@@ -109,8 +109,9 @@ namespace IxvoTia.Stubs.SqlServer
 
         private static string UpdateStatement(Match m, string Table, IDialectContext Ctx)
         {
-            string target = m.Groups[1].Value, alias = m.Groups[3].Value, inserted = m.Groups[4].Value;
-            string keyAlias1 = m.Groups[5].Value, key1 = m.Groups[6].Value, key2 = m.Groups[8].Value;
+            // Gruppen: 1 Ziel, 2 SET-Liste, 3 Tabelle, 4 ihr Alias, 5 Alias von inserted, 6/7 und 8/9 die beiden Seiten von ON
+            string target = m.Groups[1].Value, alias = m.Groups[4].Value, inserted = m.Groups[5].Value;
+            string keyAlias1 = m.Groups[6].Value, key1 = m.Groups[7].Value, key2 = m.Groups[9].Value;
             string targetKey = string.Equals(keyAlias1, alias, StringComparison.OrdinalIgnoreCase) ? key1 : key2;
             string insertedKey = string.Equals(keyAlias1, alias, StringComparison.OrdinalIgnoreCase) ? key2 : key1;
             var sets = TSqlTokens.SplitTopLevel(TSqlTokens.Tokenize(m.Groups[2].Value));

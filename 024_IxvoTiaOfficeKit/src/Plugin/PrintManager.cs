@@ -36,7 +36,7 @@ namespace IxvoTia.OfficeKit.Plugin
         /// </summary>
         public static event RequestPluginHandler CallToLocalComponentManager;
 
-        static readonly Dictionary<string, PrintManager> Managers = new Dictionary<string, PrintManager>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, PrintManager> LoadedManagers = new Dictionary<string, PrintManager>(StringComparer.OrdinalIgnoreCase);
         static string[] RegisteredManagers = new string[0];
 
         protected PrintManager() : base()
@@ -60,7 +60,7 @@ namespace IxvoTia.OfficeKit.Plugin
         /// </summary>
         internal static void RegisterManagers(IEnumerable<string> CreationIDs)
         {
-            lock (Managers)
+            lock (LoadedManagers)
                 RegisteredManagers = CreationIDs.Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
         }
 
@@ -99,13 +99,13 @@ namespace IxvoTia.OfficeKit.Plugin
             if (CallToLocalComponentManager == null)
             {
                 // in einem Plugin-Bereich: das Framework sucht
-                lock (Managers)
+                lock (LoadedManagers)
                 {
-                    if (Managers.TryGetValue("#" + FriendlyName, out PrintManager found))
+                    if (LoadedManagers.TryGetValue("#" + FriendlyName, out PrintManager found))
                         return found;
                     PrintManager pm = Loader.GetLocalLoader().CreatePluginInstance(FindCommand, FriendlyName) as PrintManager;
                     if (pm != null)
-                        Managers["#" + FriendlyName] = pm;
+                        LoadedManagers["#" + FriendlyName] = pm;
                     return pm;
                 }
             }
@@ -136,15 +136,15 @@ namespace IxvoTia.OfficeKit.Plugin
 
         static string[] GetRegisteredManagers()
         {
-            lock (Managers)
+            lock (LoadedManagers)
                 return RegisteredManagers;
         }
 
         static PrintManager GetManager(string CreationID)
         {
-            lock (Managers)
+            lock (LoadedManagers)
             {
-                if (Managers.TryGetValue(CreationID, out PrintManager pm))
+                if (LoadedManagers.TryGetValue(CreationID, out PrintManager pm))
                     return pm;
 
                 RequestPluginHandler local = CallToLocalComponentManager;
@@ -159,7 +159,7 @@ namespace IxvoTia.OfficeKit.Plugin
                 }
 
                 if (pm != null)
-                    Managers[CreationID] = pm;
+                    LoadedManagers[CreationID] = pm;
                 return pm;
             }
         }

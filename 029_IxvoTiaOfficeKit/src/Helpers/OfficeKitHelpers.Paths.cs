@@ -25,6 +25,10 @@ namespace IxvoTia.OfficeKit.Helpers
             /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung).
             /// </summary>
             AuthData,
+            /// <summary>
+            /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
+            /// </summary>
+            Resource,
         }
 
         /// <summary>
@@ -87,7 +91,7 @@ namespace IxvoTia.OfficeKit.Helpers
             return Path.Combine(Environment.GetFolderPath(Folder), section);
         }
 
-        private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? "OfficeFreund" : ServerPluginAccess.PrgSectionBase;
+        private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
 
         /// <summary>
         /// Der Datenordner einer Assembly: Plugins\&lt;Assemblyname&gt; im Datenordner des Programms.

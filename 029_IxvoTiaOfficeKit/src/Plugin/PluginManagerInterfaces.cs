@@ -116,6 +116,10 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(-1)]
             Reference_EigeneDaten = 2 | (8 << 6),
+            /// <summary>Die eigenen Daten (TPerson), deren Nummernkreis neue Kundennummern vergibt.</summary>
+            [SettingsTypeAttribute(typeof(int))]
+            [System.ComponentModel.DefaultValue(-1)]
+            DefaultPersonKundennummernkreis = 3 | (8 << 6),
             [SettingsTypeAttribute(typeof(string))]
             [System.ComponentModel.DefaultValue("€")]
             Format_WaehrungSymbol = 1 | (16 << 6),
@@ -176,6 +180,10 @@ namespace IxvoTia.OfficeKit.Plugin
             [System.ComponentModel.DefaultValue("-#,###,##&.###### kg")]
             [Helpers.EnumDisplayText("-#,###,##&.###### {0}")]
             FormatReport_Weight_Kg = Format_Weight_Kg | (1 << 8),
+            /// <summary>Format verdeckter (blinder) Zahlenspalten: zeigt statt der ID nur Sterne.</summary>
+            [SettingsTypeAttribute(typeof(string))]
+            [System.ComponentModel.DefaultValue("'*****'")]
+            IDBlindEncrypted = 12 | (16 << 6),
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(2)]
             Calculation_RoundingDecimalPlaceSum = 1 | (24 << 6),
@@ -245,6 +253,12 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(0)]
             FZUGFeRDPDF_Hybrid = 19 | (12 << 6),
+            /// <summary>
+            /// Nach einem abgebrochenen Neuberechnen fragen, ob es beim nächsten Start wiederholt wird.
+            /// </summary>
+            [SettingsTypeAttribute(typeof(bool))]
+            [System.ComponentModel.DefaultValue(false)]
+            General_Saubere_Exception_Behandlung = 20 | (12 << 6),
         }
         public enum SettingsRefreshMode
         {

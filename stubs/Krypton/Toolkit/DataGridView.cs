@@ -57,6 +57,23 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
 
+		// Die DataGridView führt ihren Zell-Tooltip privat: Mono in tooltip_currently_showing (die
+		// Zelle, deren Tooltip gerade steht) und tooltip_window (das ToolTip mit seinem Fenster).
+		private static readonly System.Reflection.FieldInfo _TipCell = typeof(DataGridView).GetField("tooltip_currently_showing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		private static readonly System.Reflection.FieldInfo _TipToolTip = typeof(DataGridView).GetField("tooltip_window", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		private static readonly System.Reflection.FieldInfo _TipWindow = typeof(ToolTip).GetField("tooltip_window", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+		/// <summary>Ob gerade der Tooltip einer Zelle angezeigt wird.</summary>
+		public bool ShowingToolTip => _TipCell != null && _TipCell.GetValue(this) != null;
+
+		/// <summary>Holt den angezeigten Zell-Tooltip wieder vor die Tabelle (nach eigenem Zeichnen).</summary>
+		public void BringToolTipToFront()
+		{
+			if (!ShowingToolTip || _TipToolTip == null || _TipWindow == null) return;
+			if (_TipToolTip.GetValue(this) is ToolTip Tip && _TipWindow.GetValue(Tip) is Control Window && Window.Visible)
+				Window.BringToFront();
+		}
+
 		private static Color First(params Color[] colors)
 		{
 			foreach (var c in colors) if (!c.IsEmpty) return c;

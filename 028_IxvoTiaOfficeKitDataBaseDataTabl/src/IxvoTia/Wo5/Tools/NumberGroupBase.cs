@@ -28,6 +28,9 @@ namespace IxvoTia.Wo5.Tools
             Kunde,
             Lieferant,
             Vertreter,
+            PrivateKundenNummer,
+            GeschaeftsKundenNummer,
+            GeschaeftspartnerNummer,
         }
 
         public static IServerObjectAccess Redirector;

@@ -180,7 +180,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             var Name = GetType().Assembly.GetName();
             MessageBox.Show(this,
-                $"{PluginTitle}{Environment.NewLine}{Environment.NewLine}Programm: office freund {IxvoTia.Wo5.Constants.Wo5Consts.Version_Wo5}{Environment.NewLine}Modul: {Name.Name} {Name.Version}",
+                $"{PluginTitle}{Environment.NewLine}{Environment.NewLine}Programm: {IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Full} {IxvoTia.Wo5.Constants.Wo5Consts.Version_Wo5}{Environment.NewLine}Modul: {Name.Name} {Name.Version}",
                 "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 

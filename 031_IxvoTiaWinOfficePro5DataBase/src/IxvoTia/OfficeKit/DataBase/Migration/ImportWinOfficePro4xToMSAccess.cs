@@ -62,6 +62,18 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
         }
 
         /// <summary>
+        /// Die Überführung der Wo4_-Tabellen in die neue Struktur. Ihre Tabellenzuordnungen sind nicht
+        /// überliefert; der Import meldet das und bricht ab, die kopierten Wo4_-Tabellen bleiben im Ziel.
+        /// </summary>
+        public bool Migrate(DataBaseTypes DbType, List<KeyValuePair<GlobalSetting, object>> GlobalSettingsCollection, out string ConnectionString, out bool LogoNeedsNewInsert)
+        {
+            ConnectionString = null;
+            LogoNeedsNewInsert = false;
+            Feedback.SendMessage("Die Überführung der WinOffice pro 4.x Daten in die neue Struktur ist in dieser Ausgabe nicht enthalten.", "Import", KitMessageType.Error);
+            return false;
+        }
+
+        /// <summary>
         /// Copies every 4.x user table into the target with the Wo4_ prefix, skipping the listed
         /// tables that the new structure creates itself or that are no longer needed.
         /// </summary>
@@ -192,16 +204,16 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
 
             GlobalSettingsCollection.AddRange(new KeyValuePair<GlobalSetting, object>[]
             {
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.OwnReference, OwnReference),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.OverviewPrice, OverviewPrice),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetarySymbol, strCurSymb),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetaryIsoSymbol, strCurISO),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetaryFormat, strCurFrmt),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetaryFormatAUE, strCurFrmt2),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetaryFormatMinus, strCurFrmtMinus),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.MonetaryFormatMinusAUE, strCurFrmtMinus2),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.CustomerNumberExternallySupplied, boolCustomerNumberExternallySupplied),
-                new KeyValuePair<GlobalSetting, object>(GlobalSetting.UseCustomerNumberInAdressField, boolUseCustomerNumberInAdressField)
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Reference_EigeneDaten, OwnReference),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Reference_Waehrung, OverviewPrice),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_WaehrungSymbol, strCurSymb),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_WaehrungKuerzel, strCurISO),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_CurrencyShort, strCurFrmt),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Format_CurrencyLong, strCurFrmt2),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.FormatReport_CurrencyShort, strCurFrmtMinus),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.FormatReport_CurrencyLong, strCurFrmtMinus2),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Create_KundenNr, boolCustomerNumberExternallySupplied),
+                new KeyValuePair<GlobalSetting, object>(GlobalSetting.Anschrift_UseKundennummer, boolUseCustomerNumberInAdressField)
             });
 
             Feedback.SendMessage("Globale Settingswerte wurden bestimmt und eingetragen.", "Einstellungen", KitMessageType.ActionSucceeded);

@@ -1,0 +1,246 @@
+// Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): die Verbindung. Sie liest die
+// Verbindungszeichenfolge des SQL Servers (Data Source, Initial Catalog/Database, AttachDbFilename,
+// ...) oder von Access (Provider=...;Data Source=Datei.mdb), findet über StandInServer die SQLite-Datei
+// und öffnet sie mit Mono.Data.Sqlite; die eigentliche Arbeit tut die SqliteConnection.
+// Dazu hängt sie die Katalog-Datenbanken "sys" und "INFORMATION_SCHEMA" an (StandInCatalog).
+using System;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using System.Threading;
+using Mono.Data.Sqlite;
+
+namespace IxvoTia.Stubs.SqlServer
+{
+    /// <summary>Was die Verbindungszeichenfolge nennt.</summary>
+    internal sealed class StandInConnectionInfo
+    {
+        public bool IsAccess;
+        public string AccessFile;
+        public string Server;
+        public string Database;
+        public string AttachFile;
+        public int Timeout = 15;
+
+        public static StandInConnectionInfo Parse(string ConnectionString)
+        {
+            var info = new StandInConnectionInfo();
+            var b = new DbConnectionStringBuilder { ConnectionString = ConnectionString ?? string.Empty };
+            Func<string[], string> get = keys =>
+            {
+                foreach (var k in keys)
+                    if (b.TryGetValue(k, out object v) && v != null && v.ToString().Length > 0)
+                        return v.ToString();
+                return null;
+            };
+            info.IsAccess = get(new[] { "Provider" }) != null;
+            string source = get(new[] { "Data Source", "Server", "Address", "Addr", "Network Address", "DBQ" });
+            if (info.IsAccess)
+                info.AccessFile = source;
+            else
+                info.Server = source;
+            info.Database = get(new[] { "Initial Catalog", "Database" });
+            info.AttachFile = get(new[] { "AttachDbFilename", "Extended Properties", "Initial File Name" });
+            if (int.TryParse(get(new[] { "Connect Timeout", "Connection Timeout", "Timeout" }), out int timeout))
+                info.Timeout = timeout;
+            return info;
+        }
+    }
+
+    public sealed class StandInConnection : DbConnection, IDialectContext
+    {
+        private static int SpidCounter = 50;
+
+        private string connectionString = string.Empty;
+        private StandInConnectionInfo info = new StandInConnectionInfo();
+        private SqliteConnection inner;
+        private string file;
+        private readonly int spid = Interlocked.Increment(ref SpidCounter);
+
+        internal StandInCatalog Catalog;
+        internal readonly System.Collections.Generic.Dictionary<string, long> FilledVersions = new System.Collections.Generic.Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
+        internal StandInTransaction CurrentTransaction;
+
+        static StandInConnection()
+        {
+            StandInFunctions.Register();
+        }
+
+        public StandInConnection() { }
+
+        public StandInConnection(string ConnectionString) { this.ConnectionString = ConnectionString; }
+
+        internal SqliteConnection Inner
+        {
+            get
+            {
+                if (inner == null || inner.State != ConnectionState.Open)
+                    throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+                return inner;
+            }
+        }
+
+        public override string ConnectionString
+        {
+            get => connectionString;
+            set
+            {
+                if (State != ConnectionState.Closed)
+                    throw new InvalidOperationException("Die Verbindungszeichenfolge kann nur bei geschlossener Verbindung geändert werden.");
+                connectionString = value ?? string.Empty;
+                info = StandInConnectionInfo.Parse(connectionString);
+            }
+        }
+
+        public override int ConnectionTimeout => info.Timeout;
+
+        public override string Database
+        {
+            get
+            {
+                if (info.IsAccess) return Path.GetFileNameWithoutExtension(info.AccessFile ?? string.Empty);
+                if (!string.IsNullOrEmpty(info.Database)) return info.Database;
+                return string.IsNullOrEmpty(info.AttachFile) ? StandInServer.MasterName : Path.GetFullPath(StandInServer.LocalPath(info.AttachFile));
+            }
+        }
+
+        public override string DataSource => info.IsAccess ? info.AccessFile : info.Server;
+
+        /// <summary>Die SQLite-Datei der geöffneten Verbindung.</summary>
+        public string FileName => file;
+
+        public override string ServerVersion => inner != null && inner.State == ConnectionState.Open ? inner.ServerVersion : SqliteConnection.SQLiteVersion;
+
+        public override ConnectionState State => inner == null ? ConnectionState.Closed : inner.State;
+
+        public override void Open()
+        {
+            if (State == ConnectionState.Open)
+                throw new InvalidOperationException("Die Verbindung ist bereits geöffnet.");
+            file = StandInServer.ResolveFile(info);
+            var con = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=" + Math.Max(info.Timeout, 5) + ";");
+            con.Open();
+            try
+            {
+                using (var cmd = con.CreateCommand())
+                {
+                    // Warten statt sofort "database is locked", wenn eine andere Verbindung schreibt.
+                    cmd.CommandText = "PRAGMA busy_timeout = " + (Math.Max(info.Timeout, 5) * 1000);
+                    cmd.ExecuteNonQuery();
+                }
+                StandInCatalog.Attach(con);
+            }
+            catch
+            {
+                con.Dispose();
+                throw;
+            }
+            inner = con;
+            Catalog = null;
+            FilledVersions.Clear();
+            OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
+        }
+
+        public override void Close()
+        {
+            if (inner == null)
+                return;
+            var con = inner;
+            inner = null;
+            CurrentTransaction = null;
+            con.Dispose();
+            OnStateChange(new StateChangeEventArgs(ConnectionState.Open, ConnectionState.Closed));
+        }
+
+        public override void ChangeDatabase(string databaseName)
+        {
+            bool open = State == ConnectionState.Open;
+            if (open) Close();
+            var b = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            b.Remove("Database");
+            b["Initial Catalog"] = databaseName;
+            ConnectionString = b.ConnectionString;
+            if (open) Open();
+        }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            if (CurrentTransaction != null)
+                throw new InvalidOperationException("Die Verbindung hat bereits eine Transaktion; parallele Transaktionen gibt es nicht.");
+            // SQLite kennt nur serialisierbare Transaktionen; ReadCommitted beginnt verzögert, alles andere sofort.
+            var tx = new StandInTransaction(this, Inner.BeginTransaction(isolationLevel == IsolationLevel.ReadCommitted || isolationLevel == IsolationLevel.Unspecified ? IsolationLevel.ReadCommitted : IsolationLevel.Serializable), isolationLevel);
+            CurrentTransaction = tx;
+            return tx;
+        }
+
+        protected override DbCommand CreateDbCommand() => new StandInCommand { Connection = this };
+
+        protected override DbProviderFactory DbProviderFactory => SqlServerStandInFactory.Instance;
+
+        public override DataTable GetSchema() => GetSchema("MetaDataCollections");
+
+        public override DataTable GetSchema(string collectionName) => GetSchema(collectionName, null);
+
+        public override DataTable GetSchema(string collectionName, string[] restrictionValues)
+        {
+            if (string.Equals(collectionName, "MetaDataCollections", StringComparison.OrdinalIgnoreCase))
+            {
+                var meta = new DataTable("MetaDataCollections");
+                meta.Columns.Add("CollectionName", typeof(string));
+                meta.Columns.Add("NumberOfRestrictions", typeof(int));
+                meta.Rows.Add("Tables", 4); meta.Rows.Add("Columns", 4); meta.Rows.Add("Indexes", 5);
+                meta.Rows.Add("ForeignKeys", 6); meta.Rows.Add("Views", 3); meta.Rows.Add("Procedures", 4);
+                return meta;
+            }
+            switch ((collectionName ?? string.Empty).ToUpperInvariant())
+            {
+                case "DATASOURCEINFORMATION":
+                case "DATATYPES":
+                case "RESERVEDWORDS":
+                case "RESTRICTIONS":
+                    // Angaben über den Provider selbst (Parameterform usw., vom CommandBuilder gelesen): die von SQLite.
+                    return Inner.GetSchema(collectionName, restrictionValues);
+            }
+            using (var cmd = new StandInCommand { Connection = this, Transaction = CurrentTransaction })
+                return StandInCatalog.Read(cmd).GetSchema(collectionName, restrictionValues, Database);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Close();
+            base.Dispose(disposing);
+        }
+
+        #region IDialectContext
+
+        string IDialectContext.DatabaseName => Database;
+
+        string IDialectContext.ServerProperty(string Name)
+        {
+            switch ((Name ?? string.Empty).ToLowerInvariant())
+            {
+                case "productversion": return SqliteConnection.SQLiteVersion;
+                case "edition": return "SQLite (Stand-in)";
+                case "machinename":
+                case "servername": return Environment.MachineName;
+                case "instancedefaultdatapath":
+                case "instancedefaultlogpath": return StandInServer.Folder + Path.DirectorySeparatorChar;
+                default: return null;
+            }
+        }
+
+        string IDialectContext.DatabaseUpdateability
+        {
+            get
+            {
+                bool readOnly = file != null && File.Exists(file) && (File.GetAttributes(file) & FileAttributes.ReadOnly) != 0;
+                return readOnly ? "READ_ONLY" : "READ_WRITE";
+            }
+        }
+
+        int IDialectContext.Spid => spid;
+
+        #endregion
+    }
+}

@@ -1,0 +1,77 @@
+using System.Data;
+using System.Linq;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Compare;
+using IxvoTia.OfficeKit.Data.Conditions.Logic;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Memento;
+using Xunit;
+
+namespace IxvoTia.Tests.Framework
+{
+	[Collection(ConditionRenderingTests.Sammlung)]
+	public class DataTableFilterTests
+	{
+		private static DataTable Vorgänge()
+		{
+			var tabelle = new DataTable("TVorgang");
+			tabelle.Columns.Add("ID", typeof(int));
+			tabelle.Columns.Add("Status", typeof(string));
+			tabelle.Rows.Add(1, "offen");
+			tabelle.Rows.Add(2, "erledigt");
+			tabelle.Rows.Add(4, null);
+			tabelle.Rows.Add(7, "offen");
+			return tabelle;
+		}
+
+		private static bool[] Markiert(FilterService_DataTable filter)
+		{
+			// Mono rechnet "NULL AND FALSE" zu NULL (.NET: FALSE); nicht markiert ist beides.
+			return filter.TableToFilter.Rows.Cast<DataRow>().Select(r => true.Equals(r[filter.FilterColumn])).ToArray();
+		}
+
+		private static FilterService_DataTable FilterMitZweiBedingungen()
+		{
+			var filter = new FilterService_DataTable(Vorgänge(), "_Filter");
+			var status = new DBFIELD<string>("Status");
+			filter.Objects["Offen"] = new AND(new EQUAL<string>(status, new LITERAL<string>("offen")), new IN<int>(new DBFIELD<int>("ID"), new SqlConditionObjectArray<int>(1, 2, 3)));
+			filter.Objects["NichtOffen"] = new NOTLIKE(status, new LITERAL<string>("off%"));
+			return filter;
+		}
+
+		[Fact]
+		public void Filter_markiert_Zeilen_und_kehrt_mit_Ausrufezeichen_um()
+		{
+			FilterService_DataTable filter = FilterMitZweiBedingungen();
+
+			filter.ApplyFilter("Offen", DataTableFilterMode.UseNormal);
+			Assert.Equal("(([Status] = 'offen') AND ([ID] IN (1, 2, 3)))", filter.FilterColumn.Expression);
+			Assert.Equal(new[] { true, false, false, false }, Markiert(filter));
+
+			filter.ApplyFilter("!NichtOffen", DataTableFilterMode.UseNormal);
+			Assert.Equal("!NichtOffen", filter.SelectedFilter);
+			Assert.Equal(new[] { true, false, false, true }, Markiert(filter));
+
+			filter.ApplyFilter("!!NichtOffen", DataTableFilterMode.UseNormal);
+			Assert.Equal(new[] { false, true, true, false }, Markiert(filter));
+		}
+
+		[Fact]
+		public void Gespeicherte_Filter_kommen_als_Memento_zurück()
+		{
+			FilterService_DataTable original = FilterMitZweiBedingungen();
+			byte[] puffer = FilterService_DataTable.GetState(original).SerializeToBuffer();
+
+			FilterService_DataTable geladen = FilterService_DataTable.GetFilterService(Memento.Deserializer.FromBuffer(puffer));
+
+			Assert.NotNull(geladen);
+			Assert.Equal(new[] { "NichtOffen", "Offen" }, geladen.GetAvailableFilterNames().OrderBy(n => n));
+			foreach (string name in original.GetAvailableFilterNames())
+				Assert.Equal(original.Renderer[name].RenderedString, geladen.Renderer[name].RenderedString);
+			geladen.Init(Vorgänge(), "_Filter");
+			geladen.ApplyFilter("NichtOffen", DataTableFilterMode.UseNormal);
+			Assert.Equal(new[] { false, true, true, false }, Markiert(geladen));
+		}
+	}
+}

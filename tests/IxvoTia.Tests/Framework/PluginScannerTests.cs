@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using Xunit;
+
+[assembly: KitPluginAssembly]
+
+namespace IxvoTia.Tests.Framework
+{
+	/// <summary>Das Plugin, das der Scanner in der kopierten Test-Assembly finden soll.</summary>
+	[ServicePlugin("Test", "Echo", "Standard")]
+	public sealed class EchoPlugin : IPlugin
+	{
+		public Type PluginType => typeof(IPlugin);
+		public void Initialize(PluginHostInfo.PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag) { }
+	}
+
+	public class PluginScannerTests
+	{
+		/// <summary>Wie der Start (Logon.PluginScanner) über den ComponentManager einen Ordner durchsucht.</summary>
+		private static List<AssemblyInfo> OrdnerDurchsuchen(string ordner)
+		{
+			Type manager = typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
+			object cm = manager.GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+			MethodInfo suche = manager.GetMethod("CheckFolderForPlugins", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
+			// Ein Ladefehler öffnet einen Dialog: die Suche läuft daher mit Zeitgrenze nebenher.
+			Task<List<AssemblyInfo>> task = Task.Run(() => (List<AssemblyInfo>)suche.Invoke(cm, new object[] { ordner }));
+			Assert.True(task.Wait(TimeSpan.FromSeconds(60)), "Plugin-Suche hängt (Fehlerdialog?)");
+			return task.Result;
+		}
+
+		[Fact]
+		public void Pluginordner_liefert_Plugins_und_übergeht_ignorierte_Dateien()
+		{
+			string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName(), "KIT_Test");
+			Directory.CreateDirectory(ordner);
+			try
+			{
+				Assembly test = typeof(PluginScannerTests).Assembly;
+				File.Copy(test.Location, Path.Combine(ordner, Path.GetFileName(test.Location)));
+				File.WriteAllBytes(Path.Combine(ordner, "Kaputt.dll"), new byte[] { 1, 2, 3 });
+				File.WriteAllLines(Path.Combine(ordner, "PluginScan.ignore"), new[] { "# nicht laden:", "kaputt.dll" });
+
+				AssemblyInfo gefunden = Assert.Single(OrdnerDurchsuchen(ordner));
+
+				Assert.Equal(test.FullName, gefunden.AssemblyName);
+				Assert.Equal("Test.Echo.Standard", Assert.Single(gefunden.PluginInfo).InitInfo.PluginCreationId);
+			}
+			finally
+			{
+				Directory.Delete(Path.GetDirectoryName(ordner), true);
+			}
+		}
+	}
+}
