@@ -31,6 +31,8 @@ namespace IxvoTia.OfficeKit
     using IxvoTia.OfficeKit.Data.Conditions.Objects;
     using IxvoTia.OfficeKit.Shared;
     using System.Text;
+    using VorgangType = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID;
+    using VorgangStatus = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangStatus_FixedChoice.ID;
 
     /// <summary>
     /// Each component follows a Check/Init pair: Check reports whether the field is set and usable,

@@ -22,6 +22,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			aktiv = 8,
 			bezahlt = 9,
 			ZahlungskulanzGewährt = 10,
+			Gelöscht = 11,
 		}
 	}
 }

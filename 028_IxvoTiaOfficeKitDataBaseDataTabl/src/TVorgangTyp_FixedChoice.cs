@@ -59,10 +59,16 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Zwischenrechnung = 57,
 			NettoSammelrechnung = 59,
 			Sammelrechnung = 61,
+			Angebot_ManAbschlag = 63,
+			Abnahme_Abschlag = 65,
+			EndAbrechnung_Abschlag = 67,
+			Leistungsverzeichnis_Abschlag = 69,
+			VerkaufsVorgang_Abschlag = 71,
 			// andere Namen derselben Vorgangsart (gleiche ID); ohne Zusatz ist die Bruttoform gemeint
 			Rechnung = Rechnung_brutto,
 			RechnungKorrektur = Korrekturrechnung_brutto,
 			KorrekturRechnung = Korrekturrechnung_brutto,
+			Rechnung_Abschlag = Abschlagsrechnung,
 		}
 
 		/// <summary>

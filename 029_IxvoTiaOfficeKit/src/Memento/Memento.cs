@@ -681,7 +681,7 @@ namespace IxvoTia.OfficeKit.Memento
         public override Type BindToType(string assemblyName, string typeName)
         {
             Type ret;
-            remapped &= SimmoTech.Utils.Serialization.SerializationReader.BindSerializedTypeFromName(true, string.Format("{0}, {1}", typeName, assemblyName), out ret);
+            remapped |= SimmoTech.Utils.Serialization.SerializationReader.BindSerializedTypeFromName(true, string.Format("{0}, {1}", typeName, assemblyName), out ret);
             return ret;
         }
     }        

@@ -1,0 +1,60 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Memento;
+using IxvoTia.Wo5.GUITools;
+using Xunit;
+
+namespace IxvoTia.Tests.Framework
+{
+	public class MementoTests
+	{
+		private static OKGridConfiguration Layout(Font schrift)
+		{
+			var layout = new OKGridConfiguration { DefaultRowHeight = OKGrid.RowHeightEnum.Double };
+			layout.ColumnConfList.Add(new OKGridColumnConfiguration { Name = "Kunde_Name", DataPropertyName = "Kunde_Name", HeaderText = "Kunde", DisplayIndex = 1, Width = 120, FillWeight = 50f, Visible = true, Font = schrift, BackColor = Color.Yellow, SortOrder = SortOrder.Descending });
+			layout.ColumnConfList.Add(new OKGridColumnConfiguration { Name = "ID", DataPropertyName = "Nr", HeaderText = "ID", DisplayIndex = 0, ReadOnly = true });
+			return layout;
+		}
+
+		[Fact]
+		public void Rasterlayout_übersteht_Speichern_und_Laden_als_Memento()
+		{
+			var schrift = new Font(SystemFonts.DefaultFont.FontFamily, 9.5f, FontStyle.Bold);
+			OKGridConfiguration layout = Layout(schrift);
+
+			var geladen = (OKGridConfiguration)Memento.Deserializer.FromBuffer(layout.SerializeToBuffer());
+
+			Assert.Equal(layout.ToString(), geladen.ToString());
+			OKGridColumnConfiguration spalte = geladen.ColumnConfList[0];
+			Assert.Equal(new object[] { 50f, true, schrift.Name, 9.5f, FontStyle.Bold, Color.Yellow.ToArgb() },
+				new object[] { spalte.FillWeight, spalte.Visible, spalte.Font.Name, spalte.Font.Size, spalte.Font.Style, spalte.BackColor.ToArgb() });
+		}
+
+		[Fact]
+		public void Memento_einer_älteren_Version_wird_zum_Neuschreiben_gemeldet()
+		{
+			byte[] roh;
+			using (var entpackt = new MemoryStream())
+			{
+				using (var gepackt = new GZipStream(new MemoryStream(Layout(SystemFonts.DefaultFont).SerializeToBuffer()), CompressionMode.Decompress))
+					gepackt.CopyTo(entpackt);
+				roh = entpackt.ToArray();
+			}
+			// Nur der erste Eintrag (die Assembly von WrappedMemento) bekommt eine andere Version, der innere Puffer nicht.
+			string name = typeof(Memento).Assembly.GetName().Name + ", Version=" + typeof(Memento).Assembly.GetName().Version;
+			int ende = Encoding.GetEncoding(28591).GetString(roh).IndexOf(name, StringComparison.Ordinal) + name.Length - 1;
+			Assert.True(ende > name.Length);
+			roh[ende] = (byte)(roh[ende] == '1' ? '2' : '1');
+			var alt = new MemoryStream();
+			using (var packer = new GZipStream(alt, CompressionMode.Compress))
+				packer.Write(roh, 0, roh.Length);
+
+			Assert.True(Memento.Deserializer.FromBuffer(alt.ToArray(), out IMemento geladen));
+			Assert.Equal(2, ((OKGridConfiguration)geladen).ColumnConfList.Count);
+		}
+	}
+}
