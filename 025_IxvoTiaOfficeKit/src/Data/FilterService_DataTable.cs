@@ -1041,7 +1041,7 @@ namespace IxvoTia.OfficeKit.Data
 			[Serializable]
 			sealed class
 			FilterListMemento
-			: NoInternalDataMemento, ISerializationDataNesting
+			: NoInternalDataMemento, ISerializationDataNesting, IOwnedDataSerializableAndRecreatable
 			{
 				FilterMemento[]	Filters;
 
@@ -1119,7 +1119,7 @@ namespace IxvoTia.OfficeKit.Data
 			sealed class
 			FilterMemento
 			// Interfaces
-			: NoInternalDataMemento, ISerializationDataNesting
+			: NoInternalDataMemento, ISerializationDataNesting, IOwnedDataSerializableAndRecreatable
 			{
 				// Eigentliche Daten der Klasse
 				string[]						FilterNames;

@@ -30,7 +30,7 @@ namespace IxvoTia.Tests.Framework
 			MethodInfo suche = manager.GetMethod("CheckFolderForPlugins", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
 			// Ein Ladefehler öffnet einen Dialog: die Suche läuft daher mit Zeitgrenze nebenher.
 			Task<List<AssemblyInfo>> task = Task.Run(() => (List<AssemblyInfo>)suche.Invoke(cm, new object[] { ordner }));
-			Assert.True(task.Wait(TimeSpan.FromSeconds(60)), "Plugin-Suche hängt (Fehlerdialog?)");
+			Assert.True(task.Wait(TimeSpan.FromSeconds(30)), "Plugin-Suche hängt (Fehlerdialog?)");
 			return task.Result;
 		}
 

@@ -55,18 +55,18 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Compare
 
 		/// <summary>
 		/// The constructor builds NOT(AND(NOTNULL(left), LIKE(left, right))). A NULL left side
-		/// makes the inner AND false, so the whole condition is true for NULL values. This override
-		/// returns the left side of that inner AND, one level below it.
+		/// makes the inner AND false, so the whole condition is true for NULL values. The object
+		/// tree holds the two operands of the inner LIKE, so the tree rebuilds through this
+		/// constructor.
 		/// </summary>
 		public override SqlConditionObject GetObjectTreeLeftSide()
 		{
-			return base.GetObjectTreeLeftSide().GetObjectTreeLeftSide();
+			return base.GetObjectTreeLeftSide().GetObjectTreeRightSide().GetObjectTreeLeftSide();
 		}
 
 		public override SqlConditionObject GetObjectTreeRightSide()
 		{
-			// Returns the right side of the inner AND, which is the LIKE node.
-			return base.GetObjectTreeLeftSide().GetObjectTreeRightSide();
+			return base.GetObjectTreeLeftSide().GetObjectTreeRightSide().GetObjectTreeRightSide();
 		}
 
 		/// <summary>
