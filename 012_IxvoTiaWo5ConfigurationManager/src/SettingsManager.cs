@@ -1,4 +1,3 @@
-using IxvoTia.OfficeKit.Common.Helpers;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -495,7 +494,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
             // 30000 ms. The period is Infinite, so each tick fires once. Mode Never leaves no
             // timer.
             if ((SettingsRefreshMode)Settings[GlobalSetting.SettingsRefreshMode] != SettingsRefreshMode.Never)
-                SettingsCheckTimer = new Timer(new TimerCallback(TimerCall), null, (int)Settings[GlobalSetting.SettingsRefreshTimeout] * 1000, Timeout.Infinite);
+                SettingsCheckTimer = new Timer(new TimerCallback(TimerCall), null, (int)Settings[GlobalSetting.SettingsRefreshRateInSeconds] * 1000, Timeout.Infinite);
             else
                 SettingsCheckTimer = null;
         }
@@ -780,7 +779,7 @@ Bitte laden Sie die Daten in offenen Verwaltungsfenstern erneut. Unter umstände
 
                     // Only these two keys affect the check timer.
                     if (kvp.Key == GlobalSetting.SettingsRefreshMode ||
-                        kvp.Key == GlobalSetting.SettingsRefreshTimeout)
+                        kvp.Key == GlobalSetting.SettingsRefreshRateInSeconds)
                         NeedSetRefreshModeTimer = true;
                 }
             }

@@ -2,14 +2,14 @@ using System;
 using System.Diagnostics;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 namespace IxvoTia.Wo5.ConfigurationManager {
   /// <summary>

@@ -362,7 +362,8 @@ namespace IxvoTia.OfficeKit
             try
             {
                 string keypath = String.Format("SOFTWARE\\{0}\\{1}", "Example Vendor", "OfficeFreund");
-                RegistryPermission p = new RegistryPermission(Access, AccessControlActions.View | AccessControlActions.Change, @"HKEY_LOCAL_MACHINE\" + keypath);
+                // Ohne AccessControlActions: Mono nimmt deren Kombination (View | Change) nicht an.
+                RegistryPermission p = new RegistryPermission(Access, @"HKEY_LOCAL_MACHINE\" + keypath);
                 p.Demand();
 
                 RegistryKey result = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keypath, (Access & RegistryPermissionAccess.Write) == RegistryPermissionAccess.Write);

@@ -367,7 +367,9 @@ return true;
 }
 
 void DoPreLogonInitJob()
-{var PreInitSearchIn=Path.Combine(OfficeKitHelpers.GetInstallationBasePath(),"Tools");
+{// benötigte Komponenten (Einstellungs-Manager, Datenbank-Manager) schon vor der Anmeldung
+ IxvoTia.OfficeKit.Logon.PluginScanner.ScanAndAddFolderPlugins(Managers_InitializationMessage,Path.Combine(OfficeKitHelpers.GetInstallationBasePath(),"Plugins/KIT_Required"),false);
+ var PreInitSearchIn=Path.Combine(OfficeKitHelpers.GetInstallationBasePath(),"Tools");
  if(!System.IO.Directory.Exists(PreInitSearchIn)) return;
  var DirsWithFlag=
   from dir in System.IO.Directory.GetDirectories(PreInitSearchIn)

@@ -35,10 +35,6 @@ namespace IxvoTia.Stubs.SqlServer
     /// <summary>Der Adapter: DbDataAdapter mit den Ereignissen RowUpdating/RowUpdated.</summary>
     public sealed class StandInDataAdapter : DbDataAdapter
     {
-        public StandInDataAdapter() { }
-
-        public StandInDataAdapter(StandInCommand SelectCommand) { this.SelectCommand = SelectCommand; }
-
         public event StandInRowUpdatingEventHandler RowUpdating;
         public event StandInRowUpdatedEventHandler RowUpdated;
 

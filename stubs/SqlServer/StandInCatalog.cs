@@ -35,6 +35,7 @@ namespace IxvoTia.Stubs.SqlServer
             public int Id;
             public bool PrimaryKey, Unique;
             public List<string> Columns = new List<string>();
+            public List<int> ColumnIds = new List<int>();
         }
 
         public readonly Dictionary<string, int> ObjectIds = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
@@ -48,7 +49,11 @@ namespace IxvoTia.Stubs.SqlServer
 
         private static bool Hidden(string Name) => Name.StartsWith("sqlite_", StringComparison.OrdinalIgnoreCase) || Name.StartsWith("__ixvotia", StringComparison.OrdinalIgnoreCase);
 
-        public static StandInCatalog Read(StandInCommand Cmd)
+        /// <summary>
+        /// Liest das Schema. Ohne WithColumns nur die Schlüsselspalten (die Katalogtabellen der Spalten
+        /// füllt SQLite selbst, siehe SqlFill); GetSchema liest alle.
+        /// </summary>
+        public static StandInCatalog Read(StandInCommand Cmd, bool WithColumns)
         {
             var c = new StandInCatalog();
             c.SchemaVersion = Convert.ToInt64(Cmd.Query("PRAGMA main.schema_version")[0][0]);
@@ -74,7 +79,7 @@ namespace IxvoTia.Stubs.SqlServer
             // Ein Abfrage je Art über die Tabellenwert-Pragmas statt einer je Tabelle.
             const string tables = "FROM main.sqlite_master m ";
             const string onlyTables = "WHERE m.type = 'table' ";
-            foreach (var row in Cmd.Query("SELECT m.name, p.cid, p.name, p.type, p.\"notnull\", p.dflt_value, p.pk " + tables + "JOIN pragma_table_info(m.name, 'main') p " + onlyTables + "ORDER BY m.name, p.cid"))
+            foreach (var row in Cmd.Query("SELECT m.name, p.cid, p.name, p.type, p.\"notnull\", p.dflt_value, p.pk " + tables + "JOIN pragma_table_info(m.name, 'main') p " + onlyTables + (WithColumns ? string.Empty : "AND p.pk > 0 ") + "ORDER BY m.name, p.cid"))
             {
                 string table = (string)row[0], name = (string)row[2];
                 if (!visible.Contains(table) || name == TSqlDialect.PlaceholderColumn)
@@ -87,8 +92,8 @@ namespace IxvoTia.Stubs.SqlServer
                     Default = row[5] as string, Identity = pk && string.Equals(type, "INTEGER", StringComparison.OrdinalIgnoreCase), Key = pk ? (int)Convert.ToInt64(row[6]) : 0,
                 });
             }
-            var indexColumns = Cmd.Query("SELECT m.name, il.name, ii.seqno, ii.name " + tables + "JOIN pragma_index_list(m.name, 'main') il JOIN pragma_index_info(il.name, 'main') ii " + onlyTables + "ORDER BY m.name, il.name, ii.seqno")
-                .GroupBy(r => (string)r[0] + "\u0001" + (string)r[1]).ToDictionary(g => g.Key, g => g.Select(r => r[3] as string).ToList());
+            var indexColumns = Cmd.Query("SELECT m.name, il.name, ii.seqno, ii.name, ii.cid " + tables + "JOIN pragma_index_list(m.name, 'main') il JOIN pragma_index_info(il.name, 'main') ii " + onlyTables + "ORDER BY m.name, il.name, ii.seqno")
+                .GroupBy(r => (string)r[0] + "\u0001" + (string)r[1]).ToDictionary(g => g.Key, g => g.ToList());
             foreach (var row in Cmd.Query("SELECT m.name, il.name, il.\"unique\", il.origin " + tables + "JOIN pragma_index_list(m.name, 'main') il " + onlyTables + "ORDER BY m.name, il.seq DESC"))
             {
                 string table = (string)row[0], name = (string)row[1];
@@ -97,20 +102,29 @@ namespace IxvoTia.Stubs.SqlServer
                 var index = new Index { Table = table, Name = name, Unique = Convert.ToInt64(row[2]) != 0, PrimaryKey = (row[3] as string) == "pk" };
                 if (name.StartsWith("sqlite_autoindex_", StringComparison.OrdinalIgnoreCase))
                     index.Name = (index.PrimaryKey ? "PK_" : "UQ_") + table;
+                else if (name.StartsWith(table + ".", StringComparison.OrdinalIgnoreCase))
+                    index.Name = name.Substring(table.Length + 1);
                 if (indexColumns.TryGetValue(table + "\u0001" + name, out var cols))
-                    index.Columns.AddRange(cols);
+                    foreach (var col in cols)
+                    {
+                        index.Columns.Add(col[3] as string);
+                        index.ColumnIds.Add((int)Convert.ToInt64(col[4]) + 1);
+                    }
                 c.Indexes.Add(index);
             }
+            var withPk = new HashSet<string>(c.Indexes.Where(i => i.PrimaryKey).Select(i => i.Table), StringComparer.OrdinalIgnoreCase);
+            var keyColumns = c.Columns.Where(x => x.Key > 0).ToLookup(x => x.Table, StringComparer.OrdinalIgnoreCase);
             foreach (var table in c.Tables)
             {
-                if (c.Indexes.Any(i => i.Table == table && i.PrimaryKey))
+                if (withPk.Contains(table))
                     continue;
                 // INTEGER PRIMARY KEY ist in SQLite die Zeilennummer und hat keinen eigenen Index.
-                var keys = c.Columns.Where(x => x.Table == table && x.Key > 0).OrderBy(x => x.Key).Select(x => x.Name).ToList();
+                var keys = keyColumns[table].OrderBy(x => x.Key).ToList();
                 if (keys.Count > 0)
                 {
                     var pk = new Index { Table = table, Name = "PK_" + table, PrimaryKey = true, Unique = true };
-                    pk.Columns.AddRange(keys);
+                    pk.Columns.AddRange(keys.Select(x => x.Name));
+                    pk.ColumnIds.AddRange(keys.Select(x => x.Id));
                     c.Indexes.Add(pk);
                 }
             }
@@ -239,16 +253,24 @@ namespace IxvoTia.Stubs.SqlServer
             mentioned.RemoveWhere(t => con.FilledVersions.TryGetValue(t, out long filled) && filled == version);
             if (mentioned.Count == 0)
                 return;
-            if (con.Catalog == null || con.Catalog.SchemaVersion != version)
-                con.Catalog = Read(Cmd);
             var rows = new Dictionary<string, List<object[]>>();
-            Fill(Cmd, con.Catalog, con.Database, rows);
+            if (mentioned.Any(t => !SqlFill.ContainsKey(t)))
+            {
+                if (con.Catalog == null || con.Catalog.SchemaVersion != version)
+                    con.Catalog = Read(Cmd, false);
+                Fill(Cmd, con.Catalog, con.Database, rows);
+            }
             Cmd.Exec("SAVEPOINT ixvotia_katalog");
             try
             {
                 foreach (var target in mentioned)
                 {
                     Cmd.Exec("DELETE FROM " + target);
+                    if (SqlFill.TryGetValue(target, out string fill))
+                    {
+                        Cmd.Exec(fill, ("@db", con.Database));
+                        continue;
+                    }
                     foreach (var entry in rows.Where(r => string.Equals(Target.Match(r.Key).Groups[1].Value, target, StringComparison.OrdinalIgnoreCase)))
                         Flush(Cmd, entry.Key, entry.Value);
                 }
@@ -263,6 +285,38 @@ namespace IxvoTia.Stubs.SqlServer
             foreach (var target in mentioned)
                 con.FilledVersions[target] = version;
         }
+
+        private const string Visible = " NOT LIKE 'sqlite\\_%' ESCAPE '\\' AND {0}.name NOT LIKE '\\_\\_ixvotia%' ESCAPE '\\'";
+
+        /// <summary>Spalten je Tabelle aus pragma_table_info, Typ aufgeteilt wie in SplitType (einmal berechnet).</summary>
+        private static readonly string ColumnSource =
+            "WITH x AS MATERIALIZED (SELECT m.name AS tn, p.cid, p.name AS cn, p.type, p.\"notnull\" AS nn, p.dflt_value, p.pk, "
+            + "lower(trim(CASE WHEN instr(p.type, '(') > 0 THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END)) AS base, "
+            + "CASE WHEN instr(p.type, '(') > 0 THEN CAST(substr(p.type, instr(p.type, '(') + 1) AS INTEGER) END AS a1, "
+            + "CASE WHEN instr(p.type, ',') > 0 THEN CAST(substr(p.type, instr(p.type, ',') + 1) AS INTEGER) END AS a2, "
+            + "m.rank FROM (SELECT name, row_number() OVER (ORDER BY name) - 1 AS rank FROM main.sqlite_master "
+            + "WHERE type = 'table' AND name" + string.Format(Visible, "sqlite_master") + ") m JOIN pragma_table_info(m.name, 'main') p "
+            + "WHERE p.name <> '" + TSqlDialect.PlaceholderColumn + "') ";
+
+        private const string IsText = "(x.base LIKE '%char%' OR x.base LIKE '%text%' OR x.base LIKE '%binary%' OR x.base = 'image')";
+
+        /// <summary>
+        /// INFORMATION_SCHEMA.COLUMNS und sys.columns füllt SQLite selbst aus den Pragmas (sie werden bei
+        /// jeder Spaltenprüfung gebraucht); die Objektnummern sind dieselben wie in Read (1000 + Rang der Tabelle).
+        /// </summary>
+        private static readonly Dictionary<string, string> SqlFill = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["INFORMATION_SCHEMA.COLUMNS"] = ColumnSource + "INSERT INTO INFORMATION_SCHEMA.COLUMNS SELECT @db, 'dbo', x.tn, x.cn, x.cid + 1, x.dflt_value, "
+                + "CASE WHEN x.nn <> 0 OR x.pk <> 0 THEN 'NO' ELSE 'YES' END, "
+                + "CASE WHEN x.base = 'integer' THEN 'int' ELSE x.base END, "
+                + "CASE WHEN " + IsText + " THEN CASE WHEN x.a1 IS NOT NULL THEN x.a1 WHEN x.base IN ('text', 'ntext', 'image') THEN 2147483647 ELSE -1 END END, "
+                + "CASE WHEN " + IsText + " THEN NULL WHEN x.a1 IS NOT NULL THEN x.a1 WHEN x.base IN ('int', 'integer') THEN 10 WHEN x.base = 'smallint' THEN 5 WHEN x.base = 'tinyint' THEN 3 "
+                + "WHEN x.base IN ('bigint', 'money') THEN 19 WHEN x.base = 'float' THEN 53 END, "
+                + "CASE WHEN " + IsText + " THEN NULL WHEN x.a1 IS NOT NULL THEN IFNULL(x.a2, 0) WHEN x.base IN ('int', 'integer', 'smallint', 'tinyint', 'bigint') THEN 0 WHEN x.base = 'money' THEN 4 END "
+                + "FROM x ORDER BY x.tn, x.cid",
+            ["sys.columns"] = ColumnSource + "INSERT INTO sys.columns SELECT 1000 + x.rank, x.cid + 1, x.cn, CASE WHEN x.nn <> 0 OR x.pk <> 0 THEN 0 ELSE 1 END, "
+                + "CASE WHEN x.pk <> 0 AND upper(x.type) = 'INTEGER' THEN 1 ELSE 0 END FROM x ORDER BY x.tn, x.cid",
+        };
 
         /// <summary>Die Katalogtabellen, die aus dem Schema gefüllt werden.</summary>
         private static readonly HashSet<string> Targets = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
@@ -279,21 +333,21 @@ namespace IxvoTia.Stubs.SqlServer
             list.Add(Parameters.Select(p => p.Value ?? DBNull.Value).ToArray());
         }
 
-        /// <summary>Schreibt die vorgemerkten Zeilen, bis zu 100 je INSERT (Werte als Parameter).</summary>
+        /// <summary>Schreibt die vorgemerkten Zeilen mit einem vorbereiteten INSERT je Zieltabelle (Werte als Parameter).</summary>
         private static void Flush(StandInCommand Cmd, string Sql, List<object[]> Rows)
         {
+            if (Rows.Count == 0)
+                return;
             var m = Target.Match(Sql);
-            string tuple = m.Groups[2].Value;
-            var names = Regex.Matches(tuple, @"@\w+").Cast<Match>().Select(x => x.Value).ToList();
-            for (int start = 0; start < Rows.Count; start += 100)
+            // Mono.Data.Sqlite ordnet Parameter mit einer Suche über alle Namen zu: ein Befehl je Zeile, ? nach Position.
+            using (var cmd = Cmd.NewSqlite("INSERT INTO " + m.Groups[1].Value + " VALUES (" + Regex.Replace(m.Groups[2].Value, @"@\w+", "?") + ")"))
             {
-                int count = Math.Min(100, Rows.Count - start);
-                var values = Enumerable.Range(0, count).Select(k => "(" + Regex.Replace(tuple, @"@\w+", x => x.Value + "_" + k) + ")");
-                using (var cmd = Cmd.NewSqlite("INSERT INTO " + m.Groups[1].Value + " VALUES " + string.Join(", ", values)))
+                foreach (var unused in Rows[0])
+                    cmd.Parameters.Add(new SqliteParameter());
+                foreach (var row in Rows)
                 {
-                    for (int k = 0; k < count; k++)
-                        for (int i = 0; i < names.Count; i++)
-                            cmd.Parameters.Add(new SqliteParameter(names[i] + "_" + k, Rows[start + k][i]));
+                    for (int i = 0; i < row.Length; i++)
+                        cmd.Parameters[i].Value = row[i];
                     cmd.ExecuteNonQuery();
                 }
             }
@@ -326,22 +380,13 @@ namespace IxvoTia.Stubs.SqlServer
                 Put(Cmd, cache, "INSERT INTO sys.objects VALUES (@o, @n, 'TR', 'SQL_TRIGGER', @p)", ("@o", oid), ("@n", tr.Item1), ("@p", parent));
                 Put(Cmd, cache, "INSERT INTO sys.sysobjects VALUES (@o, @n, 'TR', 'TR', @p)", ("@o", oid), ("@n", tr.Item1), ("@p", parent));
             }
-            foreach (var col in c.Columns)
-            {
-                SplitType(col, out string type, out object length, out object precision, out object scale);
-                Put(Cmd, cache, "INSERT INTO INFORMATION_SCHEMA.COLUMNS VALUES (@c, @s, @t, @n, @i, @d, @nl, @ty, @l, @p, @sc)",
-                    ("@c", db), ("@s", dbo), ("@t", col.Table), ("@n", col.Name), ("@i", col.Id), ("@d", (object)col.Default ?? DBNull.Value),
-                    ("@nl", col.NotNull ? "NO" : "YES"), ("@ty", type), ("@l", length), ("@p", precision), ("@sc", scale));
-                Put(Cmd, cache, "INSERT INTO sys.columns VALUES (@o, @i, @n, @nl, @id)", ("@o", c.ObjectId(col.Table)), ("@i", col.Id), ("@n", col.Name), ("@nl", !col.NotNull), ("@id", col.Identity));
-            }
             foreach (var index in c.Indexes)
             {
                 int oid = c.ObjectId(index.Table);
                 Put(Cmd, cache, "INSERT INTO sys.indexes VALUES (@o, @i, @n, @pk, @u, @ty)", ("@o", oid), ("@i", index.Id), ("@n", index.Name), ("@pk", index.PrimaryKey), ("@u", index.Unique), ("@ty", index.PrimaryKey ? 1 : 2));
                 for (int k = 0; k < index.Columns.Count; k++)
                 {
-                    var col = c.Columns.FirstOrDefault(x => x.Table == index.Table && string.Equals(x.Name, index.Columns[k], StringComparison.OrdinalIgnoreCase));
-                    Put(Cmd, cache, "INSERT INTO sys.index_columns VALUES (@o, @i, @c, @k)", ("@o", oid), ("@i", index.Id), ("@c", col?.Id ?? 0), ("@k", k + 1));
+                    Put(Cmd, cache, "INSERT INTO sys.index_columns VALUES (@o, @i, @c, @k)", ("@o", oid), ("@i", index.Id), ("@c", index.ColumnIds[k]), ("@k", k + 1));
                 }
                 if (index.PrimaryKey)
                 {
@@ -354,12 +399,18 @@ namespace IxvoTia.Stubs.SqlServer
                 int oid = c.ObjectId(fk.Name), parent = c.ObjectId(fk.DetailTable), referenced = c.ObjectId(fk.MasterTable);
                 Put(Cmd, cache, "INSERT INTO sys.foreign_keys VALUES (@o, @n, @p, @r, @u, @d)", ("@o", oid), ("@n", fk.Name), ("@p", parent), ("@r", referenced),
                     ("@u", fk.UpdateRule.Replace(' ', '_')), ("@d", fk.DeleteRule.Replace(' ', '_')));
-                var pc = c.Columns.FirstOrDefault(x => string.Equals(x.Table, fk.DetailTable, StringComparison.OrdinalIgnoreCase) && string.Equals(x.Name, fk.DetailColumn, StringComparison.OrdinalIgnoreCase));
-                var rc = c.Columns.FirstOrDefault(x => string.Equals(x.Table, fk.MasterTable, StringComparison.OrdinalIgnoreCase) && string.Equals(x.Name, fk.MasterColumn, StringComparison.OrdinalIgnoreCase));
-                Put(Cmd, cache, "INSERT INTO sys.foreign_key_columns VALUES (@o, @p, @pc, @r, @rc)", ("@o", oid), ("@p", parent), ("@pc", pc?.Id ?? 0), ("@r", referenced), ("@rc", rc?.Id ?? 0));
+                int pc = ColumnId(Cmd, fk.DetailTable, fk.DetailColumn), rc = ColumnId(Cmd, fk.MasterTable, fk.MasterColumn);
+                Put(Cmd, cache, "INSERT INTO sys.foreign_key_columns VALUES (@o, @p, @pc, @r, @rc)", ("@o", oid), ("@p", parent), ("@pc", pc), ("@r", referenced), ("@rc", rc));
                 Put(Cmd, cache, "INSERT INTO sys.objects VALUES (@o, @n, 'F', 'FOREIGN_KEY_CONSTRAINT', @p)", ("@o", oid), ("@n", fk.Name), ("@p", parent));
                 Put(Cmd, cache, "INSERT INTO sys.sysobjects VALUES (@o, @n, 'F', 'F', @p)", ("@o", oid), ("@n", fk.Name), ("@p", parent));
             }
+        }
+
+        /// <summary>column_id einer Spalte (wie in sys.columns: Position ab 1), 0 wenn es sie nicht gibt.</summary>
+        private static int ColumnId(StandInCommand Cmd, string Table, string Column)
+        {
+            var rows = Cmd.Query("SELECT cid FROM pragma_table_info(@t, 'main') WHERE name = @c COLLATE NOCASE", ("@t", Table), ("@c", Column));
+            return rows.Count == 0 ? 0 : (int)Convert.ToInt64(rows[0][0]) + 1;
         }
 
         private static void FillServer(StandInCommand Cmd)

@@ -20,14 +20,6 @@ namespace IxvoTia.Stubs.SqlServer
         private StandInTransaction transaction;
         private string commandText = string.Empty;
 
-        public StandInCommand() { }
-
-        public StandInCommand(string CommandText, StandInConnection Connection)
-        {
-            this.CommandText = CommandText;
-            this.Connection = Connection;
-        }
-
         internal StandInConnection StandInConnection => connection;
 
         public override string CommandText { get => commandText; set => commandText = value ?? string.Empty; }
@@ -54,8 +46,6 @@ namespace IxvoTia.Stubs.SqlServer
         }
 
         protected override DbParameterCollection DbParameterCollection => inner.Parameters;
-
-        public new SqliteParameterCollection Parameters => inner.Parameters;
 
         protected override DbParameter CreateDbParameter() => new SqliteParameter();
 
@@ -93,8 +83,6 @@ namespace IxvoTia.Stubs.SqlServer
             ServerResult = -1;
             if (CommandType == CommandType.StoredProcedure)
                 throw new StandInException("Die gespeicherte Prozedur '" + CommandText + "' wurde nicht gefunden (SQLite kennt keine gespeicherten Prozeduren).", 2812);
-            if (CommandType == CommandType.TableDirect)
-                return new List<SqlPiece> { SqlPiece.Plain("SELECT * FROM " + TSqlTokens.Quote(CommandText)) };
             var tokens = NamePositionalParameters(TSqlTokens.Tokenize(CommandText));
             string text = TSqlTokens.Render(tokens);
             Server = StandInServer.TryExecute(text, ParameterValue, out ServerResult);

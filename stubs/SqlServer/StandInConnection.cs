@@ -1,9 +1,11 @@
 // Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): die Verbindung. Sie liest die
 // Verbindungszeichenfolge des SQL Servers (Data Source, Initial Catalog/Database, AttachDbFilename,
 // ...) oder von Access (Provider=...;Data Source=Datei.mdb), findet über StandInServer die SQLite-Datei
-// und öffnet sie mit Mono.Data.Sqlite; die eigentliche Arbeit tut die SqliteConnection.
+// und öffnet sie mit Mono.Data.Sqlite; die eigentliche Arbeit tut die SqliteConnection. Geschlossene
+// Verbindungen hält sie wie SqlClient je Datei bereit (Pooling=false schaltet das ab).
 // Dazu hängt sie die Katalog-Datenbanken "sys" und "INFORMATION_SCHEMA" an (StandInCatalog).
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -58,7 +60,7 @@ namespace IxvoTia.Stubs.SqlServer
         private readonly int spid = Interlocked.Increment(ref SpidCounter);
 
         internal StandInCatalog Catalog;
-        internal readonly System.Collections.Generic.Dictionary<string, long> FilledVersions = new System.Collections.Generic.Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
+        internal Dictionary<string, long> FilledVersions = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
         internal StandInTransaction CurrentTransaction;
 
         static StandInConnection()
@@ -67,8 +69,6 @@ namespace IxvoTia.Stubs.SqlServer
         }
 
         public StandInConnection() { }
-
-        public StandInConnection(string ConnectionString) { this.ConnectionString = ConnectionString; }
 
         internal SqliteConnection Inner
         {
@@ -113,11 +113,72 @@ namespace IxvoTia.Stubs.SqlServer
 
         public override ConnectionState State => inner == null ? ConnectionState.Closed : inner.State;
 
+        #region Pool
+
+        /// <summary>
+        /// Wie SqlClient hält der Stand-in geschlossene Verbindungen je Datei bereit (Pooling=false schaltet
+        /// das ab): das Programm öffnet und schließt für jeden Befehl, und eine bereitgehaltene Verbindung
+        /// behält ihre gefüllten Katalogtabellen.
+        /// </summary>
+        private sealed class Pooled
+        {
+            public SqliteConnection Inner;
+            public Dictionary<string, long> Filled;
+            public StandInCatalog Catalog;
+        }
+
+        private const int PoolSize = 16;
+        private static readonly Dictionary<string, Stack<Pooled>> Pool = new Dictionary<string, Stack<Pooled>>(StringComparer.Ordinal);
+
+        private static string PoolKey(string File) => Path.GetFullPath(File);
+
+        private bool Pooling
+        {
+            get
+            {
+                var b = new DbConnectionStringBuilder { ConnectionString = connectionString };
+                return !(b.TryGetValue("Pooling", out object value) && string.Equals(Convert.ToString(value), "false", StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        /// <summary>Schließt die bereitgehaltenen Verbindungen einer Datei (vor Löschen, Abkoppeln, Wiederherstellen).</summary>
+        internal static void ClearPool(string File)
+        {
+            if (string.IsNullOrEmpty(File))
+                return;
+            Stack<Pooled> stack;
+            lock (Pool)
+            {
+                if (!Pool.TryGetValue(PoolKey(File), out stack))
+                    return;
+                Pool.Remove(PoolKey(File));
+            }
+            foreach (var pooled in stack)
+                pooled.Inner.Dispose();
+        }
+
+        #endregion
+
         public override void Open()
         {
             if (State == ConnectionState.Open)
                 throw new InvalidOperationException("Die Verbindung ist bereits geöffnet.");
             file = StandInServer.ResolveFile(info);
+            if (Pooling)
+            {
+                Pooled pooled = null;
+                lock (Pool)
+                    if (Pool.TryGetValue(PoolKey(file), out var stack) && stack.Count > 0)
+                        pooled = stack.Pop();
+                if (pooled != null && pooled.Inner.State == ConnectionState.Open)
+                {
+                    inner = pooled.Inner;
+                    FilledVersions = pooled.Filled;
+                    Catalog = pooled.Catalog;
+                    OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
+                    return;
+                }
+            }
             var con = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=" + Math.Max(info.Timeout, 5) + ";");
             con.Open();
             try
@@ -137,7 +198,7 @@ namespace IxvoTia.Stubs.SqlServer
             }
             inner = con;
             Catalog = null;
-            FilledVersions.Clear();
+            FilledVersions = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase);
             OnStateChange(new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open));
         }
 
@@ -146,9 +207,30 @@ namespace IxvoTia.Stubs.SqlServer
             if (inner == null)
                 return;
             var con = inner;
+            var tx = CurrentTransaction;
             inner = null;
             CurrentTransaction = null;
-            con.Dispose();
+            bool keep = false;
+            if (tx != null)
+            {
+                // Eine offene Transaktion endet mit dem Schließen (wie beim SQL Server).
+                try { tx.Rollback(); } catch (Exception) { }
+            }
+            else if (Pooling && con.State == ConnectionState.Open)
+            {
+                lock (Pool)
+                {
+                    if (!Pool.TryGetValue(PoolKey(file), out var stack))
+                        Pool[PoolKey(file)] = stack = new Stack<Pooled>();
+                    if (stack.Count < PoolSize)
+                    {
+                        stack.Push(new Pooled { Inner = con, Filled = FilledVersions, Catalog = Catalog });
+                        keep = true;
+                    }
+                }
+            }
+            if (!keep)
+                con.Dispose();
             OnStateChange(new StateChangeEventArgs(ConnectionState.Open, ConnectionState.Closed));
         }
 
@@ -183,17 +265,9 @@ namespace IxvoTia.Stubs.SqlServer
 
         public override DataTable GetSchema(string collectionName, string[] restrictionValues)
         {
-            if (string.Equals(collectionName, "MetaDataCollections", StringComparison.OrdinalIgnoreCase))
-            {
-                var meta = new DataTable("MetaDataCollections");
-                meta.Columns.Add("CollectionName", typeof(string));
-                meta.Columns.Add("NumberOfRestrictions", typeof(int));
-                meta.Rows.Add("Tables", 4); meta.Rows.Add("Columns", 4); meta.Rows.Add("Indexes", 5);
-                meta.Rows.Add("ForeignKeys", 6); meta.Rows.Add("Views", 3); meta.Rows.Add("Procedures", 4);
-                return meta;
-            }
             switch ((collectionName ?? string.Empty).ToUpperInvariant())
             {
+                case "METADATACOLLECTIONS":
                 case "DATASOURCEINFORMATION":
                 case "DATATYPES":
                 case "RESERVEDWORDS":
@@ -202,7 +276,7 @@ namespace IxvoTia.Stubs.SqlServer
                     return Inner.GetSchema(collectionName, restrictionValues);
             }
             using (var cmd = new StandInCommand { Connection = this, Transaction = CurrentTransaction })
-                return StandInCatalog.Read(cmd).GetSchema(collectionName, restrictionValues, Database);
+                return StandInCatalog.Read(cmd, true).GetSchema(collectionName, restrictionValues, Database);
         }
 
         protected override void Dispose(bool disposing)

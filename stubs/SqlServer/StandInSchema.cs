@@ -195,9 +195,11 @@ namespace IxvoTia.Stubs.SqlServer
                 DropForeignKey(Cmd, fk);
                 return -1;
             }
-            if (Cmd.Query("SELECT 1 FROM sqlite_master WHERE type = 'index' AND name = @n COLLATE NOCASE AND tbl_name = @t COLLATE NOCASE", ("@n", Name), ("@t", Table)).Count > 0)
+            var index = Cmd.Query("SELECT name FROM sqlite_master WHERE type = 'index' AND name IN (@n, @q) COLLATE NOCASE AND tbl_name = @t COLLATE NOCASE",
+                ("@n", Name), ("@q", TSqlDialect.IndexName(Table, Name)), ("@t", Table));
+            if (index.Count > 0)
             {
-                Cmd.Exec("DROP INDEX " + TSqlTokens.Quote(Name));
+                Cmd.Exec("DROP INDEX " + TSqlTokens.Quote((string)index[0][0]));
                 return -1;
             }
             throw new StandInException("'" + Name + "' ist keine Einschränkung.", 3728);

@@ -226,6 +226,7 @@ namespace IxvoTia.Stubs.SqlServer
                 if (entry.Name == MasterName)
                     throw new StandInException("Die master-Datenbank kann nicht gelöscht werden.", 3708);
                 Unregister(entry.Name);
+                StandInConnection.ClearPool(entry.DataFile);
                 DeleteFile(entry.DataFile);
                 DeleteFile(entry.LogFile);
                 return true;
@@ -237,6 +238,7 @@ namespace IxvoTia.Stubs.SqlServer
                 if (entry == null)
                     throw new StandInException("Die Datenbank '" + name + "' ist nicht vorhanden.", 15010);
                 Unregister(entry.Name);
+                StandInConnection.ClearPool(entry.DataFile);
                 return true;
             }
             if (AlterDb.IsMatch(text) || (dynamic && Kill.IsMatch(text)))
@@ -376,6 +378,7 @@ namespace IxvoTia.Stubs.SqlServer
                           ?? entry?.DataFile ?? Path.Combine(Folder, name + ".sqlite");
             string log = moves.Where(m => m.Item1.EndsWith("LOG", StringComparison.OrdinalIgnoreCase)).Select(m => m.Item2).FirstOrDefault() ?? entry?.LogFile;
             Directory.CreateDirectory(Path.GetDirectoryName(data));
+            StandInConnection.ClearPool(data);
             File.Copy(source, data, true);
             if (log != null && !File.Exists(log))
             {

@@ -3,12 +3,13 @@
 //
 // Ausdrücke (in jeder Anweisung):
 //   SELECT [DISTINCT] TOP n / TOP (n) ...      -> SELECT [DISTINCT] ... LIMIT n (auch in Unterabfragen)
-//   GETDATE(), SYSDATETIME(), NOW()            -> datetime('now','localtime');  GETUTCDATE() -> datetime('now')
+//   GETDATE(), SYSDATETIME(), CURRENT_TIMESTAMP -> datetime('now','localtime') (Ortszeit);  GETUTCDATE() -> datetime('now')
+//   Access-Datum #MM/dd/yyyy HH:mm:ss# -> 'yyyy-MM-dd HH:mm:ss' (TSqlTokens)
 //   @@IDENTITY, SCOPE_IDENTITY()               -> last_insert_rowid()
 //   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
 //   AS INTEGER) (Woche/Wochentag wie SET DATEFIRST 1);  CONCAT(a, b, ..) -> (IFNULL(a,'') || IFNULL(b,'') ..)
-//   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  'a' + x (neben einer Zeichenkette) -> 'a' || x
-//   N'..' -> '..';  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
+//   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  CAST('1753-1-1' AS datetime) -> '1753-01-01 00:00:00' (Daten als Text);  'a' + x (neben einer Zeichenkette) -> 'a' || x
+//   N'..' -> '..';  '2020-01-02T10:00:00Z' -> '2020-01-02 10:00:00' (Form der gespeicherten Daten);  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
 //   datetime2(n) -> DATETIME (so liest Mono.Data.Sqlite sie als DateTime)
 //   DB_NAME() -> Name der Datenbank der Verbindung; DB_ID(x)/DB_NAME(id) -> SQLite-Funktionen
 //   (StandInFunctions); OBJECT_ID(x) -> Unterabfrage auf sys.objects; SERVERPROPERTY('..'),
@@ -25,7 +26,8 @@
 //   ALTER TABLE T ADD CONSTRAINT n FOREIGN KEY  -> Eintrag in [__ixvotia_fk] und Trigger (CASCADE / NO ACTION)
 //   ALTER TABLE T ADD CONSTRAINT n UNIQUE|PRIMARY KEY (..) -> eindeutiger Index n
 //   ALTER TABLE T DROP CONSTRAINT n             -> Fremdschlüssel bzw. Index n entfernen
-//   CREATE [UNIQUE] [NON]CLUSTERED INDEX        -> ohne [NON]CLUSTERED;  DROP INDEX T.I / I ON T -> DROP INDEX I
+//   CREATE [UNIQUE] [NON]CLUSTERED INDEX I ON T -> CREATE [UNIQUE] INDEX [T.I] ON T (Indexnamen gelten beim SQL Server
+//     je Tabelle, in SQLite je Datei; der Katalog zeigt wieder I);  DROP INDEX T.I / I ON T -> DROP INDEX [T.I]
 //   CREATE TRIGGER .. ON T FOR INSERT, UPDATE AS BEGIN IF [NOT] UPDATE(c) RETURN / BEGIN..END,
 //     UPDATE t SET t.c = .. FROM T AS t INNER JOIN inserted AS i ON t.k = i.k END -> SQLite-Trigger
 //   Server-Anweisungen (CREATE/DROP/ALTER DATABASE, sp_detach_db, BACKUP/RESTORE, KILL): StandInServer.
@@ -87,10 +89,16 @@ namespace IxvoTia.Stubs.SqlServer
                     pieces.AddRange(TSqlTrigger.Translate(TSqlTokens.Render(Statement), Ctx));
                     return pieces;
                 }
-                if (s.Any(t => t.Is("INDEX")))
+                int at = s.FindIndex(t => t.Is("INDEX"));
+                if (at > 0 && at + 3 < s.Count && s[at + 2].Is("ON"))
                 {
-                    var tokens = Statement.Where(t => !t.Is("CLUSTERED") && !t.Is("NONCLUSTERED")).ToList();
-                    pieces.Add(SqlPiece.Plain(Expressions(StripDbo(tokens), Ctx)));
+                    // CREATE [UNIQUE] [NON]CLUSTERED INDEX [I] ON [T] (..): beim SQL Server gilt der Name je Tabelle,
+                    // in SQLite in der ganzen Datei; die SQLite-Datei führt ihn daher als [T.I].
+                    string table = ObjectName(s, at + 3, out int next);
+                    bool unique = s.Take(at).Any(t => t.Is("UNIQUE"));
+                    string rest = string.Join(" ", s.Skip(next).Select(t => t.Text));
+                    pieces.Add(SqlPiece.Plain("CREATE " + (unique ? "UNIQUE " : string.Empty) + "INDEX " + TSqlTokens.Quote(IndexName(table, s[at + 1].Name))
+                        + " ON " + TSqlTokens.Quote(table) + " " + rest));
                     return pieces;
                 }
             }
@@ -99,13 +107,16 @@ namespace IxvoTia.Stubs.SqlServer
             if (s[0].Is("DROP") && s.Count > 2 && s[1].Is("INDEX"))
             {
                 // DROP INDEX [T].[I] bzw. DROP INDEX [I] ON [T]
-                string index = s.Count > 4 && s[3].IsOp(".") ? s[4].Name : s[2].Name;
-                pieces.Add(SqlPiece.Plain("DROP INDEX " + TSqlTokens.Quote(index)));
+                bool dotted = s.Count > 4 && s[3].IsOp(".");
+                string index = dotted ? s[4].Name : s[2].Name;
+                string table = dotted ? s[2].Name : s.Count > 4 && s[3].Is("ON") ? ObjectName(s, 4, out _) : null;
+                pieces.Add(SqlPiece.Plain("DROP INDEX " + TSqlTokens.Quote(table == null ? index : IndexName(table, index))));
                 return pieces;
             }
             if (s[0].Is("DROP") && s.Count > 2 && s[1].Is("TABLE"))
             {
-                var table = ObjectName(s, 2, out _);
+                int at = s.Count > 4 && s[2].Is("IF") && s[3].Is("EXISTS") ? 4 : 2;
+                var table = ObjectName(s, at, out _);
                 pieces.Add(SqlPiece.Step(cmd => { StandInSchema.ForgetForeignKeysOf(cmd, table); return 0; }));
                 pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
                 return pieces;
@@ -147,6 +158,9 @@ namespace IxvoTia.Stubs.SqlServer
             pieces.Add(SqlPiece.Plain("CREATE TABLE " + TSqlTokens.Quote(table) + " (" + string.Join(", ", rendered) + ")"));
             return pieces;
         }
+
+        /// <summary>Der Name eines Index in der SQLite-Datei: Tabelle.Index (SQLite kennt Indexnamen nur je Datei).</summary>
+        public static string IndexName(string Table, string Index) => Table + "." + Index;
 
         public static bool IsTableConstraint(List<Tok> Item)
         {
@@ -219,7 +233,7 @@ namespace IxvoTia.Stubs.SqlServer
                     {
                         int close = TSqlTokens.Matching(rest, k + 1);
                         var inner = rest.GetRange(k + 2, Math.Max(0, close - k - 2));
-                        def.NonConstantDefault = inner.Any(t => t.Kind == TokKind.Word && !t.Is("NULL"));
+                        def.NonConstantDefault = inner.Any(t => t.Kind == TokKind.Word && !t.Is("NULL") && !t.Is("TRUE") && !t.Is("FALSE"));
                     }
                 }
             }
@@ -364,7 +378,7 @@ namespace IxvoTia.Stubs.SqlServer
                 int close = TSqlTokens.Matching(Item, open);
                 var cols = string.Join(" ", Item.GetRange(open + 1, close - open - 1).Select(t => t.Text));
                 string index = name ?? ((Item[i].Is("PRIMARY") ? "PK_" : "UQ_") + Table);
-                return SqlPiece.Plain("CREATE UNIQUE INDEX " + TSqlTokens.Quote(index) + " ON " + TSqlTokens.Quote(Table) + " (" + cols + ")");
+                return SqlPiece.Plain("CREATE UNIQUE INDEX " + TSqlTokens.Quote(IndexName(Table, index)) + " ON " + TSqlTokens.Quote(Table) + " (" + cols + ")");
             }
             throw new StandInException("ADD CONSTRAINT dieser Art wird vom SQLite-Stand-in nicht unterstützt: " + string.Join(" ", Item.Select(t => t.Text)));
         }
@@ -442,11 +456,22 @@ namespace IxvoTia.Stubs.SqlServer
             return TSqlTokens.SplitTopLevel(inner).Select(a => Expressions(a, Ctx).Trim()).ToList();
         }
 
+        private static readonly Regex IsoDate = new Regex(@"^'(\d{4}-\d{2}-\d{2})T(\d{2}:\d{2}(?::\d{2}(?:\.\d+)?)?)Z?'$");
+
         private static void Functions(List<Tok> t, IDialectContext Ctx)
         {
             for (int i = 0; i < t.Count; i++)
             {
                 var tok = t[i];
+                if (tok.Kind == TokKind.Str)
+                {
+                    // '2020-01-02T10:00:00Z' (ISO 8601, so rendern die Bedingungs-Objekte Daten) liest der SQL Server als
+                    // Datum; Mono.Data.Sqlite speichert Daten als '2020-01-02 10:00:00': gleiche Form, damit Vergleiche stimmen.
+                    var iso = IsoDate.Match(tok.Text);
+                    if (iso.Success)
+                        t[i] = new Tok(TokKind.Str, "'" + iso.Groups[1].Value + " " + iso.Groups[2].Value + "'");
+                    continue;
+                }
                 if (tok.Kind == TokKind.Param)
                 {
                     if (tok.Is("@@IDENTITY")) Replace(t, i, i, "last_insert_rowid()");
@@ -518,6 +543,31 @@ namespace IxvoTia.Stubs.SqlServer
                             Replace(t, i, c, "CAST(strftime('" + f + "', " + args[0] + ") AS INTEGER)");
                             break;
                         }
+                    case "CAST":
+                        {
+                            // CAST(x AS datetime): SQLite hätte NUMERIC daraus gemacht ('1753-1-1' -> 1753). Daten stehen als Text
+                            // 'yyyy-MM-dd HH:mm:ss'; eine Zeichenkette wird in diese Form gebracht, ein anderer Ausdruck bleibt.
+                            var inner = t.GetRange(o + 1, c - o - 1);
+                            int asAt = -1, depth = 0;
+                            for (int k = 0; k < inner.Count; k++)
+                            {
+                                if (inner[k].IsOp("(")) depth++;
+                                else if (inner[k].IsOp(")")) depth--;
+                                else if (depth == 0 && inner[k].Is("AS")) asAt = k;
+                            }
+                            if (asAt < 0)
+                                break;
+                            var type = TSqlTokens.Solid(inner.GetRange(asAt + 1, inner.Count - asAt - 1));
+                            string typeName = type.Count > 0 ? type[0].Text.ToLowerInvariant() : string.Empty;
+                            if (typeName != "datetime" && typeName != "smalldatetime" && typeName != "datetime2" && typeName != "date")
+                                break;
+                            var value = TSqlTokens.Solid(inner.GetRange(0, asAt));
+                            if (value.Count == 1 && value[0].Kind == TokKind.Str && DateTime.TryParse(value[0].StrValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
+                                Replace(t, i, c, TSqlTokens.Literal(date.ToString(typeName == "date" ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)));
+                            else
+                                Replace(t, i, c, "(" + Expressions(inner.GetRange(0, asAt), Ctx).Trim() + ")");
+                            break;
+                        }
                     case "DATEPART":
                         {
                             var args = Arguments(t, o, c, Ctx);
@@ -538,7 +588,11 @@ namespace IxvoTia.Stubs.SqlServer
                             string type = TypeName(TSqlTokens.Solid(parts[0]));
                             if (parts.Count < 2)
                                 break;
-                            Replace(t, i, c, "CAST(" + Expressions(parts[1], Ctx).Trim() + " AS " + type + ")");
+                            // Als CAST(x AS typ) neu einsetzen und diese Stelle noch einmal ansehen.
+                            var cast = TSqlTokens.Tokenize("CAST(" + TSqlTokens.Render(parts[1]).Trim() + " AS " + type + ")");
+                            t.RemoveRange(i, c - i + 1);
+                            t.InsertRange(i, cast);
+                            i--;
                             break;
                         }
                     case "DB_NAME":

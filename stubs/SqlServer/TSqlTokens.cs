@@ -1,6 +1,7 @@
 // Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): zerlegt T-SQL-Text in Wörter,
 // Namen, Zeichenketten, Parameter und Zeichen, damit der Provider einzelne Formen umschreiben kann,
-// ohne Zeichenketten oder [Namen] zu berühren. N'..' wird dabei zu '..' (SQLite kennt kein N).
+// ohne Zeichenketten oder [Namen] zu berühren. N'..' wird dabei zu '..' (SQLite kennt kein N), ein
+// Access-Datum #MM/dd/yyyy HH:mm:ss# zu 'yyyy-MM-dd HH:mm:ss'.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -33,6 +34,8 @@ namespace IxvoTia.Stubs.SqlServer
 
     internal static class TSqlTokens
     {
+        private static readonly System.Text.RegularExpressions.Regex AccessDate = new System.Text.RegularExpressions.Regex(@"\G#(\d{1,2})/(\d{1,2})/(\d{4})(?:\s+(\d{1,2}):(\d{2})(?::(\d{2}))?)?#");
+
         public static List<Tok> Tokenize(string Sql)
         {
             var list = new List<Tok>();
@@ -95,6 +98,15 @@ namespace IxvoTia.Stubs.SqlServer
                     if (i < n && Sql[i] == '@') i++;
                     while (i < n && IsWordChar(Sql[i])) i++;
                     list.Add(new Tok(TokKind.Param, Sql.Substring(start, i - start)));
+                }
+                else if (c == '#' && AccessDate.Match(Sql, i) is var date && date.Success && date.Index == i)
+                {
+                    // Access-Datum #MM/dd/yyyy [HH:mm[:ss]]# -> '2020-05-06 07:08:09' (die Form der gespeicherten Daten)
+                    i += date.Length;
+                    string value = date.Groups[3].Value + "-" + date.Groups[1].Value.PadLeft(2, '0') + "-" + date.Groups[2].Value.PadLeft(2, '0');
+                    if (date.Groups[4].Success)
+                        value += " " + date.Groups[4].Value.PadLeft(2, '0') + ":" + date.Groups[5].Value + ":" + (date.Groups[6].Success ? date.Groups[6].Value : "00");
+                    list.Add(new Tok(TokKind.Str, "'" + value + "'"));
                 }
                 else if (char.IsLetter(c) || c == '_' || c == '#')
                 {

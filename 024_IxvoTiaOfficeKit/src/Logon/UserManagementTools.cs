@@ -32,7 +32,10 @@ namespace IxvoTia.OfficeKit.Logon
 		internal static void InitializationForLogon()
 		{
 			OfficeKit.RemoteLoader.AssemblyInfo.CacheCallingAssembly();
-			CreateRefreshPathShortCuts();
+			// Die Pflege-Verknüpfungen (Shell-COM) sind eine Zugabe: ohne Windows-Shell (Mono) nur ins Log.
+			try { CreateRefreshPathShortCuts(); }
+			catch (Exception ex) when (ex is DllNotFoundException || ex is System.Runtime.InteropServices.COMException)
+			{ ErrorHandler.WriteMessageFileToLog("PflegeVerknuepfungen.err", ErrorHandler.GetDebugInfo(ex)); }
 		}
 
 		internal static void InitializationForNewInstall()

@@ -269,6 +269,10 @@ namespace IxvoTia.OfficeKit.Plugin
             None = NoNetworkPublish,
             /// <summary>Mehrplatz: Änderungen werden im Abstand einiger Minuten abgeglichen.</summary>
             OnceIntervalMinutes = LazyNetworkPublish,
+            /// <summary>Keine Prüfung auf Änderungen anderer Arbeitsplätze (kein Zeitgeber).</summary>
+            Never = NoNetworkPublish,
+            /// <summary>Die Einstellungen werden bei jedem Zugriff neu gelesen.</summary>
+            OpenerNotice = FastNetworkPublish,
         }
         private static ISettingsManager Instance;
         public static object GetSetting(GlobalSetting Setting)

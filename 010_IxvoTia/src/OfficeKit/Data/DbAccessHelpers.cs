@@ -932,8 +932,6 @@ namespace IxvoTia.OfficeKit.Data
                     adapter.UpdateCommand = builder.GetUpdateCommand(true);
                     adapter.DeleteCommand = builder.GetDeleteCommand(true);
                     adapter.InsertCommand.Transaction = adapter.UpdateCommand.Transaction = adapter.DeleteCommand.Transaction = Transaction;
-                    // Die Befehle bleiben fest; der Builder soll sie nicht neu erzeugen.
-                    builder.DataAdapter = null;
                     adapter.ContinueUpdateOnError = ContinueUpdateOnError;
                     if (rowUpdated != null)
                         AttachRowUpdated(adapter, (sender, e) => rowUpdated(sender, new KITRowUpdatedEventArgs(e, GetKeyAfterInsert(e))));

@@ -7,12 +7,16 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
     public enum KitServiceResult
     {
         UnknownResult = 0,
+        /// <summary>Der Dienst kennt die Anfrage nicht.</summary>
+        ISUnknown = UnknownResult,
 
         Success = 1,
         Successful = Success,
         Succeeded = Success,
         Succeed = Success,
         OK = Success,
+        /// <summary>Die Anfrage ist erledigt.</summary>
+        ISOKAndFinished = Success,
 
         /// <summary>Erfolgreich, unterwegs sind aber Fehler aufgetreten.</summary>
         SucceededErrorsEncountered = 2,
