@@ -9,13 +9,15 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
     /// Komponente für Formulare und Steuerelemente, die bei einer bestimmten Bildschirmauflösung
     /// (CustomDpiX/CustomDpiY) gestaltet wurden: sobald das Fenster seines Besitzers erzeugt ist,
     /// wird der Besitzer einmal im Verhältnis der tatsächlichen zur gestalteten Auflösung skaliert.
-    /// Ohne gesetzte Auflösung bleibt alles, wie es ist.
+    /// Ohne gesetzte Auflösung bleibt alles, wie es ist. Zwischen BeginInit und EndInit (Designer)
+    /// wird nicht skaliert, damit erst alle Eigenschaften gesetzt sind.
     /// </summary>
     [ToolboxItemFilter("System.Windows.Forms")]
-    public class CustomGUIScaling : Component
+    public class CustomGUIScaling : Component, ISupportInitialize
     {
         private Control _Owner;
         private bool _Scaled;
+        private bool _Initializing;
 
         public CustomGUIScaling()
         {
@@ -66,7 +68,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
         /// </summary>
         private void ApplyScaling()
         {
-            if (_Scaled || _Owner == null || DesignMode || !(CustomDpiX.HasValue || CustomDpiY.HasValue))
+            if (_Initializing || _Scaled || _Owner == null || DesignMode || !(CustomDpiX.HasValue || CustomDpiY.HasValue))
                 return;
             _Scaled = true;
             float dpiX, dpiY;
@@ -80,6 +82,18 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 CustomDpiY.HasValue && CustomDpiY.Value > 0 ? dpiY / CustomDpiY.Value : 1f);
             if (factor.Width != 1f || factor.Height != 1f)
                 _Owner.Scale(factor);
+        }
+
+        public void BeginInit()
+        {
+            _Initializing = true;
+        }
+
+        public void EndInit()
+        {
+            _Initializing = false;
+            if (_Owner != null && _Owner.IsHandleCreated)
+                ApplyScaling();
         }
 
         protected override void Dispose(bool disposing)

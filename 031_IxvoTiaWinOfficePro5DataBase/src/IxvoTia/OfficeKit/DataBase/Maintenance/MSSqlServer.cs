@@ -599,7 +599,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 
         /// <summary>
         /// Legt die Datenbank mit ihren Dateien im Verzeichnis an (oder hängt vorhandene Dateien an,
-        /// wenn AttachExistingFiles gesetzt ist) und liefert die Verbindungszeichenfolge. Ein
+        /// wenn AttachExistingFiles gesetzt ist) und liefert den Datenbanknamen (die Aufrufer bauen
+        /// daraus mit GetConnectionString die Verbindung). Ein
         /// Rückgängig-Schritt löscht die neue Datenbank wieder. Fehler werden gemeldet; mit
         /// ThrowOnError weitergeworfen, sonst ist das Ergebnis null.
         /// </summary>
@@ -630,7 +631,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 }
                 else
                     Feedback?.SendMessage($"Datenbank {DbName} existiert bereits auf {Server}.", KitMessageType.Done);
-                return GetConnectionString(Type, Server, DbName, Credential, false, true);
+                return DbName;
             }
             catch (Exception ex)
             {

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.Maintenance;
+using IxvoTia.OfficeKit.Helpers;
+using Xunit;
+
+namespace IxvoTia.Tests.Framework
+{
+	/// <summary>
+	/// Erster Start wie der Assistent ihn unter der Oberfläche ausführt (031 FirstStartFacade.CreateBenutzerDb,
+	/// DbNeuFacade.CreateDatenDb): Anmelde- und Mandanten-Datenbank auf dem SQLite-Stand-in in einem frischen Ordner.
+	/// </summary>
+	public sealed class Erststart : IDisposable
+	{
+		public readonly string Ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+		public readonly byte[] FirmenSchluessel = { 7, 1, 4, 2, 9, 5, 3, 8 };
+		public readonly string BenutzerDb, MandantDb, Freigabe, MandantFreigabe;
+		public readonly byte[] MandantId;
+
+		public Erststart()
+		{
+			Environment.SetEnvironmentVariable("IXVOTIA_SQLITE_DIR", Path.Combine(Ordner, "sqlite"));
+			Freigabe = Path.Combine(Ordner, "OF_GlobalShare");
+			MandantFreigabe = Path.Combine(Ordner, "Muster_Share");
+			Directory.CreateDirectory(Freigabe);
+			Directory.CreateDirectory(MandantFreigabe);
+			var rueckmeldung = new LogFeedbackCollector();
+			BenutzerDb = (string)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.UserRequestHandlers", "CreateNewUserDB",
+				rueckmeldung, Ordner, MSSqlServer.GetUserDbName(""), DataBaseTypes.SqlServer, "", Freigabe, FirmenSchluessel, null);
+
+			object sitzung = Activator.CreateInstance(Db.Typ("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade+Session"));
+			Assert.True((bool)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade", "CreateDatenDb", sitzung, rueckmeldung,
+				new List<KeyValuePair<IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting, object>>(), "Muster", Ordner, MandantFreigabe,
+				"OF", MSSqlServer.ServerType.SqlServerExpressLocalDb, null, null));
+			MandantDb = (string)sitzung.GetType().GetProperty("DatenDbConString").GetValue(sitzung);
+			MandantId = (byte[])sitzung.GetType().GetProperty("DatenDbUniqueID").GetValue(sitzung);
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("IXVOTIA_SQLITE_DIR", null);
+			try { Directory.Delete(Ordner, true); } catch (IOException) { }
+		}
+	}
+
+	/// <summary>Aufrufe in die internen Fassaden des Rahmenwerks.</summary>
+	internal static class Db
+	{
+		public static Type Typ(string name) => typeof(DbAccessHelpers).Assembly.GetType(name, true);
+
+		public static object Ruf(string typ, string methode, params object[] argumente) => Ruf(Typ(typ), null, methode, argumente);
+
+		public static object Ruf(Type typ, object ziel, string methode, params object[] argumente)
+		{
+			var flags = BindingFlags.Public | BindingFlags.NonPublic | (ziel == null ? BindingFlags.Static : BindingFlags.Instance);
+			MethodInfo m = typ.GetMethods(flags).Single(x => x.Name == methode && x.GetParameters().Length == argumente.Length);
+			try { return m.Invoke(ziel, argumente); }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+		}
+
+		public static DataTable Tabelle(string verbindung, string sql)
+		{
+			using (var db = DbAccessHelpers.New("Test", verbindung, DataBaseTypes.SqlServer))
+				return db.DbQueryTable(sql);
+		}
+	}
+
+	public class DatenbankTests : IClassFixture<Erststart>
+	{
+		private readonly Erststart erst;
+		public DatenbankTests(Erststart erst) { this.erst = erst; }
+
+		[Fact]
+		public void Erststart_legt_Anmelde_und_Mandantendatenbank_mit_Tabellen_an()
+		{
+			DataTable anmeldung = Db.Tabelle(erst.BenutzerDb, "SELECT AuthentifizierungID, NickName FROM TAuthentifizierung");
+			Assert.Equal("Administrator", (string)anmeldung.Rows.Cast<DataRow>().Single()["NickName"]);
+			Assert.Equal(erst.Freigabe, DbAccessHelpers.GetDbSharedFolder(DataBaseTypes.SqlServer, erst.BenutzerDb));
+
+			using (var mandant = DbAccessHelpers.New("Test", erst.MandantDb, DataBaseTypes.SqlServer))
+			{
+				Assert.True(mandant.GetTables().Rows.Count > 100);
+				Assert.Equal(erst.MandantFreigabe, mandant.GetDbSharedFolder());
+			}
+			DataRow info = Db.Tabelle(erst.MandantDb, "SELECT MandantName, UniqueDbId FROM TMandantInfo").Rows.Cast<DataRow>().Single();
+			Assert.Equal("Muster", info["MandantName"]);
+			Assert.Equal(erst.MandantId, (byte[])info["UniqueDbId"]);
+		}
+
+		/// <summary>
+		/// Die Kennwortprüfung der Anmeldung (024 UserManagement.ValidateUser) auf der Anmeldedatenbank. Logon() selbst
+		/// verlangt vorher eine gültige Lizenz (Users.info), die es hier nicht gibt; die Sitzung wird daher so gebaut,
+		/// wie Logon() sie nach der Lizenzprüfung baut.
+		/// </summary>
+		private static object Anmeldesitzung(string benutzerDb, byte[] firmenSchluessel)
+		{
+			Type um = Db.Typ("IxvoTia.OfficeKit.Logon.UserManagement");
+			object verwaltung = Activator.CreateInstance(um, true);
+			object info = Activator.CreateInstance(um.GetNestedType("Info", BindingFlags.NonPublic), BindingFlags.NonPublic | BindingFlags.Instance, null,
+				new object[] { benutzerDb, null, DataBaseTypes.SqlServer, "Testrechner", new byte[0], firmenSchluessel, null, false, false }, null);
+			um.GetField("Session", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(verwaltung, Activator.CreateInstance(um.GetNestedType("LogonSession", BindingFlags.NonPublic), info, null));
+			return verwaltung;
+		}
+
+		private static int Anmelden(object verwaltung, string name, string kennwort)
+		{
+			var benutzer = ((System.Collections.IEnumerable)Db.Ruf(verwaltung.GetType(), verwaltung, "GetUsers")).Cast<IxvoTia.OfficeKit.Logon.IdAndName>();
+			int id = benutzer.Single(b => b.Name == name).ID;
+			return (bool)Db.Ruf(verwaltung.GetType(), verwaltung, "ValidateUser", id, kennwort) ? id : -1;
+		}
+
+		[Fact]
+		public void Anmeldung_als_Administrator_gelingt_falsches_Kennwort_wird_abgewiesen()
+		{
+			object verwaltung = Anmeldesitzung(erst.BenutzerDb, erst.FirmenSchluessel);
+			Assert.Equal(-1, Anmelden(verwaltung, "Administrator", "falsch"));
+			Assert.Equal(1, Anmelden(verwaltung, "Administrator", ""));
+		}
+
+		/// <summary>
+		/// Neuer Mandant: MandantFacade trägt ihn nach DbNeuFacade.CreateDatenDb über BenutzerDbFacade.RegisterMandant in die
+		/// Mandanten-Tabellen der Benutzerdatenbank ein (Verbindung mit dem Firmenschlüssel verschlüsselt); GetInfoFor findet
+		/// daraus Datenbank, Dateien und Freigabe wieder. Die Tabellen kommen mit ihrem Schema aus der Benutzerdatenbank.
+		/// </summary>
+		[Fact]
+		public void Neuer_Mandant_wird_eingetragen_und_über_seine_verschlüsselte_Verbindung_wiedergefunden()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet();
+			using (var db = DbAccessHelpers.New("Test", erst.BenutzerDb, DataBaseTypes.SqlServer))
+				foreach (string name in new[] { "TDataBase", "TConnection", "TDataBasesForAuthentifizierung" })
+					db.FillTable(daten.Tables.Add(name), "SELECT * FROM " + name, MissingSchemaAction.AddWithKey);
+			DataColumn id = daten.Tables["TDataBase"].Columns["DataBaseID"];
+			daten.Relations.Add("TDataBase_TConnection", id, daten.Tables["TConnection"].Columns["DataBaseID"]);
+			daten.Relations.Add("TDataBase_TDataBasesForAuthentifizierung", id, daten.Tables["TDataBasesForAuthentifizierung"].Columns["DataBaseID"]);
+
+			Assert.True(IxvoTia.WinOfficePro5.DataBase.Facades.BenutzerDbFacade.RegisterMandant(daten, DataBaseTypes.SqlServer, "Muster", "Muster GmbH",
+				null, erst.MandantId, erst.MandantDb, erst.FirmenSchluessel, 1, false, null));
+			DataRow verbindung = daten.Tables["TConnection"].Rows.Cast<DataRow>().Single();
+			Assert.True((bool)verbindung["ConStrEncrypted"]);
+			Assert.DoesNotContain("OF_Muster", verbindung["ConnectionString"].ToString());
+
+			var info = IxvoTia.WinOfficePro5.DataBase.Facades.BenutzerDbFacade.GetInfoFor(daten.Tables["TDataBase"].Rows[0], 1, erst.FirmenSchluessel);
+			Assert.Equal(("Muster GmbH", "OF_Muster", erst.MandantFreigabe, Path.GetFullPath(erst.Ordner)), (info.AnzeigeName, info.DbName, info.SharedFolder, info.DatenDirectory));
+			Assert.Equal(erst.MandantId, info.DataBaseID);
+		}
+
+		private sealed class Loeschauftrag : IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.IMandantLoeschenWizardResult
+		{
+			public IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo MandantInfo { get; set; }
+			public string BackupFile => null;
+			public IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.MandantLoeschenType LoeschTyp =>
+				IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.MandantLoeschenType.FullDelete;
+		}
+
+		/// <summary>
+		/// Mandant löschen, wie MandantLoeschenFacade.MandantLoeschen es nach dem Assistenten (Löschart "vollständig")
+		/// tut: abmelden aus der Benutzerdatenbank, Datenbank vom Server abkoppeln, Datenverzeichnis löschen.
+		/// </summary>
+		[Fact]
+		public void Mandant_vollständig_löschen_koppelt_die_Datenbank_ab_und_entfernt_ihre_Dateien()
+		{
+			string verzeichnis = Path.Combine(erst.Ordner, "Weg");
+			const string server = "OF";
+			string dbName = (string)Db.Ruf("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5", "CreateDB",
+				new LogFeedbackCollector(), verzeichnis, "Weg", DataBaseTypes.SqlServer, "", null);
+			Assert.NotNull(MSSqlServer.HasDbWithName(dbName, server, MSSqlServer.ServerType.SqlServerExpressLocalDb, false));
+
+			var mandanten = new DataTable("TDataBase");
+			mandanten.Columns.Add("Bezeichnung");
+			DataRow zeile = mandanten.Rows.Add("Weg");
+			mandanten.AcceptChanges();
+			var info = (IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.Facades.BenutzerDbFacade", "CreateInfo",
+				"Weg", "Weg", dbName, server, null);
+			Assert.Equal(Path.GetFullPath(verzeichnis), info.DatenDirectory);
+			typeof(IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo).GetProperty("MandantRow").SetValue(info, zeile);
+
+			Type fassade = Db.Typ("IxvoTia.WinOfficePro5.DataBase.Facades.MandantLoeschenFacade");
+			object sitzung = Activator.CreateInstance(fassade.GetNestedType("DeleteSession", BindingFlags.NonPublic), new Loeschauftrag { MandantInfo = info });
+			object[] argumente = { sitzung, new UndoActions(), null };
+			Assert.True((bool)fassade.GetMethod("FullyDeleteMandant", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, argumente), (string)argumente[2]);
+
+			Assert.Equal(DataRowState.Deleted, zeile.RowState);
+			Assert.Null(MSSqlServer.HasDbWithName(dbName, server, MSSqlServer.ServerType.SqlServerExpressLocalDb, false));
+			Assert.False(Directory.Exists(verzeichnis));
+		}
+	}
+}
