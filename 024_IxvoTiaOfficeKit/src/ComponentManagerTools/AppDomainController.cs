@@ -287,7 +287,8 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
 
             // Keys are compared as plain strings, so a path with the "file:\" prefix and the same
             // path without it would otherwise map to two different domains.
-            ret = ret.Replace("file:\\", string.Empty);
+            // Unter Unix bleibt von "file:///pfad" nach GetDirectoryName "file:/pfad": dort fällt nur "file:" weg.
+            ret = ret.Replace("file:\\", string.Empty).Replace("file:", string.Empty);
             // The "server:" prefix keeps a remote-server entry and a local domain for the same
             // folder apart in the dictionary, so a plugin that switches between remote and local
             // never reuses the wrong kind of entry.
