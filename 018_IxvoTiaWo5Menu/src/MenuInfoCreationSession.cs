@@ -26,8 +26,6 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Krypton.ToolBars;
-using IxvoTia.OfficeKit.Krypton.ToolBars.Syncronisation;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 

@@ -165,13 +165,15 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 	public class PaletteTripleRedirect : PaletteTriple { }
 
-	/// <summary>Zustand einer Kopfgruppe: Rahmen und Hintergrund, dazu erster und zweiter Kopf.</summary>
-	public class PaletteHeaderGroup : PaletteDouble
+	/// <summary>Zustand einer Kopfgruppe: Rahmen und Hintergrund, dazu erster und zweiter Kopf. Wie im Toolkit eine
+	/// Umleitung von Hintergrund und Rahmen (der Designer spricht sie als PaletteDoubleRedirect an).</summary>
+	public class PaletteHeaderGroup : PaletteDoubleRedirect
 	{
 		public PaletteHeaderGroup()
 		{
-			HeaderPrimary = Sub(new PaletteTriple());
-			HeaderSecondary = Sub(new PaletteTriple());
+			// Wie im Toolkit Umleitungen: der Designer spricht die Köpfe als PaletteTripleRedirect an.
+			HeaderPrimary = Sub(new PaletteTripleRedirect());
+			HeaderSecondary = Sub(new PaletteTripleRedirect());
 		}
 		public PaletteTriple HeaderPrimary { get; }
 		public PaletteTriple HeaderSecondary { get; }

@@ -59,5 +59,16 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
         {
             OnCommandCalled(webBrowser, new TextChangedEventArgs(webBrowser.Text));
         }
+
+        /// <summary>
+        /// Meldungen zum Textfeld erscheinen im Feld darunter statt in einer MessageBox.
+        /// </summary>
+        protected override bool SetNotifyMessageFor(Control control, string MessageShort, string MessageDetailed)
+        {
+            if (control != webBrowser)
+                return base.SetNotifyMessageFor(control, MessageShort, MessageDetailed);
+            webBrowserMSG.Text = string.IsNullOrWhiteSpace(MessageShort) ? "" : MessageShort + Environment.NewLine + MessageDetailed;
+            return true;
+        }
     }
 }

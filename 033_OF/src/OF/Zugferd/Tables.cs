@@ -437,7 +437,7 @@ namespace OF.Zugferd
         /// There is no nested serializable data, because the tables are written inline by
         /// SerializeOwnedData.
         /// </summary>
-        public IEnumerable<ISerializationDataNesting> GetNestedData()
+        public IEnumerable<gnesteddel> GetNestedData()
         {
             yield break;
         }
