@@ -70,8 +70,11 @@ namespace IxvoTia.Tests.Framework
 		}
 	}
 
+	[Collection(Sammlung)]
 	public class DatenbankTests : IClassFixture<Erststart>
 	{
+		/// <summary>Klassen mit eigenem Erststart laufen nacheinander (IXVOTIA_SQLITE_DIR gilt für den ganzen Prozess).</summary>
+		public const string Sammlung = "Datenbank";
 		private readonly Erststart erst;
 		public DatenbankTests(Erststart erst) { this.erst = erst; }
 

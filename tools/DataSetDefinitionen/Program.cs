@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+using IxvoTia.OfficeKit.DataBase;
+
+namespace IxvoTia.DataSetDefinitionen
+{
+    using TableDefinition = DataBaseManagerBase.TableDefinition;
+
+    /// <summary>
+    /// Werkzeug des Builds: liest die lesbaren DataSet-Beschreibungen der Teile (&lt;Teil&gt;/DataSets/*.xml)
+    /// und schreibt jede als Memento von DataSetFactorySetup (mit den TableDefinitions) in die Datei
+    /// &lt;Zielordner&gt;/&lt;Ordner&gt;/&lt;ID&gt;.&lt;Target&gt; (DataSetFactoryBase.MakeFileName), so wie
+    /// DataBaseManager.GetDataSetDefinitionFile sie liest.
+    /// Aufruf: IxvoTia.DataSetDefinitionen.exe &lt;Wurzel des Repos&gt; &lt;Programmordner&gt;
+    /// </summary>
+    static class Program
+    {
+        /// <summary>DataBaseManagerBase.DataSetFactoryBase (geschützt verschachtelt: über Reflection).</summary>
+        static readonly Type Fabrik = typeof(DataBaseManagerBase).GetNestedType("DataSetFactoryBase", BindingFlags.NonPublic);
+
+        static int Main(string[] args)
+        {
+            if (args.Length != 2)
+            {
+                Console.Error.WriteLine("Aufruf: IxvoTia.DataSetDefinitionen.exe <Wurzel des Repos> <Programmordner>");
+                return 2;
+            }
+            string Wurzel = Path.GetFullPath(args[0]);
+            string Programmordner = Path.GetFullPath(args[1]);
+            int Anzahl = 0;
+            try
+            {
+                foreach (string Teil in Directory.GetDirectories(Wurzel).OrderBy(d => d, StringComparer.Ordinal))
+                {
+                    string Quellen = Path.Combine(Teil, "DataSets");
+                    if (!Directory.Exists(Quellen))
+                        continue;
+                    foreach (string Quelle in Directory.GetFiles(Quellen, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+                        Anzahl += SchreibeBeschreibungen(Quelle, Programmordner);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("DataSet-Beschreibungen: " + ex.Message);
+                return 1;
+            }
+            Console.WriteLine("DataSet-Beschreibungen: {0} Dateien nach {1}", Anzahl, Programmordner);
+            return 0;
+        }
+
+        /// <summary>
+        /// Eine Quelldatei: &lt;DataSetDefinitionen Ordner="..."&gt; mit &lt;DataSet ID="..." Target="grid|bo|view"&gt;,
+        /// darin die Tabellen in der Reihenfolge des DataSets (die erste ist die Haupttabelle).
+        /// </summary>
+        static int SchreibeBeschreibungen(string Quelle, string Programmordner)
+        {
+            XElement Wurzel = XDocument.Load(Quelle).Root;
+            int Anzahl = 0;
+            foreach (XElement DataSet in Wurzel.Elements("DataSet"))
+            {
+                string Ordner = (string)DataSet.Attribute("Ordner") ?? (string)Wurzel.Attribute("Ordner");
+                string ID = Pflicht(DataSet, "ID", Quelle);
+                string Target = (string)DataSet.Attribute("Target") ?? "grid";
+                if (string.IsNullOrEmpty(Ordner))
+                    throw new Exception($"{Quelle}: DataSet {ID} ohne Ordner");
+                try
+                {
+                    TableDefinition[] Tabellen = DataSet.Elements("Table").Select(t => MacheTabelle(t)).ToArray();
+                    string Datei = (string)Fabrik.GetMethod("MakeFileName").Invoke(null, new object[] { Path.Combine(Programmordner, Ordner), Target, ID });
+                    Directory.CreateDirectory(Path.GetDirectoryName(Datei));
+                    using (FileStream Ziel = new FileStream(Datei, FileMode.Create))
+                        MacheSetup(Tabellen).SerializeToStream(Ziel);
+                    Anzahl++;
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception($"{Quelle}, DataSet {ID}: {ex.Message}", ex);
+                }
+            }
+            return Anzahl;
+        }
+
+        /// <summary>
+        /// &lt;Table Name="TDbTabelle" Alias="..." Concurrency="..."&gt; mit &lt;Select&gt; und je Beziehung
+        /// &lt;Relation Name="..." Child="Alias der Kindtabelle" Type="Choice|privateDetail|sharedDetail"
+        /// Key="Spalte dieser Tabelle" ChildKey="Spalte der Kindtabelle"/&gt;. Die Ordinalzahlen der
+        /// Schlüssel sind ihre Stellen in den SELECTs.
+        /// </summary>
+        static TableDefinition MacheTabelle(XElement Tabelle)
+        {
+            string Name = Pflicht(Tabelle, "Name", null);
+            string Alias = (string)Tabelle.Attribute("Alias");
+            string Select = SelectAus(Tabelle);
+            XElement[] Beziehungen = Tabelle.Elements("Relation").ToArray();
+            var Definition = new TableDefinition(Name, Alias, Select, null, Beziehungen.Length);
+            string Concurrency = (string)Tabelle.Attribute("Concurrency");
+            if (Concurrency != null)
+                Definition.ConcurrencyHandling = (TableDefinition.ConcurrencyType)Enum.Parse(typeof(TableDefinition.ConcurrencyType), Concurrency);
+            for (int i = 0; i < Beziehungen.Length; i++)
+            {
+                XElement B = Beziehungen[i];
+                string Kind = Pflicht(B, "Child", null);
+                XElement KindTabelle = Tabelle.Parent.Elements("Table").FirstOrDefault(t => ((string)t.Attribute("Alias") ?? (string)t.Attribute("Name")) == Kind)
+                    ?? throw new Exception($"Beziehung {(string)B.Attribute("Name")}: Kindtabelle {Kind} fehlt");
+                Definition.ChildRelationNames[i] = (string)B.Attribute("Name") ?? (Alias ?? Name) + "_" + Kind;
+                Definition.RelationChildTableNames[i] = Kind;
+                Definition.RelationType[i] = (TableDefinition.RelationTypes)Enum.Parse(typeof(TableDefinition.RelationTypes), Pflicht(B, "Type", null));
+                Definition.MyKeys[i] = Pflicht(B, "Key", null);
+                Definition.MyKeyOrdinals[i] = Stelle(Select, Definition.MyKeys[i]);
+                Definition.MyChildrensKeys[i] = Pflicht(B, "ChildKey", null);
+                Definition.MyChildrenKeysOrdinals[i] = Stelle(SelectAus(KindTabelle), Definition.MyChildrensKeys[i]);
+            }
+            return Definition;
+        }
+
+        /// <summary>Das SELECT einer Tabelle in einer Zeile, ohne Leerraum um die Kommas (so liest es der Parser des Frameworks).</summary>
+        static string SelectAus(XElement Tabelle)
+        {
+            return Regex.Replace(Regex.Replace(((string)Tabelle.Element("Select") ?? "").Trim(), @"\s+", " "), @"\s?,\s?", ",");
+        }
+
+        /// <summary>Die Stelle einer Spalte (Alias, sonst Feldname) in der Feldliste des SELECTs, wie der Parser des Frameworks sie liest.</summary>
+        static int Stelle(string Select, string Spalte)
+        {
+            Match m = TableDefinition.Parser.SelectWQ.Match(Select);
+            if (!m.Success)
+                throw new Exception("SELECT nicht lesbar: " + Select);
+            Group Namen = m.Groups[TableDefinition.Parser.SelectFieldName], Aliase = m.Groups[TableDefinition.Parser.SelectFieldAlias];
+            for (int i = 0; i < Namen.Captures.Count; i++)
+            {
+                string Alias = i < Aliase.Captures.Count ? Aliase.Captures[i].Value : "";
+                if ((Alias.Length > 0 ? Alias : Namen.Captures[i].Value) == Spalte)
+                    return i;
+            }
+            throw new Exception($"Spalte {Spalte} fehlt im SELECT: {Select}");
+        }
+
+        /// <summary>Das Memento, das DataSetFactoryBase.GetState ergibt: ein DataSetFactorySetup mit den Tabellen.</summary>
+        static IxvoTia.OfficeKit.Memento.Memento MacheSetup(TableDefinition[] Tabellen)
+        {
+            Type SetupTyp = Fabrik.GetNestedType("DataSetFactorySetup", BindingFlags.NonPublic);
+            object Setup = Activator.CreateInstance(SetupTyp, true);
+            SetupTyp.GetField("DataSetDefinition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Setup, Tabellen);
+            return (IxvoTia.OfficeKit.Memento.Memento)Setup;
+        }
+
+        static string Pflicht(XElement E, string Attribut, string Quelle)
+        {
+            return (string)E.Attribute(Attribut) ?? throw new Exception($"{Quelle ?? E.Name.LocalName}: Attribut {Attribut} fehlt");
+        }
+    }
+}
