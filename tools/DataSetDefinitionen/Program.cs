@@ -89,8 +89,8 @@ namespace IxvoTia.DataSetDefinitionen
         /// <summary>
         /// &lt;Table Name="TDbTabelle" Alias="..." Concurrency="..."&gt; mit &lt;Select&gt; und je Beziehung
         /// &lt;Relation Name="..." Child="Alias der Kindtabelle" Type="Choice|privateDetail|sharedDetail"
-        /// Key="Spalte dieser Tabelle" ChildKey="Spalte der Kindtabelle"/&gt;. Die Ordinalzahlen der
-        /// Schlüssel sind ihre Stellen in den SELECTs.
+        /// Key="Spalte dieser Tabelle" ChildKey="Spalte der Kindtabelle"/&gt; (Spalten, wie das DataSet sie nennt).
+        /// Die Ordinalzahlen der Schlüssel sind ihre Stellen in den SELECTs.
         /// </summary>
         static TableDefinition MacheTabelle(XElement Tabelle)
         {
@@ -111,10 +111,8 @@ namespace IxvoTia.DataSetDefinitionen
                 Definition.ChildRelationNames[i] = (string)B.Attribute("Name") ?? (Alias ?? Name) + "_" + Kind;
                 Definition.RelationChildTableNames[i] = Kind;
                 Definition.RelationType[i] = (TableDefinition.RelationTypes)Enum.Parse(typeof(TableDefinition.RelationTypes), Pflicht(B, "Type", null));
-                Definition.MyKeys[i] = Pflicht(B, "Key", null);
-                Definition.MyKeyOrdinals[i] = Stelle(Select, Definition.MyKeys[i]);
-                Definition.MyChildrensKeys[i] = Pflicht(B, "ChildKey", null);
-                Definition.MyChildrenKeysOrdinals[i] = Stelle(SelectAus(KindTabelle), Definition.MyChildrensKeys[i]);
+                Definition.MyKeyOrdinals[i] = Stelle(Select, Pflicht(B, "Key", null), out Definition.MyKeys[i]);
+                Definition.MyChildrenKeysOrdinals[i] = Stelle(SelectAus(KindTabelle), Pflicht(B, "ChildKey", null), out Definition.MyChildrensKeys[i]);
             }
             return Definition;
         }
@@ -125,8 +123,11 @@ namespace IxvoTia.DataSetDefinitionen
             return Regex.Replace(Regex.Replace(((string)Tabelle.Element("Select") ?? "").Trim(), @"\s+", " "), @"\s?,\s?", ",");
         }
 
-        /// <summary>Die Stelle einer Spalte (Alias, sonst Feldname) in der Feldliste des SELECTs, wie der Parser des Frameworks sie liest.</summary>
-        static int Stelle(string Select, string Spalte)
+        /// <summary>
+        /// Die Stelle einer Spalte (Alias, sonst Feldname) in der Feldliste des SELECTs, wie der Parser des Frameworks sie liest,
+        /// und ihr Feld in SQL-Form ([Tabelle].[Feld]; so steht der Schlüssel in den Unterabfragen des DataBaseManagers).
+        /// </summary>
+        static int Stelle(string Select, string Spalte, out string Feld)
         {
             Match m = TableDefinition.Parser.SelectWQ.Match(Select);
             if (!m.Success)
@@ -136,7 +137,10 @@ namespace IxvoTia.DataSetDefinitionen
             {
                 string Alias = i < Aliase.Captures.Count ? Aliase.Captures[i].Value : "";
                 if ((Alias.Length > 0 ? Alias : Namen.Captures[i].Value) == Spalte)
+                {
+                    Feld = $"[{m.Groups[TableDefinition.Parser.SelectFieldTable].Captures[i].Value}].[{Namen.Captures[i].Value}]";
                     return i;
+                }
             }
             throw new Exception($"Spalte {Spalte} fehlt im SELECT: {Select}");
         }

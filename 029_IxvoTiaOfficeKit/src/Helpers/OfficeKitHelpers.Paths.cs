@@ -22,7 +22,8 @@ namespace IxvoTia.OfficeKit.Helpers
             bo,
             view,
             /// <summary>
-            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung).
+            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung): grid-Beschreibungen
+            /// im Ordner der Datenbank-Werkzeuge (AuthDataFolder), wie BenutzerDbInfoHandling sie adressiert.
             /// </summary>
             AuthData,
             /// <summary>
@@ -221,8 +222,11 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
-            return $"{Target}://localhost/{File.Replace('\\', '/')}";
+            return $"{(Target == DataSetTarget.AuthData ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
+
+        /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>
+        public const string AuthDataFolder = "Tools/KIT_DbAdminTools";
 
         /// <summary>
         /// Die Adresse einer DataSet-Beschreibung eines Plugins: die Datei Name (ohne Endung) im
@@ -235,15 +239,16 @@ namespace IxvoTia.OfficeKit.Helpers
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
             Assembly PluginAssembly = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => AssemblyName.ReferenceMatchesDefinition(Plugin.AssemblyName, a.GetName()));
-            string Folder = PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
+            string Folder = Target == DataSetTarget.AuthData ? Path.Combine(GetInstallationBasePath(), AuthDataFolder)
+                : PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
                 ? Path.GetDirectoryName(PluginAssembly.Location)
                 : GetInstallationBasePath();
             return GetDataSetURI(Target, Path.Combine(Folder, Name));
         }
 
         /// <summary>
-        /// Wie GetDataSetURI(Target, Plugin, Name), die Beschreibung liegt aber im Unterordner
-        /// Category des Plugin-Ordners (z.B. "Allgemein"); ohne Category wie ohne Unterordner.
+        /// Wie GetDataSetURI(Target, Plugin, Name) für die Beschreibung Name.Category (z.B.
+        /// KIT.BenutzerVerwaltung_Mandanten.Allgemein); ohne Category wie ohne sie.
         /// </summary>
         public static string GetDataSetURI(DataSetTarget Target, Plugin.HandlingInterfaces.PluginInfo Plugin, string Name, string Category)
         {
@@ -251,7 +256,7 @@ namespace IxvoTia.OfficeKit.Helpers
                 return GetDataSetURI(Target, Plugin, Name);
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
-            return GetDataSetURI(Target, Plugin, Path.Combine(Category, Name));
+            return GetDataSetURI(Target, Plugin, Name + "." + Category);
         }
     }
 }

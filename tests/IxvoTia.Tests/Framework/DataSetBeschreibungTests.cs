@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -21,22 +22,28 @@ namespace IxvoTia.Tests.Framework
 		private readonly Erststart erst;
 		public DataSetBeschreibungTests(Erststart erst) { this.erst = erst; }
 
+		/// <summary>Jede Beschreibung der Quelle: ihre Tabellen, die Spalten ihrer SELECTs und ihre Beziehungen (privateDetail umgedreht).</summary>
 		[Fact]
-		public void Beschreibung_aus_dem_Build_ergibt_Tabellen_und_Beziehungen_ihrer_Quelle()
+		public void Beschreibungen_aus_dem_Build_ergeben_Tabellen_und_Beziehungen_ihrer_Quelle()
 		{
 			string wurzel = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
 			XElement quelle = XDocument.Load(Path.Combine(wurzel, "031_IxvoTiaWinOfficePro5DataBase/DataSets/BenutzerVerwaltung.xml")).Root;
-			XElement beschreibung = quelle.Elements("DataSet").First(d => (string)d.Attribute("ID") == "KIT.BenutzerVerwaltung_Mandanten.Allgemein");
-
 			var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.BenutzerDb);
-			var daten = manager.GetDataSet("grid://localhost/Tools/KIT_DbAdminTools/KIT.BenutzerVerwaltung_Mandanten.Allgemein", CONST_LITERAL.TRUE_BOOL, SORT.Empty, null);
+			foreach (XElement beschreibung in quelle.Elements("DataSet"))
+			{
+				var daten = manager.GetDataSet($"grid://localhost/{(string)quelle.Attribute("Ordner")}/{(string)beschreibung.Attribute("ID")}", CONST_LITERAL.TRUE_BOOL, SORT.Empty, null);
+				XElement[] tabellen = beschreibung.Elements("Table").ToArray();
+				Assert.Equal(tabellen.Select(t => (string)t.Attribute("Name")).OrderBy(n => n), daten.Tables.Cast<DataTable>().Select(t => t.TableName).OrderBy(n => n));
+				foreach (XElement t in tabellen)
+					Assert.Equal(Regex.Matches((string)t.Element("Select"), @"\]\.\[(\w+)\](?: AS \[(\w+)\])?").Cast<Match>().Select(m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[1].Value),
+						daten.Tables[(string)t.Attribute("Name")].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 
-			Assert.Equal(beschreibung.Elements("Table").Select(t => (string)t.Attribute("Name")), daten.Tables.Cast<DataTable>().Select(t => t.TableName));
-			Assert.Equal(new[] { "DataBaseID", "DbProvider", "Bezeichnung", "Name", "_UniqueDbId", "_UniqueLicenseId", "SetActiveDate", "Disabled" },
-				daten.Tables["TDataBase"].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-			DataRelation beziehung = daten.Relations.Cast<DataRelation>().Single();
-			Assert.Equal(("TDataBase_TConnection", "TDataBase", "DataBaseID", "TConnection", "DataBaseID"),
-				(beziehung.RelationName, beziehung.ParentTable.TableName, beziehung.ParentColumns.Single().ColumnName, beziehung.ChildTable.TableName, beziehung.ChildColumns.Single().ColumnName));
+				var erwartet = tabellen.SelectMany(t => t.Elements("Relation").Select(r => (string)r.Attribute("Type") == "privateDetail"
+					? ((string)r.Attribute("Name"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"), (string)t.Attribute("Name"), (string)r.Attribute("Key"))
+					: ((string)r.Attribute("Name"), (string)t.Attribute("Name"), (string)r.Attribute("Key"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"))));
+				Assert.Equal(erwartet.OrderBy(r => r.Item1), daten.Relations.Cast<DataRelation>().Select(r => (r.RelationName, r.ParentTable.TableName,
+					r.ParentColumns.Single().ColumnName, r.ChildTable.TableName, r.ChildColumns.Single().ColumnName)).OrderBy(r => r.Item1));
+			}
 		}
 	}
 }
