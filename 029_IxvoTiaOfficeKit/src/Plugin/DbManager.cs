@@ -158,7 +158,8 @@ namespace IxvoTia.OfficeKit.Plugin
 
         /// <summary>
         /// Legt im DataSet der Tabellen die Beziehung RelationName zwischen den Spalten mit den
-        /// Ordinalzahlen an, ohne Einschränkungen (das DataSet enthält nicht alle Elternzeilen).
+        /// Ordinalzahlen an, mit Fremdschlüssel-Einschränkung (nach ihr richtet das Zurückschreiben die
+        /// Schlüssel neuer Elternzeilen in den Kindzeilen); fehlen Elternzeilen, folgt eine OKConstraintException.
         /// Gibt die vorhandene Beziehung zurück, wenn es sie schon gibt.
         /// </summary>
         public static DataRelation CreateRelations(string RelationName, DataTable ParentTable, DataTable ChildTable, int ParentKeyOrdinal, int ChildKeyOrdinal)
@@ -168,7 +169,18 @@ namespace IxvoTia.OfficeKit.Plugin
                 throw new InvalidOperationException($"Die Beziehung {RelationName} braucht Tabellen in einem DataSet.");
             if (Set.Relations.Contains(RelationName))
                 return Set.Relations[RelationName];
-            return Set.Relations.Add(RelationName, ParentTable.Columns[ParentKeyOrdinal], ChildTable.Columns[ChildKeyOrdinal], false);
+            DataColumn Parent = ParentTable.Columns[ParentKeyOrdinal], Child = ChildTable.Columns[ChildKeyOrdinal];
+            try
+            {
+                DataRelation Relation = Set.Relations.Add(RelationName, Parent, Child, true);
+                // Neue Schlüssel setzt das Zurückschreiben selbst in die Kindzeilen (UpdateJob).
+                Relation.ChildKeyConstraint.UpdateRule = Rule.None;
+                return Relation;
+            }
+            catch (Exception e) when (e is ArgumentException || e is InvalidConstraintException)
+            {
+                throw new OKConstraintException(RelationName, Parent, Child, e);
+            }
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace IxvoTia.Tests.Framework
 		/// verlangt vorher eine gültige Lizenz (Users.info), die es hier nicht gibt; die Sitzung wird daher so gebaut,
 		/// wie Logon() sie nach der Lizenzprüfung baut.
 		/// </summary>
-		private static object Anmeldesitzung(string benutzerDb, byte[] firmenSchluessel)
+		internal static object Anmeldesitzung(string benutzerDb, byte[] firmenSchluessel)
 		{
 			Type um = Db.Typ("IxvoTia.OfficeKit.Logon.UserManagement");
 			object verwaltung = Activator.CreateInstance(um, true);
@@ -111,7 +111,7 @@ namespace IxvoTia.Tests.Framework
 			return verwaltung;
 		}
 
-		private static int Anmelden(object verwaltung, string name, string kennwort)
+		internal static int Anmelden(object verwaltung, string name, string kennwort)
 		{
 			var benutzer = ((System.Collections.IEnumerable)Db.Ruf(verwaltung.GetType(), verwaltung, "GetUsers")).Cast<IxvoTia.OfficeKit.Logon.IdAndName>();
 			int id = benutzer.Single(b => b.Name == name).ID;
