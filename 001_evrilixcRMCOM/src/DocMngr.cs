@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
-using evrilix.Common.Utility.ComInterop;
 
 namespace evrilix.cRM.COM
 {

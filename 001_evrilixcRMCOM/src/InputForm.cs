@@ -140,7 +140,9 @@ namespace evrilix.cRM.COM
 
         public Boolean ActivateCardPage(string cardPageTitle)
         {
-            object result = this.inputForm.GetType().InvokeMember("ActivateCardPage", System.Reflection.BindingFlags.InvokeMethod, null, this.inputForm, null);
+            object[] args = { cardPageTitle };
+
+            object result = this.inputForm.GetType().InvokeMember("ActivateCardPage", System.Reflection.BindingFlags.InvokeMethod, null, this.inputForm, args);
             return Boolean.Parse(result.ToString());
         }
 

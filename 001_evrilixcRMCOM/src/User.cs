@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.ComponentModel;    // Attribute EditorBrowsable & Browsable
 using System.Reflection;
-using evrilix.Common.Utility.ComInterop;
 
 namespace evrilix.cRM.COM
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Collections;
-using evrilix.Common.Utility.ComInterop;
 
 namespace evrilix.cRM.COM
 {

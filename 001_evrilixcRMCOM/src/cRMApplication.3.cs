@@ -1,5 +1,4 @@
 using evrilix.cRM.COM;
-using evrilix.cRM.ProxyInterfaces;
 using System;
 
 namespace evrilix.cRM.COM
