@@ -156,7 +156,7 @@ namespace IxvoTia.Wo5.Vorgang
             public volatile int CurrentlyPrinting;
             public volatile int CurrentlyPrepared;
             public volatile int Printed;
-            public volatile Printing.KitPrintJobResult CurrentPrintState;
+            public volatile OfficeKit.Printing.KitPrintJobResult CurrentPrintState;
             public object Settings;
             public string BatchTargetPath;
             public PrintDistincs_ParallelExecutionState(int Count, IntPtr Handle, string BatchTargetPath = null)
@@ -167,7 +167,7 @@ namespace IxvoTia.Wo5.Vorgang
                 CurrentlyPrepared = -1;
                 CurrentlyPrinting = -1;
                 Printed = -1;
-                CurrentPrintState = Printing.KitPrintJobResult.OK;
+                CurrentPrintState = OfficeKit.Printing.KitPrintJobResult.OK;
                 Settings = null;
                 this.Handle = Handle;
                 this.BatchTargetPath = BatchTargetPath;
@@ -230,8 +230,8 @@ namespace IxvoTia.Wo5.Vorgang
 
         private partial class BatchPrintJob : IDisposable
         {
-            volatile StaAsyncResult<Printing.KitPrintJobResult> _aresult;
-            public StaAsyncResult<Printing.KitPrintJobResult> aresult
+            volatile StaAsyncResult<OfficeKit.Printing.KitPrintJobResult> _aresult;
+            public StaAsyncResult<OfficeKit.Printing.KitPrintJobResult> aresult
             {
                 get
                 {
@@ -323,13 +323,13 @@ namespace IxvoTia.Wo5.Vorgang
                     this.Index = JobIndex;
                     // If the job was never initialized, for example because it was aborted before
                     // Init, aresult is null and the result counts as OK.
-                    GetResult = () => { lock (this) { return aresult == null ? Printing.KitPrintJobResult.OK : aresult.EndInvoke(); } };
+                    GetResult = () => { lock (this) { return aresult == null ? OfficeKit.Printing.KitPrintJobResult.OK : aresult.EndInvoke(); } };
 
-                    Func<Action, StaAsyncResult<Printing.KitPrintJobResult>> CreateIAsync = (Action action) =>
+                    Func<Action, StaAsyncResult<OfficeKit.Printing.KitPrintJobResult>> CreateIAsync = (Action action) =>
                     {
                         lock (this)
                         {
-                            return new StaAsyncResult<Printing.KitPrintJobResult>(State, () =>
+                            return new StaAsyncResult<OfficeKit.Printing.KitPrintJobResult>(State, () =>
                             {
                                 return Creator(creationId, PrintRow, State, JobIndex, TryQuiet, feedback, abort);
                             }, (@async) => action());
@@ -377,7 +377,7 @@ namespace IxvoTia.Wo5.Vorgang
             volatile bool doingCallback = false;
             volatile bool directCallback = false;
             volatile bool CallbackDone = false;
-            private void Init(Func<Action, StaAsyncResult<Printing.KitPrintJobResult>> aresult, int followUpOf = -1)
+            private void Init(Func<Action, StaAsyncResult<OfficeKit.Printing.KitPrintJobResult>> aresult, int followUpOf = -1)
             {
                 doingInit = true;
                 this.isFollowupOf = followUpOf;

@@ -12,7 +12,6 @@ using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Printing.Adapters;
 using IxvoTia.OfficeKit.Helpers;
 
-using Printing;
 
 namespace OF.Zugferd
 {

@@ -186,6 +186,29 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         #endregion
 
+        #region Drucken
+
+        /// <summary>
+        /// Führt einen Druckauftrag über den Einrichtungsdialog des Druckdienstes aus; gedruckt wird mit PerformPrintJob.
+        /// </summary>
+        protected virtual KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
+        {
+            return IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations.PrintHandling.HandlePrintJob(PA, PJ, performPrint, PerformPrintJob);
+        }
+
+        protected virtual KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, SimmoTech.Utils.Data.FastSerializableDataSet Data)
+        {
+            return IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations.PrintHandling.PerformPrintJob(PA, PJ, Data, SendAsEmail);
+        }
+
+        /// <summary>Versendet die Ausgabe eines Druckauftrags (PDF) als Anhänge einer E-Mail.</summary>
+        protected virtual void SendAsEmail(Dictionary<string, byte[]> Attachments)
+        {
+            throw new NotSupportedException("E-Mail-Versand wird von diesem Fenster nicht unterstützt.");
+        }
+
+        #endregion
+
         #region Datensätze
 
         /// <summary>
