@@ -26,7 +26,6 @@ using IxvoTia.OfficeKit.WinForms;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.Finanzamt.IDEA_Schnittstelle;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.StringProviders;
 using OF.Finanzamt.v20020801;
 using v20020801 = OF.Finanzamt.v20020801;
 using NoImpersonation = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO.NoImpersonation;
@@ -34,21 +33,21 @@ using NoImpersonation = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO.NoImpe
 namespace IxvoTia.OfficeKit.Plugins.Finanzamt
 {
     [MenuListedPluginExt(
-        AssemblyType: "KIT",
-        PluginTypeName: "Finanzamt",
-        CategoryName: "Export",
-        MenuEntryKey: "Finanzamt-Export",
-        DisplayText: "Datenexport für Steuerprüfung",
-        DisplayTooltip: "Alle relevanten Daten für das Finanzamt exportieren",
-        DisplayColor: "#0E67E2",
-        MenuCategory: MenuCategorys.Export,
-        License: "Finanzamt-Export (IDEA Datenformat)",
-        ResourceKey: "KIT3.0000",
-        RightsSoll: UserAccessRights.StandardScopes.Office | UserAccessRights.StandardScopes.Admin,
-        RightsHabenMin: UserAccessRights.Right.LocalAdmin | UserAccessRights.Right.RightsAdmin,
-        ModuleName: "OF.PL.IDEA",
-        UserVisible: true)]
-    public sealed partial class FinanzamtExport : KitPluginForm, IModalUIPlugin
+        "KIT",
+        "Finanzamt",
+        "Export",
+        "Finanzamt-Export",
+        "Datenexport für Steuerprüfung",
+        "Alle relevanten Daten für das Finanzamt exportieren",
+        "#0E67E2",
+        MenuCategorys.Schnittstellen,
+        "Finanzamt-Export (IDEA Datenformat)",
+        "KIT3.0000",
+        UserAccessRights.StandardScopes.Office | UserAccessRights.StandardScopes.Admin,
+        UserAccessRights.Right.LocalAdmin | UserAccessRights.Right.RightsAdmin,
+        "OF.PL.IDEA",
+        true)]
+    public sealed partial class FinanzamtExport : KitPluginForm, IModalUIPlugin, IModalDialogUIHandling
     {
         private static string cDecimal = CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator;
         private static string cGrouping = CultureInfo.InvariantCulture.NumberFormat.NumberGroupSeparator;
@@ -201,6 +200,7 @@ namespace IxvoTia.OfficeKit.Plugins.Finanzamt
                     using (var db = DbManager.CreateMainDbAccess("Finanzamt"))
                     {
                         v20020801.DataSet descr = GenerateDescription(db);
+                        Adjust(db, descr, ini.Value);
 
                         string path = Path.Combine(sessionIdea.TempPath, dtdFile);
                         if (!File.Exists(path))
@@ -653,7 +653,7 @@ ORDER BY TABLE_NAME, ORDINAL_POSITION");
         {
             // The data supplier is the person chosen in the global IDEA setting. A missing row
             // leaves me null.
-            int personID = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.StdIDEA_DatabaseOwnerPerson);
+            int personID = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
             string sql = "SELECT * FROM TPerson WHERE PersonID=" + personID.ToString();
             System.Data.DataTable search = db.DbQueryTable(sql);
 

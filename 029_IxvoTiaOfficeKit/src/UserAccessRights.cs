@@ -102,6 +102,8 @@ namespace IxvoTia.OfficeKit
             System = StandardScopesDb.Administration,
             ProgramSystemSettings = StandardScopesDb.Administration,
             Benutzer = StandardScopesDb.Benutzerverwaltung,
+            Office = StandardScopesDb.Buerosoftware,
+            Admin = StandardScopesDb.Administration,
         }
 
         /// <summary>
@@ -133,6 +135,8 @@ namespace IxvoTia.OfficeKit
             AdministrateUsers = Administrator,
             MandantenUndBenutzerVerwalten = Administrator,
             ChangeProfileSettings = Edit,
+            LocalAdmin = Administrator,
+            RightsAdmin = Administrator,
         }
 
         /// <summary>

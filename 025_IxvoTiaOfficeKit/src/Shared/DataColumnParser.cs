@@ -522,7 +522,14 @@ namespace IxvoTia.OfficeKit.Shared
             /// <summary>
             /// Fremdschlüssel, im Grid verdeckt angezeigt
             /// </summary>
-            IDForeignKeyTextBoxBlind
+            IDForeignKeyTextBoxBlind,
+            /// <summary>
+            /// Namen des IDEA-Exports: Verweis auf einen übergeordneten Datensatz (ID), Typisierung
+            /// durch eine Auswahl (_Choice) oder eine feste Auswahl (_FixedChoice).
+            /// </summary>
+            StaticVariant = Standard,
+            DynamicVariant = Choice,
+            DynamicVariantNamed = FixedChoice
         }
 
         #endregion enums

@@ -136,12 +136,9 @@ namespace IxvoTia.OfficeKit.Helpers
     public class IniFile_InMemory<Impersonator> : IniFile_InMemory
         where Impersonator : ImpersonatorBase, new()
     {
-        private readonly bool isReadOnly;
-        private readonly bool firstStart;
-
         /// <summary>
-        /// isReadOnly: die Datei wird nur gelesen; schreiben darf nur, wer sie beim ersten Start
-        /// (firstStart) anlegt. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
+        /// isReadOnly: setzen die Aufrufer gerade, wenn sie die Datei (neu) schreiben; Lesen und
+        /// Write hängen nicht davon ab. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
         /// Lesefehler (auch eine fehlende Datei außerhalb des ersten Starts) werden geworfen, sonst
         /// protokolliert, und die Datei beginnt leer. Schlüssel gelten ohne Rücksicht auf
         /// Groß-/Kleinschreibung.
@@ -150,8 +147,6 @@ namespace IxvoTia.OfficeKit.Helpers
             : base(true)
         {
             this.Path = Path ?? throw new ArgumentNullException(nameof(Path));
-            this.isReadOnly = isReadOnly;
-            this.firstStart = firstStart;
             try
             {
                 if (File<Impersonator>.Exists(Path))
@@ -169,9 +164,28 @@ namespace IxvoTia.OfficeKit.Helpers
 
         public override void Write()
         {
-            if (isReadOnly && !firstStart)
-                throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
             File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
+        }
+    }
+
+    /// <summary>
+    /// Eine INI-Datei aus einem Text (z.B. einer eingebetteten Ressource). Write schreibt den Inhalt
+    /// zurück in Text; isReadOnly wie bei IniFile_InMemory&lt;Impersonator&gt;.
+    /// </summary>
+    public class IniFile_FromString : IniFile_InMemory
+    {
+        public IniFile_FromString(string Text, bool isReadOnly, bool IgnoreCase)
+            : base(IgnoreCase)
+        {
+            this.Text = Text;
+            Parse(Text);
+        }
+
+        public string Text { get; private set; }
+
+        public override void Write()
+        {
+            Text = Render();
         }
     }
 }

@@ -149,6 +149,18 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
+        /// Der Vergleich als XML-Text (ungepackt).
+        /// </summary>
+        public string XMLSerialize()
+        {
+            using (StringWriter sw = new StringWriter())
+            {
+                serializer.Serialize(sw, this);
+                return sw.ToString();
+            }
+        }
+
+        /// <summary>
         /// Liest einen mit <see cref="CompressedXMLSerialization"/> abgelegten Vergleich; ohne
         /// Daten null.
         /// </summary>
