@@ -417,7 +417,7 @@ ORDER BY TABLE_NAME, ORDINAL_POSITION");
                     // row.
                     if (testLic)
                     {
-                        if (++i > TestLicLineLimit)
+                        if (++i >= TestLicLineLimit)
                             break;
                     }
                 }
