@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.Controls;
 using IxvoTia.OfficeKit.GUIBase.RemotingWrappers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;

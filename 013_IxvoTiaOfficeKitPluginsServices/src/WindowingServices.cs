@@ -4,20 +4,19 @@ using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Environment;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Constants.Interface;
 using IxvoTia.OfficeKit.GUIBase;
 
 namespace IxvoTia.OfficeKit.Plugins.Services
 {
     [KitSingletonService]
     [ServicePlugin("KIT", "WindowingServices", "Default")]
+    [ServicePlugin("KIT", "HistoryServices", "Default")]
+    [ServicePlugin("KIT", "Tools", "Services")]
     public sealed class WindowingServices : KitService
     {
         public override ObjRef GetService(string ServiceTypeFullName, object[] Parameters)

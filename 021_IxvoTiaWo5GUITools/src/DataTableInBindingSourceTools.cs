@@ -161,16 +161,6 @@ namespace IxvoTia.Wo5.GUITools
 
 			return drv.Row;
 		}
-		/// <summary>
-		/// Der Wert der Spalte als T; DBNull und null ergeben default(T).
-		/// </summary>
-		public static T GetValue<T>(this DataRow dataRow, DataColumn Column)
-		{
-			object value = dataRow[Column];
-			if (value == null || value == DBNull.Value) return default(T);
-			return (T)value;
-		}
-
 		public static DataRow GetDataRow(this DataGridViewRow dgvr)
 		{
 			if (dgvr == null)

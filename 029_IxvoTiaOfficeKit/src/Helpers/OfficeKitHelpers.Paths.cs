@@ -29,6 +29,10 @@ namespace IxvoTia.OfficeKit.Helpers
             /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
             /// </summary>
             Resource,
+            /// <summary>
+            /// Beschreibungen der geplanten Jobs (JobService: KIT.Jobs.Scheduled, .Active, .All).
+            /// </summary>
+            OKJobs,
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ using OkCtrls = IxvoTia.OfficeKit.Krypton.Toolkit;
 using OkFrms = IxvoTia.OfficeKit.Krypton.Toolkit;
 using OkNav = IxvoTia.OfficeKit.Krypton.Navigator;
 using OkDgvCol = IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewButtonColumn;
+using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.Wo5.Constants;
 
 namespace IxvoTia.Wo5.Tools
@@ -198,7 +199,7 @@ namespace IxvoTia.Wo5.Tools
                 // The session must exist before CreateFilterSource and CmdClearFilter run, because
                 // both read its state.
                 this.FilterEditorSession = new FilterSession(dt.Columns, NameMapping);
-                CreateFilterSource(Filters.GetAvailableFilters());
+                CreateFilterSource(this.Filters.GetAvailableFilters());
 
                 TemplateSelector.SuspendLayout();
                 try
@@ -819,7 +820,7 @@ namespace IxvoTia.Wo5.Tools
             {
                 case Name_AktuellerMonat:
                     offset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentMonth;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Month;
                     this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                     this.DateSelectorLast.Date = DateTime.Now.ToShortDateString();
                     break;
@@ -828,10 +829,10 @@ namespace IxvoTia.Wo5.Tools
                     // before the first of this month. For example, in May this gives 01.04. to
                     // 30.04.
                     offset.Amount = new TimeSpanExtra(0, -1, 0); // 1 Month
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentMonth;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Month;
                     this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                     offset.Amount = new TimeSpanExtra(TimeSpan.FromDays(-1));
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentMonth;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Month;
                     this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     break;
                 // In August the quarter is 3. The start is 6 months after 1 January, which is 1
@@ -839,10 +840,10 @@ namespace IxvoTia.Wo5.Tools
                 case Name_AktuellesQuartal:
                     quartal = GetAktQuartal();
                     offset.Amount = new TimeSpanExtra(0, (quartal - 1) * 3, 0);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                     offset.Amount = new TimeSpanExtra(0, quartal * 3, -1);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_LetztesQuartal:
@@ -852,40 +853,40 @@ namespace IxvoTia.Wo5.Tools
                     if (quartal == 1)
                     {
                         offset.Amount = new TimeSpanExtra(-1, 9, 0);
-                        offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                        offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                         this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                         offset.Amount = new TimeSpanExtra(-1, 12, -1);
-                        offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                        offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                         this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     }
                     else
                     {
                         quartal = quartal - 1;
                         offset.Amount = new TimeSpanExtra(0, (quartal - 1) * 3, 0);
-                        offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                        offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                         this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                         offset.Amount = new TimeSpanExtra(0, quartal * 3, -1);
-                        offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                        offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                         this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     }
                     break;
                 case Name_AktuellesJahr:
                     offset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                     // One year minus one day after 1 January gives 31 December of the current
                     // year.
                     offset.Amount = new TimeSpanExtra(1, 0, -1);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_LetztesJahr:
                     offset.Amount = new TimeSpanExtra(-1, 0, 0);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorFirst.Date = offset.GetResultDateTime().ToShortDateString();
                     // One day before 1 January of this year is the last day of the previous year.
                     offset.Amount = new TimeSpanExtra(0, 0, -1);
-                    offset.StartPoint = DateOffset.OffsetStartPoint.FirsDayOfCurrentYear;
+                    offset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     this.DateSelectorLast.Date = offset.GetResultDateTime().ToShortDateString();
                     break;
             }

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using IxvoTia.Wo5.GUITools;
 using System.ComponentModel;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;

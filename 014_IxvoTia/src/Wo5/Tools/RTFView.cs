@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 

@@ -100,7 +100,7 @@ namespace OF.TaskScheduler
                     // The offset is taken as the day of the month and applies to every month.
                     trigger = new MonthlyTrigger(DaysOfTheMonth, monthsOfTheYear);
                     break;
-                case TriggerType.Undefined:
+                case TriggerType.None:
                 default:
                     return false;
             }

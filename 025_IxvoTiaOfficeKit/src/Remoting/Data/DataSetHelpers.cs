@@ -121,6 +121,36 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
+        /// Der Wert der Spalte als T; DBNull und null ergeben default(T).
+        /// </summary>
+        public static T GetValue<T>(this DataRow dataRow, DataColumn Column)
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return default(T);
+            return (T)value;
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
+        /// </summary>
+        public static T? GetNullableValue<T>(this DataRow dataRow, DataColumn Column) where T : struct
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return null;
+            return (T)value;
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T; DBNull und null ergeben DefaultValue.
+        /// </summary>
+        public static T GetValueOrDefault<T>(this DataRow dataRow, DataColumn Column, T DefaultValue = default(T))
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return DefaultValue;
+            return (T)value;
+        }
+
+        /// <summary>
         /// Für einen using-Block: Änderungen an der Zeile lassen ihren Zeilenstatus
         /// (unverändert, neu, geändert) unberührt.
         /// </summary>

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting;
-using IxvoTia.OfficeKit.Jobs;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.RemoteLoader.Service;
 using System.Reflection;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Plugin.Database;
 using System.Threading;
 
 namespace IxvoTia.OfficeKit.Plugins.Services

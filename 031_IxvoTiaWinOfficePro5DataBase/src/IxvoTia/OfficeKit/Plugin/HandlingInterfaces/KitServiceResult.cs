@@ -25,12 +25,16 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         Continue = 3,
         /// <summary>Der Dienst hat den Fall selbst erledigt (z.B. Benutzer hat abgebrochen).</summary>
         Handled = 4,
+        /// <summary>Ein Fehler, den der Dienst selbst behandelt (gemeldet) hat.</summary>
+        HandledError = Handled,
 
         Aborted = 5,
         Interrupted = Aborted,
 
         Error = 6,
         Failed = Error,
+        /// <summary>Ein Fehler, den der Dienst nicht behandelt hat.</summary>
+        NotHandledError = Error,
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
