@@ -98,21 +98,27 @@ namespace IxvoTia.OfficeKit.Helpers
         private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
 
         /// <summary>
-        /// Der Datenordner einer Assembly: Plugins\&lt;Assemblyname&gt; im Datenordner des Programms.
+        /// Der Ordner einer Assembly relativ zum Programmordner (z.B. Plugins\KIT_PrintManager); die Aufrufer
+        /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
+        /// Programmordners, ihr voller Ordner.
         /// </summary>
         public static string GetAssemblyStorageFolder(Assembly assembly)
         {
             if (assembly == null)
                 throw new ArgumentNullException(nameof(assembly));
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins", assembly.GetName().Name);
+            string Folder = Path.GetDirectoryName(assembly.Location);
+            string Base = GetInstallationBasePath();
+            if (Folder.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
+                return Folder.Substring(Base.Length).TrimStart('\\', '/');
+            return Folder;
         }
 
         /// <summary>
-        /// Der gemeinsame Datenordner aller Assemblies (Plugins im Datenordner des Programms).
+        /// Der gemeinsame Ordner der Plugins relativ zum Programmordner.
         /// </summary>
         public static string GetSharedAssemblyStorageFolder()
         {
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins");
+            return "Plugins";
         }
 
         /// <summary>
