@@ -930,7 +930,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Treats any address the MailAddress constructor accepts as valid. Null, empty or
         /// malformed input returns false.
         /// </summary>
-        public static Boolean IsEmailValid(string EMail)
+        public static Boolean IsEmailValid(this string EMail)
         {
             try
             {

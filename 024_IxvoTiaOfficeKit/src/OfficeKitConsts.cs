@@ -45,6 +45,22 @@ namespace IxvoTia.OfficeKit
         public static string SHOP_Location => Setting(nameof(SHOP_Location), "http://localhost/shop");
         public static string WAITDIALOG_Location => Setting(nameof(WAITDIALOG_Location), "http://localhost/bitte-warten");
         public static string VALIDATOR_Location => Setting(nameof(VALIDATOR_Location), "http://localhost/validator");
+        public static string VALIDATOR_auth => Setting(nameof(VALIDATOR_auth), "auth");
+        public static string VALIDATOR_xml => Setting(nameof(VALIDATOR_xml), "xml");
+        public static string VALIDATOR_pdf => Setting(nameof(VALIDATOR_pdf), "pdf");
+        public static string VALIDATOR_embedValidate => Setting(nameof(VALIDATOR_embedValidate), "embed/validate");
+        public static string VALIDATOR_embedFinalize => Setting(nameof(VALIDATOR_embedFinalize), "embed/finalize");
+
+        /// <summary>
+        /// Der E-Rechnungsdienst (Prüfung, Vorschau, Einbetten; MUSTANG) und die Umwandlung in das einheitliche XML
+        /// (Eigor): Pfade mit Port hinter MUSTANG_base; ohne MUSTANG_auth keine Anmeldung.
+        /// </summary>
+        public static string MUSTANG_base => Setting(nameof(MUSTANG_base), "http://localhost/");
+        public static string MUSTANG_api => Setting(nameof(MUSTANG_api), ":8080/mustang");
+        public static string Eigor_api => Setting(nameof(Eigor_api), ":8080/eigor");
+        public static string MUSTANG_auth => Setting(nameof(MUSTANG_auth), null);
+        public static string MUSTANG_user => Setting(nameof(MUSTANG_user), string.Empty);
+        public static string MUSTANG_pwd => Setting(nameof(MUSTANG_pwd), string.Empty);
         public static string RECOVERY_Location => Setting(nameof(RECOVERY_Location), "http://localhost/lizenz-wiederherstellen");
 
         /// <summary>Eigener Pfad des Updaters; leer: der Updater im Programmordner.</summary>

@@ -114,6 +114,34 @@ namespace IxvoTia.OfficeKit.Helpers
             }
         }
 
+        /// <summary>
+        /// Fügt INI-Dateien zusammen: Abschnitte und Schlüssel in der Reihenfolge der Dateien, ein späterer
+        /// Wert ersetzt einen früheren; auch leere Abschnitte bleiben erhalten.
+        /// </summary>
+        public static IniFile_InMemory Join(IniFile_InMemory[] Files, bool IgnoreCase)
+        {
+            var Result = new JoinedIniFile(IgnoreCase);
+            foreach (var File in Files)
+                foreach (var Section in File.Enumerate())
+                {
+                    if (Result.FindSection(Section.Key) == null)
+                        Result.Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Section.Key, new List<KeyValuePair<string, string>>()));
+                    foreach (var Entry in Section.Value)
+                        Result[Section.Key, Entry.Key] = Entry.Value;
+                }
+            return Result;
+        }
+
+        private sealed class JoinedIniFile : IniFile_InMemory
+        {
+            public JoinedIniFile(bool IgnoreCase) : base(IgnoreCase) { }
+
+            public override void Write()
+            {
+                throw new InvalidOperationException("Zusammengefügte INI-Dateien haben keine Datei zum Schreiben.");
+            }
+        }
+
         /// <summary>Der Inhalt als INI-Text.</summary>
         protected string Render()
         {
@@ -172,6 +200,27 @@ namespace IxvoTia.OfficeKit.Helpers
             if (isReadOnly && !firstStart)
                 throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
             File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
+        }
+    }
+
+    /// <summary>
+    /// Eine INI-Datei aus einem Text (z.B. einer eingebetteten Ressource). Write schreibt den Inhalt
+    /// zurück in Text; isReadOnly wie bei IniFile_InMemory&lt;Impersonator&gt;.
+    /// </summary>
+    public class IniFile_FromString : IniFile_InMemory
+    {
+        public IniFile_FromString(string Text, bool isReadOnly, bool IgnoreCase)
+            : base(IgnoreCase)
+        {
+            this.Text = Text;
+            Parse(Text);
+        }
+
+        public string Text { get; private set; }
+
+        public override void Write()
+        {
+            Text = Render();
         }
     }
 }

@@ -96,7 +96,7 @@ namespace IxvoTia.OfficeKit.Helpers
         /// <summary>
         /// Der Datenordner einer Assembly: Plugins\&lt;Assemblyname&gt; im Datenordner des Programms.
         /// </summary>
-        public static string GetAssemblyStorageFolder(Assembly assembly)
+        public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
             if (assembly == null)
                 throw new ArgumentNullException(nameof(assembly));

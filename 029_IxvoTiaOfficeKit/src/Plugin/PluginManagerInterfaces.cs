@@ -259,6 +259,12 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(bool))]
             [System.ComponentModel.DefaultValue(false)]
             General_Saubere_Exception_Behandlung = 20 | (12 << 6),
+            /// <summary>
+            /// Letzter vollständiger Lauf der automatischen ZUGFeRD-Einstellungen.
+            /// </summary>
+            [SettingsTypeAttribute(typeof(Nullable<DateTime>))]
+            [System.ComponentModel.DefaultValue(null)]
+            ZUGFeRD_AutoSettingsLastRun = 21 | (12 << 6),
         }
         public enum SettingsRefreshMode
         {

@@ -13,5 +13,8 @@ namespace IxvoTia.OfficeKit.Printing
 		PrintingError = 5,
 		UserAborted = 6,
 		ServiceNotAvailable = 7,
+		FinishedSuccessfully = Success,
+		/// <summary>Der Druckdienst erzeugt keine Ausgabedaten.</summary>
+		VirtualPrintJobNotSupported = 8,
 	}
 }

@@ -38,6 +38,17 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
+        /// Der Wert einer Spalte der Zeile; default, wenn Zeile oder Spalte fehlen oder der Wert DBNull ist.
+        /// </summary>
+        public static T GetValue<T>(DataRow row, DataColumn column)
+        {
+            if (row == null || column == null || row.IsNull(column))
+                return default(T);
+            object value = row[column];
+            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
+        }
+
+        /// <summary>
         /// Gibt den Speicher einer DataTable frei: Zeilen und Ausdrucksspalten werden entfernt und
         /// die Tabelle entsorgt.
         /// </summary>

@@ -142,6 +142,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         {
             Headlines,
             Error,
+            Light,
         }
 
         #endregion
@@ -345,6 +346,31 @@ namespace IxvoTia.OfficeKit.ErrorHandling
                 System.Diagnostics.Trace.TraceError("ErrorHandler: Protokoll {0} konnte nicht geschrieben werden: {1}", LogName, ex.Message);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Schreibt Bytes als eigenen Protokolleintrag; false, wenn das Schreiben scheiterte.
+        /// </summary>
+        public static bool WriteBytesFileToLog(string LogName, byte[] Data, int Days2Keep = 3)
+        {
+            try
+            {
+                File.WriteAllBytes(GetLoggingFileNameForEntryWith(Path.GetFileNameWithoutExtension(LogName), Path.GetExtension(LogName), Days2Keep, string.Empty), Data ?? new byte[0]);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("ErrorHandler: Protokoll {0} konnte nicht geschrieben werden: {1}", LogName, ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Schreibt Objekte als JSON-Protokolleintrag (LogName.json).
+        /// </summary>
+        public static bool WriteJsonFileToLog(string LogName, object[] Objects, int Days2Keep = 3)
+        {
+            return WriteMessageFileToLog(LogName + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(Objects, Newtonsoft.Json.Formatting.Indented), Days2Keep);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using static IxvoTia.ZUGFeRD.V2p3p0.ConverterExtensions;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace LANNELIX.Zugferd
+namespace OF.Zugferd
 {
     internal static class Helper
     {

@@ -5,9 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.FormUtils;
 
-using IxvoTia.OfficeKit.GUIBase.Help;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 

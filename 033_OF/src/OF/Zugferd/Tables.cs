@@ -137,7 +137,7 @@ namespace OF.Zugferd
                    rs => rs.IfThenElseTest(rs2 => rs2.All(r => r.GetNullable<Double>("MWSt") is { } mwst && mwst > 0),
                        rs2 => rs2.Test(rs3 => true, "Alle Rechnungen besitzen einen MWSt größer null",
                            rs3 => rs3.Test(rs4 => rs4.All(r => !String.IsNullOrWhiteSpace(r.Get<String>("ZF_Steuerkategorie", true))), "In allen in Rechnung gestellten Positionen muss ZF_Steuerkategorie gesetzt sein"),
-                           rs3 => t.Test(t2=> !t2.IsVorgangZusatz(TVorgangZusaetzeTyp_FixedChoice.ID.Rechnungsstellung_m_13b_UStG), 
+                           rs3 => t.Test(t2=> !t2.IsVorgangZusatz(TVorgangZusaetzeTyp_FixedChoice.ID.DruckNachParagraph13b), 
                                "Paragraph 13b Rechnungen dürfen nur 0% Steuersätze auf Zeilenebene enthalten. Diese müssen auch alle dem ZUGFeRD Umsatzsteuertyp 'AE' (Umkehr der Steuerschuld) zugeordnet sein.")), 
 
                        rs2 => rs2.Test(rs3 => rs3.All(r => r.GetNullable<Double>("MWSt") is { } mwst && mwst >= 0), "Posten mit negativer MWSt sind nicht erlaubt",
@@ -148,11 +148,11 @@ namespace OF.Zugferd
                            rs3 => rs3.Test(rs4 => rs4.Select(r => r.Get<String>("ZF_Steuerkategorie", true)).Where(sk => "S".Equals(sk, StringComparison.OrdinalIgnoreCase)).AllEqual(), "Die ZF_Steuerkategorie für 0% muss in allen Positionen identisch sein."),
                            rs3 => rs3.Test(rs4 => !String.IsNullOrWhiteSpace(rs4.Select(r => r.Get<String>("ZF_Steuerkategorie", true)).Where(sk => !"S".Equals(sk, StringComparison.OrdinalIgnoreCase)).Select(kat => kat switch
                                {
-                                   "E" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZugferdReasonExempt), out var exempt) ? exempt : null,
-                                   "AE" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZugferdReasonReverseCharge), out var reverseCharge) ? reverseCharge : null,
-                                   "K" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZugferdReasonIntraCommunity), out var intraCommunity) ? intraCommunity : null,
-                                   "G" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZugferdReasonOutsideEU), out var outsideEU) ? outsideEU : null,
-                                   "O" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZugferdReasonNotSubject), out var notSubject) ? notSubject : null,
+                                   "E" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_E), out var exempt) ? exempt : null,
+                                   "AE" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_AE), out var reverseCharge) ? reverseCharge : null,
+                                   "K" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_K), out var intraCommunity) ? intraCommunity : null,
+                                   "G" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_G), out var outsideEU) ? outsideEU : null,
+                                   "O" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_O), out var notSubject) ? notSubject : null,
                                    "S" => "<benötigt keine Begründung>",
                                    "Z" => "<benötigt keine Begründung>",
                                    _ => null
@@ -236,7 +236,7 @@ namespace OF.Zugferd
                                    }
                                }
                            ),
-                           rs3 => rs3.IfThenElseTest(r4 => t.IsVorgangZusatz(TVorgangZusaetzeTyp_FixedChoice.ID.Rechnungsstellung_m_13b_UStG),
+                           rs3 => rs3.IfThenElseTest(r4 => t.IsVorgangZusatz(TVorgangZusaetzeTyp_FixedChoice.ID.DruckNachParagraph13b),
                                r4 => r4.Test(r5 => r5.All(r => string.Equals(r.Get<String>("ZF_Steuerkategorie", true), "AE")), "Wenn Druck nach 13b gewählt wurde, dann müssen alle MWSt Sätze mit der ZUGFeRD Kategorie 'AE' (Umkehr der Steuerschuld) gekennzeichnet sein."),
                                rs4 => rs4.Test(r5 => r5.All(r => !string.Equals(r.Get<String>("ZF_Steuerkategorie", true), "AE")), "Druck nach 13b muss gewählt werden, wenn MWSt Sätze mit der ZUGFeRD Kategorie 'AE' (Umkehr der Steuerschuld) gekennzeichnet sind.")))
                    ), 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ZUGFeRD_PrintAdapter;
+using static OF.Zugferd.ZUGFeRD_PrintAdapter;
 
 namespace OF.Zugferd
 {

@@ -14,6 +14,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.Xml.Xsl;
+using IxvoTia.ZUGFeRD.V2p3p0;
 using KI = IxvoTia.ZUGFeRD.V2p3p0;
 
 namespace OF.Zugferd

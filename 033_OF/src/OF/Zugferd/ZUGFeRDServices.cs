@@ -9,10 +9,8 @@ using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Printing.Adapters;
 using IxvoTia.OfficeKit.Helpers;
 
-using Printing;
 
 namespace OF.Zugferd
 {

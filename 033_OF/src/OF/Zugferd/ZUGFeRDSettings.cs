@@ -10,14 +10,14 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using OF.Zugferd.Settings;
 
 namespace OF.Zugferd
 {
-    [MenuListedPluginExtAttribute("KIT", "ZUGFeRD", "Grundeinstellung", "Grundeinstellungen", "ZUGFeRD", "Verwalten Sie Einstellungen zu ZUGFeRD.", "#270EE2", MenuCategorys.OrganizationSettings, "ZUGFeRD-Einstellungen", "KIT2.0001", StandardScopes.Global, Right.Write, "", false)]
+    [MenuListedPluginExtAttribute("KIT", "ZUGFeRD", "Grundeinstellung", "Grundeinstellungen", "ZUGFeRD", "Verwalten Sie Einstellungen zu ZUGFeRD.", "#270EE2", MenuCategorys.Grundeinstellungen, "ZUGFeRD-Einstellungen", "KIT2.0001", StandardScopes.Allgemein, Right.Edit, "", false)]
     public sealed class ZUGFeRDSettings : Wo5MaskOnlyInputWindow
     {
         private const int cMinButtonBarHeight = 46;

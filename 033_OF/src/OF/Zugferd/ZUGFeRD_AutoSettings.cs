@@ -4,13 +4,11 @@ using System.Diagnostics;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Plugin.PluginManagement;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.ManagedInteraction.Abstractions;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Helpers;
 
 using OF.Zugferd.Settings;
@@ -22,7 +20,7 @@ namespace OF.Zugferd
 	/// constructor, which ignores them.
 	/// </summary>
 	[KitSingletonService]
-	public class ZUGFeRD_AutoSettings : KITMarshalByRefObject, IModalServicePlugin
+	public class ZUGFeRD_AutoSettings : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
 	{
 		public ZUGFeRD_AutoSettings(string services, string autosettingsData)
 		{
@@ -55,7 +53,7 @@ namespace OF.Zugferd
 					// error while storing it is swallowed so the service result still comes from
 					// r.
 					if (ObjectBag != null && ObjectBag.ConfiguratonManager != null)
-						ObjectBag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.ExtraSetting4, Versioning.AutoSettings);
+						ObjectBag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingsVersion, Versioning.AutoSettings);
 				}
 				catch { }
 				Trace.TraceInformation("OUT ZUGFeRD AutoSettings Service: {0}", r == false ? outmsg : "success");

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Nehmer.Services;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
@@ -8,8 +7,7 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
-using IxvoTia.OfficeKit.Resources;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
 using System;
@@ -19,7 +17,7 @@ using System.Diagnostics;
 namespace OF.Zugferd
 {
     [KitSingletonService]
-    public class ZUGFeRD_PreValidateData : KITMarshalByRefObject, IModalServicePlugin
+    public class ZUGFeRD_PreValidateData : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
     {
         readonly bool isXRechnung;
         public ZUGFeRD_PreValidateData(string services, string prevalidateData)

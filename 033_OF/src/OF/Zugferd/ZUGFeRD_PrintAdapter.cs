@@ -7,6 +7,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.ZUGFeRD.V2p3p0;
 using Newtonsoft.Json;
@@ -54,6 +55,28 @@ namespace OF.Zugferd
         }
 
         public void SetProviderSpecificPrintSetupParts(PrintSetupParts PartsToSet, byte[] SetupData)
+        {
+            throw new NotSupportedException();
+        }
+
+        // Das XML entsteht nur als virtueller Druck: kein Einrichtungsdialog, kein Hintergrunddruck;
+        // ein Druckauftrag erzeugt das XML (in PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]).
+        public IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitDialogResult ShowSetupDialog()
+        {
+            throw new NotSupportedException();
+        }
+
+        public KitPrintJobResult PerformPrintWithSetupDialog(IxvoTia.OfficeKit.Plugin.Communication.ICallbackMessages<Tuple<PrintSetupCallbackRequest, IxvoTia.OfficeKit.Plugin.Communication.ICallbackMessages<KitPrintJobResult>>> Message)
+        {
+            throw new NotSupportedException();
+        }
+
+        public KitPrintJobResult PerformPrintJob()
+        {
+            return PerformVirtualPrintJob(out _);
+        }
+
+        public OperationThread PerformBackgroundPrintJob(OperationThread.IOperationFeedback Feedback)
         {
             throw new NotSupportedException();
         }
@@ -1840,19 +1863,19 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
                 switch (vatEx_Category)
                 {
                     case "E":
-                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZF_Settings_MWSt_E_Reason_Code);
+                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_E);
                         break;
                     case "AE":
-                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZF_Settings_MWSt_AE_Reason_Code);
+                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_AE);
                         break;
                     case "K":
-                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZF_Settings_MWSt_K_Reason_Code);
+                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_K);
                         break;
                     case "G":
-                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZF_Settings_MWSt_G_Reason_Code);
+                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_G);
                         break;
                     case "O":
-                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZF_Settings_MWSt_O_Reason_Code);
+                        vatEx_Code = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_O);
                         break;
                     case "S":
                     case "Z":
@@ -2513,7 +2536,7 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
             xint.ChargeIndicator = isCharge.ToZUGFeRD();
 
             var noSkonto = string.Empty;
-            if (Berechnungsvorschrift == (int)TVorgangTeilrechnungU_Berechnungsart_FixedChoice.ID.obr || Berechnungsvorschrift == (int)TVorgangTeilrechnungU_Berechnungsart_FixedChoice.ID.Fra)
+            if (Berechnungsvorschrift == (int)TBerechnungsVorschrift_FixedChoice.ID.nicht_skontierbar || Berechnungsvorschrift == (int)TBerechnungsVorschrift_FixedChoice.ID.weder_skont_noch_rabattierbar)
             {
                 noSkonto = mapping["konstanten"]["noskonto"].GetValue(detailrow);
             }
@@ -2565,15 +2588,15 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
 
             switch (Berechnungsgruppe)
             {
-                case (int)TVorgangTeilrechnungUA_Berechnungsgruppe_FixedChoice.ID.Arbeitsleistung:
+                case (int)TBerechnungsGruppe_FixedChoice.ID.Arbeitsleistung:
                     sbNotes.AppendLine(konstanten["arbeitsleistung"].GetValue(detailrow)).AppendLine();
                     break;
 
-                case (int)TVorgangTeilrechnungUA_Berechnungsgruppe_FixedChoice.ID.Material:
+                case (int)TBerechnungsGruppe_FixedChoice.ID.Materialkosten:
                     sbNotes.AppendLine(konstanten["materialkosten"].GetValue(detailrow)).AppendLine();
                     break;
 
-                case (int)TVorgangTeilrechnungUA_Berechnungsgruppe_FixedChoice.ID.durchlaufender:
+                case (int)TBerechnungsGruppe_FixedChoice.ID.DurchlaufenderPosten:
                     sbNotes.AppendLine(konstanten["durchlaufend"].GetValue(detailrow)).AppendLine();
                     break;
 
@@ -2582,15 +2605,15 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
             }
             switch (Berechnungsvorschrift)
             {
-                case (int)TVorgangTeilrechnungU_Berechnungsart_FixedChoice.ID.nr:
+                case (int)TBerechnungsVorschrift_FixedChoice.ID.nicht_rabattierbar:
                     sbNotes.AppendLine(konstanten["norabatt"].GetValue(detailrow)).AppendLine();
                     break;
 
-                case (int)TVorgangTeilrechnungU_Berechnungsart_FixedChoice.ID.obr:
+                case (int)TBerechnungsVorschrift_FixedChoice.ID.nicht_skontierbar:
                     sbNotes.AppendLine(konstanten["noskonto"].GetValue(detailrow)).AppendLine();
                     break;
 
-                case (int)TVorgangTeilrechnungU_Berechnungsart_FixedChoice.ID.Fra:
+                case (int)TBerechnungsVorschrift_FixedChoice.ID.weder_skont_noch_rabattierbar:
                     sbNotes.AppendLine(konstanten["norabatt"].GetValue(detailrow)).AppendLine();
                     sbNotes.AppendLine(konstanten["noskonto"].GetValue(detailrow)).AppendLine();
                     break;

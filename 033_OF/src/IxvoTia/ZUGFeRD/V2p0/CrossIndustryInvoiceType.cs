@@ -99,27 +99,6 @@ namespace IxvoTia.ZUGFeRD.V2p0 {
 	[System.SerializableAttribute()]
 	[System.Diagnostics.DebuggerStepThroughAttribute()]
 	[System.ComponentModel.DesignerCategoryAttribute("code")]
-	[System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:UnqualifiedDataType:100")]
-	public class IndicatorType {
-		private bool itemField;
-		
-		/// <remarks/>
-		[System.Xml.Serialization.XmlElementAttribute("Indicator")]
-		public bool Item {
-			get {
-				return this.itemField;
-			}
-			set {
-				this.itemField = value;
-			}
-		}
-	}
-
-	/// <remarks/>
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
-	[System.SerializableAttribute()]
-	[System.Diagnostics.DebuggerStepThroughAttribute()]
-	[System.ComponentModel.DesignerCategoryAttribute("code")]
 	[System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100")]
 	public class AdvancePaymentType {
 		private AmountType paidAmountField;
@@ -190,26 +169,6 @@ namespace IxvoTia.ZUGFeRD.V2p0 {
 			}
 			set {
 				this.valueField = value;
-			}
-		}
-	}
-
-	/// <remarks/>
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
-	[System.SerializableAttribute()]
-	[System.Diagnostics.DebuggerStepThroughAttribute()]
-	[System.ComponentModel.DesignerCategoryAttribute("code")]
-	[System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:QualifiedDataType:100")]
-	public class FormattedDateTimeType {
-		private FormattedDateTimeTypeDateTimeString dateTimeStringField;
-
-		/// <remarks/>
-		public FormattedDateTimeTypeDateTimeString DateTimeString {
-			get {
-				return this.dateTimeStringField;
-			}
-			set {
-				this.dateTimeStringField = value;
 			}
 		}
 	}

@@ -226,10 +226,10 @@ namespace IxvoTia.ZUGFeRD.V2p3p0
 				// An email address gets the EM scheme only when the caller asks for it. Text
 				// starting with "ftp:" always gets AU, and any other URI gets no scheme.
 				if (requiresScheme)
-					retVal.URIID.schemeID = EnumProperties<schemaIds_UnivComm>.GetDefaultValue(schemaIds_UnivComm.email);
+					retVal.URIID.schemeID = (string)EnumProperties<schemaIds_UnivComm>.GetDefaultValue(schemaIds_UnivComm.email);
 			}
 			else if (Text.StartsWith("ftp:", StringComparison.InvariantCultureIgnoreCase))
-				retVal.URIID.schemeID = EnumProperties<schemaIds_UnivComm>.GetDefaultValue(schemaIds_UnivComm.ftp);
+				retVal.URIID.schemeID = (string)EnumProperties<schemaIds_UnivComm>.GetDefaultValue(schemaIds_UnivComm.ftp);
 			return retVal;
 		}
 		public static string ToDotNet(this UniversalCommunicationType Text)

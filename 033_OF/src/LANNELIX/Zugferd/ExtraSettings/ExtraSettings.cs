@@ -2,11 +2,8 @@ using System;
 using System.ComponentModel;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using LANNELIX.DBTyping;
-using LANNELIX.Resources;
-using GCC = LANNELIX.Resources.TMultiLanguageContainer.TCulture;
 
-namespace LANNELIX.Zugferd.ExtraSettings
+namespace OF.Zugferd.ExtraSettings
 {
     /// <summary>
     /// Each member is a marker name a user can write on an invoice. Several names are aliases that

@@ -1,8 +1,7 @@
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using LANNELIX.Constants;
 
-namespace LANNELIX.Zugferd.Mustang
+namespace OF.Zugferd.Mustang
 {
     /// <summary>
     /// Unknown is zero, so an unset format value never counts as CII or UBL.

@@ -11,7 +11,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using SimmoTech.Utils.Data;
 using IDType = IxvoTia.ZUGFeRD.V2p3p0.IDType;
-using ZUGFeRD_PrintAdapter;
+using static OF.Zugferd.ZUGFeRD_PrintAdapter;
 
 namespace OF.Zugferd.ExtraSettings
 {
@@ -22,6 +22,17 @@ namespace OF.Zugferd.ExtraSettings
         /// name. Other '#' lines are returned unchanged. For example, "#BT-73: 01.02.2024" becomes
         /// "BT-73: 01.02.2024".
         /// </summary>
+        /// <summary>
+        /// Die Zeilen eines Textes (CR, LF oder CRLF als Zeilenende); null gibt keine Zeile.
+        /// </summary>
+        internal static IEnumerable<string> ReadLines(this string text)
+        {
+            if (text == null) yield break;
+            using (var reader = new System.IO.StringReader(text))
+                for (var line = reader.ReadLine(); line != null; line = reader.ReadLine())
+                    yield return line;
+        }
+
         public static string RemoveWeidezaun(this string input)
         {
             return multiLineVorTextParser.Replace(input, m =>
@@ -515,7 +526,7 @@ namespace OF.Zugferd.ExtraSettings
 
                     // Aggregate throws on an empty sequence, so every option reached here needs a
                     // syntax type that matches exactly one ExtraSettingsSynthax member.
-                    var synthaxElementAttributes = synthax.Where(s => s.Enum == option.GetAttribute<SynthaxTypeAttribute>()?.synthax).Select(s => s.GetAttributes<SynthaxAttribute>())
+                    var synthaxElementAttributes = synthax.Where(s => s.Enum == option.GetAttribute<SynthaxTypeAttribute>()?.synthax).Select(s => (IEnumerable<SynthaxAttribute>)s.GetAttributes<SynthaxAttribute>())
                         .Where(s => s != null).Aggregate((a, b) => a.Concat(b)).Where(s => !string.IsNullOrEmpty(s.synthax) && s.isDefaultTargetSynthax == isDefaultTarget).ToArray();
 
                     foreach (var sea in synthaxElementAttributes)

@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Helpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 namespace OF.Zugferd.Mustang

@@ -22,6 +22,7 @@ namespace OF.Zugferd.Mustang
 	using Newtonsoft.Json.Linq;
 	using OF.Zugferd;
 	using OF.Zugferd.ZUGFeRD_Import;
+	using ImportResponse = OF.Zugferd.ImportResponse;
 	using System.Text;
 	using System.Web;
 
@@ -463,7 +464,7 @@ namespace OF.Zugferd.Mustang
 											// Each "messages" element with children becomes one
 											// "Kontext:" line holding its path, followed by one "-
 											// name: value" line per descendant.
-											var messages = xml.Descendants().ToArray().Where(e => string.Equals(e.Name?.LocalName, "messages", StringComparison.OrdinalIgnoreCase)).Select(e => new { e, children = e.Descendants().ToArray(), path = ImportFacade.GetPath(e) });
+											var messages = xml.Descendants().ToArray().Where(e => string.Equals(e.Name?.LocalName, "messages", StringComparison.OrdinalIgnoreCase)).Select(e => new { e, children = e.Descendants().ToArray(), path = ZUGFeRD_Import.ImportFacade.GetPath(e) });
 											foreach (var entry in messages)
 											{
 												if (entry.children.Count() > 0)

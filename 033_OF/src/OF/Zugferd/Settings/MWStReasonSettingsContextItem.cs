@@ -1,6 +1,6 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,11 +22,11 @@ namespace OF.Zugferd.Settings
 		/// </summary>
 		Tuple<string, GlobalSetting>[] KategorieMapping = new[]
 			{
-				new Tuple<string,GlobalSetting>("E", GlobalSetting.Zuordnung_MWSt_E),
-				new Tuple<string,GlobalSetting>("AE", GlobalSetting.Zuordnung_MWSt_AE),
-				new Tuple<string,GlobalSetting>("K", GlobalSetting.Zuordnung_MWSt_K),
-				new Tuple<string,GlobalSetting>("G", GlobalSetting.Zuordnung_MWSt_G),
-				new Tuple<string,GlobalSetting>("O", GlobalSetting.Zuordnung_MWSt_O)
+				new Tuple<string,GlobalSetting>("E", GlobalSetting.ZUGFeRD_VATEX_E),
+				new Tuple<string,GlobalSetting>("AE", GlobalSetting.ZUGFeRD_VATEX_AE),
+				new Tuple<string,GlobalSetting>("K", GlobalSetting.ZUGFeRD_VATEX_K),
+				new Tuple<string,GlobalSetting>("G", GlobalSetting.ZUGFeRD_VATEX_G),
+				new Tuple<string,GlobalSetting>("O", GlobalSetting.ZUGFeRD_VATEX_O)
 			};
 
 		public MWStReasonSettingsContextItem(ISettingsManager settingsManager, SettingsDictionaryContainer settings, MWStSettingsContextItem owner)
@@ -142,7 +142,7 @@ namespace OF.Zugferd.Settings
 				// timestamp taken from the database clock, so all six settings are saved in one
 				// call.
 				KeyValuePair<GlobalSetting, object>[] a = t.Rows.Cast<DataRow>().Select(row => new KeyValuePair<GlobalSetting, object>((GlobalSetting)row["_key"], row["Grund"]))
-						.Append(new KeyValuePair<GlobalSetting, object>(GlobalSetting.Zuordnung_MWSt_aktualisiert, DbAccessHelpers.Db_NOW)).ToArray();
+						.Append(new KeyValuePair<GlobalSetting, object>(GlobalSetting.ZUGFeRD_LastEdited, DbAccessHelpers.Db_NOW)).ToArray();
 
 				if (!settingsManager.SetSettings(a))
 					ret = true;

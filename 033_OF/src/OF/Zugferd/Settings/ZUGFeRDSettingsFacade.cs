@@ -2,7 +2,6 @@ namespace OF.Zugferd.Settings {
     using System;
     using System.Collections.Generic;
     using System.Data;
-    using OF.Zugferd.Client;
     using System.Linq;
     using System.Text;
     using IxvoTia.OfficeKit.Logon;
@@ -10,7 +9,6 @@ namespace OF.Zugferd.Settings {
     using IxvoTia.OfficeKit.Plugin;
     using System.Diagnostics;
     using IxvoTia.OfficeKit.ErrorHandling;
-    using IxvoTia.OfficeKit.Utility;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
     using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
@@ -38,8 +36,8 @@ namespace OF.Zugferd.Settings {
 
         
         internal static bool AreAutoSettingsRequired() {
-            object lastSuccess = SettingsManager.GetSetting(SettingsManager.OF.ZUGFeRD.AutoSettings);
-            object version     = SettingsManager.GetSetting(SettingsManager.OF.ZUGFeRD.Version);
+            object lastSuccess = SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingsLastRun);
+            object version     = SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingsVersion);
             // A missing or older stored version always forces the auto settings, whatever the
             // last-run date says.
             if (version is not Version v || v < Versioning.AutoSettings)
@@ -125,7 +123,7 @@ namespace OF.Zugferd.Settings {
                 // The timestamp is written only on full success. AreAutoSettingsRequired then
                 // keeps returning true until a complete run.
                 if (success())
-                    configuratonManager.SetSetting(SettingsManager.OF.ZUGFeRD.AutoSettings, DateTime.Now);
+                    configuratonManager.SetSetting(SettingsManager.GlobalSetting.ZUGFeRD_AutoSettingsLastRun, DateTime.Now);
 
                 messages = sb.ToString();
                 return success();
@@ -305,7 +303,7 @@ AND v.Geloescht <> 1;", MissingSchemaAction.Ignore);
                 var msg = "Bitte Überprüfen Sie, ob in der Artikelzeile ihrer Vorgangs-Voreinstellungenn die ZUGFeRD Felder korrekt befüllt sind." + Environment.NewLine + Environment.NewLine
                     + autoChanges + neededManualChanges + Environment.NewLine + Environment.NewLine + "Aufruf über Menü->Grundeinstellungen ... - Rechnung (Voreinstellungen)";
                 Trace.TraceWarning("ZUGFeRD AutoSettings:{0}{1}", Environment.NewLine, msg);
-                ErrorHandler.WriteMessageFileToLog("ZUGFeRD AutoSettings.err", msg, LogLevel.Light);
+                ErrorHandler.WriteMessageFileToLog("ZUGFeRD AutoSettings.err", msg, ErrorHandler.LogLevel.Light);
             }
             // Success means no template needs manual work. An update failure with no invalids
             // still returns false because neededManualChanges is then non-empty.

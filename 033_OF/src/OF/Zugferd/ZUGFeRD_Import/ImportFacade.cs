@@ -1,5 +1,6 @@
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.ErrorHandling;
+using IxvoTia.OfficeKit.Helpers;
 using SimmoTech.Utils.Data;
 using System;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.RemoteObjects;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -221,7 +220,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 						// Names that are missing from the zip are simply left out of the result,
 						// so the matching properties stay null.
 						var files = (await response.Content.ReadAsByteArrayAsync()).ExtractFilesFromZipStream("invoice.html", "invoice.pdf", "invoice.xml", "factur-x.xml", "info.json", "token.json");
-						var filesInfo = new IxvoTia.OfficeKit.RemoteObjects.ImportResponse
+						var filesInfo = new ImportResponse
 						{
 							VisualPDF = files.TryGetValue("invoice.pdf", out var d) ? d : default,
 							VisualHTML = files.TryGetValue("invoice.html", out var html) ? html : default,

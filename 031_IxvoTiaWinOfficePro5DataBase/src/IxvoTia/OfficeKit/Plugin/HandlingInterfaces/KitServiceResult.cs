@@ -34,5 +34,12 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
+
+        /// <summary>Namen der Dienst-Plug-ins (ZUGFeRD).</summary>
+        ServiceCallSucceeded = Success,
+        ServiceCallFailed = Error,
+        ServiceNotHandled = UnknownResult,
+        /// <summary>Der Dienst braucht den Benutzer (z.B. Fehler der Vorprüfung, als Meldung zurückgegeben).</summary>
+        ModalUINeeded = 8,
     }
 }

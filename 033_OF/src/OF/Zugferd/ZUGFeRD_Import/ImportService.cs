@@ -1,0 +1,128 @@
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit.LifetimeServices;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using OF.Zugferd.ExtraSettings;
+using OF.Zugferd.Settings;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+
+namespace OF.Zugferd.ZUGFeRD_Import
+{
+    /// <summary>
+    /// Die Dienste rund um eingehende und gespeicherte E-Rechnungen (ZUGFeRDServices: "Import", "ValidCodes",
+    /// "EmbedInvoiceXmlInPdf", "ParseText4ExtraValues", "ChangeType"); welcher gemeint ist, sagen die Aufrufparameter.
+    /// </summary>
+    [KitSingletonService]
+    public class ImportService : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
+    {
+        public ImportService(string configId, string service)
+        {
+        }
+
+        public void Initialize(PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag)
+        {
+        }
+
+        public KitServiceResult InvokeService(params object[] Params)
+        {
+            // ValidCodes: Name der Codeliste, Rückruf mit den Codes.
+            if (Params.Length == 2 && Params[0] is string key && Params[1] is ICallbackMessages<string[]> codesCallback)
+            {
+                var codes = Codes.Get(key);
+                if (codes == null)
+                    return KitServiceResult.Error;
+                codesCallback.SendMessage(codes);
+                return KitServiceResult.OK;
+            }
+            // ParseText4ExtraValues: Text, Filter, Rückruf mit den gefundenen Merkern.
+            if (Params.Length == 3 && Params[0] is string text && (Params[1] is string || Params[1] == null) && Params[2] is ICallbackMessages<Dictionary<string, string>[]> valuesCallback)
+            {
+                valuesCallback.SendMessage(text.ExtractTextForVariables((string)Params[1]));
+                return KitServiceResult.OK;
+            }
+            // EmbedInvoiceXmlInPdf: XML, PDF, Prüf-Token, Datum, Rückruf mit dem PDF (, Rückmeldungen).
+            if (Params.Length >= 5 && Params[0] is byte[] embedXml && Params[1] is byte[] pdf && Params[4] is ICallbackMessages<byte[]> pdfCallback)
+            {
+                var result = Mustang.ImportFacade.EmbedXml(embedXml, pdf, Params[2] as string, Params[3] as DateTime?).GetResult();
+                if (result == null)
+                    return KitServiceResult.Error;
+                pdfCallback.SendMessage(result);
+                return KitServiceResult.OK;
+            }
+            // ChangeType: XML, XRechnung verlangt, Token, Rechnungsdatum, Rückrufe für XML, Token, Dateien, Meldungen.
+            if (Params.Length == 8 && Params[0] is byte[] xml && Params[1] is bool needXRechnung
+                && Params[4] is ICallbackMessages<byte[]> xmlCallback && Params[5] is ICallbackMessages<string> tokenCallback
+                && Params[6] is ICallbackMessages<Tuple<string, byte[]>> filesCallback && Params[7] is ICallbackMessages<string[]> messagesCallback)
+            {
+                var date = Params[3] as DateTime?;
+                var response = needXRechnung
+                    ? Mustang.ImportFacade.ValidateXml(xml, true, date).GetResult()
+                    : Mustang.ImportFacade.ValidateStrictWithToken(xml, date).GetResult();
+                filesCallback.SendFiles(response);
+                if (response.Messages != null)
+                    messagesCallback.SendMessage(response.Messages);
+                if (response.IsValid == false)
+                    return KitServiceResult.Error;
+                var token = response.GetToken();
+                if (token != null && token != Params[2] as string)
+                {
+                    xmlCallback.SendMessage(xml);
+                    tokenCallback.SendMessage(token);
+                }
+                return KitServiceResult.OK;
+            }
+            // Import: Datei (XML oder PDF mit eingebettetem XML), Rückruf für die Dateien (PDF, HTML, uXML, oXML,
+            // JSON), Rückruf für die Meldungen der Prüfung.
+            if (Params.Length == 3 && Params[0] is byte[] file && Params[1] is ICallbackMessages<Tuple<string, byte[]>> importFiles && Params[2] is ICallbackMessages<string[]> importMessages)
+            {
+                var isPdf = file.Length > 4 && file[0] == '%' && file[1] == 'P' && file[2] == 'D' && file[3] == 'F';
+                var response = isPdf ? Mustang.ImportFacade.ValidatePdf(file).GetResult() : Mustang.ImportFacade.ValidateXml(file).GetResult();
+                importFiles.SendFiles(response);
+                if (response.Messages != null)
+                    importMessages.SendMessage(response.Messages);
+                return response.IsValid == false ? KitServiceResult.Error : KitServiceResult.OK;
+            }
+            throw new InvalidProgramException("Unbekannte Aufrufparameter für den ZUGFeRD-Dienst.");
+        }
+
+        public Type PluginType
+        {
+            get { return typeof(IModalServicePlugin); }
+        }
+
+        public State PluginState { get; set; }
+
+        public event PluginStateChangedHandler PluginStateChanged;
+        public RemoteEventHandler AddStateChangedEventHandler()
+        {
+            return PluginStateHandling.AddStateChangedEventHandler(this);
+        }
+
+        public bool RemoveStateChangedEventHandler(RemoteEventHandler Handler)
+        {
+            return PluginStateHandling.RemoveStateChangedEventHandler(this, Handler);
+        }
+
+        public bool IsEqual(IPluginEqualityHandling Testee)
+        {
+            return PluginEqualityHandling.IsEqual(this, Testee);
+        }
+
+        public bool IsEqualInstance(IPluginEqualityHandling Testee)
+        {
+            return PluginEqualityHandling.IsEqualInstance(this, Testee);
+        }
+
+        public bool IsEqualType(IPluginEqualityHandling Testee)
+        {
+            return PluginEqualityHandling.IsEqualType(this, Testee);
+        }
+    }
+}
