@@ -116,18 +116,20 @@ namespace IxvoTia.OfficeKit.Helpers
 
         /// <summary>
         /// Fügt INI-Dateien zusammen: Abschnitte und Schlüssel in der Reihenfolge der Dateien, ein späterer
-        /// Wert ersetzt einen früheren; auch leere Abschnitte bleiben erhalten.
+        /// Wert ersetzt einen früheren; auch leere Abschnitte bleiben erhalten. Mit IgnoreCase stehen alle Namen
+        /// in Kleinbuchstaben.
         /// </summary>
         public static IniFile_InMemory Join(IniFile_InMemory[] Files, bool IgnoreCase)
         {
             var Result = new JoinedIniFile(IgnoreCase);
+            Func<string, string> Name = n => IgnoreCase ? n.ToLowerInvariant() : n;
             foreach (var File in Files)
                 foreach (var Section in File.Enumerate())
                 {
                     if (Result.FindSection(Section.Key) == null)
-                        Result.Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Section.Key, new List<KeyValuePair<string, string>>()));
+                        Result.Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Name(Section.Key), new List<KeyValuePair<string, string>>()));
                     foreach (var Entry in Section.Value)
-                        Result[Section.Key, Entry.Key] = Entry.Value;
+                        Result[Section.Key, Name(Entry.Key)] = Entry.Value;
                 }
             return Result;
         }

@@ -169,7 +169,8 @@ namespace IxvoTia.ZUGFeRD.V2p3p0
 	[XmlType(Namespace = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100")]
 	public class LegalOrganizationType
 	{
-		public IDType ID { get; set; }
+		[XmlElement("ID")]
+		public IDType[] ID { get; set; }
 		public TextType TradingBusinessName { get; set; }
 		public TradeAddressType PostalTradeAddress { get; set; }
 	}

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Xml.Linq;
+using IxvoTia.OfficeKit.Printing;
+using IxvoTia.Stubs.Mustang;
+using OF.Zugferd;
+using SimmoTech.Utils.Data;
+using Xunit;
+
+namespace IxvoTia.Tests.ZUGFeRD
+{
+	/// <summary>
+	/// Die E-Rechnung einer Rechnung mit zwei Positionen, wie der Druck sie beim Druckdienst "ZUGFeRD XML" holt
+	/// (ZUGFeRDServices, IPrintAdapter mit PrintJob): Daten der Rechnung (TVorgang mit Positionen, Summen,
+	/// Zahlungsziel und Auswahllisten) und Extra-Einstellungen (eigene Daten, Kundendaten). Die Prüfung übernimmt
+	/// der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config.
+	/// </summary>
+	public sealed class ERechnungTests : IDisposable
+	{
+		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
+		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
+		readonly string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+
+		public void Dispose()
+		{
+			dienst.Dispose();
+			try { Directory.Delete(ordner, true); } catch (IOException) { }
+		}
+
+		internal static FastSerializableDataSet Rechnung(string zahlungsart = "58", string einheitPosition1 = "HUR")
+		{
+			var ds = new FastSerializableDataSet();
+			DataTable Tabelle(string name, params string[] spalten)
+			{
+				var t = ds.Tables.Add(name);
+				t.Columns.Add(name.Substring(1) + "ID", typeof(int));
+				foreach (var s in spalten)
+				{
+					var teile = s.Split(':');
+					t.Columns.Add(teile[0], teile.Length > 1 ? Type.GetType("System." + teile[1]) : typeof(string));
+				}
+				return t;
+			}
+			var v = Tabelle("TVorgang", "VorgangNummer", "Datum:DateTime", "VorgangTyp:Int32", "PersonNummer", "Anrede", "Titel", "VorName", "NachName", "Firma",
+				"Strasse", "Zusatz1", "Zusatz2", "PLZ", "Ort", "Land", "USTIdNr", "BestellNummer", "NummerBeiPerson", "LeitwegNr", "KopfText", "FussText",
+				"WaehrungID:Int32", "ZahlungsArtID:Int32", "SkontoID:Int32", "ZahlungszielID:Int32", "BestellDatumID:Int32", "LieferDatumID:Int32", "BestellArtID:Int32", "VersandArtID:Int32");
+			v.Rows.Add(1, "RE-2026-0042", new DateTime(2026, 12, 1), 2, "K-1001", "Herr", "", "Max", "Muster", "Muster GmbH",
+				"Hauptstr. 1", "", "", "10115", "Berlin", "DE", "DE987654321", "B-7", "L-55", "", "Vielen Dank für Ihren Auftrag.", "",
+				1, 1, null, 1, null, null, null, null);
+			var d = Tabelle("TVorgangDetail", "VorgangID:Int32", "Sorting:Int32", "Typ:Int32", "Gruppe:Int32", "Berechnungsvorschrift:Int32", "Position", "Anzahl:Decimal",
+				"ZF_Einheit", "Einheit", "Artikel Nr", "EANCode", "Bezeichnung", "Preis:Decimal", "Netto:Decimal", "Brutto:Decimal", "Abzug:Decimal", "MWSt:Decimal", "ZF_Steuerkategorie");
+			d.Rows.Add(1, 1, 1, 1, 1, 1, "1", 2m, einheitPosition1, "Std", "A-100", "", "Beratung", 80m, 160m, 190.40m, 0m, 0.19m, "S");
+			d.Rows.Add(2, 1, 2, 1, 1, 1, "2", 3m, "C62", "Stk", "A-200", "", "Material", 20m, 60m, 71.40m, 0m, 0.19m, "S");
+			var summen = Tabelle("TVorgangSummen", "VorgangID:Int32", "Netto:Decimal", "Brutto:Decimal", "MWSt:Decimal", "CalculationType:Int32");
+			summen.Rows.Add(1, 1, 220m, 261.80m, 0.19m, 1);
+			Tabelle("TVorgangZuschlagAbzug", "VorgangID:Int32", "Bezeichnung", "Prozent:Decimal", "Wert:Decimal");
+			Tabelle("TVorgangFahrzeug", "VorgangID:Int32", "KFZKennzeichen", "Hersteller", "Modell", "FIN");
+			var waehrung = Tabelle("TWaehrung_FixedChoice", "Kuerzel", "Bezeichnung");
+			waehrung.Rows.Add(1, "EUR", "Euro");
+			var zahlungsArt = Tabelle("TVorgangZahlungsArt_FixedChoice", "Bezeichnung", "ZUGFeRD");
+			zahlungsArt.Rows.Add(1, "Überweisung", zahlungsart);
+			var skonto = Tabelle("TVorgangSkonto", "Beschreibung", "Frist:Int32", "Wert:Decimal", "Datum:DateTime");
+			var ziel = Tabelle("TVorgangZahlungsZiel", "Beschreibung", "Frist:Int32", "Wert:Decimal", "Datum:DateTime");
+			ziel.Rows.Add(1, "Zahlbar innerhalb von 14 Tagen", 14, 0m, new DateTime(2026, 12, 15));
+			var datum = Tabelle("TVorgangDatum", "Datum:DateTime");
+			var bestellArt = Tabelle("TVorgangBestellArt_FixedChoice", "Bezeichnung");
+			var versandArt = Tabelle("TVorgangVersandArt_FixedChoice", "Bezeichnung");
+			void Bezug(string name, DataTable eltern, string spalte, DataTable kind, string kindSpalte) =>
+				ds.Relations.Add(name, eltern.Columns[spalte], kind.Columns[kindSpalte], false);
+			Bezug("TVorgang_TVorgangDetail", v, "VorgangID", d, "VorgangID");
+			Bezug("TVorgang_TVorgangSummen", v, "VorgangID", summen, "VorgangID");
+			Bezug("TVorgang_TVorgangZuschlagAbzug", v, "VorgangID", ds.Tables["TVorgangZuschlagAbzug"], "VorgangID");
+			Bezug("TVorgang_TVorgangFahrzeug", v, "VorgangID", ds.Tables["TVorgangFahrzeug"], "VorgangID");
+			Bezug("TVorgang_TWaehrung_FixedChoice", waehrung, "Waehrung_FixedChoiceID", v, "WaehrungID");
+			Bezug("TVorgang_TVorgangZahlungsArt_FixedChoice", zahlungsArt, "VorgangZahlungsArt_FixedChoiceID", v, "ZahlungsArtID");
+			Bezug("TVorgangSkonto_TVorgang:SkontoID", skonto, "VorgangSkontoID", v, "SkontoID");
+			Bezug("TVorgangZahlungsZiel_TVorgang:ZahlungszielID", ziel, "VorgangZahlungsZielID", v, "ZahlungszielID");
+			Bezug("TVorgangDatum_TVorgang:BestellDatumID", datum, "VorgangDatumID", v, "BestellDatumID");
+			Bezug("TVorgangDatum_TVorgang:LieferDatumID", datum, "VorgangDatumID", v, "LieferDatumID");
+			Bezug("TVorgang_TVorgangBestellArt_FixedChoice", bestellArt, "VorgangBestellArt_FixedChoiceID", v, "BestellArtID");
+			Bezug("TVorgang_TVorgangVersandArt_FixedChoice", versandArt, "VorgangVersandArt_FixedChoiceID", v, "VersandArtID");
+			return ds;
+		}
+
+		internal static Dictionary<string, object> Extras() => new Dictionary<string, object>
+		{
+			["Dokument.Eigendaten"] = new Dictionary<string, object>
+			{
+				["Firma"] = "Eigen AG", ["Vorname"] = "Erika", ["Nachname"] = "Eigen", ["Strasse"] = "Werkstr. 5", ["Zusatz1"] = "", ["Zusatz2"] = "",
+				["PLZ"] = "80331", ["Ort"] = "München", ["Land"] = "DE", ["USTIdNr"] = "DE123456789", ["Email"] = "info@eigen.example",
+				["Telefon1"] = "089 123456", ["Telefon2"] = "", ["Mobil"] = "", ["Fax"] = "", ["IBAN"] = "DE02120300000000202051", ["BIC"] = "BYLADEM1001",
+				["Bank"] = "Testbank", ["Inhaber"] = "Eigen AG", ["WWW"] = "", ["Fusszeilentext1"] = "", ["Fusszeilentext2"] = "", ["Fusszeilentext3"] = "", ["Fusszeilentext4"] = "",
+			},
+			["Dokument.Fremddaten"] = new Dictionary<string, object> { ["Email"] = "einkauf@muster.example" },
+			["Dokument.Spezialdaten"] = Summen(),
+		};
+
+		/// <summary>
+		/// Die Summen der Rechnung, wie die Berechnung (021 ArtikelCalculationManager.ResultDictionary) sie dem Druck
+		/// mitgibt: je Summe Brutto, Netto, MWSt und die Quellen je Gruppe und Steuersatz.
+		/// </summary>
+		static Dictionary<string, object> Summen()
+		{
+			var d = new Dictionary<string, object> { ["ARTIKELPROZ.MitAbZuProzent"] = false, ["ARTIKELPROZ.MitAbZuAbsolut"] = false };
+			void Summe(string name, bool mitQuelle)
+			{
+				d[name + ".Summe.Brutto"] = mitQuelle ? 261.80m : 0m;
+				d[name + ".Summe.Netto"] = mitQuelle ? 220m : 0m;
+				d[name + ".Summe.MWSt"] = mitQuelle ? 41.80m : 0m;
+				d[name + ".Quellen.Anzahl"] = mitQuelle ? 1 : 0;
+				d[name + ".Quellen.0.Gruppe"] = mitQuelle ? "Neutral" : "";
+				d[name + ".Quellen.0.MWStTyp"] = mitQuelle ? 0.19m : -1m;
+				d[name + ".Quellen.0.Brutto"] = mitQuelle ? 261.80m : 0m;
+				d[name + ".Quellen.0.Netto"] = mitQuelle ? 220m : 0m;
+				d[name + ".Quellen.0.MWSt"] = mitQuelle ? 41.80m : 0m;
+			}
+			foreach (var name in new[] { "ARTIKELTOTAL", "ARTIKELPROZ", "ARTIKELSKONTO" })
+				Summe(name, true);
+			foreach (var name in new[] { "ZUSCHLABABSOLUT", "ABSCHLAG", "ARTIKELTOTAL.NichtRabattierbar", "ARTIKELTOTAL.DurchlaufNichtRabattierbar" })
+				Summe(name, false);
+			return d;
+		}
+
+		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
+		internal XDocument ERechnung(FastSerializableDataSet rechnung)
+		{
+			var plugin = new ZUGFeRDServices();
+			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
+			adapter.PrintJobInfos = new PrintJob("Rechnung", "Rechnung", rechnung);
+			foreach (var x in Extras())
+				adapter.PrintJobInfos.ExtraSettings[x.Key] = x.Value;
+			// Wie PerformVirtualPrintJob, nur mit eigenem Ordner für die Zuordnungsdatei statt des gemeinsamen Ordners der Anmeldung.
+			var init = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.ZF_Session_Init"), rechnung, adapter.PrintJobInfos.ExtraSettings, ordner, false);
+			var args = new object[] { init, null, false };
+			var ergebnis = adapter.GetType().GetMethod("CreateERechnung", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(adapter, args);
+			Assert.Equal(KitPrintJobResult.FinishedSuccessfully, ergebnis);
+			Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
+			return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
+		}
+
+		static string Wert(XContainer x, params string[] pfad) =>
+			pfad.Aggregate((XElement)(x as XDocument)?.Root ?? (XElement)x, (e, n) => e?.Element(ram + n) ?? e?.Elements().FirstOrDefault(c => c.Name.LocalName == n))?.Value;
+
+		[Fact]
+		public void Rechnung_mit_zwei_Positionen_ergibt_E_Rechnung_mit_Parteien_Positionen_Steuer_und_Summen()
+		{
+			var xml = ERechnung(Rechnung());
+			var tx = xml.Root.Elements().Single(e => e.Name.LocalName == "SupplyChainTradeTransaction");
+			Assert.Equal("RE-2026-0042", Wert(xml, "ExchangedDocument", "ID"));
+			Assert.Equal("Eigen AG", Wert(tx, "ApplicableHeaderTradeAgreement", "SellerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
+			Assert.Equal("DE", Wert(tx, "ApplicableHeaderTradeAgreement", "BuyerTradeParty", "PostalTradeAddress", "CountryID"));
+			var positionen = tx.Elements(ram + "IncludedSupplyChainTradeLineItem").ToArray();
+			Assert.Equal(new[] { "Beratung", "Material" }, positionen.Select(p => Wert(p, "SpecifiedTradeProduct", "Name")));
+			Assert.Equal(new[] { 160m, 60m }, positionen.Select(p => decimal.Parse(Wert(p, "SpecifiedLineTradeSettlement", "SpecifiedTradeSettlementLineMonetarySummation", "LineTotalAmount"), System.Globalization.CultureInfo.InvariantCulture)));
+			var steuer = tx.Element(ram + "ApplicableHeaderTradeSettlement").Elements(ram + "ApplicableTradeTax").Single();
+			Assert.Equal("S", Wert(steuer, "CategoryCode"));
+			Assert.Equal(41.80m, decimal.Parse(Wert(steuer, "CalculatedAmount"), System.Globalization.CultureInfo.InvariantCulture));
+			var summen = tx.Element(ram + "ApplicableHeaderTradeSettlement").Element(ram + "SpecifiedTradeSettlementHeaderMonetarySummation");
+			Assert.Equal(220m, decimal.Parse(Wert(summen, "LineTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
+			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
+			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
+		}
+	}
+}
