@@ -17,7 +17,7 @@ using OF.Zugferd.Settings;
 
 namespace OF.Zugferd
 {
-    [MenuListedPluginExtAttribute("KIT", "ZUGFeRD", "Grundeinstellung", "Grundeinstellungen", "ZUGFeRD", "Verwalten Sie Einstellungen zu ZUGFeRD.", "#270EE2", MenuCategorys.Grundeinstellungen, "ZUGFeRD-Einstellungen", "KIT2.0001", StandardScopes.Allgemein, Right.Edit, "", false)]
+    [MenuListedPluginExtAttribute("KIT", "ZUGFeRD", "Grundeinstellung", "Grundeinstellungen", "ZUGFeRD", "Verwalten Sie Einstellungen zu ZUGFeRD.", "#270EE2", MenuCategorys.Grundeinstellungen, "ZUGFeRD-Einstellungen", "KIT2.0001", StandardScopes.Allgemein, IxvoTia.OfficeKit.UserAccessRights.Right.Edit, "", false)]
     public sealed class ZUGFeRDSettings : Wo5MaskOnlyInputWindow
     {
         private const int cMinButtonBarHeight = 46;
@@ -108,7 +108,7 @@ namespace OF.Zugferd
 
             AdjustLayout_Auswahlbox();
 
-            SetGridLayout(DGV_Details, GridAppearance.Multiple);
+            SetGridLayout(DGV_Details, GridAppearance.SettingsEditable);
             DGV_Details.MultiSelect = false;
             DGV_Details.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 
@@ -359,7 +359,7 @@ namespace OF.Zugferd
 
             // The menu setting is stored as 2 for shown and 0 for hidden, and the persisted
             // settings are then refreshed from the configuration manager.
-            ObjectBag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.LicenseCollection_Show, cbxZUGFeRDzeigen.Checked ? 2 : 0);
+            ObjectBag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.ZUGFeRD_MenuesZeigen, cbxZUGFeRDzeigen.Checked ? 2 : 0);
             PersistedGlobalSettings.Settings = ObjectBag.ConfiguratonManager.Settings;
         }
 
@@ -372,7 +372,7 @@ namespace OF.Zugferd
 
             try
             {
-                cbxZUGFeRDzeigen.Checked = AddonLicense.ShouldBeShown(PersistedGlobalSettings.Settings, SettingsManager.GlobalSetting.LicenseCollection_Show, "OF.PL.ZUGFeRD");
+                cbxZUGFeRDzeigen.Checked = AddonLicense.ShouldBeShown(PersistedGlobalSettings.Settings, SettingsManager.GlobalSetting.ZUGFeRD_MenuesZeigen, "OF.PL.ZUGFeRD");
 
                 var addonLicense = PrincipalAccess.GetValidAddonLicense("OF.PL.ZUGFeRD");
 

@@ -30,6 +30,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             Normal = Standard,
             OnlyInputWindow = 1,
             Panel, StandardMask,
+            /// <summary>Eine Einstellungsmaske (z.B. ZUGFeRD-Einstellungen).</summary>
+            Settings,
         }
 
         /// <summary>
