@@ -103,7 +103,7 @@ namespace IxvoTia.OfficeKit.Helpers
         /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
         /// Programmordners, ihr voller Ordner.
         /// </summary>
-        public static string GetAssemblyStorageFolder(Assembly assembly)
+        public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
             if (assembly == null)
                 throw new ArgumentNullException(nameof(assembly));

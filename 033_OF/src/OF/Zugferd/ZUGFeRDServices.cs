@@ -9,7 +9,6 @@ using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Printing.Adapters;
 using IxvoTia.OfficeKit.Helpers;
 
 
