@@ -40,7 +40,7 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         /// <summary>
         /// Der Wert einer Spalte der Zeile; default, wenn Zeile oder Spalte fehlen oder der Wert DBNull ist.
         /// </summary>
-        public static T GetValue<T>(DataRow row, DataColumn column)
+        public static T GetValue<T>(this DataRow row, DataColumn column)
         {
             if (row == null || column == null || row.IsNull(column))
                 return default(T);
@@ -129,16 +129,6 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             {
                 Target.EnforceConstraints = enforce;
             }
-        }
-
-        /// <summary>
-        /// Der Wert der Spalte als T; DBNull und null ergeben default(T).
-        /// </summary>
-        public static T GetValue<T>(this DataRow dataRow, DataColumn Column)
-        {
-            object value = dataRow[Column];
-            if (value == null || value == DBNull.Value) return default(T);
-            return (T)value;
         }
 
         /// <summary>
