@@ -601,7 +601,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         /// logic, where you want to react on changes only once after all changes are made (calculation speed multiplies
         /// by just ignoring inserted changes for complex logic parts)
         /// </summary>
-        internal void SuspendEvents()
+        public void SuspendEvents()
         {
             // Every SuspendEvents call should be followed by ResumeEvents. TaskLists must be
             // non-null, that is, state has been set and the logic is not disposed.
@@ -615,7 +615,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         /// after SuspendEvents, call ResumeEvents() to clear the event queue and continuing the logic towards the business
         /// data. -> 1.SuspendEvents(); 2.Enter Data; 3,ResumeEvents(); -> Committed data is set according to entered data.
         /// </summary>
-        internal void ResumeEvents()
+        public void ResumeEvents()
         {
             foreach (TaskList tl in TaskLists)
             {

@@ -46,6 +46,39 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             set { _ContentAreaBorders = value; }
         }
 
+        [Category("KIT.Appearance"), Description("Die Fenstergröße, für die der Inhaltsbereich ausgelegt ist.")]
+        public Size OptimizedResolution
+        {
+            get { return _OptimizedResolution; }
+            set { _OptimizedResolution = value; }
+        }
+
+        [Category("KIT.Appearance"), Description("Höhe der Menüleiste.")]
+        public int MenuStripHeight
+        {
+            get { return _MenuStripHeight; }
+            set { _MenuStripHeight = value; }
+        }
+
+        [Category("KIT.Appearance"), Description("Höhe der Statusleiste.")]
+        public int StatusBarHeight
+        {
+            get { return _StatusBarHeight; }
+            set { _StatusBarHeight = value; }
+        }
+
+        [Category("KIT.Appearance"), Description("Text des Menüs, das die Seiten des Fensters auflistet.")]
+        public string TabPagesMainMenuText
+        {
+            get { return _TabPagesMainMenuText; }
+            set
+            {
+                _TabPagesMainMenuText = value;
+                if (TabPagesMenu != null)
+                    TabPagesMenu.Text = value;
+            }
+        }
+
         /// <summary>Höhe eines Knopfes der Knopfleiste.</summary>
         protected int ChildHeight => _ChildHeight;
 
@@ -199,6 +232,86 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected virtual KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, SimmoTech.Utils.Data.FastSerializableDataSet Data)
         {
             return IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations.PrintHandling.PerformPrintJob(PA, PJ, Data, SendAsEmail);
+        }
+
+        /// <summary>Druckt Data als Liste über den Druckdienst; der Auftrag läuft über HandlePrintJob.</summary>
+        protected KitPrintJobResult PrintList(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, SimmoTech.Utils.Data.FastSerializableDataSet Data = null)
+        {
+            return IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations.PrintHandling.PrintList(Handle, PrintOwner, DisplayName, Target, ProjectType, Data, HandlePrintJob);
+        }
+
+        /// <summary>Vorbelegung "nur markierte Zeilen drucken": wenn im Grid mehr als eine Zeile markiert ist.</summary>
+        protected bool Preset_PrintSelectedOnly(DataGridView Grid)
+        {
+            return Grid != null && Grid.SelectedRows.Count > 1;
+        }
+
+        /// <summary>
+        /// Eine Kopie von Data, deren erste Tabelle nur Rows enthält, in deren Reihenfolge (z.B. Sortierung und Filter eines
+        /// Grids). OtherTables: die übrigen Tabellen mitkopieren.
+        /// </summary>
+        protected SimmoTech.Utils.Data.FastSerializableDataSet GetSortedFilteredDataSet(SimmoTech.Utils.Data.FastSerializableDataSet Data, DataRow[] Rows, bool OtherTables = true)
+        {
+            var Result = (SimmoTech.Utils.Data.FastSerializableDataSet)Data.Clone();
+            Result.EnforceConstraints = false;
+            DataTable Main = Result.Tables[Rows.Length > 0 ? Rows[0].Table.TableName : Data.Tables[0].TableName];
+            foreach (DataRow Row in Rows)
+                Main.ImportRow(Row);
+            if (OtherTables)
+            {
+                foreach (DataTable Table in Data.Tables)
+                {
+                    if (Table.TableName == Main.TableName)
+                        continue;
+                    foreach (DataRow Row in Table.Rows)
+                        Result.Tables[Table.TableName].ImportRow(Row);
+                }
+            }
+            return Result;
+        }
+
+        /// <summary>Wie GetSortedFilteredDataSet(Data, Rows) für den DataSet, an den das Grid gebunden ist.</summary>
+        protected SimmoTech.Utils.Data.FastSerializableDataSet GetSortedFilteredDataSet(DataGridView Grid, DataRow[] Rows)
+        {
+            DataTable Table = Rows.Length > 0 ? Rows[0].Table : DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)Grid.DataSource);
+            return GetSortedFilteredDataSet((SimmoTech.Utils.Data.FastSerializableDataSet)Table.DataSet, Rows);
+        }
+
+        /// <summary>
+        /// Baut das Menü der Druck-Schaltfläche aus den Drucktypen dieses Fensters (CallType_PrintSend "&lt;Fenster&gt;_...");
+        /// ein Eintrag ruft CmdPrint_Execute mit dem Drucktyp im Tag.
+        /// </summary>
+        protected void CreatePrintContextMenuItems()
+        {
+            var Items = new KryptonContextMenuItems();
+            string Prefix = GetType().Name + "_";
+            foreach (CallType_PrintSend Type in Enum.GetValues(typeof(CallType_PrintSend)))
+            {
+                string Name = Type.ToString();
+                if (!Name.StartsWith(Prefix))
+                    continue;
+                var Item = new KryptonContextMenuItem(Name.Substring(Prefix.Length).Replace('_', ' ')) { Tag = Type };
+                Item.Click += CmdPrint_Execute;
+                Items.Items.Add(Item);
+            }
+            var Menu = new KryptonContextMenu();
+            Menu.Items.Add(Items);
+            OkButtonPrintSplit.KryptonContextMenu = Menu;
+        }
+
+        /// <summary>Das Druckmenü der Verwaltungsfenster: Liste der Hauptansicht als Druck, PDF und Excel.</summary>
+        protected void CreateCMI_MasterPrint()
+        {
+            var Items = new KryptonContextMenuItems();
+            foreach (var Entry in new[] { Tuple.Create("Liste drucken", CallType_PrintSend.Print_Main_List), Tuple.Create("Liste als PDF", CallType_PrintSend.Print_Main_ListAsPDF), Tuple.Create("Liste als Excel", CallType_PrintSend.Print_Main_ListAsEXCEL) })
+            {
+                var Item = new KryptonContextMenuItem(Entry.Item1) { Tag = Entry.Item2 };
+                Item.Click += CmdPrint_Execute;
+                Items.Items.Add(Item);
+            }
+            var Menu = new KryptonContextMenu();
+            Menu.Items.Add(Items);
+            OkButtonPrintSplit.KryptonContextMenu = Menu;
         }
 
         /// <summary>Versendet die Ausgabe eines Druckauftrags (PDF) als Anhänge einer E-Mail.</summary>

@@ -29,7 +29,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// only visible ones; otherwise it uses the given order, where a null entry means a group
         /// gap.
         /// </summary>
-        protected void InitializeNavigation(Control parent, Control[] childs)
+        protected void InitializeNavigation(Control parent, params Control[] childs)
         {
             int XPos = PaddingButtonBar.Left;
             int YPos = PaddingButtonBar.Top;

@@ -1,206 +1,208 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
+using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Printing;
-using SimmoTech.Utils.Data;
-
+using IxvoTia.OfficeKit.Krypton.Navigator;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {
     /// <summary>
-    /// Basis der Eingabemasken für einen Datensatz (Einzelsatz-Plugins): Inhaltsbereich (Navigator mit
-    /// Seiten oder Panel) neben der Schaltflächenleiste von Wo5MainWindow; lädt, bindet und speichert
-    /// den Datensatz der Maske über den DataBaseManager.
+    /// Basis der Eingabemasken für einen Datensatz (Einzelsatz-Plugins): der Inhaltsbereich (die Seiten des
+    /// Navigators oder ein Eingabepanel) neben der Schaltflächenleiste von Wo5MainWindow. Die Maske lädt ihren
+    /// Datensatz (WorkingDataSet) über den DataBaseManager, bindet ihn an die Steuerelemente des LateBinders,
+    /// merkt Änderungen (IsDirty) und schreibt ihn über denselben Dienst zurück.
     /// </summary>
     public partial class Wo5MaskOnlyInputWindow : Wo5MainWindow
     {
         /// <summary>
-        /// Welche Teile des Fensters die Maske zeigt.
+        /// Welche Teile des Fensters die Maske zeigt: die Seiten des Navigators (OkNavigatorContent) oder
+        /// ein einzelnes Eingabepanel (OkPanelContent). Die Masken nennen das Panel unter vielen Namen.
         /// </summary>
         public enum ViewMode
         {
-            Standard = 0,
-            Normal = Standard,
-            OnlyInputWindow = 1,
-            Panel, StandardMask,
+            Pages = 0,
+            Panel = 1,
+            CancelEditViewOnly = Panel, Compact = Panel, Detail = Panel, Dialog = Panel, EditorWindow = Panel,
+            Fill = Panel, Full = Panel, FullSize = Panel, GridView = Panel, Input = Panel, MaskAndNavigation = Panel,
+            Mix = Panel, ModeEntire = Panel, Normal = Panel, OnlyEntries = Panel, OnlyInDialogView = Panel,
+            OnlyInputWindow = Panel, Settings = Panel, Standard = Panel, StandardMask = Panel, WithButtonBar = Panel,
         }
 
         /// <summary>
-        /// Wie der Arbeits-DataSet der Maske entsteht.
+        /// Wie der Arbeits-DataSet entsteht (je Konfiguration der Maske). Die Masken nennen dieselbe Art unter
+        /// verschiedenen Namen.
         /// </summary>
         public enum WorkingDataSetType
         {
+            /// <summary>Nicht festgelegt: ein neuer, leerer Datensatz.</summary>
             None = 0,
-            Create, CreateFromExistingID, CreateFromTemplateID, Edit, EditTemplate,
+            Undefined = None, undefined = None, Empty = None, Confirmation = None,
+            /// <summary>Ein neuer, leerer Datensatz (GetNewMainRow).</summary>
+            Create = 1,
+            /// <summary>Den Datensatz mit dem übergebenen Schlüssel bearbeiten.</summary>
+            Edit = 2,
+            EditExisting = Edit, EditOriginal = Edit, Existing = Edit, ExistieringDataSet = Edit, FromMainKeyWithTimestampCheck = Edit,
+            Input = Edit, IntegratedMasterDetail = Edit, Manage = Edit, Own = Edit, ToEdit = Edit, UseExisting = Edit,
+            alteringOriginal = Edit, DataSetEditExisting = Edit,
+            /// <summary>Neuer Datensatz nach der Vorlage (dem Voreinstellungs-Datensatz, GetTemplateCondition).</summary>
+            CreateFromTemplate = 3,
+            CreateFromTemplateID = CreateFromTemplate, AsTemplate = CreateFromTemplate, BasedOnTemplate = CreateFromTemplate,
+            DataSetFromTemplate = CreateFromTemplate, FromOtherDataSet = CreateFromTemplate, FromTemplateMasterDetail = CreateFromTemplate,
+            Neu = CreateFromTemplate, New = CreateFromTemplate, NewFromTemplate = CreateFromTemplate, Template = CreateFromTemplate,
+            createFromTemplate = CreateFromTemplate,
+            /// <summary>Neuer Datensatz als Kopie des Datensatzes mit dem übergebenen Schlüssel.</summary>
+            CreateAsCopy = 4,
+            AsCopy = CreateAsCopy, BasedOnExisting = CreateAsCopy, Copy = CreateAsCopy, CopyForEditMasterDetail = CreateAsCopy,
+            Copyfrom = CreateAsCopy, CreateAsCopyOfExisting = CreateAsCopy, CreateCopy = CreateAsCopy, CreateFromExistingID = CreateAsCopy,
+            DataSetCopy = CreateAsCopy, FromOtherBusinessLogic = CreateAsCopy, NewByCopy = CreateAsCopy, createFromOriginal = CreateAsCopy,
+            /// <summary>Den Voreinstellungs-Datensatz selbst bearbeiten (Grundeinstellung); fehlt er, wird er angelegt.</summary>
+            EditTemplate = 5,
+            Default = EditTemplate, DefaultSetting = EditTemplate, EditSingle = EditTemplate, FreshFromDB = EditTemplate,
+            GrundeinstellungenSetting = EditTemplate, OwnData = EditTemplate, Presets = EditTemplate, StandardChoices = EditTemplate,
+            Values = EditTemplate, alteringPreset = EditTemplate,
         }
+
+        /// <summary>Die Spalte mit dem angezeigten Namen eines Eintrags in Auswahllisten.</summary>
+        protected string ColName_GUI => "GUI_Name";
 
         protected OKNavigator OkNavigatorContent;
         protected OKPanel OkPanelContent;
         protected OKBorderEdge OkNavigatorControllerContent;
         protected IxvoTia.Wo5.GUITools.Controls.OKPersistedGlobalSettings PersistedGlobalSettings;
 
-        #region Arbeits-DataSet
+        private ViewMode _MaskViewMode = ViewMode.Pages;
+        private bool _ShowContentWizardController = true;
 
-        /// <summary>Der Datensatz der Maske (Haupttabelle mit ihren Detailtabellen).</summary>
-        protected FastSerializableDataSet WorkingDataSet { get; set; }
-
-        /// <summary>Der Dienst, über den der Arbeits-DataSet geladen und zurückgeschrieben wird.</summary>
-        protected IxvoTia.OfficeKit.Data.IRefreshService WorkingDataSet_RefreshService { get; set; }
-
-        /// <summary>Während des Zurückschreibens gesetzt: Refresh-Meldungen lösen dann kein Neubinden aus.</summary>
-        protected bool WorkingDataSet_IsInsideUpdate { get; set; }
-
-        /// <summary>Gelöschte Datensätze werden nur als gelöscht markiert (Feld Geloescht).</summary>
-        protected bool WorkingDataSetUsesGeloeschtFlag { get; set; }
-
-        /// <summary>Format der Id der Geschäftslogik-Konfiguration ({0} Firma, {1} Plugin, {2} ConfigIdP, {3} ConfigIdF, {4} Tabelle, {5} CostumBLId).</summary>
-        protected string BLidFormat { get; set; } = "{0}.{1}.{2}";
-
-        /// <summary>Eigener Teil der Id der Geschäftslogik-Konfiguration.</summary>
-        protected string CostumBLId { get; set; } = string.Empty;
-
-        /// <summary>Beim Schließen die gespeicherte Anzeige auf die Grundeinstellung zurücksetzen.</summary>
-        protected bool ResetConfigToDefault { get; set; }
-
-        /// <summary>Erzeugt im Designer die Einträge des Seitenmenüs.</summary>
-        public bool CreateTabPagesMenu { get; set; } = true;
-
-        /// <summary>
-        /// Lädt den Arbeits-DataSet der Maske für den Datensatz ID der Haupttabelle TableType.
-        /// </summary>
-        protected FastSerializableDataSet CreatedBusinessLogic<TableType>(TableKey ID, WorkingDataSetType DSType, Type BusinessClassBaseType, IxvoTia.OfficeKit.Business.LateBinder Binder)
-            where TableType : AnyTable, new()
+        public Wo5MaskOnlyInputWindow()
         {
-            return null;
+            SuspendLayout();
+            OkNavigatorContent = new OKNavigator();
+            OkPanelContent = new OKPanel();
+            OkNavigatorControllerContent = new OKBorderEdge();
+            PersistedGlobalSettings = new IxvoTia.Wo5.GUITools.Controls.OKPersistedGlobalSettings();
+
+            OkNavigatorContent.Name = "OkNavigatorContent";
+            OkNavigatorContent.Bar.TabStyle = TabStyle.Dock;
+            OkNavigatorContent.Button.ButtonDisplayLogic = ButtonDisplayLogic.None;
+            OkNavigatorContent.Button.CloseButtonDisplay = ButtonDisplay.Hide;
+            OkNavigatorContent.PageBackStyle = PaletteBackStyle.PanelClient;
+            OkNavigatorContent.TabIndex = 0;
+            OkPanelContent.Name = "OkPanelContent";
+            OkPanelContent.PanelBackStyle = PaletteBackStyle.PanelClient;
+            OkPanelContent.TabIndex = 0;
+            OkNavigatorControllerContent.Name = "OkNavigatorControllerContent";
+            OkNavigatorControllerContent.AutoSize = false;
+            OkNavigatorControllerContent.Dock = DockStyle.Bottom;
+            OkNavigatorControllerContent.Size = new Size(100, 1);
+            OkNavigatorControllerContent.TabStop = false;
+
+            OkHeaderGroupMain.Panel.Controls.Add(OkPanelContent);
+            OkHeaderGroupMain.Panel.Controls.Add(OkNavigatorContent);
+            OkHeaderGroupMain.Panel.Controls.Add(OkNavigatorControllerContent);
+            ApplyViewMode();
+            ResumeLayout(false);
         }
 
-        /// <summary>Setzt in allen geänderten Zeilen das Änderungsdatum (Spalte ColumnName).</summary>
-        protected void ApplyTouchDate(string ColumnName)
-        {
-        }
+        #region Ansicht
 
-        protected void CreatePrintContextMenuItems()
-        {
-        }
-
-        protected bool SecureSaveState(string NameFormat, Memento.Memento State)
-        {
-            try
-            {
-                return SaveState(NameFormat, State);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
-
-        #endregion
-
-        private ViewMode _MaskViewMode = ViewMode.Standard;
-
+        /// <summary>Welcher Teil des Inhaltsbereichs gezeigt wird (siehe ViewMode).</summary>
+        [Category("KIT.Appearance"), DefaultValue(ViewMode.Pages)]
         public ViewMode MaskViewMode
         {
             get { return _MaskViewMode; }
-            set { _MaskViewMode = value; }
+            set
+            {
+                _MaskViewMode = value;
+                ApplyViewMode();
+            }
         }
 
-        #region Überschreibbar: Laden des Datensatzes
+        /// <summary>Im Seitenmenü des Fensters stehen die Seiten des Navigators.</summary>
+        [Category("KIT.Appearance"), DefaultValue(true)]
+        public bool CreateTabPagesMenu { get; set; } = true;
 
-        /// <summary>Die Adresse der DataSet-Definition der Maske.</summary>
-        protected virtual string GetDataSetURI()
+        /// <summary>Die Leiste unter den Seiten des Navigators wird gezeigt.</summary>
+        [Category("KIT.Appearance"), DefaultValue(true)]
+        public bool ShowContentWizardController
         {
-            return null;
+            get { return _ShowContentWizardController; }
+            set
+            {
+                _ShowContentWizardController = value;
+                ApplyViewMode();
+            }
         }
 
-        protected virtual FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition)
+        /// <summary>
+        /// Zeigt den Teil des Inhaltsbereichs, den MaskViewMode nennt, über den ganzen Bereich; der andere
+        /// wird ausgeblendet.
+        /// </summary>
+        protected void ApplyViewMode()
         {
-            return null;
+            bool Pages = _MaskViewMode == ViewMode.Pages;
+            OkNavigatorContent.Visible = Pages;
+            OkNavigatorControllerContent.Visible = Pages && _ShowContentWizardController;
+            OkPanelContent.Visible = !Pages;
+            Control Shown = Pages ? (Control)OkNavigatorContent : OkPanelContent;
+            Shown.Dock = DockStyle.Fill;
+            Shown.BringToFront();
         }
 
-        protected virtual SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType)
+        protected override void Initialize()
         {
-            return null;
+            base.Initialize();
+            // Die Designer der Masken setzen Lage und Anker der Inhaltsteile; der gezeigte Teil füllt den Bereich.
+            ApplyViewMode();
+            if (_MaskViewMode == ViewMode.Pages && CreateTabPagesMenu && OkNavigatorContent.Pages.Count > 1)
+            {
+                CreateAndAttachTabMenuEntries(OkNavigatorContent, (s, e) => OkNavigatorContent.SelectedPage = OkNavigatorContent.Pages[(int)((ToolStripItem)s).Tag]);
+                TabPagesMenu.Visible = true;
+            }
+            else
+            {
+                TabPagesMenu.Visible = false;
+            }
         }
 
-        protected virtual SORT GetSorting()
-        {
-            return null;
-        }
-
-        protected virtual DataRow GetNewMainRow(DataTable MainTable)
-        {
-            return MainTable.NewRow();
-        }
-
-        protected virtual void MakeTemplateChildTables(DataTable Table)
-        {
-        }
-
-        protected virtual bool RowsAsTemplateRows(DataTable ChildTable, DataRelation ParentRelation)
-        {
-            return false;
-        }
-
-        protected virtual void HandleDetailInit(DataRelation Relation, DataRow ParentRow, object ParentKey, DataRow[] RowsForParent, bool isNeu = false)
-        {
-        }
-
-        protected virtual FastSerializableDataSet PostAdjustWorkingDataSet(WorkingDataSetType DSType, FastSerializableDataSet WorkingSet, SqlConditionObject<bool> Condition)
-        {
-            return WorkingSet;
-        }
-
-        protected virtual object WorkingDataSet_DisconnectBeforeRefreshGUI()
-        {
-            return null;
-        }
-
-        protected virtual void WorkingDataSet_ConnectGUIAfterRefresh(object RestoreInfo)
-        {
-        }
-
+        /// <summary>Richtet die Tastaturführung durch die Kopfgruppen der Maske ein (überschreibbar).</summary>
         protected virtual void InitializeOkHeaderGroupForMaskNavigation()
         {
         }
 
+        /// <summary>
+        /// Die Kopfgruppen Groups auf der Seite PageIndex des Navigators (im Panel-Modus: im Panel) in dieser
+        /// Reihenfolge: Strg+Bild ab/auf setzt den Fokus auf das erste Steuerelement der nächsten/vorigen Gruppe.
+        /// </summary>
+        protected void InitializeOkHeaderGroupForMaskNavigation(OKHeaderGroupForMask[] Groups, int PageIndex)
+        {
+            for (int i = 0; i < Groups.Length; i++)
+            {
+                OKHeaderGroupForMask Next = Groups[(i + 1) % Groups.Length];
+                OKHeaderGroupForMask Previous = Groups[(i + Groups.Length - 1) % Groups.Length];
+                Groups[i].TabIndex = i;
+                Groups[i].Panel.KeyDown += (s, e) =>
+                {
+                    if (!e.Control || (e.KeyCode != Keys.PageDown && e.KeyCode != Keys.PageUp))
+                        return;
+                    OKHeaderGroupForMask Target = e.KeyCode == Keys.PageDown ? Next : Previous;
+                    if (_MaskViewMode == ViewMode.Pages && PageIndex < OkNavigatorContent.Pages.Count)
+                        OkNavigatorContent.SelectedPage = OkNavigatorContent.Pages[PageIndex];
+                    Target.Panel.SelectNextControl(null, true, true, true, true);
+                    e.Handled = true;
+                };
+            }
+        }
+
         #endregion
 
-        #region Überschreibbar: Anzeigezustand und Drucken
-
-        protected virtual IMemento GetStoredState(string NameFormat)
+        /// <summary>Die Angaben dieses Plugins (Ordner, Assembly, Konfiguration, Objekte des Frameworks).</summary>
+        protected PluginInfo GetPluginInfo()
         {
-            return null;
-        }
-
-        protected virtual bool SaveState(string NameFormat, Memento.Memento State)
-        {
-            return false;
-        }
-
-        protected virtual KitPrintJobResult Print(string PrintOwner, string DisplayName)
-        {
-            return KitPrintJobResult.None;
-        }
-
-        protected virtual KitPrintJobResult InvokeRemotePrinting(bool performPrint = true, Dictionary<string, object> extraParams = null)
-        {
-            return KitPrintJobResult.None;
-        }
-
-        #endregion
-
-        public Wo5MaskOnlyInputWindow()
-        {
-            OkNavigatorContent = new OKNavigator();
-            OkPanelContent = new OKPanel();
+            return ((IPluginHelperHandling)this).GetPluginInfo();
         }
     }
 }
