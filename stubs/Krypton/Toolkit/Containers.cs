@@ -375,6 +375,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public IPalette Palette { get; set; }
 		public IPalette GetResolvedPalette() => KryptonManager.Resolve(PaletteMode, Palette);
 
+		private int _SplitterWidth = 4;
+		/// <summary>Die Breite des Trennbalkens; 0 (kein Balken) zeigt der Windows-Forms-Container als 1 Pixel.</summary>
+		public new int SplitterWidth
+		{
+			get => _SplitterWidth;
+			set { _SplitterWidth = value; base.SplitterWidth = Math.Max(1, value); }
+		}
+
 		private void ApplyPalette()
 		{
 			var st = Enabled ? StateNormal : StateDisabled;

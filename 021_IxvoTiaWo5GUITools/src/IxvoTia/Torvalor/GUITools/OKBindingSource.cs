@@ -61,6 +61,35 @@ namespace IxvoTia.Wo5.GUITools
             return base.Add(value);
         }
 
+        private string SortOhneListe;
+
+        /// <summary>
+        /// Eine Sortierung, die gesetzt wird, bevor eine Liste gebunden ist (z.B. im Designer-Code), gilt ab
+        /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"). Monos BindingSource nimmt
+        /// beides nicht an.
+        /// </summary>
+        public new string Sort
+        {
+            get { return DataSource == null ? SortOhneListe : base.Sort; }
+            set
+            {
+                if (DataSource == null)
+                    SortOhneListe = value;
+                else
+                    base.Sort = value?.Replace("[", "").Replace("]", "");
+            }
+        }
+
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            base.OnDataSourceChanged(e);
+            if (DataSource != null && SortOhneListe != null)
+            {
+                Sort = SortOhneListe;
+                SortOhneListe = null;
+            }
+        }
+
         protected override void OnCurrentChanged(EventArgs e)
         {
             if (!IsEventSuspended)
