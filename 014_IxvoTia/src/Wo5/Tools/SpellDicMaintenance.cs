@@ -220,7 +220,7 @@ namespace IxvoTia.Wo5.Tools
 
                 this.okGrid1.DataSource.CurrentChanged += DataSource_CurrentChanged;
 
-                this.okSearchBar1.Init(OKSearchBar.Mode.Full, Woerterbuch, "_Search");
+                this.okSearchBar1.Init(OKSearchBar.Mode.DataColumnExpression, Woerterbuch, "_Search");
                 this.okSearchBar1.GUIRefreshNeeded += okSearchBar1_GUIRefreshNeeded;
             }
             finally
