@@ -2,7 +2,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 namespace IxvoTia.Wo5.PrintManager
 {

@@ -4,10 +4,7 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.Helpers.Printing;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.Wo5.ButlerBaseService;
-using IxvoTia.Wo5.ButlerBaseService.PluginsAndTypes;
 using IxvoTia.Wo5.Constants;
 using System;
 using System.Collections.Generic;
@@ -24,7 +21,7 @@ using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-	internal sealed partial class LL12PrintAdapter : KITDisposableMarshalByRefObject, IPrintAdapter, IKitServiceService, IPrintServiceInfos, IPlugin, IPluginEqualityHandling, IKitLifetimeHandling, IWin32Window, ILlPrintAdapter<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>, IDisposable
+	internal sealed partial class LL12PrintAdapter : KITDisposableMarshalByRefObject, IPrintAdapter, IKitServiceService, IPrintServiceInfos, IPlugin, IPluginEqualityHandling, IKitLifetimeHandling, IWin32Window, ILlPrintAdapter<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>, IDisposable
 	{
 		private void StorePrinterTempFilesImp(string PrinterFile, string StorageName)
 		{
@@ -71,20 +68,20 @@ namespace IxvoTia.Wo5.PrintManager
 				// The preview slot holds the all-pages printer when a separate first-page printer
 				// was set (see CreateTempFiles). Otherwise that printer is in DefaultOff, so
 				// DefaultOff is tried when preview is not found.
-				if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, evrilix.ListLabel12.LlPrinterIndex.Preview, S))
-					PSs[PrintSetupDialog.SetupDialogLogic<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>.PrinterIndexMap(evrilix.ListLabel12.LlPrinterIndex.Preview)] = S;
+				if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, global::evrilix.ListLabel12.LlPrinterIndex.Preview, S))
+					PSs[PrintSetupDialog.SetupDialogLogic<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>.PrinterIndexMap(global::evrilix.ListLabel12.LlPrinterIndex.Preview)] = S;
 				else
 				{
 					S = new PrinterSettings();
-					if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, evrilix.ListLabel12.LlPrinterIndex.DefaultOff, S))
-						PSs[PrintSetupDialog.SetupDialogLogic<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>.PrinterIndexMap(evrilix.ListLabel12.LlPrinterIndex.DefaultOff)] = S;
+					if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, global::evrilix.ListLabel12.LlPrinterIndex.DefaultOff, S))
+						PSs[PrintSetupDialog.SetupDialogLogic<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>.PrinterIndexMap(global::evrilix.ListLabel12.LlPrinterIndex.DefaultOff)] = S;
 				}
 
 				// The Default slot holds the first-page printer only when one was set.
 				// PrinterIndexMap decides which array slot each engine index lands in.
 				S = new PrinterSettings();
-				if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, evrilix.ListLabel12.LlPrinterIndex.Default, S))
-					PSs[PrintSetupDialog.SetupDialogLogic<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>.PrinterIndexMap(evrilix.ListLabel12.LlPrinterIndex.Default)] = S;
+				if (LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, global::evrilix.ListLabel12.LlPrinterIndex.Default, S))
+					PSs[PrintSetupDialog.SetupDialogLogic<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>.PrinterIndexMap(global::evrilix.ListLabel12.LlPrinterIndex.Default)] = S;
 
 				return PSs;
 			}
@@ -135,7 +132,7 @@ namespace IxvoTia.Wo5.PrintManager
 			return Path.GetDirectoryName(Path.GetDirectoryName(PrinterFile));
 		}
 
-		public event LlPrintAdapterStatic<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>.GetReportExtHandler GetReportExt;
+		public event LlPrintAdapterStatic<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>.GetReportExtHandler GetReportExt;
 		/// <summary>
 		/// This returns false when no handler is attached, and the caller then loads the report
 		/// itself.
@@ -212,7 +209,7 @@ namespace IxvoTia.Wo5.PrintManager
 			{
 				// A PrintMode of -1 opens the designer without asking. Any other mode asks first,
 				// and answering No aborts the print.
-				if (Setup.PrintMode != (evrilix.ListLabel12.LlPrintMode)(-1))
+				if (Setup.PrintMode != (global::evrilix.ListLabel12.LlPrintMode)(-1))
 				{
 					if (System.Windows.Forms.MessageBox.Show(this, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?", "Druckbericht Fehler", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Error) != System.Windows.Forms.DialogResult.Yes)
 						throw new IxvoTia.OfficeKit.ErrorHandling.ErrorHandler.AbortException();
@@ -245,7 +242,7 @@ namespace IxvoTia.Wo5.PrintManager
 					File.WriteAllBytes(PreviewFile, LL12Report.PreviewFile);
 
 				// Export mode writes no printer file and sets no printers.
-				if (Setup.PrintMode != evrilix.ListLabel12.LlPrintMode.Export)
+				if (Setup.PrintMode != global::evrilix.ListLabel12.LlPrintMode.Export)
 				{
 					using (var PrintFile = FileAccessRightsSession<PrintManagerSessionAccessInfo>.New<ImpersonatedIO.OFAdmin>(PrinterFilePath, true, false, null))
 					{
@@ -263,11 +260,11 @@ namespace IxvoTia.Wo5.PrintManager
 					{
 						if (AS != null)
 						{
-							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, evrilix.ListLabel12.LlPrinterIndex.Default, AS);
-							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, evrilix.ListLabel12.LlPrinterIndex.Preview, DPS);
+							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, global::evrilix.ListLabel12.LlPrinterIndex.Default, AS);
+							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, global::evrilix.ListLabel12.LlPrinterIndex.Preview, DPS);
 						}
 						else
-							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, evrilix.ListLabel12.LlPrinterIndex.DefaultOff, DPS);
+							LL.Core.LlSetPrinterInPrinterFile(Setup.ProjectType, NeedAutoDesignerFile, global::evrilix.ListLabel12.LlPrinterIndex.DefaultOff, DPS);
 					}
 				}
 
@@ -296,7 +293,7 @@ namespace IxvoTia.Wo5.PrintManager
 			return null;
 		}
 
-		private bool LlGetPrinterFromPrinterFile(evrilix.ListLabel12.LlProject projectType, string projectFile, evrilix.ListLabel12.LlPrinterIndex printerIndex, PrinterSettings printerSettings)
+		private bool LlGetPrinterFromPrinterFile(global::evrilix.ListLabel12.LlProject projectType, string projectFile, global::evrilix.ListLabel12.LlPrinterIndex printerIndex, PrinterSettings printerSettings)
 			{
 			uint size = 0;
 			uint size2 = 0;
@@ -330,7 +327,7 @@ namespace IxvoTia.Wo5.PrintManager
 			return false;
 		}
 
-		public object GetPrinterSettings(string Printer, string KitType, evrilix.ListLabel12.LlPrintMode llPrintMode, string ExportPlugin, evrilix.ListLabel12.LlProject ProjectType)
+		public object GetPrinterSettings(string Printer, string KitType, global::evrilix.ListLabel12.LlPrintMode llPrintMode, string ExportPlugin, global::evrilix.ListLabel12.LlProject ProjectType)
 		{
 			string P1 = GetPrinterFileFolder(llPrintMode, Printer, ExportPlugin);
 			string Path1 = Path.Combine(Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(Wo5Consts.PrgSectionBase), OfficeKitHelpers.GetAssemblyStorageFolder(GetType().Assembly)), P1);
@@ -377,11 +374,11 @@ namespace IxvoTia.Wo5.PrintManager
 		{
 			return GetPrinterFileFolder(Setup.PrintMode, Setup.TargetFormatFirst, Setup.ExportPlugin);
 		}
-		private string GetPrinterFileFolder(evrilix.ListLabel12.LlPrintMode Mode, string Printer, string Plugin)
+		private string GetPrinterFileFolder(global::evrilix.ListLabel12.LlPrintMode Mode, string Printer, string Plugin)
 		{
 			// Mode values below zero fall back to Normal, and an empty printer or plugin becomes
 			// "$". The folder sits under the print job owner, so each user keeps separate choices.
-			return OfficeKitHelpers.ReplaceInvalidPathCharacters(string.Format("{3}/{1}({0}_{2})", Mode >= 0 ? Mode.ToString() : evrilix.ListLabel12.LlPrintMode.Normal.ToString(), string.IsNullOrEmpty(Printer) ? "$" : Printer, string.IsNullOrEmpty(Plugin) ? "$" : Plugin, PrintJobInfos.PrintJobOwner), false);
+			return OfficeKitHelpers.ReplaceInvalidPathCharacters(string.Format("{3}/{1}({0}_{2})", Mode >= 0 ? Mode.ToString() : global::evrilix.ListLabel12.LlPrintMode.Normal.ToString(), string.IsNullOrEmpty(Printer) ? "$" : Printer, string.IsNullOrEmpty(Plugin) ? "$" : Plugin, PrintJobInfos.PrintJobOwner), false);
 		}
 		private string GetBaseTempFileName()
 		{
@@ -401,15 +398,15 @@ namespace IxvoTia.Wo5.PrintManager
 				return Path.GetDirectoryName(GetBaseTempFileName());
 		}
 
-		private string GetFileExtension(evrilix.ListLabel12.LlProject llProject)
+		private string GetFileExtension(global::evrilix.ListLabel12.LlProject llProject)
 		{
 			switch (llProject)
 			{
-				case (evrilix.ListLabel12.LlProject.Card):
+				case (global::evrilix.ListLabel12.LlProject.Card):
 					return "crd";
-				case (evrilix.ListLabel12.LlProject.Label):
+				case (global::evrilix.ListLabel12.LlProject.Label):
 					return "lbl";
-				case (evrilix.ListLabel12.LlProject.List):
+				case (global::evrilix.ListLabel12.LlProject.List):
 					return "lst";
 				default:
 					return "LLProj";

@@ -11,21 +11,17 @@ using evrilix.ListLabel12;
 
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.Extensions;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.Serializer;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.Shared.Caldaro;
-using IxvoTia.Wo5.PrintManager.OKListLabel;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.Wo5.PrintManager.OKListLabel;
 
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Customer;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.evrilix.ListLabel12;
 #endregion

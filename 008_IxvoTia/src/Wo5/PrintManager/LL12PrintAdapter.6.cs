@@ -4,7 +4,6 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.RegularExpression;
-using IxvoTia.OfficeKit.Translation;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -16,11 +15,8 @@ using SimmoTech.Utils.Serialization;
 using System.Drawing.Printing;
 using IxvoTia.OfficeKit.Memento;
 using System.Text.RegularExpressions;
-using IxvoTia.OfficeKit.Plugin.Menues;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.GUITools.Dynamic.Data;
-using IxvoTia.OfficeKit.GUITools.WinFormExtended;
 
 namespace IxvoTia.Wo5.PrintManager
 {

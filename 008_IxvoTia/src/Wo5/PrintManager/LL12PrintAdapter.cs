@@ -1,24 +1,16 @@
 using evrilix.ListLabel12;
-using evrilix.PreviewDocument;
-using IxvoTia.FormsKit.SendEMailControl;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Detail;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.LocalizationBase;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Helpers;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.WO5.Client.Archivierung.Client;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.PrintManager.LocalizedStrings;
-using IxvoTia.Wo5.PrintMAnager.LocalizedStrings;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
 using System;
@@ -405,7 +397,7 @@ namespace IxvoTia.Wo5.PrintManager
           _LL.ConvertCRLF = true;
           _LL.IncludeFontDescent = true;
 
-          var ISNULLOREMPTY = new evrilix.ListLabel12.DesignerFunction()
+          var ISNULLOREMPTY = new global::evrilix.ListLabel12.DesignerFunction()
           {
             FunctionName = "IsNullOrEmpty",
             Description = "Testen ob null oder leer",
@@ -413,7 +405,7 @@ namespace IxvoTia.Wo5.PrintManager
             MaximumParameters = 1,
             MinimalParameters = 1,
             ResultType = LlParamType.Bool,
-            Parameter1 = new evrilix.ListLabel12.DesignerFunctionParameter("Expression to be evaluated") { Type = LlParamType.String }
+            Parameter1 = new global::evrilix.ListLabel12.DesignerFunctionParameter("Expression to be evaluated") { Type = LlParamType.String }
             
           };
           // Registers the designer function IsNullOrEmpty, which takes exactly one string

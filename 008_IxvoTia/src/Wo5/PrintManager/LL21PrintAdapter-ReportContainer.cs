@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-    internal sealed partial class LL21PrintAdapter : ILlPrintAdapter<evrilix.Reporting.LlPrintMode, evrilix.Reporting.LlProject>
+    internal sealed partial class LL21PrintAdapter : ILlPrintAdapter<global::evrilix.Reporting.LlPrintMode, global::evrilix.Reporting.LlProject>
     {
         internal sealed partial class ReportContainer : LLReportContainerBase
         {
@@ -507,7 +507,7 @@ namespace IxvoTia.Wo5.PrintManager
             /// are changed: in the text object named "Fuß", each Fusszeilentext1 to Fusszeilentext4
             /// reference gets wrapped.
             /// </summary>
-            private static void DoPageVersionUpgrade(evrilix.Reporting.Dom.ProjectBase proj, string Version)
+            private static void DoPageVersionUpgrade(global::evrilix.Reporting.Dom.ProjectBase proj, string Version)
             {
                 if (proj is null) return;
                 if (Version is null) return;
@@ -517,8 +517,8 @@ namespace IxvoTia.Wo5.PrintManager
                     // starts with "1:".
                     case "1:x:x":
                     case string S when S.StartsWith("1:"):
-                        var Fuss = proj.Objects.OfType<evrilix.Reporting.Dom.ObjectText>().Where(a => a.Name == "Fuß")?.FirstOrDefault();
-                        var F = Fuss?.Paragraphs.OfType<evrilix.Reporting.Dom.Paragraph>().ToArray();
+                        var Fuss = proj.Objects.OfType<global::evrilix.Reporting.Dom.ObjectText>().Where(a => a.Name == "Fuß")?.FirstOrDefault();
+                        var F = Fuss?.Paragraphs.OfType<global::evrilix.Reporting.Dom.Paragraph>().ToArray();
                         if (F is null) break;
                         var FusstPara = F.Where(p => p.Contents.Contains("Dokument.Eigendaten.Fusszeilentext"))?.ToArray();
                         if (FusstPara is null) break;

@@ -7,13 +7,9 @@ namespace IxvoTia.Wo5.PrintManager
     using evrilix.Reporting;
     using IxvoTia.OfficeKit.Helpers;
     using IxvoTia.OfficeKit.Logon;
-    using IxvoTia.OfficeKit.Wo5BaseCommands;
     using IxvoTia.OfficeKit.Plugin;
-    using BO = IxvoTia.OfficeKit.BaseObjects;
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-    using IxvoTia.Wo5.WoTypes.BaseObjects.Person;
-    using IxvoTia.Wo5.WoTypes.BaseObjects.Job;
     using IxvoTia.OfficeKit.LifetimeServices;
     using System.Linq;
     using System.Threading;
@@ -383,7 +379,7 @@ namespace IxvoTia.Wo5.PrintManager
                     }
                     break;
 
-                case evrilix.Reporting.LlPrintMode.Pdf:
+                case global::evrilix.Reporting.LlPrintMode.Pdf:
                     // PDF mode renders through the preview temp path. Copy, edit, opening in a new
                     // window, printing and refreshing are disabled in the viewer.
                     LL.Core.LlPreviewSetTempPath(this.EnsureTempOutputPath());
@@ -398,13 +394,13 @@ namespace IxvoTia.Wo5.PrintManager
                     }
                     break;
 
-                case evrilix.Reporting.LlPrintMode.Preview:
+                case global::evrilix.Reporting.LlPrintMode.Preview:
                     LL.Core.LlPreviewSetTempPath(this.EnsureTempOutputPath());
                     break;
 
-                case evrilix.Reporting.LlPrintMode.Print:
-                case evrilix.Reporting.LlPrintMode.PrintDialog:
-                case evrilix.Reporting.LlPrintMode.Design:
+                case global::evrilix.Reporting.LlPrintMode.Print:
+                case global::evrilix.Reporting.LlPrintMode.PrintDialog:
+                case global::evrilix.Reporting.LlPrintMode.Design:
                     if (this.OffsetHelper != null)
                     {
                         this.OffsetHelper.LLPrint_HandleOffset(LL);

@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.Wo5.PrintManager;
 using SimmoTech.Utils.Data;
 using SimmoTech.Utils.Serialization;
@@ -906,7 +906,7 @@ namespace IxvoTia.Wo5.PrintManager
             LLReportContainerBase Report = Memento.Deserializer.FromDbConfigs(null, BerichtsName, DbConfigLevel.Factory, typeof(LL21PrintAdapter).Assembly.GetName()) as LLReportContainerBase;
             if (Report == null)
             {
-                Report = LL12PrintAdapter.GetPageReport(LLHelpers<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>.Helper.ToProject(llProject));
+                Report = LL12PrintAdapter.GetPageReport(LLHelpers<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>.Helper.ToProject(llProject));
             }
 
             if (Report is ReportContainer)

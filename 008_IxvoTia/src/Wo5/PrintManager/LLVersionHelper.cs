@@ -48,7 +48,7 @@ namespace IxvoTia.Wo5.PrintManager
         where PrintModeType : struct, IComparable, IConvertible, IFormattable
         where ProjectTypeParam : struct, IComparable, IConvertible, IFormattable
     {
-        public virtual PrintModeType ToPrintMode(evrilix.Reporting.LlPrintMode printMode)
+        public virtual PrintModeType ToPrintMode(global::evrilix.Reporting.LlPrintMode printMode)
         {
             return ToPrintMode((int)printMode);
         }
@@ -56,19 +56,19 @@ namespace IxvoTia.Wo5.PrintManager
         /// <summary>
         /// Despite its name this converts a ListLabel12 print mode, through the same integer value.
         /// </summary>
-        public virtual PrintModeType ToProjectType(evrilix.ListLabel12.LlPrintMode printMode)
+        public virtual PrintModeType ToProjectType(global::evrilix.ListLabel12.LlPrintMode printMode)
         {
             return ToPrintMode((int)printMode);
         }
 
         public abstract PrintModeType ToPrintMode(int value);
 
-        public virtual ProjectTypeParam ToProject(evrilix.Reporting.LlProject printMode)
+        public virtual ProjectTypeParam ToProject(global::evrilix.Reporting.LlProject printMode)
         {
             return ToProject((int)printMode);
         }
 
-        public virtual ProjectTypeParam ToProject(evrilix.ListLabel12.LlProject printMode)
+        public virtual ProjectTypeParam ToProject(global::evrilix.ListLabel12.LlProject printMode)
         {
             return ToProject((int)printMode);
         }

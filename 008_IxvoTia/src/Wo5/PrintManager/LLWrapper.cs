@@ -5,7 +5,7 @@ using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using System;
 using System.Windows.Forms;
 

@@ -5,7 +5,7 @@ namespace IxvoTia.Wo5.PrintManager
     using IxvoTia.OfficeKit.Printing;
     using System;
 
-    using TryGetReport = System.Func<ILlPrintAdapter<PrintModeType, ProjectType>, LLReportContainerBase>;
+
 
     /// <summary>
     /// Routes the static page report calls to the engine generation picked by ProjectType. Each
@@ -41,9 +41,9 @@ namespace IxvoTia.Wo5.PrintManager
             else
             {
                 _ReportFindReplace = LL21PrintAdapter.ReportFindReplace;
-                _GetPageReport = (a) => LL21PrintAdapter.GetPageReport((evrilix.Reporting.LlProject)a.ToInt32(null));
-                _ResetPageReport = (a) => LL21PrintAdapter.ResetPageReport((evrilix.Reporting.LlProject)a.ToInt32(null));
-                _SetPageReport = (a, b) => LL21PrintAdapter.SetPageReport((evrilix.Reporting.LlProject)a.ToInt32(null), (LL21PrintAdapter.ReportContainer)LLHelpers<PrintModeType, ProjectType>.Helper.ToReportContainer(b));
+                _GetPageReport = (a) => LL21PrintAdapter.GetPageReport((global::evrilix.Reporting.LlProject)a.ToInt32(null));
+                _ResetPageReport = (a) => LL21PrintAdapter.ResetPageReport((global::evrilix.Reporting.LlProject)a.ToInt32(null));
+                _SetPageReport = (a, b) => LL21PrintAdapter.SetPageReport((global::evrilix.Reporting.LlProject)a.ToInt32(null), (LL21PrintAdapter.ReportContainer)LLHelpers<PrintModeType, ProjectType>.Helper.ToReportContainer(b));
             }
         }
 

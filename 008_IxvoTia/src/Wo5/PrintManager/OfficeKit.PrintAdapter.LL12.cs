@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using evrilix.ListLabel12;
 using System.Text.RegularExpressions;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -247,7 +247,7 @@ namespace IxvoTia.Wo5.PrintManager
         private delegate KitPrintJobResult PerformPrintJobHandler(IOperationFeedback Feedback);
     }
 
-    internal sealed class OKListLabel21 : evrilix.Reporting.ListLabel
+    internal sealed class OKListLabel21 : global::evrilix.Reporting.ListLabel
     {
         public override string ToString()
         {
@@ -256,7 +256,7 @@ namespace IxvoTia.Wo5.PrintManager
             return string.Format("{1}", Environment.NewLine, Core);
         }
 
-        protected override void PrintReportFromRelationalDataSourceNewMode(evrilix.Reporting.DataProviders.IDataProvider dataSource, string projectFile, bool showFileSelect, evrilix.Reporting.LlPrintMode printMode, evrilix.Reporting.LlBoxType boxType, string dialogTitle, bool showPrintOptions, string tempPath)
+        protected override void PrintReportFromRelationalDataSourceNewMode(global::evrilix.Reporting.DataProviders.IDataProvider dataSource, string projectFile, bool showFileSelect, global::evrilix.Reporting.LlPrintMode printMode, global::evrilix.Reporting.LlBoxType boxType, string dialogTitle, bool showPrintOptions, string tempPath)
         {
             base.PrintReportFromRelationalDataSourceNewMode(dataSource, projectFile, showFileSelect, printMode, boxType, dialogTitle, showPrintOptions, tempPath);
         }

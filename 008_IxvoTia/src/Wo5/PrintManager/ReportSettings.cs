@@ -13,7 +13,7 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -266,11 +266,11 @@ namespace IxvoTia.Wo5.PrintManager
 		{
 			if (!LL12PrintManager.UseLL12)
 			{
-				LOGIC = new ReportSettingsLOGIC<evrilix.Reporting.LlPrintMode, evrilix.Reporting.LlProject>(this);
+				LOGIC = new ReportSettingsLOGIC<global::evrilix.Reporting.LlPrintMode, global::evrilix.Reporting.LlProject>(this);
 			}
 			else
 			{
-				LOGIC = new ReportSettingsLOGIC<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>(this);
+				LOGIC = new ReportSettingsLOGIC<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>(this);
 			}
 
 			this.SuspendLayout();

@@ -5,7 +5,6 @@ using System.IO;
 using System.Drawing;
 
 using evrilix.Reporting;
-using evrilix.Reporting.LlDotNetDesignerApi;
 
 using OF.Zugferd.ExtraSettings;
 

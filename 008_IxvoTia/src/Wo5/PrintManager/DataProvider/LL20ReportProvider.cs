@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using OF.Base.Bases.Container;
 
 using System.Xml.Serialization;
 
 using evrilix.Reporting;
 using evrilix.Reporting.DesignerExtensions;
 
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 namespace IxvoTia.Wo5.PrintManager.DataProvider
 {
