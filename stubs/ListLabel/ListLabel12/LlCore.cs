@@ -21,6 +21,7 @@ namespace evrilix.ListLabel12
 
 		readonly Dictionary<LlOption, int> Options = new Dictionary<LlOption, int>();
 		readonly Dictionary<LlOptionString, string> OptionStrings = new Dictionary<LlOptionString, string>();
+		readonly Dictionary<int, string> NumberedOptionStrings = new Dictionary<int, string>();
 		readonly Dictionary<LlPrintOption, int> PrintOptions = new Dictionary<LlPrintOption, int>();
 		readonly Dictionary<string, string> XParameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		readonly Dictionary<string, string> ProjectParameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -81,6 +82,8 @@ namespace evrilix.ListLabel12
 			return OptionStrings.TryGetValue(option, out string v) ? v : string.Empty;
 		}
 		public void LlSetOptionString(LlOptionString option, string value) { OptionStrings[option] = value; }
+		/// <summary>Option mit Nummer (z.B. Feld-Übersetzungen "Anzeige=Name"); gehalten, ohne Wirkung auf die Ausgabe.</summary>
+		public void LlSetOptionString(int option, string value) { NumberedOptionStrings[option] = value; }
 
 		public int LlPrintGetOption(LlPrintOption option) { return PrintOptions.TryGetValue(option, out int v) ? v : 0; }
 		public void LlPrintSetOption(LlPrintOption option, int value) { PrintOptions[option] = value; }

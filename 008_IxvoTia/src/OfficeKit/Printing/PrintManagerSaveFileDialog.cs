@@ -24,7 +24,7 @@ namespace IxvoTia.OfficeKit.Printing
         /// <summary>
         /// Konstruktor (benötigt PrintAdapter für Zugriff) 
         /// </summary>
-        public PrintManagerSaveFileDialog(LL12PrintManager owner, IxvoTia.Wo5.PrintManager.IPrintAdapter printAdapter)
+        public PrintManagerSaveFileDialog(LL12PrintManager owner, IxvoTia.OfficeKit.Printing.IPrintAdapter printAdapter)
         {
             // Accepts the adapter directly or, failing that, unwrapped from an LLWrapper; any
             // other adapter type makes construction fail.

@@ -16,7 +16,7 @@ using System.Security.AccessControl;
 using System.Text;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Memento;
-using OKListLabel = IxvoTia.OfficeKit.Plugin.OKListLabel;
+using OKListLabel = IxvoTia.Wo5.PrintManager.OKListLabel;
 using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 
 namespace IxvoTia.Wo5.PrintManager

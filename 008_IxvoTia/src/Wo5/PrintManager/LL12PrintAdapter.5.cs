@@ -851,7 +851,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
             // The config key comes from the default value of the project type. Types without one
             // have no letterhead layout.
-            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(defaultValue))
             {
                 return null;
@@ -863,7 +863,7 @@ namespace IxvoTia.Wo5.PrintManager
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+                string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
                 if (string.IsNullOrEmpty(defaultValue))
                 {
                     return;
@@ -896,7 +896,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         internal static void ResetPageReportImp(LlProject llProject)
         {
-            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(defaultValue))
             {
                 return;

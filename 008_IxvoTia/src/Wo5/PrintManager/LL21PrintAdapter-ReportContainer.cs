@@ -468,7 +468,7 @@ namespace IxvoTia.Wo5.PrintManager
 
                 // The page is loaded into List & Label so that the footer paragraphs can be
                 // rewritten through the object model.
-                using (LL21PrintAdapter adapter = ReportSettings.ReportSettingsLOGIC<evrilix.Reporting.LlPrintMode, evrilix.Reporting.LlProject>.GetPrintAdapter4Page(IntPtr.Zero, evrilix.Reporting.LlProject.List, Page) as LL21PrintAdapter)
+                using (LL21PrintAdapter adapter = ReportSettings.ReportSettingsLOGIC<global::evrilix.Reporting.LlPrintMode, global::evrilix.Reporting.LlProject>.GetPrintAdapter4Page(IntPtr.Zero, global::evrilix.Reporting.LlProject.List, Page) as LL21PrintAdapter)
                 {
                     adapter.EnsurePrintData();
                     string temp = adapter.GetBaseTempFileName();

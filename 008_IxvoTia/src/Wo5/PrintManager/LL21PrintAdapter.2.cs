@@ -4,7 +4,7 @@ namespace IxvoTia.Wo5.PrintManager
     using System.Collections.Generic;
     using System.Collections;
     using System.Text;
-    using evrilix.Reporting;
+    using global::evrilix.Reporting;
     using IxvoTia.OfficeKit.Helpers;
     using IxvoTia.OfficeKit.Logon;
     using IxvoTia.OfficeKit.Plugin;

@@ -894,7 +894,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         internal static ReportContainer GetPageReport(LlProject llProject)
         {
-            string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
 
             if (string.IsNullOrEmpty(BerichtsName))
             {
@@ -922,7 +922,7 @@ namespace IxvoTia.Wo5.PrintManager
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+                string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
 
                 if (string.IsNullOrEmpty(BerichtsName))
                 {
@@ -953,7 +953,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         internal static void ResetPageReportImp(LlProject llProject)
         {
-            string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string BerichtsName = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
 
             if (string.IsNullOrEmpty(BerichtsName))
             {

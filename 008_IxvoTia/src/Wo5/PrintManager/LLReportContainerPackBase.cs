@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-    using evrilix.Reporting;
+    using global::evrilix.Reporting;
 
     using Reports = System.Collections.Generic.Dictionary<string, LL21PrintAdapter.ReportContainer>;
 

@@ -1,6 +1,6 @@
 namespace IxvoTia.Wo5.PrintManager
 {
-    using evrilix.ListLabel12;
+    using global::evrilix.ListLabel12;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Printing;
     using System;
