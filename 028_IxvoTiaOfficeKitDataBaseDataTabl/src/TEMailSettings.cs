@@ -40,6 +40,11 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			/// </summary>
 			[EnumDisplayText("OAuth2 (Microsoft Exchange)")]
 			OAuth2 = 0x20,
+			// Namen, unter denen die E-Mail-Fassade (008) die Verbindungsarten wählt.
+			_Auto = Auto,
+			_SslOnConnect = SslOnConnect,
+			_StartTls = StartTLS,
+			_StartTlsWhenAvailable = StartTLSWhenAvailable,
 #pragma warning restore S2342 // Enumeration types should comply with a naming convention
 		}
 		#endregion //Nested

@@ -102,6 +102,10 @@ namespace IxvoTia.OfficeKit
             System = StandardScopesDb.Administration,
             ProgramSystemSettings = StandardScopesDb.Administration,
             Benutzer = StandardScopesDb.Benutzerverwaltung,
+            /// <summary>Zuordnung der Benutzer zu Firmen (Mandanten): Administration.</summary>
+            Firmenzuordnung = StandardScopesDb.Administration,
+            /// <summary>Kein Bereich: jeder angemeldete Benutzer.</summary>
+            None = 0,
         }
 
         /// <summary>
@@ -133,6 +137,8 @@ namespace IxvoTia.OfficeKit
             AdministrateUsers = Administrator,
             MandantenUndBenutzerVerwalten = Administrator,
             ChangeProfileSettings = Edit,
+            _Administrator_ = Administrator,
+            Write = Edit,
         }
 
         /// <summary>

@@ -508,6 +508,7 @@ namespace IxvoTia.OfficeKit.Shared
         public enum IDTypes
         {
             None,
+            NoID = None,
             Standard,
             Choice,
             FixedChoice,
@@ -522,7 +523,11 @@ namespace IxvoTia.OfficeKit.Shared
             /// <summary>
             /// Fremdschlüssel, im Grid verdeckt angezeigt
             /// </summary>
-            IDForeignKeyTextBoxBlind
+            IDForeignKeyTextBoxBlind,
+            /// <summary>
+            /// ID als Text
+            /// </summary>
+            String
         }
 
         #endregion enums
@@ -978,7 +983,7 @@ namespace IxvoTia.OfficeKit.Shared
         /// <summary>
         /// Builds and stores the mapping only when none is cached yet.
         /// </summary>
-        public static ColumnMappingDictionary GetMappingDictionary(DataTable Table)
+        public static ColumnMappingDictionary GetMappingDictionary(this DataTable Table)
         {
             var dict = GetMappingDictionary(Table, false);
             if (dict == null)

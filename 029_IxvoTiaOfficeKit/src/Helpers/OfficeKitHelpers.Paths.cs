@@ -29,6 +29,11 @@ namespace IxvoTia.OfficeKit.Helpers
             /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
             /// </summary>
             Resource,
+            /// <summary>
+            /// Beschreibungen über die Mandantendatenbank, die ein Plugin neben seiner Assembly mitbringt
+            /// (z.B. die SMTP-Einstellungen der E-Mail-Fassade).
+            /// </summary>
+            Lokal,
         }
 
         /// <summary>
@@ -171,6 +176,41 @@ namespace IxvoTia.OfficeKit.Helpers
                 return Name;
             var Invalid = Path.GetInvalidFileNameChars();
             return new string(Name.Select(c => Invalid.Contains(c) ? Replacement : c).ToArray()).Trim();
+        }
+
+        /// <summary>
+        /// Gleich, wenn beide fehlen oder beide dieselben Schlüssel mit nach Equal gleichen Werten haben.
+        /// </summary>
+        public static bool DicEquals<TKey, TValue>(System.Collections.Generic.IDictionary<TKey, TValue> A, System.Collections.Generic.IDictionary<TKey, TValue> B, Func<TValue, TValue, bool> Equal)
+        {
+            if (A == null || B == null)
+                return A == null && B == null;
+            if (A.Count != B.Count)
+                return false;
+            foreach (var item in A)
+                if (!B.TryGetValue(item.Key, out TValue other) || !Equal(item.Value, other))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Ersetzt die Zeichen, die in einem Pfad nicht erlaubt sind (auch * und ?), durch '_';
+        /// Trennzeichen bleiben. Steuerzeichen werden mit removeControlCharacters entfernt, sonst
+        /// ebenfalls ersetzt.
+        /// </summary>
+        public static string ReplaceInvalidPathCharacters(string Path, bool removeControlCharacters = false)
+        {
+            if (string.IsNullOrEmpty(Path))
+                return Path;
+            var Invalid = System.IO.Path.GetInvalidPathChars().Concat(new[] { '*', '?', '"', '<', '>', '|' }).ToArray();
+            var sb = new System.Text.StringBuilder(Path.Length);
+            foreach (char c in Path)
+            {
+                if (char.IsControl(c) && removeControlCharacters)
+                    continue;
+                sb.Append(char.IsControl(c) || Invalid.Contains(c) ? '_' : c);
+            }
+            return sb.ToString();
         }
 
         /// <summary>

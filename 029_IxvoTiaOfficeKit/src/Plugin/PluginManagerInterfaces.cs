@@ -116,6 +116,8 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(-1)]
             Reference_EigeneDaten = 2 | (8 << 6),
+            /// <summary>Die eigenen Daten (TPerson) unter dem Namen des Druck-Managers (008).</summary>
+            ID_Person = Reference_EigeneDaten,
             /// <summary>Die eigenen Daten (TPerson), deren Nummernkreis neue Kundennummern vergibt.</summary>
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(-1)]

@@ -13,5 +13,14 @@ namespace IxvoTia.OfficeKit.Printing
 		PrintingError = 5,
 		UserAborted = 6,
 		ServiceNotAvailable = 7,
+		// Namen, unter denen der Druck-Manager (008) die Ergebnisse nutzt; CANCELED und DONTCOPY
+		// (Ausgabe erledigt, nichts zurückzugeben) kommen dazu.
+		OK = Success,
+		ERROR = PrintingError,
+		UserAbort = UserAborted,
+		CANCELED = 8,
+		DONTCOPY = 9,
+		PrintAbortedWithError = PrintingError,
+		PrintSuccessFullDone = Success,
 	}
 }

@@ -301,15 +301,19 @@ namespace IxvoTia.OfficeKit.Printing
 
             [EnumDisplayText("PDF")]
             PDF =2,
+            PdfExport = PDF,
             [EnumDisplayText("EMail")]
             Email =3,
             [EnumDisplayText("Fax")]
             Fax=4,
             [EnumDisplayText("Vorschau")]
             Preview =5,
+            /// <summary>HTML-Export (Mailtext des Druck-Managers).</summary>
+            HTMLExport = 8,
 
             [EnumDisplayText("EXCEL")]
             Excel=6,
+            ExcelExport = Excel,
             [EnumDisplayText("XML")]
             XML = 7,
 
@@ -324,7 +328,12 @@ namespace IxvoTia.OfficeKit.Printing
         {
             Label,
             Card,
-            List
+            List,
+            /// <summary>Bon: Fortschritt je Tabelle und Zeile statt je Seite (008).</summary>
+            ToTicket,
+            DiscreteLabel = Label,
+            LabelCard = Card,
+            ReportJob = List
         }
 
 

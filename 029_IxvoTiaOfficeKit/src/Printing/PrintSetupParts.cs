@@ -14,5 +14,13 @@ namespace IxvoTia.OfficeKit.Printing
 		/// added.
 		/// </summary>
 		All = 0x7,
+		// Namen des Druck-Managers (008): Bericht, Ausgabeziel, Anzahlen und ihre Verbindungen.
+		File = DesignOfOutput,
+		PrintPreview = TargetOfOutput,
+		Numerics = PublicPresets,
+		FileAndPrintPreview = File | PrintPreview,
+		FileAndNumerics = File | Numerics,
+		PrintPreviewAndNumerics = PrintPreview | Numerics,
+		ProviderSpecific = All,
 	}
 }

@@ -611,6 +611,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private PaletteMode _PaletteMode = PaletteMode.Global;
 		private IPalette _Palette;
 
+		public PaletteBorderStyle GroupBorderStyle { get; set; } = PaletteBorderStyle.ControlClient;
+
 		public KryptonForm()
 		{
 			ButtonSpecs = new ButtonSpecCollection<ButtonSpecAny>();

@@ -45,7 +45,7 @@ namespace evrilix.ListLabel12
 	/// <summary>Ein Feld oder eine Variable im gebundenen Modus: Name und Wert lassen sich ändern oder unterdrücken.</summary>
 	public class AutoDefineElementEventArgs : EventArgs
 	{
-		public AutoDefineElementEventArgs(bool isDesignMode, string name, string value, int progressPercent)
+		public AutoDefineElementEventArgs(bool isDesignMode, string name, object value, int progressPercent)
 		{
 			IsDesignMode = isDesignMode;
 			Name = name;
@@ -55,7 +55,7 @@ namespace evrilix.ListLabel12
 
 		public bool IsDesignMode { get; private set; }
 		public string Name { get; set; }
-		public string Value { get; set; }
+		public object Value { get; set; }
 		public int ProgressPercent { get; set; }
 		public bool Suppress { get; set; }
 	}
@@ -112,8 +112,8 @@ namespace evrilix.ListLabel12
 
 	public class ExpressionErrorEventArgs : EventArgs
 	{
-		public ExpressionErrorEventArgs(string error) { Error = error; }
-		public string Error { get; private set; }
+		public ExpressionErrorEventArgs(string errorText) { ErrorText = errorText; }
+		public string ErrorText { get; private set; }
 	}
 
 	public class SaveFilenameEventArgs : EventArgs
@@ -142,6 +142,9 @@ namespace evrilix.ListLabel12
 		Graphics m_Graphics;
 		public DrawUserObjectEventArgs(LlDrawUserObj data) : base(data) { }
 		public string Name { get { return CallbackData.pszName; } }
+		public string Contents { get { return CallbackData.pszContents; } }
+		public string Parameters { get { return CallbackData.pszParameters; } }
+		public Rectangle ClipRectangle { get { return CallbackData.rcPaint; } }
 		public Graphics Graphics { get { return m_Graphics ?? (m_Graphics = Graphics.FromHdc(CallbackData.hPaintDC)); } }
 		public override void Dispose() { if (m_Graphics != null) m_Graphics.Dispose(); }
 	}
@@ -150,6 +153,7 @@ namespace evrilix.ListLabel12
 	{
 		public EditUserObjectEventArgs(LlEditUserObj data) : base(data) { }
 		public string Name { get { return CallbackData.pszName; } }
+		public string Parameters { get { return CallbackData.pszParameters; } set { CallbackData.pszParameters = value; } }
 	}
 
 	public class DrawTableLineEventArgs : CallbackEventArgs<LlTableLine> { public DrawTableLineEventArgs(LlTableLine data) : base(data) { } }
@@ -225,9 +229,9 @@ namespace evrilix.ListLabel12
 
 	// Strukturen, die die Engine bei Rückrufen übergibt.
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-	public struct LlDrawUserObj { public int lStructSize; public string pszName; public IntPtr hPaintDC; public Rectangle rcPaint; }
+	public struct LlDrawUserObj { public int lStructSize; public string pszName; public string pszContents; public string pszParameters; public IntPtr hPaintDC; public Rectangle rcPaint; }
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-	public struct LlEditUserObj { public int lStructSize; public string pszName; public IntPtr hWnd; }
+	public struct LlEditUserObj { public int lStructSize; public string pszName; public string pszParameters; public IntPtr hWnd; }
 	[StructLayout(LayoutKind.Sequential)]
 	public struct LlTableLine { public int lStructSize; public IntPtr hRefDC; public Rectangle rcPaint; public int nLineNumber; }
 	[StructLayout(LayoutKind.Sequential)]

@@ -75,6 +75,7 @@ namespace evrilix.ListLabel12
 
 		public int LlGetOption(LlOption option) { return Options.TryGetValue(option, out int v) ? v : 0; }
 		public void LlSetOption(LlOption option, int value) { Options[option] = value; }
+		public void LlSetOption(int option, int value) { Options[(LlOption)option] = value; }
 		public string LlGetOptionString(LlOptionString option)
 		{
 			if (option == LlOptionString.ExportsAvailable)
@@ -213,7 +214,7 @@ namespace evrilix.ListLabel12
 			CurrentRootTable = 0;
 			FileNamePendingPrint = projectFile;
 			IsPrinting = true;
-			Output = new ReportOutput(projectFile, printMode == LlPrintMode.Export ? PrintTarget : printMode.ToString());
+			Output = new ReportOutput(projectFile, IsExport ? PrintTarget : printMode.ToString());
 		}
 
 		public void LlPrintSetBoxText(string text, int percent) { }
@@ -263,24 +264,27 @@ namespace evrilix.ListLabel12
 
 		string OutputFileName() { return OutputFileName(Output); }
 
+		/// <summary>Ein Export: als Export gedruckt, oder normal gedruckt mit einem Exportziel (PDF, XLS ...).</summary>
+		bool IsExport
+		{
+			get { return Mode == LlPrintMode.Export || (Mode == LlPrintMode.Normal && !string.IsNullOrEmpty(PrintTarget)); }
+		}
+
 		/// <summary>Die Datei, die der Aufrufer für das Ziel genannt hat.</summary>
 		string OutputFileName(ReportOutput output)
 		{
 			string name = Path.GetFileNameWithoutExtension(output.ProjectFile);
 			if (string.IsNullOrEmpty(name)) name = "Bericht";
-			switch (Mode)
+			if (IsExport)
 			{
-				case LlPrintMode.Export:
-					string path = LlXGetParameter(LlExtensionType.Export, PrintTarget, "Export.Path");
-					string file = LlXGetParameter(LlExtensionType.Export, PrintTarget, "Export.File");
-					if (string.IsNullOrEmpty(file)) file = name + "." + (output.AsCsv ? "csv" : "txt");
-					return Path.Combine(string.IsNullOrEmpty(path) ? TempPath : path, file);
-				case LlPrintMode.Preview:
-				case LlPrintMode.PreviewControl:
-					return Path.Combine(string.IsNullOrEmpty(PreviewPath) ? TempPath : PreviewPath, name + ".ll.txt");
-				default:
-					return Path.Combine(TempPath, name + ".druck.txt");
+				string path = LlXGetParameter(LlExtensionType.Export, PrintTarget, "Export.Path");
+				string file = LlXGetParameter(LlExtensionType.Export, PrintTarget, "Export.File");
+				if (string.IsNullOrEmpty(file)) file = name + "." + (output.AsCsv ? "csv" : "txt");
+				return Path.Combine(string.IsNullOrEmpty(path) ? TempPath : path, file);
 			}
+			if (Mode == LlPrintMode.Preview || Mode == LlPrintMode.PreviewControl || Mode == LlPrintMode.WYSIWYG)
+				return Path.Combine(string.IsNullOrEmpty(PreviewPath) ? TempPath : PreviewPath, name + ".ll.txt");
+			return Path.Combine(TempPath, name + ".druck.txt");
 		}
 		#endregion
 	}

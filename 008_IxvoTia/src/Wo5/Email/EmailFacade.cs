@@ -28,6 +28,7 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Remoting.Data;
+using IxvoTia.Wo5.GUITools;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using SmtpClient = MailKit.Net.Smtp.SmtpClient;
 

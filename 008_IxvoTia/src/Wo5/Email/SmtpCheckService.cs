@@ -13,7 +13,7 @@ using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 namespace IxvoTia.Wo5.Email
 {
     [KitSingletonService]
-    internal class SmtpCheckService : KITMarshalByRefObject, IModalServicePlugin
+    internal class SmtpCheckService : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
     {
         public SmtpCheckService(string creator, string ownNameAtCreator)
         {

@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             // Variables are redefined on every page whatever the output type, after the progress
             // update.
-            this.LL_DefineVariables(sender, new IxvoTia.evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            this.LL_DefineVariables(sender, new global::evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
 
         private void LL_AutoDefineNewLine(object sender, AutoDefineNewLineEventArgs e)
@@ -119,7 +119,7 @@ namespace IxvoTia.Wo5.PrintManager
                             ActualTable = llPrintDbGetCurrentTable;
                             // RowCount is read from the engine's data source under the current
                             // table name, so that name must exist as a table there.
-                            RowCount = LL.DataSource.Tables[llPrintDbGetCurrentTable].Rows.Count;
+                            RowCount = ((DataSet)LL.DataSource).Tables[llPrintDbGetCurrentTable].Rows.Count;
                             RowIndex = 0;
                             if (TableIndex == 1)
                             {
@@ -145,7 +145,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             // Fields are defined for every line in all modes; only the progress tracking above
             // depends on mode and output type.
-            this.LL_DefineFields(this.LL, new IxvoTia.evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            this.LL_DefineFields(this.LL, new global::evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
         #endregion
 
@@ -559,7 +559,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         private void UnregisterEvents()
         {
-            if (_LL == null)
+            if (this._LL == null)
             {
                 return;
             }
@@ -648,7 +648,7 @@ namespace IxvoTia.Wo5.PrintManager
                 RCP.SerializeToDbConfig("User" + ConfigName, DbConfigLevel.System, typeof(LL12PrintAdapter).Assembly.GetName(), false);
                 // Waits up to 500 for the lazy database write, until re-reading the user pack
                 // compares equal to the stored one.
-                DbAccessHelpers.MainDbWaitLazyWrite(() => object.Equals(GetReports()[0], RCP), 500);
+                DbAccessHelpers.MainDbWaitLazyWrite(10, () => object.Equals(GetReports()[0], RCP), 500);
             }
             finally
             {
@@ -873,7 +873,7 @@ namespace IxvoTia.Wo5.PrintManager
 
                 // Waits until reading the config back returns the stored instance. This is
                 // reference equality on the deserialized object.
-                DbAccessHelpers.MainDbWaitLazyWrite(() =>
+                DbAccessHelpers.MainDbWaitLazyWrite(10, () =>
                             Memento.Deserializer.FromDbConfigs(null, defaultValue, DbConfigLevel.System, typeof(LL12PrintAdapter).Assembly.GetName()) == Report
                     , 500);
             }

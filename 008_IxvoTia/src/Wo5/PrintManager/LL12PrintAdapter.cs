@@ -9,6 +9,7 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;
 using SimmoTech.Utils.Data;

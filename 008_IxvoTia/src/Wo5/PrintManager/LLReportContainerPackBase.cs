@@ -8,7 +8,9 @@ namespace IxvoTia.Wo5.PrintManager
 {
     using global::evrilix.Reporting;
 
+#if LL21
     using Reports = System.Collections.Generic.Dictionary<string, LL21PrintAdapter.ReportContainer>;
+#endif
 
     /// <summary>
     /// A set of report containers tied to the creation ID of the print plugin that owns them.

@@ -16,7 +16,9 @@ namespace IxvoTia.Wo5.PrintManager
         private static Type[] Implementations = new Type[]
         {
             typeof(LL12VersionHelper),
+#if LL21
             typeof(LL20VersionHelper)
+#endif
         };
 
         private static LLVersionHelper<PrintModeType, ProjectTypeParam> _helper;

@@ -38,6 +38,7 @@ namespace IxvoTia.Wo5.PrintManager
                 // the cast, so the cast does not fail on it.
                 _SetPageReport = (a, b) => LL12PrintAdapter.SetPageReport((LlProject)a.ToInt32(null), (LL12PrintAdapter.ReportContainer)LLHelpers<PrintModeType, ProjectType>.Helper.ToReportContainer(b));
             }
+#if LL21
             else
             {
                 _ReportFindReplace = LL21PrintAdapter.ReportFindReplace;
@@ -45,6 +46,7 @@ namespace IxvoTia.Wo5.PrintManager
                 _ResetPageReport = (a) => LL21PrintAdapter.ResetPageReport((global::evrilix.Reporting.LlProject)a.ToInt32(null));
                 _SetPageReport = (a, b) => LL21PrintAdapter.SetPageReport((global::evrilix.Reporting.LlProject)a.ToInt32(null), (LL21PrintAdapter.ReportContainer)LLHelpers<PrintModeType, ProjectType>.Helper.ToReportContainer(b));
             }
+#endif
         }
 
         internal static void SetPageReport(ProjectType a, LLReportContainerBase Report)
@@ -90,7 +92,11 @@ namespace IxvoTia.Wo5.PrintManager
             // generations, the as-cast yields null.
             return typeof(PrintModeType) == typeof(LlPrintMode)
                 ? new LL12PrintAdapter(Owner, Handle) as ILlPrintAdapter<PrintModeType, ProjectType>
+#if LL21
                 : new LL21PrintAdapter(Owner, Handle) as ILlPrintAdapter<PrintModeType, ProjectType>;
+#else
+                : null;
+#endif
         }
     }
 }

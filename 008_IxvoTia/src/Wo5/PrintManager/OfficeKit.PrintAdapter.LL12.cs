@@ -247,6 +247,7 @@ namespace IxvoTia.Wo5.PrintManager
         private delegate KitPrintJobResult PerformPrintJobHandler(IOperationFeedback Feedback);
     }
 
+#if LL21
     internal sealed class OKListLabel21 : global::evrilix.Reporting.ListLabel
     {
         public override string ToString()
@@ -261,4 +262,5 @@ namespace IxvoTia.Wo5.PrintManager
             base.PrintReportFromRelationalDataSourceNewMode(dataSource, projectFile, showFileSelect, printMode, boxType, dialogTitle, showPrintOptions, tempPath);
         }
     }
+#endif
 }

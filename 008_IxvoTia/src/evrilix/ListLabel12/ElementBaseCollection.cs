@@ -91,7 +91,7 @@ namespace IxvoTia.evrilix.ListLabel12
 			return value.ToString();
 		}
 
-		public void AddFromDataRow( DataRow row ) { AddFromDataRow( row, null ); }
+		public void AddFromDataRow( DataRow row ) { AddFromDataRow( row, (string)null ); }
 		public void AddFromDataRow( DataRow row, AutoDefineElementHandler handler ) { AddFromDataRow( row, row.Table.TableName, handler ); }
 		public void AddFromDataRow( DataRow row, string namePrefix ) { AddFromDataRow( row, namePrefix, null ); }
 		public void AddFromDataRow( DataRow row, string namePrefix, AutoDefineElementHandler handler )
@@ -112,13 +112,12 @@ namespace IxvoTia.evrilix.ListLabel12
 				object value = row.RowState == DataRowState.Deleted ? null : row[ column ];
 				if ( handler != null )
 				{
-					LlFieldType type;
-					var e = new AutoDefineElementEventArgs( false, column.ColumnName, ToText( value, out type ), progressPercent );
+					var e = new AutoDefineElementEventArgs( false, column.ColumnName, value, progressPercent );
 					handler( m_LL, e );
 					if ( e.Suppress )
 						continue;
 					progressPercent = e.ProgressPercent;
-					AddElement( prefix + e.Name, e.Value, type );
+					Add( prefix + e.Name, e.Value );
 				}
 				else
 					Add( prefix + column.ColumnName, value );

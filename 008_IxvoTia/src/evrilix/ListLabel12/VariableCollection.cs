@@ -54,6 +54,14 @@ namespace IxvoTia.evrilix.ListLabel12
         }
 
         /// <summary>
+        /// Adds a user defined variable drawn by a user draw handler, without edit dialog.
+        /// </summary>
+        public void AddUserObject( string name, string value, DrawUserObjectHandler drawHandler )
+        {
+            AddUserObject( name, value, drawHandler, null );
+        }
+
+        /// <summary>
         /// Adds a user defined variable to the ListLabel object.
         /// </summary>
         /// <param name="name">Name of the user defined variable without any leading or trailing character.</param>

@@ -10,6 +10,23 @@ namespace IxvoTia.OfficeKit.Remoting.Data
     public static class DataSetHelpers
     {
         /// <summary>
+        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
+        /// </summary>
+        public static T? GetNullableValue<T>(this DataRow Row, DataColumn Column) where T : struct
+        {
+            object value = Row[Column];
+            return value == null || value == DBNull.Value ? (T?)null : (T)value;
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T; DBNull und null ergeben default(T).
+        /// </summary>
+        public static T GetValueOrDefault<T>(this DataRow Row, DataColumn Column) where T : struct
+        {
+            return GetNullableValue<T>(Row, Column) ?? default(T);
+        }
+
+        /// <summary>
         /// Gibt den Speicher eines DataSets frei: Beziehungen, Einschränkungen, Zeilen und Tabellen
         /// werden entfernt und das DataSet entsorgt. Danach ist es leer.
         /// </summary>

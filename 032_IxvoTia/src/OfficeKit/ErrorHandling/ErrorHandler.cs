@@ -348,6 +348,25 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         }
 
         /// <summary>
+        /// Schreibt Daten unverändert als eigenen Protokolleintrag (LogName: Name.Endung); false,
+        /// wenn das Schreiben scheiterte.
+        /// </summary>
+        public static bool WriteBytesFileToLog(string LogName, byte[] Data, int Days2Keep = 3)
+        {
+            try
+            {
+                string FileName = GetLoggingFileNameForEntryWith(Path.GetFileNameWithoutExtension(LogName), Path.GetExtension(LogName), Days2Keep, string.Empty);
+                File.WriteAllBytes(FileName, Data ?? new byte[0]);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("ErrorHandler: Protokoll {0} konnte nicht geschrieben werden: {1}", LogName, ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Wie WriteMessageFileToLog mit Tagen; Fehler werden 30 Tage, Übersichten 3 Tage
         /// aufgehoben.
         /// </summary>

@@ -15,6 +15,7 @@ namespace IxvoTia.Wo5.GUITools
         public OKBindingSource() { }
         public OKBindingSource(System.ComponentModel.IContainer container) : base(container) { }
         public OKBindingSource(object dataSource, string dataMember) : base(dataSource, dataMember) { }
+        public OKBindingSource(object dataSource) : base(dataSource, string.Empty) { }
 
         void CheckContext()
         {

@@ -31,8 +31,13 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
 
         Error = 6,
         Failed = Error,
+        /// <summary>Die angeforderte Aktion ist fehlgeschlagen (z.B. SMTP-Prüfung).</summary>
+        ActionError = Error,
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
+
+        /// <summary>Der Dienst wurde mit Parametern aufgerufen, die seine Schnittstelle nicht kennt.</summary>
+        SchnittstellenError = 8,
     }
 }
