@@ -1,0 +1,49 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Data.Conditions.Sorting;
+using IxvoTia.OfficeKit.DataBase;
+using Xunit;
+
+namespace IxvoTia.Tests.Framework
+{
+	/// <summary>
+	/// Die DataSet-Beschreibungen, die der Build aus &lt;Teil&gt;/DataSets/*.xml macht (tools/DataSetDefinitionen), liest der
+	/// DataBaseManager über ihre Adresse in die Tabellen und Beziehungen ihrer Quelle.
+	/// </summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class DataSetBeschreibungTests : IClassFixture<Erststart>
+	{
+		private readonly Erststart erst;
+		public DataSetBeschreibungTests(Erststart erst) { this.erst = erst; }
+
+		/// <summary>Jede Beschreibung der Quelle: ihre Tabellen, die Spalten ihrer SELECTs und ihre Beziehungen (privateDetail umgedreht).</summary>
+		[Fact]
+		public void Beschreibungen_aus_dem_Build_ergeben_Tabellen_und_Beziehungen_ihrer_Quelle()
+		{
+			string wurzel = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+			XElement quelle = XDocument.Load(Path.Combine(wurzel, "031_IxvoTiaWinOfficePro5DataBase/DataSets/BenutzerVerwaltung.xml")).Root;
+			var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.BenutzerDb);
+			foreach (XElement beschreibung in quelle.Elements("DataSet"))
+			{
+				var daten = manager.GetDataSet($"grid://localhost/{(string)quelle.Attribute("Ordner")}/{(string)beschreibung.Attribute("ID")}", CONST_LITERAL.TRUE_BOOL, SORT.Empty, null);
+				XElement[] tabellen = beschreibung.Elements("Table").ToArray();
+				Assert.Equal(tabellen.Select(t => (string)t.Attribute("Name")).OrderBy(n => n), daten.Tables.Cast<DataTable>().Select(t => t.TableName).OrderBy(n => n));
+				foreach (XElement t in tabellen)
+					Assert.Equal(Regex.Matches((string)t.Element("Select"), @"\]\.\[(\w+)\](?: AS \[(\w+)\])?").Cast<Match>().Select(m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[1].Value),
+						daten.Tables[(string)t.Attribute("Name")].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+
+				var erwartet = tabellen.SelectMany(t => t.Elements("Relation").Select(r => (string)r.Attribute("Type") == "privateDetail"
+					? ((string)r.Attribute("Name"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"), (string)t.Attribute("Name"), (string)r.Attribute("Key"))
+					: ((string)r.Attribute("Name"), (string)t.Attribute("Name"), (string)r.Attribute("Key"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"))));
+				Assert.Equal(erwartet.OrderBy(r => r.Item1), daten.Relations.Cast<DataRelation>().Select(r => (r.RelationName, r.ParentTable.TableName,
+					r.ParentColumns.Single().ColumnName, r.ChildTable.TableName, r.ChildColumns.Single().ColumnName)).OrderBy(r => r.Item1));
+			}
+		}
+	}
+}
