@@ -16,6 +16,7 @@ namespace IxvoTia.OfficeKit.Printing
 		// Namen, unter denen der Druck-Manager (008) die Ergebnisse nutzt; CANCELED und DONTCOPY
 		// (Ausgabe erledigt, nichts zurückzugeben) kommen dazu.
 		OK = Success,
+		Ok = Success,
 		ERROR = PrintingError,
 		UserAbort = UserAborted,
 		CANCELED = 8,

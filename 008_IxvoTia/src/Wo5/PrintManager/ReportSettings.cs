@@ -23,18 +23,18 @@ using SimmoTech.Utils.Serialization;
 namespace IxvoTia.Wo5.PrintManager
 {
 	[MenuListedPluginExtAttribute(
-		Authorname: "KIT",
-		PluginName: "PrintManager",
-		KeyInModulTree: "Grundeinstellung",
-		Whereabouts: "Grundeinstellungen",
-		PluginTitle: "Briefpapier",
-		PluginDescription: "Verwalten Sie Einstellungen zu Ihrem Briefpapier.",
-		PluginColorLight: "#270EE2",
-		MenuCategory: MenuCategorys.Options,
-		MainCategory: "Briefpapier",
-		ProductCode: "KIT2.0001",
-		StandardScopes.None,
-		Right.Write,
+		CompanyId: "KIT",
+		PluginId: "PrintManager",
+		ConfigurationId: "Grundeinstellung",
+		PluginTitle: "Grundeinstellungen",
+		PluginSubtitle: "Briefpapier",
+		Description: "Verwalten Sie Einstellungen zu Ihrem Briefpapier.",
+		HtmlColor: "#270EE2",
+		CategoryEnum: MenuCategorys.Grundeinstellungen,
+		DisplayText: "Briefpapier",
+		SortCode: "KIT2.0001",
+		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.None,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Write,
 		"",
 		false
 	)]
