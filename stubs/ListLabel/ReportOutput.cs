@@ -16,16 +16,15 @@ namespace evrilix
 		readonly List<string> CsvHeader = new List<string>();
 		readonly List<string[]> CsvRows = new List<string[]>();
 
-		public ReportOutput(string ProjectFile, string Target)
+		public ReportOutput(string ProjectFile)
 		{
 			this.ProjectFile = ProjectFile ?? string.Empty;
-			this.Target = Target ?? string.Empty;
-			Text.AppendLine("Bericht: " + Path.GetFileName(this.ProjectFile));
-			Text.AppendLine("Ausgabe: " + this.Target);
+			Target = string.Empty;
 		}
 
 		public string ProjectFile { get; private set; }
-		public string Target { get; private set; }
+		/// <summary>Das Ziel (PDF, XLS ... oder die Druckart); steht erst beim Schreiben fest.</summary>
+		public string Target { get; set; }
 		public int Pages { get; private set; }
 		public int Rows { get; private set; }
 
@@ -68,7 +67,7 @@ namespace evrilix
 			get
 			{
 				if (!AsCsv)
-					return Text.ToString();
+					return "Bericht: " + Path.GetFileName(ProjectFile) + Environment.NewLine + "Ausgabe: " + Target + Environment.NewLine + Text;
 				var csv = new StringBuilder();
 				csv.AppendLine(string.Join(";", CsvHeader.Select(Quote)));
 				foreach (var r in CsvRows)

@@ -214,7 +214,7 @@ namespace evrilix.ListLabel12
 			CurrentRootTable = 0;
 			FileNamePendingPrint = projectFile;
 			IsPrinting = true;
-			Output = new ReportOutput(projectFile, IsExport ? PrintTarget : printMode.ToString());
+			Output = new ReportOutput(projectFile);
 		}
 
 		public void LlPrintSetBoxText(string text, int percent) { }
@@ -257,6 +257,7 @@ namespace evrilix.ListLabel12
 			IsPrinting = false;
 			var output = Output;
 			Output = null;
+			output.Target = IsExport ? PrintTarget : Mode.ToString();
 			string file = OutputFileName(output);
 			output.WriteTo(file);
 			LastOutputFile = file;

@@ -45,6 +45,9 @@ namespace IxvoTia.evrilix.ListLabel12
 		/// </summary>
 		public void Add( string name, object value )
 		{
+			// Werte aus Spalten mit Werttyp kommen als NullCreator (Nullable mit Typ).
+			if ( value is IxvoTia.OfficeKit.Printing.StaticHelper.NullCreator )
+				value = ( (IxvoTia.OfficeKit.Printing.StaticHelper.NullCreator)value ).GetValue();
 			if ( value is Enum )
 				value = Convert.ToInt32( value, CultureInfo.InvariantCulture );
 			LlFieldType type;
