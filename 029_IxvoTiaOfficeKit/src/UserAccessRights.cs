@@ -102,6 +102,8 @@ namespace IxvoTia.OfficeKit
             System = StandardScopesDb.Administration,
             ProgramSystemSettings = StandardScopesDb.Administration,
             Benutzer = StandardScopesDb.Benutzerverwaltung,
+            Office = StandardScopesDb.Buerosoftware,
+            Admin = StandardScopesDb.Administration,
             /// <summary>Zuordnung der Benutzer zu Firmen (Mandanten): Administration.</summary>
             Firmenzuordnung = StandardScopesDb.Administration,
             /// <summary>Kein Bereich: jeder angemeldete Benutzer.</summary>
@@ -137,6 +139,8 @@ namespace IxvoTia.OfficeKit
             AdministrateUsers = Administrator,
             MandantenUndBenutzerVerwalten = Administrator,
             ChangeProfileSettings = Edit,
+            LocalAdmin = Administrator,
+            RightsAdmin = Administrator,
             _Administrator_ = Administrator,
             Write = Edit,
         }

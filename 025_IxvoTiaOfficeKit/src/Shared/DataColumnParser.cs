@@ -525,9 +525,16 @@ namespace IxvoTia.OfficeKit.Shared
             /// </summary>
             IDForeignKeyTextBoxBlind,
             /// <summary>
+            /// Namen des IDEA-Exports: Verweis auf einen übergeordneten Datensatz (ID), Typisierung
+            /// durch eine Auswahl (_Choice) oder eine feste Auswahl (_FixedChoice).
+            /// </summary>
+            StaticVariant = Standard,
+            DynamicVariant = Choice,
+            DynamicVariantNamed = FixedChoice,
+            /// <summary>
             /// ID als Text
             /// </summary>
-            String
+            String = 7
         }
 
         #endregion enums

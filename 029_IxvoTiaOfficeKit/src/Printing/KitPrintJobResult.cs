@@ -13,14 +13,17 @@ namespace IxvoTia.OfficeKit.Printing
 		PrintingError = 5,
 		UserAborted = 6,
 		ServiceNotAvailable = 7,
+		FinishedSuccessfully = Success,
+		/// <summary>Der Druckdienst erzeugt keine Ausgabedaten.</summary>
+		VirtualPrintJobNotSupported = 8,
 		// Namen, unter denen der Druck-Manager (008) die Ergebnisse nutzt; CANCELED und DONTCOPY
 		// (Ausgabe erledigt, nichts zurückzugeben) kommen dazu.
 		OK = Success,
 		Ok = Success,
 		ERROR = PrintingError,
 		UserAbort = UserAborted,
-		CANCELED = 8,
-		DONTCOPY = 9,
+		CANCELED = 9,
+		DONTCOPY = 10,
 		PrintAbortedWithError = PrintingError,
 		PrintSuccessFullDone = Success,
 	}

@@ -10,23 +10,6 @@ namespace IxvoTia.OfficeKit.Remoting.Data
     public static class DataSetHelpers
     {
         /// <summary>
-        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
-        /// </summary>
-        public static T? GetNullableValue<T>(this DataRow Row, DataColumn Column) where T : struct
-        {
-            object value = Row[Column];
-            return value == null || value == DBNull.Value ? (T?)null : (T)value;
-        }
-
-        /// <summary>
-        /// Der Wert der Spalte als T; DBNull und null ergeben default(T).
-        /// </summary>
-        public static T GetValueOrDefault<T>(this DataRow Row, DataColumn Column) where T : struct
-        {
-            return GetNullableValue<T>(Row, Column) ?? default(T);
-        }
-
-        /// <summary>
         /// Gibt den Speicher eines DataSets frei: Beziehungen, Einschränkungen, Zeilen und Tabellen
         /// werden entfernt und das DataSet entsorgt. Danach ist es leer.
         /// </summary>
@@ -52,6 +35,17 @@ namespace IxvoTia.OfficeKit.Remoting.Data
                 ds.EnforceConstraints = enforce;
             }
             ds.Dispose();
+        }
+
+        /// <summary>
+        /// Der Wert einer Spalte der Zeile; default, wenn Zeile oder Spalte fehlen oder der Wert DBNull ist.
+        /// </summary>
+        public static T GetValue<T>(this DataRow row, DataColumn column)
+        {
+            if (row == null || column == null || row.IsNull(column))
+                return default(T);
+            object value = row[column];
+            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
         }
 
         /// <summary>
@@ -135,6 +129,26 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             {
                 Target.EnforceConstraints = enforce;
             }
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
+        /// </summary>
+        public static T? GetNullableValue<T>(this DataRow dataRow, DataColumn Column) where T : struct
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return null;
+            return (T)value;
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T; DBNull und null ergeben DefaultValue.
+        /// </summary>
+        public static T GetValueOrDefault<T>(this DataRow dataRow, DataColumn Column, T DefaultValue = default(T))
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return DefaultValue;
+            return (T)value;
         }
 
         /// <summary>

@@ -142,6 +142,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         {
             Headlines,
             Error,
+            Light,
         }
 
         #endregion
@@ -348,15 +349,13 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         }
 
         /// <summary>
-        /// Schreibt Daten unverändert als eigenen Protokolleintrag (LogName: Name.Endung); false,
-        /// wenn das Schreiben scheiterte.
+        /// Schreibt Bytes als eigenen Protokolleintrag; false, wenn das Schreiben scheiterte.
         /// </summary>
         public static bool WriteBytesFileToLog(string LogName, byte[] Data, int Days2Keep = 3)
         {
             try
             {
-                string FileName = GetLoggingFileNameForEntryWith(Path.GetFileNameWithoutExtension(LogName), Path.GetExtension(LogName), Days2Keep, string.Empty);
-                File.WriteAllBytes(FileName, Data ?? new byte[0]);
+                File.WriteAllBytes(GetLoggingFileNameForEntryWith(Path.GetFileNameWithoutExtension(LogName), Path.GetExtension(LogName), Days2Keep, string.Empty), Data ?? new byte[0]);
                 return true;
             }
             catch (Exception ex)
@@ -364,6 +363,14 @@ namespace IxvoTia.OfficeKit.ErrorHandling
                 System.Diagnostics.Trace.TraceError("ErrorHandler: Protokoll {0} konnte nicht geschrieben werden: {1}", LogName, ex.Message);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Schreibt Objekte als JSON-Protokolleintrag (LogName.json).
+        /// </summary>
+        public static bool WriteJsonFileToLog(string LogName, object[] Objects, int Days2Keep = 3)
+        {
+            return WriteMessageFileToLog(LogName + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(Objects, Newtonsoft.Json.Formatting.Indented), Days2Keep);
         }
 
         /// <summary>
