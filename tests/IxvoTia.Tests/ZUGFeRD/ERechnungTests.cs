@@ -165,5 +165,30 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
 		}
+		/// <summary>
+		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
+		/// ZUGFeRD-Einstellungen setzen (Zuordnung "Zahlungsart", hier die automatische Zuordnung nach der Bezeichnung).
+		/// </summary>
+		[Fact]
+		public void Geaenderte_Zuordnung_der_Zahlungsart_steht_in_der_naechsten_E_Rechnung()
+		{
+			XElement Zahlung(XDocument x) => x.Descendants(ram + "SpecifiedTradeSettlementPaymentMeans").Single();
+			var vorher = Zahlung(ERechnung(Rechnung()));
+			Assert.Equal("58", Wert(vorher, "TypeCode"));
+			Assert.Equal("DE02120300000000202051", Wert(vorher, "PayeePartyCreditorFinancialAccount", "IBANID"));
+
+			var rechnung = Rechnung(zahlungsart: null);
+			DataRow zeile = rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0];
+			zeile["Bezeichnung"] = "Bar";
+			var zuordnung = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem"), true);
+			var automatisch = (Func<DataRow, bool>)zuordnung.GetType().GetProperty("AutoSet").GetValue(zuordnung);
+			Assert.True(automatisch(zeile));
+			Assert.Equal("10", zeile["ZUGFeRD"]);
+
+			var nachher = Zahlung(ERechnung(rechnung));
+			Assert.Equal("10", Wert(nachher, "TypeCode"));
+			Assert.Equal("Bar", Wert(nachher, "Information"));
+			Assert.Null(nachher.Element(ram + "PayeePartyCreditorFinancialAccount"));
+		}
 	}
 }
