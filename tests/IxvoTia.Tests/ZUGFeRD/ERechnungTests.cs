@@ -165,6 +165,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
 		}
+
 		/// <summary>
 		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
 		/// ZUGFeRD-Einstellungen setzen (Zuordnung "Zahlungsart", hier die automatische Zuordnung nach der Bezeichnung).
