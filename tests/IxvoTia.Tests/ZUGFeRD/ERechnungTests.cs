@@ -15,22 +15,37 @@ using Xunit;
 namespace IxvoTia.Tests.ZUGFeRD
 {
 	/// <summary>
+	/// Der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config, einmal für alle Tests, die
+	/// ihn brauchen; dazu ein Ordner für die Zuordnungsdatei der E-Rechnung.
+	/// </summary>
+	public sealed class ERechnungsdienst : IDisposable
+	{
+		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
+		public readonly string Ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+
+		public void Dispose()
+		{
+			dienst.Dispose();
+			try { Directory.Delete(Ordner, true); } catch (IOException) { }
+		}
+	}
+
+	[CollectionDefinition("E-Rechnungsdienst")]
+	public sealed class ERechnungsdienstSammlung : ICollectionFixture<ERechnungsdienst> { }
+
+	/// <summary>
 	/// Die E-Rechnung einer Rechnung mit zwei Positionen, wie der Druck sie beim Druckdienst "ZUGFeRD XML" holt
 	/// (ZUGFeRDServices, IPrintAdapter mit PrintJob): Daten der Rechnung (TVorgang mit Positionen, Summen,
 	/// Zahlungsziel und Auswahllisten) und Extra-Einstellungen (eigene Daten, Kundendaten). Die Prüfung übernimmt
 	/// der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config.
 	/// </summary>
-	public sealed class ERechnungTests : IDisposable
+	[Collection("E-Rechnungsdienst")]
+	public sealed class ERechnungTests
 	{
 		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
-		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
-		readonly string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+		readonly string ordner;
 
-		public void Dispose()
-		{
-			dienst.Dispose();
-			try { Directory.Delete(ordner, true); } catch (IOException) { }
-		}
+		public ERechnungTests(ERechnungsdienst dienst) { ordner = dienst.Ordner; }
 
 		internal static FastSerializableDataSet Rechnung(string zahlungsart = "58", string einheitPosition1 = "HUR")
 		{
@@ -127,7 +142,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
-		internal XDocument ERechnung(FastSerializableDataSet rechnung)
+		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, ordner);
+
+		internal static XDocument ERechnung(FastSerializableDataSet rechnung, string ordner)
 		{
 			var plugin = new ZUGFeRDServices();
 			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
