@@ -2,16 +2,12 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.RemoteLoader;
 using OF.Zugferd.ExtraSettings;
 using OF.Zugferd.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 namespace OF.Zugferd.ZUGFeRD_Import
 {
@@ -20,17 +16,13 @@ namespace OF.Zugferd.ZUGFeRD_Import
     /// "EmbedInvoiceXmlInPdf", "ParseText4ExtraValues", "ChangeType"); welcher gemeint ist, sagen die Aufrufparameter.
     /// </summary>
     [KitSingletonService]
-    public class ImportService : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
+    public class ImportService : ZUGFeRDServicePlugin
     {
         public ImportService(string configId, string service)
         {
         }
 
-        public void Initialize(PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag)
-        {
-        }
-
-        public KitServiceResult InvokeService(params object[] Params)
+        public override KitServiceResult InvokeService(params object[] Params)
         {
             // ValidCodes: Name der Codeliste, Rückruf mit den Codes.
             if (Params.Length == 2 && Params[0] is string key && Params[1] is ICallbackMessages<string[]> codesCallback)
@@ -90,39 +82,6 @@ namespace OF.Zugferd.ZUGFeRD_Import
                 return response.IsValid == false ? KitServiceResult.Error : KitServiceResult.OK;
             }
             throw new InvalidProgramException("Unbekannte Aufrufparameter für den ZUGFeRD-Dienst.");
-        }
-
-        public Type PluginType
-        {
-            get { return typeof(IModalServicePlugin); }
-        }
-
-        public State PluginState { get; set; }
-
-        public event PluginStateChangedHandler PluginStateChanged;
-        public RemoteEventHandler AddStateChangedEventHandler()
-        {
-            return PluginStateHandling.AddStateChangedEventHandler(this);
-        }
-
-        public bool RemoveStateChangedEventHandler(RemoteEventHandler Handler)
-        {
-            return PluginStateHandling.RemoveStateChangedEventHandler(this, Handler);
-        }
-
-        public bool IsEqual(IPluginEqualityHandling Testee)
-        {
-            return PluginEqualityHandling.IsEqual(this, Testee);
-        }
-
-        public bool IsEqualInstance(IPluginEqualityHandling Testee)
-        {
-            return PluginEqualityHandling.IsEqualInstance(this, Testee);
-        }
-
-        public bool IsEqualType(IPluginEqualityHandling Testee)
-        {
-            return PluginEqualityHandling.IsEqualType(this, Testee);
         }
     }
 }
