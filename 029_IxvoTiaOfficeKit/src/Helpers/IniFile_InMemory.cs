@@ -166,12 +166,9 @@ namespace IxvoTia.OfficeKit.Helpers
     public class IniFile_InMemory<Impersonator> : IniFile_InMemory
         where Impersonator : ImpersonatorBase, new()
     {
-        private readonly bool isReadOnly;
-        private readonly bool firstStart;
-
         /// <summary>
-        /// isReadOnly: die Datei wird nur gelesen; schreiben darf nur, wer sie beim ersten Start
-        /// (firstStart) anlegt. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
+        /// isReadOnly: setzen die Aufrufer gerade, wenn sie die Datei (neu) schreiben; Lesen und
+        /// Write hängen nicht davon ab. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
         /// Lesefehler (auch eine fehlende Datei außerhalb des ersten Starts) werden geworfen, sonst
         /// protokolliert, und die Datei beginnt leer. Schlüssel gelten ohne Rücksicht auf
         /// Groß-/Kleinschreibung.
@@ -180,8 +177,6 @@ namespace IxvoTia.OfficeKit.Helpers
             : base(true)
         {
             this.Path = Path ?? throw new ArgumentNullException(nameof(Path));
-            this.isReadOnly = isReadOnly;
-            this.firstStart = firstStart;
             try
             {
                 if (File<Impersonator>.Exists(Path))
@@ -199,8 +194,6 @@ namespace IxvoTia.OfficeKit.Helpers
 
         public override void Write()
         {
-            if (isReadOnly && !firstStart)
-                throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
             File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
         }
     }

@@ -40,7 +40,7 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         /// <summary>
         /// Der Wert einer Spalte der Zeile; default, wenn Zeile oder Spalte fehlen oder der Wert DBNull ist.
         /// </summary>
-        public static T GetValue<T>(DataRow row, DataColumn column)
+        public static T GetValue<T>(this DataRow row, DataColumn column)
         {
             if (row == null || column == null || row.IsNull(column))
                 return default(T);
@@ -129,6 +129,26 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             {
                 Target.EnforceConstraints = enforce;
             }
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
+        /// </summary>
+        public static T? GetNullableValue<T>(this DataRow dataRow, DataColumn Column) where T : struct
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return null;
+            return (T)value;
+        }
+
+        /// <summary>
+        /// Der Wert der Spalte als T; DBNull und null ergeben DefaultValue.
+        /// </summary>
+        public static T GetValueOrDefault<T>(this DataRow dataRow, DataColumn Column, T DefaultValue = default(T))
+        {
+            object value = dataRow[Column];
+            if (value == null || value == DBNull.Value) return DefaultValue;
+            return (T)value;
         }
 
         /// <summary>
