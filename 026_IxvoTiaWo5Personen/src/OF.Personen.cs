@@ -14,79 +14,16 @@ namespace IxvoTia.Wo5.Personen
     using Wo5.GUITools;
     using OfficeKit.Data;
     using OfficeKit.Logon;
-    using OfficeKit.DataBase.DataTable;
     using OfficeKit.DataBase.DataTableTyping;
-    using OfficeKit.DataBase.DataTableTyping.TPersonHelper;
     using OfficeKit.GUIBase.BaseForms;
     using OfficeKit.Plugin;
     using OfficeKit.Plugin.PluginInterfaces;
-    using OfficeKit.Constants;
-    using OfficeKit.Base;
     using OfficeKit.Printing;
-    using OfficeKit.SecureTyping;
-    using OfficeKit.Remoting.Types;
     using OfficeKit.LifetimeServices;
-    using OfficeKit.Remoting.Service;
-    using OfficeKit.UserAccessRights;
+    using static OfficeKit.UserAccessRights;
     using OfficeKit.ErrorHandling;
     using static OfficeKit.Plugin.SettingsManager;
     using OfficeKit.Plugin.HandlingInterfaces;
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.",
-    "#E24E0E", MenuCategorys.File, "Kunde (neu)", "KIT1.0000", StandardScopes.KnownUser, Right.Create, "")]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Kunde", typeof(IModalServicePlugin), "Kunde", "Neu als Kopie",
-        "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Kunde", "Kunde", "Neu als Kopie",
-        "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Kunde", "Kunde", "Neu",
-        "Erstellen Sie einen neuen Kunden.", "#E24E0E")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Kunde", "Kunde", "bearbeiten",
-        "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Kunde", typeof(IModalServicePlugin), "Kunde", "bearbeiten",
-        "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde", "Kunde", "Voreinstellungen",
-        "Verändern Sie die Voreinstellungen für neue Kunden.", "#270EE2", MenuCategorys.Settings, "Kunde (Voreinstellungen)", "KIT5.0001",
-        StandardScopes.KnownUser, Right.Write, "")]
-
-
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.",
-    "#E24E0E", MenuCategorys.File, "Lieferant (neu)", "KIT1.0001", StandardScopes.KnownUser, Right.Create, "")]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Lieferant", typeof(IModalServicePlugin), "Lieferant", "Neu als Kopie",
-        "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Lieferant", "Lieferant", "Neu als Kopie",
-        "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Lieferant", "Lieferant", "Neu",
-        "Erstellen Sie einen neuen Lieferanten.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Lieferant", "Lieferant", "bearbeiten",
-        "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Lieferant", typeof(IModalServicePlugin), "Lieferant", "bearbeiten",
-        "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant", "Lieferant", "Grundeinstellungen",
-        "Verändern Sie die Voreinstellungen für neue Lieferanten.", "#270EE2", MenuCategorys.Settings, "Lieferanten (Voreinstellungen)", "KIT5.0002",
-        StandardScopes.KnownUser, Right.Write, "")]
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.",
-    "#E24E0E", MenuCategorys.File, "Vertreter (neu)", "KIT1.0002", StandardScopes.KnownUser, Right.Create, "")]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Vertreter", typeof(IModalServicePlugin), "Vertreter", "Neu als Kopie",
-        "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Vertreter", "Vertreter", "Neu als Kopie",
-        "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Vertreter", "Vertreter", "Neu",
-        "Erstellen Sie einen neuen Vertreter.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Vertreter", "Vertreter", "bearbeiten",
-        "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Vertreter", typeof(IModalServicePlugin), "Vertreter", "bearbeiten",
-        "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
-
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter", "Vertreter", "Grundeinstellungen",
-        "Verändern Sie die Voreinstellungen für neue Vertreter.", "#270EE2", MenuCategorys.Settings, "Vertreter (Voreinstellungen)", "KIT5.0003",
-        StandardScopes.KnownUser, Right.Write, "")]
 
     public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IModalServicePlugin
     {

@@ -14,42 +14,42 @@ using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.HistoryService;
+using static IxvoTia.OfficeKit.HistoryService;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen {
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E", MenuCategorys.Neu, "Kunde (neu)", "KIT1.0000", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E", MenuCategorys.Personen, "Kunde (neu)", "KIT1.0000", StandardScopes.Person, Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Kunde", typeof(IModalServicePlugin), "Kunde", "Neu als Kopie", "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Kunde", "Kunde", "Neu als Kopie", "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Kunde", "Kunde", "bearbeiten", "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Kunde", typeof(IModalServicePlugin), "Kunde", "bearbeiten", "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde", "Kunde", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Kunden.", "#270EE2", MenuCategorys.Einstellungen,
+    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde", "Kunde", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Kunden.", "#270EE2", MenuCategorys.Grundeinstellungen,
         "Kunde (Voreinstellungen)", "KIT5.0001", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
 
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E", MenuCategorys.Neu, "Lieferant (neu)", "KIT1.0001", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E", MenuCategorys.Personen, "Lieferant (neu)", "KIT1.0001", StandardScopes.Person, Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Lieferant", typeof(IModalServicePlugin), "Lieferant", "Neu als Kopie", "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Lieferant", "Lieferant", "Neu als Kopie", "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Lieferant", "Lieferant", "bearbeiten", "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Lieferant", typeof(IModalServicePlugin), "Lieferant", "bearbeiten", "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant", "Lieferant", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Lieferanten.", "#270EE2", MenuCategorys.Einstellungen,
+    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant", "Lieferant", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Lieferanten.", "#270EE2", MenuCategorys.Grundeinstellungen,
         "Lieferanten (Voreinstellungen)", "KIT5.0002", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
 
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E", MenuCategorys.Neu, "Vertreter (neu)", "KIT1.0002", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E", MenuCategorys.Personen, "Vertreter (neu)", "KIT1.0002", StandardScopes.Person, Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Vertreter", typeof(IModalServicePlugin), "Vertreter", "Neu als Kopie", "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Vertreter", "Vertreter", "Neu als Kopie", "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Vertreter", "Vertreter", "bearbeiten", "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Vertreter", typeof(IModalServicePlugin), "Vertreter", "bearbeiten", "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter", "Vertreter", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Vertreter.", "#270EE2", MenuCategorys.Einstellungen,
+    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter", "Vertreter", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Vertreter.", "#270EE2", MenuCategorys.Grundeinstellungen,
         "Vertreter (Voreinstellungen)", "KIT5.0003", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
     public sealed partial class PersonDiskret
         : Wo5MaskOnlyInputWindow,

@@ -4,27 +4,16 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Forms;
 
-using IxvoTia.GongLib.DataExchangeLib.Remoting.RemotingBaseTypes;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.GongLib.DataExchangeLib.CommonEmbedding;
-using IxvoTia.GUILib.GUITools;
-using IxvoTia.GongLib.Constants;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.GongLib.DataExchangeLib.CommonEmbedding.Base;
-using IxvoTia.GUILib.GUIBase;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.GongLib.DataExchangeLib.GongEmbedding.DBTyping;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.PluginDomains;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.GongLib.DataExchangeLib.CommonEmbedding.Regex;
-using IxvoTia.GongLib.CommonUtils;
-using IxvoTia.OfficeKit.Plugin.PluginSupport;
 using SimmoTech.Utils.Serialization;
 
 

@@ -6,15 +6,13 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.RegularDialogs;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.GUIHost;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -26,118 +24,6 @@ namespace IxvoTia.Wo5.Personen
     /// Person als Maske
     /// </summary>
 #region Attributierung
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde",
-                             "Kunde",
-                             "Neu",
-                             "Erstellen Sie einen neuen Kunden.",
-                             "#E24E0E",
-                             MenuCategorys.Create,
-                             "Kunde (neu)", "KIT1.0000",
-                             StandardScopes.World, Right.Create, "", false)]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Kunde", typeof(IModalServicePlugin), "Kunde", "Neu als Kopie", "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Kunde",
-                                       "Kunde",
-                                       "Neu als Kopie",
-                                       "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Kunde",
-                                       "Kunde",
-                                       "Neu",
-                                       "Erstellen Sie einen neuen Kunden.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Kunde",
-                                       "Kunde",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Kunde",
-                                       typeof(IModalServicePlugin),
-                                       "Kunde",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde",
-                            "Kunde",
-                            "Voreinstellungen",
-                            "Verändern Sie die Voreinstellungen für neue Kunden.",
-                            "#270EE2",
-                            MenuCategorys.Settings,
-                            "Kunde (Voreinstellungen)", "KIT5.0001",
-                            StandardScopes.World, Right.Configure, "", false)]
-
-    // Lieferanten
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant",
-                             "Lieferant",
-                             "Neu",
-                             "Erstellen Sie einen neuen Lieferanten.",
-                             "#E24E0E",
-                             MenuCategorys.Create,
-                             "Lieferant (neu)", "KIT1.0001",
-                             StandardScopes.World, Right.Create, "", false)]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Lieferant", typeof(IModalServicePlugin), "Lieferant", "Neu als Kopie", "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Lieferant",
-                                       "Lieferant",
-                                       "Neu als Kopie",
-                                       "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Lieferant",
-                                       "Lieferant",
-                                       "Neu",
-                                       "Erstellen Sie einen neuen Lieferanten.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Lieferant",
-                                       "Lieferant",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Lieferant",
-                                       typeof(IModalServicePlugin),
-                                       "Lieferant",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant",
-                            "Lieferant",
-                            "Grundeinstellungen",
-                            "Verändern Sie die Voreinstellungen für neue Lieferanten.",
-                            "#270EE2",
-                            MenuCategorys.Settings,
-                            "Lieferanten (Voreinstellungen)", "KIT5.0002",
-                            StandardScopes.World, Right.Configure, "", false)]
-
-    // Vertreter
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter",
-                             "Vertreter",
-                             "Neu",
-                             "Erstellen Sie einen neuen Vertreter.",
-                             "#E24E0E",
-                             MenuCategorys.Create,
-                             "Vertreter (neu)", "KIT1.0002",
-                             StandardScopes.World, Right.Create, "", false)]
-    [GUIPlugin("KIT", "PersonDiskretService", "NeuVonTemplate+Vertreter", typeof(IModalServicePlugin), "Vertreter", "Neu als Kopie", "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "NeuAlsKopie+Vertreter",
-                                       "Vertreter",
-                                       "Neu als Kopie",
-                                       "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
-
-    [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Vertreter",
-                                       "Vertreter",
-                                       "Neu",
-                                       "Erstellen Sie einen neuen Vertreter.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Vertreter",
-                                       "Vertreter",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
-    [GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Vertreter",
-                                       typeof(IModalServicePlugin),
-                                       "Vertreter",
-                                       "bearbeiten",
-                                       "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
-    [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter",
-                            "Vertreter",
-                            "Grundeinstellungen",
-                            "Verändern Sie die Voreinstellungen für neue Vertreter.",
-                            "#270EE2",
-                            MenuCategorys.Settings,
-                            "Vertreter (Voreinstellungen)", "KIT5.0003",
-                            StandardScopes.World, Right.Configure, "", false)]
 #endregion Attributierung
 public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IModalServicePlugin
     {

@@ -2,8 +2,7 @@ namespace IxvoTia.Wo5.Personen
 {
   using System.Data.SqlClient;
   using System.Windows.Forms;
-  using IxvoTia.OfficeKit.UserAccessRights;
-  using IxvoTia.OfficeKit.Wo5XMLHandling;
+  using static IxvoTia.OfficeKit.UserAccessRights;
 
   public partial class PersonEigen
   {

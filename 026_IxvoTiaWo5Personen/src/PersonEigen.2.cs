@@ -1,26 +1,12 @@
-using BLLTools = IxvoTia.OfficeKit.GUIBase.BLL.Tools;
-using CSharpTyping = IxvoTia.OfficeKit.Globalisation.CSharpTyping;
-using glo = IxvoTia.OfficeKit.Globalisation.Globalisation;
-using KCS = IxvoTia.OfficeKit.Crypto.KryptonCrypto.Settings;
-using oBC = IxvoTia.OfficeKit.Envs.Base.Constants;
-using oD = IxvoTia.OfficeKit.DataBase.Data;
 using oDC = IxvoTia.OfficeKit.Data.Conditions;
 using OfData = IxvoTia.OfficeKit.Data;
-using OfData2 = IxvoTia.OfficeKit.GUIBase.Data.DataAdapterManaging;
 using OfDat3 = IxvoTia.OfficeKit.DataBase;
 using oDC2 = IxvoTia.OfficeKit.Data.Conditions.Objects;
-using oDT = IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using oG = IxvoTia.OfficeKit.Globalisation;
-using OGCntrls = IxvoTia.OfficeKit.GUIBase.BaseForms.GUI.Controls;
+using oDT = IxvoTia.OfficeKit.DataBase;
 using oL = IxvoTia.OfficeKit.Logon;
-using oMML = IxvoTia.OfficeKit.UserAccessRights.MessageManagment.MessageEventClasses;
 using oP = IxvoTia.OfficeKit.Plugin;
 using oW = IxvoTia.OfficeKit.GUIBase;
-using oX = IxvoTia.OfficeKit.Extensions;
 using otU2 = SimmoTech.Utils.Data;
-using SaveChangesDialogResult = IxvoTia.OfficeKit.GUIBase.BaseForms.GUI.Controls.Dialogs.SaveChangesDialogResult;
-using ActionFactory = IxvoTia.OfficeKit.GUIBase.BaseForms.GUI.UserInputEvents.Controls.ActionFactory;
-using oLanguage = IxvoTia.OfficeKit.Globalisation.Language;
 using System;
 using System.Data;
 using System.Diagnostics;
@@ -31,13 +17,6 @@ namespace IxvoTia.Wo5.Personen {
 	/// <summary>
 	/// Person oder Firma.
 	/// </summary>
-	[oP.GUIPlugin( "KIT", "PersonEigen", "NeuVonTemplate+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.", "#E24E0E" )]
-	[oP.GUIPlugin( "KIT", "PersonEigen", "NeuAlsKopie+EigeneDaten", "Eigene Daten", "Neu als Kopie", "Erstellen Sie neue Eigene Daten als Kopie bestehender.", "#E24E0E" )]
-	[oP.GUIPlugin( "KIT", "PersonEigen", "VonSichSelbst+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.", "#E24E0E" )]
-	[oP.GUIPlugin( "KIT", "PersonEigen", "Bearbeiten+EigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie diese Eigene Daten.", "#E24E0E" )]
-	[Wo5.Constants.MenuListedPluginExt( "KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.", "#E24E0E", menuCategory: Wo5.Constants.MenuCategorys.ExtraEinstellungen, entryText: "Aktuelle Eigene Daten", menuOrderNumber: "KIT0.0000", standardScope: IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Public, pluginFunction: IxvoTia.OfficeKit.UserAccessRights.Right.Mandat, alternativeValuePropertyFieldName: "", isPersonalRelated: false )]
-	[oP.GUIPlugin( "KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_Konten", "Eigene Daten-Konten", "bearbeiten", "Bearbeiten Sie ihre eigenen Konten.", "#E24E0E" )]
-	[oP.GUIPlugin( "KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_EMail", "Eigene EMaileinstellungen", "bearbeiten", "Bearbeiten Sie ihre eigenen EMaileinstellungen.", "#E24E0E" )]
 	public sealed partial class PersonEigen
 		: oW.BaseForms.Wo5MaskOnlyInputWindow {
 

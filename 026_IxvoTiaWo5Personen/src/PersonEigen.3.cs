@@ -4,46 +4,23 @@ using System.Data;
 using System.Text;
 using System.Data.Common;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Windows.Forms.Common;
 using IxvoTia.OfficeKit;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.DataBase.DBSettings;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.DataBase.Infos;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Personen.Reporting;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.Dialogs;
-using IxvoTia.OfficeKit.Plugin.Wordprocessing;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.BankBarUtilized;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.StringExtensions;
-using IxvoTia.OfficeKit.Utilities;
 
 #endregion
 
 namespace IxvoTia.Wo5.Personen
 {
-    [
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "NeuVonTemplate+EigeneDaten", MenuCategory_Language2Text: "Eigene Daten", MenuCategory_LowLevelMenuText: "Neu", MenuCategory_MacroRecordingText: "Erstellen Sie neue Eigene Daten."),
-
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "NeuAlsKopie+EigeneDaten", MenuCategory_Language2Text: "Eigene Daten", MenuCategory_LowLevelMenuText: "Neu als Kopie", MenuCategory_MacroRecordingText: "Erstellen Sie neue Eigene Daten als Kopie bestehender."),
-
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "VonSichSelbst+EigeneDaten", MenuCategory_Language2Text: "Eigene Daten", MenuCategory_LowLevelMenuText: "Neu", MenuCategory_MacroRecordingText: "Erstellen Sie neue Eigene Daten."),
-
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "Bearbeiten+EigeneDaten", MenuCategory_Language2Text: "Eigene Daten", MenuCategory_LowLevelMenuText: "bearbeiten", MenuCategory_MacroRecordingText: "Bearbeiten Sie diese Eigene Daten."),
-        MenuListedPluginExt("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.", "#E24E0E", MenuCategorys.ViewEdit, "Aktuelle Eigene Daten", "KIT0.0000", StandardScopes.Mandant, Right.Full, "", false),
-
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "Bearbeiten+AktuelleEigeneDaten_Konten", MenuCategory_Language2Text: "Eigene Daten-Konten", MenuCategory_LowLevelMenuText: "bearbeiten", MenuCategory_MacroRecordingText: "Bearbeiten Sie ihre eigenen Konten."),
-
-        GUIPluginAttribute(PluginGroupName: "KIT", MenuCategory_MainInternalName: "PersonEigen", MenuCategory_Language2Name: "Bearbeiten+AktuelleEigeneDaten_EMail", MenuCategory_Language2Text: "Eigene EMaileinstellungen", MenuCategory_LowLevelMenuText: "bearbeiten", MenuCategory_MacroRecordingText: "Bearbeiten Sie ihre eigenen EMaileinstellungen.")
-    ]
     public sealed partial class PersonEigen : Wo5MaskOnlyInputWindow
     {
         #region event release

@@ -5,15 +5,12 @@ namespace IxvoTia.Wo5.Personen
   using System.Resources;
   using IxvoTia.Wo5.GUITools;
   using System;
-  using IxvoTia.Wo5.DBTyping;
   using IxvoTia.OfficeKit.Plugin;
   using IxvoTia.Wo5.Constants;
-  using IxvoTia.OfficeKit.UserAccessRights;
-  using IxvoTia.Wo5.GUIDialog;
+  using static IxvoTia.OfficeKit.UserAccessRights;
   using System.Text;
   using IxvoTia.OfficeKit.GUIBase.BaseForms;
   using IxvoTia.OfficeKit.Krypton.Toolkit;
-  using IxvoTia.Wo5.Print;
   using System.Windows.Forms;
 
   public sealed partial class PersonEigen

@@ -1,10 +1,8 @@
-using IxvoTia.OfficeKit.Business.LateBind;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;
 using System.Windows.Forms;
-using PluginErrorProvider = IxvoTia.Wo5.GUITools.PluginErrorProvider;
 
 
 namespace IxvoTia.Wo5.Personen

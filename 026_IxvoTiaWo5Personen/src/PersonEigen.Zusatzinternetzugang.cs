@@ -2,13 +2,9 @@ namespace IxvoTia.Wo5.Personen
 {
   using System;
   using System.Windows.Forms;
-  using IxvoTia.OfficeKit.UserAccessRights;
+  using static IxvoTia.OfficeKit.UserAccessRights;
   using IxvoTia.Wo5.Constants;
   using IxvoTia.Wo5.GUITools;
-  using IxvoTia.Wo5.GUITools.Message;
-  using IxvoTia.Wo5.GUIDialog;
-  using IxvoTia.Wo5.Mail.SMTP;
-  using IxvoTia.Wo5.Mail.POP;
   using IxvoTia.OfficeKit.Krypton.Toolkit;
 
   public partial class PersonEigen

@@ -1,94 +1,21 @@
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Data.Business;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.SQLGeneration;
-using IxvoTia.OfficeKit.Globals;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Models;
-using IxvoTia.OfficeKit.Packages.BusinessEntities;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Validation;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Constants.Images;
 
-using PluginErrorProvider = IxvoTia.Wo5.GUITools.PluginErrorProvider;
 
 namespace IxvoTia.Wo5.Personen
 {
-    /// <summary>
-    /// Eigene Daten            PersonEigen             KIT0.0000
-    /// </summary>
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "NeuVonTemplate+EigeneDaten",
-           "Eigene Daten",
-           "Neu",
-           "Erstellen Sie neue Eigene Daten.",
-           "#E24E0E")]
-
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "NeuAlsKopie+EigeneDaten",
-           "Eigene Daten",
-           "Neu als Kopie",
-           "Erstellen Sie neue Eigene Daten als Kopie bestehender.",
-           "#E24E0E")]
-
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "VonSichSelbst+EigeneDaten",
-           "Eigene Daten",
-           "Neu",
-           "Erstellen Sie neue Eigene Daten.",
-           "#E24E0E")]
-
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "Bearbeiten+EigeneDaten",
-           "Eigene Daten",
-           "bearbeiten",
-           "Bearbeiten Sie diese Eigene Daten.",
-           "#E24E0E")]
-
-    [MenuListedPluginExt("KIT",
-           "PersonEigen",
-           "Bearbeiten+AktuelleEigeneDaten",
-           "Eigene Daten",
-           "bearbeiten",
-           "Bearbeiten Sie ihre aktuellen eigenen Daten.",
-           "#E24E0E",
-           MenuCategorys.Administration,
-           "Aktuelle Eigene Daten",
-           "KIT0.0000",
-           StandardScopes.Firma,
-           Right.AllowDelete,
-           "",
-           false)]
-
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "Bearbeiten+AktuelleEigeneDaten_Konten",
-           "Eigene Daten-Konten",
-           "bearbeiten",
-           "Bearbeiten Sie ihre eigenen Konten.",
-           "#E24E0E")]
-
-    [GUIPlugin("KIT",
-           "PersonEigen",
-           "Bearbeiten+AktuelleEigeneDaten_EMail",
-           "Eigene EMaileinstellungen",
-           "bearbeiten",
-           "Bearbeiten Sie ihre eigenen EMaileinstellungen.",
-           "#E24E0E")]
 
     public sealed partial class PersonEigen : Wo5MaskOnlyInputWindow
     {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Remoting.CExceptions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 namespace IxvoTia.Wo5.Personen

@@ -1,24 +1,18 @@
 using System;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using Wo5 = IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.CommonConstants;
-using IxvoTia.OfficeKit.DataBase.TypingHelpers;
 using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
 using static IxvoTia.Wo5.GUITools.GUIHelpers;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.Wo5.DataBase;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Constants;
 
 
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using SimmoTech.Utils.Data;
 
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -15,7 +14,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Personen

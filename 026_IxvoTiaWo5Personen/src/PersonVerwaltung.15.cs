@@ -9,13 +9,8 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DataRemoter;
 using IxvoTia.Wo5.GUITools;
-using GuiTools = IxvoTia.Wo5.GUITools.Tools;
 using IxvoTia.Wo5.Personen.Properties;
-using IxvoTia.Wo5.ProcessGlue;
-using IxvoTia.Wo5.Remoting;
-using Tools = IxvoTia.OfficeKit.GUIBase.BaseForms.Tools;
 
 namespace IxvoTia.Wo5.Personen
 {

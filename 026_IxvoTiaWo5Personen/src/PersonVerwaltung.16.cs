@@ -5,14 +5,12 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Plugin.Extensions;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
-using IxvoTia.OfficeKit.GUIForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen
 {

@@ -12,21 +12,14 @@ namespace IxvoTia.Wo5.Personen
     using System.Windows.Forms;
 
     using IxvoTia.OfficeKit;
-    using IxvoTia.OfficeKit.Constants;
     using IxvoTia.OfficeKit.DataBase;
-    using IxvoTia.OfficeKit.DataBase.DataBase;
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Krypton.Navigator;
     using IxvoTia.OfficeKit.Shared;
 
     using IxvoTia.Wo5.Constants;
-    using IxvoTia.Wo5.Datentypen.BusinessLogic;
-    using IxvoTia.Wo5.DBAccess.Index;
-    using IxvoTia.Wo5.DBAccess;
     using IxvoTia.Wo5.GUITools;
-    using IxvoTia.Wo5.Kontakte.BusinessLogic;
-    using IxvoTia.Wo5.Zahlungsverkehr;
     using SimmoTech.Utils.Data;
 
 

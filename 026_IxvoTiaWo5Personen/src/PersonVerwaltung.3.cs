@@ -9,59 +9,29 @@ using System.IO.Ports;
 
 using System.Data.OleDb;
 
-using IxvoTia.Wo5.Common;
-using IxvoTia.Wo5.IDataTypes;
-using IxvoTia.Wo5.BusinessLogic;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.DataObjects;
-using IxvoTia.Wo5.OFProcessing;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Database;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Reporting;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Structures;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.Structures;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataObjects;
-using IxvoTia.OfficeKit.DBTyping;
 using IxvoTia.OfficeKit.GUITools;
-using IxvoTia.OfficeKit.SettingsManagement;
-using IxvoTia.OfficeKit.SimpleDatabase;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;										 
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.Conditions.Literals;							   
 using IxvoTia.OfficeKit.Data.Conditions.Compare;								
-using IxvoTia.OfficeKit.Data.Conditions.Compare.LIKE;
-using IxvoTia.OfficeKit.Data.Conditions.Modifiers;							 
+using static IxvoTia.OfficeKit.Data.Conditions.Compare.LIKE;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
-using IxvoTia.OfficeKit.Data.Conditions.Logic.BETWEEN;
-using IxvoTia.OfficeKit.Data.Conditions.Logic.IN;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Data.Conditions.Functions;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Dates;									
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Dates.AddFunc;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Names;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Numbers;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Strings;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;									 
-using IxvoTia.OfficeKit.GUIBase.Helpers;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.GUITools.Results;
+using static IxvoTia.OfficeKit.UserAccessRights;
 									 
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.Wo5.Personen.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.Wo5.InterfaceSocket.Interfaces;
 
 
 namespace IxvoTia.Wo5.Personen

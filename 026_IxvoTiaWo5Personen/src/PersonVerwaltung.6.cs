@@ -13,57 +13,6 @@ using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen
 {
-    // Each attribute adds one menu entry that opens this screen, with its own entry key, menu
-    // category, scope and required right. Two entries share the code "KIT4.0001" while their keys
-    // differ.
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+Kunde",                          "Adressen",
-        "Kunden",                                   "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.CreateViewChangeDelete,       "Adressen (verwalten)",   
-        "KIT0.0000",                                StandardScopes.PersonenKorrespondenzIm,     Right.Configuration, "", false)]
-    
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+EigeneDaten",                    "Adressen",
-        "verwalten",                                "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.Configuration,                "Anderen eigenen Datensatz wählen",    
-        "KIT0.0001",                                StandardScopes.PersonenKorrespondenzIm,     Right.ChangeDelete, "", false)]
-    
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+EigeneKonten",                   "Adressen",
-        "Eigene Konten",                            "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.ConfigUser,                   "Eigene Konten (verwalten)",   
-        "KIT5.0000",                                StandardScopes.PersonenKorrespondenzIm,     Right.CreateViewChangeDelete, "", false)]
-    
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+FremdeKonten",                   "Adressen",
-        "Fremde Konten",                            "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.ConfigUser,                   "Fremde Konten (verwalten)",   
-        "KIT5.0001",                                StandardScopes.PersonenKorrespondenzIm,     Right.CreateViewChangeDelete, "", false)]
-
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen",
-        "Kunden",                                   "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.",
-        "#E24E0E",                                  MenuCategorys.Show,                            "Artikelbezug eines Kunden (ansehen)",   
-        "KIT4.0000",                                StandardScopes.PersonenKunden,                 Right.Configuration, "", false)]
-
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen",
-        "Lieferanten",                                 "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.",
-        "#E24E0E",                                  MenuCategorys.Show,                            "Artikel eines Lieferanten (ansehen)",   
-        "KIT4.0001",                                StandardScopes.PersonenLieferanten,            Right.Configuration, "", false)]
-    
-    
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen",
-        "",                                   "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.CreateView,                       "Artikelbezug eines Kunden (ansehen)",   
-        "KIT4.0001",                                StandardScopes.PersonenKunden,                  Right.Configuration, "", false)]
-
-    [MenuListedPluginExt("KIT",
-        "PersonVerwaltung",                         "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen",
-        "",                                   "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#E24E0E",                                  MenuCategorys.CreateView,                           "Artikel eines Lieferanten (ansehen)",   
-        "KIT4.0002",                                StandardScopes.PersonenLieferanten,            Right.Configuration, "", false)]
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {
         #region private members

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.OKPreselectBar;
+using static IxvoTia.Wo5.GUITools.OKPreselectBar;
 
 
 namespace IxvoTia.Wo5.Personen

@@ -5,24 +5,15 @@ using System.IO;
 using System.Drawing;
 
 using System.Windows.Forms;
-using Wo5WinFormsUI;
 using System.Media;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Global;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.StaticLib.Constants22;
-using IxvoTia.OfficeKit.StaticLib.Dialogs;
 using IxvoTia.Wo5.Constants;
 
-using IxvoTia.Wo5.Betrieb;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.DBData;
 using System.Data.OleDb;
-using IxvoTia.Wo5.DatabaseTyping;
-using IxvoTia.Wo5.Personen.Externe.Forms;
-using IxvoTia.OfficeKit.Global.BaseForms;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 namespace IxvoTia.Wo5.Personen

@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -18,18 +18,6 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Personen
 {
-    #region List of Plugins in Menu
-
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+Kunde", "Adressen", "Kunden", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Other, "Adressen (verwalten)", "KIT0.0000", StandardScopes.Global, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneDaten", "Adressen", "verwalten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyDetails, "Anderen eigenen Datensatz wählen", "KIT0.0001", StandardScopes.Global, Right.Admin, "ujpcriutt5iu", false)]
-
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneKonten", "Adressen", "Eigene Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyPaymentMethods, "Eigene Konten (verwalten)", "KIT5.0000", StandardScopes.Global, Right.Write, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+FremdeKonten", "Adressen", "Fremde Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyPaymentMethods, "Fremde Konten (verwalten)", "KIT5.0001", StandardScopes.Global, Right.Write, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen", "Kunden", "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.", "#E24E0E", MenuCategorys.Article, "Artikelbezug eines Kunden (ansehen)", "KIT4.0000", StandardScopes.Project, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen", "Lieferanten", "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.", "#E24E0E", MenuCategorys.Article, "Artikel eines Lieferanten (ansehen)", "KIT4.0001", StandardScopes.Session, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Reminder, "Artikelbezug eines Kunden (ansehen)", "KIT4.0001", StandardScopes.Project, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Reminder, "Artikel eines Lieferanten (ansehen)", "KIT4.0002", StandardScopes.Session, Right.Read, "ujpcriutt5iu", false)]
-    #endregion
 
     [SuppressMessage("Style", "IDE1006:Benennungsstile", Justification = "Spiegelt SQL-Server text-sensitive Namen wider, da diese nahezu 1:1 in CTOR-Funktionen übernommen werden. Vollständige Ausrichtung hier, insbesondere wegen anzupassensten Resource-Kompilaten und SQL-Texten.")]
     [SuppressMessage("Minor Code Smell", "S101:Benennen Sie Typen mithilfe von Pascal Case", Justification = "Spiegelt SQL-Server text-sensitive Namen wider, da diese nahezu 1:1 in CTOR-Funktionen übernommen werden. Vollständige Ausrichtung hier, insbesondere wegen anzupassensten Resource-Kompilaten und SQL-Texten.")]

@@ -11,22 +11,14 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Personen
 {
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+Kunde", "Adressen", "Kunden", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Adressen, "Adressen (verwalten)", "KIT0.0000", StandardScopes.Adressen, Right.Lesen, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneDaten", "Adressen", "verwalten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Einstellungen, "Anderen eigenen Datensatz wählen", "KIT0.0001", StandardScopes.Adressen, Right.Vollzugriff, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneKonten", "Adressen", "Eigene Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Zahlungsverkehr, "Eigene Konten (verwalten)", "KIT5.0000", StandardScopes.Adressen, Right.Schreiben, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+FremdeKonten", "Adressen", "Fremde Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Zahlungsverkehr, "Fremde Konten (verwalten)", "KIT5.0001", StandardScopes.Adressen, Right.Schreiben, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen", "Kunden", "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.", "#E24E0E", MenuCategorys.Artikel, "Artikelbezug eines Kunden (ansehen)", "KIT4.0000", StandardScopes.Kunden, Right.Lesen, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen", "Lieferanten", "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.", "#E24E0E", MenuCategorys.Artikel, "Artikel eines Lieferanten (ansehen)", "KIT4.0001", StandardScopes.Lieferanten, Right.Lesen, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Mahnwesen, "Artikelbezug eines Kunden (ansehen)", "KIT4.0001", StandardScopes.Kunden, Right.Lesen, "", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Mahnwesen, "Artikel eines Lieferanten (ansehen)", "KIT4.0002", StandardScopes.Lieferanten, Right.Lesen, "", false)]
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {
         // Every static field is shared by all open instances of this form. These fields hold table
@@ -57,7 +49,6 @@ namespace IxvoTia.Wo5.Personen
         private static string Col_ColumnName_PersonGruppe_FixedChoiceID;
         private static string Col_ColumnName_PersonID_Related;
 
-        private PluginColorStyle PCS;
 
         // A print category is the internal key and the matching PrintDisplay string is the text
         // the user sees. When a print option is added or renamed, both strings of the pair must be
@@ -112,16 +103,7 @@ namespace IxvoTia.Wo5.Personen
         // PageDetailKorrespondenz. Renaming a control without renaming its constant breaks the
         // match.
         private const string PageName_PageDetailStammdatenFremd = "PageDetailStammdatenFremd";
-        private const string PageName_PageDetailKorrespondenz = "PageDetailKorrespondenz";
-        private const string PageName_PageDetailVorgaenge = "PageDetailVorgaenge";
-        private const string PageName_PageDetailUmsaetze = "PageDetailUmsaetze";
-        private const string PageName_PageDetailArtikel0 = "PageDetailArtikel0";
-        private const string PageName_PageDetailArtikel = "PageDetailArtikel";
-        private const string PageName_PageDetailAutos = "PageDetailAutos";
-        private const string PageName_PageDetailKundenVonV = "PageDetailKundenVonV";
-        private const string PageName_PageDetailOffenePosten = "PageDetailOffenePosten";
         private const string PageName_PageDetailStammdatenEigen = "PageDetailStammdatenEigen";
-        private const string PageName_PageDetailVerknuepfteDateien = "PageDetailVerknuepfteDateien";
 
         // Separate flags for the foreign and own column mappings. Each list tracks whether its
         // mapping has been done.
@@ -204,17 +186,6 @@ namespace IxvoTia.Wo5.Personen
         private DataColumn Col_Bitte;
         private DataColumn Col_PNr;
 
-        private OKToolStripMenuItem MenuItem_DetailStammdatenFremd;
-        private OKToolStripMenuItem MenuItem_DetailVorgaenge;
-        private OKToolStripMenuItem MenuItem_DetailKorrespondenz;
-        private OKToolStripMenuItem MenuItem_DetailUmsaetze;
-        private OKToolStripMenuItem MenuItem_DetailArtikel0;
-        private OKToolStripMenuItem MenuItem_DetailArtikel;
-        private OKToolStripMenuItem MenuItem_DetailKundenVonV;
-        private OKToolStripMenuItem MenuItem_DetailOffenePosten;
-        private OKToolStripMenuItem MenuItem_DetailStammdatenEigen;
-        private OKToolStripMenuItem MenuItem_DetailVerknuepfteDateien;
-        private OKToolStripMenuItem MenuItem_DetailAutos;
 
         private static string TableName_Vorgang;
         private static string TableName_Person;
@@ -231,7 +202,6 @@ namespace IxvoTia.Wo5.Personen
         // "Fremdadressen" and "Eigeneadressen", tell them apart, so those two keys must stay
         // distinct.
         private const string DataSet_PersonenFremdMain = "TPerson";
-        private const string PageName_Kunden = "Kunde";
         private const string PageName_Lieferanten = "Lieferant";
         private const string PageName_Vertreter = "Vertreter";
         // The value is inserted into the condition text unquoted, so only a numeric ID belongs
@@ -306,43 +276,17 @@ namespace IxvoTia.Wo5.Personen
 
         // Designer container that owns the components placed on the form.
         private IContainer components;
-        private OKNavigator OkNavigatorDetail;
-        private OKGrid DGVDetailArtikel;
-        private OKGrid DGVMainPersonenFremd;
-        private OKGrid DGVDetailOffenePosten;
-        private OKGrid DGVMainPersonenEigen;
-        private OKGrid DGVDetailUmsaetze;
-        private TableLayoutPanel LPDetailStammdatenFremd;
         private OKHeader HDetailFremdZusaetze;
         private OKHeader HDetailFremdLieferdaten;
         private OKHeader HDetailFremdHauptdaten;
-        private OKRichTextBox RtfDetailFremdHauptdaten;
         private OKHeader HDetailFremdBemerkungen;
-        private OKRichTextBox RtfDetailFremdLieferdaten;
-        private OKRichTextBox RtfDetailFremdZusaetze;
-        private OKRichTextBox RtfDetailFremdBemerkungen;
         private OKHeader HDetailFremdKonto;
-        private OKRichTextBox RtfDetailFremdKonto;
-        private TableLayoutPanel LPDetailStammdatenEigen;
-        private OKRichTextBox RtfDetailEigenHauptdaten;
         private OKHeader HDetailEigenZusaetze;
         private OKHeader HDetailEigenLogo;
         private OKHeader HDetailEigenHauptdaten;
-        private OKRichTextBox RtfDetailEigenZusaetze;
         private OKHeader HDetailEigenKonten;
-        private OKRichTextBox RtfDetailEigenKonto;
-        private OKGroup GEigenLogo;
         private OKLogoBox PBEigenLogo;
-        private OKGrid DGVDetailKorrespondenz;
-        private OKRichTextBox RtfDetailKurzBrief;
         private OKHeader HDetailKorrespondenz;
-        private TableLayoutPanel LPDetailKorrespondenz;
-        private OKRichTextBox RtfDetailKorrespondenz;
-        private OKCommand CmdPrintDetail;
-        private OKCommand CmdNewDetail;
-        private OKCommand CmdEditDetail;
-        private OKCommand CmdDeleteDetail;
-        private OKGrid DGVDetailVorgaenge;
         private OKContextMenu ContextMenuDetail;
         private OKCommand CmdSetEigenAsStandard;
         private OKGroup OkDetailButtonBar;
@@ -351,9 +295,6 @@ namespace IxvoTia.Wo5.Personen
         private OKButton BtnEditDetail;
         private OKButton BtnNewDetail;
         private Label BtnDetailsInfo;
-        private OKGrid DGVDetailArtikel0;
-        private OKGrid DGVDetailKundenVonV;
-        private OKButton OkBtnSetEigenAsStandard;
         private OKPanel PanelFuss;
         private Label SumZahlungsbetraegeLbl;
         private OKTextboxLight SumZahlungsbetraege;
@@ -362,8 +303,6 @@ namespace IxvoTia.Wo5.Personen
         private DataGridViewImageColumn IsStandard;
         private DataGridViewImageColumn BewertungPic;
         private OKHeader HDetailFremdOffenePosten;
-        private OKGroup GFremdUmsaetze;
-        private OKGrid DGVDetailOffenePostenSimple;
         private OKPage PageDetailKorrespondenz;
         private OKPage PageDetailUmsaetze;
         private OKPage PageDetailArtikel;
@@ -381,18 +320,12 @@ namespace IxvoTia.Wo5.Personen
         private OKLabel DetailKundenVonVLbl;
         private OKLabel DetailOffenePostenSimpleLbl;
         private KryptonPage PageDetailVerknuepfteDateien;
-        private OKGridLight DGVDetailVerknuepfteDateien;
         private OKLabel DetailVerknuepfteDateienLbl;
         private KryptonDataGridViewTextBoxColumn colDateiName;
         private KryptonDataGridViewTextBoxColumn colDateiTyp;
         private OKDateColumn colDateiVerknuepfungsDatum;
         private DataGridViewTextBoxColumn colDateiPath;
-        private OKSplitButton BtnFilterDetail;
-        private OKCommand CmdFilterDetail;
-        private OKGrid DGVDetailArtikel1;
-        private Label LblFilterDetailInfo;
         private KryptonPage PageDetailAutos;
-        private OKGrid DGVDetailAutos;
         private OKLabel DetailAutosLbl;
     }
 }

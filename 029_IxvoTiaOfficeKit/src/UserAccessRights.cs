@@ -102,6 +102,10 @@ namespace IxvoTia.OfficeKit
             System = StandardScopesDb.Administration,
             ProgramSystemSettings = StandardScopesDb.Administration,
             Benutzer = StandardScopesDb.Benutzerverwaltung,
+            Adressverwaltung = StandardScopesDb.Adressverwaltung,
+            Lieferantenverwaltung = StandardScopesDb.Adressverwaltung,
+            Eigene = StandardScopesDb.Adressverwaltung,
+            Artikelverwaltung = StandardScopesDb.Buerosoftware,
         }
 
         /// <summary>
@@ -133,6 +137,10 @@ namespace IxvoTia.OfficeKit
             AdministrateUsers = Administrator,
             MandantenUndBenutzerVerwalten = Administrator,
             ChangeProfileSettings = Edit,
+            Ansehen = Read,
+            Teilbereiche = Read,
+            CanCreate = Create,
+            CanEdit = Edit,
         }
 
         /// <summary>
