@@ -260,6 +260,17 @@ namespace IxvoTia.Wo5.GUITools
             BruttoSammel_Print,
             Lieferschein_OpenCreate,
             Lieferschein_Print,
+            // Folgevorgänge aus einem Angebot oder einem anderen Vorgang (Kontextmenü der Adressen)
+            AB_Netto_VonAngebot,
+            AB_Netto_VonVorgang,
+            AB_Brutto_VonAngebot,
+            AB_Brutto_VonVorgang,
+            NeuRechnungNettoVonAngebot,
+            NeuRechnungNettoVonVorgang,
+            NeuRechnungBruttoVonAngebot,
+            NeuRechnungBruttoVonVorgang,
+            NeuLieferscheinVonAngebot,
+            NeuLieferscheinVonVorgang,
         }
 
         public enum VArt

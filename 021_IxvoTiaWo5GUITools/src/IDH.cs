@@ -121,7 +121,7 @@ namespace IxvoTia.Wo5.GUITools
             return sb.Append('}');
         }
 
-        public static StringBuilder Tab(StringBuilder sb, int Count)
+        public static StringBuilder Tab(StringBuilder sb, int Count = 1)
         {
             for (int i = 0; i < Count; i++)
                 sb.Append(@"\tab ");
@@ -212,6 +212,41 @@ namespace IxvoTia.Wo5.GUITools
 
         public static string GetStr(string ColumnName, DataRow Row) => Get<object>(ColumnName, Row)?.ToString() ?? string.Empty;
         public static int GetInt(string ColumnName, DataRow Row) => Get<int>(ColumnName, Row);
+        public static bool GetBool(string ColumnName, DataRow Row) => Get<bool>(ColumnName, Row);
+
+        /// <summary>Der Text der Spalte; DBNull oder eine fehlende Spalte geben einen leeren Text.</summary>
+        public static string GetVal(string ColumnName, DataRow Row) => GetStr(ColumnName, Row).Trim();
+
+        /// <summary>Die Texte mehrerer Spalten in einer Zeile, durch Leerzeichen getrennt; leere Werte entfallen.</summary>
+        public static string GetVal(string[] ColumnNames, DataRow Row)
+        {
+            var parts = new System.Collections.Generic.List<string>();
+            foreach (var column in ColumnNames)
+            {
+                var value = GetVal(column, Row);
+                if (value.Length != 0)
+                    parts.Add(value);
+            }
+            return string.Join(" ", parts);
+        }
+
+        /// <summary>
+        /// Das Bild der Spalte (Bytes einer Bilddatei), höchstens MaxHeight Pixel hoch; ohne Bild null.
+        /// </summary>
+        public static Image GetImg(string ColumnName, DataRow Row, int MaxHeight)
+        {
+            var bytes = Get<byte[]>(ColumnName, Row);
+            if (bytes == null || bytes.Length == 0)
+                return null;
+            Image image;
+            using (var stream = new System.IO.MemoryStream(bytes))
+                image = new Bitmap(Image.FromStream(stream));
+            if (image.Height <= MaxHeight)
+                return image;
+            var scaled = new Bitmap(image, Math.Max(1, image.Width * MaxHeight / image.Height), MaxHeight);
+            image.Dispose();
+            return scaled;
+        }
         #endregion
     }
 }

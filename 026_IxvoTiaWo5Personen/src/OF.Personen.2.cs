@@ -19,7 +19,7 @@ using IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.Personen
 {
-    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeHandling, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
+    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeClient, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
     {
         void BtnLeitwegIDPruefen_Click(object sender, EventArgs e)
         {

@@ -132,7 +132,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 if (string.IsNullOrEmpty(this.Stammdaten.Kundennummer))
                 {
-                    if ((bool)SettingsManager.GetSetting(GlobalSetting.KundennummerTemporaerEnabled))
+                    if ((bool)SettingsManager.GetSetting(GlobalSetting.Create_KundenNr))
                     {
                         TempKdNrInitHandling();
                     }
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.Personen
         // other than preview and print are rejected with a message.
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
-            CallType_PrintSend cPST = CallType_PrintSend.Preview;
+            CallType_PrintSend cPST = CallType_PrintSend.Print_Main_Distinct;
             if (sender is KryptonContextMenuItem)
             {
                 cPST = (CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
@@ -319,11 +319,11 @@ namespace IxvoTia.Wo5.Personen
             const string PrintOwner = "Adressen";
             switch (cPST)
             {
-                case CallType_PrintSend.Preview:
-                    Print(PrintOwner, cPrintType, PrintJob.Targets.Preview, PrintJob.Types.Default, true);
+                case CallType_PrintSend.Print_Main_Distinct:
+                    Print(PrintOwner, cPrintType, PrintJob.Targets.Preview, PrintJob.Types.Card, true);
                     break;
-                case CallType_PrintSend.Print:
-                    Print(PrintOwner, cPrintType, PrintJob.Targets.Drucker, PrintJob.Types.Default, true);
+                case CallType_PrintSend.Print_Main_List:
+                    Print(PrintOwner, cPrintType, PrintJob.Targets.Printer, PrintJob.Types.Card, true);
                     break;
                 default:
                     MessageBox.Show("Dieser Drucktyp wird nicht unterstützt.");

@@ -23,34 +23,34 @@ using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen {
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E", MenuCategorys.Personen, "Kunde (neu)", "KIT1.0000", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E", MenuCategorys.Personen, "Kunde (neu)", "KIT1.0000", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Kunde", typeof(IModalServicePlugin), "Kunde", "Neu als Kopie", "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Kunde", "Kunde", "Neu als Kopie", "Erstellen Sie einen neuen Kunden als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Kunde", "Kunde", "bearbeiten", "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Kunde", typeof(IModalServicePlugin), "Kunde", "bearbeiten", "Bearbeiten Sie diesen Kunden.", "#E24E0E")]
     [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde", "Kunde", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Kunden.", "#270EE2", MenuCategorys.Grundeinstellungen,
-        "Kunde (Voreinstellungen)", "KIT5.0001", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
+        "Kunde (Voreinstellungen)", "KIT5.0001", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit, "", false)]
 
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E", MenuCategorys.Personen, "Lieferant (neu)", "KIT1.0001", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E", MenuCategorys.Personen, "Lieferant (neu)", "KIT1.0001", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Lieferant", typeof(IModalServicePlugin), "Lieferant", "Neu als Kopie", "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Lieferant", "Lieferant", "Neu als Kopie", "Erstellen Sie einen neuen Lieferant als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Lieferant", "Lieferant", "bearbeiten", "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Lieferant", typeof(IModalServicePlugin), "Lieferant", "bearbeiten", "Bearbeiten Sie diesen Lieferanten.", "#E24E0E")]
     [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant", "Lieferant", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Lieferanten.", "#270EE2", MenuCategorys.Grundeinstellungen,
-        "Lieferanten (Voreinstellungen)", "KIT5.0002", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
+        "Lieferanten (Voreinstellungen)", "KIT5.0002", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit, "", false)]
 
 
-    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E", MenuCategorys.Personen, "Vertreter (neu)", "KIT1.0002", StandardScopes.Person, Right.CanCreate, "", false)]
+    [MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E", MenuCategorys.Personen, "Vertreter (neu)", "KIT1.0002", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate, "", false)]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "NeuVonTemplate+Vertreter", typeof(IModalServicePlugin), "Vertreter", "Neu als Kopie", "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
     [GUIPluginAttribute("KIT", "PersonDiskret", "NeuAlsKopie+Vertreter", "Vertreter", "Neu als Kopie", "Erstellen Sie einen neuen Vertreter als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "PersonDiskret", "VonSichSelbst+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#E24E0E")]
     [GUIPlugin("KIT", "PersonDiskret", "Bearbeiten+Vertreter", "Vertreter", "bearbeiten", "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
     [GUIPluginAttribute("KIT", "PersonDiskretService", "Bearbeiten+Vertreter", typeof(IModalServicePlugin), "Vertreter", "bearbeiten", "Bearbeiten Sie diesen Vertreter.", "#E24E0E")]
     [MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter", "Vertreter", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Vertreter.", "#270EE2", MenuCategorys.Grundeinstellungen,
-        "Vertreter (Voreinstellungen)", "KIT5.0003", StandardScopes.Person, Right.CanCreate | Right.CanEdit, "", false)]
+        "Vertreter (Voreinstellungen)", "KIT5.0003", StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit, "", false)]
     public sealed partial class PersonDiskret
         : Wo5MaskOnlyInputWindow,
           IModalServicePlugin {
@@ -212,7 +212,7 @@ namespace IxvoTia.Wo5.Personen {
             CustomPluginTitle(null, EventArgs.Empty);
             // Wenn kein Recht zum editieren besteht, 
             // die Auswahl blau.
-            if (!HasUserRight(StandardScopes.Person, Right.CanCreate | Right.CanEdit, false)) {
+            if (!HasUserRight(StandardScopes.Person, OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit, false)) {
                 GUIHelpers.SetInputControlInfoStyle(Bewertung, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
             }
             GetStoredState();
@@ -296,7 +296,7 @@ namespace IxvoTia.Wo5.Personen {
         }
 
         protected override string GetDataSetURI() {
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.plugin, ((IPluginHelperHandling)this).GetPluginInfo(), $"{PluginInit.CompanyId}.PersonDiskret", UriConfigID);
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), $"{PluginInit.CompanyId}.PersonDiskret", UriConfigID);
         }
 
         protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType) {

@@ -43,7 +43,7 @@ namespace IxvoTia.Wo5.Personen
         {
             bool fSave = true;
             // The setting is converted to the person ID that selects the customer number range.
-            int pdsPersonID = Convert.ToInt32(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Stammdaten_PivotDatenVerständerung_Person_Begrenzung]);
+            int pdsPersonID = Convert.ToInt32(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.DefaultPersonKundennummernkreis]);
             for (int i = 0; i < 3; i++)
             {
                 try
@@ -68,7 +68,7 @@ namespace IxvoTia.Wo5.Personen
                             {
                                 // Die Anzeige weicht von der vergebenen Nummer ab, daher Dialog mit Nummer anzeigen bei dem man die Nummer auch ändern kann.
                                 using (NumberGroupEditor Dlg = new NumberGroupEditor(
-                                    Convert.ToBoolean(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Personen_PersonDiskret_NummerVorbelegenNummernEditor])
+                                    Convert.ToBoolean(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Create_KundenNr])
                                         ? NGB.Number
                                         : Stammdaten.Kundennummer,
                                     string.Format("{0} - Nummer editieren", base.PluginInit.GuiInfo.PluginTitle),
@@ -237,7 +237,7 @@ namespace IxvoTia.Wo5.Personen
             if (ConfigIdP == "NeuVonTemplate" || ConfigIdP == "NeuAlsKopie")
             {
                 // Test for existing numbers
-                if (Convert.ToBoolean(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Personen_PersonDiskret_NummerVorbelegenNummernEditor]) || !string.IsNullOrEmpty(Stammdaten.Kundennummer))
+                if (Convert.ToBoolean(PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Create_KundenNr]) || !string.IsNullOrEmpty(Stammdaten.Kundennummer))
                 {
                     // Single quotes are doubled because the number is put into the SQL text. For
                     // example, O'Neil becomes O''Neil.
@@ -401,7 +401,7 @@ namespace IxvoTia.Wo5.Personen
 
         private void ZahlungsverkehrKontoToControlBinder_NewRowCreated(object sender, OKDetailBusinessObjectToControlBinder.NewRowCreatedEventArgs e)
         {
-            DB_StandardWährung.ValueObject = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Personen_StandardWaehrung);
+            DB_StandardWährung.ValueObject = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_Waehrung);
         }
 
         private void LieferanschriftLeeren_Click(object sender, EventArgs e)

@@ -8,6 +8,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -56,6 +57,10 @@ public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IModalServic
         /// Laufzeitzustand der SQL Suchmaske
         /// </summary>
         private PersonDiskretState SearchConfig = new PersonDiskretState();
+        private readonly List<IKitSponsor> _LifetimeGuards = new List<IKitSponsor>();
+        public List<IKitSponsor> LifetimeGuards { get { return _LifetimeGuards; } }
+        public void LiveWith(object LifetimeGuard) { KITLifetimeService.LiveWith(this, LifetimeGuard); }
+        public void LiveWithout(object LifetimeGuard) { KITLifetimeService.LiveWithout(this, LifetimeGuard); }
         #endregion IKitLifetimeHandling Implementierung
         #region Konstanten
         // Base plugin ID of the vehicle master form. The search actions are added to it in the
@@ -264,7 +269,7 @@ public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IModalServic
 
 
             // Apperance, Spaltenbreite, Sortierverhalten etc. vorbelegen
-            SetGridLayout(DGVFahrzeuge, GridAppearance.AllMain);
+            SetGridLayout(DGVFahrzeuge, GridAppearance.MasterReadOnly);
             // Cells go into edit mode only when the user types or presses F2, not on a single
             // click. This keeps row-header selection and deletion from starting edits by accident.
             DGVFahrzeuge.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;

@@ -221,7 +221,7 @@ namespace IxvoTia.Wo5.Personen {
 				// The person ID comes from the global setting instead of the caller. The unboxing
 				// cast throws if that setting does not hold an int.
 				this.CtorID = new oDT.DataTableTyping.TypedTableTypedKey<oDT.DataTableTyping.TPerson, int>(
-					( int ) oP.SettingsManager.GetSetting( oP.SettingsManager.GlobalSetting.OK_PersonID ) );
+					( int ) oP.SettingsManager.GetSetting( oP.SettingsManager.GlobalSetting.Reference_EigeneDaten ) );
 				// Only "AktuelleEigeneDaten" is renamed. The _Konten and _EMail IDs must stay
 				// unchanged because OnShown switches on them to pick the start page. PersonTypeID
 				// accepts all four names.

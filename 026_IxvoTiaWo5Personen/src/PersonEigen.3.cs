@@ -525,7 +525,7 @@ namespace IxvoTia.Wo5.Personen
                 // Type 1 and the default currency are set only for new accounts; editing never
                 // overwrites them.
                 Row[d["ZahlungsverkehrKontoTyp"]] = 1;
-                Row[d[ColumnName_Waehrung]] = SettingsManager.GetSetting(SettingsManager.GlobalSetting.DefaultCurrency);
+                Row[d[ColumnName_Waehrung]] = SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_Waehrung);
             }
 
             if (UseSubTable || HasSubValue)

@@ -35,7 +35,7 @@ namespace IxvoTia.Wo5.Personen
       string tmpstring = string.Empty;
       StringBuilder sb = new StringBuilder();
       IDH.StartDoc(sb);
-      IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Bezeichnung, dr), FontStyle.Bold, EmptyRendering.OnlyWithCR);
+      IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Bezeichnung, dr), FontStyle.Bold, EmptyRendering.CREATE);
       IDH.AddParagraph(sb);
       IDH.AddSingleText(sb, "Kontoinhaber:", FontStyle.Regular, _Color.Gray);
       IDH.Tab(sb);

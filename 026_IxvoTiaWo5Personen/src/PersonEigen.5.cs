@@ -38,8 +38,8 @@ namespace IxvoTia.Wo5.Personen
 				string.IsNullOrEmpty( SmtpUser.Text ) &&
 				string.IsNullOrEmpty( SmtpPassword.Text ) &&
 				!PopBeforeSmtp.Checked &&
-				(DataTableTyping.TEMailSettings.AuthType)EmailAuthMode.SelectedValue == DataTableTyping.TEMailSettings.AuthType.empty )
-				EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.LOGIN;
+				(DataTableTyping.TEMailSettings.AuthType)EmailAuthMode.SelectedValue == DataTableTyping.TEMailSettings.AuthType.Guess )
+				EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.StartTLSWhenAvailable;
 
 			PanelInternetzugang.Visible = false;
 
@@ -54,7 +54,7 @@ namespace IxvoTia.Wo5.Personen
 			{
 				// POP before SMTP runs without an SMTP auth mode, so the mode is forced to empty
 				// and its selector hidden.
-				EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.empty;
+				EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.Guess;
 				EmailAuthMode.Visible = false;
 			}
 
@@ -62,7 +62,7 @@ namespace IxvoTia.Wo5.Personen
 			// OAuth2 force SSL on and hide the box.
 			switch( (DataTableTyping.TEMailSettings.AuthType)EmailAuthMode.SelectedValue )
 			{
-				case DataTableTyping.TEMailSettings.AuthType.empty:
+				case DataTableTyping.TEMailSettings.AuthType.Guess:
 					HGrpEMailOAuth2.Visible = false;
 					SmtpSSL.Visible = true;
 					// For the empty mode, SSL follows the port, e.g. "25" gives no SSL and "465"
@@ -70,14 +70,14 @@ namespace IxvoTia.Wo5.Personen
 					if( lastEmailAuthMode != -1 )
 						SmtpSSL.Checked = SmtpPort.Text.Trim() != "25";
 					break;
-				case DataTableTyping.TEMailSettings.AuthType.LOGIN:
-				case DataTableTyping.TEMailSettings.AuthType.Plain:
+				case DataTableTyping.TEMailSettings.AuthType.StartTLSWhenAvailable:
+				case DataTableTyping.TEMailSettings.AuthType.StartTLS:
 					HGrpEMailOAuth2.Visible = false;
 					SmtpSSL.Visible = true;
 					SmtpSSL.Checked = false;
 					break;
-				case DataTableTyping.TEMailSettings.AuthType.CRAM_MD5:
-				case DataTableTyping.TEMailSettings.AuthType.DIGEST_MD5:
+				case DataTableTyping.TEMailSettings.AuthType.SslOnConnect:
+				case DataTableTyping.TEMailSettings.AuthType.Auto:
 					HGrpEMailOAuth2.Visible = false;
 					SmtpSSL.Visible = false;
 					SmtpSSL.Checked = true;
@@ -107,7 +107,7 @@ namespace IxvoTia.Wo5.Personen
 
 			// The mode is cleared before the POP box is checked so that the CheckedChanged rebuild
 			// already sees the empty mode.
-			EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.empty;
+			EmailAuthMode.SelectedValue = DataTableTyping.TEMailSettings.AuthType.Guess;
 
 			PopBeforeSmtp.Visible = true;
 			EmailAuthMode.Visible = false;
@@ -320,7 +320,7 @@ namespace IxvoTia.Wo5.Personen
 												case Plugin.HandlingInterfaces.KitServiceResult.Success:
 													MessageBox.Show( @"Senden der Test-Email erfolgreich", @"Smtp Einstellungen" );
 													break;
-												case Plugin.HandlingInterfaces.KitServiceResult.Failure:
+												case Plugin.HandlingInterfaces.KitServiceResult.Failed:
 													MessageBox.Show( string.Format( @"Senden der Test-Email fehlgeschlagen: {0}{1}", Environment.NewLine, string.Join( Environment.NewLine, debugMessageList.Select( (m, i) => ( i + 1 ).ToString() + @". " + m ) ) ), @"Smtp Einstellungen" );
 													break;
 												case Plugin.HandlingInterfaces.KitServiceResult.NotFound:
@@ -334,7 +334,7 @@ namespace IxvoTia.Wo5.Personen
 										MessageBox.Show( @"Überprüfung der Einstellungen nicht möglich", @"Smtp Einstellungen" );
 										break;
 
-									case Plugin.HandlingInterfaces.KitServiceResult.Failure:
+									case Plugin.HandlingInterfaces.KitServiceResult.Failed:
 										MessageBox.Show( string.Format( @"Überprüfung der Einstellungen fehlgeschlagen: {0}{1}", Environment.NewLine, message ), @"Smtp Einstellungen" );
 										break;
 								}

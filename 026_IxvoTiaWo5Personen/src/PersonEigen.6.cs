@@ -48,7 +48,7 @@ namespace IxvoTia.Wo5.Personen
         {
             Print(
                 this.PrintOwner,
-                "EigenDaten-Testdruck", PrintJob.Targets.Screen, PrintJob.Types.Test, true
+                "EigenDaten-Testdruck", PrintJob.Targets.Preview, PrintJob.Types.Card, true
             );
         }
     

@@ -235,7 +235,7 @@ namespace IxvoTia.Wo5.Personen
                 DataColumnParser.ColumnMappingDictionary ColumnMappings = DataColumnParser.GetMappingDictionary( Table );
                 Table.Rows[ 0 ][ ColumnMappings[ FieldName_PersonID ] ] = ( int )( ( TypedTableTypedKey<TPerson, int> )RelatedID ).Key;
                 Table.Rows[ 0 ][ ColumnMappings[ FieldName_PersonID_Konto ] ] = ( int )( ( TypedTableTypedKey<TPerson, int> )RelatedID ).Key;
-                Table.Rows[ 0 ][ ColumnMappings[ FieldName_Waehrung_FixedChoiceID ] ] = ( int )SettingsManager.GetSetting( SettingsManager.GlobalSetting.Waehrung );
+                Table.Rows[ 0 ][ ColumnMappings[ FieldName_Waehrung_FixedChoiceID ] ] = ( int )SettingsManager.GetSetting( SettingsManager.GlobalSetting.Reference_Waehrung );
             }
         }//MakeTemplateChildTables
 
@@ -542,17 +542,17 @@ namespace IxvoTia.Wo5.Personen
             this.Konto.Location = new Point( 15, 15 );
             this.Konto.ManualInput = false;
             this.Konto.Name = "Konto";
-            this.Konto.OrientationMode = OKMaskSearch.Orientation.Horizontal;
+            this.Konto.OrientationMode = OKMaskSearch.Orientation.horizontal;
             this.Konto.PersonBewertung_FixedChoiceID = 0;
             this.Konto.PersonID = 0;
             this.Konto.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Konto.SearchMode = OKMaskSearch.Search.Konto;
-            this.Konto.ShowMode = OKMaskSearch.Mode.Normal;
+            this.Konto.SearchMode = OKMaskSearch.Search.All;
+            this.Konto.ShowMode = OKMaskSearch.Mode.input;
             this.Konto.Size = new Size( 453, 202 );
             this.Konto.SuchNotiz = null;
             this.Konto.TabIndex = 0;
             this.Konto.UnsereNummerdort = null;
-            this.Konto.ViewMode = OKMaskSearch.View.EigenesKonto;
+            this.Konto.ViewMode = OKMaskSearch.View.Konto;
             this.Konto.ZahlungsverkehrKontoID = 0;
             // 
             // VScheckNr

@@ -229,17 +229,17 @@ namespace IxvoTia.Wo5.Personen
             this.Konto.Location = new System.Drawing.Point(15, 28);
             this.Konto.ManualInput = false;
             this.Konto.Name = "Konto";
-            this.Konto.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Standard;
+            this.Konto.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.vertical;
             this.Konto.PersonBewertung_FixedChoiceID = 0;
             this.Konto.PersonID = 0;
             this.Konto.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Konto.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Konto;
-            this.Konto.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.Default;
+            this.Konto.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
+            this.Konto.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.input;
             this.Konto.Size = new System.Drawing.Size(433, 202);
             this.Konto.SuchNotiz = null;
             this.Konto.TabIndex = 0;
             this.Konto.UnsereNummerdort = null;
-            this.Konto.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.undefiniert;
+            this.Konto.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Konto;
             this.Konto.ZahlungsverkehrKontoID = 0;
             // 
             // GrpKontoZusatzdaten

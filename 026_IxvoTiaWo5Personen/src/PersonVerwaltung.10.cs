@@ -135,7 +135,7 @@ namespace IxvoTia.Wo5.Personen
 
 				// Must stay in step with _ActionNewFromTemplate above: edit goes with
 				// "Bearbeiten", new with "NeuVonTemplate", print with "Print".
-				Wo5MainWindow.CallMode callMode = Wo5MainWindow.CallMode.EditAtSeperateDialog;
+				Wo5MainWindow.CallMode callMode = Wo5MainWindow.CallMode.Edit_NoResult;
 
 				switch (bezugTyp)
 				{
@@ -146,11 +146,11 @@ namespace IxvoTia.Wo5.Personen
 					case GUIHelpers.BezugAuf_LCMI.NeuLieferscheinVonAngebot:
 						if (existingVorgangAsPK != null && (int)existingVorgangAsPK.Key != -1)
 						{
-							callMode = Wo5MainWindow.CallMode.EditAtSeperateDialog;
+							callMode = Wo5MainWindow.CallMode.Edit_NoResult;
 						}
 						else
 						{
-							callMode = Wo5MainWindow.CallMode.NewFromTemplate;
+							callMode = Wo5MainWindow.CallMode.TemplateNew_NoResult;
 						}
 						break;
 					case GUIHelpers.BezugAuf_LCMI.AB_Netto_VonVorgang:
@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Personen
 					case GUIHelpers.BezugAuf_LCMI.AB_Brutto_VonVorgang:
 					case GUIHelpers.BezugAuf_LCMI.NeuRechnungBruttoVonVorgang:
 					case GUIHelpers.BezugAuf_LCMI.NeuLieferscheinVonVorgang:
-						callMode = Wo5MainWindow.CallMode.PrintReport;
+						callMode = Wo5MainWindow.CallMode.Edit_NoResult;
 						break;
 				}
 
@@ -200,13 +200,13 @@ namespace IxvoTia.Wo5.Personen
 				if (key > 0)
 				{
 					CurrentColIDValGridPerson.SelectCurrentRowByKey(currPersonID);
-					this.UpdateOnDemandDetailDataHandler(TriggerTyp.RefreshAfterGetFocus, RefreshData.SelectedTablesInDGV, string.Empty);
+					this.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, string.Empty);
 					CurrentColIDValGridVorgang.SelectCurrentRowByKey(key);
 				}
 				else
 				{
 					CurrentColIDValGridPerson.SelectCurrentRowByKey(currPersonID);
-					this.UpdateOnDemandDetailDataHandler(TriggerTyp.RefreshAfterGetFocus, RefreshData.SelectedTablesInDGV, string.Empty);
+					this.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, string.Empty);
 				}
 			}
 		}
@@ -233,11 +233,11 @@ namespace IxvoTia.Wo5.Personen
 			// click may open the record.
 			if (OkNavigatorContent.SelectedPage.Name == PageName_Eigen)
 			{
-				hasRight = GUIHelpers.HasUserRight(StandardScopes.Allgemein, Right.MainWindow, true, false);
+				hasRight = GUIHelpers.HasUserRight(StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.MainWindow, true, false);
 			}
 			else
 			{
-				hasRight = GUIHelpers.HasUserRight(StandardScopes.Allgemein, Right.ViewClicked, true, false);
+				hasRight = GUIHelpers.HasUserRight(StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.ViewClicked, true, false);
 			}
 			// RowIndex -1 is the header row; double clicks there never open an editor.
 			if (hasRight && e.RowIndex != -1)
@@ -263,7 +263,7 @@ namespace IxvoTia.Wo5.Personen
 			OkButtonNewSplit.KitContextMenuItems.Items.Add(
 						CMCHelper.CreateItem("mit Voreinstellungen", CmdNewSplit.ShortcutKeyDisplayString,
 							GetPluginCall(_pluginId, "NeuVonTemplate", "+",
-								_configIdFragment, Wo5MainWindow.CallMode.NewFromTemplate, _dgv, _colID_ColumnName),
+								_configIdFragment, Wo5MainWindow.CallMode.TemplateNew_NoResult, _dgv, _colID_ColumnName),
 							new EventHandler(NewPerson<TPerson>)
 							));
 
@@ -274,7 +274,7 @@ namespace IxvoTia.Wo5.Personen
 					CMCHelper.CreateItem("als Kopie", CmdNewAsCopy.ShortcutKeyDisplayString,
 						Personen.Properties.Resources.Copy_16,
 						GetPluginCall(_pluginId, "NeuAlsKopie", "+",
-							_configIdFragment, Wo5MainWindow.CallMode.NewAsCopy, _dgv, _colID_ColumnName),
+							_configIdFragment, Wo5MainWindow.CallMode.FromExistingNew_NoResult, _dgv, _colID_ColumnName),
 						new EventHandler(NewPerson<TPerson>)
 						));
 			}
@@ -304,7 +304,7 @@ namespace IxvoTia.Wo5.Personen
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
 
-						Wo5MainWindow.CallMode.NewFromTemplate);
+						Wo5MainWindow.CallMode.TemplateNew_NoResult);
 				}
 				else if (sender == CmdNewAsCopy)
 				{
@@ -315,7 +315,7 @@ namespace IxvoTia.Wo5.Personen
 							 _configIdFragment);
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
-						Wo5MainWindow.CallMode.NewAsCopy);
+						Wo5MainWindow.CallMode.FromExistingNew_NoResult);
 				}
 				else
 				{
@@ -326,7 +326,7 @@ namespace IxvoTia.Wo5.Personen
 							 _configIdFragment);
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
-									Wo5MainWindow.CallMode.EditAtSeperateDialog);
+									Wo5MainWindow.CallMode.Edit_NoResult);
 				}
 			}
 			SetAdditionalMainButtons(OkNavigatorContent.SelectedPage.Name);

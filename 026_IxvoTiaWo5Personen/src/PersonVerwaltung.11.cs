@@ -58,76 +58,76 @@ namespace IxvoTia.Wo5.Personen
 					cmc.Items.Add(CMCHelper.CreateMenuHeading("Neuer Vorgang - netto"));
 
 					//Angebot netto
-					cmc.Items.Add(CMCHelper.CreateItem("Angebot", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Angebot", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
 					// Each copy entry is inserted directly after its matching "new" entry, so at
 					// most one copy entry appears in the whole menu, next to the document type it
-					// duplicates. Copy calls use "NeuAlsKopie" with CallMode.Neue_Kopie and the
+					// duplicates. Copy calls use "NeuAlsKopie" with CallMode.FromExistingNew_NoResult and the
 					// NewVorgang handler, while plain entries use "NeuVonTemplate" with the
 					// overview mode and NewVorgangWithID.
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Angebot_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Angebot_netto)
 					{
 						// The template key string must match the one in the "new" entry above it,
 						// or the copy would open as a different document type. Note that the order
 						// confirmation keys keep the umlaut ("AuftragsbestätigungNetto") while the
 						// enum member is spelled with "ae". Keep both keys identical when editing.
-						cmc.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Kostenschätzung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Kostenschaetzung_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Auftragsbestätigung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Auftragsbestaetigung_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Rechnung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Rechnung_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Rechnung Abo netto
-					cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto_ABO", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto_ABO", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Rechnung_Netto_ABO)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto_ABO", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto_ABO", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Schlussrechnung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Schlussrechnung_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Gutschriftrechnung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Gutschrift_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Gutschrift)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Bestellung netto
-					cmc.Items.Add(CMCHelper.CreateItem("Bestellung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Bestellung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Bestellung_Netto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					// The separator is set with Horizontal = false, so the net, gross and neutral
@@ -140,67 +140,67 @@ namespace IxvoTia.Wo5.Personen
 					cmc.Items.Add(CMCHelper.CreateMenuHeading("- brutto"));
 
 					//Angebot brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Angebot", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Angebot", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Angebot_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Angebot_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Kostenschätzung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Kostenschaetzung_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Auftragsbestätigung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Auftragsbestaetigung_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Rechnung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Rechnung_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Rechnung Abo brutto
-					cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto_ABO", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto_ABO", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Rechnung_Brutto_ABO)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto_ABO", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("ABO Rechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto_ABO", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Schlussrechnung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Schlussrechnung_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Gutschriftrechnung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Gutschrift_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Gutschrift)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					//Bestellung brutto
-					cmc.Items.Add(CMCHelper.CreateItem("Bestellung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Bestellung", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Bestellung_Brutto)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Bestellung_brutto)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 					var separatorBruttoNeutral = new KryptonContextMenuSeparator();
@@ -211,11 +211,11 @@ namespace IxvoTia.Wo5.Personen
 					cmc.Items.Add(CMCHelper.CreateMenuHeading("- neutral"));
 
 					//Lieferschein
-					cmc.Items.Add(CMCHelper.CreateItem("Lieferschein", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "Lieferschein", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Lieferschein", GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "Lieferschein", CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
-					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.Lieferschein)
+					if (selectVorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Lieferschein)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Lieferschein (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "Lieferschein", CallMode.Neue_Kopie, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+						cmc.Items.Add(CMCHelper.CreateItem("Lieferschein (als Kopie)", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "Lieferschein", CallMode.FromExistingNew_NoResult, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
 					}
 
 
@@ -243,32 +243,32 @@ namespace IxvoTia.Wo5.Personen
 					// Correspondence entries go to the correspondence plugin and use the
 					// KorrespondenzID column of the correspondence grid. Mixing in the document
 					// grid or its ID column would pass the wrong record to the call.
-					cmc.Items.Add(CMCHelper.CreateItem("Brief", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Brief", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Brief", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Brief", CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
-					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.Brief)
+					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.ID.Brief)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Brief als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Brief", CallMode.Neue_Kopie, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+						cmc.Items.Add(CMCHelper.CreateItem("Brief als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Brief", CallMode.FromExistingNew_NoResult, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
 					}
 
-					cmc.Items.Add(CMCHelper.CreateItem("Kurzbrief", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Kurzbrief", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Kurzbrief", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Kurzbrief", CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
-					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.Kurzbrief)
+					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.ID.Kurzbrief)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Kurzbrief als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Kurzbrief", CallMode.Neue_Kopie, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+						cmc.Items.Add(CMCHelper.CreateItem("Kurzbrief als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Kurzbrief", CallMode.FromExistingNew_NoResult, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
 					}
 
-					cmc.Items.Add(CMCHelper.CreateItem("Fax", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Fax", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("Fax", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Fax", CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
-					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.Fax)
+					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.ID.Fax)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("Fax als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Fax", CallMode.Neue_Kopie, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+						cmc.Items.Add(CMCHelper.CreateItem("Fax als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Fax", CallMode.FromExistingNew_NoResult, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
 					}
 
-					cmc.Items.Add(CMCHelper.CreateItem("EMail", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "EMail", CallMode.AufrufUebersichtReiterWaehlen, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+					cmc.Items.Add(CMCHelper.CreateItem("EMail", GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "EMail", CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
-					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.EMail)
+					if (selectKorrespondenzTypID == (int)TKorrespondenzTyp_FixedChoice.ID.EMail)
 					{
-						cmc.Items.Add(CMCHelper.CreateItem("EMail als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "EMail", CallMode.Neue_Kopie, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+						cmc.Items.Add(CMCHelper.CreateItem("EMail als Kopie", Properties.Resources.Copy_16, GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "EMail", CallMode.FromExistingNew_NoResult, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
 					}
 
 					break;

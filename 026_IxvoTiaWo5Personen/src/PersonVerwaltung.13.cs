@@ -42,7 +42,7 @@ namespace IxvoTia.Wo5.Personen
       if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVorgaenge )
       {
         if ( ( (BindingSource)DGVDetailVorgaenge.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
           if ( ConfirmDeletion( DGVDetailVorgaenge, false ) )
             lock ( InsideDbUpdateLock )
             {
@@ -93,7 +93,7 @@ namespace IxvoTia.Wo5.Personen
                   // The detail grid is reloaded even when deletion fails, while InsideDbUpdate is
                   // still set. The correspondence branch clears the flag before its refresh
                   // instead.
-                  UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                  UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
                 }
               }
               finally
@@ -105,7 +105,7 @@ namespace IxvoTia.Wo5.Personen
       else if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVerknuepfteDateien )
       {
         // Only the current row is deleted here, a single file, not the whole selection.
-        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
           if ( DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null )
             if ( MessageBox.Show( "Soll die ausgewählte Datei wirklich gelöscht werden?", "Verknüpfte Dateien",
                                   MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2 ) == DialogResult.OK )
@@ -114,7 +114,7 @@ namespace IxvoTia.Wo5.Personen
                 // The file is removed first and the grid refreshed. The folder is deleted only
                 // when it then holds neither files nor subfolders, so a shared folder survives.
                 File<OFAdmin>.Delete( file );
-                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
                 var d = Directory<OFAdmin>.GetDirectories(Path.GetDirectoryName(file));
                 var f = Directory<OFAdmin>.GetFiles(Path.GetDirectoryName(file));
                 if ( d.Length == 0 && f.Length == 0)
@@ -124,7 +124,7 @@ namespace IxvoTia.Wo5.Personen
       else
       {
         if ( ( (BindingSource)DGVDetailKorrespondenz.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.Adressen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
           if ( ConfirmDeletion( DGVDetailKorrespondenz, false ) )
             lock ( InsideDbUpdateLock )
             {
@@ -154,7 +154,7 @@ namespace IxvoTia.Wo5.Personen
               {
                 DGVDetailKorrespondenz.ResumePaint();
                 InsideDbUpdate = null;
-                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
               }
             }
       }
@@ -541,9 +541,9 @@ namespace IxvoTia.Wo5.Personen
                CallType == Local_CallType_PrintSend.Print_Main_Eti148x105_MitLieferdaten ||
                CallType == Local_CallType_PrintSend.Print_Main_Visitenkarten
              )
-            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.Static, null );
+            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.List, null );
           else
-            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.Dynamic, null );
+            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.List, null );
         }
       }
       return true;

@@ -182,7 +182,7 @@ namespace IxvoTia.Wo5.Personen
                     else
                     {
                         VEE.Dispose();
-                        return KitPrintJobResult.AbortedOperation;
+                        return KitPrintJobResult.UserAborted;
                     }
                 }
                 else
@@ -322,16 +322,16 @@ namespace IxvoTia.Wo5.Personen
                 string PerfString = "Print";
                 switch (CallType)
                 {
-                    case CallType_PrintSend.Print_Distinct_List:
+                    case CallType_PrintSend.Print_Detail_Distinct:
                         PerfString = "Print";
                         break;
-                    case CallType_PrintSend.Print_Distinct_ListAsPDF:
+                    case CallType_PrintSend.Print_Detail_DistinctAsPDF:
                         PerfString = "PrintAsPDF";
                         break;
-                    case CallType_PrintSend.Print_Distinct_ListAsEXCEL:
+                    case CallType_PrintSend.Print_Detail_DistinctAsEXCEL:
                         PerfString = "PrintAsEXCEL";
                         break;
-                    case CallType_PrintSend.Print_Distinct_Spezial_SendAsEMail:
+                    case CallType_PrintSend.Send_Detail_DistinctAsEMail:
                         PerfString = "SendAsEMail";
                         break;
                 }
@@ -345,13 +345,13 @@ namespace IxvoTia.Wo5.Personen
                     creationId = String.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, PerfString, "+", Constants.PCHelpers.GetConfigIdFragment_VorgangTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(this.DGVDetailVorgaenge)));
                     // The selected entry is opened as a new copy with the chosen output mode; a
                     // positive key means an entry was created.
-                    key = this.CmdNewEditRemote_FromGrid<TVorgang>(this.DGVDetailVorgaenge, creationId, CallMode.NewCopy, CRS_Select);
+                    key = this.CmdNewEditRemote_FromGrid<TVorgang>(this.DGVDetailVorgaenge, creationId, CallMode.FromExistingNew_NoResult, CRS_Select);
                 }
                 else
                 {
                     CRS_Select = new DataTableInBindingSourceTools.CurrentRowSelector(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID);
                     creationId = String.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, PerfString, "+", Constants.PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(this.DGVDetailKorrespondenz)));
-                    key = this.CmdNewEditRemote_FromGrid<TKorrespondenz>(this.DGVDetailKorrespondenz, creationId, CallMode.NewCopy, CRS_Select);
+                    key = this.CmdNewEditRemote_FromGrid<TKorrespondenz>(this.DGVDetailKorrespondenz, creationId, CallMode.FromExistingNew_NoResult, CRS_Select);
                 }
 
                 if (key > 0)

@@ -47,7 +47,7 @@ namespace IxvoTia.Wo5.Personen
 
 					// Subscription templates stop here with a message, and the menu then opens
 					// with no items.
-					if (vorgangTyp_FixedChoice == (int) TVorgangTyp_FixedChoice.Abo || vorgangTyp_FixedChoice == (int) TVorgangTyp_FixedChoice.AboEinkauf)
+					if (vorgangTyp_FixedChoice == (int) TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO || vorgangTyp_FixedChoice == (int) TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO)
 					{
 						MessageBox.Show($"ABO Vorlagen können nicht gedruckt werden.", "ABO Vorlagen", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						break;
@@ -56,14 +56,14 @@ namespace IxvoTia.Wo5.Personen
 					actionItems.Items.Add(CMCHelper.CreateMenuHeading("Liste"));
 					actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
 					actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
-					if (UserAccessRights.HasUserRight(StandardScopes.Vertrieb, Right.ProgrammExterneSchnittstelle))
+					if (UserAccessRights.HasUserRight(StandardScopes.Vertrieb, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
 					}
 					actionItems.Items.Add(CMCHelper.CreateMenuHeading("Vorgang"));
 					actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_Distinct, PrintDetailDistinct));
 					actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_DistinctAsPDF, PrintDetailDistinct));
-					if (UserAccessRights.HasUserRight(StandardScopes.Vertrieb, Right.ProgrammExterneSchnittstelle))
+					if (UserAccessRights.HasUserRight(StandardScopes.Vertrieb, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_DistinctAsEXCEL, PrintDetailDistinct));
 					}
@@ -80,7 +80,7 @@ namespace IxvoTia.Wo5.Personen
 					actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
 					// Correspondence checks the Excel right in the address-record scope, while the
 					// task list above checks it in the sales scope.
-					if (UserAccessRights.HasUserRight(StandardScopes.OK5AdressDatensatz, Right.ProgrammExterneSchnittstelle))
+					if (UserAccessRights.HasUserRight(StandardScopes.OK5AdressDatensatz, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
 					}
@@ -103,7 +103,7 @@ namespace IxvoTia.Wo5.Personen
 					}
 					actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_Distinct, PrintDetailDistinct));
 					actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_DistinctAsPDF, PrintDetailDistinct));
-					if (UserAccessRights.HasUserRight(StandardScopes.OK5AdressDatensatz, Right.ProgrammExterneSchnittstelle))
+					if (UserAccessRights.HasUserRight(StandardScopes.OK5AdressDatensatz, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_DistinctAsEXCEL, PrintDetailDistinct));
 					}
@@ -133,7 +133,7 @@ namespace IxvoTia.Wo5.Personen
 					// The price list is offered only when the content navigator is on the supplier
 					// page and the user has the sales right. Its Excel entry additionally needs
 					// the right in the price scope.
-					if (((KryptonNavigator)OkNavigatorContent).SelectedPage.Name == PageName_Lieferanten && UserAccessRights.HasUserRight(StandardScopes.Vertrieb, Right.ProgrammExterneSchnittstelle))
+					if (((KryptonNavigator)OkNavigatorContent).SelectedPage.Name == PageName_Lieferanten && UserAccessRights.HasUserRight(StandardScopes.Vertrieb, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateMenuHeading("Preisliste (mit allen Preisen)"));
 						// Price-list entries share the list handler and differ only by call type,
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Personen
 						// output.
 						actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_List, PrintDetailList));
 						actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_ListAsPDF, PrintDetailList));
-						if (UserAccessRights.HasUserRight(StandardScopes.Preise, Right.ProgrammExterneSchnittstelle))
+						if (UserAccessRights.HasUserRight(StandardScopes.Preise, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 						{
 							actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_ListAsExcel, PrintDetailList));
 						}
@@ -165,7 +165,7 @@ namespace IxvoTia.Wo5.Personen
           actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
           // Open items check the Excel right in the scope for other persons with a finance
           // association.
-          if (UserAccessRights.HasUserRight(StandardScopes.OtherPersonsWithFinanceAssociation, Right.ProgrammExterneSchnittstelle))
+          if (UserAccessRights.HasUserRight(StandardScopes.OtherPersonsWithFinanceAssociation, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
           {
             actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
           }

@@ -96,7 +96,7 @@ namespace IxvoTia.Wo5.Personen
             // stored and the grid keeps its previous marking.
             if (o is int)
             {
-                ObjectBag.ConfiguratonManager.SetSetting(GlobalSetting.StandardPerson, o);
+                ObjectBag.ConfiguratonManager.SetSetting(GlobalSetting.Reference_EigeneDaten, o);
             }
 
             // Refresh makes the grid ask for the IsStandard cells again, so the icon moves to the
@@ -122,7 +122,7 @@ namespace IxvoTia.Wo5.Personen
                 // object.Equals compares boxed values, so an int key matches the stored setting
                 // only when the setting holds the same type and value. If no standard is set, no
                 // row gets the icon.
-                if (object.Equals(dr[DbManager.EnsurePrimaryKey(dt)[0]], SettingsManager.GetSetting(GlobalSetting.StandardPerson)))
+                if (object.Equals(dr[DbManager.EnsurePrimaryKey(dt)[0]], SettingsManager.GetSetting(GlobalSetting.Reference_EigeneDaten)))
                 {
                     e.Value = global::IxvoTia.Wo5.Personen.Properties.Resources.User_Check_16;
                 }
@@ -156,7 +156,7 @@ namespace IxvoTia.Wo5.Personen
 
             // The currency format comes from the global settings, so the display follows the
             // configured currency format.
-            this.SumNettoerloese.Text = nettoerloes.ToString((string)SettingsManager.GetSetting(GlobalSetting.FormatCurrency));
+            this.SumNettoerloese.Text = nettoerloes.ToString((string)SettingsManager.GetSetting(GlobalSetting.Format_CurrencyLong));
         }
 
         private void CalculateZahlungsbetraege()
@@ -165,7 +165,7 @@ namespace IxvoTia.Wo5.Personen
             DataColumn DataColumn = DataColumnParser.FindColumn("ExprZahlungsbetrag", dt);
             decimal zahlungsbetrag = DGVDetailUmsaetze.CalculateColumnSum<decimal>(DataColumn, true);
 
-            this.SumZahlungsbetraege.Text = zahlungsbetrag.ToString((string)SettingsManager.GetSetting(GlobalSetting.FormatCurrency));
+            this.SumZahlungsbetraege.Text = zahlungsbetrag.ToString((string)SettingsManager.GetSetting(GlobalSetting.Format_CurrencyLong));
         }
         #endregion 
 

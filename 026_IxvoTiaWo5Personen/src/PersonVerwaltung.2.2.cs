@@ -70,7 +70,7 @@ namespace IxvoTia.Wo5.Personen
                 // matches that transaction type.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_VorgangTyp(
                     DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGVDetailVorgaenge)));
-                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.EditFixed);
+                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
             }
         }
 
@@ -108,7 +108,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_KorrespondenzTyp(
 DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz)));
-                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, editId, Wo5MainWindow.CallMode.EditFixed);
+                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
             }
         }
 
@@ -145,7 +145,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 // The page name of the customer list is used as the last id part, so the related
                 // customer opens in the customer view.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_PersonDiskret, "Bearbeiten", "+", PageName_Kunden);
-                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, editId, Wo5MainWindow.CallMode.EditFixed);
+                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, editId, Wo5MainWindow.CallMode.Edit_NoResult);
             }
         }
 
@@ -156,7 +156,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 // Open items are edited as TVorgang rows through the open-items plugin in its
                 // filtered variant.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_OffenePostenVerwaltung, "Bearbeiten", "+", "Gefiltert");
-                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.EditFixed);
+                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
             }
         }
 
@@ -245,7 +245,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                                 // This is read after the delete so it reflects the current
                                 // default. If an exception occurs earlier, it stays -1 while the
                                 // key may already be set, so no reset happens.
-                                currDefaultPersonId = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DefaultEigeneKonten_PK_PersonID);
+                                currDefaultPersonId = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
                             }
                             finally
                             {
@@ -254,7 +254,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
 
                                 // The detail pages are refreshed even when the delete failed or
                                 // threw.
-                                UpdateOnDemandDetailDataHandler(TriggerTyp.MasterDataChanged, RefreshData.YesAndActivateGrid, OkNavigatorDetail.SelectedPage.Name);
+                                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, OkNavigatorDetail.SelectedPage.Name);
 
                                 // If the deleted record is int the default of the current user ...
                                 if (currDefaultPersonId == primKeyCurrWo5PersonReferenced)

@@ -86,27 +86,27 @@ namespace IxvoTia.Wo5.Personen
 
             AttachContextInfos();
 
-            SetGridLayout(DGVMainPersonenFremd, Wo5MainWindow.GridAppearance.Blue);
-            SetGridLayout(DGVMainPersonenEigen, Wo5MainWindow.GridAppearance.Blue);
+            SetGridLayout(DGVMainPersonenFremd, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVMainPersonenEigen, Wo5MainWindow.GridAppearance.MasterReadOnly);
 
             // Only one row of the own-firm grid can be selected, so the detail pages always refer
             // to a single firm record.
             DGVMainPersonenEigen.MultiSelect = false;
 
-            SetGridLayout(DGVDetailArtikel0, Wo5MainWindow.GridAppearance.BlueDetail);
-            SetGridLayout(DGVDetailArtikel, Wo5MainWindow.GridAppearance.BlueDetail);
-            SetGridLayout(DGVDetailArtikel1, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailArtikel0, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailArtikel, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailArtikel1, Wo5MainWindow.GridAppearance.DetailReadOnly);
 #pragma warning disable CS0612
 #pragma warning disable CS0618
-            SetGridLayout(DGVDetailKundenVonV, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailKundenVonV, Wo5MainWindow.GridAppearance.DetailReadOnly);
 #pragma warning restore CS0612
 #pragma warning restore CS0618
-            SetGridLayout(DGVDetailVorgaenge, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailVorgaenge, Wo5MainWindow.GridAppearance.DetailReadOnly);
             DGVDetailVorgaenge.RowHeadersVisible = true;
-            SetGridLayout(DGVDetailKorrespondenz, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailKorrespondenz, Wo5MainWindow.GridAppearance.DetailReadOnly);
             DGVDetailKorrespondenz.RowHeadersVisible = true;
-            SetGridLayout(DGVDetailOffenePosten, Wo5MainWindow.GridAppearance.BlueDetail);
-            SetGridLayout(DGVDetailOffenePostenSimple, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailOffenePosten, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailOffenePostenSimple, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // With DrawInfoNoData set, an empty open-items grid shows a no-data notice instead of
             // a blank area.
             DGVDetailOffenePostenSimple.DrawInfoNoData = true;
@@ -115,13 +115,13 @@ namespace IxvoTia.Wo5.Personen
             DGVDetailOffenePosten.RowHeadersVisible = true;
 #pragma warning restore CS0618
 #pragma warning restore CS0612
-            SetGridLayout(DGVDetailUmsaetze, Wo5MainWindow.GridAppearance.BlueDetail);
-            SetGridLayout(DGVDetailVerknuepfteDateien, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailUmsaetze, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailVerknuepfteDateien, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // Same setting for the linked-files grid, which can be empty for records that have no
             // linked files.
             DGVDetailVerknuepfteDateien.DrawInfoNoData = true;
             DGVDetailVerknuepfteDateien.RowHeadersVisible = true;
-            SetGridLayout(DGVDetailAutos, Wo5MainWindow.GridAppearance.BlueDetail);
+            SetGridLayout(DGVDetailAutos, Wo5MainWindow.GridAppearance.DetailReadOnly);
 
             // These grid columns cannot be sorted by clicking their headers.
             BewertungPic.SortMode = DataGridViewColumnSortMode.NotSortable;

@@ -45,23 +45,23 @@ namespace IxvoTia.Wo5.Personen
                     {
                         // Every document opened with StartDoc must be closed by EndDoc before sB
                         // is assigned to the pane's Rtf property.
-                        _ = IDH.StartDoc(sB, _Size.Smalest, RtfDetailFremdHauptdaten.Font.Name.ToString());
+                        _ = IDH.StartDoc(sB, _Size.pt8, RtfDetailFremdHauptdaten.Font.Name.ToString());
 
                         // Salutation, title and first name come from one GetVal call with several
                         // columns, so they are rendered together on one paragraph.
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_FAnrede.ColumnName, Col_FTitel.ColumnName, Col_FVorname.ColumnName }, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_FAnrede.ColumnName, Col_FTitel.ColumnName, Col_FVorname.ColumnName }, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_FNachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.NoLine);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_FFirma.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_FNachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_FFirma.ColumnName, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_FZusatz1.ColumnName, drv.Row), EmptyRendering.NoLine);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_FZusatz2.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_FZusatz1.ColumnName, drv.Row), EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_FZusatz2.ColumnName, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_FStrasse.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_FStrasse.ColumnName, drv.Row), EmptyRendering.Zero);
 
                         // Country, postal code and city are likewise grouped into one address
                         // line.
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_FLand.ColumnName, Col_FPLZ.ColumnName, Col_FOrt.ColumnName }, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_FLand.ColumnName, Col_FPLZ.ColumnName, Col_FOrt.ColumnName }, drv.Row), EmptyRendering.Zero);
 
                         IDH.AddParagraph(sB);
 
@@ -71,8 +71,8 @@ namespace IxvoTia.Wo5.Personen
                         // one value.
                         if (s.Length != 0)
                         {
-                            IDH.AddSingleText(sB, "Kundennummer: ", FontStyle.Regular, _Color.MyColor2);
-                            IDH.AddParagraph(sB, s, FontStyle.Bold, EmptyRendering.NoLine);
+                            IDH.AddSingleText(sB, "Kundennummer: ", FontStyle.Regular, _Color.Gray);
+                            IDH.AddParagraph(sB, s, FontStyle.Bold, EmptyRendering.Zero);
                         }
 
                         _ = IDH.EndDoc(sB);
@@ -87,19 +87,19 @@ namespace IxvoTia.Wo5.Personen
 
                     if (ID != -1)
                     {
-                        _ = IDH.StartDoc(sB, _Size.Smalest, RtfDetailFremdLieferdaten.Font.Name.ToString());
+                        _ = IDH.StartDoc(sB, _Size.pt8, RtfDetailFremdLieferdaten.Font.Name.ToString());
 
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_LAnrede.ColumnName, Col_LTitel.ColumnName, Col_LVorname.ColumnName }, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_LAnrede.ColumnName, Col_LTitel.ColumnName, Col_LVorname.ColumnName }, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_LNachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.NoLine);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_LFirma.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_LNachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_LFirma.ColumnName, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_LZusatz1.ColumnName, drv.Row), EmptyRendering.NoLine);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_LZusatz2.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_LZusatz1.ColumnName, drv.Row), EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_LZusatz2.ColumnName, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_LStrasse.ColumnName, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_LStrasse.ColumnName, drv.Row), EmptyRendering.Zero);
 
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_LLand.ColumnName, Col_LPLZ.ColumnName, Col_LOrt.ColumnName }, drv.Row), EmptyRendering.NoLine);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_LLand.ColumnName, Col_LPLZ.ColumnName, Col_LOrt.ColumnName }, drv.Row), EmptyRendering.Zero);
 
                         _ = IDH.EndDoc(sB);
                     }
@@ -113,7 +113,7 @@ namespace IxvoTia.Wo5.Personen
 
                     if (ID != -1)
                     {
-                        _ = IDH.StartDoc(sB, _Size.Smalest, RtfDetailFremdZusaetze.Font.Name.ToString());
+                        _ = IDH.StartDoc(sB, _Size.pt8, RtfDetailFremdZusaetze.Font.Name.ToString());
 
                         s = IDH.GetVal(Col_FTelefon1.ColumnName, drv.Row);
 
@@ -121,9 +121,9 @@ namespace IxvoTia.Wo5.Personen
                         // an empty string both mean there is no phone number.
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Tel 1: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "Tel 1: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -131,9 +131,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Tel 2: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "Tel 2: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -142,9 +142,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Fax: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "Fax: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -153,9 +153,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Mobil: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "Mobil: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -172,9 +172,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "EMail: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "EMail: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -183,9 +183,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Web: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "Web: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -198,9 +198,9 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "UStId: ", FontStyle.Regular, _Color.MyColor2);
+                            IDH.AddSingleText(sB, "UStId: ", FontStyle.Regular, _Color.Gray);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -211,9 +211,9 @@ namespace IxvoTia.Wo5.Personen
                         {
                             // Unlike the other labels, this label is a paragraph of its own, so
                             // the number appears on the following line after a tab.
-                            IDH.AddParagraph(sB, "meine Kundennumer dort: ", FontStyle.Regular, _Color.MyColor2, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, "meine Kundennumer dort: ", FontStyle.Regular, _Color.Gray, EmptyRendering.INCLUDE_ADDEMPTYLINE);
                             IDH.Tab(sB);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                             FirstTime = true;
                         }
@@ -246,7 +246,7 @@ namespace IxvoTia.Wo5.Personen
                                 {
                                     if (First)
                                     {
-                                        IDH.AddParagraph(sB, "Gruppen:", FontStyle.Regular, _Color.MyColor2, EmptyRendering.OneBlankLines);
+                                        IDH.AddParagraph(sB, "Gruppen:", FontStyle.Regular, _Color.Gray, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                                         First = false;
                                     }
@@ -254,7 +254,7 @@ namespace IxvoTia.Wo5.Personen
                                     IDH.Tab(sB);
                                     IDH.AddSingleText(sB, "+ ", FontStyle.Bold, _Color.Black);
 
-                                    IDH.AddParagraph(sB, IDH.GetVal(Col_FGBezeichnung.ColumnName, AktRow), EmptyRendering.NoLine);
+                                    IDH.AddParagraph(sB, IDH.GetVal(Col_FGBezeichnung.ColumnName, AktRow), EmptyRendering.Zero);
                                 }
                             }
                         }
@@ -271,7 +271,7 @@ namespace IxvoTia.Wo5.Personen
 
                     if (ID != -1)
                     {
-                        _ = IDH.StartDoc(sB, _Size.Smalest, RtfDetailFremdKonto.Font.Name.ToString());
+                        _ = IDH.StartDoc(sB, _Size.pt8, RtfDetailFremdKonto.Font.Name.ToString());
 
                         dt = new DataTable("FremdKonten");
                         // As with the groups, the newly created table is replaced by the account
@@ -286,8 +286,8 @@ namespace IxvoTia.Wo5.Personen
                         {
                             foreach (DataRow AktRow in Rows)
                             {
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBezeichnung.ColumnName, AktRow), FontStyle.Bold, EmptyRendering.NoLine);
-                                IDH.AddSingleText(sB, "KInh.:", FontStyle.Regular, _Color.MyColor2);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBezeichnung.ColumnName, AktRow), FontStyle.Bold, EmptyRendering.Zero);
+                                IDH.AddSingleText(sB, "KInh.:", FontStyle.Regular, _Color.Gray);
                                 IDH.Tab(sB);
 
                                 s1 = IDH.GetStr(Col_FKInhaber.ColumnName, AktRow);
@@ -295,21 +295,21 @@ namespace IxvoTia.Wo5.Personen
                                 // When no account holder is stored, the person's last name is
                                 // shown in its place.
                                 if (string.IsNullOrEmpty(s1))
-                                    IDH.AddParagraph(sB, IDH.GetVal(Col_FNachname.ColumnName, drv.Row), EmptyRendering.OneBlankLines);
+                                    IDH.AddParagraph(sB, IDH.GetVal(Col_FNachname.ColumnName, drv.Row), EmptyRendering.INCLUDE_ADDEMPTYLINE);
                                 else
-                                    IDH.AddParagraph(sB, s1, EmptyRendering.OneBlankLines);
+                                    IDH.AddParagraph(sB, s1, EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
-                                IDH.AddSingleText(sB, "BLZ: ", FontStyle.Regular, _Color.MyColor2);
+                                IDH.AddSingleText(sB, "BLZ: ", FontStyle.Regular, _Color.Gray);
                                 IDH.Tab(sB);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBLZ.ColumnName, AktRow), EmptyRendering.OneBlankLines);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBLZ.ColumnName, AktRow), EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
-                                IDH.AddSingleText(sB, "Bank: ", FontStyle.Regular, _Color.MyColor2);
+                                IDH.AddSingleText(sB, "Bank: ", FontStyle.Regular, _Color.Gray);
                                 IDH.Tab(sB);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBank.ColumnName, AktRow), EmptyRendering.OneBlankLines);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKBank.ColumnName, AktRow), EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
-                                IDH.AddSingleText(sB, "Konto: ", FontStyle.Regular, _Color.MyColor2);
+                                IDH.AddSingleText(sB, "Konto: ", FontStyle.Regular, _Color.Gray);
                                 IDH.Tab(sB);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKKonto.ColumnName, AktRow), EmptyRendering.OneBlankLines);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_FKKonto.ColumnName, AktRow), EmptyRendering.INCLUDE_ADDEMPTYLINE);
 
                                 s1 = IDH.GetStr(Col_FKIBAN.ColumnName, AktRow);
 
@@ -318,27 +318,27 @@ namespace IxvoTia.Wo5.Personen
                                 // even when empty.
                                 if (!string.IsNullOrEmpty(s1))
                                 {
-                                    IDH.AddSingleText(sB, "IBAN:", FontStyle.Regular, _Color.MyColor2);
+                                    IDH.AddSingleText(sB, "IBAN:", FontStyle.Regular, _Color.Gray);
                                     IDH.Tab(sB);
-                                    IDH.AddParagraph(sB, s1, EmptyRendering.OneBlankLines);
+                                    IDH.AddParagraph(sB, s1, EmptyRendering.INCLUDE_ADDEMPTYLINE);
                                 }
 
                                 s1 = IDH.GetStr(Col_FKBIC.ColumnName, AktRow);
 
                                 if (!string.IsNullOrEmpty(s1))
                                 {
-                                    IDH.AddSingleText(sB, "BIC:", FontStyle.Regular, _Color.MyColor2);
+                                    IDH.AddSingleText(sB, "BIC:", FontStyle.Regular, _Color.Gray);
                                     IDH.Tab(sB);
-                                    IDH.AddParagraph(sB, s1, EmptyRendering.OneBlankLines);
+                                    IDH.AddParagraph(sB, s1, EmptyRendering.INCLUDE_ADDEMPTYLINE);
                                 }
 
                                 s1 = IDH.GetStr(Col_FMandatsrefNr.ColumnName, AktRow);
 
                                 if (!string.IsNullOrEmpty(s1))
                                 {
-                                    IDH.AddSingleText(sB, "Mand.-Nr.:", FontStyle.Regular, _Color.MyColor2);
+                                    IDH.AddSingleText(sB, "Mand.-Nr.:", FontStyle.Regular, _Color.Gray);
                                     IDH.Tab(sB);
-                                    IDH.AddParagraph(sB, s1, EmptyRendering.OneBlankLines);
+                                    IDH.AddParagraph(sB, s1, EmptyRendering.INCLUDE_ADDEMPTYLINE);
                                 }
 
                                 // A blank paragraph separates one account from the next.
@@ -358,7 +358,7 @@ namespace IxvoTia.Wo5.Personen
 
                     if (ID != -1)
                     {
-                        _ = IDH.StartDoc(sB, _Size.Smalest, RtfDetailFremdBemerkungen.Font.Name.ToString());
+                        _ = IDH.StartDoc(sB, _Size.pt8, RtfDetailFremdBemerkungen.Font.Name.ToString());
 
                         s = IDH.GetVal(Col_FBemerkung.ColumnName, drv.Row);
 
@@ -371,7 +371,7 @@ namespace IxvoTia.Wo5.Personen
 
                             for (int k = 0; k < sLines.Length; k++)
                             {
-                                IDH.AddParagraph(sB, sLines[k], EmptyRendering.OneBlankLines);
+                                IDH.AddParagraph(sB, sLines[k], EmptyRendering.INCLUDE_ADDEMPTYLINE);
                             }
                         }
 
@@ -383,8 +383,8 @@ namespace IxvoTia.Wo5.Personen
 
                         if (s.Length != 0)
                         {
-                            IDH.AddSingleText(sB, "Suchnotiz: ", FontStyle.Regular, _Color.MyColor2);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneBlankLines);
+                            IDH.AddSingleText(sB, "Suchnotiz: ", FontStyle.Regular, _Color.Gray);
+                            IDH.AddParagraph(sB, s, EmptyRendering.INCLUDE_ADDEMPTYLINE);
                         }
 
                         _ = IDH.EndDoc(sB);

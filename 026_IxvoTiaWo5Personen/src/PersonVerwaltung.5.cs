@@ -45,17 +45,17 @@ namespace IxvoTia.Wo5.Personen
                     // pane is given an empty string as its Rtf.
                     if (ID != -1)
                     {
-                        IDH.StartDoc(sB, _Size.Normal10, RtfDetailEigenHauptdaten.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt10, RtfDetailEigenHauptdaten.Font.Name.ToString());
                         // Title and first name are passed together as one array so they render on
                         // a single line; NoLineFeed adds no blank line when both are empty.
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_ETitel.ColumnName, Col_EVorname.ColumnName }, drv.Row), EmptyRendering.NoLineFeed);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_ENachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.NoLineFeed);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_EFirma.ColumnName, drv.Row), EmptyRendering.OneLineFeed);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_EZusatz1.ColumnName, drv.Row), EmptyRendering.OneLineFeed);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_EZusatz2.ColumnName, drv.Row), EmptyRendering.OneLineFeed);
-                        IDH.AddParagraph(sB, IDH.GetVal(Col_EStrasse.ColumnName, drv.Row), EmptyRendering.OneLineFeed);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_ETitel.ColumnName, Col_EVorname.ColumnName }, drv.Row), EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_ENachname.ColumnName, drv.Row), FontStyle.Bold, EmptyRendering.Zero);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_EFirma.ColumnName, drv.Row), EmptyRendering.CREATE);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_EZusatz1.ColumnName, drv.Row), EmptyRendering.CREATE);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_EZusatz2.ColumnName, drv.Row), EmptyRendering.CREATE);
+                        IDH.AddParagraph(sB, IDH.GetVal(Col_EStrasse.ColumnName, drv.Row), EmptyRendering.CREATE);
                         // Country, postal code and city share one line, in that order.
-                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_ELand.ColumnName, Col_EPLZ.ColumnName, Col_EOrt.ColumnName }, drv.Row), EmptyRendering.OneLineFeed);
+                        IDH.AddParagraph(sB, IDH.GetVal(new string[] { Col_ELand.ColumnName, Col_EPLZ.ColumnName, Col_EOrt.ColumnName }, drv.Row), EmptyRendering.CREATE);
                         IDH.EndDoc(sB);
                     }
                     RtfDetailEigenHauptdaten.Rtf = sB.ToString();
@@ -74,37 +74,37 @@ namespace IxvoTia.Wo5.Personen
                     sB.Length = 0;
                     if (ID != -1)
                     {
-                        IDH.StartDoc(sB, _Size.Normal10, RtfDetailEigenZusaetze.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt10, RtfDetailEigenZusaetze.Font.Name.ToString());
                         s = IDH.GetVal(Col_EAnschriftAbsenderKurz.ColumnName, drv.Row);
                         if (s.Length != 0)
                         {
-                            IDH.AddParagraph(sB, "kurze Anschrift in Adressfeld: ", FontStyle.Regular, _Color.CornFlowerBlue, EmptyRendering.NoLineFeed);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneLineFeed);
+                            IDH.AddParagraph(sB, "kurze Anschrift in Adressfeld: ", FontStyle.Regular, _Color.Blue, EmptyRendering.Zero);
+                            IDH.AddParagraph(sB, s, EmptyRendering.CREATE);
                         }
                         else
                         {
-                            IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
-                            IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                            IDH.AddParagraph(sB, EmptyRendering.Zero);
+                            IDH.AddParagraph(sB, EmptyRendering.Zero);
                         }
-                        IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                        IDH.AddParagraph(sB, EmptyRendering.Zero);
                         s = IDH.GetVal(Col_ESignatur.ColumnName, drv.Row);
                         if (s.Length != 0)
                         {
-                            IDH.AddParagraph(sB, "Signatur: ", FontStyle.Regular, _Color.CornFlowerBlue, EmptyRendering.NoLineFeed);
+                            IDH.AddParagraph(sB, "Signatur: ", FontStyle.Regular, _Color.Blue, EmptyRendering.Zero);
                             // Only the first element of s is split into lines, and each resulting
                             // line becomes its own paragraph below the label.
                             sLines = rgxLines.Split(s[0]);
                             for (int i = 0; (i < sLines.Length); i = (i + 1))
                             {
-                                IDH.AddParagraph(sB, sLines[i], EmptyRendering.NoLineFeed);
+                                IDH.AddParagraph(sB, sLines[i], EmptyRendering.Zero);
                             }
                         }
                         else
                         {
-                            IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
-                            IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                            IDH.AddParagraph(sB, EmptyRendering.Zero);
+                            IDH.AddParagraph(sB, EmptyRendering.Zero);
                         }
-                        IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                        IDH.AddParagraph(sB, EmptyRendering.Zero);
                         string[] fusszeile1 = IDH.GetVal(Col_EFusszeilenText1.ColumnName, drv.Row);
                         string[] fusszeile2 = IDH.GetVal(Col_EFusszeilenText2.ColumnName, drv.Row);
                         string[] fusszeile3 = IDH.GetVal(Col_EFusszeilenText3.ColumnName, drv.Row);
@@ -117,20 +117,20 @@ namespace IxvoTia.Wo5.Personen
                                     | (fusszeile3.Length != 0 
                                     | fusszeile4.Length != 0))))
                         {
-                            IDH.AddParagraph(sB, "Fußzeilentexte: ", FontStyle.Regular, _Color.CornFlowerBlue, EmptyRendering.NoLineFeed);
-                            IDH.AddParagraph(sB, fusszeile1, EmptyRendering.OneLineFeed);
-                            IDH.AddParagraph(sB, fusszeile2, EmptyRendering.OneLineFeed);
-                            IDH.AddParagraph(sB, fusszeile3, EmptyRendering.OneLineFeed);
-                            IDH.AddParagraph(sB, fusszeile4, EmptyRendering.OneLineFeed);
+                            IDH.AddParagraph(sB, "Fußzeilentexte: ", FontStyle.Regular, _Color.Blue, EmptyRendering.Zero);
+                            IDH.AddParagraph(sB, fusszeile1, EmptyRendering.CREATE);
+                            IDH.AddParagraph(sB, fusszeile2, EmptyRendering.CREATE);
+                            IDH.AddParagraph(sB, fusszeile3, EmptyRendering.CREATE);
+                            IDH.AddParagraph(sB, fusszeile4, EmptyRendering.CREATE);
                         }
-                        IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                        IDH.AddParagraph(sB, EmptyRendering.Zero);
                         s = IDH.GetVal(Col_EUStIdNr.ColumnName, drv.Row);
                         // The VAT id line is left out entirely when the value is empty, with no
                         // placeholder.
                         if (s.Length != 0)
                         {
-                            IDH.AddSingleText(sB, "UStId: ", FontStyle.Regular, _Color.CornFlowerBlue);
-                            IDH.AddParagraph(sB, s, EmptyRendering.OneLineFeed);
+                            IDH.AddSingleText(sB, "UStId: ", FontStyle.Regular, _Color.Blue);
+                            IDH.AddParagraph(sB, s, EmptyRendering.CREATE);
                         }
                         IDH.EndDoc(sB);
                     }
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Personen
                     {
                         // This document is built using the font of RtfDetailFremdKonto, but it is
                         // assigned to RtfDetailEigenKonto below.
-                        IDH.StartDoc(sB, _Size.Normal10, RtfDetailFremdKonto.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt10, RtfDetailFremdKonto.Font.Name.ToString());
                         dt = new DataTable("EigeneKonten");
                         // This assignment replaces the table created on the previous line, so only
                         // the accounts table from the PersonenEigen data set is read.
@@ -157,46 +157,46 @@ namespace IxvoTia.Wo5.Personen
                             // separator.
                             foreach (DataRow kontoRow in kontoRows)
                             {
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBezeichnung.ColumnName, kontoRow), FontStyle.Bold, EmptyRendering.OneLineFeed);
-                                IDH.AddSingleText(sB, "KInh.:", FontStyle.Regular, _Color.CornFlowerBlue);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBezeichnung.ColumnName, kontoRow), FontStyle.Bold, EmptyRendering.CREATE);
+                                IDH.AddSingleText(sB, "KInh.:", FontStyle.Regular, _Color.Blue);
                                 IDH.Tab(sB, 1);
                                 my_string = IDH.GetStr(Col_EKInhaber.ColumnName, kontoRow);
                                 // An empty account holder falls back to the person's last name
                                 // from the master row.
                                 if (string.IsNullOrEmpty(my_string))
                                 {
-                                    IDH.AddParagraph(sB, IDH.GetVal(Col_ENachname.ColumnName, drv.Row), EmptyRendering.NoLineFeed);
+                                    IDH.AddParagraph(sB, IDH.GetVal(Col_ENachname.ColumnName, drv.Row), EmptyRendering.Zero);
                                 }
                                 else
                                 {
-                                    IDH.AddParagraph(sB, my_string, EmptyRendering.NoLineFeed);
+                                    IDH.AddParagraph(sB, my_string, EmptyRendering.Zero);
                                 }
-                                IDH.AddSingleText(sB, "BLZ: ", FontStyle.Regular, _Color.CornFlowerBlue);
+                                IDH.AddSingleText(sB, "BLZ: ", FontStyle.Regular, _Color.Blue);
                                 IDH.Tab(sB, 1);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBLZ.ColumnName, kontoRow), EmptyRendering.NoLineFeed);
-                                IDH.AddSingleText(sB, "Bank: ", FontStyle.Regular, _Color.CornFlowerBlue);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBLZ.ColumnName, kontoRow), EmptyRendering.Zero);
+                                IDH.AddSingleText(sB, "Bank: ", FontStyle.Regular, _Color.Blue);
                                 IDH.Tab(sB, 1);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBank.ColumnName, kontoRow), EmptyRendering.NoLineFeed);
-                                IDH.AddSingleText(sB, "Konto: ", FontStyle.Regular, _Color.CornFlowerBlue);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKBank.ColumnName, kontoRow), EmptyRendering.Zero);
+                                IDH.AddSingleText(sB, "Konto: ", FontStyle.Regular, _Color.Blue);
                                 IDH.Tab(sB, 1);
-                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKKonto.ColumnName, kontoRow), EmptyRendering.NoLineFeed);
+                                IDH.AddParagraph(sB, IDH.GetVal(Col_EKKonto.ColumnName, kontoRow), EmptyRendering.Zero);
                                 my_string = IDH.GetStr(Col_EKIBAN.ColumnName, kontoRow);
                                 // IBAN and BIC lines are written only when they have a value, so
                                 // accounts that lack them get no empty labels.
                                 if (!string.IsNullOrEmpty(my_string))
                                 {
-                                    IDH.AddSingleText(sB, "IBAN:", FontStyle.Regular, _Color.CornFlowerBlue);
+                                    IDH.AddSingleText(sB, "IBAN:", FontStyle.Regular, _Color.Blue);
                                     IDH.Tab(sB, 1);
-                                    IDH.AddParagraph(sB, my_string, EmptyRendering.NoLineFeed);
+                                    IDH.AddParagraph(sB, my_string, EmptyRendering.Zero);
                                 }
                                 my_string = IDH.GetStr(Col_EKBIC.ColumnName, kontoRow);
                                 if (!string.IsNullOrEmpty(my_string))
                                 {
-                                    IDH.AddSingleText(sB, "BIC:", FontStyle.Regular, _Color.CornFlowerBlue);
+                                    IDH.AddSingleText(sB, "BIC:", FontStyle.Regular, _Color.Blue);
                                     IDH.Tab(sB, 1);
-                                    IDH.AddParagraph(sB, my_string, EmptyRendering.NoLineFeed);
+                                    IDH.AddParagraph(sB, my_string, EmptyRendering.Zero);
                                 }
-                                IDH.AddParagraph(sB, EmptyRendering.NoLineFeed);
+                                IDH.AddParagraph(sB, EmptyRendering.Zero);
                             }
                         }
                         IDH.EndDoc(sB);

@@ -34,7 +34,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, Right.Create))
+                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Create))
                 {
 
                     DetailUmsaetzeLbl.Visible = false;
@@ -67,7 +67,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, Right.Read))
+                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailVorgaengeLbl.Visible = false;
                     DGVDetailVorgaenge.Location = new Point(0, PageDetailVorgaenge.Padding.Top);
@@ -94,7 +94,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, Right.Read))
+                if (UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailArtikel0Lbl.Visible = false;
                     DGVDetailArtikel0.Location = new Point(0, PageDetailArtikel0.Padding.Top);
@@ -128,9 +128,9 @@ namespace IxvoTia.Wo5.Personen
                 bool hasRights = true;
                 var isKunde = this.OkNavigatorContent.SelectedPage.Name == PageName_Kunden;
                 if (isKunde)
-                    hasRights = UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, Right.Read);
+                    hasRights = UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, OfficeKit.UserAccessRights.Right.Read);
                 else
-                    hasRights = UserAccessRights.HasUserRight(StandardScopes.eigeneLieferanten, Right.Read);
+                    hasRights = UserAccessRights.HasUserRight(StandardScopes.eigeneLieferanten, OfficeKit.UserAccessRights.Right.Read);
 
                 if (hasRights)
                 {
@@ -174,7 +174,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, Right.Read))
+                if (UserAccessRights.HasUserRight(StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailAutosLbl.Visible = false;
                     DGVDetailAutos.Location = new Point(0, PageDetailAutos.Padding.Top);
@@ -201,7 +201,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, Right.Read))
+                if (UserAccessRights.HasUserRight(StandardScopes.eigeneKunden, OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailKundenVonVLbl.Visible = false;
                     DGVDetailKundenVonV.Location = new Point(0, PageDetailKundenVonV.Padding.Top);
@@ -232,7 +232,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (UserAccessRights.HasUserRight(StandardScopes.AlleDateien, Right.Crud))
+                if (UserAccessRights.HasUserRight(StandardScopes.AlleDateien, OfficeKit.UserAccessRights.Right.Crud))
                 {
                     DetailVerknuepfteDateienLbl.Visible = false;
                     DGVDetailVerknuepfteDateien.Dock = DockStyle.Fill;
@@ -330,13 +330,13 @@ namespace IxvoTia.Wo5.Personen
                     // Reselect the remembered detail page first and only then load its data, so
                     // the load runs against the page that is actually shown.
                     OkNavigatorDetail.ResumeSelect(nextPage);
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.OnSelectionInOKNavigatorCompleted, RefreshData.Yes, nextPage.Name);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, nextPage.Name);
                 }
                 else
                 {
                     OkNavigatorDetail.ResumeSelect();
                     //trigger update of first detailpage
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.OnMasterPageShown, RefreshData.Yes, PageToShow.Name);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualMasterPage, RefreshData.Always, PageToShow.Name);
                 }
             }
             else

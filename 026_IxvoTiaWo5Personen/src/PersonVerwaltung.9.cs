@@ -35,7 +35,7 @@ namespace IxvoTia.Wo5.Personen
                 // is always restricted by the extra refresh condition for all persons.
                 case DataSetKey_PersonenFremd:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialMainWithSubsOnCursorChange;
+                    ret.Mode = DataSetLoaderMode.Standard;
                     if (ActualPageName == PageName_Eigen)
                     {
                         ret.DataSetOnDemand = true;
@@ -45,7 +45,7 @@ namespace IxvoTia.Wo5.Personen
 
                 case DataSetKey_PersonenEigen:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialMainWithSubsOnCursorChange;
+                    ret.Mode = DataSetLoaderMode.Standard;
                     // Mirror of the foreign case: the own key loads at once on the own page and on
                     // demand on every other page.
                     if (ActualPageName == PageName_Eigen)
@@ -101,7 +101,7 @@ namespace IxvoTia.Wo5.Personen
                     break;
                 case "AllDetailOnDemand":
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialWithOutCustomCond;
+                    ret.Mode = DataSetLoaderMode.PageSession;
                     // A where condition that is always false makes the initial load return no
                     // rows; detail rows come later through the loader helper registered for this
                     // key.
@@ -109,7 +109,7 @@ namespace IxvoTia.Wo5.Personen
                     break;
                 case "AllDetailDirectQuery":
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialDirectQuery;
+                    ret.Mode = DataSetLoaderMode.DirectQueryAccess;
                     ret.WhereCondition = CONST_LITERAL.FALSE_BOOL;
                     break;
                 default:
@@ -125,7 +125,7 @@ namespace IxvoTia.Wo5.Personen
         {
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin,
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid,
                    this.GetPluginInfo(),
                    FilterConfigName,
                    "Allgemein");
@@ -298,7 +298,7 @@ namespace IxvoTia.Wo5.Personen
                     // one; otherwise the new filter applies when the page is shown.
                     if (PageName_PageDetailArtikel.Equals(nsp))
                     {
-                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.User,
+                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
                               RefreshData.Always);
                     }
                     break;
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.Personen
 
                     if (PageName_PageDetailArtikel0.Equals(nsp))
                     {
-                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.User,
+                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
                               RefreshData.Always);
                     }
                     break;

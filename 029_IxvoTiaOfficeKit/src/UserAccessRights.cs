@@ -106,6 +106,22 @@ namespace IxvoTia.OfficeKit
             Lieferantenverwaltung = StandardScopesDb.Adressverwaltung,
             Eigene = StandardScopesDb.Adressverwaltung,
             Artikelverwaltung = StandardScopesDb.Buerosoftware,
+            Adressen = StandardScopesDb.Adressverwaltung,
+            PersonenKunden = StandardScopesDb.Adressverwaltung,
+            PersonenLieferanten = StandardScopesDb.Adressverwaltung,
+            PersonenEigeneKonten = StandardScopesDb.Adressverwaltung,
+            PersonenKorrespondenzIm = StandardScopesDb.Adressverwaltung,
+            eigeneKunden = StandardScopesDb.Adressverwaltung,
+            eigeneLieferanten = StandardScopesDb.Adressverwaltung,
+            OK5AdressDatensatz = StandardScopesDb.Adressverwaltung,
+            OtherPersonsWithFinanceAssociation = StandardScopesDb.Adressverwaltung,
+            Auftrag = StandardScopesDb.Vorgaenge,
+            Vertrieb = StandardScopesDb.Vorgaenge,
+            Buchhaltung = StandardScopesDb.Buerosoftware,
+            Mahnwesen = StandardScopesDb.Buerosoftware,
+            MahnWesen = StandardScopesDb.Buerosoftware,
+            Preise = StandardScopesDb.Buerosoftware,
+            AlleDateien = StandardScopesDb.Dokumente,
         }
 
         /// <summary>
@@ -141,6 +157,16 @@ namespace IxvoTia.OfficeKit
             Teilbereiche = Read,
             CanCreate = Create,
             CanEdit = Edit,
+            CanDelete = Delete,
+            ChangeDelete = Edit | Delete,
+            CreateViewChangeDelete = Create | Read | Edit | Delete,
+            Crud = CreateViewChangeDelete,
+            Bearbeiten_Extended_4 = Edit,
+            MainWindow = Read,
+            ViewClicked = Read,
+            ProgrammExterneSchnittstelle = Execute,
+            Manage = Administrator,
+            Configuration = Administrator,
         }
 
         /// <summary>

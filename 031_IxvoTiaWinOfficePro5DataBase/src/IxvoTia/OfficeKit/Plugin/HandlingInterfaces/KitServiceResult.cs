@@ -34,5 +34,8 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
+
+        /// <summary>Der Dienst oder das Ziel wurde nicht gefunden.</summary>
+        NotFound = 8,
     }
 }
