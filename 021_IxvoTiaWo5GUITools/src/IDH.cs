@@ -165,6 +165,15 @@ namespace IxvoTia.Wo5.GUITools
             return AddParagraph(sb, Empty);
         }
 
+        /// <summary>Ein Absatz aus Texten, durch Tabulatoren getrennt, in einer Schriftart.</summary>
+        public static StringBuilder AddParagraph(StringBuilder sb, string[] Texts, FontStyle Style, EmptyRendering Empty)
+        {
+            bool empty = Texts == null || Array.TrueForAll(Texts, string.IsNullOrEmpty);
+            if (empty && (Empty == EmptyRendering.Zero || Empty == EmptyRendering.No))
+                return sb;
+            return AddParagraph(sb, Texts == null ? null : string.Join("\t", Texts), Style, _Color.Default, Empty);
+        }
+
         public static StringBuilder AddParagraph(StringBuilder sb, string Text, EmptyRendering Empty)
         {
             return AddParagraph(sb, new[] { Text }, Empty);
@@ -214,21 +223,22 @@ namespace IxvoTia.Wo5.GUITools
         public static int GetInt(string ColumnName, DataRow Row) => Get<int>(ColumnName, Row);
         public static bool GetBool(string ColumnName, DataRow Row) => Get<bool>(ColumnName, Row);
 
-        /// <summary>Der Text der Spalte; DBNull oder eine fehlende Spalte geben einen leeren Text.</summary>
-        public static string GetVal(string ColumnName, DataRow Row) => GetStr(ColumnName, Row).Trim();
-
-        /// <summary>Die Texte mehrerer Spalten in einer Zeile, durch Leerzeichen getrennt; leere Werte entfallen.</summary>
-        public static string GetVal(string[] ColumnNames, DataRow Row)
+        /// <summary>
+        /// Die Werte der Spalten als Texte, in ihrer Reihenfolge; DBNull und fehlende Spalten entfallen.
+        /// </summary>
+        public static string[] GetVal(string[] ColumnNames, DataRow Row)
         {
-            var parts = new System.Collections.Generic.List<string>();
+            var values = new System.Collections.Generic.List<string>();
             foreach (var column in ColumnNames)
             {
-                var value = GetVal(column, Row);
-                if (value.Length != 0)
-                    parts.Add(value);
+                var value = Get<object>(column, Row);
+                if (value != null)
+                    values.Add(value.ToString());
             }
-            return string.Join(" ", parts);
+            return values.ToArray();
         }
+
+        public static string[] GetVal(string ColumnName, DataRow Row) => GetVal(new[] { ColumnName }, Row);
 
         /// <summary>
         /// Das Bild der Spalte (Bytes einer Bilddatei), höchstens MaxHeight Pixel hoch; ohne Bild null.
