@@ -22,13 +22,18 @@ namespace IxvoTia.OfficeKit.Helpers
             bo,
             view,
             /// <summary>
-            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung).
+            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung): grid-Beschreibungen
+            /// im Ordner der Datenbank-Werkzeuge (AuthDataFolder), wie BenutzerDbInfoHandling sie adressiert.
             /// </summary>
             AuthData,
             /// <summary>
             /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
             /// </summary>
             Resource,
+            /// <summary>
+            /// Beschreibungen der geplanten Jobs (JobService: KIT.Jobs.Scheduled, .Active, .All).
+            /// </summary>
+            OKJobs,
         }
 
         /// <summary>
@@ -94,21 +99,27 @@ namespace IxvoTia.OfficeKit.Helpers
         private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
 
         /// <summary>
-        /// Der Datenordner einer Assembly: Plugins\&lt;Assemblyname&gt; im Datenordner des Programms.
+        /// Der Ordner einer Assembly relativ zum Programmordner (z.B. Plugins\KIT_PrintManager); die Aufrufer
+        /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
+        /// Programmordners, ihr voller Ordner.
         /// </summary>
-        public static string GetAssemblyStorageFolder(Assembly assembly)
+        public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
             if (assembly == null)
                 throw new ArgumentNullException(nameof(assembly));
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins", assembly.GetName().Name);
+            string Folder = Path.GetDirectoryName(assembly.Location);
+            string Base = GetInstallationBasePath();
+            if (Folder.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
+                return Folder.Substring(Base.Length).TrimStart('\\', '/');
+            return Folder;
         }
 
         /// <summary>
-        /// Der gemeinsame Datenordner aller Assemblies (Plugins im Datenordner des Programms).
+        /// Der gemeinsame Ordner der Plugins relativ zum Programmordner.
         /// </summary>
         public static string GetSharedAssemblyStorageFolder()
         {
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins");
+            return "Plugins";
         }
 
         /// <summary>
@@ -221,8 +232,11 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
-            return $"{Target}://localhost/{File.Replace('\\', '/')}";
+            return $"{(Target == DataSetTarget.AuthData ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
+
+        /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>
+        public const string AuthDataFolder = "Tools/KIT_DbAdminTools";
 
         /// <summary>
         /// Die Adresse einer DataSet-Beschreibung eines Plugins: die Datei Name (ohne Endung) im
@@ -235,15 +249,16 @@ namespace IxvoTia.OfficeKit.Helpers
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
             Assembly PluginAssembly = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => AssemblyName.ReferenceMatchesDefinition(Plugin.AssemblyName, a.GetName()));
-            string Folder = PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
+            string Folder = Target == DataSetTarget.AuthData ? Path.Combine(GetInstallationBasePath(), AuthDataFolder)
+                : PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
                 ? Path.GetDirectoryName(PluginAssembly.Location)
                 : GetInstallationBasePath();
             return GetDataSetURI(Target, Path.Combine(Folder, Name));
         }
 
         /// <summary>
-        /// Wie GetDataSetURI(Target, Plugin, Name), die Beschreibung liegt aber im Unterordner
-        /// Category des Plugin-Ordners (z.B. "Allgemein"); ohne Category wie ohne Unterordner.
+        /// Wie GetDataSetURI(Target, Plugin, Name) für die Beschreibung Name.Category (z.B.
+        /// KIT.BenutzerVerwaltung_Mandanten.Allgemein); ohne Category wie ohne sie.
         /// </summary>
         public static string GetDataSetURI(DataSetTarget Target, Plugin.HandlingInterfaces.PluginInfo Plugin, string Name, string Category)
         {
@@ -251,7 +266,7 @@ namespace IxvoTia.OfficeKit.Helpers
                 return GetDataSetURI(Target, Plugin, Name);
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
-            return GetDataSetURI(Target, Plugin, Path.Combine(Category, Name));
+            return GetDataSetURI(Target, Plugin, Name + "." + Category);
         }
     }
 }
