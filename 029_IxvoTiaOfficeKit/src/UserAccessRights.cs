@@ -108,6 +108,26 @@ namespace IxvoTia.OfficeKit
             Firmenzuordnung = StandardScopesDb.Administration,
             /// <summary>Kein Bereich: jeder angemeldete Benutzer.</summary>
             None = 0,
+            Adressverwaltung = StandardScopesDb.Adressverwaltung,
+            Lieferantenverwaltung = StandardScopesDb.Adressverwaltung,
+            Eigene = StandardScopesDb.Adressverwaltung,
+            Artikelverwaltung = StandardScopesDb.Buerosoftware,
+            Adressen = StandardScopesDb.Adressverwaltung,
+            PersonenKunden = StandardScopesDb.Adressverwaltung,
+            PersonenLieferanten = StandardScopesDb.Adressverwaltung,
+            PersonenEigeneKonten = StandardScopesDb.Adressverwaltung,
+            PersonenKorrespondenzIm = StandardScopesDb.Adressverwaltung,
+            eigeneKunden = StandardScopesDb.Adressverwaltung,
+            eigeneLieferanten = StandardScopesDb.Adressverwaltung,
+            OK5AdressDatensatz = StandardScopesDb.Adressverwaltung,
+            OtherPersonsWithFinanceAssociation = StandardScopesDb.Adressverwaltung,
+            Auftrag = StandardScopesDb.Vorgaenge,
+            Vertrieb = StandardScopesDb.Vorgaenge,
+            Buchhaltung = StandardScopesDb.Buerosoftware,
+            Mahnwesen = StandardScopesDb.Buerosoftware,
+            MahnWesen = StandardScopesDb.Buerosoftware,
+            Preise = StandardScopesDb.Buerosoftware,
+            AlleDateien = StandardScopesDb.Dokumente,
         }
 
         /// <summary>
@@ -143,6 +163,20 @@ namespace IxvoTia.OfficeKit
             RightsAdmin = Administrator,
             _Administrator_ = Administrator,
             Write = Edit,
+            Ansehen = Read,
+            Teilbereiche = Read,
+            CanCreate = Create,
+            CanEdit = Edit,
+            CanDelete = Delete,
+            ChangeDelete = Edit | Delete,
+            CreateViewChangeDelete = Create | Read | Edit | Delete,
+            Crud = CreateViewChangeDelete,
+            Bearbeiten_Extended_4 = Edit,
+            MainWindow = Read,
+            ViewClicked = Read,
+            ProgrammExterneSchnittstelle = Execute,
+            Manage = Administrator,
+            Configuration = Administrator,
         }
 
         /// <summary>

@@ -49,5 +49,7 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         ModalUINeeded = 8,
         /// <summary>Der Dienst wurde mit Parametern aufgerufen, die seine Schnittstelle nicht kennt.</summary>
         SchnittstellenError = 9,
+        /// <summary>Der Dienst oder das Ziel wurde nicht gefunden.</summary>
+        NotFound = 10,
     }
 }
