@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -18,18 +18,6 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Personen
 {
-    #region List of Plugins in Menu
-
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+Kunde", "Adressen", "Kunden", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Other, "Adressen (verwalten)", "KIT0.0000", StandardScopes.Global, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneDaten", "Adressen", "verwalten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyDetails, "Anderen eigenen Datensatz wählen", "KIT0.0001", StandardScopes.Global, Right.Admin, "ujpcriutt5iu", false)]
-
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneKonten", "Adressen", "Eigene Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyPaymentMethods, "Eigene Konten (verwalten)", "KIT5.0000", StandardScopes.Global, Right.Write, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+FremdeKonten", "Adressen", "Fremde Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.MyPaymentMethods, "Fremde Konten (verwalten)", "KIT5.0001", StandardScopes.Global, Right.Write, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen", "Kunden", "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.", "#E24E0E", MenuCategorys.Article, "Artikelbezug eines Kunden (ansehen)", "KIT4.0000", StandardScopes.Project, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen", "Lieferanten", "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.", "#E24E0E", MenuCategorys.Article, "Artikel eines Lieferanten (ansehen)", "KIT4.0001", StandardScopes.Session, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Reminder, "Artikelbezug eines Kunden (ansehen)", "KIT4.0001", StandardScopes.Project, Right.Read, "ujpcriutt5iu", false)]
-    [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#E24E0E", MenuCategorys.Reminder, "Artikel eines Lieferanten (ansehen)", "KIT4.0002", StandardScopes.Session, Right.Read, "ujpcriutt5iu", false)]
-    #endregion
 
     [SuppressMessage("Style", "IDE1006:Benennungsstile", Justification = "Spiegelt SQL-Server text-sensitive Namen wider, da diese nahezu 1:1 in CTOR-Funktionen übernommen werden. Vollständige Ausrichtung hier, insbesondere wegen anzupassensten Resource-Kompilaten und SQL-Texten.")]
     [SuppressMessage("Minor Code Smell", "S101:Benennen Sie Typen mithilfe von Pascal Case", Justification = "Spiegelt SQL-Server text-sensitive Namen wider, da diese nahezu 1:1 in CTOR-Funktionen übernommen werden. Vollständige Ausrichtung hier, insbesondere wegen anzupassensten Resource-Kompilaten und SQL-Texten.")]
@@ -47,7 +35,7 @@ namespace IxvoTia.Wo5.Personen
                 // is always restricted by the extra refresh condition for all persons.
                 case DataSetKey_PersonenFremd:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialMainWithSubsOnCursorChange;
+                    ret.Mode = DataSetLoaderMode.Standard;
                     if (ActualPageName == PageName_Eigen)
                     {
                         ret.DataSetOnDemand = true;
@@ -57,7 +45,7 @@ namespace IxvoTia.Wo5.Personen
 
                 case DataSetKey_PersonenEigen:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialMainWithSubsOnCursorChange;
+                    ret.Mode = DataSetLoaderMode.Standard;
                     // Mirror of the foreign case: the own key loads at once on the own page and on
                     // demand on every other page.
                     if (ActualPageName == PageName_Eigen)
@@ -113,7 +101,7 @@ namespace IxvoTia.Wo5.Personen
                     break;
                 case "AllDetailOnDemand":
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialWithOutCustomCond;
+                    ret.Mode = DataSetLoaderMode.PageSession;
                     // A where condition that is always false makes the initial load return no
                     // rows; detail rows come later through the loader helper registered for this
                     // key.
@@ -121,7 +109,7 @@ namespace IxvoTia.Wo5.Personen
                     break;
                 case "AllDetailDirectQuery":
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.PartialDirectQuery;
+                    ret.Mode = DataSetLoaderMode.DirectQueryAccess;
                     ret.WhereCondition = CONST_LITERAL.FALSE_BOOL;
                     break;
                 default:
@@ -137,7 +125,7 @@ namespace IxvoTia.Wo5.Personen
         {
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin,
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid,
                    this.GetPluginInfo(),
                    FilterConfigName,
                    "Allgemein");
@@ -310,7 +298,7 @@ namespace IxvoTia.Wo5.Personen
                     // one; otherwise the new filter applies when the page is shown.
                     if (PageName_PageDetailArtikel.Equals(nsp))
                     {
-                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.User,
+                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
                               RefreshData.Always);
                     }
                     break;
@@ -322,7 +310,7 @@ namespace IxvoTia.Wo5.Personen
 
                     if (PageName_PageDetailArtikel0.Equals(nsp))
                     {
-                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.User,
+                        this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
                               RefreshData.Always);
                     }
                     break;

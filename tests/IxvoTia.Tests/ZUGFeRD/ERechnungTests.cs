@@ -15,22 +15,37 @@ using Xunit;
 namespace IxvoTia.Tests.ZUGFeRD
 {
 	/// <summary>
+	/// Der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config, einmal für alle Tests, die
+	/// ihn brauchen; dazu ein Ordner für die Zuordnungsdatei der E-Rechnung.
+	/// </summary>
+	public sealed class ERechnungsdienst : IDisposable
+	{
+		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
+		public readonly string Ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+
+		public void Dispose()
+		{
+			dienst.Dispose();
+			try { Directory.Delete(Ordner, true); } catch (IOException) { }
+		}
+	}
+
+	[CollectionDefinition("E-Rechnungsdienst")]
+	public sealed class ERechnungsdienstSammlung : ICollectionFixture<ERechnungsdienst> { }
+
+	/// <summary>
 	/// Die E-Rechnung einer Rechnung mit zwei Positionen, wie der Druck sie beim Druckdienst "ZUGFeRD XML" holt
 	/// (ZUGFeRDServices, IPrintAdapter mit PrintJob): Daten der Rechnung (TVorgang mit Positionen, Summen,
 	/// Zahlungsziel und Auswahllisten) und Extra-Einstellungen (eigene Daten, Kundendaten). Die Prüfung übernimmt
 	/// der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config.
 	/// </summary>
-	public sealed class ERechnungTests : IDisposable
+	[Collection("E-Rechnungsdienst")]
+	public sealed class ERechnungTests
 	{
 		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
-		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
-		readonly string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+		readonly string ordner;
 
-		public void Dispose()
-		{
-			dienst.Dispose();
-			try { Directory.Delete(ordner, true); } catch (IOException) { }
-		}
+		public ERechnungTests(ERechnungsdienst dienst) { ordner = dienst.Ordner; }
 
 		internal static FastSerializableDataSet Rechnung(string zahlungsart = "58", string einheitPosition1 = "HUR")
 		{
@@ -127,7 +142,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
-		internal XDocument ERechnung(FastSerializableDataSet rechnung)
+		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, ordner);
+
+		internal static XDocument ERechnung(FastSerializableDataSet rechnung, string ordner)
 		{
 			var plugin = new ZUGFeRDServices();
 			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
@@ -164,6 +181,32 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(220m, decimal.Parse(Wert(summen, "LineTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		/// <summary>
+		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
+		/// ZUGFeRD-Einstellungen setzen (Zuordnung "Zahlungsart", hier die automatische Zuordnung nach der Bezeichnung).
+		/// </summary>
+		[Fact]
+		public void Geaenderte_Zuordnung_der_Zahlungsart_steht_in_der_naechsten_E_Rechnung()
+		{
+			XElement Zahlung(XDocument x) => x.Descendants(ram + "SpecifiedTradeSettlementPaymentMeans").Single();
+			var vorher = Zahlung(ERechnung(Rechnung()));
+			Assert.Equal("58", Wert(vorher, "TypeCode"));
+			Assert.Equal("DE02120300000000202051", Wert(vorher, "PayeePartyCreditorFinancialAccount", "IBANID"));
+
+			var rechnung = Rechnung(zahlungsart: null);
+			DataRow zeile = rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0];
+			zeile["Bezeichnung"] = "Bar";
+			var zuordnung = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem"), true);
+			var automatisch = (Func<DataRow, bool>)zuordnung.GetType().GetProperty("AutoSet").GetValue(zuordnung);
+			Assert.True(automatisch(zeile));
+			Assert.Equal("10", zeile["ZUGFeRD"]);
+
+			var nachher = Zahlung(ERechnung(rechnung));
+			Assert.Equal("10", Wert(nachher, "TypeCode"));
+			Assert.Equal("Bar", Wert(nachher, "Information"));
+			Assert.Null(nachher.Element(ram + "PayeePartyCreditorFinancialAccount"));
 		}
 	}
 }

@@ -6,9 +6,11 @@ using System.Collections.Generic;
 
 namespace IxvoTia.Wo5.PrintManager
 {
-    using evrilix.Reporting;
+    using global::evrilix.Reporting;
 
+#if LL21
     using Reports = System.Collections.Generic.Dictionary<string, LL21PrintAdapter.ReportContainer>;
+#endif
 
     /// <summary>
     /// A set of report containers tied to the creation ID of the print plugin that owns them.
