@@ -15,7 +15,7 @@ namespace OF.Zugferd
 		public readonly static Version Mapping = new Version(1, 10);
 
 		/// <summary>
-		/// Written as ExtraSetting4 after the auto-settings service runs.
+		/// Written as ZUGFeRD_AutoSettingsVersion after the auto-settings service runs.
 		/// </summary>
 		public readonly static Version AutoSettings = new Version(1, 0);
 
