@@ -5,6 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
+using System.Threading;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.Tests.Framework;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Stubs.Mustang;
@@ -16,21 +21,30 @@ namespace IxvoTia.Tests.ZUGFeRD
 {
 	/// <summary>
 	/// Der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config, einmal für alle Tests, die
-	/// ihn brauchen; dazu ein Ordner für die Zuordnungsdatei der E-Rechnung.
+	/// ihn brauchen; dazu hinter der Lizenz (vorläufig, wie FinanzamtSitzung): Mandantendatenbank aus dem Erststart und
+	/// die Anmeldung mit der Testlizenz des Programms, deren gemeinsamer Ordner die Zuordnungsdatei der E-Rechnung aufnimmt.
 	/// </summary>
 	public sealed class ERechnungsdienst : IDisposable
 	{
 		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
-		public readonly string Ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+		readonly Erststart erst = new Erststart();
+		public readonly OfficeKitPrincipal Anmeldung;
+
+		public ERechnungsdienst()
+		{
+			var lizenz = MainLicense.CreateTestLicense("OF");
+			Anmeldung = (OfficeKitPrincipal)typeof(OfficeKitPrincipal).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[]
+				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+		}
 
 		public void Dispose()
 		{
 			dienst.Dispose();
-			try { Directory.Delete(Ordner, true); } catch (IOException) { }
+			erst.Dispose();
 		}
 	}
 
-	[CollectionDefinition("E-Rechnungsdienst")]
+	[CollectionDefinition("E-Rechnungsdienst", DisableParallelization = true)]
 	public sealed class ERechnungsdienstSammlung : ICollectionFixture<ERechnungsdienst> { }
 
 	/// <summary>
@@ -43,9 +57,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 	public sealed class ERechnungTests
 	{
 		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
-		readonly string ordner;
+		readonly OfficeKitPrincipal anmeldung;
 
-		public ERechnungTests(ERechnungsdienst dienst) { ordner = dienst.Ordner; }
+		public ERechnungTests(ERechnungsdienst dienst) { anmeldung = dienst.Anmeldung; }
 
 		internal static FastSerializableDataSet Rechnung(string zahlungsart = "58", string einheitPosition1 = "HUR")
 		{
@@ -142,22 +156,28 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
-		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, ordner);
+		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, anmeldung);
 
-		internal static XDocument ERechnung(FastSerializableDataSet rechnung, string ordner)
+		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt (virtueller Druck, wie PrintHandling ihn aufruft).</summary>
+		internal static XDocument ERechnung(FastSerializableDataSet rechnung, OfficeKitPrincipal anmeldung)
 		{
 			var plugin = new ZUGFeRDServices();
 			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
 			adapter.PrintJobInfos = new PrintJob("Rechnung", "Rechnung", rechnung);
 			foreach (var x in Extras())
 				adapter.PrintJobInfos.ExtraSettings[x.Key] = x.Value;
-			// Wie PerformVirtualPrintJob, nur mit eigenem Ordner für die Zuordnungsdatei statt des gemeinsamen Ordners der Anmeldung.
-			var init = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.ZF_Session_Init"), rechnung, adapter.PrintJobInfos.ExtraSettings, ordner, false);
-			var args = new object[] { init, null, false };
-			var ergebnis = adapter.GetType().GetMethod("CreateERechnung", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(adapter, args);
-			Assert.Equal(KitPrintJobResult.FinishedSuccessfully, ergebnis);
-			Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
-			return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
+			var vorher = Thread.CurrentPrincipal;
+			Thread.CurrentPrincipal = anmeldung;
+			try
+			{
+				Assert.Equal(KitPrintJobResult.FinishedSuccessfully, adapter.PerformVirtualPrintJob(out byte[] xml));
+				Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
+				return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
+			}
+			finally
+			{
+				Thread.CurrentPrincipal = vorher;
+			}
 		}
 
 		static string Wert(XContainer x, params string[] pfad) =>

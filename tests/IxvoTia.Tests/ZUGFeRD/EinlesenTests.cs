@@ -17,9 +17,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 	[Collection("E-Rechnungsdienst")]
 	public sealed class EinlesenTests
 	{
-		readonly string ordner;
+		readonly IxvoTia.OfficeKit.OfficeKitPrincipal anmeldung;
 
-		public EinlesenTests(ERechnungsdienst dienst) { ordner = dienst.Ordner; }
+		public EinlesenTests(ERechnungsdienst dienst) { anmeldung = dienst.Anmeldung; }
 
 		static (KitServiceResult, Dictionary<string, byte[]>, string[]) Einlesen(string xml)
 		{
@@ -52,7 +52,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		[Fact]
 		public void Geschriebene_und_von_Hand_gemachte_E_Rechnung_bringen_Lieferant_Positionen_und_Summen_mit()
 		{
-			var (ergebnis, dateien, _) = Einlesen(ERechnungTests.ERechnung(ERechnungTests.Rechnung(), ordner).ToString());
+			var (ergebnis, dateien, _) = Einlesen(ERechnungTests.ERechnung(ERechnungTests.Rechnung(), anmeldung).ToString());
 			Assert.Equal(KitServiceResult.OK, ergebnis);
 			var rechnung = XDocument.Parse(Encoding.UTF8.GetString(dateien["uXML"]));
 			Assert.Equal("RE-2026-0042", rechnung.GetString("BT-1"));
