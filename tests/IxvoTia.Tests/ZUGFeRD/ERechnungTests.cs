@@ -26,12 +26,16 @@ namespace IxvoTia.Tests.ZUGFeRD
 	/// </summary>
 	public sealed class ERechnungsdienst : IDisposable
 	{
-		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
+		readonly MustangStandIn dienst;
 		readonly Erststart erst = new Erststart();
 		public readonly OfficeKitPrincipal Anmeldung;
 
 		public ERechnungsdienst()
 		{
+			try { dienst = new MustangStandIn("http://localhost:18431/"); }
+			// Der Port ist belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in schon gestartet.
+			catch (System.Net.Sockets.SocketException) { }
+			catch (System.Net.HttpListenerException) { }
 			var lizenz = MainLicense.CreateTestLicense("OF");
 			Anmeldung = (OfficeKitPrincipal)typeof(OfficeKitPrincipal).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[]
 				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
@@ -39,7 +43,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 		public void Dispose()
 		{
-			dienst.Dispose();
+			dienst?.Dispose();
 			erst.Dispose();
 		}
 	}
