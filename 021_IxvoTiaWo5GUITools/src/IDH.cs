@@ -121,7 +121,7 @@ namespace IxvoTia.Wo5.GUITools
             return sb.Append('}');
         }
 
-        public static StringBuilder Tab(StringBuilder sb, int Count)
+        public static StringBuilder Tab(StringBuilder sb, int Count = 1)
         {
             for (int i = 0; i < Count; i++)
                 sb.Append(@"\tab ");
@@ -163,6 +163,15 @@ namespace IxvoTia.Wo5.GUITools
                     AppendEscaped(sb, Texts[i]);
                 }
             return AddParagraph(sb, Empty);
+        }
+
+        /// <summary>Ein Absatz aus Texten, durch Tabulatoren getrennt, in einer Schriftart.</summary>
+        public static StringBuilder AddParagraph(StringBuilder sb, string[] Texts, FontStyle Style, EmptyRendering Empty)
+        {
+            bool empty = Texts == null || Array.TrueForAll(Texts, string.IsNullOrEmpty);
+            if (empty && (Empty == EmptyRendering.Zero || Empty == EmptyRendering.No))
+                return sb;
+            return AddParagraph(sb, Texts == null ? null : string.Join("\t", Texts), Style, _Color.Default, Empty);
         }
 
         public static StringBuilder AddParagraph(StringBuilder sb, string Text, EmptyRendering Empty)
@@ -212,6 +221,42 @@ namespace IxvoTia.Wo5.GUITools
 
         public static string GetStr(string ColumnName, DataRow Row) => Get<object>(ColumnName, Row)?.ToString() ?? string.Empty;
         public static int GetInt(string ColumnName, DataRow Row) => Get<int>(ColumnName, Row);
+        public static bool GetBool(string ColumnName, DataRow Row) => Get<bool>(ColumnName, Row);
+
+        /// <summary>
+        /// Die Werte der Spalten als Texte, in ihrer Reihenfolge; DBNull und fehlende Spalten entfallen.
+        /// </summary>
+        public static string[] GetVal(string[] ColumnNames, DataRow Row)
+        {
+            var values = new System.Collections.Generic.List<string>();
+            foreach (var column in ColumnNames)
+            {
+                var value = Get<object>(column, Row);
+                if (value != null)
+                    values.Add(value.ToString());
+            }
+            return values.ToArray();
+        }
+
+        public static string[] GetVal(string ColumnName, DataRow Row) => GetVal(new[] { ColumnName }, Row);
+
+        /// <summary>
+        /// Das Bild der Spalte (Bytes einer Bilddatei), höchstens MaxHeight Pixel hoch; ohne Bild null.
+        /// </summary>
+        public static Image GetImg(string ColumnName, DataRow Row, int MaxHeight)
+        {
+            var bytes = Get<byte[]>(ColumnName, Row);
+            if (bytes == null || bytes.Length == 0)
+                return null;
+            Image image;
+            using (var stream = new System.IO.MemoryStream(bytes))
+                image = new Bitmap(Image.FromStream(stream));
+            if (image.Height <= MaxHeight)
+                return image;
+            var scaled = new Bitmap(image, Math.Max(1, image.Width * MaxHeight / image.Height), MaxHeight);
+            image.Dispose();
+            return scaled;
+        }
         #endregion
     }
 }

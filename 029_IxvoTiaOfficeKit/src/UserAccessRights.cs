@@ -104,6 +104,30 @@ namespace IxvoTia.OfficeKit
             Benutzer = StandardScopesDb.Benutzerverwaltung,
             Office = StandardScopesDb.Buerosoftware,
             Admin = StandardScopesDb.Administration,
+            /// <summary>Zuordnung der Benutzer zu Firmen (Mandanten): Administration.</summary>
+            Firmenzuordnung = StandardScopesDb.Administration,
+            /// <summary>Kein Bereich: jeder angemeldete Benutzer.</summary>
+            None = 0,
+            Adressverwaltung = StandardScopesDb.Adressverwaltung,
+            Lieferantenverwaltung = StandardScopesDb.Adressverwaltung,
+            Eigene = StandardScopesDb.Adressverwaltung,
+            Artikelverwaltung = StandardScopesDb.Buerosoftware,
+            Adressen = StandardScopesDb.Adressverwaltung,
+            PersonenKunden = StandardScopesDb.Adressverwaltung,
+            PersonenLieferanten = StandardScopesDb.Adressverwaltung,
+            PersonenEigeneKonten = StandardScopesDb.Adressverwaltung,
+            PersonenKorrespondenzIm = StandardScopesDb.Adressverwaltung,
+            eigeneKunden = StandardScopesDb.Adressverwaltung,
+            eigeneLieferanten = StandardScopesDb.Adressverwaltung,
+            OK5AdressDatensatz = StandardScopesDb.Adressverwaltung,
+            OtherPersonsWithFinanceAssociation = StandardScopesDb.Adressverwaltung,
+            Auftrag = StandardScopesDb.Vorgaenge,
+            Vertrieb = StandardScopesDb.Vorgaenge,
+            Buchhaltung = StandardScopesDb.Buerosoftware,
+            Mahnwesen = StandardScopesDb.Buerosoftware,
+            MahnWesen = StandardScopesDb.Buerosoftware,
+            Preise = StandardScopesDb.Buerosoftware,
+            AlleDateien = StandardScopesDb.Dokumente,
         }
 
         /// <summary>
@@ -137,6 +161,22 @@ namespace IxvoTia.OfficeKit
             ChangeProfileSettings = Edit,
             LocalAdmin = Administrator,
             RightsAdmin = Administrator,
+            _Administrator_ = Administrator,
+            Write = Edit,
+            Ansehen = Read,
+            Teilbereiche = Read,
+            CanCreate = Create,
+            CanEdit = Edit,
+            CanDelete = Delete,
+            ChangeDelete = Edit | Delete,
+            CreateViewChangeDelete = Create | Read | Edit | Delete,
+            Crud = CreateViewChangeDelete,
+            Bearbeiten_Extended_4 = Edit,
+            MainWindow = Read,
+            ViewClicked = Read,
+            ProgrammExterneSchnittstelle = Execute,
+            Manage = Administrator,
+            Configuration = Administrator,
         }
 
         /// <summary>

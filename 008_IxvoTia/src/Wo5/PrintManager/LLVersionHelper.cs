@@ -16,7 +16,9 @@ namespace IxvoTia.Wo5.PrintManager
         private static Type[] Implementations = new Type[]
         {
             typeof(LL12VersionHelper),
+#if LL21
             typeof(LL20VersionHelper)
+#endif
         };
 
         private static LLVersionHelper<PrintModeType, ProjectTypeParam> _helper;
@@ -48,7 +50,7 @@ namespace IxvoTia.Wo5.PrintManager
         where PrintModeType : struct, IComparable, IConvertible, IFormattable
         where ProjectTypeParam : struct, IComparable, IConvertible, IFormattable
     {
-        public virtual PrintModeType ToPrintMode(evrilix.Reporting.LlPrintMode printMode)
+        public virtual PrintModeType ToPrintMode(global::evrilix.Reporting.LlPrintMode printMode)
         {
             return ToPrintMode((int)printMode);
         }
@@ -56,19 +58,19 @@ namespace IxvoTia.Wo5.PrintManager
         /// <summary>
         /// Despite its name this converts a ListLabel12 print mode, through the same integer value.
         /// </summary>
-        public virtual PrintModeType ToProjectType(evrilix.ListLabel12.LlPrintMode printMode)
+        public virtual PrintModeType ToProjectType(global::evrilix.ListLabel12.LlPrintMode printMode)
         {
             return ToPrintMode((int)printMode);
         }
 
         public abstract PrintModeType ToPrintMode(int value);
 
-        public virtual ProjectTypeParam ToProject(evrilix.Reporting.LlProject printMode)
+        public virtual ProjectTypeParam ToProject(global::evrilix.Reporting.LlProject printMode)
         {
             return ToProject((int)printMode);
         }
 
-        public virtual ProjectTypeParam ToProject(evrilix.ListLabel12.LlProject printMode)
+        public virtual ProjectTypeParam ToProject(global::evrilix.ListLabel12.LlProject printMode)
         {
             return ToProject((int)printMode);
         }

@@ -13,7 +13,7 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -23,18 +23,18 @@ using SimmoTech.Utils.Serialization;
 namespace IxvoTia.Wo5.PrintManager
 {
 	[MenuListedPluginExtAttribute(
-		Authorname: "KIT",
-		PluginName: "PrintManager",
-		KeyInModulTree: "Grundeinstellung",
-		Whereabouts: "Grundeinstellungen",
-		PluginTitle: "Briefpapier",
-		PluginDescription: "Verwalten Sie Einstellungen zu Ihrem Briefpapier.",
-		PluginColorLight: "#270EE2",
-		MenuCategory: MenuCategorys.Options,
-		MainCategory: "Briefpapier",
-		ProductCode: "KIT2.0001",
-		StandardScopes.None,
-		Right.Write,
+		CompanyId: "KIT",
+		PluginId: "PrintManager",
+		ConfigurationId: "Grundeinstellung",
+		PluginTitle: "Grundeinstellungen",
+		PluginSubtitle: "Briefpapier",
+		Description: "Verwalten Sie Einstellungen zu Ihrem Briefpapier.",
+		HtmlColor: "#270EE2",
+		CategoryEnum: MenuCategorys.Grundeinstellungen,
+		DisplayText: "Briefpapier",
+		SortCode: "KIT2.0001",
+		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.None,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Write,
 		"",
 		false
 	)]
@@ -266,11 +266,11 @@ namespace IxvoTia.Wo5.PrintManager
 		{
 			if (!LL12PrintManager.UseLL12)
 			{
-				LOGIC = new ReportSettingsLOGIC<evrilix.Reporting.LlPrintMode, evrilix.Reporting.LlProject>(this);
+				LOGIC = new ReportSettingsLOGIC<global::evrilix.Reporting.LlPrintMode, global::evrilix.Reporting.LlProject>(this);
 			}
 			else
 			{
-				LOGIC = new ReportSettingsLOGIC<evrilix.ListLabel12.LlPrintMode, evrilix.ListLabel12.LlProject>(this);
+				LOGIC = new ReportSettingsLOGIC<global::evrilix.ListLabel12.LlPrintMode, global::evrilix.ListLabel12.LlProject>(this);
 			}
 
 			this.SuspendLayout();

@@ -35,6 +35,8 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         Failed = Error,
         /// <summary>Ein Fehler, den der Dienst nicht behandelt hat.</summary>
         NotHandledError = Error,
+        /// <summary>Die angeforderte Aktion ist fehlgeschlagen (z.B. SMTP-Prüfung).</summary>
+        ActionError = Error,
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
@@ -45,5 +47,9 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         ServiceNotHandled = UnknownResult,
         /// <summary>Der Dienst braucht den Benutzer (z.B. Fehler der Vorprüfung, als Meldung zurückgegeben).</summary>
         ModalUINeeded = 8,
+        /// <summary>Der Dienst wurde mit Parametern aufgerufen, die seine Schnittstelle nicht kennt.</summary>
+        SchnittstellenError = 9,
+        /// <summary>Der Dienst oder das Ziel wurde nicht gefunden.</summary>
+        NotFound = 10,
     }
 }
