@@ -1,9 +1,9 @@
 using global::IxvoTia.OfficeKit;
-using global:: IxvoTia.Remoting;
+
 using global::IxvoTia.OfficeKit.Plugin;
 using global::IxvoTia.OfficeKit.Plugin.Communication;
-using global::IxvoTia.OfficeKit.Plugin.SettingsManager;
-using global::IxvoTia.OfficeKit.UserAccessRights;
+using static global::IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static global::IxvoTia.OfficeKit.UserAccessRights;
 using global::IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using global::IxvoTia.Wo5.Constants;
 
@@ -98,7 +98,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             // negative key leaves the EigenPerson setting as it was.
             if ((!(EigenPersonID is null)) && EigenPersonID.TypedKey > 0)
             {
-                PersistedGlobalSettings.Settings.Customize(GlobalSetting.EigenPerson, EigenPersonID.TypedKey);
+                PersistedGlobalSettings.Settings.Customize(GlobalSetting.Reference_EigeneDaten, EigenPersonID.TypedKey);
             }
         }
 

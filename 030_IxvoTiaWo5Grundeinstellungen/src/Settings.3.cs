@@ -4,50 +4,11 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System.Text;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    // Each MenuListedPluginExt entry's third argument is the ConfigId that CreateInfoText switches
-    // on. Renaming one here without renaming the matching case leaves that page without its help
-    // text.
-    [MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#270EE2", MenuCategorys.Bearbeiten, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", StandardScopes.InventarIgnoriertInfos, Right.Standard, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#270EE2", MenuCategorys.Bearbeiten, "Auftragsnummern", "KIT1.0001", StandardScopes.ProjekteVorgaenge, Right.Settings, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.", "#270EE2", MenuCategorys.Bearbeiten, "Auftragstypen", "KIT1.0002", StandardScopes.ProjekteVorgaenge, Right.Settings, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#270EE2", MenuCategorys.Bearbeiten, "Preisgruppen", "KIT1.0003", StandardScopes.ProjekteVorgaenge, Right.Settings, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#270EE2", MenuCategorys.Bearbeiten, "Kundennummern", "KIT1.0004", StandardScopes.Adressdaten, Right.Settings, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.", "#270EE2", MenuCategorys.Bearbeiten, "Währung", "KIT1.0005", StandardScopes.Inventarverwaltung, Right.Settings, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#270EE2", MenuCategorys.Bearbeiten, "Sucheinstellungen", "KIT3.0001", StandardScopes.Inventarverwaltung, Right.AdminForbidden, "", false)]
-    #region Services
-
-    [ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Lagerort")]
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Hersteller")]
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Modellbezeichnung")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Hersteller")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Typ")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-    [ServicePlugin("KIT", "Settings", "Person_Anrede")]
-    [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Person_Land")]
-    [ServicePlugin("KIT", "Settings", "Person_Titel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
-    #endregion
-
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         // Builds the help text for the page selected by ConfigId and hands it to the Info control.
@@ -60,7 +21,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             StringBuilder sb = new StringBuilder();
             // The document must be started before any fragment is added. It takes Info's own font
             // name so the help text matches the control it is shown in.
-            IDH.StartDoc(sb, _Size.Large, Info.Font.Name.ToString());
+            IDH.StartDoc(sb, _Size.SIZE14, Info.Font.Name.ToString());
             // The match is an exact, case-sensitive string comparison. An id that differs only in
             // case falls through to the empty document.
             switch (ConfigId)
@@ -78,7 +39,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // sentence. Splitting it this way lets the coloured or bold word sit inside
                     // the running text.
                     IDH.AddSingleText(sb, "In den Spalten mit");
-                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.BLUE);
+                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.Blue);
                     IDH.AddParagraph(sb, "Überschrift können Sie die Tabellenwerte bearbeiten.");
                     IDH.AddParagraph(sb);
                     IDH.AddParagraph(sb, "Sie können eine Auftragsnummer automatisch");
@@ -86,9 +47,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // The "+" markers and these two lines form one sentence. The Append argument
                     // is passed only where a paragraph continues text started by the preceding
                     // single fragment.
-                    IDH.AddParagraph(sb, "fortlaufend, bzw. ", EmptyRendering.Append);
+                    IDH.AddParagraph(sb, "fortlaufend, bzw. ", EmptyRendering.Normal);
                     IDH.AddSingleText(sb, "+ ", FontStyle.Bold);
-                    IDH.AddParagraph(sb, "datumskodiert erzeugen.", EmptyRendering.Append);
+                    IDH.AddParagraph(sb, "datumskodiert erzeugen.", EmptyRendering.Normal);
                     IDH.AddParagraph(sb);
                     // Keep this wording in line with how the numbers are actually built. It states
                     // that the parts are joined without a separator, and that the date-coded form
@@ -117,7 +78,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddParagraph(sb, "ausgewählt haben können Sie die erzeugte Auftragsnummer editieren.");
                     // This caution is set in blue, not bold, so it stands apart from the bold
                     // field names.
-                    IDH.AddParagraph(sb, "(Bitte verwenden Sie diese Einstellung nur im Ausnahmefall.)", FontStyle.Regular, _Color.BLUE);
+                    IDH.AddParagraph(sb, "(Bitte verwenden Sie diese Einstellung nur im Ausnahmefall.)", FontStyle.Regular, _Color.Blue);
                     break;
 
                 // -------------------------------------
@@ -129,7 +90,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddParagraph(sb, "In diesem Fenster können Sie die Bezeichnung für Auftragstypen bearbeiten.");
                     IDH.AddParagraph(sb);
                     IDH.AddSingleText(sb, "In den Spalten mit");
-                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.BLUE);
+                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.Blue);
                     IDH.AddParagraph(sb, "Überschrift können Sie die Tabellenwerte bearbeiten.");
                     break;
 
@@ -140,7 +101,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddParagraph(sb, "In diesem Fenster können Sie die prozentuale Stufung der Preisgruppen und deren Bezeichnung ändern.");
                     IDH.AddParagraph(sb);
                     IDH.AddSingleText(sb, "In den Spalten mit");
-                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.BLUE);
+                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.Blue);
                     IDH.AddParagraph(sb, "Überschrift können Sie die Tabellenwerte bearbeiten.");
                     break;
 
@@ -151,7 +112,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddParagraph(sb, "In diesem Fenster können Sie die Währungseinstellungen verändern.");
                     IDH.AddParagraph(sb);
                     IDH.AddSingleText(sb, "In den Spalten mit");
-                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.BLUE);
+                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.Blue);
                     IDH.AddParagraph(sb, "Überschrift können Sie die Tabellenwerte bearbeiten.");
                     break;
 
@@ -162,7 +123,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddParagraph(sb, "In diesem Fenster können Sie die Einstellungen für die Erzeugung von Kundennummern bearbeiten.");
                     IDH.AddParagraph(sb);
                     IDH.AddSingleText(sb, "In den Spalten mit");
-                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.BLUE);
+                    IDH.AddSingleText(sb, "blauer", FontStyle.Bold, _Color.Blue);
                     IDH.AddParagraph(sb, "Überschrift können Sie die Tabellenwerte bearbeiten.");
                     IDH.AddParagraph(sb);
                     // This shows only the plain Präfix-Aktuell-Postfix form. No date-coded variant
@@ -191,7 +152,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     IDH.AddSingleText(sb, "Falls Sie dann z.B. die Auftragsverwaltung geöffnet haben werden neue bzw. bearbeitete Vorgänge von anderen Arbeitsplätzen im Abstand der eingetragenen");
                     // Blue here marks the name of the refresh interval field as it appears in the
                     // window. The sentence continues on the following paragraph call.
-                    IDH.AddSingleText(sb, "Aktualisierungszeit", FontStyle.Regular, _Color.BLUE);
+                    IDH.AddSingleText(sb, "Aktualisierungszeit", FontStyle.Regular, _Color.Blue);
                     IDH.AddParagraph(sb, "automatisch aktualisiert");
                     break;
 

@@ -2,7 +2,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using System;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -14,51 +14,6 @@ namespace IxvoTia.Wo5.Grundeinstellungen
     /// Plugin für alle Grundeinstellungen die nicht direkt  bei den Funktionsmodulen
     /// eingestellt werden können bzw. sollten, z.B. Auswahlboxen wie MwSt, Versandart...
     /// </summary>
-    [MenuListedPluginExt("KIT","Settings","Grundeinstellung+Alle","Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#270EE2", MenuCategorys.Settings, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", StandardScopes.Settings, Right.ReadIns, "", false)]
-    [MenuListedPluginExt("KIT","Settings","Vorgang_Vorgangsnummern","Grundeinstellungen","","Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#270EE2", MenuCategorys.Settings, "Auftragsnummern", "KIT1.0001", StandardScopes.Auftrag, Right.Edit, "", false)]
-    [MenuListedPluginExt("KIT","Settings","Vorgang_Typ","Grundeinstellungen","","Verwalten Sie Ihre Auftragstypen.", "#270EE2", MenuCategorys.Settings, "Auftragstypen", "KIT1.0002", StandardScopes.Auftrag, Right.Edit, "", false)]
-    [MenuListedPluginExt("KIT","Settings","Artikel_Preisgruppen","Grundeinstellungen","","Verwalten Sie Ihre Preisgruppeneinstellungen.", "#270EE2", MenuCategorys.Settings, "Preisgruppen", "KIT1.0003", StandardScopes.Auftrag, Right.Edit, "", false)]
-    [MenuListedPluginExt("KIT","Settings","Person_Kundennummern","Grundeinstellungen","","Verwalten Sie Ihre Kundennummereinstellungen.", "#270EE2", MenuCategorys.Settings, "Kundennummern", "KIT1.0004", StandardScopes.Person, Right.Edit, "", false)]
-    [MenuListedPluginExt("KIT","Settings","Vorgang_Waehrung","Grundeinstellungen","","Verwalten Sie Ihre Währungseinstellung.", "#270EE2", MenuCategorys.Settings, "Währung", "KIT1.0005", StandardScopes.Info, Right.Edit, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#270EE2", MenuCategorys.Settings, "Sucheinstellungen", "KIT3.0001", StandardScopes.Info, Right.ReadInsDatenDelAll, "", false)]
-
-    #region Artikel
-    [ServicePlugin("KIT","Settings","Artikel_MWSt")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-    [ServicePlugin("KIT", "Settings","Artikel_Lagerort")]
-    [ServicePlugin("KIT", "Settings","Fahrzeug_Hersteller")]
-    [ServicePlugin("KIT", "Settings","Fahrzeug_Modellbezeichnung")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Hersteller")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Typ")]
-    #endregion
-
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-
-    #region Person
-    [ServicePlugin("KIT", "Settings", "Person_Anrede")]
-    [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Person_Land")]
-    [ServicePlugin("KIT", "Settings", "Person_Titel")]
-    #endregion
-
-    #region Vorgang
-    [ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
-    #endregion
-
-
-
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
 

@@ -7,19 +7,13 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Controls;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.GUIBase.Application;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.ControlTools;
-using IxvoTia.OfficeKit.GUIBase.DataTools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Constants.GroupedPluginIDs;
-using IxvoTia.Wo5.Constants.SharedTexts;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Tools;
 
@@ -28,122 +22,6 @@ using IxvoTia.Wo5.Tools;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        "Grundeinstellung+Alle"                                                 ,
-        "Auswahlboxinhalte"                                                     ,
-        ""                                                                      ,
-        "Verwalten Sie Ihre Auswahlboxinhalte."                                 ,
-        "#270EE2"                                                               ,
-        MenuCategorys.Settings                                                  ,
-        "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)"         ,
-        "KIT1.0000"                                                             ,
-        StandardScopes.Mandant                                                  ,
-        Right.ShowHide                                                          ,
-        ""                                                                      ,
-        false                                                                   ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        Settings_PluginConfigurationIDs.Vorgang_Vorgangsnummern ,
-        "Grundeinstellungen"                                    ,
-        ""                                                      ,
-        "Verwalten Sie Ihre Auftragsnummerneinstellungen."      ,
-        "#270EE2"                                               ,
-        MenuCategorys.Settings                                  ,
-        "Auftragsnummern"                                       ,
-        "KIT1.0001"                                             ,
-        StandardScopes.Programm                                 ,
-        Right.All                                               ,
-        ""                                                      ,
-        false                                                   ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        Settings_PluginConfigurationIDs.Vorgang_Typ ,
-        "Grundeinstellungen"                        ,
-        ""                                          ,
-        "Verwalten Sie Ihre Auftragstypen."         ,
-        "#270EE2"                                   ,
-        MenuCategorys.Settings                      ,
-        "Auftragstypen"                             ,
-        "KIT1.0002"                                 ,
-        StandardScopes.Programm                     ,
-        Right.All                                   ,
-        ""                                          ,
-        false                                       ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        Settings_PluginConfigurationIDs.Artikel_Preisgruppen    ,
-        "Grundeinstellungen"                                    ,
-        ""                                                      ,
-        "Verwalten Sie Ihre Preisgruppeneinstellungen."         ,
-        "#270EE2"                                               ,
-        MenuCategorys.Settings                                  ,
-        "Preisgruppen"                                          ,
-        "KIT1.0003"                                             ,
-        StandardScopes.Programm                                 ,
-        Right.All                                               ,
-        ""                                                      ,
-        false                                                   ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        Settings_PluginConfigurationIDs.Person_Kundennummern    ,
-        "Grundeinstellungen"                                    ,
-        ""                                                      ,
-        "Verwalten Sie Ihre Kundennummereinstellungen."         ,
-        "#270EE2"                                               ,
-        MenuCategorys.Settings                                  ,
-        "Kundennummern"                                         ,
-        "KIT1.0004"                                             ,
-        StandardScopes.Benutzer                                 ,
-        Right.All                                               ,
-        ""                                                      ,
-        false                                                   ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        Settings_PluginConfigurationIDs.Vorgang_Waehrung,
-        "Grundeinstellungen"                            ,
-        ""                                              ,
-        "Verwalten Sie Ihre Währungseinstellung."       ,
-        "#270EE2"                                       ,
-        MenuCategorys.Settings                          ,
-        "Währung"                                       ,
-        "KIT1.0005"                                     ,
-        StandardScopes.MandantServiceprogramm           ,
-        Right.All                                       ,
-        ""                                              ,
-        false                                           ),]
-    [MenuListedPluginExtAttribute (PluginCompanyIDs.KIT, PluginGroupIDs.Settings,
-        "Sucheinstellungen"                             ,
-        "Grundeinstellungen"                            ,
-        ""                                              ,
-        "Verwalten Sie Ihre Sucheinstellungen."         ,
-        "#270EE2"                                       ,
-        MenuCategorys.Settings                          ,
-        "Sucheinstellungen"                             ,
-        "KIT3.0001"                                     ,
-        StandardScopes.MandantServiceprogramm           ,
-        Right.Search                                    ,
-        ""                                              ,
-        false                                           ),]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Artikel_MWSt   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Artikel_Einheit   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Artikel_Gruppen   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Artikel_Lagerort   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Fahrzeug_Hersteller   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Fahrzeug_Modellbezeichnung   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Reifen_Hersteller   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Reifen_Typ   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Kassenbuch_Verwendungszweck   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Kassenbuch_Konto   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Person_Anrede   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Person_Gruppen   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Person_Land   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Person_Titel   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Versandart   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Bestellart   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Zahlungsart   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Kopftext   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Fusstext   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Zahlungsziel   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_Skonto   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_ZuschlagAbzugVRB   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_ZuschlagAbzugNRB   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_EingangRG   )]
-    [ServicePlugin(PluginCompanyIDs.KIT, PluginGroupIDs.Settings, Settings_PluginConfigurationIDs.Vorgang_EingangKonto   )]
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         private void ListKategorie_SelectedValueChanged(object sender, EventArgs e)
@@ -180,7 +58,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     BE_ButtonBar_Top.Visible = true;
                     break;
 
-                case Settings_PluginConfigurationIDs.Vorgang_Waehrung:
+                case ConfigIdFragment.Vorgang_Waehrung:
                     // The currency grid is switched to virtual mode before navigation is set up
                     // for it.
                     DGV_Details.VirtualMode = true;
@@ -195,12 +73,12 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     OkBtnSetEigenAsStandard.TabIndex = 2;
                     break;
 
-                case Settings_PluginConfigurationIDs.Person_Kundennummern:
-                case Settings_PluginConfigurationIDs.Artikel_Preisgruppen:
-                case Settings_PluginConfigurationIDs.Netzwerk:
+                case ConfigIdFragment.Person_Kundennummern:
+                case ConfigIdFragment.Artikel_Preisgruppen:
+                case ConfigIdFragment.Netzwerk:
                 case "Sucheinstellungen":
-                case Settings_PluginConfigurationIDs.Vorgang_Vorgangsnummern:
-                case Settings_PluginConfigurationIDs.Vorgang_Typ:
+                case ConfigIdFragment.Vorgang_Vorgangsnummern:
+                case ConfigIdFragment.Vorgang_Typ:
                     InitializeNavigation (
                         OkPanelButtonBar,
                         OkButtonOK,
@@ -237,7 +115,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     AdjustLayout_Auswahlbox();
                     // Unlike the numbering and type grids, which use the search-result look, the
                     // selection-list grids use the auto-size grid look.
-                    this.SetGridLayout (DGV_Details, GridAppearance.AutoSize);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     DGV_Details.MultiSelect = false;
                     DGV_Details.ShowCellToolTips = true;
@@ -248,23 +126,23 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     if (ListKategorie.CanFocus) ListKategorie.Focus();
                     break;
 
-                case Settings_PluginConfigurationIDs.Vorgang_Typ:
+                case ConfigIdFragment.Vorgang_Typ:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.SearchResult);
+                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;
 
-                case Settings_PluginConfigurationIDs.Artikel_Preisgruppen:
+                case ConfigIdFragment.Artikel_Preisgruppen:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.SearchResult);
+                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;
 
-                case Settings_PluginConfigurationIDs.Vorgang_Vorgangsnummern:
+                case ConfigIdFragment.Vorgang_Vorgangsnummern:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.SearchResult);
+                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     // Only the two numbering configurations hook the current-cell event, because
@@ -272,15 +150,15 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     DGV_Details.CurrentCellChanged += DGV_Details_CurrentCellChanged;
                     break;
 
-                case Settings_PluginConfigurationIDs.Person_Kundennummern:
+                case ConfigIdFragment.Person_Kundennummern:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.SearchResult);
+                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     DGV_Details.CurrentCellChanged += DGV_Details_CurrentCellChanged;
                     break;
 
-                case Settings_PluginConfigurationIDs.Netzwerk:
+                case ConfigIdFragment.Netzwerk:
                     AdjustLayout_Spezial (ConfigId);
                     DGV_Details.Visible = false;
                     break;
@@ -290,16 +168,16 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     DGV_Details.Visible = false;
                     break;
 
-                case Settings_PluginConfigurationIDs.Vorgang_Waehrung:
+                case ConfigIdFragment.Vorgang_Waehrung:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.SearchResult);
+                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;
 
                 default:
                     AdjustLayout_Standard();
-                    this.SetGridLayout (DGV_Details, GridAppearance.AutoSize);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.CellDoubleClick += DGV_Details_CellDoubleClick;
                     break;
@@ -332,7 +210,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             {
                 // A table without a "Kodierung" column is treated as a plain serial number, so
                 // only date-coded tables need that column.
-                TNummerKodierungTyp_FixedChoice.ID Kodierung_ID = MappingDictionary.ContainsKey("Kodierung") ? (TNummerKodierungTyp_FixedChoice.ID)datarow[MappingDictionary["Kodierung"]] : TNummerKodierungTyp_FixedChoice.ID.SeriellerWert;
+                TNummerKodierungTyp_FixedChoice.ID Kodierung_ID = MappingDictionary.ContainsKey("Kodierung") ? (TNummerKodierungTyp_FixedChoice.ID)datarow[MappingDictionary["Kodierung"]] : TNummerKodierungTyp_FixedChoice.ID.fortlaufend;
                 int Start = (int)datarow[MappingDictionary["Start"]];
                 int Aktueller_Wert = (int)datarow[MappingDictionary["Aktuell"]];
                 // Without a "Maximum" column the upper limit is int.MaxValue, so the two checks
@@ -354,12 +232,12 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 else
                     switch (ConfigId)
                     {
-                        case Settings_PluginConfigurationIDs.Vorgang_Vorgangsnummern:
-                        case Settings_PluginConfigurationIDs.Person_Kundennummern:
+                        case ConfigIdFragment.Vorgang_Vorgangsnummern:
+                        case ConfigIdFragment.Person_Kundennummern:
                             switch (Kodierung_ID)
                             {
-                                case TNummerKodierungTyp_FixedChoice.ID.Aktuelles_Datum:
-                                case TNummerKodierungTyp_FixedChoice.ID.Kurzform_fuer_Aktuelles_Datum:
+                                case TNummerKodierungTyp_FixedChoice.ID.datumskodiert:
+                                case TNummerKodierungTyp_FixedChoice.ID.fortlaufendMitMonat:
                                     // Date-coded numbers take today's date as formatted by
                                     // "Datumsformat", so the preview can change from one day to
                                     // the next for the same row. This branch reads only the
@@ -367,7 +245,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                                     SetNumberGroupPreview(NumberGroupBase.FormatNumberString (datarow[MappingDictionary["Präfix"]] as string, datarow[MappingDictionary["Datumsformat"]] as string, DateTime.Today, datarow[MappingDictionary["Nummerformat"]] as string, Aktueller_Wert, datarow[MappingDictionary["Postfix"]] as string, Maximum));
                                     break;
 
-                                case TNummerKodierungTyp_FixedChoice.ID.SeriellerWert:
+                                case TNummerKodierungTyp_FixedChoice.ID.fortlaufend:
                                     // The serial format prefers a "Nummernformat" column and falls
                                     // back to "Nummerformat", so either column name works. A
                                     // missing "Präfix" or "Postfix" column throws; DBNull values
@@ -475,7 +353,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 SplitContainer0.Panel1Collapsed = true;
                 switch (CID)
                 {
-                    case Settings_PluginConfigurationIDs.Netzwerk:
+                    case ConfigIdFragment.Netzwerk:
                         Info.Dock = DockStyle.Top;
                         Info.Visible = true;
                         Info.BringToFront();
@@ -501,7 +379,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         viewHeight = 3 * (SplitContainer1.Height / 5);
                         break;
 
-                    case Settings_PluginConfigurationIDs.Person_Kundennummern:
+                    case ConfigIdFragment.Person_Kundennummern:
                         lblPreview.Text = "Vorschau der Personennummer aus der ausgewählten Zeile:";
                         Info.Dock = DockStyle.Top;
                         Info.Visible = true;
@@ -520,14 +398,14 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         viewHeight = 3 * (SplitContainer1.Height / 5);
                         break;
 
-                    case Settings_PluginConfigurationIDs.Vorgang_Typ:
+                    case ConfigIdFragment.Vorgang_Typ:
                         Info.Dock = DockStyle.Fill;
                         Info.Visible = true;
                         Info.BringToFront();
                         viewHeight = 3 * (SplitContainer1.Height / 5);
                         break;
 
-                    case Settings_PluginConfigurationIDs.Vorgang_Vorgangsnummern:
+                    case ConfigIdFragment.Vorgang_Vorgangsnummern:
                         lblPreview.Text = "Vorschau der Vorgangsnummer aus der ausgewählten Zeile:";
                         Info.Dock = DockStyle.Top;
                         Info.Visible = true;

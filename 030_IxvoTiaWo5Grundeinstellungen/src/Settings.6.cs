@@ -9,10 +9,10 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin;
 
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System.Text;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Helpers;
@@ -24,39 +24,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    [MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#270EE2", MenuCategorys.Settings, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", StandardScopes.Settings, Right._Allgemein_Einstellungen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#270EE2", MenuCategorys.Settings, "Auftragsnummern", "KIT1.0001", StandardScopes.Vorgang, Right._Stammdaten_Lesen_Schreiben_Loeschen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.", "#270EE2", MenuCategorys.Settings, "Auftragstypen", "KIT1.0002", StandardScopes.Vorgang, Right._Stammdaten_Lesen_Schreiben_Loeschen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#270EE2", MenuCategorys.Settings, "Preisgruppen", "KIT1.0003", StandardScopes.Vorgang, Right._Stammdaten_Lesen_Schreiben_Loeschen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#270EE2", MenuCategorys.Settings, "Kundennummern", "KIT1.0004", StandardScopes.Personen, Right._Stammdaten_Lesen_Schreiben_Loeschen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.", "#270EE2", MenuCategorys.Settings, "Währung", "KIT1.0005", StandardScopes.Allgemein, Right._Stammdaten_Lesen_Schreiben_Loeschen, "", false)]
-    [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#270EE2", MenuCategorys.Settings, "Sucheinstellungen", "KIT3.0001", StandardScopes.Allgemein, Right._Vorgang_Allgemein_Lesen_Schreiben_Loeschen, "", false)]
-
-    [ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Lagerort")]
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Hersteller")]
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Modellbezeichnung")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Hersteller")]
-    [ServicePlugin("KIT", "Settings", "Reifen_Typ")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-    [ServicePlugin("KIT", "Settings", "Person_Anrede")]
-    [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Person_Land")]
-    [ServicePlugin("KIT", "Settings", "Person_Titel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         #region Properties 
@@ -194,7 +161,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             // The dataset key is scoped by company and plugin, so each category's grid state is
             // stored per user under its own URI.
             string strDataSetKey = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.User, ((IPluginHelperHandling)this).GetPluginInfo(), strDataSetKey, "Allgemein");
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), strDataSetKey, "Allgemein");
         }
         #endregion
 
@@ -309,18 +276,18 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 {
 
                     case "Netzwerk":
-                        SettingsManager.SettingsRefreshMode refreshMode = (SettingsManager.SettingsRefreshMode)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Verbindung_Aktualisierung);
-                        OpAutomaticRefresh.Checked = refreshMode == SettingsManager.SettingsRefreshMode.Conditional;
+                        SettingsManager.SettingsRefreshMode refreshMode = (SettingsManager.SettingsRefreshMode)SettingsManager.GetSetting(SettingsManager.GlobalSetting.SettingsRefreshMode);
+                        OpAutomaticRefresh.Checked = refreshMode == SettingsManager.SettingsRefreshMode.LazyNetworkPublish;
                         // The two radio buttons are set as exact complements so exactly one of
                         // them is checked.
                         OpNoAutomaticRefresh.Checked = !OpAutomaticRefresh.Checked;
-                        AktualisierungsIntervall.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Verbindung_Aktualisierung_Interval);
+                        AktualisierungsIntervall.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.SettingsRefreshRateInSeconds);
                         RefreshGUI(base.ConfigId);
                         return;
 
                     case "Sucheinstellungen":
 
-                        if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DataMask_SearchMode_Standard))
+                        if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Search_AutoOpen))
                         {
                             OpStandard.Checked = true;
                         }
@@ -328,9 +295,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         {
                             OpNachEnterOderStrgPlusF.Checked = true;
                         }
-                        chUseMaxCount.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DataMask_SearchMode_useMaxCount);
-                        MaxDataSuche.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DataMask_SearchMode_MaxCount);
-                        MaxDataFenster.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DataMask_FillMode_MaxCount);
+                        chUseMaxCount.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DbMananger_UseMaxDataCount);
+                        MaxDataSuche.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Search_MaxDataCount);
+                        MaxDataFenster.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DbMananger_MaxDataCount);
                         RefreshGUI(base.ConfigId);
                         return;
                 }
@@ -351,15 +318,15 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 switch (base.ConfigId)
                 {
                     case "Vorgang_Vorgangsnummern":
-                        conVorgangNR = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new DBTABLE(new TVorgangNummer().Name), new DBFIELD<int>(new TPerson().PrimaryKey)), new LITERAL<int>((int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Vorgang_Standard_VorgangNr]));
+                        conVorgangNR = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new DBTABLE(new TVorgangNummer().Name), new DBFIELD<int>(new TPerson().PrimaryKey)), new LITERAL<int>((int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Reference_EigeneDaten]));
                         break;
                     case "Person_Kundennummern":
                         // Customer numbers are filtered with the same global setting as order
                         // numbers, Vorgang_Standard_VorgangNr.
-                        conVorgangNR = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new DBTABLE(new TPersonNummer().Name), new DBFIELD<int>(new TPerson().PrimaryKey)), new LITERAL<int>((int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Vorgang_Standard_VorgangNr]));
-                        OpAutomatic.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Person_Nummer_Automatic);
+                        conVorgangNR = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new DBTABLE(new TPersonNummer().Name), new DBFIELD<int>(new TPerson().PrimaryKey)), new LITERAL<int>((int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Reference_EigeneDaten]));
+                        OpAutomatic.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Create_KundenNr);
                         OpNotAutomatic.Checked = !OpAutomatic.Checked;
-                        OpMitKNr.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Person_Nummer_mit_Buchstabe);
+                        OpMitKNr.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Anschrift_UseKundennummer);
                         OpOhneKNr.Checked = !OpMitKNr.Checked;
                         break;
                 }

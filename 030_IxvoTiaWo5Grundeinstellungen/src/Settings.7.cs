@@ -1,11 +1,11 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Framework.Shared.Helpers;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUITools.Converter;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.UserAccessRights;
+using IxvoTia.OfficeKit.Shared;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using System;
@@ -15,170 +15,6 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    #region Attribute
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellungen Alle'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#270EE2", MenuCategorys.Programm, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", StandardScopes.Einstellungen_Einstellung_Alle, Right.ReadUpdate, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellungen Auftragsnummern'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#270EE2", MenuCategorys.Programm, "Auftragsnummern", "KIT1.0001", StandardScopes.Einstellungen_Vorgang, Right.ReadUpdateInsert, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellungen Auftragstypen'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.", "#270EE2", MenuCategorys.Programm, "Auftragstypen", "KIT1.0002", StandardScopes.Einstellungen_Vorgang, Right.ReadUpdateInsert, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellungen Preisgruppen'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#270EE2", MenuCategorys.Programm, "Preisgruppen", "KIT1.0003", StandardScopes.Einstellungen_Vorgang, Right.ReadUpdateInsert, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellungen Kundennummern'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#270EE2", MenuCategorys.Programm, "Kundennummern", "KIT1.0004", StandardScopes.Einstellungen_Person, Right.ReadUpdateInsert, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellung Währung'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.", "#270EE2", MenuCategorys.Programm, "Währung", "KIT1.0005", StandardScopes.Einstellungen_Waehrung, Right.ReadUpdateInsert, "", false)]
-
-    /// <summary>
-    /// Hierarchischen Unterbaum im OfficeFreund Menü 'Grundeinstellung Sucheinstellungen'
-    /// </summary>
-    [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#270EE2", MenuCategorys.Programm, "Sucheinstellungen", "KIT3.0001", StandardScopes.Einstellungen_Waehrung, Right.ReadUpdateInsertDelete, "", false)]
-
-    /// <summary>
-    /// Artikel - MWSt einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
-
-    /// <summary>
-    /// Artikel - Mengeneinheit einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-
-    /// <summary>
-    /// Artikel - Artikelgruppe einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-
-    /// <summary>
-    /// Artikel - Lagerort einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Artikel_Lagerort")]
-
-    /// <summary>
-    /// Fahrzeug - Hersteller einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Hersteller")]
-
-    /// <summary>
-    /// Fahrzeug - Modellbezeichnung einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Fahrzeug_Modellbezeichnung")]
-
-    /// <summary>
-    /// Reifen - Hersteller einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Reifen_Hersteller")]
-
-    /// <summary>
-    /// Reifen - Typ einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Reifen_Typ")]
-
-    /// <summary>
-    /// Kassenbuch Verwendung einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-
-    /// <summary>
-    /// Kassenbuch Konto einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-
-    /// <summary>
-    /// Person - Anrede einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Person_Anrede")]
-
-    /// <summary>
-    /// Person - Gruppe einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-
-    /// <summary>
-    /// Person - Land einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Person_Land")]
-
-    /// <summary>
-    /// Person - Titel einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Person_Titel")]
-
-    /// <summary>
-    /// Vorgang - Versandart einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-
-    /// <summary>
-    /// Vorgang - Bestellart einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-
-    /// <summary>
-    /// Vorgang - Zahlungsart einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-
-    /// <summary>
-    /// Vorgang - Kopftext einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-
-    /// <summary>
-    /// Vorgang - Fusstext einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-
-    /// <summary>
-    /// Vorgang - Zahlungsziel einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-
-    /// <summary>
-    /// Vorgang - Skonto einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-
-    /// <summary>
-    /// Vorgang - Aufschlag Abzug vor Rabatt einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-
-    /// <summary>
-    /// Vorgang - Aufschlag Abzug nach Rabatt einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-
-    /// <summary>
-    /// Vorgang - EingangRG einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-
-    /// <summary>
-    /// Vorgang - EingangKonto einstellen
-    /// </summary>
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
-
-    #endregion Attribute
-
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         #region Init_StandardEditor
@@ -264,7 +100,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // a column changes how its value is formatted.
                     if (Col_Wert.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        WertTxt.Format = FormatTyp.GeneralSingleDigit;
+                        WertTxt.Format = FormatTyp.Float;
                     }
                     else if (Col_Wert.ToString().IndexOf(TypIdentifier_Currency) != -1)
                     {
@@ -276,7 +112,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     }
                     else
                     {
-                        WertTxt.Format = FormatTyp.General;
+                        WertTxt.Format = FormatTyp.Text;
                     }
                     WertTxt.ValueText = work_Row[Col_Wert].ToString();
                 }
@@ -307,11 +143,11 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 {
                     if (Col_MWSt.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        MWStTxt.Format = FormatTyp.GeneralSingleDigit;
+                        MWStTxt.Format = FormatTyp.Float;
                     }
                     else
                     {
-                        MWStTxt.Format = FormatTyp.General;
+                        MWStTxt.Format = FormatTyp.Text;
                     }
                     MWStTxt.ValueText = work_Row[Col_MWSt].ToString();
                 }
@@ -378,7 +214,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     TextTxt.MaxLength = 50000;
                     break;
             }
-            if (work_Mode == WorkMode.Insert)
+            if (work_Mode == WorkMode.New)
             {
                 Ueberschrift.Text = "neuen Datensatz anlegen:";
             }

@@ -7,12 +7,6 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Remoting.WellFormedNames;
-using IxvoTia.Wo5.Remoting.WellFormedNames.WinFormService;
-using IxvoTia.Wo5.Remoting.WellFormedNames.WinFormService.WinFormServiceArguments;
-using IxvoTia.Wo5.Remoting.WellFormedNames.XmlConfigService;
-using IxvoTia.Wo5.Remoting.WellFormedNames.XmlConfigService.XMLWriter.XMLGenerator;
-using IxvoTia.Wo5.Remoting.WellFormedNames.XmlConfigService.XMLWriter.XMLGenerator.XMLReader;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
@@ -175,12 +169,6 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             }
 
             return true;
-        }
-
-        enum WorkMode
-        {
-            New,
-            Edit
         }
 
         WorkMode work_Mode

@@ -3,17 +3,12 @@ using System.Data;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Misc;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Tools;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.Wo5.Plugin;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.UserManagment;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Plugin.ConfigManager;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.Constants;
 
@@ -153,7 +148,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                             // saved, so the configuration's symbol and abbreviation follow any
                             // edit made to that currency's row in the grid.
                             SettingsManagerHelpers.SetStandardWaehrung(this.ObjectBag.ConfiguratonManager,
-                                (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Standard_Waehrung));
+                                (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_Waehrung));
                         }
                             break;
                         case "Artikel_Preisgruppen":
@@ -213,8 +208,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                                     newSettings =
                                     new[]
                                  {
-                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.Person_KundennummernAutoPlus,OpAutomatic.Checked),
-                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Person_KundennummernMitKundennummer, OpMitKNr.Checked)
+                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.Create_KundenNr,OpAutomatic.Checked),
+                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Anschrift_UseKundennummer, OpMitKNr.Checked)
                                     };
                                     writeSettings = true;
                             }
@@ -223,18 +218,18 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                             {
                                 // Automatic refresh is the default. Only the explicit "no
                                 // automatic refresh" option switches it off.
-                                SettingsManager.SettingsRefreshMode refreshMode = SettingsManager.SettingsRefreshMode.Automatic;
+                                SettingsManager.SettingsRefreshMode refreshMode = SettingsManager.SettingsRefreshMode.LazyNetworkPublish;
 
                                 if (this.OpNoAutomaticRefresh.Checked)
                                 {
-                                    refreshMode = SettingsManager.SettingsRefreshMode.NoAutomaticRefresh;
+                                    refreshMode = SettingsManager.SettingsRefreshMode.NoNetworkPublish;
                                 }
 
                                 newSettings =
                                     new[]
                                  {
-                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.Settings_RefreshMode,refreshMode),
-                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Settings_RefreshInterval, (int)AktualisierungsIntervall.Value)
+                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.SettingsRefreshMode,refreshMode),
+                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.SettingsRefreshRateInSeconds, (int)AktualisierungsIntervall.Value)
                                     };
                                 writeSettings = true;
                             }
@@ -244,10 +239,10 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                             newSettings =
                                  new[]
                                  {
-                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.Suche_Standard,this.OpStandard.Checked),
-                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Suche_MaxDatenSuche, (int)MaxDataSuche.Value),
-                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Suche_MaxDatenFenster, (int)MaxDataFenster.Value),
-                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Suche_MaxDatenVersion, this.chUseMaxCount.Checked)
+                                        new KeyValuePair<SettingsManager.GlobalSetting, object>(SettingsManager.GlobalSetting.Search_AutoOpen,this.OpStandard.Checked),
+                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.Search_MaxDataCount, (int)MaxDataSuche.Value),
+                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.DbMananger_MaxDataCount, (int)MaxDataFenster.Value),
+                                        new KeyValuePair<SettingsManager.GlobalSetting,object>(SettingsManager.GlobalSetting.DbMananger_UseMaxDataCount, this.chUseMaxCount.Checked)
                                     };
                             writeSettings = true;
 
@@ -321,11 +316,11 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     DataTable workingDT = workingDS.Table;
                     // The first primary key column is used, so with a composite key only its first
                     // part is compared.
-                    string primKey = DbManager.EnsurePrimaryKey(workingDT, false)[0];
+                    DataColumn primKey = DbManager.EnsurePrimaryKey(workingDT, false)[0];
 
                     // Equals on the boxed values also compares types, so a key whose type differs
                     // from the setting's type never matches, even with the same number.
-                    if (workingDS[primKey].Equals(SettingsManager.GetSetting(SettingsManager.GlobalSetting.Standard_Waehrung)))
+                    if (workingDS[primKey].Equals(SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_Waehrung)))
                     {
                         e.Value = Properties.Resources.Currencies_16;
                     }

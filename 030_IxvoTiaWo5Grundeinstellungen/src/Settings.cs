@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Communication.Tasks;
-using IxvoTia.OfficeKit.Constants.InOut;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -14,13 +12,9 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Resources.Images;
-using IxvoTia.Wo5.GUITools.Usercontrols.Grids;
-using IxvoTia.Wo5.GUITools.Usercontrols.Grids.DataSources;
-using IxvoTia.Wo5.Plugin.BaseCode;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
@@ -29,21 +23,21 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 	// contents need Admin, while number schemes, types, price groups and currency need create,
 	// edit and delete rights.
 	[MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.",
-		"#270EE2", MenuCategorys.Settings, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)",
-		"KIT1.0000", StandardScopes.System, Right.Admin, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)",
+		"KIT1.0000", StandardScopes.System, OfficeKit.UserAccessRights.Right.Administrator, "", false)]
 	[MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.",
-		"#270EE2", MenuCategorys.Settings, "Auftragsnummern", "KIT1.0001", StandardScopes.LeadType, Right.Create | Right.Edit | Right.Delete, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Auftragsnummern", "KIT1.0001", StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Create | OfficeKit.UserAccessRights.Right.Edit | OfficeKit.UserAccessRights.Right.Delete, "", false)]
 	[MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.",
-		"#270EE2", MenuCategorys.Settings, "Auftragstypen", "KIT1.0002", StandardScopes.LeadType, Right.Create | Right.Edit | Right.Delete, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Auftragstypen", "KIT1.0002", StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Create | OfficeKit.UserAccessRights.Right.Edit | OfficeKit.UserAccessRights.Right.Delete, "", false)]
 	[MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.",
-		"#270EE2", MenuCategorys.Settings, "Preisgruppen", "KIT1.0003", StandardScopes.LeadType, Right.Create | Right.Edit | Right.Delete, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Preisgruppen", "KIT1.0003", StandardScopes.Auftrag, OfficeKit.UserAccessRights.Right.Create | OfficeKit.UserAccessRights.Right.Edit | OfficeKit.UserAccessRights.Right.Delete, "", false)]
 	[MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.",
-		"#270EE2", MenuCategorys.Settings, "Kundennummern", "KIT1.0004", StandardScopes.LeadPerson, Right.Create | Right.Edit | Right.Delete, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Kundennummern", "KIT1.0004", StandardScopes.Person, OfficeKit.UserAccessRights.Right.Create | OfficeKit.UserAccessRights.Right.Edit | OfficeKit.UserAccessRights.Right.Delete, "", false)]
 	[MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.",
-		"#270EE2", MenuCategorys.Settings, "Währung", "KIT1.0005", StandardScopes.LeadMain, Right.Create | Right.Edit | Right.Delete, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Währung", "KIT1.0005", StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.Create | OfficeKit.UserAccessRights.Right.Edit | OfficeKit.UserAccessRights.Right.Delete, "", false)]
 
 	[MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.",
-		"#270EE2", MenuCategorys.Settings, "Sucheinstellungen", "KIT3.0001", StandardScopes.LeadMain, Right.ViewDialog | Right.ViewAllDepartments | Right.ViewAllUsers, "", false)]
+		"#270EE2", MenuCategorys.Grundeinstellungen, "Sucheinstellungen", "KIT3.0001", StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.Read, "", false)]
 
 	[ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
 	[ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
