@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -338,11 +339,12 @@ namespace IxvoTia.OfficeKit.DataBase
         }
         private MarshalByRefObject GetFilterService(object[] Parameters)
         {
-            return GetSingletonService(typeof(FilterService), Parameters);
+            // Die Dienste gehören zu diesem DataBaseManager (Owner nach der ConfigId).
+            return GetSingletonService(typeof(FilterService), new object[] { this }.Concat(Parameters).ToArray());
         }
         private MarshalByRefObject GetRefreshService(object[] Parameters)
         {
-            return GetSingletonService(typeof(RefreshService), Parameters);
+            return GetSingletonService(typeof(RefreshService), new object[] { this }.Concat(Parameters).ToArray());
         }
         #region Database Utility Methods
         private static string EscapeIdentifier(string name)

@@ -941,7 +941,7 @@ namespace IxvoTia.Wo5.GUITools
 
 		static Lazy<PropertyInfo> _HorizontalOffset = new Lazy<PropertyInfo>(() =>
 		{
-			return typeof(DataGridView).GetProperty("HorizontalOffset", BindingFlags.Instance | BindingFlags.NonPublic);
+			return typeof(DataGridView).GetProperty("HorizontalOffset", BindingFlags.Instance | BindingFlags.NonPublic) ?? typeof(DataGridView).GetProperty("HorizontalScrollingOffset"); // Mono: nur HorizontalScrollingOffset
 		});
 
 
@@ -988,7 +988,7 @@ namespace IxvoTia.Wo5.GUITools
 		}
 		static Lazy<PropertyInfo> _VerticalOffset = new Lazy<PropertyInfo>(() =>
 		{
-			return typeof(DataGridView).GetProperty("VerticalOffset", BindingFlags.Instance | BindingFlags.NonPublic);
+			return typeof(DataGridView).GetProperty("VerticalOffset", BindingFlags.Instance | BindingFlags.NonPublic) ?? typeof(DataGridView).GetProperty("VerticalScrollingOffset"); // Mono: nur VerticalScrollingOffset
 		});
 
 		/// <summary>

@@ -182,6 +182,25 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 return;
             if (!Db.TestExistance("TSharedFolder", new[] { "SharedFolderID" }, new object[] { 1 }))
                 Db.InsertData("TSharedFolder", new[] { "SharedFolderID", "SharedFolderUNC" }, new object[] { 1, (object)MandantShare ?? DBNull.Value }, false, true);
+            // Die Seiten der Grundeinstellungen (030, Settings): Aufruf, Editor (1 Auswahlliste, 2 eigene Seite), DataSet,
+            // Name, Tabelle, Sortierfeld, Konfiguration. Die Auswahllisten blenden ihre Zeile mit ID 1 (keine Angabe) aus.
+            if (!Db.TestExistance("TSettingsMapping", new string[0], new object[0]))
+                foreach (object[] Seite in new[]
+                {
+                    new object[] { "KIT.Settings.Person_Anrede", 1, "Person_Anrede", "Anrede", "TPersonAnrede_LookUp", "Bezeichnung", "Person_Anrede" },
+                    new object[] { "KIT.Settings.Person_Titel", 1, "Person_Titel", "Titel", "TPersonTitel_LookUp", "Bezeichnung", "Person_Titel" },
+                    new object[] { "KIT.Settings.Vorgang_Versandart", 1, "Vorgang_Versandart", "Versandart", "TVorgangVersandArt_FixedChoice", "Bezeichnung", "Vorgang_Versandart" },
+                    new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
+                    new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
+                    new object[] { "KIT.Settings.Person_Kundennummern", 2, "Person_Kundennummern", "Kundennummern", "TPersonNummer", "PersonNummerID", "Person_Kundennummern" },
+                    new object[] { "KIT.Settings.Sucheinstellungen", 2, "", "Sucheinstellungen", "", "", "Sucheinstellungen" },
+                })
+                {
+                    Db.InsertData("TSettingsMapping", new[] { "CallID", "SettingsEditorTyp_FixedChoiceID", "DataSetKey_Name", "GUI_Name", "Table_Name", "SortField_Name", "Config_Name" }, Seite);
+                    string Tabelle = (string)Seite[4];
+                    if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
+                        Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
+                }
         }
     }
 }
