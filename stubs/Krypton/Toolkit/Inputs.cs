@@ -107,6 +107,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public TextBox TextBox => this;
 		public Control ContainedControl => this;
 
+		/// <summary>
+		/// Der Mauszeiger des Krypton-Feldes, getrennt von dem des enthaltenen Textfeldes (Control.Cursor): wer beide
+		/// setzt (OKTextboxBase), ruft sich so nicht selbst auf.
+		/// </summary>
+		public new virtual Cursor Cursor { get => base.Cursor; set => base.Cursor = value; }
+
 		protected override void OnMouseUp(MouseEventArgs mevent)
 		{
 			base.OnMouseUp(mevent);
