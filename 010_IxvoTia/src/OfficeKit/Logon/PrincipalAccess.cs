@@ -63,14 +63,20 @@ namespace IxvoTia.OfficeKit.Logon
         /// </summary>
         public static OfficeKitPrincipal CheckPrincipal()
         {
-            if (Thread.CurrentPrincipal is OfficeKitPrincipal current)
-                return current;
-            var principal = _Principal ?? (CallContext.GetData(PrincipalSlot) as PrincTransport)?.princ;
-            if (principal != null)
+            var transport = CallContext.GetData(PrincipalSlot) as PrincTransport;
+            var principal = Thread.CurrentPrincipal as OfficeKitPrincipal;
+            if (principal == null)
             {
+                principal = _Principal ?? transport?.princ;
+                if (principal == null)
+                    return null;
                 _Principal = principal;
                 Thread.CurrentPrincipal = principal;
             }
+            // Threads des Pools erben den Aufrufkontext, unter Mono aber nicht Thread.CurrentPrincipal:
+            // im Aufrufkontext reist er mit.
+            if (transport?.princ != principal)
+                CallContext.SetData(PrincipalSlot, new PrincTransport { princ = principal });
             return principal;
         }
 

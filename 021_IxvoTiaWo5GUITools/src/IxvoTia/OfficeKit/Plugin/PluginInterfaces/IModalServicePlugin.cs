@@ -5,8 +5,7 @@ namespace IxvoTia.OfficeKit.Plugin.PluginInterfaces
     /// <summary>
     /// Plugin, das ohne eigenes Fenster einen Dienst ausführt und das Ergebnis zurückmeldet.
     /// </summary>
-    public interface IModalServicePlugin : IPlugin
+    public interface IModalServicePlugin : IPlugin, IInvokeServiceHandling
     {
-        KitServiceResult InvokeService(params object[] args);
     }
 }
