@@ -14,12 +14,12 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.Personen
 {
-    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeHandling, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
+    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeClient, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
     {
         void BtnLeitwegIDPruefen_Click(object sender, EventArgs e)
         {

@@ -114,6 +114,36 @@ namespace IxvoTia.OfficeKit.Helpers
             }
         }
 
+        /// <summary>
+        /// Fügt INI-Dateien zusammen: Abschnitte und Schlüssel in der Reihenfolge der Dateien, ein späterer
+        /// Wert ersetzt einen früheren; auch leere Abschnitte bleiben erhalten. Mit IgnoreCase stehen alle Namen
+        /// in Kleinbuchstaben.
+        /// </summary>
+        public static IniFile_InMemory Join(IniFile_InMemory[] Files, bool IgnoreCase)
+        {
+            var Result = new JoinedIniFile(IgnoreCase);
+            Func<string, string> Name = n => IgnoreCase ? n.ToLowerInvariant() : n;
+            foreach (var File in Files)
+                foreach (var Section in File.Enumerate())
+                {
+                    if (Result.FindSection(Section.Key) == null)
+                        Result.Sections.Add(new KeyValuePair<string, List<KeyValuePair<string, string>>>(Name(Section.Key), new List<KeyValuePair<string, string>>()));
+                    foreach (var Entry in Section.Value)
+                        Result[Section.Key, Name(Entry.Key)] = Entry.Value;
+                }
+            return Result;
+        }
+
+        private sealed class JoinedIniFile : IniFile_InMemory
+        {
+            public JoinedIniFile(bool IgnoreCase) : base(IgnoreCase) { }
+
+            public override void Write()
+            {
+                throw new InvalidOperationException("Zusammengefügte INI-Dateien haben keine Datei zum Schreiben.");
+            }
+        }
+
         /// <summary>Der Inhalt als INI-Text.</summary>
         protected string Render()
         {
@@ -136,12 +166,9 @@ namespace IxvoTia.OfficeKit.Helpers
     public class IniFile_InMemory<Impersonator> : IniFile_InMemory
         where Impersonator : ImpersonatorBase, new()
     {
-        private readonly bool isReadOnly;
-        private readonly bool firstStart;
-
         /// <summary>
-        /// isReadOnly: die Datei wird nur gelesen; schreiben darf nur, wer sie beim ersten Start
-        /// (firstStart) anlegt. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
+        /// isReadOnly: setzen die Aufrufer gerade, wenn sie die Datei (neu) schreiben; Lesen und
+        /// Write hängen nicht davon ab. firstStart: eine fehlende Datei beginnt leer. bubbleExceptions:
         /// Lesefehler (auch eine fehlende Datei außerhalb des ersten Starts) werden geworfen, sonst
         /// protokolliert, und die Datei beginnt leer. Schlüssel gelten ohne Rücksicht auf
         /// Groß-/Kleinschreibung.
@@ -150,8 +177,6 @@ namespace IxvoTia.OfficeKit.Helpers
             : base(true)
         {
             this.Path = Path ?? throw new ArgumentNullException(nameof(Path));
-            this.isReadOnly = isReadOnly;
-            this.firstStart = firstStart;
             try
             {
                 if (File<Impersonator>.Exists(Path))
@@ -169,9 +194,28 @@ namespace IxvoTia.OfficeKit.Helpers
 
         public override void Write()
         {
-            if (isReadOnly && !firstStart)
-                throw new InvalidOperationException($"Die INI-Datei {Path} ist nur zum Lesen geöffnet.");
             File<Impersonator>.WriteAllText(Path, Render(), Encoding.UTF8);
+        }
+    }
+
+    /// <summary>
+    /// Eine INI-Datei aus einem Text (z.B. einer eingebetteten Ressource). Write schreibt den Inhalt
+    /// zurück in Text; isReadOnly wie bei IniFile_InMemory&lt;Impersonator&gt;.
+    /// </summary>
+    public class IniFile_FromString : IniFile_InMemory
+    {
+        public IniFile_FromString(string Text, bool isReadOnly, bool IgnoreCase)
+            : base(IgnoreCase)
+        {
+            this.Text = Text;
+            Parse(Text);
+        }
+
+        public string Text { get; private set; }
+
+        public override void Write()
+        {
+            Text = Render();
         }
     }
 }

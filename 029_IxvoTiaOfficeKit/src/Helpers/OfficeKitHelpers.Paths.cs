@@ -22,13 +22,23 @@ namespace IxvoTia.OfficeKit.Helpers
             bo,
             view,
             /// <summary>
-            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung).
+            /// Beschreibungen über die Benutzer-/Berechtigungsdatenbank (Benutzerverwaltung): grid-Beschreibungen
+            /// im Ordner der Datenbank-Werkzeuge (AuthDataFolder), wie BenutzerDbInfoHandling sie adressiert.
             /// </summary>
             AuthData,
             /// <summary>
             /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
             /// </summary>
             Resource,
+            /// <summary>
+            /// Beschreibungen der geplanten Jobs (JobService: KIT.Jobs.Scheduled, .Active, .All).
+            /// </summary>
+            OKJobs,
+            /// <summary>
+            /// Beschreibungen über die Mandantendatenbank, die ein Plugin neben seiner Assembly mitbringt
+            /// (z.B. die SMTP-Einstellungen der E-Mail-Fassade).
+            /// </summary>
+            Lokal,
         }
 
         /// <summary>
@@ -94,21 +104,27 @@ namespace IxvoTia.OfficeKit.Helpers
         private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
 
         /// <summary>
-        /// Der Datenordner einer Assembly: Plugins\&lt;Assemblyname&gt; im Datenordner des Programms.
+        /// Der Ordner einer Assembly relativ zum Programmordner (z.B. Plugins\KIT_PrintManager); die Aufrufer
+        /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
+        /// Programmordners, ihr voller Ordner.
         /// </summary>
-        public static string GetAssemblyStorageFolder(Assembly assembly)
+        public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
             if (assembly == null)
                 throw new ArgumentNullException(nameof(assembly));
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins", assembly.GetName().Name);
+            string Folder = Path.GetDirectoryName(assembly.Location);
+            string Base = GetInstallationBasePath();
+            if (Folder.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
+                return Folder.Substring(Base.Length).TrimStart('\\', '/');
+            return Folder;
         }
 
         /// <summary>
-        /// Der gemeinsame Datenordner aller Assemblies (Plugins im Datenordner des Programms).
+        /// Der gemeinsame Ordner der Plugins relativ zum Programmordner.
         /// </summary>
         public static string GetSharedAssemblyStorageFolder()
         {
-            return Path.Combine(GetApplicationDataPath(BaseSection), "Plugins");
+            return "Plugins";
         }
 
         /// <summary>
@@ -174,6 +190,41 @@ namespace IxvoTia.OfficeKit.Helpers
         }
 
         /// <summary>
+        /// Gleich, wenn beide fehlen oder beide dieselben Schlüssel mit nach Equal gleichen Werten haben.
+        /// </summary>
+        public static bool DicEquals<TKey, TValue>(System.Collections.Generic.IDictionary<TKey, TValue> A, System.Collections.Generic.IDictionary<TKey, TValue> B, Func<TValue, TValue, bool> Equal)
+        {
+            if (A == null || B == null)
+                return A == null && B == null;
+            if (A.Count != B.Count)
+                return false;
+            foreach (var item in A)
+                if (!B.TryGetValue(item.Key, out TValue other) || !Equal(item.Value, other))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Ersetzt die Zeichen, die in einem Pfad nicht erlaubt sind (auch * und ?), durch '_';
+        /// Trennzeichen bleiben. Steuerzeichen werden mit removeControlCharacters entfernt, sonst
+        /// ebenfalls ersetzt.
+        /// </summary>
+        public static string ReplaceInvalidPathCharacters(string Path, bool removeControlCharacters = false)
+        {
+            if (string.IsNullOrEmpty(Path))
+                return Path;
+            var Invalid = System.IO.Path.GetInvalidPathChars().Concat(new[] { '*', '?', '"', '<', '>', '|' }).ToArray();
+            var sb = new System.Text.StringBuilder(Path.Length);
+            foreach (char c in Path)
+            {
+                if (char.IsControl(c) && removeControlCharacters)
+                    continue;
+                sb.Append(char.IsControl(c) || Invalid.Contains(c) ? '_' : c);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// Ersetzt die Zeichen, die in einem Dateinamen nicht erlaubt sind, durch '_'.
         /// </summary>
         public static string CleanFileName(string Name)
@@ -221,8 +272,11 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
-            return $"{Target}://localhost/{File.Replace('\\', '/')}";
+            return $"{(Target == DataSetTarget.AuthData ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
+
+        /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>
+        public const string AuthDataFolder = "Tools/KIT_DbAdminTools";
 
         /// <summary>
         /// Die Adresse einer DataSet-Beschreibung eines Plugins: die Datei Name (ohne Endung) im
@@ -235,15 +289,16 @@ namespace IxvoTia.OfficeKit.Helpers
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
             Assembly PluginAssembly = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => AssemblyName.ReferenceMatchesDefinition(Plugin.AssemblyName, a.GetName()));
-            string Folder = PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
+            string Folder = Target == DataSetTarget.AuthData ? Path.Combine(GetInstallationBasePath(), AuthDataFolder)
+                : PluginAssembly != null && !string.IsNullOrEmpty(PluginAssembly.Location)
                 ? Path.GetDirectoryName(PluginAssembly.Location)
                 : GetInstallationBasePath();
             return GetDataSetURI(Target, Path.Combine(Folder, Name));
         }
 
         /// <summary>
-        /// Wie GetDataSetURI(Target, Plugin, Name), die Beschreibung liegt aber im Unterordner
-        /// Category des Plugin-Ordners (z.B. "Allgemein"); ohne Category wie ohne Unterordner.
+        /// Wie GetDataSetURI(Target, Plugin, Name) für die Beschreibung Name.Category (z.B.
+        /// KIT.BenutzerVerwaltung_Mandanten.Allgemein); ohne Category wie ohne sie.
         /// </summary>
         public static string GetDataSetURI(DataSetTarget Target, Plugin.HandlingInterfaces.PluginInfo Plugin, string Name, string Category)
         {
@@ -251,7 +306,7 @@ namespace IxvoTia.OfficeKit.Helpers
                 return GetDataSetURI(Target, Plugin, Name);
             if (string.IsNullOrEmpty(Name))
                 throw new ArgumentNullException(nameof(Name));
-            return GetDataSetURI(Target, Plugin, Path.Combine(Category, Name));
+            return GetDataSetURI(Target, Plugin, Name + "." + Category);
         }
     }
 }

@@ -108,8 +108,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public Control ContainedControl => this;
 
 		/// <summary>
-		/// Der Mauszeiger des Krypton-Feldes, getrennt von dem des enthaltenen Textfeldes (Control.Cursor): wer beide
-		/// setzt (OKTextboxBase), ruft sich so nicht selbst auf.
+		/// Der Mauszeiger des Steuerelements, getrennt von dem des enthaltenen Textfelds (Control.Cursor): eine
+		/// Ableitung, die beim Setzen auch TextBox.Cursor setzt, ruft sich so nicht selbst auf.
 		/// </summary>
 		public new virtual Cursor Cursor { get => base.Cursor; set => base.Cursor = value; }
 

@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.Wo5.PrintManager;
 using System;
 
@@ -24,7 +24,7 @@ namespace IxvoTia.OfficeKit.Printing
         /// <summary>
         /// Konstruktor (benötigt PrintAdapter für Zugriff) 
         /// </summary>
-        public PrintManagerSaveFileDialog(LL12PrintManager owner, IxvoTia.Wo5.PrintManager.IPrintAdapter printAdapter)
+        public PrintManagerSaveFileDialog(LL12PrintManager owner, IxvoTia.OfficeKit.Printing.IPrintAdapter printAdapter)
         {
             // Accepts the adapter directly or, failing that, unwrapped from an LLWrapper; any
             // other adapter type makes construction fail.

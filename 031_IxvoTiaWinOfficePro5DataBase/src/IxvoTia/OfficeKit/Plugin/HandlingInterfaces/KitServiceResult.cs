@@ -25,14 +25,31 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         Continue = 3,
         /// <summary>Der Dienst hat den Fall selbst erledigt (z.B. Benutzer hat abgebrochen).</summary>
         Handled = 4,
+        /// <summary>Ein Fehler, den der Dienst selbst behandelt (gemeldet) hat.</summary>
+        HandledError = Handled,
 
         Aborted = 5,
         Interrupted = Aborted,
 
         Error = 6,
         Failed = Error,
+        /// <summary>Ein Fehler, den der Dienst nicht behandelt hat.</summary>
+        NotHandledError = Error,
+        /// <summary>Die angeforderte Aktion ist fehlgeschlagen (z.B. SMTP-Prüfung).</summary>
+        ActionError = Error,
 
         /// <summary>Strukturprüfung: nur die Sicherung wurde angelegt, eine Wiederherstellung war nicht nötig.</summary>
         BackupRestoreSucceeded_BackupOnly = 7,
+
+        /// <summary>Namen der Dienst-Plug-ins (ZUGFeRD).</summary>
+        ServiceCallSucceeded = Success,
+        ServiceCallFailed = Error,
+        ServiceNotHandled = UnknownResult,
+        /// <summary>Der Dienst braucht den Benutzer (z.B. Fehler der Vorprüfung, als Meldung zurückgegeben).</summary>
+        ModalUINeeded = 8,
+        /// <summary>Der Dienst wurde mit Parametern aufgerufen, die seine Schnittstelle nicht kennt.</summary>
+        SchnittstellenError = 9,
+        /// <summary>Der Dienst oder das Ziel wurde nicht gefunden.</summary>
+        NotFound = 10,
     }
 }
