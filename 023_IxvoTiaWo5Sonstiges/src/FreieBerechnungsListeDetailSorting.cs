@@ -4,7 +4,7 @@ using System.Data;
 using IxvoTia.RegularExpression;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools.Helpers;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using System.Text.RegularExpressions;
 namespace IxvoTia.Wo5.Sonstiges
 {

@@ -15,11 +15,11 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Data;
@@ -37,11 +37,11 @@ namespace IxvoTia.Wo5.Sonstiges
        "Neu",
        "Erstellen Sie eine neue freie Berechnungsliste.",
        "#0EDBE2",
-       MenuCategorys.Create,
+       MenuCategorys.Sonstiges,
        "freie Berechnungsliste (neu)",
        "KIT0.0001",
-       StandardScopes.Standard,
-       Right.Cancel, "", false)]
+       OfficeKit.UserAccessRights.StandardScopes.Allgemein,
+       OfficeKit.UserAccessRights.Right.Create, "", false)]
 
 [GUIPluginAttribute(
    "KIT",
@@ -68,11 +68,11 @@ namespace IxvoTia.Wo5.Sonstiges
        "Voreinstellungen",
        "Verändern Sie die Voreinstellungen für neue freie Berechnungsliste.",
        "#270EE2",
-       MenuCategorys.RootSetup,
+       MenuCategorys.Grundeinstellungen,
        "freie Berechnungsliste (Voreinstellungen)",
        "KITA.0000",
-       StandardScopes.Standard,
-       Right.Write, "", false)]
+       OfficeKit.UserAccessRights.StandardScopes.Allgemein,
+       OfficeKit.UserAccessRights.Right.Edit, "", false)]
 
   public sealed class FreieBerechnungslisteDiskret : Wo5MaskOnlyInputWindow
   {

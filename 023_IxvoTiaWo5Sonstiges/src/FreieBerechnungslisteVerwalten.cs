@@ -18,8 +18,8 @@ using Data = IxvoTia.OfficeKit.Data;
 
 namespace IxvoTia.Wo5.Sonstiges
 {
-    [MenuListedPluginExt("KIT", "FreieBerechnungslisteVerwaltung", "Allgemein", "freie Berechnungslisten", "", "Verwalten Sie Ihre freien Berechnungslisten.", "#0EDBE2", MenuCategorys.FreieBerechnungsliste,
-        "freie Berechnungsliste (verwalten)", "KIT0.0000", StandardScopes.FreieBerechnungsliste, Right.A, "", false)]
+    [MenuListedPluginExt("KIT", "FreieBerechnungslisteVerwaltung", "Allgemein", "freie Berechnungslisten", "", "Verwalten Sie Ihre freien Berechnungslisten.", "#0EDBE2", MenuCategorys.Sonstiges,
+        "freie Berechnungsliste (verwalten)", "KIT0.0000", OfficeKit.UserAccessRights.StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.Read, "", false)]
     public sealed partial class FreieBerechnungslisteVerwalten : Wo5MasterDetailFiltered
     {
         #region PluginStyle

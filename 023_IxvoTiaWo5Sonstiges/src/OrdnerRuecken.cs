@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using SimmoTech.Utils.Data;
 
 
@@ -22,8 +22,8 @@ namespace IxvoTia.Wo5.Sonstiges
     /// <summary>
     /// Maske zum Bedrucken von schmalen und breiten Ordnerrücken.
     /// </summary>
-    [MenuListedPluginExtAttribute("KIT", "OrdnerRueckSchmal", "OrdnerRueckSchmal", "schmale (192x38 mm) Ordnerrücken bedrucken", "Neu", "Bedrucken Sie Ordnerrücken im Format 192x38 mm.", "#0EDBE2", MenuCategorys.Web, "Ordnerrücken-schmal (neu) ", "KIT1.0000", StandardScopes.Everywhere, Right.ReadWrite, "", false)]
-    [MenuListedPluginExtAttribute("KIT", "OrdnerRueckBreit", "OrdnerRueckBreit", "breite (192x61 mm) Ordnerrücken bedrucken", "", "Bedrucken Sie Ordnerrücken im Format 192x61 mm.", "#0EDBE2", MenuCategorys.Web, "Ordnerrücken-breit (neu)", "KIT1.0001", StandardScopes.Everywhere, Right.ReadWrite, "", false)]
+    [MenuListedPluginExtAttribute("KIT", "OrdnerRueckSchmal", "OrdnerRueckSchmal", "schmale (192x38 mm) Ordnerrücken bedrucken", "Neu", "Bedrucken Sie Ordnerrücken im Format 192x38 mm.", "#0EDBE2", MenuCategorys.Sonstiges, "Ordnerrücken-schmal (neu) ", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.AddEdit, "", false)]
+    [MenuListedPluginExtAttribute("KIT", "OrdnerRueckBreit", "OrdnerRueckBreit", "breite (192x61 mm) Ordnerrücken bedrucken", "", "Bedrucken Sie Ordnerrücken im Format 192x61 mm.", "#0EDBE2", MenuCategorys.Sonstiges, "Ordnerrücken-breit (neu)", "KIT1.0001", OfficeKit.UserAccessRights.StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.AddEdit, "", false)]
 
     public sealed class OrdnerRuecken : Wo5MaskOnlyInputWindow
     {

@@ -502,7 +502,8 @@ namespace IxvoTia.OfficeKit.Shared
             DateTime = Date,
             RichText = Rtf,
             Weight_kg = Weight_Kg,
-            Decimal = Float
+            Decimal = Float,
+            UTCString = Date
         }
 
         public enum IDTypes

@@ -120,6 +120,10 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(-1)]
             DefaultPersonKundennummernkreis = 3 | (8 << 6),
+            /// <summary>Die zuletzt bearbeitete Person (Vorgabe für neue Datensätze, die eine Person nennen).</summary>
+            [SettingsTypeAttribute(typeof(int))]
+            [System.ComponentModel.DefaultValue(-1)]
+            LastPersonID = 4 | (8 << 6),
             [SettingsTypeAttribute(typeof(string))]
             [System.ComponentModel.DefaultValue("€")]
             Format_WaehrungSymbol = 1 | (16 << 6),

@@ -317,14 +317,18 @@ namespace IxvoTia.OfficeKit.Printing
             /// These values lie outside the three-bit OutputTarget section.
             /// </summary>
             ZUGFeRD_Flag=0x80,
-            XRechnung_Flag = 0x100
+            XRechnung_Flag = 0x100,
 
+            EMail_PDF = Email,
+            PrintFirstTargetDoNotAsk = Printer
         }
         public enum Types
         {
             Label,
             Card,
-            List
+            List,
+            PrintDirect = Label,
+            Pdf24 = Card
         }
 
 

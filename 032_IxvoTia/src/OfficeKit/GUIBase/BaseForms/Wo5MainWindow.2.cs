@@ -128,7 +128,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             Send_Main_DistinctAsEMail,
             Send_Detail_DistinctAsEMail,
             Send_Main_DistinctAsFax,
-            Send_Detail_DistinctAsFax
+            Send_Detail_DistinctAsFax,
+            // Die Drucktypen einer Maske heißen <Fenster>_<Art> (CreatePrintContextMenuItems).
+            FreieBerechnungslisteDiskret_PrintInit,
+            FreieBerechnungslisteDiskret_ExportToPDF,
+            FreieBerechnungslisteDiskret_SendAsEMail
         }
 
         protected enum CallType {

@@ -196,7 +196,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             MasterEditable,
             MasterEditable_NoAutomticLayout,
             DetailReadOnly,
-            SettingsEditable
+            SettingsEditable,
+            /// <summary>Ein bearbeitbares Grid mit punktierten Zeilen (Positionen einer Maske).</summary>
+            Dots = MasterEditable
         }
 
         /// <summary>

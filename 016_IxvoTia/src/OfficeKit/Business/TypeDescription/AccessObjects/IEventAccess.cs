@@ -35,7 +35,9 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         ValueProvided = ProvideValue,
         valueEvent = ProvideValue,
         data_Valuechanged = ProvideValue,
-        valid_ValEvent = ValidateValue
+        valid_ValEvent = ValidateValue,
+        Event = TriggerAction,
+        PropertyValueChanged = ProvideValue
     }
 
     public interface IEventAccess: IAccess, IDisposable
