@@ -10,6 +10,7 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Tools
 {
+    [Constants.MenuListedPluginExtAttribute("KIT", "Woerterbuch", "Rechtschreibung", "Wörterbuch", "Rechtschreibung", "Pflegen Sie das Wörterbuch der Rechtschreibprüfung.", "#270EE2", Constants.MenuCategorys.Grundeinstellungen, "Wörterbuch (Rechtschreibung)", "KIT2.0001", OfficeKit.UserAccessRights.StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.Edit, "", false)]
     public sealed partial class SpellDicMaintenance : OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow
     {
         SpellingDictionaryHelpers SDH;
