@@ -31,7 +31,7 @@ namespace IxvoTia.OfficeKit.Helpers
             /// </summary>
             Resource,
             /// <summary>
-            /// Beschreibungen der geplanten Jobs (JobService: KIT.Jobs.Scheduled, .Active, .All).
+            /// Beschreibungen der geplanten Jobs (JobService: KIT.Jobs.Scheduled, .Active, .All): grid-Beschreibungen.
             /// </summary>
             OKJobs,
             /// <summary>
@@ -272,7 +272,7 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
-            return $"{(Target == DataSetTarget.AuthData ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
+            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 
         /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>

@@ -27,9 +27,7 @@ namespace IxvoTia.Tests.Services
 
 		public RechtschreibungTests()
 		{
-			var lizenz = MainLicense.CreateTestLicense("OF");
-			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
-				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			Angemeldet.Als(erst);
 		}
 
 		public void Dispose() => erst.Dispose();

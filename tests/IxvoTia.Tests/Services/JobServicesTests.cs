@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Plugins.Services;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Services
+{
+	[Collection(DatenbankTests.Sammlung)]
+	public class JobServicesTests : IDisposable
+	{
+		private readonly Erststart erst = new Erststart();
+
+		public JobServicesTests()
+		{
+			Angemeldet.Als(erst);
+		}
+
+		public void Dispose() => erst.Dispose();
+
+		/// <summary>Ein Job-Plugin (JobType 1, wie eine Abo-Rechnung): legt je Termin "eine Rechnung" an und meldet deren ID.</summary>
+		public sealed class Monatsrechnung : MarshalByRefObject, IPlugin, IJobServiceCalls, IDisposable
+		{
+			public static readonly List<string> Termine = new List<string>();
+			private readonly ICallbackMessages<TypedTableTypedKey<TVorgang, int>> meldung;
+			private readonly Dictionary<string, string> angaben;
+
+			public Monatsrechnung(TypedTableTypedKey<TVorgang, int> vorlage, ICallbackMessages<TypedTableTypedKey<TVorgang, int>> meldung,
+				TypedTableTypedKey<TJobSchedule, int> termin, Dictionary<string, string> angaben)
+			{
+				this.meldung = meldung;
+				this.angaben = angaben;
+			}
+
+			public KitServiceResult ExecuteScheduledJob()
+			{
+				Termine.Add(angaben[KitJobServices.AboID] + " " + DateTime.Parse(angaben[KitJobServices.ScheduledTime]).ToString("yyyy-MM-dd"));
+				meldung.SendMessage(new TypedTableTypedKey<TVorgang, int>(4711));
+				return KitServiceResult.Success;
+			}
+
+			public Type PluginType => typeof(IJobServiceCalls);
+			public void Initialize(PluginHostInfo.PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag) { }
+			public void Dispose() { }
+		}
+
+		/// <summary>Wie der ComponentManager: Plugin-Anforderungen des Loaders beantworten (hier nur "KIT.Test.Monatsrechnung").</summary>
+		private static ObjRef PluginAnfordern(string id, ParamContainer parameter)
+		{
+			if (id != "KIT.Test.Monatsrechnung")
+				return null;
+			return RemotingServices.Marshal((MarshalByRefObject)Activator.CreateInstance(typeof(Monatsrechnung), (object[])parameter));
+		}
+
+		[Fact]
+		public void Geplanter_Job_läuft_an_jedem_fälligen_Tag_und_meldet_sein_Ende()
+		{
+			int job;
+			using (var db = DbManager.CreateMainDbAccess("Test"))
+			{
+				job = db.InsertData("TJobDescription", new[] { "Description", "DoJobCall", "JobType", "ActivationDate", "StartDate", "Geloescht" },
+					new object[] { "Monatsrechnung", "KIT.Test.Monatsrechnung", 1, DateTime.Today.AddDays(-2), DateTime.Today.AddDays(-2), false }, true, false);
+				db.InsertData("TJobSchedule", new[] { "JobDescriptionID" }, new object[] { job }, true, false);
+				int geloescht = db.InsertData("TJobDescription", new[] { "Description", "DoJobCall", "JobType", "ActivationDate", "Geloescht" },
+					new object[] { "gelöscht", "KIT.Test.Monatsrechnung", 1, DateTime.Today.AddDays(-2), true }, true, false);
+				db.InsertData("TJobSchedule", new[] { "JobDescriptionID" }, new object[] { geloescht }, true, false);
+			}
+			object loader = typeof(Loader).GetMethod("GetLocalLoaderObject", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			EventInfo anforderung = loader.GetType().GetEvent("PluginCreationRequested", BindingFlags.NonPublic | BindingFlags.Instance);
+			RequestPluginHandler handler = PluginAnfordern;
+			anforderung.GetAddMethod(true).Invoke(loader, new object[] { handler });
+			Monatsrechnung.Termine.Clear();
+			try
+			{
+				// Der Dienst der Job-Services (KIT.JobServices.Default) über der Datenbank des Mandanten.
+				var dienst = KitService.GetService<IJobService>(new JobServices(), new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
+
+				Assert.True(dienst.DoJobsAutomaticCall());
+			}
+			finally
+			{
+				anforderung.GetRemoveMethod(true).Invoke(loader, new object[] { handler });
+			}
+
+			Assert.Equal(Enumerable.Range(-2, 3).Select(t => $"{job} {DateTime.Today.AddDays(t):yyyy-MM-dd}"), Monatsrechnung.Termine);
+			string status = File.ReadAllText(Path.Combine(PrincipalAccess.SharedFileFolderPath, "JobService", "Status.ini"));
+			Assert.Contains("User=Admin", status);
+		}
+	}
+}
