@@ -91,6 +91,15 @@ namespace IxvoTia.Tests.Finanzamt
 		}
 
 		[Fact]
+		public void Ohne_Zusatzlizenz_meldet_das_Plugin_die_fehlende_Lizenz_und_exportiert_nicht()
+		{
+			var dialoge = sitzung.Exportieren(volleLizenz: null, Datei("Finanzamt.zip"), Datei("Export.ini"));
+
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", dialoge.Meldungen.First());
+			Assert.Empty(dialoge.Dateidialoge);
+		}
+
+		[Fact]
 		public void Ohne_gültige_Eigendaten_meldet_der_Export_seinen_Fehler_und_schreibt_kein_Zip()
 		{
 			sitzung.Erfassen(kunden: 1, eigendatenGewaehlt: false);
@@ -116,8 +125,15 @@ namespace IxvoTia.Tests.Finanzamt
 
 		public Dialoge(Form fenster, Func<string, string> pfadFuerTitel, Func<string, string, string> beschreibung)
 		{
+			string lizenzstatus = fenster.Controls["rtbInfo"].Text;
 			zeitgeber.Tick += (s, e) =>
 			{
+				// Hat das Fenster seinen Lizenzhinweis gezeigt, klickt der Benutzer "Exportieren".
+				if (fenster.Visible && fenster.Enabled && fenster.Controls["rtbInfo"].Text != lizenzstatus && Meldungen.Count == 0 && Dateidialoge.Count == 0)
+				{
+					lizenzstatus = null;
+					fenster.BeginInvoke(new Action(((Button)fenster.Controls["btnExport"]).PerformClick));
+				}
 				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != fenster && f.Visible).ToArray())
 				{
 					if (f.GetType().Name == "Editor")
@@ -140,8 +156,9 @@ namespace IxvoTia.Tests.Finanzamt
 					}
 					else if (f.GetType().Name == "MessageBoxForm")
 					{
+						// Fragen beantwortet der Benutzer mit Nein.
 						Meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
-						f.Close();
+						f.DialogResult = DialogResult.No;
 					}
 				}
 			};

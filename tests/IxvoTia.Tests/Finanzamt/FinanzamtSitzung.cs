@@ -8,6 +8,8 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Tests.Framework;
 using Xunit;
 
@@ -25,13 +27,22 @@ namespace IxvoTia.Tests.Finanzamt
 		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		private readonly Erststart erst = new Erststart();
 		private readonly MainLicense lizenz = MainLicense.CreateTestLicense("OF");
-		private readonly Type fenster = Assembly.LoadFrom(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath),
-			"../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"))).GetType("IxvoTia.OfficeKit.Plugins.Finanzamt.FinanzamtExport", true);
+		private static readonly string Programmordner = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath), "../../../../bin/Program"));
+		/// <summary>Der Menüeintrag, wie der Plugin-Scanner ihn im Plugin-Ordner findet.</summary>
+		private readonly PluginHostInfo menueeintrag = ((List<AssemblyInfo>)typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true)
+			.GetMethod("CheckFolderForPlugins", Intern, null, new[] { typeof(string) }, null).Invoke(
+				typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null),
+				new object[] { Path.Combine(Programmordner, "Plugins", "KIT_Finanzamt") }))
+			.SelectMany(a => a.PluginInfo).Single(p => p.InitInfo.PluginCreationId == "KIT.Finanzamt.Export");
+		private readonly Type fenster = Assembly.LoadFrom(Path.Combine(Programmordner, "Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"))
+			.GetType("IxvoTia.OfficeKit.Plugins.Finanzamt.FinanzamtExport", true);
 
 		public string Ordner => erst.Ordner;
 
 		public FinanzamtSitzung()
 		{
+			// Die Fehlerbehandlung der Oberfläche, wie der Start des Programms sie einrichtet.
+			Db.Typ("IxvoTia.OfficeKit.Startup").GetMethod("InitGlobalErrorHandling", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
 			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
 				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
 			var einstellungen = SettingsManager.GetSettings();
@@ -60,23 +71,27 @@ namespace IxvoTia.Tests.Finanzamt
 			}
 		}
 
-		/// <summary>Öffnet den Export mit der Zusatzlizenz, klickt "Exportieren" und beantwortet die Dialoge.</summary>
-		public Dialoge Exportieren(bool volleLizenz, string zip, string ini, Func<string, string, string> beschreibung = null)
+		/// <summary>
+		/// Die Zusatzlizenz OF.PL.IDEA des Mandanten (null: keine, sonst als Voll- oder Testlizenz), dann der Export, wie
+		/// das Programm ihn aus seinem Menüeintrag öffnet; die Dialoge beantwortet <see cref="Dialoge"/>.
+		/// </summary>
+		public Dialoge Exportieren(bool? volleLizenz, string zip, string ini, Func<string, string, string> beschreibung = null)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(zip));
 			Directory.CreateDirectory(Path.GetDirectoryName(ini));
-			var client = lizenz.Clients_Unfiltered[0];
-			object zusatz = typeof(AddonLicense).Assembly.GetType("IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl.AddonLicenseImp", true).GetConstructors(Intern)
-				.Single(c => c.GetParameters().Length == 6).Invoke(new object[] { client, "OF.PL.IDEA", 1, 1, null, !volleLizenz });
-			using (var form = (Form)Activator.CreateInstance(fenster))
+			var mandant = lizenz.Clients_Unfiltered[0];
+			var zusatz = new List<AddonLicense>();
+			if (volleLizenz.HasValue)
+				zusatz.Add((AddonLicense)typeof(AddonLicense).Assembly.GetType("IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl.AddonLicenseImp", true).GetConstructors(Intern)
+					.Single(c => c.GetParameters().Length == 6).Invoke(new object[] { mandant, "OF.PL.IDEA", 1, 1, DateTime.Today.AddDays(30), !volleLizenz.Value }));
+			mandant.GetType().GetField("_Addons", Intern).SetValue(mandant, zusatz.AsReadOnly());
+
+			var form = (Form)Activator.CreateInstance(fenster);
+			((IPlugin)form).Initialize(menueeintrag.InitInfo, null);
+			using (var dialoge = new Dialoge(form, titel => titel.StartsWith("Export.ini") ? ini : zip, beschreibung))
 			{
-				fenster.GetMethod("InitializeWithLicense", Intern).Invoke(form, new[] { zusatz });
-				using (var dialoge = new Dialoge(form, titel => titel.StartsWith("Export.ini") ? ini : zip, beschreibung))
-				{
-					form.Shown += (s, e) => ((Button)fenster.GetField("btnExport", Intern).GetValue(form)).PerformClick();
-					form.ShowDialog();
-					return dialoge;
-				}
+				((IModalUIPlugin)form).OpenModal();
+				return dialoge;
 			}
 		}
 
