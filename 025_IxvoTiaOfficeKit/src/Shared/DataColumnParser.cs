@@ -508,6 +508,7 @@ namespace IxvoTia.OfficeKit.Shared
         public enum IDTypes
         {
             None,
+            NoID = None,
             Standard,
             Choice,
             FixedChoice,
@@ -529,7 +530,11 @@ namespace IxvoTia.OfficeKit.Shared
             /// </summary>
             StaticVariant = Standard,
             DynamicVariant = Choice,
-            DynamicVariantNamed = FixedChoice
+            DynamicVariantNamed = FixedChoice,
+            /// <summary>
+            /// ID als Text
+            /// </summary>
+            String = 7
         }
 
         #endregion enums
@@ -985,7 +990,7 @@ namespace IxvoTia.OfficeKit.Shared
         /// <summary>
         /// Builds and stores the mapping only when none is cached yet.
         /// </summary>
-        public static ColumnMappingDictionary GetMappingDictionary(DataTable Table)
+        public static ColumnMappingDictionary GetMappingDictionary(this DataTable Table)
         {
             var dict = GetMappingDictionary(Table, false);
             if (dict == null)

@@ -70,8 +70,11 @@ namespace IxvoTia.Tests.Framework
 		}
 	}
 
+	[Collection(Sammlung)]
 	public class DatenbankTests : IClassFixture<Erststart>
 	{
+		/// <summary>Klassen mit eigenem Erststart laufen nacheinander (IXVOTIA_SQLITE_DIR gilt für den ganzen Prozess).</summary>
+		public const string Sammlung = "Datenbank";
 		private readonly Erststart erst;
 		public DatenbankTests(Erststart erst) { this.erst = erst; }
 
@@ -97,7 +100,7 @@ namespace IxvoTia.Tests.Framework
 		/// verlangt vorher eine gültige Lizenz (Users.info), die es hier nicht gibt; die Sitzung wird daher so gebaut,
 		/// wie Logon() sie nach der Lizenzprüfung baut.
 		/// </summary>
-		private static object Anmeldesitzung(string benutzerDb, byte[] firmenSchluessel)
+		internal static object Anmeldesitzung(string benutzerDb, byte[] firmenSchluessel)
 		{
 			Type um = Db.Typ("IxvoTia.OfficeKit.Logon.UserManagement");
 			object verwaltung = Activator.CreateInstance(um, true);
@@ -108,7 +111,7 @@ namespace IxvoTia.Tests.Framework
 			return verwaltung;
 		}
 
-		private static int Anmelden(object verwaltung, string name, string kennwort)
+		internal static int Anmelden(object verwaltung, string name, string kennwort)
 		{
 			var benutzer = ((System.Collections.IEnumerable)Db.Ruf(verwaltung.GetType(), verwaltung, "GetUsers")).Cast<IxvoTia.OfficeKit.Logon.IdAndName>();
 			int id = benutzer.Single(b => b.Name == name).ID;

@@ -11,21 +11,17 @@ using evrilix.ListLabel12;
 
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.Extensions;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.Serializer;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.Shared.Caldaro;
-using IxvoTia.Wo5.PrintManager.OKListLabel;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.Wo5.PrintManager.OKListLabel;
 
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Customer;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.evrilix.ListLabel12;
 #endregion
@@ -70,7 +66,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             // Variables are redefined on every page whatever the output type, after the progress
             // update.
-            this.LL_DefineVariables(sender, new IxvoTia.evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            this.LL_DefineVariables(sender, new global::evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
 
         private void LL_AutoDefineNewLine(object sender, AutoDefineNewLineEventArgs e)
@@ -123,7 +119,7 @@ namespace IxvoTia.Wo5.PrintManager
                             ActualTable = llPrintDbGetCurrentTable;
                             // RowCount is read from the engine's data source under the current
                             // table name, so that name must exist as a table there.
-                            RowCount = LL.DataSource.Tables[llPrintDbGetCurrentTable].Rows.Count;
+                            RowCount = ((DataSet)LL.DataSource).Tables[llPrintDbGetCurrentTable].Rows.Count;
                             RowIndex = 0;
                             if (TableIndex == 1)
                             {
@@ -149,7 +145,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             // Fields are defined for every line in all modes; only the progress tracking above
             // depends on mode and output type.
-            this.LL_DefineFields(this.LL, new IxvoTia.evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            this.LL_DefineFields(this.LL, new global::evrilix.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
         #endregion
 
@@ -563,7 +559,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         private void UnregisterEvents()
         {
-            if (_LL == null)
+            if (this._LL == null)
             {
                 return;
             }
@@ -652,7 +648,7 @@ namespace IxvoTia.Wo5.PrintManager
                 RCP.SerializeToDbConfig("User" + ConfigName, DbConfigLevel.System, typeof(LL12PrintAdapter).Assembly.GetName(), false);
                 // Waits up to 500 for the lazy database write, until re-reading the user pack
                 // compares equal to the stored one.
-                DbAccessHelpers.MainDbWaitLazyWrite(() => object.Equals(GetReports()[0], RCP), 500);
+                DbAccessHelpers.MainDbWaitLazyWrite(10, () => object.Equals(GetReports()[0], RCP), 500);
             }
             finally
             {
@@ -855,7 +851,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
             // The config key comes from the default value of the project type. Types without one
             // have no letterhead layout.
-            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(defaultValue))
             {
                 return null;
@@ -867,7 +863,7 @@ namespace IxvoTia.Wo5.PrintManager
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+                string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
                 if (string.IsNullOrEmpty(defaultValue))
                 {
                     return;
@@ -877,7 +873,7 @@ namespace IxvoTia.Wo5.PrintManager
 
                 // Waits until reading the config back returns the stored instance. This is
                 // reference equality on the deserialized object.
-                DbAccessHelpers.MainDbWaitLazyWrite(() =>
+                DbAccessHelpers.MainDbWaitLazyWrite(10, () =>
                             Memento.Deserializer.FromDbConfigs(null, defaultValue, DbConfigLevel.System, typeof(LL12PrintAdapter).Assembly.GetName()) == Report
                     , 500);
             }
@@ -900,7 +896,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         internal static void ResetPageReportImp(LlProject llProject)
         {
-            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string defaultValue = EnumProperties<BerichtsTypen>.GetDefaultValue((BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(defaultValue))
             {
                 return;
