@@ -27,14 +27,27 @@ namespace IxvoTia.Tests.Finanzamt
 		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		private readonly Erststart erst = new Erststart();
 		private readonly MainLicense lizenz = MainLicense.CreateTestLicense("OF");
-		private static readonly string Programmordner = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath), "../../../../bin/Program"));
+		/// <summary>
+		/// Das Plug-in aus bin/Program, in den Plugin-Ordner neben dem Framework der Tests kopiert: so liegt es, wie im
+		/// Programmordner, unter Plugins/KIT_Finanzamt.
+		/// </summary>
+		private static readonly string Pluginordner = Kopieren();
+		private static string Kopieren()
+		{
+			string testordner = Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath);
+			string ziel = Path.Combine(testordner, "Plugins", "KIT_Finanzamt");
+			Directory.CreateDirectory(ziel);
+			File.Copy(Path.Combine(testordner, "../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"),
+				Path.Combine(ziel, "IxvoTia.OfficeKit.Plugins.Finanzamt.dll"), true);
+			return ziel;
+		}
 		/// <summary>Der Menüeintrag, wie der Plugin-Scanner ihn im Plugin-Ordner findet.</summary>
 		private readonly PluginHostInfo menueeintrag = ((List<AssemblyInfo>)typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true)
 			.GetMethod("CheckFolderForPlugins", Intern, null, new[] { typeof(string) }, null).Invoke(
 				typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null),
-				new object[] { Path.Combine(Programmordner, "Plugins", "KIT_Finanzamt") }))
+				new object[] { Pluginordner }))
 			.SelectMany(a => a.PluginInfo).Single(p => p.InitInfo.PluginCreationId == "KIT.Finanzamt.Export");
-		private readonly Type fenster = Assembly.LoadFrom(Path.Combine(Programmordner, "Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"))
+		private readonly Type fenster = Assembly.LoadFrom(Path.Combine(Pluginordner, "IxvoTia.OfficeKit.Plugins.Finanzamt.dll"))
 			.GetType("IxvoTia.OfficeKit.Plugins.Finanzamt.FinanzamtExport", true);
 
 		public string Ordner => erst.Ordner;
