@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
-using IxvoTia.OfficeKit.Data;
 using Xunit;
 
 namespace IxvoTia.Tests.Finanzamt
@@ -26,8 +24,11 @@ namespace IxvoTia.Tests.Finanzamt
 
 		private string Datei(string name) => Path.Combine(sitzung.Ordner, Path.GetRandomFileName(), name);
 
-		private static Dictionary<string, string> Entpacken(string zip) =>
-			ZipFile.OpenRead(zip).Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open()).ReadToEnd());
+		private static Dictionary<string, string> Entpacken(string zip)
+		{
+			using (ZipArchive archiv = ZipFile.OpenRead(zip))
+				return archiv.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open()).ReadToEnd());
+		}
 
 		[Fact]
 		public void Export_legt_index_xml_mit_Tabellen_Spalten_Schlüsseln_und_die_Datendateien_mit_den_Zeilen_ins_Zip()
