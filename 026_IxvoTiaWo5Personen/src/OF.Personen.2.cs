@@ -159,7 +159,7 @@ namespace IxvoTia.Wo5.Personen
             Trigger.Owner.Settings.Preselect = null;
             Trigger.Owner.Settings.UseEditButton = true;
             Trigger.Owner.Settings.NewButtonSplitEntries = new string[] { "" };
-            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.UseSearchWindow;
+            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
             Trigger._InitialSearchText = null;
             Trigger.Owner.SearchMemento = SearchConfig.Fahrzeug;
 
@@ -183,7 +183,7 @@ namespace IxvoTia.Wo5.Personen
             switch (e.Action)
             {
                 // Only a ModifyObject action adds a vehicle row; every other action is ignored.
-                case RequestedAction.ModifyObject:
+                case RequestedAction.Ok:
                     break;
                 default:
                     return;

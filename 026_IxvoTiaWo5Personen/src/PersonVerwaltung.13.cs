@@ -42,7 +42,7 @@ namespace IxvoTia.Wo5.Personen
       if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVorgaenge )
       {
         if ( ( (BindingSource)DGVDetailVorgaenge.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailVorgaenge, false ) )
             lock ( InsideDbUpdateLock )
             {
@@ -105,7 +105,7 @@ namespace IxvoTia.Wo5.Personen
       else if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVerknuepfteDateien )
       {
         // Only the current row is deleted here, a single file, not the whole selection.
-        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null )
             if ( MessageBox.Show( "Soll die ausgewählte Datei wirklich gelöscht werden?", "Verknüpfte Dateien",
                                   MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2 ) == DialogResult.OK )
@@ -124,7 +124,7 @@ namespace IxvoTia.Wo5.Personen
       else
       {
         if ( ( (BindingSource)DGVDetailKorrespondenz.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailKorrespondenz, false ) )
             lock ( InsideDbUpdateLock )
             {

@@ -358,7 +358,7 @@ namespace IxvoTia.Wo5.Personen
                 {
                     // The detail data is reloaded first and the new row selected afterwards,
                     // because reloading replaces the rows and would drop an earlier selection.
-                    base.UpdateOnDemandDetailDataHandler(TriggerTyp.Whole);
+                    base.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, OkNavigatorDetail.SelectedPage.Name);
                     CRS_Select.SelectCurrentRowByKey(key);
                 }
             }

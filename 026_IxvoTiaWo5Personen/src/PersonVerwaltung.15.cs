@@ -91,7 +91,7 @@ namespace IxvoTia.Wo5.Personen
 					// the grid is empty.
 					if (((BindingSource)DGVDetailKorrespondenz.DataSource).DataAvailable())
 					{
-						string menueIDFragment = DGVDetailKorrespondenz.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>().GetConfigIdFragment_KorrespondenzTyp();
+						string menueIDFragment = Constants.PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DGVDetailKorrespondenz.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>());
 
 						actionItems.Items.Add(CMCHelper.CreateMenuHeading(menueIDFragment));
 

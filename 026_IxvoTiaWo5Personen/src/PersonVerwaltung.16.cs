@@ -5,6 +5,7 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.Wo5.GUITools;
+using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;

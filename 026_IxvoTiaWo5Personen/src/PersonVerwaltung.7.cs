@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -117,7 +118,7 @@ namespace IxvoTia.Wo5.Personen
 
             // SelectionIndex 0 is "Alle Fremdadressen", because pre1 is always added first;
             // inserting a preset before it changes the default filter.
-            OkPreselectBarMaster.SessionState = new SessionInfo { SelectionIndex = 0, ConditionSource = new BindingList<Preselection>(pres) };
+            OkPreselectBarMaster.SessionState = new SessionInfo(0, pres.ToArray());
 
 
             // The data set keys bound here must match the keys named in the PageSource lists

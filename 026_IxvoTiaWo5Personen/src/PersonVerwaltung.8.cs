@@ -433,7 +433,7 @@ namespace IxvoTia.Wo5.Personen
                 case PageName_PageDetailAutos: RefreshDetailAutosAndAttach(dataRowView, masterID); break;
             }
             // Reapply the filter state after any detail refresh, including when no case matched.
-            HandleFilterChanges();
+            HandleFilterChanges(null, false, null);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace IxvoTia.Wo5.Personen
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
             DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid,
-                   this.GetPluginInfo(),
+                   ((IPluginHelperHandling)this).GetPluginInfo(),
                    FilterConfigName,
                    "Allgemein");
         }
@@ -169,7 +169,7 @@ namespace IxvoTia.Wo5.Personen
                         case DataSetKey_PersonenFremd:
                             availableMenuAccesses = new KitContextMenuProviderBase.MenuAccess[]
                             {
-                                binding.Grid.KitContextMenu.AvailableMenuAccesses[0],
+                                ((OKGridBase)binding.Grid).KitContextMenu.AvailableMenuAccesses[0],
                                 this.OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0],
                             };
                             menuText = "{0} filtern";
@@ -216,7 +216,7 @@ namespace IxvoTia.Wo5.Personen
                         case "AllDetail":
                             availableMenuAccesses = new KitContextMenuProviderBase.MenuAccess[]
                             {
-                                binding.Grid.KitContextMenu.AvailableMenuAccesses[0],
+                                ((OKGridBase)binding.Grid).KitContextMenu.AvailableMenuAccesses[0],
                                 this.BtnFilterDetail.KitContextMenu.AvailableMenuAccesses[0],
                             };
                             // Throws if the page named by tableName is missing from the detail
@@ -299,7 +299,7 @@ namespace IxvoTia.Wo5.Personen
                     if (PageName_PageDetailArtikel.Equals(nsp))
                     {
                         this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
-                              RefreshData.Always);
+                              RefreshData.Always, nsp);
                     }
                     break;
                 case DataSetKey_ArtikelMitAllenPreisen0:
@@ -311,7 +311,7 @@ namespace IxvoTia.Wo5.Personen
                     if (PageName_PageDetailArtikel0.Equals(nsp))
                     {
                         this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage,
-                              RefreshData.Always);
+                              RefreshData.Always, nsp);
                     }
                     break;
                 case "KundenVonV":

@@ -310,6 +310,8 @@ namespace IxvoTia.OfficeKit.Plugin
             void ProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, DbManager Manager, IRefreshService Service);
         }
 
+        public static ISession CreateSession(IDataBaseManager Manager, string URI, SORT Sorting = null) => CreateSession((DbManager)Manager, URI, Sorting);
+
         public static ISession CreateSession(DbManager Manager, string URI, SORT Sorting = null)
         {
             return new Session(null, Manager, URI, Sorting, GetDataSetMode.All);

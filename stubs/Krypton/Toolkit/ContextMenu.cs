@@ -21,8 +21,11 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		internal abstract void AddTo(ToolStripItemCollection target, KryptonContextMenu owner);
 	}
 
+	/// <summary>Eine Liste von Einträgen eines Typs.</summary>
+	public class TypedCollection<T> : Collection<T> { }
+
 	/// <summary>Eine Liste von Menüeinträgen.</summary>
-	public class KryptonContextMenuCollection : Collection<KryptonContextMenuItemBase>
+	public class KryptonContextMenuCollection : TypedCollection<KryptonContextMenuItemBase>
 	{
 		public void AddRange(KryptonContextMenuItemBase[] items)
 		{

@@ -268,7 +268,7 @@ namespace IxvoTia.OfficeKit.Data
         /// Schreibt die Bedingung im SQL der Datenbankart an sb an; Werte kommen als Parameter in
         /// Parameters (null: Werte stehen im Text).
         /// </summary>
-        public static StringBuilder RenderSqlCondition(DataBaseTypes DbType, StringBuilder sb, SqlConditionObject<bool> Condition, List<object> Parameters)
+        public static StringBuilder RenderSqlCondition(DataBaseTypes DbType, StringBuilder sb, SqlConditionObject<bool> Condition, List<object> Parameters = null)
         {
             return RenderSqlConditionObject(DbType, sb, Condition, Parameters);
         }

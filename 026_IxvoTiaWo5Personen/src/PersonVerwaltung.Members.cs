@@ -1,0 +1,265 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data.Conditions.Compare;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Krypton.Navigator;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.Wo5.GUITools;
+using SimmoTech.Utils.Data;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+
+namespace IxvoTia.Wo5.Personen
+{
+    /// <summary>
+    /// Die Glieder der Adressverwaltung, die die Teile aufrufen: Detail-Sitzungen für Umsätze,
+    /// offene Posten und die Kunden eines Vertreters, die Ereignisse der Navigatoren und der
+    /// Vorauswahl, die verknüpften Dateien.
+    /// </summary>
+    public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
+    {
+        // Wie in den anderen Masken: keine zusätzlichen Kontextinfos.
+        private void AttachContextInfos()
+        {
+        }
+
+        #region Detail-Sitzungen
+
+        public ISession SessionUmsaetzeEinesKunden
+        {
+            get
+            {
+                if (this._SessionUmsaetzeEinesKunden == null)
+                {
+                    GetDataSetAccessStrings(DataSetKey_Umsaetze, out string tableName, out string dataSetName);
+                    this._SessionUmsaetzeEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, tableName, UmsaetzeEinesKundenSorting);
+                }
+                return this._SessionUmsaetzeEinesKunden;
+            }
+        }
+
+        public ISession SessionOffenePostenEinesKunden
+        {
+            get
+            {
+                if (this._SessionOffenePostenEinesKunden == null)
+                {
+                    GetDataSetAccessStrings(DataSetKey_OffenePosten, out string tableName, out string dataSetName);
+                    this._SessionOffenePostenEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, tableName, OffenePostenEinesKundenSorting);
+                }
+                return this._SessionOffenePostenEinesKunden;
+            }
+        }
+
+        public ISession SessionKundenEinesVertreters
+        {
+            get
+            {
+                if (this._SessionKundenEinesVertreters == null)
+                {
+                    GetDataSetAccessStrings(DataSetKey_KundenVonV, out string tableName, out string dataSetName);
+                    this._SessionKundenEinesVertreters = DbManager.CreateSession(this.ObjectBag.DataBaseManager, tableName, null);
+                }
+                return this._SessionKundenEinesVertreters;
+            }
+        }
+
+        // Die Umsätze sind die Vorgänge der Person.
+        private void RefreshDetailUmsaetzeAndAttach(DataRowView drv, int ID)
+        {
+            PersonIDMaster = new LITERAL<int>(ID);
+            PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
+            FastSerializableDataSet result = this.SessionUmsaetzeEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
+            AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailUmsaetze, DataSetKey_Umsaetze);
+        }
+
+        private void RefreshDetailOffenePostenAndAttach(DataRowView drv, int ID)
+        {
+            PersonIDMaster = new LITERAL<int>(ID);
+            PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
+            FastSerializableDataSet result = this.SessionOffenePostenEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
+            AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePosten, DataSetKey_OffenePosten);
+        }
+
+        // Die Kunden eines Vertreters: Personen, deren Beziehung auf den Vertreter zeigt.
+        private void RefreshDetailKundeVonVAndAttach(DataRowView drv, int ID)
+        {
+            PersonIDMaster = new LITERAL<int>(ID);
+            PersonID_RelatedGleichMaster = new EQUAL<int>(PersonID_Related, PersonIDMaster);
+            FastSerializableDataSet result = this.SessionKundenEinesVertreters.GetDataSet(PersonID_RelatedGleichMaster);
+            AttachDataToDetailGrid(result, TableName_Person, DGVDetailKundenVonV, DataSetKey_KundenVonV);
+        }
+
+        // Die Umsatzliste filtert nach dem Datum des Vorgangs, wie die Artikellisten nach "Von".
+        private void AdjustDetailUmsaetzeDataSet(FastSerializableDataSet Data)
+        {
+            var tb = Data.Tables[0];
+            if (tb.Columns.Contains("Datum") && !tb.Columns.Contains(ColumnName_ArtikelDatumsFilter))
+            {
+                tb.Columns.Add(new DataColumn(ColumnName_ArtikelDatumsFilter, typeof(DateTime), "Datum"));
+            }
+        }
+
+        // Die gewählte Korrespondenz erscheint in den Textfeldern der Seite.
+        private void DataSource_CurrentItemChanged(object sender, EventArgs e)
+        {
+            DataRowView current = (DGVDetailKorrespondenz.DataSource as BindingSource)?.Current as DataRowView;
+            if (current == null || Col_Text == null)
+            {
+                RtfDetailKorrespondenz.Text = string.Empty;
+                RtfDetailKurzBrief.Text = string.Empty;
+                return;
+            }
+            RtfDetailKorrespondenz.Text = IDH.GetStr(Col_Text.ColumnName, current.Row);
+            RtfDetailKurzBrief.Text = string.Join(Environment.NewLine, IDH.GetVal(new[] { Col_Bitte.ColumnName, Col_Anlage.ColumnName }, current.Row));
+        }
+
+        #endregion
+
+        #region Navigatoren und Vorauswahl
+
+        // Eine neue Vorauswahl lädt die Hauptlisten mit ihren Bedingungen neu.
+        private void OkPreselectBarMaster_ApplyPreselect(object sender, EventArgs e)
+        {
+            InitFilteredDataSetManager();
+        }
+
+        private void OkNavigatorContent_Selecting(object sender, KryptonPageCancelEventArgs e)
+        {
+            SetAdditionalMainButtons(e.Item.Name);
+        }
+
+        private void OkNavigatorContent_SelectedPageChanged(object sender, EventArgs e)
+        {
+            if (OkNavigatorContent.SelectedPage != null)
+            {
+                SetAdditionalMainButtons(OkNavigatorContent.SelectedPage.Name);
+            }
+        }
+
+        // Die Detaildaten werden erst geladen, wenn ihre Seite gewählt wird.
+        private void OkNavigatorDetail_Selected(object sender, KryptonPageEventArgs e)
+        {
+            UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
+        }
+
+        private void OkNavigatorDetail_SelectedPageChanged(object sender, EventArgs e)
+        {
+            if (OkNavigatorDetail.SelectedPage != null)
+            {
+                HandleFilterChanges(null, false, null);
+            }
+        }
+
+        // "Als Standard setzen" gibt es nur für die eigenen Daten.
+        private void SetAdditionalMainButtons(string PageName)
+        {
+            bool eigen = PageName == PageName_Eigen;
+            OkBtnSetEigenAsStandard.Visible = eigen;
+            CmdSetEigenAsStandard.Enabled = eigen;
+        }
+
+        #endregion
+
+        #region Druckmenü der Hauptliste
+
+        // Das Menü des Druckknopfs: je Druckart ein Eintrag, dessen Tag die Druckart trägt;
+        // CmdPrint_Execute liest sie daraus.
+        private void CreateCMI_MainPrint()
+        {
+            var items = this.OkButtonPrintSplit.KitContextMenuItems.Items;
+            items.Clear();
+            items.Add(CMCHelper.CreateMenuHeading(PrintDisplay_Adressen));
+            items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Main_List, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, Local_CallType_PrintSend.Print_Main_ListAsPDF, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Properties.Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Main_ListAsEXCEL, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateMenuHeading(PrintDisplay_Stammdaten));
+            items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Main_Stammdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, Local_CallType_PrintSend.Print_Main_StammdatenAsPDF, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Stammdaten_JedesAufSeite, Local_CallType_PrintSend.Print_Main_Stammdaten_JedesAufSeite, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateMenuHeading("Etiketten"));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti70x50_8_MitStammdaten, Local_CallType_PrintSend.Print_Main_Eti70x50_8_MitStammdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti70x42_2_MitStammdaten, Local_CallType_PrintSend.Print_Main_Eti70x42_2_MitStammdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti148x105_MitStammdaten, Local_CallType_PrintSend.Print_Main_Eti148x105_MitStammdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti70x50_8_MitLieferdaten, Local_CallType_PrintSend.Print_Main_Eti70x50_8_MitLieferdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti70x42_2_MitLieferdaten, Local_CallType_PrintSend.Print_Main_Eti70x42_2_MitLieferdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_Eti148x105_MitLieferdaten, Local_CallType_PrintSend.Print_Main_Eti148x105_MitLieferdaten, CmdPrint_Execute));
+            items.Add(CMCHelper.CreateItem(PrintDisplay_VKarten, Local_CallType_PrintSend.Print_Main_Visitenkarten, CmdPrint_Execute));
+        }
+
+        #endregion
+
+        #region Verknüpfte Dateien
+
+        // Die Dateien einer Person liegen im Ordner "Personen\ID_<PersonID>"; die Arbeit tut
+        // AttachedFilesHandling, die Liste füllt diese Seite selbst.
+        private AttachedFilesHandling<DataRowView> _VerknuepfteDateien;
+
+        private AttachedFilesHandling<DataRowView> VerknuepfteDateien
+        {
+            get
+            {
+                if (_VerknuepfteDateien == null)
+                {
+                    _VerknuepfteDateien = new AttachedFilesHandling<DataRowView>(this, null, "Personen", "Person", "*_{0}",
+                        () => { }, Action => true, null);
+                    _VerknuepfteDateien.FilesProvided += VerknuepfteDateien_FilesProvided;
+                }
+                return _VerknuepfteDateien;
+            }
+        }
+
+        private void VerknuepfteDateien_FilesProvided(object sender, AttachedFilesHandling<DataRowView>.ProvideFilesArgs e)
+        {
+            if (e.CancellationToken.IsCancellationRequested)
+                return;
+            Action fill = () =>
+            {
+                DGVDetailVerknuepfteDateien.Rows.Clear();
+                foreach (var file in e.files)
+                {
+                    DGVDetailVerknuepfteDateien.Rows.Add(System.IO.Path.GetFileNameWithoutExtension(file.Item1),
+                        System.IO.Path.GetExtension(file.Item1), file.Item2, file.Item1);
+                }
+            };
+            if (InvokeRequired)
+                BeginInvoke(fill);
+            else
+                fill();
+        }
+
+        private string EnsurePathRoot() => VerknuepfteDateien.GetFullPath(string.Empty);
+
+        private void RefreshDetailVerknuepfteDateien(DataRowView drv, int ID)
+        {
+            VerknuepfteDateien.RefreshDetailVerknuepfteDateien(drv, ID);
+        }
+
+        private void NewVerknuepfteDatei()
+        {
+            VerknuepfteDateien.NewVerknuepfteDatei();
+        }
+
+        private void ChangeNameVerknuepfteDatei(object sender, EventArgs e)
+        {
+            VerknuepfteDateien.ChangeNameVerknuepfteDatei(sender, e);
+        }
+
+        private void ShowVerknuepfteDatei(object sender, EventArgs e)
+        {
+            var row = DGVDetailVerknuepfteDateien.CurrentRow;
+            if (row != null)
+                VerknuepfteDateien.ShowVerknuepfteDatei(row.Cells[colDateiPath.Index].Value as string);
+        }
+
+        private void DGVDetailVerknuepfteDateien_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+                ShowVerknuepfteDatei(sender, e);
+        }
+
+        #endregion
+    }
+}
