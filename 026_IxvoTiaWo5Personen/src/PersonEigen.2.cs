@@ -57,7 +57,7 @@ namespace IxvoTia.Wo5.Personen {
 
 				case "AktuelleEigeneDaten_EMail":
 					OkNavigatorContent.SelectedPage = this.PageEMailSettings;
-					this.FocusFirstNeededControl( this.PageName_PageEMailSettings );
+					this.FocusFirstNeededControl( PageName_PageEMailSettings );
 					break;
 
 				#endregion
@@ -279,7 +279,7 @@ namespace IxvoTia.Wo5.Personen {
 		/// <returns>The template condition.</returns>
 		protected override oDC.SqlConditionObject<Boolean> GetTemplateCondition( oDT.DataTableTyping.AnyTable TableType ) {
 			return new oDC.Compare.EQUAL<Int32>(
-				new oDC2.FULLYQUALIFIEDFIELD<Int32>( TableType.Name, this.PersonTyp_FixedChoiceID ),
+				new oDC2.FULLYQUALIFIEDFIELD<Int32>( TableType.Name, PersonTyp_FixedChoiceID ),
 				new oDC2.LITERAL<Int32>( this.PersonTypeID + ( this.ConfigIdP == "Grundeinstellung" ? 0 : 1 ) ) );
 		}
 
@@ -338,7 +338,7 @@ namespace IxvoTia.Wo5.Personen {
 			DataRow newRow = base.GetNewMainRow( MainTable );
 			// New main rows get the same value as the template condition: 8 + 0 or 7 + 1, so
 			// always 8.
-			newRow[this.PersonTyp_FixedChoiceID] = this.PersonTypeID + ( this.ConfigIdP == "Grundeinstellung" ? 0 : 1 );
+			newRow[PersonTyp_FixedChoiceID] = this.PersonTypeID + ( this.ConfigIdP == "Grundeinstellung" ? 0 : 1 );
 			return newRow;
 		}
 
