@@ -104,6 +104,10 @@ namespace IxvoTia.OfficeKit
             Benutzer = StandardScopesDb.Benutzerverwaltung,
             Office = StandardScopesDb.Buerosoftware,
             Admin = StandardScopesDb.Administration,
+            /// <summary>Zuordnung der Benutzer zu Firmen (Mandanten): Administration.</summary>
+            Firmenzuordnung = StandardScopesDb.Administration,
+            /// <summary>Kein Bereich: jeder angemeldete Benutzer.</summary>
+            None = 0,
             Adressverwaltung = StandardScopesDb.Adressverwaltung,
             Lieferantenverwaltung = StandardScopesDb.Adressverwaltung,
             Eigene = StandardScopesDb.Adressverwaltung,
@@ -157,6 +161,8 @@ namespace IxvoTia.OfficeKit
             ChangeProfileSettings = Edit,
             LocalAdmin = Administrator,
             RightsAdmin = Administrator,
+            _Administrator_ = Administrator,
+            Write = Edit,
             Ansehen = Read,
             Teilbereiche = Read,
             CanCreate = Create,
