@@ -304,7 +304,7 @@ namespace IxvoTia.Wo5.Personen
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
 
-						Wo5MainWindow.CallMode.TemplateNew_NoResult);
+						Wo5MainWindow.CallMode.TemplateNew_NoResult, true);
 				}
 				else if (sender == CmdNewAsCopy)
 				{
@@ -315,7 +315,7 @@ namespace IxvoTia.Wo5.Personen
 							 _configIdFragment);
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
-						Wo5MainWindow.CallMode.FromExistingNew_NoResult);
+						Wo5MainWindow.CallMode.FromExistingNew_NoResult, true);
 				}
 				else
 				{
@@ -326,7 +326,7 @@ namespace IxvoTia.Wo5.Personen
 							 _configIdFragment);
 
 					this.NewEdit<TPerson>(_dgv, _colID_ColumnName, objectNameCreationID,
-									Wo5MainWindow.CallMode.Edit_NoResult);
+									Wo5MainWindow.CallMode.Edit_NoResult, true);
 				}
 			}
 			SetAdditionalMainButtons(OkNavigatorContent.SelectedPage.Name);

@@ -70,7 +70,7 @@ namespace IxvoTia.Wo5.Personen
                 // matches that transaction type.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_VorgangTyp(
                     DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGVDetailVorgaenge)));
-                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
+                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
@@ -83,7 +83,7 @@ namespace IxvoTia.Wo5.Personen
                 var pgi = (PluginCall)(sender as KryptonContextMenuItem).Tag;
                 if (pgi != null)
                 {
-                    NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, pgi.CreationId, pgi.Mode);
+                    NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, pgi.CreationId, pgi.Mode, false);
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace IxvoTia.Wo5.Personen
                 {
                     // The new transaction is tied to whichever person is selected in the
                     // foreign-persons grid, whatever grid the PluginCall points at.
-                    NewEdit<TVorgang>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode, (TableKey)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd));
+                    NewEdit<TVorgang>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode, (TableKey)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd), false, null, null);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_KorrespondenzTyp(
 DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz)));
-                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
+                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, editId, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
@@ -119,7 +119,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 var pgi = (PluginCall)(sender as KryptonContextMenuItem).Tag;
                 if (pgi != null)
                 {
-                    NewEdit<TKorrespondenz>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode);
+                    NewEdit<TKorrespondenz>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode, false);
                 }
             }
         }
@@ -133,7 +133,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 {
                     // As with transactions, the new correspondence is linked to the person
                     // currently selected in the foreign-persons grid.
-                    NewEdit<TKorrespondenz>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode, (TableKey)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd));
+                    NewEdit<TKorrespondenz>(pgi.DGV, pgi.ColId_ColumnName, pgi.CreationId, pgi.Mode, (TableKey)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd), false, null, null);
                 }
             }
         }
@@ -145,7 +145,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 // The page name of the customer list is used as the last id part, so the related
                 // customer opens in the customer view.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_PersonDiskret, "Bearbeiten", "+", PageName_Kunden);
-                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, editId, Wo5MainWindow.CallMode.Edit_NoResult);
+                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, editId, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
@@ -156,7 +156,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                 // Open items are edited as TVorgang rows through the open-items plugin in its
                 // filtered variant.
                 string editId = string.Format(CreationIdFormat, CompanyID_PluginID_OffenePostenVerwaltung, "Bearbeiten", "+", "Gefiltert");
-                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult);
+                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, editId, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 

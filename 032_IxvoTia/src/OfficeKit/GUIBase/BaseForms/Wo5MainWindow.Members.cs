@@ -136,6 +136,26 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Item;
         }
 
+        /// <summary>
+        /// Ein Menüeintrag MenuName mit Text, dessen Klick Click ruft; Tag (z.B. die Nummer der
+        /// Detailseite) liest der Handler aus dem Eintrag.
+        /// </summary>
+        protected OKToolStripMenuItem CreateMenuItem(string MenuName, string Text, EventHandler Click, int Tag)
+        {
+            OKToolStripMenuItem Item = new OKToolStripMenuItem();
+            Item.Name = MenuName + Text;
+            Item.Text = Text;
+            Item.Tag = Tag;
+            Item.Click += Click;
+            return Item;
+        }
+
+        /// <summary>Öffnet das Plugin CreationID für den Datensatz EditKey; das Ergebnis wie bei CmdNewEditRemote_FromGrid.</summary>
+        protected int EditRemote_FromPKey<TableType>(TypedTableTypedKey<TableType, int> EditKey, string CreationID, CallMode Mode) where TableType : AnyTable, new()
+        {
+            return CmdNewEditRemote_FromGrid<TableType>(EditKey, CreationID, Mode, null, null, null, out KitDialogResult DialogResult);
+        }
+
         protected ToolStripSeparator CreateMenuSeparator(int Number)
         {
             return CreateMenuSeparator(Number.ToString());

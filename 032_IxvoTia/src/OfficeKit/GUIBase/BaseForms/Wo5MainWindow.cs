@@ -549,7 +549,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 	    }
 	}
 
-	protected int CmdNewEditRemote_FromGrid<TableType>(OKGrid DGV, string CreationID, CallMode Mode, DataTableInBindingSourceTools.CurrentRowSelector Selector, TableKey RelatedID, Dictionary<string, string> Presets) where TableType : AnyTable, new()
+	protected int CmdNewEditRemote_FromGrid<TableType>(OKGrid DGV, string CreationID, CallMode Mode, DataTableInBindingSourceTools.CurrentRowSelector Selector, TableKey RelatedID = null, Dictionary<string, string> Presets = null) where TableType : AnyTable, new()
 	{
 	    // Convenience overload for callers that do not need the dialog result.
 	    KitDialogResult dialogResult;

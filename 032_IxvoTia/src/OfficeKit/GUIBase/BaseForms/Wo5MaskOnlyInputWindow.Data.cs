@@ -284,19 +284,33 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Result;
         }
 
-        /// <summary>Setzt das Änderungsdatum (Spalte ColumnName) in allen neuen und geänderten Zeilen des Arbeits-DataSets.</summary>
-        protected void ApplyTouchDate(string ColumnName)
+        /// <summary>Setzt das Änderungsdatum (Spalte ColumnName) in allen neuen und geänderten Zeilen des Arbeits-DataSets; gibt es zurück.</summary>
+        protected DateTime ApplyTouchDate(string ColumnName)
         {
+            DateTime TouchDate = DateTime.Now;
             if (WorkingDataSet == null)
-                return;
+                return TouchDate;
             foreach (DataTable Table in WorkingDataSet.Tables)
             {
                 if (!Table.Columns.Contains(ColumnName))
                     continue;
                 DataRow[] Rows = Table.Select(null, null, DataViewRowState.Added | DataViewRowState.ModifiedCurrent);
                 if (Rows.Length > 0)
-                    CommonTasks_DataTable.ApplyTouchDate(ColumnName, DateTime.Now, Rows);
+                    CommonTasks_DataTable.ApplyTouchDate(ColumnName, TouchDate, Rows);
             }
+            return TouchDate;
+        }
+
+        /// <summary>Setzt das Änderungsdatum TouchDate in den Zeilen Rows (z.B. Detailzeilen mit demselben Zeitstempel).</summary>
+        protected DateTime ApplyTouchDate(string ColumnName, DateTime TouchDate, DataRow[] Rows)
+        {
+            return CommonTasks_DataTable.ApplyTouchDate(ColumnName, TouchDate, Rows);
+        }
+
+        /// <summary>Die eigenen Daten (TPerson), mit denen das Programm arbeitet (Grundeinstellung).</summary>
+        protected int PersonID_Eigen
+        {
+            get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }
 
         /// <summary>Spielt einen Refresh des Dienstes in den Arbeits-DataSet ein (nicht während des eigenen Zurückschreibens).</summary>
