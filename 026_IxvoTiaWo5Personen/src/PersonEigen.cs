@@ -35,6 +35,16 @@ namespace IxvoTia.Wo5.Personen
         : this(TemplateID, NewPersonID_Callback, null)
         {
         }
+        // Der Konstruktor, auf den die anderen aufsetzen: erst die Steuerelemente, dann die DPI-Skalierung.
+        public PersonEigen()
+        {
+            this.SuspendLayout();
+            InitializeComponent();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+            this.ResumeLayout(false);
+        }
+
         // Chains to the parameterless constructor first, so the designer-built controls exist
         // before the constructor arguments are stored.
         public PersonEigen(TypedTableTypedKey<TPerson, int> TemplateID, CallbackMessages<TypedTableTypedKey<TPerson, int>> NewPersonID_Callback, Dictionary<string, string> Presets)
