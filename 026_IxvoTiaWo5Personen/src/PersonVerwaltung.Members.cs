@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
@@ -20,6 +23,53 @@ namespace IxvoTia.Wo5.Personen
     /// </summary>
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {
+        // Tabellen- und Spaltennamen, Felder, Sortierungen und Bedingungen aller Fenster dieser Art.
+        static PersonVerwaltung()
+        {
+            rgxLines = new Regex("\r\n|\r|\n");
+            Col_ColumnName_PersonID = new TPerson().PrimaryKey;
+            Col_ColumnName_VorgangID = new TVorgang().PrimaryKey;
+            Col_ColumnName_KorrespondenzID = new TKorrespondenz().PrimaryKey;
+            Col_ColumnName_PersonGruppe_FixedChoiceID = new TPersonGruppe_FixedChoice().PrimaryKey;
+            Col_ColumnName_PersonID_Related = "PersonID_Related";
+            TableName_Vorgang = new TVorgang().Name;
+            TableName_Person = new TPerson().Name;
+            TableName_Artikel = new TArtikel().Name;
+            TableName_Korrespondenz = new TKorrespondenz().Name;
+            TableName_ZahlungsverkehrKonto = new TZahlungsverkehrKonto().Name;
+            TableName_PersonGruppenZuordnung = new TPersonGruppenZuordnung().Name;
+            TableName_PersonRelationZuPerson = new TPersonRelationZuPerson().Name;
+            TableName_PersonRelationZuFahrzeug = new TPersonFahrzeug().Name;
+            TableName_TFahrzeug = new TFahrzeug().Name;
+
+            // Vorgänge einer Person: die neuesten zuerst.
+            VorgangNummer = new FULLYQUALIFIEDFIELD<int>(TableName_Vorgang, "VorgangNummer");
+            PersonID_FremdDetailVorgang = new FULLYQUALIFIEDFIELD<int>(TableName_Vorgang, "PersonID_Fremd");
+            Datum = new FULLYQUALIFIEDFIELD<DateTime>(TableName_Vorgang, "Datum");
+            VorgaengeEinesKundenSorting = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(Datum)));
+            UmsaetzeEinesKundenSorting = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(Datum)));
+            OffenePostenEinesKundenSorting = new SORT(new SqlConditionObjectArray<Sorting>(new ASC<DateTime>(Datum)));
+
+            // Korrespondenz einer Person: die neueste zuerst.
+            PersonID_FremdDetailKorrespondenz = new FULLYQUALIFIEDFIELD<int>(TableName_Korrespondenz, "PersonID_Fremd");
+            Betreff = new FULLYQUALIFIEDFIELD<string>(TableName_Korrespondenz, "Betreff");
+            KorrespondenzEinesKundenSorting = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(new FULLYQUALIFIEDFIELD<DateTime>(TableName_Korrespondenz, "Datum"))));
+
+            // Fahrzeuge einer Person, nach Beginn der Zuordnung.
+            PersonID_FremdDetailAuto = new FULLYQUALIFIEDFIELD<int>(TableName_PersonRelationZuFahrzeug, Col_ColumnName_PersonID);
+            Von = new FULLYQUALIFIEDFIELD<DateTime>(TableName_PersonRelationZuFahrzeug, "Von");
+            AutosEinesKundenSorting = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(Von)));
+
+            // Beziehungen zwischen Personen (Kunden eines Vertreters) und Gruppen.
+            PersonID_Related = new FULLYQUALIFIEDFIELD<int>(TableName_PersonRelationZuPerson, Col_ColumnName_PersonID_Related);
+            NachName = new FULLYQUALIFIEDFIELD<int>(TableName_Person, "NachName");
+            Gruppe = new FULLYQUALIFIEDFIELD<int>(TableName_PersonGruppenZuordnung, Col_ColumnName_PersonGruppe_FixedChoiceID);
+
+            // Die Vorauswahlen "Alle" und "Keine": alle nicht gelöschten Personen bzw. keine.
+            AllePersonen = new EQUAL<bool>(new FULLYQUALIFIEDFIELD<bool>(TableName_Person, "Geloescht"), new LITERAL<bool>(false));
+            NoPersonen = CONST_LITERAL.FALSE_BOOL;
+        }
+
         // Wie in den anderen Masken: keine zusätzlichen Kontextinfos.
         private void AttachContextInfos()
         {
