@@ -296,7 +296,7 @@ namespace IxvoTia.Wo5.Personen {
         }
 
         protected override string GetDataSetURI() {
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), $"{PluginInit.CompanyId}.PersonDiskret", UriConfigID);
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.bo, ((IPluginHelperHandling)this).GetPluginInfo(), $"{PluginInit.CompanyId}.PersonDiskret", UriConfigID);
         }
 
         protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType) {
