@@ -71,8 +71,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// <summary>Eigener Teil der Id der Geschäftslogik (BLidFormat {5}).</summary>
         protected string CostumBLId { get; set; } = string.Empty;
 
-        /// <summary>Kategorie der DataSet-Beschreibung der Maske (GetDataSetURI).</summary>
-        protected string UriConfigID { get; set; } = string.Empty;
+        /// <summary>Kategorie der DataSet-Beschreibung der Maske (GetDataSetURI, dritter Teil der ID); ohne eigene "Allgemein".</summary>
+        protected string UriConfigID { get; set; } = "Allgemein";
 
         /// <summary>Beim Schließen wird der gespeicherte Anzeigezustand auf die Grundeinstellung zurückgesetzt.</summary>
         protected bool ResetConfigToDefault { get; set; }
