@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -22,7 +22,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using IxvoTia.Wo5.Artikel.Properties;
 
 namespace IxvoTia.Wo5.Artikel
 {
@@ -30,10 +29,10 @@ namespace IxvoTia.Wo5.Artikel
   /// Diese Klasse dient dem Zugriff auf die Reporting-Funktion.
   /// </summary>
   [MenuListedPluginExt("KIT", "Artikelauswertung", "Allgemein+ArtikelauswertungAusArtikel", "Renner und Penner", "", "Ermitteln Sie Renner, bzw. Penner.", "#E2C10E",
-    MenuCategorys.Alternative_Kontext_2, "Renner und Penner (ansehen)", "KIT4.0002", StandardScopes.SuFiM, Right.ReadSubordinated, "", false)]
+    MenuCategorys.Artikel, "Renner und Penner (ansehen)", "KIT4.0002", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "", false)]
 
   [MenuListedPluginExt("KIT", "Artikelauswertung", "Allgemein+ArtikelauswertungAusBuchhaltung", "Renner und Penner", "", "Ermitteln Sie Renner, bzw. Penner.", "#E2C10E",
-    MenuCategorys.Alternative_Kontext_3, "Renner und Penner (ansehen)", "KIT4.0003", StandardScopes.SuFiM, Right.ReadSubordinated, "", false)]
+    MenuCategorys.Buchhaltung, "Renner und Penner (ansehen)", "KIT4.0003", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "", false)]
 
   public sealed class ArtikelAuswertung : Wo5MaskOnlyInputWindow
   {
@@ -1155,7 +1154,7 @@ ORDER BY
       string context = string.Format("{0}.{1}.{2}", base.PluginInit.CompanyId, base.PluginInit.PluginId, PrintCategory_List);
 
       // Ziel, falls nach bestimmtem Ziel gefragt werden muss
-      PrintJob.Targets target = PrintJob.Targets.Unknown;
+      PrintJob.Targets target = PrintJob.Targets.None;
       switch (requestedPrintMode) {
         case Local_CallType_PrintSend.Print_Main_List:
         case Local_CallType_PrintSend.Print_Main_Chart:
@@ -1172,7 +1171,7 @@ ORDER BY
           // An undefined print mode raises an exception instead of printing to an unknown target.
           throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
       }
-      if (target != PrintJob.Targets.Unknown) {
+      if (target != PrintJob.Targets.None) {
         // Lock the print objects
         lock (this.PrintLock) {
           // Remember the print context
@@ -1192,7 +1191,7 @@ ORDER BY
     /// <param name="performPrint">Ausführungsdruckaktivierung.</param>
     /// <param name="extra">Ist der Druck ein Haupt- oder Unterdruck.</param>
     /// <returns>Druckergebnis.</returns>
-    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Unknown)
+    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
     {
       // Depending on the print context request the print action.
       switch (this.PrintContext) {
@@ -1212,9 +1211,9 @@ ORDER BY
       // Depending on the output format.
       PJ.PrintSelectedOnly = Preset_PrintSelectedOnly(DGVMain);
 
-      // The override receives an explicit target, but Targets.Unknown is always passed on, so the
+      // The override receives an explicit target, but Targets.None is always passed on, so the
       // base routine never sees the value given in the extra parameter.
-      return base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Unknown);
+      return base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.None);
     }
 
     /// <summary>

@@ -8,15 +8,11 @@ using System.Linq;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUITools;
-using IxvoTia.Wo5.DB.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.GUITools.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Business.BaseForms;
 using IxvoTia.OfficeKit.Business;
 
 namespace IxvoTia.Wo5.Artikel

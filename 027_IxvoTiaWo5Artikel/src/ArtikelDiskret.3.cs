@@ -10,10 +10,8 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.DataSets;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.Logical;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -22,15 +20,12 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.IconLibrary.Repository;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
-using IxvoTia.Wo5.Business;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.UtilityClass;
 
 namespace IxvoTia.Wo5.Artikel
 {

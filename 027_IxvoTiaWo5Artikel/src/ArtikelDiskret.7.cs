@@ -8,27 +8,12 @@ namespace IxvoTia.Wo5.Artikel
     using IxvoTia.OfficeKit.GUIBase;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Remoting;
-    using IxvoTia.OfficeKit.Remoting.Client;
     using IxvoTia.OfficeKit.GUITools;
-    using IxvoTia.OfficeKit.Connection;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Business;
-    using IxvoTia.OfficeKit.DBTyping;
-    using IxvoTia.OfficeKit.GlobalWarnings;
-    using IxvoTia.OfficeKit.GUITools.Lists;
-    using IxvoTia.OfficeKit.GUITools.Detail;
-    using IxvoTia.OfficeKit.GUITools.LabeledElements;
-    using IxvoTia.OfficeKit.Debugging;
-    using IxvoTia.OfficeKit.Constants;
-    using IxvoTia.OfficeKit.UserAccessRights;
-    using IxvoTia.OfficeKit.OfflineData;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUIBase;
-    using IxvoTia.Wo5.ProjectConstants;
-    using IxvoTia.Wo5.LoadingManager;
-    using IxvoTia.Wo5.ClientClasses;
-    using IxvoTia.Wo5.SyncBusiness;
-    using IxvoTia.Wo5.Regex;
 
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
     {

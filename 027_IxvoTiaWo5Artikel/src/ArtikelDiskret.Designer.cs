@@ -11,23 +11,11 @@ namespace IxvoTia.Wo5.Artikel
     using System.Windows.Forms;
     using System.Text.RegularExpressions;
     using System.Xml.Serialization;
-    using IxvoTia.OfficeKit.Controls;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.OfficeKit.GUIBase;
-    using IxvoTia.OfficeKit.GUIBase.Areas;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
-    using IxvoTia.OfficeKit.GUIBase.BaseInterfaces;
-    using IxvoTia.OfficeKit.GUIBase.LiveChecks;
-    using IxvoTia.OfficeKit.GUIBase.Utilities;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Remoting;
-    using IxvoTia.OfficeKit.Regex;
-    using IxvoTia.OfficeKit.Base;
-    using IxvoTia.OfficeKit.Base.MetadataAttributes;
-    using IxvoTia.OfficeKit.XMLConfigDataHandling;
-    using IxvoTia.OfficeKit.DBTyping.OracleQuery;
-    using IxvoTia.OfficeKit.DBTyping;
-    using IxvoTia.OfficeKit.DBTyping.MSSQLQuery;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
 
     using IxvoTia.OfficeKit.Business;
@@ -38,111 +26,6 @@ namespace IxvoTia.Wo5.Artikel
     
 
 
-    [
-        MenuListedPluginExt(
-            "KIT",
-            "ArtikelDiskret",
-            "NeuVonTemplate+Einzelartikel",
-            "Artikel",
-            "Neu",
-            "Erstellen Sie einen neuen Artikel.",
-            "#E2C10E",
-            MenuCategorys.anlegen,
-
-            "Artikel (neu)",
-            "KIT0.0001",
-            StandardScopes.Mandant,
-            Right.AllowModify,
-            "",
-            false
-        ),
-        GUIPlugin(
-            "KIT",
-            "ArtikelDiskret",
-            "NeuAlsKopie+Einzelartikel",
-            "Artikel",
-            "Neu",
-            "Erstellen Sie einen neuen Artikel als Kopie eines bestehenden.",
-            "#E2C10E"
-        ),
-        GUIPlugin(
-            "KIT",
-            "ArtikelDiskret",
-            "Bearbeiten+Einzelartikel",
-            "Artikel",
-            "bearbeiten",
-            "Bearbeiten Sie diesen Artikel.",
-            "#E2C10E"
-        ),
-        MenuListedPluginExt(
-            "KIT",
-            "ArtikelDiskret",
-            "Grundeinstellung+Einzelartikel",
-            "Artikel",
-            "Voreinstellungen",
-            "Verändern Sie die Voreinstellungen für neue Artikel.",
-            "#270EE2",
-            MenuCategorys.einstellungen,
-            
-            "Artikel (Voreinstellungen)",
-            "KIT6.0000",
-            StandardScopes.Mandant,
-            Right.AllowModify,
-            "",
-            false
-        ),
-
-        MenuListedPluginExt(
-            "KIT",
-            "ArtikelDiskret",
-            "NeuVonTemplate+Freitext",
-            "Freitext",
-            "Neu",
-            "Erstellen Sie einen neuen Artikelfreitext.",
-            "#E2C10E",
-            MenuCategorys.anlegen,
-            "Freitext (neu)",
-            "KIT1.0001",
-            StandardScopes.Mandant,
-            Right.AllowModify,
-            "",
-            false
-        ),
-        GUIPlugin(
-            "KIT",
-            "ArtikelDiskret",
-            "NeuAlsKopie+Freitext",
-            "Freitext",
-            "Neu",
-            "Erstellen Sie einen neuen Artikelfreitext als Kopie eines bestehenden.",
-            "#E2C10E"
-        ),
-        GUIPlugin(
-            "KIT",
-            "ArtikelDiskret",
-            "Bearbeiten+Freitext",
-            "Freitext",
-            "bearbeiten",
-            "Bearbeiten Sie diesen Artikelfreitext.",
-            "#E2C10E"
-        ),
-        MenuListedPluginExt(
-            "KIT",
-            "ArtikelDiskret",
-            "Grundeinstellung+Freitext",
-            "Freitext",
-            "Grundeinstellungen",
-            "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.",
-            "#270EE2",
-            MenuCategorys.einstellungen,
-            "Freitexte (Voreinstellungen)",
-            "KIT6.0001",
-            StandardScopes.Mandant,
-            Right.AllowModify,
-            "",
-            false
-        )
-    ]
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
     {
 

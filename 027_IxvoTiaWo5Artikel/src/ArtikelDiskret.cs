@@ -6,13 +6,10 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Remoting;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Permissions;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -29,8 +26,8 @@ namespace IxvoTia.Wo5.Artikel
         MenuCategorys.Artikel,
         "Artikel (neu)",
         "KIT0.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate,
         "",
         false)]
     [GUIPlugin("KIT",
@@ -54,11 +51,11 @@ namespace IxvoTia.Wo5.Artikel
         "Voreinstellungen",
         "Verändern Sie die Voreinstellungen für neue Artikel.",
         "#270EE2",
-        MenuCategorys.Einstellungen,
+        MenuCategorys.Grundeinstellungen,
         "Artikel (Voreinstellungen)",
         "KIT6.0000",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit,
         "",
         false)]
     [MenuListedPluginExt("KIT",
@@ -71,8 +68,8 @@ namespace IxvoTia.Wo5.Artikel
         MenuCategorys.Artikel,
         "Freitext (neu)",
         "KIT1.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate,
         "",
         false)]
     [GUIPlugin("KIT",
@@ -96,11 +93,11 @@ namespace IxvoTia.Wo5.Artikel
         "Grundeinstellungen",
         "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.",
         "#270EE2",
-        MenuCategorys.Einstellungen,
+        MenuCategorys.Grundeinstellungen,
         "Freitexte (Voreinstellungen)",
         "KIT6.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit,
         "",
         false)]
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow

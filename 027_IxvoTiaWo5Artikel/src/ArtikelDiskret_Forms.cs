@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseControlClasses;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.DataBase;
@@ -15,13 +14,8 @@ using System.Text;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Business.BusinessViews.forms;
-using IxvoTia.OfficeKit.Business.BusinessViews;
-using IxvoTia.OfficeKit.GUIBase.DataViews.BaseCellEditingControls;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using IxvoTia.OfficeKit.Business.BusinessViews.inputControls;
-using IxvoTia.OfficeKit.Business.BusinessViews.Beziehungen;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 
 

@@ -33,7 +33,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting.Data;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 
 
@@ -49,9 +49,9 @@ namespace IxvoTia.Wo5.Artikel
     "Artikelkombination", "Neu",
     "Erstellen Sie eine neue Artikelkombination.",
     "#E2C10E",
-    MenuCategorys.DataDefinitions2,
-    "Artikelkombination (neu)", "KIT3.0001", StandardScopes.Dallarel,
-    IxvoTia.OfficeKit.UserAccessRights.Right.WRITE, "", false)]
+    MenuCategorys.Artikel,
+    "Artikelkombination (neu)", "KIT3.0001", StandardScopes.Artikelverwaltung,
+    IxvoTia.OfficeKit.UserAccessRights.Right.Write, "", false)]
    [GUIPlugin("KIT",
     "ArtikelKombinationDiskret",
     "NeuAlsKopie+Artikelkombination",
@@ -70,9 +70,9 @@ namespace IxvoTia.Wo5.Artikel
     "Artikelkombination", "Voreinstellungen",
     "Verändern Sie die Voreinstellungen für neue Artikelkombinationen.",
     "#270EE2",
-    MenuCategorys.Preperations,
-    "Artikelkombination (Voreinstellungen)", "KIT6.0003", StandardScopes.Dallarel,
-    IxvoTia.OfficeKit.UserAccessRights.Right.ADMINISTRATION, "", false)]
+    MenuCategorys.Grundeinstellungen,
+    "Artikelkombination (Voreinstellungen)", "KIT6.0003", StandardScopes.Artikelverwaltung,
+    IxvoTia.OfficeKit.UserAccessRights.Right.Administrator, "", false)]
    public sealed class ArtikelKombinationDiskret : Wo5MaskOnlyInputWindow
    {
       private const int BE_B_DGVArtikel_Height = 1;

@@ -11,7 +11,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
@@ -24,10 +24,10 @@ namespace IxvoTia.Wo5.Artikel
 {
     #region ArtikelVerwaltung
 
-    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Einzelartikel", "Artikel", "Einzelartikel", "Verwalten Sie Ihre Artikel.", "#E2C10E", MenuCategorys.Anwendungsprogramm, "Artikel (verwalten)", "KIT0.0000", StandardScopes.Anwenden, StandardRights.VorgangTypenLesen, internalID: "")]
-    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Freitext", "Artikel", "Freitext", "Verwalten Sie Ihre Artikelfreitexte.", "#E2C10E", MenuCategorys.Anwendungsprogramm, "Artikelfreitexte (verwalten)", "KIT1.0000", StandardScopes.Anwenden, StandardRights.VorgangTypenLesen, internalID: "")]
-    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Artikelkombination", "Artikel", "Artikelombination", "Verwalten Sie Ihre Artikelkombinationen.", "#E2C10E", MenuCategorys.Anwendungsprogramm, "Artikelkombinationen (verwalten)", "KIT3.0000", StandardScopes.Anwenden, StandardRights.VorgangTypenLesen, internalID: "")]
-    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Fahrzeug", "Artikel", "Fahrzeuge", "Verwalten Sie Ihre Fahrzeuge.", "#E2C10E", MenuCategorys.Anwendungsprogramm, "Fahrzeuge (verwalten)", "KIT2.0000", StandardScopes.Anwenden, StandardRights.VorgangTypenLesen, internalID: "")]
+    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Einzelartikel", "Artikel", "Einzelartikel", "Verwalten Sie Ihre Artikel.", "#E2C10E", MenuCategorys.Artikel, "Artikel (verwalten)", "KIT0.0000", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "")]
+    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Freitext", "Artikel", "Freitext", "Verwalten Sie Ihre Artikelfreitexte.", "#E2C10E", MenuCategorys.Artikel, "Artikelfreitexte (verwalten)", "KIT1.0000", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "")]
+    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Artikelkombination", "Artikel", "Artikelombination", "Verwalten Sie Ihre Artikelkombinationen.", "#E2C10E", MenuCategorys.Artikel, "Artikelkombinationen (verwalten)", "KIT3.0000", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "")]
+    [MenuListedPluginExtAttribute("KIT", "ArtikelVerwaltung", "Allgemein+Fahrzeug", "Artikel", "Fahrzeuge", "Verwalten Sie Ihre Fahrzeuge.", "#E2C10E", MenuCategorys.Artikel, "Fahrzeuge (verwalten)", "KIT2.0000", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "")]
     public sealed partial class ArtikelVerwaltung : Wo5MasterDetailFiltered
     {
         #region Conent

@@ -3,8 +3,6 @@ namespace IxvoTia.Wo5.Artikel
     using System;
     using System.Data;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Base;
-    using IxvoTia.OfficeKit.Constants;
     using IxvoTia.OfficeKit.Data;
     using IxvoTia.OfficeKit.Data.Conditions;
     using IxvoTia.OfficeKit.Data.Conditions.Compare;
@@ -14,7 +12,7 @@ namespace IxvoTia.Wo5.Artikel
     using IxvoTia.OfficeKit.Krypton.Navigator;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.OfficeKit.Plugin;
-    using IxvoTia.OfficeKit.Plugin.DbManager;
+    using static IxvoTia.OfficeKit.Plugin.DbManager;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUITools;
     using SimmoTech.Utils.Data;

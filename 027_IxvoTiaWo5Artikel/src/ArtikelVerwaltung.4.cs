@@ -2,23 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Constants.ConstantExtensions;
-using IxvoTia.OfficeKit.Constants.ConstantTables;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.GUITools.GUIHelpers;
-using IxvoTia.OfficeKit.GUIBase.ExchangeAttributes;
 using IxvoTia.OfficeKit.Data;
 using System.Windows.Forms.Design;
-using IxvoTia.OfficeKit.OC.Controls;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.OC;
-using IxvoTia.OfficeKit.Regex.Definitions;
 using IxvoTia.OfficeKit.Helpers;
 
 namespace IxvoTia.Wo5.Artikel

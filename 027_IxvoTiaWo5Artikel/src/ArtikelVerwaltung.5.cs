@@ -2,19 +2,12 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.ArbitaryData;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.DataBase.DataRecords;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Extensions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.DialogTaskScheduler;
-using IxvoTia.OfficeKit.GUIBase.DialogTaskScheduler.Tasks;
-using IxvoTia.OfficeKit.GUITools.Dialogs;
-using IxvoTia.OfficeKit.Interfaces;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 
 

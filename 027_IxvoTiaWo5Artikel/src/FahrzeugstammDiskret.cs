@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Constants.Plugin;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -23,7 +22,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -33,11 +32,11 @@ namespace IxvoTia.Wo5.Artikel
 
     // The text before '+' matches the ConfigIdP cases handled in HandleConfigIdPsOnInitialization.
     // The text after it matches the ConfigIdF test in FahrzeugTypID.
-    [MenuListedPluginExt("KIT", "FahrzeugstammDiskret", "NeuVonTemplate+Fahrzeug", "Fahrzeug", "Neu", "Erstellen Sie ein neues Fahrzeug.", "#E2C10E", MenuCategorys.Stammdaten, "Fahrzeug (neu)", "KIT2.0000", StandardScopes.Mandant, Right.ReadWrite, "OF.PL.Fahrzeugstamm", false)]
+    [MenuListedPluginExt("KIT", "FahrzeugstammDiskret", "NeuVonTemplate+Fahrzeug", "Fahrzeug", "Neu", "Erstellen Sie ein neues Fahrzeug.", "#E2C10E", MenuCategorys.Artikel, "Fahrzeug (neu)", "KIT2.0000", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write, "OF.PL.Fahrzeugstamm", false)]
     [GUIPlugin("KIT", "FahrzeugstammDiskret", "Bearbeiten+Fahrzeug", "Fahrzeug", "bearbeiten", "Bearbeiten Sie dieses Fahrzeug.", "#E2C10E")]
     [GUIPlugin("KIT", "FahrzeugstammDiskret", "NeuAlsKopie+Fahrzeug", "Fahrzeug", "Neu als Kopie", "Erstellen Sie ein neues Fahrzeug als Kopie eines bestehenden.", "#E2C10E")]
     [GUIPlugin("KIT", "FahrzeugstammDiskret", "VonSichSelbst+Fahrzeug", "Fahrzeug", "Neu", "Erstellen Sie ein neues Fahrzeug.", "#E2C10E")]
-    [MenuListedPluginExt("KIT", "FahrzeugstammDiskret", "Grundeinstellung+Fahrzeug", "Fahrzeug", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Fahrzeuge.", "#270EE2", MenuCategorys.Einstellungen, "Fahrzeug (Voreinstellungen)", "KIT6.0002", StandardScopes.Mandant, Right.Full, "OF.PL.Fahrzeugstamm", false)]
+    [MenuListedPluginExt("KIT", "FahrzeugstammDiskret", "Grundeinstellung+Fahrzeug", "Fahrzeug", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Fahrzeuge.", "#270EE2", MenuCategorys.Grundeinstellungen, "Fahrzeug (Voreinstellungen)", "KIT6.0002", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.FullAccess, "OF.PL.Fahrzeugstamm", false)]
     #endregion
     public sealed class FahrzeugstammDiskret : Wo5MaskOnlyInputWindow
     {
