@@ -1020,5 +1020,51 @@ namespace IxvoTia.Wo5.Artikel
             this.ResumeLayout(false);
         }
         #endregion
+
+        private System.ComponentModel.IContainer components = null;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVDetailEnthaltenIn;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVMainArtikel;
+        private IxvoTia.Wo5.GUITools.OKNavigator OkNavigatorDetail;
+        private IxvoTia.Wo5.GUITools.OKPage PageDetailDetails;
+        private System.Windows.Forms.TableLayoutPanel LPDetail;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailVerkauf;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailBeschreibung;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailBeschreibung;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailZusaetze;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailZusaetze;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailVerkauf;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailEinkauf;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailEinkauf;
+        private IxvoTia.Wo5.GUITools.OKPage PageDetailAuswahlArtikel;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVDetailArtikelAuswahl;
+        private IxvoTia.Wo5.GUITools.OKPage PageDetailFreitext;
+        private System.Windows.Forms.TableLayoutPanel LPText;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailTextZusaetze;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailTextZusaetze;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailTextBeschreibung;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailTextBeschreibung;
+        private IxvoTia.Wo5.GUITools.OKPage PageDetailEnthaltenIn;
+        private IxvoTia.Wo5.GUITools.OKPage PageDetailAuswertung;
+        private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageDetailFahrzeuge;
+        private System.Windows.Forms.TableLayoutPanel LPFahrzeugDetails;
+        private IxvoTia.Wo5.GUITools.OKRichTextBox RtfDetailAuto;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailReifen;
+        private IxvoTia.Wo5.GUITools.OKHeader HDetailAuto;
+        private IxvoTia.Wo5.GUITools.OKGroup GDetailReifen;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVDetailReifen;
+        private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageDetailFahrzeugeInVorgaengenEnthalten;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVDetailFahrzeugeInVorgaengenEnthalten;
+        private IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage PageDetailFahrzeugePersonenZugeordnet;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVDetailFahrzeugePersonenZugeordnet;
+        private IxvoTia.Wo5.GUITools.OKCommand CmdPrintDetail;
+        private IxvoTia.Wo5.GUITools.OKContextMenu ContextMenuDetail;
+        private IxvoTia.Wo5.GUITools.OKGroup OkDetailButtonBar;
+        private IxvoTia.Wo5.GUITools.OKButton BtnEditDetail;
+        private IxvoTia.Wo5.GUITools.OKCommand CmdEditDetail;
+        private System.Windows.Forms.Label BtnDetailsInfo;
+        private IxvoTia.Wo5.GUITools.OKButton BtnPrintDetail;
+        private IxvoTia.Wo5.GUITools.OKButton BtnGemeinsam;
+        private IxvoTia.Wo5.GUITools.OKGrid DGVMainFahrzeuge;
+
     }
 }
