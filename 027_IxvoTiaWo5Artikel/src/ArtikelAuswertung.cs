@@ -469,7 +469,7 @@ WHERE
       //-------------------------
 
       // Gridform
-      base.SetGridLayout(DGVMain, GridAppearance.enmSelOneClass);
+      base.SetGridLayout(DGVMain, GridAppearance.MasterReadOnly);
       // Switching the no-data display on and sortability off overrides the designer values set in
       // InitializeComponent.
       DGVMain.DrawInfoNoData = true;
@@ -724,7 +724,7 @@ WHERE
           // A zero offset from the start of this week gives the first day of the current week. The
           // upper bound is today.
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           DatumBis.Date = DateTime.Now.ToShortDateString();
           break;
@@ -732,15 +732,15 @@ WHERE
           // The start of this week minus 7 days gives the first day of last week. Minus 1 day
           // gives its last day.
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-7));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-1));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_AktuellerMonat:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           DatumBis.Date = DateTime.Now.ToShortDateString();
           break;
@@ -748,21 +748,21 @@ WHERE
           // The start of this month shifted back one month gives the first day of last month. The
           // start of this month minus one day gives its last day.
           tmpAmount.Amount = new TimeSpanExtra(0, -1, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-1));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
         case Name_ErstesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           // The start of the year plus three months minus one day gives the last day of March as
           // the end of the first quarter.
           tmpAmount.Amount = new TimeSpanExtra(0, 3, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_ZweitesQuartal:
@@ -770,47 +770,47 @@ WHERE
           // ends one day before the next offset, so the fourth quarter ends on the last day of
           // December.
           tmpAmount.Amount = new TimeSpanExtra(0, 3, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 6, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_DrittesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(0, 6, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 9, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_ViertesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(0, 9, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 12, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date= tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
         case Name_AktuellesJahr:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           // The start of the year plus one year minus one day gives the last day of December of
           // the current year, including future days.
           tmpAmount.Amount = new TimeSpanExtra(+1, 0, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_LetztesJahr:
           // The start of last year through the day before this year's start covers the full
           // previous year.
           tmpAmount.Amount = new TimeSpanExtra(-1, 0, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 0, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
@@ -1100,7 +1100,7 @@ ORDER BY
       if (!DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource))
         return;
       // Aufrufweise
-      var tmpmode = CallMode.ModalDataViewCall;
+      var tmpmode = CallMode.Edit_NoResult;
       // Name des Plugins, welches aufgerufen werden soll.
       string PluginClassId = string.Empty;
       PluginClassId = string.Format("{0}.{1}{2}{3}", "KIT.ArtikelDiskret", "Bearbeiten", "+", "Einzelartikel");
@@ -1165,7 +1165,7 @@ ORDER BY
           target = PrintJob.Targets.Email;
           break;
         case Local_CallType_PrintSend.Print_Main_ListAsEXCEL:
-          target = PrintJob.Targets.File;
+          target = PrintJob.Targets.ExcelExport;
           break;
         default:
           // An undefined print mode raises an exception instead of printing to an unknown target.
@@ -1177,7 +1177,7 @@ ORDER BY
           // Remember the print context
           this.PrintContext = requestedPrintMode;
           // Call the routine
-          base.PrintList(context, PrintDisplay_List, target, PrintJob.Types.Print_Main, null);
+          base.PrintList(context, PrintDisplay_List, target, PrintJob.Types.List, null);
         }
       }
       return true;
@@ -1228,7 +1228,7 @@ ORDER BY
     {
       // Get the datasource
       OKBindingSource sndr = DGVMain.DataSource;
-      KitPrintJobResult result = KitPrintJobResult.NoSuccess;
+      KitPrintJobResult result = KitPrintJobResult.None;
 
       // Printing happens only for a binding source bound directly to the table, with no
       // DataMember. Otherwise NoSuccess is returned.

@@ -246,7 +246,7 @@ namespace IxvoTia.Wo5.Artikel
             decimal W;
             if (decimal.TryParse(MWStWert.Text, out W))
             {
-                MWStWert.Text = W.ToString((string)PersistedGlobalSettings.Settings[GlobalSetting.CurrencyDecimalString]);
+                MWStWert.Text = W.ToString((string)PersistedGlobalSettings.Settings[GlobalSetting.Format_Float]);
             }
             else
             {
@@ -259,7 +259,7 @@ namespace IxvoTia.Wo5.Artikel
             decimal W;
             if (decimal.TryParse(MWStWert1.Text, out W))
             {
-                MWStWert1.Text = W.ToString((string)PersistedGlobalSettings.Settings[GlobalSetting.CurrencyDecimalString]);
+                MWStWert1.Text = W.ToString((string)PersistedGlobalSettings.Settings[GlobalSetting.Format_Float]);
             }
         }
 
@@ -539,28 +539,28 @@ namespace IxvoTia.Wo5.Artikel
             {
                 OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading("speichern!" + (Environment.NewLine) + "und weiteren Artikel anlegen"));
                 OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Artikels",
-                    Wo5MainWindow.CallType.NewExtern, NewArtikel));
+                    Wo5MainWindow.CallType.NewAsCopy, NewArtikel));
             }
             else
             {
                 OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading("speichern" + (Environment.NewLine) + "und weiteren Freitext anlegen"));
                 OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Freitextes",
-                    Wo5MainWindow.CallType.NewExtern, NewArtikel));
+                    Wo5MainWindow.CallType.NewAsCopy, NewArtikel));
             }
         }
 
         /// <summary>
-        /// A sender that is not a menu item defaults to NewExtern. The form is then reinitialised
+        /// A sender that is not a menu item defaults to NewAsCopy. The form is then reinitialised
         /// from the current data set with the business class that matches ConfigIdF.
         /// </summary>
         private void NewArtikel(object sender, EventArgs e)
         {
-            Wo5MainWindow.CallType ArtType = Wo5MainWindow.CallType.NewExtern;
+            Wo5MainWindow.CallType ArtType = Wo5MainWindow.CallType.NewAsCopy;
             if (sender is KryptonContextMenuItem)
                 ArtType = (Wo5MainWindow.CallType)((KryptonContextMenuItem)sender).Tag;
             switch (ArtType)
             {
-                case Wo5MainWindow.CallType.NewExtern:
+                case Wo5MainWindow.CallType.NewAsCopy:
                     if (ConfigIdF == "Einzelartikel")
                     {
                         this.ReinitializeWithOldDataSet(typeof(ArtikelBusinessClass), this.lateBinder1);

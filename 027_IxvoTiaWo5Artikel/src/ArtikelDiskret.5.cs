@@ -20,7 +20,7 @@ namespace IxvoTia.Wo5.Artikel {
             this.Tiefe.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
                         this.BtnSpcTiefeInfo});
             this.Tiefe.Chars_Allowed = "";
-            this.Tiefe.Format = FormatTyp.Integer;
+            this.Tiefe.Format = FormatTyp.Naturalnumber;
             this.Tiefe.Location = new System.Drawing.Point(116, 293);
             this.Tiefe.MarkTextOnEnter = true;
             this.Tiefe.Name = "Tiefe";
@@ -43,7 +43,7 @@ namespace IxvoTia.Wo5.Artikel {
             this.Hoehe.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
                         this.BtnSpcHoeheInfo});
             this.Hoehe.Chars_Allowed = "";
-            this.Hoehe.Format = FormatTyp.Integer;
+            this.Hoehe.Format = FormatTyp.Naturalnumber;
             this.Hoehe.Location = new System.Drawing.Point(116, 270);
             this.Hoehe.MarkTextOnEnter = true;
             this.Hoehe.Name = "Hoehe";
@@ -63,7 +63,7 @@ namespace IxvoTia.Wo5.Artikel {
             this.BtnSpcHoeheInfo.UniqueName = "957C8AD4D84C41CF957C8AD4D84C41CF";
             this.BestandFrei.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             this.BestandFrei.Chars_Allowed = "";
-            this.BestandFrei.Format = FormatTyp.Integer;
+            this.BestandFrei.Format = FormatTyp.Naturalnumber;
             this.BestandFrei.Location = new System.Drawing.Point(108, 265);
             this.BestandFrei.MarkTextOnEnter = true;
             this.BestandFrei.Name = "BestandFrei";

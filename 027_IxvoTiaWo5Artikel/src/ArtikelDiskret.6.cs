@@ -189,14 +189,14 @@ namespace IxvoTia.Wo5.Artikel
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.MWSt1, "MWSt1", "DisplayMember", out GUIPropertyAccess mwst1DisplayMember));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.MWSt1, "MWSt1", "SelectedIndex", out GUIPropertyAccess mwst1SelectedIndex));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.MWSt1, "MWSt1", "DataSource", out GUIPropertyAccess mwst1DataSource));
-            this.lateBinder1.BindingEvents.Add(CreateEvent(this, "ArtikelDiskret", "Shown", EventAccessCategory.Service));
-            this.lateBinder1.BindingEvents.Add(CreateEvent(this, "ArtikelDiskret", "Load", EventAccessCategory.Service));
+            this.lateBinder1.BindingEvents.Add(CreateEvent(this, "ArtikelDiskret", "Shown", EventAccessCategory.TriggerAction));
+            this.lateBinder1.BindingEvents.Add(CreateEvent(this, "ArtikelDiskret", "Load", EventAccessCategory.TriggerAction));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.BestandDetailsToControlBinder, "BestandDetailsToControlBinder", "DataSource", out GUIPropertyAccess bestandDataSource));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.BestandDetailsToControlBinder, "BestandDetailsToControlBinder", "Filter", out GUIPropertyAccess bestandFilter));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_Bestand, "DB_Bestand", "ValueObject", out GUIPropertyAccess dbBestandValue));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_LagerOrt, "DB_LagerOrt", "ValueObject", out GUIPropertyAccess dbLagerOrtValue));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_LagerOrt, "DB_LagerOrt", "ParentData", out GUIPropertyAccess dbLagerOrtParentData));
-            this.lateBinder1.BindingEvents.Add(CreateEvent(this.BestandDetailsToControlBinder, "BestandDetailsToControlBinder", "FilteredSourceChanged", EventAccessCategory.LowLevel));
+            this.lateBinder1.BindingEvents.Add(CreateEvent(this.BestandDetailsToControlBinder, "BestandDetailsToControlBinder", "FilteredSourceChanged", EventAccessCategory.TriggerAction));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.Lagerort, "Lagerort", "ValueMember", out GUIPropertyAccess lagerortValueMember));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.Lagerort, "Lagerort", "SelectedValue", out GUIPropertyAccess lagerortSelectedValue));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.VKDetailsToControlBinder, "VKDetailsToControlBinder", "DataSource", out GUIPropertyAccess vkDataSource));
@@ -206,8 +206,8 @@ namespace IxvoTia.Wo5.Artikel
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.EKDetailsToControlBinder, "EKDetailsToControlBinder", "DataSource", out GUIPropertyAccess ekDataSource));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.EKDetailsToControlBinder, "EKDetailsToControlBinder", "Filter", out GUIPropertyAccess ekFilter));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_EK, "DB_EK", "ValueObject", out GUIPropertyAccess dbEKValue));
-            this.lateBinder1.BindingEvents.Add(CreateEvent(this.DGVKalkulation, "DGVKalkulation", "CellValueNeeded", EventAccessCategory.Service));
-            this.lateBinder1.BindingEvents.Add(CreateEvent(this.DGVKalkulation, "DGVKalkulation", "CellValuePushed", EventAccessCategory.Service));
+            this.lateBinder1.BindingEvents.Add(CreateEvent(this.DGVKalkulation, "DGVKalkulation", "CellValueNeeded", EventAccessCategory.TriggerAction));
+            this.lateBinder1.BindingEvents.Add(CreateEvent(this.DGVKalkulation, "DGVKalkulation", "CellValuePushed", EventAccessCategory.TriggerAction));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.Lieferant, "Lieferant", "PersonID", out GUIPropertyAccess lieferantPersonID));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_Marge, "DB_Marge", "ValueObject", out GUIPropertyAccess dbMargeValue));
             this.lateBinder1.BindingEvents.Add(CreateValueChangedEvent(this.DB_NummerDort, "DB_NummerDort", "ValueObject", out GUIPropertyAccess dbNummerDortValue));
@@ -353,7 +353,7 @@ namespace IxvoTia.Wo5.Artikel
         private static GUIEventAccess CreateValueChangedEvent(System.ComponentModel.Component owner, string ownerName, string property, out GUIPropertyAccess propertyAccess)
         {
             GUIEventAccess eventAccess = new GUIEventAccess();
-            eventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            eventAccess.EventCategory = EventAccessCategory.ProvideValue;
             eventAccess.Name = ownerName + "." + property + ".ValueChanged";
             eventAccess.Owner = owner;
             propertyAccess = CreatePropertyAccess(owner, ownerName, property);
@@ -364,7 +364,7 @@ namespace IxvoTia.Wo5.Artikel
         private static ControlText_GUIEA CreateTextChangedEvent(System.ComponentModel.Component owner, string ownerName, out ControlText_GUIPA propertyAccess)
         {
             ControlText_GUIEA eventAccess = new ControlText_GUIEA();
-            eventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            eventAccess.EventCategory = EventAccessCategory.ProvideValue;
             eventAccess.Name = ownerName + ".Text.ValueChanged";
             eventAccess.Owner = owner;
             propertyAccess = new ControlText_GUIPA();

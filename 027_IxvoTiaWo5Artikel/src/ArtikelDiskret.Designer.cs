@@ -510,18 +510,18 @@ namespace IxvoTia.Wo5.Artikel
             this.Lieferant.Location = new System.Drawing.Point(15, 15);
             this.Lieferant.ManualInput = false;
             this.Lieferant.Name = "Lieferant";
-            this.Lieferant.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.TileHorizontal;
+            this.Lieferant.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
             this.Lieferant.PCS = null;
             this.Lieferant.PersonBewertung_FixedChoiceID = 0;
             this.Lieferant.PersonID = 0;
             this.Lieferant.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Lieferant.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.ViewByPersonID;
-            this.Lieferant.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.Lieferant;
+            this.Lieferant.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Lieferant;
+            this.Lieferant.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Lieferant.Size = new System.Drawing.Size(460, 100);
             this.Lieferant.SuchNotiz = null;
             this.Lieferant.TabIndex = 0;
             this.Lieferant.UnsereNummerdort = null;
-            this.Lieferant.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.None;
+            this.Lieferant.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info;
             this.Lieferant.ZahlungsverkehrKontoID = 0;
             // 
             // ArtikelZusätzeToControlBinder
@@ -549,7 +549,7 @@ namespace IxvoTia.Wo5.Artikel
             // 
             this.NettoVK1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.NettoVK1.Chars_Allowed = "";
-            this.NettoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.EURO;
+            this.NettoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.NettoVK1.Location = new System.Drawing.Point(58, 405);
             this.NettoVK1.MarkTextOnEnter = true;
             this.NettoVK1.Name = "NettoVK1";
@@ -566,7 +566,7 @@ namespace IxvoTia.Wo5.Artikel
             // 
             this.BruttoVK1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.BruttoVK1.Chars_Allowed = "";
-            this.BruttoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.EURO;
+            this.BruttoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.BruttoVK1.Location = new System.Drawing.Point(58, 451);
             this.BruttoVK1.MarkTextOnEnter = true;
             this.BruttoVK1.Name = "BruttoVK1";
@@ -583,7 +583,7 @@ namespace IxvoTia.Wo5.Artikel
             // 
             this.EK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.EK.Chars_Allowed = "";
-            this.EK.Format = IxvoTia.Wo5.GUITools.FormatTyp.EURO;
+            this.EK.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.EK.Location = new System.Drawing.Point(58, 349);
             this.EK.MarkTextOnEnter = true;
             this.EK.Name = "EK";
@@ -599,7 +599,7 @@ namespace IxvoTia.Wo5.Artikel
             // EK1
             // 
             this.EK1.Chars_Allowed = "";
-            this.EK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.EURO;
+            this.EK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.EK1.Location = new System.Drawing.Point(150, 40);
             this.EK1.MarkTextOnEnter = true;
             this.EK1.Name = "EK1";
@@ -615,7 +615,7 @@ namespace IxvoTia.Wo5.Artikel
             // Marge
             // 
             this.Marge.Chars_Allowed = "";
-            this.Marge.Format = IxvoTia.Wo5.GUITools.FormatTyp.EURO;
+            this.Marge.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Marge.Location = new System.Drawing.Point(150, 65);
             this.Marge.MarkTextOnEnter = true;
             this.Marge.Name = "Marge";
@@ -746,7 +746,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Gewicht.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcInfo});
             this.Gewicht.Chars_Allowed = "";
-            this.Gewicht.Format = IxvoTia.Wo5.GUITools.FormatTyp.MasseMETRISCH_4D;
+            this.Gewicht.Format = IxvoTia.Wo5.GUITools.FormatTyp.Weight_Kg;
             this.Gewicht.Location = new System.Drawing.Point(116, 216);
             this.Gewicht.MarkTextOnEnter = true;
             this.Gewicht.Name = "Gewicht";
@@ -776,7 +776,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Breite.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcBreiteInfo});
             this.Breite.Chars_Allowed = "";
-            this.Breite.Format = IxvoTia.Wo5.GUITools.FormatTyp.MasseMETRISCH_3D;
+            this.Breite.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
             this.Breite.Location = new System.Drawing.Point(116, 247);
             this.Breite.MarkTextOnEnter = true;
             this.Breite.Name = "Breite";

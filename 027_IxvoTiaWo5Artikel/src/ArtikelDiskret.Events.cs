@@ -61,7 +61,7 @@ namespace IxvoTia.Wo5.Artikel
         private void BtnSpecDefaultDecimalplaces_Click(object sender, EventArgs e)
         {
             // The setting is unboxed as Int32, so it must be stored as an int.
-            Decimalplaces.Value = (Int32)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Artikel_DefaultKalkulationsnachkommastelle);
+            Decimalplaces.Value = (Int32)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem);
         }
 
         private void EANCode_TextChanged(object sender, EventArgs e)
@@ -432,7 +432,7 @@ namespace IxvoTia.Wo5.Artikel
         {
             // Every currency column and field gets the same format, so they all show the chosen
             // number of decimal places.
-            string Format = FloatFormatHelpers.AdjustCurrencyFormat(SettingsManager.GlobalSetting.Format_Währung, PersistedGlobalSettings.Settings, (int)Decimalplaces.Value, (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_CurrencySymbol]);
+            string Format = FloatFormatHelpers.AdjustCurrencyFormat(SettingsManager.GlobalSetting.Format_CurrencyShort, PersistedGlobalSettings.Settings, (int)Decimalplaces.Value, (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol]);
             foreach (DataGridViewColumn Column in DGVKalkulation.Columns)
             {
                 if (Column is OKCurrencyColumn)

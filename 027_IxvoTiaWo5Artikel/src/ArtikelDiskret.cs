@@ -125,7 +125,7 @@ namespace IxvoTia.Wo5.Artikel
             // The shared grid layout is applied first. AllowUserToAddRows is set afterwards so
             // that the layout call cannot switch the blank new row back on; the calculation grid
             // only holds rows the code creates.
-            base.SetGridLayout(DGVKalkulation, GridAppearance.ArticleEditor);
+            base.SetGridLayout(DGVKalkulation, GridAppearance.MasterEditable);
 
             DGVKalkulation.AllowUserToAddRows = false;
 
@@ -189,9 +189,9 @@ namespace IxvoTia.Wo5.Artikel
             // that binding counts in its delete check.
             FixedSizeBindingList_PreisGruppe.UseDetailBindingForDeleteCheck += FixedSizeBindingList_PreisGruppe_UseDetailBindingForDeleteCheck;
 
-            // The label shows the currency from the global ARTIKEL_FX setting. A direct cast is
+            // The label shows the currency from the global Format_WaehrungSymbol setting. A direct cast is
             // used, so a setting that is not a string throws here while the window is being built.
-            FesterAufschlagInfoLbl.Text = "in " + (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.ARTIKEL_FX] + " (kann leer bleiben)";
+            FesterAufschlagInfoLbl.Text = "in " + (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol] + " (kann leer bleiben)";
 
             CalculateWeiterPreise.Click += CalculateWeiterPreise_Click;
 

@@ -185,7 +185,7 @@ namespace IxvoTia.Wo5.Artikel
 
          SetLableForeColors();
 
-         this.SetGridLayout(DGVArtikel, Wo5MainWindow.GridAppearance.Multi);
+         this.SetGridLayout(DGVArtikel, Wo5MainWindow.GridAppearance.MasterEditable);
          DGVArtikel.AllowUserToDeleteRows = true;
 
          // Preisgruppe
@@ -421,7 +421,7 @@ namespace IxvoTia.Wo5.Artikel
                      "Artikelkombinationsgrid",
                      "im"
                      );
-                  this.artikelGridHelper.CallMode = ArtikelGridHelper.CallModes.LeaveSpecialHandlingColumnsInPlace;
+                  this.artikelGridHelper.CallMode = ArtikelGridHelper.CallModes.Standard;
                   this.artikelGridHelper.ArtikelExtrasMenuEnabled = false;
                   this.artikelGridHelper.ArtikelPositionsnummernMenuEnabled = false;
                   break;
@@ -1044,7 +1044,7 @@ namespace IxvoTia.Wo5.Artikel
 
 
                      // Sql Statement soll nur die nötige Arbeit tun!
-                     DataTable Ergebnis = DataSetHelpers.Clone(Vorlage);
+                     DataTable Ergebnis = Vorlage.Clone();
 
                      using(IDbAccessHelpers DbAccess = DbManager.CreateMainDbAccess("ArtKbD_dflts"))
                      {
@@ -1147,14 +1147,14 @@ namespace IxvoTia.Wo5.Artikel
       {
          StringBuilder s = new StringBuilder();
 
-         IDH.StartDoc(s, _Size.Wo52Display, Info.Font.Name.ToString());
+         IDH.StartDoc(s, _Size.Default, Info.Font.Name.ToString());
 
          IDH.AddSingleText(s, "Bei der Übernahme der Preise werden die Preise für", FontStyle.Regular, _Color.Black);
          IDH.AddSingleText(s, "Netto", FontStyle.Bold, _Color.Black);
          IDH.AddSingleText(s, "bzw.", FontStyle.Regular, _Color.Black);
          IDH.AddSingleText(s, "Brutto", FontStyle.Bold, _Color.Black);
          IDH.AddParagraph(s, "so eingetragen, wie sie im Artikelfenster eingegeben wurden.", FontStyle.Regular, _Color.Black);
-         IDH.AddParagraph(s, EmptyRendering.YES);
+         IDH.AddParagraph(s, EmptyRendering.Yes);
          IDH.AddSingleText(s, "Falls die Preise", FontStyle.Regular, _Color.Black);
          IDH.AddSingleText(s, "leer", FontStyle.Bold, _Color.Black);
          IDH.AddSingleText(s, "bleiben werden für den Typ", FontStyle.Regular, _Color.Black);
@@ -1844,29 +1844,29 @@ namespace IxvoTia.Wo5.Artikel
          // lateBinder1
          // 
          loadEventAccess.Event = "Load";
-         loadEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Plugin;
+         loadEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.TriggerAction;
          loadEventAccess.Name = "ArtikelKombinationDiskret.Load";
          loadEventAccess.Owner = this;
-         allowAddRowsEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Controls;
+         allowAddRowsEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
          allowAddRowsEventAccess.Name = "DGVArtikel.AllowUserToAddRows.ValueChanged";
          allowAddRowsEventAccess.Owner = this.DGVArtikel;
          allowAddRowsPropertyAccess.Name = "DGVArtikel.AllowUserToAddRows";
          allowAddRowsPropertyAccess.Owner = this.DGVArtikel;
          allowAddRowsPropertyAccess.Property = "AllowUserToAddRows";
          allowAddRowsEventAccess.ParentPropertyAccess = allowAddRowsPropertyAccess;
-         controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Controls;
+         controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
          controlText_GUIEA1.Name = "Nummer.Text.ValueChanged";
          controlText_GUIEA1.Owner = this.Nummer;
          controlText_GUIPA1.Name = "Nummer.Text";
          controlText_GUIPA1.Owner = this.Nummer;
          controlText_GUIEA1.ParentPropertyAccess = controlText_GUIPA1;
-         controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Controls;
+         controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
          controlText_GUIEA2.Name = "Bezeichnung.Text.ValueChanged";
          controlText_GUIEA2.Owner = this.Bezeichnung;
          controlText_GUIPA2.Name = "Bezeichnung.Text";
          controlText_GUIPA2.Owner = this.Bezeichnung;
          controlText_GUIEA2.ParentPropertyAccess = controlText_GUIPA2;
-         dataSourceEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Controls;
+         dataSourceEventAccess.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
          dataSourceEventAccess.Name = "DGVArtikel.DataSource.ValueChanged";
          dataSourceEventAccess.Owner = this.DGVArtikel;
          dataSourcePropertyAccess.Name = "DGVArtikel.DataSource";

@@ -144,7 +144,7 @@ namespace IxvoTia.Wo5.Artikel
 
             // Applies the read-only preset first. The lines below then re-enable editing, row
             // deletion and row headers, so they must stay after this call.
-            base.SetGridLayout(DGVReifenAllgemein, GridAppearance.SimpleReadOnly);
+            base.SetGridLayout(DGVReifenAllgemein, GridAppearance.DetailReadOnly);
 
             DGVReifenAllgemein.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             DGVReifenAllgemein.AllowUserToDeleteRows = true;
@@ -394,7 +394,7 @@ namespace IxvoTia.Wo5.Artikel
             // The data set name pairs the company id with this form, under "Allgemein", the same
             // name set as CostumBLId.
             return OfficeKitHelpers.GetDataSetURI(
-                    OfficeKitHelpers.DataSetTarget.PluginNsNoClass,
+                    OfficeKitHelpers.DataSetTarget.bo,
                     ((IPluginHelperHandling)this).GetPluginInfo(),
                     string.Format("{0}.FahrzeugstammDiskret", PluginInit.CompanyId), "Allgemein");
         }
@@ -853,7 +853,7 @@ namespace IxvoTia.Wo5.Artikel
                                 if (e.Cancel == false)
                                 {
                                     //Provide Setting back to WindowManager Trigger Proc
-                                    return KitServiceResult.Urgent;
+                                    return KitServiceResult.Success;
                                 }
                             }
 
@@ -870,24 +870,24 @@ namespace IxvoTia.Wo5.Artikel
                         //Nur im Fehlerfall für nochmaliges erfassen Maske aufrufen
                         KitDialogResult dlgResult = this.OpenModal();
                         if (dlgResult == KitDialogResult.OK)
-                            return KitServiceResult.Urgent;
+                            return KitServiceResult.Success;
 
-                        return KitServiceResult.Failure;
+                        return KitServiceResult.Failed;
                     }
                     catch (Exception ex)
                     {
                         Trace.WriteLineIf(Loader.PublicTrace.TraceError, ex.Message,
                             string.Format("{0}.InvokeService.{1}", this.GetType().Name, MultiKomCodes.SaveAndExit));
-                        return KitServiceResult.Failure;
+                        return KitServiceResult.Failed;
                     }
                 }
 
                 // Only the SaveAndExit command is handled. Any other single argument, or any other
-                // argument count, returns Failure.
-                return KitServiceResult.Failure;
+                // argument count, returns Failed.
+                return KitServiceResult.Failed;
             }
 
-            return KitServiceResult.Failure;
+            return KitServiceResult.Failed;
         }
 
         #endregion
@@ -1335,7 +1335,7 @@ namespace IxvoTia.Wo5.Artikel
             // Laufleistung
             // 
             this.Laufleistung.Chars_Allowed = "";
-            this.Laufleistung.Format = FormatTyp.Integer;
+            this.Laufleistung.Format = FormatTyp.Naturalnumber;
             this.Laufleistung.Location = new System.Drawing.Point(186, 295);
             this.Laufleistung.MarkTextOnEnter = true;
             this.Laufleistung.Name = "Laufleistung";
@@ -1584,133 +1584,133 @@ namespace IxvoTia.Wo5.Artikel
             // 
             // lateBinder1
             // 
-            guiEventAccess1.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess1.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess1.Name = "Hersteller.DisplayMember.ValueChanged";
             guiEventAccess1.Owner = this.Hersteller;
             guiPropertyAccess1.Name = "Hersteller.DisplayMember";
             guiPropertyAccess1.Owner = this.Hersteller;
             guiPropertyAccess1.Property = "DisplayMember";
             guiEventAccess1.ParentPropertyAccess = guiPropertyAccess1;
-            guiEventAccess2.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess2.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess2.Name = "Hersteller.SelectedIndex.ValueChanged";
             guiEventAccess2.Owner = this.Hersteller;
             guiPropertyAccess2.Name = "Hersteller.SelectedIndex";
             guiPropertyAccess2.Owner = this.Hersteller;
             guiPropertyAccess2.Property = "SelectedIndex";
             guiEventAccess2.ParentPropertyAccess = guiPropertyAccess2;
-            guiEventAccess3.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess3.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess3.Name = "Hersteller.DataSource.ValueChanged";
             guiEventAccess3.Owner = this.Hersteller;
             guiPropertyAccess3.Name = "Hersteller.DataSource";
             guiPropertyAccess3.Owner = this.Hersteller;
             guiPropertyAccess3.Property = "DataSource";
             guiEventAccess3.ParentPropertyAccess = guiPropertyAccess3;
-            guiEventAccess4.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess4.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess4.Name = "Modellbezeichnung.DisplayMember.ValueChanged";
             guiEventAccess4.Owner = this.Modellbezeichnung;
             guiPropertyAccess4.Name = "Modellbezeichnung.DisplayMember";
             guiPropertyAccess4.Owner = this.Modellbezeichnung;
             guiPropertyAccess4.Property = "DisplayMember";
             guiEventAccess4.ParentPropertyAccess = guiPropertyAccess4;
-            guiEventAccess5.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess5.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess5.Name = "Modellbezeichnung.SelectedIndex.ValueChanged";
             guiEventAccess5.Owner = this.Modellbezeichnung;
             guiPropertyAccess5.Name = "Modellbezeichnung.SelectedIndex";
             guiPropertyAccess5.Owner = this.Modellbezeichnung;
             guiPropertyAccess5.Property = "SelectedIndex";
             guiEventAccess5.ParentPropertyAccess = guiPropertyAccess5;
-            guiEventAccess6.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess6.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess6.Name = "Modellbezeichnung.DataSource.ValueChanged";
             guiEventAccess6.Owner = this.Modellbezeichnung;
             guiPropertyAccess6.Name = "Modellbezeichnung.DataSource";
             guiPropertyAccess6.Owner = this.Modellbezeichnung;
             guiPropertyAccess6.Property = "DataSource";
             guiEventAccess6.ParentPropertyAccess = guiPropertyAccess6;
-            controlText_GUIEA1.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA1.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA1.Name = "DateErstzulassung.Text.ValueChanged";
             controlText_GUIEA1.Owner = this.DateErstzulassung;
             controlText_GUIPA1.Name = "DateErstzulassung.Text";
             controlText_GUIPA1.Owner = this.DateErstzulassung;
             controlText_GUIEA1.ParentPropertyAccess = controlText_GUIPA1;
-            guiEventAccess7.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess7.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess7.Name = "DateErstzulassung.Date.ValueChanged";
             guiEventAccess7.Owner = this.DateErstzulassung;
             guiPropertyAccess7.Name = "DateErstzulassung.Date";
             guiPropertyAccess7.Owner = this.DateErstzulassung;
             guiPropertyAccess7.Property = "Date";
             guiEventAccess7.ParentPropertyAccess = guiPropertyAccess7;
-            controlText_GUIEA2.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA2.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA2.Name = "FIN.Text.ValueChanged";
             controlText_GUIEA2.Owner = this.FIN;
             controlText_GUIPA2.Name = "FIN.Text";
             controlText_GUIPA2.Owner = this.FIN;
             controlText_GUIEA2.ParentPropertyAccess = controlText_GUIPA2;
-            controlText_GUIEA3.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA3.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA3.Name = "TSN.Text.ValueChanged";
             controlText_GUIEA3.Owner = this.TSN;
             controlText_GUIPA3.Name = "TSN.Text";
             controlText_GUIPA3.Owner = this.TSN;
             controlText_GUIEA3.ParentPropertyAccess = controlText_GUIPA3;
-            controlText_GUIEA4.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA4.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA4.Name = "HSN.Text.ValueChanged";
             controlText_GUIEA4.Owner = this.HSN;
             controlText_GUIPA4.Name = "HSN.Text";
             controlText_GUIPA4.Owner = this.HSN;
             controlText_GUIEA4.ParentPropertyAccess = controlText_GUIPA4;
-            guiEventAccess8.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess8.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess8.Name = "LaufleistungEinheit.DisplayMember.ValueChanged";
             guiEventAccess8.Owner = this.LaufleistungEinheit;
             guiPropertyAccess8.Name = "LaufleistungEinheit.DisplayMember";
             guiPropertyAccess8.Owner = this.LaufleistungEinheit;
             guiPropertyAccess8.Property = "DisplayMember";
             guiEventAccess8.ParentPropertyAccess = guiPropertyAccess8;
-            guiEventAccess9.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess9.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess9.Name = "LaufleistungEinheit.SelectedIndex.ValueChanged";
             guiEventAccess9.Owner = this.LaufleistungEinheit;
             guiPropertyAccess9.Name = "LaufleistungEinheit.SelectedIndex";
             guiPropertyAccess9.Owner = this.LaufleistungEinheit;
             guiPropertyAccess9.Property = "SelectedIndex";
             guiEventAccess9.ParentPropertyAccess = guiPropertyAccess9;
-            guiEventAccess10.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess10.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess10.Name = "LaufleistungEinheit.DataSource.ValueChanged";
             guiEventAccess10.Owner = this.LaufleistungEinheit;
             guiPropertyAccess10.Name = "LaufleistungEinheit.DataSource";
             guiPropertyAccess10.Owner = this.LaufleistungEinheit;
             guiPropertyAccess10.Property = "DataSource";
             guiEventAccess10.ParentPropertyAccess = guiPropertyAccess10;
-            controlText_GUIEA5.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA5.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA5.Name = "DateHUAU.Text.ValueChanged";
             controlText_GUIEA5.Owner = this.DateHUAU;
             controlText_GUIPA5.Name = "DateHUAU.Text";
             controlText_GUIPA5.Owner = this.DateHUAU;
             controlText_GUIEA5.ParentPropertyAccess = controlText_GUIPA5;
-            guiEventAccess11.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess11.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess11.Name = "DateHUAU.Date.ValueChanged";
             guiEventAccess11.Owner = this.DateHUAU;
             guiPropertyAccess11.Name = "DateHUAU.Date";
             guiPropertyAccess11.Owner = this.DateHUAU;
             guiPropertyAccess11.Property = "Date";
             guiEventAccess11.ParentPropertyAccess = guiPropertyAccess11;
-            controlText_GUIEA6.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA6.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA6.Name = "DateLetzterService.Text.ValueChanged";
             controlText_GUIEA6.Owner = this.DateLetzterService;
             controlText_GUIPA6.Name = "DateLetzterService.Text";
             controlText_GUIPA6.Owner = this.DateLetzterService;
             controlText_GUIEA6.ParentPropertyAccess = controlText_GUIPA6;
-            guiEventAccess12.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess12.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess12.Name = "DateLetzterService.Date.ValueChanged";
             guiEventAccess12.Owner = this.DateLetzterService;
             guiPropertyAccess12.Name = "DateLetzterService.Date";
             guiPropertyAccess12.Owner = this.DateLetzterService;
             guiPropertyAccess12.Property = "Date";
             guiEventAccess12.ParentPropertyAccess = guiPropertyAccess12;
-            controlText_GUIEA7.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA7.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA7.Name = "BemerkungFahrzeug.Text.ValueChanged";
             controlText_GUIEA7.Owner = this.BemerkungFahrzeug;
             controlText_GUIPA7.Name = "BemerkungFahrzeug.Text";
             controlText_GUIPA7.Owner = this.BemerkungFahrzeug;
             controlText_GUIEA7.ParentPropertyAccess = controlText_GUIPA7;
-            guiEventAccess13.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess13.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess13.Name = "Laufleistung.ValueText.ValueChanged";
             guiEventAccess13.Owner = this.Laufleistung;
             guiPropertyAccess13.Name = "Laufleistung.ValueText";
@@ -1718,29 +1718,29 @@ namespace IxvoTia.Wo5.Artikel
             guiPropertyAccess13.Property = "ValueText";
             guiEventAccess13.ParentPropertyAccess = guiPropertyAccess13;
             guiEventAccess14.Event = "CellValueNeeded";
-            guiEventAccess14.EventCategory = EventAccessCategory.ComponentEvent;
+            guiEventAccess14.EventCategory = EventAccessCategory.TriggerAction;
             guiEventAccess14.Name = "DGVReifenAllgemein.CellValueNeeded";
             guiEventAccess14.Owner = this.DGVReifenAllgemein;
             guiEventAccess15.Event = "CellValuePushed";
-            guiEventAccess15.EventCategory = EventAccessCategory.ComponentEvent;
+            guiEventAccess15.EventCategory = EventAccessCategory.TriggerAction;
             guiEventAccess15.Name = "DGVReifenAllgemein.CellValuePushed";
             guiEventAccess15.Owner = this.DGVReifenAllgemein;
             guiEventAccess16.Event = "Shown";
-            guiEventAccess16.EventCategory = EventAccessCategory.ComponentEvent;
+            guiEventAccess16.EventCategory = EventAccessCategory.TriggerAction;
             guiEventAccess16.Name = "FahrzeugstammDiskret.Shown";
             guiEventAccess16.Owner = this;
             guiEventAccess17.Event = "Load";
-            guiEventAccess17.EventCategory = EventAccessCategory.ComponentEvent;
+            guiEventAccess17.EventCategory = EventAccessCategory.TriggerAction;
             guiEventAccess17.Name = "FahrzeugstammDiskret.Load";
             guiEventAccess17.Owner = this;
-            guiEventAccess18.EventCategory = EventAccessCategory.ValueChanged;
+            guiEventAccess18.EventCategory = EventAccessCategory.ProvideValue;
             guiEventAccess18.Name = "DGVReifenAllgemein.DataSource.ValueChanged";
             guiEventAccess18.Owner = this.DGVReifenAllgemein;
             guiPropertyAccess14.Name = "DGVReifenAllgemein.DataSource";
             guiPropertyAccess14.Owner = this.DGVReifenAllgemein;
             guiPropertyAccess14.Property = "DataSource";
             guiEventAccess18.ParentPropertyAccess = guiPropertyAccess14;
-            controlText_GUIEA8.EventCategory = EventAccessCategory.ValueChanged;
+            controlText_GUIEA8.EventCategory = EventAccessCategory.ProvideValue;
             controlText_GUIEA8.Name = "KFZKennzeichen.Text.ValueChanged";
             controlText_GUIEA8.Owner = this.KFZKennzeichen;
             controlText_GUIPA8.Name = "KFZKennzeichen.Text";

@@ -267,6 +267,12 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(Nullable<DateTime>))]
             [System.ComponentModel.DefaultValue(null)]
             ZUGFeRD_AutoSettingsLastRun = 21 | (12 << 6),
+            /// <summary>
+            /// Artikelauswertung: mit Einkaufspreisen rechnen.
+            /// </summary>
+            [SettingsTypeAttribute(typeof(bool))]
+            [System.ComponentModel.DefaultValue(false)]
+            ArtikelViewAnsicht_Use_Einkaufspreise = 22 | (12 << 6),
         }
         public enum SettingsRefreshMode
         {

@@ -14,7 +14,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     /// Base for main plugin windows; it exposes its own geometry through IWindowParameters so a
     /// windowing service can drive it.
     /// </summary>
-    public class KitMainWindow : KitWindow, IMainWindowParameters, IFatalErrorDispose
+    public class KitMainWindow : KitWindow, IMainWindowParameters, IFatalErrorDispose, Plugin.PluginInterfaces.IModalUIPlugin
     {
         /// <summary>Fenster welches beim schliessen zu öffnen ist.</summary>
         private IWindowParameters _PreviousWindow;

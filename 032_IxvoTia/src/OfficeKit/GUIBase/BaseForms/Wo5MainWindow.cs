@@ -549,6 +549,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 	    }
 	}
 
+	protected int CmdNewEditRemote_FromGrid<TableType>(OKGrid DGV, string CreationID, CallMode Mode, DataTableInBindingSourceTools.CurrentRowSelector Selector) where TableType : AnyTable, new()
+	{
+	    // Ohne Bezug und ohne Vorgaben.
+	    return CmdNewEditRemote_FromGrid<TableType>(DGV, CreationID, Mode, Selector, null, null);
+	}
 	protected int CmdNewEditRemote_FromGrid<TableType>(OKGrid DGV, string CreationID, CallMode Mode, DataTableInBindingSourceTools.CurrentRowSelector Selector, TableKey RelatedID, Dictionary<string, string> Presets) where TableType : AnyTable, new()
 	{
 	    // Convenience overload for callers that do not need the dialog result.
