@@ -11,19 +11,10 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Math;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Sql;
-using IxvoTia.Remoting;
-using IxvoTia.Remoting.Interface.Objects;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBDataAccess;
-using IxvoTia.Wo5.DBDataAccess.Core;
-using IxvoTia.Wo5.DBDataAccess.DataTables;
-using IxvoTia.Wo5.DBDataAccess.HelperCode;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Vorgang.Properties;
 
 using SimmoTech.Utils.Serialization;
 

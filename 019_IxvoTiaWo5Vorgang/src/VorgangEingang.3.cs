@@ -11,23 +11,19 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.GUIHelpers;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Plugin.Required;
 
-using IxvoTia.Wo5.Standard.GlobalLib;
 
-using IxvoTia.OfficeKit.Standard.DataBase;
 
 using GlobalContainers = IxvoTia.Wo5.Constants.GlobalContainers;
-using GlobalLib = IxvoTia.Wo5.Standard.GlobalLib;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 

@@ -30,15 +30,15 @@ namespace IxvoTia.Wo5.Vorgang
 	/// </summary>
 	[MenuListedPluginExt("KIT", "VorgangEingang", "NeuVonTemplate+Standard", "Eingangsrechnung",
 		"Neu", "Tragen Sie eine neue Eingangsrechnung ein.", "#E20E41",
-		MenuCategorys.KontextNeu, "Eingangsrechnung (neu)", "KIT4.0001",
-		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Vorgang, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
+		MenuCategorys.Vorgang, "Eingangsrechnung (neu)", "KIT4.0001",
+		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
 	/// <summary>
 	/// [+7+] (Mail per ZUGFeRD)
 	/// </summary>
 	[MenuListedPluginExt("KIT", "VorgangEingang", "NeuVonTemplate+ERechnung", "E-Rechnung einlesen",
 		"Neu", "Lesen Sie eine neue ERechnung ein.", "#E20E41",
-		MenuCategorys.KontextNeu, "E-Rechnung einlesen (neu)", "KIT4.0002",
-		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Vorgang, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
+		MenuCategorys.Vorgang, "E-Rechnung einlesen (neu)", "KIT4.0002",
+		IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
 	#endregion
 	#region 2.Neu Als Kopie
 	/// <summary>
@@ -58,8 +58,8 @@ namespace IxvoTia.Wo5.Vorgang
 	/// </summary>
 	[MenuListedPluginExt("KIT", "VorgangEingang", "Grundeinstellung+Standard", "Eingangsrechnung",
 	   "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eingangsrechnungen.", "#270EE2",
-	   MenuCategorys.Grundeinstellung, "Eingangsrechnung (Voreinstellungen)", "KIT4.0017",
-	   IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Vorgang, IxvoTia.OfficeKit.UserAccessRights.Right.Configure, "", false)]
+	   MenuCategorys.Grundeinstellungen, "Eingangsrechnung (Voreinstellungen)", "KIT4.0017",
+	   IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Edit, "", false)]
 	#endregion
 	#endregion
 

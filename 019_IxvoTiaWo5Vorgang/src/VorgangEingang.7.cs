@@ -4,35 +4,16 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Windows.Forms;
-using IxvoTia.OfficeDB;
-using IxvoTia.OfficeDB.Types;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Document;
-using IxvoTia.OfficeKit.Document.PDF;
-using IxvoTia.OfficeKit.GUI;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Components;
-using IxvoTia.OfficeKit.GUIBase.SearchBoxesManagement;
-using IxvoTia.OfficeKit.GUIBase.UserAccessManagement;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Modules;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Utils;
-using IxvoTia.OfficeKit.Utils.Logging;
-using IxvoTia.OfficeKit.Utils.Misc;
-using IxvoTia.Wo5.Base;
-using IxvoTia.Wo5.Business;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Vorgang.PrintReports.Rechnung;
 using SimmoTech.Utils.Serialization;
-using DateTimePicker = IxvoTia.OfficeKit.GUIBase.Components.DateTimePicker;
-using Title = IxvoTia.Wo5.Base.Title;
-using TreeView = IxvoTia.OfficeKit.GUIBase.Components.TreeView;
-using IxvoTia.Vorgang.LIBComponents.ERechnung;
 
 namespace IxvoTia.Wo5.Vorgang
 {

@@ -9,44 +9,20 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.GUIBase.Query;
-using IxvoTia.OfficeKit.GUIBase.Helper;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Exceptions.GUIExceptions;
-using IxvoTia.OfficeKit.Exceptions;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.Wo5.GUITools.Data;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.OfficeKit.ClassExtension;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.Constants.Resources;
-using IxvoTia.Wo5.Vorgang.Periodisch;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System.Data;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.Wo5.Artikel;
 
 namespace IxvoTia.Wo5.Vorgang
 {
-    [MenuListedPluginExt("KIT", "VorgangEingang", "NeuVonTemplate+Standard", Category = MenuCategorys.Neu,
-        ButtonText = "Eingangsrechnung", CtorInvocationText = "Neu", ToolTipText = "Tragen Sie eine neue Eingangsrechnung ein.",
-        MenuItemLabel = "Eingangsrechnung (neu)", TitleColor = "#E20E41", menuOrder = "KIT4.0001",
-        RightRequired = Right.Add, ScopeRequired = StandardScopes.Local_Company)]
-    [MenuListedPluginExt("KIT", "VorgangEingang", "NeuVonTemplate+ERechnung", Category = MenuCategorys.Neu,
-        ButtonText = "E-Rechnung einlesen", CtorInvocationText = "Neu", ToolTipText = "Lesen Sie eine neue ERechnung ein.",
-        MenuItemLabel = "E-Rechnung einlesen (neu)", TitleColor = "#E20E41", menuOrder = "KIT4.0002",
-        RightRequired = Right.Add, ScopeRequired = StandardScopes.Local_Company)]
-    [GUIPlugin("KIT", "VorgangEingang", "NeuAlsKopie+Standard", ButtonText = "Eingangsrechnung", CtorInvocationText = "Neu als Kopie", ToolTipText = "Erstellen Sie ein neues Eingangsrechnung als Kopie einer bestehenden.", TitleColor = "#E20E41")]
-    [GUIPlugin("KIT", "VorgangEingang", "Bearbeiten+Standard", ButtonText = "Eingangsrechnung", CtorInvocationText = "bearbeiten", ToolTipText = "Bearbeiten Sie diese Eingangsrechnung.", TitleColor = "#E20E41")]
-    [GUIPlugin("KIT", "VorgangEingang", "Bearbeiten+ERechnung", ButtonText = "E-Rechnung", CtorInvocationText = "bearbeiten", ToolTipText = "Bearbeiten Sie diese E-Rechnung.", TitleColor = "#E20E41")]
-    [MenuListedPluginExt("KIT", "VorgangEingang", "Grundeinstellung+Standard", Category = MenuCategorys.Grundeinstellung,
-        ButtonText = "Eingangsrechnung", CtorInvocationText = "Voreinstellungen", ToolTipText = "Verändern Sie die Voreinstellungen für neue Eingangsrechnungen.",
-        MenuItemLabel = "Eingangsrechnung (Voreinstellungen)", TitleColor = "#270EE2", menuOrder = "KIT4.0017",
-        RightRequired = Right.Edit, ScopeRequired = StandardScopes.Local_Company)]
     public sealed partial class VorgangEingang : Wo5MaskOnlyInputWindow, IPluginColorStyleOwner
     {
 

@@ -7,7 +7,6 @@ using System.Security.Permissions;
 
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.Business.Core.Common;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 
 using IxvoTia.OfficeKit.Krypton.Navigator;
@@ -16,11 +15,9 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Constants;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.WindowTypes;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 

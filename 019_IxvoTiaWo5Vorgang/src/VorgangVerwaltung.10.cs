@@ -1,33 +1,23 @@
 using System;
 using System.Collections.Generic;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.Business.BusinessObjects.Vorgang;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Datatypes;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.OfficeKit.Forms;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.ComponentModelHelpers;
-using IxvoTia.OfficeKit.GUIBase.Misc;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Misc;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Block_Check;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Communication;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Dates;
 
 namespace IxvoTia.Wo5.Vorgang
 {

@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -19,12 +19,12 @@ namespace IxvoTia.Wo5.Vorgang
 
     [MenuListedPluginExtAttribute("KIT", "VorgangVerwaltung", "Allgemein+Alle Vorgänge",
                               "Aufträge", "Alle Vorgänge", "Verwalten Sie Ihre Aufträge.",
-                              "#E20E41", MenuCategorys.Verarbeitung, "Aufträge (verwalten)",
-                              "KIT0.0000", StandardScopes.Scope_Benutzer, Right.Read, "", false)]
+                              "#E20E41", MenuCategorys.Vorgang, "Aufträge (verwalten)",
+                              "KIT0.0000", StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Read, "", false)]
     [MenuListedPluginExtAttribute("KIT", "VorgangVerwaltung", "Allgemein+PageDetailMahnungsablauf",
                              "Aufträge", "Mahnungsverlauf einer Rechnung", "Schlagen Sie Mahnungen bzw. Zahlungs-Erinnerungen zu einer bestimmten Rechnung nach.",
-                              "#E20E41", MenuCategorys.Detailansicht, "Mahnungsverlauf einer Rechnung (ansehen)",
-                              "KIT2.0001", StandardScopes.Scope_Team, Right.Execute, "", false)]
+                              "#E20E41", MenuCategorys.Vorgang, "Mahnungsverlauf einer Rechnung (ansehen)",
+                              "KIT2.0001", StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Execute, "", false)]
     public sealed partial class VorgangVerwaltung : Wo5MasterDetailFiltered
     {
         private void RefreshAbZuBetragsmaessigVorRBEinerRechnungDataAndAttach(DataRowView drv, int ID)
@@ -44,20 +44,6 @@ namespace IxvoTia.Wo5.Vorgang
             FastSerializableDataSet FSDS = SessionAbZuBetragsmaessigVorRBEinerRechnung.GetDataSet(Con);
             AttachDataToDetailGrid(FSDS, TableName_VorgangDetail, DGVDetailAbzuegeZuschlaegeBetragsmaessig);
         }
-        public DbManager.ISession SessionAutosEinerRechnung
-        {
-            get
-            {
-                if (_SessionAutosEinerRechnung == null)
-                {
-                    string ConnectionString, QueryString;
-                    GetDataSetAccessStrings(DataSetKey_Autos, out ConnectionString, out QueryString);
-                    _SessionAutosEinerRechnung = DbManager.CreateSession((DbManager)ObjectBag.DataBaseManager, ConnectionString, AutosEinerRechnungSorting);
-                }
-                return _SessionAutosEinerRechnung;
-            }
-        }
-
         private void RefreshAutosDataAndAttach(DataRowView drv, int ID)
         {
             LITERAL<int> Id = new LITERAL<int>(ID);

@@ -12,26 +12,17 @@ using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.OfficeKit.Configuration;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Debugs;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.PluginInOut;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.Interfaces;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Wo5.ServerClient;
-using IxvoTia.OfficeKit.Presentation;
-using PresentationClone = IxvoTia.OfficeKit.Presentation.PresentationClone;
 using static IxvoTia.Wo5.GUITools.GUIHelpers;
-using static IxvoTia.OfficeKit.GUIBase.GUIHelpers.DataGridViewHelpers;
 
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Extensions;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 
 namespace IxvoTia.Wo5.Vorgang

@@ -1,24 +1,15 @@
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia;
-using IxvoTia.OfficeKit.Base.Tools.Strings;
-using OfT = IxvoTia.OfficeKit.Base.General.AT;
 using Ok = IxvoTia.OfficeKit;
 using Drawing = System.Drawing;
 
-using IxvoTia.OfficeKit.Base.Serialisation;
 
-using IxvoTia.OfficeKit.Base.Extensions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Tools;
-using IxvoTia.OfficeKit.GUIBase.Tools.ExceptionHandling;
-using IxvoTia.OfficeKit.GUI;
-using IxvoTia.OfficeKit.UI.Tools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Vorgang.Properties;
 
 
 

@@ -8,24 +8,17 @@ using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.QueryInfos;
-using IxvoTia.OfficeKit.DataBase.QueryInfos.Filters;
-using IxvoTia.OfficeKit.Designer;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Remoting.Documents;
-using IxvoTia.OfficeKit.SystemSettings;
 
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.BaseDialogs;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseUserControls;
 
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
@@ -33,10 +26,8 @@ using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.Wo5;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.FormControls;
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.Wo5.Vorgang.Properties;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 

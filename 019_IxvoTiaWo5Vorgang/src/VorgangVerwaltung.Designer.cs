@@ -1,15 +1,12 @@
 namespace IxvoTia.Wo5.Vorgang
 {
     using IxvoTia.OfficeKit.Krypton.Toolkit;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUIBase.Helpers;
     using IxvoTia.Wo5.GUITools;
     using System.Windows.Forms;
     using System.Windows.Forms.VisualStyles;
-    using IxvoTia.Wo5.GUIBase.Controls;
-    using IxvoTia.Wo5.GUITools.NavigatorDetailManaging;
-    using IxvoTia.Wo5.GUIBase.Constants;
     using System.Drawing;
     using IxvoTia.OfficeKit.Krypton.Navigator;
 

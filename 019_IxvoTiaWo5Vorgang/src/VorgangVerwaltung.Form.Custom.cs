@@ -13,8 +13,6 @@ using wo5 = IxvoTia.Wo5;
 
 namespace IxvoTia.Wo5.Vorgang
 {
-    [MenuListedPluginExt("KIT", "VorgangVerwaltung", "Allgemein+Alle Vorgänge", "Aufträge", "Alle Vorgänge", "Verwalten Sie Ihre Aufträge.", "#E20E41", MenuCategorys.Allgemein, "Aufträge (verwalten)", "KIT0.0000", UserAccessRights.StandardScopes.PersonDaten, UserAccessRights.Right._1nd)]
-    [MenuListedPluginExt("KIT", "VorgangVerwaltung", "Allgemein+PageDetailMahnungsablauf", "Aufträge", "Mahnungsverlauf einer Rechnung", "Schlagen Sie Mahnungen bzw. Zahlungs-Erinnerungen zu einer bestimmten Rechnung nach.", "#E20E41", MenuCategorys.AnzeigeAlleAnderen, "Mahnungsverlauf einer Rechnung (ansehen)", "KIT2.0001", UserAccessRights.StandardScopes.Vertrag, UserAccessRights.Right._3rd)]
     public sealed partial class VorgangVerwaltung : Wo5MasterDetailFiltered
     {
         #region Commands

@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.Functions.Operand;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase;
@@ -12,8 +11,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Styles;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Data;
@@ -24,17 +22,10 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.API.Enums;
 using System.ComponentModel;
 
 namespace IxvoTia.Wo5.Vorgang
 {
-    [MenuListedPluginExt("KIT", nameof(VorgangVerwaltung), constMainMenuLocationPath: "Allgemein+Alle Vorgänge", constMainMenuCategory: "Aufträge", constMainMenuText: "Alle Vorgänge",
-      constMainMenuDescription: "Verwalten Sie Ihre Aufträge.", constMainMenuBaseColor: "#E20E41", constMenuCategory: MenuCategorys.GERMANY, constDisplayName: "Aufträge (verwalten)",
-      constDisplayCompanyShortCut: "KIT0.0000", constSecurityAccessScope: StandardScopes.All, constRequiredRight: Right.Read)]
-    [MenuListedPluginExt("KIT", nameof(VorgangVerwaltung), constMainMenuLocationPath: "Allgemein+PageDetailMahnungsablauf", constMainMenuCategory: "Aufträge", constMainMenuText: "Mahnungsverlauf einer Rechnung",
-      constMainMenuDescription: "Schlagen Sie Mahnungen bzw. Zahlungs-Erinnerungen zu einer bestimmten Rechnung nach.", constMainMenuBaseColor: "#E20E41", constMenuCategory: MenuCategorys.DETAIL, constDisplayName: "Mahnungsverlauf einer Rechnung (ansehen)",
-      constDisplayCompanyShortCut: "KIT2.0001", constSecurityAccessScope: StandardScopes.Department, constRequiredRight: Right.Read | Right.Write)]
     public sealed partial class VorgangVerwaltung : Wo5MasterDetailFiltered
     {
         private ContextMenuCreationHelper CMCHelper;
@@ -48,7 +39,7 @@ namespace IxvoTia.Wo5.Vorgang
         /// Der Rückgabewert zeigt dabei an ob ein PrintVorgang sinnvoll ist (true)  - bzw. Kann erwarter werden
         /// das eine PrintVorschau erstellt, bzw. ein Druckauftrag gestartet wird
         /// </summary>
-        protected override bool OnPrint(Wo5MainWindow.CallType_PrintSend printContext)
+        protected bool OnPrint(Wo5MainWindow.CallType_PrintSend printContext)
         {
             PrintContext = printContext;
 

@@ -2,11 +2,7 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
-using IxvoTia.OfficeKit.Storage;
-using IxvoTia.OfficeKit.Storage.DataTableTyping;
-using IxvoTia.OfficeKit.Storage.TableNames;
-using IxvoTia.Wo5.Storage.SyncAndCallbacks;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using SimmoTech.Utils.Data;
 using System.Data;
 

@@ -9,14 +9,10 @@ using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Storage;
-using IxvoTia.OfficeKit.Storage.DataTableTyping;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Storage.Formatting;
-using IxvoTia.Wo5.Storage.SyncAndCallbacks;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang.ArtikelImport

@@ -1,7 +1,7 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using SimmoTech.Utils.Data;

@@ -1,9 +1,5 @@
-using IxvoTia.OfficeKit.Business.Remoting.Usr;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.DataTransfer;
-using IxvoTia.Wo5.Remoting.DataTransfer;
 using IxvoTia.Wo5.Vorgang.ZUGFeRD;
-using StandardAttachedFileHandling;
 using System;
 
 namespace IxvoTia.Wo5.Vorgang.AttachedFile

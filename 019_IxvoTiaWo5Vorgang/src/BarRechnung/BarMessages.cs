@@ -1,5 +1,4 @@
 using System;
-using IxvoTia.OfficeKit.Business.SetDefaultControls;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -7,9 +6,8 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.Wo5.Remoting.DataTransfer;
 using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Vorgang.BarRechnung

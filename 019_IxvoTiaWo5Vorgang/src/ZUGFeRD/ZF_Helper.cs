@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Framework.Shared.ZUGFeRD;
 using System.Data;
 using System.Text;

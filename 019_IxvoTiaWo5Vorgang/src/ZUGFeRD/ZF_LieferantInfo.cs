@@ -2,7 +2,6 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Framework.Shared.ZUGFeRD;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.Wo5.Vorgang.ZUGFeRD.XR;
 using System;
 using System.Data;
 using System.Linq;

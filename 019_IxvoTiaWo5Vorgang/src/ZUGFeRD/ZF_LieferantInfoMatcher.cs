@@ -2,11 +2,6 @@ using System.Data;
 using System.Security.Cryptography;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Queries;
-using IxvoTia.OfficeKit.Data.QueryExpressions.Select;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.OfficeKit.Extensions;
-using IxvoTia.Wo5.BusinessLogic.BusinessObjects;
 
 
 namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
