@@ -507,10 +507,10 @@ namespace IxvoTia.Wo5.Vorgang
 			// lateBinder1
 			// 
 			guiEventAccess1.Event = "Load";
-			guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Constructor;
+			guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Initialized;
 			guiEventAccess1.Name = "VorgangHistorie.Load";
 			guiEventAccess1.Owner = this;
-			controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChangedCategoryBaseChanged;
+			controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
 			controlText_GUIEA1.Name = "Beschreibung.Text.ValueChanged";
 			controlText_GUIEA1.Owner = this.Beschreibung;
 			controlText_GUIPA1.Name = "Beschreibung.Text";

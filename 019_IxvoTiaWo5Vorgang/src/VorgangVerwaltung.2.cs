@@ -74,8 +74,8 @@ namespace IxvoTia.Wo5.Vorgang
                     sB.Length = 0;
                     if (ID != -1)
                     {
-                        IDH.StartDoc(sB, _Size._12, RtfDetailABOEinstellungenAllgemein.Font.Name.ToString());
-                        IDH.AddSingleText(sB, "Ref-Nummer: ", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                        IDH.StartDoc(sB, _Size.pt12, RtfDetailABOEinstellungenAllgemein.Font.Name.ToString());
+                        IDH.AddSingleText(sB, "Ref-Nummer: ", System.Drawing.FontStyle.Regular, _Color.Red);
                         // The job arguments are stored as serialized bytes; the reference number
                         // is looked up only when the first element is a string dictionary,
                         // otherwise the "Ref-Nummer: " label stands with no value paragraph.
@@ -85,13 +85,13 @@ namespace IxvoTia.Wo5.Vorgang
                             if (Dic.TryGetValue("ABORefNr", out string ABORefNr))
                             {
                                 IDH.Tab(sB, 1);
-                                IDH.AddParagraph(sB, ABORefNr, System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                                IDH.AddParagraph(sB, ABORefNr, System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                             }
                             else
                             {
                                 // An empty paragraph still closes the label line when the key is
                                 // missing, so the next block starts on its own line.
-                                IDH.AddParagraph(sB, "", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                             }
                         }
                         s = IDH.GetVal(Col_TVorgang_MatchCode.ColumnName, drv.Row);
@@ -100,18 +100,18 @@ namespace IxvoTia.Wo5.Vorgang
                         // code leaves no dangling label.
                         if (s.Length != 0 && s[0].Length > 0)
                         {
-                            IDH.AddSingleText(sB, "Match-Code: ", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                            IDH.AddSingleText(sB, "Match-Code: ", System.Drawing.FontStyle.Regular, _Color.Red);
                             IDH.Tab(sB, 1);
-                            IDH.AddParagraph(sB, s, EmptyRendering.None);
+                            IDH.AddParagraph(sB, s, EmptyRendering.Normal);
                         }
                         s = IDH.GetVal(Col_TVorgang_Description.ColumnName, drv.Row);
                         if (s.Length != 0 && s[0].Length > 0)
                         {
                             // The blank paragraph separates the description block from the lines
                             // above it.
-                            IDH.AddParagraph(sB, "", EmptyRendering.None);
-                            IDH.AddParagraph(sB, "Beschreibung: ", System.Drawing.FontStyle.Regular, _Color.DarkRed, EmptyRendering.None);
-                            IDH.AddParagraph(sB, s, EmptyRendering.None);
+                            IDH.AddParagraph(sB, "", EmptyRendering.Normal);
+                            IDH.AddParagraph(sB, "Beschreibung: ", System.Drawing.FontStyle.Regular, _Color.Red, EmptyRendering.Normal);
+                            IDH.AddParagraph(sB, s, EmptyRendering.Normal);
                         }
                         IDH.EndDoc(sB);
                     }
@@ -123,59 +123,59 @@ namespace IxvoTia.Wo5.Vorgang
                     sB.Length = 0;
                     if (ID != -1)
                     {
-                        IDH.StartDoc(sB, _Size._12, RtfDetailABOEinstellungenDatum.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt12, RtfDetailABOEinstellungenDatum.Font.Name.ToString());
                         // DateTime.MinValue stands for a date that is not set; each date field is
                         // tested against it and shown as a text ("nicht aktiv", "unbefristet",
                         // "keine") instead of a formatted minimum date.
                         if (IDH.GetDate(Col_TVorgang_aktiviert.ColumnName, drv.Row) == DateTime.MinValue)
                         {
                             IDH.AddSingleText(sB, "nicht aktiv", System.Drawing.FontStyle.Bold, _Color.Red);
-                            IDH.AddParagraph(sB, "", EmptyRendering.None);
+                            IDH.AddParagraph(sB, "", EmptyRendering.Normal);
                         }
                         else
                         {
                             string AktiviertAm = IDH.GetDate(Col_TVorgang_aktiviert.ColumnName, drv.Row).ToString(l);
-                            IDH.AddSingleText(sB, "aktiviert", System.Drawing.FontStyle.Regular, _Color.DarkRed);
-                            IDH.AddSingleText(sB, "am:", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                            IDH.AddSingleText(sB, "aktiviert", System.Drawing.FontStyle.Regular, _Color.Red);
+                            IDH.AddSingleText(sB, "am:", System.Drawing.FontStyle.Regular, _Color.Red);
                             IDH.Tab(sB, 1);
-                            IDH.AddParagraph(sB, AktiviertAm, System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                            IDH.AddParagraph(sB, AktiviertAm, System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                         }
-                        IDH.AddParagraph(sB, "", EmptyRendering.None);
-                        IDH.AddSingleText(sB, "geplant", System.Drawing.FontStyle.Regular, _Color.DarkRed);
-                        IDH.AddParagraph(sB, "", EmptyRendering.None);
-                        IDH.AddSingleText(sB, "von:", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                        IDH.AddParagraph(sB, "", EmptyRendering.Normal);
+                        IDH.AddSingleText(sB, "geplant", System.Drawing.FontStyle.Regular, _Color.Red);
+                        IDH.AddParagraph(sB, "", EmptyRendering.Normal);
+                        IDH.AddSingleText(sB, "von:", System.Drawing.FontStyle.Regular, _Color.Red);
                         // The tab counts (1 or 2) differ by label length so the values line up in
                         // one column.
                         IDH.Tab(sB, 2);
                         // The start date has no MinValue check, so an unset start date prints as
                         // the formatted minimum date.
-                        IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_von.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
-                        IDH.AddSingleText(sB, "bis:", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                        IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_von.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
+                        IDH.AddSingleText(sB, "bis:", System.Drawing.FontStyle.Regular, _Color.Red);
                         IDH.Tab(sB, 2);
                         if (IDH.GetDate(Col_TVorgang_bis.ColumnName, drv.Row) == DateTime.MinValue)
                         {
                             IDH.AddSingleText(sB, "unbefristet", System.Drawing.FontStyle.Regular, _Color.Black);
-                            IDH.AddParagraph(sB, "", EmptyRendering.None);
+                            IDH.AddParagraph(sB, "", EmptyRendering.Normal);
                         }
                         else
                         {
-                            IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_bis.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                            IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_bis.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                         }
-                        IDH.AddParagraph(sB, "", EmptyRendering.None);
-                        IDH.AddSingleText(sB, "ausgeführt", System.Drawing.FontStyle.Regular, _Color.DarkRed);
-                        IDH.AddParagraph(sB, "", EmptyRendering.None);
-                        IDH.AddSingleText(sB, "erstmals:", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                        IDH.AddParagraph(sB, "", EmptyRendering.Normal);
+                        IDH.AddSingleText(sB, "ausgeführt", System.Drawing.FontStyle.Regular, _Color.Red);
+                        IDH.AddParagraph(sB, "", EmptyRendering.Normal);
+                        IDH.AddSingleText(sB, "erstmals:", System.Drawing.FontStyle.Regular, _Color.Red);
                         IDH.Tab(sB, 1);
                         if (IDH.GetDate(Col_TVorgang_erste.ColumnName, drv.Row) == DateTime.MinValue)
                         {
                             IDH.AddSingleText(sB, "keine", System.Drawing.FontStyle.Regular, _Color.Black);
-                            IDH.AddParagraph(sB, "", EmptyRendering.None);
+                            IDH.AddParagraph(sB, "", EmptyRendering.Normal);
                         }
                         else
                         {
-                            IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_erste.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                            IDH.AddParagraph(sB, IDH.GetDate(Col_TVorgang_erste.ColumnName, drv.Row).ToString(l), System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                         }
-                        IDH.AddSingleText(sB, "zuletzt:", System.Drawing.FontStyle.Regular, _Color.DarkRed);
+                        IDH.AddSingleText(sB, "zuletzt:", System.Drawing.FontStyle.Regular, _Color.Red);
                         IDH.Tab(sB, 2);
                         // The last line of the dates panel uses AddSingleText instead of
                         // AddParagraph, so no trailing empty paragraph is added before EndDoc.
@@ -194,7 +194,7 @@ namespace IxvoTia.Wo5.Vorgang
                     if (ID != -1)
                     {
                         int JobDescriptionID = IDH.GetInt(Col_TVorgang_JobDescriptionID.ColumnName, drv.Row);
-                        IDH.StartDoc(sB, _Size._12, RtfDetailABOEinstellungenMonate.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt12, RtfDetailABOEinstellungenMonate.Font.Name.ToString());
                         dt = new DataTable("Monate");
                         // The DataTable created on the line above is replaced at once; the rows
                         // come from the cached TJobSchedule table of the subscription data set,
@@ -316,15 +316,15 @@ namespace IxvoTia.Wo5.Vorgang
                             {
                                 // The last month of each row is written as a paragraph, which ends
                                 // the line.
-                                IDH.AddParagraph(sB, "Oktober", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "Oktober", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                             }
                             else
                             {
-                                IDH.AddParagraph(sB, "Oktober", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "Oktober", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.Normal);
                             }
                             // The extra empty paragraph puts a blank line between the rows of the
                             // grid.
-                            IDH.AddParagraph(sB, EmptyRendering.None);
+                            IDH.AddParagraph(sB, EmptyRendering.Normal);
                             if (Februar)
                             {
                                 IDH.AddSingleText(sB, "Februar", System.Drawing.FontStyle.Regular, _Color.Black);
@@ -356,13 +356,13 @@ namespace IxvoTia.Wo5.Vorgang
                             IDH.Tab(sB, 2);
                             if (November)
                             {
-                                IDH.AddParagraph(sB, "November", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "November", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                             }
                             else
                             {
-                                IDH.AddParagraph(sB, "November", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "November", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.Normal);
                             }
-                            IDH.AddParagraph(sB, EmptyRendering.None);
+                            IDH.AddParagraph(sB, EmptyRendering.Normal);
                             if (Maerz)
                             {
                                 IDH.AddSingleText(sB, "März", System.Drawing.FontStyle.Regular, _Color.Black);
@@ -392,11 +392,11 @@ namespace IxvoTia.Wo5.Vorgang
                             IDH.Tab(sB, 1);
                             if (Dezember)
                             {
-                                IDH.AddParagraph(sB, "Dezember", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "Dezember", System.Drawing.FontStyle.Regular, _Color.Black, EmptyRendering.Normal);
                             }
                             else
                             {
-                                IDH.AddParagraph(sB, "Dezember", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.None);
+                                IDH.AddParagraph(sB, "Dezember", System.Drawing.FontStyle.Strikeout, _Color.Gray, EmptyRendering.Normal);
                             }
                         }
                         IDH.EndDoc(sB);

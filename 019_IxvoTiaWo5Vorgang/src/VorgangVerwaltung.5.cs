@@ -84,7 +84,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Angebot, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AngebotNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a1 -// 
@@ -92,7 +92,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)" , CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -103,7 +103,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Kostenschaetzung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "KostenschaetzungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a2 -// 
@@ -111,7 +111,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -125,7 +125,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Auftragsbestaetigung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AuftragsbestätigungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a3 -// 
@@ -133,7 +133,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -147,7 +147,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "RechnungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a4 -// 
@@ -155,7 +155,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
 
@@ -165,7 +165,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung", 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "SchlussrechnungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a5 -// 
@@ -173,7 +173,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -187,7 +187,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Gutschrift, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "GutschriftNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a6 -// 
@@ -195,7 +195,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -208,7 +208,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Bestellung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "BestellungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a7 -// 
@@ -216,7 +216,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -243,7 +243,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Angebot, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AngebotBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b1 -// 
@@ -251,7 +251,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -261,7 +261,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Kostenschaetzung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "KostenschaetzungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b2 -//
@@ -269,7 +269,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -281,7 +281,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Auftragsbestaetigung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AuftragsbestätigungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b3 -//
@@ -289,7 +289,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -302,7 +302,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "RechnungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b4 -//
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         // Unlike the net block, this Schlussrechnung entry follows the Rechnung
@@ -319,7 +319,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung", 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "SchlussrechnungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b5 -//
@@ -327,7 +327,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -340,7 +340,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Gutschrift, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "GutschriftBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b6 -//
@@ -348,7 +348,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -360,7 +360,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Bestellung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "BestellungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b7 -// 
@@ -368,7 +368,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -398,7 +398,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Lieferschein, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", PageName_Lieferschein, 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewVorgang ) );
                     //--limit-- b8 //
@@ -406,7 +406,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Lieferschein (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+",
                                                                                                                                PageName_Lieferschein, 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewVorgang ) );
                     }
@@ -452,7 +452,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung_ABO, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", "RechnungNetto_ABO", 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewABOVorgang ) );
                     // ID 31 is the net subscription invoice type. Its gross counterpart matches ID
@@ -461,7 +461,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungNetto_ABO", 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewABOVorgang ) );
                     }
@@ -488,7 +488,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung_ABO, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", "RechnungBrutto_ABO", 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewVorgang ) );
                     // The copy entry appears only when the selected row in the subscription grid
@@ -497,7 +497,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungBrutto_ABO", 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewVorgang ) );
                     }

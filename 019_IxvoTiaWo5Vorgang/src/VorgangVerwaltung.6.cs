@@ -196,7 +196,7 @@ namespace IxvoTia.Wo5.Vorgang
             // The history key decides which detail rows count as already attached.
             int vorgangHistorieIDKey = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key;
             int foundDependency = -1;
-            VArt compareArt = VArt.Netto;
+            VArt compareArt = VArt.netto;
 
             DataRow[] rows;
             DataRow[] selRows;
@@ -291,15 +291,15 @@ namespace IxvoTia.Wo5.Vorgang
                             if (siblingFilterString.Length > 0)
                             {
                                 siblingFilterString.Append(
-                                    $"AND (Art <> {(int)VArt.Brutto}) ");
+                                    $"AND (Art <> {(int)VArt.brutto}) ");
                             }
                             else
                             {
                                 siblingFilterString.Append(
-                                    $"(Art <> {(int)VArt.Brutto}) ");
+                                    $"(Art <> {(int)VArt.brutto}) ");
                             }
 
-                            compareArt = VArt.Netto;
+                            compareArt = VArt.netto;
                         }
                         else
                         {
@@ -307,15 +307,15 @@ namespace IxvoTia.Wo5.Vorgang
                             if (siblingFilterString.Length > 0)
                             {
                                 siblingFilterString.Append(
-                                    $"AND (Art <> {(int)VArt.Netto}) ");
+                                    $"AND (Art <> {(int)VArt.netto}) ");
                             }
                             else
                             {
                                 siblingFilterString.Append(
-                                    $"(Art <> {(int)VArt.Netto}) ");
+                                    $"(Art <> {(int)VArt.netto}) ");
                             }
 
-                            compareArt = VArt.Brutto;
+                            compareArt = VArt.brutto;
                         }
                     }
                 }

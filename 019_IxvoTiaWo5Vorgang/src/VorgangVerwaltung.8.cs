@@ -48,7 +48,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 System.Windows.Forms.MessageBox.Show("Sie können nur Datensätze verarbeiten, die in der Liste ausgewählt wurden!"
                     , "office freund", System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Asterisk);
-                return KitPrintJobResult.Incompleted;
+                return KitPrintJobResult.DataMismatchError;
             }
             // Works on a sorted, filtered copy holding only the selected rows. The copy is cleaned
             // up in the outer finally.
@@ -119,7 +119,7 @@ namespace IxvoTia.Wo5.Vorgang
                             // finished while an abort was requested is not counted.
                             if (AbortSupport.AbortRequested)
                             {
-                                state.CurrentPrintState = KitPrintJobResult.CanceledByUser;
+                                state.CurrentPrintState = KitPrintJobResult.UserAborted;
                                 break;
                             }
                             BatchPrintJob bJob = state.Jobs[i];
@@ -132,7 +132,7 @@ namespace IxvoTia.Wo5.Vorgang
             
                             if (AbortSupport.AbortRequested)
                             {
-                                state.CurrentPrintState = KitPrintJobResult.CanceledByUser;
+                                state.CurrentPrintState = KitPrintJobResult.UserAborted;
                                 break;
                             }
                             var ri = bJob.GetResult();
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Vorgang
                             // The overall result keeps the first non-success value. It is
                             // overwritten only while it is Undefined or Success, so a later
                             // success never hides an earlier failure.
-                            if (state.CurrentPrintState == KitPrintJobResult.Undefined)
+                            if (state.CurrentPrintState == KitPrintJobResult.None)
                             {
                                 state.CurrentPrintState = ri;
                             }
@@ -214,7 +214,7 @@ namespace IxvoTia.Wo5.Vorgang
                 bJob = State.Jobs[ItemIndex];
                 if (bJob.IsAborted)
                 {
-                    result = KitPrintJobResult.CanceledByUser;
+                    result = KitPrintJobResult.UserAborted;
                 }
                 else
                 {
@@ -225,21 +225,21 @@ namespace IxvoTia.Wo5.Vorgang
                         State.Jobs[ItemIndex - 1].WaitSignal1();
 
                     KitPrintJobResult currentState = State.CurrentPrintState;
-                    if (currentState == KitPrintJobResult.Undefined)
+                    if (currentState == KitPrintJobResult.None)
                     {
                         // Only item 0 may turn an Undefined state into Success. A later item that
                         // sees Undefined while something is printing, or before anything was
                         // prepared, counts it as a general failure and prints nothing.
                         if (ItemIndex != 0 && (State.CurrentlyPrinting != -1 || State.CurrentlyPrepared < 0))
-                            currentState = KitPrintJobResult.General;
+                            currentState = KitPrintJobResult.PrintingError;
                         else
                             State.CurrentPrintState = currentState = KitPrintJobResult.Success;
                     }
 
                     switch (currentState)
                     {
-                        case KitPrintJobResult.CanceledByUser:
-                            result = KitPrintJobResult.CanceledByUser;
+                        case KitPrintJobResult.UserAborted:
+                            result = KitPrintJobResult.UserAborted;
                             break;
 
                         case KitPrintJobResult.Success:
@@ -248,7 +248,7 @@ namespace IxvoTia.Wo5.Vorgang
                                 // can arrive at any point while other items are running.
                                 if (bJob.IsAborted)
                                 {
-                                    result = KitPrintJobResult.CanceledByUser;
+                                    result = KitPrintJobResult.UserAborted;
                                     break;
                                 }
 
@@ -261,7 +261,7 @@ namespace IxvoTia.Wo5.Vorgang
                                     // PrintFailed.
                                     if (printitem == null)
                                     {
-                                        result = KitPrintJobResult.Incompleted;
+                                        result = KitPrintJobResult.DataMismatchError;
                                         break;
                                     }
 
@@ -275,7 +275,7 @@ namespace IxvoTia.Wo5.Vorgang
                                     {
                                         if (bJob.IsAborted)
                                         {
-                                            result = KitPrintJobResult.CanceledByUser;
+                                            result = KitPrintJobResult.UserAborted;
                                             break;
                                         }
 
@@ -296,13 +296,13 @@ namespace IxvoTia.Wo5.Vorgang
                                             // something is printing and nothing has been counted
                                             // as printed yet. Any other non-success state stops
                                             // this item with General.
-                                            if (preparedState == KitPrintJobResult.Undefined
+                                            if (preparedState == KitPrintJobResult.None
                                                 && (ItemIndex == 0 || (State.CurrentlyPrinting >= 0 && State.Printed == -1)))
                                                 preparedState = KitPrintJobResult.Success;
 
                                             if (preparedState != KitPrintJobResult.Success)
                                             {
-                                                result = KitPrintJobResult.General;
+                                                result = KitPrintJobResult.PrintingError;
                                                 break;
                                             }
 
@@ -330,7 +330,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                 }
                                                 else if (Settings == null)
                                                 {
-                                                    result = KitPrintJobResult.Incompleted;
+                                                    result = KitPrintJobResult.DataMismatchError;
                                                     break;
                                                 }
                                                 else
@@ -349,7 +349,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -358,7 +358,7 @@ namespace IxvoTia.Wo5.Vorgang
                                             //prepare print to stack in prioritized list
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -374,20 +374,20 @@ namespace IxvoTia.Wo5.Vorgang
                                             // This is the same gate again just before printing.
                                             // Undefined is accepted only for item 0 or while
                                             // Printed is still -1.
-                                            if (printState == KitPrintJobResult.Undefined
+                                            if (printState == KitPrintJobResult.None
                                                 && (ItemIndex == 0 || State.Printed == -1))
                                                 printState = KitPrintJobResult.Success;
 
                                             if (printState != KitPrintJobResult.Success)
                                             {
-                                                result = KitPrintJobResult.General;
+                                                result = KitPrintJobResult.PrintingError;
                                                 break;
                                             }
 
                                             State.CurrentlyPrinting = ItemIndex;
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -396,7 +396,7 @@ namespace IxvoTia.Wo5.Vorgang
                                             var ret = PrintDistincs_PerformPrint(printitem, TryQuiet);
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -412,7 +412,7 @@ namespace IxvoTia.Wo5.Vorgang
                                 break;
                             }
                         default:
-                            result = KitPrintJobResult.General;
+                            result = KitPrintJobResult.PrintingError;
                             break;
                     }
                 }
@@ -433,7 +433,7 @@ namespace IxvoTia.Wo5.Vorgang
                 feedback.SendMessage(string.Format(
                     "Druckfehler: {1}{0}{0}Datensatz: {2}", Environment.NewLine, ex.Message, strRowInfo), showName, OfficeKit.Helpers.KitMessageType.Error);
                 State.SetException(ItemIndex, ex);
-                result = KitPrintJobResult.General;
+                result = KitPrintJobResult.PrintingError;
             }
             return result;
         }

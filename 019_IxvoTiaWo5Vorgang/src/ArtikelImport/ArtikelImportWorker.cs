@@ -191,9 +191,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Proz, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
@@ -208,9 +208,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Proz, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
@@ -250,9 +250,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Wert, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Float, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
