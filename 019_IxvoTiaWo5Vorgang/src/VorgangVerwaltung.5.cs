@@ -6,6 +6,7 @@ using Drawing = System.Drawing;
 
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.Wo5.Vorgang.Properties;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.Constants;

@@ -19,6 +19,7 @@ using IxvoTia.OfficeKit.RemoteLoader;
 
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.Wo5.Vorgang.Properties;
 
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
