@@ -1,24 +1,16 @@
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia;
-using IxvoTia.OfficeKit.Base.Tools.Strings;
-using OfT = IxvoTia.OfficeKit.Base.General.AT;
 using Ok = IxvoTia.OfficeKit;
 using Drawing = System.Drawing;
 
-using IxvoTia.OfficeKit.Base.Serialisation;
 
-using IxvoTia.OfficeKit.Base.Extensions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Tools;
-using IxvoTia.OfficeKit.GUIBase.Tools.ExceptionHandling;
-using IxvoTia.OfficeKit.GUI;
-using IxvoTia.OfficeKit.UI.Tools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using IxvoTia.Wo5.Vorgang.Properties;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Vorgang.Properties;
 
 
 
@@ -93,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Angebot, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AngebotNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a1 -// 
@@ -101,7 +93,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)" , CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -112,7 +104,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Kostenschaetzung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "KostenschaetzungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a2 -// 
@@ -120,7 +112,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -134,7 +126,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Auftragsbestaetigung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AuftragsbestätigungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a3 -// 
@@ -142,7 +134,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -156,7 +148,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "RechnungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a4 -// 
@@ -164,7 +156,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
 
@@ -174,7 +166,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung", 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "SchlussrechnungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a5 -// 
@@ -182,7 +174,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -196,7 +188,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Gutschrift, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "GutschriftNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a6 -// 
@@ -204,7 +196,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -217,7 +209,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Bestellung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "BestellungNetto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a7 -// 
@@ -225,7 +217,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungNetto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -252,7 +244,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Angebot, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AngebotBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b1 -// 
@@ -260,7 +252,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -270,7 +262,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Kostenschaetzung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "KostenschaetzungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b2 -//
@@ -278,7 +270,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -290,7 +282,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Auftragsbestaetigung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "AuftragsbestätigungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b3 -//
@@ -298,7 +290,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -311,7 +303,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "RechnungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b4 -//
@@ -319,7 +311,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         // Unlike the net block, this Schlussrechnung entry follows the Rechnung
@@ -328,7 +320,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung", 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "SchlussrechnungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b5 -//
@@ -336,7 +328,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -349,7 +341,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Gutschrift, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "GutschriftBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b6 -//
@@ -357,7 +349,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -369,7 +361,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Bestellung, 
                                                                                                       GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                       "+", "BestellungBrutto", 
-                                                                                                                      Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                      Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b7 -// 
@@ -377,7 +369,7 @@ namespace IxvoTia.Wo5.Vorgang
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungBrutto", 
-                                                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                                  Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                                   NewVorgang ) );
                         }
@@ -407,7 +399,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Lieferschein, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", PageName_Lieferschein, 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewVorgang ) );
                     //--limit-- b8 //
@@ -415,7 +407,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Lieferschein (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+",
                                                                                                                                PageName_Lieferschein, 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewVorgang ) );
                     }
@@ -461,7 +453,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung_ABO, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", "RechnungNetto_ABO", 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewABOVorgang ) );
                     // ID 31 is the net subscription invoice type. Its gross counterpart matches ID
@@ -470,7 +462,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungNetto_ABO", 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewABOVorgang ) );
                     }
@@ -497,7 +489,7 @@ namespace IxvoTia.Wo5.Vorgang
                     OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( PageName_Rechnung_ABO, 
                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuVonTemplate", 
                                                                                                                   "+", "RechnungBrutto_ABO", 
-                                                                                                                  Wo5MainWindow.CallMode.StartNew_AsNew_DlgView_WithDetailInThread, 
+                                                                                                                  Wo5MainWindow.CallMode.TemplateNew_ResultingId, 
                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewVorgang ) );
                     // The copy entry appears only when the selected row in the subscription grid
@@ -506,7 +498,7 @@ namespace IxvoTia.Wo5.Vorgang
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungBrutto_ABO", 
-                                                                                                                                              Wo5MainWindow.CallMode.StartNew_AsCopy_DlgView_WithDetailInThread, 
+                                                                                                                                              Wo5MainWindow.CallMode.FromExistingNew_NoResult, 
                                                                                                                                               DGVMainABOVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                                                               NewVorgang ) );
                     }

@@ -9,14 +9,10 @@ using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Storage;
-using IxvoTia.OfficeKit.Storage.DataTableTyping;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Storage.Formatting;
-using IxvoTia.Wo5.Storage.SyncAndCallbacks;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang.ArtikelImport
@@ -195,9 +191,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Proz, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
@@ -212,9 +208,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Proz, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
@@ -254,9 +250,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal val;
                             if (decimal.TryParse(Item.ValueString, out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Wert, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Float, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
-                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.ProzRate, SettingsManager.GetSettings(false), out val))
+                            else if (FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.StripToFloat, SettingsManager.GetSettings(false), out val))
                                 Item.Value = val;
                         }
                     }
