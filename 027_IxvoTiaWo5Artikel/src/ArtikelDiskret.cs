@@ -6,13 +6,10 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Remoting;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Permissions;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -29,8 +26,8 @@ namespace IxvoTia.Wo5.Artikel
         MenuCategorys.Artikel,
         "Artikel (neu)",
         "KIT0.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate,
         "",
         false)]
     [GUIPlugin("KIT",
@@ -54,11 +51,11 @@ namespace IxvoTia.Wo5.Artikel
         "Voreinstellungen",
         "Verändern Sie die Voreinstellungen für neue Artikel.",
         "#270EE2",
-        MenuCategorys.Einstellungen,
+        MenuCategorys.Grundeinstellungen,
         "Artikel (Voreinstellungen)",
         "KIT6.0000",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit,
         "",
         false)]
     [MenuListedPluginExt("KIT",
@@ -71,8 +68,8 @@ namespace IxvoTia.Wo5.Artikel
         MenuCategorys.Artikel,
         "Freitext (neu)",
         "KIT1.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate,
         "",
         false)]
     [GUIPlugin("KIT",
@@ -96,11 +93,11 @@ namespace IxvoTia.Wo5.Artikel
         "Grundeinstellungen",
         "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.",
         "#270EE2",
-        MenuCategorys.Einstellungen,
+        MenuCategorys.Grundeinstellungen,
         "Freitexte (Voreinstellungen)",
         "KIT6.0001",
-        StandardScopes.Desktop,
-        Right.Rec | Right.Imp | Right.Exp,
+        StandardScopes.Artikelverwaltung,
+        OfficeKit.UserAccessRights.Right.CanCreate | OfficeKit.UserAccessRights.Right.CanEdit,
         "",
         false)]
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
@@ -128,7 +125,7 @@ namespace IxvoTia.Wo5.Artikel
             // The shared grid layout is applied first. AllowUserToAddRows is set afterwards so
             // that the layout call cannot switch the blank new row back on; the calculation grid
             // only holds rows the code creates.
-            base.SetGridLayout(DGVKalkulation, GridAppearance.ArticleEditor);
+            base.SetGridLayout(DGVKalkulation, GridAppearance.MasterEditable);
 
             DGVKalkulation.AllowUserToAddRows = false;
 
@@ -192,9 +189,9 @@ namespace IxvoTia.Wo5.Artikel
             // that binding counts in its delete check.
             FixedSizeBindingList_PreisGruppe.UseDetailBindingForDeleteCheck += FixedSizeBindingList_PreisGruppe_UseDetailBindingForDeleteCheck;
 
-            // The label shows the currency from the global ARTIKEL_FX setting. A direct cast is
+            // The label shows the currency from the global Format_WaehrungSymbol setting. A direct cast is
             // used, so a setting that is not a string throws here while the window is being built.
-            FesterAufschlagInfoLbl.Text = "in " + (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.ARTIKEL_FX] + " (kann leer bleiben)";
+            FesterAufschlagInfoLbl.Text = "in " + (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol] + " (kann leer bleiben)";
 
             CalculateWeiterPreise.Click += CalculateWeiterPreise_Click;
 
