@@ -188,6 +188,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 foreach (object[] Seite in new[]
                 {
                     new object[] { "KIT.Settings.Person_Anrede", 1, "Person_Anrede", "Anrede", "TPersonAnrede_LookUp", "Bezeichnung", "Person_Anrede" },
+                    new object[] { "KIT.Settings.Person_Gruppen", 1, "Person_Gruppe", "Kundengruppen", "TPersonGruppe_FixedChoice", "Bezeichnung", "Person_Gruppen" },
                     new object[] { "KIT.Settings.Person_Titel", 1, "Person_Titel", "Titel", "TPersonTitel_LookUp", "Bezeichnung", "Person_Titel" },
                     new object[] { "KIT.Settings.Vorgang_Versandart", 1, "Vorgang_Versandart", "Versandart", "TVorgangVersandArt_FixedChoice", "Bezeichnung", "Vorgang_Versandart" },
                     new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
