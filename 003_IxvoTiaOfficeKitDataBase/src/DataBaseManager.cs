@@ -338,11 +338,18 @@ namespace IxvoTia.OfficeKit.DataBase
         }
         private MarshalByRefObject GetFilterService(object[] Parameters)
         {
-            return GetSingletonService(typeof(FilterService), Parameters);
+            return GetSingletonService(typeof(FilterService), WithOwner(Parameters));
         }
         private MarshalByRefObject GetRefreshService(object[] Parameters)
         {
-            return GetSingletonService(typeof(RefreshService), Parameters);
+            return GetSingletonService(typeof(RefreshService), WithOwner(Parameters));
+        }
+        /// <summary>Die Dienste erhalten nach der ConfigId ihren DataBaseManager (Owner), dann die Parameter des Aufrufers.</summary>
+        private object[] WithOwner(object[] Parameters)
+        {
+            var Result = new List<object>(Parameters);
+            Result.Insert(0, this);
+            return Result.ToArray();
         }
         #region Database Utility Methods
         private static string EscapeIdentifier(string name)

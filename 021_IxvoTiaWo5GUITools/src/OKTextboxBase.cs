@@ -107,8 +107,9 @@ namespace IxvoTia.Wo5.GUITools
             {
                 base.Cursor = value;
                 // The Krypton control hosts an inner TextBox, which would otherwise keep its own
-                // cursor.
-                this.TextBox.Cursor = value;
+                // cursor (the Krypton stand-in is its own TextBox: nothing more to set).
+                if (!ReferenceEquals(this.TextBox, this))
+                    this.TextBox.Cursor = value;
             }
         }
 

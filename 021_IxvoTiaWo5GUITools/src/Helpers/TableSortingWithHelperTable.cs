@@ -377,8 +377,8 @@ namespace IxvoTia.Wo5.GUITools.Helpers
         protected virtual string CreateSortValue4BindingSource( string SortDirection )
         {
             // The parameter is ignored; the stored SortString supplies the direction, such as
-            // "[_Sorting] DESC".
-            return string.Format( "[{0}] {1}", this._SortResultColumn.ColumnName, this.SortString );
+            // "_Sorting DESC" (without brackets: Mono's BindingSource does not strip them).
+            return string.Format( "{0} {1}", this._SortResultColumn.ColumnName, this.SortString );
         }
 
 

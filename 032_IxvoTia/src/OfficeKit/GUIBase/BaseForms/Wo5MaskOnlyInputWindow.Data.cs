@@ -23,6 +23,7 @@ using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations;
 using IxvoTia.OfficeKit.Shared;
+using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
@@ -84,12 +85,14 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected BusinessClassBase BusinessObject { get; private set; }
 
         /// <summary>
-        /// Die Adresse der DataSet-Beschreibung der Maske: bo://…/&lt;Plugin-Ordner&gt;/&lt;Firma&gt;.&lt;Plugin&gt;[.UriConfigID].
+        /// Die Adresse der DataSet-Beschreibung der Maske: bo://…/&lt;Plugin-Ordner&gt;/&lt;Firma&gt;.&lt;Plugin&gt;.&lt;Kategorie&gt;;
+        /// Kategorie ist UriConfigID, sonst CostumBLId, sonst "Allgemein".
         /// </summary>
         protected virtual string GetDataSetURI()
         {
+            string Category = !string.IsNullOrEmpty(UriConfigID) ? UriConfigID : !string.IsNullOrEmpty(CostumBLId) ? CostumBLId : "Allgemein";
             return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.bo, GetPluginInfo(),
-                string.Format("{0}.{1}", PluginInit.CompanyId, PluginInit.PluginId), UriConfigID);
+                string.Format("{0}.{1}", PluginInit.CompanyId, PluginInit.PluginId), Category);
         }
 
         /// <summary>Die Sortierung der Detailtabellen beim Laden; null: wie die Beschreibung sie vorgibt.</summary>
@@ -343,7 +346,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             try
             {
                 DataTable Main = WorkingDataSet.Tables[MainTableName];
-                MainSource = new BindingSource(WorkingDataSet, MainTableName);
+                MainSource = new OKBindingSource(WorkingDataSet, MainTableName);
                 BusinessObject = Main.Rows.Count > 0 && BusinessClassBaseType != null
                     ? BusinessClassBase.BusinessClassFactoryFirst(WorkingDataSet, MainTableName, BusinessClassBaseType) : null;
                 BL = CreateBusinessLogic(Binder);
@@ -365,10 +368,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         if (Relation == null)
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
-                        var DetailSource = new BindingSource(MainSource, Relation.RelationName);
-                        Component.GetType().GetProperty("DataSource")?.SetValue(Component, DetailSource, null);
+                        var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
+                        System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
-                    else if (Owner != null && Main.Columns.Contains(OwnerName) && Owner.GetType().GetProperty(Property) != null)
+                    else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
                         Owner.DataBindings.Clear();
                         Owner.DataBindings.Add(Property, MainSource, OwnerName, true, DataSourceUpdateMode.OnPropertyChanged);
@@ -483,12 +486,23 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         #region Anzeigezustand
 
-        /// <summary>Der gespeicherte Anzeigezustand der Maske (Benutzereinstellung) unter NameFormat ({0} Firma, {1} Plugin, {2} ConfigIdP).</summary>
+        /// <summary>
+        /// Der gespeicherte Anzeigezustand der Maske (Benutzereinstellung) unter NameFormat ({0} Firma, {1} Plugin, {2} ConfigIdP);
+        /// null, wenn keiner gespeichert ist oder die Einstellungen nicht zu lesen sind (die Maske zeigt sich dann ohne ihn).
+        /// </summary>
         protected virtual IMemento GetStoredState(string NameFormat)
         {
             if (PluginInit == null || IxvoTia.OfficeKit.Logon.PrincipalAccess.DbInactive)
                 return null;
-            return Memento.Memento.Deserializer.FromDbConfigs(null, StatePath(NameFormat), DbConfigLevel.UserConfig, GetType().Assembly.GetName());
+            try
+            {
+                return Memento.Memento.Deserializer.FromDbConfigs(null, StatePath(NameFormat), DbConfigLevel.UserConfig, GetType().Assembly.GetName());
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceWarning("Anzeigezustand von {0} nicht gelesen: {1}", GetType().Name, ex.Message);
+                return null;
+            }
         }
 
         /// <summary>Speichert den Anzeigezustand der Maske als Benutzereinstellung (bei ResetConfigToDefault: setzt ihn zurück).</summary>
