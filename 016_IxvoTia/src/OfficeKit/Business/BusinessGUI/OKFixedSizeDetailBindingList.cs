@@ -6,12 +6,21 @@ using System.Windows.Forms;
 namespace IxvoTia.OfficeKit.Business.BusinessGUI
 {
     /// <summary>
-    /// Eine Detailliste fester Länge: je Zeilenfilter (RowFilters) ein Detaildatensatz, an Steuerelemente gebunden.
+    /// Eine Detailliste fester Länge: je Zeilenfilter (RowFilters) ein Detaildatensatz der Liste DataSource (z.B. die
+    /// Preise der Preisgruppen 1 bis 5, die Zeilen 1 bis 6 eines Schecks). Jede Zeile bindet ein
+    /// OKDetailBusinessObjectToControlBinder; DirectBindingInfo bindet Spalten einzelner Zeilen an Steuerelemente, die
+    /// Zeile entsteht beim ersten eingegebenen Wert. Mit DeleteIfEmpty wird eine Zeile gelöscht, deren gebundene Werte
+    /// alle leer sind.
     /// </summary>
     [ToolboxItem(true)]
     public sealed class OKFixedSizeDetailBindingList : Component, ISupportInitialize
     {
         private readonly List<DirectBinding> _DirectBindingInfo = new List<DirectBinding>();
+        private readonly List<OKDetailBusinessObjectToControlBinder> Rows = new List<OKDetailBusinessObjectToControlBinder>();
+        private readonly Dictionary<int, bool> DeleteIfEmptyOfRow = new Dictionary<int, bool>();
+        private object _DataSource;
+        private string[] _RowFilters = new string[0];
+        private bool Initializing;
 
         public OKFixedSizeDetailBindingList()
         {
@@ -27,40 +36,124 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
         /// <summary>Die Detailliste (BindingSource, DataView, DataTable ...).</summary>
         [DefaultValue(null)]
         [AttributeProvider(typeof(IListSource))]
-        public object DataSource { get; set; }
+        public object DataSource
+        {
+            get { return _DataSource; }
+            set
+            {
+                _DataSource = value;
+                foreach (OKDetailBusinessObjectToControlBinder Row in Rows)
+                    Row.DataSource = value;
+            }
+        }
 
-        /// <summary>Die Zeilen der festen Liste, je Zeilenfilter eine.</summary>
-        [DefaultValue(null)]
-        public object ListSource { get; set; }
+        /// <summary>Die Zeilen der festen Liste in der Reihenfolge der Zeilenfilter: ihr Datensatz, oder null, solange er fehlt.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public object ListSource
+        {
+            get { return Rows.ConvertAll(Row => Row.CurrentItem); }
+            set { }
+        }
 
         /// <summary>Je Zeile der festen Liste die Bedingung (Syntax von DataView.RowFilter), die ihren Datensatz auswählt.</summary>
-        public string[] RowFilters { get; set; } = new string[0];
+        public string[] RowFilters
+        {
+            get { return _RowFilters; }
+            set
+            {
+                _RowFilters = value ?? new string[0];
+                if (!Initializing)
+                    BuildRows();
+            }
+        }
 
-        /// <summary>Eine Spalte eines Datensatzes der Liste, unmittelbar an ein Steuerelement gebunden.</summary>
+        /// <summary>Spalten einzelner Zeilen der Liste, unmittelbar an Steuerelemente gebunden.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public List<DirectBinding> DirectBindingInfo
         {
             get { return _DirectBindingInfo; }
         }
 
-        /// <summary>Datensätze, deren gebundene Werte alle leer sind, werden gelöscht.</summary>
+        /// <summary>Zeilen, deren gebundene Werte alle leer sind, werden gelöscht (je Zeile mit SetDeleteIfEmpty änderbar).</summary>
         [DefaultValue(false)]
         public bool DeleteIfEmpty { get; set; }
 
         /// <summary>Schaltet das Löschen leerer Datensätze für die Zeile ListIndex ein oder aus.</summary>
         public void SetDeleteIfEmpty(int ListIndex, bool DeleteIfEmpty)
         {
+            DeleteIfEmptyOfRow[ListIndex] = DeleteIfEmpty;
         }
 
-        /// <summary>Fragt je Spaltenbindung, ob sie bei der Prüfung auf einen leeren Datensatz zählt.</summary>
+        /// <summary>Fragt je Spaltenbindung, ob sie bei der Prüfung auf eine leere Zeile zählt (vorgegeben: ja).</summary>
         public event EventHandler<UseDeleteCheckEventArgs> UseDetailBindingForDeleteCheck;
 
         public void BeginInit()
         {
+            Initializing = true;
         }
 
         public void EndInit()
         {
+            Initializing = false;
+            BuildRows();
+        }
+
+        /// <summary>Legt je Zeilenfilter einen Binder an und bindet die Steuerelemente von DirectBindingInfo an seine Spalten.</summary>
+        private void BuildRows()
+        {
+            foreach (OKDetailBusinessObjectToControlBinder Old in Rows)
+                Old.Dispose();
+            Rows.Clear();
+            for (int i = 0; i < _RowFilters.Length; i++)
+            {
+                var Row = new OKDetailBusinessObjectToControlBinder { Filter = _RowFilters[i], DataSource = _DataSource };
+                int Index = i;
+                foreach (DirectBinding Direct in _DirectBindingInfo)
+                {
+                    if (Direct.ListIndex != i || Direct.EditControl == null || string.IsNullOrEmpty(Direct.BindingMember))
+                        continue;
+                    var Detail = new OKDetailBusinessObjectToControlBinder.DetailBinding { Owner = Row, ColumnName = Direct.BindingMember };
+                    Row.ExposedBindingDetails.Add(Detail);
+                    Direct.EditControl.DataBindings.Add("Text", Detail, "ValueObject", true, DataSourceUpdateMode.OnValidation, string.Empty);
+                    Detail.ValueObjectChanged += (s, e) => DeleteRowIfEmpty(Index);
+                }
+                Rows.Add(Row);
+            }
+        }
+
+        /// <summary>Löscht den Datensatz der Zeile Index, wenn alle für die Prüfung zählenden Werte leer sind.</summary>
+        private void DeleteRowIfEmpty(int Index)
+        {
+            bool Delete;
+            if (!DeleteIfEmptyOfRow.TryGetValue(Index, out Delete))
+                Delete = DeleteIfEmpty;
+            OKDetailBusinessObjectToControlBinder Row = Rows[Index];
+            var Item = Row.CurrentItem as System.Data.DataRowView;
+            if (!Delete || Item == null)
+                return;
+            foreach (OKDetailBusinessObjectToControlBinder.DetailBinding Detail in Row.ExposedBindingDetails)
+            {
+                var Args = new UseDeleteCheckEventArgs(Detail);
+                UseDetailBindingForDeleteCheck?.Invoke(this, Args);
+                if (!Args.UseDetailBinding)
+                    continue;
+                object Value = Item[Detail.ColumnName];
+                if (Value != null && Value != DBNull.Value && Value.ToString().Length > 0 && !Equals(Value, 0) && !Equals(Value, 0m) && !Equals(Value, 0.0))
+                    return;
+            }
+            Item.Row.Delete();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (OKDetailBusinessObjectToControlBinder Row in Rows)
+                    Row.Dispose();
+                Rows.Clear();
+            }
+            base.Dispose(disposing);
         }
 
         public sealed class UseDeleteCheckEventArgs : EventArgs
@@ -76,7 +169,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
             public bool UseDetailBinding { get; set; }
         }
 
-        /// <summary>Bindet die Spalte BindingMember des Datensatzes Nummer ListIndex an das Steuerelement EditControl.</summary>
+        /// <summary>Bindet die Spalte BindingMember des Datensatzes der Zeile ListIndex an das Steuerelement EditControl.</summary>
         public sealed class DirectBinding
         {
             public string BindingMember { get; set; }
