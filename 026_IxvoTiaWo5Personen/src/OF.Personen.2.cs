@@ -14,12 +14,12 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.Personen
 {
-    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeHandling, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
+    public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IKitLifetimeClient, IModalServicePlugin, IPluginStateHandling, IInvokeServiceHandling
     {
         void BtnLeitwegIDPruefen_Click(object sender, EventArgs e)
         {
@@ -159,7 +159,7 @@ namespace IxvoTia.Wo5.Personen
             Trigger.Owner.Settings.Preselect = null;
             Trigger.Owner.Settings.UseEditButton = true;
             Trigger.Owner.Settings.NewButtonSplitEntries = new string[] { "" };
-            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.UseSearchWindow;
+            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
             Trigger._InitialSearchText = null;
             Trigger.Owner.SearchMemento = SearchConfig.Fahrzeug;
 
@@ -183,7 +183,7 @@ namespace IxvoTia.Wo5.Personen
             switch (e.Action)
             {
                 // Only a ModifyObject action adds a vehicle row; every other action is ignored.
-                case RequestedAction.ModifyObject:
+                case RequestedAction.Ok:
                     break;
                 default:
                     return;

@@ -4,9 +4,10 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
@@ -235,7 +236,7 @@ namespace IxvoTia.Wo5.Personen
                 DataColumnParser.ColumnMappingDictionary ColumnMappings = DataColumnParser.GetMappingDictionary( Table );
                 Table.Rows[ 0 ][ ColumnMappings[ FieldName_PersonID ] ] = ( int )( ( TypedTableTypedKey<TPerson, int> )RelatedID ).Key;
                 Table.Rows[ 0 ][ ColumnMappings[ FieldName_PersonID_Konto ] ] = ( int )( ( TypedTableTypedKey<TPerson, int> )RelatedID ).Key;
-                Table.Rows[ 0 ][ ColumnMappings[ FieldName_Waehrung_FixedChoiceID ] ] = ( int )SettingsManager.GetSetting( SettingsManager.GlobalSetting.Waehrung );
+                Table.Rows[ 0 ][ ColumnMappings[ FieldName_Waehrung_FixedChoiceID ] ] = ( int )SettingsManager.GetSetting( SettingsManager.GlobalSetting.Reference_Waehrung );
             }
         }//MakeTemplateChildTables
 
@@ -542,17 +543,17 @@ namespace IxvoTia.Wo5.Personen
             this.Konto.Location = new Point( 15, 15 );
             this.Konto.ManualInput = false;
             this.Konto.Name = "Konto";
-            this.Konto.OrientationMode = OKMaskSearch.Orientation.Horizontal;
+            this.Konto.OrientationMode = OKMaskSearch.Orientation.horizontal;
             this.Konto.PersonBewertung_FixedChoiceID = 0;
             this.Konto.PersonID = 0;
             this.Konto.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Konto.SearchMode = OKMaskSearch.Search.Konto;
-            this.Konto.ShowMode = OKMaskSearch.Mode.Normal;
+            this.Konto.SearchMode = OKMaskSearch.Search.All;
+            this.Konto.ShowMode = OKMaskSearch.Mode.input;
             this.Konto.Size = new Size( 453, 202 );
             this.Konto.SuchNotiz = null;
             this.Konto.TabIndex = 0;
             this.Konto.UnsereNummerdort = null;
-            this.Konto.ViewMode = OKMaskSearch.View.EigenesKonto;
+            this.Konto.ViewMode = OKMaskSearch.View.Konto;
             this.Konto.ZahlungsverkehrKontoID = 0;
             // 
             // VScheckNr
@@ -629,40 +630,40 @@ namespace IxvoTia.Wo5.Personen
             // lateBinder1
             // 
             loadEvent.Event = "Load";
-            loadEvent.EventCategory = EventAccessCategory.Form;
+            loadEvent.EventCategory = EventAccessCategory.TriggerAction;
             loadEvent.Name = "PersonEigenKonto.Load";
             loadEvent.Owner = this;
-            beschreibungChanged.EventCategory = EventAccessCategory.ValueChanged;
+            beschreibungChanged.EventCategory = EventAccessCategory.ProvideValue;
             beschreibungChanged.Name = "Konto.Beschreibung.ValueChanged";
             beschreibungProperty.Name = "Konto.Beschreibung";
             beschreibungProperty.Property = "Beschreibung";
             beschreibungProperty.Provider = this.Konto;
             beschreibungChanged.ParentPropertyAccess = beschreibungProperty;
-            blzChanged.EventCategory = EventAccessCategory.ValueChanged;
+            blzChanged.EventCategory = EventAccessCategory.ProvideValue;
             blzChanged.Name = "Konto.BLZ.ValueChanged";
             blzProperty.Name = "Konto.BLZ";
             blzProperty.Property = "BLZ";
             blzProperty.Provider = this.Konto;
             blzChanged.ParentPropertyAccess = blzProperty;
-            bankChanged.EventCategory = EventAccessCategory.ValueChanged;
+            bankChanged.EventCategory = EventAccessCategory.ProvideValue;
             bankChanged.Name = "Konto.Bank.ValueChanged";
             bankProperty.Name = "Konto.Bank";
             bankProperty.Property = "Bank";
             bankProperty.Provider = this.Konto;
             bankChanged.ParentPropertyAccess = bankProperty;
-            kontonummerChanged.EventCategory = EventAccessCategory.ValueChanged;
+            kontonummerChanged.EventCategory = EventAccessCategory.ProvideValue;
             kontonummerChanged.Name = "Konto.Kontonummer.ValueChanged";
             kontonummerProperty.Name = "Konto.Kontonummer";
             kontonummerProperty.Property = "Kontonummer";
             kontonummerProperty.Provider = this.Konto;
             kontonummerChanged.ParentPropertyAccess = kontonummerProperty;
-            vScheckNrChanged.EventCategory = EventAccessCategory.ValueChanged;
+            vScheckNrChanged.EventCategory = EventAccessCategory.ProvideValue;
             vScheckNrChanged.Name = "VScheckNr.Text.ValueChanged";
             vScheckNrChanged.Owner = this.VScheckNr;
             vScheckNrProperty.Name = "VScheckNr.Text";
             vScheckNrProperty.Owner = this.VScheckNr;
             vScheckNrChanged.ParentPropertyAccess = vScheckNrProperty;
-            scheckeinreicherChanged.EventCategory = EventAccessCategory.ValueChanged;
+            scheckeinreicherChanged.EventCategory = EventAccessCategory.ProvideValue;
             scheckeinreicherChanged.Name = "ScheckeinreicherTxtSchluessel.Text.ValueChanged";
             scheckeinreicherChanged.Owner = this.ScheckeinreicherTxtSchluessel;
             scheckeinreicherProperty.Name = "ScheckeinreicherTxtSchluessel.Text";

@@ -6,50 +6,22 @@ using System.Data;
 using System.Dynamic;
 using System.IO;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Cache;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.Disposal;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.ID_Types;
-using IxvoTia.OfficeKit.DataBase.Misc;
-using IxvoTia.OfficeKit.DataBase.SpecialDBAccess;
-using IxvoTia.OfficeKit.DataBase.Text;
-using IxvoTia.OfficeKit.Events;
-using IxvoTia.OfficeKit.Files;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BasePlugin;
-using IxvoTia.OfficeKit.HistoryService;
-using IxvoTia.OfficeKit.HistoryService.Datatypes;
-using IxvoTia.OfficeKit.History.Services;
-using IxvoTia.OfficeKit.History.Services.Datatypes;
-using IxvoTia.OfficeKit.Numbers;
+using static IxvoTia.OfficeKit.HistoryService;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Helpers;
-using IxvoTia.OfficeKit.Remoting.Helpers.DataTransaction;
 using IxvoTia.OfficeKit.Security;
-using IxvoTia.OfficeKit.System;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Personen;
-using IxvoTia.Wo5.Personen.Constants;
-using IxvoTia.OfficeKit.Printing.QuickList;
-using IxvoTia.OfficeKit.Security.PluginAntiTamper;
-using IxvoTia.OfficeKit.Security.PluginAntiTamper.DataStructures;
-using IxvoTia.OfficeKit.String;
-using IxvoTia.OfficeKit.Numbers.Currency;
-using IxvoTia.OfficeKit.Security.RestrictToProject;
-using IxvoTia.OfficeKit.DataBase.StandardTables;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.System.ADO_Net;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Mail.Constants;
-using IxvoTia.OfficeKit.Constants.MailValues;
-using IxvoTia.OfficeKit.Mail;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 #endregion
@@ -70,7 +42,7 @@ namespace IxvoTia.Wo5.Personen
       if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVorgaenge )
       {
         if ( ( (BindingSource)DGVDetailVorgaenge.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.MahnWesen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailVorgaenge, false ) )
             lock ( InsideDbUpdateLock )
             {
@@ -121,7 +93,7 @@ namespace IxvoTia.Wo5.Personen
                   // The detail grid is reloaded even when deletion fails, while InsideDbUpdate is
                   // still set. The correspondence branch clears the flag before its refresh
                   // instead.
-                  UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                  UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
                 }
               }
               finally
@@ -133,7 +105,7 @@ namespace IxvoTia.Wo5.Personen
       else if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVerknuepfteDateien )
       {
         // Only the current row is deleted here, a single file, not the whole selection.
-        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+        if ( GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null )
             if ( MessageBox.Show( "Soll die ausgewählte Datei wirklich gelöscht werden?", "Verknüpfte Dateien",
                                   MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2 ) == DialogResult.OK )
@@ -142,7 +114,7 @@ namespace IxvoTia.Wo5.Personen
                 // The file is removed first and the grid refreshed. The folder is deleted only
                 // when it then holds neither files nor subfolders, so a shared folder survives.
                 File<OFAdmin>.Delete( file );
-                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
                 var d = Directory<OFAdmin>.GetDirectories(Path.GetDirectoryName(file));
                 var f = Directory<OFAdmin>.GetFiles(Path.GetDirectoryName(file));
                 if ( d.Length == 0 && f.Length == 0)
@@ -152,7 +124,7 @@ namespace IxvoTia.Wo5.Personen
       else
       {
         if ( ( (BindingSource)DGVDetailKorrespondenz.DataSource ).DataAvailable() &&
-            GUIHelpers.HasUserRight( StandardScopes.Adressen, Right.CanDelete, showMessage: true, showScopeWarning: false ) )
+            GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailKorrespondenz, false ) )
             lock ( InsideDbUpdateLock )
             {
@@ -182,7 +154,7 @@ namespace IxvoTia.Wo5.Personen
               {
                 DGVDetailKorrespondenz.ResumePaint();
                 InsideDbUpdate = null;
-                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ButtonedUpdate, RefreshData.No, OkNavigatorDetail.SelectedPage.Name );
+                UpdateOnDemandDetailDataHandler( Wo5MasterDetailFiltered.TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name );
               }
             }
       }
@@ -569,9 +541,9 @@ namespace IxvoTia.Wo5.Personen
                CallType == Local_CallType_PrintSend.Print_Main_Eti148x105_MitLieferdaten ||
                CallType == Local_CallType_PrintSend.Print_Main_Visitenkarten
              )
-            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.Static, null );
+            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.List, null );
           else
-            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.Dynamic, null );
+            PrintList( ContextPath, PrintDisplay, DestinationType, PrintJob.Types.List, null );
         }
       }
       return true;

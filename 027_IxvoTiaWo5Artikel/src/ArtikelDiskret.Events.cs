@@ -5,21 +5,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.Definitions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIControls;
-using IxvoTia.OfficeKit.Html;
-using IxvoTia.OfficeKit.IOsafe;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.SQL;
-using IxvoTia.OfficeKit.Translations;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.WebShop;
-using IxvoTia.OsRegularExpressions;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -69,7 +61,7 @@ namespace IxvoTia.Wo5.Artikel
         private void BtnSpecDefaultDecimalplaces_Click(object sender, EventArgs e)
         {
             // The setting is unboxed as Int32, so it must be stored as an int.
-            Decimalplaces.Value = (Int32)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Artikel_DefaultKalkulationsnachkommastelle);
+            Decimalplaces.Value = (Int32)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem);
         }
 
         private void EANCode_TextChanged(object sender, EventArgs e)
@@ -440,7 +432,7 @@ namespace IxvoTia.Wo5.Artikel
         {
             // Every currency column and field gets the same format, so they all show the chosen
             // number of decimal places.
-            string Format = FloatFormatHelpers.AdjustCurrencyFormat(SettingsManager.GlobalSetting.Format_Währung, PersistedGlobalSettings.Settings, (int)Decimalplaces.Value, (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_CurrencySymbol]);
+            string Format = FloatFormatHelpers.AdjustCurrencyFormat(SettingsManager.GlobalSetting.Format_CurrencyShort, PersistedGlobalSettings.Settings, (int)Decimalplaces.Value, (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Format_WaehrungSymbol]);
             foreach (DataGridViewColumn Column in DGVKalkulation.Columns)
             {
                 if (Column is OKCurrencyColumn)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
-using IxvoTia.OfficeKit.Data;
 using Xunit;
 
 namespace IxvoTia.Tests.Finanzamt
@@ -26,8 +24,11 @@ namespace IxvoTia.Tests.Finanzamt
 
 		private string Datei(string name) => Path.Combine(sitzung.Ordner, Path.GetRandomFileName(), name);
 
-		private static Dictionary<string, string> Entpacken(string zip) =>
-			ZipFile.OpenRead(zip).Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open()).ReadToEnd());
+		private static Dictionary<string, string> Entpacken(string zip)
+		{
+			using (ZipArchive archiv = ZipFile.OpenRead(zip))
+				return archiv.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open()).ReadToEnd());
+		}
 
 		[Fact]
 		public void Export_legt_index_xml_mit_Tabellen_Spalten_Schlüsseln_und_die_Datendateien_mit_den_Zeilen_ins_Zip()
@@ -91,6 +92,15 @@ namespace IxvoTia.Tests.Finanzamt
 		}
 
 		[Fact]
+		public void Ohne_Zusatzlizenz_meldet_das_Plugin_die_fehlende_Lizenz_und_exportiert_nicht()
+		{
+			var dialoge = sitzung.Exportieren(volleLizenz: null, Datei("Finanzamt.zip"), Datei("Export.ini"));
+
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", dialoge.Meldungen.First());
+			Assert.Empty(dialoge.Dateidialoge);
+		}
+
+		[Fact]
 		public void Ohne_gültige_Eigendaten_meldet_der_Export_seinen_Fehler_und_schreibt_kein_Zip()
 		{
 			sitzung.Erfassen(kunden: 1, eigendatenGewaehlt: false);
@@ -116,8 +126,15 @@ namespace IxvoTia.Tests.Finanzamt
 
 		public Dialoge(Form fenster, Func<string, string> pfadFuerTitel, Func<string, string, string> beschreibung)
 		{
+			string lizenzstatus = fenster.Controls["rtbInfo"].Text;
 			zeitgeber.Tick += (s, e) =>
 			{
+				// Hat das Fenster seinen Lizenzhinweis gezeigt, klickt der Benutzer "Exportieren".
+				if (fenster.Visible && fenster.Enabled && fenster.Controls["rtbInfo"].Text != lizenzstatus && Meldungen.Count == 0 && Dateidialoge.Count == 0)
+				{
+					lizenzstatus = null;
+					fenster.BeginInvoke(new Action(((Button)fenster.Controls["btnExport"]).PerformClick));
+				}
 				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != fenster && f.Visible).ToArray())
 				{
 					if (f.GetType().Name == "Editor")
@@ -140,8 +157,9 @@ namespace IxvoTia.Tests.Finanzamt
 					}
 					else if (f.GetType().Name == "MessageBoxForm")
 					{
+						// Fragen beantwortet der Benutzer mit Nein.
 						Meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
-						f.Close();
+						f.DialogResult = DialogResult.No;
 					}
 				}
 			};

@@ -5,6 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
+using System.Threading;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.Tests.Framework;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Stubs.Mustang;
@@ -15,22 +20,50 @@ using Xunit;
 namespace IxvoTia.Tests.ZUGFeRD
 {
 	/// <summary>
+	/// Der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config, einmal für alle Tests, die
+	/// ihn brauchen; dazu hinter der Lizenz (vorläufig, wie FinanzamtSitzung): Mandantendatenbank aus dem Erststart und
+	/// die Anmeldung mit der Testlizenz des Programms, deren gemeinsamer Ordner die Zuordnungsdatei der E-Rechnung aufnimmt.
+	/// </summary>
+	public sealed class ERechnungsdienst : IDisposable
+	{
+		readonly MustangStandIn dienst;
+		readonly Erststart erst = new Erststart();
+		public readonly OfficeKitPrincipal Anmeldung;
+
+		public ERechnungsdienst()
+		{
+			try { dienst = new MustangStandIn("http://localhost:18431/"); }
+			// Der Port ist belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in schon gestartet.
+			catch (System.Net.Sockets.SocketException) { }
+			catch (System.Net.HttpListenerException) { }
+			var lizenz = MainLicense.CreateTestLicense("OF");
+			Anmeldung = (OfficeKitPrincipal)typeof(OfficeKitPrincipal).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[]
+				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+		}
+
+		public void Dispose()
+		{
+			dienst?.Dispose();
+			erst.Dispose();
+		}
+	}
+
+	[CollectionDefinition("E-Rechnungsdienst", DisableParallelization = true)]
+	public sealed class ERechnungsdienstSammlung : ICollectionFixture<ERechnungsdienst> { }
+
+	/// <summary>
 	/// Die E-Rechnung einer Rechnung mit zwei Positionen, wie der Druck sie beim Druckdienst "ZUGFeRD XML" holt
 	/// (ZUGFeRDServices, IPrintAdapter mit PrintJob): Daten der Rechnung (TVorgang mit Positionen, Summen,
 	/// Zahlungsziel und Auswahllisten) und Extra-Einstellungen (eigene Daten, Kundendaten). Die Prüfung übernimmt
 	/// der Stand-in des E-Rechnungsdienstes (stubs/Mustang) unter der Adresse aus App.config.
 	/// </summary>
-	public sealed class ERechnungTests : IDisposable
+	[Collection("E-Rechnungsdienst")]
+	public sealed class ERechnungTests
 	{
 		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
-		readonly MustangStandIn dienst = new MustangStandIn("http://localhost:18431/");
-		readonly string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+		readonly OfficeKitPrincipal anmeldung;
 
-		public void Dispose()
-		{
-			dienst.Dispose();
-			try { Directory.Delete(ordner, true); } catch (IOException) { }
-		}
+		public ERechnungTests(ERechnungsdienst dienst) { anmeldung = dienst.Anmeldung; }
 
 		internal static FastSerializableDataSet Rechnung(string zahlungsart = "58", string einheitPosition1 = "HUR")
 		{
@@ -127,20 +160,28 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
-		internal XDocument ERechnung(FastSerializableDataSet rechnung)
+		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, anmeldung);
+
+		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt (virtueller Druck, wie PrintHandling ihn aufruft).</summary>
+		internal static XDocument ERechnung(FastSerializableDataSet rechnung, OfficeKitPrincipal anmeldung)
 		{
 			var plugin = new ZUGFeRDServices();
 			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
 			adapter.PrintJobInfos = new PrintJob("Rechnung", "Rechnung", rechnung);
 			foreach (var x in Extras())
 				adapter.PrintJobInfos.ExtraSettings[x.Key] = x.Value;
-			// Wie PerformVirtualPrintJob, nur mit eigenem Ordner für die Zuordnungsdatei statt des gemeinsamen Ordners der Anmeldung.
-			var init = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.ZF_Session_Init"), rechnung, adapter.PrintJobInfos.ExtraSettings, ordner, false);
-			var args = new object[] { init, null, false };
-			var ergebnis = adapter.GetType().GetMethod("CreateERechnung", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(adapter, args);
-			Assert.Equal(KitPrintJobResult.FinishedSuccessfully, ergebnis);
-			Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
-			return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
+			var vorher = Thread.CurrentPrincipal;
+			Thread.CurrentPrincipal = anmeldung;
+			try
+			{
+				Assert.Equal(KitPrintJobResult.FinishedSuccessfully, adapter.PerformVirtualPrintJob(out byte[] xml));
+				Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
+				return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
+			}
+			finally
+			{
+				Thread.CurrentPrincipal = vorher;
+			}
 		}
 
 		static string Wert(XContainer x, params string[] pfad) =>
@@ -164,6 +205,32 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(220m, decimal.Parse(Wert(summen, "LineTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		/// <summary>
+		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
+		/// ZUGFeRD-Einstellungen setzen (Zuordnung "Zahlungsart", hier die automatische Zuordnung nach der Bezeichnung).
+		/// </summary>
+		[Fact]
+		public void Geaenderte_Zuordnung_der_Zahlungsart_steht_in_der_naechsten_E_Rechnung()
+		{
+			XElement Zahlung(XDocument x) => x.Descendants(ram + "SpecifiedTradeSettlementPaymentMeans").Single();
+			var vorher = Zahlung(ERechnung(Rechnung()));
+			Assert.Equal("58", Wert(vorher, "TypeCode"));
+			Assert.Equal("DE02120300000000202051", Wert(vorher, "PayeePartyCreditorFinancialAccount", "IBANID"));
+
+			var rechnung = Rechnung(zahlungsart: null);
+			DataRow zeile = rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0];
+			zeile["Bezeichnung"] = "Bar";
+			var zuordnung = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem"), true);
+			var automatisch = (Func<DataRow, bool>)zuordnung.GetType().GetProperty("AutoSet").GetValue(zuordnung);
+			Assert.True(automatisch(zeile));
+			Assert.Equal("10", zeile["ZUGFeRD"]);
+
+			var nachher = Zahlung(ERechnung(rechnung));
+			Assert.Equal("10", Wert(nachher, "TypeCode"));
+			Assert.Equal("Bar", Wert(nachher, "Information"));
+			Assert.Null(nachher.Element(ram + "PayeePartyCreditorFinancialAccount"));
 		}
 	}
 }

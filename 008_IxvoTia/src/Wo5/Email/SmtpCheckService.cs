@@ -8,12 +8,12 @@ using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 namespace IxvoTia.Wo5.Email
 {
     [KitSingletonService]
-    internal class SmtpCheckService : KITMarshalByRefObject, IModalServicePlugin
+    internal class SmtpCheckService : KITMarshalByRefObject, IModalServicePlugin, IPluginStateHandling, IPluginEqualityHandling
     {
         public SmtpCheckService(string creator, string ownNameAtCreator)
         {

@@ -15,6 +15,7 @@ namespace IxvoTia.Wo5.GUITools
         public OKBindingSource() { }
         public OKBindingSource(System.ComponentModel.IContainer container) : base(container) { }
         public OKBindingSource(object dataSource, string dataMember) : base(dataSource, dataMember) { }
+        public OKBindingSource(object dataSource) : base(dataSource, string.Empty) { }
 
         void CheckContext()
         {
@@ -59,6 +60,35 @@ namespace IxvoTia.Wo5.GUITools
         public override int Add(object value)
         {
             return base.Add(value);
+        }
+
+        private string SortOhneListe;
+
+        /// <summary>
+        /// Eine Sortierung, die gesetzt wird, bevor eine Liste gebunden ist (z.B. im Designer-Code), gilt ab
+        /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"). Monos BindingSource nimmt
+        /// beides nicht an.
+        /// </summary>
+        public new string Sort
+        {
+            get { return DataSource == null ? SortOhneListe : base.Sort; }
+            set
+            {
+                if (DataSource == null)
+                    SortOhneListe = value;
+                else
+                    base.Sort = value?.Replace("[", "").Replace("]", "");
+            }
+        }
+
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            base.OnDataSourceChanged(e);
+            if (DataSource != null && SortOhneListe != null)
+            {
+                Sort = SortOhneListe;
+                SortOhneListe = null;
+            }
         }
 
         protected override void OnCurrentChanged(EventArgs e)
