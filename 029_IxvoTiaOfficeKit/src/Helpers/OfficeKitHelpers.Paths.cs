@@ -272,6 +272,20 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
+            else if (Path.IsPathRooted(File))
+            {
+                // Ein Ordner, der über einen Link im Programmordner liegt (z.B. Plugins): die Adresse nennt ihn relativ.
+                string[] Teile = File.Split('\\', '/');
+                for (int i = 1; i < Teile.Length - 1; i++)
+                {
+                    string Relativ = string.Join("/", Teile, i, Teile.Length - i);
+                    if (Directory.Exists(Path.GetDirectoryName(Path.Combine(Base, Relativ))) && Path.GetDirectoryName(Relativ).Length > 0)
+                    {
+                        File = Relativ;
+                        break;
+                    }
+                }
+            }
             return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 

@@ -37,17 +37,9 @@ namespace IxvoTia.Tests.Sonstiges
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
 		}
 
-		/// <summary>Die Maske aus dem Plugin-Ordner, wie der Plugin-Scanner sie findet, im Programmordner der Tests.</summary>
-		private static Type Maske()
-		{
-			string test = Path.GetDirectoryName(new Uri(typeof(FreieBerechnungslisteTests).Assembly.CodeBase).LocalPath);
-			string ordner = Path.Combine(test, "Plugins", "KIT_Sonstiges");
-			Directory.CreateDirectory(ordner);
-			string dll = Path.Combine(ordner, "IxvoTia.Wo5.Sonstiges.dll");
-			if (!File.Exists(dll))
-				File.Copy(Path.GetFullPath(Path.Combine(test, "../../../../bin/Program/Plugins/KIT_Sonstiges/IxvoTia.Wo5.Sonstiges.dll")), dll);
-			return Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Sonstiges.FreieBerechnungslisteDiskret", true);
-		}
+		/// <summary>Die Maske aus dem Plugin-Ordner des Programms (Plugins der Tests zeigt dorthin), wie der Plugin-Scanner sie findet.</summary>
+		private static Type Maske() => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Sonstiges", "IxvoTia.Wo5.Sonstiges.dll"))
+			.GetType("IxvoTia.Wo5.Sonstiges.FreieBerechnungslisteDiskret", true);
 
 		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
 
