@@ -3,7 +3,8 @@
 // umschreiben und von einem SqliteCommand ausführen. Die Parameter sind die von Mono.Data.Sqlite
 // (SqliteParameter, @Name); Access-Platzhalter "?" bekommen die Namen der Parameter in ihrer Reihenfolge.
 // Gespeicherte Prozeduren (CommandType.StoredProcedure) gibt es in SQLite nicht: solche Befehle
-// scheitern mit einer DbException, wie beim SQL Server eine fehlende Prozedur.
+// scheitern mit einer DbException, wie beim SQL Server eine fehlende Prozedur; nur InitNetworkRefresh
+// (die Anmeldung eines Arbeitsplatzes bei den Änderungsmeldungen) führt der Stand-in selbst aus.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -75,12 +76,25 @@ namespace IxvoTia.Stubs.SqlServer
             return inner;
         }
 
+        /// <summary>
+        /// Die Prozedur der Mandantendatenbank, mit der ein Arbeitsplatz die Tabellen-Änderungsmeldungen
+        /// (TTableUpdateRequest) abonniert: je gemeldeter Tabelle eine Zeile dieses Rechners in
+        /// TTableUpdateRequestDetail, geprüft ab jetzt.
+        /// </summary>
+        private static string InitNetworkRefresh =>
+            "INSERT INTO [TTableUpdateRequestDetail] ([TableUpdateRequestID], [ComputerID], [LastCheckDate]) " +
+            "SELECT r.[TableUpdateRequestID], '" + Environment.MachineName.Replace("'", "''") + "', GETDATE() FROM [TTableUpdateRequest] AS r " +
+            "WHERE NOT EXISTS (SELECT 1 FROM [TTableUpdateRequestDetail] AS d WHERE d.[TableUpdateRequestID] = r.[TableUpdateRequestID] " +
+            "AND d.[ComputerID] = '" + Environment.MachineName.Replace("'", "''") + "')";
+
         /// <summary>Übersetzt den Text in Teile; Server-Anweisungen sind danach schon ausgeführt.</summary>
         private List<SqlPiece> Translate(out bool Server, out int ServerResult)
         {
             var con = OpenConnection();
             Server = false;
             ServerResult = -1;
+            if (CommandType == CommandType.StoredProcedure && string.Equals(CommandText, "InitNetworkRefresh", StringComparison.OrdinalIgnoreCase))
+                return TSqlDialect.Translate(TSqlTokens.Tokenize(InitNetworkRefresh), con).ToList();
             if (CommandType == CommandType.StoredProcedure)
                 throw new StandInException("Die gespeicherte Prozedur '" + CommandText + "' wurde nicht gefunden (SQLite kennt keine gespeicherten Prozeduren).", 2812);
             var tokens = NamePositionalParameters(TSqlTokens.Tokenize(CommandText));
