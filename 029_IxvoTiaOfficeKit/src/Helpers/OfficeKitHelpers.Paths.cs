@@ -106,7 +106,7 @@ namespace IxvoTia.OfficeKit.Helpers
         /// <summary>
         /// Der Ordner einer Assembly relativ zum Programmordner (z.B. Plugins\KIT_PrintManager); die Aufrufer
         /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
-        /// Programmordners, ihr voller Ordner.
+        /// Programmordners: Plugins\&lt;Name ihres Ordners&gt;.
         /// </summary>
         public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
@@ -116,7 +116,7 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Folder.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 return Folder.Substring(Base.Length).TrimStart('\\', '/');
-            return Folder;
+            return Path.Combine(GetSharedAssemblyStorageFolder(), Path.GetFileName(Folder));
         }
 
         /// <summary>
