@@ -65,19 +65,20 @@ namespace IxvoTia.Tests.Services
 			return RemotingServices.Marshal((MarshalByRefObject)Activator.CreateInstance(typeof(Monatsrechnung), (object[])parameter));
 		}
 
-		[Fact]
-		public void Geplanter_Job_läuft_an_jedem_fälligen_Tag_und_meldet_sein_Ende()
+		private static int Job(string beschreibung, bool geloescht, DateTime aktiv, DateTime? ende = null, int? tag = null)
 		{
-			int job;
 			using (var db = DbManager.CreateMainDbAccess("Test"))
 			{
-				job = db.InsertData("TJobDescription", new[] { "Description", "DoJobCall", "JobType", "ActivationDate", "StartDate", "Geloescht" },
-					new object[] { "Monatsrechnung", "KIT.Test.Monatsrechnung", 1, DateTime.Today.AddDays(-2), DateTime.Today.AddDays(-2), false }, true, false);
-				db.InsertData("TJobSchedule", new[] { "JobDescriptionID" }, new object[] { job }, true, false);
-				int geloescht = db.InsertData("TJobDescription", new[] { "Description", "DoJobCall", "JobType", "ActivationDate", "Geloescht" },
-					new object[] { "gelöscht", "KIT.Test.Monatsrechnung", 1, DateTime.Today.AddDays(-2), true }, true, false);
-				db.InsertData("TJobSchedule", new[] { "JobDescriptionID" }, new object[] { geloescht }, true, false);
+				int job = db.InsertData("TJobDescription", new[] { "Description", "DoJobCall", "JobType", "ActivationDate", "StartDate", "EndDate", "Geloescht" },
+					new object[] { beschreibung, "KIT.Test.Monatsrechnung", 1, aktiv, aktiv, ende, geloescht }, true, false);
+				db.InsertData("TJobSchedule", new[] { "JobDescriptionID", "Day" }, new object[] { job, tag }, true, false);
+				return job;
 			}
+		}
+
+		/// <summary>Der Dienst der Job-Services (KIT.JobServices.Default) über der Datenbank des Mandanten; der Loader reicht Job-Plugins.</summary>
+		private bool Ausfuehren(Func<IJobService, bool> aufruf)
+		{
 			object loader = typeof(Loader).GetMethod("GetLocalLoaderObject", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 			EventInfo anforderung = loader.GetType().GetEvent("PluginCreationRequested", BindingFlags.NonPublic | BindingFlags.Instance);
 			RequestPluginHandler handler = PluginAnfordern;
@@ -85,19 +86,36 @@ namespace IxvoTia.Tests.Services
 			Monatsrechnung.Termine.Clear();
 			try
 			{
-				// Der Dienst der Job-Services (KIT.JobServices.Default) über der Datenbank des Mandanten.
-				var dienst = KitService.GetService<IJobService>(new JobServices(), new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
-
-				Assert.True(dienst.DoJobsAutomaticCall());
+				return aufruf(KitService.GetService<IJobService>(new JobServices(), new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)));
 			}
 			finally
 			{
 				anforderung.GetRemoveMethod(true).Invoke(loader, new object[] { handler });
 			}
+		}
+
+		[Fact]
+		public void Geplanter_Job_läuft_an_jedem_fälligen_Tag_und_meldet_sein_Ende()
+		{
+			int job = Job("Monatsrechnung", false, DateTime.Today.AddDays(-2));
+			Job("gelöscht", true, DateTime.Today.AddDays(-2));
+
+			Assert.True(Ausfuehren(dienst => dienst.DoJobsAutomaticCall()));
 
 			Assert.Equal(Enumerable.Range(-2, 3).Select(t => $"{job} {DateTime.Today.AddDays(t):yyyy-MM-dd}"), Monatsrechnung.Termine);
 			string status = File.ReadAllText(Path.Combine(PrincipalAccess.SharedFileFolderPath, "JobService", "Status.ini"));
 			Assert.Contains("User=Admin", status);
+		}
+
+		/// <summary>Ein Termin am 31. fällt in kürzeren Monaten auf deren letzten Tag; es laufen nur die Termine im gewählten Zeitraum.</summary>
+		[Fact]
+		public void Termin_am_Monatsende_im_gewählten_Zeitraum()
+		{
+			int job = Job("Monatsende", false, new DateTime(2025, 12, 1), new DateTime(2026, 12, 31), 31);
+
+			Assert.True(Ausfuehren(dienst => dienst.DoJobs(new DateTime(2026, 1, 15), new DateTime(2026, 5, 31), null)));
+
+			Assert.Equal(new[] { $"{job} 2026-01-31", $"{job} 2026-02-28", $"{job} 2026-03-31", $"{job} 2026-04-30", $"{job} 2026-05-31" }, Monatsrechnung.Termine);
 		}
 	}
 }

@@ -132,13 +132,13 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
-        /// Der Wert der Spalte als T?; DBNull und null ergeben null.
+        /// Der Wert der Spalte als T? (z.B. tinyint als int); DBNull und null ergeben null.
         /// </summary>
         public static T? GetNullableValue<T>(this DataRow dataRow, DataColumn Column) where T : struct
         {
             object value = dataRow[Column];
             if (value == null || value == DBNull.Value) return null;
-            return (T)value;
+            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         {
             object value = dataRow[Column];
             if (value == null || value == DBNull.Value) return DefaultValue;
-            return (T)value;
+            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
         }
 
         /// <summary>
