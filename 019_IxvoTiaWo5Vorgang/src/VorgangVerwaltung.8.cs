@@ -8,24 +8,18 @@ using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.QueryInfos;
-using IxvoTia.OfficeKit.DataBase.QueryInfos.Filters;
-using IxvoTia.OfficeKit.Designer;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Remoting.Documents;
-using IxvoTia.OfficeKit.SystemSettings;
 
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.BaseDialogs;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseUserControls;
+using IxvoTia.Wo5.Vorgang.Properties;
 
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
@@ -33,10 +27,8 @@ using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.Wo5;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.FormControls;
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.Wo5.Vorgang.Properties;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
@@ -57,7 +49,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 System.Windows.Forms.MessageBox.Show("Sie können nur Datensätze verarbeiten, die in der Liste ausgewählt wurden!"
                     , "office freund", System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Asterisk);
-                return KitPrintJobResult.Incompleted;
+                return KitPrintJobResult.DataMismatchError;
             }
             // Works on a sorted, filtered copy holding only the selected rows. The copy is cleaned
             // up in the outer finally.
@@ -128,7 +120,7 @@ namespace IxvoTia.Wo5.Vorgang
                             // finished while an abort was requested is not counted.
                             if (AbortSupport.AbortRequested)
                             {
-                                state.CurrentPrintState = KitPrintJobResult.CanceledByUser;
+                                state.CurrentPrintState = KitPrintJobResult.UserAborted;
                                 break;
                             }
                             BatchPrintJob bJob = state.Jobs[i];
@@ -141,7 +133,7 @@ namespace IxvoTia.Wo5.Vorgang
             
                             if (AbortSupport.AbortRequested)
                             {
-                                state.CurrentPrintState = KitPrintJobResult.CanceledByUser;
+                                state.CurrentPrintState = KitPrintJobResult.UserAborted;
                                 break;
                             }
                             var ri = bJob.GetResult();
@@ -150,7 +142,7 @@ namespace IxvoTia.Wo5.Vorgang
                             // The overall result keeps the first non-success value. It is
                             // overwritten only while it is Undefined or Success, so a later
                             // success never hides an earlier failure.
-                            if (state.CurrentPrintState == KitPrintJobResult.Undefined)
+                            if (state.CurrentPrintState == KitPrintJobResult.None)
                             {
                                 state.CurrentPrintState = ri;
                             }
@@ -223,7 +215,7 @@ namespace IxvoTia.Wo5.Vorgang
                 bJob = State.Jobs[ItemIndex];
                 if (bJob.IsAborted)
                 {
-                    result = KitPrintJobResult.CanceledByUser;
+                    result = KitPrintJobResult.UserAborted;
                 }
                 else
                 {
@@ -234,21 +226,21 @@ namespace IxvoTia.Wo5.Vorgang
                         State.Jobs[ItemIndex - 1].WaitSignal1();
 
                     KitPrintJobResult currentState = State.CurrentPrintState;
-                    if (currentState == KitPrintJobResult.Undefined)
+                    if (currentState == KitPrintJobResult.None)
                     {
                         // Only item 0 may turn an Undefined state into Success. A later item that
                         // sees Undefined while something is printing, or before anything was
                         // prepared, counts it as a general failure and prints nothing.
                         if (ItemIndex != 0 && (State.CurrentlyPrinting != -1 || State.CurrentlyPrepared < 0))
-                            currentState = KitPrintJobResult.General;
+                            currentState = KitPrintJobResult.PrintingError;
                         else
                             State.CurrentPrintState = currentState = KitPrintJobResult.Success;
                     }
 
                     switch (currentState)
                     {
-                        case KitPrintJobResult.CanceledByUser:
-                            result = KitPrintJobResult.CanceledByUser;
+                        case KitPrintJobResult.UserAborted:
+                            result = KitPrintJobResult.UserAborted;
                             break;
 
                         case KitPrintJobResult.Success:
@@ -257,7 +249,7 @@ namespace IxvoTia.Wo5.Vorgang
                                 // can arrive at any point while other items are running.
                                 if (bJob.IsAborted)
                                 {
-                                    result = KitPrintJobResult.CanceledByUser;
+                                    result = KitPrintJobResult.UserAborted;
                                     break;
                                 }
 
@@ -270,7 +262,7 @@ namespace IxvoTia.Wo5.Vorgang
                                     // PrintFailed.
                                     if (printitem == null)
                                     {
-                                        result = KitPrintJobResult.Incompleted;
+                                        result = KitPrintJobResult.DataMismatchError;
                                         break;
                                     }
 
@@ -284,7 +276,7 @@ namespace IxvoTia.Wo5.Vorgang
                                     {
                                         if (bJob.IsAborted)
                                         {
-                                            result = KitPrintJobResult.CanceledByUser;
+                                            result = KitPrintJobResult.UserAborted;
                                             break;
                                         }
 
@@ -305,13 +297,13 @@ namespace IxvoTia.Wo5.Vorgang
                                             // something is printing and nothing has been counted
                                             // as printed yet. Any other non-success state stops
                                             // this item with General.
-                                            if (preparedState == KitPrintJobResult.Undefined
+                                            if (preparedState == KitPrintJobResult.None
                                                 && (ItemIndex == 0 || (State.CurrentlyPrinting >= 0 && State.Printed == -1)))
                                                 preparedState = KitPrintJobResult.Success;
 
                                             if (preparedState != KitPrintJobResult.Success)
                                             {
-                                                result = KitPrintJobResult.General;
+                                                result = KitPrintJobResult.PrintingError;
                                                 break;
                                             }
 
@@ -339,7 +331,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                 }
                                                 else if (Settings == null)
                                                 {
-                                                    result = KitPrintJobResult.Incompleted;
+                                                    result = KitPrintJobResult.DataMismatchError;
                                                     break;
                                                 }
                                                 else
@@ -358,7 +350,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -367,7 +359,7 @@ namespace IxvoTia.Wo5.Vorgang
                                             //prepare print to stack in prioritized list
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -383,20 +375,20 @@ namespace IxvoTia.Wo5.Vorgang
                                             // This is the same gate again just before printing.
                                             // Undefined is accepted only for item 0 or while
                                             // Printed is still -1.
-                                            if (printState == KitPrintJobResult.Undefined
+                                            if (printState == KitPrintJobResult.None
                                                 && (ItemIndex == 0 || State.Printed == -1))
                                                 printState = KitPrintJobResult.Success;
 
                                             if (printState != KitPrintJobResult.Success)
                                             {
-                                                result = KitPrintJobResult.General;
+                                                result = KitPrintJobResult.PrintingError;
                                                 break;
                                             }
 
                                             State.CurrentlyPrinting = ItemIndex;
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -405,7 +397,7 @@ namespace IxvoTia.Wo5.Vorgang
                                             var ret = PrintDistincs_PerformPrint(printitem, TryQuiet);
                                             if (bJob.IsAborted)
                                             {
-                                                result = KitPrintJobResult.CanceledByUser;
+                                                result = KitPrintJobResult.UserAborted;
                                                 break;
                                             }
 
@@ -421,7 +413,7 @@ namespace IxvoTia.Wo5.Vorgang
                                 break;
                             }
                         default:
-                            result = KitPrintJobResult.General;
+                            result = KitPrintJobResult.PrintingError;
                             break;
                     }
                 }
@@ -442,7 +434,7 @@ namespace IxvoTia.Wo5.Vorgang
                 feedback.SendMessage(string.Format(
                     "Druckfehler: {1}{0}{0}Datensatz: {2}", Environment.NewLine, ex.Message, strRowInfo), showName, OfficeKit.Helpers.KitMessageType.Error);
                 State.SetException(ItemIndex, ex);
-                result = KitPrintJobResult.General;
+                result = KitPrintJobResult.PrintingError;
             }
             return result;
         }

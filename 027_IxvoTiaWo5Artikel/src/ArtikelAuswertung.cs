@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -22,7 +22,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using IxvoTia.Wo5.Artikel.Properties;
 
 namespace IxvoTia.Wo5.Artikel
 {
@@ -30,10 +29,10 @@ namespace IxvoTia.Wo5.Artikel
   /// Diese Klasse dient dem Zugriff auf die Reporting-Funktion.
   /// </summary>
   [MenuListedPluginExt("KIT", "Artikelauswertung", "Allgemein+ArtikelauswertungAusArtikel", "Renner und Penner", "", "Ermitteln Sie Renner, bzw. Penner.", "#E2C10E",
-    MenuCategorys.Alternative_Kontext_2, "Renner und Penner (ansehen)", "KIT4.0002", StandardScopes.SuFiM, Right.ReadSubordinated, "", false)]
+    MenuCategorys.Artikel, "Renner und Penner (ansehen)", "KIT4.0002", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "", false)]
 
   [MenuListedPluginExt("KIT", "Artikelauswertung", "Allgemein+ArtikelauswertungAusBuchhaltung", "Renner und Penner", "", "Ermitteln Sie Renner, bzw. Penner.", "#E2C10E",
-    MenuCategorys.Alternative_Kontext_3, "Renner und Penner (ansehen)", "KIT4.0003", StandardScopes.SuFiM, Right.ReadSubordinated, "", false)]
+    MenuCategorys.Buchhaltung, "Renner und Penner (ansehen)", "KIT4.0003", StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Read, "", false)]
 
   public sealed class ArtikelAuswertung : Wo5MaskOnlyInputWindow
   {
@@ -470,7 +469,7 @@ WHERE
       //-------------------------
 
       // Gridform
-      base.SetGridLayout(DGVMain, GridAppearance.enmSelOneClass);
+      base.SetGridLayout(DGVMain, GridAppearance.MasterReadOnly);
       // Switching the no-data display on and sortability off overrides the designer values set in
       // InitializeComponent.
       DGVMain.DrawInfoNoData = true;
@@ -725,7 +724,7 @@ WHERE
           // A zero offset from the start of this week gives the first day of the current week. The
           // upper bound is today.
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           DatumBis.Date = DateTime.Now.ToShortDateString();
           break;
@@ -733,15 +732,15 @@ WHERE
           // The start of this week minus 7 days gives the first day of last week. Minus 1 day
           // gives its last day.
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-7));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-1));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisWeek;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Week;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_AktuellerMonat:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           DatumBis.Date = DateTime.Now.ToShortDateString();
           break;
@@ -749,21 +748,21 @@ WHERE
           // The start of this month shifted back one month gives the first day of last month. The
           // start of this month minus one day gives its last day.
           tmpAmount.Amount = new TimeSpanExtra(0, -1, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.FromDays(-1));
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisMonth;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Month;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
         case Name_ErstesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           // The start of the year plus three months minus one day gives the last day of March as
           // the end of the first quarter.
           tmpAmount.Amount = new TimeSpanExtra(0, 3, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_ZweitesQuartal:
@@ -771,47 +770,47 @@ WHERE
           // ends one day before the next offset, so the fourth quarter ends on the last day of
           // December.
           tmpAmount.Amount = new TimeSpanExtra(0, 3, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 6, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_DrittesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(0, 6, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 9, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_ViertesQuartal:
           tmpAmount.Amount = new TimeSpanExtra(0, 9, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 12, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date= tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
         case Name_AktuellesJahr:
           tmpAmount.Amount = new TimeSpanExtra(System.TimeSpan.Zero);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           // The start of the year plus one year minus one day gives the last day of December of
           // the current year, including future days.
           tmpAmount.Amount = new TimeSpanExtra(+1, 0, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
         case Name_LetztesJahr:
           // The start of last year through the day before this year's start covers the full
           // previous year.
           tmpAmount.Amount = new TimeSpanExtra(-1, 0, 0);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumVon.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           tmpAmount.Amount = new TimeSpanExtra(0, 0, -1);
-          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.ThisYear;
+          tmpAmount.StartPoint = DateOffset.OffsetStartPoint.Year;
           DatumBis.Date = tmpAmount.GetResultDateTime().ToShortDateString();
           break;
 
@@ -1101,7 +1100,7 @@ ORDER BY
       if (!DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource))
         return;
       // Aufrufweise
-      var tmpmode = CallMode.ModalDataViewCall;
+      var tmpmode = CallMode.Edit_NoResult;
       // Name des Plugins, welches aufgerufen werden soll.
       string PluginClassId = string.Empty;
       PluginClassId = string.Format("{0}.{1}{2}{3}", "KIT.ArtikelDiskret", "Bearbeiten", "+", "Einzelartikel");
@@ -1155,7 +1154,7 @@ ORDER BY
       string context = string.Format("{0}.{1}.{2}", base.PluginInit.CompanyId, base.PluginInit.PluginId, PrintCategory_List);
 
       // Ziel, falls nach bestimmtem Ziel gefragt werden muss
-      PrintJob.Targets target = PrintJob.Targets.Unknown;
+      PrintJob.Targets target = PrintJob.Targets.None;
       switch (requestedPrintMode) {
         case Local_CallType_PrintSend.Print_Main_List:
         case Local_CallType_PrintSend.Print_Main_Chart:
@@ -1166,19 +1165,19 @@ ORDER BY
           target = PrintJob.Targets.Email;
           break;
         case Local_CallType_PrintSend.Print_Main_ListAsEXCEL:
-          target = PrintJob.Targets.File;
+          target = PrintJob.Targets.ExcelExport;
           break;
         default:
           // An undefined print mode raises an exception instead of printing to an unknown target.
           throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
       }
-      if (target != PrintJob.Targets.Unknown) {
+      if (target != PrintJob.Targets.None) {
         // Lock the print objects
         lock (this.PrintLock) {
           // Remember the print context
           this.PrintContext = requestedPrintMode;
           // Call the routine
-          base.PrintList(context, PrintDisplay_List, target, PrintJob.Types.Print_Main, null);
+          base.PrintList(context, PrintDisplay_List, target, PrintJob.Types.List, null);
         }
       }
       return true;
@@ -1192,7 +1191,7 @@ ORDER BY
     /// <param name="performPrint">Ausführungsdruckaktivierung.</param>
     /// <param name="extra">Ist der Druck ein Haupt- oder Unterdruck.</param>
     /// <returns>Druckergebnis.</returns>
-    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Unknown)
+    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
     {
       // Depending on the print context request the print action.
       switch (this.PrintContext) {
@@ -1212,9 +1211,9 @@ ORDER BY
       // Depending on the output format.
       PJ.PrintSelectedOnly = Preset_PrintSelectedOnly(DGVMain);
 
-      // The override receives an explicit target, but Targets.Unknown is always passed on, so the
+      // The override receives an explicit target, but Targets.None is always passed on, so the
       // base routine never sees the value given in the extra parameter.
-      return base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Unknown);
+      return base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.None);
     }
 
     /// <summary>
@@ -1229,7 +1228,7 @@ ORDER BY
     {
       // Get the datasource
       OKBindingSource sndr = DGVMain.DataSource;
-      KitPrintJobResult result = KitPrintJobResult.NoSuccess;
+      KitPrintJobResult result = KitPrintJobResult.None;
 
       // Printing happens only for a binding source bound directly to the table, with no
       // DataMember. Otherwise NoSuccess is returned.

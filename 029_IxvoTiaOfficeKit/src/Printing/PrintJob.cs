@@ -321,8 +321,10 @@ namespace IxvoTia.OfficeKit.Printing
             /// These values lie outside the three-bit OutputTarget section.
             /// </summary>
             ZUGFeRD_Flag=0x80,
-            XRechnung_Flag = 0x100
+            XRechnung_Flag = 0x100,
 
+            EMail_PDF = Email,
+            PrintFirstTargetDoNotAsk = Printer
         }
         public enum Types
         {
@@ -333,7 +335,9 @@ namespace IxvoTia.OfficeKit.Printing
             ToTicket,
             DiscreteLabel = Label,
             LabelCard = Card,
-            ReportJob = List
+            ReportJob = List,
+            PrintDirect = Label,
+            Pdf24 = Card
         }
 
 
