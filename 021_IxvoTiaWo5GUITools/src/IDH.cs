@@ -222,6 +222,8 @@ namespace IxvoTia.Wo5.GUITools
         public static string GetStr(string ColumnName, DataRow Row) => Get<object>(ColumnName, Row)?.ToString() ?? string.Empty;
         public static int GetInt(string ColumnName, DataRow Row) => Get<int>(ColumnName, Row);
         public static bool GetBool(string ColumnName, DataRow Row) => Get<bool>(ColumnName, Row);
+        public static double GetDouble(string ColumnName, DataRow Row) => Get<double>(ColumnName, Row);
+        public static decimal GetDecimal(string ColumnName, DataRow Row) => Get<decimal>(ColumnName, Row);
 
         /// <summary>
         /// Die Werte der Spalten als Texte, in ihrer Reihenfolge; DBNull und fehlende Spalten entfallen.

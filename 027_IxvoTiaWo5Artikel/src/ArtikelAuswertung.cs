@@ -22,6 +22,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
+using IxvoTia.Wo5.Artikel.Properties;
 
 namespace IxvoTia.Wo5.Artikel
 {

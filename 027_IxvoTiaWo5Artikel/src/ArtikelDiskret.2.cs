@@ -164,7 +164,7 @@ namespace IxvoTia.Wo5.Artikel
 
             // Without the price-change right in the master-data editing scope, purchase-price
             // fields are shown in info style.
-            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.StammdatenBearbeiten, UserAccessRights.Right.Articles_Prices_Change))
+            if (!OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Edit))
             {
                 BerechungsInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
                 EKLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
@@ -175,7 +175,7 @@ namespace IxvoTia.Wo5.Artikel
 
             // This second check uses the query scope; without the right there, calculation fields
             // get info style and the calculation and price-group buttons are disabled.
-            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Stammdatenabfragen, UserAccessRights.Right.Articles_Prices_Change))
+            if (!OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Preise, OfficeKit.UserAccessRights.Right.Edit))
             {
                 KalkulationInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
                 EK1Lbl.ForeColor = Wo5Colors.DescriptionLableForeColor;

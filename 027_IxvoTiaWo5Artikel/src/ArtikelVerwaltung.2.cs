@@ -39,7 +39,7 @@ namespace IxvoTia.Wo5.Artikel
         {
           // Double-clicking opens the editor only for users with edit rights, and never for the
           // header row (index -1).
-          if(GUIHelpers.HasUserRight(StandardScopes.Anwenden, StandardRights.VorgangTypenEdit))
+          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Edit))
             if(e.RowIndex != -1)
               CmdEdit.PerformExecute();
         }
@@ -51,9 +51,9 @@ namespace IxvoTia.Wo5.Artikel
             CallWithoutConcurrentCalls(
                 delegate()
                 {
-                  Wo5MainWindow.CallMode cm = Wo5MainWindow.CallMode.New;
+                  Wo5MainWindow.CallMode cm = Wo5MainWindow.CallMode.EmptyNew_ResultingId;
                   // 1 .. NeuVonTemplate, 2 .. NeuAlsKopie, 3 .. Bearbeiten
-                  Wo5MainWindow.CallType ct = Wo5MainWindow.CallType.NewFromTemplate;
+                  Wo5MainWindow.CallType ct = Wo5MainWindow.CallType.NewWithSettings;
                   string contextFunctionality = string.Empty;
 
                   // Welcher Plugin-Aufruf getätigt wurde
@@ -77,7 +77,7 @@ namespace IxvoTia.Wo5.Artikel
                   {
                     // relevant, wenn es mehrere Buttons gibt, die je einer Menü-Funktionalität entsprechen
                     if(Equals(sender, CmdNewSplit))
-                      ct = Wo5MainWindow.CallType.NewFromTemplate;
+                      ct = Wo5MainWindow.CallType.NewWithSettings;
                     else if(Equals(sender, CmdNewAsCopy))
                       ct = Wo5MainWindow.CallType.NewAsCopy;
                     else
@@ -108,17 +108,17 @@ namespace IxvoTia.Wo5.Artikel
 
                   switch(ct)
                   {
-                      case Wo5MainWindow.CallType.NewFromTemplate:
+                      case Wo5MainWindow.CallType.NewWithSettings:
                         contextFunctionality = string.Format(CreationIdFormat, PluginName, "NeuVonTemplate", "+", EditTypeName);
-                        cm = Wo5MainWindow.CallMode.NewFromTemplate;
+                        cm = Wo5MainWindow.CallMode.TemplateNew_ResultingId;
                         break;
                       case Wo5MainWindow.CallType.NewAsCopy:
                         contextFunctionality = string.Format(CreationIdFormat, PluginName, "NeuAlsKopie", "+", EditTypeName);
-                        cm = Wo5MainWindow.CallMode.NewAsCopy;
+                        cm = Wo5MainWindow.CallMode.FromExistingNew_ResultingId;
                         break;
                       case Wo5MainWindow.CallType.Edit:
                         contextFunctionality = string.Format(CreationIdFormat, PluginName, "Bearbeiten", "+", EditTypeName);
-                        cm = Wo5MainWindow.CallMode.Edit;
+                        cm = Wo5MainWindow.CallMode.Edit_NoResult;
                         break;
                       default:
                         return;
@@ -153,7 +153,7 @@ namespace IxvoTia.Wo5.Artikel
           // The ID is built even when the type is -1, but it is only used after the check below.
           string contextFunctionality = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "Bearbeiten", "+", PCH.GetConfigIdFragment_VorgangTyp(vorgangTypFixedChoiceID));
           if(-1 != vorgangTypFixedChoiceID)
-            NewEdit<TVorgang>(DGVDetailEnthaltenIn, Col_ColumnName_VorgangID, contextFunctionality, Wo5MainWindow.CallMode.Edit, false);
+            NewEdit<TVorgang>(DGVDetailEnthaltenIn, Col_ColumnName_VorgangID, contextFunctionality, Wo5MainWindow.CallMode.Edit_NoResult, false);
         }
         private void DGVMain_KeyDown(object sender, KeyEventArgs e)
         {
@@ -164,7 +164,7 @@ namespace IxvoTia.Wo5.Artikel
 
         protected override void CmdDelete_Execute(object sender, EventArgs e)
         {
-          if(GUIHelpers.HasUserRight(StandardScopes.Anwenden, StandardRights.VorgangTypenDelete))
+          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Delete))
           {
               // Articles, free texts and combinations share DGVMainArtikel and the TArtikel table;
               // vehicles have their own grid and are deleted separately below.
@@ -336,9 +336,9 @@ namespace IxvoTia.Wo5.Artikel
 
               // Labels go through the print adapter, all other lists are printed as a table.
               if(PrintContext == Local_CallType_Print.Print_Main_Etiketten)
-                PrintList(uniquePrintName, PrintDisplay, target, PrintJob.Types.PrintAdapter, null);
+                PrintList(uniquePrintName, PrintDisplay, target, PrintJob.Types.Label, null);
               else
-                PrintList(uniquePrintName, PrintDisplay, target, PrintJob.Types.Table, null);
+                PrintList(uniquePrintName, PrintDisplay, target, PrintJob.Types.List, null);
             }
 
           return true;
@@ -395,7 +395,7 @@ namespace IxvoTia.Wo5.Artikel
                   else
                   {
                       choices.Dispose();
-                      return KitPrintJobResult.DialogCanceled;
+                      return KitPrintJobResult.UserAborted;
                   }
               }
 

@@ -124,7 +124,7 @@ namespace IxvoTia.Wo5.Artikel
                 // Only the table name is used here; the second access string is discarded.
                 GetDataSetAccessStrings(DataSetKey, out Table, out string dummy);
 
-                return new RefreshServiceSession(Table, InCondition, null, (KitService)(object)base.ObjectBag.DataBaseManager);
+                return new RefreshServiceSession(Table, InCondition, null, (DbManager)(object)base.ObjectBag.DataBaseManager);
             }
 
             return default;

@@ -36,13 +36,13 @@ namespace IxvoTia.Wo5.Artikel
             if (f.ChPreiseGruppen.Checked || f.ChPreise.Checked)
             {
                 KeyValuePair<TArtikelPreisGruppe_FixedChoice.ID, double>[] psg_ids = null;
-                // Exclusive is used only when price groups are being recalculated. When only
-                // prices change, the None option is passed to GetPreisGruppenRows.
-                ArtikelDiskretCalculator.GetPreisGruppeOptions psg_o = (f.ChPreiseGruppen.Checked ? ArtikelDiskretCalculator.GetPreisGruppeOptions.Exclusive : ArtikelDiskretCalculator.GetPreisGruppeOptions.None);
-                // RemoveShadowTypes and Filter are added only when missing price groups may be
-                // created and price groups are being recalculated.
+                // SetPercentage is used only when price groups are being recalculated. When only
+                // prices change, SetPercentageIfEmpty is passed to GetPreisGruppenRows.
+                ArtikelDiskretCalculator.GetPreisGruppeOptions psg_o = (f.ChPreiseGruppen.Checked ? ArtikelDiskretCalculator.GetPreisGruppeOptions.SetPercentage : ArtikelDiskretCalculator.GetPreisGruppeOptions.SetPercentageIfEmpty);
+                // CreateNewIfMissing and AddNewRowsToTable are added only when missing price groups
+                // may be created and price groups are being recalculated.
                 if (f.CreateMissingPreisgruppe && f.ChPreiseGruppen.Checked)
-                    psg_o |= ArtikelDiskretCalculator.GetPreisGruppeOptions.RemoveShadowTypes|ArtikelDiskretCalculator.GetPreisGruppeOptions.Filter;
+                    psg_o |= ArtikelDiskretCalculator.GetPreisGruppeOptions.CreateNewIfMissing|ArtikelDiskretCalculator.GetPreisGruppeOptions.AddNewRowsToTable;
 
                 bool roundToNetto;
                 ArtikelDiskretCalculator.RoundingShifts ROUNDING;
@@ -210,7 +210,7 @@ namespace IxvoTia.Wo5.Artikel
                             // rounding2 is the reciprocal of the rounding step. For example, a
                             // factor of 20 rounds to steps of 0.05: 12.34 × 20 = 246.8, which
                             // rounds to 247, and 247 / 20 gives 12.35.
-                            round = (ROUNDING != ArtikelDiskretCalculator.RoundingShifts.None);
+                            round = (ROUNDING != ArtikelDiskretCalculator.RoundingShifts.KeineRundung);
                             rounding2 = (decimal)(double)EnumProperties<ArtikelDiskretCalculator.RoundingShifts>.GetDefaultValue(ROUNDING);
                             bool set = false;
                             decimal netto, brutto;

@@ -96,7 +96,7 @@ namespace IxvoTia.Wo5.Artikel {
 
                     if (ID != -1) {
                         IDH.StartDoc(sB,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailBeschreibung.Font.Name.ToString());
 
                         s = IDH.GetVal(Col_Bezeichnung.ColumnName, drv.Row);
@@ -129,10 +129,10 @@ namespace IxvoTia.Wo5.Artikel {
                                                                                 SettingsManager.GetSettings(false));
 
                         IDH.StartDoc(sB,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailEinkauf.Font.Name.ToString());
                         IDH.StartDoc(sBTemp,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailVerkauf.Font.Name.ToString());
 
                         // Bestellnummer und EK hingegen von ArtikelEinkauf holen
@@ -167,7 +167,7 @@ namespace IxvoTia.Wo5.Artikel {
                                                      FontStyle.Bold);
                                 }
                                 // The supplier block is written only when a supplier is linked.
-                                // The EmptyRendering.Skip lines below drop address parts that are
+                                // The EmptyRendering.Zero lines below drop address parts that are
                                 // empty, so they leave no blank lines.
                                 if (IDH.GetInt(Col_LPersonID.ColumnName, row) > 0) {
                                     IDH.AddParagraph(sB);
@@ -178,26 +178,26 @@ namespace IxvoTia.Wo5.Artikel {
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_LFirma.ColumnName, row),
                                                      FontStyle.Bold,
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(new string[] { Col_LAnrede.ColumnName, Col_LTitel.ColumnName, Col_LVorname.ColumnName }, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_LNachname.ColumnName, row),
                                                      FontStyle.Regular,
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_LZusatz1.ColumnName, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_LZusatz2.ColumnName, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_LStrasse.ColumnName, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(new string[] { Col_LLand.ColumnName, Col_LPLZ.ColumnName, Col_LOrt.ColumnName }, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                 }
 
                                 s = IDH.GetVal(Col_Marge.ColumnName, row);
@@ -271,7 +271,7 @@ namespace IxvoTia.Wo5.Artikel {
                                 vsTemp = dblTemp.ToString(vsCurrencyFormat);
                                 IDH.AddParagraph(sBTemp,
                                                  vsTemp,
-                                                 EmptyRendering.Skip);
+                                                 EmptyRendering.Zero);
                             }
                         }
                         // Both documents are closed before either box is assigned. With ID -1,
@@ -286,7 +286,7 @@ namespace IxvoTia.Wo5.Artikel {
 
                     if (ID != -1) {
                         IDH.StartDoc(sB,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailZusaetze.Font.Name.ToString());
 
                         // Gruppen
@@ -314,7 +314,7 @@ namespace IxvoTia.Wo5.Artikel {
                                     IDH.AddSingleText(sB, "+ ", FontStyle.Bold);
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_GBezeichnung.ColumnName, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                                 }
                             }
                         }
@@ -349,8 +349,8 @@ namespace IxvoTia.Wo5.Artikel {
                         }
                         string vsCurrencyFormat, vsWeightlFormat;
 
-                        vsCurrencyFormat = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EinheitPreis);
-                        vsWeightlFormat = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EinheitGewicht);
+                        vsCurrencyFormat = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort);
+                        vsWeightlFormat = (string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_Weight_Kg);
                         if (Had)
                             IDH.AddParagraph(sB, string.Empty);// wir trennen die Daten
                         Had = false;
@@ -435,7 +435,7 @@ namespace IxvoTia.Wo5.Artikel {
 
                     if (ID != -1) {
                         IDH.StartDoc(sB,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailTextBeschreibung.Font.Name.ToString());
 
                         s = IDH.GetVal(Col_Bezeichnung.ColumnName, drv.Row);
@@ -454,7 +454,7 @@ namespace IxvoTia.Wo5.Artikel {
 
                     if (ID != -1) {
                         IDH.StartDoc(sB,
-                                     _Size.Large,
+                                     _Size.SIZE14,
                                      RtfDetailTextZusaetze.Font.Name.ToString());
 
                         dt = new DataTable("Gruppen");
@@ -473,7 +473,7 @@ namespace IxvoTia.Wo5.Artikel {
                                 if (IDH.GetBool(Col_GVisible.ColumnName, row))
                                     IDH.AddParagraph(sB,
                                                      IDH.GetVal(Col_GBezeichnung.ColumnName, row),
-                                                     EmptyRendering.Skip);
+                                                     EmptyRendering.Zero);
                             }
                         }
                         IDH.EndDoc(sB);

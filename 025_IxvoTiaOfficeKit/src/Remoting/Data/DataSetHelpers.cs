@@ -38,6 +38,32 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
+        /// Löst eine Tabelle mit ihren Zeilen aus ihrem DataSet, damit sie in ein anderes gelegt werden
+        /// kann: Beziehungen und Fremdschlüssel zu anderen Tabellen und Ausdrucksspalten (die über
+        /// Beziehungen rechnen können) werden entfernt.
+        /// </summary>
+        public static void ExtractFromDataSet(DataTable dt)
+        {
+            DataSet ds = dt?.DataSet;
+            if (ds == null)
+                return;
+            for (int i = ds.Relations.Count - 1; i >= 0; i--)
+            {
+                DataRelation relation = ds.Relations[i];
+                if (relation.ParentTable == dt || relation.ChildTable == dt)
+                    ds.Relations.RemoveAt(i);
+            }
+            foreach (DataTable table in ds.Tables)
+                for (int i = table.Constraints.Count - 1; i >= 0; i--)
+                    if (table.Constraints[i] is ForeignKeyConstraint fk && (fk.Table == dt || fk.RelatedTable == dt))
+                        table.Constraints.RemoveAt(i);
+            for (int i = dt.Columns.Count - 1; i >= 0; i--)
+                if (!string.IsNullOrEmpty(dt.Columns[i].Expression))
+                    dt.Columns.RemoveAt(i);
+            ds.Tables.Remove(dt);
+        }
+
+        /// <summary>
         /// Der Wert einer Spalte der Zeile; default, wenn Zeile oder Spalte fehlen oder der Wert DBNull ist.
         /// </summary>
         public static T GetValue<T>(this DataRow row, DataColumn column)

@@ -14,6 +14,16 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     /// </summary>
     public partial class Wo5MasterDetailFiltered
     {
+        // Namen der Detailseiten, die die Listenfenster der Artikel vergeben (Seite PageDetail<Name>).
+        public const string PageName_DetailDetails = "PageDetailDetails";
+        public const string PageName_DetailAuswahlArtikel = "PageDetailAuswahlArtikel";
+        public const string PageName_DetailFreitext = "PageDetailFreitext";
+        public const string PageName_DetailEnthaltenIn = "PageDetailEnthaltenIn";
+        public const string PageName_DetailAuswertung = "PageDetailAuswertung";
+        public const string PageName_DetailFahrzeuge = "PageDetailFahrzeuge";
+        public const string PageName_DetailFahrzeugeInVorgaengenEnthalten = "PageDetailFahrzeugeInVorgaengenEnthalten";
+        public const string PageName_DetailFahrzeugePersonenZugeordnet = "PageDetailFahrzeugePersonenZugeordnet";
+
         /// <summary>
         /// Schreibt die Änderungen des DataSets über seinen Lade-Helfer zurück: über den
         /// Refresh-Dienst mit der verlangten Refresh-Art, sonst über den Datenbank-Manager. Während

@@ -1,0 +1,99 @@
+using System.Data;
+using System.Text;
+using System.Text.RegularExpressions;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.Wo5.GUITools;
+
+namespace IxvoTia.Wo5.Artikel
+{
+    /// <summary>
+    /// Die Felder der Artikelverwaltung, die ihre Teile lesen und setzen: Namen der Tabellen, Spalten und
+    /// Seiten, Textbausteine der Detailanzeige, Druckkontext.
+    /// </summary>
+    public sealed partial class ArtikelVerwaltung : Wo5MasterDetailFiltered
+    {
+        // Seite der Einzelartikel; zugleich der Teil der Plugin-Kennung nach dem "+" (z.B. "NeuVonTemplate+Einzelartikel").
+        internal const string PageName_Artikel = "Einzelartikel";
+        // Vier Platzhalter, der erste gefolgt von einem Punkt: "KIT.ArtikelDiskret", "Bearbeiten", "+", "Einzelartikel"
+        // ergibt "KIT.ArtikelDiskret.Bearbeiten+Einzelartikel".
+        private const string CreationIdFormat = "{0}.{1}{2}{3}";
+        private const string CompanyID_PluginID_Vorgang = "KIT.VorgangDiskret";
+        private const string FieldName_VorgangTyp_FixedChoiceID = "VorgangTyp_FixedChoiceID";
+
+        // Druckkategorien (interner Schlüssel) und die Texte, die der Benutzer sieht.
+        private const string PrintCategory_Bestaende = "Bestaende";
+        private const string PrintDisplay_Bestaende = "Bestände";
+        private const string PrintDisplay_ArtikelMitAllenPreisen = "Artikel mit allen Preisen";
+        private const string PrintCategory_EnthalteneArtikel = "EnthalteneArtikel";
+        private const string PrintDisplay_EnthalteneArtikel = "Enthaltene Artikel";
+        private const string PrintCategory_EnthalteneFreitexte = "EnthalteneFreitexte";
+        private const string PrintDisplay_EnthalteneFreitexte = "Enthaltene Freitexte";
+        private const string PrintCategory_EnthalteneArtikelkombinationen = "EnthalteneArtikelkombinationen";
+        private const string PrintDisplay_EnthalteneArtikelkombinationen = "Enthaltene Artikelkombinationen";
+        // Sonderwerte des Etikettendrucks: Netto- oder Bruttopreise, und die Preisgruppe.
+        private const string cEinzelpreise_Netto = "Einzelpreise_Netto";
+        private const string cPreisgruppe = "ArtikelPreisGruppe";
+
+        private static readonly Regex rgxLines = new Regex("\r\n|\r|\n");
+        private static readonly string Col_ColumnName_ArtikelID = new TArtikel().PrimaryKey;
+        private static readonly string Col_ColumnName_FahrzeugID = new TFahrzeug().PrimaryKey;
+        private static readonly string Col_ColumnName_VorgangID = new TVorgang().PrimaryKey;
+        private static readonly string TableName_Artikel = new TArtikel().Name;
+        private static readonly string TableName_ArtikelEinkauf = new TArtikelEinkauf().Name;
+        private static readonly string TableName_ArtikelPreisVK = new TArtikelPreisVK().Name;
+        private static readonly string TableName_ArtikelGruppenZuordnung = new TArtikelGruppenZuordnung().Name;
+
+        // Spalten des DataSets "Artikel", nach ihren Namen (Aliasen) in der DataSet-Beschreibung.
+        private static readonly DataColumn Col_Bezeichnung = new DataColumn("Bezeichnung");
+        private static readonly DataColumn Col_Matchcode = new DataColumn("Matchcode");
+        private static readonly DataColumn Col_EANCode = new DataColumn("EANCode");
+        private static readonly DataColumn Col_Nachkommastellen = new DataColumn("DecimalPlace");
+        private static readonly DataColumn Col_Gewicht = new DataColumn("Gewicht");
+        private static readonly DataColumn Col_Breite = new DataColumn("Breite");
+        private static readonly DataColumn Col_Hoehe = new DataColumn("Hoehe");
+        private static readonly DataColumn Col_Tiefe = new DataColumn("Tiefe");
+        // Einkauf mit dem Lieferanten
+        private static readonly DataColumn Col_LArtikelNummer = new DataColumn("LArtikelNummer");
+        private static readonly DataColumn Col_NettoEK = new DataColumn("Netto");
+        private static readonly DataColumn Col_Marge = new DataColumn("Marge");
+        private static readonly DataColumn Col_LPersonID = new DataColumn("LPersonID");
+        private static readonly DataColumn Col_LFirma = new DataColumn("LFirma");
+        private static readonly DataColumn Col_LAnrede = new DataColumn("LAnrede");
+        private static readonly DataColumn Col_LTitel = new DataColumn("LTitel");
+        private static readonly DataColumn Col_LVorname = new DataColumn("LVorname");
+        private static readonly DataColumn Col_LNachname = new DataColumn("LNachname");
+        private static readonly DataColumn Col_LZusatz1 = new DataColumn("LZusatz1");
+        private static readonly DataColumn Col_LZusatz2 = new DataColumn("LZusatz2");
+        private static readonly DataColumn Col_LStrasse = new DataColumn("LStrasse");
+        private static readonly DataColumn Col_LLand = new DataColumn("LLand");
+        private static readonly DataColumn Col_LPLZ = new DataColumn("LPLZ");
+        private static readonly DataColumn Col_LOrt = new DataColumn("LOrt");
+        // Verkaufspreise je Preisgruppe
+        private static readonly DataColumn Col_Preisgruppe = new DataColumn("Preisgruppe");
+        private static readonly DataColumn Col_NettoVK = new DataColumn("NettoVK");
+        private static readonly DataColumn Col_BruttoVK = new DataColumn("BruttoVK");
+        // Gruppen eines Artikels
+        private static readonly DataColumn Col_GBezeichnung = new DataColumn("GBezeichnung");
+        private static readonly DataColumn Col_GVisible = new DataColumn("GVisible");
+
+        private readonly ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
+        private readonly object PrintLock = new object();
+        private Local_CallType_Print PrintContext;
+        private bool _MainCall;
+        private IDbAccessHelpers dbAH;
+
+        // Bausteine der Detailanzeige (RTF); gesetzt während einer Aktualisierung.
+        private readonly StringBuilder sB = new StringBuilder();
+        private readonly StringBuilder sBTemp = new StringBuilder();
+        private string[] s;
+        private string[] sLines;
+        private DataTable dt;
+        private DataRow[] Rows;
+        private bool IsRefreshing;
+        private bool Helper;
+        private string sqlSelect;
+    }
+}
