@@ -39,7 +39,7 @@ namespace IxvoTia.Wo5.Artikel
         {
           // Double-clicking opens the editor only for users with edit rights, and never for the
           // header row (index -1).
-          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Edit))
+          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Edit, false))
             if(e.RowIndex != -1)
               CmdEdit.PerformExecute();
         }
@@ -164,7 +164,7 @@ namespace IxvoTia.Wo5.Artikel
 
         protected override void CmdDelete_Execute(object sender, EventArgs e)
         {
-          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Delete))
+          if(GUIHelpers.HasUserRight(StandardScopes.Artikelverwaltung, OfficeKit.UserAccessRights.Right.Delete, true))
           {
               // Articles, free texts and combinations share DGVMainArtikel and the TArtikel table;
               // vehicles have their own grid and are deleted separately below.

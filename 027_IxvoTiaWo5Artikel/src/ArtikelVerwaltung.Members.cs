@@ -1,10 +1,15 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
+using SimmoTech.Utils.Data;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Artikel
@@ -95,5 +100,70 @@ namespace IxvoTia.Wo5.Artikel
         private bool IsRefreshing;
         private bool Helper;
         private string sqlSelect;
+
+        // Detail-Sitzungen der Artikelkombinationen und Fahrzeuge; beim Schließen freigegeben.
+        private ISession _SessionArtikelEinerArtikelkombination;
+        private ISession _SessionPersonenAutoZugeordnet;
+        private ISession _SessionFahrzeugeInVorgaengenEnthalten;
+        private ISession SessionArtikelEinerArtikelkombination { get { return _SessionArtikelEinerArtikelkombination; } }
+        private ISession SessionPersonenAutoZugeordnet { get { return _SessionPersonenAutoZugeordnet; } }
+        private ISession SessionFahrzeugeInVorgaengenEnthalten { get { return _SessionFahrzeugeInVorgaengenEnthalten; } }
+
+        // Die Vorauswahl lädt die Liste neu.
+        private void OkPreselectBarMaster_ApplyPreselect(object sender, EventArgs e)
+        {
+            InitFilteredDataSetManager();
+        }
+
+        /// <summary>
+        /// Das Menü des Schalters "Neu": ein neuer Datensatz der gewählten Seite mit Voreinstellungen oder als Kopie
+        /// des markierten (der Tag trägt die Aufrufart für CmdNewEditRemote_FromGrid).
+        /// </summary>
+        private void CreateContextMenuItems(string PageName)
+        {
+            string Text = PageName == PageName_Artikel ? "Artikel" : PageName;
+            OkButtonNewSplit.KitContextMenuItems.Items.Clear();
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading(Text + " neu"));
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("mit Voreinstellungen", Wo5MainWindow.CallType.NewWithSettings, CmdNewEditRemote_FromGrid));
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie des markierten Datensatzes", Wo5MainWindow.CallType.NewAsCopy, CmdNewEditRemote_FromGrid));
+        }
+
+        // Die Kontextmenüs, die dieses Fenster füllt, werden vor dem Freigeben geleert.
+        private void DetachContextInfos()
+        {
+            DGVMainArtikel.KitContextMenuItems.Items.Clear();
+            OkButtonNewSplit.KitContextMenuItems.Items.Clear();
+        }
+
+        /// <summary>
+        /// Sammeländerung der markierten Artikel bzw. Freitexte (Kontextmenü der Liste, Schalter "Gemeinsam"): der
+        /// Dialog nimmt die Änderungen auf, die Zeilen werden über einen Refresh-Dienst auf die markierten Schlüssel
+        /// geladen, geändert, mit dem Änderungsdatum versehen und zurückgeschrieben.
+        /// </summary>
+        private void FromContext(object sender, EventArgs e)
+        {
+            bool IsArtikel = OkNavigatorContent.SelectedPage.Name == PageName_Artikel;
+            using (Form Dialog = IsArtikel ? (Form)new ArtikelBatchAenderung() : new FreitextBatchAenderung())
+            {
+                if (Dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                using (RefreshServiceSession RSS = Get_ArtikelBatchDS(OkNavigatorContent.SelectedPage.Name))
+                {
+                    if (RSS == null || RSS.RefreshService == null)
+                        return;
+                    FastSerializableDataSet ds = RSS.RefreshService.GetDataSet(null, null, null, null);
+                    Dictionary<DataRow, DataColumn> RowsForTouchDate = new Dictionary<DataRow, DataColumn>();
+                    if (IsArtikel)
+                        PerformArtikelBatch((ArtikelBatchAenderung)Dialog, ds, RowsForTouchDate);
+                    else
+                        PerformFreitextBatch((FreitextBatchAenderung)Dialog, ds, RowsForTouchDate);
+                    DateTime Jetzt = DateTime.Now;
+                    foreach (KeyValuePair<DataRow, DataColumn> Eintrag in RowsForTouchDate)
+                        if (Eintrag.Value != null)
+                            Eintrag.Key[Eintrag.Value] = Jetzt;
+                    RSS.RefreshService.UpdateDataSet(ds, null, RefreshType.EnsureRefresh);
+                }
+            }
+        }
     }
 }
