@@ -224,6 +224,7 @@ namespace IxvoTia.Wo5.GUITools
         public static bool GetBool(string ColumnName, DataRow Row) => Get<bool>(ColumnName, Row);
         public static double GetDouble(string ColumnName, DataRow Row) => Get<double>(ColumnName, Row);
         public static decimal GetDecimal(string ColumnName, DataRow Row) => Get<decimal>(ColumnName, Row);
+        public static DateTime GetDate(string ColumnName, DataRow Row) => Get<DateTime>(ColumnName, Row);
 
         /// <summary>
         /// Die Werte der Spalten als Texte, in ihrer Reihenfolge; DBNull und fehlende Spalten entfallen.
