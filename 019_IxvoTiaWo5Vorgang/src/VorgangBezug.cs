@@ -181,7 +181,7 @@ namespace IxvoTia.Wo5.Vorgang
       // no offset.
       OKPreselectBar.Preselection aWoche = new OKPreselectBar.Preselection("aktuelle Woche") { WhereConditions = { { Key, new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(TimeSpan.FromDays(0), DateOffset.OffsetStartPoint.Week))) } } };
       OKPreselectBar.Preselection aMonat = new OKPreselectBar.Preselection("aktueller Monat") { WhereConditions = { { Key, new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(TimeSpan.FromDays(0), DateOffset.OffsetStartPoint.Month))) } } };
-      OKPreselectBar.Preselection aQuartal = new OKPreselectBar.Preselection("aktuelles Quartal") { WhereConditions = { { Key, new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, 0, 0), DateOffset.OffsetStartPoint.Quarter))) } } };
+      OKPreselectBar.Preselection aQuartal = new OKPreselectBar.Preselection("aktuelles Quartal") { WhereConditions = { { Key, new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, 0, 0), DateOffset.OffsetStartPoint.QuarterYear))) } } };
       OKPreselectBar.Preselection aJahr = new OKPreselectBar.Preselection("aktuelles Jahr") { WhereConditions = { { Key, new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, 0, 0), DateOffset.OffsetStartPoint.Year))) } } };
 
       // "Last" presets are half-open windows: from the start of the previous period, excluding
@@ -189,7 +189,7 @@ namespace IxvoTia.Wo5.Vorgang
       // current-period presets must be built first.
       OKPreselectBar.Preselection lWoche = new OKPreselectBar.Preselection("letzte Woche") { WhereConditions = { { Key, new AND(new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, 0, -7), DateOffset.OffsetStartPoint.Week))), new NOT(aWoche.WhereConditions[Key])) } } };
       OKPreselectBar.Preselection lMonat = new OKPreselectBar.Preselection("letzter Monat") { WhereConditions = { { Key, new AND(new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, -1, 0), DateOffset.OffsetStartPoint.Month))), new NOT(aMonat.WhereConditions[Key])) } } };
-      OKPreselectBar.Preselection lQuartal = new OKPreselectBar.Preselection("letztes Quartal") { WhereConditions = { { Key, new AND(new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, -3, 0), DateOffset.OffsetStartPoint.Quarter))), new NOT(aQuartal.WhereConditions[Key])) } } };
+      OKPreselectBar.Preselection lQuartal = new OKPreselectBar.Preselection("letztes Quartal") { WhereConditions = { { Key, new AND(new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(0, -3, 0), DateOffset.OffsetStartPoint.QuarterYear))), new NOT(aQuartal.WhereConditions[Key])) } } };
       OKPreselectBar.Preselection lJahr = new OKPreselectBar.Preselection("letztes Jahr") { WhereConditions = { { Key, new AND(new MOREOREQUAL<DateTime>(Datum, new RELATIVEDATELITERAL(new DateOffset(new TimeSpanExtra(-1, 0, 0), DateOffset.OffsetStartPoint.Year))), new NOT(aJahr.WhereConditions[Key])) } } };
 
       // Index 0 selects "Alle" at start. The array order is the order shown in the combo box.

@@ -505,8 +505,8 @@ namespace IxvoTia.Wo5.Vorgang
                 case "ERechnung":
                     {
                         HGrpZusaetze.Visible = false;
-                        Lieferant.ViewMode = OKMaskSearch.View.Standard;
-                        Lieferant.ShowMode = OKMaskSearch.Mode.Hide;
+                        Lieferant.ViewMode = OKMaskSearch.View.Info;
+                        Lieferant.ShowMode = OKMaskSearch.Mode.none;
 
                         AufVorgangBeziehen.Visible = false;
                         BtnBestandBuchen.Visible = false;

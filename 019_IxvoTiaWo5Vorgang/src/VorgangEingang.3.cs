@@ -78,7 +78,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 GUIHelpers.SetInputControlInfoStyle(RechnungsNummer, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 GUIHelpers.SetInputControlInfoStyle(DateRechnung, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
-                SetGridLayout(DGVMWStDetails, GridAppearance.Input);
+                SetGridLayout(DGVMWStDetails, GridAppearance.MasterEditable);
 
                 GUIHelpers.SetInputControlInfoStyle(Rabatt, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, false);
                 GUIHelpers.SetInputControlInfoStyle(Rabattbetrag, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, false);
@@ -340,7 +340,7 @@ namespace IxvoTia.Wo5.Vorgang
                     new LITERAL<int>(this.Lieferant.PersonID));
 
                 Trigger._InitialSearchText = null;
-                Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.ShouldSearch;
+                Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
             }
             else
             {

@@ -73,7 +73,7 @@ namespace IxvoTia.Wo5.Vorgang
                         if (e is SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
                         {
                             ((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation=
-                                OKGridBase.CellNav_StandardAction.Not_Move;
+                                OKGridBase.CellNav_StandardAction.None;
                         }
                     }
                     break;

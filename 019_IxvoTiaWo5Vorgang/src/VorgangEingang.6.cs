@@ -354,13 +354,13 @@ namespace IxvoTia.Wo5.Vorgang
             Lieferant.Location = new Point(15, 15);
             Lieferant.ManualInput = false;
             Lieferant.Name = "Lieferant";
-            Lieferant.OrientationMode = OKMaskSearch.Orientation.Horizontal;
+            Lieferant.OrientationMode = OKMaskSearch.Orientation.horizontal;
             Lieferant.PCS = null;
             Lieferant.PersonBewertung_FixedChoiceID = 0;
             Lieferant.PersonID = 0;
             Lieferant.PersonPreisGruppe_FixedChoiceID = 0;
-            Lieferant.SearchMode = OKMaskSearch.Search.Person;
-            Lieferant.ShowMode = OKMaskSearch.Mode.Full;
+            Lieferant.SearchMode = OKMaskSearch.Search.Lieferant;
+            Lieferant.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
             Lieferant.Size = new Size(448, 100);
             Lieferant.SuchNotiz = null;
             Lieferant.TabIndex = 0;
@@ -1274,7 +1274,7 @@ namespace IxvoTia.Wo5.Vorgang
             // 
             Lookup_RechGegenstand.Owner = this;
             Lookup_RechGegenstand.SearchDataSetConfig_Full = Lookup_RechGegenstand_Definition;
-            Lookup_RechGegenstand.Settings.SearchType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.Behavior.Default;
+            Lookup_RechGegenstand.Settings.SearchType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.Behavior.Search;
             Lookup_RechGegenstand.Trigger.Add(searchTrigger_RechGegenstandLookUp);
             // 
             // Lookup_RechGegenstand_Definition
@@ -1358,7 +1358,7 @@ namespace IxvoTia.Wo5.Vorgang
             DataBaseSearch_MWSt.Owner = this;
             DataBaseSearch_MWSt.SearchDataSetConfig_Full = Lookup_MWSt_Definition;
             DataBaseSearch_MWSt.Settings.DropDown_NewButtonText = "Neue MWSt...";
-            DataBaseSearch_MWSt.Settings.SearchType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.Behavior.AddNew;
+            DataBaseSearch_MWSt.Settings.SearchType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.Behavior.Lookup;
             DataBaseSearch_MWSt.Trigger.Add(searchTrigger_MWSt_Lookup);
             // 
             // Lookup_MWSt_Definition

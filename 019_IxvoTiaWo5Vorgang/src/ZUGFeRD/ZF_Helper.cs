@@ -931,8 +931,8 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                             return true;
                         // Every result other than OK throws with the collected messages attached.
                         // The JSON preview, if present, is written to the error log first.
-                        case KitServiceResult.NotImplemented:
-                        case KitServiceResult.FatalError:
+                        case KitServiceResult.ServiceNotHandled:
+                        case KitServiceResult.Error:
                         default:
                             //if we previously had created a Korrekturrechnung in the GD and then switch the flag later,
                             //we can not really change the values from bottom up again.
