@@ -122,6 +122,10 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(int))]
             [System.ComponentModel.DefaultValue(-1)]
             DefaultPersonKundennummernkreis = 3 | (8 << 6),
+            /// <summary>Die zuletzt bearbeitete Person (Vorgabe für neue Datensätze, die eine Person nennen).</summary>
+            [SettingsTypeAttribute(typeof(int))]
+            [System.ComponentModel.DefaultValue(-1)]
+            LastPersonID = 4 | (8 << 6),
             [SettingsTypeAttribute(typeof(string))]
             [System.ComponentModel.DefaultValue("€")]
             Format_WaehrungSymbol = 1 | (16 << 6),
@@ -267,6 +271,12 @@ namespace IxvoTia.OfficeKit.Plugin
             [SettingsTypeAttribute(typeof(Nullable<DateTime>))]
             [System.ComponentModel.DefaultValue(null)]
             ZUGFeRD_AutoSettingsLastRun = 21 | (12 << 6),
+            /// <summary>
+            /// Artikelauswertung: mit Einkaufspreisen rechnen.
+            /// </summary>
+            [SettingsTypeAttribute(typeof(bool))]
+            [System.ComponentModel.DefaultValue(false)]
+            ArtikelViewAnsicht_Use_Einkaufspreise = 22 | (12 << 6),
         }
         public enum SettingsRefreshMode
         {
