@@ -161,7 +161,7 @@ namespace IxvoTia.Wo5.Vorgang
       DataTable DTVorgaenge = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)DGVVorgaenge.DataSource);
 
       // Search 
-      this.okSearchBar1.Init(OKSearchBar.Mode.NormalSearch, DTVorgaenge, "_Search");
+      this.okSearchBar1.Init(OKSearchBar.Mode.DataColumnExpression, DTVorgaenge, "_Search");
       this.okSearchBar1.ActualSearchFilter.SetActualDisplayNames(this.DGVVorgaenge.Columns);
 
       // Preselection

@@ -64,7 +64,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 // All derived amounts are rounded to this global number of decimal places. It is
                 // read on every change, so a new setting takes effect at the next edit.
-                int DecimalPlaces = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Calculation_Decimals];
+                int DecimalPlaces = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum];
 
                 switch (dataColumnParseResult.DataColumnName)
                 {
@@ -567,7 +567,7 @@ namespace IxvoTia.Wo5.Vorgang
                 // A new template always starts with the configured own-company person. Its running
                 // number is reset to 0 and its number date is cleared, so a copy never reuses the
                 // source's number.
-                Table.Rows[0][mapping[FieldName_PersonID_Eigen]] = (int)Settings[SettingsManager.GlobalSetting.Voreinstellungen_Person_Eigenfirma];
+                Table.Rows[0][mapping[FieldName_PersonID_Eigen]] = (int)Settings[SettingsManager.GlobalSetting.Reference_EigeneDaten];
                 Table.Rows[0][mapping["LaufendeNummer"]] = 0;
                 Table.Rows[0][mapping["LfdNrErzeugungsDatum"]] = DBNull.Value;
             }

@@ -168,7 +168,7 @@ namespace IxvoTia.Wo5.Vorgang
                     }
                 }
 
-                int iRundung = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MainSettingsGeldRundungStellen);
+                int iRundung = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum);
 
                 //first thing to do: try to cast all of the information entered in the calculation boxes into useful values
                 //that means - decimals.
@@ -370,7 +370,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             switch (e.Action)
             {
-                case RequestedAction.Neutral:
+                case RequestedAction.Ok:
                     {
                         FastSerializableDataSet DataSet = e.GetFullDataSet();
 

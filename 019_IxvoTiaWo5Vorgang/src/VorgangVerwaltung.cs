@@ -408,7 +408,7 @@ namespace IxvoTia.Wo5.Vorgang
             var myColumn = DataColumnParser.FindColumn("Zahlungsbetrag", myAttachedDataTable);
 
             SumZahlungsbetraegeMarkiert.Text = DGVMainVorgaenge.CaluculateColumnSum_SelectedRows<decimal>(myColumn, true)
-                                          .ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.FormatString_Money));
+                                          .ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
         }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace IxvoTia.Wo5.Vorgang
             var myAttachedDataTable = ((BindingSource)DGVMainVorgaenge.DataSource).GetAttachedDataTable();
             var myColumn = DataColumnParser.FindColumn("Zahlungsbetrag", myAttachedDataTable);
             SumZahlungsbetraege.Text = DGVMainVorgaenge.CalculateColumnSum<decimal>(myColumn, true)
-                                                               .ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.FormatString_Money));
+                                                               .ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
         }
         #endregion

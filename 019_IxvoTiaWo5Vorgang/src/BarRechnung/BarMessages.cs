@@ -98,7 +98,7 @@ namespace IxvoTia.Wo5.Vorgang.BarRechnung
         {
             // Both notices share this setting, so every DialogID must keep a distinct bit or
             // declining one would hide the other.
-            const GlobalSetting SETTING_DIALOG = GlobalSetting.LastUsedBarKasseRechnungenDialogID;
+            const GlobalSetting SETTING_DIALOG = GlobalSetting.BAR_DisabledDialogs;
             var obj = settingsManager.Settings[SETTING_DIALOG];
             // A missing or non-int stored value counts as no dialog declined yet, so every notice
             // appears until its bit is set.

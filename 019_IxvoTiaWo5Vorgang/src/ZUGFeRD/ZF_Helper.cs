@@ -168,7 +168,7 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                     info.Add("Das Dokument ist eine formal gültige " +
                         (isInvoice ? "Rechnung" : isCreditnote ? "Gutschrift" : isKorrekturRechnung ? "Korrektur" : "Self billed Invoice"));
 
-                var myCurr = (string)settings[Plugin.SettingsManager.GlobalSetting.eRechnungStandardwaehrung];
+                var myCurr = (string)settings[Plugin.SettingsManager.GlobalSetting.Format_WaehrungKuerzel];
 
                 // BT-5 Währung
                 if (!xml.GetValuesWithID("BT-5")
