@@ -78,7 +78,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 GUIHelpers.SetInputControlInfoStyle(RechnungsNummer, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 GUIHelpers.SetInputControlInfoStyle(DateRechnung, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
-                SetGridLayout(DGVMWStDetails, GridAppearance.Input);
+                SetGridLayout(DGVMWStDetails, GridAppearance.MasterEditable);
 
                 GUIHelpers.SetInputControlInfoStyle(Rabatt, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, false);
                 GUIHelpers.SetInputControlInfoStyle(Rabattbetrag, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, false);
@@ -168,7 +168,7 @@ namespace IxvoTia.Wo5.Vorgang
                     }
                 }
 
-                int iRundung = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MainSettingsGeldRundungStellen);
+                int iRundung = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum);
 
                 //first thing to do: try to cast all of the information entered in the calculation boxes into useful values
                 //that means - decimals.
@@ -340,7 +340,7 @@ namespace IxvoTia.Wo5.Vorgang
                     new LITERAL<int>(this.Lieferant.PersonID));
 
                 Trigger._InitialSearchText = null;
-                Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.ShouldSearch;
+                Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
             }
             else
             {
@@ -370,7 +370,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             switch (e.Action)
             {
-                case RequestedAction.Neutral:
+                case RequestedAction.Ok:
                     {
                         FastSerializableDataSet DataSet = e.GetFullDataSet();
 
