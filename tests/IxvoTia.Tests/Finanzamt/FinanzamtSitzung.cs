@@ -28,19 +28,10 @@ namespace IxvoTia.Tests.Finanzamt
 		private readonly Erststart erst = new Erststart();
 		private readonly MainLicense lizenz = MainLicense.CreateTestLicense("OF");
 		/// <summary>
-		/// Das Plug-in aus bin/Program, in den Plugin-Ordner neben dem Framework der Tests kopiert: so liegt es, wie im
-		/// Programmordner, unter Plugins/KIT_Finanzamt.
+		/// Das Plug-in in bin/Program, über den Verweis Plugins des Testordners: so liegt es, wie im Programmordner,
+		/// unter Plugins/KIT_Finanzamt.
 		/// </summary>
-		private static readonly string Pluginordner = Kopieren();
-		private static string Kopieren()
-		{
-			string testordner = Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath);
-			string ziel = Path.Combine(testordner, "Plugins", "KIT_Finanzamt");
-			Directory.CreateDirectory(ziel);
-			File.Copy(Path.Combine(testordner, "../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"),
-				Path.Combine(ziel, "IxvoTia.OfficeKit.Plugins.Finanzamt.dll"), true);
-			return ziel;
-		}
+		private static readonly string Pluginordner = Path.Combine(Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath), "Plugins", "KIT_Finanzamt");
 		/// <summary>Der Menüeintrag, wie der Plugin-Scanner ihn im Plugin-Ordner findet.</summary>
 		private readonly PluginHostInfo menueeintrag = ((List<AssemblyInfo>)typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true)
 			.GetMethod("CheckFolderForPlugins", Intern, null, new[] { typeof(string) }, null).Invoke(
