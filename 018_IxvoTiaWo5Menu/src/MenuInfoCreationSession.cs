@@ -21,10 +21,10 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Data.Conditions.Typed;
+
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
@@ -34,12 +34,11 @@ using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.CommonMarshalClasses;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using Wo5GenericStuff = IxvoTia.Wo5.GenericStuff;
 
 
 using Conds = IxvoTia.OfficeKit.Data.Conditions.Compare;
