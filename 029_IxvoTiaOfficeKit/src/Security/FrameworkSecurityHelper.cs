@@ -91,6 +91,8 @@ namespace IxvoTia.OfficeKit.Security
             bool result;
             // Results are cached per Assembly for the process lifetime, negative ones included, so
             // the strong-name lookup runs once per assembly.
+            // Parallel gestartete Dienste (RequiredComponentsManager) fragen zugleich: der Cache nur unter Sperre.
+            lock (SaveAssembliesCache)
             if (!SaveAssembliesCache.TryGetValue(As, out result))
             {
                 var SN = GetStrongName(As);

@@ -74,7 +74,9 @@ namespace IxvoTia.OfficeKit.Logon
                 Thread.CurrentPrincipal = principal;
             }
             // Threads des Pools erben den Aufrufkontext, unter Mono aber nicht Thread.CurrentPrincipal:
-            // im Aufrufkontext reist er mit.
+            // im Aufrufkontext reist er mit; Zeitgeber-Threads (ohne Aufrufkontext) finden ihn über _Principal.
+            if (_Principal == null)
+                _Principal = principal;
             if (transport?.princ != principal)
                 CallContext.SetData(PrincipalSlot, new PrincTransport { princ = principal });
             return principal;
