@@ -81,11 +81,11 @@ namespace IxvoTia.Stubs.SqlServer
         /// (TTableUpdateRequest) abonniert: je gemeldeter Tabelle eine Zeile dieses Rechners in
         /// TTableUpdateRequestDetail, geprüft ab jetzt.
         /// </summary>
-        private static string InitNetworkRefresh =>
+        private const string InitNetworkRefresh =
             "INSERT INTO [TTableUpdateRequestDetail] ([TableUpdateRequestID], [ComputerID], [LastCheckDate]) " +
-            "SELECT r.[TableUpdateRequestID], '" + Environment.MachineName.Replace("'", "''") + "', GETDATE() FROM [TTableUpdateRequest] AS r " +
+            "SELECT r.[TableUpdateRequestID], @Rechner, GETDATE() FROM [TTableUpdateRequest] AS r " +
             "WHERE NOT EXISTS (SELECT 1 FROM [TTableUpdateRequestDetail] AS d WHERE d.[TableUpdateRequestID] = r.[TableUpdateRequestID] " +
-            "AND d.[ComputerID] = '" + Environment.MachineName.Replace("'", "''") + "')";
+            "AND d.[ComputerID] = @Rechner)";
 
         /// <summary>Übersetzt den Text in Teile; Server-Anweisungen sind danach schon ausgeführt.</summary>
         private List<SqlPiece> Translate(out bool Server, out int ServerResult)
@@ -94,7 +94,11 @@ namespace IxvoTia.Stubs.SqlServer
             Server = false;
             ServerResult = -1;
             if (CommandType == CommandType.StoredProcedure && string.Equals(CommandText, "InitNetworkRefresh", StringComparison.OrdinalIgnoreCase))
+            {
+                if (!inner.Parameters.Contains("@Rechner"))
+                    inner.Parameters.Add(new SqliteParameter("@Rechner", Environment.MachineName));
                 return TSqlDialect.Translate(TSqlTokens.Tokenize(InitNetworkRefresh), con).ToList();
+            }
             if (CommandType == CommandType.StoredProcedure)
                 throw new StandInException("Die gespeicherte Prozedur '" + CommandText + "' wurde nicht gefunden (SQLite kennt keine gespeicherten Prozeduren).", 2812);
             var tokens = NamePositionalParameters(TSqlTokens.Tokenize(CommandText));
