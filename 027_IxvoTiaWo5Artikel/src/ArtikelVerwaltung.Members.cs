@@ -101,6 +101,23 @@ namespace IxvoTia.Wo5.Artikel
         private bool Helper;
         private string sqlSelect;
 
+        public ArtikelVerwaltung()
+        {
+            // Der Aufbau des Designers wird einmal angelegt und erst danach ausgerichtet.
+            this.SuspendLayout();
+            this.InitializeComponent();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.ResumeLayout(false);
+
+            SetGridLayout(DGVMainArtikel, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVMainFahrzeuge, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVDetailArtikelAuswahl, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailEnthaltenIn, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailFahrzeugeInVorgaengenEnthalten, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailFahrzeugePersonenZugeordnet, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        }
+
         // Detail-Sitzungen der Artikelkombinationen und Fahrzeuge; beim Schließen freigegeben.
         private ISession _SessionArtikelEinerArtikelkombination;
         private ISession _SessionPersonenAutoZugeordnet;
