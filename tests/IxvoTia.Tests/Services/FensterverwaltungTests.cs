@@ -9,6 +9,7 @@ using Xunit;
 
 namespace IxvoTia.Tests.Services
 {
+	[Collection(IxvoTia.Tests.Framework.DatenbankTests.Sammlung)]
 	public class FensterverwaltungTests
 	{
 		private sealed class Fenster : KitMainWindow

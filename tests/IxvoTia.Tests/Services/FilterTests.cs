@@ -15,6 +15,7 @@ using Xunit;
 
 namespace IxvoTia.Tests.Services
 {
+	[Collection(IxvoTia.Tests.Framework.DatenbankTests.Sammlung)]
 	public class FilterTests
 	{
 		private static T Feld<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
