@@ -28,17 +28,17 @@ namespace IxvoTia.Tests.Finanzamt
 		private readonly Erststart erst = new Erststart();
 		private readonly MainLicense lizenz = MainLicense.CreateTestLicense("OF");
 		/// <summary>
-		/// Das Plug-in aus bin/Program, in den Plugin-Ordner neben dem Framework der Tests kopiert: so liegt es, wie im
-		/// Programmordner, unter Plugins/KIT_Finanzamt.
+		/// Das Plug-in aus bin/Program in einem Ordner unter dem Testordner, der Programmordner der Tests ist (der
+		/// Ablageordner einer Assembly liegt relativ zum Programmordner).
 		/// </summary>
 		private static readonly string Pluginordner = Kopieren();
 		private static string Kopieren()
 		{
 			string testordner = Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath);
-			string ziel = Path.Combine(testordner, "Plugins", "KIT_Finanzamt");
+			string ziel = Path.Combine(testordner, "KIT_Finanzamt");
+			string quelle = Path.Combine(testordner, "../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll");
 			Directory.CreateDirectory(ziel);
-			File.Copy(Path.Combine(testordner, "../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll"),
-				Path.Combine(ziel, "IxvoTia.OfficeKit.Plugins.Finanzamt.dll"), true);
+			File.Copy(quelle, Path.Combine(ziel, Path.GetFileName(quelle)), true);
 			return ziel;
 		}
 		/// <summary>Der Menüeintrag, wie der Plugin-Scanner ihn im Plugin-Ordner findet.</summary>
