@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 // Users with full ERP rights get the footer panel below the grid, so the grid
                 // leaves room for it; otherwise the grid fills the whole panel.
-                if (HasUserRight(StandardScopes.ERPResources, Right.Full))
+                if (HasUserRight(StandardScopes.Buerosoftware, Right.Full))
                 {
                     DGVMainVorgaenge.Height = OkSplitContainerMasterDetail.Panel1.Height - PanelFuss.Height;
                 }
@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 // Without look rights the dunning grid collapses to zero height and the footer is
                 // hidden, and a label filling the page explains why nothing is shown.
-                if (HasUserRight(StandardScopes.ERPResources, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, Right.Look))
                 {
                     DetailMahnungsVerlaufLbl.Visible = false;
 
@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Vorgang
             SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.ERPResources, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, Right.Look))
                 {
                     DGVDetailAutos.Location = new Point(0, PageDetailAutos.Padding.Top);
                     DGVDetailAutos.Height = PageDetailAutos.Height - PanelFuss.Height - PageDetailAutos.Padding.Top;

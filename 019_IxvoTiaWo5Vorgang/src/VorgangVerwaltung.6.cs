@@ -163,14 +163,14 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Without change rights on orders the menu is not built at all. No message is shown
             // here, unlike the edit paths, which pass true to GUIHelpers.HasUserRight.
-            if (!UserAccessRights.HasUserRight(StandardScopes.Orders, Right.Change))
+            if (!UserAccessRights.HasUserRight(StandardScopes.Auftrag, Right.Change))
                 return;
 
             CreateCMI_DetailNew();
         }
         private void CmdEditDetail_Execute(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Orders, Right.Change, true)) { EditVorgang(sender, e); }
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, Right.Change, true)) { EditVorgang(sender, e); }
         }
 
         private void DGVDetailVorgaenge_CellDoubleClick(object sender
@@ -178,7 +178,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Clicking a header or an overlay reports RowIndex -1, and that must not open an
             // editor.
-            if (GUIHelpers.HasUserRight(StandardScopes.Orders, Right.Change, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, Right.Change, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
             {
                 EditVorgang(sender, EventArgs.Empty);
             }
@@ -284,7 +284,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                     // Bei Lieferscheinen macht das Verhinder des Anhängens an Vorgängen mit unterschiedlicher Art nicht Sinn
                     // Besonders wenn auch an Lieferscheine weitere Lieferscheine anzuhängen möglich sein sollen.
-                    if (compareArt != VArt.Undefined && vorgFC != 1)
+                    if (compareArt != VArt.neutral && vorgFC != 1)
                     {
                         if (IsCurrentVorgangNetto(vorgFC))
                         {

@@ -25,7 +25,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // Deletion goes ahead only if the user has the delete right. On the history page the
             // main delete command does nothing; history rows are deleted through
             // CmdDeleteDetail_Execute.
-            if (GUIHelpers.HasUserRight(StandardScopes.PluginDefault, AccessRight.Delete, true, false))
+            if (GUIHelpers.HasUserRight(StandardScopes.Allgemein, AccessRight.Delete, true, false))
             {
                 if (((Control)OkNavigatorContent.SelectedPage).Name != "Historie")
                 {
@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.Vorgang {
         private void CmdDeleteDetail_Execute(object sender, EventArgs e)
         {
             // Nothing happens when the detail grid's binding source holds no data.
-            if (GUIHelpers.HasUserRight(StandardScopes.PluginDefault, AccessRight.Delete, true, false) && DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource))
+            if (GUIHelpers.HasUserRight(StandardScopes.Allgemein, AccessRight.Delete, true, false) && DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource))
             {
                 if (ConfirmDeletion(DGVDetailVorgaenge, false))
                 {
@@ -519,14 +519,14 @@ namespace IxvoTia.Wo5.Vorgang {
                                         case KitPrintJobResult.Success:
                                             MessageBox.Show("Ausgabe erfolgreich.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                             break;
-                                        case KitPrintJobResult.Canceled:
+                                        case KitPrintJobResult.CANCELED:
                                             MessageBox.Show("Ausgabe abgebrochen.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                             break;
                                         // None, NoData and Skipped end without a message and
                                         // return false.
                                         case KitPrintJobResult.None:
-                                        case KitPrintJobResult.NoData:
-                                        case KitPrintJobResult.Skipped:
+                                        case KitPrintJobResult.DataMismatchError:
+                                        case KitPrintJobResult.DONTCOPY:
                                             break;
                                         default:
                                             MessageBox.Show("Ausgabe wegen Fehler abgebrochen.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

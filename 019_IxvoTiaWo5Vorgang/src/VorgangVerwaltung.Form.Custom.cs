@@ -56,7 +56,7 @@ namespace IxvoTia.Wo5.Vorgang
                         // Right _3rd on the person-data scope governs creating, copying, editing
                         // and printing; without it all four stay disabled even though the buttons
                         // remain visible.
-                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.PersonDaten, UserAccessRights.Right._3rd))        // Ändern
+                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Person, UserAccessRights.Right.Edit))        // Ändern
                         {
                             CmdNewSplit.Enabled = true;
                             CmdNewAsCopy.Enabled = true;
@@ -82,7 +82,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                         // Deleting is checked separately against its own right, so a user may be
                         // allowed to edit but not delete, or the reverse.
-                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.PersonDaten, UserAccessRights.Right.Zugriff_löschen))
+                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Person, UserAccessRights.Right.Delete))
                         {
                             CmdDelete.Enabled = true;
                         }
@@ -101,14 +101,14 @@ namespace IxvoTia.Wo5.Vorgang
                         CmdNewAsCopy.Visible = false;
                         CmdDelete.Visible = false;
 
-                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.PersonDaten, UserAccessRights.Right._3rd))        // Ändern
+                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Person, UserAccessRights.Right.Edit))        // Ändern
                         {
                             CmdNewDetail.Enabled = true;
                             CmdEditDetail.Enabled = true;
                             CmdPrintDetail.Enabled = true;
                         }
 
-                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.PersonDaten, UserAccessRights.Right.Zugriff_löschen))
+                        if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Person, UserAccessRights.Right.Delete))
                         {
                             CmdDeleteDetail.Enabled = true;
                         }
@@ -600,7 +600,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             // Without right _1nd on the contract scope, the footer panel is collapsed to zero
             // height instead of removed, so the page definitions that reference it stay valid.
-            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Vertrag, UserAccessRights.Right._1nd))
+            if (!UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Vertrieb, UserAccessRights.Right.Read))
             {
                 PanelFuss.Height = 0;
             };
