@@ -296,7 +296,7 @@ namespace IxvoTia.Wo5.Vorgang
 
 
             // In welchem Mode soll callremote gestartet werden
-            Wo5MainWindow.CallMode CallMode = Wo5MainWindow.CallMode.Modify;
+            Wo5MainWindow.CallMode CallMode = Wo5MainWindow.CallMode.Edit_NoResult;
 
             switch (Direction)
             {
@@ -306,9 +306,9 @@ namespace IxvoTia.Wo5.Vorgang
                 case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung:
                 case BezugAuf_LCMI.BezugAuf_AE_Lieferschein:
                     if (k == null || k.Key == -1)
-                        CallMode = Wo5MainWindow.CallMode.Template;
+                        CallMode = Wo5MainWindow.CallMode.TemplateNew_NoResult;
                     else
-                        CallMode = Wo5MainWindow.CallMode.Modify;
+                        CallMode = Wo5MainWindow.CallMode.Edit_NoResult;
                     break;
 
                 case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen:

@@ -75,7 +75,7 @@ namespace IxvoTia.Wo5.Vorgang
                         
                         // The creation id has the form company/plugin, position, "+", fragment,
                         // for example position "NeuVonTemplate" with fragment "AngebotNetto".
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.NewSplit);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId);
                     }
                     else if (sender == CmdNewAsCopy)
                     {
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.NewAsCopy);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult);
                     }
                     else if (OkNavigatorContent.SelectedPage.Name != "Historie")
                     {
@@ -95,7 +95,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult);
                     }
                     else
                     {
@@ -357,7 +357,7 @@ namespace IxvoTia.Wo5.Vorgang
                 // item's Tag.
                 orderItems.Items.Add(CMCHelper.CreateItem(DR["Text"].ToString()
                                      , GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", DR["ConfigIdFragment"].ToString()
-                                                   , CallMode.NewSplit, DGVDetailVorgaenge, Col_ColumnName_VorgangID,(int)DR["LocalMenuIdentifier"])
+                                                   , CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID,(int)DR["LocalMenuIdentifier"])
                                      , NewBezugVorgangWith_RelatedID));
             }
 
@@ -399,7 +399,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                , "Bearbeiten"// Position
                                                , "+"
                                                , GetConfigIdFragment_VorgangTyp(DGVDetailVorgaenge.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>()));
-            retValDTCRS = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, creationId, CallMode.Edit, order);
+            retValDTCRS = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, creationId, CallMode.Edit_NoResult, order);
             history.SelectCurrentRowByKey(currentHistoryId);
 
             // A positive return is the key of the edited transaction. The detail data is reloaded

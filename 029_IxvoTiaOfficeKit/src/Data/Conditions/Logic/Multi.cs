@@ -17,6 +17,8 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Logic
 			this.Parts = Parts;
 		}
 
+		public ALL(params SqlConditionObject<bool>[] Parts) : this(new SqlConditionObjectArray<bool>(Parts)) { }
+
 		public override ConditionObjects GetCorrespondingEnum()
 		{
 			if (myEnum == ConditionObjects.None) myEnum = base.GetCorrespondingEnum();
