@@ -368,7 +368,7 @@ namespace IxvoTia.Wo5.Vorgang
             // The filter configuration name joins company, plugin and data set key, for example
             // "5.12_Historie", and the same name is used in the data set URI.
             FilterConfigName = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.ERP, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)

@@ -265,17 +265,17 @@ namespace IxvoTia.Wo5.Vorgang {
                     case Wo5MainWindow.CallType_PrintSend.ToFragment:
                     case Wo5MainWindow.CallType_PrintSend.ToFragment_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToFragment_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.Document;
+                        Targets = PrintJob.Targets.Printer;
                         break;
                     case Wo5MainWindow.CallType_PrintSend.ToFile:
                     case Wo5MainWindow.CallType_PrintSend.ToFile_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToFile_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.FileTransfer;
+                        Targets = PrintJob.Targets.PDF;
                         break;
                     case Wo5MainWindow.CallType_PrintSend.ToEMail:
                     case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.EMail;
+                        Targets = PrintJob.Targets.Email;
                         break;
                     default: throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
                 }
@@ -292,7 +292,7 @@ namespace IxvoTia.Wo5.Vorgang {
                         PrintContext = callType;
 
                         #region Übernehmen ausgewählter Zieldaten zum Ausdruck/Speichern
-                        this.PrintList(reportCreator, printDisplay, Targets, PrintJob.Types.ListOrDocument, null);
+                        this.PrintList(reportCreator, printDisplay, Targets, PrintJob.Types.List, null);
                         #endregion
 
                     }

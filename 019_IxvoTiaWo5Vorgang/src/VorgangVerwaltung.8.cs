@@ -537,7 +537,7 @@ namespace IxvoTia.Wo5.Vorgang
                 var printInfo = writer.ToArray();
 
                 var partialSettings = ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).GetProviderSpecificPrintSetupParts(
-                    OfficeKit.Printing.PrintSetupParts.Printer | OfficeKit.Printing.PrintSetupParts.PageSettings | OfficeKit.Printing.PrintSetupParts.PreviewSettings);
+                    OfficeKit.Printing.PrintSetupParts.TargetOfOutput | OfficeKit.Printing.PrintSetupParts.DesignOfOutput | OfficeKit.Printing.PrintSetupParts.PrintPreview);
                 // Slot 0 holds the serialized print job infos and slot 1 holds the
                 // provider-specific printer, page and preview parts. FollowUpInit expects exactly
                 // this shape.
@@ -559,7 +559,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).PrintJobInfos = pji;
                 ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).SetProviderSpecificPrintSetupParts(
-                    OfficeKit.Printing.PrintSetupParts.Printer | OfficeKit.Printing.PrintSetupParts.PageSettings | OfficeKit.Printing.PrintSetupParts.PreviewSettings,
+                    OfficeKit.Printing.PrintSetupParts.TargetOfOutput | OfficeKit.Printing.PrintSetupParts.DesignOfOutput | OfficeKit.Printing.PrintSetupParts.PrintPreview,
                     ((byte[][])Settings)[1]);
 
                 printitem.Plugin.InvokeRemotePrinting_init();

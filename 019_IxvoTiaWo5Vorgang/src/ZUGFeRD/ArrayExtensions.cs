@@ -61,5 +61,17 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
             catch { }
             return false;
         }
+
+        /// <summary>
+        /// Returns false for a missing row or column, DBNull, or a value that is not a T; value is
+        /// then default.
+        /// </summary>
+        public static bool TryGetValue<T>(this System.Data.DataRow row, System.Data.DataColumn column, out T value)
+        {
+            value = default(T);
+            if (row == null || column == null || !(row[column] is T found)) return false;
+            value = found;
+            return true;
+        }
     }
 }
