@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 // Without look rights the dunning grid collapses to zero height and the footer is
                 // hidden, and a label filling the page explains why nothing is shown.
-                if (HasUserRight(StandardScopes.Buerosoftware, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, IxvoTia.OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailMahnungsVerlaufLbl.Visible = false;
 
@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Vorgang
             SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.Buerosoftware, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, IxvoTia.OfficeKit.UserAccessRights.Right.Read))
                 {
                     DGVDetailAutos.Location = new Point(0, PageDetailAutos.Padding.Top);
                     DGVDetailAutos.Height = PageDetailAutos.Height - PanelFuss.Height - PageDetailAutos.Padding.Top;

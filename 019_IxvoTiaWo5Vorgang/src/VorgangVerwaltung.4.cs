@@ -477,7 +477,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // A row index of -1 is a header click and never starts an edit. The user also needs
             // the edit right for the company.
-            if (GUIHelpers.HasUserRight(StandardScopes.Eigene, Right.Editieren, true, false)
+            if (GUIHelpers.HasUserRight(StandardScopes.Eigene, IxvoTia.OfficeKit.UserAccessRights.Right.Edit, true, false)
                 && e.RowIndex != -1)
             {
                 CmdEdit.PerformExecute();

@@ -163,14 +163,14 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Without change rights on orders the menu is not built at all. No message is shown
             // here, unlike the edit paths, which pass true to GUIHelpers.HasUserRight.
-            if (!UserAccessRights.HasUserRight(StandardScopes.Auftrag, Right.Change))
+            if (!UserAccessRights.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit))
                 return;
 
             CreateCMI_DetailNew();
         }
         private void CmdEditDetail_Execute(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, Right.Change, true)) { EditVorgang(sender, e); }
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit, true)) { EditVorgang(sender, e); }
         }
 
         private void DGVDetailVorgaenge_CellDoubleClick(object sender
@@ -178,7 +178,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Clicking a header or an overlay reports RowIndex -1, and that must not open an
             // editor.
-            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, Right.Change, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
             {
                 EditVorgang(sender, EventArgs.Empty);
             }

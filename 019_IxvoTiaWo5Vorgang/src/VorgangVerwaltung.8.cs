@@ -592,7 +592,7 @@ namespace IxvoTia.Wo5.Vorgang
         private void OkButtonPrintSplit_DropDown(object sender, ContextPositionMenuArgs e)
         {
             // The print menu is built only for users who have the print right for orders.
-            if (HasUserRight(StandardScopes.Auftrag, Right.VorgangVerwaltung_drucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 CreateCMI_MasterPrint();
         }
 
@@ -616,7 +616,7 @@ namespace IxvoTia.Wo5.Vorgang
             Items.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintchangeOutput, PrintDetailDistinct));
 
             // The Excel entry is added only when the user has the Excel print right.
-            if (HasUserRight(StandardScopes.Auftrag, Right.VorgangVerwaltung_Excelausdrucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 Items.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Wo5MainWindow.CallType_SendToExcel, PrintDetailDistinct));
 
             Items.Items.Add(CMCHelper.CreateSeparator());
@@ -628,7 +628,7 @@ namespace IxvoTia.Wo5.Vorgang
 
         private void CmdPrintDetail_Execute(object sender, EventArgs e)
         {
-            if (HasUserRight(StandardScopes.Auftrag, Right.VorgangVerwaltung_drucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 CreateCMI_DetailPrint();
         }
 
