@@ -37,11 +37,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             };
 
             var bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(8) };
-            var results = ResultsOf(Buttons);
+            var results = HtmlPreview.ResultsOf(Buttons);
             var buttons = new Button[results.Length];
             for (int i = 0; i < results.Length; i++)
             {
-                string caption = ButtonTexts != null && i < ButtonTexts.Length ? ButtonTexts[i] : TextOf(results[i]);
+                string caption = ButtonTexts != null && i < ButtonTexts.Length ? ButtonTexts[i] : HtmlPreview.TextOf(results[i]);
                 buttons[i] = new Button { Text = caption, DialogResult = results[i], AutoSize = true };
                 if (i == (int)DefaultButton >> 8)
                     AcceptButton = buttons[i];
@@ -54,34 +54,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             Controls.Add(grid);
             Controls.Add(top);
             Controls.Add(bottom);
-        }
-
-        private static DialogResult[] ResultsOf(MessageBoxButtons Buttons)
-        {
-            switch (Buttons)
-            {
-                case MessageBoxButtons.OKCancel: return new[] { DialogResult.OK, DialogResult.Cancel };
-                case MessageBoxButtons.YesNoCancel: return new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-                case MessageBoxButtons.YesNo: return new[] { DialogResult.Yes, DialogResult.No };
-                case MessageBoxButtons.RetryCancel: return new[] { DialogResult.Retry, DialogResult.Cancel };
-                case MessageBoxButtons.AbortRetryIgnore: return new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore };
-                default: return new[] { DialogResult.OK };
-            }
-        }
-
-        private static string TextOf(DialogResult Result)
-        {
-            switch (Result)
-            {
-                case DialogResult.OK: return "OK";
-                case DialogResult.Cancel: return "Abbrechen";
-                case DialogResult.Yes: return "Ja";
-                case DialogResult.No: return "Nein";
-                case DialogResult.Retry: return "Wiederholen";
-                case DialogResult.Abort: return "Abbrechen";
-                case DialogResult.Ignore: return "Ignorieren";
-                default: return Result.ToString();
-            }
         }
 
         /// <summary>
