@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 // Users with full ERP rights get the footer panel below the grid, so the grid
                 // leaves room for it; otherwise the grid fills the whole panel.
-                if (HasUserRight(StandardScopes.ERPResources, Right.Full))
+                if (HasUserRight(StandardScopes.Buerosoftware, Right.Full))
                 {
                     DGVMainVorgaenge.Height = OkSplitContainerMasterDetail.Panel1.Height - PanelFuss.Height;
                 }
@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 // Without look rights the dunning grid collapses to zero height and the footer is
                 // hidden, and a label filling the page explains why nothing is shown.
-                if (HasUserRight(StandardScopes.ERPResources, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, IxvoTia.OfficeKit.UserAccessRights.Right.Read))
                 {
                     DetailMahnungsVerlaufLbl.Visible = false;
 
@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Vorgang
             SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.ERPResources, Right.Look))
+                if (HasUserRight(StandardScopes.Buerosoftware, IxvoTia.OfficeKit.UserAccessRights.Right.Read))
                 {
                     DGVDetailAutos.Location = new Point(0, PageDetailAutos.Padding.Top);
                     DGVDetailAutos.Height = PageDetailAutos.Height - PanelFuss.Height - PageDetailAutos.Padding.Top;
@@ -368,7 +368,7 @@ namespace IxvoTia.Wo5.Vorgang
             // The filter configuration name joins company, plugin and data set key, for example
             // "5.12_Historie", and the same name is used in the data set URI.
             FilterConfigName = string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.ERP, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)

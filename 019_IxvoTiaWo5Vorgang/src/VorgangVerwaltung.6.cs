@@ -75,7 +75,7 @@ namespace IxvoTia.Wo5.Vorgang
                         
                         // The creation id has the form company/plugin, position, "+", fragment,
                         // for example position "NeuVonTemplate" with fragment "AngebotNetto".
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.NewSplit);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId);
                     }
                     else if (sender == CmdNewAsCopy)
                     {
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.NewAsCopy);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult);
                     }
                     else if (OkNavigatorContent.SelectedPage.Name != "Historie")
                     {
@@ -95,7 +95,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult);
                     }
                     else
                     {
@@ -163,14 +163,14 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Without change rights on orders the menu is not built at all. No message is shown
             // here, unlike the edit paths, which pass true to GUIHelpers.HasUserRight.
-            if (!UserAccessRights.HasUserRight(StandardScopes.Orders, Right.Change))
+            if (!UserAccessRights.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit))
                 return;
 
             CreateCMI_DetailNew();
         }
         private void CmdEditDetail_Execute(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Orders, Right.Change, true)) { EditVorgang(sender, e); }
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit, true)) { EditVorgang(sender, e); }
         }
 
         private void DGVDetailVorgaenge_CellDoubleClick(object sender
@@ -178,7 +178,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Clicking a header or an overlay reports RowIndex -1, and that must not open an
             // editor.
-            if (GUIHelpers.HasUserRight(StandardScopes.Orders, Right.Change, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
+            if (GUIHelpers.HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Edit, true) && e.RowIndex != -1) // Immer wenn ich auf eine Overlay clicke ist RowIndex -1
             {
                 EditVorgang(sender, EventArgs.Empty);
             }
@@ -284,7 +284,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                     // Bei Lieferscheinen macht das Verhinder des Anhängens an Vorgängen mit unterschiedlicher Art nicht Sinn
                     // Besonders wenn auch an Lieferscheine weitere Lieferscheine anzuhängen möglich sein sollen.
-                    if (compareArt != VArt.Undefined && vorgFC != 1)
+                    if (compareArt != VArt.neutral && vorgFC != 1)
                     {
                         if (IsCurrentVorgangNetto(vorgFC))
                         {
@@ -357,7 +357,7 @@ namespace IxvoTia.Wo5.Vorgang
                 // item's Tag.
                 orderItems.Items.Add(CMCHelper.CreateItem(DR["Text"].ToString()
                                      , GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", DR["ConfigIdFragment"].ToString()
-                                                   , CallMode.NewSplit, DGVDetailVorgaenge, Col_ColumnName_VorgangID,(int)DR["LocalMenuIdentifier"])
+                                                   , CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID,(int)DR["LocalMenuIdentifier"])
                                      , NewBezugVorgangWith_RelatedID));
             }
 
@@ -399,7 +399,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                , "Bearbeiten"// Position
                                                , "+"
                                                , GetConfigIdFragment_VorgangTyp(DGVDetailVorgaenge.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>()));
-            retValDTCRS = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, creationId, CallMode.Edit, order);
+            retValDTCRS = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, creationId, CallMode.Edit_NoResult, order);
             history.SelectCurrentRowByKey(currentHistoryId);
 
             // A positive return is the key of the edited transaction. The detail data is reloaded

@@ -25,7 +25,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // Deletion goes ahead only if the user has the delete right. On the history page the
             // main delete command does nothing; history rows are deleted through
             // CmdDeleteDetail_Execute.
-            if (GUIHelpers.HasUserRight(StandardScopes.PluginDefault, AccessRight.Delete, true, false))
+            if (GUIHelpers.HasUserRight(StandardScopes.Allgemein, AccessRight.Delete, true, false))
             {
                 if (((Control)OkNavigatorContent.SelectedPage).Name != "Historie")
                 {
@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.Vorgang {
         private void CmdDeleteDetail_Execute(object sender, EventArgs e)
         {
             // Nothing happens when the detail grid's binding source holds no data.
-            if (GUIHelpers.HasUserRight(StandardScopes.PluginDefault, AccessRight.Delete, true, false) && DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource))
+            if (GUIHelpers.HasUserRight(StandardScopes.Allgemein, AccessRight.Delete, true, false) && DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource))
             {
                 if (ConfirmDeletion(DGVDetailVorgaenge, false))
                 {
@@ -265,17 +265,17 @@ namespace IxvoTia.Wo5.Vorgang {
                     case Wo5MainWindow.CallType_PrintSend.ToFragment:
                     case Wo5MainWindow.CallType_PrintSend.ToFragment_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToFragment_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.Document;
+                        Targets = PrintJob.Targets.Printer;
                         break;
                     case Wo5MainWindow.CallType_PrintSend.ToFile:
                     case Wo5MainWindow.CallType_PrintSend.ToFile_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToFile_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.FileTransfer;
+                        Targets = PrintJob.Targets.PDF;
                         break;
                     case Wo5MainWindow.CallType_PrintSend.ToEMail:
                     case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint:
                     case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint_WithAnkPage:
-                        Targets = PrintJob.Targets.EMail;
+                        Targets = PrintJob.Targets.Email;
                         break;
                     default: throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
                 }
@@ -292,7 +292,7 @@ namespace IxvoTia.Wo5.Vorgang {
                         PrintContext = callType;
 
                         #region Übernehmen ausgewählter Zieldaten zum Ausdruck/Speichern
-                        this.PrintList(reportCreator, printDisplay, Targets, PrintJob.Types.ListOrDocument, null);
+                        this.PrintList(reportCreator, printDisplay, Targets, PrintJob.Types.List, null);
                         #endregion
 
                     }
@@ -519,14 +519,14 @@ namespace IxvoTia.Wo5.Vorgang {
                                         case KitPrintJobResult.Success:
                                             MessageBox.Show("Ausgabe erfolgreich.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                             break;
-                                        case KitPrintJobResult.Canceled:
+                                        case KitPrintJobResult.CANCELED:
                                             MessageBox.Show("Ausgabe abgebrochen.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                             break;
                                         // None, NoData and Skipped end without a message and
                                         // return false.
                                         case KitPrintJobResult.None:
-                                        case KitPrintJobResult.NoData:
-                                        case KitPrintJobResult.Skipped:
+                                        case KitPrintJobResult.DataMismatchError:
+                                        case KitPrintJobResult.DONTCOPY:
                                             break;
                                         default:
                                             MessageBox.Show("Ausgabe wegen Fehler abgebrochen.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

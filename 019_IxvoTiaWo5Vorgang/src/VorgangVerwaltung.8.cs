@@ -268,7 +268,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                                     if (printitem.Plugin == null)
                                     {
-                                        result = KitPrintJobResult.PrintFailed;
+                                        result = KitPrintJobResult.PrintingError;
                                         break;
                                     }
 
@@ -537,7 +537,7 @@ namespace IxvoTia.Wo5.Vorgang
                 var printInfo = writer.ToArray();
 
                 var partialSettings = ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).GetProviderSpecificPrintSetupParts(
-                    OfficeKit.Printing.PrintSetupParts.Printer | OfficeKit.Printing.PrintSetupParts.PageSettings | OfficeKit.Printing.PrintSetupParts.PreviewSettings);
+                    OfficeKit.Printing.PrintSetupParts.TargetOfOutput | OfficeKit.Printing.PrintSetupParts.DesignOfOutput | OfficeKit.Printing.PrintSetupParts.PrintPreview);
                 // Slot 0 holds the serialized print job infos and slot 1 holds the
                 // provider-specific printer, page and preview parts. FollowUpInit expects exactly
                 // this shape.
@@ -559,7 +559,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).PrintJobInfos = pji;
                 ((OfficeKit.Printing.IPrintAdapter)printitem.Plugin).SetProviderSpecificPrintSetupParts(
-                    OfficeKit.Printing.PrintSetupParts.Printer | OfficeKit.Printing.PrintSetupParts.PageSettings | OfficeKit.Printing.PrintSetupParts.PreviewSettings,
+                    OfficeKit.Printing.PrintSetupParts.TargetOfOutput | OfficeKit.Printing.PrintSetupParts.DesignOfOutput | OfficeKit.Printing.PrintSetupParts.PrintPreview,
                     ((byte[][])Settings)[1]);
 
                 printitem.Plugin.InvokeRemotePrinting_init();
@@ -592,7 +592,7 @@ namespace IxvoTia.Wo5.Vorgang
         private void OkButtonPrintSplit_DropDown(object sender, ContextPositionMenuArgs e)
         {
             // The print menu is built only for users who have the print right for orders.
-            if (HasUserRight(StandardScopes.Vorgänge, Right.VorgangVerwaltung_drucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 CreateCMI_MasterPrint();
         }
 
@@ -616,7 +616,7 @@ namespace IxvoTia.Wo5.Vorgang
             Items.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintchangeOutput, PrintDetailDistinct));
 
             // The Excel entry is added only when the user has the Excel print right.
-            if (HasUserRight(StandardScopes.Vorgänge, Right.VorgangVerwaltung_Excelausdrucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 Items.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Wo5MainWindow.CallType_SendToExcel, PrintDetailDistinct));
 
             Items.Items.Add(CMCHelper.CreateSeparator());
@@ -628,7 +628,7 @@ namespace IxvoTia.Wo5.Vorgang
 
         private void CmdPrintDetail_Execute(object sender, EventArgs e)
         {
-            if (HasUserRight(StandardScopes.Vorgänge, Right.VorgangVerwaltung_drucken, false))
+            if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
                 CreateCMI_DetailPrint();
         }
 
