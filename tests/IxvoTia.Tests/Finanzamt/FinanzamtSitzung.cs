@@ -28,19 +28,10 @@ namespace IxvoTia.Tests.Finanzamt
 		private readonly Erststart erst = new Erststart();
 		private readonly MainLicense lizenz = MainLicense.CreateTestLicense("OF");
 		/// <summary>
-		/// Das Plug-in aus bin/Program in einem Ordner unter dem Testordner, der Programmordner der Tests ist (der
-		/// Ablageordner einer Assembly liegt relativ zum Programmordner).
+		/// Das Plug-in im Ordner Plugins/KIT_Finanzamt des Testordners (der Build kopiert die Plug-ins des Programms dorthin),
+		/// so wie im Programmordner.
 		/// </summary>
-		private static readonly string Pluginordner = Kopieren();
-		private static string Kopieren()
-		{
-			string testordner = Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath);
-			string ziel = Path.Combine(testordner, "KIT_Finanzamt");
-			string quelle = Path.Combine(testordner, "../../../../bin/Program/Plugins/KIT_Finanzamt/IxvoTia.OfficeKit.Plugins.Finanzamt.dll");
-			Directory.CreateDirectory(ziel);
-			File.Copy(quelle, Path.Combine(ziel, Path.GetFileName(quelle)), true);
-			return ziel;
-		}
+		private static readonly string Pluginordner = Path.Combine(Path.GetDirectoryName(new Uri(typeof(FinanzamtSitzung).Assembly.CodeBase).LocalPath), "Plugins", "KIT_Finanzamt");
 		/// <summary>Der Menüeintrag, wie der Plugin-Scanner ihn im Plugin-Ordner findet.</summary>
 		private readonly PluginHostInfo menueeintrag = ((List<AssemblyInfo>)typeof(AssemblyInfo).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true)
 			.GetMethod("CheckFolderForPlugins", Intern, null, new[] { typeof(string) }, null).Invoke(
