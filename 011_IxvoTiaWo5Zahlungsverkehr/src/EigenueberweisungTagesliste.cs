@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Constants.DataSetKEYS;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -14,11 +12,10 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.ObjectBag;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -41,8 +38,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         MenuCategorys.Zahlungsverkehr, //MenuCategory
         "Tages - Eigenüberweisungsliste", //PluginTitle
         "KIT2.0000", //Version
-        StandardScopes.EigeneDaten, //RequiredAcessScope
-        StandardPluginRights.DoEverything, //RequiredAcessRight
+        OfficeKit.UserAccessRights.StandardScopes.Eigene, //RequiredAcessScope
+        OfficeKit.UserAccessRights.Right.FullAccess, //RequiredAcessRight
         "", false
         )]
     public sealed partial class EigenueberweisungTagesliste : Wo5MasterDetailFiltered
@@ -422,7 +419,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
             {
-                return KitPrintJobResult.NoData;
+                return KitPrintJobResult.DataMismatchError;
             }
 
             // SelectedValue is an int only when a bound account is chosen. Values below 1 count as
@@ -437,7 +434,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     EigenesKonto.TabControlTranslator().Focus();
                 }
 
-                return KitPrintJobResult.NoData;
+                return KitPrintJobResult.DataMismatchError;
             }
 
 
@@ -454,7 +451,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DataRows2Proceed.Length == 0)
             {
                 MessageBox.Show("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", "office freund",MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return KitPrintJobResult.NotOKAbortAll;
+                return KitPrintJobResult.CANCELED;
             }
             // The ticked rows are reordered to match the grid's current sort and filter, so forms
             // print in the order the user sees on screen.
@@ -502,7 +499,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         EigenesKonto.TabControlTranslator().Focus();
                     }
 
-                    return KitPrintJobResult.NoData;
+                    return KitPrintJobResult.DataMismatchError;
                 }
                 #endregion
 

@@ -6,20 +6,15 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.DataControls;
-using IxvoTia.OfficeKit.GUIBase.MaskEditor;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Void;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.BusinessCore;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
-using IxvoTia.OfficeKit.Results;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
@@ -82,8 +77,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             TypedTableTypedKey<TZahlungsverkehrVorgang, int> TemplateID, ZahlungsverkehrTyp Typ,
             Dictionary<string, string> Presets, SettingsDictionaryContainer GlobalSettings, DataRow SourceRow)
         {
-            if (!SerialCallInit(ObjectBag, TemplateID, Typ, Presets, GlobalSettings)) return KitPrintJobResult.Abgebrochen;
-            if (!SerialCallDataInit(SourceRow)) return KitPrintJobResult.Abgebrochen;
+            if (!SerialCallInit(ObjectBag, TemplateID, Typ, Presets, GlobalSettings)) return KitPrintJobResult.CANCELED;
+            if (!SerialCallDataInit(SourceRow)) return KitPrintJobResult.CANCELED;
             IsQuietEigenUeberweisung = false;
             KitPrintJobResult KpJ = ((IPrintRemoter)this).InvokeRemotePrinting(WndHandle, true, null);
             return SerialCallPrintResult(KpJ);
@@ -95,13 +90,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         /// </summary>
         internal KitPrintJobResult SerialCallFollowUpPrintWithInitData(DataRow SourceRow)
         {
-            if (!SerialCallDataInit(SourceRow)) return KitPrintJobResult.Abgebrochen;
+            if (!SerialCallDataInit(SourceRow)) return KitPrintJobResult.CANCELED;
             IPrintAdapter A = this;
-            KitPrintJobResult KpJ = KitPrintJobResult.Unknown;
+            KitPrintJobResult KpJ = KitPrintJobResult.None;
             IsQuietEigenUeberweisung = true;
             // PerformPrintJob is repeated as long as it reports Unknown, so this only returns once
             // a definite result comes back.
-            while (KpJ == KitPrintJobResult.Unknown)
+            while (KpJ == KitPrintJobResult.None)
                 KpJ = PerformPrintJob(A, A.PrintJobInfos, WorkingDataSet);
             return SerialCallPrintResult(KpJ);
         }
@@ -119,10 +114,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         /// </summary>
         private KitPrintJobResult SerialCallPrintResult(KitPrintJobResult Result)
         {
-            if (Result != KitPrintJobResult.OutputFail)
+            if (Result != KitPrintJobResult.PrintingError)
             {
                 PrintJob.Targets DEF = ((IPrintAdapter)this).PrintJobInfos.OutputTarget;
-                if (DEF == PrintJob.Targets.PreView || DEF == PrintJob.Targets.GeneratedFile) return KitPrintJobResult.Success;
+                if (DEF == PrintJob.Targets.Preview || DEF == PrintJob.Targets.PdfExport) return KitPrintJobResult.Success;
             }
             return Result;
         }

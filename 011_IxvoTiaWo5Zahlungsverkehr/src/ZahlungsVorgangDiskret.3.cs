@@ -4,31 +4,14 @@ using System.Data;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Constants.Caching;
-using IxvoTia.OfficeKit.CurrentUserInformation;
-using IxvoTia.OfficeKit.DataInfoStructs;
-using IxvoTia.OfficeKit.FeinClient;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseForms.GridsAndLists;
-using IxvoTia.OfficeKit.GUIBase.GUIComponents;
-using IxvoTia.OfficeKit.GUIBase.RawScopeData;
-using IxvoTia.OfficeKit.GUIBase.UITextTranslation.Language;
-using IxvoTia.OfficeKit.GUIRequestCode;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Language;
-using IxvoTia.OfficeKit.Localization;
-using IxvoTia.OfficeKit.Localization.GUIBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Remoting.Communication.Info;
-using IxvoTia.OfficeKit.Remoting.Helper;
-using IxvoTia.OfficeKit.Settings;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.UserInfomationBases.Net.Base;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {

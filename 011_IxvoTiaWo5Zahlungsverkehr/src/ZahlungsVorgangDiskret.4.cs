@@ -6,7 +6,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;

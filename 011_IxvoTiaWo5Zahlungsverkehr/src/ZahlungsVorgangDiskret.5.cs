@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using SimmoTech.Utils.Data;
 using GlobalSetting = IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting;
@@ -26,78 +26,6 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
 // -------------------------------------------------------
 // wo5 new (Plugin-Attributes for KIT.ZahlungsVorgangDiskret)
 //
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", 
-    "Erstellen Sie eine neue SEPA-Überweisung.", "#0EE274", MenuCategorys.MC_Print, 
-    "SEPA-Überweisung (neu)", "KIT1.0000", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Überweisung", "SEPA-Überweisung", "Neu als Kopie", 
-    "Erstellen Sie eine neue SEPA-Überweisung als Kopie einer bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Überweisung", "SEPA-Überweisung", "bearbeiten", 
-    "Bearbeiten Sie diese SEPA-Überweisung.", "#0EE274")]
-[MenuListedPluginExt("KIT",  "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Überweisung", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", 
-                     "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#0EE274", MenuCategorys.MC_Print, 
-    "SEPA-Eigenüberweisung (neu)", "KIT1.0001", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu als Kopie", 
-    "Erstellen Sie eine neue SEPA-Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "bearbeiten",
-            "Bearbeiten Sie diese SEPA-Eigenüberweisung.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Eigenüberweisung", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Überweisung", "Überweisung", "Neu",
-    "Erstellen Sie eine neue Überweisung.", "#0EE274", MenuCategorys.MC_Print, 
-    "Überweisung (neu)", "KIT1.0002", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Überweisung", "Überweisung", "Neu als Kopie", 
-    "Erstellen Sie eine neue Überweisung als Kopie einer bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Überweisung", "Überweisung", "bearbeiten", "Bearbeiten Sie diese Überweisung.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "Überweisung (Voreinstellungen)", "KIT9.0002", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Überweisung", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu",
-    "Erstellen Sie eine neue Eigenüberweisung.", "#0EE274", MenuCategorys.MC_Print, 
-    "Eigenüberweisung (neu)", "KIT1.0003", StandardScopes.Personal, Right.Write)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Eigenüberweisung", "Eigenüberweisung", "Neu als Kopie",
-    "Erstellen Sie eine neue Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Eigenüberweisung", "Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese Eigenüberweisung.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", StandardScopes.Personal, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Eigenüberweisung", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu",
-    "Erstellen Sie einen neuen Verrechnungsscheck.", "#0EE274", MenuCategorys.MC_Print,
-    "Verrechnungsscheck (neu)", "KIT1.0004", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Verrechnungsscheck", "Verrechnungsscheck", "Neu als Kopie",
-    "Erstellen Sie einen neuen Verrechnungsscheck als Kopie eines bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Verrechnungsscheck", "Verrechnungsscheck", "bearbeiten", "Bearbeiten Sie diesen Verrechnungsscheck.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Verrechnungsscheck", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu",
-    "Erstellen Sie einen neuen Scheckeinreicher.", "#0EE274", MenuCategorys.MC_Print,
-    "Scheckeinreicher (neu)", "KIT1.0005", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Scheckeinreicher", "Scheckeinreicher", "Neu als Kopie",
-    "Erstellen Sie einen neuen Scheckeinreicher als Kopie eines bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Scheckeinreicher", "Scheckeinreicher", "bearbeiten", "Bearbeiten Sie diesen Scheckeinreicher.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#270EE2", MenuCategorys.MC_Configuration,
-    "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Scheckeinreicher", typeof(IPrintRemoter))]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu",
-    "Erstellen Sie eine neue Nachnahme.", "#0EE274", MenuCategorys.MC_Print,
-    "Nachnahme (neu)", "KIT1.0006", StandardScopes.All, Right.Change)]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Nachnahme", "Nachnahme", "Neu als Kopie",
-    "Erstellen Sie eine neue Nachnahme als Kopie einer bestehenden.", "#0EE274")]
-[GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Nachnahme", "Nachnahme", "bearbeiten", "Bearbeiten Sie diese Nachnahme.", "#0EE274")]
-[MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", 
-    "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#270EE2", MenuCategorys.MC_Configuration, 
-    "Nachnahme (Voreinstellungen)", "KIT9.0006", StandardScopes.All, Right.Write)]
-[ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Nachnahme", typeof(IPrintRemoter))]
 //
 public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
 #region Restructure all plugins information to the new format

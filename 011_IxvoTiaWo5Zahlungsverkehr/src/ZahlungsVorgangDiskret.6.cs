@@ -1,17 +1,13 @@
 using System;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Controls;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Globalization;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.Mail;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Translation;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -24,77 +20,9 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
 
     #region SEPA-Überweisung
 
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", "Erstellen Sie eine neue SEPA-Überweisung.", "#0EE274", MenuCategorys.Neu, "SEPA-Überweisung (neu)", "KIT1.0000", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Überweisung", "SEPA-Überweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Überweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Überweisung", "SEPA-Überweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Überweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#270EE2", MenuCategorys.Einstellungen, "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Überweisung", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#0EE274", MenuCategorys.Neu, "SEPA-Eigenüberweisung (neu)", "KIT1.0001", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Eigenüberweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#270EE2", MenuCategorys.Einstellungen, "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Eigenüberweisung", typeof(IPrintRemoter))]
-    #endregion
-
-    #region Überweisung
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Überweisung", "Überweisung", "Neu", "Erstellen Sie eine neue Überweisung.", "#0EE274", MenuCategorys.Neu, "Überweisung (neu)", "KIT1.0002", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Überweisung", "Überweisung", "Neu als Kopie", "Erstellen Sie eine neue Überweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Überweisung", "Überweisung", "bearbeiten", "Bearbeiten Sie diese Überweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#270EE2", MenuCategorys.Einstellungen, "Überweisung (Voreinstellungen)", "KIT9.0002", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Überweisung", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu", "Erstellen Sie eine neue Eigenüberweisung.", "#0EE274", MenuCategorys.Neu, "Eigenüberweisung (neu)", "KIT1.0003", StandardScopes.WITH_EDITOR, Right.UPDATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Eigenüberweisung", "Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Eigenüberweisung", "Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese Eigenüberweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#270EE2", MenuCategorys.Einstellungen, "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", StandardScopes.WITH_EDITOR, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Eigenüberweisung", typeof(IPrintRemoter))]
-    #endregion
-
-    #region Verrechnungsscheck
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu", "Erstellen Sie einen neuen Verrechnungsscheck.", "#0EE274", MenuCategorys.Neu, "Verrechnungsscheck (neu)", "KIT1.0004", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Verrechnungsscheck", "Verrechnungsscheck", "Neu als Kopie", "Erstellen Sie einen neuen Verrechnungsscheck als Kopie eines bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Verrechnungsscheck", "Verrechnungsscheck", "bearbeiten", "Bearbeiten Sie diesen Verrechnungsscheck.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#270EE2", MenuCategorys.Einstellungen, "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Verrechnungsscheck", typeof(IPrintRemoter))]
-    #endregion
-
-    #region Scheckeinreicher
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu", "Erstellen Sie einen neuen Scheckeinreicher.", "#0EE274", MenuCategorys.Neu, "Scheckeinreicher (neu)", "KIT1.0005", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Scheckeinreicher", "Scheckeinreicher", "Neu als Kopie", "Erstellen Sie einen neuen Scheckeinreicher als Kopie eines bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Scheckeinreicher", "Scheckeinreicher", "bearbeiten", "Bearbeiten Sie diesen Scheckeinreicher.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#270EE2", MenuCategorys.Einstellungen, "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Scheckeinreicher", typeof(IPrintRemoter))]
-    #endregion
-
-    #region Nachnahme
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu", "Erstellen Sie eine neue Nachnahme.", "#0EE274", MenuCategorys.Neu, "Nachnahme (neu)", "KIT1.0006", StandardScopes.BasedComp, Right.CREATE)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Nachnahme", "Nachnahme", "Neu als Kopie", "Erstellen Sie eine neue Nachnahme als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Nachnahme", "Nachnahme", "bearbeiten", "Bearbeiten Sie diese Nachnahme.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#270EE2", MenuCategorys.Einstellungen, "Nachnahme (Voreinstellungen)", "KIT9.0006", StandardScopes.BasedComp, Right.UPDATE)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Nachnahme", typeof(IPrintRemoter))]
     #endregion
 
     public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
-        private DataTable dtEigeneKonten;
-        #region DesignerCode
-#pragma warning disable IDE0044 // Modifizierer "readonly" hinzufügen
-        // Key of the remark button spec in the customer header group; every ButtonSpecs lookup in
-        // this class uses it.
-        private const string BtnSpcUniqueName_Bemerkung = "9426A72143AA41199426A72143AA4119";
-#pragma warning restore IDE0044 // Modifizierer "readonly" hinzufügen
-
-        private OKHeaderGroupForMask HGrpZADaten;
-        private OKTextboxLight Bemerkung;
-        private OKTextbox VZweck1;
-        private OKHeaderGroupForMask HGrpKundenDaten;
-        private OKMaskSearch Kunde;
-        private OKHeaderGroupForMask HGrpEigeneDaten;
-        private OKCombobox EigenesKonto;
-        #endregion
-
         // Scheckeinreicher gets no header-group navigation and no tab-pages menu; every other kind
         // navigates customer data, own data, then payment data, starting at the first group.
         protected override void InitializeOkHeaderGroupForMaskNavigation() {
@@ -169,8 +97,6 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
 
             return -1;
         }
-
-        private const string FieldName_ZahlungsverkehrKontoID = "ZahlungsverkehrKontoID";
 
         private void Kunde_PersonBewertung_FixedChoiceIDChanged(object sender, EventArgs e) {
             SetBemerkungInfo();

@@ -4,17 +4,13 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Database;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.Localisation;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Services.Interfaces;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.DBTyping;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
@@ -272,7 +268,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             }
             else
             {
-                Target = PrintJob.Targets.File;
+                Target = PrintJob.Targets.PdfExport;
             }
 
             return this.Print(PrintOwner, this.ConfigIdF, Target, PrintJob.Types.FreeText, performPrint);
@@ -293,7 +289,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     break;
 
                 case Wo5MainWindow.CallType_PrintSend.PrintDevicesInvoiceCenteredPDF:    // RG-PDF
-                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.InvoiceCenteredPDF, IxvoTia.OfficeKit.Printing.PrintJob.Types.FreeText);
+                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.PDF, IxvoTia.OfficeKit.Printing.PrintJob.Types.FreeText);
                     break;
 
                 default:

@@ -7,10 +7,8 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.Base;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Local;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Shared;
@@ -18,79 +16,6 @@ using IxvoTia.OfficeKit.Data;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", 
-        "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", "Erstellen Sie eine neue SEPA-Überweisung.", "#0EE274",
-        MenuCategorys.Neu, "SEPA-Überweisung (neu)", "KIT1.0000", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Überweisung", "SEPA-Überweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Überweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Überweisung", "SEPA-Überweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Überweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Überweisung", typeof(IPrintRemoter))]
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#0EE274",
-        MenuCategorys.Neu, "SEPA-Eigenüberweisung (neu)", "KIT1.0001", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Eigenüberweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Eigenüberweisung", typeof(IPrintRemoter))]
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+Überweisung", "Überweisung", "Neu", "Erstellen Sie eine neue Überweisung.", "#0EE274",
-        MenuCategorys.Neu, "Überweisung (neu)", "KIT1.0002", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Überweisung", "Überweisung", "Neu als Kopie", "Erstellen Sie eine neue Überweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Überweisung", "Überweisung", "bearbeiten", "Bearbeiten Sie diese Überweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "Überweisung (Voreinstellungen)", "KIT9.0002", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Überweisung", typeof(IPrintRemoter))]
-
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu", "Erstellen Sie eine neue Eigenüberweisung.", "#0EE274",
-        MenuCategorys.Neu, "Eigenüberweisung (neu)", "KIT1.0003", StandardScopes.GlobalOutLike, Right.AdminChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Eigenüberweisung", "Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Eigenüberweisung", "Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese Eigenüberweisung.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", StandardScopes.GlobalOutLike, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Eigenüberweisung", typeof(IPrintRemoter))]
-
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu", "Erstellen Sie einen neuen Verrechnungsscheck.", "#0EE274",
-        MenuCategorys.Neu, "Verrechnungsscheck (neu)", "KIT1.0004", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Verrechnungsscheck", "Verrechnungsscheck", "Neu als Kopie", "Erstellen Sie einen neuen Verrechnungsscheck als Kopie eines bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Verrechnungsscheck", "Verrechnungsscheck", "bearbeiten", "Bearbeiten Sie diesen Verrechnungsscheck.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Verrechnungsscheck", typeof(IPrintRemoter))]
-
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu", "Erstellen Sie einen neuen Scheckeinreicher.", "#0EE274",
-        MenuCategorys.Neu, "Scheckeinreicher (neu)", "KIT1.0005", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Scheckeinreicher", "Scheckeinreicher", "Neu als Kopie", "Erstellen Sie einen neuen Scheckeinreicher als Kopie eines bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Scheckeinreicher", "Scheckeinreicher", "bearbeiten", "Bearbeiten Sie diesen Scheckeinreicher.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Scheckeinreicher", typeof(IPrintRemoter))]
-
-
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu", "Erstellen Sie eine neue Nachnahme.", "#0EE274",
-        MenuCategorys.Neu, "Nachnahme (neu)", "KIT1.0006", StandardScopes.Owner, Right.DataChange, "", false)]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Nachnahme", "Nachnahme", "Neu als Kopie", "Erstellen Sie eine neue Nachnahme als Kopie einer bestehenden.", "#0EE274")]
-    [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Nachnahme", "Nachnahme", "bearbeiten", "Bearbeiten Sie diese Nachnahme.", "#0EE274")]
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret",
-        "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#270EE2",
-        MenuCategorys.Grundeinstellung, "Nachnahme (Voreinstellungen)", "KIT9.0006", StandardScopes.Owner, Right.AdminChange, "", false)]
-    [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Nachnahme", typeof(IPrintRemoter))]
 
 
 
@@ -104,7 +29,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             DataTable detailTable = null;
             string VZweck1String = string.Empty;
             string VZweck2String = string.Empty;
-            KitPrintJobResult Result = KitPrintJobResult.PrintAborted;
+            KitPrintJobResult Result = KitPrintJobResult.UserAborted;
 
             // Each case fills SurroundinDataList with the extra values the print template expects
             // for that document type. An unknown ConfigIdF adds nothing, so only the global
@@ -263,7 +188,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // The cheque number is raised and the data saved only after the base print reports
             // success. An aborted or failed print changes nothing.
             Result = base.PerformPrintJob(PA, PJ, Data);
-            if (Result == KitPrintJobResult.PrintSucceeded)
+            if (Result == KitPrintJobResult.Success)
             {
                 SuccesFullPrinted = true;
                 if (ConfigIdF == "Verrechnungsscheck")

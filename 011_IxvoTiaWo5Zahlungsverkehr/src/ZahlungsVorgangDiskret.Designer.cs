@@ -1,7 +1,7 @@
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {
     using System;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using System.Data;
     using System.Windows.Forms;
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;

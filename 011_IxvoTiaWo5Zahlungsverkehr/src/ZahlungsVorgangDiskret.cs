@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
@@ -13,8 +12,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.ExceptionHandling;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -23,11 +21,9 @@ using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Business.BusinessGUI;
 
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Datasets.ShellViewData;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.OfficeKit.InformationSource;
 
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
@@ -36,15 +32,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Überweisung", "SEPA-Überweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Überweisung als Kopie einer bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", "Erstellen Sie eine neue SEPA-Überweisung.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "SEPA-Überweisung (neu)", "KIT1.0000", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", "Erstellen Sie eine neue SEPA-Überweisung.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "SEPA-Überweisung (neu)", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Überweisung", "SEPA-Überweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Überweisung.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#270EE2", MenuCategorys.Einstellungen,
-      "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Überweisung", typeof(IPrintRemoter))]
@@ -53,15 +49,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "SEPA-Eigenüberweisung (neu)", "KIT1.0001", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "SEPA-Eigenüberweisung (neu)", "KIT1.0001", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Eigenüberweisung.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#270EE2", MenuCategorys.Einstellungen,
-      "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Eigenüberweisung", typeof(IPrintRemoter))]
@@ -70,15 +66,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Überweisung", "Überweisung", "Neu als Kopie", "Erstellen Sie eine neue Überweisung als Kopie einer bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Überweisung", "Überweisung", "Neu", "Erstellen Sie eine neue Überweisung.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "Überweisung (neu)", "KIT1.0002", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Überweisung", "Überweisung", "Neu", "Erstellen Sie eine neue Überweisung.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "Überweisung (neu)", "KIT1.0002", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Überweisung", "Überweisung", "bearbeiten", "Bearbeiten Sie diese Überweisung.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#270EE2", MenuCategorys.Einstellungen,
-      "Überweisung (Voreinstellungen)", "KIT9.0002", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "Überweisung (Voreinstellungen)", "KIT9.0002", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Überweisung", typeof(IPrintRemoter))]
@@ -87,15 +83,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Eigenüberweisung", "Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue Eigenüberweisung als Kopie einer bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu", "Erstellen Sie eine neue Eigenüberweisung.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "Eigenüberweisung (neu)", "KIT1.0003", StandardScopes.Company, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu", "Erstellen Sie eine neue Eigenüberweisung.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "Eigenüberweisung (neu)", "KIT1.0003", OfficeKit.UserAccessRights.StandardScopes.Eigene, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Eigenüberweisung", "Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese Eigenüberweisung.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#270EE2", MenuCategorys.Einstellungen,
-      "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", StandardScopes.Company, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", OfficeKit.UserAccessRights.StandardScopes.Eigene, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Eigenüberweisung", typeof(IPrintRemoter))]
@@ -104,15 +100,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Verrechnungsscheck", "Verrechnungsscheck", "Neu als Kopie", "Erstellen Sie einen neuen Verrechnungsscheck als Kopie eines bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu", "Erstellen Sie einen neuen Verrechnungsscheck.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "Verrechnungsscheck (neu)", "KIT1.0004", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu", "Erstellen Sie einen neuen Verrechnungsscheck.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "Verrechnungsscheck (neu)", "KIT1.0004", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Verrechnungsscheck", "Verrechnungsscheck", "bearbeiten", "Bearbeiten Sie diesen Verrechnungsscheck.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#270EE2", MenuCategorys.Einstellungen,
-      "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Verrechnungsscheck", typeof(IPrintRemoter))]
@@ -121,15 +117,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Scheckeinreicher", "Scheckeinreicher", "Neu als Kopie", "Erstellen Sie einen neuen Scheckeinreicher als Kopie eines bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu", "Erstellen Sie einen neuen Scheckeinreicher.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "Scheckeinreicher (neu)", "KIT1.0005", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu", "Erstellen Sie einen neuen Scheckeinreicher.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "Scheckeinreicher (neu)", "KIT1.0005", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Scheckeinreicher", "Scheckeinreicher", "bearbeiten", "Bearbeiten Sie diesen Scheckeinreicher.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#270EE2", MenuCategorys.Einstellungen,
-      "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Scheckeinreicher", typeof(IPrintRemoter))]
@@ -138,15 +134,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Nachnahme", "Nachnahme", "Neu als Kopie", "Erstellen Sie eine neue Nachnahme als Kopie einer bestehenden.", "#0EE274")]
 
     //Das ist das Menu mit Neu
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu", "Erstellen Sie eine neue Nachnahme.", "#0EE274", MenuCategorys.Neuaufnahme,
-      "Nachnahme (neu)", "KIT1.0006", StandardScopes.User, Right.Create, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu", "Erstellen Sie eine neue Nachnahme.", "#0EE274", MenuCategorys.Zahlungsverkehr,
+      "Nachnahme (neu)", "KIT1.0006", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, "")]
 
     //Das ist das Menu mit bearbeiten
     [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Nachnahme", "Nachnahme", "bearbeiten", "Bearbeiten Sie diese Nachnahme.", "#0EE274")]
 
     //Das ist das Menu mit Einstellungen
-    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#270EE2", MenuCategorys.Einstellungen,
-      "Nachnahme (Voreinstellungen)", "KIT9.0006", StandardScopes.User, Right.Manage, "")]
+    [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#270EE2", MenuCategorys.Grundeinstellungen,
+      "Nachnahme (Voreinstellungen)", "KIT9.0006", OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.FullAccess, "")]
 
     // Für den Ausdruck
     [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Nachnahme", typeof(IPrintRemoter))]
@@ -215,6 +211,24 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         private FastSerializableDataSet SerialCallInitSet = null;
         // This flag marks whether the starting set is a template.
         private bool SerialCallIsTemplateSet = false;
+
+        /// <summary>
+        /// Art des Aufrufs: Diskret (= None) ist die einzelne Maske, die ihren Datensatz selbst speichert;
+        /// EigenUeberweisungTagesListe druckt die Eigenüberweisungen der Tagesliste in Serie.
+        /// DefaultValue ist der PrintOwner, EnumDisplayText die ConfigIdF, Description die ConfigIdP des Drucks.
+        /// </summary>
+        internal enum ZahlungsverkehrTyp
+        {
+            [DefaultValue((string)null)]
+            [OfficeKit.Helpers.EnumDisplayText((string)null)]
+            [Description((string)null)]
+            None = 0,
+            Diskret = None,
+            [DefaultValue("KIT.ZahlungsVorgangDiskret.Print+Eigenüberweisung")]
+            [OfficeKit.Helpers.EnumDisplayText("Eigenüberweisung")]
+            [Description("Print")]
+            EigenUeberweisungTagesListe = 1
+        }
 
         #endregion
         #region Angeforderte Progremmgetriebenes ZahlungsVorgangID-Loading   ////////////////////////////
