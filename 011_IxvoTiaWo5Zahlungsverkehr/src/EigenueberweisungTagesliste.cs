@@ -85,9 +85,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
             AttachContextInfos();
 
-            SetGridLayout(DGVMain,
-                Wo5MainWindow.GridAppearance.PreActiveSelectionRowGrid | Wo5MainWindow.GridAppearance.PreActiveSelectionCellGrid |
-                    Wo5MainWindow.GridAppearance.PreActiveSelectionCellAndRowGrid);
+            SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterEditable);
 
             DGVMain.AllowUserToAddRows = false;
             DGVMain.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
@@ -234,7 +232,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DataSetKey == DataSetKey_TagesEigenueberweisungen)
             {
                 mDataSetLoaderInfos.AttachServices = this.DataSet_AttachServices;
-                mDataSetLoaderInfos.Mode = DataSetLoaderMode.DefaultMultiple;
+                mDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
             }
             else
             {
@@ -252,7 +250,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         protected override void GetDataSetAccessStrings(string DataSetKey, out string DataSetURL, out string FilterConfigName)
         {
             FilterConfigName = string.Format("{0}.{1}_{2}", this.PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Hybrid, this.GetPluginInfo(),
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(),
                 FilterConfigName, "Allgemein");
         }
 
@@ -571,7 +569,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             DataTable dtPersonEigen = new DataTable("dtPersonEigen");
 
             String CMD_Select2 = "SELECT TPersonEigenZusaetze.ZahlungsverkehrKontoID FROM TPersonEigenZusaetze " +
-                    "WHERE TPersonEigenZusaetze.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.CurrentEigeneDatenID)).ToString();
+                    "WHERE TPersonEigenZusaetze.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)).ToString();
 
 
             // When called again after editing, FillTable loads into the same table that already
@@ -583,7 +581,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 // The table's stored base SELECT comes from its ExtendedProperties and is narrowed
                 // to accounts of the current own-data person. This assumes that SELECT has no
                 // WHERE clause of its own.
-                mDbAccessHelpers.FillTable(dtEigeneKonten, cmd_filteredSelect + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.CurrentEigeneDatenID)).ToString());
+                mDbAccessHelpers.FillTable(dtEigeneKonten, cmd_filteredSelect + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)).ToString());
                 mDbAccessHelpers.FillTable(dtPersonEigen, CMD_Select2);
 
                 // The default account is preselected only when exactly one extra-data row exists

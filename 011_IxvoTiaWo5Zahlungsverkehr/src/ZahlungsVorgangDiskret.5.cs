@@ -56,7 +56,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 Kunde._Beschreibung.Visible = false;
                 Kunde.BeschreibungLbl.Visible = false;
                 Kunde.InfoInfo.Text = "Empfänger:";
-                Kunde.ViewMode = MaskSearchView.SEPAUeberweisungsEmpfaenger;
+                Kunde.ViewMode = MaskSearchView.Info_Konto_SEPA_Fremd;
                 break;
             case "SEPA-Eigenüberweisung":
                 CostumBLId = "SEPAEigenUeberweisung";
@@ -74,7 +74,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 Kunde._BLZ.Visible = false;
                 Kunde._Beschreibung.Visible = false;
                 Kunde.BeschreibungLbl.Visible = false;
-                Kunde.ViewMode = MaskSearchView.EigenKundenbank;
+                Kunde.ViewMode = MaskSearchView.Info_Konto;
                 break;
             case "Überweisung":
                 CostumBLId = "Ueberweisung";
@@ -90,7 +90,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 Kunde._IBAN.Visible = false;
                 Kunde._BIC.Visible = false;
                 Kunde.InfoInfo.Text = "Empfänger:";
-                Kunde.ViewMode = MaskSearchView.UeberweisungsEmpfaenger;
+                Kunde.ViewMode = MaskSearchView.Info_Konto_Fremd;
                 IBANLbl.Visible = false;
                 EIBAN.Visible = false;
                 EBIC.Visible = false;
@@ -107,7 +107,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 Valuta.Visible = false;
                 BemerkungLbl.Visible = false;
                 Bemerkung.Visible = false;
-                Kunde.ViewMode = MaskSearchView.EigenKundenbank;
+                Kunde.ViewMode = MaskSearchView.Info_Konto;
                 IBANLbl.Visible = false;
                 EIBAN.Visible = false;
                 EBIC.Visible = false;
@@ -122,7 +122,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 Stueck.Visible = false;
                 ValutaLbl.Visible = false;
                 Valuta.Visible = false;
-                Kunde.ViewMode = MaskSearchView.EigenKundenbank;
+                Kunde.ViewMode = MaskSearchView.Info_Konto;
                 // The cheque form types make the detail border controls visible explicitly. The
                 // other form types leave them as the designer or base class set them.
                 BE_Detail_B.Visible = true;
@@ -160,7 +160,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
                 PanelScheckeinVScheck.Visible = false;
                 ValutaLbl.Visible = false;
                 Valuta.Visible = false;
-                Kunde.ViewMode = MaskSearchView.EigenKundenbank;
+                Kunde.ViewMode = MaskSearchView.Info_Konto;
                 IBANLbl.Visible = false;
                 EIBAN.Visible = false;
                 BICLbl.Visible = false;
@@ -261,7 +261,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
         // plugin info, the fixed plugin key and the UriConfigID chosen during initialization.
         if (PluginInit != null)
             return base.GetDataSetURI();
-        return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin, ((IPluginHelperHandling)this).GetPluginInfo(),
+        return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.bo, ((IPluginHelperHandling)this).GetPluginInfo(),
                                               string.Format("{0}.{1}", "KIT", "ZahlungsVorgangDiskret"), UriConfigID);
     }
 
@@ -296,7 +296,7 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
             // settings, not to the source record's values.
             Table.Rows[0][mapping[FieldName_BenutzerID]]             = PrincipalAccess.CurrentIdentity.BenutzerID;
             // The cast to int assumes the standard-currency setting holds an int.
-            Table.Rows[0][mapping[FieldName_Waehrung_FixedChoiceID]] = (int)settings[GlobalSetting.StandardWaehrung];
+            Table.Rows[0][mapping[FieldName_Waehrung_FixedChoiceID]] = (int)settings[GlobalSetting.Reference_Waehrung];
         }
     }
 #endregion

@@ -42,13 +42,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
             var listindex = -1;
             var dtPersonEigen = new DataTable("dtPersonEigen");
             var SQLForPersonEigen =
-                $"SELECT TPersonEigenZusaetze.ZahlungsverkehrKontoID FROM TPersonEigenZusaetze WHERE TPersonEigenZusaetze.PersonID={(int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Common_PersonID)}";
+                $"SELECT TPersonEigenZusaetze.ZahlungsverkehrKontoID FROM TPersonEigenZusaetze WHERE TPersonEigenZusaetze.PersonID={(int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)}";
             var SQL =
                 dtEigeneKonten.ExtendedProperties["SELECT"] as string;
             using (var da = DbManager.CreateMainDbAccess("ZVgD_FlEigKt")) {
                 // Both queries are filtered by the PersonID from the global settings; the setting
                 // must hold a boxed int or the cast throws.
-                da.FillTable(dtEigeneKonten, $"{SQL} WHERE TZahlungsverkehrKonto.PersonID={(int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Common_PersonID)}");
+                da.FillTable(dtEigeneKonten, $"{SQL} WHERE TZahlungsverkehrKonto.PersonID={(int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)}");
                 
                 // Only new documents from a template, and preset editing while no account beyond
                 // the first entry is chosen, get the person's default account; other modes keep

@@ -117,7 +117,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.SuspendLayout();
             try
             {
-                this.Kunde.ShowMode = OKMaskSearch.Mode.Edit;
+                this.Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                 GUIHelpers.SetInputControlInfoStyle(EigenesKonto, Backcolor1, ContentShortTextColor1, false);
                 GUIHelpers.SetInputControlInfoStyle(VZweck1, Backcolor1, ContentShortTextColor1, false);
                 GUIHelpers.SetInputControlInfoStyle(VZweck2, Backcolor1, ContentShortTextColor1, false);
@@ -143,7 +143,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 // Kunde switches to info mode, while the other fields are restyled with the info
                 // colors and set read-only.
-                this.Kunde.ShowMode = OKMaskSearch.Mode.ShowInfo;
+                this.Kunde.ShowMode = OKMaskSearch.Mode.only_Information;
                 GUIHelpers.SetInputControlInfoStyle(EigenesKonto, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
                 GUIHelpers.SetInputControlInfoStyle(VZweck1, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
                 GUIHelpers.SetInputControlInfoStyle(VZweck2, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
@@ -213,7 +213,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             var rows = t.Select();
             // The cheque total is the sum of the Netto column over all rows, starting from 0. For
             // example, Brutto 100 with Skonto 3 gives Netto 97. Two such rows give a total of 194.
-            Scheckbetrag.ValueText = Calculations.AddPositions(0, DataColumnParser.FindColumn("Netto", t), rows);
+            Scheckbetrag.ValueText = Calculations.AddPositions(0m, DataColumnParser.FindColumn("Netto", t), rows);
 
         }
 
@@ -239,7 +239,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             var rows = t.Select();
             // The cheque depositor total sums Brutto, not Netto, unlike the crossed-cheque detail
             // table.
-            Scheckbetrag.ValueText = Calculations.AddPositions(0, DataColumnParser.FindColumn("Brutto", t), rows);
+            Scheckbetrag.ValueText = Calculations.AddPositions(0m, DataColumnParser.FindColumn("Brutto", t), rows);
         }
 
         /// <summary>
@@ -271,25 +271,25 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 Target = PrintJob.Targets.PdfExport;
             }
 
-            return this.Print(PrintOwner, this.ConfigIdF, Target, PrintJob.Types.FreeText, performPrint);
+            return this.Print(PrintOwner, this.ConfigIdF, Target, PrintJob.Types.Card, performPrint);
         }
 
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
             // A call from the toolbar, with no context menu item, defaults to printing with a
             // chosen count. A menu item's Tag selects the print type.
-            var callType = Wo5MainWindow.CallType_PrintSend.PrintDevicesChooseCount;
+            var callType = Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct;
             if (sender is KryptonContextMenuItem)
                 callType = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
 
             switch (callType)
             {
-                case Wo5MainWindow.CallType_PrintSend.PrintDevicesChooseCount:    // Drucker mit Anzahl
-                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.Printer, IxvoTia.OfficeKit.Printing.PrintJob.Types.FreeText);
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct:    // Drucker mit Anzahl
+                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.Printer, IxvoTia.OfficeKit.Printing.PrintJob.Types.Card);
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.PrintDevicesInvoiceCenteredPDF:    // RG-PDF
-                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.PDF, IxvoTia.OfficeKit.Printing.PrintJob.Types.FreeText);
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_DistinctAsPDF:    // RG-PDF
+                    this.Print(this.PrintOwner, this.ConfigIdF, IxvoTia.OfficeKit.Printing.PrintJob.Targets.PDF, IxvoTia.OfficeKit.Printing.PrintJob.Types.Card);
                     break;
 
                 default:

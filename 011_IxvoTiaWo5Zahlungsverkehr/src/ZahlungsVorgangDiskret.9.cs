@@ -341,7 +341,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Datum.Date = null;
             this.Datum.Location = new System.Drawing.Point(716, 15);
             this.Datum.MarkTextOnEnter = true;
-            this.Datum.Name = this.FieldName_Datum;
+            this.Datum.Name = FieldName_Datum;
             this.Datum.ProvidedInfo = "";
             this.Datum.Size = new System.Drawing.Size(121, 20);
             this.Datum.TabIndex = 0;
@@ -352,7 +352,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Valuta.Date = null;
             this.Valuta.Location = new System.Drawing.Point(716, 41);
             this.Valuta.MarkTextOnEnter = true;
-            this.Valuta.Name = this.FieldName_Valuta;
+            this.Valuta.Name = FieldName_Valuta;
             this.Valuta.ProvidedInfo = "";
             this.Valuta.Size = new System.Drawing.Size(121, 20);
             this.Valuta.TabIndex = 1;
@@ -365,17 +365,17 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Kunde.Location = new System.Drawing.Point(15, 15);
             this.Kunde.ManualInput = false;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Horizontal;
+            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
             this.Kunde.PersonBewertung_FixedChoiceID = 0;
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.OnlyEntries;
-            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.Unified;
+            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
+            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Kunde.Size = new System.Drawing.Size(453, 239);
             this.Kunde.SuchNotiz = null;
             this.Kunde.TabIndex = 0;
             this.Kunde.UnsereNummerdort = null;
-            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.OnlyEntries;
+            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.All;
             this.Kunde.ZahlungsverkehrKontoID = 0;
             this.CmdNewPerson.ActiveForAutomaticMenuGeneration = false;
             this.CmdNewPerson.Enabled = false;
@@ -429,7 +429,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Gedruckt.Chars_Allowed = "";
             this.Gedruckt.Location = new System.Drawing.Point(184, 248);
             this.Gedruckt.MarkTextOnEnter = true;
-            this.Gedruckt.Name = this.FieldName_Gedruckt;
+            this.Gedruckt.Name = FieldName_Gedruckt;
             this.Gedruckt.ProvidedInfo = "";
             this.Gedruckt.Size = new System.Drawing.Size(35, 20);
             this.Gedruckt.TabIndex = 0;
@@ -684,7 +684,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             guiEA_Kunde_ZahlungsverkehrKontoIDValueChanged3.Owner = this.Kunde;
             guiPA_Kunde_ZahlungsverkehrKontoID.Name = "Kunde.ZahlungsverkehrKontoID";
             guiPA_Kunde_ZahlungsverkehrKontoID.Owner = this.Kunde;
-            guiPA_Kunde_ZahlungsverkehrKontoID.Property = this.FieldName_ZahlungsverkehrKontoID;
+            guiPA_Kunde_ZahlungsverkehrKontoID.Property = FieldName_ZahlungsverkehrKontoID;
             guiEA_Kunde_ZahlungsverkehrKontoIDValueChanged3.ParentPropertyAccess = guiPA_Kunde_ZahlungsverkehrKontoID;
             guiEA_Kunde_LieferAnredeValueChanged4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEA_Kunde_LieferAnredeValueChanged4.Name = "Kunde.LieferAnrede.ValueChanged";

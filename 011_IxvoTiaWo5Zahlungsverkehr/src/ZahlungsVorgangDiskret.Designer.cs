@@ -163,7 +163,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
         private void EigenesKonto_EditButtonClick(object sender, System.EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Firma, Right.UpdateAccess, true, false))
+            if (GUIHelpers.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Eigene, OfficeKit.UserAccessRights.Right.Edit, true, false))
             {
                 using (TypedPrimaryKeyCallback<TZahlungsverkehrKonto, int> PrimaryKeyCallback = new TypedPrimaryKeyCallback<TZahlungsverkehrKonto, int>(this, -1))
                 {

@@ -371,7 +371,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // Das AussenDataGridView für das DataGridView
             SetGridLayout(
                        this.DGVVZweck
-                       , GridAppearance.ForEinzelAufnahme);
+                       , GridAppearance.Dots);
             // The purpose grid gets no new-row line from the user. Rows come only from code.
             DGVVZweck.AllowUserToAddRows = false;
             // RowLeave and RowEnter share one handler, so leaving one row and entering the next
@@ -462,6 +462,36 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
 
 
+        #region Inner Classes
+        // Die Geschäftsklassen der Zahlungsarten (BC_Type): die Logik liefert BusinessClassBase.
+        public class SEPAUeberweisungBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class SEPAEigenUeberweisungBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class UeberweisungBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class EigenUeberweisungBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class VerrechnungsScheckBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class ScheckeinreicherBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+
+        public class NachnahmeBusinessClass : OfficeKit.Business.BusinessObjects.BusinessClassBase
+        {
+        }
+        #endregion
     }
 
 

@@ -43,6 +43,23 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Rows.ToArray();
         }
 
+        /// <summary>
+        /// Die angezeigten Datenzeilen des Grids (in Anzeigereihenfolge), die der Filter auswählt
+        /// (ein DataTable-Ausdruck, etwa "[Spalte]" für die angehakten Zeilen).
+        /// </summary>
+        protected DataRow[] GetDataRowsToProceed(DataGridView Grid, string Filter)
+        {
+            DataRow[] Shown = GetDataRowsToProceed(Grid, true);
+            if (Shown.Length == 0)
+                return Shown;
+            var Passend = new HashSet<DataRow>(Shown[0].Table.Select(Filter));
+            var Rows = new List<DataRow>();
+            foreach (DataRow Row in Shown)
+                if (Passend.Contains(Row))
+                    Rows.Add(Row);
+            return Rows.ToArray();
+        }
+
         private static void AddBoundRow(List<DataRow> Rows, DataGridViewRow GridRow)
         {
             if (GridRow == null || GridRow.IsNewRow)
