@@ -249,6 +249,27 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 Wo5StatusBarMain.ContextInfo = e.ProvidedInfo;
         }
 
+        /// <summary>
+        /// Hängt OnContextInformation an das ProvidInfo-Ereignis jedes Steuerelements der Maske
+        /// (die Steuerelemente bringen je einen eigenen Handler-Typ mit), damit ihre Hinweise in der Statusleiste stehen.
+        /// </summary>
+        protected void AttachContextInfos()
+        {
+            AttachContextInfos(Controls);
+        }
+
+        private void AttachContextInfos(Control.ControlCollection Ctrls)
+        {
+            var Handler = typeof(Wo5MainWindow).GetMethod(nameof(OnContextInformation), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            foreach (Control Ctrl in Ctrls)
+            {
+                var ProvidInfo = Ctrl.GetType().GetEvent("ProvidInfo");
+                if (ProvidInfo != null)
+                    ProvidInfo.AddEventHandler(Ctrl, Delegate.CreateDelegate(ProvidInfo.EventHandlerType, this, Handler));
+                AttachContextInfos(Ctrl.Controls);
+            }
+        }
+
         protected virtual void CustomLayout()
         {
             // Alle Anpassungen, die in _Layouts.cs nicht berücksichtigt sind
