@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.Constants.DataSetKEYS;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -14,11 +12,10 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.ObjectBag;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -41,8 +38,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         MenuCategorys.Zahlungsverkehr, //MenuCategory
         "Tages - Eigenüberweisungsliste", //PluginTitle
         "KIT2.0000", //Version
-        StandardScopes.EigeneDaten, //RequiredAcessScope
-        StandardPluginRights.DoEverything, //RequiredAcessRight
+        OfficeKit.UserAccessRights.StandardScopes.Eigene, //RequiredAcessScope
+        OfficeKit.UserAccessRights.Right.FullAccess, //RequiredAcessRight
         "", false
         )]
     public sealed partial class EigenueberweisungTagesliste : Wo5MasterDetailFiltered
@@ -88,9 +85,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
             AttachContextInfos();
 
-            SetGridLayout(DGVMain,
-                Wo5MainWindow.GridAppearance.PreActiveSelectionRowGrid | Wo5MainWindow.GridAppearance.PreActiveSelectionCellGrid |
-                    Wo5MainWindow.GridAppearance.PreActiveSelectionCellAndRowGrid);
+            SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterEditable);
 
             DGVMain.AllowUserToAddRows = false;
             DGVMain.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
@@ -237,7 +232,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DataSetKey == DataSetKey_TagesEigenueberweisungen)
             {
                 mDataSetLoaderInfos.AttachServices = this.DataSet_AttachServices;
-                mDataSetLoaderInfos.Mode = DataSetLoaderMode.DefaultMultiple;
+                mDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
             }
             else
             {
@@ -255,7 +250,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         protected override void GetDataSetAccessStrings(string DataSetKey, out string DataSetURL, out string FilterConfigName)
         {
             FilterConfigName = string.Format("{0}.{1}_{2}", this.PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Hybrid, this.GetPluginInfo(),
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(),
                 FilterConfigName, "Allgemein");
         }
 
@@ -422,7 +417,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
             {
-                return KitPrintJobResult.NoData;
+                return KitPrintJobResult.DataMismatchError;
             }
 
             // SelectedValue is an int only when a bound account is chosen. Values below 1 count as
@@ -437,7 +432,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     EigenesKonto.TabControlTranslator().Focus();
                 }
 
-                return KitPrintJobResult.NoData;
+                return KitPrintJobResult.DataMismatchError;
             }
 
 
@@ -454,7 +449,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DataRows2Proceed.Length == 0)
             {
                 MessageBox.Show("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", "office freund",MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return KitPrintJobResult.NotOKAbortAll;
+                return KitPrintJobResult.CANCELED;
             }
             // The ticked rows are reordered to match the grid's current sort and filter, so forms
             // print in the order the user sees on screen.
@@ -502,7 +497,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         EigenesKonto.TabControlTranslator().Focus();
                     }
 
-                    return KitPrintJobResult.NoData;
+                    return KitPrintJobResult.DataMismatchError;
                 }
                 #endregion
 
@@ -574,7 +569,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             DataTable dtPersonEigen = new DataTable("dtPersonEigen");
 
             String CMD_Select2 = "SELECT TPersonEigenZusaetze.ZahlungsverkehrKontoID FROM TPersonEigenZusaetze " +
-                    "WHERE TPersonEigenZusaetze.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.CurrentEigeneDatenID)).ToString();
+                    "WHERE TPersonEigenZusaetze.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)).ToString();
 
 
             // When called again after editing, FillTable loads into the same table that already
@@ -586,7 +581,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 // The table's stored base SELECT comes from its ExtendedProperties and is narrowed
                 // to accounts of the current own-data person. This assumes that SELECT has no
                 // WHERE clause of its own.
-                mDbAccessHelpers.FillTable(dtEigeneKonten, cmd_filteredSelect + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.CurrentEigeneDatenID)).ToString());
+                mDbAccessHelpers.FillTable(dtEigeneKonten, cmd_filteredSelect + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)).ToString());
                 mDbAccessHelpers.FillTable(dtPersonEigen, CMD_Select2);
 
                 // The default account is preselected only when exactly one extra-data row exists
