@@ -6,17 +6,16 @@ using System.Collections.Generic;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Remoting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 
 

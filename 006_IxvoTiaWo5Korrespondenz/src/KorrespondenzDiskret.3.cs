@@ -8,17 +8,13 @@ namespace IxvoTia.Wo5.Korrespondenz
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.Zusatzmodule;
     using System;
     using System.IO;
     using System.Collections.Generic;
     using System.Windows.Forms;
     using IxvoTia.Wo5.GUITools;
-    using IxvoTia.Wo5.RTFTools;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.Wo5.Constants;
-    using IxvoTia.Wo5.Templating;
-    using IxvoTia.Wo5.Friendship;
 
     /// <summary>
     /// Erstellt einen neuen Brief im einem frei formatierbaren Text.

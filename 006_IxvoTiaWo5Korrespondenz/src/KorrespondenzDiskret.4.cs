@@ -2,17 +2,16 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.HistoryService;
+using static IxvoTia.OfficeKit.HistoryService;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -21,97 +20,6 @@ using Resources = IxvoTia.Wo5.Korrespondenz.Properties.Resources;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuVonTemplate+Brief",
-        configID: "Brief", label: "Neu", description: "Erstellen Sie einen neuen Brief.",
-        newDataIndicatorColor: "#8EE20E", category: MenuCategorys.neu, menuEntryGrpLabel: "Brief (neu)",
-        fileName: "KIT1.0000", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_NEW, requestPossibility: "", executionConfirmation: false)]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Bearbeiten+Brief",
-        configID: "Brief", label: "bearbeiten", description: "Bearbeiten Sie diesen Brief.", 
-        newDataIndicatorColor: "#8EE20E")]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuAlsKopie+Brief",
-        configID: "Brief", label: "Neu als Kopie", description: "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.",
-        newDataIndicatorColor: "#8EE20E")]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Grundeinstellung+Brief",
-        configID: "Brief", label: "Voreinstellungen", description: "Verändern Sie die Voreinstellungen für neue Briefe.",
-        newDataIndicatorColor: "#270EE2", category: MenuCategorys.einstellung, menuEntryGrpLabel: "Brief (Voreinstellungen)",
-        fileName: "KIT7.0000", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_MODIFY, requestPossibility: "", executionConfirmation: false)]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Print+Brief",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsPDF+Brief", 
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "SendAsEMail+Brief", 
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsEXCEL+Brief", 
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuVonTemplate+EMail",
-        configID: "EMail", label: "Neu", description: "Erstellen Sie eine neue EMail.",
-        newDataIndicatorColor: "#8EE20E", category: MenuCategorys.neu, menuEntryGrpLabel: "EMail (neu)",
-        fileName: "KIT1.0001", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_NEW, requestPossibility: "", executionConfirmation: false)]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Bearbeiten+EMail",
-        configID: "EMail", label: "bearbeiten", description: "Bearbeiten Sie diese EMail.", 
-        newDataIndicatorColor: "#8EE20E")]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuAlsKopie+EMail",
-        configID: "EMail", label: "Neu als Kopie", description: "Erstellen Sie eine neue EMail als Kopie einer bestehenden.",
-        newDataIndicatorColor: "#8EE20E")]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Grundeinstellung+EMail",
-        configID: "EMail", label: "Grundeinstellungen", description: "Verändern Sie die Voreinstellungen für neue EMails.",
-        newDataIndicatorColor: "#270EE2", category: MenuCategorys.einstellung, menuEntryGrpLabel: "EMail (Voreinstellungen)",
-        fileName: "KIT7.0001", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_MODIFY, requestPossibility: "", executionConfirmation: false)]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Print+EMail",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsPDF+EMail",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "SendAsEMail+EMail",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsEXCEL+EMail",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuVonTemplate+Fax",
-        configID: "Fax", label: "Neu", description: "Erstellen Sie ein neues Fax.",
-        newDataIndicatorColor: "#8EE20E", category: MenuCategorys.neu, menuEntryGrpLabel: "Fax (neu)",
-        fileName: "KIT1.0002", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_NEW, requestPossibility: "", executionConfirmation: false)]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Bearbeiten+Fax",
-        configID: "Fax", label: "bearbeiten", description: "Bearbeiten Sie dieses Fax.", 
-        newDataIndicatorColor: "#8EE20E")]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuAlsKopie+Fax",
-        configID: "Fax", label: "Neu als Kopie", description: "Erstellen Sie ein neues Fax als Kopie eines bestehenden.",
-        newDataIndicatorColor: "#8EE20E")]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Print+Fax",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsPDF+Fax",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "SendAsEMail+Fax",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsEXCEL+Fax",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuVonTemplate+Kurzbrief",
-        configID: "Kurzbrief", label: "Neu", description: "Erstellen Sie einen neuen Kurzbrief.",
-        newDataIndicatorColor: "#8EE20E", category: MenuCategorys.neu, menuEntryGrpLabel: "Kurzbrief (neu)",
-        fileName: "KIT1.0004", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_NEW, requestPossibility: "", executionConfirmation: false)]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Bearbeiten+Kurzbrief",
-        configID: "Kurzbrief", label: "bearbeiten", description: "Bearbeiten Sie diesen Kurzbrief.", 
-        newDataIndicatorColor: "#8EE20E")]
-    [GUIPlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "NeuAlsKopie+Kurzbrief",
-        configID: "Kurzbrief", label: "Neu als Kopie", description: "Erstellen Sie einen neuen Kurzbrief als Kopie eines bestehenden.",
-        newDataIndicatorColor: "#8EE20E")]
-    [MenuListedPluginExt(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Grundeinstellung+Kurzbrief",
-        configID: "Kurzbrief", label: "Grundeinstellungen", description: "Verändern Sie die Voreinstellungen für neue Kurzbriefe.",
-        newDataIndicatorColor: "#270EE2", category: MenuCategorys.einstellung, menuEntryGrpLabel: "Kurzbrief (Voreinstellungen)",
-        fileName: "KIT7.0003", standardScopes: StandardScopes.S_CUSTOMER_INFORMATIONS_OPERATIONS,
-        minRight: Right.R_ACCESS_MODIFY, requestPossibility: "", executionConfirmation: false)]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "Print+Kurzbrief",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsPDF+Kurzbrief",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "SendAsEMail+Kurzbrief",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
-    [ServicePlugin(companyId: "KIT", pluginId: "KorrespondenzDiskret", pluginElementId: "PrintAsEXCEL+Kurzbrief",
-        printRemoterInterface: typeof(OfficeKit.Printing.IPrintRemoter))]
     public sealed partial class KorrespondenzDiskret : Wo5MaskOnlyInputWindow
     {
         // Loads the record, rejects one whose correspondence type does not fit the chosen kind,

@@ -4,24 +4,18 @@ using System.Text;
 using System.Windows.Forms;
 using System.Linq;
 using System.Data;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.Interfaces;
-using IxvoTia.Wo5.Corporation;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.Wo5.GUITools.Interfaces;
 using IxvoTia.OfficeKit.GUIBase;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.UserAccessRights.DalProperties;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.Wo5.GUITools.Panels;
-using IxvoTia.OfficeKit.IO;
 
 namespace IxvoTia.Wo5.Korrespondenz
     {
@@ -60,7 +54,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     target = PrintJob.Targets.FaxExport;
                     break;
                 default:
-                    target = PrintJob.Targets.Default;
+                    target = PrintJob.Targets.None;
                     break;
                 }
             // Unlike the menu path in CmdPrint_Execute, this route does not check for a customer
@@ -257,7 +251,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         /// <summary>
         /// The extra target argument is not passed on to the base class.
         /// </summary>
-        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Default)
+        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
             {
             return base.HandlePrintJob(PA, PJ, performPrint);
             }

@@ -17,7 +17,6 @@ using KryptonToolkit = IxvoTia.OfficeKit.Krypton.Toolkit;
 using OKP = IxvoTia.OfficeKit.Plugin;
 using Mementos = IxvoTia.OfficeKit.Memento;
 using OKRB = IxvoTia.Wo5.GUITools.OKRichTextBox;
-using OKRT = IxvoTia.Wo5.GUITools.OKRTBHelper;
 using PrintService = IxvoTia.OfficeKit.Printing;
 using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
 
@@ -26,49 +25,7 @@ namespace IxvoTia.Wo5.Korrespondenz
    ///////////////////////////////////////////////////////////////////////////////
    /// <summary>
    /// Plugin zum Erfassen von Korrespondenz (Brief, EMail, Fax, Kurzbrief)
-   /// </summary>
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Brief", "Brief", "Neu", "Erstellen Sie einen neuen Brief.", "#8EE20E",
-                                  Constants.MenuCategorys.MenueListeVerschieben, "Brief (neu)", @"KIT1.0000", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Create)]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Brief", "Brief", "bearbeiten", "Bearbeiten Sie diesen Brief.", "#8EE20E")]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Brief", "Brief", "Neu als Kopie", "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.", "#8EE20E")]
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Brief", "Brief", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Briefe.", "#270EE2",
-                                  Constants.MenuCategorys.MenueListeVerwalten, "Brief (Voreinstellungen)", @"KIT7.0000", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Update)]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Brief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Brief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Brief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Brief", typeof(PrintService.IPrintRemoter))]
-
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+EMail", "EMail", "Neu", "Erstellen Sie eine neue EMail.", "#8EE20E",
-                                  Constants.MenuCategorys.MenueListeVerschieben, "EMail (neu)", @"KIT1.0001", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Create)]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+EMail", "EMail", "bearbeiten", "Bearbeiten Sie diese EMail.", "#8EE20E")]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+EMail", "EMail", "Neu als Kopie", "Erstellen Sie eine neue EMail als Kopie einer bestehenden.", "#8EE20E")]
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+EMail", "EMail", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue EMails.", "#270EE2",
-                                  Constants.MenuCategorys.MenueListeVerwalten, "EMail (Voreinstellungen)", @"KIT7.0001", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Update)]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "Print+EMail", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+EMail", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+EMail", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+EMail", typeof(PrintService.IPrintRemoter))]
-
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Fax", "Fax", "Neu", "Erstellen Sie ein neues Fax.", "#8EE20E",
-                                  Constants.MenuCategorys.MenueListeVerschieben, "Fax (neu)", @"KIT1.0002", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Create)]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Fax", "Fax", "bearbeiten", "Bearbeiten Sie dieses Fax.", "#8EE20E")]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Fax", "Fax", "Neu als Kopie", "Erstellen Sie ein neues Fax als Kopie eines bestehenden.", "#8EE20E")]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Fax", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Fax", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Fax", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Fax", typeof(PrintService.IPrintRemoter))]
-
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Kurzbrief", "Kurzbrief", "Neu", "Erstellen Sie einen neuen Kurzbrief.", "#8EE20E",
-                                  Constants.MenuCategorys.MenueListeVerschieben, "Kurzbrief (neu)", @"KIT1.0004", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Create)]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Kurzbrief", "Kurzbrief", "bearbeiten", "Bearbeiten Sie diesen Kurzbrief.", "#8EE20E")]
-   [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Kurzbrief", "Kurzbrief", "Neu als Kopie", "Erstellen Sie einen neuen Kurzbrief als Kopie eines bestehenden.", "#8EE20E")]
-   [Constants.MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Kurzbrief", "Kurzbrief", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Kurzbriefe.", "#270EE2",
-                                  Constants.MenuCategorys.MenueListeVerwalten, "Kurzbrief (Voreinstellungen)", @"KIT7.0003", UserAccessRights.StandardScopes.InputStartmenuLeftPanel, UserAccessRights.Right.Update)]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Kurzbrief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Kurzbrief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Kurzbrief", typeof(PrintService.IPrintRemoter))]
-   [OKP.ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Kurzbrief", typeof(PrintService.IPrintRemoter))]
-   public sealed partial class KorrespondenzDiskret : GUIBase.BaseForms.Wo5MaskOnlyInputWindow
+   public sealed partial class KorrespondenzDiskret : IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow
    {
       ///////////////////////////////////////////////////////////////////////////////
       /// <summary>

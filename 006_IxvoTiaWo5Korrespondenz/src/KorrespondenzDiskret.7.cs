@@ -3,230 +3,33 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 
-using ProgressQueryServer;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Block;
-using IxvoTia.OfficeKit.Block.Cells;
-using IxvoTia.OfficeKit.Block.Columns;
-using IxvoTia.OfficeKit.Block.Rows;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
-using IxvoTia.OfficeKit.DBTyping;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.EventSystem;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Resources;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.OfficeKit.SplitSelect;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Remoting.Proxy;
-using IxvoTia.OfficeKit.Runtime;
-using IxvoTia.Wo5.Remoting;
-using IxvoTia.Wo5.Remoting.Serializable;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Communication;
 using System.ComponentModel.Design;
-using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using System.Data.Common;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
-    #region Datakey-Definition
-    
-    // Each correspondence type registers plugin keys of the form "Action+Type". These cover new
-    // from template, edit, new as copy, and the print, PDF, e-mail and Excel services. The
-    // settings entries require SYSTEM_ADMIN, while new entries need EDITOR.
-    [MenuListedPluginExt(
-        "KIT", "KorrespondenzDiskret", "NeuVonTemplate+Brief",
-        MenuGroupName: "Brief", MenuItemName: "Neu",
-        MenuTooltip: "Erstellen Sie einen neuen Brief.", MenuIcon: "#8EE20E",
-        MenuCategory: MenuCategorys.AddNew, MenuCaption: "Brief (neu)", MenuHelpId: "KIT1.0000",
-        NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.EDITOR
-  )]
-  [GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "Bearbeiten+Brief",
-		PluginGroupName: "Brief", PluginName: "bearbeiten",
-		Tooltip: "Bearbeiten Sie diesen Brief.", PluginCopyright: "#8EE20E"
-  )]
-	[GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "NeuAlsKopie+Brief",
-		PluginGroupName: "Brief", PluginName: "Neu als Kopie",
-		Tooltip: "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.", PluginCopyright: "#8EE20E"
-	)]
-
-	[MenuListedPluginExt(
-	"KIT", "KorrespondenzDiskret", "Grundeinstellung+Brief",
-	MenuGroupName: "Brief", MenuItemName: "Voreinstellungen",
-	MenuTooltip: "Verändern Sie die Voreinstellungen für neue Briefe.", MenuIcon: "#270EE2",
-	MenuCategory: MenuCategorys.System, MenuCaption: "Brief (Voreinstellungen)", MenuHelpId: "KIT7.0000",
-	NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.SYSTEM_ADMIN
-)]
-
-  [ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "Print+Brief",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsPDF+Brief",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "SendAsEMail+Brief", 
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Brief",
-  		typeof(IPrintRemoter)     
-	 )]
-
-  #endregion
-    #region EMail-Datakey
-
-	[MenuListedPluginExt(
-		"KIT", "KorrespondenzDiskret", "NeuVonTemplate+EMail",
-		MenuGroupName: "EMail", MenuItemName: "Neu",
-		MenuTooltip: "Erstellen Sie eine neue EMail.", MenuIcon: "#8EE20E",
-		MenuCategory: MenuCategorys.AddNew, MenuCaption: "EMail (neu)", MenuHelpId: "KIT1.0001",
-		NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.EDITOR
-	)]
-	[GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "Bearbeiten+EMail",
-		PluginGroupName: "EMail", PluginName: "bearbeiten",
-		Tooltip: "Bearbeiten Sie diese EMail.", PluginCopyright: "#8EE20E"
-  )]
-	[GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "NeuAlsKopie+EMail",
-		PluginGroupName: "EMail", PluginName: "Neu als Kopie",
-		Tooltip: "Erstellen Sie eine neue EMail als Kopie einer bestehenden.", PluginCopyright: "#8EE20E"
-	)]
-	[MenuListedPluginExt(
-		"KIT", "KorrespondenzDiskret", "Grundeinstellung+EMail",
-		MenuGroupName: "EMail", MenuItemName: "Grundeinstellungen",
-		MenuTooltip: "Verändern Sie die Voreinstellungen für neue EMails.", MenuIcon: "#270EE2",
-		MenuCategory: MenuCategorys.System, MenuCaption: "EMail (Voreinstellungen)", MenuHelpId: "KIT7.0001",
-		NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.SYSTEM_ADMIN
-	)]
-
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "Print+EMail",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsPDF+EMail",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "SendAsEMail+EMail",
-		typeof(IPrintRemoter)     
-	 )]
-		[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsEXCEL+EMail",
-		typeof(IPrintRemoter)     
-	 )]
-
-	#endregion
-	#region Fax-Datakey
-
-    [MenuListedPluginExt(
-    "KIT", "KorrespondenzDiskret", "NeuVonTemplate+Fax",
-    MenuGroupName: "Fax", MenuItemName: "Neu",
-    MenuTooltip: "Erstellen Sie ein neues Fax.", MenuIcon: "#8EE20E",
-    MenuCategory: MenuCategorys.AddNew, MenuCaption: "Fax (neu)", MenuHelpId: "KIT1.0002",
-    NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.EDITOR
-  )]
-  [GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "Bearbeiten+Fax",
-		PluginGroupName: "Fax", PluginName: "bearbeiten",
-		Tooltip: "Bearbeiten Sie dieses Fax.", PluginCopyright: "#8EE20E"
-  )]
-	[GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "NeuAlsKopie+Fax",
-		PluginGroupName: "Fax", PluginName: "Neu als Kopie",
-		Tooltip: "Erstellen Sie ein neues Fax als Kopie eines bestehenden.", PluginCopyright: "#8EE20E"
-	)]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "Print+Fax",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsPDF+Fax", 
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "SendAsEMail+Fax",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Fax",
-		typeof(IPrintRemoter)     
-	 )]
-
-  #endregion
-  #region Kurzbrief-Datakey
-
-    [MenuListedPluginExt(
-    "KIT", "KorrespondenzDiskret", "NeuVonTemplate+Kurzbrief",
-    MenuGroupName: "Kurzbrief", MenuItemName: "Neu",
-    MenuTooltip: "Erstellen Sie einen neuen Kurzbrief.", MenuIcon: "#8EE20E",
-    MenuCategory: MenuCategorys.AddNew, MenuCaption: "Kurzbrief (neu)", MenuHelpId: "KIT1.0004",
-    NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.EDITOR
-  )]
-  [GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "Bearbeiten+Kurzbrief",
-		PluginGroupName: "Kurzbrief", PluginName: "bearbeiten",
-		Tooltip: "Bearbeiten Sie diesen Kurzbrief.", PluginCopyright: "#8EE20E"
-  )]
-	[GUIPlugin(
-		"KIT", "KorrespondenzDiskret", "NeuAlsKopie+Kurzbrief",
-		PluginGroupName: "Kurzbrief", PluginName: "Neu als Kopie",
-		Tooltip: "Erstellen Sie einen neuen Kurzbrief als Kopie eines bestehenden.", PluginCopyright: "#8EE20E"
-	)]
-	[MenuListedPluginExt(
-		"KIT", "KorrespondenzDiskret", "Grundeinstellung+Kurzbrief",
-		MenuGroupName: "Kurzbrief", MenuItemName: "Grundeinstellungen",
-		MenuTooltip: "Verändern Sie die Voreinstellungen für neue Kurzbriefe.", MenuIcon: "#270EE2",
-		MenuCategory: MenuCategorys.System, MenuCaption: "Kurzbrief (Voreinstellungen)", MenuHelpId: "KIT7.0003",
-		NeededUserRight: StandardScopes.WERKVERTRAG, MinimumRequiredUserRight: Right.SYSTEM_ADMIN
-	)]
-
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "Print+Kurzbrief",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "PrintAsPDF+Kurzbrief",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-		"KIT", "KorrespondenzDiskret", "SendAsEMail+Kurzbrief",
-		typeof(IPrintRemoter)     
-	 )]
-	[ServicePlugin(
-    "KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Kurzbrief",
-    typeof(IPrintRemoter)     
-   )]
-
-  #endregion
-  
   public sealed partial class KorrespondenzDiskret : Wo5MaskOnlyInputWindow
   {
-    #region Integer-Eigenschaften
-
-    public int PNr { get; set; }
-
-    #endregion
- 
     #region Anwahl des gesamten Korrespondenz
 
     // Prepares the search over all correspondence. With a known customer (PersonID > 0) it

@@ -14,14 +14,14 @@ using global::IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using global::IxvoTia.OfficeKit.Business;
 using global::IxvoTia.OfficeKit.Printing;
 using global::IxvoTia.OfficeKit.Krypton.Toolkit;
-using global::IxvoTia.OfficeKit.UserAccessRights;
+using static global::IxvoTia.OfficeKit.UserAccessRights;
 using global::IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
     // Each document type (Brief, EMail, Fax, Kurzbrief) registers the same pattern of entries:
-    // "NeuVonTemplate" as a menu entry needing Right.Write, "Bearbeiten" and "NeuAlsKopie" as GUI
-    // plugins, "Grundeinstellung" as a menu entry needing Right.ReadWriteParam, and four
+    // "NeuVonTemplate" as a menu entry needing OfficeKit.UserAccessRights.Right.Write, "Bearbeiten" and "NeuAlsKopie" as GUI
+    // plugins, "Grundeinstellung" as a menu entry needing OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write, and four
     // IPrintRemoter services for print, PDF, e-mail and Excel. Fax has no "Grundeinstellung"
     // entry. The action and the type are joined with "+" in the third argument, and the menu codes
     // are KIT1.x for new documents and KIT7.x for default settings.
@@ -32,12 +32,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Neu",
                          "Erstellen Sie einen neuen Brief.",
                          "#8EE20E",
-                         MenuCategorys.Neu,
+                         MenuCategorys.Korrespondenz,
                          "Brief (neu)",
                          "KIT1.0000",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.Write,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false)]
@@ -65,12 +65,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Voreinstellungen",
                          "Verändern Sie die Voreinstellungen für neue Briefe.",
                          "#270EE2",
-                         MenuCategorys.Grundeinstellung,
+                         MenuCategorys.Grundeinstellungen,
                          "Brief (Voreinstellungen)",
                          "KIT7.0000",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.ReadWriteParam,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false) ]
@@ -102,12 +102,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Neu",
                          "Erstellen Sie eine neue EMail.",
                          "#8EE20E",
-                         MenuCategorys.Neu,
+                         MenuCategorys.Korrespondenz,
                          "EMail (neu)",
                          "KIT1.0001",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.Write,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false)]
@@ -135,12 +135,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Grundeinstellungen",
                          "Verändern Sie die Voreinstellungen für neue EMails.",
                          "#270EE2",
-                         MenuCategorys.Grundeinstellung,
+                         MenuCategorys.Grundeinstellungen,
                          "EMail (Voreinstellungen)",
                          "KIT7.0001",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.ReadWriteParam,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false) ]
@@ -172,12 +172,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Neu",
                          "Erstellen Sie ein neues Fax.",
                          "#8EE20E",
-                         MenuCategorys.Neu,
+                         MenuCategorys.Korrespondenz,
                          "Fax (neu)",
                          "KIT1.0002",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.Write,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false)]
@@ -225,12 +225,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Neu",
                          "Erstellen Sie einen neuen Kurzbrief.",
                          "#8EE20E",
-                         MenuCategorys.Neu,
+                         MenuCategorys.Korrespondenz,
                          "Kurzbrief (neu)",
                          "KIT1.0004",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.Write,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false)]
@@ -258,12 +258,12 @@ namespace IxvoTia.Wo5.Korrespondenz
                          "Grundeinstellungen",
                          "Verändern Sie die Voreinstellungen für neue Kurzbriefe.",
                          "#270EE2",
-                         MenuCategorys.Grundeinstellung,
+                         MenuCategorys.Grundeinstellungen,
                          "Kurzbrief (Voreinstellungen)",
                          "KIT7.0003",
                          // <-- allgemein:
-                         StandardScopes.Organisation,
-                         Right.ReadWriteParam,
+                         StandardScopes.Dokument,
+                         OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write,
                          // Localization plugin links:
                          "",
                          false)]

@@ -19,7 +19,7 @@ using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
-    [MenuListedPluginExtAttribute("KIT", "KorrespondenzVerwaltung", "Allgemein", "Schriftverkehr", "Brief", "Verwalten Sie Ihren Schriftverkehr.", "#8EE20E", MenuCategorys.Verwalten, "Schriftverkehr (verwalten)", "KIT0.0000", StandardScopes.SchriftverkehrTypen, Right.Lesen, "", false)]
+    [MenuListedPluginExtAttribute("KIT", "KorrespondenzVerwaltung", "Allgemein", "Schriftverkehr", "Brief", "Verwalten Sie Ihren Schriftverkehr.", "#8EE20E", MenuCategorys.Korrespondenz, "Schriftverkehr (verwalten)", "KIT0.0000", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read, "", false)]
     public sealed partial class KorrespondenzVerwaltung : Wo5MasterDetailFiltered
     {
         #region CreationIdStuff
@@ -1199,7 +1199,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
             }
 
-            if (Target != PrintJob.Targets.Undefined)
+            if (Target != PrintJob.Targets.None)
             {
                 // The print context is set and used under one lock, so HandlePrintJob sees the
                 // call type chosen for this job.
@@ -1213,7 +1213,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         }
 
 
-        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Undefined)
+        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
         {
             // Only Print, Edit and MassPrint get past here. Vorschau, PrintAsPDF and SendAsEMail
             // throw, even though Prepare_PrintJob maps them to a target.

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Data;
@@ -23,9 +23,9 @@ using IxvoTia.OfficeKit.Data.Conditions.Objects;
 namespace IxvoTia.Wo5.Korrespondenz
 {
     [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", @"KorrespondenzVorlage", @"Bearbeiten+Standardbrief", @"Standardbrief", @"bearbeiten", @"Bearbeiten Sie diesen Standardbrief.", "#8EE20E")]
-    [MenuListedPluginExt("KIT", @"KorrespondenzVorlage", @"NeuVonTemplate+Standardbrief", @"Standardbrief", @"Neu", @"Erstellen Sie einen neuen Standardbrief.", "#8EE20E", MenuCategorys.NewInstallation, @"Standardbrief (neu)", "KIT3.0000", StandardScopes.All, Right.Reader, "", false)]
+    [MenuListedPluginExt("KIT", @"KorrespondenzVorlage", @"NeuVonTemplate+Standardbrief", @"Standardbrief", @"Neu", @"Erstellen Sie einen neuen Standardbrief.", "#8EE20E", MenuCategorys.Korrespondenz, @"Standardbrief (neu)", "KIT3.0000", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read, "", false)]
     [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", @"KorrespondenzVorlage", @"NeuAlsKopie+Standardbrief", @"Standardbrief", @"Neu als Kopie", @"Erstellen Sie einen neuen Standardbrief als Kopie eines bestehenden.", "#8EE20E")]
-    [MenuListedPluginExt("KIT", @"KorrespondenzVorlage", @"Grundeinstellung+Standardbrief", @"Standardbrief", @"Grundeinstellungen", @"Verändern Sie die Voreinstellungen für neue Standardbriefe.", "#270EE2", MenuCategorys.Options, @"Standardbrief (Voreinstellungen)", "KIT7.0004", StandardScopes.All, Right.Administrator, "", false)]
+    [MenuListedPluginExt("KIT", @"KorrespondenzVorlage", @"Grundeinstellung+Standardbrief", @"Standardbrief", @"Grundeinstellungen", @"Verändern Sie die Voreinstellungen für neue Standardbriefe.", "#270EE2", MenuCategorys.Grundeinstellungen, @"Standardbrief (Voreinstellungen)", "KIT7.0004", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Administrator, "", false)]
     [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", @"KorrespondenzVorlage", @"Print+Standardbrief", typeof(IPrintRemoter))]
     [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", @"KorrespondenzVorlage", @"PrintAsPDF+Standardbrief", typeof(IPrintRemoter))]
     public sealed partial class KorrespondenzVorlage : Wo5MaskOnlyInputWindow

@@ -19,8 +19,8 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -30,8 +30,8 @@ using SimmoTech.Utils.Data;
 namespace IxvoTia.Wo5.Korrespondenz
 {
     [MenuListedPluginExt("KIT", "SerienKorrespondenz", "Allgemein", "Serien - Schriftverkehr", "",
-        "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#8EE20E", MenuCategorys.OnDemand,
-        "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.OwnCompany, Right.AllowUpdate, "", false)]
+        "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#8EE20E", MenuCategorys.Korrespondenz,
+        "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Edit, "", false)]
     public sealed partial class SerienKorrespondenz : Wo5MasterDetailFiltered
     {
         #region fields

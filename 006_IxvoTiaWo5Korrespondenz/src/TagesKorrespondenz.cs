@@ -22,14 +22,13 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using SimmoTech.Utils.Data;
 using FilterableObjectInfo = IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
-	[MenuListedPluginExt("KIT", "TagesKorrespondenz", PluginMenuPointCategorys.Allgemein, "Tages - Adressdruckliste", "", "Drucken Sie Adress-, bzw. Versandetiketten", "#8EE20E", MenuCategorys.Nutzung_Auftraege, "Tages - Adressdruckliste (verwalten)", "KIT2.0000", StandardScopes.GlobalUsers, Right.Read, "", false)]
+	[MenuListedPluginExt("KIT", "TagesKorrespondenz", "Allgemein", "Tages - Adressdruckliste", "", "Drucken Sie Adress-, bzw. Versandetiketten", "#8EE20E", MenuCategorys.Korrespondenz, "Tages - Adressdruckliste (verwalten)", "KIT2.0000", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read, "", false)]
 	public sealed partial class TagesKorrespondenz : Wo5MasterDetailFiltered
 	{
 		private DataTable dtVersandarten;
