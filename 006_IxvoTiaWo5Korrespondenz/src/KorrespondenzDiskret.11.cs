@@ -1073,7 +1073,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess2
             // 
-            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess2.Name = "Kunde.PersonID.ValueChanged";
             guiEventAccess2.Owner = this.Kunde;
             guiPropertyAccess1.Name = "Kunde.PersonID";
@@ -1083,7 +1083,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess4
             // 
-            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess4.Name = "Datum.Date.ValueChanged";
             guiEventAccess4.Owner = this.Datum;
             guiPropertyAccess2.Name = "Datum.Date";
@@ -1093,7 +1093,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess5
             // 
-            guiEventAccess5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess5.Name = "DB_PNr.ValueObject.ValueChanged";
             guiEventAccess5.Owner = this.DB_PNr;
             guiPropertyAccess3.Name = "DB_PNr.ValueObject";
@@ -1103,7 +1103,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess10
             // 
-            guiEventAccess10.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess10.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess10.Name = "DB_Anlage.ValueObject.ValueChanged";
             guiEventAccess10.Owner = this.DB_Anlage;
             guiPropertyAccess4.Name = "DB_Anlage.ValueObject";
@@ -1113,7 +1113,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess11
             // 
-            guiEventAccess11.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess11.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess11.Name = "DB_Bitte.ValueObject.ValueChanged";
             guiEventAccess11.Owner = this.DB_Bitte;
             guiPropertyAccess5.Name = "DB_Bitte.ValueObject";
@@ -1123,7 +1123,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess12
             // 
-            guiEventAccess12.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess12.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess12.Name = "KorrespondenzZusatzToControl.DataSource.ValueChanged";
             guiEventAccess12.Owner = this.KorrespondenzZusatzToControl;
             guiPropertyAccess6.Name = "KorrespondenzZusatzToControl.DataSource";
@@ -1133,7 +1133,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess13
             // 
-            guiEventAccess13.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess13.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess13.Name = "Editor.RtfExt.ValueChanged";
             guiEventAccess13.Owner = this.Editor;
             guiPropertyAccess7.Name = "Editor.RtfExt";
@@ -1143,7 +1143,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess14
             // 
-            guiEventAccess14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess14.Name = "KorrespondenzZusatzToControl.Filter.ValueChanged";
             guiEventAccess14.Owner = this.KorrespondenzZusatzToControl;
             guiPropertyAccess8.Name = "KorrespondenzZusatzToControl.Filter";
@@ -1153,7 +1153,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess15
             // 
-            guiEventAccess15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess15.Name = "KorrespondenzZusaetzeToControlBinder.Filter.ValueChanged";
             guiEventAccess15.Owner = this.KorrespondenzZusaetzeToControlBinder;
             guiPropertyAccess9.Name = "KorrespondenzZusaetzeToControlBinder.Filter";
@@ -1163,7 +1163,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess16
             // 
-            guiEventAccess16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess16.Name = "KorrespondenzZusaetzeToControlBinder.DataSource.ValueChanged";
             guiEventAccess16.Owner = this.KorrespondenzZusaetzeToControlBinder;
             guiPropertyAccess10.Name = "KorrespondenzZusaetzeToControlBinder.DataSource";
@@ -1173,7 +1173,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess17
             // 
-            guiEventAccess17.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess17.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess17.Name = "DB_Fax.ValueObject.ValueChanged";
             guiEventAccess17.Owner = this.DB_Fax;
             guiPropertyAccess11.Name = "DB_Fax.ValueObject";
@@ -1183,7 +1183,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess18
             // 
-            guiEventAccess18.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess18.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess18.Name = "DB_Email.ValueObject.ValueChanged";
             guiEventAccess18.Owner = this.DB_Email;
             guiPropertyAccess12.Name = "DB_Email.ValueObject";
@@ -1193,7 +1193,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA1
             // 
-            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA1.Name = "Betreff.Text.ValueChanged";
             controlText_GUIEA1.Owner = this.Betreff;
             controlText_GUIPA1.Name = "Betreff.Text";
@@ -1202,7 +1202,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA2
             // 
-            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA2.Name = "Anrede.Text.ValueChanged";
             controlText_GUIEA2.Owner = this.Anrede;
             controlText_GUIPA2.Name = "Anrede.Text";
@@ -1211,7 +1211,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA3
             // 
-            controlText_GUIEA3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA3.Name = "Datum.Text.ValueChanged";
             controlText_GUIEA3.Owner = this.Datum;
             controlText_GUIPA3.Name = "Datum.Text";
@@ -1220,7 +1220,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA4
             // 
-            controlText_GUIEA4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA4.Name = "Editor.Text.ValueChanged";
             controlText_GUIEA4.Owner = this.Editor;
             controlText_GUIPA4.Name = "Editor.Text";
@@ -1229,7 +1229,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA5
             // 
-            controlText_GUIEA5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA5.Name = "Anlage.Text.ValueChanged";
             controlText_GUIEA5.Owner = this.Anlage;
             controlText_GUIPA5.Name = "Anlage.Text";
@@ -1238,7 +1238,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA6
             // 
-            controlText_GUIEA6.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA6.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA6.Name = "Bitte.Text.ValueChanged";
             controlText_GUIEA6.Owner = this.Bitte;
             controlText_GUIPA6.Name = "Bitte.Text";
@@ -1247,7 +1247,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA7
             // 
-            controlText_GUIEA7.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA7.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA7.Name = "Kunde.Anrede.ValueChanged";
             controlText_GUIPA7.Name = "Kunde.Anrede";
             controlText_GUIPA7.Property = "Anrede";
@@ -1256,7 +1256,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA8
             // 
-            controlText_GUIEA8.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA8.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA8.Name = "Kunde.Kundennummer.ValueChanged";
             controlText_GUIPA8.Name = "Kunde.Kundennummer";
             controlText_GUIPA8.Property = "Kundennummer";
@@ -1265,7 +1265,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA9
             // 
-            controlText_GUIEA9.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA9.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA9.Name = "Kunde.UStId.ValueChanged";
             controlText_GUIPA9.Name = "Kunde.UStId";
             controlText_GUIPA9.Property = "UStId";
@@ -1274,7 +1274,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA10
             // 
-            controlText_GUIEA10.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA10.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA10.Name = "Kunde.Titel.ValueChanged";
             controlText_GUIPA10.Name = "Kunde.Titel";
             controlText_GUIPA10.Property = "Titel";
@@ -1283,7 +1283,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA11
             // 
-            controlText_GUIEA11.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA11.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA11.Name = "Kunde.Vorname.ValueChanged";
             controlText_GUIPA11.Name = "Kunde.Vorname";
             controlText_GUIPA11.Property = "Vorname";
@@ -1292,7 +1292,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA12
             // 
-            controlText_GUIEA12.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA12.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA12.Name = "Kunde.Nachname.ValueChanged";
             controlText_GUIPA12.Name = "Kunde.Nachname";
             controlText_GUIPA12.Property = "Nachname";
@@ -1301,7 +1301,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA13
             // 
-            controlText_GUIEA13.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA13.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA13.Name = "Kunde.Firma.ValueChanged";
             controlText_GUIPA13.Name = "Kunde.Firma";
             controlText_GUIPA13.Property = "Firma";
@@ -1310,7 +1310,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA14
             // 
-            controlText_GUIEA14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA14.Name = "Kunde.Zusatz1.ValueChanged";
             controlText_GUIPA14.Name = "Kunde.Zusatz1";
             controlText_GUIPA14.Property = "Zusatz1";
@@ -1319,7 +1319,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA15
             // 
-            controlText_GUIEA15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA15.Name = "Kunde.Zusatz2.ValueChanged";
             controlText_GUIPA15.Name = "Kunde.Zusatz2";
             controlText_GUIPA15.Property = "Zusatz2";
@@ -1328,7 +1328,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA16
             // 
-            controlText_GUIEA16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA16.Name = "Kunde.Strasse.ValueChanged";
             controlText_GUIPA16.Name = "Kunde.Strasse";
             controlText_GUIPA16.Property = "Strasse";
@@ -1337,7 +1337,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA17
             // 
-            controlText_GUIEA17.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA17.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA17.Name = "Kunde.Land.ValueChanged";
             controlText_GUIPA17.Name = "Kunde.Land";
             controlText_GUIPA17.Property = "Land";
@@ -1346,7 +1346,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA18
             // 
-            controlText_GUIEA18.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA18.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA18.Name = "Kunde.PLZ.ValueChanged";
             controlText_GUIPA18.Name = "Kunde.PLZ";
             controlText_GUIPA18.Property = "PLZ";
@@ -1355,7 +1355,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA19
             // 
-            controlText_GUIEA19.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA19.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA19.Name = "Kunde.Ort.ValueChanged";
             controlText_GUIPA19.Name = "Kunde.Ort";
             controlText_GUIPA19.Property = "Ort";
@@ -1364,7 +1364,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA20
             // 
-            controlText_GUIEA20.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA20.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA20.Name = "Kunde.EMail.ValueChanged";
             controlText_GUIPA20.Name = "Kunde.EMail";
             controlText_GUIPA20.Property = "EMail";
@@ -1373,7 +1373,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // controlText_GUIEA21
             // 
-            controlText_GUIEA21.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            controlText_GUIEA21.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA21.Name = "Kunde.Fax.ValueChanged";
             controlText_GUIPA21.Name = "Kunde.Fax";
             controlText_GUIPA21.Property = "Fax";
@@ -1382,7 +1382,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess41
             // 
-            guiEventAccess41.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess41.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess41.Name = "Kunde.Bemerkung.ValueChanged";
             guiEventAccess41.Owner = this.Kunde;
             guiPropertyAccess33.Name = "Kunde.Bemerkung";
@@ -1392,7 +1392,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess42
             // 
-            guiEventAccess42.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess42.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess42.Name = "Kunde.SuchNotiz.ValueChanged";
             guiEventAccess42.Owner = this.Kunde;
             guiPropertyAccess34.Name = "Kunde.SuchNotiz";
@@ -1402,7 +1402,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess43
             // 
-            guiEventAccess43.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess43.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess43.Name = "Kunde.PersonBewertung_FixedChoiceID.ValueChanged";
             guiEventAccess43.Owner = this.Kunde;
             guiPropertyAccess35.Name = "Kunde.PersonBewertung_FixedChoiceID";
@@ -1412,7 +1412,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess44
             // 
-            guiEventAccess44.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess44.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess44.Name = "DatumVersand.Date.ValueChanged";
             guiEventAccess44.Owner = this.DatumVersand;
             guiPropertyAccess36.Name = "DatumVersand.Date";
@@ -1422,7 +1422,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess45
             // 
-            guiEventAccess45.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess45.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess45.Name = "DB_DatumVersand.ValueObject.ValueChanged";
             guiEventAccess45.Owner = this.DB_DatumVersand;
             guiPropertyAccess37.Name = "DB_DatumVersand.ValueObject";
@@ -1432,7 +1432,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             // guiEventAccess46
             // 
-            guiEventAccess46.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByParent;
+            guiEventAccess46.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess46.Name = "Kunde.AnredeInKorrespondenz.ValueChanged";
             guiEventAccess46.Owner = this.Kunde;
             guiPropertyAccess38.Name = "Kunde.AnredeInKorrespondenz";

@@ -86,9 +86,9 @@ namespace IxvoTia.Wo5.Korrespondenz
         internal KitPrintJobResult SerialCallFirstPrintWithInitData(IntPtr WndHandle, FrameworksGlobalObjects ObjectBag, TypedTableTypedKey<TKorrespondenz, int> TemplateID, KorrespondenzTyp Typ, Dictionary<string, string> Presets, Dictionary<string, byte[]> Attachments, SettingsDictionaryContainer GlobalSettings, DataRow SourceRow)
         {
             if (!SerialCallInit(ObjectBag, TemplateID, Typ, Presets, Attachments, GlobalSettings))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
             if (!SerialCallDataInit(SourceRow))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
 
             // The first job runs interactively so the user can choose the output settings; the
             // follow-up rows reuse those settings quietly.
@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         internal KitPrintJobResult SerialCallFollowUpPrintWithInitData(DataRow SourceRow)
         {
             if (!SerialCallDataInit(SourceRow))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
             var Me = ((IPrintAdapter)this);
 
             // PerformPrintJob is called repeatedly until it reports something other than
@@ -134,7 +134,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (Result != KitPrintJobResult.Ok)
             {
                 var val = ((IPrintAdapter)this).PrintJobInfos.OutputTarget;
-                if (val == PrintJob.Targets.EMail || val == PrintJob.Targets.Fax)
+                if (val == PrintJob.Targets.Email || val == PrintJob.Targets.Fax)
                     return default(KitPrintJobResult);
             }
             return Result;

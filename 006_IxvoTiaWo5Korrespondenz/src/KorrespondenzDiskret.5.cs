@@ -42,16 +42,16 @@ namespace IxvoTia.Wo5.Korrespondenz
                     target = PrintJob.Targets.Printer;
                     break;
                 case "PrintAsPDF":
-                    target = PrintJob.Targets.PDFExport;
+                    target = PrintJob.Targets.PdfExport;
                     break;
                 case "PrintAsEXCEL":
-                    target = PrintJob.Targets.EXCELPreview;
+                    target = PrintJob.Targets.Excel;
                     break;
                 case "SendAsEMail":
-                    target = PrintJob.Targets.MailExport;
+                    target = PrintJob.Targets.Email;
                     break;
                 case "SendAsFax":
-                    target = PrintJob.Targets.FaxExport;
+                    target = PrintJob.Targets.Fax;
                     break;
                 default:
                     target = PrintJob.Targets.None;
@@ -59,7 +59,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
             // Unlike the menu path in CmdPrint_Execute, this route does not check for a customer
             // first.
-            return Print(Form.PrintOwner, Form.ConfigIdF, target, PrintJob.Types.WordDocument, performPrint);
+            return Print(Form.PrintOwner, Form.ConfigIdF, target, PrintJob.Types.Card, performPrint);
             }
 
         private void OkButtonPrintSend_GotFocus(object sender, EventArgs e)
@@ -216,19 +216,19 @@ namespace IxvoTia.Wo5.Korrespondenz
             switch (cType)
                 {
                 case CallType_PrintSend.PrintDocument:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.WordDocument);
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.Card);
                     break;
                 case CallType_PrintSend.ExportPDF:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.PDFExport, PrintJob.Types.WordDocument);
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.PdfExport, PrintJob.Types.Card);
                     break;
                 case CallType_PrintSend.ExportEXCEL:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.EXCELPreview, PrintJob.Types.WordDocument);
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Excel, PrintJob.Types.Card);
                     break;
                 case CallType_PrintSend.PrintSendFax:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.FaxExport, PrintJob.Types.WordDocument);
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Fax, PrintJob.Types.Card);
                     break;
                 case CallType_PrintSend.PrintSendEMail:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.MailExport, PrintJob.Types.WordDocument);
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Email, PrintJob.Types.Card);
                     break;
                 default:
                     MessageBox.Show("Dieser Drucktyp wird nicht unterstützt.");
@@ -309,7 +309,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         // For mail export and mail queue, Is_Ausdruck is false, so an error
                         // message does not take the focus back to the window. Every other target
                         // is treated as a printout.
-                        if ((PJ.OutputTarget == PrintJob.Targets.MailExport) ||
+                        if ((PJ.OutputTarget == PrintJob.Targets.Email) ||
                             (PJ.OutputTarget == PrintJob.Targets.MailQueue)
                             )
                             {
@@ -341,7 +341,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                                 // If building the attachments is aborted, the method returns Error
                                 // before the base print runs. The finally block still runs, but DR
                                 // is always null in this case.
-                                return KitPrintJobResult.Error;
+                                return KitPrintJobResult.PrintingError;
                                 }
                             }
 
@@ -413,7 +413,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     DatumVersand.Date = DateTime.Today;
                     // es hilft nichts, das Changed zu setzen, damit es die Daten aus dem control ziehen kann
                     base.IsDirty = true;
-                    if (PJ.OutputTarget == PrintJob.Targets.MailExport)
+                    if (PJ.OutputTarget == PrintJob.Targets.Email)
                         {
                         PluginSubTitle = "Versand erfolgreich (" + DateTime.Now.ToString("HH:mm") + ")";
                         // der Titel muß hier noch gleich geändert getzt werden da er sonst
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         }
 
                     // Hinweis bringen, wenn keine stille Email-Übergabe ausgeführt wurde.
-                    if (!IsQuietEmail && PJ.OutputTarget == PrintJob.Targets.MailExport)
+                    if (!IsQuietEmail && PJ.OutputTarget == PrintJob.Targets.Email)
                         {
                         System.Windows.Forms.MessageBox.Show("Die EMail wurde versendet.", "office freund", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }

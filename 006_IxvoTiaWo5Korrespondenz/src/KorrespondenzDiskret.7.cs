@@ -47,7 +47,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         Trigger.SearchColumn = "Betreff";
         // Users below SYSTEM_ADMIN get no edit button and no split entries on the new button, so
         // they can only pick from existing correspondence.
-        if (!UserAccessRights.HasUserRight(StandardScopes.WERKVERTRAG, Right.SYSTEM_ADMIN, false))
+        if (!UserAccessRights.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Administrator, false))
         {
           Trigger.Owner.Settings.UseEditButton = false;
           Trigger.Owner.Settings.NewButtonSplitEntries = null;

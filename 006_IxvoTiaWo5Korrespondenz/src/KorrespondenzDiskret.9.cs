@@ -23,6 +23,7 @@ using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using static IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
 

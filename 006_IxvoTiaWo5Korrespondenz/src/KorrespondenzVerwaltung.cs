@@ -318,43 +318,43 @@ namespace IxvoTia.Wo5.Korrespondenz
                             if ((1 | Temp) == Temp)
                                 {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Zeichnung", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Zeichnung", EmptyRendering.CREATE);
                             }
 
                             if ((2 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Original", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Original", EmptyRendering.CREATE);
                             }
 
                             if ((4 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Kopie", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Kopie", EmptyRendering.CREATE);
                             }
 
                             if ((16 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Prospekt", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Prospekt", EmptyRendering.CREATE);
                             }
 
                             if ((64 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Muster", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Muster", EmptyRendering.CREATE);
                             }
 
                             if ((256 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "CD", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "CD", EmptyRendering.CREATE);
                             }
 
                                 if ((1024 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, IDH.GetVal(this.Col_Anlage.ColumnName, ActualAttachedRowView.Row), EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, IDH.GetVal(this.Col_Anlage.ColumnName, ActualAttachedRowView.Row), EmptyRendering.CREATE);
                             }
 
                             // The enclosure lines (bits 1 to 1024) are collected in sBTemp and
@@ -379,37 +379,37 @@ namespace IxvoTia.Wo5.Korrespondenz
                             if ((4096 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Rücksprache", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Rücksprache", EmptyRendering.CREATE);
                             }
 
                             if ((16384 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Kenntnisnahme", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Kenntnisnahme", EmptyRendering.CREATE);
                             }
 
                             if ((65536 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Erledigung", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Erledigung", EmptyRendering.CREATE);
                             }
 
                             if ((262144 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Zusendung", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Zusendung", EmptyRendering.CREATE);
                             }
 
                             if ((1048576 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Stellungnahme", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Stellungnahme", EmptyRendering.CREATE);
                             }
 
                             if ((4194304 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, "Anruf", EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, "Anruf", EmptyRendering.CREATE);
                             }
 
                                 // Bit 16777216 takes its line text from the Bitte column instead
@@ -417,7 +417,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                                 if ((16777216 | Temp) == Temp)
                             {
                                     IDH.AddSingleText(sBTemp, "+ ", System.Drawing.FontStyle.Bold, _Color.Black);
-                                    IDH.AddParagraph(sBTemp, IDH.GetVal(this.Col_Bitte.ColumnName, ActualAttachedRowView.Row), EmptyRendering.Erzeugen);
+                                    IDH.AddParagraph(sBTemp, IDH.GetVal(this.Col_Bitte.ColumnName, ActualAttachedRowView.Row), EmptyRendering.CREATE);
                             }
 
                             // sBTemp is not cleared after this copy. It is emptied again at the
@@ -519,9 +519,9 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.OkNavigatorContent.SuspendLayout();
             try
             {
-                this.CmdDelete.Enabled = OfficeKit.UserAccessRights.HasUserRight(StandardScopes.SchriftverkehrTypen, Right.Verwalten, false);
+                this.CmdDelete.Enabled = OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage, false);
 
-                bool CanEdit = OfficeKit.UserAccessRights.HasUserRight(StandardScopes.SchriftverkehrTypen, Right.Suchen, false);
+                bool CanEdit = OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read, false);
                 this.CmdNewSplit.Enabled = CanEdit;
                 this.CmdNewAsCopy.Enabled = CanEdit;
                 this.CmdEdit.Enabled = CanEdit;
@@ -953,9 +953,9 @@ namespace IxvoTia.Wo5.Korrespondenz
             // The template page needs Verwalten to edit by double-click, while the correspondence
             // pages need only Suchen.
             if (OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief)
-                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.SchriftverkehrTypen, Right.Verwalten);
+                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage);
             else
-                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.SchriftverkehrTypen, Right.Suchen);
+                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read);
 
             // A row index of -1 is the header row; double-clicks there are ignored.
             if ((e.RowIndex != -1) && CmdEnabled)
@@ -1072,7 +1072,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         protected override void CmdDelete_Execute(object sender, EventArgs e)
         {
             // Deleting always needs Verwalten. Without it the command returns silently.
-            if (GUIHelpers.HasUserRight(StandardScopes.SchriftverkehrTypen, Right.Verwalten))
+            if (GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage))
             {
                 if (this.OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief)
                                 this.Delete(DataSetKey_KorrespondenzTextVorlagen, this.DGVMainKorrespondenzTextVorlagen, null,
@@ -1188,7 +1188,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     break;
 
                 case Wo5MainWindow.CallType_PrintSend.SendAsEMail:
-                    Target = PrintJob.Targets.EMail;
+                    Target = PrintJob.Targets.Email;
                     break;
 
                 case Wo5MainWindow.CallType_PrintSend.MassPrint:

@@ -309,7 +309,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     break;
             }
 
-            return base.Print(this.PrintOwner, base.ConfigIdF, type, PrintJob.Types.Normal, performPrint);
+            return base.Print(this.PrintOwner, base.ConfigIdF, type, PrintJob.Types.Card, performPrint);
         }
 
         /// <summary>
@@ -330,10 +330,10 @@ namespace IxvoTia.Wo5.Korrespondenz
             switch (thisCT)
             {
                 case CallType_PrintSend.Printer:
-                    this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.Normal, true);
+                    this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.Card, true);
                     break;
                 case CallType_PrintSend.PDF:
-                    this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.PDF, PrintJob.Types.Normal, true);
+                    this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.PDF, PrintJob.Types.Card, true);
                     break;
                 default:
                     MessageBox.Show("Dieser Drucktyp wird nicht unterstützt.");
@@ -787,51 +787,51 @@ namespace IxvoTia.Wo5.Korrespondenz
             guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Form;
             guiEventAccess1.Name = @"KorrespondenzVorlage.Load";
             guiEventAccess1.Owner = this;
-            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess2.Name = @"Editor.RtfExt.ValueChanged";
             guiEventAccess2.Owner = this.Editor;
             guiPropertyAccess1.Name = @"Editor.RtfExt";
             guiPropertyAccess1.Owner = this.Editor;
             guiPropertyAccess1.Property = "RtfExt";
             guiEventAccess2.ParentPropertyAccess = guiPropertyAccess1;
-            guiEventAccess3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            guiEventAccess3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess3.Name = @"DatumAenderung.Date.ValueChanged";
             guiEventAccess3.Owner = this.DatumAenderung;
             guiPropertyAccess2.Name = @"DatumAenderung.Date";
             guiPropertyAccess2.Owner = this.DatumAenderung;
             guiPropertyAccess2.Property = "Date";
             guiEventAccess3.ParentPropertyAccess = guiPropertyAccess2;
-            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA1.Name = @"SchluesselWoerter.Text.ValueChanged";
             controlText_GUIEA1.Owner = this.SchluesselWoerter;
             controlText_GUIPA1.Name = @"SchluesselWoerter.Text";
             controlText_GUIPA1.Owner = this.SchluesselWoerter;
             controlText_GUIEA1.ParentPropertyAccess = controlText_GUIPA1;
-            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA2.Name = @"Betreff.Text.ValueChanged";
             controlText_GUIEA2.Owner = this.Betreff;
             controlText_GUIPA2.Name = @"Betreff.Text";
             controlText_GUIPA2.Owner = this.Betreff;
             controlText_GUIEA2.ParentPropertyAccess = controlText_GUIPA2;
-            controlText_GUIEA3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            controlText_GUIEA3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA3.Name = @"Editor.Text.ValueChanged";
             controlText_GUIEA3.Owner = this.Editor;
             controlText_GUIPA3.Name = @"Editor.Text";
             controlText_GUIPA3.Owner = this.Editor;
             controlText_GUIEA3.ParentPropertyAccess = controlText_GUIPA3;
-            controlText_GUIEA4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            controlText_GUIEA4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA4.Name = @"DatumAenderung.Text.ValueChanged";
             controlText_GUIEA4.Owner = this.DatumAenderung;
             controlText_GUIPA4.Name = @"DatumAenderung.Text";
             controlText_GUIPA4.Owner = this.DatumAenderung;
             controlText_GUIEA4.ParentPropertyAccess = controlText_GUIPA4;
-            controlText_GUIEA5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            controlText_GUIEA5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA5.Name = @"GueltigBis.Text.ValueChanged";
             controlText_GUIEA5.Owner = this.GueltigBis;
             controlText_GUIPA5.Name = @"GueltigBis.Text";
             controlText_GUIPA5.Owner = this.GueltigBis;
             controlText_GUIEA5.ParentPropertyAccess = controlText_GUIPA5;
-            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.RelatedObjectMethod;
+            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess4.Name = @"GueltigBis.Date.ValueChanged";
             guiEventAccess4.Owner = this.GueltigBis;
             guiPropertyAccess3.Name = @"GueltigBis.Date";

@@ -658,7 +658,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         {
             // While a modal plugin is open, the call is treated as a success without doing
             // anything.
-            if (ModalPluginOpened) return KitPrintJobResult.success;
+            if (ModalPluginOpened) return KitPrintJobResult.Success;
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource) DGVMainPersonen.DataSource))
                 return KitPrintJobResult.failed;
@@ -712,7 +712,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // are done or processing has stopped.
             using (var kk = new KorrespondenzDiskret())
             {
-                var result = KitPrintJobResult.success;
+                var result = KitPrintJobResult.Success;
 
                 var initData = new Dictionary<string, string>();
                 initData.Add("Text", Editor.RtfExt);
@@ -740,14 +740,14 @@ namespace IxvoTia.Wo5.Korrespondenz
                     else
                     {
                         // Follow-up calls carry on only on success.
-                        if ((result = kk.SerialCallFollowUpPrintWithInitData(yRow)) == KitPrintJobResult.success)
+                        if ((result = kk.SerialCallFollowUpPrintWithInitData(yRow)) == KitPrintJobResult.Success)
                             continue;
 
                         return result;
                     }
             }
 
-            return KitPrintJobResult.success;
+            return KitPrintJobResult.Success;
         }
 
         #region splitterdistance

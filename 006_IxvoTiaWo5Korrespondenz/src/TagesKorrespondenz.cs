@@ -553,7 +553,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 				lock (PrintLock)
 				{
 					this.PrintList(
-						fullyQualifiedCategory, PrintDisplay, Targets, PrintJob.Types.NormalWithPreview,null);
+						fullyQualifiedCategory, PrintDisplay, Targets, PrintJob.Types.Label,null);
 				}
 			}
 			return true;
