@@ -1067,7 +1067,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // guiEventAccess1
             // 
             guiEventAccess1.Event = "Load";
-            guiEventAccess1.EventCategory = ((IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory)((IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ByConvention | IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Dedicated)));
+            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.TriggerAction;
             guiEventAccess1.Name = "KorrespondenzDiskret.Load";
             guiEventAccess1.Owner = this;
             // 

@@ -77,7 +77,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // A null or non-int sender counts as matching the default, so nothing is cleared and
             // no "created by" text is set.
             if (eigenPersonID is int id
-                && (int)SettingsManager.GetSettings(false)[SettingsManager.GlobalSetting.persEigenId514] != id)
+                && (int)SettingsManager.GetSettings(false)[SettingsManager.GlobalSetting.Reference_EigeneDaten] != id)
             {
                 isDefSettingPersonEigen = false;
             }
@@ -112,7 +112,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             // Stores the record's sender as the global setting 514 value, which
             // MakeTemplateChildTables later reads as the sender for new records.
-            PersistedGlobalSettings.Settings.Customize(SettingsManager.GlobalSetting.persEigenId514, eigenPersonID);
+            PersistedGlobalSettings.Settings.Customize(SettingsManager.GlobalSetting.Reference_EigeneDaten, eigenPersonID);
             return MyDataSet;
         }
         
@@ -179,7 +179,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 var settings = SettingsManager.GetSettings(false);
                 Table.Rows[0][FieldName_BenutzerID] = PrincipalAccess.CurrentIdentity.BenutzerID;
                 // Throws if the setting does not hold an int.
-                Table.Rows[0][FieldName_PersonID_Eigen] = (int)settings[SettingsManager.GlobalSetting.persEigenId514];//Setting:Person(Eigene) liegt im Brief(aber aus dem Settings 514 holen)
+                Table.Rows[0][FieldName_PersonID_Eigen] = (int)settings[SettingsManager.GlobalSetting.Reference_EigeneDaten];//Setting:Person(Eigene) liegt im Brief(aber aus dem Settings 514 holen)
                 Table.Rows[0][FieldName_Datum] = DateTime.Today; //DATUM setzen
             }
         }

@@ -363,7 +363,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       {
          // The per-user state is loaded first. A static memento file beside the assembly then
          // takes priority for its static search parts.
-         SearchConfigMemento ret = base.GetStoredState(this.ConfigMementoNameFormat) as SearchConfigMemento;
+         SearchConfigMemento ret = base.GetStoredState(ConfigMementoNameFormat) as SearchConfigMemento;
          if (System.IO.File.Exists(KorrespondenzDiskret.StaticMementoPath))
          { // Diesmal wird statisch geholt ;-)
             SearchConfigMemento state = (Mementos.Memento.Deserializer.FromDisk(KorrespondenzDiskret.StaticMementoPath, false) as SearchConfigMemento);
@@ -413,7 +413,7 @@ namespace IxvoTia.Wo5.Korrespondenz
          ss.AnEmpfaenger = null;
          ss.StandardBrief = null;
          
-         return base.SaveState(this.ConfigMementoNameFormat, ss);
+         return base.SaveState(ConfigMementoNameFormat, ss);
       }
 
       #region Connection Data vs. GUI [s.a. BaseForms.Wo5MaskOnlyInputWindow.Binding]
@@ -648,7 +648,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                   int curretFk = 0;
                   // A missing or non-numeric own-person ID parses as 0. Any value below 1 falls
                   // back to the global setting for the last clerk.
-                  int.TryParse(drK[this.FieldName_PersonID_Eigen].ToString(), out curretFk);
+                  int.TryParse(drK[FieldName_PersonID_Eigen].ToString(), out curretFk);
                   if (curretFk < 1)
                   {
                      curretFk = (int)OKP.SettingsManager.GetSetting(OKP.SettingsManager.GlobalSetting.LetzteSachbearbeiterPerson_ID);

@@ -984,7 +984,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 else if (sender is OKCommand)
                 {
                     if (sender == CmdNewSplit)
-                        CT = Wo5MainWindow.CallType.NewFromTemplate;
+                        CT = Wo5MainWindow.CallType.NewWithSettings;
                     else if (sender == CmdNewAsCopy)
                         CT = Wo5MainWindow.CallType.NewAsCopy;
                     else
@@ -1027,7 +1027,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                 switch (CT)
                 {
-                    case Wo5MainWindow.CallType.NewFromTemplate:
+                    case Wo5MainWindow.CallType.NewWithSettings:
                         // Example: a new template on the Brief page gives
                         // "KIT.KorrespondenzDiskret.NeuVonTemplate+Brief".
                         PluginCreationId_AddId = string.Format(CreationIdFormat, CompanyId, "NeuVonTemplate", "+", PageName);

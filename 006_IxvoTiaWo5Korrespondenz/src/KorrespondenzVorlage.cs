@@ -302,7 +302,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     type = PrintJob.Targets.PDF;
                     break;
                 case @"SendAsEMail":
-                    type = PrintJob.Targets.MAIL;
+                    type = PrintJob.Targets.Email;
                     break;
                 default:
                     type = PrintJob.Targets.UnclearDestination;
@@ -784,7 +784,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // lateBinder1
             // 
             guiEventAccess1.Event = @"Load";
-            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Form;
+            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.TriggerAction;
             guiEventAccess1.Name = @"KorrespondenzVorlage.Load";
             guiEventAccess1.Owner = this;
             guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;

@@ -491,7 +491,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         "Schlüsselworte,Schlüsselworte,Schlüsselworte",
         "Betreff,Schlüsselworte",
         "Schlüsselworte,Betreff"};
-            this.DataBaseSearch_Template.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.RichTextBoxA;
+            this.DataBaseSearch_Template.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.RTF;
             this.DataBaseSearch_Template.Settings.ExtraViewSettings.ColumnName = "Text";
             this.DataBaseSearch_Template.Trigger.Add(this.searchTrigger_Template);
             // 

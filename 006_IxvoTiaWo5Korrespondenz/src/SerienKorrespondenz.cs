@@ -628,7 +628,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             rowSelector.SelectCurrentRowByKey(newCurrentId);
 
             //update OnDemand detail
-            UpdateOnDemandDetailDataHandler(TriggerTyp.Edit, RefreshData.True, string.Empty);
+            UpdateOnDemandDetailDataHandler(TriggerTyp.Edit, RefreshData.Always, string.Empty);
         }
 
         #endregion OnDoubleClick + CmdEditDetail_Execute
@@ -661,7 +661,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (ModalPluginOpened) return KitPrintJobResult.Success;
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource) DGVMainPersonen.DataSource))
-                return KitPrintJobResult.failed;
+                return KitPrintJobResult.PrintingError;
 
             var callType = Local_CallType_PrintSend.Print_Main_Distinct;
 
@@ -699,7 +699,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 MessageBox.Show(@"Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!",
                     @"office freund", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-                return KitPrintJobResult.abortedByUser;
+                return KitPrintJobResult.UserAborted;
             }
 
             // Builds the rows in the grid's current sort and filter, limited to the ticked rows,
@@ -1009,7 +1009,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                 // The own-data id comes from the global settings. A value below 1 means no own
                 // record is set, and nothing is added.
-                var value = (int) SettingsManager.GetSetting(SettingsManager.GlobalSetting.PluginSettings_EigenID);
+                var value = (int) SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
 
                 if (value < 1) return;
 
