@@ -239,7 +239,7 @@ namespace IxvoTia.Wo5.Korrespondenz
     {
       switch (e.Action)
       {
-        case RequestedAction.CHANGE:
+        case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok:
           FastSerializableDataSet FDSet = e.GetFullDataSet();
           if (FDSet == null)
             break;
@@ -314,7 +314,7 @@ namespace IxvoTia.Wo5.Korrespondenz
     {
       switch (e.Action)
       {
-        case RequestedAction.CHANGE:
+        case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok:
           FastSerializableDataSet FDSet = e.GetFullDataSet();
           if (FDSet == null)
             break;

@@ -110,7 +110,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       else if (string.Equals(menuItem.Text, AttachmentItemOpen.Text))
       {
         string path = Path.Combine(GetApplicationDataPath(Wo5Consts.PrgSectionBase),
-      GetAssemblyStorageFolder(this.GetType().Assembly));
+      OfficeKitHelpers.GetAssemblyStorageFolder(this.GetType().Assembly));
         // Directory rights are set only when the folder is newly created.
         if (OfficeKitHelpers<NoImpersonation>.EnsureDirectoryExists(path, null))
         {
@@ -211,7 +211,7 @@ namespace IxvoTia.Wo5.Korrespondenz
           }
         }
         string path = Path.Combine(GetApplicationDataPath(Wo5Consts.PrgSectionBase),
-      GetAssemblyStorageFolder(this.GetType().Assembly));
+      OfficeKitHelpers.GetAssemblyStorageFolder(this.GetType().Assembly));
         path = Path.Combine(path, "Temp");
         if (ImpersonatedIO.Directory<NoImpersonation>.Exists(path))
         {
