@@ -387,12 +387,12 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.Kunde.Location = new System.Drawing.Point(15, 15);
             this.Kunde.ManualInput = false;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Vertical;
+            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.vertical;
             this.Kunde.PCS = null;
             this.Kunde.PersonBewertung_FixedChoiceID = 0;
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Full;
+            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
             this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.Full;
             this.Kunde.Size = new System.Drawing.Size(455, 100);
             this.Kunde.SuchNotiz = null;

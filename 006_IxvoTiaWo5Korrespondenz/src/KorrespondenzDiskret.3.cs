@@ -39,7 +39,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.SetCheckBoxes();
             // The output modes Print, PrintAsPDF, PrintAsEXCEL, SendAsEMail and SendAsFax skip
             // restoring the saved plugin state. Every other mode restores it, and only for single
-            // correspondence (KorrespondenzTyp.Einzel).
+            // correspondence (KorrespondenzTyp.None).
             switch (this.ConfigIdP)
             {
                 case "Print":
@@ -49,7 +49,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 case "SendAsFax":
                     break;
                 default:
-                    if (this.SerialCallTyp == KorrespondenzTyp.Einzel)
+                    if (this.SerialCallTyp == KorrespondenzTyp.None)
                         RestorePluginState();
                     break;
             }

@@ -315,8 +315,8 @@ namespace IxvoTia.Wo5.Korrespondenz
         // These fields keep the arguments a window was opened with, so the correspondence job can
         // be serialized and replayed later.
         private PluginColorStyle PCS = null;
-        // KeinTyp until a typed call sets it.
-        private KorrespondenzTyp SerialCallTyp = KorrespondenzTyp.KeinTyp;
+        // None until a typed call sets it.
+        private KorrespondenzTyp SerialCallTyp = KorrespondenzTyp.None;
         private SimmoTech.Utils.Data.FastSerializableDataSet SerialCallInitSet = null;
         private bool SerialCallIsTemplateSet = false;
         private TypedTableTypedKey<TKorrespondenz, int> CtorID = null;
