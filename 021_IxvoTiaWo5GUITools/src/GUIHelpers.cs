@@ -750,7 +750,7 @@ namespace IxvoTia.Wo5.GUITools
         #region Style
 
         #region TextBox
-        public static void SetInputControlInfoStyle(OKTextboxLight Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKTextboxLight Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
@@ -759,7 +759,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Info style: the control stays enabled, so the colors show and the text can be copied;
         /// only the ReadOnly flag changes. Tab stops follow it.
         /// </summary>
-        public static void SetInputControlInfoStyle(OKTextboxLight Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKTextboxLight Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;

@@ -569,7 +569,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// Druckt den Arbeits-DataSet als Dokument an Target über den Druckdienst; der Auftrag läuft über HandlePrintJob
         /// (performPrint: wirklich ausgeben).
         /// </summary>
-        protected KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint)
+        protected KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint = true)
         {
             IPrintAdapter PA = PrintManager.GetPrintSession(Handle);
             var PJ = new PrintJob(PrintOwner, DisplayName, WorkingDataSet, ProjectType) { OutputTarget = Target, PrintAsList = false };
