@@ -6,17 +6,16 @@ using System.Collections.Generic;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Remoting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 
 
@@ -87,9 +86,9 @@ namespace IxvoTia.Wo5.Korrespondenz
         internal KitPrintJobResult SerialCallFirstPrintWithInitData(IntPtr WndHandle, FrameworksGlobalObjects ObjectBag, TypedTableTypedKey<TKorrespondenz, int> TemplateID, KorrespondenzTyp Typ, Dictionary<string, string> Presets, Dictionary<string, byte[]> Attachments, SettingsDictionaryContainer GlobalSettings, DataRow SourceRow)
         {
             if (!SerialCallInit(ObjectBag, TemplateID, Typ, Presets, Attachments, GlobalSettings))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
             if (!SerialCallDataInit(SourceRow))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
 
             // The first job runs interactively so the user can choose the output settings; the
             // follow-up rows reuse those settings quietly.
@@ -107,7 +106,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         internal KitPrintJobResult SerialCallFollowUpPrintWithInitData(DataRow SourceRow)
         {
             if (!SerialCallDataInit(SourceRow))
-                return KitPrintJobResult.Error;
+                return KitPrintJobResult.PrintingError;
             var Me = ((IPrintAdapter)this);
 
             // PerformPrintJob is called repeatedly until it reports something other than
@@ -135,7 +134,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (Result != KitPrintJobResult.Ok)
             {
                 var val = ((IPrintAdapter)this).PrintJobInfos.OutputTarget;
-                if (val == PrintJob.Targets.EMail || val == PrintJob.Targets.Fax)
+                if (val == PrintJob.Targets.Email || val == PrintJob.Targets.Fax)
                     return default(KitPrintJobResult);
             }
             return Result;

@@ -8,17 +8,13 @@ namespace IxvoTia.Wo5.Korrespondenz
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.Zusatzmodule;
     using System;
     using System.IO;
     using System.Collections.Generic;
     using System.Windows.Forms;
     using IxvoTia.Wo5.GUITools;
-    using IxvoTia.Wo5.RTFTools;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.Wo5.Constants;
-    using IxvoTia.Wo5.Templating;
-    using IxvoTia.Wo5.Friendship;
 
     /// <summary>
     /// Erstellt einen neuen Brief im einem frei formatierbaren Text.
@@ -43,7 +39,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.SetCheckBoxes();
             // The output modes Print, PrintAsPDF, PrintAsEXCEL, SendAsEMail and SendAsFax skip
             // restoring the saved plugin state. Every other mode restores it, and only for single
-            // correspondence (KorrespondenzTyp.Einzel).
+            // correspondence (KorrespondenzTyp.None).
             switch (this.ConfigIdP)
             {
                 case "Print":
@@ -53,7 +49,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 case "SendAsFax":
                     break;
                 default:
-                    if (this.SerialCallTyp == KorrespondenzTyp.Einzel)
+                    if (this.SerialCallTyp == KorrespondenzTyp.None)
                         RestorePluginState();
                     break;
             }

@@ -10,23 +10,20 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUIComponents;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DataTableManagement;
-using IxvoTia.OfficeKit.DataBase.DataAccessFacade;
 using DbTItem = IxvoTia.OfficeKit.DataBase.DataTableTyping.TTagesDrucklisteTyp_FixedChoiceID;
-using IxvoTia.OfficeKit.Errors;
 using IxvoTia.OfficeKit.Helpers;
 using System.IO;
 using System.Threading;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Remoting.Helpers;
+using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using static IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
 
@@ -113,7 +110,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       else if (string.Equals(menuItem.Text, AttachmentItemOpen.Text))
       {
         string path = Path.Combine(GetApplicationDataPath(Wo5Consts.PrgSectionBase),
-      GetAssemblyStorageFolder(this.GetType().Assembly));
+      OfficeKitHelpers.GetAssemblyStorageFolder(this.GetType().Assembly));
         // Directory rights are set only when the folder is newly created.
         if (OfficeKitHelpers<NoImpersonation>.EnsureDirectoryExists(path, null))
         {
@@ -214,7 +211,7 @@ namespace IxvoTia.Wo5.Korrespondenz
           }
         }
         string path = Path.Combine(GetApplicationDataPath(Wo5Consts.PrgSectionBase),
-      GetAssemblyStorageFolder(this.GetType().Assembly));
+      OfficeKitHelpers.GetAssemblyStorageFolder(this.GetType().Assembly));
         path = Path.Combine(path, "Temp");
         if (ImpersonatedIO.Directory<NoImpersonation>.Exists(path))
         {

@@ -19,8 +19,8 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -30,8 +30,8 @@ using SimmoTech.Utils.Data;
 namespace IxvoTia.Wo5.Korrespondenz
 {
     [MenuListedPluginExt("KIT", "SerienKorrespondenz", "Allgemein", "Serien - Schriftverkehr", "",
-        "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#8EE20E", MenuCategorys.OnDemand,
-        "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.OwnCompany, Right.AllowUpdate, "", false)]
+        "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#8EE20E", MenuCategorys.Korrespondenz,
+        "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Edit, "", false)]
     public sealed partial class SerienKorrespondenz : Wo5MasterDetailFiltered
     {
         #region fields
@@ -628,7 +628,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             rowSelector.SelectCurrentRowByKey(newCurrentId);
 
             //update OnDemand detail
-            UpdateOnDemandDetailDataHandler(TriggerTyp.Edit, RefreshData.True, string.Empty);
+            UpdateOnDemandDetailDataHandler(TriggerTyp.Edit, RefreshData.Always, string.Empty);
         }
 
         #endregion OnDoubleClick + CmdEditDetail_Execute
@@ -658,10 +658,10 @@ namespace IxvoTia.Wo5.Korrespondenz
         {
             // While a modal plugin is open, the call is treated as a success without doing
             // anything.
-            if (ModalPluginOpened) return KitPrintJobResult.success;
+            if (ModalPluginOpened) return KitPrintJobResult.Success;
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource) DGVMainPersonen.DataSource))
-                return KitPrintJobResult.failed;
+                return KitPrintJobResult.PrintingError;
 
             var callType = Local_CallType_PrintSend.Print_Main_Distinct;
 
@@ -699,7 +699,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 MessageBox.Show(@"Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!",
                     @"office freund", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-                return KitPrintJobResult.abortedByUser;
+                return KitPrintJobResult.UserAborted;
             }
 
             // Builds the rows in the grid's current sort and filter, limited to the ticked rows,
@@ -712,7 +712,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // are done or processing has stopped.
             using (var kk = new KorrespondenzDiskret())
             {
-                var result = KitPrintJobResult.success;
+                var result = KitPrintJobResult.Success;
 
                 var initData = new Dictionary<string, string>();
                 initData.Add("Text", Editor.RtfExt);
@@ -740,14 +740,14 @@ namespace IxvoTia.Wo5.Korrespondenz
                     else
                     {
                         // Follow-up calls carry on only on success.
-                        if ((result = kk.SerialCallFollowUpPrintWithInitData(yRow)) == KitPrintJobResult.success)
+                        if ((result = kk.SerialCallFollowUpPrintWithInitData(yRow)) == KitPrintJobResult.Success)
                             continue;
 
                         return result;
                     }
             }
 
-            return KitPrintJobResult.success;
+            return KitPrintJobResult.Success;
         }
 
         #region splitterdistance
@@ -1009,7 +1009,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                 // The own-data id comes from the global settings. A value below 1 means no own
                 // record is set, and nothing is added.
-                var value = (int) SettingsManager.GetSetting(SettingsManager.GlobalSetting.PluginSettings_EigenID);
+                var value = (int) SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
 
                 if (value < 1) return;
 
