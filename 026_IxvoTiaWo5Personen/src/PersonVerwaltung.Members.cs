@@ -70,11 +70,6 @@ namespace IxvoTia.Wo5.Personen
             NoPersonen = CONST_LITERAL.FALSE_BOOL;
         }
 
-        // Wie in den anderen Masken: keine zusätzlichen Kontextinfos.
-        private void AttachContextInfos()
-        {
-        }
-
         #region Detail-Sitzungen
 
         public ISession SessionUmsaetzeEinesKunden
