@@ -106,7 +106,7 @@ namespace IxvoTia.OfficeKit.Helpers
         /// <summary>
         /// Der Ordner einer Assembly relativ zum Programmordner (z.B. Plugins\KIT_PrintManager); die Aufrufer
         /// setzen ihn unter den Programm- oder den Datenordner. Liegt die Assembly außerhalb des
-        /// Programmordners: Plugins\&lt;Name ihres Ordners&gt;.
+        /// Programmordners, ihr voller Ordner.
         /// </summary>
         public static string GetAssemblyStorageFolder(this Assembly assembly)
         {
@@ -116,7 +116,7 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Folder.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 return Folder.Substring(Base.Length).TrimStart('\\', '/');
-            return Path.Combine(GetSharedAssemblyStorageFolder(), Path.GetFileName(Folder));
+            return Folder;
         }
 
         /// <summary>
@@ -272,20 +272,6 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
-            else if (Path.IsPathRooted(File))
-            {
-                // Ein Ordner, der über einen Link im Programmordner liegt (z.B. Plugins): die Adresse nennt ihn relativ.
-                string[] Teile = File.Split('\\', '/');
-                for (int i = 1; i < Teile.Length - 1; i++)
-                {
-                    string Relativ = string.Join("/", Teile, i, Teile.Length - i);
-                    if (Directory.Exists(Path.GetDirectoryName(Path.Combine(Base, Relativ))) && Path.GetDirectoryName(Relativ).Length > 0)
-                    {
-                        File = Relativ;
-                        break;
-                    }
-                }
-            }
             return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 
