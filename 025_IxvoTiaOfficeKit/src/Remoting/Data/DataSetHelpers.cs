@@ -162,9 +162,7 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         /// </summary>
         public static T? GetNullableValue<T>(this DataRow dataRow, DataColumn Column) where T : struct
         {
-            object value = dataRow[Column];
-            if (value == null || value == DBNull.Value) return null;
-            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
+            return dataRow.IsNull(Column) ? (T?)null : dataRow.GetValue<T>(Column);
         }
 
         /// <summary>
@@ -172,9 +170,7 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         /// </summary>
         public static T GetValueOrDefault<T>(this DataRow dataRow, DataColumn Column, T DefaultValue = default(T))
         {
-            object value = dataRow[Column];
-            if (value == null || value == DBNull.Value) return DefaultValue;
-            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
+            return dataRow.IsNull(Column) ? DefaultValue : dataRow.GetValue<T>(Column);
         }
 
         /// <summary>
