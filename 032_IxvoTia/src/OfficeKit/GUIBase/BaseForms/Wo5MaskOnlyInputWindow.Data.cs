@@ -559,6 +559,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         #region Drucken
 
+        private IPrintAdapter _PrintSession;
+        private Dictionary<string, object> RemotePrintParams;
+
         /// <summary>Druckt den Datensatz der Maske mit der Vorgabe des Druckdienstes (Ausgabe wählt der Benutzer).</summary>
         protected virtual KitPrintJobResult Print(string PrintOwner, string DisplayName)
         {
@@ -566,20 +569,26 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>
-        /// Druckt den Arbeits-DataSet als Dokument an Target über den Druckdienst; der Auftrag läuft über HandlePrintJob
-        /// (performPrint: wirklich ausgeben).
+        /// Druckt den Arbeits-DataSet als Dokument an Target über die Drucksitzung der Maske (WrappedPA); der Auftrag
+        /// läuft über HandlePrintJob (performPrint: wirklich ausgeben). Auftrag und Einstellungen bleiben in der Sitzung
+        /// für weitere Drucke (InvokeRemotePrinting_performPrinting); die Werte eines Druckauftrags im Auftrag eines
+        /// anderen Plugins kommen in seine ExtraSettings.
         /// </summary>
         protected KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint = true)
         {
-            IPrintAdapter PA = PrintManager.GetPrintSession(Handle);
+            IPrintAdapter PA = ((IPrintRemoter)this).WrappedPA;
             var PJ = new PrintJob(PrintOwner, DisplayName, WorkingDataSet, ProjectType) { OutputTarget = Target, PrintAsList = false };
+            if (RemotePrintParams != null)
+            {
+                foreach (var Param in RemotePrintParams)
+                    PJ.ExtraSettings[Param.Key] = Param.Value;
+            }
             try
             {
                 return HandlePrintJob(PA, PJ, performPrint, Target);
             }
             finally
             {
-                (PA as IDisposable)?.Dispose();
                 PJ.Data = null;
                 PJ.CleanUp();
             }
@@ -590,6 +599,124 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             return Print(PrintOwner, PluginTitle, PrintJob.Targets.None, PrintJob.Types.Card, performPrint);
         }
+
+        #region IPrintRemoter
+
+        /// <summary>Das Fenster, dem die Drucksitzung gehört (Dialoge, Rückkehr); ohne Angabe die Maske selbst.</summary>
+        public IntPtr PrintOwnerHandle { get; set; }
+
+        /// <summary>Die Drucksitzung der Maske beim Druck-Manager, beim ersten Gebrauch geöffnet; sie endet mit der Maske.</summary>
+        IPrintAdapter IPrintRemoter.WrappedPA
+        {
+            get { return _PrintSession ?? (_PrintSession = PrintManager.GetPrintSession(PrintOwnerHandle != IntPtr.Zero ? PrintOwnerHandle : Handle)); }
+        }
+
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting(IntPtr OwnerHandle, bool performPrinting, Dictionary<string, object> returnParams)
+        {
+            PrintOwnerHandle = OwnerHandle;
+            return ((IPrintRemoter)this).InvokeRemotePrinting(performPrinting, returnParams);
+        }
+
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting(bool performPrinting, Dictionary<string, object> returnParams)
+        {
+            RemotePrintParams = returnParams;
+            try
+            {
+                return InvokeRemotePrinting(performPrinting, returnParams);
+            }
+            finally
+            {
+                RemotePrintParams = null;
+            }
+        }
+
+        /// <summary>
+        /// Bereitet die Maske für einen Druck ohne Einrichtungsdialog vor (Auftrag und Einstellungen sind schon in der
+        /// Sitzung): sie lädt sich wie beim Zeigen.
+        /// </summary>
+        void IPrintRemoter.InvokeRemotePrinting_init()
+        {
+            OnLoad(EventArgs.Empty);
+        }
+
+        /// <summary>Druckt den Datensatz der Maske mit dem Auftrag der Sitzung, ohne Dialog (TryQuiet: auch ohne Rückfragen der Ausgabe).</summary>
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting_performPrinting(bool TryQuiet)
+        {
+            IPrintAdapter Me = this;
+            PrintJob PJ = Me.PrintJobInfos;
+            if (TryQuiet)
+                PJ.ExtraSettings[PrintJob.XtraS_Export.QUIET] = "1";
+            return PerformPrintJob(Me, PJ, WorkingDataSet);
+        }
+
+        #endregion
+
+        #region IPrintAdapter: die Drucksitzung der Maske
+
+        byte[] IPrintAdapter.ProviderSpecificPrintSetup
+        {
+            get { return ((IPrintRemoter)this).WrappedPA.ProviderSpecificPrintSetup; }
+            set { ((IPrintRemoter)this).WrappedPA.ProviderSpecificPrintSetup = value; }
+        }
+
+        byte[] IPrintAdapter.GetProviderSpecificPrintSetupParts(PrintSetupParts PartsToGet)
+        {
+            return ((IPrintRemoter)this).WrappedPA.GetProviderSpecificPrintSetupParts(PartsToGet);
+        }
+
+        void IPrintAdapter.SetProviderSpecificPrintSetupParts(PrintSetupParts PartsToSet, byte[] SetupData)
+        {
+            ((IPrintRemoter)this).WrappedPA.SetProviderSpecificPrintSetupParts(PartsToSet, SetupData);
+        }
+
+        PrintJob IPrintAdapter.PrintJobInfos
+        {
+            get { return ((IPrintRemoter)this).WrappedPA.PrintJobInfos; }
+            set { ((IPrintRemoter)this).WrappedPA.PrintJobInfos = value; }
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformPrintWithSetupDialog(ICallbackMessages<Tuple<PrintSetupCallbackRequest, ICallbackMessages<KitPrintJobResult>>> Message)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformPrintWithSetupDialog(Message);
+        }
+
+        IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitDialogResult IPrintAdapter.ShowSetupDialog()
+        {
+            return ((IPrintRemoter)this).WrappedPA.ShowSetupDialog();
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformPrintJob()
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformPrintJob();
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformVirtualPrintJob(out byte[] OutputData)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformVirtualPrintJob(out OutputData);
+        }
+
+        OperationThread IPrintAdapter.PerformBackgroundPrintJob(OperationThread.IOperationFeedback Feedback)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformBackgroundPrintJob(Feedback);
+        }
+
+        KitPrintServiceInfos IPrintServiceInfos.PrintServiceProvider
+        {
+            get { return ((IPrintServiceInfos)((IPrintRemoter)this).WrappedPA).PrintServiceProvider; }
+        }
+
+        /// <summary>Mit der Maske endet ihre Drucksitzung.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _PrintSession != null)
+            {
+                (_PrintSession as IDisposable)?.Dispose();
+                _PrintSession = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        #endregion
 
         #endregion
     }

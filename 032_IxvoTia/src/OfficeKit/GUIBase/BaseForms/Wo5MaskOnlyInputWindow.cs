@@ -14,9 +14,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     /// Basis der Eingabemasken für einen Datensatz (Einzelsatz-Plugins): der Inhaltsbereich (die Seiten des
     /// Navigators oder ein Eingabepanel) neben der Schaltflächenleiste von Wo5MainWindow. Die Maske lädt ihren
     /// Datensatz (WorkingDataSet) über den DataBaseManager, bindet ihn an die Steuerelemente des LateBinders,
-    /// merkt Änderungen (IsDirty) und schreibt ihn über denselben Dienst zurück.
+    /// merkt Änderungen (IsDirty) und schreibt ihn über denselben Dienst zurück. Als Druckdienst (IPrintRemoter) druckt sie
+    /// ihren Datensatz im Auftrag anderer Plugins über ihre eigene Drucksitzung.
     /// </summary>
-    public partial class Wo5MaskOnlyInputWindow : Wo5MainWindow
+    public partial class Wo5MaskOnlyInputWindow : Wo5MainWindow, IxvoTia.OfficeKit.Printing.IPrintRemoter
     {
         /// <summary>
         /// Welche Teile des Fensters die Maske zeigt: die Seiten des Navigators (OkNavigatorContent) oder
