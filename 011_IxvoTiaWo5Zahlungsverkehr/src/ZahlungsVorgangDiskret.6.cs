@@ -45,6 +45,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
                 $"SELECT TPersonEigenZusaetze.ZahlungsverkehrKontoID FROM TPersonEigenZusaetze WHERE TPersonEigenZusaetze.PersonID={(int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)}";
             var SQL =
                 dtEigeneKonten.ExtendedProperties["SELECT"] as string;
+            // Die Auswahl zeigt die Konten (wie in der Tagesliste) und steht im Vorgang als sein eigenes Konto.
+            if (EigenesKonto.DataSource == null) {
+                EigenesKonto.DataSource = dtEigeneKonten;
+                EigenesKonto.DisplayMember = "Bezeichnung";
+                EigenesKonto.ValueMember = FieldName_ZahlungsverkehrKontoID;
+                EigenesKonto.DataBindings.Add("SelectedValue", WorkingDataSet, WorkingDataSet.Tables[0].TableName + "." + IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn("ZahlungsverkehrKonto(Eigen)", WorkingDataSet.Tables[0]).ColumnName, true, DataSourceUpdateMode.OnPropertyChanged);
+            }
             using (var da = DbManager.CreateMainDbAccess("ZVgD_FlEigKt")) {
                 // Both queries are filtered by the PersonID from the global settings; the setting
                 // must hold a boxed int or the cast throws.

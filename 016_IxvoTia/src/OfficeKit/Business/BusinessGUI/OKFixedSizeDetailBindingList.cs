@@ -8,8 +8,9 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
     /// <summary>
     /// Eine Detailliste fester Länge: je Zeilenfilter (RowFilters) ein Detaildatensatz der Liste DataSource (z.B. die
     /// Preise der Preisgruppen 1 bis 5, die Zeilen 1 bis 6 eines Schecks). Jede Zeile bindet ein
-    /// OKDetailBusinessObjectToControlBinder; DirectBindingInfo bindet Spalten einzelner Zeilen an Steuerelemente, die
-    /// Zeile entsteht beim ersten eingegebenen Wert. Mit DeleteIfEmpty wird eine Zeile gelöscht, deren gebundene Werte
+    /// OKDetailBusinessObjectToControlBinder; DirectBindingInfo bindet Spalten einzelner Zeilen an Steuerelemente, sobald die
+    /// Liste ihre DataSource hat (mehrere Listen einer Maske können dieselben Steuerelemente nennen: es gilt die zuletzt
+    /// gebundene), die Zeile entsteht beim ersten eingegebenen Wert. Mit DeleteIfEmpty wird eine Zeile gelöscht, deren gebundene Werte
     /// alle leer sind.
     /// </summary>
     [ToolboxItem(true)]
@@ -18,6 +19,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
         private readonly List<DirectBinding> _DirectBindingInfo = new List<DirectBinding>();
         private readonly List<OKDetailBusinessObjectToControlBinder> Rows = new List<OKDetailBusinessObjectToControlBinder>();
         private readonly Dictionary<int, bool> DeleteIfEmptyOfRow = new Dictionary<int, bool>();
+        private readonly List<Binding> ControlBindings = new List<Binding>();
+        private readonly List<Control> BindingTargets = new List<Control>();
         private object _DataSource;
         private string[] _RowFilters = new string[0];
         private bool Initializing;
@@ -44,6 +47,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
                 _DataSource = value;
                 foreach (OKDetailBusinessObjectToControlBinder Row in Rows)
                     Row.DataSource = value;
+                BindControls();
             }
         }
 
@@ -99,12 +103,15 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
             BuildRows();
         }
 
-        /// <summary>Legt je Zeilenfilter einen Binder an und bindet die Steuerelemente von DirectBindingInfo an seine Spalten.</summary>
+        /// <summary>Legt je Zeilenfilter einen Binder an und bereitet die Bindungen der Steuerelemente von DirectBindingInfo an seine Spalten vor.</summary>
         private void BuildRows()
         {
             foreach (OKDetailBusinessObjectToControlBinder Old in Rows)
                 Old.Dispose();
             Rows.Clear();
+            UnbindControls();
+            ControlBindings.Clear();
+            BindingTargets.Clear();
             for (int i = 0; i < _RowFilters.Length; i++)
             {
                 var Row = new OKDetailBusinessObjectToControlBinder { Filter = _RowFilters[i], DataSource = _DataSource };
@@ -115,11 +122,34 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
                         continue;
                     var Detail = new OKDetailBusinessObjectToControlBinder.DetailBinding { Owner = Row, ColumnName = Direct.BindingMember };
                     Row.ExposedBindingDetails.Add(Detail);
-                    Direct.EditControl.DataBindings.Add("Text", Detail, "ValueObject", true, DataSourceUpdateMode.OnValidation, string.Empty);
+                    ControlBindings.Add(new Binding("Text", Detail, "ValueObject", true, DataSourceUpdateMode.OnValidation, string.Empty));
                     Detail.ValueObjectChanged += (s, e) => DeleteRowIfEmpty(Index);
+                    BindingTargets.Add(Direct.EditControl);
                 }
                 Rows.Add(Row);
             }
+            BindControls();
+        }
+
+        /// <summary>Mit DataSource: die Steuerelemente zeigen die Spalten ihrer Zeile (eine andere Bindung ihres Textes weicht).</summary>
+        private void BindControls()
+        {
+            UnbindControls();
+            if (_DataSource == null)
+                return;
+            for (int i = 0; i < ControlBindings.Count; i++)
+            {
+                Binding Old = BindingTargets[i].DataBindings["Text"];
+                if (Old != null)
+                    BindingTargets[i].DataBindings.Remove(Old);
+                BindingTargets[i].DataBindings.Add(ControlBindings[i]);
+            }
+        }
+
+        private void UnbindControls()
+        {
+            foreach (Binding Bound in ControlBindings)
+                Bound.Control?.DataBindings.Remove(Bound);
         }
 
         /// <summary>Löscht den Datensatz der Zeile Index, wenn alle für die Prüfung zählenden Werte leer sind.</summary>

@@ -208,10 +208,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     break;
                 case WorkingDataSetType.CreateFromTemplate:
                 case WorkingDataSetType.CreateAsCopy:
+                    LoadFixedChoices(Main);
                     Loaded = CreateFromLoaded(Loaded, Main);
                     break;
                 default:
                     Loaded.Clear();
+                    LoadFixedChoices(Main);
                     Main.Rows.Add(GetNewMainRow(Main));
                     break;
             }
@@ -225,6 +227,21 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             if (WorkingDataSet != null)
                 BindWorkingDataSet(BusinessClassBaseType, Binder, WorkingDataSet.Tables[0].TableName);
+        }
+
+        /// <summary>
+        /// Ein neuer Datensatz wählt seine festen Auswahlen (Elterntabellen …_FixedChoice, z.B. die Art) selbst: sie werden ganz
+        /// geladen, damit die Hauptzeile auf jede zeigen kann (der DataBaseManager lädt nur die der geladenen Zeilen).
+        /// </summary>
+        private static void LoadFixedChoices(DataTable Main)
+        {
+            foreach (DataRelation Relation in Main.ParentRelations)
+            {
+                if (!Relation.ParentTable.TableName.EndsWith("_FixedChoice") || !(Relation.ParentTable.ExtendedProperties["SELECT"] is string Select))
+                    continue;
+                using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("Wo5Mask_FixedChoice"))
+                    Db.FillTable(Relation.ParentTable, Select);
+            }
         }
 
         private static SqlConditionObject<bool> KeyCondition(AnyTable Table, object Key)
@@ -252,12 +269,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
+            // Zuerst die Tabellen ohne Eltern (Auswahlen, auf die die neue Hauptzeile zeigt), dann die Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)
@@ -376,7 +394,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     if (Component == null)
                         continue;
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
-                    if (Property == "DataSource")
+                    if (Property == "DataSource" && !(Component is ListControl))
                     {
                         DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
                         if (Relation == null)
@@ -399,7 +417,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
+        /// <summary>
+        /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
+        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// </summary>
         private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
         {
             DataRelation Free = null;
@@ -411,7 +432,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free;
+            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>

@@ -202,6 +202,11 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
+            // Die Zahlungsarten (011) unter ihren festen Nummern: der Vorgang (ungerade) und seine Vorlage (gerade).
+            if (!Db.TestExistance("TZahlungsverkehrVorgangTyp_FixedChoice", new string[0], new object[0]))
+                foreach (IxvoTia.OfficeKit.DataBase.DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID Typ in Enum.GetValues(typeof(IxvoTia.OfficeKit.DataBase.DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID)))
+                    Db.InsertData("TZahlungsverkehrVorgangTyp_FixedChoice", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "Bezeichnung", "IsTemplate", "Geloescht" },
+                        new object[] { (int)Typ, Typ.ToString(), (int)Typ % 2 == 0, false }, false, true);
         }
     }
 }

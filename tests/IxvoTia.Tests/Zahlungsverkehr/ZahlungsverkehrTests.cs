@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Zahlungsverkehr
+{
+	/// <summary>
+	/// Der Zahlungsverkehr (011): die Maske ZahlungsVorgangDiskret aus dem Plugin-Ordner des Programms, wie ihr Menüeintrag sie
+	/// öffnet (Konfiguration, DataBaseManager des Mandanten), bedient und mit OK geschlossen. Hinter der Lizenz wie die übrigen
+	/// Masken-Tests (Testlizenz des Programms, Mandant aus dem Erststart); die eigenen Daten stehen in den Einstellungen.
+	/// </summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class ZahlungsverkehrTests : IClassFixture<Erststart>
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly Erststart erst;
+		private readonly int eigen, konto;
+
+		public ZahlungsverkehrTests(Erststart erst)
+		{
+			this.erst = erst;
+			// Der angemeldete Administrator mit dem Mandanten des Erststarts, wie UserManagement.SetPrincipal ihn baut.
+			var identitaet = new PrincipalAccess.OfficeKitIdentity("Administrator", "KIT", new byte[0], 1, "Klaus", "Mustermann", "Abteilung Muster", "", "", "KM", 1, erst.FirmenSchluessel);
+			using (var db = DbAccessHelpers.New("Test", erst.BenutzerDb, DataBaseTypes.SqlServer))
+				Thread.CurrentPrincipal = (System.Security.Principal.IPrincipal)Activator.CreateInstance(typeof(IxvoTia.OfficeKit.OfficeKitPrincipal), Intern, null,
+					new object[] { identitaet, UserAccessRights.FillRightsDictionary(db, 1, 1, 1), false, "OF_Muster", "Muster GmbH", Guid.Empty, erst.MandantDb,
+						DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, MainLicense.CreateTestLicense("OF"), null }, null);
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 1, "Muster", "Muster GmbH", false }, true, false);
+				konto = db.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung", "Inhaber", "Bank", "IBAN", "BIC" },
+					new object[] { eigen, "Geschäftskonto", "Muster GmbH", "Musterbank", "DE89370400440532013000", "COBADEFFXXX" }, true, false);
+				db.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "ZahlungsverkehrKontoID" }, new object[] { eigen, konto }, true, false);
+			}
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(),
+				new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.Reference_EigeneDaten, eigen }, { SettingsManager.GlobalSetting.Reference_Waehrung, 1 } });
+		}
+
+		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
+
+		/// <summary>
+		/// Öffnet ZahlungsVorgangDiskret mit der Konfiguration (wie der Menüeintrag KIT.ZahlungsVorgangDiskret.&lt;Konfiguration&gt;) und den
+		/// Parametern des Aufrufs, führt die Schritte aus, schließt die Maske mit OK und gibt die Meldungen zurück, die sie zeigte
+		/// (jeweils mit OK geschlossen).
+		/// </summary>
+		private List<string> Bedienen(string konfiguration, object[] parameter, Func<Form, Action[]> bedienung)
+		{
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			var angemeldet = Thread.CurrentPrincipal;
+			var faden = new Thread(() =>
+			{
+				try
+				{
+					Thread.CurrentPrincipal = angemeldet;
+					// Eingaben wie an einem deutschen Arbeitsplatz (Dezimalkomma).
+					Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+					Type typ = Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
+						.GetType("IxvoTia.Wo5.Zahlungsverkehr.ZahlungsVorgangDiskret", true);
+					using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+					using (var maske = (Form)Activator.CreateInstance(typ, parameter))
+					{
+						var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+							.Invoke(new object[] { "KIT", "ZahlungsVorgangDiskret", konfiguration, null });
+						((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+						var schritte = new Queue<Action>(bedienung(maske));
+						schritte.Enqueue(() => { maske.ValidateChildren(); maske.DialogResult = DialogResult.OK; });
+						var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+						uhr.Tick += (s, e) =>
+						{
+							var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+							if (meldung != null)
+							{
+								meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
+								meldung.DialogResult = DialogResult.OK;
+							}
+							else if (schritte.Count > 0 && maske.Visible)
+								maske.BeginInvoke(schritte.Dequeue());
+							else if (schritte.Count == 0 && maske.Visible)
+								maske.Close();
+						};
+						uhr.Start();
+						maske.ShowDialog();
+						uhr.Dispose();
+					}
+				}
+				catch (Exception e) { fehler = e; }
+			});
+			faden.SetApartmentState(ApartmentState.STA);
+			faden.Start();
+			Assert.True(faden.Join(TimeSpan.FromMinutes(2)), "ZahlungsVorgangDiskret hängt");
+			if (fehler != null)
+				throw new InvalidOperationException("ZahlungsVorgangDiskret", fehler);
+			return meldungen;
+		}
+
+		/// <summary>Wie ein Benutzer: ins Feld gehen und den Text eingeben (beim Verlassen übernimmt die Bindung ihn).</summary>
+		private static void Eingeben(Control feld, string text)
+		{
+			feld.Focus();
+			feld.Text = text;
+		}
+
+		[Fact]
+		public void SEPA_Ueberweisung_anlegen_und_speichern()
+		{
+			var meldungen = Bedienen("NeuVonTemplate+SEPA-Überweisung", new object[0], maske => new Action[]
+			{
+				() => Eingeben(Feld<Control>(maske, "Betrag"), "123,45"),
+				() => Eingeben(Feld<Control>(maske, "VZweck1"), "Rechnung 4711"),
+				() => Eingeben(Feld<Control>(maske, "VZweck2"), "Kunde 99"),
+				() => Feld<Control>(maske, "Datum").Focus(),
+			});
+			Assert.Empty(meldungen);
+
+			DataTable vorgang = Db.Tabelle(erst.MandantDb, "SELECT * FROM [TZahlungsverkehrVorgang]");
+			Assert.Equal(1, vorgang.Rows.Count);
+			DataRow zeile = vorgang.Rows[0];
+			Assert.Equal(11, Convert.ToInt32(zeile["ZahlungsverkehrVorgangTyp_FixedChoiceID"]));
+			Assert.Equal("DE89370400440532013000", zeile["EIBAN"]);
+			Assert.Equal("COBADEFFXXX", zeile["EBIC"]);
+			Assert.Equal(123.45m, Convert.ToDecimal(zeile["Betrag"]));
+			DataTable zwecke = Db.Tabelle(erst.MandantDb, "SELECT [ZeilenNummer],[VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] ORDER BY [ZeilenNummer]");
+			Assert.Equal(new[] { "Rechnung 4711", "Kunde 99" }, zwecke.Rows.Cast<DataRow>().Select(r => (string)r["VerwendungsZweck"]));
+		}
+	}
+}
