@@ -54,8 +54,8 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		/// <summary>
 		/// Öffnet ZahlungsVorgangDiskret mit der Konfiguration (wie der Menüeintrag KIT.ZahlungsVorgangDiskret.&lt;Konfiguration&gt;) und den
-		/// Parametern des Aufrufs, führt die Schritte aus, schließt die Maske mit OK und gibt die Meldungen zurück, die sie zeigte
-		/// (jeweils mit OK geschlossen).
+		/// Parametern des Aufrufs, führt die Schritte aus, schließt die Maske mit OK (lehnt sie das ab: bricht ab) und gibt die
+		/// Meldungen zurück, die sie zeigte (jeweils mit OK geschlossen).
 		/// </summary>
 		private List<string> Bedienen(string konfiguration, object[] parameter, Func<Form, Action[]> bedienung)
 		{
@@ -91,7 +91,11 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 							else if (schritte.Count > 0 && maske.Visible)
 								maske.BeginInvoke(schritte.Dequeue());
 							else if (schritte.Count == 0 && maske.Visible)
-								maske.Close();
+							{
+								// Lehnte die Maske das Schließen mit OK ab, bricht der Benutzer ab (außerhalb des Takts: eine Meldung
+								// darin hielte die Uhr an).
+								schritte.Enqueue(() => { maske.DialogResult = DialogResult.Cancel; maske.Close(); });
+							}
 						};
 						uhr.Start();
 						maske.ShowDialog();
@@ -127,15 +131,59 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			});
 			Assert.Empty(meldungen);
 
-			DataTable vorgang = Db.Tabelle(erst.MandantDb, "SELECT * FROM [TZahlungsverkehrVorgang]");
-			Assert.Equal(1, vorgang.Rows.Count);
+			DataTable vorgang = Db.Tabelle(erst.MandantDb, "SELECT * FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangID]=(SELECT MAX([ZahlungsverkehrVorgangID]) FROM [TZahlungsverkehrVorgang])");
 			DataRow zeile = vorgang.Rows[0];
 			Assert.Equal(11, Convert.ToInt32(zeile["ZahlungsverkehrVorgangTyp_FixedChoiceID"]));
+			Assert.Equal(konto, Convert.ToInt32(zeile["ZahlungsverkehrKontoID_Eigen"]));
 			Assert.Equal("DE89370400440532013000", zeile["EIBAN"]);
 			Assert.Equal("COBADEFFXXX", zeile["EBIC"]);
 			Assert.Equal(123.45m, Convert.ToDecimal(zeile["Betrag"]));
-			DataTable zwecke = Db.Tabelle(erst.MandantDb, "SELECT [ZeilenNummer],[VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] ORDER BY [ZeilenNummer]");
+			DataTable zwecke = Db.Tabelle(erst.MandantDb, $"SELECT [ZeilenNummer],[VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]");
 			Assert.Equal(new[] { "Rechnung 4711", "Kunde 99" }, zwecke.Rows.Cast<DataRow>().Select(r => (string)r["VerwendungsZweck"]));
+		}
+
+		[Fact]
+		public void Ohne_eigenes_Konto_wird_nicht_gespeichert()
+		{
+			int vorher = Db.Tabelle(erst.MandantDb, "SELECT * FROM [TZahlungsverkehrVorgang]").Rows.Count;
+			var meldungen = Bedienen("NeuVonTemplate+SEPA-Überweisung", new object[0], maske => new Action[]
+			{
+				() => Eingeben(Feld<Control>(maske, "Betrag"), "10,00"),
+				() => ((ComboBox)Feld<Control>(maske, "EigenesKonto")).SelectedIndex = -1,
+			});
+			Assert.Contains("gespeichert werden kann muß mindestens ein eigenes Konto ausgewählt werden.", meldungen.First());
+			Assert.Equal(vorher, Db.Tabelle(erst.MandantDb, "SELECT * FROM [TZahlungsverkehrVorgang]").Rows.Count);
+		}
+
+		[Fact]
+		public void Neu_als_Kopie_gibt_einen_zweiten_Auftrag()
+		{
+			int original;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 3, "Holz", "Holz KG", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, "L-1" }, true, false);
+				original = db.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "BenutzerID", "Waehrung_FixedChoiceID",
+					"ZahlungsverkehrKontoID_Eigen", "EKontoInhaber", "EIBAN", "EBIC", "PersonID_Fremd", "FFirma", "FIBAN", "FBIC", "Datum", "Betrag", "Geloescht", "Gedruckt" },
+					new object[] { 11, 1, 1, konto, "Muster GmbH", "DE89370400440532013000", "COBADEFFXXX", lieferant, "Holz KG", "DE02120300000000202051", "BYLADEM1001",
+						new DateTime(2026, 12, 1), 250.0m, false, true }, true, false);
+				db.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { original, 1, "Rechnung 815" }, true, false);
+			}
+
+			var meldungen = Bedienen("NeuAlsKopie+SEPA-Überweisung", new object[] { new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(original), null }, maske => new Action[0]);
+			Assert.Empty(meldungen);
+
+			DataTable kopie = Db.Tabelle(erst.MandantDb, $"SELECT * FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangID]<>{original} AND [FIBAN]='DE02120300000000202051'");
+			Assert.Equal(1, kopie.Rows.Count);
+			DataRow zeile = kopie.Rows[0];
+			Assert.Equal(250m, Convert.ToDecimal(zeile["Betrag"]));
+			Assert.Equal("Holz KG", zeile["FFirma"]);
+			Assert.Equal("DE89370400440532013000", zeile["EIBAN"]);
+			// Eine Kopie ist noch nicht datiert und nicht gedruckt.
+			Assert.True(zeile["Datum"] is DBNull);
+			Assert.False(Convert.ToBoolean(zeile["Gedruckt"]));
+			DataTable zwecke = Db.Tabelle(erst.MandantDb, $"SELECT [VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]}");
+			Assert.Equal("Rechnung 815", zwecke.Rows.Cast<DataRow>().Single()["VerwendungsZweck"]);
 		}
 	}
 }

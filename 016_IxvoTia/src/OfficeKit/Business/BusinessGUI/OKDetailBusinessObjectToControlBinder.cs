@@ -410,7 +410,11 @@ namespace IxvoTia.OfficeKit.Business
                     InsideSet = true;
                     try
                     {
-                        object Item = Owner.CurrentItem ?? Owner.CreateNewItem();
+                        // Kein Wert legt keinen Datensatz an (z.B. ein leeres Feld, das seine Bindung beim Verlassen schreibt).
+                        object Item = Owner.CurrentItem;
+                        if (Item == null && (value == null || value == DBNull.Value || object.Equals(value, NullValue) || (value is string && ((string)value).Length == 0)))
+                            return;
+                        Item = Item ?? Owner.CreateNewItem();
                         if (Item == null)
                             return;
                         PropertyDescriptor PD = TypeDescriptor.GetProperties(Item).Find(ColumnName, true);
