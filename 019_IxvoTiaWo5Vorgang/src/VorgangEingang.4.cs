@@ -29,7 +29,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             switch (e.Action)
             {
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.SearchByUserIndependent:
+                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok:
                     using (FastSerializableDataSet result = e.GetFullDataSet())
                     {
                         if (result == null)
@@ -76,14 +76,6 @@ namespace IxvoTia.Wo5.Vorgang
                                 OKGridBase.CellNav_StandardAction.None;
                         }
                     }
-                    break;
-                // These search modes are handled elsewhere or not at all here; they end without
-                // changing navigation.
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.SearchUserDependent:
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.FromSpecial:
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.FromDirectList:
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.ByAppSynthSearch:
-                case IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.HistorySearch:
                     break;
                 default:
                     // For any other action, the action is passed back on the grid args so the

@@ -135,7 +135,7 @@ namespace IxvoTia.Wo5.Vorgang
             GUIHelpers.SetInputControlInfoStyle(Netto, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
             GUIHelpers.SetInputControlInfoStyle(Zahlbetrag, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
 
-            SetGridLayout(DGVMWStDetails);
+            SetGridLayout(DGVMWStDetails, GridAppearance.MasterEditable);
             DGVMWStDetails.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             DGVMWStDetails.AllowUserToDeleteRows = true;
             DGVMWStDetails.RowHeadersVisible = true;

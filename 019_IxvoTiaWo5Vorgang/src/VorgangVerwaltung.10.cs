@@ -47,11 +47,11 @@ namespace IxvoTia.Wo5.Vorgang
             VorgangMahnungStufe_FixedChoiceID = new FULLYQUALIFIEDFIELD<int>(TableName_VorgangMahnung, "VorgangMahnungStufe_FixedChoiceID");
             // Dunning history is ordered by date first and by dunning stage second, so two notices
             // on the same day appear in stage order.
-            MahnungEinerRechnungSorting = new SORT(
+            MahnungEinerRechnungSorting = new SORT(new SqlConditionObjectArray<Sorting>(
                  new ASC<DateTime>(Datum),
                  new ASC<int>(VorgangMahnungStufe_FixedChoiceID)
 
-                );
+                ));
             //Detailgruppe Mahnungsablauf
             VorgangIDDetail = new FULLYQUALIFIEDFIELD<int>(TableName_VorgangMahnung, Col_VorgangID_ColumnName);
             
@@ -59,18 +59,18 @@ namespace IxvoTia.Wo5.Vorgang
             //Betragsmaessigevordachung
             VorgangDetail_PositionIntern = new FULLYQUALIFIEDFIELD<string>(TableName_VorgangDetail, FieldName_PositionIntern);
             // The sort is on a string, so positions order lexically: "10" comes before "2".
-            AbZuBetragsmaessigVorRBEinerRechnungSorting = new SORT(
+            AbZuBetragsmaessigVorRBEinerRechnungSorting = new SORT(new SqlConditionObjectArray<Sorting>(
                  new ASC<string>(VorgangDetail_PositionIntern)
-               );
+               ));
 
             VorgangIDDetail1 = new FULLYQUALIFIEDFIELD<int>(TableName_VorgangDetail, Col_VorgangID_ColumnName);
             VorgangDetailTyp_FixedChoiceID = new FULLYQUALIFIEDFIELD<int>(TableName_VorgangDetail, Col_VorgangDetailTyp_FixedChoiceIDColumnName);
 
             /*Fahrzeug */
             Erstzulassung = new FULLYQUALIFIEDFIELD<DateTime>(TableName_TVorgangFahrzeug, FieldName_AutoErstzulassung);
-            AutosEinerRechnungSorting = new SORT(
+            AutosEinerRechnungSorting = new SORT(new SqlConditionObjectArray<Sorting>(
                      new ASC<DateTime>(Erstzulassung)
-                    );
+                    ));
             VorgangIDDetail2 = new FULLYQUALIFIEDFIELD<int>(TableName_TVorgangFahrzeug, Col_VorgangID_ColumnName);
 
             /*Tageseinstimmung*/

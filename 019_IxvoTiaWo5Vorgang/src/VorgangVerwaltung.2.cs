@@ -450,7 +450,7 @@ namespace IxvoTia.Wo5.Vorgang
                 ResetTitle();
             // Detail data is loaded on demand, and only if it is not loaded yet, so switching back
             // to a detail page does not query the database again.
-            UpdateOnDemandDetailDataHandler(TriggerTyp.User, RefreshData.IfDataIsNull, e.Item.Name);
+            UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
             SetCmdsInAddictionToTabPageContext(e.Item.Name);
         }
 

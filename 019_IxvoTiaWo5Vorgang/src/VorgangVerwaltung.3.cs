@@ -65,12 +65,12 @@ namespace IxvoTia.Wo5.Vorgang
                 if (Page != default)
                 {
                     OkNavigatorDetail.ResumeSelect(Page);
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.DetailPage, RefreshData.FullRefresh, Page.Name);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, Page.Name);
                 }
                 else
                 {
                     OkNavigatorDetail.ResumeSelect();
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.MasterPage, RefreshData.FullRefresh, PageToShow.Name);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualMasterPage, RefreshData.Always, PageToShow.Name);
                 }
             }
             else
@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 // Users with full ERP rights get the footer panel below the grid, so the grid
                 // leaves room for it; otherwise the grid fills the whole panel.
-                if (HasUserRight(StandardScopes.Buerosoftware, Right.Full))
+                if (HasUserRight(StandardScopes.Buerosoftware, IxvoTia.OfficeKit.UserAccessRights.Right.FullAccess))
                 {
                     DGVMainVorgaenge.Height = OkSplitContainerMasterDetail.Panel1.Height - PanelFuss.Height;
                 }
@@ -294,7 +294,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 case DataSetKey_Vorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.MasterDetail;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
 
                     // The preset filter "Nur löschbare Vorgänge" matches a process if its number
                     // is still "Neu" or its type ID is one of the listed values; the conditions
@@ -329,7 +329,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case DataSetKey_AboVorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.MasterDetail;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
 
                     if (ActualPageName != PageName_Rechnung_ABO)
                     {
@@ -340,7 +340,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case "Historie":
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.MasterDetail;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
 
                     if (ActualPageName != "Historie")
                     {
@@ -403,7 +403,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                         KitContextMenuProviderBase.MenuAccess[] menuAccesses = new KitContextMenuProviderBase.MenuAccess[]
                         {
-                            SourceMapping.Grid.KitContextMenu.AvailableMenuAccesses[0],
+                            ((OKGrid)SourceMapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
                             OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0]
                         };
 

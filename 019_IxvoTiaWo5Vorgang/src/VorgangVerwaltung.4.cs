@@ -155,7 +155,7 @@ namespace IxvoTia.Wo5.Vorgang
             bool ExistRechnung;
             // Here the history key comes from the current row of the history grid, not from the
             // grid that was clicked.
-            GUIHelpers.GetVArtAndExistRechnungFromHistorie(Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key, out ArtderVorhandenenbezugsquelle, out ExistRechnung);
+            GUIHelpers.GetVArtAndExistRechnungFromHistorie(Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).TypedKey, out ArtderVorhandenenbezugsquelle, out ExistRechnung);
 
             // The same handler is used here, marked as coming from the detail grid.
             var navigationMenuItemClickHandler = new EventHandler((object s, EventArgs args) => { FromContext(s, args, false); });
@@ -177,7 +177,7 @@ namespace IxvoTia.Wo5.Vorgang
                 return;
 
             // welches Item wurde geklickt
-            BezugAuf_LCMI Direction = BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen;
+            BezugAuf_LCMI Direction = BezugAuf_LCMI.Netto_Print;
             // Menu items carry their Direction in Tag, so Tag must hold a BezugAuf_LCMI. Any other
             // sender keeps the default value.
             if (sender is KryptonContextMenuItem)
@@ -189,22 +189,22 @@ namespace IxvoTia.Wo5.Vorgang
             // any Direction that is not listed.
             switch (Direction)
             {
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung_OhnePositionen:
+                case BezugAuf_LCMI.Netto_OpenCreate:
+                case BezugAuf_LCMI.Netto_Print:
+                case BezugAuf_LCMI.NettoSammel_OpenCreate:
+                case BezugAuf_LCMI.NettoSammel_Print:
                     CrumbListForConfig = "RechnungNetto";
                     break;
 
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung_OhnePositionen:
+                case BezugAuf_LCMI.Brutto_OpenCreate:
+                case BezugAuf_LCMI.Brutto_Print:
+                case BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                case BezugAuf_LCMI.BruttoSammel_Print:
                     CrumbListForConfig = "RechnungBrutto";
                     break;
 
-                case BezugAuf_LCMI.BezugAuf_AE_Lieferschein:
-                case BezugAuf_LCMI.BezugAuf_KES_Lieferschein:
+                case BezugAuf_LCMI.Lieferschein_OpenCreate:
+                case BezugAuf_LCMI.Lieferschein_Print:
                     CrumbListForConfig = PageName_Lieferschein;
                     break;
             }
@@ -223,20 +223,20 @@ namespace IxvoTia.Wo5.Vorgang
             // do not.
             switch (Direction)
             {
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_AE_Lieferschein:
-                case BezugAuf_LCMI.BezugAuf_KES_Lieferschein:
+                case BezugAuf_LCMI.Netto_OpenCreate:
+                case BezugAuf_LCMI.Netto_Print:
+                case BezugAuf_LCMI.Brutto_OpenCreate:
+                case BezugAuf_LCMI.Brutto_Print:
+                case BezugAuf_LCMI.Lieferschein_OpenCreate:
+                case BezugAuf_LCMI.Lieferschein_Print:
                     IsNetto = true; IsRechnungNetto = false;
                     AlsNeuenVorgang = true;
                     break;
 
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung_OhnePositionen:
+                case BezugAuf_LCMI.NettoSammel_OpenCreate:
+                case BezugAuf_LCMI.NettoSammel_Print:
+                case BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                case BezugAuf_LCMI.BruttoSammel_Print:
                     IsNetto = true; IsRechnungNetto = true;
                     AlsNeuenVorgang = false;
                     break;
@@ -266,25 +266,25 @@ namespace IxvoTia.Wo5.Vorgang
             // switch and to the CallMode switch below.
             switch (Direction)
             {
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_Lieferschein:
+                case BezugAuf_LCMI.Netto_OpenCreate:
+                case BezugAuf_LCMI.NettoSammel_OpenCreate:
+                case BezugAuf_LCMI.Brutto_OpenCreate:
+                case BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                case BezugAuf_LCMI.Lieferschein_OpenCreate:
                     // A null key or -1 means no follow-up transaction of this kind exists yet, so
                     // one is created from the template. Otherwise the existing transaction k is
                     // opened for editing.
-                    if (k == null || k.Key == -1)
+                    if (k == null || k.TypedKey == -1)
                         EditMode = "NeuVonTemplate";
                     else
                         EditMode = "Bearbeiten";
                     break;
 
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_Lieferschein:
+                case BezugAuf_LCMI.Netto_Print:
+                case BezugAuf_LCMI.NettoSammel_Print:
+                case BezugAuf_LCMI.Brutto_Print:
+                case BezugAuf_LCMI.BruttoSammel_Print:
+                case BezugAuf_LCMI.Lieferschein_Print:
                     // The variants without positions and the KES delivery note only print. They
                     // never open an edit view.
                     EditMode = "Print";
@@ -300,23 +300,23 @@ namespace IxvoTia.Wo5.Vorgang
 
             switch (Direction)
             {
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung:
-                case BezugAuf_LCMI.BezugAuf_AE_Lieferschein:
-                    if (k == null || k.Key == -1)
+                case BezugAuf_LCMI.Netto_OpenCreate:
+                case BezugAuf_LCMI.NettoSammel_OpenCreate:
+                case BezugAuf_LCMI.Brutto_OpenCreate:
+                case BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                case BezugAuf_LCMI.Lieferschein_OpenCreate:
+                    if (k == null || k.TypedKey == -1)
                         CallMode = Wo5MainWindow.CallMode.TemplateNew_NoResult;
                     else
                         CallMode = Wo5MainWindow.CallMode.Edit_NoResult;
                     break;
 
-                case BezugAuf_LCMI.BezugAuf_AE_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_NettoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_AE_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_BruttoRechnung_OhnePositionen:
-                case BezugAuf_LCMI.BezugAuf_KES_Lieferschein:
-                    CallMode = Wo5MainWindow.CallMode.PrintDocument;
+                case BezugAuf_LCMI.Netto_Print:
+                case BezugAuf_LCMI.NettoSammel_Print:
+                case BezugAuf_LCMI.Brutto_Print:
+                case BezugAuf_LCMI.BruttoSammel_Print:
+                case BezugAuf_LCMI.Lieferschein_Print:
+                    CallMode = Wo5MainWindow.CallMode.Remoting_NoResult;
                     break;
             }
 
@@ -336,14 +336,14 @@ namespace IxvoTia.Wo5.Vorgang
                 CallFromDataRowView = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMainHistory, Col_ColumnName_VorgangHistorieID);
                 CallFromDataRowView_Detail = new DataTableInBindingSourceTools.CurrentRowSelector(DGVDetailVorgaenge, Col_ColumnName_VorgangID);
                 //das aktuelle VorgangHistorieID merken, damit, bei einem Neuanlauf, der Focus wieder auch die MainGrid kommt.
-                Parent_VorgangHistorieID = Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(this.DGVMainHistory).Key;
+                Parent_VorgangHistorieID = Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(this.DGVMainHistory).TypedKey;
             }
 
 
             int CallResult = -1;
             // With no existing follow-up, the new transaction is built from the grid's source
             // rows. Otherwise the existing one is edited by its primary key.
-            if (k == null || k.Key == -1)
+            if (k == null || k.TypedKey == -1)
             {
                 CallResult = BezugAufRemote_FromGrid<TVorgang>(
                                         DGV
@@ -378,7 +378,7 @@ namespace IxvoTia.Wo5.Vorgang
                     // exists in the detail grid.
                     CallFromDataRowView.SelectCurrentRowByKey(Parent_VorgangHistorieID);
                 }
-                UpdateOnDemandDetailDataHandler(TriggerTyp.AfterEditDialog, RefreshData.SingleItem_RefetchIfExistsElseFromGrid, String.Empty);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
 
                 //wenn vorhanden 
                 if (CallFromDataRowView_Detail != null)

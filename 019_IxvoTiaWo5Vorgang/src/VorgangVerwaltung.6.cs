@@ -75,7 +75,7 @@ namespace IxvoTia.Wo5.Vorgang
                         
                         // The creation id has the form company/plugin, position, "+", fragment,
                         // for example position "NeuVonTemplate" with fragment "AngebotNetto".
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId, true);
                     }
                     else if (sender == CmdNewAsCopy)
                     {
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult, true);
                     }
                     else if (OkNavigatorContent.SelectedPage.Name != "Historie")
                     {
@@ -95,7 +95,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult, true);
                     }
                     else
                     {
@@ -103,7 +103,7 @@ namespace IxvoTia.Wo5.Vorgang
                         if (!DGVMainHistory.DataSource.DataAvailable()) { return; }
 
                         int vorgangHistorieIDKey = -1;
-                        vorgangHistorieIDKey = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key;
+                        vorgangHistorieIDKey = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).TypedKey;
 
                         creationId = string.Format(CreationIdFormat
                                                    , CompanyID_PluginID_VorgangHistorie
@@ -194,7 +194,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             if (!DGVDetailVorgaenge.DataSource.DataAvailable()) { return; }
             // The history key decides which detail rows count as already attached.
-            int vorgangHistorieIDKey = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key;
+            int vorgangHistorieIDKey = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).TypedKey;
             int foundDependency = -1;
             VArt compareArt = VArt.netto;
 
@@ -215,28 +215,28 @@ namespace IxvoTia.Wo5.Vorgang
             tDataSource.Columns.Add("VorgangTyp", typeof(int));
             tDataSource.Columns.Add("LocalMenuIdentifier", typeof(int));
 
-            tDataSource.Rows.Add("Angebot - netto", 1, "AngebotNetto", 0, 3, BezugAuf_LCMI.Angebot);
-            tDataSource.Rows.Add("Angebot - brutto", 2, "AngebotBrutto", 0, 5, BezugAuf_LCMI.Angebot_insgesamt);
+            tDataSource.Rows.Add("Angebot - netto", 1, "AngebotNetto", 0, 3, BezugAuf_LCMI.Netto_OpenCreate);
+            tDataSource.Rows.Add("Angebot - brutto", 2, "AngebotBrutto", 0, 5, BezugAuf_LCMI.Brutto_OpenCreate);
 
-            tDataSource.Rows.Add("Kostenschätzung - netto", 1, "KostenschaetzungNetto", 0, 23, BezugAuf_LCMI.Angebot);
-            tDataSource.Rows.Add("Kostenschätzung - brutto", 2, "KostenschaetzungBrutto", 0, 25, BezugAuf_LCMI.Angebot_insgesamt);
+            tDataSource.Rows.Add("Kostenschätzung - netto", 1, "KostenschaetzungNetto", 0, 23, BezugAuf_LCMI.Netto_OpenCreate);
+            tDataSource.Rows.Add("Kostenschätzung - brutto", 2, "KostenschaetzungBrutto", 0, 25, BezugAuf_LCMI.Brutto_OpenCreate);
 
             // AB bezieht sich auf Angebot, im Fall es an einem solchen hängt
-            tDataSource.Rows.Add("Auftragsbestätigung - netto", 1, "AuftragsbestätigungNetto", 1, 7, BezugAuf_LCMI.Angebot);
-            tDataSource.Rows.Add("Auftragsbestätigung - brutto", 2, "AuftragsbestätigungBrutto", 1, 9, BezugAuf_LCMI.Angebot_insgesamt);
+            tDataSource.Rows.Add("Auftragsbestätigung - netto", 1, "AuftragsbestätigungNetto", 1, 7, BezugAuf_LCMI.Netto_OpenCreate);
+            tDataSource.Rows.Add("Auftragsbestätigung - brutto", 2, "AuftragsbestätigungBrutto", 1, 9, BezugAuf_LCMI.Brutto_OpenCreate);
 
-            tDataSource.Rows.Add("Rechnung - netto", 1, "RechnungNetto", 2, 11, BezugAuf_LCMI.Angebot);    // Rechnung
-            tDataSource.Rows.Add("Rechnung - brutto", 2, "RechnungBrutto", 2, 13, BezugAuf_LCMI.Angebot_insgesamt);   // Rechnung
+            tDataSource.Rows.Add("Rechnung - netto", 1, "RechnungNetto", 2, 11, BezugAuf_LCMI.Netto_OpenCreate);    // Rechnung
+            tDataSource.Rows.Add("Rechnung - brutto", 2, "RechnungBrutto", 2, 13, BezugAuf_LCMI.Brutto_OpenCreate);   // Rechnung
 
             // The delivery note has Art 0, so neither the netto nor the brutto exclusion filters
             // it out.
-            tDataSource.Rows.Add(PageName_Lieferschein, 0, PageName_Lieferschein, 2, 1, BezugAuf_LCMI.AB);    // LieferscheinOhne Preise
+            tDataSource.Rows.Add(PageName_Lieferschein, 0, PageName_Lieferschein, 2, 1, BezugAuf_LCMI.Lieferschein_OpenCreate);    // LieferscheinOhne Preise
 
-            tDataSource.Rows.Add("Korrekturrechnung - netto", 1, "GutschriftNetto", 3, 15, BezugAuf_LCMI.Angebot);    // Gutschrift
-            tDataSource.Rows.Add("Korrekturrechnung - brutto", 2, "GutschriftBrutto", 3, 17, BezugAuf_LCMI.Angebot_insgesamt);    // Gutschrift
+            tDataSource.Rows.Add("Korrekturrechnung - netto", 1, "GutschriftNetto", 3, 15, BezugAuf_LCMI.Netto_OpenCreate);    // Gutschrift
+            tDataSource.Rows.Add("Korrekturrechnung - brutto", 2, "GutschriftBrutto", 3, 17, BezugAuf_LCMI.Brutto_OpenCreate);    // Gutschrift
 
-            tDataSource.Rows.Add("Bestellung - netto", 1, "BestellungNetto", 3, 19, BezugAuf_LCMI.Angebot);   // Bestellung
-            tDataSource.Rows.Add("Bestellung - brutto", 2, "BestellungBrutto", 3, 21, BezugAuf_LCMI.Angebot_insgesamt);    // Bestellung
+            tDataSource.Rows.Add("Bestellung - netto", 1, "BestellungNetto", 3, 19, BezugAuf_LCMI.Netto_OpenCreate);   // Bestellung
+            tDataSource.Rows.Add("Bestellung - brutto", 2, "BestellungBrutto", 3, 21, BezugAuf_LCMI.Brutto_OpenCreate);    // Bestellung
 
             DataTable tabData = DGVDetailVorgaenge.DataSource.GetAttachedDataTable();
             if (tabData is null || tabData.Rows.Count <= 0) { return; }
@@ -392,7 +392,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             // The history key is saved first because editing refreshes the grids. The history
             // selection is restored right after the call so the detail grid keeps its parent row.
-            currentHistoryId = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key;
+            currentHistoryId = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).TypedKey;
             history = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMainHistory, Col_ColumnName_VorgangHistorieID);
             string creationId = string.Format(CreationIdFormat
                                                , CompanyID_PluginID_Vorgang
@@ -407,7 +407,7 @@ namespace IxvoTia.Wo5.Vorgang
             // stale rows.
             if (retValDTCRS > 0)
             {
-                UpdateOnDemandDetailDataHandler(TriggerTyp.OnChange, RefreshData.RB);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
 
                 order.SelectCurrentRowByKey(retValDTCRS);
             }
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (PC != null)
             {
-                NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode);
+                NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode, true);
             }
         }
         private void NewABOVorgang(object sender, EventArgs e)
@@ -434,7 +434,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (PC != null)
             {
-                NewEdit<TVorgang>(DGVMainABOVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode);
+                NewEdit<TVorgang>(DGVMainABOVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode, true);
             }
         }
 
@@ -467,7 +467,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 // The new document takes its person and its reference transaction from the row
                 // returned here. Its history key is the current history.
-                DGVMainDetailPrimaryIDHighestDependency = GetPrimaryIDOfHighestDependencyRow(vorgangHistKey.Key, out relatedIDHighestDependency);
+                DGVMainDetailPrimaryIDHighestDependency = GetPrimaryIDOfHighestDependencyRow(vorgangHistKey.TypedKey, out relatedIDHighestDependency);
 
                 creationPersonTableKey = TableKeyCreator.CreateTypedTableKey(typeof(TPerson), relatedIDHighestDependency) as TypedTableTypedKey<TPerson, int>;
                 creationVorgangHistorieKey = TableKeyCreator.CreateTypedTableKey(typeof(TVorgangHistorie), vorgangHistKey.Key) as TypedTableTypedKey<TVorgangHistorie, int>;
@@ -483,7 +483,7 @@ namespace IxvoTia.Wo5.Vorgang
                 // refreshed first so the new row exists before it is selected.
                 if (retVal > 0)
                 {
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.OnChange, RefreshData.RB);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
 
                     createdRowPos.SelectCurrentRowByKey(retVal);
                 }

@@ -542,7 +542,7 @@ namespace IxvoTia.Wo5.Vorgang {
                 DataTableInBindingSourceTools.CurrentRowSelector vorgangRowSelector = new DataTableInBindingSourceTools.CurrentRowSelector(DGVVorgaenge, Col_ColumnName_VorgangID);
                 // Output goes through a copy of the row in the plugin data set. A positive return
                 // is the key of the new record, and that record is then selected.
-                newId = base.CmdNewEditRemote_FromGrid<TVorgang>(DGVVorgaenge, reportCreator, Wo5MainWindow.CallMode.UsePluginDataSet_CopyRow, vorgangRowSelector);
+                newId = base.CmdNewEditRemote_FromGrid<TVorgang>(DGVVorgaenge, reportCreator, Wo5MainWindow.CallMode.Remoting_NoResult, vorgangRowSelector);
 
                 // This runs even when no record was created, so the history selection is always
                 // restored in detail mode.
@@ -552,7 +552,7 @@ namespace IxvoTia.Wo5.Vorgang {
                 }
                 if (newId > 0)
                 {
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.CMDNew, RefreshData.OnlyRefreshUpdate, String.Empty);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
                     vorgangRowSelector.SelectCurrentRowByKey(newId);
                 }
             }

@@ -446,7 +446,7 @@ namespace IxvoTia.Wo5.Vorgang
         /// </summary>
         private static string GetRowInfo(DataRow row)
         {
-            var mapping = GetMappingDictionary(row.Table);
+            var mapping = row.Table.GetMappingDictionary();
             return string.Format("<{1}> - {6} {7} vom {8:d}{0}Kunde {2}:{0}{5}{0}{3} {4}{0}{9} {10}",
                 Environment.NewLine,
                 row[mapping["Vorgang"].ColumnName], row[mapping["Kundennummer"].ColumnName], 
@@ -505,7 +505,7 @@ namespace IxvoTia.Wo5.Vorgang
             // Id_Vorgang is Primarykey of Table TVorgang, so every Version Vorgang of that group is accounted for.
             var plugin = Loader.CreatePluginInstance(CreationID, new object[]
             {
-                new TypedTableTypedKey<TVorgang, int>((int)row[row.Table.EnsurePrimaryKey(false)[0]])
+                new TypedTableTypedKey<TVorgang, int>((int)row[IxvoTia.OfficeKit.Plugin.DbManager.EnsurePrimaryKey(row.Table, false)[0]])
             });
 
             // A plugin that does not implement IPrintRemoter yields null, which the caller reports
@@ -611,16 +611,16 @@ namespace IxvoTia.Wo5.Vorgang
 
             Items.Items.Add(CMCHelper.CreateMenuHeading("Vorgang"));
 
-            Items.Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend, PrintDetailDistinct));
+            Items.Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend.Print, PrintDetailDistinct));
 
-            Items.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintchangeOutput, PrintDetailDistinct));
+            Items.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.PrintAsPDF, PrintDetailDistinct));
 
             // The Excel entry is added only when the user has the Excel print right.
             if (HasUserRight(StandardScopes.Auftrag, UserAccessRights.Right.Execute, false))
-                Items.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Wo5MainWindow.CallType_SendToExcel, PrintDetailDistinct));
+                Items.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Wo5MainWindow.CallType_PrintSend.PrintAsEXCEL, PrintDetailDistinct));
 
             Items.Items.Add(CMCHelper.CreateSeparator());
-            Items.Items.Add(CMCHelper.CreateItem("als EMail senden", Resources.SendMail_16, Wo5MainWindow.CallType_PrintMailSend, PrintDetailDistinct));
+            Items.Items.Add(CMCHelper.CreateItem("als EMail senden", Resources.SendMail_16, Wo5MainWindow.CallType_PrintSend.SendAsEMail, PrintDetailDistinct));
             ContextMenuDetail.Items.Add(Items);
             ContextMenuDetail.Show();
 

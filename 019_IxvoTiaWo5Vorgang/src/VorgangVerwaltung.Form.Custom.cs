@@ -192,7 +192,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 // The null entries leave empty slots in the button bar, so the array positions set
                 // the visual grouping of the buttons.
-                InitializeNavigation(OkPanelButtonBar, new[] { OkButtonClose, null, null, null, OkButtonNewSplit, OkButtonEdit, OkButtonDelete, null, OkButtonPrintSplit, null, OkButtonSortSplit, OkButtonFilterSplit });
+                InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonClose, null, null, null, OkButtonNewSplit, OkButtonEdit, OkButtonDelete, null, OkButtonPrintSplit, null, OkButtonSortSplit, OkButtonFilterSplit });
                 OkButtonClose.TabIndex = 0;
                 OkButtonNewSplit.TabIndex = 1;
                 // Tab index 2 is skipped, so the tab order keeps following the visual order of the

@@ -975,7 +975,7 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
 
             // Returns null when the printer, the service reference or the expected interface is
             // missing.
-            ObjRef objref = ZFPrinter.GetService(serviceName);
+            ObjRef objref = ZFPrinter.GetService(serviceName, new object[0]);
 
             if (objref == null)
                 return null;

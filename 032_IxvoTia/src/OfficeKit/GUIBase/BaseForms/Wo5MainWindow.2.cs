@@ -132,7 +132,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             // Die Drucktypen einer Maske heißen <Fenster>_<Art> (CreatePrintContextMenuItems).
             FreieBerechnungslisteDiskret_PrintInit,
             FreieBerechnungslisteDiskret_ExportToPDF,
-            FreieBerechnungslisteDiskret_SendAsEMail
+            FreieBerechnungslisteDiskret_SendAsEMail,
+            // Ausgaben eines Vorgangs (019 VorgangVerwaltung): Drucker, Datei, E-Mail, je auch mit Druck und Anschreiben.
+            ToFragment, ToFragment_AndPrint, ToFragment_AndPrint_WithAnkPage,
+            ToFile, ToFile_AndPrint, ToFile_AndPrint_WithAnkPage,
+            ToEMail, ToEMail_AndPrint, ToEMail_AndPrint_WithAnkPage,
+            Print, PrintAsPDF, PrintAsEXCEL, SendAsEMail, SendAsEMail_WithAnkPage
         }
 
         protected enum CallType {

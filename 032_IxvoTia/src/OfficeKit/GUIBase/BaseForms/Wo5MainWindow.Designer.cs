@@ -270,6 +270,24 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
+        /// <summary>Löst OnContextInformation wieder von den Steuerelementen (Gegenstück zu AttachContextInfos).</summary>
+        protected void DetachContextInfos()
+        {
+            DetachContextInfos(Controls);
+        }
+
+        private void DetachContextInfos(Control.ControlCollection Ctrls)
+        {
+            var Handler = typeof(Wo5MainWindow).GetMethod(nameof(OnContextInformation), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            foreach (Control Ctrl in Ctrls)
+            {
+                var ProvidInfo = Ctrl.GetType().GetEvent("ProvidInfo");
+                if (ProvidInfo != null)
+                    ProvidInfo.RemoveEventHandler(Ctrl, Delegate.CreateDelegate(ProvidInfo.EventHandlerType, this, Handler));
+                DetachContextInfos(Ctrl.Controls);
+            }
+        }
+
         protected virtual void CustomLayout()
         {
             // Alle Anpassungen, die in _Layouts.cs nicht berücksichtigt sind

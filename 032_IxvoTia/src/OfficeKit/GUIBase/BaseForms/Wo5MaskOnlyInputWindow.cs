@@ -72,7 +72,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected OKNavigator OkNavigatorContent;
         protected OKPanel OkPanelContent;
         protected OKBorderEdge OkNavigatorControllerContent;
-        protected IxvoTia.Wo5.GUITools.Controls.OKPersistedGlobalSettings PersistedGlobalSettings;
+        public IxvoTia.Wo5.GUITools.Controls.OKPersistedGlobalSettings PersistedGlobalSettings;
 
         private ViewMode _MaskViewMode = ViewMode.Pages;
         private bool _ShowContentWizardController = true;
