@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.DataBase.Migration;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUITools;
 using IxvoTia.OfficeKit.Helpers;
@@ -148,13 +149,13 @@ namespace IxvoTia.Wo5.Korrespondenz
             switch (ConfigIdF)
             {
                 case "Fax":
-                    return CallType_PrintSend.SendAsFax_PDF;
+                    return CallType_PrintSend.Send_Main_DistinctAsFax;
 
                 case "EMail":
-                    return CallType_PrintSend.SendAsEMail_PDF;
+                    return CallType_PrintSend.Send_Main_DistinctAsEMail;
 
                 default:
-                    return CallType_PrintSend.Exit;
+                    return CallType_PrintSend.Print_Main_Distinct;
             }
             #endregion
         }

@@ -393,7 +393,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
             this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
-            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.Full;
+            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Kunde.Size = new System.Drawing.Size(455, 100);
             this.Kunde.SuchNotiz = null;
             this.Kunde.TabIndex = 0;
@@ -1637,7 +1637,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.DataBaseSearch_Korrespondenz.SearchDataSetConfig_Full = this.SearchDataSetDefinition_KorrespondenzFull;
             this.DataBaseSearch_Korrespondenz.Settings.CombiSearchColumns = new string[] {
         "Nachname,Betreff"};
-            this.DataBaseSearch_Korrespondenz.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.Markdown;
+            this.DataBaseSearch_Korrespondenz.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.RTF;
             this.DataBaseSearch_Korrespondenz.Settings.ExtraViewSettings.ColumnName = "Text";
             this.DataBaseSearch_Korrespondenz.Settings.HeaderText = "Korrespondenz suchen";
             this.DataBaseSearch_Korrespondenz.Trigger.Add(this.searchTrigger_LetzterAnEmpfaenger);
@@ -1690,7 +1690,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             this.SearchDataSetDefinition_KorrespondenzTop.DisplayName = null;
             this.ownedSearchDefinitionExtender1.SetIsConnected(this.SearchDataSetDefinition_KorrespondenzTop, true);
-            this.SearchDataSetDefinition_KorrespondenzTop.Mode = IxvoTia.Wo5.GUITools.OKSearchDataSetDefinitionBase.SearchSessionMode.WhereAll;
+            this.SearchDataSetDefinition_KorrespondenzTop.Mode = IxvoTia.Wo5.GUITools.OKSearchDataSetDefinitionBase.SearchSessionMode.Normal;
             this.SearchDataSetDefinition_KorrespondenzTop.Owner = this;
             this.SearchDataSetDefinition_KorrespondenzTop.RowCount = 5;
             this.SearchDataSetDefinition_KorrespondenzTop.SearchSessionName = "KorrespondenzFull";
@@ -1714,7 +1714,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         "Schlüsselworte,Schlüsselworte,Schlüsselworte",
         "Betreff,Schlüsselworte",
         "Schlüsselworte,Betreff"};
-            this.DataBaseSearch_Templates.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.Markdown;
+            this.DataBaseSearch_Templates.Settings.ExtraViewControlType = IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings.ExtraView.RTF;
             this.DataBaseSearch_Templates.Settings.ExtraViewSettings.ColumnName = "Text";
             this.DataBaseSearch_Templates.Settings.NewButtonSplitEntries = new string[] {
         ""};

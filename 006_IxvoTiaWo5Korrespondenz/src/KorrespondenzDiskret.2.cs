@@ -111,9 +111,9 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             // PerformPrintJob is called repeatedly until it reports something other than
             // PrintJobContinues.
-            KitPrintJobResult Result = KitPrintJobResult.PrintJobContinues;
+            KitPrintJobResult Result = KitPrintJobResult.RequestRetryWithoutUserInteraction;
             IsQuietEmail = true;
-            while (Result == KitPrintJobResult.PrintJobContinues)
+            while (Result == KitPrintJobResult.RequestRetryWithoutUserInteraction)
                 Result = this.PerformPrintJob((IPrintAdapter)this, Me.PrintJobInfos, this.WorkingDataSet);
             
             return SerialCallPrintResult(Result);

@@ -70,7 +70,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 throw new System.InvalidOperationException("ConfigID und DatenSatz widersprechen sich im Korrespondenztyp!");
             }
 
-            PersonEigenFremd = new PrintJobPersonEigenFremdHandling(MyDataSet, readOnly: true);
+            PersonEigenFremd = new PrintJobPersonEigenFremdHandling(MyDataSet, true);
 
             var eigenPersonID = MyDataSet.Tables[0].Rows[0][DataColumnParser.FindColumn("Person(Eigen)", MyDataSet.Tables[0])];
             var isDefSettingPersonEigen = true; //default setting eigene Person angenommen
@@ -124,7 +124,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                 return base.GetDataSetURI();
             }
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.DT_RECORD, ((IPluginHelperHandling)this).GetPluginInfo(), string.Format("{0}.{1}", "KIT", "KorrespondenzDiskret"),
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.bo, ((IPluginHelperHandling)this).GetPluginInfo(), string.Format("{0}.{1}", "KIT", "KorrespondenzDiskret"),
                                            UriConfigID);
         }
 
@@ -266,20 +266,20 @@ namespace IxvoTia.Wo5.Korrespondenz
                         if (DetailedLayout == LayoutStyle.detailed)
                         {
                             NeededHeight = _NeededHeight_Brief;
-                            Kunde.ViewMode = OKMaskSearch.View.Detailed;
-                            Kunde.ShowMode = OKMaskSearch.Mode.All;
+                            Kunde.ViewMode = OKMaskSearch.View.Stammdaten;
+                            Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                             Kunde._Ort.NextTabControl = Betreff.TabControlTranslator();
                         }
                         else
                         {
-                            Kunde.ViewMode = OKMaskSearch.View.SearchOnly;
-                            Kunde.ShowMode = OKMaskSearch.Mode.All;
+                            Kunde.ViewMode = OKMaskSearch.View.Info;
+                            Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                             Kunde.Suchfeld.NextTabControl = Betreff.TabControlTranslator();
                         }
                         break;
                     case "Fax":
                         NeededHeight = _NeededHeight_Fax;
-                        Kunde.ViewMode = OKMaskSearch.View.DisplayOnLyPrimaryContents;
+                        Kunde.ViewMode = OKMaskSearch.View.Info_Kommunikation;
                         Kunde.EMailLbl.Visible = false;
                         Kunde._EMail.Visible = false;
                         Kunde._Fax.NextTabControl = Betreff.TabControlTranslator();
@@ -293,7 +293,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                         Kunde.FaxLbl.Visible = false;
                         Kunde._Fax.Visible = false;
-                        Kunde.ViewMode = OKMaskSearch.View.DisplayOnLyPrimaryContents;
+                        Kunde.ViewMode = OKMaskSearch.View.Info_Kommunikation;
                         Kunde._EMail.NextTabControl = Betreff.TabControlTranslator();
                         break;
                     case "Kurzbrief":
@@ -307,14 +307,14 @@ namespace IxvoTia.Wo5.Korrespondenz
                         if (DetailedLayout == LayoutStyle.detailed)
                         {
                             NeededHeight = _NeededHeight_Brief;
-                            Kunde.ViewMode = OKMaskSearch.View.Detailed;
-                            Kunde.ShowMode = OKMaskSearch.Mode.All;
+                            Kunde.ViewMode = OKMaskSearch.View.Stammdaten;
+                            Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                             Kunde._Ort.NextTabControl = Datum.TabControlTranslator();
                         }
                         else
                         {
-                            Kunde.ViewMode = OKMaskSearch.View.SearchOnly;
-                            Kunde.ShowMode = OKMaskSearch.Mode.All;
+                            Kunde.ViewMode = OKMaskSearch.View.Info;
+                            Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                             Kunde.Suchfeld.NextTabControl = Datum.TabControlTranslator();
                         }
                         break;

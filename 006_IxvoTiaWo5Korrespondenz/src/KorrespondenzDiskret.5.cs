@@ -142,10 +142,10 @@ namespace IxvoTia.Wo5.Korrespondenz
             switch (ConfigIdF)
                 {
                 case "Fax":
-                    KCMI.Tag = CallType_PrintSend.PrintSendFax;
+                    KCMI.Tag = CallType_PrintSend.KorrespondenzDiskret_PrintSendFax;
                     break;
                 case "EMail":
-                    KCMI.Tag = CallType_PrintSend.PrintSendEMail;
+                    KCMI.Tag = CallType_PrintSend.KorrespondenzDiskret_PrintSendEMail;
                     break;
                 }
             // The chosen send type is passed on as the Tag of a throwaway menu item, because
@@ -156,7 +156,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         private void SetAusgabeVoreinstellungen(object sender, EventArgs e)
             {
-            CallType_PrintSend cType = CallType_PrintSend.PrintDocument;
+            CallType_PrintSend cType = CallType_PrintSend.KorrespondenzDiskret_PrintDocument;
             // wir erwarten entweder kommt der Type im .Tag des Senders (KryptonContextMenuItem) oder
             // schon im cType
             if (sender is KryptonContextMenuItem)
@@ -170,7 +170,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         protected override void CmdPrint_Execute(object sender, EventArgs e)
             {
             // If the sender is not a menu item, the call prints as a document.
-            CallType_PrintSend cType = CallType_PrintSend.PrintDocument;
+            CallType_PrintSend cType = CallType_PrintSend.KorrespondenzDiskret_PrintDocument;
             // wir erwarten entweder kommt der Type im .Tag des Senders (KryptonContextMenuItem) oder
             // schon im cType
             if (sender is KryptonContextMenuItem)
@@ -186,10 +186,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                 StringBuilder SB = new StringBuilder();
                 switch (cType)
                     {
-                    case CallType_PrintSend.PrintDocument:
+                    case CallType_PrintSend.KorrespondenzDiskret_PrintDocument:
                         CallType = "gedruckt";
                         break;
-                    case CallType_PrintSend.ExportPDF:
+                    case CallType_PrintSend.KorrespondenzDiskret_ExportPDF:
                         CallType = "erzeugt";
                         break;
                     default:
@@ -215,19 +215,19 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
             switch (cType)
                 {
-                case CallType_PrintSend.PrintDocument:
+                case CallType_PrintSend.KorrespondenzDiskret_PrintDocument:
                     Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.Card);
                     break;
-                case CallType_PrintSend.ExportPDF:
+                case CallType_PrintSend.KorrespondenzDiskret_ExportPDF:
                     Print(PrintOwner, ConfigIdF, PrintJob.Targets.PdfExport, PrintJob.Types.Card);
                     break;
-                case CallType_PrintSend.ExportEXCEL:
+                case CallType_PrintSend.KorrespondenzDiskret_ExportEXCEL:
                     Print(PrintOwner, ConfigIdF, PrintJob.Targets.Excel, PrintJob.Types.Card);
                     break;
-                case CallType_PrintSend.PrintSendFax:
+                case CallType_PrintSend.KorrespondenzDiskret_PrintSendFax:
                     Print(PrintOwner, ConfigIdF, PrintJob.Targets.Fax, PrintJob.Types.Card);
                     break;
-                case CallType_PrintSend.PrintSendEMail:
+                case CallType_PrintSend.KorrespondenzDiskret_PrintSendEMail:
                     Print(PrintOwner, ConfigIdF, PrintJob.Targets.Email, PrintJob.Types.Card);
                     break;
                 default:
@@ -264,7 +264,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // Spezifische Dokvars (ugh)
             Dictionary<string, object> Style = new Dictionary<string, object>();
 
-            KitPrintJobResult RetVal = KitPrintJobResult.NoUserOutcome;
+            KitPrintJobResult RetVal = KitPrintJobResult.None;
 
             DataRow DR = null;
 
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         // message does not take the focus back to the window. Every other target
                         // is treated as a printout.
                         if ((PJ.OutputTarget == PrintJob.Targets.Email) ||
-                            (PJ.OutputTarget == PrintJob.Targets.MailQueue)
+                            (PJ.OutputTarget == PrintJob.Targets.EMail_PDF)
                             )
                             {
                             //ausdruck ist falsch, sonst holt später die GUI wegen einer Fehlermeldung den Focus

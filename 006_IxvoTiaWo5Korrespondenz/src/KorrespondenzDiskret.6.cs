@@ -651,7 +651,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                   int.TryParse(drK[FieldName_PersonID_Eigen].ToString(), out curretFk);
                   if (curretFk < 1)
                   {
-                     curretFk = (int)OKP.SettingsManager.GetSetting(OKP.SettingsManager.GlobalSetting.LetzteSachbearbeiterPerson_ID);
+                     curretFk = (int)OKP.SettingsManager.GetSetting(OKP.SettingsManager.GlobalSetting.Reference_EigeneDaten);
                   }
 
                   object[] Signaturen = this.ObjectBag.DataBaseManager.LookUpValue("Signatur", "TPersonEigenZusaetze", "[PersonID] = @param0", null, curretFk);

@@ -54,7 +54,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         }
         // The field is filled automatically only when the search returns exactly one entry.
         // Otherwise the user has to choose.
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_ONLY_IF_EXACTLY_ONE_RESULT_ENTRY;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Lookup;
         // With a known customer only the subject is searched, with a leading wildcard. For
         // example, "Angebot" becomes "*Angebot", and an empty subject becomes "*", which matches
         // every entry.
@@ -63,7 +63,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       else
       {
         Trigger.Owner.Settings.Preselect = null;
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_ONLY_IF_EXACTLY_ONE_RESULT_ENTRY;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Lookup;
         
         Trigger.SearchColumn = "Nachname,Betreff";
         // Placeholder order is name, separator, subject. For example, Nachname "Meier" and Betreff
@@ -105,7 +105,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       Trigger.Owner.Settings.Preselect = null;
       // CHANGE_INSTANT takes the result over at once, unlike the other searches, which wait for a
       // single match.
-      Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_INSTANT;
+      Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
       Trigger.Owner.SearchMemento = this.SearchConfig.LetzterInhalt;
       Trigger.Owner.Settings.CallingPluginColor = PCS.refColor;
       EventHandler AfterSearchCall_Once = null;
@@ -140,14 +140,14 @@ namespace IxvoTia.Wo5.Korrespondenz
           new FULLYQUALIFIEDFIELD<int>(new DBTABLE("TKorrespondenz"), new DBFIELD<int>("PersonID_fremd")),
           new LITERAL<int>(Kunde.PersonID));
         Trigger._InitialSearchText = null;
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_INSTANT;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
       }
       else
       {
         // Without a known customer, a preselect left from an earlier call is cleared so that all
         // recipients can be found.
         Trigger.Owner.Settings.Preselect = null;
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_INSTANT;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
         Trigger._InitialSearchText = string.Format("{0}{2}{1}", Kunde.Nachname,
           this.Betreff.Text, string.IsNullOrEmpty(this.Betreff.Text) ? string.Empty : ",*");
       }
@@ -180,13 +180,13 @@ namespace IxvoTia.Wo5.Korrespondenz
           new FULLYQUALIFIEDFIELD<int>(new DBTABLE("TKorrespondenz"), new DBFIELD<int>("PersonID_fremd")),
           new LITERAL<int>(Kunde.PersonID));
         Trigger.SearchColumn = "Betreff";
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_ONLY_IF_EXACTLY_ONE_RESULT_ENTRY;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Lookup;
         Trigger._InitialSearchText = string.IsNullOrEmpty(this.Betreff.Text) ? "*" : "*" + this.Betreff.Text;
       }
       else
       {
         Trigger.Owner.Settings.Preselect = null;
-        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_ONLY_IF_EXACTLY_ONE_RESULT_ENTRY;
+        Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Lookup;
         Trigger.SearchColumn = "Nachname,Betreff";
         Trigger._InitialSearchText = string.Format("{0}{2}{1}", Kunde.Nachname,
           this.Betreff.Text, string.IsNullOrEmpty(this.Betreff.Text) ? string.Empty : ",*");
@@ -215,7 +215,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       Trigger.Owner.Settings.CallingPluginColor = PCS.refColor;
       Trigger.SearchColumn = "Betreff,Schlüsselworte";
       Trigger.Owner.Settings.Preselect = null;
-      Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.CHANGE_ONLY_IF_EXACTLY_ONE_RESULT_ENTRY;
+      Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Lookup;
       Trigger._InitialSearchText = null;
       Trigger.Owner.SearchMemento = this.SearchConfig.StandardBrief;
       Trigger.Owner.Settings.CallingPluginColor = PCS.refColor;

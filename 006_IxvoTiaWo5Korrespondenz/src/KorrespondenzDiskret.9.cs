@@ -475,7 +475,7 @@ namespace IxvoTia.Wo5.Korrespondenz
               FieldName_PersonID_Fremd,
               FieldName_Datum},
                   new object[] {
-              DbTItem.ID.Korrespondenz,
+              DbTItem.ID.Adresse,
               key_Person_Eigen,
               key_Person_Fremd,
               DateTime.Today});

@@ -324,7 +324,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         private Dictionary<string, string> CtorPresets = null;
         private TableKey RelatedID = null;
         private Dictionary<string, byte[]> CtorAttachments = null;
-        private PrintJobPersonEigenFremdHandling PersonEigenFremd = PrintJobPersonEigenFremdHandling.none;
+        private PrintJobPersonEigenFremdHandling PersonEigenFremd = null;
         private bool IsQuietEmail = false;
         #endregion
         #region --<Static Variables> ___________________________________________

@@ -73,8 +73,8 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             AttachContextInfos();
 
-            this.SetGridLayout(this.DGVMainKorrespondenz, Wo5MainWindow.GridAppearance.FIeldsets);
-            this.SetGridLayout(this.DGVMainKorrespondenzTextVorlagen, Wo5MainWindow.GridAppearance.FIeldsets);
+            this.SetGridLayout(this.DGVMainKorrespondenz, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            this.SetGridLayout(this.DGVMainKorrespondenzTextVorlagen, Wo5MainWindow.GridAppearance.MasterReadOnly);
 
             this.OkNavigatorContent.Selected += new System.EventHandler<IxvoTia.OfficeKit.Krypton.Navigator.KryptonPageEventArgs>(this.OkNavigatorContent_Selected);
             this.OkNavigatorContent.Selecting += new System.EventHandler<IxvoTia.OfficeKit.Krypton.Navigator.KryptonPageCancelEventArgs>(this.OkNavigatorContent_Selecting);
@@ -302,7 +302,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         // The document header is written first and EndDoc is written last, so
                         // option lines can be appended in between. sB is reset just above because
                         // it is a field shared by every call.
-                        IDH.StartDoc(sB, _Size.Small, this.RtfDetailKorrespondenz.Font.Name.ToString());
+                        IDH.StartDoc(sB, _Size.pt8, this.RtfDetailKorrespondenz.Font.Name.ToString());
 
                             Int32 Temp = IDH.GetInt(this.Col_PNr.ColumnName, ActualAttachedRowView.Row);
                         // With PNr at zero or below, no option lines are built, and sB is not
@@ -840,7 +840,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                 case DataSetKey_Korrespondenz:
                     Infos.AttachServices = this.DataSet_AttachServices;
-                    Infos.Mode = DataSetLoaderMode.DataSetOnDemand;
+                    Infos.Mode = DataSetLoaderMode.Standard;
 
                     // Each data set is marked on demand while its grid is not the visible one:
                     // correspondence while on Standardbrief, templates on every other page.
@@ -851,7 +851,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                 case DataSetKey_KorrespondenzTextVorlagen:
                     Infos.AttachServices = this.DataSet_AttachServices;
-                    Infos.Mode = DataSetLoaderMode.DataSetOnDemand;
+                    Infos.Mode = DataSetLoaderMode.Standard;
 
                     if (ActualPageName != PageName_StandardBrief)
                         Infos.DataSetOnDemand = true;
@@ -877,8 +877,8 @@ namespace IxvoTia.Wo5.Korrespondenz
             // Example: company "KIT", plugin "KorrespondenzVerwaltung" and key "Korrespondenz"
             // give "KIT.KorrespondenzVerwaltung_Korrespondenz".
             FilterConfigName = $"{this.PluginInit.CompanyId}.{this.PluginInit.PluginId}_{DataSetKey}";
-            DataSetURL = IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.System,
-                                                                                                                  this.GetPluginInfo(), FilterConfigName, "Allgemein");
+            DataSetURL = IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.grid,
+                                                                                                                  ((OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)
@@ -953,9 +953,9 @@ namespace IxvoTia.Wo5.Korrespondenz
             // The template page needs Verwalten to edit by double-click, while the correspondence
             // pages need only Suchen.
             if (OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief)
-                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage);
+                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage, false);
             else
-                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read);
+                CmdEnabled = GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Read, false);
 
             // A row index of -1 is the header row; double-clicks there are ignored.
             if ((e.RowIndex != -1) && CmdEnabled)
@@ -971,7 +971,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             CallWithoutConcurrentCalls(() =>
             {
-                Wo5MainWindow.CallMode CM = Wo5MainWindow.CallMode.New;
+                Wo5MainWindow.CallMode CM = Wo5MainWindow.CallMode.EmptyNew_NoResult;
                 Wo5MainWindow.CallType CT = Wo5MainWindow.CallType.Edit;
                 string CompanyId = string.Empty;
                 string PluginCreationId_AddId = string.Empty;
@@ -1031,17 +1031,17 @@ namespace IxvoTia.Wo5.Korrespondenz
                         // Example: a new template on the Brief page gives
                         // "KIT.KorrespondenzDiskret.NeuVonTemplate+Brief".
                         PluginCreationId_AddId = string.Format(CreationIdFormat, CompanyId, "NeuVonTemplate", "+", PageName);
-                        CM = Wo5MainWindow.CallMode.Createnew;
+                        CM = Wo5MainWindow.CallMode.TemplateNew_NoResult;
                         break;
 
                     case Wo5MainWindow.CallType.NewAsCopy:
                         PluginCreationId_AddId = string.Format(CreationIdFormat, CompanyId, "NeuAlsKopie", "+", PageName);
-                        CM = Wo5MainWindow.CallMode.Copy;
+                        CM = Wo5MainWindow.CallMode.FromExistingNew_NoResult;
                         break;
 
                     case Wo5MainWindow.CallType.Edit:
                         PluginCreationId_AddId = string.Format(CreationIdFormat, CompanyId, "Bearbeiten", "+", PageName);
-                        CM = Wo5MainWindow.CallMode.Edit;
+                        CM = Wo5MainWindow.CallMode.Edit_NoResult;
                         break;
 
                     // Call types other than these three do nothing.
@@ -1072,7 +1072,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         protected override void CmdDelete_Execute(object sender, EventArgs e)
         {
             // Deleting always needs Verwalten. Without it the command returns silently.
-            if (GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage))
+            if (GUIHelpers.HasUserRight(StandardScopes.Dokument, OfficeKit.UserAccessRights.Right.Manage, false))
             {
                 if (this.OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief)
                                 this.Delete(DataSetKey_KorrespondenzTextVorlagen, this.DGVMainKorrespondenzTextVorlagen, null,
@@ -1157,7 +1157,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     return false;
             }
 
-            Wo5MainWindow.CallType_PrintSend CT = Wo5MainWindow.CallType_PrintSend.Print;
+            Wo5MainWindow.CallType_PrintSend CT = Wo5MainWindow.CallType_PrintSend.Print_Main_List;
             if (sender is KryptonContextMenuItem)
                 CT = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
 
@@ -1177,22 +1177,22 @@ namespace IxvoTia.Wo5.Korrespondenz
             PrintJob.Targets Target = default(PrintJob.Targets);
             switch (CT)
             {
-                case Wo5MainWindow.CallType_PrintSend.Edit:
-                case Wo5MainWindow.CallType_PrintSend.PrintAsPDF:
-                    Target = PrintJob.Targets.Export;
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsEXCEL:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsPDF:
+                    Target = PrintJob.Targets.PdfExport;
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.Print:
-                case Wo5MainWindow.CallType_PrintSend.Vorschau:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_List:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct:
                     Target = PrintJob.Targets.Printer;
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.SendAsEMail:
+                case Wo5MainWindow.CallType_PrintSend.Send_Main_DistinctAsEMail:
                     Target = PrintJob.Targets.Email;
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.MassPrint:
-                    Target = PrintJob.Targets.MassPrint;
+                case Wo5MainWindow.CallType_PrintSend.Print_Detail_List:
+                    Target = PrintJob.Targets.Printer;
                     break;
 
                 default:
@@ -1206,7 +1206,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 lock (this.PrintLock)
                 {
                     this.PrintContext = CT;
-                    this.PrintList(PrintId, PageName, Target, PrintJob.Types.Standard, null);
+                    this.PrintList(PrintId, PageName, Target, PrintJob.Types.List, null);
                 }
             }
             return true;
@@ -1219,9 +1219,9 @@ namespace IxvoTia.Wo5.Korrespondenz
             // throw, even though Prepare_PrintJob maps them to a target.
             switch (PrintContext)
             {
-                case Wo5MainWindow.CallType_PrintSend.Print:
-                case Wo5MainWindow.CallType_PrintSend.Edit:
-                case Wo5MainWindow.CallType_PrintSend.MassPrint:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_List:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsEXCEL:
+                case Wo5MainWindow.CallType_PrintSend.Print_Detail_List:
                     PJ.AllowSelectAllOrSelected = true;
                     break;
 
@@ -1276,7 +1276,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 if (!DataTableInBindingSourceTools.DataAvailable(this.DGVMainKorrespondenz.DataSource)) return false;
             }
 
-            Wo5MainWindow.CallType_PrintSend CT = Wo5MainWindow.CallType_PrintSend.Vorschau;
+            Wo5MainWindow.CallType_PrintSend CT = Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct;
             if (sender is KryptonContextMenuItem)
                 CT = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
 
@@ -1284,15 +1284,15 @@ namespace IxvoTia.Wo5.Korrespondenz
             string PluginKey = "Print";
             switch (CT)
             {
-                case Wo5MainWindow.CallType_PrintSend.Vorschau:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct:
                     PluginKey = "Print";
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.PrintAsPDF:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsPDF:
                     PluginKey = "PrintAsPDF";
                     break;
 
-                case Wo5MainWindow.CallType_PrintSend.SendAsEMail:
+                case Wo5MainWindow.CallType_PrintSend.Send_Main_DistinctAsEMail:
                     PluginKey = "SendAsEMail";
                     break;
             }
@@ -1307,7 +1307,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     PluginKey, "+", PageName_StandardBrief);
 
                 ID = this.CmdNewEditRemote_FromGrid<TKorrespondenzTextVorlagen>(this.DGVMainKorrespondenzTextVorlagen,
-                    CreationId, Wo5MainWindow.CallMode.Execute, Temp);
+                    CreationId, Wo5MainWindow.CallMode.Remoting_NoResult, Temp);
             }
             else
             {
@@ -1335,7 +1335,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     PluginKey, "+", PageName);
 
                 ID = this.CmdNewEditRemote_FromGrid<TKorrespondenz>(this.DGVMainKorrespondenz,
-                    CreationId, Wo5MainWindow.CallMode.Execute, Temp);
+                    CreationId, Wo5MainWindow.CallMode.Remoting_NoResult, Temp);
             }
 
             // A positive ID means a row was produced or touched. It is selected again, and the

@@ -305,7 +305,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     type = PrintJob.Targets.Email;
                     break;
                 default:
-                    type = PrintJob.Targets.UnclearDestination;
+                    type = PrintJob.Targets.None;
                     break;
             }
 
@@ -321,7 +321,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         }
         protected override void CmdPrint_Execute(Object sender, EventArgs e)
         {
-            CallType_PrintSend thisCT = CallType_PrintSend.Printer;
+            CallType_PrintSend thisCT = CallType_PrintSend.KorrespondenzVorlage_Printer;
 
             // A menu item's Tag must hold a CallType_PrintSend value, or the cast throws. Any
             // sender that is not a menu item prints to the printer.
@@ -329,10 +329,10 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             switch (thisCT)
             {
-                case CallType_PrintSend.Printer:
+                case CallType_PrintSend.KorrespondenzVorlage_Printer:
                     this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.Card, true);
                     break;
-                case CallType_PrintSend.PDF:
+                case CallType_PrintSend.KorrespondenzVorlage_PDF:
                     this.Print(this.PrintOwner, base.ConfigIdF, PrintJob.Targets.PDF, PrintJob.Types.Card, true);
                     break;
                 default:

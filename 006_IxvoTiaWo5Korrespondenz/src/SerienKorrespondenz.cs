@@ -126,7 +126,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             AttachContextInfos();
 
-            SetGridLayout(DGVMainPersonen, GridAppearance.MasterProduct);
+            SetGridLayout(DGVMainPersonen, GridAppearance.MasterEditable);
             DGVMainPersonen.AllowUserToAddRows = false;
             DGVMainPersonen.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 
@@ -372,8 +372,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (DataSetKey == DataSetKey_Serienbrief)
             {
                 info.AttachServices = DataSet_AttachServices;
-                info.Mode = DataSetLoaderMode.SeparateTablesAndRelations |
-                            DataSetLoaderMode.AddsDataRowStateName;
+                info.Mode = DataSetLoaderMode.Standard;
 
                 // The same preselect condition is used both for the first load and for every
                 // refresh, so a refresh keeps the chosen group.
@@ -406,7 +405,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             //Anwendungsbereich für die FilterCol Info. Die FilterConfig Info ist nur referenziert!
             var FilterConfigContexName =
-                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.FilterDlg, GetPluginInfo(),
+                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(),
                     FilterConfigName, "Allgemein");
 
             DataSetURL = FilterConfigContexName;
@@ -578,7 +577,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource) DGVMainPersonen.DataSource)) return;
 
-            CallMode mode = CallMode.EditDetailFromAdvertPreselected_127;
+            CallMode mode = CallMode.Edit_NoResult;
 
             var personTypID = DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TPersonTyp_FixedChoice>(
                 DGVMainPersonen);
@@ -628,7 +627,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             rowSelector.SelectCurrentRowByKey(newCurrentId);
 
             //update OnDemand detail
-            UpdateOnDemandDetailDataHandler(TriggerTyp.Edit, RefreshData.Always, string.Empty);
+            UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
         }
 
         #endregion OnDoubleClick + CmdEditDetail_Execute
@@ -872,7 +871,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             Trigger.Owner.Settings.Preselect = null;
 
-            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Undefined;
+            Trigger.Owner.Settings.SearchBehavior = SearchSettings.Behavior.Search;
 
             // Starts the template search with the current subject followed by ",*".
             Trigger._InitialSearchText = Betreff.Text + ",*";
@@ -890,7 +889,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         {
             switch (e.Action)
             {
-                case RequestedAction.AccessDataAndNew:
+                case RequestedAction.Ok:
 
                     var fullDs = e.GetFullDataSet();
 

@@ -95,7 +95,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 			AttachContextInfos();
 
 			// Grid "Datensätze" Layout
-			SetGridLayout(DGVMainPersonen, GridAppearance.AlignedData);
+			SetGridLayout(DGVMainPersonen, GridAppearance.MasterEditable);
 
 			DGVMainPersonen.AllowUserToAddRows = false;
 			DGVMainPersonen.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
@@ -274,7 +274,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 				case DataSetKey_TagesDruckliste:
 					DLInfos.AttachServices = new DataSetLoaderInfos.AttachServicesDelegate(DataSet_AttachServices);
 					// Rows are loaded without a primary key and are not overwritten on reload.
-					DLInfos.Mode = DataSetLoaderMode.ForceNoOverwriteNoPrimaryKey;
+					DLInfos.Mode = DataSetLoaderMode.Standard;
 					break;
 				default:
 					throw new Exception(string.Format("Keine Definitionen für DataSetKey: {1}",
@@ -289,10 +289,10 @@ namespace IxvoTia.Wo5.Korrespondenz
 		{
 			FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
-			DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.MainDb,
+			DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid,
 														((IPluginHelperHandling)this).GetPluginInfo(),
 														FilterConfigName,
-														PluginMenuPointCategorys.Allgemein);
+														"Allgemein");
 		}
 
 		private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilterableObjectInfo[] ObjectsWithFilterDropDown)
@@ -548,7 +548,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 				// looked up per plugin.
 				string fullyQualifiedCategory = String.Format("{0}.{1}.{2}", PluginInit.CompanyId, PluginInit.PluginId, PrintCategory);
 
-				PrintJob.Targets Targets = PrintJob.Targets.File;
+				PrintJob.Targets Targets = PrintJob.Targets.Printer;
 
 				lock (PrintLock)
 				{
@@ -571,7 +571,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 			{ // alle abgearbeitet?
 				MessageBox.Show("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", "office freund",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
-				return KitPrintJobResult.NothingToDo;
+				return KitPrintJobResult.None;
 			}
 
 			// The print data is built only from the ticked rows, so unticked entries never reach

@@ -105,6 +105,14 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
+        /// Hängt den Inhalt von sb1 (Absätze ohne Dokumentkopf) an sb2 an.
+        /// </summary>
+        public static StringBuilder CopySB1ToSB2(StringBuilder sb1, StringBuilder sb2)
+        {
+            return sb2.Append(sb1);
+        }
+
+        /// <summary>
         /// Text mit Schriftstil und Farbe, ohne Absatzende.
         /// </summary>
         public static StringBuilder AddSingleText(StringBuilder sb, string Text, FontStyle Style = FontStyle.Regular, _Color Color = _Color.Default)

@@ -40,7 +40,9 @@ namespace IxvoTia.Wo5.GUITools
         [Serializable]
         public class SessionInfo
         {
-            public SessionInfo(int SelectionIndex, Preselection[] Preselections)
+            public SessionInfo() : this(0, null) { }
+
+            public SessionInfo(int SelectionIndex, params Preselection[] Preselections)
             {
                 this.SelectionIndex = SelectionIndex;
                 this.Preselections = Preselections ?? new Preselection[0];
@@ -49,6 +51,13 @@ namespace IxvoTia.Wo5.GUITools
             public int SelectionIndex { get; set; }
 
             public Preselection[] Preselections { get; private set; }
+
+            /// <summary>Die Vorauswahlen als Liste (Initialisierer der Verwaltungen).</summary>
+            public IList<Preselection> ConditionSource
+            {
+                get { return Preselections; }
+                set { Preselections = value == null ? new Preselection[0] : new List<Preselection>(value).ToArray(); }
+            }
 
             /// <summary>Die gewählte Vorauswahl; null bei einem Index außerhalb der Liste.</summary>
             public Preselection Selected

@@ -132,7 +132,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             // Die Drucktypen einer Maske heißen <Fenster>_<Art> (CreatePrintContextMenuItems).
             FreieBerechnungslisteDiskret_PrintInit,
             FreieBerechnungslisteDiskret_ExportToPDF,
-            FreieBerechnungslisteDiskret_SendAsEMail
+            FreieBerechnungslisteDiskret_SendAsEMail,
+            KorrespondenzDiskret_PrintDocument, KorrespondenzDiskret_ExportPDF, KorrespondenzDiskret_ExportEXCEL,
+            KorrespondenzDiskret_PrintSendFax, KorrespondenzDiskret_PrintSendEMail,
+            KorrespondenzVorlage_Printer, KorrespondenzVorlage_PDF
         }
 
         protected enum CallType {

@@ -185,7 +185,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// One PageInfo is added per source, all with the same page name; a page name may be added
         /// only once because PageToControls throws on a duplicate key.
         /// </summary>
-        protected void Add_PageDefinition(string PageName, PageSource[] Sources, IComponent[] PageControls)
+        protected void Add_PageDefinition(string PageName, PageSource[] Sources, params IComponent[] PageControls)
         {
             foreach (PageSource S in Sources)
             {

@@ -46,5 +46,32 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
         {
             return Sections.TryGetValue(Section, out var section) && section.TryGetValue(Key, out var value) ? value : string.Empty;
         }
+
+        /// <summary>
+        /// Der Wert des Schlüssels als Zahl; 0, wenn es ihn nicht gibt oder er keine Zahl ist.
+        /// </summary>
+        public int ReadInteger(string Section, string Key)
+        {
+            int.TryParse(ReadString(Section, Key), out var value);
+            return value;
+        }
+
+        /// <summary>
+        /// Setzt den Wert des Schlüssels (legt Abschnitt und Schlüssel bei Bedarf an) und schreibt die Datei neu.
+        /// </summary>
+        public void IniWriteValue(string Section, string Key, string Value)
+        {
+            if (!Sections.TryGetValue(Section, out var section))
+                Sections[Section] = section = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            section[Key] = Value;
+            var text = new StringBuilder();
+            foreach (var s in Sections)
+            {
+                text.Append('[').Append(s.Key).AppendLine("]");
+                foreach (var entry in s.Value)
+                    text.Append(entry.Key).Append('=').AppendLine(entry.Value);
+            }
+            File.WriteAllText(FilePath, text.ToString(), Encoding.Default);
+        }
     }
 }
