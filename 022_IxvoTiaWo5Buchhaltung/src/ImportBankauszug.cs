@@ -8,12 +8,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Threading;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.AppStart;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.DBTyping;
-using IxvoTia.OfficeKit.DBTyping.TableDefinitions;
-using IxvoTia.OfficeKit.EditableSettings;
-using IxvoTia.OfficeKit.Exceptions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.ImportFramework;
@@ -21,12 +15,9 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.Remoting.IOAccess;
-using IxvoTia.OfficeKit.Transform;
 using IxvoTia.Wo5.Buchhaltung.BankauszugImport;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.RadWindow;
 using SimmoTech.Utils.Data;
 using IxvoTia.GUITools.ImportFramework;
 using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
@@ -88,11 +79,11 @@ namespace IxvoTia.Wo5.Buchhaltung
             BtnLoadExcelFile.Click += new EventHandler(BtnLoadExcelFile_Click);
             BtnImportStarten.Click += new EventHandler(BtnImportStarten_Click);
 
-            SetGridLayout(DGVImportDaten, GridAppearance.ReadWriteWithColorCoding);
+            SetGridLayout(DGVImportDaten, GridAppearance.MasterEditable);
             DGVImportDaten.AllowUserToAddRows = false;
             DGVImportDaten.AllowUserToOrderColumns = false;
 
-            SetGridLayout(DGVFeldZuordnung, GridAppearance.ReadWriteWithColorCoding);
+            SetGridLayout(DGVFeldZuordnung, GridAppearance.MasterEditable);
             DGVFeldZuordnung.AllowUserToAddRows = false;
             DGVFeldZuordnung.AllowUserToOrderColumns = false;
             DGVFeldZuordnung.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -147,7 +138,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 // The Individual format is left out of the list because it is the fallback used
                 // whenever the selection is not a CSVFormat value.
-                if (CSVFormat.Enum != IxvoTia.OfficeKit.ImportFramework.CSVFormat.Individual)     // do not choose for generic CSV
+                if (CSVFormat.Enum != IxvoTia.OfficeKit.ImportFramework.CSVFormat.Schema_ini)     // do not choose for generic CSV
                 {
                     CbxCSVDelimiterSource.Rows.Add(new object[] { CSVFormat.Description, CSVFormat.Enum });
                 }
@@ -261,14 +252,14 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // entries. Any other format value leaves the previous reader in place.
                 switch (csvFormat)
                 {
-                    case CSVFormat.Undefined:
-                    case CSVFormat.commaseparated:
-                    case CSVFormat.semicolonseparated:
-                    case CSVFormat.tabbed:
+                    case CSVFormat.SpaceDelimited:
+                    case CSVFormat.ColonDelimited:
+                    case CSVFormat.SemiColonDelimited:
+                    case CSVFormat.TabDelimited:
                         ImportHelper.ImportReader = new ImportDataSetReader_CSV(CSVImportPath, csvFormat);
                         break;
-                    case CSVFormat.Predefined:
-                    case CSVFormat.Individual:
+                    case CSVFormat.Installed:
+                    case CSVFormat.Schema_ini:
                         ImportHelper.ImportReader = ImportDataSetReader_CSV.Create(CSVImportPath, csvFormat, CbxCSVDelimiter.SelectedValue as IImportDefinitions);
                         break;
                     default:
@@ -293,7 +284,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                 return csvChoice.HasValue
                     ? csvChoice.Value
-                    : CSVFormat.Individual;
+                    : CSVFormat.Schema_ini;
             }
         }
 
@@ -501,7 +492,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     if (!ImpersonatedIO.Directory<OFUser>.Exists(zuordnungDir))
                     {
                         OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(zuordnungDir);
-                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareRights>(zuordnungDir);
+                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<MandantShareRights>(zuordnungDir);
                     }
 
                 }
@@ -700,7 +691,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 Session.MWSt = GetSelectedMWSt();
                 // The session always runs in Update mode whatever the two create and update
                 // checkboxes say; those checkboxes are only checked by the start button.
-                Session.SynchronizationMode = ImportSyncType.Update;
+                Session.SynchronizationMode = ImportSyncType.SynchronizeMatchedData;
             }
 
             private decimal GetSelectedMWSt()

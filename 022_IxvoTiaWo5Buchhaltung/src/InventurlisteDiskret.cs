@@ -34,7 +34,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
@@ -52,8 +52,8 @@ namespace IxvoTia.Wo5.Buchhaltung
     //
     // Menu Location for this plugin contract
     [MenuListedPluginExt("KIT", "InventurlisteDiskret", "NeuVonTemplate+Normal",
-        "Inventurliste", "Neu", "Erstellen Sie eine neue Inventurliste.", "#1AE20E", MenuCategorys.NeuTemplate,
-        "Inventurliste (neu)", "KIT3.0001", UserAccessRights.StandardScopes.Inventur, UserAccessRights.Right.Inventur_Neu, "", false)]
+        "Inventurliste", "Neu", "Erstellen Sie eine neue Inventurliste.", "#1AE20E", MenuCategorys.Buchhaltung,
+        "Inventurliste (neu)", "KIT3.0001", UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Create, "", false)]
     // Define the plugin type as being a GUI plugin
     [GUIPlugin("KIT", "InventurlisteDiskret", "Bearbeiten+Normal",
         "Inventurliste", "bearbeiten", "Bearbeiten Sie diese Inventurliste.", "#1AE20E")]
@@ -65,8 +65,8 @@ namespace IxvoTia.Wo5.Buchhaltung
     //
     // Menu Location for this plugin contract
     [MenuListedPluginExt("KIT", "InventurlisteDiskret", "Grundeinstellung+Normal",
-        "Inventurliste", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Inventurlisten.", "#270EE2", MenuCategorys.Voreinstellung,
-        "Inventurliste (Voreinstellungen)", "KIT8.0002", UserAccessRights.StandardScopes.Inventur, UserAccessRights.Right.System_GlobalSetting_Own, "", false)]
+        "Inventurliste", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Inventurlisten.", "#270EE2", MenuCategorys.Grundeinstellungen,
+        "Inventurliste (Voreinstellungen)", "KIT8.0002", UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Edit, "", false)]
 
     /////////////////////////
     // ServicePluginContract for printing, ...
@@ -235,7 +235,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             base.WorkingDataSetUsesGeloeschtFlag = true;
             AttachContextInfos();
 
-            base.SetGridLayout(this.DGVArtikel, GridAppearance.Uniform);
+            base.SetGridLayout(this.DGVArtikel, GridAppearance.MasterEditable);
             DGVArtikel.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             DGVArtikel.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
             DGVArtikel.KeyDown += new KeyEventHandler(DGVArtikel_KeyDown);
@@ -830,9 +830,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 SettingsManager.SettingsDictionaryContainer Settings = SettingsManager.GetSettings(false);
                 Table.Rows[0][FieldName_BenutzerID] = PrincipalAccess.CurrentIdentity.BenutzerID;
-                Table.Rows[0][FieldName_PersonID] = (int)Settings[SettingsManager.GlobalSetting.USER_Fremdfirma_X_ID];
+                Table.Rows[0][FieldName_PersonID] = (int)Settings[SettingsManager.GlobalSetting.Reference_EigeneDaten];
                 Table.Rows[0]["PersonEigenHistorieID"] = DBNull.Value;
-                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)Settings[SettingsManager.GlobalSetting.VKP_Waehrung_ID];
+                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)Settings[SettingsManager.GlobalSetting.Reference_Waehrung];
             }
         }
         #endregion
@@ -897,16 +897,16 @@ namespace IxvoTia.Wo5.Buchhaltung
                     ChoiceTarget = PrintJob.Targets.PDF;
                     break;
                 case "PrintAsEXCEL":
-                    ChoiceTarget = PrintJob.Targets.CSVExcel;
+                    ChoiceTarget = PrintJob.Targets.Excel;
                     break;
                 default:
                     // Any context other than the three print contexts is treated as sending by
                     // e-mail.
-                    ChoiceTarget = PrintJob.Targets.EMailSend;
+                    ChoiceTarget = PrintJob.Targets.Email;
                     break;
             }
 
-            return base.Print(this.PrintOwner, this.ConfigIdF, ChoiceTarget, PrintJob.Types.PackageData, performPrint);
+            return base.Print(this.PrintOwner, this.ConfigIdF, ChoiceTarget, PrintJob.Types.List, performPrint);
         }
 
         private void OkButtonPrintSplit_GotFocus(object sender, EventArgs e)
@@ -915,21 +915,21 @@ namespace IxvoTia.Wo5.Buchhaltung
         }
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
-            CallType_PrintSend PrintSendType = CallType_PrintSend.ToPrinter;
+            CallType_PrintSend PrintSendType = CallType_PrintSend.Print_Main_Distinct;
             // Menu items carry the target in their Tag. A direct button press prints to the
             // printer.
             if (sender is KryptonContextMenuItem)
                 PrintSendType = (CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
             switch (PrintSendType)
             {
-                case CallType_PrintSend.ToPrinter:
-                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.Printer, PrintJob.Types.PackageData, true);
+                case CallType_PrintSend.Print_Main_Distinct:
+                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.Printer, PrintJob.Types.List, true);
                     break;
-                case CallType_PrintSend.ToPDF:
-                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.PDF, PrintJob.Types.PackageData, true);
+                case CallType_PrintSend.Print_Main_DistinctAsPDF:
+                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.PDF, PrintJob.Types.List, true);
                     break;
-                case CallType_PrintSend.ToEXCEL:
-                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.CSVExcel, PrintJob.Types.PackageData, true);
+                case CallType_PrintSend.Print_Main_DistinctAsEXCEL:
+                    this.Print(base.PrintOwner, PrintCategory_Inventurliste, PrintJob.Targets.Excel, PrintJob.Types.List, true);
                     break;
                 default:
                     throw new NotImplementedException("Dieser Druck-Kontext wird nicht unterstützt.");
@@ -1222,7 +1222,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private string GetDataSetURL()
         {
             string setKey = String.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey_ArtikelEinlesen);
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin, ((IPluginHelperHandling)this).GetPluginInfo(), setKey, "Standard");
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.bo, ((IPluginHelperHandling)this).GetPluginInfo(), setKey, "Standard");
         }
 
         public DbManager.ISession SessionArtikelEinlesen
@@ -1499,7 +1499,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Users with the right to create lists may lock and delete. Without it, the header and
             // grid get the info style and become read-only.
-            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.System, UserAccessRights.Right.Inventur_Neu, false))
+            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.System, UserAccessRights.Right.Create, false))
             {
                 this.BtnInventurlisteSperren.Visible = true;
                 this.CmdDelete.Enabled = true;
@@ -1522,7 +1522,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 this.DGVArtikel.KeyDown -= DGVArtikel_KeyDown;
             }
 
-            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.System, UserAccessRights.Right.System_OverruleWriteProtect, false))
+            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.System, UserAccessRights.Right.Administrator, false))
             {
                 this.BtnInventurlisteSperren.Enabled = true;
             }
@@ -1870,7 +1870,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.GesamtNettoErrechnet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.GesamtNettoErrechnet.Chars_Allowed = "";
-            this.GesamtNettoErrechnet.Format = FormatTyp.Waehrung;
+            this.GesamtNettoErrechnet.Format = FormatTyp.Currency;
             this.GesamtNettoErrechnet.Location = new System.Drawing.Point(689, 18);
             this.GesamtNettoErrechnet.MarkTextOnEnter = true;
             this.GesamtNettoErrechnet.Name = "GesamtNettoErrechnet";
@@ -1888,7 +1888,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.GesamtNettoTatsaechlich.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.GesamtNettoTatsaechlich.Chars_Allowed = "";
-            this.GesamtNettoTatsaechlich.Format = FormatTyp.Waehrung;
+            this.GesamtNettoTatsaechlich.Format = FormatTyp.Currency;
             this.GesamtNettoTatsaechlich.Location = new System.Drawing.Point(689, 41);
             this.GesamtNettoTatsaechlich.MarkTextOnEnter = true;
             this.GesamtNettoTatsaechlich.Name = "GesamtNettoTatsaechlich";
@@ -2179,43 +2179,43 @@ namespace IxvoTia.Wo5.Buchhaltung
             // lateBinder1
             // 
             loadEventAccess.Event = "Load";
-            loadEventAccess.EventCategory = EventAccessCategory.FormEvent;
+            loadEventAccess.EventCategory = EventAccessCategory.TriggerAction;
             loadEventAccess.Name = "InventurlisteDiskret.Load";
             loadEventAccess.Owner = this;
-            allowUserToAddRowsEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            allowUserToAddRowsEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             allowUserToAddRowsEventAccess.Name = "DGVArtikel.AllowUserToAddRows.ValueChanged";
             allowUserToAddRowsEventAccess.Owner = this.DGVArtikel;
             allowUserToAddRowsPropertyAccess.Name = "DGVArtikel.AllowUserToAddRows";
             allowUserToAddRowsPropertyAccess.Owner = this.DGVArtikel;
             allowUserToAddRowsPropertyAccess.Property = "AllowUserToAddRows";
             allowUserToAddRowsEventAccess.ParentPropertyAccess = allowUserToAddRowsPropertyAccess;
-            beschreibungTextEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            beschreibungTextEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             beschreibungTextEventAccess.Name = "Beschreibung.Text.ValueChanged";
             beschreibungTextEventAccess.Owner = this.Beschreibung;
             beschreibungTextPropertyAccess.Name = "Beschreibung.Text";
             beschreibungTextPropertyAccess.Owner = this.Beschreibung;
             beschreibungTextEventAccess.ParentPropertyAccess = beschreibungTextPropertyAccess;
-            beschriftungTextEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            beschriftungTextEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             beschriftungTextEventAccess.Name = "Beschriftung.Text.ValueChanged";
             beschriftungTextEventAccess.Owner = this.Beschriftung;
             beschriftungTextPropertyAccess.Name = "Beschriftung.Text";
             beschriftungTextPropertyAccess.Owner = this.Beschriftung;
             beschriftungTextEventAccess.ParentPropertyAccess = beschriftungTextPropertyAccess;
-            gesamtNettoErrechnetEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            gesamtNettoErrechnetEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             gesamtNettoErrechnetEventAccess.Name = "GesamtNettoErrechnet.ValueText.ValueChanged";
             gesamtNettoErrechnetEventAccess.Owner = this.GesamtNettoErrechnet;
             gesamtNettoErrechnetPropertyAccess.Name = "GesamtNettoErrechnet.ValueText";
             gesamtNettoErrechnetPropertyAccess.Owner = this.GesamtNettoErrechnet;
             gesamtNettoErrechnetPropertyAccess.Property = "ValueText";
             gesamtNettoErrechnetEventAccess.ParentPropertyAccess = gesamtNettoErrechnetPropertyAccess;
-            gesamtNettoTatsaechlichEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            gesamtNettoTatsaechlichEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             gesamtNettoTatsaechlichEventAccess.Name = "GesamtNettoTatsaechlich.ValueText.ValueChanged";
             gesamtNettoTatsaechlichEventAccess.Owner = this.GesamtNettoTatsaechlich;
             gesamtNettoTatsaechlichPropertyAccess.Name = "GesamtNettoTatsaechlich.ValueText";
             gesamtNettoTatsaechlichPropertyAccess.Owner = this.GesamtNettoTatsaechlich;
             gesamtNettoTatsaechlichPropertyAccess.Property = "ValueText";
             gesamtNettoTatsaechlichEventAccess.ParentPropertyAccess = gesamtNettoTatsaechlichPropertyAccess;
-            dataSourceEventAccess.EventCategory = EventAccessCategory.ValueChanged;
+            dataSourceEventAccess.EventCategory = EventAccessCategory.ProvideValue;
             dataSourceEventAccess.Name = "DGVArtikel.DataSource.ValueChanged";
             dataSourceEventAccess.Owner = this.DGVArtikel;
             dataSourcePropertyAccess.Name = "DGVArtikel.DataSource";

@@ -21,32 +21,28 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Work;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.Forms;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Rechnungswesen;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered;
+using static IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered;
 using IxvoTia.Wo5.Buchhaltung.Properties;
 using static IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow;
-using IxvoTia.Wo5.Constants.Resources;
 #endregion
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
 	#region InventurlistenVerwaltung
 	[MenuListedPluginExt("KIT", "InventurlistenVerwaltung", "Allgemein", "Inventurlisten", "", "Verwalten Sie Ihre Inventurlisten."
-		, "#1AE20E", MenuCategorys.Anmelden, "Inventurlisten (verwalten)", "KIT3.0000", StandardScopes.Inventurlisten, Right.AccessControl, "", false)]
+		, "#1AE20E", MenuCategorys.Buchhaltung, "Inventurlisten (verwalten)", "KIT3.0000", StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Read, "", false)]
 	public sealed class InventurlistenVerwaltung : Wo5MasterDetailFiltered
 	{
         #region Constants
@@ -107,8 +103,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Anhängen der ContextMenu-Texte im Statusbar
             AttachContextInfos();
 
-			SetGridLayout(DGVMainInventurliste, GridAppearance.Default);
-			SetGridLayout(DGVDetailInventurlisteneintraege, GridAppearance.MasterDetail);
+			SetGridLayout(DGVMainInventurliste, GridAppearance.MasterReadOnly);
+			SetGridLayout(DGVDetailInventurlisteneintraege, GridAppearance.DetailReadOnly);
 
 			OkNavigatorContent.Selecting += OkNavigatorContent_Selecting;
 			DGVMainInventurliste.CellDoubleClick += DGVMainInventurliste_CellDoubleClick;
@@ -216,7 +212,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// Anpassung der Einstellungen ********************************
 
 			// Klick auf NEU --> Neue Inventurliste
-			if (UserAccessRights.HasUserRight(StandardScopes.Inventurlisten, Right.Create, false))
+			if (UserAccessRights.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create, false))
 			{
 				// The Create right governs new, copy and delete. The Edit right further down
 				// governs edit and print.
@@ -234,7 +230,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			}
 
 			// Klick auf EDIT -> Bearbeiten
-			if (UserAccessRights.HasUserRight(StandardScopes.Inventurlisten, Right.Edit, false))
+			if (UserAccessRights.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit, false))
 			{
 				CmdEdit.Enabled = true;
 				CmdPrintSplit.Enabled = true;
@@ -300,7 +296,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             if (DataSetKey == DataSetKey_Inventur)
             {
                 Attributes.AttachServices = DataSet_AttachServices;
-                Attributes.Mode = DataSetLoaderMode.NormalOrFast;
+                Attributes.Mode = DataSetLoaderMode.Standard;
             }
             else
             {
@@ -321,7 +317,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // the filter configuration and inside the data set address.
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Table,
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid,
                 ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName,
                 "Allgemein");
         }
@@ -389,7 +385,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		#region OkDGV
 		private void DGVMainInventurliste_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
-			if (GUIHelpers.HasUserRight(StandardScopes.Inventurlisten, Right.Edit) == true)
+			if (GUIHelpers.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit) == true)
 			{
 				// A double-click on the column header row does nothing.
 				if (e.RowIndex == -1)
@@ -406,8 +402,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 				Action DoWork = delegate ()
 				{
 					string uID = string.Empty;
-					CallMode OpenMode = CallMode.EditData;
-					CallType CallType = CallType.New;
+					CallMode OpenMode = CallMode.Edit_NoResult;
+					CallType CallType = CallType.NewWithSettings;
 					string DruckartOderBezeichnung = PrintCategory_Normal;
 
 					// A context menu item carries its CallType in Tag. An OKCommand other than
@@ -417,28 +413,28 @@ namespace IxvoTia.Wo5.Buchhaltung
 					else if (sender is OKCommand)
 					{
 						if (sender == CmdNew)
-							CallType = CallType.New;
+							CallType = CallType.NewWithSettings;
 						else
 							CallType = CallType.Edit;
 					}
 
 					switch (CallType)
 					{
-						case CallType.New:
+						case CallType.NewWithSettings:
 							// This builds "KIT.InventurlisteDiskret.NeuVonTemplate+Normal". New,
 							// copy and edit differ only in the mode segment and the CallMode.
 							uID = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "NeuVonTemplate", "+", DruckartOderBezeichnung);
-							OpenMode = CallMode.NewData;
+							OpenMode = CallMode.TemplateNew_NoResult;
 							break;
 
 						case CallType.NewAsCopy:
 							uID = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "NeuAlsKopie", "+", DruckartOderBezeichnung);
-							OpenMode = CallMode.CopyDataAsNew;
+							OpenMode = CallMode.FromExistingNew_NoResult;
 							break;
 
 						case CallType.Edit:
 							uID = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "Bearbeiten", "+", DruckartOderBezeichnung);
-							OpenMode = CallMode.EditData;
+							OpenMode = CallMode.Edit_NoResult;
 							break;
 
 						// Unknown call types return without opening anything.
@@ -466,7 +462,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			// Deleting is gated on the Create right, not on a separate delete right. This matches
 			// Initialize, which enables CmdDelete only with Create. Change both places together.
-			if ((DGVMainInventurliste.DataSource.DataAvailable() == true) && (GUIHelpers.HasUserRight(StandardScopes.Inventurlisten, Right.Create) == true))
+			if ((DGVMainInventurliste.DataSource.DataAvailable() == true) && (GUIHelpers.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create) == true))
 			{
                 if (ConfirmDeletion(DGVMainInventurliste, false) == true)
                 {
@@ -519,7 +515,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				if (DGVMainInventurliste.DataSource.DataAvailable() == false)
 					return false;     // Sonst gibt es einen Fehler 
 
-				var PrintContext = CallType_PrintSend.Drucken;
+				var PrintContext = CallType_PrintSend.Print_Main_List;
 
 				if (sender is KryptonContextMenuItem)
 					PrintContext = (CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
@@ -536,14 +532,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// the menu item throws, so Target is never None past this switch.
 				switch (PrintContext)
 				{
-					case CallType_PrintSend.Drucken:
+					case CallType_PrintSend.Print_Main_List:
 						Target = PrintJob.Targets.Printer;
 						break;
-					case CallType_PrintSend.DruckenAsPDF:
+					case CallType_PrintSend.Print_Main_ListAsPDF:
 						Target = PrintJob.Targets.PDF;
 						break;
-					case CallType_PrintSend.DruckenAsEXCEL:
-						Target = PrintJob.Targets.EXCEL;
+					case CallType_PrintSend.Print_Main_ListAsEXCEL:
+						Target = PrintJob.Targets.Excel;
 						break;
 					default:
 						throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
@@ -574,9 +570,9 @@ namespace IxvoTia.Wo5.Buchhaltung
 			#region Welche Zeilen wurden aus dem Grid vom User angeklickt.
 			// Only the three printer, PDF and Excel contexts are accepted here. Any other context
 			// throws before the base job runs.
-			if (MyPrintContext == CallType_PrintSend.Drucken ||
-				 MyPrintContext == CallType_PrintSend.DruckenAsEXCEL ||
-				 MyPrintContext == CallType_PrintSend.DruckenAsPDF)
+			if (MyPrintContext == CallType_PrintSend.Print_Main_List ||
+				 MyPrintContext == CallType_PrintSend.Print_Main_ListAsEXCEL ||
+				 MyPrintContext == CallType_PrintSend.Print_Main_ListAsPDF)
 			{
 				PJ.AllowSelectAllOrSelected = true;
 			}
@@ -608,7 +604,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// Verteiler-Drucken-Variante.
 				// Unterschied zum parametriesiertem Ausdruck ist, daß die Daten wie im Grid angezeigt BEREITS vom Multi-Print-Script für das Plugin
 				// aufbereitet wurden. Da gibt es kein vielfltiges Aufbereiten mehr.
-				var PrintContext = CallType_PrintSend.PrintAsTCP;
+				var PrintContext = CallType_PrintSend.Print_Main_Distinct;
 
 				if (sender is KryptonContextMenuItem)
 					PrintContext = (CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
@@ -618,13 +614,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// A tag outside the three cases keeps Suffix "Print".
 				switch (PrintContext)
 				{
-					case CallType_PrintSend.PrintAsTCP:
+					case CallType_PrintSend.Print_Main_Distinct:
 						Suffix = "Print";
 						break;
-					case CallType_PrintSend.PrintAsPDF:
+					case CallType_PrintSend.Print_Main_DistinctAsPDF:
 						Suffix = "PrintAsPDF";
 						break;
-					case CallType_PrintSend.PrintAsEXCEL:
+					case CallType_PrintSend.Print_Main_DistinctAsEXCEL:
 						Suffix = "PrintAsEXCEL";
 						break;
 				}
@@ -644,7 +640,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// row. Zero or -1 leaves the grid as it is.
 				if (uidAuftrag > 0)
 				{
-					UpdateOnDemandDetailDataHandler(TriggerTyp.Update, RefreshData.All, string.Empty);
+					UpdateOnDemandDetailDataHandler(TriggerTyp.Update, RefreshData.Always, string.Empty);
 
 					SR.SelectCurrentRowByKey(uidAuftrag);
 				}

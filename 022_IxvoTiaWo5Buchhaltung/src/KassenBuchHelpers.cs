@@ -12,13 +12,12 @@ using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.OMDReader;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
@@ -86,11 +85,11 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             DateOffset Offset = new DateOffset();
             Offset.Amount = new TimeSpanExtra(0, MonthFromNow, 0);
-            Offset.StartPoint = DateOffset.OffsetStartPoint.StartOfMonth;
+            Offset.StartPoint = DateOffset.OffsetStartPoint.Month;
             RELATIVEDATELITERAL RelDate = new RELATIVEDATELITERAL(Offset);
 
             // When no PersonEigenID is passed, the global setting is used instead.
-            int PersonIdValue = PersonEigenID.HasValue ? PersonEigenID.Value : (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.PersonEigenID);
+            int PersonIdValue = PersonEigenID.HasValue ? PersonEigenID.Value : (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
 
             SqlConditionObject<bool> Condition = new ALL(new SqlConditionObjectArray<bool>(new SqlConditionObject<bool>[]
             {

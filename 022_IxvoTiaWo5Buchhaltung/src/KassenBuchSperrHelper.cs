@@ -211,7 +211,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		/// Instanziert einen KassenbuchSperrHelper.
 		/// </summary>
 		/// <param name="SperrDatum"></param>
-		public KassenBuchSperrHelper(DateTime SperrDatum, int PersonID_Eigen, TKassenBuchTyp_FixedChoice.ID KBTyp = TKassenBuchTyp_FixedChoice.ID.harteKasse)
+		public KassenBuchSperrHelper(DateTime SperrDatum, int PersonID_Eigen, TKassenBuchTyp_FixedChoice.ID KBTyp = TKassenBuchTyp_FixedChoice.ID.Normal)
 		{
 
 			this.SperrDatum = SperrDatum.Date;
@@ -274,7 +274,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					{
 						// A new book without a person gets the own-person setting, written into
 						// the row as well.
-						PersonID_Eigen = (int)(MainRow[PersonIDCol] = SettingsManager.GetSetting(SettingsManager.GlobalSetting.Person_Eigen));
+						PersonID_Eigen = (int)(MainRow[PersonIDCol] = SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten));
 					}
 				}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using IxvoTia.OfficeKit.ControlTools;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.Wo5.GUITools;

@@ -13,11 +13,9 @@ using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Wo5.Buchhaltung.Properties;
-using IxvoTia.OfficeKit.DataBase.Helpers;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools.Controls.OKGridColumns;
-using IxvoTia.OfficeKit.Homogenity;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
@@ -243,10 +241,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                     case TKassenBuchDetailTyp_FixedChoice.ID.Bar:
                         STYLE = BarStyle;
                         break;
-                    case TKassenBuchDetailTyp_FixedChoice.ID.GeldZuOderAbbuchungKonto:
+                    case TKassenBuchDetailTyp_FixedChoice.ID.Bank:
                         STYLE = KontoStyle;
                         break;
-                    case TKassenBuchDetailTyp_FixedChoice.ID.PrivatWare:
+                    case TKassenBuchDetailTyp_FixedChoice.ID.Privat:
                         STYLE = PrivatStyle;
                         break;
                     // Unknown type values fall back to the manual look, the same way
@@ -429,10 +427,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 case TKassenBuchDetailTyp_FixedChoice.ID.Manuell:
                     return DGV.ReadOnly;// not required for this row type
-                case TKassenBuchDetailTyp_FixedChoice.ID.Umbuchung:
+                case TKassenBuchDetailTyp_FixedChoice.ID.Sperreintrag:
                 case TKassenBuchDetailTyp_FixedChoice.ID.Bar:
-                case TKassenBuchDetailTyp_FixedChoice.ID.GeldZuOderAbbuchungKonto:
-                case TKassenBuchDetailTyp_FixedChoice.ID.PrivatWare:
+                case TKassenBuchDetailTyp_FixedChoice.ID.Bank:
+                case TKassenBuchDetailTyp_FixedChoice.ID.Privat:
                     break;
                 default:
                     break;
@@ -1111,7 +1109,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 newRow[colDatum] = SperrDatum;
                 newRow[colSperrDatum] = SperrDatum;
                 newRow[colGeloescht] = false;
-                newRow[colDetailTyp] = TKassenBuchDetailTyp_FixedChoice.ID.Umbuchung;
+                newRow[colDetailTyp] = TKassenBuchDetailTyp_FixedChoice.ID.Sperreintrag;
                 newRow[colBeschrieb] = "Sperreintrag: Dieses Datum und frühere Tage wurden gesperrt.";
                 dv.Table.Rows.Add(newRow);
                 // Set after Rows.Add. The marker is the last locked number with a star; for

@@ -27,94 +27,6 @@ using System.IO.Compression;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    #region GUI Attributes
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Normal", "offenes Laden-Kassenbuch",
-        "bearbeiten", "Bearbeiten Sie dieses offene Laden-Kassenbuch.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch",
-        "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.",
-        "#1AE20E",
-        MenuCategorys.AKTUELLE_VORGAENGE_SEARCH_LIST,
-        "Aktuelles offenes Laden-Kassenbuch",
-        "KIT1.0000",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch",
-        "Neu", "Erstellen Sie ein neues offenes Laden-Kassenbuch.",
-        "#1AE20E")]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch",
-        "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Grundeinstellung+Normal", "offenes Laden-Kassenbuch",
-        "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.",
-        "#270EE2",
-        MenuCategorys.SYSTEM_EINSTELLUNGEN,
-        "offenes Laden-Kassenbuch (Voreinstellungen)",
-        "KIT8.0000",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "Print+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsPDF+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsEXCEL+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.",
-        "#1AE20E",
-        MenuCategorys.AKTUELLE_VORGAENGE_SEARCH_LIST,
-        "offenes Laden-Zusatzkassenbuch (neu)",
-        "KIT1.0001",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "bearbeiten", "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.",
-        "#1AE20E")]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch",
-        "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.",
-        "#270EE2",
-        MenuCategorys.SYSTEM_EINSTELLUNGEN,
-        "offenes Laden-Zusatzkassenbuch (Voreinstellungen)",
-        "KIT8.0001",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "Print+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsPDF+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsEXCEL+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-    #endregion GUI Attributes
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         #region Kassenbuch Auswahl
@@ -524,7 +436,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 if (!KBSH.IsKassenbuchReadOnly)
                 {
-                    if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage, IxvoTia.OfficeKit.UserAccessRights.Right.WRITE, false))
+                    if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, IxvoTia.OfficeKit.UserAccessRights.Right.Write, false))
                         KBSH.RequestWriteAccess();
                 }
             }
@@ -670,18 +582,18 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch (Local_ConfigIdP)
             {
                 case "PrintAsPDF":
-                    printTarget = PrintJob.Targets.ZielPDF;
+                    printTarget = PrintJob.Targets.PDF;
                     break;
                 case "PrintAsEXCEL":
-                    printTarget = PrintJob.Targets.EXCEL;
+                    printTarget = PrintJob.Targets.Excel;
                     break;
                 default:
-                    printTarget = PrintJob.Targets.ZielDrucker;
+                    printTarget = PrintJob.Targets.Printer;
                     break;
             }
 
             var callResult = (KitPrintJobResult)Print(PrintOwner, ConfigIdF,
-                printTarget, PrintJob.Types.TypOriginal, performPrint);
+                printTarget, PrintJob.Types.List, performPrint);
             return callResult;
         }
         #endregion

@@ -5,24 +5,17 @@ using System.Data;
 using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.FileManagement;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.FormAddInHandling;
-using IxvoTia.OfficeKit.GUIBase.Utilities;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.OfficeAppHandling;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Debugging;
-using IxvoTia.Wo5.GUITools.Debugging.Plugin;
-using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Buchhaltung
@@ -38,7 +31,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         /// <param name="e">Aufrufargumente.</param>
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
-            CallType_PrintSend callType = CallType_PrintSend.Print;
+            CallType_PrintSend callType = CallType_PrintSend.Print_Main_Distinct;
             if (sender is KryptonContextMenuItem item)
             {
                 // The context menu item carries the print type in its Tag; any other sender prints
@@ -51,16 +44,16 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             switch (callType)
             {
-                case CallType_PrintSend.Print:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.NormalPrint, true);
+                case CallType_PrintSend.Print_Main_Distinct:
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printer, PrintJob.Types.List, true);
                     break;
 
-                case CallType_PrintSend.PreView:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.InternalPreview, PrintJob.Types.NormalPrint, true);
+                case CallType_PrintSend.Print_Main_DistinctAsPDF:
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Preview, PrintJob.Types.List, true);
                     break;
 
-                case CallType_PrintSend.Excel:
-                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Excel, PrintJob.Types.NormalPrint, true);
+                case CallType_PrintSend.Print_Main_DistinctAsEXCEL:
+                    Print(PrintOwner, ConfigIdF, PrintJob.Targets.Excel, PrintJob.Types.List, true);
                     break;
 
                 default:
@@ -76,7 +69,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
         {
-            KitPrintJobResult res = KitPrintJobResult.NothingCanceled;
+            KitPrintJobResult res = KitPrintJobResult.None;
 
             DataRow worRow = WorkingDataSet.Tables[0].Rows[0];
             int personId = (int)worRow[FieldName_PersonID];
@@ -85,7 +78,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             PrintJobPersonEigenFremdHandling.AddEigenDatenDic2PrintJob(personId, personHID, PJ, PersistedGlobalSettings.Settings);
             // The silent target prints without saving; every other target needs a successful save
             // first, so that the output matches the stored data.
-            if (PJ.OutputTarget == PrintJob.Targets.Silent || SaveWorkingDataSet4Printing())
+            if (PJ.OutputTarget == PrintJob.Targets.None || SaveWorkingDataSet4Printing())
             {
                 res = base.PerformPrintJob(PA, PJ, Data);
             }

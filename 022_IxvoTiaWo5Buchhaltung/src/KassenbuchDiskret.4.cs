@@ -1,5 +1,4 @@
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.CacheManagement;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -10,16 +9,12 @@ using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.Shared.Calculations;
 using static IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.Shared.Tools;
-using IxvoTia.OfficeKit.Shared.Types.TSignal;
-using IxvoTia.OfficeKit.Shared.UserDialogs;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
-using IxvoTia.Wo5.GUITools.OKDataBindings;
-using IxvoTia.Wo5.GUITools.OKGrid;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKGrid;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using System;
 using System.Collections.Generic;
@@ -32,46 +27,6 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    [GUIPlugin("KIT", "KassenbuchDiskret", 
-        "Bearbeiten+Normal", "offenes Laden-Kassenbuch", "bearbeiten",
-        "Bearbeiten Sie dieses offene Laden-Kassenbuch.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", 
-        "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch", "bearbeiten",
-        "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.", "#1AE20E", 
-        MenuCategorys.Arbeitsmittel, "Aktuelles offenes Laden-Kassenbuch", "KIT1.0000",
-        StandardScopes.UserMade, Right.Write | Right.Delete)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", 
-        "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch", "Neu", 
-        "Erstellen Sie ein neues offenes Laden-Kassenbuch.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret", 
-        "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch", "Neu als Kopie", 
-        "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", 
-        "Grundeinstellung+Normal", "offenes Laden-Kassenbuch", "Voreinstellungen", 
-        "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.", "#270EE2", 
-        MenuCategorys.Optionen, "offenes Laden-Kassenbuch (Voreinstellungen)", "KIT8.0000",
-        StandardScopes.UserMade, Right.Write | Right.Delete)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Normal", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", 
-        "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.", "#1AE20E",
-        MenuCategorys.Arbeitsmittel, "offenes Laden-Zusatzkassenbuch (neu)", "KIT1.0001",
-        StandardScopes.UserMade, Right.Write | Right.Delete)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", 
-        "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch", "bearbeiten",
-        "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret",
-        "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu als Kopie",
-        "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret",
-        "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch", "Grundeinstellungen",
-        "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.", "#270EE2",
-        MenuCategorys.Optionen, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", "KIT8.0001",
-        StandardScopes.UserMade, Right.Write | Right.Delete)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Zusatz", typeof(IPrintRemoter))]
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         private void searchTrigger_VerwendungLookup_BeforeSearchCall(object sender, CancelEventArgs e)
@@ -345,7 +300,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // created, so it is written as lfdNummer - 1 and the counter is not advanced.
                     NewRow[ColLfdNummer.ColumnName] = (UseNextRow ? lfdNummer - 1 : lfdNummer).ToString();
                     NewRow[ColBezeichnung.ColumnName] = Beschreibung;
-                    NewRow[ColTyp.ColumnName] = TKassenBuchDetailTyp_FixedChoice.ID.Regulär;
+                    NewRow[ColTyp.ColumnName] = TKassenBuchDetailTyp_FixedChoice.ID.Manuell;
                     NewRow["Geloescht"] = false;
                     // When both amounts are positive, only the income is stored.
                     if (Einnahme > 0m)

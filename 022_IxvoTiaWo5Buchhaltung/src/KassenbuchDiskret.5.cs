@@ -213,7 +213,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			else
 			{
 				object EndstandOBJ=KassenBuchDetailRowsDataRows[KassenBuchDetailRowsDataRows.Length-1][ColName_AktuellerBestand];
-				int precision=(int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.PrecisionPrice];
+				int precision=(int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
 				// Only the closing balance is rounded to the price precision. The opening balance
 				// keeps its stored value.
 				ta_data.Endstand = EndstandOBJ is decimal DEC ? DEC.Round(precision) : 0m;

@@ -7,29 +7,18 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.BaseStructures;
-using IxvoTia.OfficeKit.DataBuilding;
-using IxvoTia.OfficeKit.Dialogs;
-using IxvoTia.OfficeKit.DocumentBuilding.HTMLBuilder;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.RemotingCommon;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.Buchhaltung.AttachedFile;
-using IxvoTia.Wo5.Buchhaltung.EANRechner;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Buchhaltung.Print;
-using IxvoTia.Wo5.Remoting;
 using IxvoTia.Wo5.Buchhaltung;
 using System.Text.RegularExpressions;
-using OF.Business.DBComponent;
-using IxvoTia.OfficeKit.GUIBase.Dialogs;
-using IxvoTia.Wo5.Buchhaltung.AttachedFile.Zaehlprotokolle;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

@@ -4,28 +4,17 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using IxvoTia.Wo5.Buchhaltung.Properties;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Datenvergleich;
-using IxvoTia.Wo5.GUIBase.Controller;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.Plugins.LateBindingBK;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Business.ObjektKapselung;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Configuration;
-using IxvoTia.OfficeKit.DataManager;
-using IxvoTia.OfficeKit.DBTyping;
-using IxvoTia.OfficeKit.GUIBase.BaseControls;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Controller;
-using IxvoTia.OfficeKit.GUITools.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.SearchDataSet;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
@@ -33,17 +22,17 @@ namespace IxvoTia.Wo5.Buchhaltung
     // "+Zusatz" for the additional one, so a new action needs an entry for both variants. Menu
     // entries are scoped per Mandant and require both read and write rights.
     [GUIPluginAttribute("KIT", "KassenbuchDiskret", "Bearbeiten+Normal", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Kassenbuch.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.", "#1AE20E", MenuCategorys.Benutzer, "Aktuelles offenes Laden-Kassenbuch", "KIT1.0000", StandardScopes.Mandant, Right.Read | Right.Write)]
+    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.", "#1AE20E", MenuCategorys.Buchhaltung, "Aktuelles offenes Laden-Kassenbuch", "KIT1.0000", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write)]
     [GUIPluginAttribute("KIT", "KassenbuchDiskret", "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Kassenbuch.", "#1AE20E")]
     [GUIPluginAttribute("KIT", "KassenbuchDiskret", "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Normal", "offenes Laden-Kassenbuch", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.", "#270EE2", MenuCategorys.Grundeinstellungen, "offenes Laden-Kassenbuch (Voreinstellungen)", "KIT8.0000", StandardScopes.Mandant, Right.Read | Right.Write)]
+    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Normal", "offenes Laden-Kassenbuch", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.", "#270EE2", MenuCategorys.Grundeinstellungen, "offenes Laden-Kassenbuch (Voreinstellungen)", "KIT8.0000", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write)]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "Print+Normal", typeof(IPrintRemoter))]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "PrintAsPDF+Normal", typeof(IPrintRemoter))]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Normal", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.", "#1AE20E", MenuCategorys.Benutzer, "offenes Laden-Zusatzkassenbuch (neu)", "KIT1.0001", StandardScopes.Mandant, Right.Read | Right.Write)]
+    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.", "#1AE20E", MenuCategorys.Buchhaltung, "offenes Laden-Zusatzkassenbuch (neu)", "KIT1.0001", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write)]
     [GUIPluginAttribute("KIT", "KassenbuchDiskret", "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.", "#1AE20E")]
     [GUIPluginAttribute("KIT", "KassenbuchDiskret", "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.", "#270EE2", MenuCategorys.Grundeinstellungen, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", "KIT8.0001", StandardScopes.Mandant, Right.Read | Right.Write)]
+    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.", "#270EE2", MenuCategorys.Grundeinstellungen, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", "KIT8.0001", StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read | OfficeKit.UserAccessRights.Right.Write)]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "Print+Zusatz", typeof(IPrintRemoter))]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "PrintAsPDF+Zusatz", typeof(IPrintRemoter))]
     [ServicePluginAttribute("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Zusatz", typeof(IPrintRemoter))]
@@ -410,7 +399,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // BestandVormonat
             // 
             this.BestandVormonat.Chars_Allowed = "";
-            this.BestandVormonat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.BestandVormonat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.BestandVormonat.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.BestandVormonat.Location = new System.Drawing.Point(132, 65);
             this.BestandVormonat.MarkTextOnEnter = true;
@@ -428,7 +417,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.AktuellerBestand.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.AktuellerBestand.Chars_Allowed = "";
-            this.AktuellerBestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.AktuellerBestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.AktuellerBestand.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.AktuellerBestand.Location = new System.Drawing.Point(713, 40);
             this.AktuellerBestand.MarkTextOnEnter = true;
@@ -448,7 +437,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.SummeEinnahmen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SummeEinnahmen.Chars_Allowed = "";
-            this.SummeEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.SummeEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeEinnahmen.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.SummeEinnahmen.Location = new System.Drawing.Point(14, 40);
             this.SummeEinnahmen.MarkTextOnEnter = true;
@@ -468,7 +457,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.SummeAusgaben.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SummeAusgaben.Chars_Allowed = "";
-            this.SummeAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.SummeAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeAusgaben.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.SummeAusgaben.Location = new System.Drawing.Point(176, 40);
             this.SummeAusgaben.MarkTextOnEnter = true;
@@ -488,7 +477,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.SummeMWStEinnahmen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SummeMWStEinnahmen.Chars_Allowed = "";
-            this.SummeMWStEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.SummeMWStEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeMWStEinnahmen.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.SummeMWStEinnahmen.Location = new System.Drawing.Point(364, 40);
             this.SummeMWStEinnahmen.MarkTextOnEnter = true;
@@ -508,7 +497,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // 
             this.SummeMWStAusgaben.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.SummeMWStAusgaben.Chars_Allowed = "";
-            this.SummeMWStAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+            this.SummeMWStAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeMWStAusgaben.InputControlStyle = IxvoTia.OfficeKit.Krypton.Toolkit.InputControlStyle.Standalone;
             this.SummeMWStAusgaben.Location = new System.Drawing.Point(526, 40);
             this.SummeMWStAusgaben.MarkTextOnEnter = true;
@@ -790,10 +779,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             // lateBinder1
             // 
             guiEventAccess1.Event = "Load";
-            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Dertermined;
+            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.TriggerAction;
             guiEventAccess1.Name = "KassenbuchDiskret.Load";
             guiEventAccess1.Owner = this;
-            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess2.Name = "DGVPositionen.AllowUserToAddRows.ValueChanged";
             guiEventAccess2.Owner = this.DGVPositionen;
             guiPropertyAccess1.Name = "DGVPositionen.AllowUserToAddRows";
@@ -801,78 +790,78 @@ namespace IxvoTia.Wo5.Buchhaltung
             guiPropertyAccess1.Property = "AllowUserToAddRows";
             guiEventAccess2.ParentPropertyAccess = guiPropertyAccess1;
             guiEventAccess3.Event = "CellValueChanged";
-            guiEventAccess3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Dertermined;
+            guiEventAccess3.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.TriggerAction;
             guiEventAccess3.Name = "DGVPositionen.CellValueChanged";
             guiEventAccess3.Owner = this.DGVPositionen;
-            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess4.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess4.Name = "BestandVormonat.ValueText.ValueChanged";
             guiEventAccess4.Owner = this.BestandVormonat;
             guiPropertyAccess2.Name = "BestandVormonat.ValueText";
             guiPropertyAccess2.Owner = this.BestandVormonat;
             guiPropertyAccess2.Property = "ValueText";
             guiEventAccess4.ParentPropertyAccess = guiPropertyAccess2;
-            guiEventAccess5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess5.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess5.Name = "AktuellerBestand.ValueText.ValueChanged";
             guiEventAccess5.Owner = this.AktuellerBestand;
             guiPropertyAccess3.Name = "AktuellerBestand.ValueText";
             guiPropertyAccess3.Owner = this.AktuellerBestand;
             guiPropertyAccess3.Property = "ValueText";
             guiEventAccess5.ParentPropertyAccess = guiPropertyAccess3;
-            guiEventAccess6.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess6.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess6.Name = "SummeEinnahmen.ValueText.ValueChanged";
             guiEventAccess6.Owner = this.SummeEinnahmen;
             guiPropertyAccess4.Name = "SummeEinnahmen.ValueText";
             guiPropertyAccess4.Owner = this.SummeEinnahmen;
             guiPropertyAccess4.Property = "ValueText";
             guiEventAccess6.ParentPropertyAccess = guiPropertyAccess4;
-            guiEventAccess7.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess7.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess7.Name = "SummeAusgaben.ValueText.ValueChanged";
             guiEventAccess7.Owner = this.SummeAusgaben;
             guiPropertyAccess5.Name = "SummeAusgaben.ValueText";
             guiPropertyAccess5.Owner = this.SummeAusgaben;
             guiPropertyAccess5.Property = "ValueText";
             guiEventAccess7.ParentPropertyAccess = guiPropertyAccess5;
-            guiEventAccess8.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess8.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess8.Name = "SummeMWStEinnahmen.ValueText.ValueChanged";
             guiEventAccess8.Owner = this.SummeMWStEinnahmen;
             guiPropertyAccess6.Name = "SummeMWStEinnahmen.ValueText";
             guiPropertyAccess6.Owner = this.SummeMWStEinnahmen;
             guiPropertyAccess6.Property = "ValueText";
             guiEventAccess8.ParentPropertyAccess = guiPropertyAccess6;
-            guiEventAccess9.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess9.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess9.Name = "SummeMWStAusgaben.ValueText.ValueChanged";
             guiEventAccess9.Owner = this.SummeMWStAusgaben;
             guiPropertyAccess7.Name = "SummeMWStAusgaben.ValueText";
             guiPropertyAccess7.Owner = this.SummeMWStAusgaben;
             guiPropertyAccess7.Property = "ValueText";
             guiEventAccess9.ParentPropertyAccess = guiPropertyAccess7;
-            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            controlText_GUIEA1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA1.Name = "Beschreibung.Text.ValueChanged";
             controlText_GUIEA1.Owner = this.Beschreibung;
             controlText_GUIPA1.Name = "Beschreibung.Text";
             controlText_GUIPA1.Owner = this.Beschreibung;
             controlText_GUIEA1.ParentPropertyAccess = controlText_GUIPA1;
-            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            controlText_GUIEA2.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             controlText_GUIEA2.Name = "DatumStart.Text.ValueChanged";
             controlText_GUIEA2.Owner = this.DatumStart;
             controlText_GUIPA2.Name = "DatumStart.Text";
             controlText_GUIPA2.Owner = this.DatumStart;
             controlText_GUIEA2.ParentPropertyAccess = controlText_GUIPA2;
-            guiEventAccess14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess14.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess14.Name = "DatumStart.Date.ValueChanged";
             guiEventAccess14.Owner = this.DatumStart;
             guiPropertyAccess12.Name = "DatumStart.Date";
             guiPropertyAccess12.Owner = this.DatumStart;
             guiPropertyAccess12.Property = "Date";
             guiEventAccess14.ParentPropertyAccess = guiPropertyAccess12;
-            guiEventAccess15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess15.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess15.Name = "DatumSperrung.Date.ValueChanged";
             guiEventAccess15.Owner = this.DatumSperrung;
             guiPropertyAccess13.Name = "DatumSperrung.Date";
             guiPropertyAccess13.Owner = this.DatumSperrung;
             guiPropertyAccess13.Property = "Date";
             guiEventAccess15.ParentPropertyAccess = guiPropertyAccess13;
-            guiEventAccess16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.PropertyChanged;
+            guiEventAccess16.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.ProvideValue;
             guiEventAccess16.Name = "DGVPositionen.DataSource.ValueChanged";
             guiEventAccess16.Owner = this.DGVPositionen;
             guiPropertyAccess14.Name = "DGVPositionen.DataSource";

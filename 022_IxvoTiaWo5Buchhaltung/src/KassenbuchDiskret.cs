@@ -11,7 +11,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -19,122 +19,6 @@ using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    [GUIPlugin(
-      "KIT", "KassenbuchDiskret",
-      "Bearbeiten+Normal",
-      "offenes Laden-Kassenbuch",
-      "bearbeiten",
-      "Bearbeiten Sie dieses offene Laden-Kassenbuch.",
-      "#1AE20E")]
-    [MenuListedPluginExt(
-      "KIT", "KassenbuchDiskret",
-      "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch",
-      "bearbeiten",
-      "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.",
-      "#1AE20E",
-      MenuCategorys.AktuellesGeschäft,
-      "Aktuelles offenes Laden-Kassenbuch",
-      "KIT1.0000",
-      StandardScopes.Normal,
-      Right.Execute | Right.Read | Right.Write,
-      "", false)]
-    [GUIPlugin(
-      "KIT",
-      "KassenbuchDiskret",
-      "NeuVonTemplate+Normal",
-      "offenes Laden-Kassenbuch",
-      "Neu",
-      "Erstellen Sie ein neues offenes Laden-Kassenbuch.",
-      "#1AE20E")]
-    [GUIPlugin(
-      "KIT", "KassenbuchDiskret",
-      "NeuAlsKopie+Normal",
-      "offenes Laden-Kassenbuch",
-      "Neu als Kopie",
-      "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.",
-      "#1AE20E")]
-    [MenuListedPluginExt(
-      "KIT",
-      "KassenbuchDiskret",
-      "Grundeinstellung+Normal",
-      "offenes Laden-Kassenbuch", "Voreinstellungen",
-      "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.",
-      "#270EE2",
-      MenuCategorys.Wartung,
-      "offenes Laden-Kassenbuch (Voreinstellungen)",
-      "KIT8.0000",
-      StandardScopes.Normal,
-      Right.Execute | Right.Read | Right.Write,
-      "", false)]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "Print+Normal",
-      typeof(IPrintRemoter))]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "PrintAsPDF+Normal",
-      typeof(IPrintRemoter))]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "PrintAsEXCEL+Normal",
-      typeof(IPrintRemoter))]
-    [MenuListedPluginExt(
-      "KIT", "KassenbuchDiskret",
-      "NeuVonTemplate+Zusatz",
-      "offenes Laden-Zusatzkassenbuch",
-      "Neu",
-      "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.",
-      "#1AE20E",
-      MenuCategorys.AktuellesGeschäft,
-      "offenes Laden-Zusatzkassenbuch (neu)",
-      "KIT1.0001",
-      StandardScopes.Normal,
-      Right.Execute | Right.Read | Right.Write,
-      "", false)]
-    [GUIPlugin(
-      "KIT", "KassenbuchDiskret",
-      "Bearbeiten+Zusatz",
-      "offenes Laden-Zusatzkassenbuch",
-      "bearbeiten",
-      "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.",
-      "#1AE20E")]
-    [GUIPlugin(
-      "KIT", "KassenbuchDiskret",
-      "NeuAlsKopie+Zusatz",
-      "offenes Laden-Zusatzkassenbuch",
-      "Neu als Kopie",
-      "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.",
-      "#1AE20E")]
-    [MenuListedPluginExt(
-      "KIT",
-      "KassenbuchDiskret",
-      "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch",
-      "Grundeinstellungen",
-      "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.",
-      "#270EE2",
-      MenuCategorys.Wartung, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)",
-      "KIT8.0001",
-      StandardScopes.Normal,
-      Right.Execute | Right.Read | Right.Write,
-      "", false)]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "Print+Zusatz",
-      typeof(IPrintRemoter))]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "PrintAsPDF+Zusatz",
-      typeof(IPrintRemoter))]
-    [ServicePluginAttribute(
-      "KIT",
-      "KassenbuchDiskret",
-      "PrintAsEXCEL+Zusatz",
-      typeof(IPrintRemoter))]
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         #region Initialisierung

@@ -15,38 +15,9 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Plugin.Shared;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    #region Im MenueSystem sichtbare Einträge
-    [GUIPlugin("KIT", "KassenbuchDiskret", "Bearbeiten+Normal", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Kassenbuch.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.", "#1AE20E"
-                    , mcCategory: MenuCategorys.Core, TextForMenuItem: "Aktuelles offenes Laden-Kassenbuch", KorrespondingHelpTopic: "KIT1.0000",
-                    RequiredScopeType: UserAccessRights.StandardScopes.User, RequiredScopeAccesRight: UserAccessRights.Right.FullAccess)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Kassenbuch.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Normal", "offenes Laden-Kassenbuch", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.", "#270EE2"
-                , mcCategory: MenuCategorys.Studio, TextForMenuItem: "offenes Laden-Kassenbuch (Voreinstellungen)", KorrespondingHelpTopic: "KIT8.0000",
-                RequiredScopeType: UserAccessRights.StandardScopes.User, RequiredScopeAccesRight: UserAccessRights.Right.FullAccess)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Normal", typeof(IPrintRemoter))]
-
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.", "#1AE20E"
-                , mcCategory: MenuCategorys.Core, TextForMenuItem: "offenes Laden-Zusatzkassenbuch (neu)", KorrespondingHelpTopic: "KIT1.0001",
-                RequiredScopeType: UserAccessRights.StandardScopes.User, RequiredScopeAccesRight: UserAccessRights.Right.FullAccess)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.", "#270EE2"
-                , mcCategory: MenuCategorys.Studio, TextForMenuItem: "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", KorrespondingHelpTopic: "KIT8.0001",
-                RequiredScopeType: UserAccessRights.StandardScopes.User, RequiredScopeAccesRight: UserAccessRights.Right.FullAccess)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Zusatz", typeof(IPrintRemoter))]
-
-    #endregion
-
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         protected override void OnLoad(EventArgs e)
@@ -220,7 +191,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Users without Modify right get a fully read-only view, whatever the lock state
             // passed in.
-            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.User, UserAccessRights.Right.Modify, false))
+            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Edit, false))
             {
                 //Button "Sperren"!
                 BtnKassenbuchSperren.Visible = !ReadOnly.Value;
@@ -259,7 +230,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Only admins may lock the book or edit the previous month's balance; even they get it
             // read-only when the view is read-only or that balance is locked.
-            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.User, UserAccessRights.Right.Admin, false))
+            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Administrator, false))
             {
                 GUIHelpers.SetInputControlInfoStyle(BestandVormonat, Wo5Colors.InputControlActiveBack, Wo5Colors.InfoForeColor, (ReadOnly.Value || BestandVormonatGesperrt));
                 BtnKassenbuchSperren.Enabled = true;
@@ -446,15 +417,6 @@ namespace IxvoTia.Wo5.Buchhaltung
         #endregion
         #endregion
 
-        public partial class KassenbuchDiskretState : IMemento
-        {
-            [DisplayName("Gespeicherter Status der Position")]
-            [Description("Gibt an im welchem Status und welche Spalten im GUI anzeigt werden")]
-            public Memento PositionenGridState { get; set; }
-            [DisplayName("Gespeicherter Status der Handbuch Anzeige")]
-            [Description("Gibt an ob und wenn ja welches Mitglied im Handbuch derzeit angezeigt wird.")]
-            public Memento HistoryGridState { get; set; }
-        }
         #region Getter und Setter für das KassenbuchDiskretState Objekt
 
         [EditorBrowsable(EditorBrowsableState.Never)]

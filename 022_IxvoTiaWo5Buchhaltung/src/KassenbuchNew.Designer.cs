@@ -1,7 +1,6 @@
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Plugin;
 
-using LabelLength = IxvoTia.Wo5.Constants.FeldLengths.OKLabelLength;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

@@ -2,11 +2,8 @@ using System;
 
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.OMDReader;
 using IxvoTia.OfficeKit.Helpers;
 
-using Labels = IxvoTia.Wo5.Constants.LabelTexts;
-using LabelLength = IxvoTia.Wo5.Constants.FeldLengths.OKLabelLength;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

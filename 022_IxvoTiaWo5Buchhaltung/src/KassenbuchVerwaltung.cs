@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager;
+using static IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager;
 using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.DataBase;
@@ -29,7 +29,7 @@ using static IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Logon.PrincipalAccess;
+using static IxvoTia.OfficeKit.Logon.PrincipalAccess;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
@@ -38,9 +38,9 @@ namespace IxvoTia.Wo5.Buchhaltung
   [MenuListedPluginExt("KIT", "KassenbuchVerwaltung",
     "Allgemein", "offene Laden-Kassenbücher",
     "Normal", "Verwalten Sie Ihre offene Laden-Kassenbücher.", "#1AE20E",
-    Constants.MenuCategorys.Editable, "offene Laden-Kassenbücher (verwalten)",
-    "KIT0.0000", OfficeKit.UserAccessRights.StandardScopes.Company,
-    OfficeKit.UserAccessRights.Right.KassenbuchDataRead, "", false)]
+    Constants.MenuCategorys.Buchhaltung, "offene Laden-Kassenbücher (verwalten)",
+    "KIT0.0000", OfficeKit.UserAccessRights.StandardScopes.Mandant,
+    OfficeKit.UserAccessRights.Right.Read, "", false)]
   public sealed partial class KassenbuchVerwaltung : OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered
   {
     #region Constants - Locals
@@ -168,8 +168,8 @@ namespace IxvoTia.Wo5.Buchhaltung
       TabPagesMainMenuText = "&Kassenbuchtypen";
       AttachContextInfos();
 
-      SetGridLayout(DGVMainKassenbuch, GridAppearance.Plain);
-      SetGridLayout(DGVDetailKassenbucheintraege, GridAppearance.PlainWhiteBackground);
+      SetGridLayout(DGVMainKassenbuch, GridAppearance.MasterReadOnly);
+      SetGridLayout(DGVDetailKassenbucheintraege, GridAppearance.DetailReadOnly);
       SperrungPic.SortMode = DataGridViewColumnSortMode.NotSortable;
 
       OkNavigatorContent.Selecting += OkNavigatorContent_Selecting;
@@ -327,7 +327,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
       #region Data allowed to overwrite
       // Write right gates creating and deleting; edit right gates editing and printing.
-      if (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Company, Right.KassenbuchDataWrite, false))
+      if (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Write, false))
       {
         CmdNew.Enabled = true;
         CmdNewSplit.Enabled = true;
@@ -344,7 +344,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       #endregion
 
       #region Data allowed to read
-      if (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Company, Right.KassenbuchDataEdit, false))
+      if (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Edit, false))
       {
         CmdEdit.Enabled = true;
         CmdPrintSplit.Enabled = true;
@@ -464,7 +464,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       if (DataSetKey == DataSetKey_Kassenbuch)
       {
         erg.AttachServices = DataSet_AttachServices;
-        erg.Mode = DataSetLoaderMode.Main_DB_and_CloseConnection;
+        erg.Mode = DataSetLoaderMode.Standard;
       }
       else
       {
@@ -482,7 +482,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       // Example: company "KIT" and plugin "KassenbuchVerwaltung" give
       // "KIT.KassenbuchVerwaltung_Kassenbuch".
       FilterConfigName = String.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-      DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.LoadingIntoSessionState, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+      DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
     }
 
     void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilterableObjectInfo[] ObjectsWithFilterDropDown)
@@ -570,7 +570,7 @@ namespace IxvoTia.Wo5.Buchhaltung
     private void DGVMainKassenbuch_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
       // Row index -1 is the header row; a double-click there does not open the editor.
-      if ((GUIHelpers.HasUserRight(StandardScopes.Company, Right.KassenbuchDataEdit, true, false)) && (e.RowIndex != -1))
+      if ((GUIHelpers.HasUserRight(StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Edit, true, false)) && (e.RowIndex != -1))
       {
         CmdEdit.PerformExecute();
       }
@@ -585,8 +585,8 @@ namespace IxvoTia.Wo5.Buchhaltung
       {
         CallWithoutConcurrentCalls(() =>
       {
-        Wo5MainWindow.CallMode CM = Wo5MainWindow.CallMode.Main_showAndCleanReload;
-        Wo5MainWindow.CallType CT = Wo5MainWindow.CallType.NewOnSite;
+        Wo5MainWindow.CallMode CM = Wo5MainWindow.CallMode.None;
+        Wo5MainWindow.CallType CT = Wo5MainWindow.CallType.NewWithSettings;
 
         string InitId = string.Empty;
         string EditTemplateFlag = string.Empty;
@@ -601,11 +601,11 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
           if (sender == CmdNew)
           {
-            CT = Wo5MainWindow.CallType.NewOnSite;
+            CT = Wo5MainWindow.CallType.NewWithSettings;
           }
           else
           {
-            CT = Wo5MainWindow.CallType.EditOnSite;
+            CT = Wo5MainWindow.CallType.Edit;
           }
         }
 
@@ -624,7 +624,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
           // Monthly books need a start month from the dialog for new and copy; edit skips the
           // dialog. Cancelling the dialog aborts without opening anything.
-          if (CT == Wo5MainWindow.CallType.NewOnSite || CT == Wo5MainWindow.CallType.NewAsCopyOnSite)
+          if (CT == Wo5MainWindow.CallType.NewWithSettings || CT == Wo5MainWindow.CallType.NewAsCopy)
           {
             using (KassenbuchNew KBNew = new KassenbuchNew())
             {
@@ -635,14 +635,14 @@ namespace IxvoTia.Wo5.Buchhaltung
                 if (KBNew.OpAktuellerMonat.Checked)
                 {
                   DO.Amount = new OfficeKit.TimeSpanExtra(TimeSpan.Zero);
-                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.ActualMonthBegin;
+                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.Month;
                 }
                 else if (KBNew.OpLetzterMonat.Checked)
                 {
                   // Minus one month from the start of the current month gives the first day of the
                   // previous month.
                   DO.Amount = new OfficeKit.TimeSpanExtra(0, -1, 0);
-                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.ActualMonthBegin;
+                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.Month;
                 }
                 else
                 {
@@ -658,7 +658,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     DO.Amount = new OfficeKit.TimeSpanExtra(0, KBNew.CmbMonat.SelectedIndex, 0);
                   }
 
-                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.ActualYearBegin;
+                  DO.StartPoint = OfficeKit.DateOffset.OffsetStartPoint.Year;
                 }
 
                 StartDate = DO.GetResultDateTime().ToShortDateString();
@@ -676,18 +676,18 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         switch (CT)
         {
-          case Wo5MainWindow.CallType.NewOnSite:
+          case Wo5MainWindow.CallType.NewWithSettings:
             // Example with flag "Normal": "KIT.KassenbuchDiskret.NeuVonTemplate+Normal".
             InitId = string.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "NeuVonTemplate", "+", EditTemplateFlag);
-            CM = Wo5MainWindow.CallMode.NewFromTemplate_showAndCleanReload;
+            CM = Wo5MainWindow.CallMode.TemplateNew_NoResult;
             break;
-          case Wo5MainWindow.CallType.NewAsCopyOnSite:
+          case Wo5MainWindow.CallType.NewAsCopy:
             InitId = string.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "NeuAlsKopie", "+", EditTemplateFlag);
-            CM = Wo5MainWindow.CallMode.NewAsCopy_showAndCleanReload;
+            CM = Wo5MainWindow.CallMode.FromExistingNew_NoResult;
             break;
-          case Wo5MainWindow.CallType.EditOnSite:
+          case Wo5MainWindow.CallType.Edit:
             InitId = string.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "Bearbeiten", "+", EditTemplateFlag);
-            CM = Wo5MainWindow.CallMode.Persistent_showAndCleanReload;
+            CM = Wo5MainWindow.CallMode.Edit_NoResult;
             break;
           default:
             return;
@@ -698,7 +698,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         // The start date is passed only for new and copy calls that went through the dialog;
         // additional books and edits get no extra init values.
         if (
-             (CT == Wo5MainWindow.CallType.NewOnSite || CT == Wo5MainWindow.CallType.NewAsCopyOnSite)
+             (CT == Wo5MainWindow.CallType.NewWithSettings || CT == Wo5MainWindow.CallType.NewAsCopy)
              &&
              StartDate.Length > 0
            )
@@ -755,7 +755,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TKassenBuch].[KassenBuchTyp_FixedChoiceID]"), new LITERAL<int>(type)),
             new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TKassenBuch].[PersonID]"), new LITERAL<int>(person)),
             new LESS<DateTime>(new FULLYQUALIFIEDFIELD<DateTime>("[TKassenBuch].[DatumStart]"), new LITERAL<DateTime>(dt)),
-            new NOTEQUAL<eBit>(new FULLYQUALIFIEDFIELD<eBit>("[TKassenBuch].[Geloescht]"), new LITERAL<eBit>(eBit._1))
+            new NOTEQUAL<eBit>(new FULLYQUALIFIEDFIELD<eBit>("[TKassenBuch].[Geloescht]"), new LITERAL<eBit>(eBit.True))
             );
 
         DataTable predecessor = new DataTable();
@@ -824,7 +824,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       // page they block deletion outright.
       bool HasNext = (OkNavigatorContent.SelectedPage != null) && PageName_KassenbuchZusatz.Equals(OkNavigatorContent.SelectedPage.Name);
 
-      if ((DataTableInBindingSourceTools.DataAvailable(DGVMainKassenbuch.DataSource)) && (GUIHelpers.HasUserRight(StandardScopes.Company, Right.KassenbuchDataWrite, true, false)))
+      if ((DataTableInBindingSourceTools.DataAvailable(DGVMainKassenbuch.DataSource)) && (GUIHelpers.HasUserRight(StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Write, true, false)))
       {
         bool execDelete = true;
 
@@ -864,7 +864,7 @@ namespace IxvoTia.Wo5.Buchhaltung
               new MORE<DateTime>(new FULLYQUALIFIEDFIELD<DateTime>("[TKassenBuch].[DatumStart]"), new LITERAL<DateTime>((DateTime)DR[DCStartDate])),
               new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TKassenBuch].[KassenBuchTyp_FixedChoiceID]"), new LITERAL<int>((int)DR[DCType])),
               new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TKassenBuch].[PersonID]"), new LITERAL<int>((int)DR[DCPerson])),
-              new NOTEQUAL<eBit>(new FULLYQUALIFIEDFIELD<eBit>("[TKassenBuch].[Geloescht]"), new LITERAL<eBit>(eBit._1))
+              new NOTEQUAL<eBit>(new FULLYQUALIFIEDFIELD<eBit>("[TKassenBuch].[Geloescht]"), new LITERAL<eBit>(eBit.True))
               );
 
             using (OfficeKit.Data.IDbAccessHelpers myDbAccess = DbManager.CreateMainDbAccess("KsBchDelChk1"))
@@ -990,7 +990,7 @@ namespace IxvoTia.Wo5.Buchhaltung
           return false;
         }
 
-        Wo5MainWindow.CallType_PrintSend CT_PReceive = Wo5MainWindow.CallType_PrintSend.Print;
+        Wo5MainWindow.CallType_PrintSend CT_PReceive = Wo5MainWindow.CallType_PrintSend.Print_Main_List;
 
         if (sender is KryptonContextMenuItem)
         {
@@ -1023,42 +1023,42 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         switch (CT_PReceive)
         {
-          case Wo5MainWindow.CallType_PrintSend.Print:
-            TargetsGuarantueed = PrintJob.Targets.HTMLPreview;
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_List:
+            TargetsGuarantueed = PrintJob.Targets.Preview;
             break;
-          case Wo5MainWindow.CallType_PrintSend.PrintAsPDF:
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsPDF:
             TargetsGuarantueed = PrintJob.Targets.PDF;
             break;
-          case Wo5MainWindow.CallType_PrintSend.PrintAsExcel:
-            TargetsGuarantueed = PrintJob.Targets.DirectExcel;
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsEXCEL:
+            TargetsGuarantueed = PrintJob.Targets.Excel;
             break;
           default:
             throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
         }
 
-        if (TargetsGuarantueed != PrintJob.Targets.NoTarget)
+        if (TargetsGuarantueed != PrintJob.Targets.None)
         {
           // PrintContext is read later by HandlePrintJob, so it is set under the same lock as the
           // print call.
           lock (PrintLock)
           {
             PrintContext = CT_PReceive;
-            PrintList(printTargetGroup, printTargetDisplay_Intrapage, TargetsGuarantueed, PrintJob.Types.ShowPropertyOf, null);
+            PrintList(printTargetGroup, printTargetDisplay_Intrapage, TargetsGuarantueed, PrintJob.Types.List, null);
           }
         }
       }
       return true;
     }
 
-    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.NoTarget)
+    protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
     {
       Wo5MainWindow.CallType_PrintSend NC_PSend = PrintContext;
 
       switch (NC_PSend)
       {
-        case Wo5MainWindow.CallType_PrintSend.Print:
-        case Wo5MainWindow.CallType_PrintSend.PrintAsPDF:
-        case Wo5MainWindow.CallType_PrintSend.PrintAsExcel:
+        case Wo5MainWindow.CallType_PrintSend.Print_Main_List:
+        case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsPDF:
+        case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsEXCEL:
           PJ.AllowSelectAllOrSelected = true;
           break;
         default:
@@ -1091,7 +1091,7 @@ namespace IxvoTia.Wo5.Buchhaltung
           return false;
         }
 
-        Wo5MainWindow.CallType_PrintSend CT_PReceive = Wo5MainWindow.CallType_PrintSend.PrintSender;
+        Wo5MainWindow.CallType_PrintSend CT_PReceive = Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct;
 
         if (sender is KryptonContextMenuItem)
         {
@@ -1102,9 +1102,9 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         switch (CT_PReceive)
         {
-          case Wo5MainWindow.CallType_PrintSend.PrintSender: DistinctTarget = "Print"; break;
-          case Wo5MainWindow.CallType_PrintSend.PrintUsingEditableHtmlPrinter: DistinctTarget = "PrintAsPDF"; break;
-          case Wo5MainWindow.CallType_PrintSend.PrintUsingExcelPreview: DistinctTarget = "PrintAsEXCEL"; break;
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct: DistinctTarget = "Print"; break;
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_DistinctAsPDF: DistinctTarget = "PrintAsPDF"; break;
+          case Wo5MainWindow.CallType_PrintSend.Print_Main_DistinctAsEXCEL: DistinctTarget = "PrintAsEXCEL"; break;
         }
 
         DataTableInBindingSourceTools.CurrentRowSelector CRS = null;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools;
@@ -46,19 +46,19 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             switch (wantedMahnstufe)
             {
-                case TVorgangMahnungStufe_FixedChoice.ID.NormaleMahnung:
+                case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
                     VorgangMahnungDetail_FixedChoiceID = 1;
                     VorgangMahnungStufe_FixedChoiceID = 2;
                     break;
-                case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
+                case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
                     VorgangMahnungDetail_FixedChoiceID = 2;
                     VorgangMahnungStufe_FixedChoiceID = 3;
                     break;
-                case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
+                case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
                     VorgangMahnungDetail_FixedChoiceID = 3;
                     VorgangMahnungStufe_FixedChoiceID = 4;
                     break;
-                case TVorgangMahnungStufe_FixedChoice.ID.InkassoMahnung:
+                case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
                     VorgangMahnungDetail_FixedChoiceID = 4;
                     VorgangMahnungStufe_FixedChoiceID = 5;
                     break;
@@ -348,7 +348,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             Offset = DateTime.Today;
             switch (ApplyFristType)
             {
-                case TVorgangMahnungVorgehen_FixedChoice.ID.VonRechnungZahlbar:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum:
                     // With a null due date on the invoice the base stays today; otherwise a
                     // non-date value uses invoice date plus the invoice term, e.g. invoice date
                     // plus 14 days.
@@ -358,7 +358,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     }
                     break;
 
-                case TVorgangMahnungVorgehen_FixedChoice.ID.VonLetztenMahnung:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufLetztenMahnvorgang:
                     // The latest due date among all reminders in the table, including the row just
                     // added by PrepareNew, whose due date is still empty at this point and so does
                     // not count.
@@ -370,9 +370,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                     }
 
                     // With no earlier reminder date, fall back to the invoice due date.
-                    goto case TVorgangMahnungVorgehen_FixedChoice.ID.VonRechnungZahlbar;
+                    goto case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum;
 
-                case TVorgangMahnungVorgehen_FixedChoice.ID.VonHeute:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufAktuellesDatum:
                     break;
             }
             Faelligkeit = Offset.AddDays(MahnFrist);

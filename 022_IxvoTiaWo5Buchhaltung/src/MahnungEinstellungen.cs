@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using System;
@@ -21,10 +21,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 	#region MenuDefinitions
 
 	// <-- MenuStart -->
-	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungErste", "Erste Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Ersten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Erste Mahnung (Text)", "KIT5.0001", StandardScopes.User, Right.Change, "", false)]
-	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+Erinnerung", "Erinnerung", "bearbeiten", "Bearbeiten Sie ihre Erinnerungsdaten.", "#1AE20E", MenuCategorys.Buchhaltung, "Erinnerung (Text)", "KIT5.0000", StandardScopes.User, Right.Change, "", false)]
-	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungZweite", "Zweite Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Zweiten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Zweite Mahnung (Text)", "KIT5.0002", StandardScopes.User, Right.Change, "", false)]
-	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungDritte", "Dritte Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Dritten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Dritte Mahnung (Text)", "KIT5.0003", StandardScopes.User, Right.Change, "", false)]
+	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungErste", "Erste Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Ersten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Erste Mahnung (Text)", "KIT5.0001", StandardScopes.Mahnwesen, OfficeKit.UserAccessRights.Right.Edit, "", false)]
+	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+Erinnerung", "Erinnerung", "bearbeiten", "Bearbeiten Sie ihre Erinnerungsdaten.", "#1AE20E", MenuCategorys.Buchhaltung, "Erinnerung (Text)", "KIT5.0000", StandardScopes.Mahnwesen, OfficeKit.UserAccessRights.Right.Edit, "", false)]
+	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungZweite", "Zweite Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Zweiten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Zweite Mahnung (Text)", "KIT5.0002", StandardScopes.Mahnwesen, OfficeKit.UserAccessRights.Right.Edit, "", false)]
+	[MenuListedPluginExt("KIT", "MahnungEinstellungen", "Bearbeiten+MahnungDritte", "Dritte Mahnung", "bearbeiten", "Bearbeiten Sie ihre die Texte der Dritten Mahnung.", "#1AE20E", MenuCategorys.Buchhaltung, "Dritte Mahnung (Text)", "KIT5.0003", StandardScopes.Mahnwesen, OfficeKit.UserAccessRights.Right.Edit, "", false)]
 	// <-- MenuEnd -->
 
 	#endregion MenuDefinitions

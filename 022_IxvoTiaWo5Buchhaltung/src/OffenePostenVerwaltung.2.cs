@@ -18,7 +18,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager;
+using static IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager;
 using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Data;
 using FilterDisplayMode = IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterDisplayMode;
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			
 			// Only users with the Edit_Zahlungsdifferenzen right may edit the booked column. The
 			// last argument passes false to the rights check.
-			if(UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.KIT_IxvoTia_IT, UserAccessRights.Right.Edit_Zahlungsdifferenzen, false))
+			if(UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Administration, UserAccessRights.Right.Administrator, false))
 			{
 				DGVMainOffenePosten.Columns["GebuchtColumn"].ReadOnly = false;
 			}
@@ -184,7 +184,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		}
 		protected override FilterDisplayMode GetPageDisplayMode(string PageKey)
 		{
-			return FilterDisplayMode.Flow;
+			return FilterDisplayMode.SearchBar;
 		}
 
 		protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)
@@ -193,7 +193,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if(DataSetKey == DataSetKey_OffenePosten)
 			{
 				nRightChain.AttachServices = DataSet_AttachServices;
-				nRightChain.Mode = DataSetLoaderMode.OnlyMainTableAndRelations;
+				nRightChain.Mode = DataSetLoaderMode.Standard;
 				// Applied on refresh in addition to the preselection, so a refresh again limits
 				// the rows by CondOffenerPosten.
 				nRightChain.ExtraRefreshWhereCondition = CondOffenerPosten;
@@ -212,7 +212,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			// The filter configuration is stored per company, plugin and data set key.
 			FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-			DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.TableData, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+			DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
 		}
 
 		void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilterableObjectInfo[] ObjectsWithFilterDropDown)

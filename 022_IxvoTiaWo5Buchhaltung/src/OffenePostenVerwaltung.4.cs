@@ -9,7 +9,7 @@ using System.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -533,7 +533,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
         #region Print Offene-Posten
 
-        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, Boolean performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Display) {
+        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, Boolean performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Preview) {
             switch (PrintContext) {
                 case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Printable:
                 case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Templating:
@@ -547,7 +547,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                 case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_Combined: {
                     // E-mail grouping sends each document as a quiet PDF export so it can be
                     // attached to a mail instead of being shown on screen.
-                    PJ.OutputTarget = PrintJob.Targets.PDF_File_Printer;
+                    PJ.OutputTarget = PrintJob.Targets.PDF;
                     PJ.ExtraSettings["Export.SendAsMail"] = "1";
                     PJ.ExtraSettings["Export.Quiet"] = "1";
                     PJ.ExtraSettings["Export.File"] = "temp.pdf";
@@ -564,7 +564,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // Whether only selected rows are printed is preset from the open items grid before the
             // base print runs.
             PJ.PrintSelectedOnly = Preset_PrintSelectedOnly(DGVMainOffenePosten);
-            var result = base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Display);
+            var result = base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Preview);
             if (result == KitPrintJobResult.Success) {
                 // A successful print raises dunning levels on the open items, so the form is
                 // marked dirty to have those changes saved or confirmed on close.

@@ -1,17 +1,13 @@
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.BaseFormParts;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseTabParts;
-using IxvoTia.OfficeKit.GUIBase.BaseTabs;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Tools;
 using IxvoTia.OfficeKit.WinForms;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
@@ -49,15 +45,15 @@ namespace IxvoTia.Wo5.Buchhaltung
                     int? EigenId = null;
                     if( CreateMahndetails ) {
                         if( !MH.PrepareNew( vId,( TVorgangMahnungStufe_FixedChoice.ID ) wantedMahnstufe ) ) {
-                            return KitPrintJobResult.Failed;
+                            return KitPrintJobResult.PrintingError;
                         }
                         // The own-person data is only stored for a new notice when it is printed
                         // or saved as PDF; for e-mail EigenId stays null and the print job gets no
                         // stored own-person id.
-                        if( PJ.OutputTarget != PrintJob.Targets.EMail ) {
+                        if( PJ.OutputTarget != PrintJob.Targets.Email ) {
                             EigenId = MH.PersistPersonEigenToNew();
                             if( !EigenId.HasValue ) {
-                                return KitPrintJobResult.Failed;
+                                return KitPrintJobResult.PrintingError;
                             }
                         }
                     } else {
@@ -65,7 +61,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                         // history entry must be selected before this branch runs.
                         int mId = ( int )GetPrimaryKeyOfCurrentRow<TVorgangMahnung>( DGVDetailMahnungsverlauf ).Key;
                         if( !MH.Prepare4Existing( vId, mId, out EigenId ) ) {
-                             return KitPrintJobResult.Failed;
+                             return KitPrintJobResult.PrintingError;
                         }
                     }
                     // The dunning details must be on the job before the base print runs, because
@@ -81,7 +77,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // notice stays cloned in memory until it is deleted, so no update runs for
                     // that target.
                     if( res == KitPrintJobResult.Ok
-                        && PJ.OutputTarget != PrintJob.Targets.EMail ) /*Reminding's which are Mailed should remain cloned until they are deleted*/ {
+                        && PJ.OutputTarget != PrintJob.Targets.Email ) /*Reminding's which are Mailed should remain cloned until they are deleted*/ {
 
                         // The dunning data set holds a single row, so row 0 is the voucher being
                         // dunned; its TouchDate and the grid row's Änderungsdatum get the same
@@ -141,7 +137,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     PrintCallType = ( Local_CallType_OffenePostenMahnen )( ( KryptonContextMenuItem )sender ).Tag;
                 }
                 string PrintId = string.Format( "{0}.{1}.{2}", PluginInit.CompanyId, PluginInit.PluginId, PrintCategory_OffenePosten );
-                PrintJob.Targets OutputTarget = PrintJob.Targets.Display;
+                PrintJob.Targets OutputTarget = PrintJob.Targets.Preview;
                 switch( PrintCallType ) {
                     case Local_CallType_OffenePostenMahnen.Print_Main_List:
                         OutputTarget = PrintJob.Targets.Printer;
@@ -163,7 +159,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 PrintCopyOfMahnDetail = false;
                 // Always true after the switch, since every handled case picks a target other than
                 // Display.
-                if( OutputTarget != PrintJob.Targets.Display ) {
+                if( OutputTarget != PrintJob.Targets.Preview ) {
                     // PrintContext is set and read under PrintLock, so the call type stays tied to
                     // this print request.
                     lock( PrintLock ) {

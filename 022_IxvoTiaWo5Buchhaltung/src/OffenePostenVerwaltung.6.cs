@@ -26,7 +26,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			int Status = -1;
 			// Without write rights on VSOS, the menu holds only a notice heading and no action
 			// items. So the same method also hides the dunning actions.
-			if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.VSOS, UserAccessRights.Right.Schreiben))
+			if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Write))
 			{
 				KCMI.Items.Add(CMCHelper.CreateMenuHeading("Neuer Mahnvorgang (für ausgewählte Rechnung)"));
 

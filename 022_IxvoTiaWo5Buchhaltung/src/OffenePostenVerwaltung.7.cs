@@ -6,36 +6,23 @@ using System.Threading;
 using System.Windows.Forms;
 using System.IO;
 
-using IxvoTia.OfficeKit.Constants.Elements;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.DataSetTyping;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Elements;
-using IxvoTia.OfficeKit.GUIBase.Elements.DataBinding;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.BusinessCore.Backend;
-using IxvoTia.OfficeKit.Logging;
-using IxvoTia.OfficeKit.BusinessCore.RPE;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Plugin.DbManager.Parameters;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Remoting.Data.SerializableDataSet;
-using IxvoTia.OfficeKit.Remoting.Data.SerializableDataSet.Extensions;
-using IxvoTia.OfficeKit.Remoting.General;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.General.DocumentHandler.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.GUIBase.Elements.DataGridViewHandling;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
@@ -96,22 +83,22 @@ namespace IxvoTia.Wo5.Buchhaltung
 					// that level. An unknown level aborts with false.
 					switch ((TVorgangMahnungStufe_FixedChoice.ID)(int)row["Mahnstufe_FixedChoiceID"])
 					{
-						case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
 							PrintCategory = PrintCategory_Zahlungserinnerung;
 							PrintDisplay = PrintDisplay_Zahlungserinnerung;
 							wantedMahnstufe = 2;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung_StichtagZweiteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
 							PrintCategory = PrintCategory_ErsteMahnung;
 							PrintDisplay = PrintDisplay_ErsteMahnung;
 							wantedMahnstufe = 3;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung_StichtagDritteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
 							PrintCategory = PrintCategory_ZweiteMahnung;
 							PrintDisplay = PrintDisplay_ZweiteMahnung;
 							wantedMahnstufe = 4;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung_StichtagRPE:
+						case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
 							PrintCategory = PrintCategory_DritteMahnung;
 							PrintDisplay = PrintDisplay_DritteMahnung;
 							wantedMahnstufe = 5;
@@ -158,7 +145,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// For an unmatched call type the category stays empty and the owner ends in a dot.
 			string PrintOwner = $@"{PluginInit.CompanyId}.{PluginInit.PluginId}.{PrintCategory}";
 
-			PrintJob.Targets Target = PrintJob.Targets.Null;
+			PrintJob.Targets Target = PrintJob.Targets.None;
 
 			switch (PrintCallType)
 			{
@@ -174,14 +161,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsPDF:
-					Target = PrintJob.Targets.PDFDocument;
+					Target = PrintJob.Targets.PDF;
 					break;
 				case Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsEMail:
-					Target = PrintJob.Targets.EMail;
+					Target = PrintJob.Targets.Email;
 					break;
 				default:
 					// The default branch of the first switch clears CreateMahndetails and
@@ -190,14 +177,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 					throw new NotImplementedException(@"Diese Druck-Ausgabe wird nicht unterstützt.");
 			}
 
-			if (Target != PrintJob.Targets.Null)
+			if (Target != PrintJob.Targets.None)
 			{
 				// PrintContext is set and the job is started under the same lock, so a concurrent
 				// call cannot swap the context between the two steps.
 				lock (PrintLock)
 				{
 					PrintContext = PrintCallType;
-					PrintMahnJob(PrintOwner, PrintDisplay, Target, PrintJob.Types.Rechnungen, null);
+					PrintMahnJob(PrintOwner, PrintDisplay, Target, PrintJob.Types.List, null);
 				}
 			}
 
@@ -221,11 +208,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 				RequestedJob = PrintManager.GetPrintSession(Handle);
 
 				// Begin constuction of PrintJob
-				if (Target == PrintJob.Targets.EMail)
+				if (Target == PrintJob.Targets.Email)
 				{
 					pj = PrintJob.NewEmail(PrintOwner, DisplayName, Data, ProjectType);
 				}
-				else if (Target == PrintJob.Targets.PDFDocument)
+				else if (Target == PrintJob.Targets.PDF)
 				{
 					// The PDF file is named after the display name and stored on the current
 					// user's desktop.
@@ -266,24 +253,24 @@ namespace IxvoTia.Wo5.Buchhaltung
 			switch (wantedMahnstufe)
 			{
 				case 2:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Zahlungserinnerung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 				case 3:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ErsteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung_StichtagZweiteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 					break;
 				case 4:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ZweiteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung_StichtagDritteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 					break;
 				case 5:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.DritteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung_StichtagRPE;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 					break;
 				default:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Zahlungserinnerung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 			}
 		}

@@ -5,20 +5,16 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.BusinessEnums;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.Buchhaltung.Uebertrag;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.ExchangeFormat;
-using IxvoTia.Wo5.ExchangeFormat.Buchhaltung;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Buchhaltung
@@ -60,12 +56,12 @@ namespace IxvoTia.Wo5.Buchhaltung
             // invoices and 120 in cancellations shows 380.
             sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sRechnungCondition, rowFilter: true);
             sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sGutschriftCondition, rowFilter: true);
-            SumZahlungsbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DecimalFormat));
+            SumZahlungsbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
             // Same split for the gross amount column, so both totals use the same rows.
             sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sRechnungCondition, rowFilter: true);
             sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sGutschriftCondition, rowFilter: true);
-            SumGesamtbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DecimalFormat));
+            SumGesamtbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

@@ -8,14 +8,11 @@ using System.Linq;
 using IxvoTia.Wo5.Buchhaltung.Properties;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.TableAccess;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Resources;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.AnyProvider;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -23,22 +20,19 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.Functions;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Office.Buchhaltung;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.GUITools;
 using IxvoTia.GUITools.ImportFramework;
-using IxvoTia.Wo5.TableAccess.File;
 
 using MenuCategorys = IxvoTia.Wo5.Constants.MenuCategorys;
 using IxvoTia.OfficeKit.Data;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    [MenuListedPluginExt("KIT", "OffenePosten", "Allgemein", "Offene Posten", "", "Verwalten Sie die offenen Posten und Mahnungsvorgänge.", "#1AE20E", MenuCategorys.Calculation, "Offene Posten und Mahnungsverlauf (verwalten)", "KIT2.0000", StandardScopes.NotSpecial, IxvoTia.OfficeKit.UserAccessRights.Right.Change, "", false)]
+    [MenuListedPluginExt("KIT", "OffenePosten", "Allgemein", "Offene Posten", "", "Verwalten Sie die offenen Posten und Mahnungsvorgänge.", "#1AE20E", MenuCategorys.Buchhaltung, "Offene Posten und Mahnungsverlauf (verwalten)", "KIT2.0000", StandardScopes.Buchhaltung, IxvoTia.OfficeKit.UserAccessRights.Right.Edit, "", false)]
     [GUIPlugin("KIT", "OffenePosten", "Bearbeiten+Gefiltert", "Offener Posten", "", "Bearbeiten Sie die noch nicht gebuchte Rechnung.", "#1AE20E")]
     public sealed partial class OffenePostenVerwaltung : Wo5MasterDetailFiltered, IBankauszugGridAccess
     {
@@ -214,7 +208,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // ==========================================================================
 
             #region Vorgänge
-            base.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.GridRowSelect);
+            base.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterReadOnly);
             // Open items only come from the data. Rows cannot be added or deleted in the main
             // grid.
             this.DGVMainOffenePosten.AllowUserToAddRows = false;
@@ -224,12 +218,12 @@ namespace IxvoTia.Wo5.Buchhaltung
             #endregion
 
             #region Mahnungsverlauf
-            base.SetGridLayout(this.DGVDetailMahnungsverlauf, GridAppearance.GridDetail);
+            base.SetGridLayout(this.DGVDetailMahnungsverlauf, GridAppearance.DetailReadOnly);
             this.DGVDetailMahnungsverlauf.RowHeadersVisible = true;
             #endregion
 
             #region Automatisch Buchen
-            base.SetGridLayout(this.DGVDetailAutomatischBuchen, GridAppearance.GridDetail);
+            base.SetGridLayout(this.DGVDetailAutomatischBuchen, GridAppearance.DetailReadOnly);
             this.DGVDetailAutomatischBuchen.RowHeadersVisible = true;
             #endregion
 

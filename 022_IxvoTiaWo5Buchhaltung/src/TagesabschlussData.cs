@@ -1,4 +1,3 @@
-using IxvoTia.OfficeKit.Data.Entities;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

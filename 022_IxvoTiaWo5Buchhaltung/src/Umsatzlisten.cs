@@ -36,9 +36,9 @@ namespace IxvoTia.Wo5.Buchhaltung
     [MenuListedPluginExt(
         "KIT", "Umsatzlisten", "Allgemein",
         "Gesamtumsätze", "",
-        "Bestimmen Sie Ihren Gesamtumsatz.", "#1AE20E", MenuCategorys.ReportsAndLists,
+        "Bestimmen Sie Ihren Gesamtumsatz.", "#1AE20E", MenuCategorys.Buchhaltung,
         "Gesamtumsätze (ansehen)", "KIT4.0000",
-        OfficeKit.UserAccessRights.StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.BETRACHTEN, "", false)]
+        OfficeKit.UserAccessRights.StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.Read, "", false)]
     public sealed class Umsatzlisten : Wo5MaskOnlyInputWindow
     {
         #region Constants
@@ -376,7 +376,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             SetLableForeColors();
             SetLableBackColors();
 
-            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.One);
+            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterReadOnly);
             DGVMain.DrawInfoNoData = true;
             DGVMain.InfoGridNoData = DGVMain_InfoGridNoData_Zeitraum;
             DGVMain.NonSortableMode = true;
@@ -620,7 +620,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     break;
                 case Name_AktuelleWoche:
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EWeekday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Week;
 
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     DatumBis.Date = DateTime.Now.ToShortDateString();
@@ -629,27 +629,27 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // The last week runs from the start of the current week minus 7 days to the
                     // start of the current week minus 1 day, which covers seven full days.
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.FromDays(-7));
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EWeekday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Week;
                     DatumVon.Date  = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.FromDays(-1));
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EWeekday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Week;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_AktuellerMonat:
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EMonthday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Month;
 
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     DatumBis.Date = DateTime.Now.ToShortDateString();
                     break;
                 case Name_LetzterMonat:
                     DTOffset.Amount = new TimeSpanExtra(0, -1, 0);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EMonthday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Month;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.FromDays(-1));
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EMonthday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Month;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_ErstesQuartal:
@@ -658,58 +658,58 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // cases. Example: the second quarter runs from Jan 1 + 3 months = 1 April to
                     // Jan 1 + 6 months - 1 day = 30 June.
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(0, 3, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_ZweitesQuartal:
                     DTOffset.Amount = new TimeSpanExtra(0, 3, 0);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(0, 6, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_DrittesQuartal:
                     DTOffset.Amount = new TimeSpanExtra(0, 6, 0);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(0, 9, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_ViertesQuartal:
                     DTOffset.Amount = new TimeSpanExtra(0, 9, 0);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(0, 12, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_AktuellesJahr:
                     DTOffset.Amount = new TimeSpanExtra(TimeSpan.Zero);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(1, 0, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
                 case Name_LetztesJahr:
                     // Example in any year Y: the last year runs from 1 January Y-1 to 31 December
                     // Y-1, which is 1 January Y minus one day.
                     DTOffset.Amount = new TimeSpanExtra(-1, 0, 0);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumVon.Date = DTOffset.GetResultDateTime().ToShortDateString();
 
                     DTOffset.Amount = new TimeSpanExtra(0, 0, -1);
-                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.EYearday;
+                    DTOffset.StartPoint = DateOffset.OffsetStartPoint.Year;
                     DatumBis.Date = DTOffset.GetResultDateTime().ToShortDateString();
                     break;
             }
@@ -764,7 +764,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             var bs = new OKBindingSource();
 
             StringBuilder sbSelect = new();
-            SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD).ToString();
+            SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort).ToString();
 
             // With clear set, no query runs and the grid is bound to an empty source.
             // Navigator_Selecting uses this so the grid of the old page is emptied before the new
@@ -1149,10 +1149,10 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                     // printjobs as pdf
                     case Local_CallType_PrintSend.Print_Main_ListAsPDF:
                     case Local_CallType_PrintSend.Print_Main_ChartAsPDF:
-                        asyncTarget = PrintJob.Targets.PDFFile;
+                        asyncTarget = PrintJob.Targets.PDF;
                         break;
                     case Local_CallType_PrintSend.Print_Main_ListAsEXCEL:
-                        asyncTarget = PrintJob.Targets.EXCELfile;
+                        asyncTarget = PrintJob.Targets.Excel;
                         break;
                     default:
                         throw new System.NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
@@ -1166,7 +1166,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                     {
                         PrintContext = callType; // make it available to print worker in PerformPrintJob
 
-                        PrintList(keyPrint, keyDisplay, asyncTarget, PrintJob.Types.LauncherWithCheckShowMasterBeforePrinting, null);
+                        PrintList(keyPrint, keyDisplay, asyncTarget, PrintJob.Types.List, null);
                     }
                 }
             }
@@ -1200,7 +1200,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
         protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
         {
             var ds = this.DGVMain.DataSource;
-            var ok = KitPrintJobResult.Error;
+            var ok = KitPrintJobResult.PrintingError;
             // Printing needs a DataSource without a DataMember. In all other cases the result
             // stays Error.
             if (ds != null && ds.DataMember.Length == 0)
@@ -1278,7 +1278,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                     break;
             }
 
-            SumNettoerloesMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+            SumNettoerloesMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
             // "Brutto" and "Gezahlt" are both looked up in every page. The ColumnName comparison
             // routes each hit to its own box, and any column that is not gross lands in the paid
@@ -1291,9 +1291,9 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                 if(dataColumn != null)
                 {
                     if(dataColumn.ColumnName == ColumnName_BruttoUmsatz)
-                        SumBruttoMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+                        SumBruttoMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
                     else
-                        SumGezahltMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+                        SumGezahltMark.Text = GUIHelpers.CaluculateColumnSum_SelectedRows<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
                 }
             }
         }
@@ -1319,7 +1319,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                     break;
             }
 
-            SumNettoerloesGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+            SumNettoerloesGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
             possibleColumnNames = new string[] { "Brutto", "Gezahlt" };
 
@@ -1329,9 +1329,9 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                 if(dataColumn != null)
                 {
                     if(dataColumn.ColumnName == ColumnName_BruttoUmsatz)
-                        SumBruttoGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+                        SumBruttoGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
                     else
-                        SumGezahltGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.EGSt_DeContext_CCD));
+                        SumGezahltGes.Text = GUIHelpers.CalculateColumnSum<decimal>(DGVMain, dataColumn, true).ToString((String)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
                 }
             }
         }

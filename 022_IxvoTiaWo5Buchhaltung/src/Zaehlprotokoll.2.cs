@@ -4,8 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Printing;
@@ -187,64 +185,64 @@ namespace IxvoTia.Wo5.Buchhaltung
                 Color.LightCyan : fbKassendifferenz.StateCommon.Back.Color1;
 
             sB.Length = 0;
-            IDH.StartDoc(sB, _Size.Zweiundzwanzig, RtfZaehlprotokoll.Font.Name.ToString());
+            IDH.StartDoc(sB, _Size.pt11, RtfZaehlprotokoll.Font.Name.ToString());
 
             // A zero count against a non-zero cash book balance means the cash has not been
             // counted yet. The form then shows only a prompt instead of a comparison.
             if (fbSumme.ValueText is decimal d5 && d5 == decimal.Zero &&
                 fbKassendifferenz.ValueText is decimal d6 && d6 != decimal.Zero)
             {
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
-                IDH.AddParagraph(sB, EmptyRendering.One);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
                 IDH.Tab(sB, 1);
 
-                IDH.AddParagraph(sB, "Bitte Kasse zählen", FontStyle.Regular, _Color.C128_0_0);
+                IDH.AddParagraph(sB, "Bitte Kasse zählen", FontStyle.Regular, _Color.Red);
             }
             else
             {
-                IDH.AddParagraph(sB, "Summen Abgleich", FontStyle.Regular, _Color.C128_0_0);
-                IDH.AddSingleText(sB, "Kassenbuch:", FontStyle.Regular, _Color.C0_0_0);
+                IDH.AddParagraph(sB, "Summen Abgleich", FontStyle.Regular, _Color.Red);
+                IDH.AddSingleText(sB, "Kassenbuch:", FontStyle.Regular, _Color.Black);
                 IDH.Tab(sB, 2);
-                IDH.AddParagraph(sB, fbKassenbuchSoll.Text, FontStyle.Regular, _Color.C0_0_0);
-                IDH.AddSingleText(sB, "Zählprotokoll:", FontStyle.Regular, _Color.C0_0_0);
+                IDH.AddParagraph(sB, fbKassenbuchSoll.Text, FontStyle.Regular, _Color.Black);
+                IDH.AddSingleText(sB, "Zählprotokoll:", FontStyle.Regular, _Color.Black);
                 IDH.Tab(sB, 2);
-                IDH.AddParagraph(sB, fbSumme.Text, FontStyle.Regular, _Color.C0_0_0);
+                IDH.AddParagraph(sB, fbSumme.Text, FontStyle.Regular, _Color.Black);
                 IDH.AddParagraph(sB, " ");
-                IDH.AddParagraph(sB, EmptyRendering.One);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
                 IDH.AddParagraph(sB, "--------------------------------------------------");
-                IDH.AddParagraph(sB, EmptyRendering.One);
+                IDH.AddParagraph(sB, EmptyRendering.Normal);
 
                 // A positive difference is reported as a surplus and a negative one as a
                 // shortfall. Only an exact zero counts as balanced.
                 if (fbKassendifferenz.ValueText is decimal d7 && d7 != decimal.Zero)
                 {
-                    IDH.AddParagraph(sB, "Differenz", FontStyle.Regular, _Color.C128_0_0);
+                    IDH.AddParagraph(sB, "Differenz", FontStyle.Regular, _Color.Red);
                     if (d7 > decimal.Zero)
                     {
-                        IDH.AddSingleText(sB, "Überschuss:", FontStyle.Regular, _Color.C0_0_0);
+                        IDH.AddSingleText(sB, "Überschuss:", FontStyle.Regular, _Color.Black);
                         IDH.Tab(sB, 2);
-                        IDH.AddParagraph(sB, fbKassendifferenz.Text, FontStyle.Regular, _Color.C0_128_0);
+                        IDH.AddParagraph(sB, fbKassendifferenz.Text, FontStyle.Regular, _Color.Green);
                     }
                     else
                     {
-                        IDH.AddSingleText(sB, "Fehlbetrag:", FontStyle.Regular, _Color.C0_0_0);
+                        IDH.AddSingleText(sB, "Fehlbetrag:", FontStyle.Regular, _Color.Black);
                         IDH.Tab(sB, 2);
-                        IDH.AddParagraph(sB, fbKassendifferenz.Text, FontStyle.Regular, _Color.C64_0_0);
+                        IDH.AddParagraph(sB, fbKassendifferenz.Text, FontStyle.Regular, _Color.Red);
                     }
-                    IDH.AddParagraph(sB, EmptyRendering.One);
-                    IDH.AddParagraph(sB, EmptyRendering.One);
-                    IDH.AddParagraph(sB, EmptyRendering.One);
+                    IDH.AddParagraph(sB, EmptyRendering.Normal);
+                    IDH.AddParagraph(sB, EmptyRendering.Normal);
+                    IDH.AddParagraph(sB, EmptyRendering.Normal);
                     IDH.Tab(sB, 1);
-                    IDH.AddSingleText(sB, "Bitte Kasse ausgleichen!", FontStyle.Regular, _Color.C128_0_0);
+                    IDH.AddSingleText(sB, "Bitte Kasse ausgleichen!", FontStyle.Regular, _Color.Red);
                 }
                 else
                 {
-                    IDH.AddSingleText(sB, "Kasse ausgeglichen", FontStyle.Regular, _Color.C0_128_0);
+                    IDH.AddSingleText(sB, "Kasse ausgeglichen", FontStyle.Regular, _Color.Green);
                 }
             }
 
@@ -277,29 +275,29 @@ namespace IxvoTia.Wo5.Buchhaltung
             fbBarEinnahmen.ValueText = (decimal)fbTagesdifferenz.ValueText - CurrentData.KassenEinlagen;
 
             sB.Length = 0;
-            IDH.StartDoc(sB, _Size.Zweiundzwanzig, RtfTagesabschlussOben.Font.Name.ToString());
-            IDH.AddParagraph(sB, "Kasse", FontStyle.Regular, _Color.C128_0_0);
+            IDH.StartDoc(sB, _Size.pt11, RtfTagesabschlussOben.Font.Name.ToString());
+            IDH.AddParagraph(sB, "Kasse", FontStyle.Regular, _Color.Red);
             IDH.AddSingleText(sB, "Zählprotokoll:", FontStyle.Regular);
             IDH.Tab(sB, 2);
-            IDH.AddParagraph(sB, fbSumme.Text, FontStyle.Regular, _Color.C0_128_0);
+            IDH.AddParagraph(sB, fbSumme.Text, FontStyle.Regular, _Color.Green);
             IDH.AddSingleText(sB, "Anfangsbestand:", FontStyle.Regular);
             IDH.Tab(sB, 1);
-            IDH.AddParagraph(sB, fbKassenanfangsbestand.Text, FontStyle.Regular, _Color.C64_0_0);
+            IDH.AddParagraph(sB, fbKassenanfangsbestand.Text, FontStyle.Regular, _Color.Red);
             IDH.AddSingleText(sB, "Zwischensumme:", FontStyle.Regular);
             IDH.Tab(sB, 1);
             IDH.AddParagraph(sB, fbTagesdifferenz.Text, FontStyle.Regular);
-            IDH.AddParagraph(sB, EmptyRendering.One);
-            IDH.AddSingleText(sB, "Ausgaben", FontStyle.Regular, _Color.C128_0_0);
+            IDH.AddParagraph(sB, EmptyRendering.Normal);
+            IDH.AddSingleText(sB, "Ausgaben", FontStyle.Regular, _Color.Red);
             IDH.EndDoc(sB);
             RtfTagesabschlussOben.Rtf = sB.ToString();
 
             sB.Length = 0;
-            IDH.StartDoc(sB, _Size.Zweiundzwanzig, RtfTagesabschlussUnten.Font.Name.ToString());
+            IDH.StartDoc(sB, _Size.pt11, RtfTagesabschlussUnten.Font.Name.ToString());
             IDH.AddSingleText(sB, "Summe:", FontStyle.Regular);
             IDH.Tab(sB, 2);
-            IDH.AddParagraph(sB, fbSumBetrieblAusgaben.Text, FontStyle.Regular, _Color.C0_128_0);
-            IDH.AddParagraph(sB, EmptyRendering.One);
-            IDH.AddParagraph(sB, "Abschluss", FontStyle.Regular, _Color.C128_0_0);
+            IDH.AddParagraph(sB, fbSumBetrieblAusgaben.Text, FontStyle.Regular, _Color.Green);
+            IDH.AddParagraph(sB, EmptyRendering.Normal);
+            IDH.AddParagraph(sB, "Abschluss", FontStyle.Regular, _Color.Red);
             IDH.AddSingleText(sB, "Bar Einnahmen", FontStyle.Regular);
             IDH.Tab(sB, 2);
             IDH.AddParagraph(sB, fbBarEinnahmen.Text, FontStyle.Regular);
@@ -365,12 +363,12 @@ namespace IxvoTia.Wo5.Buchhaltung
                     break;
                 case Local_CallType_Print.Print_Zaehlprotokoll_AsPDF:
                 case Local_CallType_Print.Print_Tagesbericht_AsPDF:
-                    Trgt = PrintJob.Targets.FilesPDF;
+                    Trgt = PrintJob.Targets.PDF;
                     break;
                 default:
                     throw new NotImplementedException("Diese Druck-Ausgabe wird nicht unterstützt.");
             }
-            PrintHandling.PrintList(Handle, PAIdzr, TNamezr, Trgt, PrintJob.Types.Document, Data, HandlePrintJob);
+            PrintHandling.PrintList(Handle, PAIdzr, TNamezr, Trgt, PrintJob.Types.List, Data, HandlePrintJob);
         }
 
         /// <summary>
@@ -432,7 +430,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             PJ.ExtraSettings["Dokument.Spezialdaten"] = dicSpezial;
             PrintJobPersonEigenFremdHandling.AddEigenDatenDic2PrintJob(EigenID, EigenHistID, PJ, Settings);
             PJ.PrintAsList = false;
-            KitPrintJobResult Result = KitPrintJobResult.Cancel;
+            KitPrintJobResult Result = KitPrintJobResult.UserAborted;
             using (LockAndSaveSession Lock = new LockAndSaveSession(this, Data, PJ.OutputTarget == PrintJob.Targets.Preview))
             {
                 // A preview always prints. Otherwise the session must either not need saving or

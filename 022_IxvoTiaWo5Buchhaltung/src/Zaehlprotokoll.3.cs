@@ -211,7 +211,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         /// </summary>
         private string GetAsCurrency(decimal value)
         {
-            return value.ToString((string)PersistedGlobalSettings.Settings[PluginKit.SettingsManager.GlobalSetting.English_Money_Format]);
+            return value.ToString((string)PersistedGlobalSettings.Settings[PluginKit.SettingsManager.GlobalSetting.Format_CurrencyShort]);
         }
 
         /// <summary>
@@ -316,8 +316,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                 OKNavigatorContent.Visible = false;
                 BtnForewardOK.Enabled = false;
                 sBInfo.Length = 0;
-                GuiKit.IDH.StartDoc(sBInfo, GuiKit._Size.FONTSIZE_10, RtfInfo.Font.Name.ToString());
-                GuiKit.IDH.AddSingleText(sBInfo, "Achtung: Das gewählte Datum ist nicht gültig!", FontStyle.Regular, GuiKit._Color.Rot);
+                GuiKit.IDH.StartDoc(sBInfo, GuiKit._Size.pt10, RtfInfo.Font.Name.ToString());
+                GuiKit.IDH.AddSingleText(sBInfo, "Achtung: Das gewählte Datum ist nicht gültig!", FontStyle.Regular, GuiKit._Color.Red);
                 GuiKit.IDH.AddParagraph(sBInfo);
                 GuiKit.IDH.EndDoc(sBInfo);
                 RtfInfo.Rtf = sBInfo.ToString();
@@ -473,13 +473,13 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             // Informationen Drucken
             sBInfo.Length = 0;
-            GuiKit.IDH.StartDoc(sBInfo, GuiKit._Size.FONTSIZE_10, RtfInfo.Font.Name.ToString());
+            GuiKit.IDH.StartDoc(sBInfo, GuiKit._Size.pt10, RtfInfo.Font.Name.ToString());
 
             // This notice is only added when the refresh came from a change in the open shop cash
             // book.
             if (bRefreshFromKassenbuch)
             {
-                GuiKit.IDH.AddSingleText(sBInfo, "Achtung: Änderung im offene Laden-Kassenbuch betrifft gewähltes Datum!", FontStyle.Regular, GuiKit._Color.Rot);
+                GuiKit.IDH.AddSingleText(sBInfo, "Achtung: Änderung im offene Laden-Kassenbuch betrifft gewähltes Datum!", FontStyle.Regular, GuiKit._Color.Red);
                 GuiKit.IDH.AddParagraph(sBInfo);
             }
 
@@ -488,25 +488,25 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch (GetKassenberichtState(TData, index))
             {
                 case KassenberichtState.Exist_Locked:
-                    GuiKit.IDH.AddSingleText(sBInfo, "Die Einträge zum gewählten Datum sind bereits gesperrt!", FontStyle.Regular, GuiKit._Color.Rot);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Die Einträge zum gewählten Datum sind bereits gesperrt!", FontStyle.Regular, GuiKit._Color.Red);
                     break;
                 case KassenberichtState.NotExist_Locked:
-                    GuiKit.IDH.AddSingleText(sBInfo, "Die Einträge zum gewählten Datum sind bereits gesperrt!", FontStyle.Regular, GuiKit._Color.Rot);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Die Einträge zum gewählten Datum sind bereits gesperrt!", FontStyle.Regular, GuiKit._Color.Red);
                     GuiKit.IDH.AddParagraph(sBInfo);
-                    GuiKit.IDH.AddSingleText(sBInfo, "Für diese Einträge wurde noch kein Kassenbericht erzeugt!", FontStyle.Regular, GuiKit._Color.Schwarz);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Für diese Einträge wurde noch kein Kassenbericht erzeugt!", FontStyle.Regular, GuiKit._Color.Black);
                     break;
                 case KassenberichtState.NotExist_CannotCreate:
-                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum gewählten Datum wurde kein Kassenbericht erzeugt!", FontStyle.Regular, GuiKit._Color.Schwarz);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum gewählten Datum wurde kein Kassenbericht erzeugt!", FontStyle.Regular, GuiKit._Color.Black);
                     GuiKit.IDH.AddParagraph(sBInfo);
-                    GuiKit.IDH.AddSingleText(sBInfo, "Kassenberichte können nur für den heutigen Tag erzeugt werden!", FontStyle.Regular, GuiKit._Color.Rot);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Kassenberichte können nur für den heutigen Tag erzeugt werden!", FontStyle.Regular, GuiKit._Color.Red);
                     break;
                 case KassenberichtState.NotExist_CanCreate:
-                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum heutigen Datum kann ein Kassenbericht erzeugt werden. (Weiter >>)", FontStyle.Regular, GuiKit._Color.Grün);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum heutigen Datum kann ein Kassenbericht erzeugt werden. (Weiter >>)", FontStyle.Regular, GuiKit._Color.Green);
                     break;
                 case KassenberichtState.NotExist_MustLockExisting:
-                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum heutigen Datum kann ein Kassenbericht erzeugt werden.", FontStyle.Regular, GuiKit._Color.Schwarz);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Für die Einträge zum heutigen Datum kann ein Kassenbericht erzeugt werden.", FontStyle.Regular, GuiKit._Color.Black);
                     GuiKit.IDH.AddParagraph(sBInfo);
-                    GuiKit.IDH.AddSingleText(sBInfo, "Der vorhergehende Kassenbericht muss dafür jedoch zuerst gedruckt oder gesperrt werden!", FontStyle.Regular, GuiKit._Color.Rot);
+                    GuiKit.IDH.AddSingleText(sBInfo, "Der vorhergehende Kassenbericht muss dafür jedoch zuerst gedruckt oder gesperrt werden!", FontStyle.Regular, GuiKit._Color.Red);
                     break;
             }
             GuiKit.IDH.EndDoc(sBInfo);
@@ -517,14 +517,14 @@ namespace IxvoTia.Wo5.Buchhaltung
             sB.Length = 0;
             // The number of tabs after each label is different, so that the amounts line up under
             // each other.
-            GuiKit.IDH.StartDoc(sB, GuiKit._Size.FONTSIZE_10, RtfKassenbuchInformationen.Font.Name.ToString());
-            GuiKit.IDH.AddParagraph(sB, "Tagesstände", FontStyle.Regular, GuiKit._Color.Blau);
+            GuiKit.IDH.StartDoc(sB, GuiKit._Size.pt10, RtfKassenbuchInformationen.Font.Name.ToString());
+            GuiKit.IDH.AddParagraph(sB, "Tagesstände", FontStyle.Regular, GuiKit._Color.Blue);
             GuiKit.IDH.AddSingleText(sB, "Ende:");
             GuiKit.IDH.Tab(sB, 3);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.Endstand), FontStyle.Regular, GuiKit._Color.Grün);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.Endstand), FontStyle.Regular, GuiKit._Color.Green);
             GuiKit.IDH.AddSingleText(sB, "Anfang:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.Anfangsstand), FontStyle.Regular, GuiKit._Color.Rot);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.Anfangsstand), FontStyle.Regular, GuiKit._Color.Red);
             GuiKit.IDH.AddSingleText(sB, "Änderung (");
             GuiKit.IDH.AddSingleText(sB, GetAsCurrency(TData.UmsatzBerechnet));
             GuiKit.IDH.AddSingleText(sB, ")");
@@ -534,29 +534,29 @@ namespace IxvoTia.Wo5.Buchhaltung
             GuiKit.IDH.AddParagraph(sB, "------------------------------------------------------------");
             GuiKit.IDH.AddParagraph(sB);
 
-            GuiKit.IDH.AddParagraph(sB, "Privat", FontStyle.Regular, GuiKit._Color.Blau);
+            GuiKit.IDH.AddParagraph(sB, "Privat", FontStyle.Regular, GuiKit._Color.Blue);
             GuiKit.IDH.AddSingleText(sB, "Entnahmen:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.PRIVAT_Aus), FontStyle.Regular, GuiKit._Color.Grün);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.PRIVAT_Aus), FontStyle.Regular, GuiKit._Color.Green);
             GuiKit.IDH.AddSingleText(sB, "Einlagen:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.PRIVAT_Ein), FontStyle.Regular, GuiKit._Color.Rot);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.PRIVAT_Ein), FontStyle.Regular, GuiKit._Color.Red);
             GuiKit.IDH.AddParagraph(sB);
-            GuiKit.IDH.AddParagraph(sB, "Kasse", FontStyle.Regular, GuiKit._Color.Blau);
+            GuiKit.IDH.AddParagraph(sB, "Kasse", FontStyle.Regular, GuiKit._Color.Blue);
             GuiKit.IDH.AddSingleText(sB, "zu Bank:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BANK_Aus), FontStyle.Regular, GuiKit._Color.Grün);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BANK_Aus), FontStyle.Regular, GuiKit._Color.Green);
             GuiKit.IDH.AddSingleText(sB, "von Bank:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BANK_Ein), FontStyle.Regular, GuiKit._Color.Rot);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BANK_Ein), FontStyle.Regular, GuiKit._Color.Red);
             GuiKit.IDH.AddParagraph(sB);
-            GuiKit.IDH.AddParagraph(sB, "Bar", FontStyle.Regular, GuiKit._Color.Blau);
+            GuiKit.IDH.AddParagraph(sB, "Bar", FontStyle.Regular, GuiKit._Color.Blue);
             GuiKit.IDH.AddSingleText(sB, "Entnahmen:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BAR_Aus), FontStyle.Regular, GuiKit._Color.Grün);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BAR_Aus), FontStyle.Regular, GuiKit._Color.Green);
             GuiKit.IDH.AddSingleText(sB, "Einlagen:");
             GuiKit.IDH.Tab(sB, 2);
-            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BAR_Ein), FontStyle.Regular, GuiKit._Color.Rot);
+            GuiKit.IDH.AddParagraph(sB, GetAsCurrency(TData.BAR_Ein), FontStyle.Regular, GuiKit._Color.Red);
             GuiKit.IDH.AddParagraph(sB);
 
             GuiKit.IDH.AddParagraph(sB, "------------------------------------------------------------");

@@ -50,7 +50,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				else
 				{
 					// in desem Fall wird nur das Hauptkassenbuch des vorhergehenden Monats zur Sperre vorgeschlagen
-					KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(new DateTime(Datum.Year, Datum.Month, 1).AddDays(-1), GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Hauptkassenbuch);
+					KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(new DateTime(Datum.Year, Datum.Month, 1).AddDays(-1), GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Normal);
 					// For a day in March, the first of March minus one day gives the last day of
 					// February, so the previous month's main book is checked. A missing or already
 					// locked book means nothing is proposed.
@@ -99,7 +99,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 					DateTime LockDate = new DateTime(Datum.Year, Datum.Month, 1).AddDays(-1);
 
-					KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(LockDate, GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Hauptkassenbuch);
+					KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(LockDate, GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Normal);
 					// A missing or already locked main book counts as done, so the caller still
 					// refreshes the window.
 					if (!SPHLP.IsKassenbuchExisting || SPHLP.IsKassenbuchGesperrt) { return true; }
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 						rth.ZeilenSperren(LockDate);
 
 						// sie wurden konsolidiert als für's KB-Parent gesperrt gezählt
-						KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(new DateTime(Datum.Year, Datum.Month, 1).AddDays(-1), GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Hauptkassenbuch);
+						KassenBuchSperrHelper SPHLP = new KassenBuchSperrHelper(new DateTime(Datum.Year, Datum.Month, 1).AddDays(-1), GetPersonEigen(), TKassenBuchTyp_FixedChoice.ID.Normal);
 
 						if (SPHLP.IsKassenbuchExisting && !SPHLP.IsKassenbuchGesperrt)
 						{

@@ -9,18 +9,14 @@ using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.DataStructures;
 using IxvoTia.OfficeKit.Shared;
 using Application = System.Windows.Forms.Application;
 using DataColumn = System.Data.DataColumn;
-using MessageBoxIcon = IxvoTia.OfficeKit.GUITools.MessageBoxIcon;
 using SimmoTech.Utils.Serialization;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using IxvoTia.OfficeKit.Business.Report;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Business;
-using static IxvoTia.OfficeKit.Shared.DataSetParser;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

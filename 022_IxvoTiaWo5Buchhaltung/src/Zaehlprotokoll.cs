@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-	public partial class Zaehlprotokoll : BaseForms.KitModelessWindow
+	public partial class Zaehlprotokoll : OfficeKit.GUIBase.BaseForms.KitModelessWindow
 	{
 		#region Properties
 		public IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle PCS { get; private set; }

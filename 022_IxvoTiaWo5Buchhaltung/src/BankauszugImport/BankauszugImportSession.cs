@@ -1,5 +1,5 @@
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 using System.Data;
 

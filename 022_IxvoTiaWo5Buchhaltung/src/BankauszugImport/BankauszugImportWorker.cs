@@ -9,7 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using IxvoTia.OfficeKit.Plugin;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 namespace IxvoTia.Wo5.Buchhaltung.BankauszugImport {
 	/// <summary>
@@ -158,7 +159,7 @@ namespace IxvoTia.Wo5.Buchhaltung.BankauszugImport {
 						decimal bet;
 						// Amounts are parsed with the currency format of the current global
 						// settings. Text that fails to parse is left unchanged.
-						if (Item.Value is string && FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Waehrung, SettingsManager.GetSettings(), out bet)) {
+						if (Item.Value is string && FloatFormatHelpers.TryParse(Item.ValueString, FormatTyp.Currency, SettingsManager.GetSettings(), out bet)) {
 							Item.Value = bet;
 						}
 					}

@@ -1,8 +1,7 @@
 using IxvoTia.OfficeKit.Data.Conditions;
 using SimmoTech.Utils.Data;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.DataGrid;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -66,7 +65,7 @@ namespace IxvoTia.Wo5.Buchhaltung.BankauszugImport {
 			return _AliasToDbFieldDictionary;
 		}
 
-		public override FastSerializableDataSet GetTargetDataSet(Compare.IN<int> WHERE) {
+		public override FastSerializableDataSet GetTargetDataSet(OfficeKit.Data.Conditions.Compare.IN<int> WHERE) {
 			// The WHERE filter is ignored, and a new empty data set is always returned.
 			return GetEmptyTargetDataSet();
 		}

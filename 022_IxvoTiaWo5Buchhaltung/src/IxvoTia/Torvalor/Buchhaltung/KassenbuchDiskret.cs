@@ -1,36 +1,20 @@
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Filtering;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
-using IxvoTia.OfficeKit.GUIBase.Validation;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.Helpers;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.QueryHelper;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Remoting.Helpers;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.Torvalor.Buchhaltung.Properties;
-using IxvoTia.Torvalor.Constants;
-using IxvoTia.Torvalor.Constants.Templates;
-using IxvoTia.Torvalor.GUIBase.Helpers;
-using IxvoTia.Torvalor.GUIBase.QueryHelper;
-using IxvoTia.Torvalor.GUITools;
-using IxvoTia.Torvalor.GUITools.Controls.OKGridColumns;
-using LibKit.Remoting.IO;
-using LibKit.Remoting.Messaging;
-using OfficeKitRegexCore.Methods;
-using OfficeKitRegexCore.Methods.Format;
-using OfficeKitRegexCore.Extensions;
-using OfficeKitRegexCore.Methods.Search;
-using OfficeKitRegexCore.Util;
-using OfficeKitRegexCore.Util.FormatSpecifier;
+using IxvoTia.Wo5.Buchhaltung.Properties;
+using IxvoTia.Wo5.Constants;
+using IxvoTia.Wo5.GUIBase.Helpers;
+using IxvoTia.Wo5.GUITools;
+using IxvoTia.Wo5.GUITools.Controls.OKGridColumns;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -42,35 +26,8 @@ using System.Text;
 using System.Linq;
 using System.IO.Compression;
 
-namespace IxvoTia.Torvalor.Buchhaltung
+namespace IxvoTia.Wo5.Buchhaltung
 {
-    // The same form is registered under several plugin IDs. Each ID pairs a mode (Bearbeiten,
-    // NeuVonTemplate, NeuAlsKopie, Grundeinstellung, Print, PrintAsPDF, PrintAsEXCEL) with the
-    // variant "Normal" or "Zusatz", so both cash book kinds share this class. Keep the pairs in
-    // step when adding a mode.
-    [GUIPlugin("KIT", "KassenbuchDiskret", "Bearbeiten+Normal", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Kassenbuch.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch", "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch."
-                        , "#1AE20E", MenuCategorys.OfficeKitPlugin, "Aktuelles offenes Laden-Kassenbuch", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.AppInternalAll,
-                        OfficeKit.UserAccessRights.Right.Execute, useTimeTableAsLastUsedTable: false)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Kassenbuch.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Normal", "offenes Laden-Kassenbuch", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher."
-                        , "#270EE2", MenuCategorys.Administration, "offenes Laden-Kassenbuch (Voreinstellungen)", "KIT8.0000", OfficeKit.UserAccessRights.StandardScopes.AppInternalAll,
-                        OfficeKit.UserAccessRights.Right.Execute, useTimeTableAsLastUsedTable: false)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Normal", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Normal", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch."
-                        , "#1AE20E", MenuCategorys.OfficeKitPlugin, "offenes Laden-Zusatzkassenbuch (neu)", "KIT1.0001", OfficeKit.UserAccessRights.StandardScopes.AppInternalAll,
-                        OfficeKit.UserAccessRights.Right.Execute, useTimeTableAsLastUsedTable: false)]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch", "bearbeiten", "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.", "#1AE20E")]
-    [GUIPlugin("KIT", "KassenbuchDiskret", "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch", "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.", "#1AE20E")]
-    [MenuListedPluginExt("KIT", "KassenbuchDiskret", "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher."
-                        , "#270EE2", MenuCategorys.Administration, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", "KIT8.0001", OfficeKit.UserAccessRights.StandardScopes.AppInternalAll,
-                        OfficeKit.UserAccessRights.Right.Execute, useTimeTableAsLastUsedTable: false)]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "Print+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsPDF+Zusatz", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KassenbuchDiskret", "PrintAsEXCEL+Zusatz", typeof(IPrintRemoter))]
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         // Only the internal constructor that takes PluginInitInfo sets this to true; every other
@@ -147,8 +104,6 @@ namespace IxvoTia.Torvalor.Buchhaltung
 
         private bool newRequestedKassenbuch = false;
 
-        private DataRow[] _DefaultRows = null;
-
         private bool CallFromAktuell = false;
 
         private Zaehlprotokoll zaehlProt = null;
@@ -184,13 +139,9 @@ namespace IxvoTia.Torvalor.Buchhaltung
         private Dictionary<string, string> CtorPresets;
         private TypedTableTypedKey<TPerson, int> CtorPersonEigenID;
 
-        // Nullable, so a third state, null, exists before any value has been assigned.
-        private bool? __firstGUIReadOnlyCall;
         private Color _DGVForeColor;
         private Color _DGVBackColor;
         private bool _DGVReadOnly;
-        private DataGridViewCellStyle _geloeschtCellStyle;
-        private DataGridViewCellStyle _lastDefaultCellStyle;
 
         private bool IsCalculating;
 
@@ -226,7 +177,7 @@ namespace IxvoTia.Torvalor.Buchhaltung
             this.AttachContextInfos();
 
 
-            this.SetGridLayout(this.DGVPositionen, Wo5MainWindow.GridAppearance.Container);
+            this.SetGridLayout(this.DGVPositionen, Wo5MainWindow.GridAppearance.MasterEditable);
             // A cell enters edit mode only on a keystroke or F2, not on a plain click, so clicking
             // can select rows without opening an editor.
             this.DGVPositionen.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
@@ -235,7 +186,7 @@ namespace IxvoTia.Torvalor.Buchhaltung
             //Hide Row Errors
             this.DGVPositionen.ShowRowErrors = false;
 
-            this.SetGridLayout(this.DGVHistorie, Wo5MainWindow.GridAppearance.Form);
+            this.SetGridLayout(this.DGVHistorie, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // The history grid cannot be re-sorted by the user, so it keeps the order of its data
             // source.
             DGVHistorie.NonSortableMode = true;
@@ -404,8 +355,6 @@ namespace IxvoTia.Torvalor.Buchhaltung
         KassenbuchDetail_RowTypesHelper RTH = new KassenbuchDetail_RowTypesHelper();
 
         bool IsGrundeinstellungen = false;
-
-        object _lastRowID = null;
 
         ThreadStart SetHistoryDataSource;
 

@@ -1,4 +1,5 @@
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using IxvoTia.OfficeKit.Plugin;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using System;
@@ -26,7 +27,7 @@ namespace IxvoTia.Wo5.Vorgang {
 			bool isInt = setValue is int;
 			// The comparison is against the SettingsManager value, not the Settings passed in. A
 			// non-int row value, such as DBNull, counts as equal.
-			if (isInt && (int)SettingsManager.GetSetting(GlobalSetting.PersonID_Eigen) != (int)setValue) {
+			if (isInt && (int)SettingsManager.GetSetting(GlobalSetting.Reference_EigeneDaten) != (int)setValue) {
 				IsEigenEqual = false;
 			}
 			// On a mismatch, all rows of the handler's PersonEigen table are removed.
@@ -35,11 +36,11 @@ namespace IxvoTia.Wo5.Vorgang {
 			}
 			// Settings change only when AdjustSettings is true and the row holds an int.
 			if (AdjustSettings & isInt) {
-				Settings.Customize(GlobalSetting.PersonID_Eigen, setValue);
+				Settings.Customize(GlobalSetting.Reference_EigeneDaten, setValue);
 			}
 			// This is read back from Settings, so without an int row value it is the existing
 			// setting. The cast throws if that setting is not an int.
-			PersonEigenID = (int)Settings[GlobalSetting.PersonID_Eigen];
+			PersonEigenID = (int)Settings[GlobalSetting.Reference_EigeneDaten];
 			return IsEigenEqual;
 		}
 
@@ -69,7 +70,7 @@ namespace IxvoTia.Wo5.Vorgang {
 				}
 				return (int)setValue;
 			}
-			return (int)Settings[GlobalSetting.StandardWaehrungID];
+			return (int)Settings[GlobalSetting.Reference_Waehrung];
 		}
 	}
 }
