@@ -19,7 +19,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
     using IxvoTia.OfficeKit.Plugin.Communication;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Buchhaltung.AttachedFile;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.Datenpflege;
@@ -35,20 +35,20 @@ namespace IxvoTia.Wo5.Buchhaltung {
     /// </summary>
     ////--------------------------------------------------------------------------- //
     [MenuListedPluginExt(
-        companyId: "KIT",
-        pluginId: "DatevExportKassenbuecher",
-        groupName: "Allgemein",
-        title: "offene Laden-Kassenbücher nach DATEV exportieren",
-        titleExtended: "",
-        description: "Exportieren Sie Ihre offene Laden-Kassenbücher nach DATEV.",
-        groupColorTypes: "#0E67E2",
-        menuCategory: MenuCategorys.Buchhaltung,
-        itemText: "offene Laden-Kassenbücher nach DATEV exportieren",
-        taskTextGuid: "KIT2.0002",
-        standardScopes: StandardScopes.global,
-        permissionNeeded: OfficeKit.UserAccessRights.Right.Change,
-        activationRight: "OF.PL.DATEV",
-        bAllowMultipleInstances: false)]
+        CompanyId: "KIT",
+        PluginId: "DatevExportKassenbuecher",
+        ConfigurationId: "Allgemein",
+        PluginTitle: "offene Laden-Kassenbücher nach DATEV exportieren",
+        PluginSubtitle: "",
+        Description: "Exportieren Sie Ihre offene Laden-Kassenbücher nach DATEV.",
+        HtmlColor: "#0E67E2",
+        CategoryEnum: MenuCategorys.Buchhaltung,
+        DisplayText: "offene Laden-Kassenbücher nach DATEV exportieren",
+        SortCode: "KIT2.0002",
+        Scope: OfficeKit.UserAccessRights.StandardScopes.Allgemein,
+        MinimalRight: OfficeKit.UserAccessRights.Right.Edit,
+        RequiredLicense: "OF.PL.DATEV",
+        DoesNotAffectReadOnly: false)]
     public sealed partial class DatevExportKassenbuecher : Wo5MasterDetailFiltered {
         /// <summary>
         /// Format string for creation ids with four placeholders, filled as "{0}.{1}{2}{3}", for

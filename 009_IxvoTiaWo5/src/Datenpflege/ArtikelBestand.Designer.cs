@@ -775,7 +775,7 @@ namespace IxvoTia.Wo5.Datenpflege
             this.ClientSize = new System.Drawing.Size(1008, 730);
             this.ContentAreaFixedSize = false;
             this.CreateTabPagesMenu = false;
-            this.MaskViewMode = Wo5MaskOnlyInputWindow.ViewMode.Detail;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Detail;
             this.Name = "ArtikelBestand";
             this.Text = "office freund  -  Mandant: ";
             ((System.ComponentModel.ISupportInitialize)(this.OkNavigatorContent)).EndInit();

@@ -1,18 +1,14 @@
 using IxvoTia.GUITools.ImportFramework;
-using IxvoTia.GUITools.WinFormsUtils;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Meta.Widgets;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.Support.DataExchange.CSV;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Events.Printing;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -83,11 +79,11 @@ namespace IxvoTia.Wo5.Datenpflege
             BtnLoadExcelFile.Click += BtnLoadExcelFile_Click;
             BtnImportStarten.Click += BtnImportStarten_Click;
 
-            SetGridLayout(DGVImportDaten, GridAppearance.Payment);
+            SetGridLayout(DGVImportDaten, GridAppearance.MasterEditable);
             DGVImportDaten.AllowUserToAddRows = false;
             DGVImportDaten.AllowUserToOrderColumns = false;
             
-            SetGridLayout(DGVFeldZuordnung, GridAppearance.Payment);
+            SetGridLayout(DGVFeldZuordnung, GridAppearance.MasterEditable);
             DGVFeldZuordnung.AllowUserToAddRows = false;
             DGVFeldZuordnung.AllowUserToOrderColumns = false;
             DGVFeldZuordnung.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -133,7 +129,7 @@ namespace IxvoTia.Wo5.Datenpflege
             // UserDefined is left out of the list because it is only reached through the installed
             // definitions added below.
             foreach (var EP in EnumProperties<CSVFormat>.GetAll())
-                if(EP.Enum != CSVFormat.UserDefined)
+                if(EP.Enum != CSVFormat.Installed)
                     csvDelimiters.Rows.Add(EP.Description, EP.Enum);
 
             SearchForInstalledImportDefinitions();
@@ -227,7 +223,7 @@ namespace IxvoTia.Wo5.Datenpflege
             // The session and the helper exist only after the form is shown, so any handler using
             // ImportHelper depends on OnShown having run.
             ImportSession = DbManager.CreateSearchSession((DbManager)ObjectBag.DataBaseManager,
-                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.ActiveTenant, GetPluginInfo(), "KIT.ArtikelBestand.Import", false), SORT.Empty);
+                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, GetPluginInfo(), "KIT.ArtikelBestand.Import"), SORT.Empty);
             ImportHelper = ArtikelImportHelper.Create(this);
         }
 
@@ -259,18 +255,18 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 switch (csvFormat)
                 {
-                    case CSVFormat.LexwareAdressdaten:
-                    case CSVFormat.LexwareArtikeldaten:
+                    case CSVFormat.TabDelimited:
+                    case CSVFormat.SpaceDelimited:
                         ImportHelper.ImportReader = new ImportDataSetReader_CSV(this.CSVImportPath, csvFormat);
                         break;
-                    case CSVFormat.GoogleHeader:
-                    case CSVFormat.UserDefined:
+                    case CSVFormat.Schema_ini:
+                    case CSVFormat.Installed:
                         // SelectedValue is cast with "as", so a plain enum selection passes null
                         // definitions to Create.
                         ImportHelper.ImportReader = ImportDataSetReader_CSV.Create(this.CSVImportPath, csvFormat, CbxCSVDelimiter.SelectedValue as IImportDefinitions);
                         break;
-                    case CSVFormat.Semicolon:
-                    case CSVFormat.Comma:
+                    case CSVFormat.SemiColonDelimited:
+                    case CSVFormat.ColonDelimited:
                         ImportHelper.ImportReader = new ImportDataSetReader_CSV(this.CSVImportPath, csvFormat);
                         break;
                 }
@@ -287,7 +283,7 @@ namespace IxvoTia.Wo5.Datenpflege
         /// CSVFormat, so they map to UserDefined here. In BtnLoadExcelFile_Click that value takes
         /// the Create path, which receives the definitions object.
         /// </summary>
-        CSVFormat csvFormat => CbxCSVDelimiter.SelectedValue is CSVFormat v ? v : CSVFormat.UserDefined;
+        CSVFormat csvFormat => CbxCSVDelimiter.SelectedValue is CSVFormat v ? v : CSVFormat.Installed;
         
         public string CSVImportPath
         {
@@ -515,8 +511,8 @@ namespace IxvoTia.Wo5.Datenpflege
                     // yet. The existence check runs as OFUser, while creation runs as OFAdmin.
                     if (!Directory<OFUser>.Exists(zuordnungDir))
                     {
-                        OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(zuordnungDir, shareWithRead: true);
-                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareRights>(zuordnungDir);
+                        OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(zuordnungDir, true);
+                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareAccessInfo.ImportIniShareRights>(zuordnungDir);
                     }
                 }
 
@@ -630,7 +626,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 Session.SourceSort = GUI.DGVImportDaten.DataSource.Sort;
                 // This screen only updates existing articles, and the mode is forced on every
                 // import.
-                Session.SynchronizationMode = ImportSyncType.Update;
+                Session.SynchronizationMode = ImportSyncType.SynchronizeMatchedData;
 
                 // "Set as new stock" maps to Inplace. Otherwise quantities are balanced against
                 // the current stock.

@@ -75,6 +75,26 @@ namespace IxvoTia.Wo5.Datenpflege
 
 	#region Session
 
+	/// <summary>
+	/// Wie ein eingelesener Bestand wirkt: als neuer Bestand gesetzt (Inplace) oder mit dem aktuellen
+	/// Bestand verrechnet (Balance).
+	/// </summary>
+	internal enum BestandValueMode
+	{
+		Inplace,
+		Balance
+	}
+
+	/// <summary>
+	/// Was ein leerer Lagerort der Importdatei bewirkt: LeaveOut behält den bisherigen Lagerort,
+	/// Exception übernimmt den leeren Lagerort (die Lagerinformation wird entfernt).
+	/// </summary>
+	internal enum BestandNullMode
+	{
+		Exception,
+		LeaveOut
+	}
+
 	internal class ArtikelBestandImportSession : 
 		ImportSession_GroupSupport
 	{
@@ -139,7 +159,7 @@ namespace IxvoTia.Wo5.Datenpflege
 			: base(Session)
 		{
 			// Existing articles are updated and unknown ones are inserted.
-			Session.SynchronizationMode = ImportSyncType.SyncOrInsertMode;
+			Session.SynchronizationMode = ImportSyncType.AddAndSync;
 			
 		}
 
@@ -518,8 +538,8 @@ namespace IxvoTia.Wo5.Datenpflege
 		protected override Boolean HandleSync(IDbAccessHelpers Db, ImportWorker.RowCopyJob RCJ, Dictionary<DataRow, Object> ListForSimpleSync)
 		{
 			Boolean
-				Verrechnen = this.Session.ValueMode == BestandValueMode.Verrechnen,
-				LagerLoeschen = this.Session.EmptyMode == BestandNullMode.AltesBehalten;
+				Verrechnen = this.Session.ValueMode == BestandValueMode.Balance,
+				LagerLoeschen = this.Session.EmptyMode == BestandNullMode.LeaveOut;
 
 			ArtikelBestandRowCopyJob
 				BRCJ = (ArtikelBestandRowCopyJob)RCJ;

@@ -10,8 +10,6 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.GUITools.ImportFramework;
 using IxvoTia.Wo5.Datenpflege.DATANORMImport;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.ImportFramework.CSVModule;
-using IxvoTia.OfficeKit.Database;
 using System.Data;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
@@ -21,7 +19,6 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.PluginFramework;
 
 namespace IxvoTia.Wo5.Datenpflege
 {
@@ -78,11 +75,11 @@ namespace IxvoTia.Wo5.Datenpflege
             BtnLoadExcelFile.Click += new System.EventHandler(this.BtnLoadExcelFile_Click);
             this.BtnImportStarten.Click += new System.EventHandler(this.BtnImportStarten_Click);
 
-            SetGridLayout(DGVImportDaten, GridAppearance.Classic_WithDragAndDrop);
+            SetGridLayout(DGVImportDaten, GridAppearance.MasterEditable);
             DGVImportDaten.AllowUserToAddRows = false;
             DGVImportDaten.AllowUserToOrderColumns = false;
 
-            SetGridLayout(DGVFeldZuordnung, GridAppearance.Classic_WithDragAndDrop);
+            SetGridLayout(DGVFeldZuordnung, GridAppearance.MasterEditable);
             DGVFeldZuordnung.AllowUserToAddRows = false;
             DGVFeldZuordnung.AllowUserToOrderColumns = false;
             DGVFeldZuordnung.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -127,7 +124,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 // UserDefinedCVSFormat is never offered as its own entry. It is reached only
                 // through rows that carry an installed definition.
-                if (item.Enum == CSVFormat.UserDefinedCVSFormat)
+                if (item.Enum == CSVFormat.Installed)
                     continue;
 
                 CSVFormatChoices.Rows.Add(item.Description, item.Enum);
@@ -193,7 +190,7 @@ namespace IxvoTia.Wo5.Datenpflege
             base.OnShown(e);
             // The session must exist before ArtikelDATANORMHelper.Create, which passes it to
             // TargetAccess_Wo5Db. Until OnShown has run, DATANORMHelper is null.
-            ImportSession = DbManager.CreateSearchSession(this.ObjectBag.DataBaseManager, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Config, this.GetPluginInfo(), "KIT.ArtikelDATANORM.Import"), SORT.Empty);
+            ImportSession = DbManager.CreateSearchSession((DbManager)this.ObjectBag.DataBaseManager, OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, this.GetPluginInfo(), "KIT.ArtikelDATANORM.Import"), SORT.Empty);
 
             DATANORMHelper = ArtikelDATANORMHelper.Create(this);
         }
@@ -225,14 +222,14 @@ namespace IxvoTia.Wo5.Datenpflege
                 // IImportDefinitions, which is null unless the row carries a definition.
                 switch (csvFormat)
                 {
-                    case CSVFormat.Disabled:
-                    case CSVFormat.CommaSeparated:
-                    case CSVFormat.SemicolonSeparated:
-                    case CSVFormat.TabulatorSeparated:
+                    case CSVFormat.SpaceDelimited:
+                    case CSVFormat.ColonDelimited:
+                    case CSVFormat.SemiColonDelimited:
+                    case CSVFormat.TabDelimited:
                         DATANORMHelper.ImportReader = new ImportDataSetReader_CSV(CSVImportPath, csvFormat);
                         break;
-                    case CSVFormat.Excellonesqueform:
-                    case CSVFormat.UserDefinedCVSFormat:
+                    case CSVFormat.Schema_ini:
+                    case CSVFormat.Installed:
                         DATANORMHelper.ImportReader = ImportDataSetReader_CSV.Create(CSVImportPath, csvFormat, CbxCSVDelimiter.SelectedValue as IImportDefinitions);
                         break;
                 }
@@ -249,7 +246,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 // Rows added from InstalledInfos carry an IImportDefinitions instead of a
                 // CSVFormat, so they map to UserDefinedCVSFormat here.
-                if (!(CbxCSVDelimiter.SelectedValue is CSVFormat)) return CSVFormat.UserDefinedCVSFormat;
+                if (!(CbxCSVDelimiter.SelectedValue is CSVFormat)) return CSVFormat.Installed;
                 else return (CSVFormat)CbxCSVDelimiter.SelectedValue;
             }
         }
@@ -497,7 +494,7 @@ namespace IxvoTia.Wo5.Datenpflege
                     if (!Directory<OFUser>.Exists(zuordnungDir))
                     {
                         OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(zuordnungDir, true, null);
-                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareRights>(zuordnungDir);
+                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareAccessInfo.ImportIniShareRights>(zuordnungDir);
                     }
                 }
                 return zuordnungDir;
@@ -649,8 +646,8 @@ namespace IxvoTia.Wo5.Datenpflege
                 Session.Nachkommastellen = GetSelectedNachkommastellen();
                 // Flags are OR-ed into the existing mode. A flag set in an earlier run stays set
                 // even if its box is unchecked later.
-                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.OnlyUpdate : ImportSyncType.None) |
-                    (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.OnlyInsert : ImportSyncType.None);
+                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) |
+                    (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 
             private decimal GetSelectedNachkommastellen()

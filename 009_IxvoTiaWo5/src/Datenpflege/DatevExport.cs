@@ -300,7 +300,7 @@ namespace IxvoTia.Wo5.Datenpflege {
             return result;
         }
         private void dataAdapter_RowUpdated(object sender, System.Data.OleDb.OleDbRowUpdatedEventArgs e) {
-            System.Data.OleDb.OleDbErrors Errors = e.Errors;
+            Exception Errors = e.Errors;
             switch (e.Status) {
                 case UpdateStatus.Continue:
                     break;
@@ -313,7 +313,7 @@ namespace IxvoTia.Wo5.Datenpflege {
             }
         }
         private void dataAdapter_RowUpdating(object sender, System.Data.OleDb.OleDbRowUpdatingEventArgs e) {
-            System.Data.OleDb.OleDbErrors Errors = e.Errors;
+            Exception Errors = e.Errors;
             switch (e.Status) {
                 case UpdateStatus.Continue:
                     break;

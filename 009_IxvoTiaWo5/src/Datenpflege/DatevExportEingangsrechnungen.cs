@@ -24,14 +24,14 @@ using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Vorgang.AttachedFile;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.Wo5.Vorgang.ZUGFeRD;
 
 namespace IxvoTia.Wo5.Datenpflege
 {
-    [MenuListedPluginExt("KIT", "DatevExportEingangsrechnungen", "Allgemein", "Eingangsrechnungen nach DATEV exportieren", "", "Exportieren Sie Ihre Eingangsrechnungen nach DATEV.", "#0E67E2", MenuCategorys.PL_KIT_VorgangsbasierteTaetigkeiten, "Eingangsrechnungen nach DATEV exportieren", "KIT2.0001", StandardScopes.Firma, Right.Use, "OF.PL.DATEV", false)]
+    [MenuListedPluginExt("KIT", "DatevExportEingangsrechnungen", "Allgemein", "Eingangsrechnungen nach DATEV exportieren", "", "Exportieren Sie Ihre Eingangsrechnungen nach DATEV.", "#0E67E2", MenuCategorys.Schnittstellen, "Eingangsrechnungen nach DATEV exportieren", "KIT2.0001", OfficeKit.UserAccessRights.StandardScopes.Eigene, OfficeKit.UserAccessRights.Right.Execute, "OF.PL.DATEV", false)]
     public sealed partial class DatevExportEingangsrechnungen : Wo5MasterDetailFiltered
     {
         #region Variablen
@@ -115,7 +115,7 @@ namespace IxvoTia.Wo5.Datenpflege
             /// number, empty Belegfeld 2 and the account fields in the positions the fixed header
             /// in WriteExportHeader expects. Changing one branch shifts every following column.
             /// </summary>
-            protected override void InjectEntryBeforeColumn(string ColumnName, System.Data.DataRow ExportRow, ref StringBuilder sbHelper, ColumnMappingDictionary Mapping)
+            protected override void InjectEntryBeforeColumn(string ColumnName, System.Data.DataRow ExportRow, ref StringBuilder sbHelper, DataColumnParser.ColumnMappingDictionary Mapping)
             {
                 if (ColumnName == Mapping[ColumnName_RechnungsNummer].ColumnName)
                 {
@@ -162,7 +162,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 }
             }
 
-            protected override void WriteExportHeader(System.Data.DataRow ExportRow, ref StringBuilder sbExportFile, ColumnMappingDictionary Mapping)
+            protected override void WriteExportHeader(System.Data.DataRow ExportRow, ref StringBuilder sbExportFile, DataColumnParser.ColumnMappingDictionary Mapping)
             {
                 // The header is written by hand because UseFirstLineAsHeading is off. Its column
                 // order has to match the injected fields and the columns that remain exported.
@@ -173,7 +173,7 @@ namespace IxvoTia.Wo5.Datenpflege
             /// Columns set to ReadOnly here are the ones left out of the generic output. Invoice
             /// number and both accounts are still written, through InjectEntryBeforeColumn.
             /// </summary>
-            protected override void ExcludeColumnsFromExport(System.Data.DataRow ExportRow, ColumnMappingDictionary Mapping)
+            protected override void ExcludeColumnsFromExport(System.Data.DataRow ExportRow, DataColumnParser.ColumnMappingDictionary Mapping)
             {
                 ExportRow.Table.Columns[Mapping[ColumnName_VorgangEingang].ColumnName].ReadOnly = true;
                 ExportRow.Table.Columns[Mapping[ColumnName_VorgangEingangDetail].ColumnName].ReadOnly = true;
@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Datenpflege
             /// stellt interne Daten-Migration ihrer DataRow-Felder vor Export bereit
             /// </summary>
             /// <param name="ExportRow"></param>
-            protected override void WriteExportRow(System.Data.DataRow ExportRow, ref StringBuilder sbExportFile, ColumnMappingDictionary Mapping)
+            protected override void WriteExportRow(System.Data.DataRow ExportRow, ref StringBuilder sbExportFile, DataColumnParser.ColumnMappingDictionary Mapping)
             {
                 double Detail_Brutto;
                 double Detail_VSt;

@@ -15,17 +15,14 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using ApplicationLayer.IF;
-using ApplicationLayer.Data;
 using IxvoTia.OfficeKit.Data;
-using Common = IxvoTia.OfficeKit.Common;
 
 namespace IxvoTia.Wo5.Datenpflege
 {
-    [MenuListedPluginExt ("KIT", "DoppelteDSBereinigen", "Allgemein", "Doppelte Kunden-Datensätze zusammenführen", "", "Führen Sie doppelte Kunden-Datensätze auf einen Datensatz zusammen.", "#9B0EE2", MenuCategorys.AllgemeinSpezial, "Doppelte Kunden-Datensätze zusammenführen", "KIT1.0000", StandardScopes.Mandant, Right.CanUpdateDelete, "", false)]
+    [MenuListedPluginExt ("KIT", "DoppelteDSBereinigen", "Allgemein", "Doppelte Kunden-Datensätze zusammenführen", "", "Führen Sie doppelte Kunden-Datensätze auf einen Datensatz zusammen.", "#9B0EE2", MenuCategorys.Datenpflege, "Doppelte Kunden-Datensätze zusammenführen", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.Mandant, OfficeKit.UserAccessRights.Right.ChangeDelete, "", false)]
     public sealed class DoppelteDSBereinigen : Wo5MaskOnlyInputWindow
     {
         private const string DGVMain_InfoGrid_NoData = "Es konnten keine mehrfach vorkommenden Datensätze ermittelt werden!";
@@ -86,7 +83,7 @@ namespace IxvoTia.Wo5.Datenpflege
             this.ResumeLayout (false);
 
             Bereinigen.Click += new EventHandler (this.OpenBereinigenFenster);
-            this.SetGridLayout (DGVMain, GridAppearance.SmallFont);
+            this.SetGridLayout (DGVMain, GridAppearance.MasterReadOnly);
             DGVMain.DrawInfoNoData  = true;
             DGVMain.InfoGridNoData  = DGVMain_InfoGrid_NoData;
             CreateTabPagesMenu      = false; // Für Diskrete Eingabefenster grundsetzlich nur 1 Page ==> Kein Page-Menu!
@@ -130,7 +127,7 @@ namespace IxvoTia.Wo5.Datenpflege
 
         protected override void InitializeNavigation ()
         {
-            if (ConfigIdP == MainForm.GrundConfigId)
+            if (ConfigIdP == ConfigIdPraefix.Grundeinstellung)
             {
                 // Umkehren um korrekten Fokus zu erhalten!
                 InitializeNavigation (OkPanelButtonBar, new Control[] {OkButtonOK, OkButtonCancel});
@@ -170,9 +167,9 @@ namespace IxvoTia.Wo5.Datenpflege
             var State = (IMemento) null;
             switch (ConfigIdP)
             {
-                case MainForm.PrintId:
-                case MainForm.PrintAsPDFId:
-                case MainForm.SendAsEMailId:
+                case ConfigIdPraefix.Print:
+                case ConfigIdPraefix.PrintAsPDF:
+                case ConfigIdPraefix.SendAsEMail:
                     break;
                 default:
                     State = base.GetStoredState ("{0}.{1}.State_Default") as DoppelteDSBereinigenState;
@@ -192,7 +189,7 @@ namespace IxvoTia.Wo5.Datenpflege
             var BS   = new OKBindingSource ();
             var SQL1 = new StringBuilder ();
 
-            SettingsManager.GetSetting (SettingsManager.GlobalSetting.MRAP_ID).ToString ();
+            SettingsManager.GetSetting (SettingsManager.GlobalSetting.Reference_EigeneDaten).ToString ();
 
             if (!clear)
             {

@@ -10,10 +10,10 @@ using System.Collections.Generic;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.GUITools.ImportFramework;
@@ -28,8 +28,8 @@ namespace IxvoTia.Wo5.Datenpflege
     @"Artikeldaten aus Excel-, bzw. CSV-Dateien importieren, bzw. aktualisieren",
     @"",
     @"Importieren, bzw. aktualisieren Sie Artikeldaten, aus Excel-, bzw. CSV-Dateien.",
-    "#0E67E2", MenuCategorys.ArtikelundLeistungen, @"Artikeldaten aus Excel-, bzw. CSV-Dateien importieren, bzw. aktualisieren", "KIT1.0000",
-    StandardScopes.BasePublic, Right.RightExecuteReadUpdateCreateDelete, "", false)]
+    "#0E67E2", MenuCategorys.Artikel, @"Artikeldaten aus Excel-, bzw. CSV-Dateien importieren, bzw. aktualisieren", "KIT1.0000",
+    OfficeKit.UserAccessRights.StandardScopes.Allgemein, OfficeKit.UserAccessRights.Right.Crud | OfficeKit.UserAccessRights.Right.Execute, "", false)]
     public sealed class ImportArtikel : Wo5MaskOnlyInputWindow
     {
         #region private Members
@@ -103,11 +103,11 @@ namespace IxvoTia.Wo5.Datenpflege
             this.BtnLoadExcelFile.Click += BtnLoadExcelFile_Click;
             this.BtnImportStarten.Click += BtnImportStarten_Click;
             
-            this.SetGridLayout(this.DGVImportDaten, Wo5MainWindow.GridAppearance.GridAppearanceFlat);
+            this.SetGridLayout(this.DGVImportDaten, Wo5MainWindow.GridAppearance.MasterEditable);
             this.DGVImportDaten.AllowUserToAddRows = false;
             this.DGVImportDaten.AllowUserToOrderColumns = false;
             
-            this.SetGridLayout(this.DGVFeldZuordnung, Wo5MainWindow.GridAppearance.GridAppearanceFlat);
+            this.SetGridLayout(this.DGVFeldZuordnung, Wo5MainWindow.GridAppearance.MasterEditable);
             this.DGVFeldZuordnung.AllowUserToAddRows = false;
             this.DGVFeldZuordnung.AllowUserToOrderColumns = false;
             this.DGVFeldZuordnung.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -182,7 +182,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 // GENERIC_OTHER is not offered directly. It is only reached through csvFormat when
                 // an installed definition is selected.
-                if (item.Enum == CSVFormat.GENERIC_OTHER)
+                if (item.Enum == CSVFormat.Installed)
                     continue;
                 dtNew.Rows.Add(item.Description, item.Enum);
             }
@@ -285,14 +285,14 @@ namespace IxvoTia.Wo5.Datenpflege
                 // A format without a case here leaves the previous ImportReader in place.
                 switch (csvFormat)
                 {
-                    case CSVFormat.GENERIC_COMMA_SEP_CSV:
-                    case CSVFormat.GENERIC_SEMICOLON_SEP_CSV:
-                    case CSVFormat.GENERIC_TAB_SEP_CSV:
-                    case CSVFormat.GENERIC_PIPE_SEP_CSV:
+                    case CSVFormat.ColonDelimited:
+                    case CSVFormat.SemiColonDelimited:
+                    case CSVFormat.TabDelimited:
+                    case CSVFormat.SpaceDelimited:
                         ImportHelper.ImportReader = new ImportDataSetReader_CSV(CSVImportPath, csvFormat);
                         break;
-                    case CSVFormat.GENERIC_DEFINED:
-                    case CSVFormat.GENERIC_OTHER:
+                    case CSVFormat.Schema_ini:
+                    case CSVFormat.Installed:
                         {
                             // The cast yields null when the selection is a plain CSVFormat.
                             ImportHelper.ImportReader
@@ -315,7 +315,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 // Rows added from InstalledInfos carry an IImportDefinitions instead of a
                 // CSVFormat. For those rows this yields GENERIC_OTHER, which routes loading
                 // through ImportDataSetReader_CSV.Create.
-                return CbxCSVDelimiter.SelectedValue is CSVFormat ? (CSVFormat)CbxCSVDelimiter.SelectedValue : CSVFormat.GENERIC_OTHER;
+                return CbxCSVDelimiter.SelectedValue is CSVFormat ? (CSVFormat)CbxCSVDelimiter.SelectedValue : CSVFormat.Installed;
             }
         }
 
@@ -532,7 +532,7 @@ namespace IxvoTia.Wo5.Datenpflege
                     if (!Directory<OFUser>.Exists(this.zuordnungDir))
                     {
                         OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(this.zuordnungDir, true, null);
-                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareRights>(this.zuordnungDir);
+                        OfficeKitHelpers<OFAdmin>.AddDirectorySecurity<ImportIniShareAccessInfo.ImportIniShareRights>(this.zuordnungDir);
                     }
                 }
                 return this.zuordnungDir;
@@ -1736,7 +1736,7 @@ namespace IxvoTia.Wo5.Datenpflege
 
                 // The flags are OR-ed into the existing mode, so a flag already set in Session
                 // stays set even when its checkbox is now cleared.
-                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.UpdateExisting : ImportSyncType.None) | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.CreateNonExisting : ImportSyncType.None);
+                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 
             private decimal GetSelectedNachkommastellen()

@@ -13,39 +13,22 @@ using System.Windows.Forms;
 
 using SimmoTech.Utils.Data;
 
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.OfficeFramework;
 using ImpersonatedIO = IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
-using IxvoTia.OfficeKit.OfficeFramework.Data;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Constants.Exceptions;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.BizLogic.BusinessLogic;
-using IxvoTia.Wo5.BizLogic.BusinessLogic.Import;
-using IxvoTia.Wo5.PermissionSystem;
 using IxvoTia.Wo5.Datenpflege.ArtikelImport;
-using IxvoTia.Wo5.BizLogic.Helpers;
 using IxvoTia.GUITools.ImportFramework;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.Wo5.Constants.Exceptions.Wo5ExceptionBase;
-using IxvoTia.Wo5.Constants.DataAccess;
-using IxvoTia.Wo5.BizLogic.DbTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.Wo5.Constants.WasserNETAdapter;
-using IxvoTia.Wo5.Constants.Reporting;
-using IxvoTia.Wo5.BizLogic.BusinessLogic.Reporting;
-using IxvoTia.Wo5.BizLogic.BusinessLogic.Reporting.Model;
-using IxvoTia.OfficeKit.Reporting.Model.C_Sharp;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Reporting.GUI;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 
 
@@ -54,7 +37,7 @@ namespace IxvoTia.Wo5.Datenpflege
 {
     [MenuListedPluginExt("KIT", "ImportPersonen", "Allgemein", "Adressdaten aus Excel-, bzw. CSV-Dateien importieren, bzw. aktualisieren", "",
     "Importieren, bzw. aktualisieren Sie Adressdaten, aus Excel-, bzw. CSV-Dateien.", "#0E67E2", MenuCategorys.Datenpflege, "Adressdaten aus Excel-, bzw. CSV-Dateien importieren, bzw. aktualisieren",
-    "KIT0.0000", OfficeKit.UserAccessRights.StandardScopes.Wo5, OfficeKit.UserAccessRights.Right.Edit, "", false)]
+    "KIT0.0000", OfficeKit.UserAccessRights.StandardScopes.Buerosoftware, OfficeKit.UserAccessRights.Right.Edit, "", false)]
     public sealed class ImportPersonen : Wo5MaskOnlyInputWindow
     {
         private PluginColorStyle PCS;
@@ -87,11 +70,11 @@ namespace IxvoTia.Wo5.Datenpflege
             BtnLoadExcelFile.Click += new EventHandler(this.BtnLoadExcelFile_Click);
             BtnImportStarten.Click += new EventHandler(this.BtnImportStarten_Click);
 
-            this.SetGridLayout(this.DGVImportDaten, Wo5MainWindow.GridAppearance.MultiSelect_WithInfoField);
+            this.SetGridLayout(this.DGVImportDaten, Wo5MainWindow.GridAppearance.MasterEditable);
             this.DGVImportDaten.AllowUserToAddRows = false;
             this.DGVImportDaten.AllowUserToOrderColumns = false;
 
-            this.SetGridLayout(this.DGVFeldZuordnung, Wo5MainWindow.GridAppearance.MultiSelect_WithInfoField);
+            this.SetGridLayout(this.DGVFeldZuordnung, Wo5MainWindow.GridAppearance.MasterEditable);
             this.DGVFeldZuordnung.AllowUserToAddRows = false;
             this.DGVFeldZuordnung.AllowUserToOrderColumns = false;
             this.DGVFeldZuordnung.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -194,8 +177,8 @@ namespace IxvoTia.Wo5.Datenpflege
 
             // The search session has to exist before the helper is created, because Create builds
             // its target access from ImportSession. These two steps must stay in this order.
-            this.ImportSession = this.ObjectBag.DataBaseManager.CreateSearchSession(
-                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Server, GetPluginInfo(), "KIT.ImportPersonen.Import", false),
+            this.ImportSession = OfficeKit.Plugin.DbManager.CreateSearchSession((OfficeKit.Plugin.DbManager)this.ObjectBag.DataBaseManager,
+                OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, GetPluginInfo(), "KIT.ImportPersonen.Import"),
                 OfficeKit.Data.Conditions.Sorting.SORT.Empty);
 
             this.ImportHelper = PersonImportHelper.Create(this);
@@ -227,7 +210,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 // LexwareADS is kept out of the list because it is only reached through an
                 // installed definition entry, which csvFormat maps to it.
-                if(e.Enum != CSVFormat.LexwareADS)
+                if(e.Enum != CSVFormat.Installed)
                     csvFormatChoices.Rows.Add(new object[] { e.Description, e.Enum });
             }
 
@@ -254,13 +237,13 @@ namespace IxvoTia.Wo5.Datenpflege
                 {
                     // Unknown enum values fall back to the plain delimiter reader.
                     default:
-                    case CSVFormat.CommaSeparated:
-                    case CSVFormat.SemiColonSeparated:
-                    case CSVFormat.TabSeparated:
+                    case CSVFormat.ColonDelimited:
+                    case CSVFormat.SemiColonDelimited:
+                    case CSVFormat.TabDelimited:
                         ImportHelper.ImportReader = new ImportDataSetReader_CSV(CSVImportPath, csvFormat);
                         break;
-                    case CSVFormat.CustomDefinition:
-                    case CSVFormat.LexwareADS:
+                    case CSVFormat.Schema_ini:
+                    case CSVFormat.Installed:
                         // SelectedValue is passed as IImportDefinitions. For a plain enum entry
                         // the cast yields null.
                         ImportHelper.ImportReader = ImportDataSetReader_CSV.Create(CSVImportPath, csvFormat, CbxCSVDelimiter.SelectedValue as IImportDefinitions);
@@ -285,7 +268,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 if (this.CbxCSVDelimiter.SelectedValue is CSVFormat)
                     return (CSVFormat) CbxCSVDelimiter.SelectedValue;
 
-                return CSVFormat.LexwareADS; } }
+                return CSVFormat.Installed; } }
 
         public string CSVImportPath
         {
@@ -584,7 +567,7 @@ namespace IxvoTia.Wo5.Datenpflege
                     if (!ImpersonatedIO.Directory<ImpersonatedIO.OFUser>.Exists(zuordnungDir))
                     {
                         OfficeKitHelpers<ImpersonatedIO.OFAdmin>.EnsureDirectoryExists(zuordnungDir, true, null);
-                        OfficeKitHelpers<ImpersonatedIO.OFAdmin>.AddDirectorySecurity<ImportIniShareRights>(zuordnungDir);
+                        OfficeKitHelpers<ImpersonatedIO.OFAdmin>.AddDirectorySecurity<ImportIniShareAccessInfo.ImportIniShareRights>(zuordnungDir);
                     }
                 }
                 return zuordnungDir;
@@ -1559,8 +1542,8 @@ namespace IxvoTia.Wo5.Datenpflege
                 // The sync flags are OR-ed into the existing mode. Each checkbox only adds its own
                 // flag, for example both checked gives Update | Create. The click handler rejects
                 // the case where neither box is checked before this runs.
-                base.Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.Update : ImportSyncType.None)
-                    | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.Create : ImportSyncType.None);
+                base.Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None)
+                    | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 
             /// <summary>

@@ -139,6 +139,28 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
+        /// Setzt die Schlüsselzähler der Tabellen (ganzzahliger Primärschlüssel aus einer Spalte)
+        /// hinter den höchsten Schlüssel ihrer Tabelle in der Datenbank des Mandanten, damit neue
+        /// Zeilen keinen vorhandenen Schlüssel tragen.
+        /// </summary>
+        public static void SetMaxDbIDsForTables(FastSerializableDataSet DataSet)
+        {
+            using (IDbAccessHelpers Db = CreateMainDbAccess("SetMaxDbIDsForTables"))
+                foreach (DataTable Table in DataSet.Tables)
+                {
+                    DataColumn[] Key = EnsurePrimaryKey(Table, false);
+                    if (Key.Length != 1 || (Key[0].DataType != typeof(int) && Key[0].DataType != typeof(long)))
+                        continue;
+                    // Der Namensraum endet mit dem Namen der Tabelle in der Datenbank (der Tabellenname kann ein Alias sein).
+                    string DbTable = string.IsNullOrEmpty(Table.Namespace) ? Table.TableName : Table.Namespace.Substring(Table.Namespace.LastIndexOf('.') + 1);
+                    object Max = Db.ExecuteScalarExt($"SELECT MAX([{Key[0].ColumnName}]) FROM [{DbTable}]");
+                    Key[0].AutoIncrement = true;
+                    Key[0].AutoIncrementStep = 1;
+                    Key[0].AutoIncrementSeed = (Max == null || Max is DBNull ? 0 : Convert.ToInt64(Max)) + 1;
+                }
+        }
+
+        /// <summary>
         /// Gibt den Primärschlüssel einer Tabelle. Fehlt er, wird er aus der ersten Spalte gebildet,
         /// sofern forceCreate gesetzt ist; sonst ist das Fehlen ein Fehler.
         /// </summary>

@@ -3,9 +3,7 @@ using System.Data;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.InfoElement;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Text;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Datenpflege.ArtikelImport
@@ -43,7 +41,7 @@ namespace IxvoTia.Wo5.Datenpflege.ArtikelImport
 				// number as text. Within one entry the group number appears twice, and both must
 				// match: group 3 passes 3 and "3".
 				TTInfo = 
-					new TargetTableInfo[7] 
+					new TargetTableInfo[8] 
 					{
 						new TargetTableInfo(FillDataSet.Tables[0]),
 						new TargetTableInfo(

@@ -79,7 +79,7 @@ public sealed class ArtikelImportSession : ImportSession_GroupSupport
 		// a refresh.
 		if (!IsRefresh)
 		{
-			Nachkommastellen = (int)GlobalSettings[SettingsManager.GlobalSetting.LocalDefaultPrecision];
+			Nachkommastellen = (int)GlobalSettings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
 		}
 		base.PublishTablesAndFields(IsRefresh);
 	}

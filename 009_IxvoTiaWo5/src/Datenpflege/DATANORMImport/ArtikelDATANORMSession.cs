@@ -76,7 +76,7 @@ namespace IxvoTia.Wo5.Datenpflege.DATANORMImport
             // The decimal places default is read from global settings only once, so a value the
             // user changes survives a refresh.
             if (IsRefresh == false)
-                this.Nachkommastellen = (int)this.GlobalSettings[IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.DefaultMengenTextboxAccuracy];
+                this.Nachkommastellen = (int)this.GlobalSettings[IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
             // The base publish runs last, after the binding sources and their members are set.
             base.PublishTablesAndFields(IsRefresh);
         }

@@ -7,7 +7,6 @@ using SimmoTech.Utils.Data;
 using IxvoTia.GUITools.ImportFramework;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Remoting.CData;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;

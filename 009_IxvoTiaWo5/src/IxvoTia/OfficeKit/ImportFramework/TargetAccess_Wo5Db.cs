@@ -5,12 +5,10 @@ using System.IO;
 using System.Linq;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.Other;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting.Data;
-using IxvoTia.Wo5.Helpers;
 using IxvoTia.Wo5.Constants;
 
 namespace IxvoTia.OfficeKit.ImportFramework
@@ -36,7 +34,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
     {
       // A constant false condition matches no rows, which yields the table schema with no data.
       var RetVal = TargetDataSetSession.GetDataSet(Data.Conditions.Objects.CONST_LITERAL.FALSE_BOOL,
-                                                   (DbCallbackMessage[])null,
+                                                   (Data.Conditions.Sorting.SORT)null,
                                                    true);
       // Seeds the table ID counters from the database so rows added to this empty set get IDs
       // above the existing ones.
@@ -45,7 +43,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
     }
 
     public override bool WriteDataSetToTarget(FastSerializableDataSet TargetDataSet,
-                                              DbCallbackMessage[] Callbacks)
+                                              DbManager.DbCallbackMessage[] Callbacks)
     {
       var   InvChars = Path.GetInvalidFileNameChars();
       // Base64 of a new GUID is unique per call; stripping characters invalid in file names (such
@@ -92,7 +90,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
 
     public override FastSerializableDataSet GetTargetDataSet(IN<int> WHERE)
     {
-      return TargetDataSetSession.GetDataSet(WHERE, (DbCallbackMessage[])null, true);
+      return TargetDataSetSession.GetDataSet(WHERE, (Data.Conditions.Sorting.SORT)null, true);
     }
   }
 }
