@@ -146,8 +146,8 @@ namespace IxvoTia.Wo5.Sonstiges
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             ResumeLayout(false);
             AttachContextInfos();
-            SetGridLayout(DGVMain, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GridAppearance.Normal);
-            SetGridLayout(DGVDetail, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GridAppearance.Details);
+            SetGridLayout(DGVMain, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVDetail, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GridAppearance.DetailReadOnly);
 
             OkNavigatorContent.Selecting += OkNavigatorContent_Selecting;
             OkButtonNewSplit.GotFocus += OkButtonNewSplit_GotFocus;
@@ -314,7 +314,7 @@ namespace IxvoTia.Wo5.Sonstiges
 
             // Delete needs the delete right; all other editing commands depend on the edit right
             // alone.
-            if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(StandardScopes.FreieBerechnungsliste, Right.Delete, false))
+            if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(StandardScopes.FreieBerechnungsliste, OfficeKit.UserAccessRights.Right.Delete, false))
             {
                 CmdDelete.Enabled = true;
             }
@@ -323,7 +323,7 @@ namespace IxvoTia.Wo5.Sonstiges
                 CmdDelete.Enabled = false;
             }
 
-            if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(StandardScopes.FreieBerechnungsliste, Right.Edit, false))
+            if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(StandardScopes.FreieBerechnungsliste, OfficeKit.UserAccessRights.Right.Edit, false))
             {
                 CmdNew.Enabled = true;
                 CmdNewAsCopy.Enabled = true;
@@ -391,7 +391,7 @@ namespace IxvoTia.Wo5.Sonstiges
                 case DataSetKey_FreieBerechnungsliste:
                     {
                         loaderInfos.AttachServices = this.DataSet_AttachServices;
-                        loaderInfos.Mode = DataSetLoaderMode.FullDataSet;
+                        loaderInfos.Mode = DataSetLoaderMode.Standard;
                         break;
                     }
 
@@ -417,7 +417,7 @@ namespace IxvoTia.Wo5.Sonstiges
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
 
             DataSetURL
-                = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+                = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)
@@ -548,7 +548,7 @@ namespace IxvoTia.Wo5.Sonstiges
         private void DGVMain_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             // A double-click on the header row has row index -1 and does not open the editor.
-            if (GUIHelpers.HasUserRight(StandardScopes.FreieBerechnungsliste, Right.Edit, true) && e.RowIndex != -1)
+            if (GUIHelpers.HasUserRight(StandardScopes.FreieBerechnungsliste, OfficeKit.UserAccessRights.Right.Edit, true) && e.RowIndex != -1)
             {
                 CmdEdit.PerformExecute();
             }
@@ -568,8 +568,8 @@ namespace IxvoTia.Wo5.Sonstiges
                 // cannot start while one is still running.
                 CallWithoutConcurrentCalls(() =>
                 {
-                    CallMode mode = CallMode.NotDefined;
-                    CallType callType = CallType.Add;
+                    CallMode mode = CallMode.None;
+                    CallType callType = CallType.NewWithSettings;
                     string configId = string.Empty;
 
                     string kategorie = "Standard";
@@ -585,11 +585,11 @@ namespace IxvoTia.Wo5.Sonstiges
                         // Any OKCommand other than the new and copy commands is treated as edit.
                         if (sender == CmdNewSplit)
                         {
-                            callType = CallType.Add;
+                            callType = CallType.NewWithSettings;
                         }
                         else if (sender == CmdNewAsCopy)
                         {
-                            callType = CallType.AddAsDublicate;
+                            callType = CallType.NewAsCopy;
                         }
                         else
                         {
@@ -603,20 +603,20 @@ namespace IxvoTia.Wo5.Sonstiges
                         default:
                             return;
 
-                        case CallType.Add:
+                        case CallType.NewWithSettings:
                             // The config ID combines the action with the category; only the
                             // category "Standard" is used here.
                             configId = $"KIT.FreieBerechnungslisteDiskret.NeuVonTemplate+{kategorie}";
-                            mode = CallMode.AddExecute;
+                            mode = CallMode.TemplateNew_ResultingId;
                             break;
 
-                        case CallType.AddAsDublicate:
+                        case CallType.NewAsCopy:
                             configId = $"KIT.FreieBerechnungslisteDiskret.NeuAlsKopie+{kategorie}";
-                            mode = CallMode.AddAsCopyExecute;
+                            mode = CallMode.FromExistingNew_NoResult;
                             break;
                         case CallType.Edit:
                             configId = $"KIT.FreieBerechnungslisteDiskret.Bearbeiten+{kategorie}";
-                            mode = CallMode.EditExecute;
+                            mode = CallMode.Edit_NoResult;
                             break;
                     }
 
@@ -637,7 +637,7 @@ namespace IxvoTia.Wo5.Sonstiges
 
         protected override void CmdDelete_Execute(object sender, EventArgs e)
         {
-            if (DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource) && GUIHelpers.HasUserRight(StandardScopes.FreieBerechnungsliste, Right.Delete, true))
+            if (DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource) && GUIHelpers.HasUserRight(StandardScopes.FreieBerechnungsliste, OfficeKit.UserAccessRights.Right.Delete, true))
             {
                 // Deletion targets the page selected in the detail navigator.
                 Delete(DataSetKey_FreieBerechnungsliste, DGVMain, OkNavigatorDetail.SelectedPage.Name, AnyTable.DeleteRows);
@@ -664,7 +664,7 @@ namespace IxvoTia.Wo5.Sonstiges
                 }
 
                 // Without a context menu item, the print button defaults to the print preview.
-                CallType_PrintSend callType = CallType_PrintSend.DuplicateOriginal;
+                CallType_PrintSend callType = CallType_PrintSend.Print_Main_List;
                 if (sender is KryptonContextMenuItem)
                 {
                     callType = (CallType_PrintSend)(sender as KryptonContextMenuItem).Tag;
@@ -679,22 +679,20 @@ namespace IxvoTia.Wo5.Sonstiges
 
                 switch (callType)
                 {
-                    case CallType_PrintSend.DuplicateOriginal:
-                    case CallType_PrintSend.DuplicateOriginalPrint:
+                    // Die Einträge des Druckmenüs (CreateCMI_MasterPrint): Liste, als PDF, als Excel.
+                    case CallType_PrintSend.Print_Main_List:
 
-                        target = PrintJob.Targets.PrintPreview;
+                        target = PrintJob.Targets.Preview;
                         break;
 
-                    case CallType_PrintSend.OpenExport:
-                    case CallType_PrintSend.OpenExportPrint:
+                    case CallType_PrintSend.Print_Main_ListAsPDF:
 
-                        target = PrintJob.Targets.Encoding;
+                        target = PrintJob.Targets.PDF;
                         break;
 
-                    case CallType_PrintSend.PrintImmediately:
-                    case CallType_PrintSend.PrintImmediatelyPrint:
+                    case CallType_PrintSend.Print_Main_ListAsEXCEL:
 
-                        target = PrintJob.Targets.Printer;
+                        target = PrintJob.Targets.Excel;
                         break;
 
                     default:
@@ -710,10 +708,8 @@ namespace IxvoTia.Wo5.Sonstiges
                     // reads it during PrintList.
                     lock (PrintLock)
                     {
-                        // HandlePrintJob only accepts the three base call types; a print-variant
-                        // type stored here makes it throw.
                         PrintContext = callType;
-                        PrintList(configId, Display, target, PrintJob.Types.System);
+                        PrintList(configId, Display, target, PrintJob.Types.List);
                     }
                 }
 
@@ -726,9 +722,9 @@ namespace IxvoTia.Wo5.Sonstiges
             /* Context-dependent Druck-Einstellungen ... */
             switch (PrintContext)
             {
-                case CallType_PrintSend.DuplicateOriginal:
-                case CallType_PrintSend.OpenExport:
-                case CallType_PrintSend.PrintImmediately:
+                case CallType_PrintSend.Print_Main_List:
+                case CallType_PrintSend.Print_Main_ListAsPDF:
+                case CallType_PrintSend.Print_Main_ListAsEXCEL:
 
                     PJ.AllowSelectAllOrSelected = true;
                     break;

@@ -128,6 +128,7 @@ namespace IxvoTia.OfficeKit
             MahnWesen = StandardScopesDb.Buerosoftware,
             Preise = StandardScopesDb.Buerosoftware,
             AlleDateien = StandardScopesDb.Dokumente,
+            FreieBerechnungsliste = StandardScopesDb.Allgemein,
         }
 
         /// <summary>

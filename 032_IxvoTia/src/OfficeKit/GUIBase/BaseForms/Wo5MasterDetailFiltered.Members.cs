@@ -69,5 +69,19 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
             extraAction?.Invoke(ID, Selector, Result);
         }
+
+        /// <summary>
+        /// Das Menü des Schalters "Neu" für die Seite PageName: ein neuer Datensatz mit Voreinstellungen
+        /// oder als Kopie des markierten; der Tag trägt die Aufrufart für CmdNewEditRemote_FromGrid.
+        /// </summary>
+        protected void CreateContextMenuItems(string PageName)
+        {
+            var Helper = new ContextMenuCreationHelper();
+            var Page = OkNavigatorContent.Pages[PageName];
+            OkButtonNewSplit.KitContextMenuItems.Items.Clear();
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(Helper.CreateMenuHeading((Page != null && !string.IsNullOrEmpty(Page.Text) ? Page.Text : PageName) + " neu"));
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(Helper.CreateItem("mit Voreinstellungen", Wo5MainWindow.CallType.NewWithSettings, CmdNewEditRemote_FromGrid));
+            OkButtonNewSplit.KitContextMenuItems.Items.Add(Helper.CreateItem("als Kopie des markierten Datensatzes", Wo5MainWindow.CallType.NewAsCopy, CmdNewEditRemote_FromGrid));
+        }
     }
 }

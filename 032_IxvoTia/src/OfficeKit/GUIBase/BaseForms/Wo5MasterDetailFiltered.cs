@@ -630,7 +630,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
 		private Boolean _callInProgress;
 
-		protected void NewEdit<TableType>(OKGrid DGV, String primaryKeyColumnName, String creationId, Wo5MainWindow.CallMode mode, Boolean IsMainGrid, Dictionary<String, String> Presets = null, Action<int, CurrentRowSelector, KitDialogResult> extraAction = null) where TableType: AnyTable, new()
+		protected void NewEdit<TableType>(OKGrid DGV, String primaryKeyColumnName, String creationId, Wo5MainWindow.CallMode mode, Boolean IsMainGrid = true, Dictionary<String, String> Presets = null, Action<int, CurrentRowSelector, KitDialogResult> extraAction = null) where TableType: AnyTable, new()
 		{
 			this.NewEdit<TableType>(DGV, primaryKeyColumnName, creationId, mode, null, IsMainGrid, Presets, extraAction);
 		}
