@@ -75,7 +75,7 @@ namespace IxvoTia.Wo5.Vorgang
                         
                         // The creation id has the form company/plugin, position, "+", fragment,
                         // for example position "NeuVonTemplate" with fragment "AngebotNetto".
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId, true);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.TemplateNew_ResultingId);
                     }
                     else if (sender == CmdNewAsCopy)
                     {
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult, true);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.FromExistingNew_NoResult);
                     }
                     else if (OkNavigatorContent.SelectedPage.Name != "Historie")
                     {
@@ -95,7 +95,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                    , "+"
                                                    , sConfigIdFragment);
                         
-                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult, true);
+                        NewEdit<TVorgang>(currDGV, Col_ColumnName_VorgangID, creationId, CallMode.Edit_NoResult);
                     }
                     else
                     {
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (PC != null)
             {
-                NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode, true);
+                NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode);
             }
         }
         private void NewABOVorgang(object sender, EventArgs e)
@@ -434,7 +434,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (PC != null)
             {
-                NewEdit<TVorgang>(DGVMainABOVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode, true);
+                NewEdit<TVorgang>(DGVMainABOVorgaenge, Col_ColumnName_VorgangID, PC.CreationId, PC.Mode);
             }
         }
 

@@ -133,6 +133,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             FreieBerechnungslisteDiskret_PrintInit,
             FreieBerechnungslisteDiskret_ExportToPDF,
             FreieBerechnungslisteDiskret_SendAsEMail,
+            KorrespondenzDiskret_PrintDocument, KorrespondenzDiskret_ExportPDF, KorrespondenzDiskret_ExportEXCEL,
+            KorrespondenzDiskret_PrintSendFax, KorrespondenzDiskret_PrintSendEMail,
+            KorrespondenzVorlage_Printer, KorrespondenzVorlage_PDF,
             // Ausgaben eines Vorgangs (019 VorgangVerwaltung): Drucker, Datei, E-Mail, je auch mit Druck und Anschreiben.
             ToFragment, ToFragment_AndPrint, ToFragment_AndPrint_WithAnkPage,
             ToFile, ToFile_AndPrint, ToFile_AndPrint_WithAnkPage,
