@@ -143,7 +143,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private static FULLYQUALIFIEDFIELD<string> Nummer =
             new FULLYQUALIFIEDFIELD<string>(InventurlisteDiskret.TableName_Artikel, InventurlisteDiskret.FieldName_Nummer);
         private static SORT ArtikelEinlesenSorting =
-                    new SORT(new ASC<string>(Nummer));
+                    new SORT(new SqlConditionObjectArray<Sorting>(new ASC<string>(Nummer)));
         /// <summary>
         /// Created on first use by SessionArtikelEinlesen and disposed in OnFormClosed.
         /// </summary>
@@ -1233,7 +1233,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 {
                     // Created once per window with sorting by article number. The data set URI is
                     // scoped per company and plugin.
-                    _SessionArtikelEinlesen = ((DbManager)ObjectBag.DataBaseManager).CreateSession(GetDataSetURL(), ArtikelEinlesenSorting);
+                    _SessionArtikelEinlesen = DbManager.CreateSession(ObjectBag.DataBaseManager, GetDataSetURL(), ArtikelEinlesenSorting);
                 }
                 return _SessionArtikelEinlesen;
             }
@@ -1517,7 +1517,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 this.CmdDelete.Enabled = false;
                 this.Beschreibung.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 this.DGVArtikel.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true, false);
-                this.DatumSperrung.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(this.DatumSperrung, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 this._DGVReadOnly = true;
                 this.DGVArtikel.KeyDown -= DGVArtikel_KeyDown;
             }
@@ -1541,7 +1541,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 this.CmdDelete.Enabled = false;
                 this.Beschreibung.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 this.DGVArtikel.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true, false);
-                this.DatumSperrung.SetInputControlInfoStyle(Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+                GUIHelpers.SetInputControlInfoStyle(this.DatumSperrung, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
                 this.DGVArtikel.KeyDown -= DGVArtikel_KeyDown;
             }
             else

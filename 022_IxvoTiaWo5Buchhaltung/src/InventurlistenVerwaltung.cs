@@ -385,7 +385,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		#region OkDGV
 		private void DGVMainInventurliste_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
-			if (GUIHelpers.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit) == true)
+			if (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit) == true)
 			{
 				// A double-click on the column header row does nothing.
 				if (e.RowIndex == -1)
@@ -442,7 +442,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 							return;
 					}
 
-					NewEdit<TInventur>(DGVMainInventurliste, FieldName_InventurID, uID, OpenMode);
+					NewEdit<TInventur>(DGVMainInventurliste, FieldName_InventurID, uID, OpenMode, true);
 				};
 
 				// The work runs through CallWithoutConcurrentCalls, so a second click while a
@@ -462,7 +462,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			// Deleting is gated on the Create right, not on a separate delete right. This matches
 			// Initialize, which enables CmdDelete only with Create. Change both places together.
-			if ((DGVMainInventurliste.DataSource.DataAvailable() == true) && (GUIHelpers.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create) == true))
+			if ((DGVMainInventurliste.DataSource.DataAvailable() == true) && (OfficeKit.UserAccessRights.HasUserRight(StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Create) == true))
 			{
                 if (ConfirmDeletion(DGVMainInventurliste, false) == true)
                 {
@@ -634,13 +634,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// tells the plugin which output to produce.
 				cid = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, Suffix, "+", PrintCategory_Normal);
 
-				uidAuftrag = CmdNewEditRemote_FromGrid<TInventur>(DGVMainInventurliste, cid, CallMode.PrintShow, SR);
+				uidAuftrag = CmdNewEditRemote_FromGrid<TInventur>(DGVMainInventurliste, cid, CallMode.Remoting_NoResult, SR);
 
 				// Only a positive key from the plugin triggers a reload and reselection of that
 				// row. Zero or -1 leaves the grid as it is.
 				if (uidAuftrag > 0)
 				{
-					UpdateOnDemandDetailDataHandler(TriggerTyp.Update, RefreshData.Always, string.Empty);
+					UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
 
 					SR.SelectCurrentRowByKey(uidAuftrag);
 				}

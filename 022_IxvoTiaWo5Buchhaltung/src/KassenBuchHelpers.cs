@@ -44,7 +44,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         internal static readonly FULLYQUALIFIEDFIELD<int> KassenBuchTyp_FixedChoiceID = new FULLYQUALIFIEDFIELD<int>(TableName_Kassenbuch, FieldName_KassenBuchTyp_FixedChoiceID);
         internal static readonly FULLYQUALIFIEDFIELD<int> PersonID = new FULLYQUALIFIEDFIELD<int>(TableName_Kassenbuch, FieldName_PersonID);
 
-        private static SORT Sort_Kassenbuecher = new SORT(new DESC<DateTime>(DatumStart));
+        private static SORT Sort_Kassenbuecher = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(DatumStart)));
         #endregion
 
         #region externe readonly string Wechselbare Schnittstelle
@@ -73,7 +73,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             string FileName = string.Format("{0}.{1}_{2}.{3}", "KIT", "KassenbuchDiskret", DataSetKey_KassenbuecherAktuellTest, TypSuffix);
             string FilePath = Path.Combine(OfficeKitHelpers.GetCallerAssemblyFolder(), FileName);
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Local, FilePath);
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, FilePath);
         }
 
         /// <summary>

@@ -154,7 +154,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 						{
 							// A one-row copy is written, so only this report goes to the database,
 							// not the rest of the table.
-							DataTable Blabla = DataSetHelpers.Clone(KassenberichtTable);
+							DataTable Blabla = KassenberichtTable.Clone();
 							Blabla.ImportRow(KassenberichtRow);
 							Blabla.Rows[0][DatumSperrung_BerichtCol.ColumnName] = DatumSperrung.Value;
 

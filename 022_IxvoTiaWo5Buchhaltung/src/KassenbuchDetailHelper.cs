@@ -49,7 +49,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                 // Only the first primary key column is used, and it must hold int values for the
                 // casts below.
-                var primKeyAry = TKassenBuchDetail.EnsurePrimaryKey(false);
+                var primKeyAry = DbManager.EnsurePrimaryKey(TKassenBuchDetail, false);
                 DataColumn PrimaryKey = primKeyAry[0];
 
                 var KnownRows = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<DataRow>>();
@@ -154,7 +154,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         internal static void InitNewRow(DataRow DetailRow, DataColumn KassenBuchDetailID_calcInit, DataColumn IsCurrent, DataColumn KBD_numEditsAll = null)
         {
             bool DEFINITION_addZeile = KBD_numEditsAll != null;
-            DataColumn PrimaryKey = DetailRow.Table.EnsurePrimaryKey(false)[0];
+            DataColumn PrimaryKey = DbManager.EnsurePrimaryKey(DetailRow.Table, false)[0];
             DetailRow[KassenBuchDetailID_calcInit] = DetailRow[PrimaryKey];
             DetailRow[IsCurrent] = true;
             if (DEFINITION_addZeile)
@@ -240,7 +240,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 DGV.DataSource.DataSource = null;
                 DGV.DataSource = null;
-                dv.CleanDV();
+                DataSetHelpers.CleanDV(dv);
             }
         }
 

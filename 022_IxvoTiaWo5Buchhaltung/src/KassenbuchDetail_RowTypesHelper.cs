@@ -106,7 +106,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // The PK taken here is not what identifies receipt folders; those use colPK_Original
             // together with colLfdNr.
-            this.colPK = tb.EnsurePrimaryKey(false)[0];
+            this.colPK = DbManager.EnsurePrimaryKey(tb, false)[0];
             this.colPK_Original = DataColumnParser.FindColumn("KassenBuchDetail(cal" + "cInit" + ")", tb);
             this.colLfdNr = DataColumnParser.FindColumn("lfd " + "Num" + "mer", tb);
 
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 }
                 else if (DGV.EditingControl is OKDateEditingControl)
                 {
-                    candidate = ((OKDateEditingControl)DGV.EditingControl).Date;
+                    candidate = ((OKDateEditingControl)DGV.EditingControl).Date as DateTime?;
                 }
 
                 if (candidate is DateTime)
@@ -787,14 +787,14 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             switch (arg)
             {
-                case AttachedFilesHandlingBase.SecuredActions.CreateNew:
-                    return GUIHelpers.HasUserRight(WorkScopes.Kredit, WorkRights.Bearbeiten);
-                case AttachedFilesHandlingBase.SecuredActions.DeleteExisting:
-                    return GUIHelpers.HasUserRight(WorkScopes.Kredit, WorkRights.Bearbeiten);
-                case AttachedFilesHandlingBase.SecuredActions.ShowExisting:
-                    return GUIHelpers.HasUserRight(WorkScopes.Kredit, WorkRights.Bearbeiten);
-                case AttachedFilesHandlingBase.SecuredActions.RenameFolder:
-                    return GUIHelpers.HasUserRight(WorkScopes.Kredit, WorkRights.Bearbeiten);
+                case AttachedFilesHandlingBase.SecuredActions.AddFile:
+                    return OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit);
+                case AttachedFilesHandlingBase.SecuredActions.DeleteFile:
+                    return OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit);
+                case AttachedFilesHandlingBase.SecuredActions.OpenFile:
+                    return OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit);
+                case AttachedFilesHandlingBase.SecuredActions.RenameFile:
+                    return OfficeKit.UserAccessRights.HasUserRight(OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, OfficeKit.UserAccessRights.Right.Edit);
                 default:
                     return false;
             }

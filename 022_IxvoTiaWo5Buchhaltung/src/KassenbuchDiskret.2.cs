@@ -143,10 +143,10 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             base.HandleConfigIdFsOnInitialization();
 
-            // End of the current month, used as the default start date whenever none was
+            // Start of the current month, used as the default start date whenever none was
             // requested.
-            DateOffset DO = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.EndOfMonth);
-            if (ConfigIdF == CONFIGIDF_AKTUELL || dNewStartDate != DateTime.MinValue)
+            DateOffset DO = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.Month);
+            if (ConfigIdF == ConfigIdFragment.Aktuell || dNewStartDate != DateTime.MinValue)
             {
                 KassenBuchHelpers helper = new KassenBuchHelpers();
                 if (dNewStartDate == DateTime.MinValue)
@@ -189,10 +189,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // The current-book entry point is turned into a normal book here. From then on
                 // KassenBuchTypeID and the plugin lookups follow the normal path, and
                 // CallFromAktuell remembers the origin for focus handling.
-                configIdF = CONFIGIDF_NORMAL;
+                configIdF = ConfigIdFragment.Normal;
                 CallFromAktuell = true;
             }
-            else if (ConfigIdF == CONFIGIDF_ZUSATZ)
+            else if (ConfigIdF == ConfigIdFragment.Zusatz)
             {
                 LblDatumStart.Visible = false;
                 BtnZaehlprotokoll.Visible = false;
@@ -414,9 +414,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var sdc = SettingsManager.GetSettings(false);
                 Table.Rows[0][FieldName_BenutzerID] = IxvoTia.OfficeKit.Logon.PrincipalAccess.CurrentIdentity.BenutzerID;
                 // Without an explicit own person, the globally configured standard person is used.
-                Table.Rows[0][FieldName_PersonID] = (CtorPersonEigenID == null) ? (int)sdc[TypedGlobalSetting.StandardProjektDurchfuehrer_modslider] : CtorPersonEigenID.TypedKey;
+                Table.Rows[0][FieldName_PersonID] = (CtorPersonEigenID == null) ? (int)sdc[SettingsManager.GlobalSetting.Reference_EigeneDaten] : CtorPersonEigenID.TypedKey;
                 Table.Rows[0]["PersonEigenHistorieID"] = DBNull.Value;
-                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)sdc[TypedBuchhaltungGlobalSetting.StandardWaehrung_modslider];
+                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)sdc[SettingsManager.GlobalSetting.Reference_Waehrung];
                 Table.Rows[0][FieldName_DatumStart] = dNewStartDate;
                 Table.Rows[0][FieldName_BestandAnfang] = lastBestandEnde;
             }
@@ -452,7 +452,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             // Extra books are never stored automatically. Only the monthly current book is created
             // directly.
-            if (ConfigIdF == CONFIGIDF_ZUSATZ)
+            if (ConfigIdF == ConfigIdFragment.Zusatz)
                 return;
 
             // Only a main row still in the Added state is stored here. Opened books are already
@@ -496,6 +496,11 @@ namespace IxvoTia.Wo5.Buchhaltung
             }
         }
         #region ConfigIdP - controlled
+        // Die ConfigIdP der Plugin-Ids dieses Fensters (siehe die Plugin-Attribute).
+        private const string CONFIGIDP_BEARBEITEN = "Bearbeiten";
+        private const string CONFIGIDP_NEU_VONTEMPLATE = "NeuVonTemplate";
+        private const string CONFIGIDP_NEU_ALSKOPIE = "NeuAlsKopie";
+        private const string CONFIGIDP_GRUNDEINSTELLUNG = "Grundeinstellung";
         /// <summary>
         /// Get the numeric Kassenbuchtyp Default + Offset by config = MainAndCh (Default)  \ Child 
         /// </summary>
@@ -505,15 +510,15 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 switch (ConfigIdF)
                 {
-                    case CONFIGIDF_AKTUELL:
-                    case CONFIGIDF_NORMAL:
+                    case ConfigIdFragment.Aktuell:
+                    case ConfigIdFragment.Normal:
                         {
                             // Gives 2 for the defaults configuration and 1 for a normal or current
                             // book. GetNewMainRow and GetTemplateCondition add 1 back when not in
                             // defaults mode, so that arithmetic must stay in step with this one.
                             return 2 + (((Local_ConfigIdP == CONFIGIDP_GRUNDEINSTELLUNG) ? 0 : -1));
                         }
-                    case CONFIGIDF_ZUSATZ:
+                    case ConfigIdFragment.Zusatz:
                         {
                             // Extra books use the pair 3 and 4: 4 for defaults, 3 otherwise.
                             return 4 + (((Local_ConfigIdP == CONFIGIDP_GRUNDEINSTELLUNG) ? 0 : -1));

@@ -226,10 +226,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Korrektur der Detail-Datensätze zwecks Historisierung
             DataTable tKBD = WorkingDataSet.Tables["TKassenBuchDetail"];
             DataColumn dcDatumSperrung = DataColumnParser.FindColumn("DatumSperrung", tKBD);
-            DataRow[] mlDet = tKBD.Select(string.Format("[KassenBuchID]={0}", rKB[tKB.EnsurePrimaryKey()[0]]), null, DataViewRowState.ModifiedCurrent);
+            DataRow[] mlDet = tKBD.Select(string.Format("[KassenBuchID]={0}", rKB[DbManager.EnsurePrimaryKey(tKB)[0]]), null, DataViewRowState.ModifiedCurrent);
             // Only newly added details that have no initial detail yet are picked up here; they
             // get the current user and the touch date below.
-            DataRow[] addDet = tKBD.Select(string.Format("[KassenBuchID]={0} AND [{1}] IS NULL", rKB[tKB.EnsurePrimaryKey()[0]], "KassenBuchDetailID_Initial"), null, DataViewRowState.Added);
+            DataRow[] addDet = tKBD.Select(string.Format("[KassenBuchID]={0} AND [{1}] IS NULL", rKB[DbManager.EnsurePrimaryKey(tKB)[0]], "KassenBuchDetailID_Initial"), null, DataViewRowState.Added);
             List<DataRow> copyDet = [];
             DataColumn dcInitID = tKBD.Columns["KassenBuchDetailID_Initial"];
             DataColumn dcBenutzerID = tKBD.Columns[FieldName_BenutzerID];
@@ -572,13 +572,13 @@ FROM (
   ) AS [t]
 WHERE {1}
 ORDER BY [Bezeichnung]";
-            Lookup_Konto_Definition.SearchSession.SearchSessionSetMainSelect(sql);
-            sender.SetOptimalDropDownWidth(300);
+            DbManager.SearchSessionSetMainSelect(Lookup_Konto_Definition.SearchSession, sql);
+            DBSHelpers.SetOptimalDropDownWidth(sender, 300);
         }
 
         private void searchTrigger_KontoLookup_SearchResultDataAvailable(object sender, SearchTrigger.SearchResultDataAvailableEventArgs e)
         {
-            e.AssignColumnSearchResult(searchTrigger_KontoLookup, "Bezeichnung");
+            DBSHelpers.AssignColumnSearchResult(e, searchTrigger_KontoLookup, "Bezeichnung");
         }
 
         private void searchTrigger_MWStLookup_BeforeSearchCall(object sender, CancelEventArgs e)
@@ -586,12 +586,12 @@ ORDER BY [Bezeichnung]";
             searchTrigger_MWStLookup._InitialSearchText = "*";
             searchTrigger_MWStLookup.Owner.SearchMemento = SearchConfig.MWSt_Lookup;
             searchTrigger_MWStLookup.Owner.Settings.CallingPluginColor = PCS.refColor;
-            sender.SetOptimalDropDownWidth(200);
+            DBSHelpers.SetOptimalDropDownWidth(sender, 200);
         }
 
         private void searchTrigger_MWStLookup_SearchResultDataAvailable(object sender, SearchTrigger.SearchResultDataAvailableEventArgs e)
         {
-            e.AssignColumnSearchResult(searchTrigger_MWStLookup, "Wert");
+            DBSHelpers.AssignColumnSearchResult(e, searchTrigger_MWStLookup, "Wert");
         }
 
 

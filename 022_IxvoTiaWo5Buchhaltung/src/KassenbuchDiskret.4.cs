@@ -113,7 +113,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         private void DatumStart_DateChanged(object sender, EventArgs e)
         {
-            DataDateTimeNotNull DatumAsDateTime = DatumStart.Date;
+            object DatumAsDateTime = DatumStart.Date;
             string DatumName = string.Empty;
 
             // The label shows month/year without leading zeros, for example 3 and the year
@@ -185,7 +185,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Geloescht value, which is the case when Geloescht is false.
             NeuerBestand = Calculations.AddPositionsStoringIntermediateValues((decimal)BestandVormonat.ValueText,
                 new DataColumnValuesEnumerator<decimal, decimal>(ColBestand, CalculationBase),
-                new DataColumnValuesEnumerator<decimal>(ColBestandsänderung, CalculationBase),
+                new DataColumnValuesEnumerator<decimal>(ColBestandsänderung, CalculationBase, null),
                 new DataColumnValuesEnumerator<bool, bool>(ColGeloescht, CalculationBase, (b) => !b));
             AktuellerBestand.ValueText = NeuerBestand;
             if (TMWStGroups != null)

@@ -58,8 +58,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 				{
 					// Attached-file folders of the deleted rows are cleaned up. The balances are
 					// then recalculated and the window is marked as changed.
-					DGVPositionen.DeleteRows(RTH.AttachedFiles_CleanupFolderFor);
-					Calculate();
+					GUIHelpers.DeleteRows(DGVPositionen, RTH.AttachedFiles_CleanupFolderFor);
+					Calculate(-1);
 					IsDirty = true;
 				}
 			}
@@ -216,7 +216,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				int precision=(int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceBasicItem];
 				// Only the closing balance is rounded to the price precision. The opening balance
 				// keeps its stored value.
-				ta_data.Endstand = EndstandOBJ is decimal DEC ? DEC.Round(precision) : 0m;
+				ta_data.Endstand = EndstandOBJ is decimal DEC ? decimal.Round(DEC, precision) : 0m;
 			}
 
 			if(DatumSperrung.Date!=null)

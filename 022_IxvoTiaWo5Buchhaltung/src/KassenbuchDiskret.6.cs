@@ -333,7 +333,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 
                               // Laufende Nr muß fortlaufend sein, außer bei einem Kassensturz
-                              if ((int)row[RTH.colDetailTyp] != (int)DetailTypen.Kassensturz && ixNr != null && prevIxNr != null && ixNr.Value != (prevIxNr.Value + 1) && ixNr.Value != (prevIxNr.Value))
+                              if ((int)row[RTH.colDetailTyp] != (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID.Sperreintrag && ixNr != null && prevIxNr != null && ixNr.Value != (prevIxNr.Value + 1) && ixNr.Value != (prevIxNr.Value))
                               {
                                     // A number may repeat the previous leading number or exceed it
                                     // by exactly one, so 12 after 11 or after 12 passes, while 14
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                               System.Data.DataRow row = tblMain.Rows[0];
                               if (row != null && row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
                               {
-                                    DataColumn[] primKey = tblMain.EnsurePrimaryKey();
+                                    DataColumn[] primKey = DbManager.EnsurePrimaryKey(tblMain);
 
                                     // Ermitteln des IDs
                                     if (primKey != null && primKey.Length == 1)

@@ -679,7 +679,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             DataColumnParser.ColumnMappingDictionary DC_Map = null;
 
-            String CurrtNextLfdNr = GenerateNextLfdNr(nextLfdNr: null);
+            String CurrtNextLfdNr = GenerateNextLfdNr(null);
 
             foreach (DataRow R in SourceRows)
             {

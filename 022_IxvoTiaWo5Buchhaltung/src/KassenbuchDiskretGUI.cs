@@ -127,16 +127,16 @@ namespace IxvoTia.Wo5.Buchhaltung
                 return;
             // The history is only rebuilt when the current row's primary key changes, not on every
             // cell move within the same row.
-            if (Object.Equals(_lastRowID, dr[dr.Table.EnsurePrimaryKey(false)[0]]))
+            if (Object.Equals(_lastRowID, dr[DbManager.EnsurePrimaryKey(dr.Table, false)[0]]))
                 return; //Keine Änderung aufgetreten Abbruch.
 
-            _lastRowID = dr[dr.Table.EnsurePrimaryKey(false)[0]];
+            _lastRowID = dr[DbManager.EnsurePrimaryKey(dr.Table, false)[0]];
 
             // The rebuild is kept as a delegate so that the history can be bound later, when the
             // grid becomes visible, without tracking the row again.
             SetHistoryDataSource = delegate () 
             {
-                DataView dv = dr.GetHistorieDataView();
+                DataView dv = KassenbuchDetailHelper.GetHistorieDataView(dr);
                 if (dv == null)
                     return;
 
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private System.Collections.Generic.Dictionary<string, DataRow> _additionalDataRows = null;
         private KassenbuchDiskretState GetCurrentState()
         {
-            DataGridView dgv = IsHistorie ? DGVHistorie : DGVPositionen;
+            DataGridView dgv = DGVHistorie.Visible ? DGVHistorie : DGVPositionen;
 
             KassenbuchDiskretState state = new KassenbuchDiskretState();
             // A read-only grid's state is not read from the grid; the state cached at load is used
@@ -490,7 +490,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 state = base.GetStoredState("{0}.{1}.State_Default") as KassenbuchDiskretState;
                 // The system-wide file, when present, is merged into the user's state; without it
                 // only the user state is used.
-                if (File.Exists(this.StaticConfigPath))
+                if (File.Exists(StaticConfigPath))
                 {
                     KassenbuchDiskretState staticState = Memento.Deserializer.FromDisk(StaticConfigPath, false) as KassenbuchDiskretState;
                     state = MergeStaticWithUserState(staticState, state);

@@ -318,8 +318,8 @@ namespace IxvoTia.Wo5.Buchhaltung
       };
 
       // Each page shows only books of one type through a filter on the type choice ID.
-      Add_PageDefinition(PageName_KassenbuchNormal, new PageSource(DataSetKey_Kassenbuch, String.Format(PageConditionFormat, (int)KassenBuchTyp.Normal)), DefaultComponents);
-      Add_PageDefinition(PageName_KassenbuchZusatz, new PageSource(DataSetKey_Kassenbuch, String.Format(PageConditionFormat, (int)KassenBuchTyp.ZusaetzlicheEntnahmen)), DefaultComponents);
+      Add_PageDefinition(PageName_KassenbuchNormal, new[] { new PageSource(DataSetKey_Kassenbuch, String.Format(PageConditionFormat, (int)TKassenBuchTyp_FixedChoice.ID.Normal)) }, DefaultComponents);
+      Add_PageDefinition(PageName_KassenbuchZusatz, new[] { new PageSource(DataSetKey_Kassenbuch, String.Format(PageConditionFormat, (int)TKassenBuchTyp_FixedChoice.ID.Zusatz)) }, DefaultComponents);
 
       #endregion
 
@@ -1121,7 +1121,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         ID = base.CmdNewEditRemote_FromGrid<TKassenBuch>(
           DGVMainKassenbuch,
           DistinctCommand,
-          Wo5MainWindow.CallMode.Main_showProceedReturnId,
+          Wo5MainWindow.CallMode.Remoting_NoResult,
           CRS
           );
 
@@ -1129,7 +1129,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         // selected again.
         if (ID > 0)
         {
-          UpdateOnDemandDetailDataHandler(TriggerTyp.OnLoadData);
+          UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
           CRS.SelectCurrentRowByKey(ID);
         }
       }
@@ -1298,9 +1298,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 FieldName_Datum.FindColumn(DTdetail)
               };
 
-              SortingHelper.CalculateSorting(e.SortDirection == ASC_DESC.ASC ? "ASC" : "DESC");
+              SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
 
-              e.ColumnToSort.HeaderCell.SortGlyphDirection = (e.SortDirection == ASC_DESC.ASC ? SortOrder.Ascending : SortOrder.Descending);
+              e.ColumnToSort.HeaderCell.SortGlyphDirection = (e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending);
             }
 
             e.Cancel = true;
@@ -1315,9 +1315,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 FieldName_Datum.FindColumn(DTdetail),
                 FieldName_LaufendeNummer.FindColumn(DTdetail)
               };
-              SortingHelper.CalculateSorting(e.SortDirection == ASC_DESC.ASC ? "ASC" : "DESC");
+              SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
 
-              e.ColumnToSort.HeaderCell.SortGlyphDirection = (e.SortDirection == ASC_DESC.ASC ? SortOrder.Ascending : SortOrder.Descending);
+              e.ColumnToSort.HeaderCell.SortGlyphDirection = (e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending);
             }
 
             e.Cancel = true;

@@ -1,4 +1,5 @@
 using System.Linq;
+using IxvoTia.OfficeKit.Remoting.Data;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
@@ -43,10 +44,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 					knr = row[colKundennummer].ToString(),
 					name = row[colName].ToString(),
 					firma = row[colFirma].ToString(),
-					betrag = IxvoTia.Wo5.GUITools.IDH.GetDecimal(row, colBetrag),
-					restbetrag = IxvoTia.Wo5.GUITools.IDH.GetDecimal(row, colRestbetrag),
-					restbetragskonto = IxvoTia.Wo5.GUITools.IDH.GetDecimal(row, colRestbetragSkonto),
-					gezahltbetrag = IxvoTia.Wo5.GUITools.IDH.GetDecimal(row, colGezahlt),
+					betrag = row.GetNullableValue<decimal>(colBetrag),
+					restbetrag = row.GetNullableValue<decimal>(colRestbetrag),
+					restbetragskonto = row.GetNullableValue<decimal>(colRestbetragSkonto),
+					gezahltbetrag = row.GetNullableValue<decimal>(colGezahlt),
 				};
 			}).ToArray();
 
@@ -217,7 +218,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				// A missing statement amount counts as zero, so it can match open items whose
 				// amount is exactly zero.
-				decimal radbet = IxvoTia.Wo5.GUITools.IDH.GetDecimal(row, colBankuzzugBetrag) ?? decimal.Zero;
+				decimal radbet = row.GetNullableValue<decimal>(colBankuzzugBetrag) ?? decimal.Zero;
 				matchinfo.Betrag = radbet;
 				// Each lookup needs an exact decimal match. A null result means no item has that
 				// amount in that column.

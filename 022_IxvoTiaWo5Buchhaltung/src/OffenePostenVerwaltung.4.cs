@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Data;
+using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Printing;
@@ -260,7 +261,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     //Zohlbetrag und evtl. Gebührenbetrag (=Zahlbetrag) eintragen
                     int keyOP = matchInfo.KeysOfMatchedRows[0];
                     var dtOffenePosten = this.DGVMainOffenePosten.DataSource.GetAttachedDataTable();
-                    DataRow rowOP = dtOffenePosten.Select(string.Format("{0}={1}", dtOffenePosten.EnsurePrimaryKey()[0].ColumnName, keyOP)).FirstOrDefault();
+                    DataRow rowOP = dtOffenePosten.Select(string.Format("{0}={1}", DbManager.EnsurePrimaryKey(dtOffenePosten)[0].ColumnName, keyOP)).FirstOrDefault();
                     // The matched key may no longer exist in the open items table, for example
                     // after filtering or deletion; then nothing is booked.
                     if (rowOP == null) return false;
@@ -279,7 +280,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     bool isFullMatch_RestAmount = matchInfo.RestBetrag_PrimaryKeys?.Contains(keyOP) == true;
                     bool isFullMatch_RestAmountSkonto = matchInfo.RestBetragSkonto_PrimaryKeys?.Contains(keyOP) == true;
                     bool isPartialMatch_PartialAmount = matchInfo.GezahltBetrag_PrimaryKeys?.Contains(keyOP) == true;
-                    var gezahlt = rowOP.GetDecimal(dc_Gezahlt);
+                    var gezahlt = rowOP.GetNullableValue<decimal>(dc_Gezahlt);
                     if (isPartialMatch_PartialAmount) {
                         var currentBuchungsdatum = this.GetBuchungsDatum(indexOP);
                         // This early return can only trigger if the state is not FullMatch, which
@@ -496,7 +497,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             return PrimaryKeysOffenePosten.Select(key => {
                 // The key is inserted into a DataTable filter expression, so it is always an
                 // integer here; keys that give no row or more than one row are skipped.
-                return dtOffenePosten.Select(string.Format("[{0}]={1}", dtOffenePosten.EnsurePrimaryKey()[0].ColumnName, key));
+                return dtOffenePosten.Select(string.Format("[{0}]={1}", DbManager.EnsurePrimaryKey(dtOffenePosten)[0].ColumnName, key));
             }).Where(rows => rows != null && rows.Length == 1).Select(rows => rows.First()).Select(row => source.GetRowsIndexInBindingSource(row));
         }
 
@@ -535,16 +536,17 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
         protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, Boolean performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Preview) {
             switch (PrintContext) {
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Printable:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Templating:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerPDF: {
+                case Local_CallType_OffenePostenMahnen.Print_Main_List:
+                case Local_CallType_OffenePostenMahnen.Print_Main_ListAsPDF:
+                case Local_CallType_OffenePostenMahnen.Print_Main_ListAsEXCEL: {
                     PJ.AllowSelectAllOrSelected = true;
                     break;
                 }
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_ParentsOnly:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_DirectOnly:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_Combined: {
+                case Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.DritteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsEMail: {
                     // E-mail grouping sends each document as a quiet PDF export so it can be
                     // attached to a mail instead of being shown on screen.
                     PJ.OutputTarget = PrintJob.Targets.PDF;

@@ -116,9 +116,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             DataRow CurrentRow = DataTableInBindingSourceTools.GetDataRow( ( BindingSource )DGVMainOffenePosten.DataSource, DGVMainOffenePosten.CurrentCellAddress.Y );
             DataColumn FremdIdCol = DataColumnParser.FindColumn( "Person(Fremd)", CurrentRow.Table );
             object FremdId = CurrentRow[ FremdIdCol ];
-            // A non-int value in Person(Fremd), such as DBNull, passes no recipient person to the
-            // mail dialog.
-            base.SendAsEmail( SettingsManager.GetSettings( false ), (FremdId is int)? new TypedTableTypedKey<TPerson, int>((int) FremdId) : null, Attachments, "als EMail senden" );
+            base.SendAsEmail( Attachments );
         }
 
         private bool Prepare_PrintJob( object sender, EventArgs e )

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.IO;
 
+using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -210,7 +211,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// Begin constuction of PrintJob
 				if (Target == PrintJob.Targets.Email)
 				{
-					pj = PrintJob.NewEmail(PrintOwner, DisplayName, Data, ProjectType);
+					pj = PrintJob.NewEmail(PrintOwner, DisplayName, Data, ProjectType, null);
 				}
 				else if (Target == PrintJob.Targets.PDF)
 				{
@@ -222,8 +223,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 						DisplayName, 
 						Data, 
 						ProjectType, 
-						firstFileName: FilenameString, 
-						PdfStoreDir: Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+						null,
+						null,
+						FilenameString, 
+						Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
+						false);
 				}
 				else
 				{
@@ -285,7 +289,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				{
 					string Dataseturl = GetDataSetURL(DataSetKey_Mahnen);
 
-					_SessionMahnung = ObjectBag.DataBaseManager.CreateSession(Dataseturl, MahnungSorting);
+					_SessionMahnung = DbManager.CreateSession(ObjectBag.DataBaseManager, Dataseturl, MahnungSorting);
 				}
 
 				return _SessionMahnung;
@@ -333,7 +337,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			string r = string.Format("{0}.{1}.{2}", "KIT", nameof(OffenePostenVerwaltung), DataSetKey);
 			string localDataSetPath = Path.Combine(OfficeKitHelpers.GetCallerAssemblyFolder(), r);
 
-			return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Default, localDataSetPath);
+			return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, localDataSetPath);
 		}
 
 		// Wenn die Splitcontainer bewegt werden, müssen die Größen der Controls stimmen
@@ -465,7 +469,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 				object BuchungsDatum = GetBuchungsDatum(e.RowIndex);
 				DateTime BuchungsDatumAUszug = DatumKonoauszug;
-				decimal BuchungsBetrag = row.GetDecimal(sourceColumn).Value;
+				decimal BuchungsBetrag = row.GetNullableValue<decimal>(sourceColumn).Value;
 
 				// Amount and date come from the selected bank line only while the automatic
 				// booking page is shown. Otherwise the source column and the date of
@@ -489,10 +493,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 								if (Datum_BS != null)
 								{
-									decimal? BuchungsbetragQuelle = DQuelleBS.GetDecimal(Betrag_BS);
+									decimal? BuchungsbetragQuelle = DQuelleBS.GetNullableValue<decimal>(Betrag_BS);
 									if (BuchungsbetragQuelle != null)
 									{
-										DateTime? BuchungsdatumQuelle = DQuelleBS.GetDate(Datum_BS);
+										DateTime? BuchungsdatumQuelle = DQuelleBS.GetNullableValue<DateTime>(Datum_BS);
 										if (BuchungsdatumQuelle != null)
 										{
 											// A bank line of zero or less needs explicit
@@ -515,7 +519,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 												}
 											}
 												
-											decimal? gezahlt = row.GetDecimal(gezahltBetragColumn);
+											decimal? gezahlt = row.GetNullableValue<decimal>(gezahltBetragColumn);
 											// Booking adds the bank amount to an amount already
 											// paid. Example: with 40 paid and a bank line of 60,
 											// the new paid amount is 100. With nothing or zero
@@ -639,7 +643,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (rows.Length == 0)
 			{
 				rowNeu = Child_Relation.ChildTable.NewRow();
-				DataTableInBindingSourceTools.ApplyFiltersToRow(rowNeu, fil);
+				DataTableInBindingSourceTools.ApplyFiltersToRow(rowNeu, new[] { fil });
 
 				Child_Relation.ChildTable.Rows.Add(rowNeu);
 			}

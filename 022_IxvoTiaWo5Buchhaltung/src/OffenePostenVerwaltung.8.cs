@@ -8,6 +8,7 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
@@ -37,11 +38,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             if (String.IsNullOrEmpty(sRechnungCondition))
             {
                 var dbField = new DBFIELD<int>(DataColumnParser.FindColumn("Vorgangstyp", _calcDataTable).ColumnName);
-                // Invoices of every kind and credits count positively.
-                var inCondition = new IN<int>(dbField, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)WO5OPTYPE.REGULAR), new LITERAL<int>((int)WO5OPTYPE.FINAL_INVOICE), new LITERAL<int>((int)WO5OPTYPE.PART_INVOICE), new LITERAL<int>((int)WO5OPTYPE.CREDIT) }));
-                // Cancellations of revenue and of credits are the amounts subtracted from the
-                // totals.
-                var inCondition2 = new IN<int>(dbField, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)WO5OPTYPE.REVOCATION_REVENUE), new LITERAL<int>((int)WO5OPTYPE.REVOCATION_CREDIT) }));
+                // Invoices of every kind count positively.
+                var inCondition = new IN<int>(dbField, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto) }));
+                // Correction invoices are the amounts subtracted from the totals.
+                var inCondition2 = new IN<int>(dbField, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto) }));
 
                 List<object> Values = null;
                 // Rendering with the expression attribute gives text in the form the column sum
@@ -54,13 +54,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Only rows that pass the grid's current row filter are summed. For example, 500 in
             // invoices and 120 in cancellations shows 380.
-            sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sRechnungCondition, rowFilter: true);
-            sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sGutschriftCondition, rowFilter: true);
+            sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sRechnungCondition, true);
+            sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc, sGutschriftCondition, true);
             SumZahlungsbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
             // Same split for the gross amount column, so both totals use the same rows.
-            sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sRechnungCondition, rowFilter: true);
-            sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sGutschriftCondition, rowFilter: true);
+            sumRechnung = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sRechnungCondition, true);
+            sumGutschrift = GUIHelpers.CalculateColumnSum<decimal>(DGVMainOffenePosten, ColToCalc2, sGutschriftCondition, true);
             SumGesamtbetraege.Text = (sumRechnung - sumGutschrift).ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
         }
 

@@ -41,13 +41,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 		/// Compares the key to -1, which matches no row while keeping the same condition shape as
 		/// the other filters.
 		/// </summary>
-		static SqlConditionObject<bool> NoOffenePosten = new EQUAL<int>(ZaehlerOffenePosten, -1);
+		static SqlConditionObject<bool> NoOffenePosten = new EQUAL<int>(ZaehlerOffenePosten, new LITERAL<int>(-1));
 		/// <summary>
 		/// An open item needs status 4 and one of the listed process types; both must hold.
 		/// </summary>
 		static AND CondOffenerPosten = new AND(
-			new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangStatus_FixedChoice().PrimaryKey), 4),
-			new IN<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangTyp_FixedChoice().PrimaryKey), 11, 13, 15, 17, 27, 29)
+			new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangStatus_FixedChoice().PrimaryKey), new LITERAL<int>(4)),
+			new IN<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangTyp_FixedChoice().PrimaryKey), new SqlConditionObjectArray<int>(11, 13, 15, 17, 27, 29))
 			);
 
 		/// <summary>

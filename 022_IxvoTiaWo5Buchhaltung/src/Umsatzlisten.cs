@@ -1449,7 +1449,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
             var bis = (DatumBis.Date is DateTime ? (DateTime)DatumBis.Date : DateTime.MaxValue);
             // GUI_Lock is handed over so the recalculation can disable the date, period and print
             // controls while it runs and enable them again afterwards.
-            ArtikelCalculationManager.NettoErloesUndVorgangSummenNeuBerechnen(this, von, bis, new Action<bool>(GUI_Lock), this.ObjectBag.DataBaseManager, this.Wo5StatusBarMain, PersistedGlobalSettings.Settings, true);
+            ArtikelCalculationManager.NettoErloesUndVorgangSummenNeuBerechnen(this, von, bis, new Action<bool>(GUI_Lock), (DbManager)this.ObjectBag.DataBaseManager, this.Wo5StatusBarMain, PersistedGlobalSettings.Settings, true);
         }
 
         #region Enhanced Dispose

@@ -72,7 +72,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // The count list table is built from the schema of the table behind the grid, so it
             // keeps any columns the grid's table has, but only the rows that are children of the
             // selected report are imported.
-            DataTable tZaehlprotokoll = DataBaseKit.DataSetHelpers.Clone(GuiKit.DataTableInBindingSourceTools.GetAttachedDataTable(DGVZaehlprotokoll.DataSource));
+            DataTable tZaehlprotokoll = GuiKit.DataTableInBindingSourceTools.GetAttachedDataTable(DGVZaehlprotokoll.DataSource).Clone();
             foreach (DataRow rZaehlprotokoll in rowsZaehlprotokolle)
                 tZaehlprotokoll.ImportRow(rZaehlprotokoll);
 

@@ -160,8 +160,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 						// window must then be closed without saving.
 						ApplicationErrorHandling.WriteMessageFileToLog("KassenBuchError.log",
 							"Fehler beim Sperren der Einträge bis " + LockDate.ToShortDateString() + "!" + Environment.NewLine
-							+ ErrorHandler.GetDebugInfo(ex),
-							ApplicationErrorHandling.MessageType.Are_Error_Messages);
+							+ ErrorHandler.GetDebugInfo(ex));
 
 						MessageBox.Show("Fehler beim Sperren der notwendigen Einträge!" + Environment.NewLine
 						+ "Das offene Laden-Kassenbuch muss ohne Speichern geschlossen werden, um Fehler in der Datenbank zu vermeiden." + Environment.NewLine

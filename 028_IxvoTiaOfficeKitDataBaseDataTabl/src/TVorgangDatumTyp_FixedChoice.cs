@@ -17,6 +17,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Liefer_Datum = 3,
 			Buchungs_Datum = 4,
 			Storno_Datum = 5,
+			MahnungDatum = 6,
 		}
 	}
 }

@@ -174,6 +174,39 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         }
 
         /// <summary>
+        /// Eine Tabelle mit dem Aufbau von Table und Kopien der Zeilen Rows.
+        /// </summary>
+        public static DataTable CloneAndCopy(DataTable Table, DataRow[] Rows)
+        {
+            DataTable Result = Table.Clone();
+            foreach (DataRow Row in Rows)
+                Result.ImportRow(Row);
+            return Result;
+        }
+
+        /// <summary>
+        /// Je Spalte der Zeile ihr Wert in den beiden Ständen Version1 und Version2.
+        /// </summary>
+        public static ColumnCompareInfo[] CompareRowVersions(DataRow Row, DataRowVersion Version1, DataRowVersion Version2)
+        {
+            ColumnCompareInfo[] Result = new ColumnCompareInfo[Row.Table.Columns.Count];
+            for (int i = 0; i < Result.Length; i++)
+            {
+                DataColumn Col = Row.Table.Columns[i];
+                Result[i] = new ColumnCompareInfo(Col, Row.HasVersion(Version1) ? Row[Col, Version1] : null, Row.HasVersion(Version2) ? Row[Col, Version2] : null);
+            }
+            return Result;
+        }
+
+        /// <summary>
+        /// Die Spalten, deren Werte sich unterscheiden.
+        /// </summary>
+        public static ColumnCompareInfo[] FindDifferences(ColumnCompareInfo[] Columns)
+        {
+            return Array.FindAll(Columns, c => !c.HasEqualValues);
+        }
+
+        /// <summary>
         /// Für einen using-Block: Änderungen an der Zeile lassen ihren Zeilenstatus
         /// (unverändert, neu, geändert) unberührt.
         /// </summary>

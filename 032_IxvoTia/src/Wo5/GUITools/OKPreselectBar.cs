@@ -40,7 +40,7 @@ namespace IxvoTia.Wo5.GUITools
         [Serializable]
         public class SessionInfo
         {
-            public SessionInfo(int SelectionIndex, Preselection[] Preselections)
+            public SessionInfo(int SelectionIndex, params Preselection[] Preselections)
             {
                 this.SelectionIndex = SelectionIndex;
                 this.Preselections = Preselections ?? new Preselection[0];

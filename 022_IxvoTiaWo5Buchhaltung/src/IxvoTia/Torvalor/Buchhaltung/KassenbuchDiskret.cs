@@ -84,7 +84,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         private DataTable TMWStGroups = null;
 
-        private KassenBuchSperrHelper KBSH = new KassenBuchSperrHelper();
+        private KassenBuchSperrHelper KBSH;
         private bool IsNewlyCreatedKassenbuch = false;
 
         private ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
@@ -255,7 +255,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         // text change event has finished, and -1 is passed as the row argument.
         private void BestandVormonat_ValueTextChanged(object sender, EventArgs e)
         {
-            if (this.IsBLInitialized)
+            if (this.BL != null)
             {
                 this.BeginInvoke(new Action<int>(Calculate), new object[] { -1 });
             }
@@ -352,7 +352,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         // string is used.
         const string ClipBoardRowFormat = "ArtikelGridHelper-Rows";
 
-        KassenbuchDetail_RowTypesHelper RTH = new KassenbuchDetail_RowTypesHelper();
+        KassenbuchDetail_RowTypesHelper RTH;
 
         bool IsGrundeinstellungen = false;
 
