@@ -6,7 +6,7 @@
 //   GETDATE(), SYSDATETIME(), CURRENT_TIMESTAMP -> datetime('now','localtime') (Ortszeit);  GETUTCDATE() -> datetime('now')
 //   Access-Datum #MM/dd/yyyy HH:mm:ss# -> 'yyyy-MM-dd HH:mm:ss' (TSqlTokens)
 //   @@IDENTITY, SCOPE_IDENTITY()               -> last_insert_rowid()
-//   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
+//   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  LEFT(x,n) / RIGHT(x,n) -> substr(..);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
 //   AS INTEGER) (Woche/Wochentag wie SET DATEFIRST 1);  CONCAT(a, b, ..) -> (IFNULL(a,'') || IFNULL(b,'') ..)
 //   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  CAST('1753-1-1' AS datetime) -> '1753-01-01 00:00:00' (Daten als Text);  'a' + x (neben einer Zeichenkette) -> 'a' || x
 //   N'..' -> '..';  '2020-01-02T10:00:00Z' -> '2020-01-02 10:00:00' (Form der gespeicherten Daten);  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
@@ -534,6 +534,14 @@ namespace IxvoTia.Stubs.SqlServer
                     case "LEN":
                         t[i] = new Tok(TokKind.Word, "LENGTH");
                         break;
+                    case "LEFT":
+                    case "RIGHT":
+                        {
+                            // LEFT/RIGHT(x, n) als Funktion (ohne "(" sind es Verbund-Schlüsselwörter)
+                            var args = Arguments(t, o, c, Ctx);
+                            Replace(t, i, c, "substr(" + args[0] + (name == "LEFT" ? ", 1, " + args[1] : ", -(" + args[1] + ")") + ")");
+                            break;
+                        }
                     case "YEAR":
                     case "MONTH":
                     case "DAY":
