@@ -196,6 +196,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
+            // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
+            Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -241,6 +243,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;

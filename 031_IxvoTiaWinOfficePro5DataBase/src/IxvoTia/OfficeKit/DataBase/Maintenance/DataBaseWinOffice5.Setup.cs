@@ -202,6 +202,18 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
+            // Die festen Arten der Artikel und Fahrzeuge (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf Preisgruppen (Faktor 1), auf
+            // die die Artikelmasken (027) ihre Datensätze festlegen.
+            foreach (Type Art in new[] { typeof(DataTableTyping.TArtikelTyp_FixedChoice.ID), typeof(DataTableTyping.TFahrzeugTyp_FixedChoice.ID),
+                typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID) })
+            {
+                string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
+                bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
+                foreach (int ID in new HashSet<int>((int[])Enum.GetValues(Art)))
+                    if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { ID }))
+                        Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : new[] { Schluessel, "Bezeichnung" },
+                            Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
+            }
         }
     }
 }

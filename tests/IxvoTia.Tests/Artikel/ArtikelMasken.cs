@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Artikel
+{
+	/// <summary>
+	/// Die Masken des Artikel-Plug-ins (027) auf dem Mandanten des Erststarts, hinter der Lizenz wie die Tests der freien
+	/// Berechnungsliste (Testlizenz des Programms): geöffnet, wie das Programm ein Plug-in für eine Plugin-Id anlegt
+	/// (PluginInitInfo, DataBaseManager des Mandanten), bedient, mit OK geschlossen; gezeigte Meldungen werden gesammelt.
+	/// </summary>
+	public abstract class ArtikelMasken : IClassFixture<Erststart>
+	{
+		protected const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		protected readonly Erststart erst;
+
+		protected ArtikelMasken(Erststart erst)
+		{
+			this.erst = erst;
+			var lizenz = MainLicense.CreateTestLicense("OF");
+			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
+				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
+		}
+
+		/// <summary>Ein Typ des Plug-ins aus dem Plugin-Ordner des Programms (wie der Plugin-Scanner ihn findet).</summary>
+		protected static Type Typ(string name) => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Artikel", "IxvoTia.Wo5.Artikel.dll"))
+			.GetType("IxvoTia.Wo5.Artikel." + name, true);
+
+		protected static T Feld<T>(object ziel, string name)
+		{
+			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
+			{
+				FieldInfo feld = typ.GetField(name, Intern | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (feld != null)
+					return (T)feld.GetValue(ziel);
+			}
+			throw new MissingFieldException(ziel.GetType().Name, name);
+		}
+
+		/// <summary>
+		/// Öffnet die Maske (Plugin-Id KIT.&lt;plugin&gt;.&lt;konfiguration&gt;, Konstruktor mit argumente), führt die Schritte
+		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils mit OK beantwortet).
+		/// </summary>
+		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung)
+		{
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			System.Security.Principal.IPrincipal angemeldet = Thread.CurrentPrincipal;
+			var faden = new Thread(() =>
+			{
+				try
+				{
+					Thread.CurrentPrincipal = angemeldet;
+					using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+					using (var maske = (Form)Activator.CreateInstance(Typ(plugin), argumente))
+					{
+						var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+							.Invoke(new object[] { "KIT", plugin, konfiguration, null });
+						((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+						var schritte = new Queue<Action>(bedienung(maske));
+						schritte.Enqueue(() => maske.DialogResult = DialogResult.OK);
+						var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+						uhr.Tick += (s, e) =>
+						{
+							var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+							if (meldung != null)
+							{
+								meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
+								meldung.DialogResult = DialogResult.OK;
+							}
+							else if (schritte.Count > 0 && maske.Visible)
+								maske.BeginInvoke(schritte.Dequeue());
+							else if (schritte.Count == 0)
+								uhr.Stop();
+						};
+						uhr.Start();
+						maske.ShowDialog();
+						uhr.Dispose();
+					}
+				}
+				catch (Exception e) { fehler = e; }
+			});
+			faden.SetApartmentState(ApartmentState.STA);
+			faden.Start();
+			Assert.True(faden.Join(TimeSpan.FromMinutes(2)), plugin + " hängt");
+			if (fehler != null)
+				throw new InvalidOperationException(plugin, fehler);
+			return meldungen;
+		}
+	}
+}
