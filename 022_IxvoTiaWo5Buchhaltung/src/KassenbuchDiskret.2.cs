@@ -27,94 +27,6 @@ using System.IO.Compression;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    #region GUI Attributes
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Normal", "offenes Laden-Kassenbuch",
-        "bearbeiten", "Bearbeiten Sie dieses offene Laden-Kassenbuch.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Aktuell", "offenes Laden-Kassenbuch",
-        "bearbeiten", "Bearbeiten bzw. erzeugen Sie ihr aktuelles offenes Laden-Kassenbuch.",
-        "#1AE20E",
-        MenuCategorys.AKTUELLE_VORGAENGE_SEARCH_LIST,
-        "Aktuelles offenes Laden-Kassenbuch",
-        "KIT1.0000",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuVonTemplate+Normal", "offenes Laden-Kassenbuch",
-        "Neu", "Erstellen Sie ein neues offenes Laden-Kassenbuch.",
-        "#1AE20E")]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuAlsKopie+Normal", "offenes Laden-Kassenbuch",
-        "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-Kassenbuch als Kopie eines bestehenden.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Grundeinstellung+Normal", "offenes Laden-Kassenbuch",
-        "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Kassenbücher.",
-        "#270EE2",
-        MenuCategorys.SYSTEM_EINSTELLUNGEN,
-        "offenes Laden-Kassenbuch (Voreinstellungen)",
-        "KIT8.0000",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "Print+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsPDF+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsEXCEL+Normal", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "NeuVonTemplate+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "Neu", "Erstellen Sie ein neues offenes Laden-Zusatzkassenbuch.",
-        "#1AE20E",
-        MenuCategorys.AKTUELLE_VORGAENGE_SEARCH_LIST,
-        "offenes Laden-Zusatzkassenbuch (neu)",
-        "KIT1.0001",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "Bearbeiten+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "bearbeiten", "Bearbeiten Sie dieses offene Laden-Zusatzkassenbucher.",
-        "#1AE20E")]
-
-    [IxvoTia.OfficeKit.Plugin.GUIPluginAttribute("KIT", "KassenbuchDiskret",
-        "NeuAlsKopie+Zusatz", "offenes Laden-Zusatzkassenbuch",
-        "Neu als Kopie", "Erstellen Sie ein neues offenes Laden-ZusatzKassenbuch als Kopie eines bestehenden.",
-        "#1AE20E")]
-
-    [IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "KassenbuchDiskret",
-        "Grundeinstellung+Zusatz", "offenes Laden-Kassenbuch",
-        "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue offene Laden-Zusatzkassenbücher.",
-        "#270EE2",
-        MenuCategorys.SYSTEM_EINSTELLUNGEN,
-        "offenes Laden-Zusatzkassenbuch (Voreinstellungen)",
-        "KIT8.0001",
-        IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage,
-        IxvoTia.OfficeKit.UserAccessRights.Right.READ_WRITE,
-        "", false)]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "Print+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsPDF+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-
-    [IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "KassenbuchDiskret",
-        "PrintAsEXCEL+Zusatz", typeof(IxvoTia.OfficeKit.Printing.IPrintRemoter))]
-    #endregion GUI Attributes
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
         #region Kassenbuch Auswahl
@@ -231,10 +143,10 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             base.HandleConfigIdFsOnInitialization();
 
-            // End of the current month, used as the default start date whenever none was
+            // Start of the current month, used as the default start date whenever none was
             // requested.
-            DateOffset DO = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.EndOfMonth);
-            if (ConfigIdF == CONFIGIDF_AKTUELL || dNewStartDate != DateTime.MinValue)
+            DateOffset DO = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.Month);
+            if (ConfigIdF == ConfigIdFragment.Aktuell || dNewStartDate != DateTime.MinValue)
             {
                 KassenBuchHelpers helper = new KassenBuchHelpers();
                 if (dNewStartDate == DateTime.MinValue)
@@ -277,10 +189,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // The current-book entry point is turned into a normal book here. From then on
                 // KassenBuchTypeID and the plugin lookups follow the normal path, and
                 // CallFromAktuell remembers the origin for focus handling.
-                configIdF = CONFIGIDF_NORMAL;
+                configIdF = ConfigIdFragment.Normal;
                 CallFromAktuell = true;
             }
-            else if (ConfigIdF == CONFIGIDF_ZUSATZ)
+            else if (ConfigIdF == ConfigIdFragment.Zusatz)
             {
                 LblDatumStart.Visible = false;
                 BtnZaehlprotokoll.Visible = false;
@@ -502,9 +414,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var sdc = SettingsManager.GetSettings(false);
                 Table.Rows[0][FieldName_BenutzerID] = IxvoTia.OfficeKit.Logon.PrincipalAccess.CurrentIdentity.BenutzerID;
                 // Without an explicit own person, the globally configured standard person is used.
-                Table.Rows[0][FieldName_PersonID] = (CtorPersonEigenID == null) ? (int)sdc[TypedGlobalSetting.StandardProjektDurchfuehrer_modslider] : CtorPersonEigenID.TypedKey;
+                Table.Rows[0][FieldName_PersonID] = (CtorPersonEigenID == null) ? (int)sdc[SettingsManager.GlobalSetting.Reference_EigeneDaten] : CtorPersonEigenID.TypedKey;
                 Table.Rows[0]["PersonEigenHistorieID"] = DBNull.Value;
-                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)sdc[TypedBuchhaltungGlobalSetting.StandardWaehrung_modslider];
+                Table.Rows[0][FieldName_Waehrung_FixedChoiceID] = (int)sdc[SettingsManager.GlobalSetting.Reference_Waehrung];
                 Table.Rows[0][FieldName_DatumStart] = dNewStartDate;
                 Table.Rows[0][FieldName_BestandAnfang] = lastBestandEnde;
             }
@@ -524,7 +436,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 if (!KBSH.IsKassenbuchReadOnly)
                 {
-                    if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Usage, IxvoTia.OfficeKit.UserAccessRights.Right.WRITE, false))
+                    if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Buchhaltung, IxvoTia.OfficeKit.UserAccessRights.Right.Write, false))
                         KBSH.RequestWriteAccess();
                 }
             }
@@ -540,7 +452,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             // Extra books are never stored automatically. Only the monthly current book is created
             // directly.
-            if (ConfigIdF == CONFIGIDF_ZUSATZ)
+            if (ConfigIdF == ConfigIdFragment.Zusatz)
                 return;
 
             // Only a main row still in the Added state is stored here. Opened books are already
@@ -584,6 +496,11 @@ namespace IxvoTia.Wo5.Buchhaltung
             }
         }
         #region ConfigIdP - controlled
+        // Die ConfigIdP der Plugin-Ids dieses Fensters (siehe die Plugin-Attribute).
+        private const string CONFIGIDP_BEARBEITEN = "Bearbeiten";
+        private const string CONFIGIDP_NEU_VONTEMPLATE = "NeuVonTemplate";
+        private const string CONFIGIDP_NEU_ALSKOPIE = "NeuAlsKopie";
+        private const string CONFIGIDP_GRUNDEINSTELLUNG = "Grundeinstellung";
         /// <summary>
         /// Get the numeric Kassenbuchtyp Default + Offset by config = MainAndCh (Default)  \ Child 
         /// </summary>
@@ -593,15 +510,15 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 switch (ConfigIdF)
                 {
-                    case CONFIGIDF_AKTUELL:
-                    case CONFIGIDF_NORMAL:
+                    case ConfigIdFragment.Aktuell:
+                    case ConfigIdFragment.Normal:
                         {
                             // Gives 2 for the defaults configuration and 1 for a normal or current
                             // book. GetNewMainRow and GetTemplateCondition add 1 back when not in
                             // defaults mode, so that arithmetic must stay in step with this one.
                             return 2 + (((Local_ConfigIdP == CONFIGIDP_GRUNDEINSTELLUNG) ? 0 : -1));
                         }
-                    case CONFIGIDF_ZUSATZ:
+                    case ConfigIdFragment.Zusatz:
                         {
                             // Extra books use the pair 3 and 4: 4 for defaults, 3 otherwise.
                             return 4 + (((Local_ConfigIdP == CONFIGIDP_GRUNDEINSTELLUNG) ? 0 : -1));
@@ -670,18 +587,18 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch (Local_ConfigIdP)
             {
                 case "PrintAsPDF":
-                    printTarget = PrintJob.Targets.ZielPDF;
+                    printTarget = PrintJob.Targets.PDF;
                     break;
                 case "PrintAsEXCEL":
-                    printTarget = PrintJob.Targets.EXCEL;
+                    printTarget = PrintJob.Targets.Excel;
                     break;
                 default:
-                    printTarget = PrintJob.Targets.ZielDrucker;
+                    printTarget = PrintJob.Targets.Printer;
                     break;
             }
 
             var callResult = (KitPrintJobResult)Print(PrintOwner, ConfigIdF,
-                printTarget, PrintJob.Types.TypOriginal, performPrint);
+                printTarget, PrintJob.Types.List, performPrint);
             return callResult;
         }
         #endregion

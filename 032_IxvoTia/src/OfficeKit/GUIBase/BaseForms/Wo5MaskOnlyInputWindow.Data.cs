@@ -196,6 +196,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
+            // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
+            Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -208,12 +210,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     break;
                 case WorkingDataSetType.CreateFromTemplate:
                 case WorkingDataSetType.CreateAsCopy:
-                    LoadFixedChoices(Main);
                     Loaded = CreateFromLoaded(Loaded, Main);
                     break;
                 default:
                     Loaded.Clear();
-                    LoadFixedChoices(Main);
                     Main.Rows.Add(GetNewMainRow(Main));
                     break;
             }
@@ -227,21 +227,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             if (WorkingDataSet != null)
                 BindWorkingDataSet(BusinessClassBaseType, Binder, WorkingDataSet.Tables[0].TableName);
-        }
-
-        /// <summary>
-        /// Ein neuer Datensatz wählt seine festen Auswahlen (Elterntabellen …_FixedChoice, z.B. die Art) selbst: sie werden ganz
-        /// geladen, damit die Hauptzeile auf jede zeigen kann (der DataBaseManager lädt nur die der geladenen Zeilen).
-        /// </summary>
-        private static void LoadFixedChoices(DataTable Main)
-        {
-            foreach (DataRelation Relation in Main.ParentRelations)
-            {
-                if (!Relation.ParentTable.TableName.EndsWith("_FixedChoice") || !(Relation.ParentTable.ExtendedProperties["SELECT"] is string Select))
-                    continue;
-                using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("Wo5Mask_FixedChoice"))
-                    Db.FillTable(Relation.ParentTable, Select);
-            }
         }
 
         private static SqlConditionObject<bool> KeyCondition(AnyTable Table, object Key)
@@ -258,6 +243,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;
@@ -329,7 +315,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>Die eigenen Daten (TPerson), mit denen das Programm arbeitet (Grundeinstellung).</summary>
-        protected int PersonID_Eigen
+        public int PersonID_Eigen
         {
             get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }

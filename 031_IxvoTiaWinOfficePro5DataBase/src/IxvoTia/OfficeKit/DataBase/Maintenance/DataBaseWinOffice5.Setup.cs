@@ -202,11 +202,18 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
-            // Die Zahlungsarten (011) unter ihren festen Nummern: der Vorgang (ungerade) und seine Vorlage (gerade).
-            if (!Db.TestExistance("TZahlungsverkehrVorgangTyp_FixedChoice", new string[0], new object[0]))
-                foreach (IxvoTia.OfficeKit.DataBase.DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID Typ in Enum.GetValues(typeof(IxvoTia.OfficeKit.DataBase.DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID)))
-                    Db.InsertData("TZahlungsverkehrVorgangTyp_FixedChoice", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "Bezeichnung", "IsTemplate", "Geloescht" },
-                        new object[] { (int)Typ, Typ.ToString(), (int)Typ % 2 == 0, false }, false, true);
+            // Die festen Arten der Artikel, Fahrzeuge und Zahlungsvorgänge (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
+            // Preisgruppen (Faktor 1), auf die die Artikelmasken (027) und der Zahlungsverkehr (011) ihre Datensätze festlegen.
+            foreach (Type Art in new[] { typeof(DataTableTyping.TArtikelTyp_FixedChoice.ID), typeof(DataTableTyping.TFahrzeugTyp_FixedChoice.ID),
+                typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID), typeof(DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID) })
+            {
+                string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
+                bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
+                foreach (int ID in new HashSet<int>((int[])Enum.GetValues(Art)))
+                    if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { ID }))
+                        Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : new[] { Schluessel, "Bezeichnung" },
+                            Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
+            }
         }
     }
 }
