@@ -252,12 +252,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
+            // Zuerst die Tabellen ohne Eltern (auch die Eltern der Hauptzeile, z.B. ihr Typ), dann die neue Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)

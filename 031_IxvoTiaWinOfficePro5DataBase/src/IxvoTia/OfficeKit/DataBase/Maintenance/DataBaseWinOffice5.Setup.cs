@@ -202,6 +202,31 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
+            // Die festen Typen der Korrespondenz (006): je Art der Schriftverkehr (ungerade ID) und sein
+            // Voreinstellungs-Datensatz (gerade ID, IsTemplate); die Standardbriefe ebenso; die Einträge der Tagesliste.
+            foreach (object[] Typ in new[]
+            {
+                new object[] { "TKorrespondenzTyp_FixedChoice", 1, "Brief", false }, new object[] { "TKorrespondenzTyp_FixedChoice", 2, "Brief (Voreinstellungen)", true },
+                new object[] { "TKorrespondenzTyp_FixedChoice", 3, "Fax", false }, new object[] { "TKorrespondenzTyp_FixedChoice", 4, "Fax (Voreinstellungen)", true },
+                new object[] { "TKorrespondenzTyp_FixedChoice", 5, "Kurzbrief", false }, new object[] { "TKorrespondenzTyp_FixedChoice", 6, "Kurzbrief (Voreinstellungen)", true },
+                new object[] { "TKorrespondenzTyp_FixedChoice", 7, "EMail", false }, new object[] { "TKorrespondenzTyp_FixedChoice", 8, "EMail (Voreinstellungen)", true },
+                new object[] { "TKorrespondenzTextVorlagenTyp_FixedChoice", 1, "Standardbrief", false },
+                new object[] { "TKorrespondenzTextVorlagenTyp_FixedChoice", 2, "Standardbrief (Voreinstellungen)", true },
+            })
+            {
+                string Tabelle = (string)Typ[0], Schluessel = Tabelle.Substring(1) + "ID";
+                if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { Typ[1] }))
+                    Db.InsertData(Tabelle, new[] { Schluessel, "Bezeichnung", "IsTemplate", "Geloescht" }, new object[] { Typ[1], Typ[2], Typ[3], false }, false, true);
+            }
+            // Je Art ein Voreinstellungs-Datensatz, aus dem neue Briefe, Faxe, Kurzbriefe, E-Mails und Standardbriefe entstehen.
+            foreach (int Typ in new[] { 2, 4, 6, 8 })
+                if (!Db.TestExistance("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID" }, new object[] { Typ }))
+                    Db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Geloescht" }, new object[] { Typ, false });
+            if (!Db.TestExistance("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID" }, new object[] { 2 }))
+                Db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Geloescht" }, new object[] { 2, false });
+            foreach (object[] Typ in new[] { new object[] { 1, "Adresse" }, new object[] { 2, "Eigenüberweisung" } })
+                if (!Db.TestExistance("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID" }, new object[] { Typ[0] }))
+                    Db.InsertData("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID", "Bezeichnung" }, Typ, false, true);
         }
     }
 }
