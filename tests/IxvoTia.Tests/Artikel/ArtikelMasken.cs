@@ -35,9 +35,9 @@ namespace IxvoTia.Tests.Artikel
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
 		}
 
-		/// <summary>Ein Typ des Plug-ins aus dem Plugin-Ordner des Programms (wie der Plugin-Scanner ihn findet).</summary>
+		/// <summary>Der Typ eines Plug-ins (Plugin-Id, Groß-/Kleinschreibung wie im Menü) aus dem Plugin-Ordner des Programms.</summary>
 		protected static Type Typ(string name) => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Artikel", "IxvoTia.Wo5.Artikel.dll"))
-			.GetType("IxvoTia.Wo5.Artikel." + name, true);
+			.GetType("IxvoTia.Wo5.Artikel." + name, true, true);
 
 		protected static T Feld<T>(object ziel, string name)
 		{

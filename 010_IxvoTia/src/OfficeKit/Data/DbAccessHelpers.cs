@@ -537,6 +537,12 @@ namespace IxvoTia.OfficeKit.Data
                 p.DbType = typedNull.DbType;
                 p.Value = DBNull.Value;
             }
+            else if (Value is Type ValueType)
+            {
+                // Gerufen mit dem Typ statt eines Werts (z.B. typeof(DateTime)): ein Parameter dieses Typs, den Wert setzt der Aufrufer.
+                p.DbType = (DbType)Enum.Parse(typeof(DbType), Type.GetTypeCode(ValueType).ToString());
+                p.Value = DBNull.Value;
+            }
             else if (Value is Enum)
                 p.Value = Convert.ChangeType(Value, Enum.GetUnderlyingType(Value.GetType()));
             else if (Value is DateTime date && DbType == DataBaseTypes.MSAccess)
@@ -610,7 +616,9 @@ namespace IxvoTia.OfficeKit.Data
                 using (DbDataAdapter adapter = Factory.CreateDataAdapter())
                 {
                     adapter.SelectCommand = cmd;
-                    adapter.MissingSchemaAction = SchemaAction;
+                    // Ignore gilt den Spalten einer vorhandenen Tabelle; eine Tabelle ohne Spalten erhält die der Abfrage
+                    // (so lesen die Auswertungen ihre Ergebnisse in eine neue Tabelle).
+                    adapter.MissingSchemaAction = SchemaAction == MissingSchemaAction.Ignore && Table.Columns.Count == 0 ? MissingSchemaAction.Add : SchemaAction;
                     return adapter.Fill(Table);
                 }
             });

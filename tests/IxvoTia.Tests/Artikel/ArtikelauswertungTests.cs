@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Artikel
+{
+	/// <summary>Renner und Penner (Artikelauswertung): die Zahlen je Artikel aus den Vorgängen des Zeitraums.</summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class ArtikelauswertungTests : ArtikelMasken
+	{
+		public ArtikelauswertungTests(Erststart erst) : base(erst) { }
+
+		/// <summary>Öffnet die Auswertung, trägt den Zeitraum ein, wertet aus; gibt die Zeilen des Rasters und die Meldungen zurück.</summary>
+		private List<string> Auswerten(DateTime von, DateTime bis, out DataTable ergebnis)
+		{
+			DataTable gelesen = null;
+			List<string> meldungen = Bedienen("Artikelauswertung", "Allgemein+ArtikelauswertungAusArtikel", new object[0], maske => new Action[]
+			{
+				() => { ((dynamic)Feld<Control>(maske, "DatumVon")).Date = von; ((dynamic)Feld<Control>(maske, "DatumBis")).Date = bis; },
+				() => ((Button)Feld<Control>(maske, "Anzeigen")).PerformClick(),
+				() => gelesen = (((BindingSource)Feld<DataGridView>(maske, "DGVMain").DataSource).DataSource as DataTable)?.Copy(),
+			});
+			ergebnis = gelesen;
+			return meldungen;
+		}
+
+		[Fact]
+		public void Ohne_Vorgaenge_ist_die_Auswertung_leer()
+		{
+			// Der Zeitraum ohne Vorgänge (die Rechnung des anderen Tests liegt in 2026).
+			Assert.Empty(Auswerten(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31), out DataTable ergebnis));
+			Assert.Null(ergebnis);
+		}
+
+		[Fact]
+		public void Renner_rechnet_Umsatz_und_Erloes_aus_den_Rechnungen()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "R-1", "Rennerartikel" }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { artikel, 8m }, true, false);
+				if (!db.TestExistance("TVorgangStatus_FixedChoice", new[] { "VorgangStatus_FixedChoiceID" }, new object[] { 4 }))
+					db.InsertData("TVorgangStatus_FixedChoice", new[] { "VorgangStatus_FixedChoiceID", "Bezeichnung" }, new object[] { 4, "gedruckt" }, false, true);
+				int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "Geloescht" },
+					new object[] { new DateTime(2026, 3, 2), 11, 4, "RE-1", false }, true, false);
+				db.InsertData("TVorgangDetail", new[] { "VorgangID", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "Anzahl", "Nummer", "Bezeichnung", "Preis", "MWSt" },
+					new object[] { rechnung, artikel, 1, 5.0, "R-1", "Rennerartikel", 12m, 0.19 }, true, false);
+			}
+			Assert.Empty(Auswerten(new DateTime(2026, 1, 1), new DateTime(2026, 12, 31), out DataTable ergebnis));
+			DataRow zeile = ergebnis.Rows.Cast<DataRow>().Single();
+			Assert.Equal("R-1", zeile["Nummer"]);
+			Assert.Equal(60m, Convert.ToDecimal(zeile["_vecy_Umsatz"]));
+			Assert.Equal(20m, Convert.ToDecimal(zeile["_vecy_Netto_Erloes"]));
+		}
+	}
+}
