@@ -196,6 +196,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
+            LoadFixedChoices(Main);
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -218,6 +219,29 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             WorkingDataSet = Loaded;
             BindWorkingDataSet(BusinessClassBaseType, Binder, Table.Name);
             return Loaded;
+        }
+
+        /// <summary>
+        /// Die festen Auswahllisten unter den Eltern der Hauptzeile (Tabellen …_FixedChoice, z.B. ihr Typ) ganz: geladen
+        /// sind nur die Zeilen, die die geladenen Hauptzeilen nennen; eine neue oder geänderte Hauptzeile nennt auch andere.
+        /// </summary>
+        private void LoadFixedChoices(DataTable Main)
+        {
+            foreach (DataRelation Relation in Main.ParentRelations)
+            {
+                DataTable Choice = Relation.ParentTable;
+                if (!Choice.TableName.EndsWith("_FixedChoice"))
+                    continue;
+                DbManager.EnsurePrimaryKey(Choice, true);
+                var Fields = new List<string>();
+                foreach (DataColumn Column in Choice.Columns)
+                    Fields.Add("[" + Column.ColumnName + "]");
+                var All = new DataTable();
+                using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("Wo5MaskOnlyInputWindow.LoadFixedChoices"))
+                    Db.FillTable(All, "SELECT " + string.Join(",", Fields) + " FROM [" + Choice.TableName + "]");
+                foreach (DataRow Row in All.Rows)
+                    Choice.LoadDataRow(Row.ItemArray, LoadOption.PreserveChanges);
+            }
         }
 
         /// <summary>Bindet den vorhandenen Arbeits-DataSet neu (z.B. nach einem Wechsel des Geschäftsobjekt-Typs).</summary>
@@ -368,6 +392,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Binder == null)
                     return;
                 var BoundDetails = new List<DataTable>();
+                // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
+                // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
+                // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
+                var Bindings = new Dictionary<Control, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
                     var GUIAccess = Access as GUIPropertyAccess;
@@ -388,9 +416,17 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                     else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
-                        Owner.DataBindings.Clear();
-                        Owner.DataBindings.Add(Property, MainSource, OwnerName, true, DataSourceUpdateMode.OnPropertyChanged);
+                        Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
+                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[OwnerName].DataType ? 2 : 0)
+                            + (Access is ControlText_GUIPA ? 0 : 1);
+                        if (!Bindings.TryGetValue(Owner, out var Chosen) || Rank > Chosen.Value)
+                            Bindings[Owner] = new KeyValuePair<string, int>(Property, Rank);
                     }
+                }
+                foreach (var Chosen in Bindings)
+                {
+                    Chosen.Key.DataBindings.Clear();
+                    Chosen.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Name, true, DataSourceUpdateMode.OnPropertyChanged);
                 }
             }
             finally
