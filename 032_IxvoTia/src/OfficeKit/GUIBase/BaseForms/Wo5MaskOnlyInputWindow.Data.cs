@@ -196,7 +196,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
-            LoadFixedChoices(Main);
+            // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
+            Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -221,29 +222,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Loaded;
         }
 
-        /// <summary>
-        /// Die festen Auswahllisten unter den Eltern der Hauptzeile (Tabellen …_FixedChoice, z.B. ihr Typ) ganz: geladen
-        /// sind nur die Zeilen, die die geladenen Hauptzeilen nennen; eine neue oder geänderte Hauptzeile nennt auch andere.
-        /// </summary>
-        private void LoadFixedChoices(DataTable Main)
-        {
-            foreach (DataRelation Relation in Main.ParentRelations)
-            {
-                DataTable Choice = Relation.ParentTable;
-                if (!Choice.TableName.EndsWith("_FixedChoice"))
-                    continue;
-                DbManager.EnsurePrimaryKey(Choice, true);
-                var Fields = new List<string>();
-                foreach (DataColumn Column in Choice.Columns)
-                    Fields.Add("[" + Column.ColumnName + "]");
-                var All = new DataTable();
-                using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("Wo5MaskOnlyInputWindow.LoadFixedChoices"))
-                    Db.FillTable(All, "SELECT " + string.Join(",", Fields) + " FROM [" + Choice.TableName + "]");
-                foreach (DataRow Row in All.Rows)
-                    Choice.LoadDataRow(Row.ItemArray, LoadOption.PreserveChanges);
-            }
-        }
-
         /// <summary>Bindet den vorhandenen Arbeits-DataSet neu (z.B. nach einem Wechsel des Geschäftsobjekt-Typs).</summary>
         protected void ReinitializeWithOldDataSet(Type BusinessClassBaseType, LateBinder Binder)
         {
@@ -265,6 +243,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;
@@ -276,7 +255,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            // Zuerst die Tabellen ohne Eltern (auch die Eltern der Hauptzeile, z.B. ihr Typ), dann die neue Hauptzeile.
+            // Zuerst die Tabellen ohne Eltern (Auswahlen, auf die die neue Hauptzeile zeigt), dann die Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
@@ -336,7 +315,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>Die eigenen Daten (TPerson), mit denen das Programm arbeitet (Grundeinstellung).</summary>
-        protected int PersonID_Eigen
+        public int PersonID_Eigen
         {
             get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }
@@ -405,7 +384,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     if (Component == null)
                         continue;
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
-                    if (Property == "DataSource")
+                    if (Property == "DataSource" && !(Component is ListControl))
                     {
                         DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
                         if (Relation == null)
@@ -436,7 +415,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
+        /// <summary>
+        /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
+        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// </summary>
         private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
         {
             DataRelation Free = null;
@@ -448,7 +430,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free;
+            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>
