@@ -225,7 +225,7 @@ namespace IxvoTia.Stubs.SqlServer
             {
                 var cmd = Sqlite(Piece.Sql);
                 var reader = cmd.ExecuteReader(Behavior & ~CommandBehavior.CloseConnection);
-                return new StandInDataReader(reader, (Behavior & CommandBehavior.CloseConnection) != 0 ? connection : null);
+                return new StandInDataReader(reader, (Behavior & CommandBehavior.CloseConnection) != 0 ? connection : null, MoneyResults(Piece.Sql));
             }
             catch (SqliteException ex)
             {
@@ -234,6 +234,68 @@ namespace IxvoTia.Stubs.SqlServer
         }
 
         #endregion
+
+        /// <summary>
+        /// Welche Ergebnisspalten ohne deklarierten Typ der SQL Server als money liefert: ein Ausdruck mit einer
+        /// money-Spalte der Datenbank, mit CAST(.. AS money) oder mit dem Alias eines solchen Ausdrucks
+        /// (money mit int verrechnet und SUM über money bleiben money); COUNT bleibt int.
+        /// </summary>
+        private Func<string, bool> MoneyResults(string Sql)
+        {
+            HashSet<string> money = null;
+            Dictionary<string, List<List<Tok>>> items = null;
+            return Name =>
+            {
+                if (items == null)
+                    items = AliasedItems(TSqlTokens.Tokenize(Sql));
+                if (!items.ContainsKey(Name))
+                    return false;
+                if (money == null)
+                    money = new HashSet<string>(Query("SELECT DISTINCT p.name FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND lower(p.type) = 'money'")
+                        .Select(r => (string)r[0]), StringComparer.OrdinalIgnoreCase);
+                return IsMoney(Name, items, money, new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            };
+        }
+
+        /// <summary>Je Alias ("Ausdruck AS Alias") die Token seiner Ausdrücke in der Anweisung.</summary>
+        private static Dictionary<string, List<List<Tok>>> AliasedItems(List<Tok> t)
+        {
+            var items = new Dictionary<string, List<List<Tok>>>(StringComparer.OrdinalIgnoreCase);
+            var starts = new Stack<int>();
+            int start = 0;
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (t[i].IsOp("(")) { starts.Push(start); start = i + 1; }
+                else if (t[i].IsOp(")")) start = starts.Count > 0 ? starts.Pop() : 0;
+                else if (t[i].IsOp(",") || t[i].Is("SELECT") || t[i].Is("DISTINCT")) start = i + 1;
+                else if (t[i].Is("AS"))
+                {
+                    int j = i + 1;
+                    while (j < t.Count && t[j].Kind == TokKind.Space) j++;
+                    if (j < t.Count && (t[j].Kind == TokKind.Ident || t[j].Kind == TokKind.Word))
+                    {
+                        if (!items.TryGetValue(t[j].Name, out var list))
+                            items[t[j].Name] = list = new List<List<Tok>>();
+                        list.Add(t.GetRange(start, i - start));
+                    }
+                }
+            }
+            return items;
+        }
+
+        private static bool IsMoney(string Name, Dictionary<string, List<List<Tok>>> Items, HashSet<string> Money, HashSet<string> Seen)
+        {
+            if (!Seen.Add(Name) || !Items.TryGetValue(Name, out var list))
+                return false;
+            foreach (var item in list)
+            {
+                if (item.Any(x => x.Is("COUNT")))
+                    continue;
+                if (item.Any(x => x.Is("money") || (x.Kind == TokKind.Ident || x.Kind == TokKind.Word) && (Money.Contains(x.Name) || IsMoney(x.Name, Items, Money, Seen))))
+                    return true;
+            }
+            return false;
+        }
 
         #region Hilfen für die eigenen Schritte
 

@@ -2,7 +2,8 @@
 // SqliteDataReader durch und gleicht nur die Typen an den SQL Server an: SQLite rechnet ganze Zahlen
 // in 64 Bit; der SQL Server liefert für int-Spalten (im Stand-in INTEGER, z.B. IDENTITY-Schlüssel)
 // und für Ausdrücke wie COUNT(*) ein Int32. Solche Spalten meldet der Leser als Int32, und Werte, die
-// in 32 Bit passen, kommen als int (größere bleiben long, wie bigint).
+// in 32 Bit passen, kommen als int (größere bleiben long, wie bigint). Ausdrücke über money-Spalten
+// (SUM, Rechnungen mit int) meldet er wie der SQL Server als decimal (StandInCommand.MoneyResults).
 using System;
 using System.Collections;
 using System.Data;
@@ -15,12 +16,14 @@ namespace IxvoTia.Stubs.SqlServer
     {
         private readonly SqliteDataReader inner;
         private readonly StandInConnection closeWith;
-        private bool[] asInt32;
+        private bool[] asInt32, asMoney;
+        private readonly Func<string, bool> isMoney;
 
-        internal StandInDataReader(SqliteDataReader Inner, StandInConnection CloseWith)
+        internal StandInDataReader(SqliteDataReader Inner, StandInConnection CloseWith, Func<string, bool> IsMoney = null)
         {
             inner = Inner;
             closeWith = CloseWith;
+            isMoney = IsMoney;
             Map();
         }
 
@@ -28,14 +31,17 @@ namespace IxvoTia.Stubs.SqlServer
         {
             int n = inner.IsClosed ? 0 : inner.FieldCount;
             asInt32 = new bool[n];
+            asMoney = new bool[n];
             for (int i = 0; i < n; i++)
             {
                 string declared = inner.GetDataTypeName(i) ?? string.Empty;
                 Type type;
                 try { type = inner.GetFieldType(i); }
                 catch (Exception) { type = null; }
-                asInt32[i] = string.Equals(declared, "INTEGER", StringComparison.OrdinalIgnoreCase)
-                             || (declared.Length == 0 && type == typeof(long));
+                // Ausdrücke über money (ohne deklarierten Typ) liefert der SQL Server als money (decimal).
+                asMoney[i] = declared.Length == 0 && (type == typeof(long) || type == typeof(double)) && isMoney != null && isMoney(inner.GetName(i));
+                asInt32[i] = !asMoney[i] && (string.Equals(declared, "INTEGER", StringComparison.OrdinalIgnoreCase)
+                             || (declared.Length == 0 && type == typeof(long)));
             }
         }
 
@@ -43,6 +49,8 @@ namespace IxvoTia.Stubs.SqlServer
         {
             if (asInt32[i] && Value is long l && l >= int.MinValue && l <= int.MaxValue)
                 return (int)l;
+            if (asMoney[i] && (Value is long || Value is double))
+                return Convert.ToDecimal(Value);
             return Value;
         }
 
@@ -60,12 +68,12 @@ namespace IxvoTia.Stubs.SqlServer
         public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => inner.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
         public override char GetChar(int ordinal) => inner.GetChar(ordinal);
         public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => inner.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
-        public override string GetDataTypeName(int ordinal) => asInt32[ordinal] ? "int" : inner.GetDataTypeName(ordinal);
+        public override string GetDataTypeName(int ordinal) => asInt32[ordinal] ? "int" : asMoney[ordinal] ? "money" : inner.GetDataTypeName(ordinal);
         public override DateTime GetDateTime(int ordinal) => inner.GetDateTime(ordinal);
-        public override decimal GetDecimal(int ordinal) => inner.GetDecimal(ordinal);
+        public override decimal GetDecimal(int ordinal) => asMoney[ordinal] ? Convert.ToDecimal(inner.GetValue(ordinal)) : inner.GetDecimal(ordinal);
         public override double GetDouble(int ordinal) => inner.GetDouble(ordinal);
         public override IEnumerator GetEnumerator() => new DbEnumerator(this, (closeWith != null));
-        public override Type GetFieldType(int ordinal) => asInt32[ordinal] ? typeof(int) : inner.GetFieldType(ordinal);
+        public override Type GetFieldType(int ordinal) => asInt32[ordinal] ? typeof(int) : asMoney[ordinal] ? typeof(decimal) : inner.GetFieldType(ordinal);
         public override float GetFloat(int ordinal) => inner.GetFloat(ordinal);
         public override Guid GetGuid(int ordinal) => inner.GetGuid(ordinal);
         public override short GetInt16(int ordinal) => inner.GetInt16(ordinal);
@@ -95,6 +103,11 @@ namespace IxvoTia.Stubs.SqlServer
                 {
                     table.Rows[i]["DataType"] = typeof(int);
                     if (table.Columns.Contains("DataTypeName")) table.Rows[i]["DataTypeName"] = "int";
+                }
+                else if (asMoney[i])
+                {
+                    table.Rows[i]["DataType"] = typeof(decimal);
+                    if (table.Columns.Contains("DataTypeName")) table.Rows[i]["DataTypeName"] = "money";
                 }
             return table;
         }

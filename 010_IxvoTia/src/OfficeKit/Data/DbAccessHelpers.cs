@@ -549,7 +549,9 @@ namespace IxvoTia.OfficeKit.Data
 
         public DbParameter CreateParameter(object Value, string Name)
         {
-            return NewParameter(Name.StartsWith("@") ? Name : "@" + Name, Value);
+            // Mit einem Typ statt eines Werts (CreateParameter(typeof(DateTime), ..)) setzt der Aufrufer den Wert später;
+            // der Parameter nimmt dann dessen Typ an.
+            return NewParameter(Name.StartsWith("@") ? Name : "@" + Name, Value is Type ? null : Value);
         }
 
         /// <summary>Führt Work mit offener Verbindung aus; Fehler werden gemeldet und weitergegeben.</summary>
@@ -610,7 +612,8 @@ namespace IxvoTia.OfficeKit.Data
                 using (DbDataAdapter adapter = Factory.CreateDataAdapter())
                 {
                     adapter.SelectCommand = cmd;
-                    adapter.MissingSchemaAction = SchemaAction;
+                    // Mit Ignore bekommt eine leere Tabelle die Spalten der Abfrage (so lesen die Auswertungen ihre Ergebnisse).
+                    adapter.MissingSchemaAction = Table.Columns.Count == 0 && SchemaAction == MissingSchemaAction.Ignore ? MissingSchemaAction.Add : SchemaAction;
                     return adapter.Fill(Table);
                 }
             });
