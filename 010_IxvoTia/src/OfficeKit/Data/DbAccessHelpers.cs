@@ -537,6 +537,12 @@ namespace IxvoTia.OfficeKit.Data
                 p.DbType = typedNull.DbType;
                 p.Value = DBNull.Value;
             }
+            else if (Value is Type ValueType)
+            {
+                // Gerufen mit dem Typ statt eines Werts (z.B. typeof(DateTime)): ein Parameter dieses Typs, den Wert setzt der Aufrufer.
+                p.DbType = (DbType)Enum.Parse(typeof(DbType), Type.GetTypeCode(ValueType).ToString());
+                p.Value = DBNull.Value;
+            }
             else if (Value is Enum)
                 p.Value = Convert.ChangeType(Value, Enum.GetUnderlyingType(Value.GetType()));
             else if (Value is DateTime date && DbType == DataBaseTypes.MSAccess)
@@ -549,9 +555,7 @@ namespace IxvoTia.OfficeKit.Data
 
         public DbParameter CreateParameter(object Value, string Name)
         {
-            // Mit einem Typ statt eines Werts (CreateParameter(typeof(DateTime), ..)) setzt der Aufrufer den Wert später;
-            // der Parameter nimmt dann dessen Typ an.
-            return NewParameter(Name.StartsWith("@") ? Name : "@" + Name, Value is Type ? null : Value);
+            return NewParameter(Name.StartsWith("@") ? Name : "@" + Name, Value);
         }
 
         /// <summary>Führt Work mit offener Verbindung aus; Fehler werden gemeldet und weitergegeben.</summary>
@@ -612,8 +616,9 @@ namespace IxvoTia.OfficeKit.Data
                 using (DbDataAdapter adapter = Factory.CreateDataAdapter())
                 {
                     adapter.SelectCommand = cmd;
-                    // Mit Ignore bekommt eine leere Tabelle die Spalten der Abfrage (so lesen die Auswertungen ihre Ergebnisse).
-                    adapter.MissingSchemaAction = Table.Columns.Count == 0 && SchemaAction == MissingSchemaAction.Ignore ? MissingSchemaAction.Add : SchemaAction;
+                    // Ignore gilt den Spalten einer vorhandenen Tabelle; eine Tabelle ohne Spalten erhält die der Abfrage
+                    // (so lesen die Auswertungen ihre Ergebnisse in eine neue Tabelle).
+                    adapter.MissingSchemaAction = SchemaAction == MissingSchemaAction.Ignore && Table.Columns.Count == 0 ? MissingSchemaAction.Add : SchemaAction;
                     return adapter.Fill(Table);
                 }
             });

@@ -135,7 +135,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             FreieBerechnungslisteDiskret_SendAsEMail,
             KorrespondenzDiskret_PrintDocument, KorrespondenzDiskret_ExportPDF, KorrespondenzDiskret_ExportEXCEL,
             KorrespondenzDiskret_PrintSendFax, KorrespondenzDiskret_PrintSendEMail,
-            KorrespondenzVorlage_Printer, KorrespondenzVorlage_PDF
+            KorrespondenzVorlage_Printer, KorrespondenzVorlage_PDF,
+            // Ausgaben eines Vorgangs (019 VorgangVerwaltung): Drucker, Datei, E-Mail, je auch mit Druck und Anschreiben.
+            ToFragment, ToFragment_AndPrint, ToFragment_AndPrint_WithAnkPage,
+            ToFile, ToFile_AndPrint, ToFile_AndPrint_WithAnkPage,
+            ToEMail, ToEMail_AndPrint, ToEMail_AndPrint_WithAnkPage,
+            Print, PrintAsPDF, PrintAsEXCEL, SendAsEMail, SendAsEMail_WithAnkPage
         }
 
         protected enum CallType {

@@ -196,6 +196,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
+            // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
+            Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -241,6 +243,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;
@@ -252,12 +255,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
+            // Zuerst die Tabellen ohne Eltern (Auswahlen, auf die die neue Hauptzeile zeigt), dann die Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)
@@ -311,7 +315,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>Die eigenen Daten (TPerson), mit denen das Programm arbeitet (Grundeinstellung).</summary>
-        protected int PersonID_Eigen
+        public int PersonID_Eigen
         {
             get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }
@@ -376,7 +380,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     if (Component == null)
                         continue;
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
-                    if (Property == "DataSource")
+                    if (Property == "DataSource" && !(Component is ListControl))
                     {
                         DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
                         if (Relation == null)
@@ -399,7 +403,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
+        /// <summary>
+        /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
+        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// </summary>
         private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
         {
             DataRelation Free = null;
@@ -411,7 +418,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free;
+            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>
