@@ -1427,10 +1427,10 @@ namespace IxvoTia.OfficeKit.ImportFramework
 		/// </summary>
 		protected virtual bool CopyMappedRowData(RowCopyJob RCJ)
 		{
-            MappingJob MappingJob = new MappingJob();
-
 			foreach (var item in RCJ.Mapping)
 			{
+                // Je Feld ein eigener Auftrag: ein Prüfer, der ungültige Aufträge sammelt, meldet sonst das letzte Feld.
+                MappingJob MappingJob = new MappingJob();
                 MappingJob.Mapping = item;
 
                 var TargetTableIndex = MappingJob.TargetInfo.TargetTableIndex;

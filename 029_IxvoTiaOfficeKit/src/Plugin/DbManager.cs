@@ -161,8 +161,9 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
-        /// Gibt den Primärschlüssel einer Tabelle. Fehlt er, wird er aus der ersten Spalte gebildet,
-        /// sofern forceCreate gesetzt ist; sonst ist das Fehlen ein Fehler.
+        /// Gibt den Primärschlüssel einer Tabelle. Fehlt er, wird er aus der ersten Spalte gebildet
+        /// (so auch für die Zuordnungstabellen des Imports, die ohne forceCreate fragen); nur eine
+        /// Tabelle ohne Spalten ist ein Fehler.
         /// </summary>
         public static DataColumn[] EnsurePrimaryKey(DataTable Table, bool forceCreate = true)
         {
@@ -171,7 +172,7 @@ namespace IxvoTia.OfficeKit.Plugin
             DataColumn[] Key = Table.PrimaryKey;
             if (Key != null && Key.Length > 0)
                 return Key;
-            if (!forceCreate || Table.Columns.Count == 0)
+            if (Table.Columns.Count == 0)
                 throw new MissingPrimaryKeyException($"Die Tabelle {Table.TableName} hat keinen Primärschlüssel.");
             Key = new DataColumn[] { Table.Columns[0] };
             Table.PrimaryKey = Key;
@@ -578,16 +579,19 @@ namespace IxvoTia.OfficeKit.Plugin
                 var Result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 foreach (System.Text.RegularExpressions.Match m in new System.Text.RegularExpressions.Regex(Infos.ColumnAnalysisRegex).Matches(Select))
                 {
-                    var Alias = m.Groups[Infos.GN_FieldAlias];
-                    var FieldTable = m.Groups[Infos.GN_FieldTable];
-                    var FieldName = m.Groups[Infos.GN_FieldName];
-                    if (!FieldName.Success)
-                        continue;
-                    string Name = Alias.Success && Alias.Value.Length > 0 ? Alias.Value : FieldName.Value;
-                    string Field = "[" + FieldName.Value.Trim('[', ']') + "]";
-                    if (FieldTable.Success && FieldTable.Value.Length > 0)
-                        Field = "[" + FieldTable.Value.Trim('[', ']') + "]." + Field;
-                    Result[Name.Trim('[', ']')] = Field;
+                    // Eine Abfrage ist ein Treffer; ihre Felder sind die Captures der Gruppen (je Feld eine, wie
+                    // DataBaseManager.CreateTableFieldToFieldInfo sie liest).
+                    var Alias = m.Groups[Infos.GN_FieldAlias].Captures;
+                    var FieldTable = m.Groups[Infos.GN_FieldTable].Captures;
+                    var FieldName = m.Groups[Infos.GN_FieldName].Captures;
+                    for (int i = 0; i < FieldName.Count; i++)
+                    {
+                        string Name = i < Alias.Count && Alias[i].Value.Length > 0 ? Alias[i].Value : FieldName[i].Value;
+                        string Field = "[" + FieldName[i].Value.Trim('[', ']') + "]";
+                        if (i < FieldTable.Count && FieldTable[i].Value.Length > 0)
+                            Field = "[" + FieldTable[i].Value.Trim('[', ']') + "]." + Field;
+                        Result[Name.Trim('[', ']')] = Field;
+                    }
                 }
                 return Result;
             }

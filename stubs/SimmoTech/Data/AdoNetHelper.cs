@@ -1,6 +1,6 @@
 // Stand-in für SimmoTech.Utils (nicht über eine Paketquelle erhältlich): schreibt DataSets und DataTables mit
 // SerializationWriter und liest sie mit SerializationReader zurück: Tabellen, Spalten (Typ, Eigenschaften,
-// Ausdrücke), Schlüssel, Beziehungen und die Zeilen samt Zeilenstatus und Originalwerten.
+// Ausdrücke), erweiterte Eigenschaften (Text), Schlüssel, Beziehungen und die Zeilen samt Zeilenstatus und Originalwerten.
 // Nur die Mitglieder, die das Programm aufruft.
 using System;
 using System.Collections.Generic;
@@ -206,6 +206,18 @@ namespace SimmoTech.Utils.Data
 			writer.WriteOptimized(table.Namespace);
 			writer.WriteOptimized(table.Prefix);
 			writer.Write(table.CaseSensitive);
+			// Erweiterte Eigenschaften mit Text als Schlüssel und Wert (so die Abfrage "SELECT", nach der der
+			// DataBaseManager ein DataSet aus einer Datei zurückschreibt); andere reisen nicht mit.
+			List<KeyValuePair<string, string>> properties = new List<KeyValuePair<string, string>>();
+			foreach (System.Collections.DictionaryEntry property in table.ExtendedProperties)
+				if (property.Key is string key && property.Value is string value)
+					properties.Add(new KeyValuePair<string, string>(key, value));
+			writer.WriteOptimized(properties.Count);
+			foreach (KeyValuePair<string, string> property in properties)
+			{
+				writer.WriteOptimized(property.Key);
+				writer.WriteOptimized(property.Value);
+			}
 
 			DataColumnCollection columns = table.Columns;
 			writer.WriteOptimized(columns.Count);
@@ -292,6 +304,10 @@ namespace SimmoTech.Utils.Data
 			string nameSpace = reader.ReadOptimizedString();
 			string prefix = reader.ReadOptimizedString();
 			bool caseSensitive = reader.ReadBoolean();
+			int propertyCount = reader.ReadOptimizedInt32();
+			List<KeyValuePair<string, string>> properties = new List<KeyValuePair<string, string>>(propertyCount);
+			for (int i = 0; i < propertyCount; i++)
+				properties.Add(new KeyValuePair<string, string>(reader.ReadOptimizedString(), reader.ReadOptimizedString()));
 
 			bool standalone = dataSet == null;
 			if (table == null)
@@ -311,6 +327,8 @@ namespace SimmoTech.Utils.Data
 			}
 			table.Prefix = prefix ?? string.Empty;
 			table.CaseSensitive = caseSensitive;
+			foreach (KeyValuePair<string, string> property in properties)
+				table.ExtendedProperties[property.Key] = property.Value;
 
 			int columnCount = reader.ReadOptimizedInt32();
 			List<DataColumn> valueColumns = new List<DataColumn>(columnCount);

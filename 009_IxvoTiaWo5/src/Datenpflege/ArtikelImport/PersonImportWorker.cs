@@ -235,9 +235,14 @@ namespace IxvoTia.Wo5.Datenpflege.ArtikelImport
                     return this._BenutzerIDColumn;
                 }
             }
-            public object NachnameColumn { get; set; }
-            public object FirmaColumn { get; set; }
-            public object KundenNrColumn { get; set; }
+            /// <summary>
+            /// Die Suchfelder, von denen eine Importzeile mindestens eines füllen muss (PersonRowImportValid): Nachname
+            /// und Firma der Person, die Kundennummer aus den Zusätzen; gesucht wie die übrigen Spalten.
+            /// </summary>
+            private object _NachnameColumn, _FirmaColumn, _KundenNrColumn;
+            public object NachnameColumn { get { return this._NachnameColumn ?? (this._NachnameColumn = DataColumnParser.FindColumn("NachName", this.TargetTables[0])); } set { this._NachnameColumn = value; } }
+            public object FirmaColumn { get { return this._FirmaColumn ?? (this._FirmaColumn = DataColumnParser.FindColumn("Firma", this.TargetTables[0])); } set { this._FirmaColumn = value; } }
+            public object KundenNrColumn { get { return this._KundenNrColumn ?? (this._KundenNrColumn = DataColumnParser.FindColumn("Nummer", this.TargetTables[1])); } set { this._KundenNrColumn = value; } }
             public PersonRowCopyJob()
             { }
         }

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.ImportFramework;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using SimmoTech.Utils.Data;
+using Xunit;
+
+namespace IxvoTia.Tests.Datenpflege
+{
+	/// <summary>
+	/// Datenpflege (009), Import von Personen aus einer CSV-Datei über die Maske ImportPersonen. Die Leser des Frameworks
+	/// gehen über den Jet-OLE-DB-Treiber, den Mono nicht hat (README); die Datei liest hier <see cref="CsvLeser"/>, alles
+	/// danach (Felderzuordnung aus einer Zuordnungsdatei, Prüfung, Abgleich, Schreiben) läuft durch die Maske.
+	/// </summary>
+	public abstract class ImportTests
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		protected readonly Erststart erst;
+
+		protected ImportTests(Erststart erst)
+		{
+			this.erst = erst;
+			var lizenz = MainLicense.CreateTestLicense("OF");
+			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
+				{ new PrincipalAccess.OfficeKitIdentity("Admin", "Test", new byte[] { 1, 2, 3, 4 }, 1, "", "Admin", "", "", "", "", 1, erst.FirmenSchluessel), null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
+		}
+
+		/// <summary>Liest eine Datei mit Semikolon als Trennzeichen wie der Textreiber: erste Zeile Spaltennamen, Werte als Text.</summary>
+		private sealed class CsvLeser : ImportDataSetReader
+		{
+			public override FastSerializableDataSet GetDataSet(string file, bool UseHeaders, ref string Sheetname)
+			{
+				var ds = new FastSerializableDataSet();
+				DataTable t = ds.Tables.Add(Sheetname = "import#csv");
+				string[] zeilen = File.ReadAllLines(file);
+				foreach (string name in zeilen[0].Split(';'))
+					t.Columns.Add(name, typeof(string));
+				foreach (string zeile in zeilen.Skip(1))
+					t.Rows.Add(zeile.Split(';'));
+				return ds;
+			}
+
+			/// <summary>Statt des Dateidialogs: die Datei des Tests.</summary>
+			protected override string GetImportFilePath_Imp(out string DisplaySource) => DisplaySource = Datei;
+			public string Datei;
+		}
+
+		private static Assembly Plugin() => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Datenpflege", "IxvoTia.Wo5.Datenpflege.dll"));
+		private static object Feld(object ziel, string name) => ziel.GetType().GetField(name, Intern).GetValue(ziel);
+		private static object Eigenschaft(object ziel, string name) => ziel.GetType().GetProperty(name).GetValue(ziel);
+
+		/// <summary>
+		/// Öffnet ImportPersonen, liest die Datei, lädt die Zuordnung (Quellspalte -> Zielfeld, * = Abgleichsfeld) und
+		/// startet den Import mit der Schaltfläche der Maske; gibt die Meldungen des Imports zurück.
+		/// </summary>
+		protected List<string> Importieren(string[] zeilen, params string[] zuordnung)
+		{
+			string datei = Path.Combine(erst.Ordner, Path.GetRandomFileName() + ".csv");
+			File.WriteAllLines(datei, zeilen);
+			string zuordnungsdatei = datei + ".zuordnung.txt";
+			File.WriteAllLines(zuordnungsdatei, new[] { "OfficeFreund - IMPORTMAPPING PERSON", "", "" }.Concat(zuordnung));
+			var meldungen = new List<string>();
+			// Die Personentypen (Auswahltabelle; der Erststart legt sie nicht an).
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				foreach (var typ in new[] { 1, 3, 5 })
+					if (!db.TestExistance("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID" }, typ))
+						db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "Bezeichnung" }, new object[] { typ, ((IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID)typ).ToString() }, false, true);
+
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var maske = (Form)Activator.CreateInstance(Plugin().GetType("IxvoTia.Wo5.Datenpflege.ImportPersonen", true)))
+			{
+				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(k => k.GetParameters().Length == 4)
+					.Invoke(new object[] { "KIT", "ImportPersonen", "Allgemein", null });
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+				maske.Show();
+				Application.DoEvents();
+
+				object helfer = Feld(maske, "ImportHelper");
+				helfer.GetType().GetProperty("ImportReader").SetValue(helfer, new CsvLeser { Datei = datei });
+				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { true });
+				Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
+				Application.DoEvents();
+
+				// Die Frage, ob Zeilen mit nicht zuweisbaren Werten doch importiert werden sollen: Nein (ohne sie weiter).
+				using (Dialoge(f => { string text = (string)f.GetType().GetField("msgbox_text", Intern).GetValue(f); meldungen.Add(text);
+					f.DialogResult = text.Contains("trotzdem importiert") ? DialogResult.No : DialogResult.OK; }))
+					((IButtonControl)Feld(maske, "BtnImportStarten")).PerformClick();
+				maske.Close();
+			}
+			return meldungen;
+		}
+
+		/// <summary>Behandelt jedes modale Fenster (Meldung), sobald es offen ist, bis zum Dispose.</summary>
+		private static IDisposable Dialoge(Action<Form> behandeln)
+		{
+			var uhr = new System.Windows.Forms.Timer { Interval = 100 };
+			uhr.Tick += (s, e) =>
+			{
+				Form offen = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (offen != null)
+					behandeln(offen);
+			};
+			uhr.Start();
+			return uhr;
+		}
+	}
+
+	/// <summary>Je Import ein eigener Mandant: die Gruppenzuordnungen früherer Importe stören das Laden (README).</summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class PersonenImportTests : ImportTests, IClassFixture<Erststart>
+	{
+		public PersonenImportTests(Erststart erst) : base(erst) { }
+
+		[Fact]
+		public void Personen_aus_CSV_importieren()
+		{
+			var meldungen = Importieren(new[] { "Name;Vorname;Strasse;PLZ;Ort", "Meier;Anna;Bahnhofstr. 1;10115;Berlin",
+				"Schulz;Bernd;Marktplatz 3;20095;Hamburg", "Weber;Clara;Lindenweg 7;80331;München" },
+				"*\"Name\" -> \"NachName\":\"\"", "\"Vorname\" -> \"VorName\":\"\"", "\"Strasse\" -> \"Strasse\":\"\"",
+				"\"PLZ\" -> \"PLZ\":\"\"", "\"Ort\" -> \"Ort\":\"\"");
+
+			Assert.Equal(new[] { "Von 3 Datensätzen wurden 3 verarbeitet (neu: 3, aktualisiert: 0 )." + Environment.NewLine }, meldungen);
+			// Kunden (Personentyp 1) mit ihren Zusätzen, wie die Adressliste (026) sie liest.
+			DataTable personen = Db.Tabelle(erst.MandantDb, "SELECT [TPerson].[VorName],[TPerson].[NachName],[TPerson].[Ort],[TPerson].[PersonTyp_FixedChoiceID],[TPersonFremdZusaetze].[PersonPreisGruppe_FixedChoiceID] " +
+				"FROM [TPerson] INNER JOIN [TPersonFremdZusaetze] ON [TPersonFremdZusaetze].[PersonID]=[TPerson].[PersonID] WHERE [NachName] IN ('Meier','Schulz','Weber') ORDER BY [NachName]");
+			Assert.Equal(new[] { "Anna Meier Berlin 1 1", "Bernd Schulz Hamburg 1 1", "Clara Weber München 1 1" },
+				personen.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]} {r[3]} {r[4]}").ToArray());
+		}
+	}
+
+	[Collection(DatenbankTests.Sammlung)]
+	public class PersonenImportFehlerTests : ImportTests, IClassFixture<Erststart>
+	{
+		public PersonenImportFehlerTests(Erststart erst) : base(erst) { }
+
+		[Fact]
+		public void Zeile_ohne_Name_meldet_der_Import_und_laesst_sie_aus()
+		{
+			var meldungen = Importieren(new[] { "Name;Vorname;Ort", "Lang;Eva;Bonn", ";Dora;Köln" },
+				"*\"Name\" -> \"NachName\":\"\"", "\"Vorname\" -> \"VorName\":\"\"", "\"Ort\" -> \"Ort\":\"\"");
+
+			// Die Frage der Maske nennt die Spalte der Datei; mit „Nein“ geht der Import ohne die Zeile weiter.
+			Assert.Equal(2, meldungen.Count);
+			Assert.StartsWith("Im Feld 'Name' existieren Werte, die nicht zugewiesen werden können." + Environment.NewLine + "Betroffen sind hiervon 1 Daten-Zeilen.", meldungen[0]);
+			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen[1]);
+			Assert.Equal(new object[] { "Eva" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [VorName] IN ('Eva','Dora')").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+		}
+	}
+}
