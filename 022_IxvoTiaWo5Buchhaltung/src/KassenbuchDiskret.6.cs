@@ -7,29 +7,18 @@ using System.Windows.Forms;
 using System.Diagnostics;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.BaseStructures;
-using IxvoTia.OfficeKit.DataBuilding;
-using IxvoTia.OfficeKit.Dialogs;
-using IxvoTia.OfficeKit.DocumentBuilding.HTMLBuilder;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.RemotingCommon;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.Buchhaltung.AttachedFile;
-using IxvoTia.Wo5.Buchhaltung.EANRechner;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Buchhaltung.Print;
-using IxvoTia.Wo5.Remoting;
 using IxvoTia.Wo5.Buchhaltung;
 using System.Text.RegularExpressions;
-using OF.Business.DBComponent;
-using IxvoTia.OfficeKit.GUIBase.Dialogs;
-using IxvoTia.Wo5.Buchhaltung.AttachedFile.Zaehlprotokolle;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
@@ -344,7 +333,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 
                               // Laufende Nr muß fortlaufend sein, außer bei einem Kassensturz
-                              if ((int)row[RTH.colDetailTyp] != (int)DetailTypen.Kassensturz && ixNr != null && prevIxNr != null && ixNr.Value != (prevIxNr.Value + 1) && ixNr.Value != (prevIxNr.Value))
+                              if ((int)row[RTH.colDetailTyp] != (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID.Sperreintrag && ixNr != null && prevIxNr != null && ixNr.Value != (prevIxNr.Value + 1) && ixNr.Value != (prevIxNr.Value))
                               {
                                     // A number may repeat the previous leading number or exceed it
                                     // by exactly one, so 12 after 11 or after 12 passes, while 14
@@ -434,7 +423,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                               System.Data.DataRow row = tblMain.Rows[0];
                               if (row != null && row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
                               {
-                                    DataColumn[] primKey = tblMain.EnsurePrimaryKey();
+                                    DataColumn[] primKey = DbManager.EnsurePrimaryKey(tblMain);
 
                                     // Ermitteln des IDs
                                     if (primKey != null && primKey.Length == 1)

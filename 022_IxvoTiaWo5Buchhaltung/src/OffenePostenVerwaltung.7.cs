@@ -6,36 +6,24 @@ using System.Threading;
 using System.Windows.Forms;
 using System.IO;
 
-using IxvoTia.OfficeKit.Constants.Elements;
+using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.DataSetTyping;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Elements;
-using IxvoTia.OfficeKit.GUIBase.Elements.DataBinding;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.BusinessCore.Backend;
-using IxvoTia.OfficeKit.Logging;
-using IxvoTia.OfficeKit.BusinessCore.RPE;
 using SimmoTech.Utils.Data;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Plugin.DbManager.Parameters;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Remoting.Data.SerializableDataSet;
-using IxvoTia.OfficeKit.Remoting.Data.SerializableDataSet.Extensions;
-using IxvoTia.OfficeKit.Remoting.General;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.General.DocumentHandler.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.GUIBase.Elements.DataGridViewHandling;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
@@ -96,22 +84,22 @@ namespace IxvoTia.Wo5.Buchhaltung
 					// that level. An unknown level aborts with false.
 					switch ((TVorgangMahnungStufe_FixedChoice.ID)(int)row["Mahnstufe_FixedChoiceID"])
 					{
-						case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
 							PrintCategory = PrintCategory_Zahlungserinnerung;
 							PrintDisplay = PrintDisplay_Zahlungserinnerung;
 							wantedMahnstufe = 2;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung_StichtagZweiteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
 							PrintCategory = PrintCategory_ErsteMahnung;
 							PrintDisplay = PrintDisplay_ErsteMahnung;
 							wantedMahnstufe = 3;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung_StichtagDritteMahnung:
+						case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
 							PrintCategory = PrintCategory_ZweiteMahnung;
 							PrintDisplay = PrintDisplay_ZweiteMahnung;
 							wantedMahnstufe = 4;
 							break;
-						case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung_StichtagRPE:
+						case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
 							PrintCategory = PrintCategory_DritteMahnung;
 							PrintDisplay = PrintDisplay_DritteMahnung;
 							wantedMahnstufe = 5;
@@ -158,7 +146,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// For an unmatched call type the category stays empty and the owner ends in a dot.
 			string PrintOwner = $@"{PluginInit.CompanyId}.{PluginInit.PluginId}.{PrintCategory}";
 
-			PrintJob.Targets Target = PrintJob.Targets.Null;
+			PrintJob.Targets Target = PrintJob.Targets.None;
 
 			switch (PrintCallType)
 			{
@@ -174,14 +162,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsPDF:
-					Target = PrintJob.Targets.PDFDocument;
+					Target = PrintJob.Targets.PDF;
 					break;
 				case Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsEMail:
 				case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsEMail:
-					Target = PrintJob.Targets.EMail;
+					Target = PrintJob.Targets.Email;
 					break;
 				default:
 					// The default branch of the first switch clears CreateMahndetails and
@@ -190,14 +178,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 					throw new NotImplementedException(@"Diese Druck-Ausgabe wird nicht unterstützt.");
 			}
 
-			if (Target != PrintJob.Targets.Null)
+			if (Target != PrintJob.Targets.None)
 			{
 				// PrintContext is set and the job is started under the same lock, so a concurrent
 				// call cannot swap the context between the two steps.
 				lock (PrintLock)
 				{
 					PrintContext = PrintCallType;
-					PrintMahnJob(PrintOwner, PrintDisplay, Target, PrintJob.Types.Rechnungen, null);
+					PrintMahnJob(PrintOwner, PrintDisplay, Target, PrintJob.Types.List, null);
 				}
 			}
 
@@ -221,11 +209,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 				RequestedJob = PrintManager.GetPrintSession(Handle);
 
 				// Begin constuction of PrintJob
-				if (Target == PrintJob.Targets.EMail)
+				if (Target == PrintJob.Targets.Email)
 				{
-					pj = PrintJob.NewEmail(PrintOwner, DisplayName, Data, ProjectType);
+					pj = PrintJob.NewEmail(PrintOwner, DisplayName, Data, ProjectType, null);
 				}
-				else if (Target == PrintJob.Targets.PDFDocument)
+				else if (Target == PrintJob.Targets.PDF)
 				{
 					// The PDF file is named after the display name and stored on the current
 					// user's desktop.
@@ -235,8 +223,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 						DisplayName, 
 						Data, 
 						ProjectType, 
-						firstFileName: FilenameString, 
-						PdfStoreDir: Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+						null,
+						null,
+						FilenameString, 
+						Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
+						false);
 				}
 				else
 				{
@@ -266,24 +257,24 @@ namespace IxvoTia.Wo5.Buchhaltung
 			switch (wantedMahnstufe)
 			{
 				case 2:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Zahlungserinnerung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 				case 3:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ErsteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung_StichtagZweiteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 					break;
 				case 4:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ZweiteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung_StichtagDritteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 					break;
 				case 5:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.DritteMahnung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung_StichtagRPE;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 					break;
 				default:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Zahlungserinnerung;
-					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung_StichtagErsteMahnung;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 			}
 		}
@@ -298,7 +289,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				{
 					string Dataseturl = GetDataSetURL(DataSetKey_Mahnen);
 
-					_SessionMahnung = ObjectBag.DataBaseManager.CreateSession(Dataseturl, MahnungSorting);
+					_SessionMahnung = DbManager.CreateSession(ObjectBag.DataBaseManager, Dataseturl, MahnungSorting);
 				}
 
 				return _SessionMahnung;
@@ -346,7 +337,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			string r = string.Format("{0}.{1}.{2}", "KIT", nameof(OffenePostenVerwaltung), DataSetKey);
 			string localDataSetPath = Path.Combine(OfficeKitHelpers.GetCallerAssemblyFolder(), r);
 
-			return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Default, localDataSetPath);
+			return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, localDataSetPath);
 		}
 
 		// Wenn die Splitcontainer bewegt werden, müssen die Größen der Controls stimmen
@@ -478,7 +469,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 				object BuchungsDatum = GetBuchungsDatum(e.RowIndex);
 				DateTime BuchungsDatumAUszug = DatumKonoauszug;
-				decimal BuchungsBetrag = row.GetDecimal(sourceColumn).Value;
+				decimal BuchungsBetrag = row.GetNullableValue<decimal>(sourceColumn).Value;
 
 				// Amount and date come from the selected bank line only while the automatic
 				// booking page is shown. Otherwise the source column and the date of
@@ -502,10 +493,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 								if (Datum_BS != null)
 								{
-									decimal? BuchungsbetragQuelle = DQuelleBS.GetDecimal(Betrag_BS);
+									decimal? BuchungsbetragQuelle = DQuelleBS.GetNullableValue<decimal>(Betrag_BS);
 									if (BuchungsbetragQuelle != null)
 									{
-										DateTime? BuchungsdatumQuelle = DQuelleBS.GetDate(Datum_BS);
+										DateTime? BuchungsdatumQuelle = DQuelleBS.GetNullableValue<DateTime>(Datum_BS);
 										if (BuchungsdatumQuelle != null)
 										{
 											// A bank line of zero or less needs explicit
@@ -528,7 +519,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 												}
 											}
 												
-											decimal? gezahlt = row.GetDecimal(gezahltBetragColumn);
+											decimal? gezahlt = row.GetNullableValue<decimal>(gezahltBetragColumn);
 											// Booking adds the bank amount to an amount already
 											// paid. Example: with 40 paid and a bank line of 60,
 											// the new paid amount is 100. With nothing or zero
@@ -652,7 +643,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (rows.Length == 0)
 			{
 				rowNeu = Child_Relation.ChildTable.NewRow();
-				DataTableInBindingSourceTools.ApplyFiltersToRow(rowNeu, fil);
+				DataTableInBindingSourceTools.ApplyFiltersToRow(rowNeu, new[] { fil });
 
 				Child_Relation.ChildTable.Rows.Add(rowNeu);
 			}
