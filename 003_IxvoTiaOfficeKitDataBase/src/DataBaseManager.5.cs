@@ -184,14 +184,15 @@ namespace IxvoTia.OfficeKit.DataBase {
                   throw (new Exception("Recursive DataSet Relations!"));
                 } else {
                   // With allChoices set, the child of a OneToOne relation is flagged as a choice
-                  // table.
-                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
+                  // table, and so is the looked-up table of a reversed relation (all its rows
+                  // can be chosen, e.g. another type for a record made from a template).
+                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice || NeedsReversedRelation) && allChoices) {
                     ChildTableHelper.isChoice = true;
                   }
                   createTreeConnection();
                 }
               } else {
-                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
+                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice || NeedsReversedRelation) && allChoices) {
                   ChildTableHelper.isChoice = true;
                 }
                 createTreeConnection();

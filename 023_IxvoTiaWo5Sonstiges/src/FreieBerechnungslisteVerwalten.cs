@@ -607,7 +607,7 @@ namespace IxvoTia.Wo5.Sonstiges
                             // The config ID combines the action with the category; only the
                             // category "Standard" is used here.
                             configId = $"KIT.FreieBerechnungslisteDiskret.NeuVonTemplate+{kategorie}";
-                            mode = CallMode.TemplateNew_ResultingId;
+                            mode = CallMode.EmptyNew_ResultingId;
                             break;
 
                         case CallType.NewAsCopy:

@@ -13,6 +13,7 @@ using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Tests.Framework;
+using IxvoTia.Wo5.GUITools;
 using Xunit;
 
 namespace IxvoTia.Tests.Sonstiges
@@ -31,9 +32,7 @@ namespace IxvoTia.Tests.Sonstiges
 		public FreieBerechnungslisteTests(Erststart erst)
 		{
 			this.erst = erst;
-			var lizenz = MainLicense.CreateTestLicense("OF");
-			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
-				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			IxvoTia.Tests.Services.Angemeldet.Als(erst);
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
 		}
 
@@ -43,6 +42,31 @@ namespace IxvoTia.Tests.Sonstiges
 
 		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
 
+		private static PluginHostInfo.PluginInitInfo Aufruf(string plugin, string konfiguration) => (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo)
+			.GetConstructors(Intern).Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", plugin, konfiguration, null });
+
+		/// <summary>Wartet, bis die Oberfläche bedingung erfüllt (Laden im Hintergrund), höchstens 30 Sekunden.</summary>
+		private static void Warten(Func<bool> bedingung)
+		{
+			for (var ende = DateTime.Now.AddSeconds(30); !bedingung() && DateTime.Now < ende; Thread.Sleep(20))
+				Application.DoEvents();
+			Assert.True(bedingung());
+		}
+
+		/// <summary>Die Gesamtsumme, wie die Maske sie anzeigt.</summary>
+		private static double Gesamt(Form maske)
+		{
+			object feld = Feld<Control>(maske, "Gesamt");
+			return double.Parse(((string)feld.GetType().GetProperty("ValueText").GetValue(feld)).Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		private sealed class Aufraeumen : IDisposable
+		{
+			private readonly Action aktion;
+			public Aufraeumen(Action aktion) { this.aktion = aktion; }
+			public void Dispose() => aktion();
+		}
+
 		private static bool IstGeaendert(Form maske) => (bool)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5BasisWindow).GetProperty("IsDirty", Intern).GetValue(maske);
 
 		[Fact]
@@ -51,8 +75,6 @@ namespace IxvoTia.Tests.Sonstiges
 			int liste;
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 			{
-				db.InsertData("TFreieBerechnungsListeTyp_FixedChoice", new[] { "Bezeichnung", "IsTemplate", "Geloescht" }, new object[] { "Liste", false, false }, true, false);
-				db.InsertData("TFreieBerechnungsListeTyp_FixedChoice", new[] { "Bezeichnung", "IsTemplate", "Geloescht" }, new object[] { "Vorlage", true, false }, true, false);
 				liste = db.InsertData("TFreieBerechnungsListe", new[] { "PersonID", "FreieBerechnungsListeTyp_FixedChoiceID", "Beschriftung", "Bezeichnung", "HeaderDatum",
 					"HeaderBeschreibung", "HeaderAnzahl", "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme",
 					"FreieBerechnungsListeOperator_FixedChoiceID_1", "FreieBerechnungsListeOperator_FixedChoiceID_2", "GesamtSumme", "Geloescht" },
@@ -66,9 +88,7 @@ namespace IxvoTia.Tests.Sonstiges
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (var maske = (Form)Activator.CreateInstance(typ, schluessel))
 			{
-				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-					.Invoke(new object[] { "KIT", "FreieBerechnungslisteDiskret", "Bearbeiten+Standard", null });
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "Bearbeiten+Standard"), new FrameworksGlobalObjects { DataBaseManager = manager });
 				maske.Show();
 				Application.DoEvents();
 
@@ -90,6 +110,87 @@ namespace IxvoTia.Tests.Sonstiges
 			DataTable gespeichert = Db.Tabelle(erst.MandantDb, $"SELECT [Beschriftung],[Bezeichnung] FROM [TFreieBerechnungsListe] WHERE [FreieBerechnungsListeID]={liste}");
 			Assert.Equal("Dachboden", gespeichert.Rows[0]["Beschriftung"]);
 			Assert.Equal("Fliesen", gespeichert.Rows[0]["Bezeichnung"]);
+		}
+
+		/// <summary>
+		/// Job: eine freie Berechnungsliste mit drei Zeilen neu aus der Voreinstellung (Menüeintrag NeuVonTemplate, die Verwaltung
+		/// ruft ihn mit der Rückmeldung der neuen Id), Summen rechnet die Maske (Anzahl * Einzelpreis * Faktor, Operatoren der
+		/// Voreinstellung), Sortieren nach Datum, Speichern mit OK; in der Verwaltung gefunden und wieder geöffnet.
+		/// </summary>
+		[Fact]
+		public void Liste_anlegen_rechnen_sortieren_speichern_finden_und_wieder_oeffnen()
+		{
+			Type typ = Maske();
+			Type schluesselTyp = typeof(TypedTableTypedKey<TFreieBerechnungsListe, int>);
+			Type rueckTyp = typeof(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<TypedTableTypedKey<TFreieBerechnungsListe, int>>);
+			int neu = 0;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			{
+				var globale = new FrameworksGlobalObjects { DataBaseManager = manager };
+				using (var rueckmeldung = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<TypedTableTypedKey<TFreieBerechnungsListe, int>>(this, (s, k) => neu = k.TypedKey))
+				using (var maske = (Form)typ.GetConstructor(new[] { schluesselTyp, rueckTyp }).Invoke(new object[] { null, rueckmeldung }))
+				{
+					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "NeuVonTemplate+Standard"), globale);
+					maske.Show();
+					Application.DoEvents();
+					Feld<Control>(maske, "Beschreibung").Text = "Dachausbau";
+					Feld<Control>(maske, "Beschriftung").Text = "Müller";
+					var quelle = (BindingSource)Feld<DataGridView>(maske, "DGVPositionen").DataSource;
+					// Drei Zeilen in die Positionen (neue Zeilen der Tabelle unter der Liste, wie das Grid sie anlegt).
+					DataTable positionen = DataTableInBindingSourceTools.GetAttachedDataTable(quelle);
+					DataRelation zuListe = positionen.ParentRelations["TFreieBerechnungsListe_TFreieBerechnungsListeDetail"];
+					foreach (object[] zeile in new[] { new object[] { "03.05.2026", "Dachlatten", 10.0, 2.5, 1.0 }, new object[] { "01.05.2026", "Ziegel", 200.0, 0.8, 1.5 }, new object[] { "02.05.2026", "Folie", 3.0, 19.9, 1.0 } })
+					{
+						DataRow neueZeile = positionen.NewRow();
+						string[] spalten = { "_vewdt_Datum", "_vew_Beschreibung", "_vewflt2_Anzahl", "_vewflt2_Einzelpreis", "_vewflt2_Faktor" };
+						for (int i = 0; i < spalten.Length; i++)
+							neueZeile[spalten[i]] = zeile[i];
+						neueZeile.SetParentRow(zuListe.ParentTable.Rows[0], zuListe);
+						positionen.Rows.Add(neueZeile);
+					}
+					// Sortieren (Datum, Beschreibung) rechnet die Zeilen und die Gesamtsumme.
+					Feld<Control>(maske, "BtnSortierung").GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(Feld<Control>(maske, "BtnSortierung"), null);
+					Application.DoEvents();
+					Assert.Equal(new[] { "Ziegel", "Folie", "Dachlatten" }, quelle.Cast<DataRowView>().Where(r => !r.IsNew).Select(r => (string)r["_vew_Beschreibung"]));
+					Assert.Equal(new[] { 240.0, 59.7, 25.0 }, quelle.Cast<DataRowView>().Where(r => !r.IsNew).Select(r => Math.Round((double)r["_veflt2_Summe"], 6)));
+					Assert.Equal(324.7, Gesamt(maske));
+
+					maske.DialogResult = DialogResult.OK;
+					maske.Close();
+				}
+				Assert.True(neu > 0);
+
+				// Die Verwaltung zeigt die Liste mit ihren drei Einträgen. Ihre Seiteneinstellungen liest sie über ConfigAccess,
+				// dem sonst das Programm den DataBaseManager als Plugin KIT.DataBaseManager.Default gibt.
+				FieldInfo konfigManager = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+				konfigManager.SetValue(null, manager);
+				using (new Aufraeumen(() => konfigManager.SetValue(null, null)))
+				using (var verwaltung = (Form)Activator.CreateInstance(typ.Assembly.GetType("IxvoTia.Wo5.Sonstiges.FreieBerechnungslisteVerwalten", true)))
+				{
+					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)verwaltung).Initialize(Aufruf("FreieBerechnungslisteVerwaltung", "Allgemein"), globale);
+					verwaltung.Show();
+					var liste = Feld<DataGridView>(verwaltung, "DGVMain");
+					Warten(() => liste.Rows.Cast<DataGridViewRow>().Any(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)));
+					liste.CurrentCell = liste.Rows.Cast<DataGridViewRow>().First(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)).Cells["_v_fs_Beschreibung"];
+					Warten(() => Feld<DataGridView>(verwaltung, "DGVDetail").Rows.Count == 3);
+					Assert.Equal(neu, Convert.ToInt32(liste.CurrentRow.Cells["FreieBerechnungsListeID"].Value));
+					verwaltung.Close();
+				}
+
+				// Wieder geöffnet (Bearbeiten): die drei Zeilen, nach Datum sortiert, und ihre Summe.
+				using (var maske = (Form)Activator.CreateInstance(typ, new TypedTableTypedKey<TFreieBerechnungsListe, int>(neu)))
+				{
+					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "Bearbeiten+Standard"), globale);
+					maske.Show();
+					Application.DoEvents();
+					Assert.Equal("Dachausbau", Feld<Control>(maske, "Beschreibung").Text);
+					var quelle = (BindingSource)Feld<DataGridView>(maske, "DGVPositionen").DataSource;
+					Assert.Equal(new[] { "Ziegel", "Folie", "Dachlatten" }, quelle.Cast<DataRowView>().Where(r => !r.IsNew).Select(r => (string)r["_vew_Beschreibung"]));
+					Assert.Equal(324.7, Gesamt(maske));
+					maske.DialogResult = DialogResult.Cancel;
+					maske.Close();
+				}
+			}
 		}
 	}
 }

@@ -146,8 +146,8 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
-        /// Die Bedingung der gewählten Vorauswahl für den DataSet-Schlüssel; null ohne Vorauswahl
-        /// oder ohne Bedingung für diesen Schlüssel.
+        /// Die Bedingung der gewählten Vorauswahl für den DataSet-Schlüssel; ohne Vorauswahl oder ohne
+        /// Bedingung für diesen Schlüssel die immer wahre (alle Zeilen), wie sie die Lade-Infos erwarten.
         /// </summary>
         public SqlConditionObject<bool> this[string DataSetKey]
         {
@@ -157,7 +157,7 @@ namespace IxvoTia.Wo5.GUITools
                 SqlConditionObject<bool> Condition;
                 if (Selected != null && Selected.WhereConditions.TryGetValue(DataSetKey, out Condition))
                     return Condition;
-                return null;
+                return IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.TRUE_BOOL;
             }
         }
 

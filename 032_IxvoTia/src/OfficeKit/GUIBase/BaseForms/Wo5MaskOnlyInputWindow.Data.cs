@@ -252,12 +252,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)

@@ -65,7 +65,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     var ControlMementos = PageInfo.PagePartStates[typeof(Control)] = new Dictionary<string, IMemento>();
                     foreach (IComponent Ctrl in PageToControls[C.Page])
                     {
-                        if (Ctrl is IMementoOwner && Ctrl is Control)
+                        // A control not (yet) on the form, e.g. a hidden navigator page, has no path.
+                        if (Ctrl is IMementoOwner && Ctrl is Control && GetControlPath((Control)Ctrl) != null)
                         {
                             ControlMementos[GetControlPath((Control)Ctrl)] = null;
                         }

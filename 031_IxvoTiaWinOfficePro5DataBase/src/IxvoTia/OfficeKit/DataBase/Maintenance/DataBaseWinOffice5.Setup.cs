@@ -202,6 +202,18 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
+            // Die freien Berechnungslisten (023): Typen (1 Liste, 2 Voreinstellung), Rechenoperatoren (IDs wie in
+            // FreieBerechnungslisteDiskret.CalculateRow) und die Voreinstellung, nach der neue Listen angelegt werden.
+            if (!Db.TestExistance("TFreieBerechnungsListeTyp_FixedChoice", new string[0], new object[0]))
+            {
+                Db.InsertData("TFreieBerechnungsListeTyp_FixedChoice", new[] { "FreieBerechnungsListeTyp_FixedChoiceID", "Bezeichnung", "IsTemplate" }, new object[] { 1, "freie Berechnungsliste", false }, false, true);
+                Db.InsertData("TFreieBerechnungsListeTyp_FixedChoice", new[] { "FreieBerechnungsListeTyp_FixedChoiceID", "Bezeichnung", "IsTemplate" }, new object[] { 2, "Voreinstellung", true }, false, true);
+                foreach (object[] Operator in new[] { new object[] { 1, "Multiplikation", "*" }, new object[] { 2, "Division", "/" }, new object[] { 3, "Subtraktion", "-" }, new object[] { 4, "Addition", "+" } })
+                    Db.InsertData("TFreieBerechnungsListeOperator_FixedChoice", new[] { "FreieBerechnungsListeOperator_FixedChoiceID", "Bezeichnung", "Operator" }, Operator, false, true);
+                Db.InsertData("TFreieBerechnungsListe", new[] { "FreieBerechnungsListeTyp_FixedChoiceID", "Beschriftung", "Bezeichnung", "HeaderDatum", "HeaderBeschreibung", "HeaderAnzahl",
+                    "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "FreieBerechnungsListeOperator_FixedChoiceID_1", "FreieBerechnungsListeOperator_FixedChoiceID_2", "GesamtSumme" },
+                    new object[] { 2, "", "Voreinstellung", "Datum", "Beschreibung", "Anzahl", "Einzelpreis", "Faktor", "Summe", 1, 1, 0.0 });
+            }
         }
     }
 }
