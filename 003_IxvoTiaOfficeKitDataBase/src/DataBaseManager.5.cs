@@ -184,15 +184,14 @@ namespace IxvoTia.OfficeKit.DataBase {
                   throw (new Exception("Recursive DataSet Relations!"));
                 } else {
                   // With allChoices set, the child of a OneToOne relation is flagged as a choice
-                  // table, and so is the looked-up table of a reversed relation (all its rows
-                  // can be chosen, e.g. another type for a record made from a template).
-                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice || NeedsReversedRelation) && allChoices) {
+                  // table.
+                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
                     ChildTableHelper.isChoice = true;
                   }
                   createTreeConnection();
                 }
               } else {
-                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice || NeedsReversedRelation) && allChoices) {
+                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
                   ChildTableHelper.isChoice = true;
                 }
                 createTreeConnection();

@@ -12,13 +12,12 @@ using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.OMDReader;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
@@ -45,7 +44,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         internal static readonly FULLYQUALIFIEDFIELD<int> KassenBuchTyp_FixedChoiceID = new FULLYQUALIFIEDFIELD<int>(TableName_Kassenbuch, FieldName_KassenBuchTyp_FixedChoiceID);
         internal static readonly FULLYQUALIFIEDFIELD<int> PersonID = new FULLYQUALIFIEDFIELD<int>(TableName_Kassenbuch, FieldName_PersonID);
 
-        private static SORT Sort_Kassenbuecher = new SORT(new DESC<DateTime>(DatumStart));
+        private static SORT Sort_Kassenbuecher = new SORT(new SqlConditionObjectArray<Sorting>(new DESC<DateTime>(DatumStart)));
         #endregion
 
         #region externe readonly string Wechselbare Schnittstelle
@@ -74,7 +73,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             string FileName = string.Format("{0}.{1}_{2}.{3}", "KIT", "KassenbuchDiskret", DataSetKey_KassenbuecherAktuellTest, TypSuffix);
             string FilePath = Path.Combine(OfficeKitHelpers.GetCallerAssemblyFolder(), FileName);
-            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Local, FilePath);
+            return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, FilePath);
         }
 
         /// <summary>
@@ -86,11 +85,11 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             DateOffset Offset = new DateOffset();
             Offset.Amount = new TimeSpanExtra(0, MonthFromNow, 0);
-            Offset.StartPoint = DateOffset.OffsetStartPoint.StartOfMonth;
+            Offset.StartPoint = DateOffset.OffsetStartPoint.Month;
             RELATIVEDATELITERAL RelDate = new RELATIVEDATELITERAL(Offset);
 
             // When no PersonEigenID is passed, the global setting is used instead.
-            int PersonIdValue = PersonEigenID.HasValue ? PersonEigenID.Value : (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.PersonEigenID);
+            int PersonIdValue = PersonEigenID.HasValue ? PersonEigenID.Value : (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten);
 
             SqlConditionObject<bool> Condition = new ALL(new SqlConditionObjectArray<bool>(new SqlConditionObject<bool>[]
             {

@@ -6,10 +6,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Data;
+using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -260,7 +261,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     //Zohlbetrag und evtl. Gebührenbetrag (=Zahlbetrag) eintragen
                     int keyOP = matchInfo.KeysOfMatchedRows[0];
                     var dtOffenePosten = this.DGVMainOffenePosten.DataSource.GetAttachedDataTable();
-                    DataRow rowOP = dtOffenePosten.Select(string.Format("{0}={1}", dtOffenePosten.EnsurePrimaryKey()[0].ColumnName, keyOP)).FirstOrDefault();
+                    DataRow rowOP = dtOffenePosten.Select(string.Format("{0}={1}", DbManager.EnsurePrimaryKey(dtOffenePosten)[0].ColumnName, keyOP)).FirstOrDefault();
                     // The matched key may no longer exist in the open items table, for example
                     // after filtering or deletion; then nothing is booked.
                     if (rowOP == null) return false;
@@ -279,7 +280,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     bool isFullMatch_RestAmount = matchInfo.RestBetrag_PrimaryKeys?.Contains(keyOP) == true;
                     bool isFullMatch_RestAmountSkonto = matchInfo.RestBetragSkonto_PrimaryKeys?.Contains(keyOP) == true;
                     bool isPartialMatch_PartialAmount = matchInfo.GezahltBetrag_PrimaryKeys?.Contains(keyOP) == true;
-                    var gezahlt = rowOP.GetDecimal(dc_Gezahlt);
+                    var gezahlt = rowOP.GetNullableValue<decimal>(dc_Gezahlt);
                     if (isPartialMatch_PartialAmount) {
                         var currentBuchungsdatum = this.GetBuchungsDatum(indexOP);
                         // This early return can only trigger if the state is not FullMatch, which
@@ -496,7 +497,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             return PrimaryKeysOffenePosten.Select(key => {
                 // The key is inserted into a DataTable filter expression, so it is always an
                 // integer here; keys that give no row or more than one row are skipped.
-                return dtOffenePosten.Select(string.Format("[{0}]={1}", dtOffenePosten.EnsurePrimaryKey()[0].ColumnName, key));
+                return dtOffenePosten.Select(string.Format("[{0}]={1}", DbManager.EnsurePrimaryKey(dtOffenePosten)[0].ColumnName, key));
             }).Where(rows => rows != null && rows.Length == 1).Select(rows => rows.First()).Select(row => source.GetRowsIndexInBindingSource(row));
         }
 
@@ -533,21 +534,22 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
         #region Print Offene-Posten
 
-        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, Boolean performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Display) {
+        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, Boolean performPrint = true, PrintJob.Targets extra = PrintJob.Targets.Preview) {
             switch (PrintContext) {
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Printable:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_Templating:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerPDF: {
+                case Local_CallType_OffenePostenMahnen.Print_Main_List:
+                case Local_CallType_OffenePostenMahnen.Print_Main_ListAsPDF:
+                case Local_CallType_OffenePostenMahnen.Print_Main_ListAsEXCEL: {
                     PJ.AllowSelectAllOrSelected = true;
                     break;
                 }
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_ParentsOnly:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_DirectOnly:
-                case Local_CallType_OffenePostenMahnen.OfferArchive_CreateLetters_GroupPerEmail_Combined: {
+                case Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.DritteMahnung_AsEMail:
+                case Local_CallType_OffenePostenMahnen.BestehendenMahnvorgang_AsEMail: {
                     // E-mail grouping sends each document as a quiet PDF export so it can be
                     // attached to a mail instead of being shown on screen.
-                    PJ.OutputTarget = PrintJob.Targets.PDF_File_Printer;
+                    PJ.OutputTarget = PrintJob.Targets.PDF;
                     PJ.ExtraSettings["Export.SendAsMail"] = "1";
                     PJ.ExtraSettings["Export.Quiet"] = "1";
                     PJ.ExtraSettings["Export.File"] = "temp.pdf";
@@ -564,7 +566,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // Whether only selected rows are printed is preset from the open items grid before the
             // base print runs.
             PJ.PrintSelectedOnly = Preset_PrintSelectedOnly(DGVMainOffenePosten);
-            var result = base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Display);
+            var result = base.HandlePrintJob(PA, PJ, performPrint, PrintJob.Targets.Preview);
             if (result == KitPrintJobResult.Success) {
                 // A successful print raises dunning levels on the open items, so the form is
                 // marked dirty to have those changes saved or confirmed on close.
