@@ -118,6 +118,67 @@ namespace IxvoTia.Wo5.Artikel
             SetGridLayout(DGVDetailFahrzeugePersonenZugeordnet, Wo5MainWindow.GridAppearance.DetailReadOnly);
         }
 
+        // Die DataSets der Hauptlisten: alle Artikel (je Seite nach dem Artikeltyp gefiltert) und die Fahrzeuge.
+        private const string DataSetKey_Artikel = "Artikel";
+        private const string DataSetKey_Fahrzeug = "Fahrzeug";
+        private const string PageConditionFormat = "[{0}] = {1}";
+
+        /// <summary>
+        /// Meldet die Listen an (DataSets und ihre Raster) und legt die Seiten an: Einzelartikel, Freitexte und
+        /// Artikelkombinationen zeigen die Artikel ihres Typs, die Seite Fahrzeug die Fahrzeuge.
+        /// </summary>
+        protected override void Initialize()
+        {
+            Add_DataSetBinding(DataSetKey_Artikel, TableName_Artikel, DGVMainArtikel);
+            Add_DataSetBinding(DataSetKey_Fahrzeug, new TFahrzeug().Name, DGVMainFahrzeuge);
+            foreach (var Seite in new[] { new { Name = PageName_Artikel, Typ = TArtikelTyp_FixedChoice.ID.Artikel, Detail = PageDetailDetails },
+                new { Name = "Freitext", Typ = TArtikelTyp_FixedChoice.ID.Freitext, Detail = PageDetailFreitext },
+                new { Name = "Artikelkombination", Typ = TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf, Detail = PageDetailAuswahlArtikel } })
+                Add_PageDefinition(Seite.Name, new[] { new PageSource(DataSetKey_Artikel, string.Format(PageConditionFormat, "ArtikelTyp_FixedChoiceID", (int)Seite.Typ)) },
+                    new System.ComponentModel.IComponent[] { DGVMainArtikel, Seite.Detail, PageDetailEnthaltenIn, PageDetailAuswertung, OkPreselectBarMaster });
+            Add_PageDefinition(DataSetKey_Fahrzeug, new[] { new PageSource(DataSetKey_Fahrzeug, string.Format(PageConditionFormat, "FahrzeugTyp_FixedChoiceID", (int)TFahrzeugTyp_FixedChoice.ID.Auto)) },
+                new System.ComponentModel.IComponent[] { DGVMainFahrzeuge, PageDetailFahrzeuge, PageDetailFahrzeugeInVorgaengenEnthalten, PageDetailFahrzeugePersonenZugeordnet });
+            base.Initialize();
+        }
+
+        /// <summary>Beide Listen laden vollständig; die Liste der anderen Seitenart erst, wenn ihre Seite gezeigt wird.</summary>
+        protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)
+        {
+            DataSetLoaderInfos ret = base.GetDataSetLoaderInfos(DataSetKey);
+            ret.AttachServices = DataSet_AttachServices;
+            ret.Mode = DataSetLoaderMode.Standard;
+            ret.DataSetOnDemand = (DataSetKey == DataSetKey_Fahrzeug) != (ConfigIdF == DataSetKey_Fahrzeug);
+            return ret;
+        }
+
+        /// <summary>
+        /// Bindet die Hauptliste des DataSets an ihr Raster, mit Suche und Filter; die übrigen Tabellen bleiben ungebunden.
+        /// </summary>
+        private void DataSet_AttachServices(string DataSetKey, FastSerializableDataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches,
+            out DataTable[] TablesForChangeService, out IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)
+        {
+            BindingSourceToDataGridMapping Binding = GetBinding(DataSetKey, Data.Tables[0].TableName);
+            Sources[0] = Binding.BindToData(Data);
+            Searches[0] = OkSearchBarMaster.CreateSession(null);
+            TablesForChangeService = new[] { Data.Tables[0] };
+            ObjectsWithFilterDropDown = new[] { new IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo(DataSetKey, "{0} filtern",
+                new KitContextMenuProviderBase.MenuAccess[] { ((OKGridBase)Binding.Grid).KitContextMenu.AvailableMenuAccesses[0],
+                    OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0] }, Data.Tables[0]) };
+        }
+
+        /// <summary>Die Startseite nennt der Menüeintrag (Allgemein+Einzelartikel, …+Fahrzeug).</summary>
+        protected override OfficeKit.Krypton.Navigator.KryptonPage GetFinishInitPage(string ConfigId, ref bool FoundPage)
+        {
+            return base.GetFinishInitPage(ConfigIdF, ref FoundPage);
+        }
+
+        protected override void GetDataSetAccessStrings(string DataSetKey, out string DataSetURL, out string FilterConfigName)
+        {
+            FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
+            DataSetURL = OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.grid,
+                ((OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
+        }
+
         // Detail-Sitzungen der Artikelkombinationen und Fahrzeuge; beim Schließen freigegeben.
         private ISession _SessionArtikelEinerArtikelkombination;
         private ISession _SessionPersonenAutoZugeordnet;

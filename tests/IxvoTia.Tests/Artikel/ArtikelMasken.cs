@@ -21,7 +21,7 @@ namespace IxvoTia.Tests.Artikel
 	/// Berechnungsliste (Testlizenz des Programms): geöffnet, wie das Programm ein Plug-in für eine Plugin-Id anlegt
 	/// (PluginInitInfo, DataBaseManager des Mandanten), bedient, mit OK geschlossen; gezeigte Meldungen werden gesammelt.
 	/// </summary>
-	public abstract class ArtikelMasken : IClassFixture<Erststart>
+	public abstract class ArtikelMasken : IClassFixture<Erststart>, IDisposable
 	{
 		protected const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		protected readonly Erststart erst;
@@ -30,10 +30,28 @@ namespace IxvoTia.Tests.Artikel
 		{
 			this.erst = erst;
 			var lizenz = MainLicense.CreateTestLicense("OF");
-			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
-				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			// Der Administrator aus dem Erststart mit seinen Rechten, wie UserManagement.SetPrincipal ihn baut.
+			var identitaet = new PrincipalAccess.OfficeKitIdentity("Administrator", "KIT", new byte[0], 1, "Klaus", "Mustermann", "Abteilung Muster", "", "", "KM", 1, erst.FirmenSchluessel);
+			using (var db = DbAccessHelpers.New("Test", erst.BenutzerDb, DataBaseTypes.SqlServer))
+				Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
+					{ identitaet, IxvoTia.OfficeKit.UserAccessRights.FillRightsDictionary(db, 1, 1, 1), false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb,
+						DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
+			// Den Datenbank-Manager der gespeicherten Einstellungen legt beim Start des Programms sein Loader an (KIT.DataBaseManager.Default).
+			KonfigurationsZugriff(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
 		}
+
+		/// <summary>Setzt den Datenbank-Manager der gespeicherten Einstellungen (ConfigAccess) und leert ihre Sitzungen.</summary>
+		private static void KonfigurationsZugriff(DataBaseManager manager)
+		{
+			foreach (FieldInfo feld in typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+				if (feld.Name == "dataBaseManager")
+					feld.SetValue(null, manager);
+				else if (feld.Name == "_Db" || feld.FieldType.Name.EndsWith("Session"))
+					feld.SetValue(null, null);
+		}
+
+		public void Dispose() => KonfigurationsZugriff(null);
 
 		/// <summary>Der Typ eines Plug-ins (Plugin-Id, Groß-/Kleinschreibung wie im Menü) aus dem Plugin-Ordner des Programms.</summary>
 		protected static Type Typ(string name) => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Artikel", "IxvoTia.Wo5.Artikel.dll"))

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Artikel
+{
+	/// <summary>Die Artikelverwaltung: die Listen der Artikel und Fahrzeuge, wie die Masken sie angelegt haben.</summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class ArtikelVerwaltungTests : ArtikelMasken
+	{
+		public ArtikelVerwaltungTests(Erststart erst) : base(erst) { }
+
+		/// <summary>Öffnet die Verwaltung mit der Seite des Menüeintrags und liest die Spalte der Hauptliste, sobald sie geladen ist.</summary>
+		private List<string> Liste(string seite, string raster, string spalte, out List<string> meldungen)
+		{
+			var gelesen = new List<string>();
+			Action lesen = null;
+			meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+" + seite, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
+			{
+				() =>
+				{
+					var grid = Feld<DataGridView>(maske, raster);
+					gelesen.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)[spalte])));
+				},
+			}).ToArray());
+			return gelesen;
+		}
+
+		[Fact]
+		public void Angelegte_Artikel_stehen_in_der_Liste()
+		{
+			foreach (string nummer in new[] { "L-1", "L-2" })
+				Assert.Empty(Bedienen("ArtikelDiskret", "NeuVonTemplate+Einzelartikel", new object[0], maske => new Action[]
+				{
+					() => { Feld<Control>(maske, "Artikelnummer").Text = nummer; Feld<Control>(maske, "Bezeichnung").Text = "Listenartikel " + nummer; },
+				}));
+			List<string> liste = Liste("Einzelartikel", "DGVMainArtikel", "Nummer", out List<string> meldungen);
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			Assert.Contains("L-1", liste);
+			Assert.Contains("L-2", liste);
+		}
+	}
+}
