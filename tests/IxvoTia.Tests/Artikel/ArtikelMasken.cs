@@ -68,6 +68,22 @@ namespace IxvoTia.Tests.Artikel
 			throw new MissingFieldException(ziel.GetType().Name, name);
 		}
 
+		/// <summary>Öffnet die Verwaltung mit der Seite des Menüeintrags und liest die Spalte der Hauptliste, sobald sie geladen ist.</summary>
+		protected List<string> Liste(string seite, string raster, string spalte, out List<string> meldungen)
+		{
+			var gelesen = new List<string>();
+			Action lesen = null;
+			meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+" + seite, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
+			{
+				() =>
+				{
+					var grid = Feld<DataGridView>(maske, raster);
+					gelesen.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)[spalte])));
+				},
+			}).ToArray());
+			return gelesen;
+		}
+
 		/// <summary>
 		/// Öffnet die Maske (Plugin-Id KIT.&lt;plugin&gt;.&lt;konfiguration&gt;, Konstruktor mit argumente), führt die Schritte
 		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils mit OK beantwortet).

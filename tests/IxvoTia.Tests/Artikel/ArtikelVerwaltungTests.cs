@@ -14,22 +14,6 @@ namespace IxvoTia.Tests.Artikel
 	{
 		public ArtikelVerwaltungTests(Erststart erst) : base(erst) { }
 
-		/// <summary>Öffnet die Verwaltung mit der Seite des Menüeintrags und liest die Spalte der Hauptliste, sobald sie geladen ist.</summary>
-		private List<string> Liste(string seite, string raster, string spalte, out List<string> meldungen)
-		{
-			var gelesen = new List<string>();
-			Action lesen = null;
-			meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+" + seite, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
-			{
-				() =>
-				{
-					var grid = Feld<DataGridView>(maske, raster);
-					gelesen.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)[spalte])));
-				},
-			}).ToArray());
-			return gelesen;
-		}
-
 		[Fact]
 		public void Angelegte_Artikel_stehen_in_der_Liste()
 		{

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Tests.Framework;
 using Xunit;
 
 namespace IxvoTia.Tests.Artikel
 {
-	/// <summary>Fahrzeuge (FahrzeugstammDiskret): neu anlegen und wiederfinden; ohne Kennzeichen und FIN die Meldung der Maske.</summary>
+	/// <summary>Fahrzeuge (FahrzeugstammDiskret): neu anlegen und in der Artikelverwaltung wiederfinden; ohne Kennzeichen und FIN die Meldung der Maske.</summary>
 	[Collection(DatenbankTests.Sammlung)]
 	public class FahrzeugTests : ArtikelMasken
 	{
@@ -27,11 +26,9 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("WVWZZZ1JZXW000001", fahrzeug.Rows.Cast<DataRow>().Single()["FIN"]);
 			Assert.Equal(1L, Convert.ToInt64(fahrzeug.Rows[0]["FahrzeugTyp_FixedChoiceID"]));
 
-			// Wiedergefunden: die Maske "Bearbeiten" lädt es über seinen Schlüssel.
-			string gelesen = null;
-			Bedienen("FahrzeugstammDiskret", "Bearbeiten+Fahrzeug", new object[] { new TypedTableTypedKey<TFahrzeug, int>(Convert.ToInt32(fahrzeug.Rows[0]["FahrzeugID"])) },
-				maske => new Action[] { () => gelesen = Feld<Control>(maske, "FIN").Text });
-			Assert.Equal("WVWZZZ1JZXW000001", gelesen);
+			// Wiedergefunden: die Artikelverwaltung, Seite Fahrzeug, listet es.
+			Assert.Contains("B-XY 123", Liste("Fahrzeug", "DGVMainFahrzeuge", "KFZKennzeichen", out meldungen));
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
 		}
 
 		[Fact]
