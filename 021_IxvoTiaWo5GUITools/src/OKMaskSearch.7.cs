@@ -591,6 +591,15 @@ namespace IxvoTia.Wo5.GUITools
             Tools.NumberGroupBase.NumberGroupIdentifer numGroupIdentifer;
             switch (((OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID)PersonTyp_FixedChoiceID))
             {
+                case OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.Kunde:
+                    numGroupIdentifer = Tools.NumberGroupBase.NumberGroupIdentifer.Kunde;
+                    break;
+                case OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.Lieferant:
+                    numGroupIdentifer = Tools.NumberGroupBase.NumberGroupIdentifer.Lieferant;
+                    break;
+                case OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.Vertreter:
+                    numGroupIdentifer = Tools.NumberGroupBase.NumberGroupIdentifer.Vertreter;
+                    break;
                 case OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.PrivatKunde:
                 case OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.PrivatLieferant:
                     numGroupIdentifer = Tools.NumberGroupBase.NumberGroupIdentifer.PrivateKundenNummer;

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUIBase.Helpers;
@@ -139,6 +140,24 @@ namespace IxvoTia.Wo5.Personen
             this.Stammdaten.Size = new System.Drawing.Size(448, 230);
             this.HGrpStammdaten.Panel.Controls.Add(this.Stammdaten);
             this.HGrpStammdaten.Size = new System.Drawing.Size(480, 284);
+            // Bindungen (LateBinder): die Anschrift der Stammdaten an die Spalten der Person, die Detaillisten an die
+            // Zusätze und Kommunikationsdaten, deren Felder über ihre DetailBindings.
+            foreach (string Feld in new[] { "Anrede", "AnredeInKorrespondenz", "Titel", "Vorname", "Nachname", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" })
+                this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "Stammdaten." + Feld, Owner = this.Stammdaten, Property = Feld });
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "PersonFremdZusaetzeToControlBinder.DataSource", Owner = this.PersonFremdZusätzeToControlBinder, Property = "DataSource" });
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" });
+            this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_Bemerkung, this.DB_SuchNotiz, this.DB_Nummer, this.DB_NummerBeiPerson, this.DB_PersonPreisGruppe, this.DB_Bewertung, this.DB_LeitwegID });
+            this.PersonKommunikationsDatenToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_Telefon1, this.DB_Telefon2, this.DB_Fax, this.DB_Mobil, this.DB_Email, this.DB_WWW });
+            this.Stammdaten.DataBindings.Add("Kundennummer", this.DB_Nummer, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Suchnotiz.DataBindings.Add("Text", this.DB_SuchNotiz, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Bemerkung.DataBindings.Add("Text", this.DB_Bemerkung, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.MeineKundennummerDort.DataBindings.Add("Text", this.DB_NummerBeiPerson, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Telefon1.DataBindings.Add("Text", this.DB_Telefon1, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Telefon2.DataBindings.Add("Text", this.DB_Telefon2, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fax.DataBindings.Add("Text", this.DB_Fax, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Mobil.DataBindings.Add("Text", this.DB_Mobil, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.EMail.DataBindings.Add("Text", this.DB_Email, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Www.DataBindings.Add("Text", this.DB_WWW, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.HGrpZusaetze.Name = "HGrpZusaetze";
             this.HGrpZusaetze.ValuesPrimary.Heading = "Kommunikation";
             this.HGrpZusaetze.Dock = System.Windows.Forms.DockStyle.Top;

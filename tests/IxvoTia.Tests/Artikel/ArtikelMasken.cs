@@ -57,6 +57,9 @@ namespace IxvoTia.Tests.Artikel
 		protected static Type Typ(string name) => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Artikel", "IxvoTia.Wo5.Artikel.dll"))
 			.GetType("IxvoTia.Wo5.Artikel." + name, true, true);
 
+		/// <summary>Der Typ der Maske, die Bedienen öffnet (je Plug-in-Ordner der Tests).</summary>
+		protected virtual Type MaskenTyp(string name) => Typ(name);
+
 		protected static T Feld<T>(object ziel, string name)
 		{
 			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
@@ -99,7 +102,7 @@ namespace IxvoTia.Tests.Artikel
 				{
 					Thread.CurrentPrincipal = angemeldet;
 					using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-					using (var maske = (Form)Activator.CreateInstance(Typ(plugin), argumente))
+					using (var maske = (Form)Activator.CreateInstance(MaskenTyp(plugin), argumente))
 					{
 						var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
 							.Invoke(new object[] { "KIT", plugin, konfiguration, null });

@@ -374,7 +374,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
                 // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
                 // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
-                var Bindings = new Dictionary<Control, KeyValuePair<string, int>>();
+                // Ein Steuerelement, das selbst keine Spalte nennt (z.B. die Stammdaten einer Personenmaske), bindet seine
+                // Eigenschaften an die gleichnamigen Spalten.
+                var Bindings = new Dictionary<KeyValuePair<Control, string>, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
                     var GUIAccess = Access as GUIPropertyAccess;
@@ -393,20 +395,21 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
-                    else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
+                    else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
+                        string Column = Main.Columns[Main.Columns.Contains(OwnerName) ? OwnerName : Property].ColumnName;
                         Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
-                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[OwnerName].DataType ? 2 : 0)
+                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[Column].DataType ? 2 : 0)
                             + (Access is ControlText_GUIPA ? 0 : 1);
-                        if (!Bindings.TryGetValue(Owner, out var Chosen) || Rank > Chosen.Value)
-                            Bindings[Owner] = new KeyValuePair<string, int>(Property, Rank);
+                        var Key = new KeyValuePair<Control, string>(Owner, Column);
+                        if (!Bindings.TryGetValue(Key, out var Chosen) || Rank > Chosen.Value)
+                            Bindings[Key] = new KeyValuePair<string, int>(Property, Rank);
                     }
                 }
+                foreach (var Bound in Bindings.Keys)
+                    Bound.Key.DataBindings.Clear();
                 foreach (var Chosen in Bindings)
-                {
-                    Chosen.Key.DataBindings.Clear();
-                    Chosen.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Name, true, DataSourceUpdateMode.OnPropertyChanged);
-                }
+                    Chosen.Key.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Value, true, DataSourceUpdateMode.OnPropertyChanged);
             }
             finally
             {
