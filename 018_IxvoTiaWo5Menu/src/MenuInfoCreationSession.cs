@@ -187,9 +187,9 @@ namespace IxvoTia.Wo5.Menu
                         new CallbackMessages<FastSerializableDataSet>(this, RefreshMenuDataSet);
 
 
-                    string DataSetName = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Addin, Owner.GetPluginInfo(), "KIT.MenuConfig");
+                    string DataSetName = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Addin, ((IPluginHelperHandling)Owner).GetPluginInfo(), "KIT.MenuConfig");
 
-                    MenuConfigRefreshService = DataBaseManager.GetService<IRefreshService>(DataSetName,
+                    MenuConfigRefreshService = KitService.GetService<IRefreshService>(DataBaseManager, DataSetName,
                                                                            new WrappedSqlConditionObject(
                                                                                                          new AND(
                                                                                                                  new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("TMenue", BenutzerID_ColumnName), new LITERAL<int>(PrincipalAccess.CurrentIdentity.BenutzerID)),

@@ -37,6 +37,9 @@ namespace IxvoTia.OfficeKit
             return (Supported & Switch) == Switch;
         }
 
+        /// <summary>Die Seite „Neuigkeiten“ im Hauptmenü (Nachrichten des Herstellers, online): in dieser Version nicht.</summary>
+        public const bool INFO_Visible = false;
+
         /// <summary>Das Derivat dieses Programms (für Lizenzen und Datenbanken).</summary>
         public static string CurrentDerivat => Wo5Consts.PrgDerivat;
 

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using IxvoTia.OfficeKit.ErrorHandling;
+using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
 namespace IxvoTia.OfficeKit
@@ -55,12 +56,31 @@ namespace IxvoTia.OfficeKit
                 throw ex;
             }
 
+            // Der gewählte Menüeintrag kommt aus der Domäne des Menüs zurück; das Framework öffnet sein Plug-in.
+            menu.MenuPluginClick += new MenuClick().Menu_PluginClick;
             PluginGarbageCollection.Start();
             // Der Splash schließt sich, das Hauptmenü übernimmt.
             SignalSplash(null);
             Trace.TraceInformation("OfficeKitSession: Hauptmenü starten");
             menu.Start();
             Trace.TraceInformation("OfficeKitSession: Hauptmenü beendet");
+        }
+
+        /// <summary>
+        /// Öffnet das Plug-in des gewählten Menüeintrags (sein Index in den Menüeinträgen des Komponenten-Managers)
+        /// modal; über die Grenze der Domäne des Menüs gerufen.
+        /// </summary>
+        private sealed class MenuClick : MarshalByRefObject
+        {
+            public override object InitializeLifetimeService() => null;
+
+            public void Menu_PluginClick(object sender, PluginIdEventArgs e)
+            {
+                string id = Managers.Components.GetPluginInfoFromMenuIndex(e.PluginId).InitInfo.PluginCreationId;
+                Trace.TraceInformation("Hauptmenü: öffne " + id);
+                using (var plugin = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)ComponentManager.GetInstance().CreatePlugin<IModalUIPlugin>(id)))
+                    plugin.Plugin?.OpenModal();
+            }
         }
 
         private void SignalSplash(object Result)

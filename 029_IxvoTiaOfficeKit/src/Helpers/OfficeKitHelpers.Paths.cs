@@ -39,6 +39,11 @@ namespace IxvoTia.OfficeKit.Helpers
             /// (z.B. die SMTP-Einstellungen der E-Mail-Fassade).
             /// </summary>
             Lokal,
+            /// <summary>
+            /// Beschreibungen, die ein Zusatz-Plugin neben seiner Assembly mitbringt (z.B. KIT.MenuConfig des Menüs):
+            /// grid-Beschreibungen mit der Kategorie Addin (KIT.MenuConfig.Addin).
+            /// </summary>
+            Addin,
         }
 
         /// <summary>
@@ -272,6 +277,8 @@ namespace IxvoTia.OfficeKit.Helpers
             string Base = GetInstallationBasePath();
             if (Path.IsPathRooted(File) && File.StartsWith(Base, StringComparison.InvariantCultureIgnoreCase))
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
+            if (Target == DataSetTarget.Addin)
+                return GetDataSetURI(DataSetTarget.grid, File + "." + nameof(DataSetTarget.Addin));
             return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 

@@ -57,6 +57,20 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         public abstract FastSerializableDataSet GetDataSet(string URI, SqlConditionObject Condition, SORT Sorting, DbCallbackMessage[] CallbackHandler);
+
+        /// <summary>
+        /// Lädt den DataSet URI über den RefreshService (ohne ihn über den Manager) mit dessen Bedingung, sortiert.
+        /// Feedback und OperationHasEnded gehören dem Aufrufer (Anzeige während des Ladens).
+        /// </summary>
+        public static FastSerializableDataSet GetDataSet(string URI, DbManager Manager, IRefreshService RefreshService, SORT Sorting,
+            DbCallbackMessage[] CallbackHandler, Helpers.OperationThread.IOperationFeedback Feedback, System.Threading.WaitHandle OperationHasEnded)
+        {
+            if (RefreshService != null)
+                return RefreshService.GetDataSet(null, null, Sorting, CallbackHandler);
+            if (Manager == null)
+                throw new InvalidOperationException("Kein Datenbank-Manager für " + URI);
+            return Manager.GetDataSet(URI, null, Sorting, CallbackHandler);
+        }
         public abstract bool UpdateDataSet(string FilePath, DbCallbackMessage[] CallbackHandler);
         public abstract bool UpdateDataSet(FastSerializableDataSet theDataSet, DbCallbackMessage[] CallbackHandler);
 

@@ -26,6 +26,9 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         internal RemoteLoader()
         {
             Loader.HandleTrace();
+            // Typen eines Plug-ins, die in Daten über die Domänengrenze kommen (z.B. Spaltentypen eines DataSets an den
+            // DataBaseManager), findet die Domäne in den Plug-in-Ordnern (unter Windows lagen die Assemblies im GAC).
+            new Memento.ResolveAllAssemblies(AppDomain.CurrentDomain.BaseDirectory);
         }
 
         public FrameworksGlobalObjects ObjectBag
