@@ -178,13 +178,14 @@ namespace IxvoTia.Wo5.Vorgang
             return VorgangEingangAttachedFileHelper.GetVorgangEingangFolderDate(DateRechnung.Date as DateTime?, DateFaelligkeit.Date as DateTime?, DateBuchung.Date as DateTime?);
         }
 
+        /// <summary>Der Schlüssel der Eingangsrechnung; -1, solange sie nicht gespeichert ist.</summary>
         private int AttachedFile_PrimaryKey()
         {
             DataTable T = WorkingDataSet?.Tables["TVorgangEingang"];
-            if (T == null || T.Rows.Count == 0 || T.Rows[0].RowState == DataRowState.Added)
+            if (T == null || T.Rows.Count == 0)
                 return -1;
             object Key = T.Rows[0][T.PrimaryKey[0]];
-            return Key is int ? (int)Key : -1;
+            return Key is int && (int)Key > 0 ? (int)Key : -1;
         }
 
         /// <summary>Die Dateien des Belegs (bei einer neuen Eingangsrechnung die vorläufigen).</summary>
@@ -226,22 +227,26 @@ namespace IxvoTia.Wo5.Vorgang
 
         /// <summary>
         /// Beim Schließen: wurde eine neue Eingangsrechnung gespeichert, kommen ihre vorläufigen Belege in die Ablage
-        /// ihres Datums und Schlüssels; sonst werden die vorläufigen Belege verworfen.
+        /// ihres Datums und Schlüssels; ohne Speichern werden die vorläufigen Belege verworfen. Ist der Schlüssel nach
+        /// dem Speichern nicht bekannt, bleibt die vorläufige Ablage stehen (kein Beleg geht verloren).
         /// </summary>
         private void AttachedFiles_Cleanup(bool Closing, bool Saved)
         {
             if (!Closing || AttachedFiles == null || AttachedFiles_Guid == null)
                 return;
             string TempRoot = AttachedFiles.GetFullPath("");
-            string[] TempFiles = AttachedFiles.GetFiles(AttachedFiles_Guid.Value);
             int Key = AttachedFile_PrimaryKey();
-            if (Saved && Key > 0 && TempFiles != null && TempFiles.Length > 0)
+            if (Saved)
             {
+                if (Key <= 0)
+                    return;
                 var Final = new AttachSingleFilePerDetail(this, AttachedFile_FolderDate().GetFolderPath(), "Eingangsrechnung", null, AttachedFiles_HasUserRights);
                 string Target = Final.GetFullPath(Final.GetFolderName(LaufendeNr.Value.ToString(), Final.GetFormattedKey(Key)));
-                Directory.CreateDirectory(Target);
-                foreach (string File in TempFiles)
+                foreach (string File in AttachedFiles.GetFiles(AttachedFiles_Guid.Value) ?? new string[0])
+                {
+                    Directory.CreateDirectory(Target);
                     System.IO.File.Copy(File, Path.Combine(Target, Path.GetFileName(File)), true);
+                }
             }
             if (!string.IsNullOrEmpty(TempRoot) && Directory.Exists(TempRoot))
                 Directory.Delete(TempRoot, true);

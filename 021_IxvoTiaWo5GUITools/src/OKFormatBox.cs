@@ -201,7 +201,8 @@ namespace IxvoTia.Wo5.GUITools
                 RecursionLock_ValueTextSet = true;
                 try
                 {
-                    object h = value;
+                    // Ein leeres Datenfeld kommt unter .NET über die Bindung als null an, unter Mono als DBNull.
+                    object h = value == DBNull.Value ? null : value;
                     if (value is string && Format != FormatTyp.Text)
                     {
                         h = this.ParseToObject((String)value);

@@ -194,7 +194,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Condition = KeyCondition(Table, null);
                     break;
             }
-            FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
+            FastSerializableDataSet Loaded = GetDataSet(Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
             switch (DSType)
             {
@@ -215,6 +215,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Main.Rows.Add(GetNewMainRow(Main));
                     break;
             }
+            // Die Masken passen den Arbeits-DataSet mit seiner Hauptzeile an (auch der neuen).
+            Loaded = PostAdjustWorkingDataSet(DSType, Loaded, Condition);
             WorkingDataSet = Loaded;
             BindWorkingDataSet(BusinessClassBaseType, Binder, Table.Name);
             return Loaded;
@@ -378,7 +380,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
                     if (Property == "DataSource")
                     {
-                        DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
+                        DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails, Component is DataGridView);
                         if (Relation == null)
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
@@ -400,7 +402,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
-        private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
+        private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound, bool AnyFree)
         {
             DataRelation Free = null;
             foreach (DataRelation Relation in Main.ChildRelations)
@@ -408,7 +410,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 string Name = Relation.ChildTable.TableName;
                 if (Name.Length > 1 && OwnerName.IndexOf(Name.Substring(1), StringComparison.OrdinalIgnoreCase) >= 0)
                     return Relation;
-                if (Free == null && !Bound.Contains(Relation.ChildTable))
+                // Ohne passenden Namen nimmt nur ein Grid die nächste freie Detailtabelle (eine Auswahlliste nicht).
+                if (AnyFree && Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
             return Free;

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Vorgang
+{
+	/// <summary>
+	/// Die Eingangsrechnung (019 VorgangEingang) hinter der Lizenz wie die Tests der freien Berechnungsliste: neu über den
+	/// Menüeintrag "NeuVonTemplate+Standard", Lieferant und MWSt-Aufstellung eingetragen, ein Beleg über den Dialog der
+	/// Schaltfläche "Beleg" angehängt, mit OK gespeichert: Zahlbetrag und Nettobetrag rechnet die Maske selbst.
+	/// </summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class VorgangEingangTests : IClassFixture<Erststart>
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly Erststart erst;
+
+		public VorgangEingangTests(Erststart erst)
+		{
+			this.erst = erst;
+			var lizenz = MainLicense.CreateTestLicense("OF");
+			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
+				{ null, Rechte(), false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
+		}
+
+		/// <summary>Vollzugriff (die Maske prüft Rechte, z.B. für den Beleg).</summary>
+		private static RightFlagDictionary Rechte() => new RightFlagDictionary
+			{ [UserAccessRights.StandardScopesDb.Vollzugriff.ToString()] = UserAccessRights.Right.FullAccess };
+
+		private static Type Maske() => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Vorgang", "IxvoTia.Wo5.Vorgang.dll"))
+			.GetType("IxvoTia.Wo5.Vorgang.VorgangEingang", true);
+
+		private static object Ruf(object ziel, string methode) => ziel.GetType().GetMethod(methode, Intern).Invoke(ziel, null);
+
+		/// <summary>Wählt im nächsten Dateidialog (Mono: DialogForm der FileDialog) die Datei pfad und bestätigt.</summary>
+		private static void DateiImDialogWaehlen(string pfad)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+				if (dialog == null)
+					return;
+				timer.Stop();
+				object datei = dialog.GetType().GetField("owner", Intern).GetValue(dialog);
+				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(datei)).Text = pfad;
+				((Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei)).PerformClick();
+			};
+			timer.Start();
+		}
+
+		[Fact]
+		public void Eingangsrechnung_erfassen_und_speichern()
+		{
+			int lieferant, eigen;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Muster Büro", "Muster", false }, true, false);
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Holz Maier GmbH", "Maier", false }, true, false);
+			}
+			var einstellungen = (Dictionary<SettingsManager.GlobalSetting, object>)typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).GetValue(SettingsManager.GetSettings());
+			einstellungen[SettingsManager.GlobalSetting.Reference_EigeneDaten] = eigen;
+			einstellungen[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum] = 2;
+			einstellungen[SettingsManager.GlobalSetting.Format_WaehrungKuerzel] = "EUR";
+
+			Type typ = Maske();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var maske = (Form)typ.GetConstructors().Single(c => c.GetParameters().Length == 3).Invoke(new object[] { null, null, null }))
+			{
+				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+					.Invoke(new object[] { "KIT", "VorgangEingang", "NeuVonTemplate+Standard", null });
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+				maske.Show();
+				Application.DoEvents();
+
+				var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
+				// Der Lieferant wie aus seiner Suche gewählt.
+				object suche = maske.GetType().GetField("Lieferant", Intern).GetValue(maske);
+				suche.GetType().GetProperty("PersonID").SetValue(suche, lieferant);
+				daten.Tables["TVorgangEingang"].Rows[0]["DateRechnung"] = DateTime.Today;
+				DataTable mwst = daten.Tables["TVorgangEingangDetail"];
+				DataRow zeile = mwst.NewRow();
+				zeile["VorgangEingangID"] = daten.Tables["TVorgangEingang"].Rows[0]["VorgangEingangID"];
+				mwst.Rows.Add(zeile);
+				zeile["_vew_MWSt"] = 0.19;
+				zeile["_vewcy2_Brutto"] = 119m;
+				Application.DoEvents();
+
+				// Der Beleg: eine Datei, über den Dialog der Schaltfläche "Beleg" vorläufig abgelegt.
+				string beleg = Path.Combine(Path.GetTempPath(), "Rechnung-4711.pdf");
+				File.WriteAllText(beleg, "%PDF Rechnung 4711");
+				DateiImDialogWaehlen(beleg);
+				Assert.NotNull(Ruf(maske, "AttachedFile_Add"));
+				Assert.Single((string[])Ruf(maske, "AttachedFile_GetFiles"));
+
+				maske.DialogResult = DialogResult.OK;
+				maske.Close();
+			}
+
+			DataTable kopf = Db.Tabelle(erst.MandantDb, "SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung] FROM [TVorgangEingang]");
+			Assert.Equal(1, kopf.Rows.Count);
+			Assert.Equal(lieferant, Convert.ToInt32(kopf.Rows[0]["PersonID_Fremd"]));
+			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
+			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, "SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail]");
+			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
+		}
+	}
+}
