@@ -102,6 +102,27 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(eigen, Convert.ToInt32(brief["PersonID_Eigen"]));
 			Assert.Equal("Ihr Angebot", brief["Betreff"]);
 			Assert.Contains("vielen Dank fuer Ihr Angebot.", (string)brief["Text"]);
+
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			{
+				// In der Liste des Schriftverkehrs (Beschreibung der Verwaltung, Filter ihrer Seite Brief) steht er mit seinem Empfänger ...
+				var liste = KitService.GetService<IxvoTia.OfficeKit.Data.IRefreshService>((DbManager)manager, IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(
+					IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.grid, "Plugins/KIT_Korrespondenz/KIT.KorrespondenzVerwaltung_Korrespondenz.Allgemein"),
+					new IxvoTia.OfficeKit.Data.Conditions.WrappedSqlConditionObject(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<bool>(
+						new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<bool>("TKorrespondenz", "Geloescht"), new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<bool>(false))), null)
+					.GetDataSet(null, null, null, null).Tables["TKorrespondenz"];
+				DataRowView zeile = new DataView(liste, "[KorrespondenzTyp_FixedChoiceID] = 1", null, DataViewRowState.CurrentRows).Cast<DataRowView>().Single();
+				Assert.Equal("Ihr Angebot", zeile["Betreff"]);
+				Assert.Equal("Meier", zeile["Nachname"]);
+				int schluessel = Convert.ToInt32(zeile["KorrespondenzID"]);
+
+				// ... und öffnet sich wieder mit seinem Text.
+				Form maske = Maske("Bearbeiten+Brief", schluessel, manager);
+				Assert.Equal("Ihr Angebot", Feld<Control>(maske, "Betreff").Text);
+				var editor = Feld<Control>(maske, "Editor");
+				Assert.Equal("vielen Dank fuer Ihr Angebot.", ((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text.Trim());
+				maske.Close();
+			}
 		}
 	}
 }
