@@ -124,5 +124,33 @@ namespace IxvoTia.Tests.Korrespondenz
 				maske.Close();
 			}
 		}
+
+		[Fact]
+		public void Brief_ohne_Kunden_wird_nicht_gedruckt_sondern_gemeldet()
+		{
+			string meldung = null;
+			const string Briefe = "SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = 1";
+			int vorher = Db.Tabelle(erst.MandantDb, Briefe).Rows.Count;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
+			{
+				Form maske = Maske("NeuVonTemplate+Brief", null, manager);
+				// Die Meldung der Maske wird gelesen und mit OK geschlossen.
+				uhr.Tick += (s, e) =>
+				{
+					var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box == null)
+						return;
+					meldung = (string)box.GetType().GetField("msgbox_text", Intern).GetValue(box);
+					box.DialogResult = DialogResult.OK;
+				};
+				uhr.Start();
+				maske.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(maske, new object[] { null, EventArgs.Empty });
+				maske.DialogResult = DialogResult.Cancel;
+				maske.Close();
+			}
+			Assert.EndsWith("gedruckt werden kann muß ein Kunde ausgewählt werden.", meldung);
+			Assert.Equal(vorher, Db.Tabelle(erst.MandantDb, Briefe).Rows.Count);
+		}
 	}
 }
