@@ -102,6 +102,55 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(eigen, Convert.ToInt32(brief["PersonID_Eigen"]));
 			Assert.Equal("Ihr Angebot", brief["Betreff"]);
 			Assert.Contains("vielen Dank fuer Ihr Angebot.", (string)brief["Text"]);
+
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			{
+				// In der Liste des Schriftverkehrs (Beschreibung der Verwaltung, Filter ihrer Seite Brief) steht er mit seinem Empfänger ...
+				var liste = KitService.GetService<IxvoTia.OfficeKit.Data.IRefreshService>((DbManager)manager, IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(
+					IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.grid, "Plugins/KIT_Korrespondenz/KIT.KorrespondenzVerwaltung_Korrespondenz.Allgemein"),
+					new IxvoTia.OfficeKit.Data.Conditions.WrappedSqlConditionObject(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<bool>(
+						new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<bool>("TKorrespondenz", "Geloescht"), new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<bool>(false))), null)
+					.GetDataSet(null, null, null, null).Tables["TKorrespondenz"];
+				DataRowView zeile = new DataView(liste, "[KorrespondenzTyp_FixedChoiceID] = 1", null, DataViewRowState.CurrentRows).Cast<DataRowView>().Single();
+				Assert.Equal("Ihr Angebot", zeile["Betreff"]);
+				Assert.Equal("Meier", zeile["Nachname"]);
+				int schluessel = Convert.ToInt32(zeile["KorrespondenzID"]);
+
+				// ... und öffnet sich wieder mit seinem Text.
+				Form maske = Maske("Bearbeiten+Brief", schluessel, manager);
+				Assert.Equal("Ihr Angebot", Feld<Control>(maske, "Betreff").Text);
+				var editor = Feld<Control>(maske, "Editor");
+				Assert.Equal("vielen Dank fuer Ihr Angebot.", ((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text.Trim());
+				maske.Close();
+			}
+		}
+
+		[Fact]
+		public void Brief_ohne_Kunden_wird_nicht_gedruckt_sondern_gemeldet()
+		{
+			string meldung = null;
+			const string Briefe = "SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = 1";
+			int vorher = Db.Tabelle(erst.MandantDb, Briefe).Rows.Count;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
+			{
+				Form maske = Maske("NeuVonTemplate+Brief", null, manager);
+				// Die Meldung der Maske wird gelesen und mit OK geschlossen.
+				uhr.Tick += (s, e) =>
+				{
+					var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box == null)
+						return;
+					meldung = (string)box.GetType().GetField("msgbox_text", Intern).GetValue(box);
+					box.DialogResult = DialogResult.OK;
+				};
+				uhr.Start();
+				maske.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(maske, new object[] { null, EventArgs.Empty });
+				maske.DialogResult = DialogResult.Cancel;
+				maske.Close();
+			}
+			Assert.EndsWith("gedruckt werden kann muß ein Kunde ausgewählt werden.", meldung);
+			Assert.Equal(vorher, Db.Tabelle(erst.MandantDb, Briefe).Rows.Count);
 		}
 	}
 }
