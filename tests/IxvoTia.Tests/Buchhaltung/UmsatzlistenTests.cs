@@ -50,6 +50,56 @@ namespace IxvoTia.Tests.Buchhaltung
 			return vorgang;
 		}
 
+		/// <summary>
+		/// Öffnet das Fenster wie das Programm für die Plugin-Id KIT.Umsatzlisten.Allgemein, trägt den Zeitraum ein (Bezug:
+		/// Rechnungsdatum), wählt die Seite und drückt „Anzeigen“; Meldungen des Fensters werden mit OK beantwortet und
+		/// gesammelt. Pruefen sieht das Fenster danach.
+		/// </summary>
+		private List<string> Anzeigen(DateTime? von, DateTime? bis, string seite, Action<Form> pruefen)
+		{
+			var meldungen = new List<string>();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var fenster = (Form)Activator.CreateInstance(Fenster("Umsatzlisten")))
+			using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
+			{
+				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+					.Invoke(new object[] { "KIT", "Umsatzlisten", "Allgemein", null });
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)fenster).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+				fenster.Show();
+				Application.DoEvents();
+				var grid = Feld<DataGridView>(fenster, "DGVMain");
+				uhr.Tick += (s, e) =>
+				{
+					var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (meldung != null)
+					{
+						meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
+						meldung.DialogResult = DialogResult.OK;
+					}
+				};
+				uhr.Start();
+				try
+				{
+					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumVon").Date = von;
+					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumBis").Date = bis;
+					// Bezug: das Rechnungsdatum (ohne Buchungsdatum der Rechnungen).
+					Feld<IxvoTia.Wo5.GUITools.OKRadioButton>(fenster, "ReDatum").Checked = true;
+					var navigator = Feld<IxvoTia.OfficeKit.Krypton.Navigator.KryptonNavigator>(fenster, "Navigator");
+					navigator.SelectedPage = navigator.Pages.Cast<IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage>().Single(p => p.Name == seite);
+					fenster.GetType().GetMethod("Anzeigen_Click", Intern).Invoke(fenster, new object[] { null, EventArgs.Empty });
+					Application.DoEvents();
+					pruefen(fenster);
+				}
+				finally
+				{
+					// Monos DataGridView meldet beim Entsorgen noch einen Auswahlwechsel, wenn das Grid seine Datenquelle schon
+					// losgelassen hat; die Summen hängen daher vorher ab, wie beim Neuladen der Liste.
+					fenster.GetType().GetMethod("UnbindCalculation", Intern).Invoke(fenster, new object[] { grid.DataSource });
+				}
+			}
+			return meldungen;
+		}
+
 		[Fact]
 		public void Umsatz_eines_Monats_aus_den_Rechnungen()
 		{
@@ -63,38 +113,23 @@ namespace IxvoTia.Tests.Buchhaltung
 				Rechnung(db, 11, "R-3", new DateTime(2026, 4, 2), 1000.0, 1190.0, 0.0);
 			}
 
-			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (var fenster = (Form)Activator.CreateInstance(Fenster("Umsatzlisten")))
+			var meldungen = Anzeigen(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "PageDetailliert", fenster =>
 			{
-				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-					.Invoke(new object[] { "KIT", "Umsatzlisten", "Allgemein", null });
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)fenster).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
-				fenster.Show();
-				Application.DoEvents();
 				var grid = Feld<DataGridView>(fenster, "DGVMain");
-				try
-				{
-					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumVon").Date = new DateTime(2026, 3, 1);
-					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumBis").Date = new DateTime(2026, 3, 31);
-					// Bezug: das Rechnungsdatum (ohne Buchungsdatum der Rechnungen).
-					Feld<IxvoTia.Wo5.GUITools.OKRadioButton>(fenster, "ReDatum").Checked = true;
-					var navigator = Feld<IxvoTia.OfficeKit.Krypton.Navigator.KryptonNavigator>(fenster, "Navigator");
-					navigator.SelectedPage = navigator.Pages.Cast<IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage>().Single(p => p.Name == "PageDetailliert");
-					fenster.GetType().GetMethod("Anzeigen_Click", Intern).Invoke(fenster, new object[] { null, EventArgs.Empty });
-					Application.DoEvents();
+				Assert.Equal(new[] { "R-1", "R-2", "K-1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Auftragsnummer"].Value));
+				Assert.Equal("130.00", Feld<Control>(fenster, "SumNettoerloesGes").Text);
+				Assert.Equal("154.70", Feld<Control>(fenster, "SumBruttoGes").Text);
+				Assert.Equal("119.00", Feld<Control>(fenster, "SumGezahltGes").Text);
+			});
+			Assert.Empty(meldungen);
+		}
 
-					Assert.Equal(new[] { "R-1", "R-2", "K-1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Auftragsnummer"].Value));
-					Assert.Equal("130.00", Feld<Control>(fenster, "SumNettoerloesGes").Text);
-					Assert.Equal("154.70", Feld<Control>(fenster, "SumBruttoGes").Text);
-					Assert.Equal("119.00", Feld<Control>(fenster, "SumGezahltGes").Text);
-				}
-				finally
-				{
-					// Monos DataGridView meldet beim Entsorgen noch einen Auswahlwechsel, wenn das Grid seine Datenquelle schon
-					// losgelassen hat; die Summen hängen daher vorher ab, wie beim Neuladen der Liste.
-					fenster.GetType().GetMethod("UnbindCalculation", Intern).Invoke(fenster, new object[] { grid.DataSource });
-				}
-			}
+		[Fact]
+		public void Ohne_Zeitraum_meldet_das_Fenster_die_fehlenden_Daten()
+		{
+			var meldungen = Anzeigen(null, new DateTime(2026, 3, 31), "PageMonatsauswertung",
+				fenster => Assert.Equal(0, Feld<DataGridView>(fenster, "DGVMain").Rows.Count));
+			Assert.Equal(new[] { "Bitte tragen Sie jeweils für 'Datum von' und für 'Datum bis' Datumswerte ein" }, meldungen);
 		}
 	}
 }
