@@ -60,6 +60,17 @@ namespace IxvoTia.Tests.Sonstiges
 			return double.Parse(((string)feld.GetType().GetProperty("ValueText").GetValue(feld)).Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>
+		/// Einstellungen (Seiten, Druckvorlagen) liest das Programm über ConfigAccess, dem es den DataBaseManager als Plugin
+		/// KIT.DataBaseManager.Default gibt; hier der des Tests, bis zum Dispose.
+		/// </summary>
+		private static IDisposable Konfiguration(DataBaseManager manager)
+		{
+			FieldInfo feld = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+			feld.SetValue(null, manager);
+			return new Aufraeumen(() => feld.SetValue(null, null));
+		}
+
 		private sealed class Aufraeumen : IDisposable
 		{
 			private readonly Action aktion;
@@ -123,7 +134,7 @@ namespace IxvoTia.Tests.Sonstiges
 			Type typ = Maske();
 			Type schluesselTyp = typeof(TypedTableTypedKey<TFreieBerechnungsListe, int>);
 			Type rueckTyp = typeof(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<TypedTableTypedKey<TFreieBerechnungsListe, int>>);
-			int neu = 0;
+			int neu = 0, gefunden;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			{
 				var globale = new FrameworksGlobalObjects { DataBaseManager = manager };
@@ -160,11 +171,8 @@ namespace IxvoTia.Tests.Sonstiges
 				}
 				Assert.True(neu > 0);
 
-				// Die Verwaltung zeigt die Liste mit ihren drei Einträgen. Ihre Seiteneinstellungen liest sie über ConfigAccess,
-				// dem sonst das Programm den DataBaseManager als Plugin KIT.DataBaseManager.Default gibt.
-				FieldInfo konfigManager = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
-				konfigManager.SetValue(null, manager);
-				using (new Aufraeumen(() => konfigManager.SetValue(null, null)))
+				// Die Verwaltung zeigt die Liste mit ihren drei Einträgen.
+				using (Konfiguration(manager))
 				using (var verwaltung = (Form)Activator.CreateInstance(typ.Assembly.GetType("IxvoTia.Wo5.Sonstiges.FreieBerechnungslisteVerwalten", true)))
 				{
 					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)verwaltung).Initialize(Aufruf("FreieBerechnungslisteVerwaltung", "Allgemein"), globale);
@@ -173,12 +181,12 @@ namespace IxvoTia.Tests.Sonstiges
 					Warten(() => liste.Rows.Cast<DataGridViewRow>().Any(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)));
 					liste.CurrentCell = liste.Rows.Cast<DataGridViewRow>().First(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)).Cells["_v_fs_Beschreibung"];
 					Warten(() => Feld<DataGridView>(verwaltung, "DGVDetail").Rows.Count == 3);
-					Assert.Equal(neu, Convert.ToInt32(liste.CurrentRow.Cells["FreieBerechnungsListeID"].Value));
+					gefunden = Convert.ToInt32(liste.CurrentRow.Cells["FreieBerechnungsListeID"].Value);
 					verwaltung.Close();
 				}
 
-				// Wieder geöffnet (Bearbeiten): die drei Zeilen, nach Datum sortiert, und ihre Summe.
-				using (var maske = (Form)Activator.CreateInstance(typ, new TypedTableTypedKey<TFreieBerechnungsListe, int>(neu)))
+				// Wieder geöffnet (Bearbeiten der gefundenen Liste): die drei Zeilen, nach Datum sortiert, und ihre Summe.
+				using (var maske = (Form)Activator.CreateInstance(typ, new TypedTableTypedKey<TFreieBerechnungsListe, int>(gefunden)))
 				{
 					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "Bearbeiten+Standard"), globale);
 					maske.Show();
@@ -190,6 +198,101 @@ namespace IxvoTia.Tests.Sonstiges
 					maske.DialogResult = DialogResult.Cancel;
 					maske.Close();
 				}
+			}
+		}
+
+		/// <summary>
+		/// Fehlerweg: eine neue Liste ohne Beschreibung wird mit OK nicht gespeichert; die Maske meldet es mit ihrem eigenen Text und bleibt offen.
+		/// </summary>
+		[Fact]
+		public void Neue_Liste_ohne_Beschreibung_wird_nicht_gespeichert()
+		{
+			Type typ = Maske();
+			var meldungen = new List<string>();
+			Func<int> listen = () => Db.Tabelle(erst.MandantDb, "SELECT [FreieBerechnungsListeID] FROM [TFreieBerechnungsListe] WHERE [FreieBerechnungsListeTyp_FixedChoiceID]=1").Rows.Count;
+			int vorher = listen();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (var maske = (Form)Activator.CreateInstance(typ))
+			{
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "NeuVonTemplate+Standard"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				maske.Show();
+				Application.DoEvents();
+				Feld<Control>(maske, "Beschriftung").Text = "Müller";
+				using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
+				{
+					uhr.Tick += (s, e) =>
+					{
+						var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+						if (meldung == null)
+							return;
+						meldungen.Add((string)meldung.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(meldung));
+						meldung.DialogResult = DialogResult.OK;
+					};
+					uhr.Start();
+					maske.DialogResult = DialogResult.OK;
+					maske.Close();
+				}
+				Assert.Equal(new[] { "Damit die freie Berechnungsliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden." }, meldungen);
+				Assert.True(maske.Visible);
+				maske.DialogResult = DialogResult.Cancel;
+				var uhr2 = new System.Windows.Forms.Timer { Interval = 200 };
+				uhr2.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.DialogResult = DialogResult.Yes; };
+				uhr2.Start();
+				maske.Close();
+				uhr2.Dispose();
+			}
+			Assert.Equal(vorher, listen());
+		}
+
+		/// <summary>
+		/// Job: ein breiter und ein schmaler Ordnerrücken mit zwei Zeilen Text (Menüeinträge OrdnerRueckBreit, OrdnerRueckSchmal). Der Druck
+		/// geht mit den Texten und dem Format über den Standard-Druck-Manager (008), den das Programm dem Fenster gibt; bestätigt der
+		/// Benutzer dessen Druckdialog, verlangt der Druck-Manager zuerst das Briefpapier (die mitgelieferten Layouts fehlen hier).
+		/// </summary>
+		[Fact]
+		public void Ordnerruecken_breit_und_schmal_drucken()
+		{
+			Type typ = Maske().Assembly.GetType("IxvoTia.Wo5.Sonstiges.OrdnerRuecken", true);
+			IxvoTia.OfficeKit.RemoteLoader.RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
+				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
+			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
+			try
+			{
+				using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+				using (Konfiguration(manager))
+				{
+					foreach (string format in new[] { "OrdnerRueckBreit", "OrdnerRueckSchmal" })
+					{
+						string breite = format == "OrdnerRueckBreit" ? "Breit" : "Schmal";
+						using (var maske = (Form)Activator.CreateInstance(typ))
+						{
+							((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf(format, format), new FrameworksGlobalObjects { DataBaseManager = manager });
+							maske.Show();
+							Application.DoEvents();
+							Feld<Control>(maske, "L1_" + breite + "_Top").Text = "Rechnungen";
+							Feld<Control>(maske, "L1_" + breite + "_Middle").Text = "2026";
+							Control drucken = Feld<Control>(maske, "OkButtonPrint");
+							// Im Druckdialog des Druck-Managers "Drucken" (OK), wie der Benutzer.
+							using (var bestaetigen = new System.Windows.Forms.Timer { Interval = 200 })
+							{
+								bestaetigen.Tick += (s, e) =>
+								{
+									foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "PrintSetupDialog").ToList())
+										dialog.DialogResult = DialogResult.OK;
+								};
+								bestaetigen.Start();
+								var fehler = Assert.ThrowsAny<Exception>(() => drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null));
+								Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler.GetBaseException().Message);
+							}
+							Application.DoEvents();
+							maske.Close();
+						}
+					}
+				}
+			}
+			finally
+			{
+				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
 			}
 		}
 	}

@@ -212,7 +212,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     Db.InsertData("TFreieBerechnungsListeOperator_FixedChoice", new[] { "FreieBerechnungsListeOperator_FixedChoiceID", "Bezeichnung", "Operator" }, Operator, false, true);
                 Db.InsertData("TFreieBerechnungsListe", new[] { "FreieBerechnungsListeTyp_FixedChoiceID", "Beschriftung", "Bezeichnung", "HeaderDatum", "HeaderBeschreibung", "HeaderAnzahl",
                     "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "FreieBerechnungsListeOperator_FixedChoiceID_1", "FreieBerechnungsListeOperator_FixedChoiceID_2", "GesamtSumme" },
-                    new object[] { 2, "", "Voreinstellung", "Datum", "Beschreibung", "Anzahl", "Einzelpreis", "Faktor", "Summe", 1, 1, 0.0 });
+                    new object[] { 2, "", "", "Datum", "Beschreibung", "Anzahl", "Einzelpreis", "Faktor", "Summe", 1, 1, 0.0 });
             }
             // Die festen Arten der Artikel, Fahrzeuge und Zahlungsvorgänge (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
             // Preisgruppen (Faktor 1), auf die die Artikelmasken (027) und der Zahlungsverkehr (011) ihre Datensätze festlegen.
