@@ -371,6 +371,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Binder == null)
                     return;
                 var BoundDetails = new List<DataTable>();
+                // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
+                // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
+                // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
+                var Bindings = new Dictionary<Control, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
                     var GUIAccess = Access as GUIPropertyAccess;
@@ -391,9 +395,17 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                     else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
-                        Owner.DataBindings.Clear();
-                        Owner.DataBindings.Add(Property, MainSource, OwnerName, true, DataSourceUpdateMode.OnPropertyChanged);
+                        Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
+                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[OwnerName].DataType ? 2 : 0)
+                            + (Access is ControlText_GUIPA ? 0 : 1);
+                        if (!Bindings.TryGetValue(Owner, out var Chosen) || Rank > Chosen.Value)
+                            Bindings[Owner] = new KeyValuePair<string, int>(Property, Rank);
                     }
+                }
+                foreach (var Chosen in Bindings)
+                {
+                    Chosen.Key.DataBindings.Clear();
+                    Chosen.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Name, true, DataSourceUpdateMode.OnPropertyChanged);
                 }
             }
             finally
