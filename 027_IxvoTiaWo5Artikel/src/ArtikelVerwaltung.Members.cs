@@ -141,12 +141,13 @@ namespace IxvoTia.Wo5.Artikel
             base.Initialize();
         }
 
-        /// <summary>Beide Listen laden vollständig; die Liste der anderen Seitenart erst, wenn ihre Seite gezeigt wird.</summary>
+        /// <summary>Die Liste der Seitenart des Menüeintrags lädt sofort, die andere erst, wenn ihre Seite gezeigt wird.</summary>
         protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)
         {
             DataSetLoaderInfos ret = base.GetDataSetLoaderInfos(DataSetKey);
             ret.AttachServices = DataSet_AttachServices;
-            ret.Mode = DataSetLoaderMode.Standard;
+            // Über einen Refresh-Dienst: er schreibt auch das Löschen aus der Liste zurück.
+            ret.Mode = DataSetLoaderMode.RefreshService;
             ret.DataSetOnDemand = (DataSetKey == DataSetKey_Fahrzeug) != (ConfigIdF == DataSetKey_Fahrzeug);
             return ret;
         }

@@ -168,7 +168,8 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
             if (manager == null)
                 throw new InvalidOperationException("Zum Löschen aus " + Name + " fehlt der Datenbank-Manager.");
             PrimaryKeyType[] keys = KeysForDelete.Select(k => (PrimaryKeyType)k.Key).ToArray();
-            var condition = new IN<PrimaryKeyType>(new FULLYQUALIFIEDFIELD<PrimaryKeyType>(Name, PrimaryKey), new LITERAL<PrimaryKeyType[]>(keys));
+            var condition = new IN<PrimaryKeyType>(new FULLYQUALIFIEDFIELD<PrimaryKeyType>(Name, PrimaryKey),
+                new SqlConditionObjectArray<PrimaryKeyType>(keys.Select(k => new LITERAL<PrimaryKeyType>(k)).ToArray()));
 
             FastSerializableDataSet result;
             using (IDbAccessHelpers db = CreateDbAccess("AT_Del:" + Name))

@@ -121,6 +121,13 @@ namespace IxvoTia.Stubs.SqlServer
                 pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
                 return pieces;
             }
+            if (s[0].Is("DELETE") && s.Count > 2 && !s[1].Is("FROM"))
+            {
+                // Access: DELETE T.Feld FROM T WHERE … (vor FROM steht nur, was gelöscht wird); SQLite kennt nur DELETE FROM T.
+                int delete = Statement.FindIndex(t => t.Is("DELETE")), from = Statement.FindIndex(t => t.Is("FROM"));
+                if (from > delete)
+                    Statement = Statement.Take(delete + 1).Concat(new[] { new Tok(TokKind.Space, " ") }).Concat(Statement.Skip(from)).ToList();
+            }
             pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
             return pieces;
         }

@@ -39,7 +39,17 @@ namespace IxvoTia.Tests.Artikel
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
 			// Den Datenbank-Manager der gespeicherten Einstellungen legt beim Start des Programms sein Loader an (KIT.DataBaseManager.Default).
 			KonfigurationsZugriff(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
+			// Plug-ins, die das Framework über seinen Loader anlegt (KIT.DataBaseManager.Default), legt sonst der ComponentManager des Programms an.
+			mandant = erst.MandantDb;
+			object lokal = typeof(IxvoTia.OfficeKit.RemoteLoader.Loader).GetMethod("GetLocalLoaderObject", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			EventInfo anfrage = lokal.GetType().GetEvent("PluginCreationRequested", Intern);
+			anfrage.GetRemoveMethod(true).Invoke(lokal, new object[] { Anlegen });
+			anfrage.GetAddMethod(true).Invoke(lokal, new object[] { Anlegen });
 		}
+
+		private static string mandant;
+		private static readonly RequestPluginHandler Anlegen = (id, parameter) =>
+			id == "KIT.DataBaseManager.Default" ? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, mandant)) : null;
 
 		/// <summary>Setzt den Datenbank-Manager der gespeicherten Einstellungen (ConfigAccess) und leert ihre Sitzungen.</summary>
 		private static void KonfigurationsZugriff(DataBaseManager manager)
@@ -86,7 +96,7 @@ namespace IxvoTia.Tests.Artikel
 
 		/// <summary>
 		/// Öffnet die Maske (Plugin-Id KIT.&lt;plugin&gt;.&lt;konfiguration&gt;, Konstruktor mit argumente), führt die Schritte
-		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils mit OK beantwortet).
+		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils bestätigt).
 		/// </summary>
 		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung)
 		{
@@ -113,10 +123,14 @@ namespace IxvoTia.Tests.Artikel
 							if (meldung != null)
 							{
 								meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
-								meldung.DialogResult = DialogResult.OK;
+								// Bestätigt (Ja bei Fragen).
+								meldung.DialogResult = DialogResult.Yes;
 							}
 							else if (schritte.Count > 0 && maske.Visible)
-								maske.BeginInvoke(schritte.Dequeue());
+							{
+								Action schritt = schritte.Dequeue();
+								maske.BeginInvoke((Action)(() => { try { schritt(); } catch (Exception e2) { fehler = fehler ?? e2; } }));
+							}
 							else if (schritte.Count == 0)
 								uhr.Stop();
 						};
