@@ -23,7 +23,7 @@ namespace IxvoTia.Wo5.Artikel
         public readonly KryptonRadioButton RbAufFesterAuschlagAnwenden = new KryptonRadioButton { Text = "auf festen Aufschlag" };
         public readonly KryptonRadioButton RbProzent = new KryptonRadioButton { Text = "um Prozent", Checked = true };
         public readonly KryptonRadioButton RbBetrag = new KryptonRadioButton { Text = "um Betrag" };
-        public readonly OKFormatBox Prozent = new OKFormatBox { Format = FormatTyp.Float, ValueText = 0M };
+        public readonly OKFormatBox Prozent = new OKFormatBox { Format = FormatTyp.Percent, ValueText = 0M };
         public readonly OKFormatBox Betrag = new OKFormatBox { Format = FormatTyp.Float, ValueText = 0M };
         public readonly KryptonCheckBox ChPreiseGruppen = new KryptonCheckBox { Text = "Preisgruppen neu berechnen" };
         public readonly KryptonCheckBox ChFehlendePreisgruppen = new KryptonCheckBox { Text = "fehlende Preisgruppen anlegen" };

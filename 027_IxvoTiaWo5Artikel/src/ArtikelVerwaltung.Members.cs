@@ -116,6 +116,8 @@ namespace IxvoTia.Wo5.Artikel
             SetGridLayout(DGVDetailEnthaltenIn, Wo5MainWindow.GridAppearance.DetailReadOnly);
             SetGridLayout(DGVDetailFahrzeugeInVorgaengenEnthalten, Wo5MainWindow.GridAppearance.DetailReadOnly);
             SetGridLayout(DGVDetailFahrzeugePersonenZugeordnet, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            // Der Rechtsklick in die Artikelliste bietet die Sammeländerung der markierten Artikel an.
+            DGVMainArtikel.MouseDown += DGVMainArtikel_MouseDown;
         }
 
         // Die DataSets der Hauptlisten: alle Artikel (je Seite nach dem Artikeltyp gefiltert) und die Fahrzeuge.

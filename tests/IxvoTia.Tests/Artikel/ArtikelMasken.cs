@@ -96,9 +96,10 @@ namespace IxvoTia.Tests.Artikel
 
 		/// <summary>
 		/// Öffnet die Maske (Plugin-Id KIT.&lt;plugin&gt;.&lt;konfiguration&gt;, Konstruktor mit argumente), führt die Schritte
-		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils bestätigt).
+		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils bestätigt); ein
+		/// anderer Dialog, den sie öffnet, wird einmal mit dialog bedient.
 		/// </summary>
-		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung)
+		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung, Action<Form> dialog = null)
 		{
 			var meldungen = new List<string>();
 			Exception fehler = null;
@@ -120,7 +121,13 @@ namespace IxvoTia.Tests.Artikel
 						uhr.Tick += (s, e) =>
 						{
 							var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-							if (meldung != null)
+							var anderer = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != maske && f != meldung && f.Visible && f.Modal);
+							if (anderer != null && meldung == null && dialog != null)
+							{
+								dialog(anderer);
+								dialog = null;
+							}
+							else if (meldung != null)
 							{
 								meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
 								// Bestätigt (Ja bei Fragen).

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Tests.Framework;
 using Xunit;
 
 namespace IxvoTia.Tests.Artikel
 {
-	/// <summary>Die Artikelverwaltung: die Listen der Artikel und Fahrzeuge, wie die Masken sie angelegt haben.</summary>
+	/// <summary>Die Artikelverwaltung: die Liste der Artikel, Löschen aus ihr und die Sammeländerung markierter Artikel.</summary>
 	[Collection(DatenbankTests.Sammlung)]
 	public class ArtikelVerwaltungTests : ArtikelMasken
 	{
@@ -42,6 +44,47 @@ namespace IxvoTia.Tests.Artikel
 			}).ToArray());
 			Assert.Single(meldungen); // die Rückfrage vor dem Löschen
 			Assert.Equal(new object[] { "L-1" }, Db.Tabelle(erst.MandantDb, "SELECT [Nummer] FROM [TArtikel] WHERE [Nummer] LIKE 'L-%'").Rows.Cast<DataRow>().Select(z => z[0]));
+		}
+
+		[Fact]
+		public void Sammelaenderung_erhoeht_die_Nettopreise_und_rechnet_die_Bruttopreise_mit_der_Mehrwertsteuer()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 %", 0.19, false }, true, false);
+				foreach (var (nummer, netto) in new[] { ("P-1", 10m), ("P-2", 20m) })
+				{
+					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "DecimalPlace", "Nummer", "Bezeichnung" },
+						new object[] { 1, mwst, 2, nummer, "Preisartikel " + nummer }, true, false);
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { artikel, netto, 1.0, 1 }, true, false);
+				}
+			}
+			// Beide markieren, Rechtsklick, "Matchcode bzw. Bestand ändern...": Preise der Preisgruppe 1 auf Netto um 10 Prozent.
+			List<string> meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+Einzelartikel", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
+			{
+				() =>
+				{
+					var grid = Feld<DataGridView>(maske, "DGVMainArtikel");
+					grid.ClearSelection();
+					foreach (DataGridViewRow zeile in grid.Rows)
+						zeile.Selected = !zeile.IsNewRow && Convert.ToString(((DataRowView)zeile.DataBoundItem)["Nummer"]).StartsWith("P-");
+					typeof(Control).GetMethod("OnMouseDown", Intern).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+					foreach (object eintrag in ((dynamic)grid).KitContextMenuItems.Items)
+						if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Matchcode bzw. Bestand ändern...")
+							((dynamic)eintrag).PerformClick();
+				},
+			}).ToArray(), dialog =>
+			{
+				Feld<CheckBox>(dialog, "ChPreise").Checked = true;
+				((dynamic)Feld<Control>(dialog, "Prozent")).ValueText = 0.1m; // 10 %
+				foreach (Control feld in dialog.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
+					if (feld is CheckBox haken && haken.Text == "Preisgruppe1")
+						haken.Checked = true;
+				dialog.DialogResult = DialogResult.OK;
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			DataTable preise = Db.Tabelle(erst.MandantDb, "SELECT [Netto],[Brutto] FROM [TArtikelPreisVK] INNER JOIN [TArtikel] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] WHERE [Nummer] LIKE 'P-%' ORDER BY [Nummer]");
+			Assert.Equal(new[] { 11m, 13.09m, 22m, 26.18m }, preise.Rows.Cast<DataRow>().SelectMany(z => new[] { Math.Round(Convert.ToDecimal(z[0]), 2), Math.Round(Convert.ToDecimal(z[1]), 2) }));
 		}
 	}
 }
