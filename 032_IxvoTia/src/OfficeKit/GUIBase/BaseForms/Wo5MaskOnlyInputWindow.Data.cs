@@ -255,12 +255,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
+            // Zuerst die Tabellen ohne Eltern (Auswahlen, auf die die neue Hauptzeile zeigt), dann die Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)
@@ -370,6 +371,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Binder == null)
                     return;
                 var BoundDetails = new List<DataTable>();
+                // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
+                // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
+                // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
+                var Bindings = new Dictionary<Control, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
                     var GUIAccess = Access as GUIPropertyAccess;
@@ -379,7 +384,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     if (Component == null)
                         continue;
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
-                    if (Property == "DataSource")
+                    if (Property == "DataSource" && !(Component is ListControl))
                     {
                         DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
                         if (Relation == null)
@@ -390,9 +395,17 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                     else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
-                        Owner.DataBindings.Clear();
-                        Owner.DataBindings.Add(Property, MainSource, OwnerName, true, DataSourceUpdateMode.OnPropertyChanged);
+                        Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
+                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[OwnerName].DataType ? 2 : 0)
+                            + (Access is ControlText_GUIPA ? 0 : 1);
+                        if (!Bindings.TryGetValue(Owner, out var Chosen) || Rank > Chosen.Value)
+                            Bindings[Owner] = new KeyValuePair<string, int>(Property, Rank);
                     }
+                }
+                foreach (var Chosen in Bindings)
+                {
+                    Chosen.Key.DataBindings.Clear();
+                    Chosen.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Name, true, DataSourceUpdateMode.OnPropertyChanged);
                 }
             }
             finally
@@ -402,7 +415,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
+        /// <summary>
+        /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
+        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// </summary>
         private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
         {
             DataRelation Free = null;
@@ -414,7 +430,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free;
+            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>
