@@ -194,8 +194,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Condition = KeyCondition(Table, null);
                     break;
             }
-            FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
+            FastSerializableDataSet Loaded = GetDataSet(Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
+            // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
+            Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
             switch (DSType)
             {
                 case WorkingDataSetType.Edit:
@@ -215,6 +217,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Main.Rows.Add(GetNewMainRow(Main));
                     break;
             }
+            // Die Masken passen den Arbeits-DataSet mit seiner Hauptzeile an (auch der neuen).
+            Loaded = PostAdjustWorkingDataSet(DSType, Loaded, Condition);
             WorkingDataSet = Loaded;
             BindWorkingDataSet(BusinessClassBaseType, Binder, Table.Name);
             return Loaded;
@@ -241,6 +245,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;
@@ -252,12 +257,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         NewRow[Column.ColumnName] = Source[Column];
                 }
             }
-            NewMain.Rows.Add(NewRow);
+            // Zuerst die Tabellen ohne Eltern (Auswahlen, auf die die neue Hauptzeile zeigt), dann die Hauptzeile.
             foreach (DataTable Table in Loaded.Tables)
             {
                 if (Table != Main && Table.ParentRelations.Count == 0)
                     Result.Tables[Table.TableName].Merge(Table);
             }
+            NewMain.Rows.Add(NewRow);
             if (Source != null)
             {
                 foreach (DataRelation Relation in Main.ChildRelations)
@@ -311,7 +317,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>Die eigenen Daten (TPerson), mit denen das Programm arbeitet (Grundeinstellung).</summary>
-        protected int PersonID_Eigen
+        public int PersonID_Eigen
         {
             get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }
@@ -367,6 +373,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Binder == null)
                     return;
                 var BoundDetails = new List<DataTable>();
+                // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
+                // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
+                // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
+                var Bindings = new Dictionary<Control, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
                     var GUIAccess = Access as GUIPropertyAccess;
@@ -376,7 +386,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     if (Component == null)
                         continue;
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
-                    if (Property == "DataSource")
+                    if (Property == "DataSource" && !(Component is ListControl))
                     {
                         DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
                         if (Relation == null)
@@ -387,9 +397,17 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                     else if (Owner != null && Main.Columns.Contains(OwnerName) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
                     {
-                        Owner.DataBindings.Clear();
-                        Owner.DataBindings.Add(Property, MainSource, OwnerName, true, DataSourceUpdateMode.OnPropertyChanged);
+                        Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
+                        int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[OwnerName].DataType ? 2 : 0)
+                            + (Access is ControlText_GUIPA ? 0 : 1);
+                        if (!Bindings.TryGetValue(Owner, out var Chosen) || Rank > Chosen.Value)
+                            Bindings[Owner] = new KeyValuePair<string, int>(Property, Rank);
                     }
+                }
+                foreach (var Chosen in Bindings)
+                {
+                    Chosen.Key.DataBindings.Clear();
+                    Chosen.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Name, true, DataSourceUpdateMode.OnPropertyChanged);
                 }
             }
             finally
@@ -399,7 +417,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
         }
 
-        /// <summary>Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene.</summary>
+        /// <summary>
+        /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
+        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// </summary>
         private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
         {
             DataRelation Free = null;
@@ -411,7 +432,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free;
+            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>
@@ -559,6 +580,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         #region Drucken
 
+        private IPrintAdapter _PrintSession;
+        private Dictionary<string, object> RemotePrintParams;
+
         /// <summary>Druckt den Datensatz der Maske mit der Vorgabe des Druckdienstes (Ausgabe wählt der Benutzer).</summary>
         protected virtual KitPrintJobResult Print(string PrintOwner, string DisplayName)
         {
@@ -566,20 +590,26 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>
-        /// Druckt den Arbeits-DataSet als Dokument an Target über den Druckdienst; der Auftrag läuft über HandlePrintJob
-        /// (performPrint: wirklich ausgeben).
+        /// Druckt den Arbeits-DataSet als Dokument an Target über die Drucksitzung der Maske (WrappedPA); der Auftrag
+        /// läuft über HandlePrintJob (performPrint: wirklich ausgeben). Auftrag und Einstellungen bleiben in der Sitzung
+        /// für weitere Drucke (InvokeRemotePrinting_performPrinting); die Werte eines Druckauftrags im Auftrag eines
+        /// anderen Plugins kommen in seine ExtraSettings.
         /// </summary>
         protected KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint = true)
         {
-            IPrintAdapter PA = PrintManager.GetPrintSession(Handle);
+            IPrintAdapter PA = ((IPrintRemoter)this).WrappedPA;
             var PJ = new PrintJob(PrintOwner, DisplayName, WorkingDataSet, ProjectType) { OutputTarget = Target, PrintAsList = false };
+            if (RemotePrintParams != null)
+            {
+                foreach (var Param in RemotePrintParams)
+                    PJ.ExtraSettings[Param.Key] = Param.Value;
+            }
             try
             {
                 return HandlePrintJob(PA, PJ, performPrint, Target);
             }
             finally
             {
-                (PA as IDisposable)?.Dispose();
                 PJ.Data = null;
                 PJ.CleanUp();
             }
@@ -590,6 +620,124 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             return Print(PrintOwner, PluginTitle, PrintJob.Targets.None, PrintJob.Types.Card, performPrint);
         }
+
+        #region IPrintRemoter
+
+        /// <summary>Das Fenster, dem die Drucksitzung gehört (Dialoge, Rückkehr); ohne Angabe die Maske selbst.</summary>
+        public IntPtr PrintOwnerHandle { get; set; }
+
+        /// <summary>Die Drucksitzung der Maske beim Druck-Manager, beim ersten Gebrauch geöffnet; sie endet mit der Maske.</summary>
+        IPrintAdapter IPrintRemoter.WrappedPA
+        {
+            get { return _PrintSession ?? (_PrintSession = PrintManager.GetPrintSession(PrintOwnerHandle != IntPtr.Zero ? PrintOwnerHandle : Handle)); }
+        }
+
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting(IntPtr OwnerHandle, bool performPrinting, Dictionary<string, object> returnParams)
+        {
+            PrintOwnerHandle = OwnerHandle;
+            return ((IPrintRemoter)this).InvokeRemotePrinting(performPrinting, returnParams);
+        }
+
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting(bool performPrinting, Dictionary<string, object> returnParams)
+        {
+            RemotePrintParams = returnParams;
+            try
+            {
+                return InvokeRemotePrinting(performPrinting, returnParams);
+            }
+            finally
+            {
+                RemotePrintParams = null;
+            }
+        }
+
+        /// <summary>
+        /// Bereitet die Maske für einen Druck ohne Einrichtungsdialog vor (Auftrag und Einstellungen sind schon in der
+        /// Sitzung): sie lädt sich wie beim Zeigen.
+        /// </summary>
+        void IPrintRemoter.InvokeRemotePrinting_init()
+        {
+            OnLoad(EventArgs.Empty);
+        }
+
+        /// <summary>Druckt den Datensatz der Maske mit dem Auftrag der Sitzung, ohne Dialog (TryQuiet: auch ohne Rückfragen der Ausgabe).</summary>
+        KitPrintJobResult IPrintRemoter.InvokeRemotePrinting_performPrinting(bool TryQuiet)
+        {
+            IPrintAdapter Me = this;
+            PrintJob PJ = Me.PrintJobInfos;
+            if (TryQuiet)
+                PJ.ExtraSettings[PrintJob.XtraS_Export.QUIET] = "1";
+            return PerformPrintJob(Me, PJ, WorkingDataSet);
+        }
+
+        #endregion
+
+        #region IPrintAdapter: die Drucksitzung der Maske
+
+        byte[] IPrintAdapter.ProviderSpecificPrintSetup
+        {
+            get { return ((IPrintRemoter)this).WrappedPA.ProviderSpecificPrintSetup; }
+            set { ((IPrintRemoter)this).WrappedPA.ProviderSpecificPrintSetup = value; }
+        }
+
+        byte[] IPrintAdapter.GetProviderSpecificPrintSetupParts(PrintSetupParts PartsToGet)
+        {
+            return ((IPrintRemoter)this).WrappedPA.GetProviderSpecificPrintSetupParts(PartsToGet);
+        }
+
+        void IPrintAdapter.SetProviderSpecificPrintSetupParts(PrintSetupParts PartsToSet, byte[] SetupData)
+        {
+            ((IPrintRemoter)this).WrappedPA.SetProviderSpecificPrintSetupParts(PartsToSet, SetupData);
+        }
+
+        PrintJob IPrintAdapter.PrintJobInfos
+        {
+            get { return ((IPrintRemoter)this).WrappedPA.PrintJobInfos; }
+            set { ((IPrintRemoter)this).WrappedPA.PrintJobInfos = value; }
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformPrintWithSetupDialog(ICallbackMessages<Tuple<PrintSetupCallbackRequest, ICallbackMessages<KitPrintJobResult>>> Message)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformPrintWithSetupDialog(Message);
+        }
+
+        IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitDialogResult IPrintAdapter.ShowSetupDialog()
+        {
+            return ((IPrintRemoter)this).WrappedPA.ShowSetupDialog();
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformPrintJob()
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformPrintJob();
+        }
+
+        KitPrintJobResult IPrintAdapter.PerformVirtualPrintJob(out byte[] OutputData)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformVirtualPrintJob(out OutputData);
+        }
+
+        OperationThread IPrintAdapter.PerformBackgroundPrintJob(OperationThread.IOperationFeedback Feedback)
+        {
+            return ((IPrintRemoter)this).WrappedPA.PerformBackgroundPrintJob(Feedback);
+        }
+
+        KitPrintServiceInfos IPrintServiceInfos.PrintServiceProvider
+        {
+            get { return ((IPrintServiceInfos)((IPrintRemoter)this).WrappedPA).PrintServiceProvider; }
+        }
+
+        /// <summary>Mit der Maske endet ihre Drucksitzung.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _PrintSession != null)
+            {
+                (_PrintSession as IDisposable)?.Dispose();
+                _PrintSession = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        #endregion
 
         #endregion
     }

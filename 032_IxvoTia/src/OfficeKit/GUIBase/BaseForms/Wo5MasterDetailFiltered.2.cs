@@ -65,7 +65,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     var ControlMementos = PageInfo.PagePartStates[typeof(Control)] = new Dictionary<string, IMemento>();
                     foreach (IComponent Ctrl in PageToControls[C.Page])
                     {
-                        if (Ctrl is IMementoOwner && Ctrl is Control)
+                        // A control not (yet) on the form, e.g. a hidden navigator page, has no path.
+                        if (Ctrl is IMementoOwner && Ctrl is Control && GetControlPath((Control)Ctrl) != null)
                         {
                             ControlMementos[GetControlPath((Control)Ctrl)] = null;
                         }
@@ -185,7 +186,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// One PageInfo is added per source, all with the same page name; a page name may be added
         /// only once because PageToControls throws on a duplicate key.
         /// </summary>
-        protected void Add_PageDefinition(string PageName, PageSource[] Sources, IComponent[] PageControls)
+        protected void Add_PageDefinition(string PageName, PageSource[] Sources, params IComponent[] PageControls)
         {
             foreach (PageSource S in Sources)
             {
