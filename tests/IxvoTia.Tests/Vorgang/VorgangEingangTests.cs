@@ -35,7 +35,15 @@ namespace IxvoTia.Tests.Vorgang
 			var lizenz = MainLicense.CreateTestLicense("OF");
 			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
 				{ null, Rechte(), false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
-			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
+			int eigen;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Muster Büro", "Muster", false }, true, false);
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>
+			{
+				[SettingsManager.GlobalSetting.Reference_EigeneDaten] = eigen,
+				[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum] = 2,
+				[SettingsManager.GlobalSetting.Format_WaehrungKuerzel] = "EUR"
+			});
 		}
 
 		/// <summary>Vollzugriff (die Maske prüft Rechte, z.B. für den Beleg).</summary>
@@ -64,29 +72,56 @@ namespace IxvoTia.Tests.Vorgang
 			timer.Start();
 		}
 
+		/// <summary>Eine neue Eingangsrechnung, wie der Menüeintrag "Eingangsrechnung (neu)" sie öffnet.</summary>
+		private static Form NeueEingangsrechnung(DataBaseManager manager)
+		{
+			var maske = (Form)Maske().GetConstructors().Single(c => c.GetParameters().Length == 3).Invoke(new object[] { null, null, null });
+			var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+				.Invoke(new object[] { "KIT", "VorgangEingang", "NeuVonTemplate+Standard", null });
+			((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+			maske.Show();
+			Application.DoEvents();
+			return maske;
+		}
+
+		/// <summary>Ohne Lieferant speichert die Maske nicht: sie meldet es selbst und bleibt offen.</summary>
+		[Fact]
+		public void Ohne_Lieferant_meldet_die_Maske_den_fehlenden_Lieferanten_und_speichert_nicht()
+		{
+			int vorher = Db.Tabelle(erst.MandantDb, "SELECT [VorgangEingangID] FROM [TVorgangEingang]").Rows.Count;
+			string meldung = null;
+			var timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box == null)
+					return;
+				timer.Stop();
+				meldung = (string)box.GetType().GetField("msgbox_text", Intern).GetValue(box);
+				box.Close();
+			};
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Form maske = NeueEingangsrechnung(manager))
+			{
+				timer.Start();
+				maske.DialogResult = DialogResult.OK;
+				maske.Close();
+				Assert.True(maske.Visible);
+			}
+			Assert.Contains("mindestens ein Lieferant", meldung);
+			Assert.Equal(vorher, Db.Tabelle(erst.MandantDb, "SELECT [VorgangEingangID] FROM [TVorgangEingang]").Rows.Count);
+		}
+
 		[Fact]
 		public void Eingangsrechnung_erfassen_und_speichern()
 		{
-			int lieferant, eigen;
+			int lieferant;
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
-			{
-				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Muster Büro", "Muster", false }, true, false);
 				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Holz Maier GmbH", "Maier", false }, true, false);
-			}
-			var einstellungen = (Dictionary<SettingsManager.GlobalSetting, object>)typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).GetValue(SettingsManager.GetSettings());
-			einstellungen[SettingsManager.GlobalSetting.Reference_EigeneDaten] = eigen;
-			einstellungen[SettingsManager.GlobalSetting.Calculation_RoundingDecimalPlaceSum] = 2;
-			einstellungen[SettingsManager.GlobalSetting.Format_WaehrungKuerzel] = "EUR";
 
-			Type typ = Maske();
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (var maske = (Form)typ.GetConstructors().Single(c => c.GetParameters().Length == 3).Invoke(new object[] { null, null, null }))
+			using (Form maske = NeueEingangsrechnung(manager))
 			{
-				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-					.Invoke(new object[] { "KIT", "VorgangEingang", "NeuVonTemplate+Standard", null });
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
-				maske.Show();
-				Application.DoEvents();
 
 				var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
 				// Der Lieferant wie aus seiner Suche gewählt.
@@ -112,11 +147,11 @@ namespace IxvoTia.Tests.Vorgang
 				maske.Close();
 			}
 
-			DataTable kopf = Db.Tabelle(erst.MandantDb, "SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung] FROM [TVorgangEingang]");
+			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
 			Assert.Equal(1, kopf.Rows.Count);
 			Assert.Equal(lieferant, Convert.ToInt32(kopf.Rows[0]["PersonID_Fremd"]));
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
-			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, "SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail]");
+			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, $"SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
 		}
 	}
