@@ -3,6 +3,8 @@ using System.Data;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting.Data;
 using IxvoTia.Wo5.GUITools;
+// Die DATEV-Exporte der Datenpflege (009) nutzen die internen Klassen dieser Assembly.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IxvoTia.Wo5.Datenpflege, PublicKey=0024000004800000940000000602000000240000525341310004000001000100c314116d7b8e71dc3e798567b346e898df01bcfeff11a5d3e86aaf0625dce609e8cbd40efd642f8e52a7592fa4c4fbefdf8acaf5558994e7421e440fe8bd7e67510de5ead7de4367f6aed79cbb07240114c7bba6aefaa8c1e67eac3bab4b0d2c565037de3ae9a6f742a6bca2178602391b7908d3ef123a50d57640287fc51296")]
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

@@ -12,7 +12,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.Wo5.Buchhaltung.AttachedFile;
     using IxvoTia.Wo5.Datenpflege;
-    using IxvoTia.Wo5.Datenpflege.Properties;
+    using IxvoTia.Wo5.Buchhaltung.Properties;
     using IxvoTia.Wo5.GUITools;
     using SimmoTech.Utils.Data;
 
@@ -136,15 +136,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
             protected override void WriteAttachedFiles(DataRow dr, ZipArchive files) {
                 var addRadianInfo = true;
 
-                var idc = dr.Table.EnsurePrimaryKey(false)[0];
+                var idc = DbManager.EnsurePrimaryKey(dr.Table, false)[0];
                 var colNumber = OfficeKit.Shared.DataColumnParser.FindColumn("LaufendeNummer", dr.Table);
                 var colStart = OfficeKit.Shared.DataColumnParser.FindColumn("KassenbuchDatumStart", dr.Table);
                 var colDate = OfficeKit.Shared.DataColumnParser.FindColumn("Datum", dr.Table);
                 var colHistIDC_Ausgewaehlt = OfficeKit.Shared.DataColumnParser.FindColumn("KassenBuch", dr.Table);
                 var colHistIDC_Init = OfficeKit.Shared.DataColumnParser.FindColumn(ColumnName_KassenBuchDetailID_Initial, dr.Table);
 
-                var start = IDH.GetDate(dr, colStart);
-                var val = IDH.GetDate(dr, colDate);
+                var start = DataSetHelpers.GetNullableValue<DateTime>(dr, colStart);
+                var val = DataSetHelpers.GetNullableValue<DateTime>(dr, colDate);
                 var parentId = (Int32)dr[DatevExportKassenbuecher.KassenBuchID];
 
                 // The helper is rebuilt only when the folder changes, so rows of the same cash

@@ -23,7 +23,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
     using IxvoTia.Wo5.Buchhaltung.AttachedFile;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.Datenpflege;
-    using IxvoTia.Wo5.Datenpflege.Properties;
+    using IxvoTia.Wo5.Buchhaltung.Properties;
     using IxvoTia.Wo5.GUIBase.Helpers;
     using IxvoTia.Wo5.GUITools;
     using SimmoTech.Utils.Data;
@@ -123,12 +123,12 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
             this.AttachContextInfos();
 
-            this.SetGridLayout(this.DGVMainKassenbuch);
+            this.SetGridLayout(this.DGVMainKassenbuch, Wo5MainWindow.GridAppearance.MasterReadOnly);
 
             // Single selection on the master grid keeps the detail grid and the export tied to
             // exactly one cash book.
             this.DGVMainKassenbuch.MultiSelect = false;
-            this.SetGridLayout(this.DGVDetailKassenbucheintraege, Wo5MainWindow.GridAppearance.Detail);
+            this.SetGridLayout(this.DGVDetailKassenbucheintraege, Wo5MainWindow.GridAppearance.DetailReadOnly);
 
             // The lock image column gets its value in CellValueNeeded and has no data behind it,
             // so sorting on it is turned off here, overriding the designer's Automatic.
@@ -333,7 +333,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
             if (DataSetKey == DataSetKey_Kassenbuch) {
                 returnVal.AttachServices = this.DataSet_AttachServices;
-                returnVal.Mode = DataSetLoaderMode.NoManualConditions;
+                returnVal.Mode = DataSetLoaderMode.Standard;
             } else {
                 throw new Exception(String.Format("Keine Definitionen für DataSetKey: {1}", Environment.NewLine, DataSetKey));
             }
@@ -355,7 +355,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                 objectName = "DATEV";
             }
             FilterConfigName = String.Format(nameformatCFN, this.PluginInit.CompanyId, this.PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.OfficeKitObject, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, objectName);
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, objectName);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit.Remoting.Data;
 using SimmoTech.Utils.Data;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -241,9 +242,9 @@ namespace IxvoTia.Wo5.Datenpflege
                 DataColumn cBuchungsDatum = DataColumnParser.FindColumn("BuchungsDatum", dr.Table);
                 DataColumn cFaelligkeitsDatum = DataColumnParser.FindColumn("FaelligkeitsDatum", dr.Table);
 
-                DateTime? RechnungsDatum = dr.GetDate(cRechnungsDatum);
-                DateTime? FaelligkeitDatum = dr.GetDate(cFaelligkeitsDatum);
-                DateTime? BuchungsDatum = dr.GetDate(cBuchungsDatum);
+                DateTime? RechnungsDatum = dr.GetNullableValue<DateTime>(cRechnungsDatum);
+                DateTime? FaelligkeitDatum = dr.GetNullableValue<DateTime>(cFaelligkeitsDatum);
+                DateTime? BuchungsDatum = dr.GetNullableValue<DateTime>(cBuchungsDatum);
                 // The folder date is derived from invoice, due and booking date, so the archive
                 // name matches the folder the attachments are stored in.
                 DateTime? DatumFolder = VorgangEingangAttachedFileHelper.GetVorgangEingangFolderDate(RechnungsDatum, FaelligkeitDatum, BuchungsDatum);
@@ -366,7 +367,7 @@ namespace IxvoTia.Wo5.Datenpflege
             AttachContextInfos();
 
             //Grids: Setzen des Grid-Layout
-            SetGridLayout(DGVVorgaenge, GridAppearance.Default);
+            SetGridLayout(DGVVorgaenge, GridAppearance.MasterReadOnly);
 
             AdjustLayout();
         }
@@ -405,8 +406,8 @@ namespace IxvoTia.Wo5.Datenpflege
         protected override void InitializeNavigation()
         {
             base.InitializeNavigation(
-                _FrameworkContainerControl: OkPanelButtonBar,
-                _InitialControls: new Control[] { OkButtonClose, null, OkButtonSortSplit, OkButtonFilterSplit, null, null, OkButtonExport }
+                OkPanelButtonBar,
+                new Control[] { OkButtonClose, null, OkButtonSortSplit, OkButtonFilterSplit, null, null, OkButtonExport }
                 );
             OkButtonClose.TabIndex = 0;
             OkButtonSortSplit.TabIndex = 1;
@@ -479,7 +480,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 case DataSetKey_VorgangEingang:
                     SelectBinding.AttachServices = DataSet_AttachServices;
-                    SelectBinding.Mode = DataSetLoaderMode.OnGridAccess;
+                    SelectBinding.Mode = DataSetLoaderMode.Standard;
                     break;
                 default:
                     // Only the Eingangsrechnungen key is supported; any other key is rejected.
@@ -511,7 +512,7 @@ namespace IxvoTia.Wo5.Datenpflege
             // Only CompanyId and PluginId go into the filter name; DataSetKey is passed as an
             // argument but not used by the format.
             FilterConfigName = string.Format(FilterIdentifier, PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Data, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, ConfigDefaultName);
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, ((IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, ConfigDefaultName);
         }
 
 

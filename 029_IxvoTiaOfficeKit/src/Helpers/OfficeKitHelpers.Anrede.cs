@@ -3,6 +3,15 @@ namespace IxvoTia.OfficeKit.Helpers
     public static partial class OfficeKitHelpers
     {
         /// <summary>
+        /// Die ersten Length Zeichen eines Textes (der ganze Text, wenn er kürzer ist; null bleibt null), z.B. für die
+        /// Feldlängen eines DATEV-Exports.
+        /// </summary>
+        public static string LeftString(this string Text, int Length)
+        {
+            return Text == null || Text.Length <= Length ? Text : Text.Substring(0, Length);
+        }
+
+        /// <summary>
         /// Die Briefanrede aus Anrede, Titel und Nachname, z.B. "Sehr geehrter Herr Dr. Maier" oder
         /// "Sehr geehrte Frau Schulz"; ohne Herr/Frau oder ohne Nachname "Sehr geehrte Damen und Herren".
         /// MitKomma hängt das Komma an, das im Brief auf die Anrede folgt.

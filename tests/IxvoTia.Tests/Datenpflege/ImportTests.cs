@@ -19,16 +19,18 @@ using Xunit;
 namespace IxvoTia.Tests.Datenpflege
 {
 	/// <summary>
-	/// Datenpflege (009), Import von Personen aus einer CSV-Datei über die Maske ImportPersonen. Die Leser des Frameworks
-	/// gehen über den Jet-OLE-DB-Treiber, den Mono nicht hat (README); die Datei liest hier <see cref="CsvLeser"/>, alles
-	/// danach (Felderzuordnung aus einer Zuordnungsdatei, Prüfung, Abgleich, Schreiben) läuft durch die Maske.
+	/// Datenpflege (009) hinter der Lizenz wie die Tests der freien Berechnungsliste (Testlizenz des Programms, Benutzer 1,
+	/// Mandant aus dem Erststart); die Masken aus dem Plugin-Ordner, mit dem DataBaseManager des Mandanten.
+	/// Import von Personen aus einer CSV-Datei über die Maske ImportPersonen: die Leser des Frameworks gehen über den
+	/// Jet-OLE-DB-Treiber, den Mono nicht hat (README); die Datei liest hier <see cref="CsvLeser"/>, alles danach
+	/// (Felderzuordnung aus einer Zuordnungsdatei, Prüfung, Abgleich, Schreiben) läuft durch die Maske.
 	/// </summary>
-	public abstract class ImportTests
+	public abstract class DatenpflegeTests
 	{
-		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		protected const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		protected readonly Erststart erst;
 
-		protected ImportTests(Erststart erst)
+		protected DatenpflegeTests(Erststart erst)
 		{
 			this.erst = erst;
 			var lizenz = MainLicense.CreateTestLicense("OF");
@@ -57,9 +59,21 @@ namespace IxvoTia.Tests.Datenpflege
 			public string Datei;
 		}
 
-		private static Assembly Plugin() => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Datenpflege", "IxvoTia.Wo5.Datenpflege.dll"));
-		private static object Feld(object ziel, string name) => ziel.GetType().GetField(name, Intern).GetValue(ziel);
+		protected static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
 		private static object Eigenschaft(object ziel, string name) => ziel.GetType().GetProperty(name).GetValue(ziel);
+
+		/// <summary>Öffnet die Maske aus Plugins/KIT_Datenpflege (wie der Plugin-Scanner sie findet) und zeigt sie.</summary>
+		protected static Form Oeffnen(string maske, DataBaseManager manager)
+		{
+			var form = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Datenpflege", "IxvoTia.Wo5.Datenpflege.dll"))
+				.GetType("IxvoTia.Wo5.Datenpflege." + maske, true));
+			var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(k => k.GetParameters().Length == 4)
+				.Invoke(new object[] { "KIT", maske, "Allgemein", null });
+			((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)form).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
 
 		/// <summary>
 		/// Öffnet ImportPersonen, liest die Datei, lädt die Zuordnung (Quellspalte -> Zielfeld, * = Abgleichsfeld) und
@@ -79,15 +93,9 @@ namespace IxvoTia.Tests.Datenpflege
 						db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "Bezeichnung" }, new object[] { typ, ((IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID)typ).ToString() }, false, true);
 
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (var maske = (Form)Activator.CreateInstance(Plugin().GetType("IxvoTia.Wo5.Datenpflege.ImportPersonen", true)))
+			using (var maske = Oeffnen("ImportPersonen", manager))
 			{
-				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(k => k.GetParameters().Length == 4)
-					.Invoke(new object[] { "KIT", "ImportPersonen", "Allgemein", null });
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
-				maske.Show();
-				Application.DoEvents();
-
-				object helfer = Feld(maske, "ImportHelper");
+				object helfer = Feld<object>(maske, "ImportHelper");
 				helfer.GetType().GetProperty("ImportReader").SetValue(helfer, new CsvLeser { Datei = datei });
 				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { true });
 				Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
@@ -96,14 +104,14 @@ namespace IxvoTia.Tests.Datenpflege
 				// Die Frage, ob Zeilen mit nicht zuweisbaren Werten doch importiert werden sollen: Nein (ohne sie weiter).
 				using (Dialoge(f => { string text = (string)f.GetType().GetField("msgbox_text", Intern).GetValue(f); meldungen.Add(text);
 					f.DialogResult = text.Contains("trotzdem importiert") ? DialogResult.No : DialogResult.OK; }))
-					((IButtonControl)Feld(maske, "BtnImportStarten")).PerformClick();
+					Feld<IButtonControl>(maske, "BtnImportStarten").PerformClick();
 				maske.Close();
 			}
 			return meldungen;
 		}
 
 		/// <summary>Behandelt jedes modale Fenster (Meldung), sobald es offen ist, bis zum Dispose.</summary>
-		private static IDisposable Dialoge(Action<Form> behandeln)
+		protected static IDisposable Dialoge(Action<Form> behandeln)
 		{
 			var uhr = new System.Windows.Forms.Timer { Interval = 100 };
 			uhr.Tick += (s, e) =>
@@ -119,7 +127,7 @@ namespace IxvoTia.Tests.Datenpflege
 
 	/// <summary>Je Import ein eigener Mandant: die Gruppenzuordnungen früherer Importe stören das Laden (README).</summary>
 	[Collection(DatenbankTests.Sammlung)]
-	public class PersonenImportTests : ImportTests, IClassFixture<Erststart>
+	public class PersonenImportTests : DatenpflegeTests, IClassFixture<Erststart>
 	{
 		public PersonenImportTests(Erststart erst) : base(erst) { }
 
@@ -141,7 +149,7 @@ namespace IxvoTia.Tests.Datenpflege
 	}
 
 	[Collection(DatenbankTests.Sammlung)]
-	public class PersonenImportFehlerTests : ImportTests, IClassFixture<Erststart>
+	public class PersonenImportFehlerTests : DatenpflegeTests, IClassFixture<Erststart>
 	{
 		public PersonenImportFehlerTests(Erststart erst) : base(erst) { }
 

@@ -1,0 +1,5 @@
+using IxvoTia.OfficeKit.Remoting.Loaders;
+
+// Die DATEV-Exporte nutzen die Assemblies der Vorgänge (019) und der Buchhaltung (022) aus deren Plugin-Ordnern.
+[assembly: AppDomainExtraSourcePath("../KIT_Vorgang")]
+[assembly: AppDomainExtraSourcePath("../KIT_Buchhaltung")]
