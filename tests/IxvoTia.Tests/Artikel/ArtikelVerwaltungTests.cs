@@ -65,10 +65,13 @@ namespace IxvoTia.Tests.Artikel
 				() =>
 				{
 					var grid = Feld<DataGridView>(maske, "DGVMainArtikel");
+					List<DataGridViewRow> markiert = grid.Rows.Cast<DataGridViewRow>()
+						.Where(r => !r.IsNewRow && Convert.ToString(((DataRowView)r.DataBoundItem)["Nummer"]).StartsWith("P-")).ToList();
 					grid.ClearSelection();
-					foreach (DataGridViewRow zeile in grid.Rows)
-						zeile.Selected = !zeile.IsNewRow && Convert.ToString(((DataRowView)zeile.DataBoundItem)["Nummer"]).StartsWith("P-");
-					typeof(Control).GetMethod("OnMouseDown", Intern).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+					grid.CurrentCell = markiert[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+					markiert.ForEach(r => r.Selected = true);
+					// Der Rechtsklick: der Empfänger von MouseDown der Liste (Monos Raster änderte vorher die Markierung).
+					maske.GetType().GetMethod("DGVMainArtikel_MouseDown", Intern).Invoke(maske, new object[] { grid, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
 					foreach (object eintrag in ((dynamic)grid).KitContextMenuItems.Items)
 						if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Matchcode bzw. Bestand ändern...")
 							((dynamic)eintrag).PerformClick();
