@@ -194,7 +194,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Condition = KeyCondition(Table, null);
                     break;
             }
-            FastSerializableDataSet Loaded = PostAdjustWorkingDataSet(DSType, GetDataSet(Condition), Condition);
+            FastSerializableDataSet Loaded = GetDataSet(Condition);
             DataTable Main = Loaded.Tables.Contains(Table.Name) ? Loaded.Tables[Table.Name] : Loaded.Tables[0];
             // Ein neuer Datensatz verweist auf Auswahlzeilen (z.B. seinen Typ), die nur für geladene Zeilen mitkommen.
             Loaded.EnforceConstraints = DSType == WorkingDataSetType.Edit;
@@ -217,6 +217,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Main.Rows.Add(GetNewMainRow(Main));
                     break;
             }
+            // Die Masken passen den Arbeits-DataSet mit seiner Hauptzeile an (auch der neuen).
+            Loaded = PostAdjustWorkingDataSet(DSType, Loaded, Condition);
             WorkingDataSet = Loaded;
             BindWorkingDataSet(BusinessClassBaseType, Binder, Table.Name);
             return Loaded;
