@@ -397,7 +397,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
-                    else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property] != null)
+                    else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
                     {
                         string Column = Main.Columns[Main.Columns.Contains(OwnerName) ? OwnerName : Property].ColumnName;
                         Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
