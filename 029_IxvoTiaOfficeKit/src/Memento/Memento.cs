@@ -219,7 +219,8 @@ namespace IxvoTia.OfficeKit.Memento
                         if (configStrings.Length > 0) configString = configStrings[0];
                         else
                         {
-                            int maxId = (int)accessStrings.Compute(string.Format("max({0})", "ConfigAccessStringID"), null);
+                            // Eine leere Tabelle gibt kein Maximum (DBNull): die erste Zeichenkette bekommt die ID 1.
+                            int maxId = accessStrings.Compute(string.Format("max({0})", "ConfigAccessStringID"), null) is int Max ? Max : 0;
                             object[] ConfigStringItems = new object[] { maxId + 1, ConfigName };
                             configString = accessStrings.Rows.Add(ConfigStringItems);
                         }
@@ -500,7 +501,7 @@ namespace IxvoTia.OfficeKit.Memento
                     {
                         DataColumn colMaj = Version_Config.Columns["VersionMajor"];
                         DataColumn colMin = Version_Config.Columns["VersionMinor"];
-                        DataColumn companyKey = Version_Config.Columns.Add("CompKey", typeof(int), string.Format("Parent({0}).{1}", "TConfigData_TConfigAccessLevelKeys", "CompanyKeyHash"));
+                        DataColumn companyKey = Version_Config.Columns.Add("CompKey", typeof(byte[]), string.Format("Parent({0}).{1}", "TConfigData_TConfigAccessLevelKeys", "CompanyKeyHash"));
                         byte[] hash = ConfigAccess.EmptyCompanyKeyHash;
                         rows = Version_Config.Rows.Cast<DataRow>()
                             .GroupBy(row => new System.Version((int)row[colMaj], (int)row[colMin], 0))
