@@ -481,6 +481,9 @@ namespace IxvoTia.Wo5.Vorgang
             CostumBLId = "Allgemein";
 
             WorkingDataSet = this.CreatedBusinessLogic<TVorgangEingang>(CtorID, configType, typeof(BusinessClassBase), lateBinder1);
+            // Laufende Nummer und ihr Datum heißen in der Maske anders als ihre Spalten, die der Code liest: eigens gebunden.
+            LaufendeNr.DataBindings.Add("Value", WorkingDataSet, "TVorgangEingang.LaufendeNummer", true, DataSourceUpdateMode.OnPropertyChanged);
+            DateLfdNrErzeugung.DataBindings.Add("Date", WorkingDataSet, "TVorgangEingang.LfdNrErzeugungsDatum", true, DataSourceUpdateMode.OnPropertyChanged);
 
             // A template carries the type of its source, so it is overwritten with the type for
             // this form's configuration.

@@ -156,6 +156,8 @@ namespace IxvoTia.Wo5.Vorgang
                 // The number is taken just before saving, so the newest maximum in the database is
                 // used.
                 createLaufendeNrIfNeeded();
+                // Die Nummer und ihr Datum gehen über ihre Bindung in die Zeile; die Bearbeitung wird vor dem Speichern abgeschlossen.
+                BindingContext[WorkingDataSet, "TVorgangEingang"].EndCurrentEdit();
 
                 if (WorkingDataSet.HasChanges())
                 {

@@ -72,12 +72,13 @@ namespace IxvoTia.Tests.Vorgang
 			timer.Start();
 		}
 
-		/// <summary>Eine neue Eingangsrechnung, wie der Menüeintrag "Eingangsrechnung (neu)" sie öffnet.</summary>
-		private static Form NeueEingangsrechnung(DataBaseManager manager)
+		/// <summary>Eine neue Eingangsrechnung, wie der Menüeintrag "Eingangsrechnung (neu)" sie öffnet, oder mit id eine gespeicherte zum Bearbeiten.</summary>
+		private static Form NeueEingangsrechnung(DataBaseManager manager, int? id = null)
 		{
-			var maske = (Form)Maske().GetConstructors().Single(c => c.GetParameters().Length == 3).Invoke(new object[] { null, null, null });
+			var maske = (Form)Maske().GetConstructors().Single(c => c.GetParameters().Length == 3)
+				.Invoke(new object[] { id.HasValue ? new TypedTableTypedKey<TVorgangEingang, int>(id.Value) : null, null, null });
 			var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-				.Invoke(new object[] { "KIT", "VorgangEingang", "NeuVonTemplate+Standard", null });
+				.Invoke(new object[] { "KIT", "VorgangEingang", id.HasValue ? "Bearbeiten+Standard" : "NeuVonTemplate+Standard", null });
 			((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
 			maske.Show();
 			Application.DoEvents();
@@ -117,7 +118,10 @@ namespace IxvoTia.Tests.Vorgang
 		{
 			int lieferant;
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
 				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Holz Maier GmbH", "Maier", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70001 }, true, false);
+			}
 
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Form maske = NeueEingangsrechnung(manager))
@@ -147,12 +151,29 @@ namespace IxvoTia.Tests.Vorgang
 				maske.Close();
 			}
 
-			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
+			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung],[LaufendeNummer] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
 			Assert.Equal(1, kopf.Rows.Count);
 			Assert.Equal(lieferant, Convert.ToInt32(kopf.Rows[0]["PersonID_Fremd"]));
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
 			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, $"SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
+			// Die laufende Nummer des Jahres (die erste) ist gespeichert.
+			Assert.Equal(1, Convert.ToInt32(kopf.Rows[0]["LaufendeNummer"]));
+
+			// Wieder geöffnet zum Bearbeiten: Lieferant, Datum, Beträge und laufende Nummer stehen in der Maske.
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Form maske = NeueEingangsrechnung(manager, Convert.ToInt32(kopf.Rows[0]["VorgangEingangID"])))
+			{
+				var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
+				object suche = maske.GetType().GetField("Lieferant", Intern).GetValue(maske);
+				Assert.Equal(lieferant, (int)suche.GetType().GetProperty("PersonID").GetValue(suche));
+				Assert.Equal(DateTime.Today, (DateTime)daten.Tables["TVorgangEingang"].Rows[0]["DateRechnung"]);
+				Assert.Equal(119m, Convert.ToDecimal(daten.Tables["TVorgangEingangDetail"].Rows[0]["_vewcy2_Brutto"]));
+				var nummer = (NumericUpDown)maske.GetType().GetField("LaufendeNr", Intern).GetValue(maske);
+				Assert.Equal(1m, nummer.Value);
+				maske.DialogResult = DialogResult.OK;
+				maske.Close();
+			}
 		}
 	}
 }
