@@ -78,6 +78,12 @@ namespace IxvoTia.OfficeKit
             {
                 string id = Managers.Components.GetPluginInfoFromMenuIndex(e.PluginId).InitInfo.PluginCreationId;
                 Trace.TraceInformation("Hauptmenü: öffne " + id);
+                // Einträge der Framework-Befehle ("#Internal...") gehen den Weg der Befehle (PluginFactory).
+                if (id.StartsWith("#"))
+                {
+                    ComponentManager.GetInstance().PluginCreationRequested(id, new RemoteLoader.ParamContainer());
+                    return;
+                }
                 using (var plugin = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)ComponentManager.GetInstance().CreatePlugin<IModalUIPlugin>(id)))
                     plugin.Plugin?.OpenModal();
             }

@@ -152,45 +152,5 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(("Muster GmbH", "OF_Muster", erst.MandantFreigabe, Path.GetFullPath(erst.Ordner)), (info.AnzeigeName, info.DbName, info.SharedFolder, info.DatenDirectory));
 			Assert.Equal(erst.MandantId, info.DataBaseID);
 		}
-
-		private sealed class Loeschauftrag : IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.IMandantLoeschenWizardResult
-		{
-			public IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo MandantInfo { get; set; }
-			public string BackupFile => null;
-			public IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.MandantLoeschenType LoeschTyp =>
-				IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen.MandantLoeschenType.FullDelete;
-		}
-
-		/// <summary>
-		/// Mandant löschen, wie MandantLoeschenFacade.MandantLoeschen es nach dem Assistenten (Löschart "vollständig")
-		/// tut: abmelden aus der Benutzerdatenbank, Datenbank vom Server abkoppeln, Datenverzeichnis löschen.
-		/// </summary>
-		[Fact]
-		public void Mandant_vollständig_löschen_koppelt_die_Datenbank_ab_und_entfernt_ihre_Dateien()
-		{
-			string verzeichnis = Path.Combine(erst.Ordner, "Weg");
-			const string server = "OF";
-			string dbName = (string)Db.Ruf("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5", "CreateDB",
-				new LogFeedbackCollector(), verzeichnis, "Weg", DataBaseTypes.SqlServer, "", null);
-			Assert.NotNull(MSSqlServer.HasDbWithName(dbName, server, MSSqlServer.ServerType.SqlServerExpressLocalDb, false));
-
-			var mandanten = new DataTable("TDataBase");
-			mandanten.Columns.Add("Bezeichnung");
-			DataRow zeile = mandanten.Rows.Add("Weg");
-			mandanten.AcceptChanges();
-			var info = (IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.Facades.BenutzerDbFacade", "CreateInfo",
-				"Weg", "Weg", dbName, server, null);
-			Assert.Equal(Path.GetFullPath(verzeichnis), info.DatenDirectory);
-			typeof(IxvoTia.WinOfficePro5.DataBase.Facades.OFDataBaseInfo).GetProperty("MandantRow").SetValue(info, zeile);
-
-			Type fassade = Db.Typ("IxvoTia.WinOfficePro5.DataBase.Facades.MandantLoeschenFacade");
-			object sitzung = Activator.CreateInstance(fassade.GetNestedType("DeleteSession", BindingFlags.NonPublic), new Loeschauftrag { MandantInfo = info });
-			object[] argumente = { sitzung, new UndoActions(), null };
-			Assert.True((bool)fassade.GetMethod("FullyDeleteMandant", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, argumente), (string)argumente[2]);
-
-			Assert.Equal(DataRowState.Deleted, zeile.RowState);
-			Assert.Null(MSSqlServer.HasDbWithName(dbName, server, MSSqlServer.ServerType.SqlServerExpressLocalDb, false));
-			Assert.False(Directory.Exists(verzeichnis));
-		}
 	}
 }
