@@ -518,6 +518,9 @@ namespace IxvoTia.Wo5.Personen
             this.Logo_DPI.Name = "Logo_DPI";
             this.Logo_DPI.Location = new System.Drawing.Point(160, 236);
             this.Logo_DPI.Size = new System.Drawing.Size(300, 22);
+            this.Logo_DPI.Minimum = new decimal(50);
+            this.Logo_DPI.Maximum = new decimal(1200);
+            this.Logo_DPI.Value = new decimal(300);
             this.HGrpLogo.Panel.Controls.Add(this.Logo_DPILbl);
             this.HGrpLogo.Panel.Controls.Add(this.Logo_DPI);
             this.Logo_DruckBreiteLbl.Name = "Logo_DruckBreiteLbl";
@@ -632,6 +635,10 @@ namespace IxvoTia.Wo5.Personen
             this.EmailAuthMode.Name = "EmailAuthMode";
             this.EmailAuthMode.Location = new System.Drawing.Point(12, 110);
             this.EmailAuthMode.Size = new System.Drawing.Size(300, 28);
+            this.EmailAuthMode.DataSource = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType[] {
+                IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.Guess, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.Auto,
+                IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.SslOnConnect, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.StartTLS,
+                IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.StartTLSWhenAvailable, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.OAuth2 };
             this.HGrpEMailSMTP.Panel.Controls.Add(this.EmailAuthMode);
             this.SmtpServerLbl.Name = "SmtpServerLbl";
             this.SmtpServerLbl.AutoSize = true;

@@ -111,20 +111,63 @@ namespace IxvoTia.Stubs.SqlServer
 
         internal SqliteTransaction Inner { get; private set; }
 
+        /// <summary>Der Sicherungspunkt in der Transaktion eines Schreibers, dem die Verbindung beigetreten ist (StandInConnection).</summary>
+        private string savepoint;
+        private StandInConnection host;
+
+        internal StandInTransaction(StandInConnection Connection, StandInConnection Host, IsolationLevel Level) : this(Connection, (SqliteTransaction)null, Level)
+        {
+            Join(Host);
+        }
+
+        internal void Join(StandInConnection Host)
+        {
+            // Bis hier hat die Transaktion nur gelesen: ihre eigene SQLite-Transaktion endet, die Arbeit geht im Schreiber weiter.
+            Inner?.Commit();
+            Inner = null;
+            host = Host;
+            savepoint = "StandIn" + System.Threading.Interlocked.Increment(ref Savepoints);
+            Savepoint("SAVEPOINT ");
+        }
+
+        private static int Savepoints;
+
+        private void Savepoint(string Sql)
+        {
+            using (var cmd = host.Inner.CreateCommand())
+            {
+                cmd.Transaction = host.CurrentTransaction?.Inner;
+                cmd.CommandText = Sql + savepoint;
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>Der Schreiber hat seine Transaktion beendet, und mit ihr das, was diese hier darin tat.</summary>
+        internal void HostEnded() => host = null;
+
         protected override DbConnection DbConnection => connection;
         public override IsolationLevel IsolationLevel => level;
 
         public override void Commit()
         {
             Check();
-            Inner.Commit();
+            if (savepoint == null)
+                Inner.Commit();
+            else if (host != null)
+                Savepoint("RELEASE ");
             End();
         }
 
         public override void Rollback()
         {
             Check();
-            Inner.Rollback();
+            if (savepoint == null)
+                Inner.Rollback();
+            else if (host != null)
+            {
+                Savepoint("ROLLBACK TO ");
+                Savepoint("RELEASE ");
+            }
             End();
         }
 
@@ -137,18 +180,22 @@ namespace IxvoTia.Stubs.SqlServer
         private void End()
         {
             if (connection != null && connection.CurrentTransaction == this)
+            {
                 connection.CurrentTransaction = null;
+                connection.TransactionEnded();
+            }
             connection = null;
+            host = null;
         }
 
         protected override void Dispose(bool disposing)
         {
             if (disposing && connection != null)
             {
-                try { if (connection.State == ConnectionState.Open) Inner.Rollback(); }
+                try { if (connection.State == ConnectionState.Open) Rollback(); }
                 finally { End(); }
             }
-            if (disposing) Inner.Dispose();
+            if (disposing) Inner?.Dispose();
             base.Dispose(disposing);
         }
     }

@@ -68,9 +68,10 @@ namespace IxvoTia.Stubs.SqlServer
         private SqliteCommand Sqlite(string Sql)
         {
             var con = OpenConnection();
+            if (Writes(Sql))
+                con.BeforeWrite();
             inner.Connection = con.Inner;
-            var tx = transaction ?? con.CurrentTransaction;
-            inner.Transaction = tx?.Inner;
+            inner.Transaction = con.SqliteTransaction(transaction ?? con.CurrentTransaction);
             inner.CommandText = Sql;
             inner.CommandTimeout = CommandTimeout;
             return inner;
@@ -167,6 +168,15 @@ namespace IxvoTia.Stubs.SqlServer
                     total = (total < 0 ? 0 : total) + n;
             }
             return total;
+        }
+
+        /// <summary>Ob die Anweisung in die Datei schreibt (nicht nur liest).</summary>
+        private static bool Writes(string Sql)
+        {
+            var s = Sql.TrimStart();
+            return !(s.StartsWith("SELECT", StringComparison.OrdinalIgnoreCase) || s.StartsWith("PRAGMA", StringComparison.OrdinalIgnoreCase)
+                || s.StartsWith("WITH", StringComparison.OrdinalIgnoreCase) || s.StartsWith("ATTACH", StringComparison.OrdinalIgnoreCase)
+                || s.StartsWith("DETACH", StringComparison.OrdinalIgnoreCase) || s.Length == 0);
         }
 
         private static bool IsDdl(string Sql)
@@ -303,7 +313,7 @@ namespace IxvoTia.Stubs.SqlServer
         {
             var con = OpenConnection();
             var cmd = con.Inner.CreateCommand();
-            cmd.Transaction = (transaction ?? con.CurrentTransaction)?.Inner;
+            cmd.Transaction = con.SqliteTransaction(transaction ?? con.CurrentTransaction);
             cmd.CommandText = Sql;
             foreach (var p in Parameters)
                 cmd.Parameters.Add(new SqliteParameter(p.Name, p.Value ?? DBNull.Value));

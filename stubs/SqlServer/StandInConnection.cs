@@ -74,6 +74,8 @@ namespace IxvoTia.Stubs.SqlServer
         {
             get
             {
+                if (host != null)
+                    return host.Inner;
                 if (inner == null || inner.State != ConnectionState.Open)
                     throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
                 return inner;
@@ -208,15 +210,16 @@ namespace IxvoTia.Stubs.SqlServer
                 return;
             var con = inner;
             var tx = CurrentTransaction;
-            inner = null;
-            CurrentTransaction = null;
-            bool keep = false;
             if (tx != null)
             {
                 // Eine offene Transaktion endet mit dem Schließen (wie beim SQL Server).
                 try { tx.Rollback(); } catch (Exception) { }
             }
-            else if (Pooling && con.State == ConnectionState.Open)
+            Leave();
+            inner = null;
+            CurrentTransaction = null;
+            bool keep = false;
+            if (tx == null && Pooling && con.State == ConnectionState.Open)
             {
                 lock (Pool)
                 {
@@ -249,11 +252,77 @@ namespace IxvoTia.Stubs.SqlServer
         {
             if (CurrentTransaction != null)
                 throw new InvalidOperationException("Die Verbindung hat bereits eine Transaktion; parallele Transaktionen gibt es nicht.");
+            if (host != null)
+                return CurrentTransaction = new StandInTransaction(this, host, isolationLevel);
             // SQLite kennt nur serialisierbare Transaktionen; ReadCommitted beginnt verzögert, alles andere sofort.
             var tx = new StandInTransaction(this, Inner.BeginTransaction(isolationLevel == IsolationLevel.ReadCommitted || isolationLevel == IsolationLevel.Unspecified ? IsolationLevel.ReadCommitted : IsolationLevel.Serializable), isolationLevel);
             CurrentTransaction = tx;
+            if (isolationLevel != IsolationLevel.ReadCommitted && isolationLevel != IsolationLevel.Unspecified)
+                BeforeWrite();
             return tx;
         }
+
+        #region Schreibsperre
+
+        // SQLite läßt je Datei nur einen Schreiber zu, der SQL Server sperrt Zeilen: schreibt eine Verbindung in eine andere
+        // Tabelle, während eine zweite Verbindung desselben Fadens eine offene Transaktion mit Schreibsperre hält (der
+        // Nummernkreis hält seinen Zähler so und schreibt seine Sperre über eine Hilfsverbindung), läuft sie beim SQL Server
+        // weiter, bei SQLite wartete sie auf sich selbst ("database is locked"). Sie tritt dann der Transaktion jener
+        // Verbindung bei: ihre Befehle laufen bis zu deren Ende über deren SQLite-Verbindung, eine eigene Transaktion als
+        // Sicherungspunkt darin. Verbindungen anderer Fäden warten wie bisher (busy_timeout).
+        private static readonly Dictionary<string, StandInConnection> Writers = new Dictionary<string, StandInConnection>(StringComparer.Ordinal);
+        private StandInConnection host;
+        private readonly List<StandInConnection> guests = new List<StandInConnection>();
+        private int writerThread;
+
+        /// <summary>Vor einer schreibenden Anweisung: Schreibsperre merken oder der Transaktion des Schreibers beitreten.</summary>
+        internal void BeforeWrite()
+        {
+            if (host != null || file == null)
+                return;
+            StandInConnection writer;
+            lock (Writers)
+            {
+                Writers.TryGetValue(PoolKey(file), out writer);
+                if (writer == null && CurrentTransaction != null)
+                {
+                    Writers[PoolKey(file)] = this;
+                    writerThread = Thread.CurrentThread.ManagedThreadId;
+                    return;
+                }
+            }
+            if (writer == null || writer == this || writer.writerThread != Thread.CurrentThread.ManagedThreadId)
+                return;
+            CurrentTransaction?.Join(writer);
+            host = writer;
+            writer.guests.Add(this);
+        }
+
+        /// <summary>Die SQLite-Transaktion, in der ein Befehl dieser Verbindung läuft.</summary>
+        internal SqliteTransaction SqliteTransaction(StandInTransaction Transaction) => host != null ? host.CurrentTransaction?.Inner : Transaction?.Inner;
+
+        /// <summary>Die Transaktion dieser Verbindung ist beendet: ihre Schreibsperre und die beigetretenen Verbindungen frei.</summary>
+        internal void TransactionEnded()
+        {
+            lock (Writers)
+                if (file != null && Writers.TryGetValue(PoolKey(file), out var writer) && writer == this)
+                    Writers.Remove(PoolKey(file));
+            foreach (var guest in guests)
+            {
+                guest.host = null;
+                guest.CurrentTransaction?.HostEnded();
+            }
+            guests.Clear();
+        }
+
+        private void Leave()
+        {
+            TransactionEnded();
+            host?.guests.Remove(this);
+            host = null;
+        }
+
+        #endregion
 
         protected override DbCommand CreateDbCommand() => new StandInCommand { Connection = this };
 

@@ -11,7 +11,7 @@ namespace IxvoTia.Tests.Personen
 	/// <summary>
 	/// Kunden (PersonDiskret, Kunde): ein neuer Kunde mit Anschrift und Kommunikationsdaten. Der neue Mandant hat noch keinen
 	/// Nummernkreis (ihn legen erst die eigenen Daten an): die Fehlermeldung des Nummernkreises, auf „Ignorieren“ (die
-	/// Vorgabe der Meldung) wird der Kunde ohne Kundennummer gespeichert.
+	/// Vorgabe der Meldung) wird der Kunde ohne Kundennummer gespeichert. Mit Nummernkreis bekommt der nächste die erste Nummer.
 	/// </summary>
 	[Collection(DatenbankTests.Sammlung)]
 	public class KundenTests : PersonenMasken
@@ -21,7 +21,7 @@ namespace IxvoTia.Tests.Personen
 		private static void Setze(object ziel, string eigenschaft, object wert) => ziel.GetType().GetProperty(eigenschaft).SetValue(ziel, wert);
 
 		[Fact]
-		public void Neuer_Kunde_wird_ohne_Nummernkreis_nach_Meldung_gespeichert()
+		public void Neuer_Kunde_ohne_Nummernkreis_nach_Meldung_dann_mit_Kundennummer()
 		{
 			List<string> meldungen = Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske => new Action[]
 			{
@@ -38,6 +38,25 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Berlin", Assert.Single(kunde.Rows.Cast<DataRow>())["Ort"]);
 			Assert.Equal(1L, Convert.ToInt64(kunde.Rows[0]["PersonTyp_FixedChoiceID"]));
 			Assert.Equal("030 123", kunde.Rows[0]["Telefon1"]);
+
+			// Die Nummernkreise, wie PersonEigen sie für eine neu angelegte eigene Firma schreibt (hier unter der Person eben):
+			// der nächste Kunde zeigt die erste Nummer des Kundenkreises und wird mit ihr gespeichert (der Zähler vergeben).
+			int erster = Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='Müller GmbH'").Rows[0][0]);
+			using (var eigen = (Form)Activator.CreateInstance(MaskenTyp("PersonEigen")))
+				eigen.GetType().GetMethod("CreateKorrespondingPersonNummernKreis", Intern).Invoke(eigen, new object[] { erster });
+			string gezeigt = null;
+			// Die Maske holt die vorläufige Nummer nach dem Öffnen im Hintergrund (TempKdNrInitHandling): erst danach gespeichert.
+			Assert.Empty(Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
+			{
+				() =>
+				{
+					Setze(Feld<Control>(maske, "Stammdaten"), "Firma", "Nummernkunde AG");
+					gezeigt = (string)Feld<Control>(maske, "Stammdaten").GetType().GetProperty("Kundennummer").GetValue(Feld<Control>(maske, "Stammdaten"));
+				},
+			}).ToArray()));
+			Assert.Equal("K_0001", gezeigt);
+			Assert.Equal("K_0001", Db.Tabelle(erst.MandantDb, "SELECT z.[Nummer] FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Nummernkunde AG'").Rows[0][0]);
+			Assert.Equal(1, Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1").Rows[0][0]));
 		}
 	}
 }

@@ -937,9 +937,14 @@ namespace IxvoTia.OfficeKit.Data
                     builder.QuotePrefix = "[";
                     builder.QuoteSuffix = "]";
                     adapter.InsertCommand = builder.GetInsertCommand(true);
-                    adapter.UpdateCommand = builder.GetUpdateCommand(true);
-                    adapter.DeleteCommand = builder.GetDeleteCommand(true);
-                    adapter.InsertCommand.Transaction = adapter.UpdateCommand.Transaction = adapter.DeleteCommand.Transaction = Transaction;
+                    adapter.InsertCommand.Transaction = Transaction;
+                    // Ändern und Löschen brauchen die Schlüsselspalten in der Abfrage; nur neue Zeilen (Nummernkreise der eigenen Daten) kommen ohne sie aus.
+                    if (Table.Select(null, null, DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted).Length > 0)
+                    {
+                        adapter.UpdateCommand = builder.GetUpdateCommand(true);
+                        adapter.DeleteCommand = builder.GetDeleteCommand(true);
+                        adapter.UpdateCommand.Transaction = adapter.DeleteCommand.Transaction = Transaction;
+                    }
                     adapter.ContinueUpdateOnError = ContinueUpdateOnError;
                     if (rowUpdated != null)
                         AttachRowUpdated(adapter, (sender, e) => rowUpdated(sender, new KITRowUpdatedEventArgs(e, GetKeyAfterInsert(e))));
