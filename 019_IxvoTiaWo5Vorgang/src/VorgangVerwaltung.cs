@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Vorgang
         private static SqlConditionObject<bool> NoHistorie;
         #endregion
 
-        private Dictionary<String, KryptonPage> PageKeyToActualDetailPage;
+        private Dictionary<String, KryptonPage> PageKeyToActualDetailPage = new Dictionary<String, KryptonPage>();
         /// <summary>
         /// Column references are only taken when the server returned a data set. A null result is
         /// passed on unchanged.
