@@ -38,6 +38,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 4, "Muster GmbH", false }, true, false);
 				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
 					new object[] { 1, "Erika", "Meier", "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "10001" });
 			}
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(),
 				new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.Reference_EigeneDaten, eigen } });
@@ -123,6 +124,73 @@ namespace IxvoTia.Tests.Korrespondenz
 				Assert.Equal("vielen Dank fuer Ihr Angebot.", ((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text.Trim());
 				maske.Close();
 			}
+		}
+
+		/// <summary>
+		/// Job: eine E-Mail an einen Kunden senden ("Senden" der Maske KIT.KorrespondenzDiskret.NeuVonTemplate+EMail). Erst mit
+		/// ungültiger Adresse: die Maske meldet es und sendet nicht; dann mit gültiger: sie gibt den Auftrag (Ziel E-Mail) an den
+		/// Standard-Druck-Manager (008), der den Text erst über das Briefpapier erzeugt, bevor er über EmailFacade sendet; das
+		/// Briefpapier (mitgelieferte Layouts) fehlt hier.
+		/// </summary>
+		[Fact]
+		public void EMail_an_Kunden_senden()
+		{
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			IxvoTia.OfficeKit.RemoteLoader.RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
+				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
+			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
+			// Der Druck liest die eigenen Daten über den Datenbank-Manager, den der Lader des Programms erzeugt (KIT.DataBaseManager.Default).
+			object lader = Loader.GetLocalLoader();
+			EventInfo anfrage = lader.GetType().GetEvent("PluginCreationRequested", Intern);
+			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
+				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
+			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
+			try
+			{
+				FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+				using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+				using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
+				{
+					// Die Einstellungen des Druck-Managers liest ConfigAccess über den DataBaseManager (wie im laufenden Programm).
+					konfiguration.SetValue(null, manager);
+					// Meldungen werden gelesen und bestätigt, den Druckdialog des Druck-Managers bestätigt der Benutzer mit OK.
+					uhr.Tick += (s, e) =>
+					{
+						foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+							if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
+							{
+								meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
+								f.DialogResult = DialogResult.OK;
+							}
+							else if (f.GetType().Name == "PrintSetupDialog")
+								f.DialogResult = DialogResult.OK;
+					};
+					uhr.Start();
+					Form maske = Maske("NeuVonTemplate+EMail", null, manager);
+					var kundeFeld = Feld<Control>(maske, "Kunde");
+					kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
+					Feld<Control>(maske, "Betreff").Text = "Ihre Anfrage";
+					var senden = maske.GetType().GetMethod("CmdSend_Execute", Intern);
+
+					kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
+					senden.Invoke(maske, new object[] { null, EventArgs.Empty });
+					Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
+
+					kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
+					try { senden.Invoke(maske, new object[] { null, EventArgs.Empty }); }
+					catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+					maske.DialogResult = DialogResult.Cancel;
+					maske.Close();
+				}
+			}
+			finally
+			{
+				typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
+				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
 		}
 
 		[Fact]
