@@ -3,7 +3,8 @@
 //
 // Ausdrücke (in jeder Anweisung):
 //   SELECT [DISTINCT] TOP n / TOP (n) ...      -> SELECT [DISTINCT] ... LIMIT n (auch in Unterabfragen)
-//   GETDATE(), SYSDATETIME(), CURRENT_TIMESTAMP -> datetime('now','localtime') (Ortszeit);  GETUTCDATE() -> datetime('now')
+//   GETDATE(), SYSDATETIME(), CURRENT_TIMESTAMP -> datetime('now','localtime') (Ortszeit);  GETUTCDATE() -> datetime('now');
+//   GETDATE() - n / + n (Tage) -> datetime('now','localtime','-n days')
 //   Access-Datum #MM/dd/yyyy HH:mm:ss# -> 'yyyy-MM-dd HH:mm:ss' (TSqlTokens)
 //   @@IDENTITY, SCOPE_IDENTITY()               -> last_insert_rowid()
 //   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  LEFT(x,n) / RIGHT(x,n) -> substr(..);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
@@ -526,8 +527,15 @@ namespace IxvoTia.Stubs.SqlServer
                 {
                     case "GETDATE":
                     case "SYSDATETIME":
-                        Replace(t, i, c, "datetime('now','localtime')");
-                        break;
+                        {
+                            // GETDATE() - n / + n: n Tage (Datumsrechnung des SQL Servers)
+                            int op = NextSolid(t, c), num = op > 0 ? NextSolid(t, op) : -1;
+                            if (num > 0 && (t[op].IsOp("-") || t[op].IsOp("+")) && t[num].Kind == TokKind.Num)
+                                Replace(t, i, num, "datetime('now','localtime','" + t[op].Text + t[num].Text + " days')");
+                            else
+                                Replace(t, i, c, "datetime('now','localtime')");
+                            break;
+                        }
                     case "GETUTCDATE":
                     case "SYSUTCDATETIME":
                         Replace(t, i, c, "datetime('now')");

@@ -137,60 +137,173 @@ namespace IxvoTia.Tests.Korrespondenz
 		{
 			var meldungen = new List<string>();
 			Exception fehler = null;
-			IxvoTia.OfficeKit.RemoteLoader.RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			{
+				Form maske = Maske("NeuVonTemplate+EMail", null, manager);
+				var kundeFeld = Feld<Control>(maske, "Kunde");
+				kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
+				Feld<Control>(maske, "Betreff").Text = "Ihre Anfrage";
+				var senden = maske.GetType().GetMethod("CmdSend_Execute", Intern);
+
+				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
+				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
+				Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
+
+				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
+				try { senden.Invoke(maske, new object[] { null, EventArgs.Empty }); }
+				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				maske.DialogResult = DialogResult.Cancel;
+				maske.Close();
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+		}
+
+		/// <summary>
+		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
+		/// Fremdadressen; ohne Häkchen meldet das Fenster es; mit Häkchen bei beiden gibt es Betreff und Text an einen Brief je
+		/// Empfänger (KorrespondenzDiskret im Serienmodus, Anrede und Anschrift des Empfängers), dessen Druck beim Druck-Manager am
+		/// fehlenden Briefpapier endet.
+		/// </summary>
+		[Fact]
+		public void Serienbrief_an_zwei_Kunden()
+		{
+			int zweiter;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				zweiter = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Herr", "Hans", "Schulz", "Nebenweg 2", "54321", "Beispielheim", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { zweiter, "10002" });
+			}
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			using (var serie = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
+			{
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)serie).Initialize(Aufruf("SerienKorrespondenz", "Allgemein"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				serie.Show();
+				DataTable personen = Geladen(Feld<DataGridView>(serie, "DGVMainPersonen"), "[PersonID] = " + zweiter);
+				Assert.Equal("Schulz", personen.Select("[PersonID] = " + zweiter).Single()["Nachname"]);
+				Assert.Equal("Musterstadt", personen.Select("[PersonID] = " + kunde).Single()["Ort"]);
+				var drucken = serie.GetType().GetMethod("CmdPrint_Execute", Intern);
+
+				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
+				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
+
+				foreach (DataRow zeile in personen.Select("[PersonID] IN (" + kunde + ", " + zweiter + ")"))
+					zeile["_vw_f_X"] = true;
+				Feld<Control>(serie, "Betreff").Text = "Einladung";
+				try { drucken.Invoke(serie, new object[] { null, EventArgs.Empty }); }
+				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				serie.Close();
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+		}
+
+		/// <summary>
+		/// Job: die Tagesliste (Plugin KIT.TagesKorrespondenz.Allgemein) zeigt die Adressen des heute gedruckten Schriftverkehrs
+		/// (TTagesDruckliste, wie der Druck eines Briefs sie einträgt) zum Etikettendruck; ein Eintrag von vorgestern wird beim
+		/// Öffnen entfernt. Ohne Häkchen meldet der Druck es; mit Häkchen geht er an den Druck-Manager.
+		/// </summary>
+		[Fact]
+		public void Tagesliste_zeigt_die_Adressen_des_Tages()
+		{
+			int heute, alt;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				string[] spalten = { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "Datum" };
+				heute = db.InsertData("TTagesDruckliste", spalten, new object[] { 1, eigen, kunde, DateTime.Today }, true, false);
+				alt = db.InsertData("TTagesDruckliste", spalten, new object[] { 1, eigen, kunde, DateTime.Today.AddDays(-2) }, true, false);
+			}
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			{
+				// Schließen gibt das Fenster frei (wie im Programm).
+				var liste = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.TagesKorrespondenz", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize(Aufruf("TagesKorrespondenz", "Allgemein"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				liste.Show();
+				DataTable adressen = Geladen(Feld<DataGridView>(liste, "DGVMainPersonen"), "[TagesDrucklisteID] = " + heute);
+				DataRow zeile = adressen.Select("[TagesDrucklisteID] = " + heute).Single();
+				Assert.Equal("Meier", zeile["Nachname"]);
+				Assert.Equal("Hauptstraße 1", zeile["Strasse"]);
+				Assert.Empty(adressen.Select("[TagesDrucklisteID] = " + alt));
+				var drucken = liste.GetType().GetMethod("CmdPrint_Execute", Intern);
+
+				// Beim Anzeigen meldet das Grid unter Mono noch Fehler der Zählspalte (offen, README); gezählt wird die Meldung des Drucks.
+				int vorher = meldungen.Count;
+				drucken.Invoke(liste, new object[] { null, EventArgs.Empty });
+				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen.Skip(vorher)));
+
+				zeile["_vw_f_X"] = true;
+				try { drucken.Invoke(liste, new object[] { null, EventArgs.Empty }); }
+				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				liste.Close();
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+		}
+
+		/// <summary>Wartet, bis die Liste geladen ist und eine Zeile den Filter erfüllt (höchstens 30 Sekunden); gibt ihre Tabelle.</summary>
+		private static DataTable Geladen(DataGridView liste, string filter)
+		{
+			DataTable tabelle = null;
+			for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (tabelle == null || tabelle.Select(filter).Length == 0); System.Threading.Thread.Sleep(20))
+			{
+				Application.DoEvents();
+				tabelle = ((liste.DataSource as BindingSource)?.List as DataView)?.Table;
+			}
+			return tabelle;
+		}
+
+		private static PluginHostInfo.PluginInitInfo Aufruf(string plugin, string konfiguration) => (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo)
+			.GetConstructors(Intern).Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", plugin, konfiguration, null });
+
+		/// <summary>
+		/// Was das laufende Programm dem Druck gibt: Einstellungen über ConfigAccess mit dem DataBaseManager, den Standard-Druck-Manager
+		/// (008) und den Datenbank-Manager des Laders (KIT.DataBaseManager.Default, für die Anschriften). Meldungen werden gelesen und
+		/// bestätigt, den Druckdialog bestätigt der Benutzer mit OK.
+		/// </summary>
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen)
+		{
+			FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+			konfiguration.SetValue(null, manager);
+			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
 				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
 			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
-			// Der Druck liest die eigenen Daten über den Datenbank-Manager, den der Lader des Programms erzeugt (KIT.DataBaseManager.Default).
 			object lader = Loader.GetLocalLoader();
 			EventInfo anfrage = lader.GetType().GetEvent("PluginCreationRequested", Intern);
 			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
 				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
 			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
-			try
+			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+			uhr.Tick += (s, e) =>
 			{
-				FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
-				using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-				using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
-				{
-					// Die Einstellungen des Druck-Managers liest ConfigAccess über den DataBaseManager (wie im laufenden Programm).
-					konfiguration.SetValue(null, manager);
-					// Meldungen werden gelesen und bestätigt, den Druckdialog des Druck-Managers bestätigt der Benutzer mit OK.
-					uhr.Tick += (s, e) =>
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+					if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
 					{
-						foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-							if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
-							{
-								meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
-								f.DialogResult = DialogResult.OK;
-							}
-							else if (f.GetType().Name == "PrintSetupDialog")
-								f.DialogResult = DialogResult.OK;
-					};
-					uhr.Start();
-					Form maske = Maske("NeuVonTemplate+EMail", null, manager);
-					var kundeFeld = Feld<Control>(maske, "Kunde");
-					kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
-					Feld<Control>(maske, "Betreff").Text = "Ihre Anfrage";
-					var senden = maske.GetType().GetMethod("CmdSend_Execute", Intern);
-
-					kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
-					senden.Invoke(maske, new object[] { null, EventArgs.Empty });
-					Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
-
-					kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
-					try { senden.Invoke(maske, new object[] { null, EventArgs.Empty }); }
-					catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
-					maske.DialogResult = DialogResult.Cancel;
-					maske.Close();
-				}
-			}
-			finally
+						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
+						f.DialogResult = DialogResult.OK;
+					}
+					else if (f.GetType().Name == "PrintSetupDialog")
+						f.DialogResult = DialogResult.OK;
+			};
+			uhr.Start();
+			return new Aufraeumen(() =>
 			{
-				typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				uhr.Dispose();
+				konfiguration.SetValue(null, null);
 				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
 				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
-			}
-			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+			});
+		}
+
+		private sealed class Aufraeumen : IDisposable
+		{
+			private readonly Action aktion;
+			public Aufraeumen(Action aktion) { this.aktion = aktion; }
+			public void Dispose() => aktion();
 		}
 
 		[Fact]

@@ -245,6 +245,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
             var Result = (FastSerializableDataSet)Loaded.Clone();
+            // Clone übernimmt die Spaltenzuordnung der geladenen Tabellen (ExtendedProperties): neu, mit den eigenen Spalten.
+            foreach (DataTable Table in Result.Tables)
+                DataColumnParser.GetMappingDictionary(Table, true);
             Result.EnforceConstraints = false;
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
