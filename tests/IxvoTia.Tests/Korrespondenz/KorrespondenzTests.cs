@@ -38,6 +38,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 4, "Muster GmbH", false }, true, false);
 				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
 					new object[] { 1, "Erika", "Meier", "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "10001" });
 			}
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(),
 				new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.Reference_EigeneDaten, eigen } });
@@ -123,6 +124,208 @@ namespace IxvoTia.Tests.Korrespondenz
 				Assert.Equal("vielen Dank fuer Ihr Angebot.", ((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text.Trim());
 				maske.Close();
 			}
+		}
+
+		/// <summary>
+		/// Ein Standardbrief (Plugin KIT.KorrespondenzVorlage.NeuVonTemplate+Standardbrief) mit Betreff und Text wird gespeichert
+		/// und steht in der Liste der Standardbriefe der Verwaltung.
+		/// </summary>
+		[Fact]
+		public void Standardbrief_anlegen_und_in_der_Liste_finden()
+		{
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			{
+				var maske = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.KorrespondenzVorlage", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("KorrespondenzVorlage", "NeuVonTemplate+Standardbrief"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				maske.Show();
+				Application.DoEvents();
+				Feld<Control>(maske, "Betreff").Text = "Zahlungserinnerung";
+				var editor = Feld<Control>(maske, "Editor");
+				((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text = "leider ist Ihre Zahlung noch offen.";
+				Application.DoEvents();
+				Speichern(maske);
+
+				var liste = KitService.GetService<IxvoTia.OfficeKit.Data.IRefreshService>((DbManager)manager, IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(
+					IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.grid, "Plugins/KIT_Korrespondenz/KIT.KorrespondenzVerwaltung_Korrespondezvorlagen.Allgemein"),
+					new IxvoTia.OfficeKit.Data.Conditions.WrappedSqlConditionObject(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<bool>(
+						new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<bool>("TKorrespondenzTextVorlagen", "Geloescht"), new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<bool>(false))), null)
+					.GetDataSet(null, null, null, null).Tables["TKorrespondenzTextVorlagen"];
+				DataRow brief = liste.Select("[KorrespondenzTextVorlagenTyp_FixedChoiceID] = 1").Single();
+				Assert.Equal("Zahlungserinnerung", brief["Betreff"]);
+				Assert.Contains("leider ist Ihre Zahlung noch offen.", (string)brief["Text"]);
+			}
+		}
+
+		/// <summary>
+		/// Job: eine E-Mail an einen Kunden senden ("Senden" der Maske KIT.KorrespondenzDiskret.NeuVonTemplate+EMail). Erst mit
+		/// ungültiger Adresse: die Maske meldet es und sendet nicht; dann mit gültiger: sie gibt den Auftrag (Ziel E-Mail) an den
+		/// Standard-Druck-Manager (008), der den Text erst über das Briefpapier erzeugt, bevor er über EmailFacade sendet; das
+		/// Briefpapier (mitgelieferte Layouts) fehlt hier.
+		/// </summary>
+		[Fact]
+		public void EMail_an_Kunden_senden()
+		{
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			{
+				Form maske = Maske("NeuVonTemplate+EMail", null, manager);
+				var kundeFeld = Feld<Control>(maske, "Kunde");
+				kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
+				Feld<Control>(maske, "Betreff").Text = "Ihre Anfrage";
+				var senden = maske.GetType().GetMethod("CmdSend_Execute", Intern);
+
+				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
+				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
+				Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
+
+				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
+				try { senden.Invoke(maske, new object[] { null, EventArgs.Empty }); }
+				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				maske.DialogResult = DialogResult.Cancel;
+				maske.Close();
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+		}
+
+		/// <summary>
+		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
+		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
+		/// </summary>
+		[Fact]
+		public void Serienbrief_an_zwei_Kunden()
+		{
+			int zweiter;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				zweiter = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Herr", "Hans", "Schulz", "Nebenweg 2", "54321", "Beispielheim", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { zweiter, "10002" });
+			}
+			var meldungen = new List<string>();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			using (var serie = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
+			{
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)serie).Initialize(Aufruf("SerienKorrespondenz", "Allgemein"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				serie.Show();
+				DataTable personen = Geladen(Feld<DataGridView>(serie, "DGVMainPersonen"), "[PersonID] = " + zweiter);
+				Assert.Equal("Schulz", personen.Select("[PersonID] = " + zweiter).Single()["Nachname"]);
+				Assert.Equal("Musterstadt", personen.Select("[PersonID] = " + kunde).Single()["Ort"]);
+				var drucken = serie.GetType().GetMethod("CmdPrint_Execute", Intern);
+
+				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
+				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
+				// Mit Häkchen geht der erste Brief an den Druck-Manager und endet am Briefpapier; danach bleibt die Mandantendatenbank
+				// einige Sekunden gesperrt (offen, README), darum hier nicht.
+				serie.Close();
+			}
+		}
+
+		/// <summary>
+		/// Job: die Tagesliste (Plugin KIT.TagesKorrespondenz.Allgemein) zeigt die Adressen des heute gedruckten Schriftverkehrs
+		/// (TTagesDruckliste, wie der Druck eines Briefs sie einträgt) zum Etikettendruck; ein Eintrag von vorgestern wird beim
+		/// Öffnen entfernt. Ohne Häkchen meldet der Druck es; mit Häkchen geht er an den Druck-Manager.
+		/// </summary>
+		[Fact]
+		public void Tagesliste_zeigt_die_Adressen_des_Tages()
+		{
+			int heute, alt;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				string[] spalten = { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "Datum" };
+				heute = db.InsertData("TTagesDruckliste", spalten, new object[] { 1, eigen, kunde, DateTime.Today }, true, false);
+				alt = db.InsertData("TTagesDruckliste", spalten, new object[] { 1, eigen, kunde, DateTime.Today.AddDays(-2) }, true, false);
+			}
+			var meldungen = new List<string>();
+			Exception fehler = null;
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen))
+			{
+				// Schließen gibt das Fenster frei (wie im Programm).
+				var liste = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.TagesKorrespondenz", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize(Aufruf("TagesKorrespondenz", "Allgemein"), new FrameworksGlobalObjects { DataBaseManager = manager });
+				liste.Show();
+				DataTable adressen = Geladen(Feld<DataGridView>(liste, "DGVMainPersonen"), "[TagesDrucklisteID] = " + heute);
+				DataRow zeile = adressen.Select("[TagesDrucklisteID] = " + heute).Single();
+				Assert.Equal("Meier", zeile["Nachname"]);
+				Assert.Equal("Hauptstraße 1", zeile["Strasse"]);
+				Assert.Empty(adressen.Select("[TagesDrucklisteID] = " + alt));
+				var drucken = liste.GetType().GetMethod("CmdPrint_Execute", Intern);
+
+				// Beim Anzeigen meldet das Grid unter Mono noch Fehler der Zählspalte (offen, README); gezählt wird die Meldung des Drucks.
+				int vorher = meldungen.Count;
+				drucken.Invoke(liste, new object[] { null, EventArgs.Empty });
+				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen.Skip(vorher)));
+
+				zeile["_vw_f_X"] = true;
+				try { drucken.Invoke(liste, new object[] { null, EventArgs.Empty }); }
+				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				liste.Close();
+			}
+			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+		}
+
+		/// <summary>Wartet, bis die Liste geladen ist und eine Zeile den Filter erfüllt (höchstens 30 Sekunden); gibt ihre Tabelle.</summary>
+		private static DataTable Geladen(DataGridView liste, string filter)
+		{
+			DataTable tabelle = null;
+			for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (tabelle == null || tabelle.Select(filter).Length == 0); System.Threading.Thread.Sleep(20))
+			{
+				Application.DoEvents();
+				tabelle = ((liste.DataSource as BindingSource)?.List as DataView)?.Table;
+			}
+			return tabelle;
+		}
+
+		private static PluginHostInfo.PluginInitInfo Aufruf(string plugin, string konfiguration) => (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo)
+			.GetConstructors(Intern).Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", plugin, konfiguration, null });
+
+		/// <summary>
+		/// Was das laufende Programm dem Druck gibt: Einstellungen über ConfigAccess mit dem DataBaseManager, den Standard-Druck-Manager
+		/// (008) und den Datenbank-Manager des Laders (KIT.DataBaseManager.Default, für die Anschriften). Meldungen werden gelesen und
+		/// bestätigt, den Druckdialog bestätigt der Benutzer mit OK.
+		/// </summary>
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen)
+		{
+			FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+			konfiguration.SetValue(null, manager);
+			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
+				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
+			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
+			object lader = Loader.GetLocalLoader();
+			EventInfo anfrage = lader.GetType().GetEvent("PluginCreationRequested", Intern);
+			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
+				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
+			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
+			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+			uhr.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+					if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
+					{
+						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
+						f.DialogResult = DialogResult.OK;
+					}
+					else if (f.GetType().Name == "PrintSetupDialog")
+						f.DialogResult = DialogResult.OK;
+			};
+			uhr.Start();
+			return new Aufraeumen(() =>
+			{
+				uhr.Dispose();
+				konfiguration.SetValue(null, null);
+				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
+				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
+			});
+		}
+
+		private sealed class Aufraeumen : IDisposable
+		{
+			private readonly Action aktion;
+			public Aufraeumen(Action aktion) { this.aktion = aktion; }
+			public void Dispose() => aktion();
 		}
 
 		[Fact]
