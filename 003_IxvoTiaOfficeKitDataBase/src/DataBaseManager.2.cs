@@ -450,6 +450,8 @@ namespace IxvoTia.OfficeKit.DataBase
                             Trace.WriteLine("UpdateDataSetImpl: -> Update failed...", sTraceUpdate);
                         }
                     }
+                    else
+                        job.WriteInsertedKeysTo(theDataSet);
                     // Success is reported before the refresh runs, so a caller that is notified
                     // does not wait for the reload of changed rows.
                     if (ResultNotify != null)

@@ -398,6 +398,30 @@ namespace IxvoTia.OfficeKit.DataBase {
                 }
             }
 
+            /// <summary>
+            /// Die Zeilen des Updates stehen meist in der Kopie (GetChanges) des DataSets des Aufrufers: die vergebenen
+            /// Schlüssel kommen in dessen gleichnamige Tabellen, in die neuen Zeilen mit dem vorläufigen Schlüssel.
+            /// </summary>
+            internal void WriteInsertedKeysTo(DataSet Target) {
+                var found = new List<KeyValuePair<DataRow, PrimaryKeyChangeInfo>>();
+                foreach (List<PrimaryKeyChangeInfo> itOuter in InsertedRows.Values) {
+                    foreach (PrimaryKeyChangeInfo itInner in itOuter) {
+                        DataTable source = itInner.InsertedRow.Table;
+                        if (source.DataSet == null || source.DataSet == Target || !Target.Tables.Contains(source.TableName)) continue;
+                        foreach (DataRow dr in Target.Tables[source.TableName].Rows) {
+                            if (dr.RowState == DataRowState.Added && itInner.oldPK.Equals(dr[itInner.PKColumn.ColumnName]))
+                                found.Add(new KeyValuePair<DataRow, PrimaryKeyChangeInfo>(dr, itInner));
+                        }
+                    }
+                }
+                // Erst alle Zeilen suchen, dann schreiben: ein neuer Schlüssel kann der vorläufige einer anderen Zeile sein.
+                foreach (var it in found) {
+                    DataColumn col = it.Key.Table.Columns[it.Value.PKColumn.ColumnName];
+                    col.ReadOnly = false;
+                    it.Key[col] = it.Value.newPK;
+                }
+            }
+
             internal void Update(
                 TableUpdateInfo.TableUpdateInfoCollection TableUpdateInfos) {
                 foreach (TableUpdateInfo tui in TableUpdateInfos) {

@@ -126,7 +126,7 @@ namespace IxvoTia.Tests.Sonstiges
 		/// <summary>
 		/// Job: eine freie Berechnungsliste mit drei Zeilen neu aus der Voreinstellung (Menüeintrag NeuVonTemplate, die Verwaltung
 		/// ruft ihn mit der Rückmeldung der neuen Id), Summen rechnet die Maske (Anzahl * Einzelpreis * Faktor, Operatoren der
-		/// Voreinstellung), Sortieren nach Datum, Speichern mit OK; in der Verwaltung gefunden und wieder geöffnet.
+		/// Voreinstellung), Sortieren nach Datum, Speichern mit OK; die zurückgemeldete Id ist die gespeicherte: unter ihr in der Verwaltung gefunden und wieder geöffnet.
 		/// </summary>
 		[Fact]
 		public void Liste_anlegen_rechnen_sortieren_speichern_finden_und_wieder_oeffnen()
@@ -134,7 +134,7 @@ namespace IxvoTia.Tests.Sonstiges
 			Type typ = Maske();
 			Type schluesselTyp = typeof(TypedTableTypedKey<TFreieBerechnungsListe, int>);
 			Type rueckTyp = typeof(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<TypedTableTypedKey<TFreieBerechnungsListe, int>>);
-			int neu = 0, gefunden;
+			int neu = 0;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			{
 				var globale = new FrameworksGlobalObjects { DataBaseManager = manager };
@@ -166,6 +166,10 @@ namespace IxvoTia.Tests.Sonstiges
 					Assert.Equal(new[] { 240.0, 59.7, 25.0 }, quelle.Cast<DataRowView>().Where(r => !r.IsNew).Select(r => Math.Round((double)r["_veflt2_Summe"], 6)));
 					Assert.Equal(324.7, Gesamt(maske));
 
+					// Inzwischen legt ein anderer eine Liste an: die Datenbank vergibt der neuen einen anderen Schlüssel als den vorläufigen.
+					using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+						db.InsertData("TFreieBerechnungsListe", new[] { "PersonID", "FreieBerechnungsListeTyp_FixedChoiceID", "Bezeichnung", "GesamtSumme", "Geloescht" },
+							new object[] { -1, 1, "Anderswo", 0.0, false }, true, false);
 					maske.DialogResult = DialogResult.OK;
 					maske.Close();
 				}
@@ -178,15 +182,16 @@ namespace IxvoTia.Tests.Sonstiges
 					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)verwaltung).Initialize(Aufruf("FreieBerechnungslisteVerwaltung", "Allgemein"), globale);
 					verwaltung.Show();
 					var liste = Feld<DataGridView>(verwaltung, "DGVMain");
-					Warten(() => liste.Rows.Cast<DataGridViewRow>().Any(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)));
-					liste.CurrentCell = liste.Rows.Cast<DataGridViewRow>().First(r => "Dachausbau".Equals(r.Cells["_v_fs_Beschreibung"].Value)).Cells["_v_fs_Beschreibung"];
+					Func<DataGridViewRow> zeile = () => liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => neu.Equals(Convert.ToInt32(r.Cells["FreieBerechnungsListeID"].Value)));
+					Warten(() => zeile() != null);
+					Assert.Equal("Dachausbau", zeile().Cells["_v_fs_Beschreibung"].Value);
+					liste.CurrentCell = zeile().Cells["_v_fs_Beschreibung"];
 					Warten(() => Feld<DataGridView>(verwaltung, "DGVDetail").Rows.Count == 3);
-					gefunden = Convert.ToInt32(liste.CurrentRow.Cells["FreieBerechnungsListeID"].Value);
 					verwaltung.Close();
 				}
 
 				// Wieder geöffnet (Bearbeiten der gefundenen Liste): die drei Zeilen, nach Datum sortiert, und ihre Summe.
-				using (var maske = (Form)Activator.CreateInstance(typ, new TypedTableTypedKey<TFreieBerechnungsListe, int>(gefunden)))
+				using (var maske = (Form)Activator.CreateInstance(typ, new TypedTableTypedKey<TFreieBerechnungsListe, int>(neu)))
 				{
 					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(Aufruf("FreieBerechnungslisteDiskret", "Bearbeiten+Standard"), globale);
 					maske.Show();

@@ -119,6 +119,7 @@ namespace IxvoTia.Tests.Vorgang
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Holz Maier GmbH", "Maier", false }, true, false);
 
+			string vorlaeufig;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Form maske = NeueEingangsrechnung(manager))
 			{
@@ -140,7 +141,8 @@ namespace IxvoTia.Tests.Vorgang
 				string beleg = Path.Combine(Path.GetTempPath(), "Rechnung-4711.pdf");
 				File.WriteAllText(beleg, "%PDF Rechnung 4711");
 				DateiImDialogWaehlen(beleg);
-				Assert.NotNull(Ruf(maske, "AttachedFile_Add"));
+				vorlaeufig = (string)Ruf(maske, "AttachedFile_Add");
+				Assert.NotNull(vorlaeufig);
 				Assert.Single((string[])Ruf(maske, "AttachedFile_GetFiles"));
 
 				maske.DialogResult = DialogResult.OK;
@@ -153,6 +155,11 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
 			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, $"SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
+			// Der Beleg kam aus der vorläufigen Ablage in die der gespeicherten Rechnung, in den Ordner mit ihrem Schlüssel.
+			Assert.False(File.Exists(vorlaeufig));
+			string ablage = vorlaeufig.Substring(0, vorlaeufig.IndexOf("Vorgang-Eingang") + "Vorgang-Eingang".Length);
+			string gespeichert = Assert.Single(Directory.GetFiles(ablage, "Rechnung-4711.pdf", SearchOption.AllDirectories));
+			Assert.EndsWith(Convert.ToInt32(kopf.Rows[0]["VorgangEingangID"]).ToString().PadLeft(4, '0'), Path.GetDirectoryName(gespeichert));
 		}
 	}
 }
