@@ -200,7 +200,7 @@ namespace IxvoTia.Wo5.GUITools
                                 {
                                     var removeRoot = FullPath.Replace(DirName.Replace('/', '\\'), "");
                                     var oldDirName = DirName;
-                                    DirName = path.Replace(removeRoot, "");
+                                    DirName = path.Replace('/', '\\').Replace(removeRoot, "").Replace('\\', Path.DirectorySeparatorChar);
                                     pathRootExists = true;
                                     RootDirectoryChangedTo(oldDirName);
                                 }

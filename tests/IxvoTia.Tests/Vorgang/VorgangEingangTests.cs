@@ -178,6 +178,8 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(119m, Convert.ToDecimal(daten.Tables["TVorgangEingangDetail"].Rows[0]["_vewcy2_Brutto"]));
 				var nummer = (NumericUpDown)maske.GetType().GetField("LaufendeNr", Intern).GetValue(maske);
 				Assert.Equal(1m, nummer.Value);
+				// Der Beleg lag ohne Datum in der Maske unter "[Jahr fehlt]": jetzt in der Ablage des Rechnungsdatums.
+				Assert.Single(Directory.GetFiles(Path.Combine(ablage, DateTime.Today.Year.ToString(), DateTime.Today.ToString("MM")), "Rechnung-4711.pdf", SearchOption.AllDirectories));
 				maske.DialogResult = DialogResult.OK;
 				maske.Close();
 			}
