@@ -157,9 +157,10 @@ namespace IxvoTia.OfficeKit.DataBase {
               string ParentColumnName = ParentTableDefinition.MyKeys[i];
               int ParentColumnOrdinal = ParentTableDefinition.MyKeyOrdinals[i];
               TableHelper ChildTableHelper = lookupTable[ParentTableDefinition.RelationChildTableNames[i]];
-              // For a OneToMany relation the DataSet relation is later created with parent and
-              // child swapped. See CreateRelations.
-              bool NeedsReversedRelation = ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.privateDetail;
+              // For a OneToMany relation (privateDetail, and Choice: one chosen row for many rows) the
+              // DataSet relation is later created with parent and child swapped. See CreateRelations.
+              bool NeedsReversedRelation = ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.privateDetail
+                  || ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice;
               DataTable ChildDataTable = ChildTableHelper.Table;
               string ChildColumnName = ParentTableDefinition.MyChildrensKeys[i];
               int ChildColumnOrdinal = ParentTableDefinition.MyChildrenKeysOrdinals[i];

@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Framework
 		private readonly Erststart erst;
 		public DataSetBeschreibungTests(Erststart erst) { this.erst = erst; }
 
-		/// <summary>Jede Beschreibung der Quelle: ihre Tabellen, die Spalten ihrer SELECTs und ihre Beziehungen (privateDetail umgedreht).</summary>
+		/// <summary>Jede Beschreibung der Quelle: ihre Tabellen, die Spalten ihrer SELECTs und ihre Beziehungen (privateDetail und Choice umgedreht).</summary>
 		[Fact]
 		public void Beschreibungen_aus_dem_Build_ergeben_Tabellen_und_Beziehungen_ihrer_Quelle()
 		{
@@ -38,7 +38,7 @@ namespace IxvoTia.Tests.Framework
 					Assert.Equal(Regex.Matches((string)t.Element("Select"), @"\]\.\[(\w+)\](?: AS \[(\w+)\])?").Cast<Match>().Select(m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[1].Value),
 						daten.Tables[(string)t.Attribute("Name")].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 
-				var erwartet = tabellen.SelectMany(t => t.Elements("Relation").Select(r => (string)r.Attribute("Type") == "privateDetail"
+				var erwartet = tabellen.SelectMany(t => t.Elements("Relation").Select(r => (string)r.Attribute("Type") != "sharedDetail"
 					? ((string)r.Attribute("Name"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"), (string)t.Attribute("Name"), (string)r.Attribute("Key"))
 					: ((string)r.Attribute("Name"), (string)t.Attribute("Name"), (string)r.Attribute("Key"), (string)r.Attribute("Child"), (string)r.Attribute("ChildKey"))));
 				Assert.Equal(erwartet.OrderBy(r => r.Item1), daten.Relations.Cast<DataRelation>().Select(r => (r.RelationName, r.ParentTable.TableName,
