@@ -83,7 +83,29 @@ namespace IxvoTia.DataSetDefinitionen
                     throw new Exception($"{Quelle}, DataSet {ID}: {ex.Message}", ex);
                 }
             }
+            foreach (XElement Zustand in Wurzel.Elements("Zustand"))
+                Anzahl += SchreibeZustand(Zustand, (string)Wurzel.Attribute("Ordner"), Quelle, Programmordner);
             return Anzahl;
+        }
+
+        /// <summary>
+        /// &lt;Zustand Datei="Name.Static.mem" Assembly="Plugin.dll" Typ="Klasse+Zustand"&gt; mit je Grid &lt;Grid Feld="..."/&gt;:
+        /// der systemweite Anzeigezustand einer Maske (ihr Zustands-Memento mit einer Grid-Konfiguration ohne eigene
+        /// Spaltenvorgaben je genanntem Feld) nach &lt;Ordner&gt;/&lt;Datei&gt;, wo die Maske ihn liest. Liegt das Plug-in
+        /// (noch) nicht im Programmordner, entsteht die Datei nicht.
+        /// </summary>
+        static int SchreibeZustand(XElement Zustand, string Ordner, string Quelle, string Programmordner)
+        {
+            string Plugin = Path.Combine(Programmordner, Ordner, Pflicht(Zustand, "Assembly", Quelle));
+            if (!File.Exists(Plugin))
+                return 0;
+            Type Typ = Assembly.LoadFrom(Plugin).GetType(Pflicht(Zustand, "Typ", Quelle), true);
+            object Memento = Activator.CreateInstance(Typ, true);
+            foreach (XElement Grid in Zustand.Elements("Grid"))
+                Typ.GetField(Pflicht(Grid, "Feld", Quelle), BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Memento, new IxvoTia.Wo5.GUITools.OKGridConfiguration());
+            using (FileStream Ziel = new FileStream(Path.Combine(Programmordner, Ordner, Pflicht(Zustand, "Datei", Quelle)), FileMode.Create))
+                ((IxvoTia.OfficeKit.Memento.Memento)Memento).SerializeToStream(Ziel);
+            return 1;
         }
 
         /// <summary>

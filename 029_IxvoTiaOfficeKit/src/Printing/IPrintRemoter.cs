@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace IxvoTia.OfficeKit.Printing
 {
-	public interface IPrintRemoter: IPrintAdapter, IDisposable
+	public interface IPrintRemoter: IPrintAdapter, IDisposable, IxvoTia.OfficeKit.Plugin.PluginInterfaces.IPlugin
 	{
 		/// <summary>
 		/// Optional argument defaults are compiled into each call site, so changing them here needs

@@ -237,16 +237,22 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 new object[] { "TKorrespondenzTyp_FixedChoice", 7, "EMail", false }, new object[] { "TKorrespondenzTyp_FixedChoice", 8, "EMail (Voreinstellungen)", true },
                 new object[] { "TKorrespondenzTextVorlagenTyp_FixedChoice", 1, "Standardbrief", false },
                 new object[] { "TKorrespondenzTextVorlagenTyp_FixedChoice", 2, "Standardbrief (Voreinstellungen)", true },
+                new object[] { "TKassenBuchTyp_FixedChoice", 1, "offenes Laden-Kassenbuch", false }, new object[] { "TKassenBuchTyp_FixedChoice", 2, "offenes Laden-Kassenbuch (Voreinstellungen)", true },
+                new object[] { "TKassenBuchTyp_FixedChoice", 3, "offenes Laden-Zusatzkassenbuch", false }, new object[] { "TKassenBuchTyp_FixedChoice", 4, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", true },
             })
             {
                 string Tabelle = (string)Typ[0], Schluessel = Tabelle.Substring(1) + "ID";
                 if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { Typ[1] }))
                     Db.InsertData(Tabelle, new[] { Schluessel, "Bezeichnung", "IsTemplate", "Geloescht" }, new object[] { Typ[1], Typ[2], Typ[3], false }, false, true);
             }
-            // Je Art ein Voreinstellungs-Datensatz, aus dem neue Briefe, Faxe, Kurzbriefe, E-Mails und Standardbriefe entstehen.
-            foreach (int Typ in new[] { 2, 4, 6, 8 })
-                if (!Db.TestExistance("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID" }, new object[] { Typ }))
-                    Db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Geloescht" }, new object[] { Typ, false });
+            // Je Art ein Voreinstellungs-Datensatz, aus dem neue Briefe, Faxe, Kurzbriefe, E-Mails, Standardbriefe und Kassenbücher entstehen.
+            foreach (object[] Vorlage in new[] { new object[] { "TKorrespondenz", 2 }, new object[] { "TKorrespondenz", 4 }, new object[] { "TKorrespondenz", 6 },
+                new object[] { "TKorrespondenz", 8 }, new object[] { "TKassenBuch", 2 }, new object[] { "TKassenBuch", 4 } })
+            {
+                string Tabelle = (string)Vorlage[0], Typ = Tabelle.Substring(1) + "Typ_FixedChoiceID";
+                if (!Db.TestExistance(Tabelle, new[] { Typ }, new object[] { Vorlage[1] }))
+                    Db.InsertData(Tabelle, new[] { Typ, "Geloescht" }, new object[] { Vorlage[1], false });
+            }
             if (!Db.TestExistance("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID" }, new object[] { 2 }))
                 Db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Geloescht" }, new object[] { 2, false });
             foreach (object[] Typ in new[] { new object[] { 1, "Adresse" }, new object[] { 2, "Eigenüberweisung" } })
