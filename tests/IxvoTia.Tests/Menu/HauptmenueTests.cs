@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Menu
 
 		/// <summary>
 		/// Hinter der Lizenz öffnet der Start das Hauptmenü (018, KIT.Menu.Allgemein) mit den Menüeinträgen der Plug-ins,
-		/// die der Scanner in Plugins findet (030 Grundeinstellungen, 026 Adressen, 007 Finanzamt ...).
+		/// die der Scanner in Plugins findet (030 Grundeinstellungen, 026 Adressen, 007 Finanzamt, 022 Buchhaltung ...).
 		/// </summary>
 		[Fact]
 		public void Hauptmenue_erhaelt_die_Eintraege_der_gebauten_Plugins()
@@ -32,6 +32,9 @@ namespace IxvoTia.Tests.Menu
 			Assert.Contains("Grundeinstellungen/Auftragsnummern", eintraege);
 			Assert.Contains("Adressen/Adressen (verwalten)", eintraege);
 			Assert.Contains("Schnittstellen/Finanzamt-Export (IDEA Datenformat)", eintraege);
+			// 022 Buchhaltung: ihre Masken melden sich auch als Druckdienste (MarshalType IPrintRemoter).
+			Assert.Contains("Buchhaltung/Aktuelles offenes Laden-Kassenbuch", eintraege);
+			Assert.Contains("Buchhaltung/Inventurliste (neu)", eintraege);
 		}
 	}
 }
