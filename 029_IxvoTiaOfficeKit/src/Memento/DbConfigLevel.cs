@@ -21,7 +21,6 @@ namespace IxvoTia.OfficeKit.Memento
         /// <summary>Auslieferungsstand für alle (Konfigurationsverteilung).</summary>
         Default = Global,
         Factory = Global,
-        System = Global,
         DefaulValues = Global,
         DesignerConfig = Global,
         /// <summary>Einstellungen des angemeldeten Benutzers.</summary>
@@ -30,5 +29,7 @@ namespace IxvoTia.OfficeKit.Memento
         /// <summary>Einstellungen der Firma (des Kunden).</summary>
         Customer = CompanyKey,
         Management = CompanyKey,
+        /// <summary>Briefpapier und Berichte des Druck-Managers: liest den Auslieferungsstand mit, schreibt die der Firma.</summary>
+        System = CompanyKey,
     }
 }

@@ -10,7 +10,7 @@ namespace IxvoTia.Wo5.PrintManager
     /// A report template of one engine generation. It holds the report, preview and printer files
     /// with version numbers, plus the layout values named in the subclasses.
     /// </summary>
-    internal abstract class LLReportContainerBase : NeitherNestedNorInternalDataMemento
+    internal abstract class LLReportContainerBase : NeitherNestedNorInternalDataMemento, IOwnedDataSerializableAndRecreatable
     {
         public string DisplayName
         {

@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.PrintManager
     /// <summary>
     /// A set of report containers tied to the creation ID of the print plugin that owns them.
     /// </summary>
-    internal abstract class LLReportContainerPackBase : NoInternalDataMemento
+    internal abstract class LLReportContainerPackBase : NoInternalDataMemento, IOwnedDataSerializableAndRecreatable
     {
         public LLReportContainerBase[] Reports
         {

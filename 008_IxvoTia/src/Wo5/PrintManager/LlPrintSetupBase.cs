@@ -10,7 +10,7 @@ namespace IxvoTia.Wo5.PrintManager
     /// Print setup holding report name, target formats and modes. The printer settings can be
     /// loaded in the background and are awaited on first read.
     /// </summary>
-    internal abstract class LlPrintSetupBase<PrintModeType, ProjectTypeParam> : NeitherNestedNorInternalDataMemento
+    internal abstract class LlPrintSetupBase<PrintModeType, ProjectTypeParam> : NeitherNestedNorInternalDataMemento, IOwnedDataSerializableAndRecreatable
         where PrintModeType : struct, IComparable, IConvertible, IFormattable
         where ProjectTypeParam : struct, IComparable, IConvertible, IFormattable
     {
