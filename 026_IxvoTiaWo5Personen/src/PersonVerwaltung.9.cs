@@ -32,10 +32,11 @@ namespace IxvoTia.Wo5.Personen
             switch (DataSetKey)
             {
                 // The foreign key is always loaded on demand when the own page is active, and it
-                // is always restricted by the extra refresh condition for all persons.
+                // is always restricted by the extra refresh condition for all persons. Both master
+                // keys load through a refresh service: it is the loader helper that deleting reads.
                 case DataSetKey_PersonenFremd:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.Standard;
+                    ret.Mode = DataSetLoaderMode.RefreshService;
                     if (ActualPageName == PageName_Eigen)
                     {
                         ret.DataSetOnDemand = true;
@@ -45,7 +46,7 @@ namespace IxvoTia.Wo5.Personen
 
                 case DataSetKey_PersonenEigen:
                     ret.AttachServices = DataSet_AttachServices;
-                    ret.Mode = DataSetLoaderMode.Standard;
+                    ret.Mode = DataSetLoaderMode.RefreshService;
                     // Mirror of the foreign case: the own key loads at once on the own page and on
                     // demand on every other page.
                     if (ActualPageName == PageName_Eigen)

@@ -353,7 +353,7 @@ namespace IxvoTia.OfficeKit.Plugin
         {
             int GetMainTableCount(SqlConditionObject<bool> Condition);
 
-            /// <summary>Die Seite Page (ab 0) mit RowsPerPage Zeilen; null hinter der letzten Seite.</summary>
+            /// <summary>Die Seite Page (ab 0) mit RowsPerPage Zeilen (0 oder weniger: alle); null hinter der letzten Seite.</summary>
             FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowsPerPage, int Page);
 
             void ProvideDataSetForRefresh(FastSerializableDataSet DataSetForRefresh, DbManager Manager, IRefreshService Service);
@@ -635,8 +635,9 @@ namespace IxvoTia.OfficeKit.Plugin
             /// </summary>
             public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, int RowsPerPage, int Page)
             {
+                // Ohne Seitengröße (DataSetLoaderInfos.Count -1): alle Zeilen, wie GetDataSet ohne Höchstzahl.
                 if (RowsPerPage <= 0)
-                    throw new ArgumentOutOfRangeException(nameof(RowsPerPage));
+                    return GetDataSet(Condition);
                 if (Page < 0)
                     throw new ArgumentOutOfRangeException(nameof(Page));
                 int Count = GetMainTableCount(Condition);
