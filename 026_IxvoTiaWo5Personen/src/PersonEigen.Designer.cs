@@ -314,6 +314,9 @@ namespace IxvoTia.Wo5.Personen
             this.Stammdaten.Location = new System.Drawing.Point(12, 8);
             this.Stammdaten.Size = new System.Drawing.Size(448, 230);
             this.HGrpStammdaten.Panel.Controls.Add(this.Stammdaten);
+            // Bindung (LateBinder): die Anschrift der Stammdaten an die Spalten der Person, wie in PersonDiskret.
+            foreach (string Feld in new[] { "Anrede", "AnredeInKorrespondenz", "Titel", "Vorname", "Nachname", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" })
+                this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "Stammdaten." + Feld, Owner = this.Stammdaten, Property = Feld });
             this.UStIdLbl.Name = "UStIdLbl";
             this.UStIdLbl.AutoSize = true;
             this.UStIdLbl.Location = new System.Drawing.Point(12, 248);
@@ -635,10 +638,14 @@ namespace IxvoTia.Wo5.Personen
             this.EmailAuthMode.Name = "EmailAuthMode";
             this.EmailAuthMode.Location = new System.Drawing.Point(12, 110);
             this.EmailAuthMode.Size = new System.Drawing.Size(300, 28);
-            this.EmailAuthMode.DataSource = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType[] {
+            // Die Anmeldearten mit ihren Anzeigetexten; gewählt und gesetzt wird der Wert (AuthType) über ValueMember.
+            this.EmailAuthMode.DisplayMember = "Display";
+            this.EmailAuthMode.ValueMember = "Enum";
+            this.EmailAuthMode.DataSource = System.Array.ConvertAll(new IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType[] {
                 IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.Guess, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.Auto,
                 IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.SslOnConnect, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.StartTLS,
-                IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.StartTLSWhenAvailable, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.OAuth2 };
+                IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.StartTLSWhenAvailable, IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType.OAuth2 },
+                IxvoTia.OfficeKit.Helpers.EnumProperties<IxvoTia.OfficeKit.DataBase.DataTableTyping.TEMailSettings.AuthType>.Get);
             this.HGrpEMailSMTP.Panel.Controls.Add(this.EmailAuthMode);
             this.SmtpServerLbl.Name = "SmtpServerLbl";
             this.SmtpServerLbl.AutoSize = true;

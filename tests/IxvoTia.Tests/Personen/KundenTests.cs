@@ -12,7 +12,8 @@ namespace IxvoTia.Tests.Personen
 	/// <summary>
 	/// Kunden (PersonDiskret, Kunde): ein neuer Kunde mit Anschrift und Kommunikationsdaten. Der neue Mandant hat noch keinen
 	/// Nummernkreis (ihn legen erst die eigenen Daten an): die Fehlermeldung des Nummernkreises, auf „Ignorieren“ (die
-	/// Vorgabe der Meldung) wird der Kunde ohne Kundennummer gespeichert. Mit Nummernkreis bekommt der nächste die erste Nummer.
+	/// Vorgabe der Meldung) wird der Kunde ohne Kundennummer gespeichert. Die eigene Firma (PersonEigen) legt die Nummernkreise an;
+	/// danach bekommt der nächste die erste Nummer. Die Verwaltung: suchen, bearbeiten, löschen, Seite der Lieferanten.
 	/// </summary>
 	[Collection(DatenbankTests.Sammlung)]
 	public class KundenTests : PersonenMasken
@@ -22,7 +23,7 @@ namespace IxvoTia.Tests.Personen
 		private static void Setze(object ziel, string eigenschaft, object wert) => ziel.GetType().GetProperty(eigenschaft).SetValue(ziel, wert);
 
 		[Fact]
-		public void Neuer_Kunde_ohne_Nummernkreis_nach_Meldung_dann_mit_Kundennummer()
+		public void Neuer_Kunde_ohne_Nummernkreis_nach_Meldung_eigene_Firma_gespeichert_dann_mit_Kundennummer()
 		{
 			List<string> meldungen = Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske => new Action[]
 			{
@@ -40,11 +41,20 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal(1L, Convert.ToInt64(kunde.Rows[0]["PersonTyp_FixedChoiceID"]));
 			Assert.Equal("030 123", kunde.Rows[0]["Telefon1"]);
 
-			// Die Nummernkreise, wie PersonEigen sie für eine neu angelegte eigene Firma schreibt (hier unter der Person eben):
-			// der nächste Kunde zeigt die erste Nummer des Kundenkreises und wird mit ihr gespeichert (der Zähler vergeben).
-			int erster = Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='Müller GmbH'").Rows[0][0]);
-			using (var eigen = (Form)Activator.CreateInstance(MaskenTyp("PersonEigen")))
-				eigen.GetType().GetMethod("CreateKorrespondingPersonNummernKreis", Intern).Invoke(eigen, new object[] { erster });
+			// Die eigene Firma eingegeben und gespeichert (PersonEigen, neu): wieder geöffnet zeigt die Maske ihre Anschrift; beim
+			// Anlegen schreibt sie die Nummernkreise. Der nächste Kunde zeigt die erste Nummer des Kundenkreises und wird mit ihr
+			// gespeichert (der Zähler vergeben).
+			Assert.Empty(Bedienen("PersonEigen", "NeuVonTemplate+EigeneDaten", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 5).Concat(new Action[]
+			{
+				() => { Setze(Feld<Control>(maske, "Stammdaten"), "Firma", "Eigenfirma GmbH"); Setze(Feld<Control>(maske, "Stammdaten"), "Ort", "Hamburg"); },
+			}).ToArray()));
+			int eigene = Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='Eigenfirma GmbH'").Rows[0][0]);
+			string ort = null;
+			Assert.Empty(Bedienen("PersonEigen", "Bearbeiten+EigeneDaten", new object[] { new TypedTableTypedKey<TPerson, int>(eigene) }, maske => new Action[]
+			{
+				() => ort = (string)Feld<Control>(maske, "Stammdaten").GetType().GetProperty("Ort").GetValue(Feld<Control>(maske, "Stammdaten")),
+			}));
+			Assert.Equal("Hamburg", ort);
 			string gezeigt = null;
 			// Die Maske holt die vorläufige Nummer nach dem Öffnen im Hintergrund (TempKdNrInitHandling): erst danach gespeichert.
 			Assert.Empty(Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
