@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Menu
 
 		/// <summary>
 		/// Hinter der Lizenz öffnet der Start das Hauptmenü (018, KIT.Menu.Allgemein) mit den Menüeinträgen der Plug-ins,
-		/// die der Scanner in Plugins findet (030 Grundeinstellungen, 026 Adressen, 007 Finanzamt, 019 Vorgänge ...).
+		/// die der Scanner in Plugins findet (030 Grundeinstellungen, 026 Adressen, 007 Finanzamt, 019 Vorgänge, 022 Buchhaltung ...).
 		/// </summary>
 		[Fact]
 		public void Hauptmenue_erhaelt_die_Eintraege_der_gebauten_Plugins()
@@ -33,6 +33,9 @@ namespace IxvoTia.Tests.Menu
 			Assert.Contains("Adressen/Adressen (verwalten)", eintraege);
 			Assert.Contains("Schnittstellen/Finanzamt-Export (IDEA Datenformat)", eintraege);
 			Assert.Contains("Auftrag/Aufträge (verwalten)", eintraege);
+			// 022 Buchhaltung: ihre Masken melden sich auch als Druckdienste (MarshalType IPrintRemoter).
+			Assert.Contains("Buchhaltung/Aktuelles offenes Laden-Kassenbuch", eintraege);
+			Assert.Contains("Buchhaltung/Inventurliste (neu)", eintraege);
 		}
 	}
 }
