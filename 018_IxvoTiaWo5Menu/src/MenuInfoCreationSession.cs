@@ -746,7 +746,7 @@ namespace IxvoTia.Wo5.Menu
 
             if (handleCreated && Owner.InvokeRequired)
             {
-                Owner.BeginInvoke(new CallbackMessageHandler<FastSerializableDataSet>(RefreshMenuDataSet), sender, RefreshSet);
+                Owner.Invoke(new CallbackMessageHandler<FastSerializableDataSet>(RefreshMenuDataSet), sender, RefreshSet);
             }
             else
             {

@@ -265,6 +265,8 @@ namespace IxvoTia.OfficeKit.Plugin
                     if (Table.PrimaryKey.Length == 0 && Refresh.PrimaryKey.Length > 0)
                         Table.PrimaryKey = Refresh.PrimaryKey.Select(c => Table.Columns[c.ColumnName]).ToArray();
                     DataColumn[] Key = EnsurePrimaryKey(Table, false);
+                    if (InsideDbUpdate)
+                        TakeInsertedKeys(Table, Refresh, Key);
 
                     Table.BeginLoadData();
                     try
@@ -322,6 +324,51 @@ namespace IxvoTia.OfficeKit.Plugin
                 }
             }
             return Changed;
+        }
+
+        /// <summary>
+        /// Antwort auf das eigene Zurückschreiben: die neuen Zeilen (Added) kommen mit den Schlüsseln der Datenbank.
+        /// Der Aufrufer (auch in einer anderen AppDomain) hält sie noch unter vorläufigen Schlüsseln; die Datenbank
+        /// vergab die Schlüssel aufsteigend in der Reihenfolge seiner Zeilen. So erhalten seine neuen Zeilen und deren
+        /// Kindzeilen die vergebenen Schlüssel, bevor der Abgleich sie nach dem Schlüssel lädt.
+        /// </summary>
+        private static void TakeInsertedKeys(DataTable Table, DataTable Refresh, DataColumn[] Key)
+        {
+            if (Key.Length != 1 || Key[0].DataType != typeof(int) || !Refresh.Columns.Contains(Key[0].ColumnName))
+                return;
+            DataRow[] Rows = Table.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Added).ToArray();
+            // Neu sind die Zeilen der Antwort, deren Schlüssel keine schon gespeicherte Zeile des Aufrufers trägt.
+            var Saved = new HashSet<object>(Table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Added && r.RowState != DataRowState.Deleted).Select(r => r[Key[0]]));
+            int[] NewKeys = Refresh.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && !Saved.Contains(r[Key[0].ColumnName]))
+                .Select(r => (int)r[Key[0].ColumnName]).OrderBy(k => k).ToArray();
+            if (NewKeys.Length == 0 || NewKeys.Length != Rows.Length || Rows.Select(r => r[Key[0]]).SequenceEqual(NewKeys.Cast<object>()))
+                return;
+            var Writes = new List<KeyValuePair<DataRow, DataColumn>>();
+            var Values = new List<int>();
+            for (int i = 0; i < Rows.Length; i++)
+            {
+                object Old = Rows[i][Key[0]];
+                Writes.Add(new KeyValuePair<DataRow, DataColumn>(Rows[i], Key[0]));
+                Values.Add(NewKeys[i]);
+                foreach (DataRelation Relation in Table.ChildRelations)
+                    foreach (DataRow Child in Relation.ChildTable.Rows)
+                        if (Child.RowState != DataRowState.Deleted && Relation.ChildColumns.Length == 1 && Old.Equals(Child[Relation.ChildColumns[0]]))
+                        {
+                            Writes.Add(new KeyValuePair<DataRow, DataColumn>(Child, Relation.ChildColumns[0]));
+                            Values.Add(NewKeys[i]);
+                        }
+            }
+            // Erst alle Zeilen suchen, dann schreiben: ein neuer Schlüssel kann der vorläufige einer anderen Zeile sein;
+            // daher zuerst unter Schlüsseln unterhalb aller vorhandenen.
+            int Free = Math.Min(NewKeys[0], Table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).Select(r => r[Key[0]]).OfType<int>().DefaultIfEmpty(0).Min()) - 1;
+            Key[0].ReadOnly = false;
+            for (int i = 0; i < Rows.Length; i++)
+                Rows[i][Key[0]] = Free - i;
+            for (int i = 0; i < Writes.Count; i++)
+            {
+                Writes[i].Value.ReadOnly = false;
+                Writes[i].Key[Writes[i].Value] = Values[i];
+            }
         }
 
         #endregion

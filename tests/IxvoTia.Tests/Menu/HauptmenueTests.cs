@@ -37,5 +37,21 @@ namespace IxvoTia.Tests.Menu
 			Assert.Contains("Buchhaltung/Aktuelles offenes Laden-Kassenbuch", eintraege);
 			Assert.Contains("Buchhaltung/Inventurliste (neu)", eintraege);
 		}
+
+		/// <summary>
+		/// Bei der ersten Anmeldung schreibt die Menü-Sitzung die gefundenen Plug-ins aus ihrer Domäne nach TPlugin; die
+		/// Antwort des Datenbank-Managers bringt die vergebenen Schlüssel in ihren DataSet, und das Hauptmenü zeigt seine Seiten.
+		/// </summary>
+		[Fact]
+		public void Hauptmenue_zeigt_bei_der_ersten_Anmeldung_seine_Seiten()
+		{
+			string seiten = programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f =>
+			{
+				object navigator = f.GetType().GetField("OKNavigatorMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+				var pages = (System.Collections.IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator);
+				return string.Join("|", pages.Cast<Control>().Select(p => p.Text));
+			});
+			Assert.Contains("Adressen", seiten.Split('|'));
+		}
 	}
 }
