@@ -92,15 +92,6 @@ namespace IxvoTia.Tests.Finanzamt
 		}
 
 		[Fact]
-		public void Ohne_Zusatzlizenz_meldet_das_Plugin_die_fehlende_Lizenz_und_exportiert_nicht()
-		{
-			var dialoge = sitzung.Exportieren(volleLizenz: null, Datei("Finanzamt.zip"), Datei("Export.ini"));
-
-			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", dialoge.Meldungen.First());
-			Assert.Empty(dialoge.Dateidialoge);
-		}
-
-		[Fact]
 		public void Ohne_gültige_Eigendaten_meldet_der_Export_seinen_Fehler_und_schreibt_kein_Zip()
 		{
 			sitzung.Erfassen(kunden: 1, eigendatenGewaehlt: false);

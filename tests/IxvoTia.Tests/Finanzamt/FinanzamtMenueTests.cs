@@ -1,0 +1,33 @@
+using System.Reflection;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Finanzamt
+{
+	/// <summary>Der Export aus dem Eintrag des Hauptmenüs, im laufenden Programm hinter der Lizenz.</summary>
+	[Collection("Programm")]
+	public class FinanzamtMenueTests
+	{
+		private readonly HinterDerLizenz programm;
+		public FinanzamtMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		/// <summary>Liest die Meldung im Meldungsfenster (in der Domäne des Plug-ins) und antwortet mit Nein.</summary>
+		private static string Nein(Form meldung)
+		{
+			meldung.DialogResult = DialogResult.No;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>
+		/// Mit der Testlizenz des Programms (ohne die Zusatzlizenz OF.PL.IDEA) weist das Plug-in den Benutzer mit seiner
+		/// Meldung ab; auf Nein (keine Testlizenz beantragen) schließt es.
+		/// </summary>
+		[Fact]
+		public void Ohne_Zusatzlizenz_meldet_das_Plugin_aus_dem_Hauptmenue_die_fehlende_Lizenz()
+		{
+			programm.Lauf.MenueeintragOeffnen("Finanzamt-Export (IDEA Datenformat)");
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", Nein));
+		}
+	}
+}
