@@ -76,6 +76,68 @@ namespace IxvoTia.Wo5.Artikel
             }
         }
 
+        /// <summary>
+        /// Die Bindungen, die die Geschäftslogik-Konfiguration der Maske herstellte (sie liegt nicht vor): Verkaufspreise, Einkauf,
+        /// Bestand und Zusätze an ihre Detailtabelle des Artikels (die Felder NettoVK1/BruttoVK1 an die Preisgruppe 1, die Kalkulation
+        /// an alle Preisgruppen), die Felder an ihre DetailBindings, Einheit und Mehrwertsteuer als Auswahl ihrer Spalte des Artikels.
+        /// </summary>
+        private void BindDetailsAndChoices()
+        {
+            DataTable Artikel = ((DataSet)WorkingDataSet).Tables[0];
+            var Main = ((BindingSource)FixedSizeBindingList_PreisGruppe.DataSource)?.DataSource as BindingSource;
+            if (Main == null)
+                return;
+            Func<string, OKBindingSource> Detail = Table => new OKBindingSource(Main, Artikel.ChildRelations.Cast<DataRelation>().First(r => r.ChildTable.TableName == Table).RelationName);
+            OKBindingSource Preise = Detail("TArtikelPreisVK");
+            // Die Spalten der Kalkulation entstehen aus der Preistabelle (neu, sobald die Liste sich zurücksetzt): ihre Stellen neu suchen.
+            DGVKalkulation.ColumnAdded += (s, e) => nettoPreisColIndex = bruttoPreisColIndex = prozentColIndex = -1;
+            FixedSizeBindingList_PreisGruppe.DataSource = Preise;
+            DGVKalkulation.DataSource = Preise;
+            VKDetailsToControlBinder.DataSource = Preise;
+            VKDetailsToControlBinder.Filter = FixedSizeBindingList_PreisGruppe.RowFilters[0];
+            EKDetailsToControlBinder.DataSource = Detail("TArtikelEinkauf");
+            BestandDetailsToControlBinder.DataSource = Detail("TArtikelBestand");
+            ArtikelZusätzeToControlBinder.DataSource = Detail("TArtikelZusaetze");
+            foreach (var Bound in new Dictionary<Control, OKDetailBusinessObjectToControlBinder.DetailBinding> { { NettoVK1, DB_NettoVK1 }, { BruttoVK1, DB_BruttoVK1 },
+                { EK, DB_EK }, { EK1, DB_EK }, { Marge, DB_Marge }, { ArtikelnummerBeiLieferant, DB_NummerDort }, { BestandFrei, DB_Bestand }, { Matchcode, DB_MatchCode },
+                { EANCode, DB_EANCode }, { Gewicht, DB_Gewicht }, { Breite, DB_Breite }, { Hoehe, DB_Hoehe }, { Tiefe, DB_Tiefe } })
+            {
+                string Property = Bound.Key is OKFormatBox ? "ValueText" : "Text";
+                Bound.Key.DataBindings.Clear();
+                Bound.Key.DataBindings.Add(Property, Bound.Value, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged);
+            }
+            BindChoice(Einheit, Artikel, "TArtikelEinheit_FixedChoice");
+            BindChoice(MWSt, Artikel, "TArtikelMWSt_FixedChoice");
+        }
+
+        /// <summary>
+        /// Die Auswahl cbx zeigt alle Zeilen der Auswahltabelle (Bezeichnung) und schreibt den Schlüssel der gewählten in die Zeile
+        /// des Artikels. Der Arbeits-DataSet hält nur die Zeile des Artikels; die übrigen kommen unverändert dazu, damit jede gewählte
+        /// ihre Zeile dort hat.
+        /// </summary>
+        private void BindChoice(OKCombobox cbx, DataTable Artikel, string TableName)
+        {
+            DataTable Choices = ((DataSet)WorkingDataSet).Tables[TableName];
+            if (Choices == null || Artikel.Rows.Count == 0)
+                return;
+            var Read = new DataTable(TableName);
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("ArtD_Choice"))
+                Db.FillTable(Read, "SELECT * FROM [" + TableName + "]");
+            string Key = DbManager.EnsurePrimaryKey(Choices, false)[0].ColumnName;
+            foreach (DataRow Choice in Read.Rows)
+                if (Choices.Rows.Find(Choice[Key]) == null)
+                    Choices.LoadDataRow(Choices.Columns.Cast<DataColumn>().Select(c => Choice[c.ColumnName]).ToArray(), true);
+            DataRow Row = Artikel.Rows[0];
+            cbx.DataSource = Choices.DefaultView;
+            cbx.DisplayMember = DataColumnParser.FindColumn("Bezeichnung", Choices).ColumnName;
+            cbx.SelectedIndex = Choices.DefaultView.Cast<DataRowView>().ToList().FindIndex(r => Equals(r[Key], Row[Key]));
+            cbx.SelectedIndexChanged += (s, args) =>
+            {
+                if (cbx.SelectedItem is DataRowView Choice && !Equals(Row[Key], Choice[Key]))
+                    Row[Key] = Choice[Key];
+            };
+        }
+
         private void CBX_BindToGUI(OKCombobox cbx, DataRow row, DataColumn col)
         {
             cbx.SelectedValue = row[col];
@@ -329,6 +391,7 @@ namespace IxvoTia.Wo5.Artikel
             // arguments the base class supplies.
             BLidFormat = "{0}.{1}.{5}";
             WorkingDataSet = CreatedBusinessLogic<TArtikel>((TypedTableKey<TArtikel>)CtorID, DesiredWorkingDataSetType, BC_Type, lateBinder1);
+            BindDetailsAndChoices();
 
             // For a new article from a template, the article type key in the first row is
             // overwritten with ArtikelTypeID, whatever the template held.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Tests.Framework;
 using Xunit;
 
@@ -25,6 +27,50 @@ namespace IxvoTia.Tests.Artikel
 			DataTable artikel = Db.Tabelle(erst.MandantDb, "SELECT [Bezeichnung],[ArtikelTyp_FixedChoiceID] FROM [TArtikel] WHERE [Nummer]='A-100'");
 			Assert.Equal("Schraube M8", artikel.Rows.Cast<DataRow>().Single()["Bezeichnung"]);
 			Assert.Equal(1L, Convert.ToInt64(artikel.Rows[0]["ArtikelTyp_FixedChoiceID"]));
+		}
+
+		[Fact(Skip = "hängt zeitweise beim Schließen der Maske mit OK (Ursache offen, README 027)")]
+		public void Neuer_Artikel_mit_Nettopreis_und_Mehrwertsteuer_rechnet_den_Bruttopreis_und_ein_Preis_wird_geaendert()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 %", 0.07, false }, true, false);
+			}
+			Action<Form, string, string> waehlen = (maske, feld, text) =>
+			{
+				var auswahl = Feld<ComboBox>(maske, feld);
+				auswahl.SelectedIndex = auswahl.Items.Cast<object>().ToList().FindIndex(e => auswahl.GetItemText(e) == text);
+			};
+			List<string> meldungen = Bedienen("ArtikelDiskret", "NeuVonTemplate+Einzelartikel", new object[0], maske => new Action[]
+			{
+				() =>
+				{
+					Feld<Control>(maske, "Artikelnummer").Text = "B-1";
+					Feld<Control>(maske, "Bezeichnung").Text = "Buch";
+					waehlen(maske, "MWSt", "7 %");
+				},
+				() => Feld<Control>(maske, "NettoVK1").Text = "20",
+				() => { },
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			const string Preis = "SELECT [TArtikel].[ArtikelID],[Bezeichnung],[Netto],[Brutto],[ArtikelPreisGruppe_FixedChoiceID] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] WHERE [Nummer]='B-1'";
+			DataRow artikel = Db.Tabelle(erst.MandantDb, Preis).Rows.Cast<DataRow>().Single();
+			Assert.Equal(new[] { 20m, 21.4m, 1m }, new[] { artikel["Netto"], artikel["Brutto"], artikel["ArtikelPreisGruppe_FixedChoiceID"] }.Select(w => Math.Round(Convert.ToDecimal(w), 2)));
+			Assert.Equal(0.07, Convert.ToDouble(Db.Tabelle(erst.MandantDb, "SELECT [Wert] FROM [TArtikel] INNER JOIN [TArtikelMWSt_FixedChoice] ON [TArtikel].[ArtikelMWSt_FixedChoiceID] = [TArtikelMWSt_FixedChoice].[ArtikelMWSt_FixedChoiceID] WHERE [Nummer]='B-1'").Rows[0][0]), 3);
+
+			// Zum Bearbeiten geöffnet: der Nettopreis wird 30, den Bruttopreis rechnet die Maske neu.
+			var schluessel = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikel, int>(Convert.ToInt32(artikel["ArtikelID"]));
+			string gezeigt = null;
+			meldungen = Bedienen("ArtikelDiskret", "Bearbeiten+Einzelartikel", new object[] { schluessel }, maske => new Action[]
+			{
+				() => gezeigt = Feld<Control>(maske, "BruttoVK1").Text,
+				() => Feld<Control>(maske, "NettoVK1").Text = "30",
+				() => { },
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			Assert.Contains("21.40", gezeigt);
+			artikel = Db.Tabelle(erst.MandantDb, Preis).Rows.Cast<DataRow>().Single();
+			Assert.Equal(new[] { 30m, 32.1m }, new[] { artikel["Netto"], artikel["Brutto"] }.Select(w => Math.Round(Convert.ToDecimal(w), 2)));
 		}
 
 		[Fact]

@@ -433,7 +433,7 @@ namespace IxvoTia.OfficeKit.Business
             }
 
             /// <summary>
-            /// Gemeldet, wenn sich der Wert oder der gebundene Datensatz ändert.
+            /// Gemeldet, wenn sich der Wert ändert (auch mit dem gebundenen Datensatz).
             /// </summary>
             public event EventHandler ValueObjectChanged;
 
@@ -441,8 +441,15 @@ namespace IxvoTia.OfficeKit.Business
             {
                 if (InsideSet)
                     return;
+                // Die Zeile meldet jede Änderung an alle ihre Bindungen; gemeldet wird nur ein geänderter eigener Wert.
+                object Value = ValueObject;
+                if (object.Equals(Value, LastValue))
+                    return;
+                LastValue = Value;
                 ValueObjectChanged?.Invoke(this, EventArgs.Empty);
             }
+
+            private object LastValue;
 
             /// <summary>
             /// Null, der NullValue und ein leerer Text (außer bei Textspalten) werden zu "kein Wert":
