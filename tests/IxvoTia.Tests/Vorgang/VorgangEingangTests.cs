@@ -123,6 +123,7 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70001 }, true, false);
 			}
 
+			string vorlaeufig;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Form maske = NeueEingangsrechnung(manager))
 			{
@@ -144,7 +145,8 @@ namespace IxvoTia.Tests.Vorgang
 				string beleg = Path.Combine(Path.GetTempPath(), "Rechnung-4711.pdf");
 				File.WriteAllText(beleg, "%PDF Rechnung 4711");
 				DateiImDialogWaehlen(beleg);
-				Assert.NotNull(Ruf(maske, "AttachedFile_Add"));
+				vorlaeufig = (string)Ruf(maske, "AttachedFile_Add");
+				Assert.NotNull(vorlaeufig);
 				Assert.Single((string[])Ruf(maske, "AttachedFile_GetFiles"));
 
 				maske.DialogResult = DialogResult.OK;
@@ -157,6 +159,11 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
 			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, $"SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
+			// Der Beleg kam aus der vorläufigen Ablage in die der gespeicherten Rechnung, in den Ordner mit ihrem Schlüssel.
+			Assert.False(File.Exists(vorlaeufig));
+			string ablage = vorlaeufig.Substring(0, vorlaeufig.IndexOf("Vorgang-Eingang") + "Vorgang-Eingang".Length);
+			string gespeichert = Assert.Single(Directory.GetFiles(ablage, "Rechnung-4711.pdf", SearchOption.AllDirectories));
+			Assert.EndsWith(Convert.ToInt32(kopf.Rows[0]["VorgangEingangID"]).ToString().PadLeft(4, '0'), Path.GetDirectoryName(gespeichert));
 			// Die laufende Nummer des Jahres (die erste) ist gespeichert.
 			Assert.Equal(1, Convert.ToInt32(kopf.Rows[0]["LaufendeNummer"]));
 
@@ -171,6 +178,8 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(119m, Convert.ToDecimal(daten.Tables["TVorgangEingangDetail"].Rows[0]["_vewcy2_Brutto"]));
 				var nummer = (NumericUpDown)maske.GetType().GetField("LaufendeNr", Intern).GetValue(maske);
 				Assert.Equal(1m, nummer.Value);
+				// Der Beleg lag ohne Datum in der Maske unter "[Jahr fehlt]": jetzt in der Ablage des Rechnungsdatums.
+				Assert.Single(Directory.GetFiles(Path.Combine(ablage, DateTime.Today.Year.ToString(), DateTime.Today.ToString("MM")), "Rechnung-4711.pdf", SearchOption.AllDirectories));
 				maske.DialogResult = DialogResult.OK;
 				maske.Close();
 			}
