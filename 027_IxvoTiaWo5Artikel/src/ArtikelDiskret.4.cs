@@ -80,10 +80,11 @@ namespace IxvoTia.Wo5.Artikel
                     // gross price keeps its percent cell empty, so only priced rows carry a
                     // markup.
                     e.Value = value is DBNull ? (object)1d : value;
-                    if (undefinedPrice)
-                        row.Cells[ProzentColIndex].Value = DBNull.Value;
-                    else
-                        row.Cells[ProzentColIndex].Value = value;
+                    // Geschrieben wird nur ein anderer Wert: jedes Schreiben meldet die Zeile als geändert, das Raster
+                    // zeichnet sie neu und fragt hier wieder an (ohne Ende, die Maske reagierte nicht mehr).
+                    object Prozent = undefinedPrice ? DBNull.Value : value;
+                    if (!Equals(row.Cells[ProzentColIndex].Value, Prozent))
+                        row.Cells[ProzentColIndex].Value = Prozent;
                 }
                 else
                 {

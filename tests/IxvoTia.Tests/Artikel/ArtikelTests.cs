@@ -29,7 +29,7 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(1L, Convert.ToInt64(artikel.Rows[0]["ArtikelTyp_FixedChoiceID"]));
 		}
 
-		[Fact(Skip = "hängt zeitweise beim Schließen der Maske mit OK (Ursache offen, README 027)")]
+		[Fact]
 		public void Neuer_Artikel_mit_Nettopreis_und_Mehrwertsteuer_rechnet_den_Bruttopreis_und_ein_Preis_wird_geaendert()
 		{
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))

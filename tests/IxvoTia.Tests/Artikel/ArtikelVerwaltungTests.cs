@@ -52,19 +52,21 @@ namespace IxvoTia.Tests.Artikel
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 			{
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 %", 0.19, false }, true, false);
-				foreach (var (nummer, netto) in new[] { ("P-1", 10m), ("P-2", 20m) })
+				foreach (var (nummer, netto, brutto) in new[] { ("P-1", 10m, 11.9m), ("P-2", 20m, 23.8m) })
 				{
 					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "DecimalPlace", "Nummer", "Bezeichnung" },
 						new object[] { 1, mwst, 2, nummer, "Preisartikel " + nummer }, true, false);
-					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { artikel, netto, 1.0, 1 }, true, false);
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Brutto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { artikel, netto, brutto, 1.0, 1 }, true, false);
 				}
 			}
+			DataGridView liste = null;
+			string markiertBeimDialog = null;
 			// Beide markieren, Rechtsklick, "Matchcode bzw. Bestand ändern...": Preise der Preisgruppe 1 auf Netto um 10 Prozent.
 			List<string> meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+Einzelartikel", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
 			{
 				() =>
 				{
-					var grid = Feld<DataGridView>(maske, "DGVMainArtikel");
+					var grid = liste = Feld<DataGridView>(maske, "DGVMainArtikel");
 					List<DataGridViewRow> markiert = grid.Rows.Cast<DataGridViewRow>()
 						.Where(r => !r.IsNewRow && Convert.ToString(((DataRowView)r.DataBoundItem)["Nummer"]).StartsWith("P-")).ToList();
 					grid.ClearSelection();
@@ -78,6 +80,7 @@ namespace IxvoTia.Tests.Artikel
 				},
 			}).ToArray(), dialog =>
 			{
+				markiertBeimDialog = string.Join(",", liste.SelectedRows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]).OrderBy(n => n));
 				Feld<CheckBox>(dialog, "ChPreise").Checked = true;
 				((dynamic)Feld<Control>(dialog, "Prozent")).ValueText = 0.1m; // 10 %
 				foreach (Control feld in dialog.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
@@ -87,7 +90,9 @@ namespace IxvoTia.Tests.Artikel
 			});
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
 			DataTable preise = Db.Tabelle(erst.MandantDb, "SELECT [Netto],[Brutto] FROM [TArtikelPreisVK] INNER JOIN [TArtikel] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] WHERE [Nummer] LIKE 'P-%' ORDER BY [Nummer]");
-			Assert.Equal(new[] { 11m, 13.09m, 22m, 26.18m }, preise.Rows.Cast<DataRow>().SelectMany(z => new[] { Math.Round(Convert.ToDecimal(z[0]), 2), Math.Round(Convert.ToDecimal(z[1]), 2) }));
+			// Vorher 10/11,90 und 20/23,80: geändert ist eine Zeile, die beide Preise um 10 % erhöht hat.
+			Assert.Equal("P-1,P-2 | 11.00/13.09 22.00/26.18", markiertBeimDialog + " | " + string.Join(" ", preise.Rows.Cast<DataRow>().Select(z =>
+				string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}/{1:0.00}", Convert.ToDecimal(z[0]), Convert.ToDecimal(z[1])))));
 		}
 	}
 }
