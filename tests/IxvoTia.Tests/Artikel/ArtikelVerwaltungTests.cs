@@ -52,7 +52,7 @@ namespace IxvoTia.Tests.Artikel
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 			{
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 %", 0.19, false }, true, false);
-				foreach (var (nummer, netto, brutto) in new[] { ("P-1", 10m, 11.9m), ("P-2", 20m, 23.8m) })
+				foreach (var (nummer, netto, brutto) in new[] { ("P-1", 10m, 12m), ("P-2", 20m, 24m) })
 				{
 					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "DecimalPlace", "Nummer", "Bezeichnung" },
 						new object[] { 1, mwst, 2, nummer, "Preisartikel " + nummer }, true, false);
@@ -86,12 +86,14 @@ namespace IxvoTia.Tests.Artikel
 				foreach (Control feld in dialog.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()))
 					if (feld is CheckBox haken && haken.Text == "Preisgruppe1")
 						haken.Checked = true;
+				markiertBeimDialog += string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0} {1}", (object)((dynamic)Feld<Control>(dialog, "Prozent")).ValueText,
+					((Array)dialog.GetType().GetProperty("PriceGroupsForCalculation").GetValue(dialog)).Length);
 				dialog.DialogResult = DialogResult.OK;
 			});
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
 			DataTable preise = Db.Tabelle(erst.MandantDb, "SELECT [Netto],[Brutto] FROM [TArtikelPreisVK] INNER JOIN [TArtikel] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] WHERE [Nummer] LIKE 'P-%' ORDER BY [Nummer]");
-			// Vorher 10/11,90 und 20/23,80: geändert ist eine Zeile, die beide Preise um 10 % erhöht hat.
-			Assert.Equal("P-1,P-2 | 11.00/13.09 22.00/26.18", markiertBeimDialog + " | " + string.Join(" ", preise.Rows.Cast<DataRow>().Select(z =>
+			// Vorher 10/12 und 20/24: geändert ist eine Zeile mit 10 % mehr netto und dem Bruttopreis nach 19 % Mehrwertsteuer.
+			Assert.Equal("P-1,P-2 0.1 1 | 11.00/13.09 22.00/26.18", markiertBeimDialog + " | " + string.Join(" ", preise.Rows.Cast<DataRow>().Select(z =>
 				string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}/{1:0.00}", Convert.ToDecimal(z[0]), Convert.ToDecimal(z[1])))));
 		}
 	}
