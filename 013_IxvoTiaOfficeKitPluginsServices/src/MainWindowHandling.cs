@@ -220,8 +220,9 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             if (PreviousWindow != null)
             {
                 // Releases any mouse capture so the hidden earlier window does not keep receiving
-                // mouse input.
-                ReleaseCapture();
+                // mouse input. Unter Mono gibt es User32 nicht (EntryPointNotFoundException): dort
+                // bleibt die Maus, wie sie ist, und das neue Fenster erscheint trotzdem.
+                try { ReleaseCapture(); } catch (EntryPointNotFoundException) { }
 
                 FadeIn(Actual);
 

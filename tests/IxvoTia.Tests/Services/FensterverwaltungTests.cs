@@ -20,8 +20,8 @@ namespace IxvoTia.Tests.Services
 		/// <summary>
 		/// Hauptfenster anmelden und ein Plug-in-Fenster darüber öffnen, wie KitMainWindow es über den Dienst
 		/// KIT.WindowingServices.Default tut. Das neue Fenster übernimmt Lage und Größe des Hauptfensters; beim
-		/// Erscheinen gibt die Verwaltung die Maus frei (User32 ReleaseCapture): unter Mono gibt es den Aufruf nicht,
-		/// der Fehler geht an den Aufrufer (Fehlerbehandlung des Programms), und der Fensterstapel bleibt heil.
+		/// Erscheinen gibt die Verwaltung die Maus frei (User32 ReleaseCapture, unter Mono nicht vorhanden) und verbirgt das
+		/// Hauptfenster; geschlossen, ist das Hauptfenster wieder sichtbar, und der Fensterstapel bleibt heil.
 		/// </summary>
 		[Fact]
 		public void Plugin_Fenster_über_dem_Hauptfenster_öffnen_und_wieder_schließen()
@@ -36,11 +36,12 @@ namespace IxvoTia.Tests.Services
 				haupt.Show();
 				start.Init(new MainWindowParameters(haupt));
 
-				var fehler = Record.Exception(() => verwaltung.OpenModal(new MainWindowParameters(kunden)));
+				bool verborgen = false;
+				kunden.Shown += (s, e) => kunden.BeginInvoke(new Action(() => { verborgen = !haupt.Visible; kunden.Close(); }));
+				verwaltung.OpenModal(new MainWindowParameters(kunden));
 
 				Assert.Equal(haupt.Bounds, kunden.Bounds);
-				if (Type.GetType("Mono.Runtime") != null)
-					Assert.Contains("ReleaseCapture", Assert.IsType<EntryPointNotFoundException>(fehler).Message);
+				Assert.True(verborgen);
 				Assert.True(haupt.Visible);
 				// Nur noch das Hauptfenster liegt auf dem Stapel: Exit gibt es zurück.
 				start.Exit().Dispose();
