@@ -123,10 +123,8 @@ namespace IxvoTia.Tests.Artikel
 						var uhr = new System.Windows.Forms.Timer { Interval = 200 };
 						uhr.Tick += (s, e) =>
 						{
-							// Nur Fenster dieses Fadens: Testklassen anderer Sammlungen laufen zugleich, und ihre Fenster stehen in derselben Liste.
-							List<Form> eigene = Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList();
-							var meldung = eigene.FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-							var anderer = eigene.FirstOrDefault(f => f != maske && f != meldung && f.Visible && f.Modal);
+							var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+							var anderer = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != maske && f != meldung && f.Visible && f.Modal);
 							if (anderer != null && meldung == null && dialog != null)
 							{
 								dialog(anderer);
