@@ -27,7 +27,8 @@ namespace IxvoTia.OfficeKit.Helpers
             /// </summary>
             AuthData,
             /// <summary>
-            /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
+            /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt: grid-Beschreibungen
+            /// (die eines Steuerelements im Programmordner, z.B. KIT.LookupSession.Anrede, im gemeinsamen Ordner Plugins).
             /// </summary>
             Resource,
             /// <summary>
@@ -279,7 +280,10 @@ namespace IxvoTia.OfficeKit.Helpers
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
             if (Target == DataSetTarget.Addin)
                 return GetDataSetURI(DataSetTarget.grid, File + "." + nameof(DataSetTarget.Addin));
-            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
+            // Die Adresse braucht einen Ordner: Beschreibungen der Assemblies im Programmordner liegen im gemeinsamen.
+            if (string.IsNullOrEmpty(Path.GetDirectoryName(File)))
+                File = Path.Combine(GetSharedAssemblyStorageFolder(), File);
+            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs || Target == DataSetTarget.Resource ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 
         /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>
