@@ -46,8 +46,8 @@ namespace IxvoTia.Tests.CrmCom
 			anlegen.Start();
 			anlegen.Join();
 
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
+			// Kurze schwache Referenzen leert schon die Sammlung; auf die Finalizer des ganzen Prozesses (auch anderer,
+			// parallel laufender Tests) wird nicht gewartet.
 			GC.Collect();
 
 			Assert.All(huellen, huelle => Assert.False(huelle.IsAlive));
