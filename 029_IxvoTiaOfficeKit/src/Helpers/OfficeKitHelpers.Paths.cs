@@ -94,7 +94,7 @@ namespace IxvoTia.OfficeKit.Helpers
 
         /// <summary>
         /// Der Datenordner eines Programmbereichs (für alle Benutzer des Rechners; außerhalb von
-        /// Windows der Datenordner des Benutzers).
+        /// Windows der Datenordner des Benutzers, dort angelegt, wenn er fehlt).
         /// </summary>
         public static string GetApplicationDataPath(string section)
         {
@@ -103,7 +103,11 @@ namespace IxvoTia.OfficeKit.Helpers
             var Folder = Environment.OSVersion.Platform == PlatformID.Win32NT
                 ? Environment.SpecialFolder.CommonApplicationData
                 : Environment.SpecialFolder.LocalApplicationData;
-            return Path.Combine(Environment.GetFolderPath(Folder), section);
+            string Result = Path.Combine(Environment.GetFolderPath(Folder), section);
+            // Unter Windows legt die Installation den Ordner an, sonst entsteht er beim ersten Gebrauch.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                Directory.CreateDirectory(Result);
+            return Result;
         }
 
         private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
