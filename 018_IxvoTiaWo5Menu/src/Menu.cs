@@ -8,7 +8,6 @@ using IxvoTia.Wo5.GUITools;
 using System;
 using System.Data;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Menu
@@ -49,26 +48,25 @@ namespace IxvoTia.Wo5.Menu
         protected override void Initialize()
         {
             base.Initialize();
-            // Wie in MenuVerwaltung: die Sitzung braucht das Handle des Fensters, bevor sie im Hintergrund lädt.
-            if (!IsHandleCreated)
-                CreateHandle();
-            OperationThread.PerformOperationNoWait("Menü Initialisierung", "Menü Initialisierung"
-                , TimeSpan.FromSeconds(-10), new ThreadStart(() =>
+            MenuInfoCreationSession.InitializeInBackground(this, "Menü Initialisierung", MenuSession);
+        }
+
+        /// <summary>Die Sitzung des Menüs, beim ersten Laden angelegt.</summary>
+        private MenuInfoCreationSession MenuSession()
+        {
+            if (Session == null)
+            {
+                Session = new MenuInfoCreationSession(this, (DbManager)this.ObjectBag.DataBaseManager, this.OKNavigatorMenu, this.PageMenu, this.EntriesForCategory, this.CtorMenuEntries, this.Wo5StatusBarMain);
+                Session.ReadyForBinding += (s, e) =>
                 {
-                    if (Session == null)
-                    {
-                        Session = new MenuInfoCreationSession(this, (DbManager)this.ObjectBag.DataBaseManager, this.OKNavigatorMenu, this.PageMenu, this.EntriesForCategory, this.CtorMenuEntries, this.Wo5StatusBarMain);
-                        Session.ReadyForBinding += (s, e) =>
-                        {
-                            EntriesForCategory.AutoGenerateColumns = false;
-                            EntriesForCategory.DataSource = Session.MenuInfoSource;
-                        };
-                        Session.RecreatingMenuInfoSource += (s, e) => EntriesForCategory.DataSource = null;
-                        Session.RefreshMenu += (s, e) => Session.MenuInfoSource?.ResetBindings(false);
-                        Session.SetSeperatorRowStyle += SetSeperatorRowStyle;
-                    }
-                    Session.InitializeMenuSetupData();
-                }));
+                    EntriesForCategory.AutoGenerateColumns = false;
+                    EntriesForCategory.DataSource = Session.MenuInfoSource;
+                };
+                Session.RecreatingMenuInfoSource += (s, e) => EntriesForCategory.DataSource = null;
+                Session.RefreshMenu += (s, e) => Session.MenuInfoSource?.ResetBindings(false);
+                Session.SetSeperatorRowStyle += SetSeperatorRowStyle;
+            }
+            return Session;
         }
 
         protected override void InitializeNavigation()
@@ -76,10 +74,14 @@ namespace IxvoTia.Wo5.Menu
             base.InitializeNavigation(this.OkPanelButtonBar, this.OkButtonSettings, this.OkButtonClose);
         }
 
-        /// <summary>"Einstellungen" des Hauptmenüs: "Menü anpassen" mit denselben Menüeinträgen.</summary>
+        /// <summary>
+        /// "Einstellungen" des Hauptmenüs: "Menü anpassen" mit denselben Menüeinträgen; danach lädt das Menü seine Einstellungen
+        /// neu und zeigt, was dort gespeichert wurde.
+        /// </summary>
         protected override void OpenSettingsPluign(object sender, EventArgs e)
         {
             OpenPluginModal(MenuVerwaltung_PluginID, new object[] { CtorMenuEntries });
+            MenuInfoCreationSession.InitializeInBackground(this, "Menü Initialisierung", MenuSession);
         }
 
         private void SetSeperatorRowStyle(int RowIndex)

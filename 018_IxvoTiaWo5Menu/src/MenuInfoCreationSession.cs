@@ -175,6 +175,17 @@ namespace IxvoTia.Wo5.Menu
 
 
         #region Implementierung der Methoden
+        /// <summary>
+        /// Lädt die Menüdaten im Hintergrund, im Hauptmenü wie in "Menü anpassen". Das Fenster bekommt vorher sein Handle,
+        /// denn die Sitzung entsteht im Hintergrund und erhält das Fenster und seine Steuerelemente. GetSession legt sie beim
+        /// ersten Aufruf an; jeder weitere Aufruf lädt nur die Daten neu.
+        /// </summary>
+        internal static void InitializeInBackground(KitWindow Owner, string Name, Func<MenuInfoCreationSession> GetSession)
+        {
+            IntPtr Handle = Owner.Handle;
+            OperationThread.PerformOperationNoWait(Name, Name, TimeSpan.FromSeconds(-10), new ThreadStart(() => GetSession().InitializeMenuSetupData()));
+        }
+
         public void InitializeMenuSetupData()
         {
             // Later steps marshal to the Owner's UI thread, which needs its handle.
@@ -1106,6 +1117,8 @@ namespace IxvoTia.Wo5.Menu
                         }
                     }
                     MenuInfoGrid.Parent = e.Item;
+                    // Mono bindet ein Raster beim Wechsel des Elternelements nicht neu an: so bekommt es den BindingContext der Seite.
+                    MenuInfoGrid.BindingContext = e.Item.BindingContext;
                     SetSeperatorRowStyles();
                 }
             }

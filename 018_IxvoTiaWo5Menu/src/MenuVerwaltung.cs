@@ -123,12 +123,7 @@ namespace IxvoTia.Wo5.Menu
         protected override void Initialize()
         {
             base.Initialize();
-            // The window handle must exist before the background operation starts, because the
-            // session is created on that worker and receives this form and its controls.
-            if (!IsHandleCreated)
-                CreateHandle();
-            OperationThread.PerformOperationNoWait("MenuSettings Initialisierung", "MenuSettings Initialisierung"
-                , TimeSpan.FromSeconds(-10), new ThreadStart(() =>
+            MenuInfoCreationSession.InitializeInBackground(this, "MenuSettings Initialisierung", () =>
                 {
                     // The session and its event hookups are created only once. Re-running
                     // Initialize only reloads the menu data.
@@ -144,8 +139,8 @@ namespace IxvoTia.Wo5.Menu
                         // has to exist before this subscription.
                         EntriesForCategory.RowPostPaint += new DataGridViewRowPostPaintEventHandler(Session.EntriesForCategory_RowPostPaint);
                     }
-                    Session.InitializeMenuSetupData();
-                }));
+                    return Session;
+                });
         }
         #endregion
         #region << CustomSettings >>

@@ -1013,7 +1013,8 @@ namespace IxvoTia.Wo5.GUITools
 				}
 				if (VerticalScrollBar.Visible)
 				{
-					_VerticalOffset.Value.SetValue(this, value);
+					if (_VerticalOffset.Value.CanWrite) // Mono: VerticalScrollingOffset ist nur lesbar, der Bildlauf bleibt stehen
+						_VerticalOffset.Value.SetValue(this, value);
 					return;
 				}
 				else if (Visible == false)

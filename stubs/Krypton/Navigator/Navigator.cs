@@ -408,6 +408,9 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 				}
 			}
 			finally { _Syncing = false; }
+			// Wählt der Abgleich selbst eine Seite (die erste, die hinzukommt), meldet er sie wie jede Auswahl: erst Selecting.
+			if (SelectedPage != _LastSelected && SelectedPage != null)
+				Selecting?.Invoke(this, new KryptonPageCancelEventArgs(SelectedPage, Pages.IndexOf(SelectedPage)));
 			if (SelectedPage != _LastSelected) RaiseSelectionChanged();
 		}
 

@@ -443,7 +443,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		private void Command_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (InvokeRequired) { BeginInvoke((Action)UpdateFromValues); return; }
+			if (InvokeRequired) { BeginInvoke((PropertyChangedEventHandler)Command_PropertyChanged, sender, e); return; }
+			// Ein unsichtbarer Befehl verbirgt seine Schaltfläche (so blenden die Fenster die Schaltflächen der Basis aus).
+			if (e.PropertyName == "Visible") Visible = ((KryptonCommand)sender).Visible;
 			UpdateFromValues();
 		}
 

@@ -53,5 +53,82 @@ namespace IxvoTia.Tests.Menu
 			});
 			Assert.Contains("Adressen", seiten.Split('|'));
 		}
+
+		/// <summary>
+		/// "Menü anpassen" aus den Einstellungen des Hauptmenüs: auf der Seite Grundeinstellungen ein Eintrag ausgeblendet, ein
+		/// anderer nach oben geschoben, mit OK gespeichert. Das Hauptmenü zeigt die Seite danach so; "Menü anpassen", neu
+		/// geöffnet, liest die Änderung wieder aus der Datenbank.
+		/// </summary>
+		[Fact]
+		public void Menue_anpassen_blendet_aus_und_sortiert_um()
+		{
+			programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f => Klicken(f, "OkButtonSettings"), nurAnstossen: true);
+			Assert.Contains("|Auftragsnummern|Auftragstypen|Preisgruppen|Kundennummern|", Warten("MenuVerwaltung", s => s != null));
+			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", programm.Lauf.ImFenster("MenuVerwaltung", Aendern));
+			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonOK"), nurAnstossen: true);
+
+			Assert.Contains("|Auftragstypen|Auftragsnummern|Kundennummern|", Warten(Programmlauf.Hauptmenue, s => s != null && !s.Contains("|Preisgruppen|")));
+
+			programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f => Klicken(f, "OkButtonSettings"), nurAnstossen: true);
+			string wieder = Warten("MenuVerwaltung", s => s != null);
+			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonCancel"), nurAnstossen: true);
+			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", wieder);
+		}
+
+		/// <summary>Wartet (bis zu einer Minute), bis die Seite Grundeinstellungen des Fensters so weit ist.</summary>
+		private string Warten(string fenster, Func<string, bool> fertig)
+		{
+			string seite = null;
+			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && !fertig(seite); System.Threading.Thread.Sleep(300))
+				seite = programm.Lauf.ImFenster(fenster, Seite);
+			return seite;
+		}
+
+		private static string Klicken(Form f, string schaltflaeche)
+		{
+			((Button)Feld(f, schaltflaeche)).PerformClick();
+			return null;
+		}
+
+		private static object Feld(Form f, string name)
+		{
+			for (Type t = f.GetType(); t != null; t = t.BaseType)
+				if (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo feld)
+					return feld.GetValue(f);
+			throw new MissingFieldException(f.GetType().Name, name);
+		}
+
+		/// <summary>
+		/// Wählt die Seite Grundeinstellungen und gibt ihre Einträge, wie das Raster sie zeigt (ausgeblendete mit "(aus)"); null,
+		/// solange die Sitzung noch lädt.
+		/// </summary>
+		private static string Seite(Form f)
+		{
+			var navigator = (TabControl)Feld(f, "OKNavigatorMenu");
+			var raster = (DataGridView)Feld(f, "EntriesForCategory");
+			TabPage seite = navigator.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Text == "Grundeinstellungen");
+			if (seite == null || raster.DataSource == null)
+				return null;
+			navigator.SelectedTab = seite;
+			if (raster.Rows.Count == 0)
+				return null;
+			return "|" + string.Join("|", raster.Rows.Cast<DataGridViewRow>().Select(r => ((System.Data.DataRowView)r.DataBoundItem).Row)
+				.Where(r => (int)r["CreationIndex"] >= 0).Select(r => r["DisplayText"] + ((bool)r["Hide"] ? " (aus)" : ""))) + "|";
+		}
+
+		/// <summary>
+		/// In "Menü anpassen": Preisgruppen ausgeblendet (Wert der gebundenen Spalte "sichtbar"), Auftragstypen markiert und mit
+		/// "Aufwärts" eins nach oben; der Wechsel der Zeile übernimmt die Änderung in die Zeile der Daten.
+		/// </summary>
+		private static string Aendern(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "EntriesForCategory");
+			DataGridViewRow Zeile(string text) => raster.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["DisplayText"].Value == text);
+			raster.CurrentCell = Zeile("Preisgruppen").Cells["Hide"];
+			raster.CurrentCell.Value = true;
+			raster.CurrentCell = Zeile("Auftragstypen").Cells["DisplayText"];
+			((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonCommand)Feld(f, "CmdMoveUp")).PerformExecute();
+			return Seite(f);
+		}
 	}
 }

@@ -184,6 +184,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             CmdPrint.Execute += new System.EventHandler(this.CmdPrint_Execute);
             CmdPrintSplit.Execute += new System.EventHandler(this.CmdPrint_Execute);
             CmdExport.Execute += new System.EventHandler(this.CmdExport_Execute);
+            CmdSettings.Execute += new System.EventHandler(this.OpenSettingsPluign);
 
             InitializeNavigation();
 
