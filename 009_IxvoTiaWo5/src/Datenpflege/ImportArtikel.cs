@@ -256,6 +256,17 @@ namespace IxvoTia.Wo5.Datenpflege
 			base.InitializeNavigation(this.OkPanelButtonBar, this.OkButtonClose);
 			this.OkButtonClose.TabIndex = 0;
 		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+
+			// Wie in ImportPersonen: erst die Suchsitzung, aus der Create den Zielzugriff baut, dann der Helfer.
+			ImportSession = CreateSearchSession((OfficeKit.Plugin.DbManager)ObjectBag.DataBaseManager,
+				OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.grid, GetPluginInfo(), "KIT.ImportArtikel.Import"),
+				OfficeKit.Data.Conditions.Sorting.SORT.Empty);
+			ImportHelper = ArtikelImportHelper.Create(this);
+		}
 		#endregion Standard Events
 
 		#region LocalMethods

@@ -39,7 +39,7 @@ namespace IxvoTia.Tests.Datenpflege
 			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(), new Dictionary<SettingsManager.GlobalSetting, object>());
 		}
 
-		/// <summary>Liest eine Datei mit Semikolon als Trennzeichen wie der Textreiber: erste Zeile Spaltennamen, Werte als Text.</summary>
+		/// <summary>Liest eine Datei mit Semikolon als Trennzeichen wie der Textreiber: erste Zeile Spaltennamen (sonst F1, F2 …), Werte als Text.</summary>
 		private sealed class CsvLeser : ImportDataSetReader
 		{
 			public override FastSerializableDataSet GetDataSet(string file, bool UseHeaders, ref string Sheetname)
@@ -47,9 +47,10 @@ namespace IxvoTia.Tests.Datenpflege
 				var ds = new FastSerializableDataSet();
 				DataTable t = ds.Tables.Add(Sheetname = "import#csv");
 				string[] zeilen = File.ReadAllLines(file);
-				foreach (string name in zeilen[0].Split(';'))
-					t.Columns.Add(name, typeof(string));
-				foreach (string zeile in zeilen.Skip(1))
+				string[] namen = zeilen[0].Split(';');
+				for (int i = 0; i < namen.Length; i++)
+					t.Columns.Add(UseHeaders ? namen[i] : "F" + (i + 1), typeof(string));
+				foreach (string zeile in zeilen.Skip(UseHeaders ? 1 : 0))
 					t.Rows.Add(zeile.Split(';'));
 				return ds;
 			}
@@ -79,25 +80,33 @@ namespace IxvoTia.Tests.Datenpflege
 		/// Öffnet ImportPersonen, liest die Datei, lädt die Zuordnung (Quellspalte -> Zielfeld, * = Abgleichsfeld) und
 		/// startet den Import mit der Schaltfläche der Maske; gibt die Meldungen des Imports zurück.
 		/// </summary>
-		protected List<string> Importieren(string[] zeilen, params string[] zuordnung)
+		protected List<string> Importieren(string[] zeilen, params string[] zuordnung) =>
+			Importieren("ImportPersonen", "OfficeFreund - IMPORTMAPPING PERSON", true, zeilen, zuordnung);
+
+		protected List<string> Importieren(string maskenName, string kopf, bool kopfzeile, string[] zeilen, params string[] zuordnung)
 		{
 			string datei = Path.Combine(erst.Ordner, Path.GetRandomFileName() + ".csv");
 			File.WriteAllLines(datei, zeilen);
 			string zuordnungsdatei = datei + ".zuordnung.txt";
-			File.WriteAllLines(zuordnungsdatei, new[] { "OfficeFreund - IMPORTMAPPING PERSON", "", "" }.Concat(zuordnung));
+			File.WriteAllLines(zuordnungsdatei, new[] { kopf, "", "" }.Concat(zuordnung));
 			var meldungen = new List<string>();
-			// Die Personentypen (Auswahltabelle; der Erststart legt sie nicht an).
+			// Die Personentypen (Auswahltabelle; der Erststart legt sie nicht an) und die Mehrwertsteuer, wie sie in den
+			// Grundeinstellungen angelegt wird (der Erststart legt keine an).
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
 				foreach (var typ in new[] { 1, 3, 5 })
 					if (!db.TestExistance("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID" }, typ))
 						db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "Bezeichnung" }, new object[] { typ, ((IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID)typ).ToString() }, false, true);
+				if (!db.TestExistance("TArtikelMWSt_FixedChoice", new[] { "ArtikelMWSt_FixedChoiceID" }, 1))
+					db.InsertData("TArtikelMWSt_FixedChoice", new[] { "ArtikelMWSt_FixedChoiceID", "Bezeichnung", "Wert", "Geloescht" }, new object[] { 1, "19%", 0.19, false }, false, true);
+			}
 
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (var maske = Oeffnen("ImportPersonen", manager))
+			using (var maske = Oeffnen(maskenName, manager))
 			{
-				object helfer = Feld<object>(maske, "ImportHelper");
+				object helfer = maske.GetType().GetField("ImportHelper", Intern)?.GetValue(maske) ?? Feld<object>(maske, "DATANORMHelper");
 				helfer.GetType().GetProperty("ImportReader").SetValue(helfer, new CsvLeser { Datei = datei });
-				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { true });
+				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { kopfzeile });
 				Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
 				Application.DoEvents();
 
@@ -125,11 +134,11 @@ namespace IxvoTia.Tests.Datenpflege
 		}
 	}
 
-	/// <summary>Je Import ein eigener Mandant: die Gruppenzuordnungen früherer Importe stören das Laden (README).</summary>
+	/// <summary>Die Importe nacheinander in einem Mandanten (jeder Import lädt nur die Zeilen seiner eigenen Zielsätze).</summary>
 	[Collection(DatenbankTests.Sammlung)]
-	public class PersonenImportTests : DatenpflegeTests, IClassFixture<Erststart>
+	public class ImportTests : DatenpflegeTests, IClassFixture<Erststart>
 	{
-		public PersonenImportTests(Erststart erst) : base(erst) { }
+		public ImportTests(Erststart erst) : base(erst) { }
 
 		[Fact]
 		public void Personen_aus_CSV_importieren()
@@ -146,12 +155,7 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal(new[] { "Anna Meier Berlin 1 1", "Bernd Schulz Hamburg 1 1", "Clara Weber München 1 1" },
 				personen.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]} {r[3]} {r[4]}").ToArray());
 		}
-	}
 
-	[Collection(DatenbankTests.Sammlung)]
-	public class PersonenImportFehlerTests : DatenpflegeTests, IClassFixture<Erststart>
-	{
-		public PersonenImportFehlerTests(Erststart erst) : base(erst) { }
 
 		[Fact]
 		public void Zeile_ohne_Name_meldet_der_Import_und_laesst_sie_aus()
@@ -164,6 +168,41 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.StartsWith("Im Feld 'Name' existieren Werte, die nicht zugewiesen werden können." + Environment.NewLine + "Betroffen sind hiervon 1 Daten-Zeilen.", meldungen[0]);
 			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen[1]);
 			Assert.Equal(new object[] { "Eva" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [VorName] IN ('Eva','Dora')").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+		}
+
+
+		[Fact]
+		public void Artikel_aus_CSV_importieren()
+		{
+			var meldungen = Importieren("ImportArtikel", "OfficeFreund - IMPORTMAPPING ARTIKEL", true, new[] { "Nr;Text;Preis;Steuer;Einheit",
+				"A-100;Schraube M6;0.50;19%;Stück", "A-200;Dübel 8 mm;0.20;19%;Stück" },
+				"*\"Nr\" -> \"Nummer\":\"\"", "\"Text\" -> \"Bezeichnung\":\"\"", "\"Preis\" -> \"VK.Netto1\":\"\"",
+				"\"Steuer\" -> \"MWSt\":\"\"", "\"Einheit\" -> \"Einheit\":\"\"");
+
+			Assert.Equal(new[] { "Von 2 Datensätzen wurden 2 verarbeitet (neu: 2, aktualisiert: 0 )." + Environment.NewLine }, meldungen);
+			// Wie die Artikelliste (027) sie liest: Artikel mit Verkaufspreis der Preisgruppe 1.
+			DataTable artikel = Db.Tabelle(erst.MandantDb, "SELECT [TArtikel].[Nummer],[TArtikel].[Bezeichnung],[TArtikelPreisVK].[Netto],[TArtikelMWSt_FixedChoice].[Wert] FROM [TArtikel] " +
+				"INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID]=[TArtikel].[ArtikelID] AND [TArtikelPreisVK].[ArtikelPreisGruppe_FixedChoiceID]=1 " +
+				"INNER JOIN [TArtikelMWSt_FixedChoice] ON [TArtikelMWSt_FixedChoice].[ArtikelMWSt_FixedChoiceID]=[TArtikel].[ArtikelMWSt_FixedChoiceID] WHERE [Nummer] LIKE 'A-%' ORDER BY [Nummer]");
+			Assert.Equal(new[] { "A-100 Schraube M6 0.5 0.19", "A-200 Dübel 8 mm 0.2 0.19" },
+				artikel.Rows.Cast<DataRow>().Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3}", r[0], r[1], r[2], r[3])).ToArray());
+		}
+	
+		[Fact]
+		public void Artikel_aus_DATANORM_importieren()
+		{
+			// Sätze der Art A (Artikel) einer DATANORM-Datei: Satzart, Kennzeichen, Artikelnummer, Textkennzeichen, Kurztext 1 und 2,
+			// Preiskennzeichen, Preiseinheit, Mengeneinheit, Preis …; ohne Kopfzeile (Spalten F1, F2 …).
+			var meldungen = Importieren("ArtikelDATANORM", "OfficeFreund - IMPORTMAPPING DATANORM", false, new[] {
+				"A;N;D-300;00;Kupferrohr 15 mm;;1;0;lfm;000001250;;;", "A;N;D-310;00;Kupferbogen 90 Grad;;1;0;Stück;000000380;;;" },
+				"*\"F3\" -> \"Nummer\":\"\"", "\"F5\" -> \"Bezeichnung\":\"\"", "\"F9\" -> \"Einheit\":\"\"");
+
+			Assert.Equal(new[] { "Von 2 Datensätzen wurden 2 verarbeitet (neu: 2, aktualisiert: 0 )." + Environment.NewLine }, meldungen);
+			// Die neue Mengeneinheit „lfm“ legt der Import als Einheit an.
+			DataTable artikel = Db.Tabelle(erst.MandantDb, "SELECT [TArtikel].[Nummer],[TArtikel].[Bezeichnung],[TArtikelEinheit_FixedChoice].[Bezeichnung] FROM [TArtikel] " +
+				"INNER JOIN [TArtikelEinheit_FixedChoice] ON [TArtikelEinheit_FixedChoice].[ArtikelEinheit_FixedChoiceID]=[TArtikel].[ArtikelEinheit_FixedChoiceID] WHERE [Nummer] LIKE 'D-%' ORDER BY [Nummer]");
+			Assert.Equal(new[] { "D-300 Kupferrohr 15 mm lfm", "D-310 Kupferbogen 90 Grad Stück" },
+				artikel.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}").ToArray());
 		}
 	}
 }

@@ -258,6 +258,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             foreach (object[] Typ in new[] { new object[] { 1, "Adresse" }, new object[] { 2, "Eigenüberweisung" } })
                 if (!Db.TestExistance("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID" }, new object[] { Typ[0] }))
                     Db.InsertData("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID", "Bezeichnung" }, Typ, false, true);
+            // Die Artikelgruppe „Alle“ (ID 1 per Definition): ihr teilt der Import (StdALLEGroupHandler) jeden neuen Artikel zu.
+            if (!Db.TestExistance("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID" }, new object[] { 1 }))
+                Db.InsertData("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Visible", "Geloescht" }, new object[] { 1, "Alle", true, false }, false, true);
         }
     }
 }
