@@ -128,14 +128,16 @@ namespace IxvoTia.OfficeKit.Plugin
                         child[childColumn] = databaseKey;
             }
 
-            // Originalwerte aus der Datenbank, dann die eingelesenen Werte darüber.
+            // Originalwerte aus der Datenbank, dann die eingelesenen Werte darüber. Die Vermerke des Imports an der Zeile
+            // (z.B. die nach dem Abgleich zu verrechnenden Bestände des Bestands-Imports) bleiben.
+            string rowError = Imported.RowError;
             foreach (DataColumn column in table.Columns)
             {
                 if (ExistingRow.Table.Columns.Contains(column.ColumnName) && !column.ReadOnly && column.Expression.Length == 0)
                     Imported[column] = ExistingRow[column.ColumnName];
             }
-            Imported.RowError = string.Empty;
             Imported.AcceptChanges();
+            Imported.RowError = rowError;
 
             foreach (DataColumn column in table.Columns)
             {

@@ -204,5 +204,26 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal(new[] { "D-300 Kupferrohr 15 mm lfm", "D-310 Kupferbogen 90 Grad Stück" },
 				artikel.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}").ToArray());
 		}
+	
+		[Fact]
+		public void Bestand_zweier_Artikel_importieren()
+		{
+			// Zwei Artikel mit Bestand (5 und 2), in der Gruppe „Alle“, wie die Artikelmaske sie speichert.
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				foreach (var (id, nummer, bestand) in new[] { (901, "B-1", 5.0), (902, "B-2", 2.0) })
+				{
+					db.InsertData("TArtikel", new[] { "ArtikelID", "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { id, 1, nummer, "Lagerartikel " + nummer }, false, true);
+					db.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { id, bestand });
+					db.InsertData("TArtikelGruppenZuordnung", new[] { "ArtikelID", "ArtikelGruppe_FixedChoiceID" }, new object[] { id, 1 });
+				}
+
+			// Voreinstellung der Maske: die Mengen werden mit dem Bestand verrechnet.
+			var meldungen = Importieren("ArtikelBestand", "OfficeFreund - IMPORTMAPPING ARTIKELBESTAND", true, new[] { "Nr;Menge", "B-1;3", "B-2;4" },
+				"*\"Nr\" -> \"Artikelnummer\":\"\"", "\"Menge\" -> \"BestandFrei\":\"\"");
+
+			Assert.StartsWith("Von 2 Datensätzen wurden 2 verarbeitet", Assert.Single(meldungen));
+			Assert.Equal(new[] { "901 8", "902 6" }, Db.Tabelle(erst.MandantDb, "SELECT [ArtikelID],[BestandFrei] FROM [TArtikelBestand] WHERE [ArtikelID] IN (901,902) ORDER BY [ArtikelID]")
+				.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]}").ToArray());
+		}
 	}
 }
