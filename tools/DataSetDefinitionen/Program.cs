@@ -44,6 +44,10 @@ namespace IxvoTia.DataSetDefinitionen
                     foreach (string Quelle in Directory.GetFiles(Quellen, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
                         Anzahl += SchreibeBeschreibungen(Quelle, Programmordner);
                 }
+                foreach (string Teil in Directory.GetDirectories(Wurzel).OrderBy(d => d, StringComparer.Ordinal))
+                    if (Directory.Exists(Path.Combine(Teil, "ConfigPack")))
+                        foreach (string Quelle in Directory.GetFiles(Path.Combine(Teil, "ConfigPack"), "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+                            Anzahl += SchreibeConfigPack(Quelle, Programmordner);
             }
             catch (Exception ex)
             {
@@ -174,6 +178,79 @@ namespace IxvoTia.DataSetDefinitionen
             object Setup = Activator.CreateInstance(SetupTyp, true);
             SetupTyp.GetField("DataSetDefinition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Setup, Tabellen);
             return (IxvoTia.OfficeKit.Memento.Memento)Setup;
+        }
+
+        /// <summary>
+        /// &lt;ConfigPack Assembly="Plugins/Ordner/Plugin.dll"&gt; mit je Konfiguration &lt;Config Schluessel="..." Typ="Klasse"&gt;:
+        /// der Auslieferungsstand eines Plug-ins als ConfigDefaultDeploymentPack (Memento des Frameworks) in
+        /// &lt;Programmordner&gt;/&lt;Ordner&gt;/&lt;Plugin&gt;.&lt;Major&gt;_&lt;Minor&gt;_&lt;Build&gt;.ConfigPack (Version der Assembly), wo der Start
+        /// (KIT.ConfigDeployment.Default) ihn findet und in die Konfigurationstabellen des Mandanten überträgt. Jede Konfiguration
+        /// ist ein Memento des Plug-ins, gebaut aus ihren Elementen (siehe Baue). Liegt das Plug-in (noch) nicht im
+        /// Programmordner, entsteht die Datei nicht.
+        /// </summary>
+        static int SchreibeConfigPack(string Quelle, string Programmordner)
+        {
+            XElement Wurzel = XDocument.Load(Quelle).Root;
+            string Relativ = Pflicht(Wurzel, "Assembly", Quelle);
+            string Plugin = Path.Combine(Programmordner, Relativ);
+            if (!File.Exists(Plugin))
+                return 0;
+            // Was das Plug-in braucht (Stand-ins, Pakete), liegt im Programmordner.
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string Datei = Path.Combine(Programmordner, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(Datei) ? Assembly.LoadFrom(Datei) : null;
+            };
+            Assembly PluginAssembly = Assembly.LoadFrom(Plugin);
+            XElement[] Configs = Wurzel.Elements("Config").ToArray();
+            byte[][] Daten = Configs.Select(c => ((IxvoTia.OfficeKit.Memento.Memento)Baue(c, PluginAssembly, Quelle)).SerializeToBuffer()).ToArray();
+            Version Version = PluginAssembly.GetName().Version;
+            Version = new Version(Version.Major, Version.Minor, Version.Build);
+            Type PackTyp = typeof(IxvoTia.Wo5.ConfigurationManager.ConfigurationDeploymentManagerBase).GetNestedType("ConfigDefaultDeploymentPack", BindingFlags.NonPublic);
+            object Pack = Activator.CreateInstance(PackTyp, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new object[] { Version, Configs.Select(c => Pflicht(c, "Schluessel", Quelle)).ToArray(), Daten }, null);
+            PackTyp.GetProperty("AssotiatedAssembly").SetValue(Pack, Relativ);
+            string Datei = Path.Combine(Path.GetDirectoryName(Plugin), string.Format("{0}.{1}_{2}_{3}.ConfigPack", Path.GetFileNameWithoutExtension(Plugin), Version.Major, Version.Minor, Version.Build));
+            using (FileStream Ziel = new FileStream(Datei, FileMode.Create))
+                ((IxvoTia.OfficeKit.Memento.Memento)Pack).SerializeToStream(Ziel);
+            return 1;
+        }
+
+        /// <summary>
+        /// Ein Objekt der Klasse Typ (aus dem Plug-in); jedes Kindelement setzt das gleichnamige Glied: mit Datei="..." den
+        /// Inhalt der Datei (neben der Quelle), mit Kindelementen ein Feld aus Objekten (je Kind eines, mit eigenem Typ),
+        /// sonst den Text (Aufzählung, Zahl, Wahrheitswert, Text).
+        /// </summary>
+        static object Baue(XElement Element, Assembly Assembly, string Quelle)
+        {
+            Type Typ = Assembly.GetType(Pflicht(Element, "Typ", Quelle), true);
+            object Objekt = Activator.CreateInstance(Typ, true);
+            foreach (XElement Glied in Element.Elements())
+            {
+                const BindingFlags Alle = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                PropertyInfo Eigenschaft = Typ.GetProperty(Glied.Name.LocalName, Alle);
+                FieldInfo Feld = Eigenschaft == null ? Typ.GetField(Glied.Name.LocalName, Alle) ?? throw new Exception($"{Quelle}: {Typ.Name}.{Glied.Name} fehlt") : null;
+                Type GliedTyp = Eigenschaft?.PropertyType ?? Feld.FieldType;
+                object Wert;
+                if (Glied.Attribute("Datei") != null)
+                    Wert = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Quelle), (string)Glied.Attribute("Datei")));
+                else if (Glied.HasElements)
+                {
+                    object[] Teile = Glied.Elements().Select(e => Baue(e, Assembly, Quelle)).ToArray();
+                    Array Feldwert = Array.CreateInstance(GliedTyp.GetElementType(), Teile.Length);
+                    Array.Copy(Teile, Feldwert, Teile.Length);
+                    Wert = Feldwert;
+                }
+                else if (GliedTyp.IsEnum)
+                    Wert = Enum.Parse(GliedTyp, Glied.Value);
+                else
+                    Wert = Convert.ChangeType(Glied.Value, GliedTyp, System.Globalization.CultureInfo.InvariantCulture);
+                if (Eigenschaft != null)
+                    Eigenschaft.SetValue(Objekt, Wert);
+                else
+                    Feld.SetValue(Objekt, Wert);
+            }
+            return Objekt;
         }
 
         static string Pflicht(XElement E, string Attribut, string Quelle)

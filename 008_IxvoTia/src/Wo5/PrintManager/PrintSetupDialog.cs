@@ -62,17 +62,21 @@ namespace IxvoTia.Wo5.PrintManager
                 get { return (Adapter.Setup.PrinterSettings as PrinterSettings)?.PrinterName; }
                 set
                 {
-                    var settings = new PrinterSettings();
-                    if (!string.IsNullOrEmpty(value))
-                        settings.PrinterName = value;
-                    Adapter.Setup.PrinterSettings = settings;
+                    // Ohne gewählten Drucker (keiner eingerichtet) gilt der Standarddrucker: keine eigenen Einstellungen.
+                    Adapter.Setup.PrinterSettings = string.IsNullOrEmpty(value) ? null : new PrinterSettings { PrinterName = value };
                 }
             }
 
             public int Copies
             {
                 get { return Math.Max(1, Adapter.Setup.NumOfOriginalCopies); }
-                set { Adapter.Setup.NumOfOriginalCopies = value; }
+                set
+                {
+                    // Die Exemplare druckt der Adapter nach dem Auftrag (PrintJobInfos), die Einstellung bleibt als Vorgabe.
+                    Adapter.Setup.NumOfOriginalCopies = value;
+                    if (Adapter.PrintJobInfos != null)
+                        Adapter.PrintJobInfos.NumOfOriginalCopies = value;
+                }
             }
 
             /// <summary>Das Ziel mit Druckart und Export, wie sie der Druckadapter auswertet.</summary>
@@ -164,8 +168,10 @@ namespace IxvoTia.Wo5.PrintManager
             else if (CbxDrucker.Items.Count > 0)
                 CbxDrucker.SelectedIndex = 0;
             NudKopien.Value = Math.Min(NudKopien.Maximum, Logic.Copies);
-            CbxFormular.Items.AddRange(Logic.ReportNames.Cast<object>().ToArray());
-            CbxFormular.Text = Logic.ReportName ?? string.Empty;
+            var reportNames = Logic.ReportNames;
+            CbxFormular.Items.AddRange(reportNames.Cast<object>().ToArray());
+            // Ohne gewähltes Formular gilt das erste vorhandene (sonst fragte der Druck nach einem neuen Bericht).
+            CbxFormular.Text = string.IsNullOrEmpty(Logic.ReportName) ? reportNames.FirstOrDefault() ?? string.Empty : Logic.ReportName;
 
             BtnOK.Click += (s, e) => Apply(CbxZiel.SelectedIndex < 0 ? PrintJob.Targets.Printer : Targets[CbxZiel.SelectedIndex]);
             BtnVorschau.Click += (s, e) =>

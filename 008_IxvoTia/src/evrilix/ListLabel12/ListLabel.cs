@@ -227,7 +227,12 @@ namespace IxvoTia.evrilix.ListLabel12 {
 
 		[DllImport("user32", EntryPoint = "GetActiveWindow", ExactSpelling = true)]
 		[SuppressUnmanagedCodeSecurity()]
-		private static extern int GetActiveWindow();
+		private static extern int GetActiveWindowUser32();
+
+		/// <summary>Das aktive Fenster; unter Mono gibt es User32 nicht (EntryPointNotFoundException): dort keins.</summary>
+		private static int GetActiveWindow() {
+			try { return GetActiveWindowUser32(); } catch (EntryPointNotFoundException) { return 0; }
+		}
 
 		#region Constants
 

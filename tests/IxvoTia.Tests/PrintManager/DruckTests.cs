@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.PrintManager
+{
+	/// <summary>
+	/// Drucken über den Standard-Druck-Manager (008) mit dem Auslieferungsstand (Briefpapier, Berichte), den der Build als
+	/// ConfigPack neben das Plug-in legt und den der Start (KIT.ConfigDeployment.Default) in den Mandanten überträgt; der
+	/// Druckauftrag geht an den Stand-in der Berichts-Engine, der ihn als Text ausgibt. Mandant aus dem Erststart.
+	/// </summary>
+	[Collection(DatenbankTests.Sammlung)]
+	public class DruckTests : IClassFixture<Erststart>
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly Erststart erst;
+
+		public DruckTests(Erststart erst)
+		{
+			this.erst = erst;
+			IxvoTia.Tests.Services.Angemeldet.Als(erst);
+			// Die eigene Firma (Person vom Typ 7 mit ihren Zusätzen), wie der Start sie wählt: ihre Anschrift druckt jeder Bericht.
+			int eigen;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 7, "Muster GmbH", "Musterweg 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { eigen });
+			}
+			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(),
+				new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.Reference_EigeneDaten, eigen } });
+		}
+
+		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
+
+		/// <summary>
+		/// Der Auslieferungsstand wie beim Start: der Dienst KIT.ConfigDeployment.Default (aus Plugins/KIT_Required, aus den Bytes
+		/// geladen, siehe README „Tests hinter der Lizenz“) überträgt die ConfigPacks unter dem Programmordner in den Mandanten.
+		/// </summary>
+		private List<string> Ausliefern()
+		{
+			// Welche Datenbank ein Pack schon erhielt, merkt der Dienst im Anwendungsdatenordner: hier der des Mandanten.
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(erst.Ordner, "appdata"));
+			Assembly plugin = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
+			var dienst = (IModalServicePlugin)Activator.CreateInstance(plugin.GetType("IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager", true));
+			var meldungen = new List<string>();
+			using (var rueckmeldung = new CallbackMessages(null, (s, m) => meldungen.Add(m)))
+				Assert.Equal(KitServiceResult.Succeeded, dienst.InvokeService(rueckmeldung));
+			return meldungen;
+		}
+
+		/// <summary>
+		/// Job: einen Bericht drucken. Der breite Ordnerrücken (023, Menüeintrag OrdnerRueckBreit) mit zwei Zeilen Text geht an den
+		/// Standard-Druck-Manager; im Druckdialog steht das Formular „Standard“ des Auslieferungsstands, „OK“ druckt. Der Stand-in
+		/// der Engine schreibt den Druckauftrag (Variablen der Seite) als Text; darin stehen die Texte des Ordnerrückens.
+		/// </summary>
+		/// <summary>
+		/// Wie im Programm: Einstellungen und Briefpapier liest ConfigAccess über den DataBaseManager, Sitzungen des Druck-Managers
+		/// holen ihn als Plugin KIT.DataBaseManager.Default, der Druck den Standard-Druck-Manager (008). Im Druckdialog „OK“ wie der
+		/// Benutzer, ebenso in der Frage nach dem ersten Etikett des Bogens; Meldungen des Programms werden bestätigt und gesammelt.
+		/// </summary>
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, List<string> formulare)
+		{
+			FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
+			konfiguration.SetValue(null, manager);
+			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
+				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
+			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
+			object lader = Loader.GetLocalLoader();
+			EventInfo anfrage = lader.GetType().GetEvent("PluginCreationRequested", Intern);
+			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
+				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
+			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
+			var uhr = new Timer { Interval = 200 };
+			uhr.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.DialogResult == DialogResult.None).ToList())
+					if (f.GetType().Name == "MessageBoxForm")
+					{
+						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
+						f.DialogResult = DialogResult.OK;
+					}
+					else if (f.GetType().Name == "PrintSetupDialog")
+					{
+						var formular = Feld<ComboBox>(f, "CbxFormular");
+						formulare.Add(formular.Text);
+						Feld<Button>(f, "BtnOK").PerformClick();
+					}
+					else if (f.GetType().Name == "LabelOffsetDialog")
+						f.DialogResult = DialogResult.OK;
+			};
+			uhr.Start();
+			return new Aufraeumen(() =>
+			{
+				uhr.Dispose();
+				konfiguration.SetValue(null, null);
+				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
+				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
+			});
+		}
+
+		private sealed class Aufraeumen : IDisposable
+		{
+			private readonly Action aktion;
+			public Aufraeumen(Action aktion) { this.aktion = aktion; }
+			public void Dispose() => aktion();
+		}
+
+		/// <summary>Was der Stand-in der Engine seit beginn als Druckauftrag ausgab und text enthält (null: nichts).</summary>
+		private static string Druckausgabe(DateTime beginn, string text) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
+			.Where(f => File.GetLastWriteTime(f) >= beginn).Select(File.ReadAllText).FirstOrDefault(t => t.Contains(text));
+
+		/// <summary>
+		/// Job: einen Bericht drucken. Der breite Ordnerrücken (023, Menüeintrag OrdnerRueckBreit) mit zwei Zeilen Text geht an den
+		/// Standard-Druck-Manager; im Druckdialog steht das Formular „Standard“ des Auslieferungsstands, „OK“ druckt. Der Stand-in
+		/// der Engine schreibt den Druckauftrag (Variablen der Seite) als Text; darin stehen die Texte des Ordnerrückens.
+		/// </summary>
+		[Fact]
+		public void Ordnerruecken_drucken_mit_dem_ausgelieferten_Briefpapier()
+		{
+			Type typ = Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Sonstiges", "IxvoTia.Wo5.Sonstiges.dll")).GetType("IxvoTia.Wo5.Sonstiges.OrdnerRuecken", true);
+			string text = "Rechnungen " + Guid.NewGuid().ToString("N").Substring(0, 8);
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			var meldungen = new List<string>();
+			var formulare = new List<string>();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen, formulare))
+			{
+				Assert.Contains(Ausliefern(), m => m.Contains("LL12Print.Briefpapier.Liste"));
+				using (var maske = (Form)Activator.CreateInstance(typ))
+				{
+					var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+						.Invoke(new object[] { "KIT", "OrdnerRueckBreit", "OrdnerRueckBreit", null });
+					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+					maske.Show();
+					Application.DoEvents();
+					Feld<Control>(maske, "L1_Breit_Top").Text = text;
+					Feld<Control>(maske, "L1_Breit_Middle").Text = "2026";
+					Control drucken = Feld<Control>(maske, "OkButtonPrint");
+					drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null);
+					Application.DoEvents();
+					maske.Close();
+				}
+			}
+			Assert.Empty(meldungen);
+			Assert.Equal(new[] { "Standard" }, formulare);
+			string ausgabe = Druckausgabe(beginn, text);
+			Assert.NotNull(ausgabe);
+			Assert.Contains("2026", ausgabe);
+			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", ausgabe);
+		}
+	}
+}
