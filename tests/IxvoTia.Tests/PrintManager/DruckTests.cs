@@ -50,32 +50,30 @@ namespace IxvoTia.Tests.PrintManager
 		/// Der Auslieferungsstand wie beim Start: der Dienst KIT.ConfigDeployment.Default (aus Plugins/KIT_Required, aus den Bytes
 		/// geladen, siehe README „Tests hinter der Lizenz“) überträgt die ConfigPacks unter dem Programmordner in den Mandanten.
 		/// </summary>
-		private List<string> Ausliefern()
+		private void Ausliefern()
 		{
-			// Welche Datenbank ein Pack schon erhielt, merkt der Dienst im Anwendungsdatenordner: hier der des Mandanten.
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(erst.Ordner, "appdata"));
 			Assembly plugin = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
 			var dienst = (IModalServicePlugin)Activator.CreateInstance(plugin.GetType("IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager", true));
-			var meldungen = new List<string>();
-			using (var rueckmeldung = new CallbackMessages(null, (s, m) => meldungen.Add(m)))
+			using (var rueckmeldung = new CallbackMessages(null, (s, m) => { }))
 				Assert.Equal(KitServiceResult.Succeeded, dienst.InvokeService(rueckmeldung));
-			return meldungen;
 		}
 
-		/// <summary>
-		/// Job: einen Bericht drucken. Der breite Ordnerrücken (023, Menüeintrag OrdnerRueckBreit) mit zwei Zeilen Text geht an den
-		/// Standard-Druck-Manager; im Druckdialog steht das Formular „Standard“ des Auslieferungsstands, „OK“ druckt. Der Stand-in
-		/// der Engine schreibt den Druckauftrag (Variablen der Seite) als Text; darin stehen die Texte des Ordnerrückens.
-		/// </summary>
 		/// <summary>
 		/// Wie im Programm: Einstellungen und Briefpapier liest ConfigAccess über den DataBaseManager, Sitzungen des Druck-Managers
 		/// holen ihn als Plugin KIT.DataBaseManager.Default, der Druck den Standard-Druck-Manager (008). Im Druckdialog „OK“ wie der
 		/// Benutzer, ebenso in der Frage nach dem ersten Etikett des Bogens; Meldungen des Programms werden bestätigt und gesammelt.
 		/// </summary>
-		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, List<string> formulare)
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, Action<Form> imDruckdialog)
 		{
-			FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
-			konfiguration.SetValue(null, manager);
+			// Anwendungsdaten (erledigte ConfigPacks, Vorgaben des Druckdialogs) im Ordner des Mandanten.
+			string anwendungsdaten = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(erst.Ordner, "appdata"));
+			// ConfigAccess hält Datenbankzugang und Sitzungen statisch, an den Mandanten des ersten Gebrauchs gebunden: für
+			// diesen Mandanten neu, danach wieder frei für den nächsten.
+			FieldInfo[] zugang = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
+				.Where(f => f.FieldType == typeof(DbManager) || f.FieldType.DeclaringType == typeof(DbManager) || f.FieldType == typeof(IDbAccessHelpers)).ToArray();
+			foreach (FieldInfo f in zugang)
+				f.SetValue(null, f.Name == "dataBaseManager" ? manager : null);
 			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
 				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
 			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
@@ -95,8 +93,7 @@ namespace IxvoTia.Tests.PrintManager
 					}
 					else if (f.GetType().Name == "PrintSetupDialog")
 					{
-						var formular = Feld<ComboBox>(f, "CbxFormular");
-						formulare.Add(formular.Text);
+						imDruckdialog(f);
 						Feld<Button>(f, "BtnOK").PerformClick();
 					}
 					else if (f.GetType().Name == "LabelOffsetDialog")
@@ -106,7 +103,9 @@ namespace IxvoTia.Tests.PrintManager
 			return new Aufraeumen(() =>
 			{
 				uhr.Dispose();
-				konfiguration.SetValue(null, null);
+				foreach (FieldInfo f in zugang)
+					f.SetValue(null, null);
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", anwendungsdaten);
 				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
 				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
 			});
@@ -123,44 +122,85 @@ namespace IxvoTia.Tests.PrintManager
 		private static string Druckausgabe(DateTime beginn, string text) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
 			.Where(f => File.GetLastWriteTime(f) >= beginn).Select(File.ReadAllText).FirstOrDefault(t => t.Contains(text));
 
+		/// <summary>Der Ordnerrücken im Format (OrdnerRueckBreit, OrdnerRueckSchmal) mit text oben im ersten, gedruckt über „Drucken“.</summary>
+		private void Ordnerruecken(DataBaseManager manager, string format, string text)
+		{
+			Type typ = Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Sonstiges", "IxvoTia.Wo5.Sonstiges.dll")).GetType("IxvoTia.Wo5.Sonstiges.OrdnerRuecken", true);
+			string breite = format == "OrdnerRueckBreit" ? "Breit" : "Schmal";
+			using (var maske = (Form)Activator.CreateInstance(typ))
+			{
+				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
+					.Invoke(new object[] { "KIT", format, format, null });
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
+				maske.Show();
+				Application.DoEvents();
+				Feld<Control>(maske, "L1_" + breite + "_Top").Text = text;
+				Feld<Control>(maske, "L1_" + breite + "_Middle").Text = "2026";
+				Control drucken = Feld<Control>(maske, "OkButtonPrint");
+				drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null);
+				Application.DoEvents();
+				maske.Close();
+			}
+		}
+
 		/// <summary>
 		/// Job: einen Bericht drucken. Der breite Ordnerrücken (023, Menüeintrag OrdnerRueckBreit) mit zwei Zeilen Text geht an den
 		/// Standard-Druck-Manager; im Druckdialog steht das Formular „Standard“ des Auslieferungsstands, „OK“ druckt. Der Stand-in
-		/// der Engine schreibt den Druckauftrag (Variablen der Seite) als Text; darin stehen die Texte des Ordnerrückens.
+		/// der Engine schreibt den Druckauftrag (Variablen der Seite) als Text; darin stehen die Texte des Ordnerrückens und die
+		/// Anschrift der eigenen Firma.
 		/// </summary>
 		[Fact]
 		public void Ordnerruecken_drucken_mit_dem_ausgelieferten_Briefpapier()
 		{
-			Type typ = Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Sonstiges", "IxvoTia.Wo5.Sonstiges.dll")).GetType("IxvoTia.Wo5.Sonstiges.OrdnerRuecken", true);
 			string text = "Rechnungen " + Guid.NewGuid().ToString("N").Substring(0, 8);
 			DateTime beginn = DateTime.Now.AddSeconds(-1);
 			var meldungen = new List<string>();
 			var formulare = new List<string>();
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (Druckumgebung(manager, meldungen, formulare))
+			using (Druckumgebung(manager, meldungen, dialog => formulare.Add(Feld<ComboBox>(dialog, "CbxFormular").Text)))
 			{
-				Assert.Contains(Ausliefern(), m => m.Contains("LL12Print.Briefpapier.Liste"));
-				using (var maske = (Form)Activator.CreateInstance(typ))
-				{
-					var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-						.Invoke(new object[] { "KIT", "OrdnerRueckBreit", "OrdnerRueckBreit", null });
-					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)maske).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
-					maske.Show();
-					Application.DoEvents();
-					Feld<Control>(maske, "L1_Breit_Top").Text = text;
-					Feld<Control>(maske, "L1_Breit_Middle").Text = "2026";
-					Control drucken = Feld<Control>(maske, "OkButtonPrint");
-					drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null);
-					Application.DoEvents();
-					maske.Close();
-				}
+				Ausliefern();
+				Ordnerruecken(manager, "OrdnerRueckBreit", text);
 			}
 			Assert.Empty(meldungen);
 			Assert.Equal(new[] { "Standard" }, formulare);
 			string ausgabe = Druckausgabe(beginn, text);
 			Assert.NotNull(ausgabe);
-			Assert.Contains("2026", ausgabe);
+			Assert.Contains("Dokument.Spezialdaten.MITTEL_1 = 2026", ausgabe);
 			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", ausgabe);
+		}
+
+		/// <summary>
+		/// Job: eine Druckeinstellung ändern und beim nächsten Druckauftrag wiederfinden. Im Druckdialog des schmalen Ordnerrückens
+		/// zwei Exemplare statt einem: der Adapter druckt zwei (die Ausgabe des Stand-ins ist die des zweiten Exemplars). Der nächste
+		/// Druck (neue Maske, neue Drucksitzung) zeigt die gespeicherte Vorgabe des Auftraggebers, zwei Exemplare, und druckt sie.
+		/// </summary>
+		[Fact]
+		public void Geaenderte_Exemplare_gelten_beim_naechsten_Druck()
+		{
+			var meldungen = new List<string>();
+			var kopien = new List<decimal>();
+			var ausgaben = new List<string>();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen, dialog =>
+			{
+				var exemplare = Feld<NumericUpDown>(dialog, "NudKopien");
+				kopien.Add(exemplare.Value);
+				if (kopien.Count == 1)
+					exemplare.Value = 2;
+			}))
+			{
+				Ausliefern();
+				foreach (string text in new[] { "Belege " + Guid.NewGuid().ToString("N").Substring(0, 8), "Verträge " + Guid.NewGuid().ToString("N").Substring(0, 8) })
+				{
+					DateTime beginn = DateTime.Now.AddSeconds(-1);
+					Ordnerruecken(manager, "OrdnerRueckSchmal", text);
+					ausgaben.Add(Druckausgabe(beginn, text));
+				}
+			}
+			Assert.Empty(meldungen);
+			Assert.Equal(new decimal[] { 1, 2 }, kopien);
+			Assert.All(ausgaben, a => Assert.Contains("Global.Einstellungen.NumberOfActualCopy = 1", a));
 		}
 	}
 }

@@ -117,9 +117,19 @@ namespace IxvoTia.Wo5.PrintManager
                     Adapter.PrintJobInfos.OutputTarget = Target;
             }
 
-            public void Save()
+            /// <summary>
+            /// Speichert die Einstellungen als Vorgabe des Auftraggebers für das gewählte Ziel (der Druck liest sie gleich
+            /// wieder) und für das, mit dem er den Druck anforderte (so findet sein nächster Auftrag sie).
+            /// </summary>
+            public void Save(PrintJob.Targets RequestedTarget)
             {
+                var chosen = Target;
                 Adapter.SaveSettingsAsDefault();
+                if (Adapter.PrintJobInfos == null || RequestedTarget == chosen)
+                    return;
+                Adapter.PrintJobInfos.OutputTarget = RequestedTarget;
+                Adapter.SaveSettingsAsDefault();
+                Adapter.PrintJobInfos.OutputTarget = chosen;
             }
 
             public void Dispose()
@@ -190,12 +200,13 @@ namespace IxvoTia.Wo5.PrintManager
         /// <summary>Übernimmt die Auswahl in die Einstellungen des Adapters und speichert sie als Vorgabe.</summary>
         void Apply(PrintJob.Targets Target)
         {
+            var requested = Logic.Target;
             Logic.SetTarget(Target);
             Logic.PrinterName = CbxDrucker.SelectedItem as string;
             Logic.Copies = (int)NudKopien.Value;
             if (!string.IsNullOrEmpty(CbxFormular.Text))
                 Logic.ReportName = CbxFormular.Text;
-            Logic.Save();
+            Logic.Save(requested);
         }
 
         /// <summary>Zeigt den Dialog; Eingabe übernimmt, Escape bricht ab.</summary>
