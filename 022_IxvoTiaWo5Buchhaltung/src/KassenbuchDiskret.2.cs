@@ -266,9 +266,27 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // sets.
                 WorkingDataSet.Tables[0].Rows[0][new TKassenBuchTyp_FixedChoice().PrimaryKey] = KassenBuchTypeID;
             }
+            BindKassenbuchValues();
             // Must run after the working set and its history are attached. A newly added current
             // book is written to the database at once.
             DirectlyStoreNewlyCreatedKassenbuch();
+        }
+
+        /// <summary>
+        /// Die Bindungen, die die Geschäftslogik-Konfiguration der Maske herstellte (sie liegt nicht vor): Bestand des Vormonats,
+        /// aktueller Bestand und Beschreibung an ihre Spalten des Kassenbuchs (BestandAnfang, BestandEnde, Beschriftung); die
+        /// übrigen Felder heißen wie ihre Spalten und bindet die Maske selbst.
+        /// </summary>
+        private void BindKassenbuchValues()
+        {
+            if (WorkingDataSet == null || ((DataSet)WorkingDataSet).Tables[0].Rows.Count == 0)
+                return;
+            BindingSource Main = new BindingSource(WorkingDataSet, ((DataSet)WorkingDataSet).Tables[0].TableName);
+            foreach (var Bound in new Dictionary<Control, string> { { BestandVormonat, FieldName_BestandAnfang }, { AktuellerBestand, FieldName_BestandEnde }, { Beschreibung, FieldName_Bemerkung } })
+            {
+                Bound.Key.DataBindings.Clear();
+                Bound.Key.DataBindings.Add(Bound.Key is OKFormatBox ? "ValueText" : "Text", Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
+            }
         }
 
         void AttachDetailHistory()
