@@ -121,6 +121,9 @@ namespace IxvoTia.Tests.Artikel
 						var schritte = new Queue<Action>(bedienung(maske));
 						schritte.Enqueue(() => maske.DialogResult = DialogResult.OK);
 						var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+						// Ein Schritt erst, wenn der vorige zurück ist: das Programm bedient in langen Abläufen selbst Nachrichten
+						// (OKFeedbackControlBase.DoEvents beim Speichern), der nächste Schritt liefe sonst mitten darin.
+						bool laeuft = false;
 						uhr.Tick += (s, e) =>
 						{
 							var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
@@ -136,12 +139,13 @@ namespace IxvoTia.Tests.Artikel
 								// Bestätigt (Ja bei Fragen).
 								meldung.DialogResult = DialogResult.Yes;
 							}
-							else if (schritte.Count > 0 && maske.Visible)
+							else if (schritte.Count > 0 && maske.Visible && !laeuft)
 							{
 								Action schritt = schritte.Dequeue();
-								maske.BeginInvoke((Action)(() => { try { schritt(); } catch (Exception e2) { fehler = fehler ?? e2; } }));
+								laeuft = true;
+								maske.BeginInvoke((Action)(() => { try { schritt(); } catch (Exception e2) { fehler = fehler ?? e2; } finally { laeuft = false; } }));
 							}
-							else if (schritte.Count == 0)
+							else if (schritte.Count == 0 && !laeuft)
 								uhr.Stop();
 						};
 						uhr.Start();
