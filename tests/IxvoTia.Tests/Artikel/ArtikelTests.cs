@@ -85,5 +85,18 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(new[] { "Damit ein Artikel gespeichert werden kann muß mindestens eine Artikelnummer eingegeben werden." }, meldungen);
 			Assert.Equal("Mutter M8", Db.Tabelle(erst.MandantDb, "SELECT [Bezeichnung] FROM [TArtikel] WHERE [Nummer]='A-200'").Rows[0][0]);
 		}
+
+		[Fact]
+		public void Artikelkombination_ohne_Nummer_und_Stueckliste_meldet_die_Maske()
+		{
+			List<string> meldungen = Bedienen("ArtikelKombinationDiskret", "NeuVonTemplate+Artikelkombination", new object[0], maske => new Action[]
+			{
+				() => Feld<Control>(maske, "Bezeichnung").Text = "Set",
+				() => maske.DialogResult = DialogResult.OK,
+				() => maske.DialogResult = DialogResult.Cancel,
+			});
+			Assert.Equal(new[] { "Damit eine Artikelkombination gespeichert werden kann muß mindestens eine Nummer eingegeben werden und mindestens ein Detaildatensatz vorhanden sein.",
+				"Es sind Änderungen in der Artikelkombination die noch nicht gespeichert wurden.\n\nWollen Sie wirklich abbrechen?".Replace("\n", Environment.NewLine) }, meldungen);
+		}
 	}
 }
