@@ -746,7 +746,12 @@ namespace IxvoTia.Wo5.Menu
 
             if (handleCreated && Owner.InvokeRequired)
             {
-                Owner.Invoke(new CallbackMessageHandler<FastSerializableDataSet>(RefreshMenuDataSet), sender, RefreshSet);
+                // Während des eigenen Speicherns wartend (sonst liefe der Abgleich danach als fremde Änderung), sonst ohne zu warten:
+                // ein aus dem Menü modal geöffnetes Plug-in hielte den Abgleich an und mit ihm die Schreibsperre seiner Datenbank.
+                if (InsideDbUpdate)
+                    Owner.Invoke(new CallbackMessageHandler<FastSerializableDataSet>(RefreshMenuDataSet), sender, RefreshSet);
+                else
+                    Owner.BeginInvoke(new CallbackMessageHandler<FastSerializableDataSet>(RefreshMenuDataSet), sender, RefreshSet);
             }
             else
             {

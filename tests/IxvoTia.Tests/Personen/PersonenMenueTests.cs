@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Personen
+{
+	/// <summary>
+	/// Die Personen aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): Kunde (neu), Lieferant (neu),
+	/// Adressen (verwalten), Aktuelle Eigene Daten. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Personen).
+	/// </summary>
+	[Collection("Programm")]
+	public class PersonenMenueTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
+		public void Dispose()
+		{
+			foreach (string fenster in new[] { "MessageBoxForm", "PersonDiskret", "PersonEigen", "PersonVerwaltung" })
+				try
+				{
+					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
+					Geschlossen(fenster);
+				}
+				catch (TimeoutException) { }
+		}
+
+		private static object Feld(object ziel, string name)
+		{
+			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
+			{
+				FieldInfo feld = typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (feld != null)
+					return feld.GetValue(ziel);
+			}
+			throw new MissingFieldException(ziel.GetType().Name, name);
+		}
+
+		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail des Arguments eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
+		private static string Eingeben(Form maske)
+		{
+			string[] werte = Programmlauf.Argument.Split('|');
+			object stammdaten = Feld(maske, "Stammdaten");
+			if (werte[0] != "")
+				stammdaten.GetType().GetProperty("Firma").SetValue(stammdaten, werte[0]);
+			if (werte[1] != "")
+				stammdaten.GetType().GetProperty("Ort").SetValue(stammdaten, werte[1]);
+			if (werte.Length > 2)
+				((Control)Feld(maske, "Telefon1")).Text = werte[2];
+			if (werte.Length > 3)
+				((Control)Feld(maske, "EMail")).Text = werte[3];
+			return (string)stammdaten.GetType().GetProperty("Kundennummer").GetValue(stammdaten);
+		}
+
+		/// <summary>Firma, Ort, Telefon1 und der Hinweis an der E-Mail-Adresse, wie die Maske sie zeigt.</summary>
+		private static string Gezeigt(Form maske)
+		{
+			object stammdaten = Feld(maske, "Stammdaten");
+			return stammdaten.GetType().GetProperty("Firma").GetValue(stammdaten) + "|" + stammdaten.GetType().GetProperty("Ort").GetValue(stammdaten)
+				+ "|" + ((Control)Feld(maske, "Telefon1")).Text + "|" + ((ErrorProvider)Feld(maske, "ErrProvider")).GetError((Control)Feld(maske, "EMail"));
+		}
+
+		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
+		private static string Ok(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Ein Meldungsfenster im Plug-in: liest seinen Text und bestätigt es (Ja).</summary>
+		private static string Bestaetigen(Form meldung)
+		{
+			meldung.DialogResult = DialogResult.Yes;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>Die offenen Fenster der Domäne (für die Meldung, wenn eins offen bleibt).</summary>
+		private static string Offen(Form f) => string.Join(", ", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Text + ":" + x.Visible));
+
+		/// <summary>Wartet, bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
+		private List<string> Geschlossen(string fenstertyp)
+		{
+			var meldungen = new List<string>();
+			string offen = null;
+			for (int i = 0; i < 150; i++)
+			{
+				if (Meldung(meldungen))
+					continue;
+				try { offen = programm.Lauf.ImFenster(fenstertyp, Offen, TimeSpan.Zero); }
+				catch (TimeoutException) { return meldungen; }
+				Thread.Sleep(200);
+			}
+			throw new TimeoutException(fenstertyp + " bleibt offen: " + offen + "; Meldungen: " + string.Join(" | ", meldungen));
+		}
+
+		/// <summary>Bestätigt ein offenes Meldungsfenster des Plug-ins, wenn eins offen ist.</summary>
+		private bool Meldung(List<string> meldungen)
+		{
+			try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); return true; }
+			catch (TimeoutException) { return false; }
+		}
+
+		private static string Schliessen(Form f)
+		{
+			f.Close();
+			return null;
+		}
+
+		/// <summary>
+		/// „Kunde (neu)“: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse zeigt den
+		/// Hinweis der Maske, berichtigt verschwindet er. Abgebrochen (Befehl Abbrechen), ohne zu speichern: das Speichern mit Nummer
+		/// wartet im laufenden Programm noch auf die Sperre des Nummernkreises (README, 026).
+		/// </summary>
+		[Fact]
+		public void Kunde_aus_dem_Menue_zeigt_die_naechste_Kundennummer_und_den_Hinweis_der_EMail()
+		{
+			programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
+			string[] gezeigt = null;
+			for (int i = 0; i < 100 && string.IsNullOrEmpty(gezeigt?[0]); i++, Thread.Sleep(200))
+				gezeigt = new[] { programm.Lauf.ImFenster("PersonDiskret", Eingeben, argument: "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de"),
+					programm.Lauf.ImFenster("PersonDiskret", Gezeigt) };
+			Assert.Equal("K_0001", gezeigt[0]);
+			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
+			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
+			programm.Lauf.ImFenster("PersonDiskret", Abbrechen, nurAnstossen: true);
+			Geschlossen("PersonDiskret");
+		}
+
+		/// <summary>Schließt die Maske mit ihrem Befehl Abbrechen.</summary>
+		private static string Abbrechen(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdCancel")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
+		private static string KorrigiertGezeigt(Form maske)
+		{
+			((Control)Feld(maske, "EMail")).Text = Programmlauf.Argument;
+			return Gezeigt(maske);
+		}
+
+		/// <summary>„Aktuelle Eigene Daten“: der Ort der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske ihn.</summary>
+		[Fact]
+		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
+		{
+			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
+			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt");
+			programm.Lauf.ImFenster("PersonEigen", Ok, nurAnstossen: true);
+			List<string> meldungen = Geschlossen("PersonEigen");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt?.StartsWith("Muster GmbH|Neustadt|") != true; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("PersonEigen", Gezeigt);
+			Assert.StartsWith("Muster GmbH|Neustadt|", gezeigt);
+			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
+			Geschlossen("PersonEigen");
+		}
+	}
+}
