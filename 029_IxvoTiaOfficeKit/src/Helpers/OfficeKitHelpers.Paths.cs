@@ -27,7 +27,8 @@ namespace IxvoTia.OfficeKit.Helpers
             /// </summary>
             AuthData,
             /// <summary>
-            /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt.
+            /// Suchbeschreibungen, die ein Steuerelement oder Plugin neben seiner Assembly mitbringt: grid-Beschreibungen
+            /// (die eines Steuerelements im Programmordner, z.B. KIT.LookupSession.Anrede, im gemeinsamen Ordner Plugins).
             /// </summary>
             Resource,
             /// <summary>
@@ -94,7 +95,7 @@ namespace IxvoTia.OfficeKit.Helpers
 
         /// <summary>
         /// Der Datenordner eines Programmbereichs (für alle Benutzer des Rechners; außerhalb von
-        /// Windows der Datenordner des Benutzers).
+        /// Windows der Datenordner des Benutzers, dort angelegt, wenn er fehlt).
         /// </summary>
         public static string GetApplicationDataPath(string section)
         {
@@ -103,7 +104,11 @@ namespace IxvoTia.OfficeKit.Helpers
             var Folder = Environment.OSVersion.Platform == PlatformID.Win32NT
                 ? Environment.SpecialFolder.CommonApplicationData
                 : Environment.SpecialFolder.LocalApplicationData;
-            return Path.Combine(Environment.GetFolderPath(Folder), section);
+            string Result = Path.Combine(Environment.GetFolderPath(Folder), section);
+            // Unter Windows legt die Installation den Ordner an, sonst entsteht er beim ersten Gebrauch.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                Directory.CreateDirectory(Result);
+            return Result;
         }
 
         private static string BaseSection => string.IsNullOrEmpty(ServerPluginAccess.PrgSectionBase) ? IxvoTia.Wo5.Constants.Wo5Consts.PrgName_Technical : ServerPluginAccess.PrgSectionBase;
@@ -279,7 +284,10 @@ namespace IxvoTia.OfficeKit.Helpers
                 File = File.Substring(Base.Length).TrimStart('\\', '/');
             if (Target == DataSetTarget.Addin)
                 return GetDataSetURI(DataSetTarget.grid, File + "." + nameof(DataSetTarget.Addin));
-            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
+            // Die Adresse braucht einen Ordner: Beschreibungen der Assemblies im Programmordner liegen im gemeinsamen.
+            if (string.IsNullOrEmpty(Path.GetDirectoryName(File)))
+                File = Path.Combine(GetSharedAssemblyStorageFolder(), File);
+            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs || Target == DataSetTarget.Resource ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 
         /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>
