@@ -214,11 +214,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "FreieBerechnungsListeOperator_FixedChoiceID_1", "FreieBerechnungsListeOperator_FixedChoiceID_2", "GesamtSumme" },
                     new object[] { 2, "", "", "Datum", "Beschreibung", "Anzahl", "Einzelpreis", "Faktor", "Summe", 1, 1, 0.0 });
             }
-            // Die festen Arten der Artikel, Fahrzeuge, Zahlungsvorgänge, Personen und Eingangsrechnungen (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
+            // Die festen Arten der Artikel, Fahrzeuge, Zahlungsvorgänge, Personen, Eingangsrechnungen und Vorgänge samt deren Status (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
             // Preisgruppen (Faktor 1), auf die die Artikelmasken (027) und der Zahlungsverkehr (011) ihre Datensätze festlegen.
             foreach (Type Art in new[] { typeof(DataTableTyping.TArtikelTyp_FixedChoice.ID), typeof(DataTableTyping.TFahrzeugTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID), typeof(DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID),
-                typeof(DataTableTyping.TPersonTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangEingangTyp_FixedChoice.ID) })
+                typeof(DataTableTyping.TPersonTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangEingangTyp_FixedChoice.ID),
+                typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID) })
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
                 bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
