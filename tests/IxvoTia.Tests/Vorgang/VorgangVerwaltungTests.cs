@@ -48,6 +48,29 @@ namespace IxvoTia.Tests.Vorgang
 		private static string Schliessen(Form liste) { liste.Close(); return null; }
 
 		/// <summary>
+		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang mit der Nummer (Argument) und gibt die Zeilen des
+		/// Mahnungsverlaufs (Stufe je Zeile) zurück, die die Detailseite zu ihm lud; null, solange die Liste nicht geladen ist.
+		/// </summary>
+		private static string Mahnungen(Form liste)
+		{
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			if (grid.CurrentRow != zeile)
+			{
+				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			var mahnungen = (DataGridView)liste.GetType().GetField("DGVDetailMahnungsablauf", Intern).GetValue(liste);
+			return string.Join(",", mahnungen.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
+			{
+				var v = (DataRowView)r.DataBoundItem;
+				return Equals(v["VorgangID"], ((DataRowView)zeile.DataBoundItem)["VorgangID"]) ? "Stufe " + v["_i_VorgangMahnungStufe_FixedChoiceID"] : "fremd";
+			}));
+		}
+
+		/// <summary>
 		/// Angebot, Auftragsbestätigung und Rechnung einer Vorgangskette stehen mit Art, Nummer, Status und Zahlbetrag in der
 		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge".
 		/// </summary>
@@ -79,6 +102,41 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Rechnung_netto|R-1001|keinStatus|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.DoesNotContain(liste, z => z.Contains("ABO-1"));
+		}
+
+		/// <summary>
+		/// "Mahnungsverlauf einer Rechnung (ansehen)" öffnet die Rechnungen mit der Seite des Mahnungsverlaufs: zur Rechnung
+		/// mit Mahnung steht dort ihre Mahnung (erste Mahnung, wie ein Mahnlauf sie in TVorgangMahnung schreibt), danach zur Rechnung ohne Mahnung nichts.
+		/// </summary>
+		[Fact]
+		public void Mahnungsverlauf_zeigt_die_Mahnungen_der_gewaehlten_Rechnung()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				foreach (string nummer in new[] { "R-2001", "R-2002" })
+				{
+					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
+						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
+					if (nummer == "R-2002")
+						db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
+							new object[] { rechnung, (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, DateTime.Today, DateTime.Today.AddDays(14), 50m }, true, false);
+				}
+
+			programm.Lauf.MenueeintragOeffnen("Mahnungsverlauf einer Rechnung (ansehen)");
+			try
+			{
+				Assert.Equal("Stufe " + (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, Warten("R-2002", z => z != ""));
+				Assert.Equal("", Warten("R-2001", z => z == ""));
+			}
+			finally { programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen); }
+		}
+
+		/// <summary>Der Mahnungsverlauf der Rechnung, sobald er erfüllt, was erwartet wird (höchstens 30 Sekunden).</summary>
+		private string Warten(string rechnung, Func<string, bool> erwartet)
+		{
+			string zeilen = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(zeilen != null && erwartet(zeilen)); Thread.Sleep(500))
+				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Mahnungen, argument: rechnung);
+			return zeilen;
 		}
 	}
 }
