@@ -156,8 +156,10 @@ namespace IxvoTia.Wo5.Vorgang
                 // The number is taken just before saving, so the newest maximum in the database is
                 // used.
                 createLaufendeNrIfNeeded();
-                // Die Nummer und ihr Datum gehen über ihre Bindung in die Zeile; die Bearbeitung wird vor dem Speichern abgeschlossen.
+                // Die Nummer geht über ihre Bindung in die Zeile (die Bearbeitung wird vor dem Speichern abgeschlossen); ihr Datum steht in
+                // einem verborgenen Feld, dessen Bindung nicht schreibt, solange es nie angezeigt wurde: es wird eigens übernommen.
                 BindingContext[WorkingDataSet, "TVorgangEingang"].EndCurrentEdit();
+                WorkingDataSet.Tables[0].Rows[0]["LfdNrErzeugungsDatum"] = DateLfdNrErzeugung.GetDateForDataField();
 
                 if (WorkingDataSet.HasChanges())
                 {

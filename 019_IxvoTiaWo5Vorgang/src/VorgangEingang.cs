@@ -339,6 +339,8 @@ namespace IxvoTia.Wo5.Vorgang
             }
 
             AttachedFile_Initialize();
+            // Was das Laden nachrechnet (Beträge der MWSt-Zeilen, Summen), ist keine Änderung des Benutzers.
+            IsDirty = false;
         }
 
         // A row deleted in the grid changes the total, so it is summed again.

@@ -153,7 +153,7 @@ namespace IxvoTia.Tests.Vorgang
 				maske.Close();
 			}
 
-			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung],[LaufendeNummer] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
+			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung],[LaufendeNummer],[LfdNrErzeugungsDatum] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
 			Assert.Equal(1, kopf.Rows.Count);
 			Assert.Equal(lieferant, Convert.ToInt32(kopf.Rows[0]["PersonID_Fremd"]));
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
@@ -166,6 +166,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.EndsWith(Convert.ToInt32(kopf.Rows[0]["VorgangEingangID"]).ToString().PadLeft(4, '0'), Path.GetDirectoryName(gespeichert));
 			// Die laufende Nummer des Jahres (die erste) ist gespeichert.
 			Assert.Equal(1, Convert.ToInt32(kopf.Rows[0]["LaufendeNummer"]));
+			Assert.Equal(DateTime.Today, Convert.ToDateTime(kopf.Rows[0]["LfdNrErzeugungsDatum"]));
 
 			// Wieder geöffnet zum Bearbeiten: Lieferant, Datum, Beträge und laufende Nummer stehen in der Maske.
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
@@ -178,11 +179,17 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(119m, Convert.ToDecimal(daten.Tables["TVorgangEingangDetail"].Rows[0]["_vewcy2_Brutto"]));
 				var nummer = (NumericUpDown)maske.GetType().GetField("LaufendeNr", Intern).GetValue(maske);
 				Assert.Equal(1m, nummer.Value);
+				object datum = maske.GetType().GetField("DateLfdNrErzeugung", Intern).GetValue(maske);
+				Assert.Equal(DateTime.Today, datum.GetType().GetProperty("Date").GetValue(datum));
+				// Was das Laden nachrechnet, macht die Maske nicht "geändert" (Abbrechen fragt nicht nach).
+				Assert.False(((IxvoTia.OfficeKit.GUIBase.BaseForms.IDirtyHandling)maske).IsDirty);
 				// Der Beleg lag ohne Datum in der Maske unter "[Jahr fehlt]": jetzt in der Ablage des Rechnungsdatums.
 				Assert.Single(Directory.GetFiles(Path.Combine(ablage, DateTime.Today.Year.ToString(), DateTime.Today.ToString("MM")), "Rechnung-4711.pdf", SearchOption.AllDirectories));
 				maske.DialogResult = DialogResult.OK;
 				maske.Close();
 			}
+			// Nochmals gespeichert bleibt das Datum der laufenden Nummer.
+			Assert.Equal(DateTime.Today, Convert.ToDateTime(Db.Tabelle(erst.MandantDb, $"SELECT [LfdNrErzeugungsDatum] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}").Rows[0][0]));
 		}
 	}
 }
