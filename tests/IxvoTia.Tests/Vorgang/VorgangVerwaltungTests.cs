@@ -30,13 +30,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// </summary>
 		private static string Zeilen(Form liste)
 		{
-			Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != liste && f.Visible && f.Modal);
-			if (dialog != null)
-			{
-				string text = dialog.GetType().GetField("msgbox_text", Intern)?.GetValue(dialog) as string ?? string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text));
-				dialog.Close();
-				return "Dialog: " + dialog.Text + ": " + text;
-			}
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
 			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
 			return string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.DataBoundItem is DataRowView).Select(r =>
 			{
@@ -47,12 +42,25 @@ namespace IxvoTia.Tests.Vorgang
 
 		private static string Schliessen(Form liste) { liste.Close(); return null; }
 
+		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
+		private static string DialogSchliessen(Form liste)
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != liste && f.Visible && f.Modal);
+			if (dialog == null)
+				return null;
+			string text = dialog.GetType().GetField("msgbox_text", Intern)?.GetValue(dialog) as string ?? string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text));
+			dialog.Close();
+			return "Dialog: " + dialog.Text + ": " + text;
+		}
+
 		/// <summary>
 		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang mit der Nummer (Argument) und gibt die Zeilen des
 		/// Mahnungsverlaufs (Stufe je Zeile) zurück, die die Detailseite zu ihm lud; null, solange die Liste nicht geladen ist.
 		/// </summary>
 		private static string Mahnungen(Form liste)
 		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
 			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
 			if (zeile == null)
