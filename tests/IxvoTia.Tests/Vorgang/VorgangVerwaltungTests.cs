@@ -42,6 +42,31 @@ namespace IxvoTia.Tests.Vorgang
 
 		private static string Schliessen(Form liste) { liste.Close(); return null; }
 
+		/// <summary>
+		/// In der Domäne des Plug-ins: wechselt auf die Seite "Historie" und gibt, sobald sie geladen ist, die Vorgangsketten
+		/// mit den Nummern ihrer Vorgänge zurück (Bezeichnung: Nummer,Nummer je Kette).
+		/// </summary>
+		private static string Historie(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorContent", Intern) == null) typ = typ.BaseType;
+			object navigator = typ.GetField("OkNavigatorContent", Intern).GetValue(liste);
+			Control seite = ((System.Collections.IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator)).Cast<Control>().Single(p => p.Text == "Historie" || p.Name == "Historie");
+			if (navigator.GetType().GetProperty("SelectedPage").GetValue(navigator) != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainHistory", Intern).GetValue(liste);
+			return string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
+			{
+				DataRow kette = ((DataRowView)r.DataBoundItem).Row;
+				return kette["Bezeichnung"] + ": " + string.Join(",", kette.GetChildRows("TVorgangHistorie_TVorgangHistorieDetail").Select(v => v["Vorgangsnummer"]).OrderBy(n => n));
+			}));
+		}
+
 		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
 		private static string DialogSchliessen(Form liste)
 		{
@@ -80,7 +105,8 @@ namespace IxvoTia.Tests.Vorgang
 
 		/// <summary>
 		/// Angebot, Auftragsbestätigung und Rechnung einer Vorgangskette stehen mit Art, Nummer, Status und Zahlbetrag in der
-		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge".
+		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
+		/// zeigt die Kette mit ihren Vorgängen.
 		/// </summary>
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
@@ -103,8 +129,13 @@ namespace IxvoTia.Tests.Vorgang
 			string zeilen = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
 				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			string ketten = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(ketten ?? "").Contains("Küche Holz") && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
+			// Die Kette auf der Seite "Historie": alle vier Vorgänge.
+			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			string[] liste = zeilen.Split('\n');
 			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
