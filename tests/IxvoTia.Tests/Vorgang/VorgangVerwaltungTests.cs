@@ -15,14 +15,56 @@ namespace IxvoTia.Tests.Vorgang
 	/// Die Liste der Vorgänge (019 VorgangVerwaltung, "Aufträge (verwalten)") im laufenden Programm hinter der Lizenz: ihre
 	/// DataSets (KIT.VorgangVerwaltung_&lt;Key&gt;.Allgemein) laden, die Seite "Alle Vorgänge" zeigt die Vorgänge des Mandanten.
 	/// Die Maske eines Vorgangs (VorgangDiskret) fehlt im Baum: die Vorgänge legt der Test darum mit dem Datenzugriff des
-	/// Programms in der Mandantendatenbank an.
+	/// Programms in der Mandantendatenbank an (Anlegen).
 	/// </summary>
 	[Collection("Programm")]
 	public class VorgangVerwaltungTests
 	{
 		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		private readonly HinterDerLizenz programm;
-		public VorgangVerwaltungTests(HinterDerLizenz programm) { this.programm = programm; }
+		public VorgangVerwaltungTests(HinterDerLizenz programm)
+		{
+			this.programm = programm;
+			// Die Vorgänge beider Tests entstehen vor dem ersten Öffnen der Liste: was sie noch im Hintergrund liest, hält
+			// die Mandantendatenbank, und ein späteres Schreiben aus dem Test wartete darauf.
+			lock (typeof(VorgangVerwaltungTests))
+				if (!angelegt)
+				{
+					Anlegen(programm.Lauf.MandantDb);
+					angelegt = true;
+				}
+		}
+
+		private static bool angelegt;
+
+		/// <summary>
+		/// Eine Vorgangskette (Angebot, Auftragsbestätigung, Rechnung, ABO-Rechnung mit je einer Position) eines Kunden und zwei
+		/// unbezahlte Rechnungen, die zweite mit einer ersten Mahnung, wie ein Mahnlauf sie in TVorgangMahnung schreibt.
+		/// </summary>
+		private static void Anlegen(string mandant)
+		{
+			using (var db = DbAccessHelpers.New("Test", mandant, DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Schreinerei Holz", "Holz", false }, true, false);
+				int historie = db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" }, new object[] { kunde, "Küche Holz", DateTime.Today, false }, true, false);
+				foreach (object[] v in new[] { new object[] { 3, 4, "A-1001" }, new object[] { 7, 2, "AB-1001" }, new object[] { 11, 1, "R-1001" }, new object[] { 31, 8, "ABO-1" } })
+				{
+					int vorgang = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+						new object[] { DateTime.Today, v[0], v[1], v[2], kunde, "Schreinerei Holz", 119m, false }, true, false);
+					db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { historie, vorgang }, true, false);
+					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
+						new object[] { vorgang, "0001", "1", 1, "Arbeitsplatte", 1.0, 100m, 0.19 }, true, false);
+				}
+				foreach (string nummer in new[] { "R-2001", "R-2002" })
+				{
+					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
+						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
+					if (nummer == "R-2002")
+						db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
+							new object[] { rechnung, (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, DateTime.Today, DateTime.Today.AddDays(14), 50m }, true, false);
+				}
+			}
+		}
 
 		/// <summary>
 		/// In der Domäne des Plug-ins: die Zeilen der Hauptliste (Art|Nummer|Status|Zahlbetrag je Zeile), sobald sie geladen
@@ -111,20 +153,6 @@ namespace IxvoTia.Tests.Vorgang
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
 		{
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-			{
-				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Schreinerei Holz", "Holz", false }, true, false);
-				int historie = db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" }, new object[] { kunde, "Küche Holz", DateTime.Today, false }, true, false);
-				foreach (object[] v in new[] { new object[] { 3, 4, "A-1001" }, new object[] { 7, 2, "AB-1001" }, new object[] { 11, 1, "R-1001" }, new object[] { 31, 8, "ABO-1" } })
-				{
-					int vorgang = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
-						new object[] { DateTime.Today, v[0], v[1], v[2], kunde, "Schreinerei Holz", 119m, false }, true, false);
-					db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { historie, vorgang }, true, false);
-					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
-						new object[] { vorgang, "0001", "1", 1, "Arbeitsplatte", 1.0, 100m, 0.19 }, true, false);
-				}
-			}
-
 			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			string zeilen = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
@@ -150,16 +178,6 @@ namespace IxvoTia.Tests.Vorgang
 		[Fact]
 		public void Mahnungsverlauf_zeigt_die_Mahnungen_der_gewaehlten_Rechnung()
 		{
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				foreach (string nummer in new[] { "R-2001", "R-2002" })
-				{
-					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
-						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
-					if (nummer == "R-2002")
-						db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
-							new object[] { rechnung, (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, DateTime.Today, DateTime.Today.AddDays(14), 50m }, true, false);
-				}
-
 			programm.Lauf.MenueeintragOeffnen("Mahnungsverlauf einer Rechnung (ansehen)");
 			try
 			{
