@@ -62,17 +62,21 @@ namespace IxvoTia.Wo5.PrintManager
                 get { return (Adapter.Setup.PrinterSettings as PrinterSettings)?.PrinterName; }
                 set
                 {
-                    var settings = new PrinterSettings();
-                    if (!string.IsNullOrEmpty(value))
-                        settings.PrinterName = value;
-                    Adapter.Setup.PrinterSettings = settings;
+                    // Ohne gewählten Drucker (keiner eingerichtet) gilt der Standarddrucker: keine eigenen Einstellungen.
+                    Adapter.Setup.PrinterSettings = string.IsNullOrEmpty(value) ? null : new PrinterSettings { PrinterName = value };
                 }
             }
 
             public int Copies
             {
                 get { return Math.Max(1, Adapter.Setup.NumOfOriginalCopies); }
-                set { Adapter.Setup.NumOfOriginalCopies = value; }
+                set
+                {
+                    // Die Exemplare druckt der Adapter nach dem Auftrag (PrintJobInfos), die Einstellung bleibt als Vorgabe.
+                    Adapter.Setup.NumOfOriginalCopies = value;
+                    if (Adapter.PrintJobInfos != null)
+                        Adapter.PrintJobInfos.NumOfOriginalCopies = value;
+                }
             }
 
             /// <summary>Das Ziel mit Druckart und Export, wie sie der Druckadapter auswertet.</summary>
@@ -113,9 +117,19 @@ namespace IxvoTia.Wo5.PrintManager
                     Adapter.PrintJobInfos.OutputTarget = Target;
             }
 
-            public void Save()
+            /// <summary>
+            /// Speichert die Einstellungen als Vorgabe des Auftraggebers für das gewählte Ziel (der Druck liest sie gleich
+            /// wieder) und für das, mit dem er den Druck anforderte (so findet sein nächster Auftrag sie).
+            /// </summary>
+            public void Save(PrintJob.Targets RequestedTarget)
             {
+                var chosen = Target;
                 Adapter.SaveSettingsAsDefault();
+                if (Adapter.PrintJobInfos == null || RequestedTarget == chosen)
+                    return;
+                Adapter.PrintJobInfos.OutputTarget = RequestedTarget;
+                Adapter.SaveSettingsAsDefault();
+                Adapter.PrintJobInfos.OutputTarget = chosen;
             }
 
             public void Dispose()
@@ -164,8 +178,10 @@ namespace IxvoTia.Wo5.PrintManager
             else if (CbxDrucker.Items.Count > 0)
                 CbxDrucker.SelectedIndex = 0;
             NudKopien.Value = Math.Min(NudKopien.Maximum, Logic.Copies);
-            CbxFormular.Items.AddRange(Logic.ReportNames.Cast<object>().ToArray());
-            CbxFormular.Text = Logic.ReportName ?? string.Empty;
+            var reportNames = Logic.ReportNames;
+            CbxFormular.Items.AddRange(reportNames.Cast<object>().ToArray());
+            // Ohne gewähltes Formular gilt das erste vorhandene (sonst fragte der Druck nach einem neuen Bericht).
+            CbxFormular.Text = string.IsNullOrEmpty(Logic.ReportName) ? reportNames.FirstOrDefault() ?? string.Empty : Logic.ReportName;
 
             BtnOK.Click += (s, e) => Apply(CbxZiel.SelectedIndex < 0 ? PrintJob.Targets.Printer : Targets[CbxZiel.SelectedIndex]);
             BtnVorschau.Click += (s, e) =>
@@ -184,12 +200,13 @@ namespace IxvoTia.Wo5.PrintManager
         /// <summary>Übernimmt die Auswahl in die Einstellungen des Adapters und speichert sie als Vorgabe.</summary>
         void Apply(PrintJob.Targets Target)
         {
+            var requested = Logic.Target;
             Logic.SetTarget(Target);
             Logic.PrinterName = CbxDrucker.SelectedItem as string;
             Logic.Copies = (int)NudKopien.Value;
             if (!string.IsNullOrEmpty(CbxFormular.Text))
                 Logic.ReportName = CbxFormular.Text;
-            Logic.Save();
+            Logic.Save(requested);
         }
 
         /// <summary>Zeigt den Dialog; Eingabe übernimmt, Escape bricht ab.</summary>
