@@ -1,0 +1,199 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Vorgang
+{
+	/// <summary>
+	/// Die Liste der Vorgänge (019 VorgangVerwaltung, "Aufträge (verwalten)") im laufenden Programm hinter der Lizenz: ihre
+	/// DataSets (KIT.VorgangVerwaltung_&lt;Key&gt;.Allgemein) laden, die Seite "Alle Vorgänge" zeigt die Vorgänge des Mandanten.
+	/// Die Maske eines Vorgangs (VorgangDiskret) fehlt im Baum: die Vorgänge legt der Test darum mit dem Datenzugriff des
+	/// Programms in der Mandantendatenbank an (Anlegen).
+	/// </summary>
+	[Collection("Programm")]
+	public class VorgangVerwaltungTests
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly HinterDerLizenz programm;
+		public VorgangVerwaltungTests(HinterDerLizenz programm)
+		{
+			this.programm = programm;
+			// Die Vorgänge beider Tests entstehen vor dem ersten Öffnen der Liste: was sie noch im Hintergrund liest, hält
+			// die Mandantendatenbank, und ein späteres Schreiben aus dem Test wartete darauf.
+			lock (typeof(VorgangVerwaltungTests))
+				if (!angelegt)
+				{
+					Anlegen(programm.Lauf.MandantDb);
+					angelegt = true;
+				}
+		}
+
+		private static bool angelegt;
+
+		/// <summary>
+		/// Eine Vorgangskette (Angebot, Auftragsbestätigung, Rechnung, ABO-Rechnung mit je einer Position) eines Kunden und zwei
+		/// unbezahlte Rechnungen, die zweite mit einer ersten Mahnung, wie ein Mahnlauf sie in TVorgangMahnung schreibt.
+		/// </summary>
+		private static void Anlegen(string mandant)
+		{
+			using (var db = DbAccessHelpers.New("Test", mandant, DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Schreinerei Holz", "Holz", false }, true, false);
+				int historie = db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" }, new object[] { kunde, "Küche Holz", DateTime.Today, false }, true, false);
+				foreach (object[] v in new[] { new object[] { 3, 4, "A-1001" }, new object[] { 7, 2, "AB-1001" }, new object[] { 11, 1, "R-1001" }, new object[] { 31, 8, "ABO-1" } })
+				{
+					int vorgang = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+						new object[] { DateTime.Today, v[0], v[1], v[2], kunde, "Schreinerei Holz", 119m, false }, true, false);
+					db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { historie, vorgang }, true, false);
+					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
+						new object[] { vorgang, "0001", "1", 1, "Arbeitsplatte", 1.0, 100m, 0.19 }, true, false);
+				}
+				foreach (string nummer in new[] { "R-2001", "R-2002" })
+				{
+					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
+						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
+					if (nummer == "R-2002")
+						db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
+							new object[] { rechnung, (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, DateTime.Today, DateTime.Today.AddDays(14), 50m }, true, false);
+				}
+			}
+		}
+
+		/// <summary>
+		/// In der Domäne des Plug-ins: die Zeilen der Hauptliste (Art|Nummer|Status|Zahlbetrag je Zeile), sobald sie geladen
+		/// sind; ein offener Dialog des Plug-ins (z.B. die Fehler der DataSet-Initialisierung) wird geschlossen und gemeldet.
+		/// </summary>
+		private static string Zeilen(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
+			return string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.DataBoundItem is DataRowView).Select(r =>
+			{
+				var zeile = (DataRowView)r.DataBoundItem;
+				return $"{zeile["Vorgangsart"]}|{zeile["_ve_fs_Vorgangsnummer"]}|{zeile["Status"]}|{zeile["Zahlungsbetrag"]:0.00}";
+			}));
+		}
+
+		private static string Schliessen(Form liste) { liste.Close(); return null; }
+
+		/// <summary>
+		/// In der Domäne des Plug-ins: wechselt auf die Seite "Historie" und gibt, sobald sie geladen ist, die Vorgangsketten
+		/// mit den Nummern ihrer Vorgänge zurück (Bezeichnung: Nummer,Nummer je Kette).
+		/// </summary>
+		private static string Historie(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorContent", Intern) == null) typ = typ.BaseType;
+			object navigator = typ.GetField("OkNavigatorContent", Intern).GetValue(liste);
+			Control seite = ((System.Collections.IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator)).Cast<Control>().Single(p => p.Text == "Historie" || p.Name == "Historie");
+			if (navigator.GetType().GetProperty("SelectedPage").GetValue(navigator) != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainHistory", Intern).GetValue(liste);
+			return string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
+			{
+				DataRow kette = ((DataRowView)r.DataBoundItem).Row;
+				return kette["Bezeichnung"] + ": " + string.Join(",", kette.GetChildRows("TVorgangHistorie_TVorgangHistorieDetail").Select(v => v["Vorgangsnummer"]).OrderBy(n => n));
+			}));
+		}
+
+		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
+		private static string DialogSchliessen(Form liste)
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != liste && f.Visible && f.Modal);
+			if (dialog == null)
+				return null;
+			string text = dialog.GetType().GetField("msgbox_text", Intern)?.GetValue(dialog) as string ?? string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text));
+			dialog.Close();
+			return "Dialog: " + dialog.Text + ": " + text;
+		}
+
+		/// <summary>
+		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang mit der Nummer (Argument) und gibt die Zeilen des
+		/// Mahnungsverlaufs (Stufe je Zeile) zurück, die die Detailseite zu ihm lud; null, solange die Liste nicht geladen ist.
+		/// </summary>
+		private static string Mahnungen(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			if (grid.CurrentRow != zeile)
+			{
+				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			var mahnungen = (DataGridView)liste.GetType().GetField("DGVDetailMahnungsablauf", Intern).GetValue(liste);
+			return string.Join(",", mahnungen.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
+			{
+				var v = (DataRowView)r.DataBoundItem;
+				return Equals(v["VorgangID"], ((DataRowView)zeile.DataBoundItem)["VorgangID"]) ? "Stufe " + v["_i_VorgangMahnungStufe_FixedChoiceID"] : "fremd";
+			}));
+		}
+
+		/// <summary>
+		/// Angebot, Auftragsbestätigung und Rechnung einer Vorgangskette stehen mit Art, Nummer, Status und Zahlbetrag in der
+		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
+		/// zeigt die Kette mit ihren Vorgängen.
+		/// </summary>
+		[Fact]
+		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
+		{
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string zeilen = "";
+			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
+				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			string ketten = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(ketten ?? "").Contains("Küche Holz") && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
+
+			// Die Kette auf der Seite "Historie": alle vier Vorgänge.
+			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
+			string[] liste = zeilen.Split('\n');
+			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
+			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
+			Assert.Contains("Rechnung_netto|R-1001|keinStatus|119.00", liste.Select(z => z.Replace(',', '.')));
+			Assert.DoesNotContain(liste, z => z.Contains("ABO-1"));
+		}
+
+		/// <summary>
+		/// "Mahnungsverlauf einer Rechnung (ansehen)" öffnet die Rechnungen mit der Seite des Mahnungsverlaufs: zur Rechnung
+		/// mit Mahnung steht dort ihre Mahnung (erste Mahnung, wie ein Mahnlauf sie in TVorgangMahnung schreibt), danach zur Rechnung ohne Mahnung nichts.
+		/// </summary>
+		[Fact]
+		public void Mahnungsverlauf_zeigt_die_Mahnungen_der_gewaehlten_Rechnung()
+		{
+			programm.Lauf.MenueeintragOeffnen("Mahnungsverlauf einer Rechnung (ansehen)");
+			try
+			{
+				Assert.Equal("Stufe " + (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, Warten("R-2002", z => z != ""));
+				Assert.Equal("", Warten("R-2001", z => z == ""));
+			}
+			finally { programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen); }
+		}
+
+		/// <summary>Der Mahnungsverlauf der Rechnung, sobald er erfüllt, was erwartet wird (höchstens 30 Sekunden).</summary>
+		private string Warten(string rechnung, Func<string, bool> erwartet)
+		{
+			string zeilen = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(zeilen != null && erwartet(zeilen)); Thread.Sleep(500))
+				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Mahnungen, argument: rechnung);
+			return zeilen;
+		}
+	}
+}
