@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
@@ -18,17 +17,6 @@ namespace IxvoTia.Tests.Buchhaltung
 	{
 		private readonly HinterDerLizenz programm;
 		public KassenbuchTests(HinterDerLizenz programm) { this.programm = programm; }
-
-		private static object Feld(object ziel, string name)
-		{
-			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
-			{
-				FieldInfo feld = typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-				if (feld != null)
-					return feld.GetValue(ziel);
-			}
-			throw new MissingFieldException(ziel.GetType().Name, name);
-		}
 
 		/// <summary>
 		/// Das Hauptmenü schreibt nach der ersten Anmeldung die gefundenen Plug-ins im Hintergrund nach TPlugin und gleicht
