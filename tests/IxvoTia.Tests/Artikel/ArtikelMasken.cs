@@ -81,6 +81,9 @@ namespace IxvoTia.Tests.Artikel
 			throw new MissingFieldException(ziel.GetType().Name, name);
 		}
 
+		/// <summary>Von einem Schritt geworfen, wenn die Maske noch nicht so weit ist (etwa noch im Hintergrund lädt).</summary>
+		protected sealed class NochNicht : Exception { }
+
 		/// <summary>Öffnet die Verwaltung mit der Seite des Menüeintrags und liest die Spalte der Hauptliste, sobald sie geladen ist.</summary>
 		protected List<string> Liste(string seite, string raster, string spalte, out List<string> meldungen)
 		{
@@ -141,9 +144,16 @@ namespace IxvoTia.Tests.Artikel
 							}
 							else if (schritte.Count > 0 && maske.Visible && !laeuft)
 							{
-								Action schritt = schritte.Dequeue();
+								// Ein Schritt, der NochNicht wirft, kommt beim nächsten Takt noch einmal dran.
+								Action schritt = schritte.Peek();
 								laeuft = true;
-								maske.BeginInvoke((Action)(() => { try { schritt(); } catch (Exception e2) { fehler = fehler ?? e2; } finally { laeuft = false; } }));
+								maske.BeginInvoke((Action)(() =>
+								{
+									try { schritt(); schritte.Dequeue(); }
+									catch (NochNicht) { }
+									catch (Exception e2) { fehler = fehler ?? e2; schritte.Dequeue(); }
+									finally { laeuft = false; }
+								}));
 							}
 							else if (schritte.Count == 0 && !laeuft)
 								uhr.Stop();

@@ -96,9 +96,15 @@ namespace IxvoTia.Tests.Personen
 			int suche = Neu("Kunde", "Suchkunde KG", "Bonn"), weg = Neu("Kunde", "Loeschkunde OHG", "Kiel");
 			Neu("Lieferant", "Lieferfirma AG", "Ulm");
 
-			// Die Suche der Liste (Vorgabe: Firma,Nachname) findet den einen Kunden.
+			// Die Suche der Liste (Vorgabe: Firma,Nachname) findet den einen Kunden; sie sucht erst, wenn die Liste ihre
+			// Suchsitzung im Hintergrund angelegt hat.
 			List<string> liste = Firmen("Kunde", out List<string> meldungen, maske => () =>
-				Feld<Control>(Feld<Control>(maske, "OkSearchBarMaster"), "TextBoxSearch").Text = "Suchkunde");
+			{
+				Control suche = Feld<Control>(maske, "OkSearchBarMaster");
+				if (Feld<object>(suche, "_ActualSession") == null)
+					throw new NochNicht();
+				Feld<Control>(suche, "TextBoxSearch").Text = "Suchkunde";
+			});
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
 			Assert.Equal(new[] { "Suchkunde KG" }, liste);
 
@@ -116,7 +122,8 @@ namespace IxvoTia.Tests.Personen
 			liste = Firmen("Kunde", out meldungen, maske => () =>
 			{
 				var grid = Feld<DataGridView>(maske, "DGVMainPersonenFremd");
-				DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().First(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Firma"], "Loeschkunde OHG"));
+				DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Firma"], "Loeschkunde OHG"))
+					?? throw new NochNicht();
 				grid.ClearSelection();
 				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 				zeile.Selected = true;
