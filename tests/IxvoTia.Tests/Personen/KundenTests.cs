@@ -76,8 +76,14 @@ namespace IxvoTia.Tests.Personen
 			var gelesen = new List<string>();
 			meldungen = Bedienen("PersonVerwaltung", "Allgemein+" + seite, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10)
 				.Concat(schritte.SelectMany(s => new[] { s(maske) }.Concat(Enumerable.Repeat<Action>(() => { }, 5))))
-				.Concat(new Action[] { () => gelesen.AddRange(Feld<DataGridView>(maske, "DGVMainPersonenFremd").Rows.Cast<DataGridViewRow>()
-					.Where(r => !r.IsNewRow).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Firma"]))) }).ToArray());
+				.Concat(new Action[] { () =>
+				{
+					// Die Liste lädt im Hintergrund: gelesen wird, sobald sie Zeilen zeigt.
+					var zeilen = Feld<DataGridView>(maske, "DGVMainPersonenFremd").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
+					if (zeilen.Count == 0)
+						throw new NochNicht();
+					gelesen.AddRange(zeilen.Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Firma"])));
+				} }).ToArray());
 			return gelesen;
 		}
 
