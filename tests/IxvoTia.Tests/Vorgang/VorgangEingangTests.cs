@@ -61,13 +61,15 @@ namespace IxvoTia.Tests.Vorgang
 			var timer = new System.Windows.Forms.Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
 			{
-				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
-				if (dialog == null)
+				// Erst wenn der Dialog sichtbar ist: vorher verwirft PerformClick den Klick, und der Dialog bliebe offen.
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+				object datei = dialog?.GetType().GetField("owner", Intern).GetValue(dialog);
+				var knopf = (Button)(datei == null ? null : typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei));
+				if (knopf == null || !knopf.CanSelect)
 					return;
 				timer.Stop();
-				object datei = dialog.GetType().GetField("owner", Intern).GetValue(dialog);
 				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(datei)).Text = pfad;
-				((Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei)).PerformClick();
+				knopf.PerformClick();
 			};
 			timer.Start();
 		}
