@@ -22,7 +22,6 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Freitext_Template = 8,
 			// weitere Artikelarten: ungerade IDs, die geraden bleiben den Vorlagen vorbehalten
 			Leistung = 9,
-			Material = 11,
 			Regie_Stunden = 13,
 			Regie_Normstunden = 15,
 			Regie_KM = 17,
@@ -33,6 +32,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			// andere Namen derselben Artikelart (gleiche ID)
 			Einzelartikel = Artikel,
 			Einzelstück = Artikel,
+			Material = Artikel,
 			KombinationArtikel = ArtikelSetKopf,
 			Kombistück = ArtikelSetKopf,
 			Text = Freitext,

@@ -486,7 +486,7 @@ namespace IxvoTia.OfficeKit.Plugin
         /// Einschränkung der Tabelle, {1} für die Bedingung der Haupttabelle, {2} für die Zahl der
         /// Zeilen und {3} für den Versatz einer Seite.
         /// </summary>
-        private sealed class Session : ITopSession, IPagedSession
+        private sealed class Session : MarshalByRefObject, ITopSession, IPagedSession
         {
             private readonly DbManager Manager;
             private readonly string URI;

@@ -391,7 +391,9 @@ namespace SimmoTech.Utils.Serialization
 			else
 			{
 				WriteCode(SerializedType.Formatted);
-				BinaryFormatter formatter = new BinaryFormatter(SurrogateSelector, new StreamingContext(StreamingContextStates.All));
+				// Ein nicht serialisierbares MarshalByRef-Objekt (z. B. eine Suchsitzung in den Sucheinstellungen) reist als Verweis.
+				ISurrogateSelector selector = SurrogateSelector ?? (value is MarshalByRefObject && !type.IsSerializable ? new System.Runtime.Remoting.Messaging.RemotingSurrogateSelector() : null);
+				BinaryFormatter formatter = new BinaryFormatter(selector, new StreamingContext(StreamingContextStates.All));
 				using (MemoryStream buffer = new MemoryStream())
 				{
 					formatter.Serialize(buffer, value);
