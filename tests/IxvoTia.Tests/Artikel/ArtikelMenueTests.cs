@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Artikel
+{
+	/// <summary>
+	/// Die Artikel aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): „Artikel (neu)“ und „Artikel (verwalten)“.
+	/// Die Aktionen laufen in der Domäne des Plug-ins (KIT_Artikel).
+	/// </summary>
+	[Collection("Programm")]
+	public class ArtikelMenueTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
+		public void Dispose()
+		{
+			foreach (string fenster in new[] { "MessageBoxForm", "ArtikelDiskret", "ArtikelVerwaltung" })
+				try
+				{
+					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
+					Geschlossen(fenster);
+				}
+				catch (TimeoutException) { }
+		}
+
+		private static object Feld(object ziel, string name)
+		{
+			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
+			{
+				FieldInfo feld = typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (feld != null)
+					return feld.GetValue(ziel);
+			}
+			throw new MissingFieldException(ziel.GetType().Name, name);
+		}
+
+		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
+		private static string Eingeben(Form maske)
+		{
+			if (!maske.Visible)
+				return null;
+			string[] werte = Programmlauf.Argument.Split('|');
+			((Control)Feld(maske, "Artikelnummer")).Text = werte[0];
+			((Control)Feld(maske, "Bezeichnung")).Text = werte[1];
+			return ((Control)Feld(maske, "Artikelnummer")).Text;
+		}
+
+		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
+		private static string Ok(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+
+		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
+		private static string Nummern(Form verwaltung) => string.Join(",", ((DataGridView)Feld(verwaltung, "DGVMainArtikel")).Rows.Cast<DataGridViewRow>()
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
+
+		private static string Bestaetigen(Form meldung)
+		{
+			meldung.DialogResult = DialogResult.Yes;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		private static string Offen(Form f) => f.Text;
+
+		private static string Schliessen(Form f)
+		{
+			f.Close();
+			return null;
+		}
+
+		/// <summary>Wartet, bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
+		private List<string> Geschlossen(string fenstertyp)
+		{
+			var meldungen = new List<string>();
+			for (int i = 0; i < 150; i++)
+			{
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); continue; }
+				catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster(fenstertyp, Offen, TimeSpan.Zero); }
+				catch (TimeoutException) { return meldungen; }
+				Thread.Sleep(200);
+			}
+			throw new TimeoutException(fenstertyp + " bleibt offen; Meldungen: " + string.Join(" | ", meldungen));
+		}
+
+		[Fact]
+		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
+		{
+			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt != "M-1"; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("ArtikelDiskret", Eingeben, argument: "M-1|Menüartikel");
+			Assert.Equal("M-1", gezeigt);
+			programm.Lauf.ImFenster("ArtikelDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = Geschlossen("ArtikelDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
+			string nummern = "";
+			for (int i = 0; i < 50 && !nummern.Contains("M-1"); i++, Thread.Sleep(200))
+				nummern = programm.Lauf.ImFenster("ArtikelVerwaltung", Nummern);
+			Assert.Contains("M-1", nummern.Split(','));
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			Geschlossen("ArtikelVerwaltung");
+		}
+	}
+}
