@@ -70,7 +70,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>Der Typ der Maske, die Bedienen öffnet (je Plug-in-Ordner der Tests).</summary>
 		protected virtual Type MaskenTyp(string name) => Typ(name);
 
-		protected static T Feld<T>(object ziel, string name)
+		internal static T Feld<T>(object ziel, string name)
 		{
 			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
 			{

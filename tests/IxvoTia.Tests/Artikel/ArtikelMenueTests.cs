@@ -32,38 +32,27 @@ namespace IxvoTia.Tests.Artikel
 				catch (TimeoutException) { }
 		}
 
-		private static object Feld(object ziel, string name)
-		{
-			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
-			{
-				FieldInfo feld = typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-				if (feld != null)
-					return feld.GetValue(ziel);
-			}
-			throw new MissingFieldException(ziel.GetType().Name, name);
-		}
-
 		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
 		private static string Eingeben(Form maske)
 		{
 			if (!maske.Visible)
 				return null;
 			string[] werte = Programmlauf.Argument.Split('|');
-			((Control)Feld(maske, "Artikelnummer")).Text = werte[0];
-			((Control)Feld(maske, "Bezeichnung")).Text = werte[1];
-			return ((Control)Feld(maske, "Artikelnummer")).Text;
+			ArtikelMasken.Feld<Control>(maske, "Artikelnummer").Text = werte[0];
+			ArtikelMasken.Feld<Control>(maske, "Bezeichnung").Text = werte[1];
+			return ArtikelMasken.Feld<Control>(maske, "Artikelnummer").Text;
 		}
 
 		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
 		private static string Ok(Form maske)
 		{
-			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			ArtikelMasken.Feld<dynamic>(maske, "CmdOk").PerformExecute();
 			return null;
 		}
 
 
 		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
-		private static string Nummern(Form verwaltung) => string.Join(",", ((DataGridView)Feld(verwaltung, "DGVMainArtikel")).Rows.Cast<DataGridViewRow>()
+		private static string Nummern(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
 
 		private static string Bestaetigen(Form meldung)
