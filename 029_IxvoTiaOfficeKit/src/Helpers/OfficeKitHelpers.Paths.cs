@@ -37,7 +37,7 @@ namespace IxvoTia.OfficeKit.Helpers
             OKJobs,
             /// <summary>
             /// Beschreibungen über die Mandantendatenbank, die ein Plugin neben seiner Assembly mitbringt
-            /// (z.B. die SMTP-Einstellungen der E-Mail-Fassade).
+            /// (z.B. die SMTP-Einstellungen der E-Mail-Fassade): grid-Beschreibungen.
             /// </summary>
             Lokal,
             /// <summary>
@@ -287,7 +287,7 @@ namespace IxvoTia.OfficeKit.Helpers
             // Die Adresse braucht einen Ordner: Beschreibungen der Assemblies im Programmordner liegen im gemeinsamen.
             if (string.IsNullOrEmpty(Path.GetDirectoryName(File)))
                 File = Path.Combine(GetSharedAssemblyStorageFolder(), File);
-            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs || Target == DataSetTarget.Resource ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
+            return $"{(Target == DataSetTarget.AuthData || Target == DataSetTarget.OKJobs || Target == DataSetTarget.Resource || Target == DataSetTarget.Lokal ? DataSetTarget.grid : Target)}://localhost/{File.Replace('\\', '/')}";
         }
 
         /// <summary>Der Ordner der Beschreibungen über die Anmeldedatenbank (DataSetTarget.AuthData), relativ zum Programmordner.</summary>

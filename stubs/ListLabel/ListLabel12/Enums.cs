@@ -6,7 +6,7 @@ namespace evrilix.ListLabel12
 {
 	public enum LlProject { LABEL = 1, Label = 1, LIST = 2, List = 2, CARD = 3, Card = 3, DATACHANGE = 0x100, AUTODETECT_DIRECTORY = 0x200 }
 
-	public enum LlPrintMode { Normal = 0, Print = 0, PREVIEW = 1, Preview = 1, Export = 2, DESTINATION_EXPORT = 2, PrintToFax = 3, ArchivePrintToPrinter = 4, Designer = 5, WYSIWYG = 6, PrintToPrinter = 7, PreviewControl = 513 }
+	public enum LlPrintMode { Normal = 0, Print = 2, PREVIEW = 1, Preview = 1, Export = 2, DESTINATION_EXPORT = 2, PrintToFax = 3, ArchivePrintToPrinter = 4, Designer = 5, WYSIWYG = 6, PrintToPrinter = 7, PreviewControl = 513 }
 
 	public enum LlBoxType { None = 0, NOBOX = 0, NormalWait = 1, BOX_WITH_CANCEL = 2, SIZE_MARQUEE = 3 }
 

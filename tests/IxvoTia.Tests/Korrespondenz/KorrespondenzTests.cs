@@ -36,6 +36,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 			{
 				eigen = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 4, "Muster GmbH", false }, true, false);
+				db.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { eigen });
 				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
 					new object[] { 1, "Erika", "Meier", "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "10001" });
@@ -158,18 +159,24 @@ namespace IxvoTia.Tests.Korrespondenz
 
 		/// <summary>
 		/// Job: eine E-Mail an einen Kunden senden ("Senden" der Maske KIT.KorrespondenzDiskret.NeuVonTemplate+EMail). Erst mit
-		/// ungültiger Adresse: die Maske meldet es und sendet nicht; dann mit gültiger: sie gibt den Auftrag (Ziel E-Mail) an den
-		/// Standard-Druck-Manager (008), der den Text erst über das Briefpapier erzeugt, bevor er über EmailFacade sendet; das
-		/// Briefpapier (mitgelieferte Layouts) fehlt hier.
+		/// ungültiger Adresse: die Maske meldet es und sendet nicht; dann mit gültiger: der Standard-Druck-Manager (008) erzeugt den
+		/// Text über den Bericht, im E-Mail-Dialog „Senden“ geht sie über EmailFacade an den SMTP-Server der eigenen Daten.
 		/// </summary>
 		[Fact]
 		public void EMail_an_Kunden_senden()
 		{
 			var meldungen = new List<string>();
-			Exception fehler = null;
-			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (Druckumgebung(manager, meldungen))
+			using (var server = new IxvoTia.Tests.PrintManager.SmtpEmpfaenger())
 			{
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(manager, meldungen, "erika.meier@example.org"))
+			{
+				// Der Druck-Manager des Tests stammt aus dem Testordner, nicht aus Plugins/KIT_PrintManager: die Beschreibung seiner
+				// SMTP-Einstellungen sucht er darum im gemeinsamen Ordner Plugins.
+				File.Copy(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_PrintManager", "LL12.Email.SMTP.grid"), Path.Combine(HinterDerLizenz.Testordner, "Plugins", "LL12.Email.SMTP.grid"), true);
+				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+					db.InsertData("TEMailSettings", new[] { "PersonID", "SmtpServer", "SmtpPort", "SmtpSSL", "SenderEmail", "AnzeigeName", "AuthType" },
+						new object[] { eigen, "127.0.0.1", server.Port, false, "buero@muster.example", "Muster GmbH", 0 });
 				Form maske = Maske("NeuVonTemplate+EMail", null, manager);
 				var kundeFeld = Feld<Control>(maske, "Kunde");
 				kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
@@ -179,19 +186,26 @@ namespace IxvoTia.Tests.Korrespondenz
 				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
 				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
 				Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
+				Assert.Empty(server.Nachrichten);
 
 				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
-				try { senden.Invoke(maske, new object[] { null, EventArgs.Empty }); }
-				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
+				Assert.Single(meldungen);
 				maske.DialogResult = DialogResult.Cancel;
 				maske.Close();
 			}
-			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+			Assert.Equal(new[] { "erika.meier@example.org" }, server.Empfaenger);
+			string nachricht = Assert.Single(server.Nachrichten);
+			Assert.Contains("From: Muster GmbH <buero@muster.example>", nachricht);
+			// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
+			string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
+			Assert.Contains("TKorrespondenz.Betreff = Ihre Anfrage", text);
+			}
 		}
 
 		/// <summary>
 		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
-		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
+		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht, mit Häkchen druckt es.
 		/// </summary>
 		[Fact]
 		public void Serienbrief_an_zwei_Kunden()
@@ -204,6 +218,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { zweiter, "10002" });
 			}
 			var meldungen = new List<string>();
+			List<string> ausgaben;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Druckumgebung(manager, meldungen))
 			using (var serie = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
@@ -217,16 +232,25 @@ namespace IxvoTia.Tests.Korrespondenz
 
 				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
-				// Mit Häkchen geht der erste Brief an den Druck-Manager und endet am Briefpapier; danach bleibt die Mandantendatenbank
-				// einige Sekunden gesperrt (offen, README), darum hier nicht.
+
+				// Mit Häkchen an beiden: der erste Brief geht im Serienmodus (KorrespondenzDiskret) an den Druck-Manager.
+				personen.Select("[PersonID] = " + kunde).Single()["_vw_f_X"] = true;
+				personen.Select("[PersonID] = " + zweiter).Single()["_vw_f_X"] = true;
+				DateTime beginn = DateTime.Now.AddSeconds(-1);
+				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
+				ausgaben = Druckausgaben(beginn);
 				serie.Close();
 			}
+			// Der erste Brief geht mit seinem Empfänger an den Stand-in der Engine. Danach hält der Serienbrief an: der Druck-Manager
+			// meldet einen Druck ohne seinen Dialog als DONTCOPY, der Serienbrief fährt nur nach Success fort (offen, README).
+			Assert.Single(meldungen);
+			Assert.Contains(ausgaben, a => System.Text.RegularExpressions.Regex.IsMatch(a, @"TKorrespondenz\.Person\(Fremd\) = (" + kunde + "|" + zweiter + @")\n"));
 		}
 
 		/// <summary>
 		/// Job: die Tagesliste (Plugin KIT.TagesKorrespondenz.Allgemein) zeigt die Adressen des heute gedruckten Schriftverkehrs
 		/// (TTagesDruckliste, wie der Druck eines Briefs sie einträgt) zum Etikettendruck; ein Eintrag von vorgestern wird beim
-		/// Öffnen entfernt. Ohne Häkchen meldet der Druck es; mit Häkchen geht er an den Druck-Manager.
+		/// Öffnen entfernt. Ohne Häkchen meldet der Druck es; mit Häkchen druckt der Druck-Manager die Etiketten mit der Anschrift.
 		/// </summary>
 		[Fact]
 		public void Tagesliste_zeigt_die_Adressen_des_Tages()
@@ -239,7 +263,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				alt = db.InsertData("TTagesDruckliste", spalten, new object[] { 1, eigen, kunde, DateTime.Today.AddDays(-2) }, true, false);
 			}
 			var meldungen = new List<string>();
-			Exception fehler = null;
+			DateTime beginn;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Druckumgebung(manager, meldungen))
 			{
@@ -260,11 +284,15 @@ namespace IxvoTia.Tests.Korrespondenz
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen.Skip(vorher)));
 
 				zeile["_vw_f_X"] = true;
-				try { drucken.Invoke(liste, new object[] { null, EventArgs.Empty }); }
-				catch (TargetInvocationException e) { fehler = e.GetBaseException(); }
+				beginn = DateTime.Now.AddSeconds(-1);
+				drucken.Invoke(liste, new object[] { null, EventArgs.Empty });
+				Assert.Single(meldungen.Skip(vorher));
+				// Beim Schließen meldet Monos Grid noch einen Fehler beim Lösen der Bindung (offen, README).
 				liste.Close();
 			}
-			Assert.Equal("Zuerst Briefpapier erstellen, dann drucken!", fehler?.Message);
+			// Die Etiketten gehen mit der Anschrift an den Stand-in der Engine.
+			Assert.Contains(Druckausgaben(beginn), a => a.Contains("TTagesDruckliste.Nachname = Meier\n") && a.Contains("TTagesDruckliste.Strasse = Hauptstraße 1\n")
+				&& a.Contains("TTagesDruckliste.PLZ = 12345\n") && a.Contains("TTagesDruckliste.Ort = Musterstadt\n"));
 		}
 
 		/// <summary>Wartet, bis die Liste geladen ist und eine Zeile den Filter erfüllt (höchstens 30 Sekunden); gibt ihre Tabelle.</summary>
@@ -283,14 +311,21 @@ namespace IxvoTia.Tests.Korrespondenz
 			.GetConstructors(Intern).Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", plugin, konfiguration, null });
 
 		/// <summary>
-		/// Was das laufende Programm dem Druck gibt: Einstellungen über ConfigAccess mit dem DataBaseManager, den Standard-Druck-Manager
-		/// (008) und den Datenbank-Manager des Laders (KIT.DataBaseManager.Default, für die Anschriften). Meldungen werden gelesen und
-		/// bestätigt, den Druckdialog bestätigt der Benutzer mit OK.
+		/// Was das laufende Programm dem Druck gibt: den Auslieferungsstand des Druck-Managers (Briefpapier, Berichte „Standard“),
+		/// den der Start (KIT.ConfigDeployment.Default) in den Mandanten überträgt; Einstellungen über ConfigAccess mit dem
+		/// DataBaseManager, den Standard-Druck-Manager (008) und den Datenbank-Manager des Laders (KIT.DataBaseManager.Default, für
+		/// Anschriften und SMTP-Einstellungen). Meldungen werden gelesen und bestätigt; im Druckdialog und in der Frage nach dem
+		/// ersten Etikett „OK“, im E-Mail-Dialog „Senden“ wie der Benutzer (scheitert das Senden, kommt die Statuszeile zu den
+		/// Meldungen und der Dialog wird abgebrochen). Bedient wird ein Fenster erst, wenn es sichtbar ist und sein Knopf wählbar.
 		/// </summary>
-		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen)
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, string empfaenger = null)
 		{
-			FieldInfo konfiguration = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static);
-			konfiguration.SetValue(null, manager);
+			string anwendungsdaten = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(erst.Ordner, "appdata"));
+			FieldInfo[] zugang = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
+				.Where(f => f.FieldType == typeof(DbManager) || f.FieldType.DeclaringType == typeof(DbManager) || f.FieldType == typeof(IDbAccessHelpers)).ToArray();
+			foreach (FieldInfo f in zugang)
+				f.SetValue(null, f.Name == "dataBaseManager" ? manager : null);
 			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
 				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
 			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
@@ -299,27 +334,67 @@ namespace IxvoTia.Tests.Korrespondenz
 			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
 				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
 			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
+
+			Assembly konfiguration = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
+			var ausliefern = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.IModalServicePlugin)Activator.CreateInstance(konfiguration.GetType("IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager", true));
+			using (var rueckmeldung = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages(null, (s, m) => { }))
+				Assert.Equal(IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.Succeeded, ausliefern.InvokeService(rueckmeldung));
+
+			var gesendet = new HashSet<Form>();
 			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
 			uhr.Tick += (s, e) =>
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-					if (f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None)
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
+					if (f.GetType().Name == "MessageBoxForm")
 					{
 						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
 						f.DialogResult = DialogResult.OK;
 					}
 					else if (f.GetType().Name == "PrintSetupDialog")
+					{
+						var ok = (Button)f.GetType().GetField("BtnOK", Intern).GetValue(f);
+						if (ok.CanSelect)
+							ok.PerformClick();
+					}
+					else if (f.GetType().Name == "LabelOffsetDialog")
 						f.DialogResult = DialogResult.OK;
+					else if (f.GetType().Name == "EmailDialog")
+					{
+						var senden = (Button)f.GetType().GetField("BtnSenden", Intern).GetValue(f);
+						if (gesendet.Add(f))
+						{
+							var an = (TextBox)f.GetType().GetField("TxtAn", Intern).GetValue(f);
+							// Den Empfänger (Projektparameter LL.MAIL.To) wertet erst die Engine aus, die es hier nicht gibt: der
+							// Benutzer trägt ihn ein.
+							if (an.Text == "")
+								an.Text = empfaenger;
+							if (senden.CanSelect)
+								senden.PerformClick();
+							else
+								gesendet.Remove(f);
+						}
+						else
+						{
+							meldungen.Add(((Label)f.GetType().GetField("LblStatus", Intern).GetValue(f)).Text);
+							f.DialogResult = DialogResult.Cancel;
+						}
+					}
 			};
 			uhr.Start();
 			return new Aufraeumen(() =>
 			{
 				uhr.Dispose();
-				konfiguration.SetValue(null, null);
+				foreach (FieldInfo f in zugang)
+					f.SetValue(null, null);
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", anwendungsdaten);
 				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
 				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
 			});
 		}
+
+		/// <summary>Was der Stand-in der Engine seit beginn als Druckauftrag ausgab (Text der Dateien, neueste zuerst).</summary>
+		private static List<string> Druckausgaben(DateTime beginn) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
+			.Where(f => File.GetLastWriteTime(f) >= beginn).OrderByDescending(File.GetLastWriteTime).Select(File.ReadAllText).ToList();
 
 		private sealed class Aufraeumen : IDisposable
 		{

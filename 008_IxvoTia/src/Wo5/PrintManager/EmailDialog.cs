@@ -92,7 +92,9 @@ namespace IxvoTia.Wo5.PrintManager
                     throw new InvalidOperationException("Für die eigenen Daten sind keine SMTP-Einstellungen hinterlegt.");
                 if (Message.From == null)
                     Message.From = new MailAddress(smtp.SenderEmail, smtp.SenderInfo);
-                if (!EmailFacade.SendEmailWithMailKit(smtp, null, Message).GetAwaiter().GetResult())
+                // Außerhalb des Oberflächen-Threads: der Versand setzt nach await dort fort, wo er begann (sonst wartete
+                // der Dialog auf sich selbst).
+                if (!System.Threading.Tasks.Task.Run(() => EmailFacade.SendEmailWithMailKit(smtp, null, Message)).GetAwaiter().GetResult())
                     throw new InvalidOperationException("Die Verbindung zum SMTP-Server ist fehlgeschlagen.");
                 LblStatus.Text = "Gesendet.";
                 return true;

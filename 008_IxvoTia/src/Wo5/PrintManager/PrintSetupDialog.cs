@@ -92,19 +92,19 @@ namespace IxvoTia.Wo5.PrintManager
                         setup.TargetFormat = string.Empty;
                         break;
                     case PrintJob.Targets.PDF:
-                        setup.PrintMode = helper.ToPrintMode(0);
+                        setup.PrintMode = setup.GetExportPrintMode();
                         setup.ExportPlugin = setup.TargetFormat = "PDF";
                         break;
                     case PrintJob.Targets.Excel:
-                        setup.PrintMode = helper.ToPrintMode(0);
+                        setup.PrintMode = setup.GetExportPrintMode();
                         setup.ExportPlugin = setup.TargetFormat = "XLS";
                         break;
                     case PrintJob.Targets.Email:
-                        setup.PrintMode = helper.ToPrintMode(0);
+                        setup.PrintMode = setup.GetExportPrintMode();
                         setup.ExportPlugin = setup.TargetFormat = "EMAIL";
                         break;
                     case PrintJob.Targets.Fax:
-                        setup.PrintMode = helper.ToPrintMode(0);
+                        setup.PrintMode = setup.GetExportPrintMode();
                         setup.ExportPlugin = setup.TargetFormat = "MSFAX";
                         break;
                     default:
