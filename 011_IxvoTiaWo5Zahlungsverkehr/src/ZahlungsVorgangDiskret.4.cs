@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -221,6 +222,26 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 WorkingDataSet.Tables[0].Rows[0][new TZahlungsverkehrVorgangTyp_FixedChoice().PrimaryKey] = ZahlungsverkehrVorgangTypeID;
             }
+            BindKunde();
+        }
+
+        /// <summary>
+        /// Die Bindungen, die die Geschäftslogik-Konfiguration der Maske herstellte (sie liegt nicht vor): die Personensuche
+        /// (Kunde) zeigt und schreibt den Empfänger bzw. Auftraggeber in den Spalten F… des Vorgangs (Person, Kontoinhaber,
+        /// Bankverbindung, Anschrift aus den Liefer-Feldern).
+        /// </summary>
+        private void BindKunde()
+        {
+            if (WorkingDataSet.Tables[0].Rows.Count == 0)
+                return;
+            var Main = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
+            Kunde.DataBindings.Clear();
+            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, -1);
+            foreach (var Bound in new Dictionary<string, string> { { "Inhaber", "FKontoInhaber" }, { "IBAN", "FIBAN" }, { "BIC", "FBIC" }, { "BLZ", "FBLZ" },
+                { "Kontonummer", "FKonto" }, { "Bank", "FBank" }, { "LieferAnrede", "FAnrede" }, { "LieferTitel", "FTitel" }, { "LieferVorname", "FVorName" },
+                { "LieferNachname", "FNachName" }, { "LieferFirma", "FFirma" }, { "LieferZusatz1", "FZusatz1" }, { "LieferZusatz2", "FZusatz2" },
+                { "LieferStrasse", "FStrasse" }, { "LieferPLZ", "FPLZ" }, { "LieferOrt", "FOrt" }, { "LieferLand", "FLand" } })
+                Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
         }
 
         /// <summary>

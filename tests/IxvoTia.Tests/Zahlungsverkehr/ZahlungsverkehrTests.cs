@@ -119,11 +119,35 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			feld.Text = text;
 		}
 
+		/// <summary>
+		/// Die Personensuche der Maske (Kunde) findet person mit ihrem Konto: das Ergebnis geht durch ihre eigene Übernahme
+		/// (Adresse, Konto, SearchSuccessful), wie es die Suche liefert.
+		/// </summary>
+		private static void Gefunden(Control suche, int person, string inhaber, string iban, string bic)
+		{
+			var ergebnis = new SimmoTech.Utils.Data.FastSerializableDataSet();
+			DataTable personen = ergebnis.Tables.Add("TPerson");
+			personen.Columns.Add("PersonID", typeof(int));
+			personen.Columns.Add("Firma");
+			personen.Rows.Add(person, inhaber);
+			DataTable konten = ergebnis.Tables.Add("TZahlungsverkehrKonto");
+			foreach (string spalte in new[] { "Inhaber", "IBAN", "BIC" })
+				konten.Columns.Add(spalte);
+			konten.Rows.Add(inhaber, iban, bic);
+			var infos = new IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchResultInfos { ResultSet = ergebnis, Action = IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.VIEW };
+			suche.GetType().GetMethod("_SearchComponent_FullSearchTrigger_SearchResultDataAvailable", Intern).Invoke(suche,
+				new object[] { null, new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(infos) });
+		}
+
 		[Fact]
 		public void SEPA_Ueberweisung_anlegen_und_speichern()
 		{
+			int lieferant;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 3, "Holz", "Holz KG", false }, true, false);
 			var meldungen = Bedienen("NeuVonTemplate+SEPA-Überweisung", new object[0], maske => new Action[]
 			{
+				() => Gefunden(Feld<Control>(maske, "Kunde"), lieferant, "Holz KG", "DE02120300000000202051", "BYLADEM1001"),
 				() => Eingeben(Feld<Control>(maske, "Betrag"), "123,45"),
 				() => Eingeben(Feld<Control>(maske, "VZweck1"), "Rechnung 4711"),
 				() => Eingeben(Feld<Control>(maske, "VZweck2"), "Kunde 99"),
@@ -138,6 +162,11 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.Equal("DE89370400440532013000", zeile["EIBAN"]);
 			Assert.Equal("COBADEFFXXX", zeile["EBIC"]);
 			Assert.Equal(123.45m, Convert.ToDecimal(zeile["Betrag"]));
+			// Der Empfänger aus der Personensuche.
+			Assert.Equal(lieferant, Convert.ToInt32(zeile["PersonID_Fremd"]));
+			Assert.Equal("Holz KG", zeile["FKontoInhaber"]);
+			Assert.Equal("DE02120300000000202051", zeile["FIBAN"]);
+			Assert.Equal("BYLADEM1001", zeile["FBIC"]);
 			DataTable zwecke = Db.Tabelle(erst.MandantDb, $"SELECT [ZeilenNummer],[VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]");
 			Assert.Equal(new[] { "Rechnung 4711", "Kunde 99" }, zwecke.Rows.Cast<DataRow>().Select(r => (string)r["VerwendungsZweck"]));
 		}
@@ -170,8 +199,14 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 				db.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { original, 1, "Rechnung 815" }, true, false);
 			}
 
-			var meldungen = Bedienen("NeuAlsKopie+SEPA-Überweisung", new object[] { new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(original), null }, maske => new Action[0]);
+			string gezeigt = null;
+			var meldungen = Bedienen("NeuAlsKopie+SEPA-Überweisung", new object[] { new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(original), null }, maske => new Action[]
+			{
+				() => { var kunde = Feld<Control>(maske, "Kunde"); gezeigt = (string)kunde.GetType().GetProperty("IBAN").GetValue(kunde); },
+			});
 			Assert.Empty(meldungen);
+			// Die Personensuche zeigt den Empfänger der Kopie.
+			Assert.Equal("DE02120300000000202051", gezeigt);
 
 			DataTable kopie = Db.Tabelle(erst.MandantDb, $"SELECT * FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangID]<>{original} AND [FIBAN]='DE02120300000000202051'");
 			Assert.Equal(1, kopie.Rows.Count);
