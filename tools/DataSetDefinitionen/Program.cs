@@ -60,7 +60,8 @@ namespace IxvoTia.DataSetDefinitionen
 
         /// <summary>
         /// Eine Quelldatei: &lt;DataSetDefinitionen Ordner="..."&gt; mit &lt;DataSet ID="..." Target="grid|bo|view"&gt;,
-        /// darin die Tabellen in der Reihenfolge des DataSets (die erste ist die Haupttabelle).
+        /// darin die Tabellen in der Reihenfolge des DataSets (die erste ist die Haupttabelle). Mehrere IDs (durch Leerzeichen
+        /// getrennt) erhalten dieselbe Beschreibung.
         /// </summary>
         static int SchreibeBeschreibungen(string Quelle, string Programmordner)
         {
@@ -69,22 +70,24 @@ namespace IxvoTia.DataSetDefinitionen
             foreach (XElement DataSet in Wurzel.Elements("DataSet"))
             {
                 string Ordner = (string)DataSet.Attribute("Ordner") ?? (string)Wurzel.Attribute("Ordner");
-                string ID = Pflicht(DataSet, "ID", Quelle);
-                string Target = (string)DataSet.Attribute("Target") ?? "grid";
-                if (string.IsNullOrEmpty(Ordner))
-                    throw new Exception($"{Quelle}: DataSet {ID} ohne Ordner");
-                try
+                foreach (string ID in Pflicht(DataSet, "ID", Quelle).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    TableDefinition[] Tabellen = DataSet.Elements("Table").Select(t => MacheTabelle(t)).ToArray();
-                    string Datei = (string)Fabrik.GetMethod("MakeFileName").Invoke(null, new object[] { Path.Combine(Programmordner, Ordner), Target, ID });
-                    Directory.CreateDirectory(Path.GetDirectoryName(Datei));
-                    using (FileStream Ziel = new FileStream(Datei, FileMode.Create))
-                        MacheSetup(Tabellen).SerializeToStream(Ziel);
-                    Anzahl++;
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception($"{Quelle}, DataSet {ID}: {ex.Message}", ex);
+                    string Target = (string)DataSet.Attribute("Target") ?? "grid";
+                    if (string.IsNullOrEmpty(Ordner))
+                        throw new Exception($"{Quelle}: DataSet {ID} ohne Ordner");
+                    try
+                    {
+                        TableDefinition[] Tabellen = DataSet.Elements("Table").Select(t => MacheTabelle(t)).ToArray();
+                        string Datei = (string)Fabrik.GetMethod("MakeFileName").Invoke(null, new object[] { Path.Combine(Programmordner, Ordner), Target, ID });
+                        Directory.CreateDirectory(Path.GetDirectoryName(Datei));
+                        using (FileStream Ziel = new FileStream(Datei, FileMode.Create))
+                            MacheSetup(Tabellen).SerializeToStream(Ziel);
+                        Anzahl++;
+                    }
+                    catch (Exception ex)
+                    {
+                        throw new Exception($"{Quelle}, DataSet {ID}: {ex.Message}", ex);
+                    }
                 }
             }
             foreach (XElement Zustand in Wurzel.Elements("Zustand"))

@@ -50,7 +50,7 @@ namespace IxvoTia.Tests.PrintManager
 		/// Der Auslieferungsstand wie beim Start: der Dienst KIT.ConfigDeployment.Default (aus Plugins/KIT_Required, aus den Bytes
 		/// geladen, siehe README „Tests hinter der Lizenz“) überträgt die ConfigPacks unter dem Programmordner in den Mandanten.
 		/// </summary>
-		private void Ausliefern()
+		internal static void Ausliefern()
 		{
 			Assembly plugin = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
 			var dienst = (IModalServicePlugin)Activator.CreateInstance(plugin.GetType("IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager", true));
@@ -63,7 +63,7 @@ namespace IxvoTia.Tests.PrintManager
 		/// holen ihn als Plugin KIT.DataBaseManager.Default, der Druck den Standard-Druck-Manager (008). Im Druckdialog „OK“ wie der
 		/// Benutzer, ebenso in der Frage nach dem ersten Etikett des Bogens; Meldungen des Programms werden bestätigt und gesammelt.
 		/// </summary>
-		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, Action<Form> imDruckdialog)
+		internal static IDisposable Druckumgebung(Erststart erst, DataBaseManager manager, List<string> meldungen, Action<Form> imDruckdialog)
 		{
 			// Anwendungsdaten (erledigte ConfigPacks, Vorgaben des Druckdialogs) im Ordner des Mandanten.
 			string anwendungsdaten = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
@@ -91,7 +91,7 @@ namespace IxvoTia.Tests.PrintManager
 						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
 						f.DialogResult = DialogResult.OK;
 					}
-					else if (f.GetType().Name == "PrintSetupDialog")
+					else if (f.GetType().Name == "PrintSetupDialog" && f.Visible && Feld<Button>(f, "BtnOK").CanSelect)
 					{
 						imDruckdialog(f);
 						Feld<Button>(f, "BtnOK").PerformClick();
@@ -119,7 +119,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>Was der Stand-in der Engine seit beginn als Druckauftrag ausgab und text enthält (null: nichts).</summary>
-		private static string Druckausgabe(DateTime beginn, string text) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
+		internal static string Druckausgabe(DateTime beginn, string text) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
 			.Where(f => File.GetLastWriteTime(f) >= beginn).Select(File.ReadAllText).FirstOrDefault(t => t.Contains(text));
 
 		/// <summary>Der Ordnerrücken im Format (OrdnerRueckBreit, OrdnerRueckSchmal) mit text oben im ersten, gedruckt über „Drucken“.</summary>
@@ -157,7 +157,7 @@ namespace IxvoTia.Tests.PrintManager
 			var meldungen = new List<string>();
 			var formulare = new List<string>();
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (Druckumgebung(manager, meldungen, dialog => formulare.Add(Feld<ComboBox>(dialog, "CbxFormular").Text)))
+			using (Druckumgebung(erst, manager, meldungen, dialog => formulare.Add(Feld<ComboBox>(dialog, "CbxFormular").Text)))
 			{
 				Ausliefern();
 				Ordnerruecken(manager, "OrdnerRueckBreit", text);
@@ -182,7 +182,7 @@ namespace IxvoTia.Tests.PrintManager
 			var kopien = new List<decimal>();
 			var ausgaben = new List<string>();
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (Druckumgebung(manager, meldungen, dialog =>
+			using (Druckumgebung(erst, manager, meldungen, dialog =>
 			{
 				var exemplare = Feld<NumericUpDown>(dialog, "NudKopien");
 				kopien.Add(exemplare.Value);

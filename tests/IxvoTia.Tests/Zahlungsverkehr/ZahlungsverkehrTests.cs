@@ -171,6 +171,62 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.Equal(new[] { "Rechnung 4711", "Kunde 99" }, zwecke.Rows.Cast<DataRow>().Select(r => (string)r["VerwendungsZweck"]));
 		}
 
+		/// <summary>
+		/// Job: die Tages-Eigenüberweisungsliste (Plugin KIT.EigenueberweisungTagesliste.Allgemein) zeigt die Rechnungen des Tages
+		/// (TTagesDruckliste Typ 2 mit ihrem Vorgang, wie der Druck einer Rechnung mit dem Zusatz „In Tageseigenüberweisungsliste“
+		/// sie einträgt: die Vorgangsmaske steht nicht im Baum); ein Eintrag von vorgestern wird beim Öffnen entfernt. Der Druck der
+		/// angehakten Zeile mit dem eigenen Konto geht über ZahlungsVorgangDiskret (Serie) an den Druck-Manager, der Stand-in der
+		/// Engine schreibt den Vordruck.
+		/// </summary>
+		[Fact]
+		public void Tagesliste_druckt_die_Eigenueberweisungen_des_Tages()
+		{
+			string nummer = "R-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			int heute, alt;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int rechnung = db.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Eigen", "Datum", "VorgangNummer", "PersonNummer", "BetragZahlung", "Firma", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 4, eigen, DateTime.Today, nummer, "K-77", 99.5m, "Kunde AG", "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				string[] spalten = { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "VorgangID", "Datum" };
+				heute = db.InsertData("TTagesDruckliste", spalten, new object[] { 2, eigen, rechnung, DateTime.Today }, true, false);
+				alt = db.InsertData("TTagesDruckliste", spalten, new object[] { 2, eigen, rechnung, DateTime.Today.AddDays(-2) }, true, false);
+			}
+			var meldungen = new List<string>();
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { }))
+			{
+				PrintManager.DruckTests.Ausliefern();
+				var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
+					.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
+					.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
+				liste.Show();
+				DataTable eintraege = null;
+				for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + heute).Length == 0); Thread.Sleep(20))
+				{
+					Application.DoEvents();
+					eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
+				}
+				DataRow zeile = eintraege.Select("[TagesDrucklisteID] = " + heute).Single();
+				Assert.Equal(nummer, zeile["RechnungsNr"]);
+				Assert.Empty(eintraege.Select("[TagesDrucklisteID] = " + alt));
+				Assert.Equal(konto, ((ComboBox)Feld<Control>(liste, "EigenesKonto")).SelectedValue);
+				zeile["_vw_f_X"] = true;
+				liste.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(liste, new object[] { null, EventArgs.Empty });
+				liste.Close();
+			}
+			Assert.Empty(meldungen);
+			// Der Vordruck: Zahler (Anschrift der Rechnung), eigenes Konto als Empfänger, Betrag und Verwendungszweck aus der Rechnung.
+			string vordruck = PrintManager.DruckTests.Druckausgabe(beginn, nummer);
+			Assert.NotNull(vordruck);
+			Assert.Contains("Dokument.Spezialdaten.VZweck1 = Rechnungs-Nr.: " + nummer, vordruck);
+			Assert.Contains("Dokument.Spezialdaten.VZweck2 = Kunden-Nr.: K-77", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.FFirma = Kunde AG", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.EIBAN = DE89370400440532013000", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.Betrag = 99", vordruck);
+		}
+
 		[Fact]
 		public void Ohne_eigenes_Konto_wird_nicht_gespeichert()
 		{
