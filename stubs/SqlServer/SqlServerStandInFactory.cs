@@ -113,19 +113,20 @@ namespace IxvoTia.Stubs.SqlServer
 
         /// <summary>Der Sicherungspunkt in der Transaktion eines Schreibers, dem die Verbindung beigetreten ist (StandInConnection).</summary>
         private string savepoint;
-        private StandInConnection host;
+        private bool joined;
 
-        internal StandInTransaction(StandInConnection Connection, StandInConnection Host, IsolationLevel Level) : this(Connection, (SqliteTransaction)null, Level)
+        internal StandInTransaction(StandInConnection Connection, IsolationLevel Level) : this(Connection, (SqliteTransaction)null, Level)
         {
-            Join(Host);
+            Join();
         }
 
-        internal void Join(StandInConnection Host)
+        /// <summary>Die Verbindung ist der Transaktion eines Schreibers beigetreten: ihre Befehle laufen über dessen SQLite-Verbindung.</summary>
+        internal void Join()
         {
             // Bis hier hat die Transaktion nur gelesen: ihre eigene SQLite-Transaktion endet, die Arbeit geht im Schreiber weiter.
             Inner?.Commit();
             Inner = null;
-            host = Host;
+            joined = true;
             savepoint = "StandIn" + System.Threading.Interlocked.Increment(ref Savepoints);
             Savepoint("SAVEPOINT ");
         }
@@ -134,16 +135,19 @@ namespace IxvoTia.Stubs.SqlServer
 
         private void Savepoint(string Sql)
         {
-            using (var cmd = host.Inner.CreateCommand())
+            var con = connection.Inner;
+            if (!joined)
+                return;
+            using (var cmd = con.CreateCommand())
             {
-                cmd.Transaction = host.CurrentTransaction?.Inner;
+                cmd.Transaction = connection.SqliteTransaction(null);
                 cmd.CommandText = Sql + savepoint;
                 cmd.ExecuteNonQuery();
             }
         }
 
         /// <summary>Der Schreiber hat seine Transaktion beendet, und mit ihr das, was diese hier darin tat.</summary>
-        internal void HostEnded() => host = null;
+        internal void HostEnded() => joined = false;
 
         protected override DbConnection DbConnection => connection;
         public override IsolationLevel IsolationLevel => level;
@@ -153,7 +157,7 @@ namespace IxvoTia.Stubs.SqlServer
             Check();
             if (savepoint == null)
                 Inner.Commit();
-            else if (host != null)
+            else if (joined)
                 Savepoint("RELEASE ");
             End();
         }
@@ -163,7 +167,7 @@ namespace IxvoTia.Stubs.SqlServer
             Check();
             if (savepoint == null)
                 Inner.Rollback();
-            else if (host != null)
+            else if (joined)
             {
                 Savepoint("ROLLBACK TO ");
                 Savepoint("RELEASE ");
@@ -185,7 +189,7 @@ namespace IxvoTia.Stubs.SqlServer
                 connection.TransactionEnded();
             }
             connection = null;
-            host = null;
+            joined = false;
         }
 
         protected override void Dispose(bool disposing)

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Mono.Data.Sqlite;
 
@@ -76,6 +77,8 @@ namespace IxvoTia.Stubs.SqlServer
             {
                 if (host != null)
                     return host.Inner;
+                if (fremd != null && FremdGilt())
+                    return fremd;
                 if (inner == null || inner.State != ConnectionState.Open)
                     throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
                 return inner;
@@ -252,8 +255,8 @@ namespace IxvoTia.Stubs.SqlServer
         {
             if (CurrentTransaction != null)
                 throw new InvalidOperationException("Die Verbindung hat bereits eine Transaktion; parallele Transaktionen gibt es nicht.");
-            if (host != null)
-                return CurrentTransaction = new StandInTransaction(this, host, isolationLevel);
+            if (host != null || fremd != null && FremdGilt())
+                return CurrentTransaction = new StandInTransaction(this, isolationLevel);
             // SQLite kennt nur serialisierbare Transaktionen; ReadCommitted beginnt verzögert, alles andere sofort.
             var tx = new StandInTransaction(this, Inner.BeginTransaction(isolationLevel == IsolationLevel.ReadCommitted || isolationLevel == IsolationLevel.Unspecified ? IsolationLevel.ReadCommitted : IsolationLevel.Serializable), isolationLevel);
             CurrentTransaction = tx;
@@ -270,6 +273,9 @@ namespace IxvoTia.Stubs.SqlServer
         // weiter, bei SQLite wartete sie auf sich selbst ("database is locked"). Sie tritt dann der Transaktion jener
         // Verbindung bei: ihre Befehle laufen bis zu deren Ende über deren SQLite-Verbindung, eine eigene Transaktion als
         // Sicherungspunkt darin. Verbindungen anderer Fäden warten wie bisher (busy_timeout).
+        // Ebenso über die Grenze einer AppDomain (das Plug-in hält den Nummernkreis, der Datenbank-Manager in KIT_Required
+        // schreibt die Person auf demselben Faden): der Schreiber nennt Faden und SQLite-Handle in den Daten der
+        // Standard-Domäne, die Verbindung der anderen Domäne arbeitet über eine eigene SqliteConnection auf diesem Handle.
         private static readonly Dictionary<string, StandInConnection> Writers = new Dictionary<string, StandInConnection>(StringComparer.Ordinal);
         private StandInConnection host;
         private readonly List<StandInConnection> guests = new List<StandInConnection>();
@@ -278,35 +284,90 @@ namespace IxvoTia.Stubs.SqlServer
         /// <summary>Vor einer schreibenden Anweisung: Schreibsperre merken oder der Transaktion des Schreibers beitreten.</summary>
         internal void BeforeWrite()
         {
-            if (host != null || file == null)
+            if (host != null || fremd != null || file == null)
                 return;
             StandInConnection writer;
+            string fremder = Prozess.GetData(ProzessKey) as string;
             lock (Writers)
             {
                 Writers.TryGetValue(PoolKey(file), out writer);
-                if (writer == null && CurrentTransaction != null)
+                if (writer == null && fremder == null && CurrentTransaction != null)
                 {
                     Writers[PoolKey(file)] = this;
                     writerThread = Thread.CurrentThread.ManagedThreadId;
+                    Prozess.SetData(ProzessKey, writerThread + "|" + Handle(inner).ToInt64());
                     return;
                 }
             }
+            if (writer == null && fremder != null && fremder.StartsWith(Thread.CurrentThread.ManagedThreadId + "|"))
+            {
+                fremd = new SqliteConnection("Data Source=:memory:");
+                fremd.Open();
+                Handle(fremd, new IntPtr(long.Parse(fremder.Substring(fremder.IndexOf('|') + 1))));
+                fremdWert = fremder;
+                CurrentTransaction?.Join();
+                return;
+            }
             if (writer == null || writer == this || writer.writerThread != Thread.CurrentThread.ManagedThreadId)
                 return;
-            CurrentTransaction?.Join(writer);
             host = writer;
             writer.guests.Add(this);
+            CurrentTransaction?.Join();
         }
 
         /// <summary>Die SQLite-Transaktion, in der ein Befehl dieser Verbindung läuft.</summary>
-        internal SqliteTransaction SqliteTransaction(StandInTransaction Transaction) => host != null ? host.CurrentTransaction?.Inner : Transaction?.Inner;
+        internal SqliteTransaction SqliteTransaction(StandInTransaction Transaction) => host != null ? host.CurrentTransaction?.Inner : fremd != null ? null : Transaction?.Inner;
+
+        private static AppDomain Prozess => (AppDomain)typeof(AppDomain).GetProperty("DefaultDomain", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) ?? AppDomain.CurrentDomain;
+        private string ProzessKey => "IxvoTia.Stubs.SqlServer.Schreiber:" + PoolKey(file);
+        private SqliteConnection fremd;
+        private string fremdWert;
+
+        private static readonly FieldInfo SqlFeld = typeof(SqliteConnection).GetField("_sql", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>Das SQLite-Handle einer SqliteConnection (Mono.Data.Sqlite: _sql._sql); mit Neu: dieses statt dessen, das alte verworfen.</summary>
+        private static IntPtr Handle(SqliteConnection Connection, IntPtr? Neu = null)
+        {
+            object sqlite3 = SqlFeld.GetValue(Connection);
+            FieldInfo feld = sqlite3.GetType().GetField("_sql", BindingFlags.NonPublic | BindingFlags.Instance);
+            object handle = feld.GetValue(sqlite3);
+            if (Neu == null)
+                return (IntPtr)handle.GetType().GetMethod("op_Implicit", new[] { handle.GetType() }).Invoke(null, new[] { handle });
+            // Die eigene :memory:-Verbindung wird geschlossen, das fremde Handle nie (als ungültig markiert, bevor es freigegeben wird).
+            feld.SetValue(sqlite3, handle.GetType().GetMethod("op_Implicit", new[] { typeof(IntPtr) }).Invoke(null, new object[] { Neu.Value }));
+            handle.GetType().GetMethod("Dispose", Type.EmptyTypes).Invoke(handle, null);
+            return Neu.Value;
+        }
+
+        /// <summary>Ob der Schreiber der anderen Domäne seine Transaktion noch hält; sonst verläßt die Verbindung sie.</summary>
+        private bool FremdGilt()
+        {
+            if (Prozess.GetData(ProzessKey) as string == fremdWert)
+                return true;
+            FremdVerlassen();
+            CurrentTransaction?.HostEnded();
+            return false;
+        }
+
+        private void FremdVerlassen()
+        {
+            if (fremd == null)
+                return;
+            object handle = SqlFeld.GetValue(fremd).GetType().GetField("_sql", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SqlFeld.GetValue(fremd));
+            handle.GetType().GetMethod("SetHandleAsInvalid").Invoke(handle, null);
+            fremd.Dispose();
+            fremd = null;
+        }
 
         /// <summary>Die Transaktion dieser Verbindung ist beendet: ihre Schreibsperre und die beigetretenen Verbindungen frei.</summary>
         internal void TransactionEnded()
         {
             lock (Writers)
                 if (file != null && Writers.TryGetValue(PoolKey(file), out var writer) && writer == this)
+                {
                     Writers.Remove(PoolKey(file));
+                    Prozess.SetData(ProzessKey, null);
+                }
             foreach (var guest in guests)
             {
                 guest.host = null;
@@ -318,6 +379,7 @@ namespace IxvoTia.Stubs.SqlServer
         private void Leave()
         {
             TransactionEnded();
+            FremdVerlassen();
             host?.guests.Remove(this);
             host = null;
         }

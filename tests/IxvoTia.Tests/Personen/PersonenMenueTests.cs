@@ -115,11 +115,11 @@ namespace IxvoTia.Tests.Personen
 
 		/// <summary>
 		/// „Kunde (neu)“: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse zeigt den
-		/// Hinweis der Maske, berichtigt verschwindet er. Abgebrochen (Befehl Abbrechen), ohne zu speichern: das Speichern mit Nummer
-		/// wartet im laufenden Programm noch auf die Sperre des Nummernkreises (README, 026).
+		/// Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde die Nummer (der Datenbank-Manager schreibt
+		/// ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// </summary>
 		[Fact]
-		public void Kunde_aus_dem_Menue_zeigt_die_naechste_Kundennummer_und_den_Hinweis_der_EMail()
+		public void Kunde_aus_dem_Menue_mit_der_naechsten_Kundennummer_gespeichert_Hinweis_der_EMail()
 		{
 			programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
 			string[] gezeigt = null;
@@ -129,15 +129,10 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
-			programm.Lauf.ImFenster("PersonDiskret", Abbrechen, nurAnstossen: true);
-			Geschlossen("PersonDiskret");
-		}
-
-		/// <summary>Schließt die Maske mit ihrem Befehl Abbrechen.</summary>
-		private static string Abbrechen(Form maske)
-		{
-			((dynamic)Feld(maske, "CmdCancel")).PerformExecute();
-			return null;
+			programm.Lauf.ImFenster("PersonDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = Geschlossen("PersonDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal("K_0001", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Nummer] FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0][0]);
 		}
 
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
