@@ -114,26 +114,73 @@ namespace IxvoTia.Tests.Personen
 		}
 
 		/// <summary>
-		/// „Kunde (neu)“: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse zeigt den
-		/// Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde die Nummer (der Datenbank-Manager schreibt
-		/// ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
+		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
+		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
+		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
+		/// „Adressen (verwalten)“: die Suche der Liste findet jeden der beiden.
 		/// </summary>
 		[Fact]
-		public void Kunde_aus_dem_Menue_mit_der_naechsten_Kundennummer_gespeichert_Hinweis_der_EMail()
+		public void Zwei_Kunden_aus_dem_Menue_mit_ihren_Nummern_gespeichert_und_in_der_Verwaltung_gesucht()
+		{
+			string[] gezeigt = KundeEingeben("Menü Alpha GmbH|Essen|0201 1|alpha.menue.de");
+			Assert.Equal("K_0001", gezeigt[0]);
+			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
+			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
+			Speichern("PersonDiskret");
+			Assert.Equal("K_0002", KundeEingeben("Menü Beta KG|Bonn")[0]);
+			Speichern("PersonDiskret");
+			Assert.Equal("Menü Alpha GmbH K_0001|Menü Beta KG K_0002", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],z.[Nummer] "
+				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma] LIKE 'Menü%' ORDER BY z.[Nummer]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+
+			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
+			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
+			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
+			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
+			Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>„Kunde (neu)“ aus dem Menü, Firma|Ort|Telefon1|E-Mail eingegeben: die gezeigte Nummer und was die Maske zeigt.</summary>
+		private string[] KundeEingeben(string eingabe)
 		{
 			programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
 			string[] gezeigt = null;
 			for (int i = 0; i < 100 && string.IsNullOrEmpty(gezeigt?[0]); i++, Thread.Sleep(200))
-				gezeigt = new[] { programm.Lauf.ImFenster("PersonDiskret", Eingeben, argument: "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de"),
-					programm.Lauf.ImFenster("PersonDiskret", Gezeigt) };
-			Assert.Equal("K_0001", gezeigt[0]);
-			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
-			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
-			programm.Lauf.ImFenster("PersonDiskret", Ok, nurAnstossen: true);
-			List<string> meldungen = Geschlossen("PersonDiskret");
-			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-			Assert.Equal("K_0001", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Nummer] FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0][0]);
+				gezeigt = new[] { programm.Lauf.ImFenster("PersonDiskret", Eingeben, argument: eingabe), programm.Lauf.ImFenster("PersonDiskret", Gezeigt) };
+			return gezeigt;
 		}
+
+		/// <summary>Mit OK gespeichert und geschlossen, ohne Meldung.</summary>
+		private void Speichern(string fenster)
+		{
+			programm.Lauf.ImFenster(fenster, Ok, nurAnstossen: true);
+			List<string> meldungen = Geschlossen(fenster);
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
+		/// <summary>Sucht in der offenen Verwaltung und gibt die Firmen der Hauptliste, sobald sie nur noch Treffer zeigt (oder nach 20 s).</summary>
+		private string Gesucht(string text)
+		{
+			for (int i = 0; i < 100 && programm.Lauf.ImFenster("PersonVerwaltung", Suchen, argument: text) == null; i++)
+				Thread.Sleep(200);
+			string liste = null;
+			for (int i = 0; i < 100 && (liste == null || liste == "" || liste.Split(',').Any(f => !f.StartsWith(text))); i++, Thread.Sleep(200))
+				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
+			return liste;
+		}
+
+		/// <summary>In der Verwaltung: sucht das Argument, sobald die Suche ihre Sitzung im Hintergrund angelegt hat (sonst null).</summary>
+		private static string Suchen(Form maske)
+		{
+			object suche = Feld(maske, "OkSearchBarMaster");
+			if (Feld(suche, "_ActualSession") == null)
+				return null;
+			((Control)Feld(suche, "TextBoxSearch")).Text = Programmlauf.Argument;
+			return "gesucht";
+		}
+
+		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
+		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
 		private static string KorrigiertGezeigt(Form maske)
@@ -148,9 +195,7 @@ namespace IxvoTia.Tests.Personen
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt");
-			programm.Lauf.ImFenster("PersonEigen", Ok, nurAnstossen: true);
-			List<string> meldungen = Geschlossen("PersonEigen");
-			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Speichern("PersonEigen");
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			string gezeigt = null;
 			for (int i = 0; i < 50 && gezeigt?.StartsWith("Muster GmbH|Neustadt|") != true; i++, Thread.Sleep(200))
