@@ -840,6 +840,23 @@ namespace IxvoTia.Wo5.Personen
             this.DB_SenderEmail.Owner = this.EMailSettingsToControlBinder;
             this.DB_SenderAnzeigeName.ColumnName = "AnzeigeName";
             this.DB_SenderAnzeigeName.Owner = this.EMailSettingsToControlBinder;
+            // Bindungen (LateBinder): die Detaillisten an Kommunikation und Zusätze, deren Felder über ihre DetailBindings, wie in PersonDiskret.
+            this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" });
+            this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "PersonEigenZusaetzeToControlBinder.DataSource", Owner = this.EigenZusätzeToControlBinder, Property = "DataSource" });
+            this.PersonKommunikationsDatenToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_Telefon1, this.DB_Telefon2, this.DB_Fax, this.DB_Mobil, this.DB_Email, this.DB_WWW });
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_FusszeilenText1, this.DB_FusszeilenText2, this.DB_FusszeilenText3, this.DB_FusszeilenText4, this.DB_Signatur, this.DB_AnschriftAbsenderKurz });
+            this.Telefon1.DataBindings.Add("Text", this.DB_Telefon1, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Telefon2.DataBindings.Add("Text", this.DB_Telefon2, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fax.DataBindings.Add("Text", this.DB_Fax, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Mobil.DataBindings.Add("Text", this.DB_Mobil, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.EMail.DataBindings.Add("Text", this.DB_Email, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Www.DataBindings.Add("Text", this.DB_WWW, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fusszeile1.DataBindings.Add("Text", this.DB_FusszeilenText1, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fusszeile2.DataBindings.Add("Text", this.DB_FusszeilenText2, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fusszeile3.DataBindings.Add("Text", this.DB_FusszeilenText3, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Fusszeile4.DataBindings.Add("Text", this.DB_FusszeilenText4, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.UnterschriftFloskel.DataBindings.Add("Text", this.DB_Signatur, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.EigeneAnschriftInAdr.DataBindings.Add("Text", this.DB_AnschriftAbsenderKurz, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.GEigenLogo.Panel.Controls.Add(this.Logo);
             this.Logo.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Logo.Name = "Logo";

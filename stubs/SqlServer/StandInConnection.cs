@@ -318,7 +318,7 @@ namespace IxvoTia.Stubs.SqlServer
         /// <summary>Die SQLite-Transaktion, in der ein Befehl dieser Verbindung läuft.</summary>
         internal SqliteTransaction SqliteTransaction(StandInTransaction Transaction) => host != null ? host.CurrentTransaction?.Inner : fremd != null ? null : Transaction?.Inner;
 
-        private static AppDomain Prozess => (AppDomain)typeof(AppDomain).GetProperty("DefaultDomain", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) ?? AppDomain.CurrentDomain;
+        private static readonly AppDomain Prozess = (AppDomain)typeof(AppDomain).GetProperty("DefaultDomain", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null) ?? AppDomain.CurrentDomain;
         private string ProzessKey => "IxvoTia.Stubs.SqlServer.Schreiber:" + PoolKey(file);
         private SqliteConnection fremd;
         private string fremdWert;

@@ -182,6 +182,14 @@ namespace IxvoTia.Tests.Personen
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
+		/// <summary>Die erste Fußzeile der eigenen Daten: mit Argument eingegeben; gibt, was sie zeigt.</summary>
+		private static string Fusszeile1(Form maske)
+		{
+			if (Programmlauf.Argument != null)
+				((Control)Feld(maske, "Fusszeile1")).Text = Programmlauf.Argument;
+			return ((Control)Feld(maske, "Fusszeile1")).Text;
+		}
+
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
 		private static string KorrigiertGezeigt(Form maske)
 		{
@@ -189,18 +197,20 @@ namespace IxvoTia.Tests.Personen
 			return Gezeigt(maske);
 		}
 
-		/// <summary>„Aktuelle Eigene Daten“: der Ort der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske ihn.</summary>
+		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon und Fußzeile der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
-			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt");
+			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2");
+			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
 			Speichern("PersonEigen");
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			string gezeigt = null;
 			for (int i = 0; i < 50 && gezeigt?.StartsWith("Muster GmbH|Neustadt|") != true; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster("PersonEigen", Gezeigt);
-			Assert.StartsWith("Muster GmbH|Neustadt|", gezeigt);
+			Assert.Equal("Muster GmbH|Neustadt|0511 2|", gezeigt);
+			Assert.Equal("Sitz Neustadt", programm.Lauf.ImFenster("PersonEigen", Fusszeile1));
 			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
 			Geschlossen("PersonEigen");
 		}
