@@ -122,15 +122,15 @@ namespace IxvoTia.Tests.Personen
 		[Fact]
 		public void Zwei_Kunden_aus_dem_Menue_mit_ihren_Nummern_gespeichert_und_in_der_Verwaltung_gesucht()
 		{
-			string[] gezeigt = KundeEingeben("Menü Alpha GmbH|Essen|0201 1|alpha.menue.de");
+			string[] gezeigt = PersonEingeben("Kunde (neu)", "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de");
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
 			Speichern("PersonDiskret");
-			Assert.Equal("K_0002", KundeEingeben("Menü Beta KG|Bonn")[0]);
+			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("Menü Alpha GmbH K_0001|Menü Beta KG K_0002", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],z.[Nummer] "
-				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma] LIKE 'Menü%' ORDER BY z.[Nummer]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[PersonTyp_FixedChoiceID]=1 AND p.[Firma] LIKE 'Menü%' ORDER BY z.[Nummer]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
 
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
@@ -139,10 +139,31 @@ namespace IxvoTia.Tests.Personen
 			Geschlossen("PersonVerwaltung");
 		}
 
-		/// <summary>„Kunde (neu)“ aus dem Menü, Firma|Ort|Telefon1|E-Mail eingegeben: die gezeigte Nummer und was die Maske zeigt.</summary>
-		private string[] KundeEingeben(string eingabe)
+		/// <summary>„Lieferant (neu)“: gespeichert mit der nächsten Nummer des Lieferantenkreises (L_0001); die Seite der Lieferanten in der Verwaltung findet ihn.</summary>
+		[Fact]
+		public void Lieferant_aus_dem_Menue_mit_Nummer_gespeichert_und_auf_der_Seite_der_Lieferanten_gesucht()
 		{
-			programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
+			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm")[0]);
+			Speichern("PersonDiskret");
+			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
+			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
+			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
+			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
+			Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>Die Verwaltung zeigt die Seite der Lieferanten.</summary>
+		private static string Lieferanten(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["Lieferant"];
+			return null;
+		}
+
+		/// <summary>Der Eintrag („Kunde (neu)“ …) aus dem Menü, Firma|Ort|Telefon1|E-Mail eingegeben: die gezeigte Nummer und was die Maske zeigt.</summary>
+		private string[] PersonEingeben(string eintrag, string eingabe)
+		{
+			programm.Lauf.MenueeintragOeffnen(eintrag);
 			string[] gezeigt = null;
 			for (int i = 0; i < 100 && string.IsNullOrEmpty(gezeigt?[0]); i++, Thread.Sleep(200))
 				gezeigt = new[] { programm.Lauf.ImFenster("PersonDiskret", Eingeben, argument: eingabe), programm.Lauf.ImFenster("PersonDiskret", Gezeigt) };
