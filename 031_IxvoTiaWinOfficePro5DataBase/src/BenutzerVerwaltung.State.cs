@@ -124,6 +124,22 @@ public sealed partial class BenutzerVerwaltung
     }
 
     /// <summary>
+    /// Meldet die Listen an (Anmeldungen mit Rechten und Mandanten des Benutzers, die Mandanten) und legt die Seiten
+    /// Benutzer und Mandanten an.
+    /// </summary>
+    protected override void Initialize()
+    {
+        var benutzer = Add_DataSetBinding("Authentifizierung", "TAuthentifizierung", DGVBenutzer);
+        // Die Rechte zeigt RefreshDetailBenutzerRechteAndAttach über einen Filter auf die Anmeldung.
+        Add_DataSetBinding("Authentifizierung", TableName_AuthRightScopeDetail, DGVDetailBenutzerRollen);
+        Add_DataSetBinding("Authentifizierung", DataSet_BenutzerMandanten, benutzer, DGVDetailBenutzerMandanten);
+        Add_DataSetBinding("Mandanten", "TDataBase", DGVMandanten);
+        Add_PageDefinition(PageName_Benutzer, new[] { new PageSource("Authentifizierung") }, DGVBenutzer, PageDetailBenutzerRollen, PageDetailBenutzerMandanten);
+        Add_PageDefinition(PageName_Mandanten, new[] { new PageSource("Mandanten") }, DGVMandanten, PageDetailMandanten);
+        base.Initialize();
+    }
+
+    /// <summary>
     /// Ob der angemeldete Benutzer das Recht im Bereich hat.
     /// </summary>
     internal bool CheckUserRight(OfficeKit.UserAccessRights.StandardScopes requestedScope, OfficeKit.UserAccessRights.Right requestedRight)

@@ -52,7 +52,7 @@ namespace IxvoTia.Tests.Artikel
 			id == "KIT.DataBaseManager.Default" ? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, mandant)) : null;
 
 		/// <summary>Setzt den Datenbank-Manager der gespeicherten Einstellungen (ConfigAccess) und leert ihre Sitzungen.</summary>
-		private static void KonfigurationsZugriff(DataBaseManager manager)
+		internal static void KonfigurationsZugriff(DataBaseManager manager)
 		{
 			foreach (FieldInfo feld in typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 				if (feld.Name == "dataBaseManager")
