@@ -175,8 +175,8 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
             case "Authentifizierung":
                 yl.AttachServices = DataSet_AttachServices;
                 // The base window knows no separate mode for loading into an existing schema; the
-                // standard load fills the set through the data base manager.
-                yl.Mode = DataSetLoaderMode.Standard;
+                // refresh service loads the set, saves it and gives the saved rows back (RefreshDataSet).
+                yl.Mode = DataSetLoaderMode.RefreshService;
                 // Only the data set belonging to the page being opened loads at once; the other
                 // becomes on demand. Both cases mirror each other, so changing one branch without
                 // the other can leave both sets on demand or both loaded eagerly.
@@ -192,7 +192,7 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                 break;
             case "Mandanten":
                 yl.AttachServices = DataSet_AttachServices;
-                yl.Mode = DataSetLoaderMode.Standard;
+                yl.Mode = DataSetLoaderMode.RefreshService;
                 // Inverse of the Authentifizierung rule above: the client data loads eagerly only
                 // when the client page is the one being shown.
                 if (StartPageMaster == PageName_Benutzer)

@@ -242,7 +242,8 @@ namespace IxvoTia.OfficeKit.Plugin
         /// Übernimmt ein Refresh-DataSet (vom RefreshService) in ein geladenes DataSet: gelöschte
         /// Zeilen werden entfernt, die übrigen nach dem Primärschlüssel eingefügt oder
         /// aktualisiert. InsideDbUpdate: das Refresh-DataSet ist die Antwort auf das eigene
-        /// Zurückschreiben; dann gelten seine Werte, Zeilenzustände und Fehler. Sonst (Änderungen
+        /// Zurückschreiben; dann gelten seine Werte und Fehler, seine Zeilenzustände nur, wenn das
+        /// Zurückschreiben fehlschlug (UpdSuccess), sonst sind die Zeilen gespeichert. Sonst (Änderungen
         /// anderer) bleiben eigene, noch nicht geschriebene Änderungen erhalten.
         /// true, wenn sich dabei etwas geändert hat; false auch, wenn Break abbricht.
         /// </summary>
@@ -290,7 +291,7 @@ namespace IxvoTia.OfficeKit.Plugin
                             if (InsideDbUpdate)
                             {
                                 DataRow Loaded = Table.LoadDataRow(Values, LoadOption.OverwriteChanges);
-                                switch (Row.RowState)
+                                switch (RefreshSet.ExtendedProperties["UpdSuccess"] is false ? Row.RowState : DataRowState.Unchanged)
                                 {
                                     case DataRowState.Added:
                                         Loaded.SetAdded();

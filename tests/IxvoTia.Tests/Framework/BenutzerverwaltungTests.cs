@@ -55,6 +55,8 @@ namespace IxvoTia.Tests.Framework
 					rechte = UserAccessRights.FillRightsDictionary(db, petra, 1, 1);
 				}));
 			Assert.True(petra > 1);
+			// Das Schließen der Verwaltung speichert den Benutzer nicht noch einmal.
+			Assert.Single(manager.GetDataSet(Adresse("Authentifizierung"), CONST_LITERAL.TRUE_BOOL, SORT.Empty, null).Tables["TBenutzer"].Select("VorName = 'Petra'"));
 			Assert.True(UserAccessRights.HasUserRight(rechte, UserAccessRights.StandardScopes.Buerosoftware, UserAccessRights.Right.Read));
 			// Ohne das Recht der Benutzerverwaltung bekommt Petra sie nicht: der Befehl des Menüeintrags weist ab, statt nach dem Neustart zu fragen.
 			Assert.Equal(new[] { "Diese Funktion kann mit dem aktuell angemeldeten Benutzer nicht ausgeführt werden!" },
@@ -115,7 +117,7 @@ namespace IxvoTia.Tests.Framework
 				new KeyValuePair<Func<bool>, Action>(() => Offen() && meldungen.Count == 1, () => Feld<Control>(diskret, "Anmeldenamen").Text = "Petra"),
 				new KeyValuePair<Func<bool>, Action>(Offen, () => Feld<Button>(diskret, "BtnOk").PerformClick()),
 				new KeyValuePair<Func<bool>, Action>(() => meldungen.Count == 2, gespeichert),
-				// Beim Schließen speichert sie noch einmal alles, was ihre Liste als geändert hält (siehe README).
+				// Beim Schließen speichert sie, was ihre Liste noch als geändert hält (nach dem Refresh des Speicherns nichts).
 				new KeyValuePair<Func<bool>, Action>(() => true, () => verwaltung.Close()),
 			});
 			return Oberflaeche(benutzer, () =>
