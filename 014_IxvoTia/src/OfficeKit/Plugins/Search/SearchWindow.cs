@@ -1,0 +1,224 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit.WinForms;
+using SimmoTech.Utils.Data;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
+
+namespace IxvoTia.OfficeKit.Plugins.Search
+{
+    /// <summary>
+    /// Das Auswahlfenster der Suche (DataBaseSearch): es holt die Zeilen der Suchsitzung, zeigt sie in
+    /// einem Raster und meldet die gewählte(n) Zeile(n) über den Ergebnis-Rückkanal (gepackte
+    /// SearchResultInfos). Modal (KIT.SearchWindow.Modal) oder an einem Eingabefeld (Modeless): dort
+    /// steuert die Suche das Fenster über den Fernsteuer-Kanal, den das Fenster ihr gibt.
+    /// </summary>
+    [GUIPlugin("KIT", "SearchWindow", "Modal", "Suche", "Auswahl", "wählt Datensätze aus einer Suchsitzung", "")]
+    [GUIPlugin("KIT", "SearchWindow", "Modeless", "Suche", "Auswahl", "wählt Datensätze aus einer Suchsitzung", "")]
+    public class SearchWindow : KitModelessWindow, IModalUIPlugin, IModalDialogUIHandling, IModelessUIPlugin
+    {
+        private readonly DataGridView Grid = new DataGridView();
+        private readonly Button CmdOk = new Button();
+        private readonly Button CmdCancel = new Button();
+
+        private DataBaseSearch.SearchSettings Settings;
+        private ICallbackMessages<byte[]> ResultNotify;
+        private ICallbackMessages<Keys> GetFocusWithKey;
+        private CallbackMessages<byte[]> RemoteControl;
+        private DataBaseSearch.RemoteSearchSessionCall RemoteCall;
+        private FastSerializableDataSet Data;
+        private bool ResultSent;
+
+        private SearchWindow()
+        {
+            this.Text = "Suche";
+            this.ClientSize = new Size(640, 400);
+            this.StartPosition = FormStartPosition.CenterParent;
+            Grid.Dock = DockStyle.Fill;
+            Grid.ReadOnly = true;
+            Grid.AllowUserToAddRows = false;
+            Grid.AllowUserToDeleteRows = false;
+            Grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            Grid.MultiSelect = false;
+            Grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) Finish(DataBaseSearch.RequestedAction.Ok); };
+            CmdOk.Text = "OK";
+            CmdOk.Click += (s, e) => Finish(DataBaseSearch.RequestedAction.Ok);
+            CmdCancel.Text = "Abbrechen";
+            CmdCancel.Click += (s, e) => Finish(DataBaseSearch.RequestedAction.Cancel);
+            FlowLayoutPanel Buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
+            Buttons.Controls.Add(CmdCancel);
+            Buttons.Controls.Add(CmdOk);
+            this.Controls.Add(Grid);
+            this.Controls.Add(Buttons);
+            this.AcceptButton = CmdOk;
+            this.CancelButton = CmdCancel;
+        }
+
+        /// <summary>Nur die Sitzung: das Fenster zeigt ihre Zeilen, ein Ergebnis geht an niemanden.</summary>
+        public SearchWindow(ISession SearchSession)
+            : this(new DataBaseSearch.SearchSettings { SearchSession = SearchSession }, null)
+        {
+        }
+
+        public SearchWindow(byte[] PackedSettings, ICallbackMessages<byte[]> ResultNotify)
+            : this(DataBaseSearch.UnpackSettings(PackedSettings), ResultNotify)
+        {
+        }
+
+        /// <summary>
+        /// An einem Eingabefeld: der Fernsteuer-Kanal geht sofort an die Suche zurück, das Handle des
+        /// Fensters, sobald es steht.
+        /// </summary>
+        public SearchWindow(byte[] PackedSettings, ICallbackMessages<byte[]> ResultNotify, ICallbackMessages<ICallbackMessages<byte[]>> RequestRemoteControl, ICallbackMessages<Keys> GetFocusWithKey, ICallbackMessages<IntPtr> GetHWnd)
+            : this(DataBaseSearch.UnpackSettings(PackedSettings), ResultNotify)
+        {
+            this.GetFocusWithKey = GetFocusWithKey;
+            this.ShowInTaskbar = false;
+            this.HandleCreated += (s, e) => GetHWnd.SendMessage(this.Handle);
+            this.Deactivate += (s, e) => { if (!ResultSent) this.GetFocusWithKey.SendMessage(Keys.None); };
+            RemoteControl = new CallbackMessages<byte[]>(this, RemoteMessageHandler);
+            RequestRemoteControl.SendMessage(RemoteControl);
+        }
+
+        private SearchWindow(DataBaseSearch.SearchSettings Settings, ICallbackMessages<byte[]> ResultNotify)
+            : this()
+        {
+            this.Settings = Settings;
+            this.ResultNotify = ResultNotify;
+            if (!string.IsNullOrEmpty(Settings.HeaderText)) this.Text = Settings.HeaderText;
+            Grid.MultiSelect = Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.MultiSelectSearch;
+            if (Settings.SearchSession == null) return;
+
+            // Die Vorauswahl der Suche schränkt die Sitzung ein; ohne sie kommen alle Zeilen.
+            RemoteCall = new DataBaseSearch.RemoteSearchSessionCall(Settings.SearchSession);
+            Data = RemoteCall.GetDataSet(Settings.SearchSession, Settings.Preselect as SqlConditionObject<bool> ?? Objects.CONST_LITERAL.TRUE_BOOL);
+            if (Data == null || Data.Tables.Count == 0) return;
+            Grid.DataSource = Data.Tables[0].DefaultView;
+            ApplySearchText(Settings.SelectedColumn, Settings.InitialSearchtext);
+            // Eine einzige Zeile ist schon ein Ergebnis: mit UseAutoOK übernimmt es die Suche, ohne
+            // dass das Fenster sich zeigt.
+            if (Data.Tables[0].DefaultView.Count == 1)
+                Send(DataBaseSearch.RequestedAction.None);
+        }
+
+        /// <summary>Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt.</summary>
+        private void ApplySearchText(string Column, string Text)
+        {
+            if (Data == null) return;
+            DataTable Table = Data.Tables[0];
+            if (string.IsNullOrEmpty(Text) || string.IsNullOrEmpty(Column) || !Table.Columns.Contains(Column))
+            {
+                Table.DefaultView.RowFilter = string.Empty;
+                return;
+            }
+            string Escaped = Text.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
+            Table.DefaultView.RowFilter = string.Format("Convert([{0}], 'System.String') LIKE '{1}*'", Column.Replace("]", "\\]"), Escaped);
+        }
+
+        /// <summary>Die Nachrichten der Suche am Eingabefeld: Suchtext, Bewegung im Raster, Aktion.</summary>
+        private void RemoteMessageHandler(CallbackMessages<byte[]> sender, byte[] Message)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new CallbackMessageHandler<byte[]>(RemoteMessageHandler), sender, Message);
+                return;
+            }
+            if (IsDisposed) return;
+            DataBaseSearch.SearchRemoting m = DataBaseSearch.UnpackRemoter(Message);
+            if (m.SearchText != null)
+                ApplySearchText(m.SearchColumn ?? Settings.SelectedColumn, m.SearchText);
+            int Row = Grid.CurrentCell == null ? -1 : Grid.CurrentCell.RowIndex;
+            switch (m.GUIRemote & ~DataBaseSearch.GUIRemoting.MoveInsideSelectionOnly)
+            {
+                case DataBaseSearch.GUIRemoting.GridSelection_Up: MoveTo(Row - 1); break;
+                case DataBaseSearch.GUIRemoting.GridSelection_Down: MoveTo(Row + 1); break;
+                case DataBaseSearch.GUIRemoting.GridSelection_Top: MoveTo(0); break;
+                case DataBaseSearch.GUIRemoting.GridSelection_Bottom: MoveTo(Grid.Rows.Count - 1); break;
+                case DataBaseSearch.GUIRemoting.GridSelection_None: Grid.ClearSelection(); break;
+            }
+            if (m.Action != DataBaseSearch.RequestedAction.None)
+                Finish(m.Action);
+        }
+
+        private void MoveTo(int Row)
+        {
+            if (Grid.Rows.Count == 0 || Grid.Columns.Count == 0) return;
+            Row = Math.Max(0, Math.Min(Grid.Rows.Count - 1, Row));
+            int Col = Grid.CurrentCell == null ? 0 : Grid.CurrentCell.ColumnIndex;
+            Grid.CurrentCell = Grid.Rows[Row].Cells[Col];
+        }
+
+        /// <summary>Meldet das Ergebnis (bei OK die gewählten Zeilen) und schließt das Fenster.</summary>
+        private void Finish(DataBaseSearch.RequestedAction Action)
+        {
+            if (ResultSent) return;
+            if (Action == DataBaseSearch.RequestedAction.Ok && Grid.CurrentRow == null && Grid.SelectedRows.Count == 0)
+                return;
+            ResultSent = Action != DataBaseSearch.RequestedAction.None;
+            Send(Action);
+            this.DialogResult = Action == DataBaseSearch.RequestedAction.Cancel ? DialogResult.Cancel : DialogResult.OK;
+            this.Close();
+        }
+
+        private void Send(DataBaseSearch.RequestedAction Action)
+        {
+            if (ResultNotify == null) return;
+            DataBaseSearch.SearchResultInfos Result = new DataBaseSearch.SearchResultInfos { Action = Action };
+            if (Action != DataBaseSearch.RequestedAction.Cancel && Data != null && Data.Tables.Count > 0)
+            {
+                FastSerializableDataSet Chosen = (FastSerializableDataSet)Data.Clone();
+                DataTable Table = Chosen.Tables[0];
+                if (Action == DataBaseSearch.RequestedAction.None)
+                    foreach (DataRowView v in Data.Tables[0].DefaultView) Table.ImportRow(v.Row);
+                else if (Grid.SelectedRows.Count > 0)
+                    for (int i = Grid.SelectedRows.Count - 1; i >= 0; i--) Table.ImportRow(((DataRowView)Grid.SelectedRows[i].DataBoundItem).Row);
+                else
+                    Table.ImportRow(((DataRowView)Grid.CurrentRow.DataBoundItem).Row);
+                Result.ResultSet = Chosen;
+                Result.RemoteCall = RemoteCall;
+                Result.SearchColumn = Settings.SelectedColumn;
+            }
+            ResultNotify.SendMessage(DataBaseSearch.PackResult(Result));
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            // Ein Schließen über den Rahmen gilt als Abbruch.
+            if (!ResultSent)
+            {
+                ResultSent = true;
+                Send(DataBaseSearch.RequestedAction.Cancel);
+            }
+            base.OnFormClosing(e);
+        }
+
+        public KitDialogResult OpenModal()
+        {
+            return ModalDialogUIHandling.OpenModal(this);
+        }
+
+        /// <summary>
+        /// Die Suche am Eingabefeld läuft, solange das Fenster offen ist (Start meldet nur Loaded).
+        /// </summary>
+        State IPluginStateHandling.PluginState
+        {
+            get { return base.PluginState == State.Loaded && !IsDisposed ? State.Running : base.PluginState; }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && RemoteControl != null)
+                RemoteControl.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
