@@ -105,6 +105,9 @@ namespace IxvoTia.Tests.Services
 			Assert.Equal(Enumerable.Range(-2, 3).Select(t => $"{job} {DateTime.Today.AddDays(t):yyyy-MM-dd}"), Monatsrechnung.Termine);
 			string status = File.ReadAllText(Path.Combine(PrincipalAccess.SharedFileFolderPath, "JobService", "Status.ini"));
 			Assert.Contains("User=Admin", status);
+			// Das Ende des Laufs meldet der Dienst im Status (LastSuccess, sonst LastFail).
+			Assert.Contains("LastSuccess=", status);
+			Assert.DoesNotContain("LastFail=", status);
 		}
 
 		/// <summary>Ein Termin am 31. fällt in kürzeren Monaten auf deren letzten Tag; es laufen nur die Termine im gewählten Zeitraum.</summary>

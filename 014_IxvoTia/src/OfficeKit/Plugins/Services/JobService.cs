@@ -95,6 +95,7 @@ namespace IxvoTia.OfficeKit.Plugins.Services
                         Status["TimeStamps", "LastError"] = DateTime.Now.ToString();
                         OfficeKit.ErrorHandling.ErrorHandler.WriteMessageFileToLog("JobService.err", OfficeKit.ErrorHandling.ErrorHandler.GetDebugInfo(e));
                     }
+                    Status.Write();
                 }
             }, "JobService.DoJobs", TimeSpan.FromSeconds(1), TimeSpan.FromHours(2));
             return result;
