@@ -362,6 +362,11 @@ namespace IxvoTia.Wo5.GUITools
 			// The row is created but not added to the table; it stays detached.
 			DataRow DR = DT.NewRow();
 			ApplyFiltersToRow(DR, Filters);
+			// Eine Liste über eine Beziehung (DataMember) zeigt die Zeilen zur aktuellen Zeile ihrer Elternliste: deren Schlüssel.
+			if (bindingSource.DataSource is BindingSource Parent && Parent.Current is DataRowView ParentRow && !string.IsNullOrEmpty(bindingSource.DataMember)
+				&& DT.DataSet?.Relations[bindingSource.DataMember] is DataRelation Relation && Relation.ChildTable == DT)
+				for (int i = 0; i < Relation.ChildColumns.Length; i++)
+					DR[Relation.ChildColumns[i]] = ParentRow.Row[Relation.ParentColumns[i]];
 
 			return DR;
 		}

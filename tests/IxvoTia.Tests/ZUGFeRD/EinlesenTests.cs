@@ -31,7 +31,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 				return (dienst.InvokeService(Encoding.UTF8.GetBytes(xml), dateiRueckruf.Marshalled, meldungRueckruf.Marshalled), dateien, meldungen.ToArray());
 		}
 
-		const string VonHand = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+		internal const string VonHand = @"<?xml version=""1.0"" encoding=""UTF-8""?>
 <rsm:CrossIndustryInvoice xmlns:rsm=""urn:un:unece:uncefact:data:standard:CrossIndustryInvoice:100"" xmlns:ram=""urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100"" xmlns:udt=""urn:un:unece:uncefact:data:standard:UnqualifiedDataType:100"">
  <rsm:ExchangedDocument><ram:ID>L-77</ram:ID><ram:TypeCode>380</ram:TypeCode><ram:IssueDateTime><udt:DateTimeString format=""102"">20261130</udt:DateTimeString></ram:IssueDateTime></rsm:ExchangedDocument>
  <rsm:SupplyChainTradeTransaction>

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.Stubs.Mustang;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.ZUGFeRD
+{
+	/// <summary>
+	/// Eine E-Rechnung als Eingangsrechnung einlesen, im laufenden Programm hinter der Lizenz: "E-Rechnung einlesen" (019
+	/// VorgangEingang, NeuVonTemplate+ERechnung) aus dem Hauptmenü, Schaltfläche "E-Rechnung einlesen...", die Datei im
+	/// Dateidialog; die Maske ruft den Dienst "Import" des ZUGFeRD-Druckers (Plug-in KIT_ZUGFeRD, E-Rechnungsdienst ohne
+	/// Einstellung: dieser Rechner, Port 8080, hier der Stand-in), prüft, zeigt und ordnet den Lieferanten zu; der Test
+	/// bestätigt ihre Fenster. Gespeichert steht die Eingangsrechnung mit Lieferant, MWSt-Aufstellung und Beträgen im Mandanten.
+	/// </summary>
+	[Collection("Programm")]
+	public class EingangsrechnungTests : IDisposable
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly HinterDerLizenz programm;
+		public EingangsrechnungTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		/// <summary>Was der Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
+		public void Dispose()
+		{
+			for (int i = 0; i < 20; i++, Thread.Sleep(200))
+				try { programm.Lauf.ImFenster("VorgangEingang", Schliessen, TimeSpan.Zero, nurAnstossen: true); }
+				catch (TimeoutException) { return; }
+		}
+
+		/// <summary>Schließt ein offenes Fenster über der Maske (Abbrechen, Nein), sonst die Maske.</summary>
+		private static string Schliessen(Form maske)
+		{
+			Form oben = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != maske && f.Visible && f.GetType().Name != "Menu");
+			if (oben != null)
+				oben.DialogResult = oben.GetType().Name == "MessageBoxForm" ? DialogResult.No : DialogResult.Cancel;
+			else
+				maske.Close();
+			return null;
+		}
+
+		private static object Feld(object ziel, string name)
+		{
+			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
+				if (typ.GetField(name, Intern | BindingFlags.Public | BindingFlags.DeclaredOnly) is FieldInfo feld)
+					return feld.GetValue(ziel);
+			throw new MissingFieldException(ziel.GetType().Name, name);
+		}
+
+		/// <summary>In der Maske: "E-Rechnung einlesen..." (öffnet modal den Dateidialog).</summary>
+		private static string Einlesen(Form maske)
+		{
+			((IButtonControl)Feld(maske, "BtnERechnung")).PerformClick();
+			return null;
+		}
+
+		/// <summary>
+		/// In der Domäne der Maske: das oberste sichtbare Fenster über ihr bedienen. Dateidialog: die Datei (Argument) wählen,
+		/// sobald seine Schaltfläche bereit ist; Meldung, Vorschau, Lieferantenwahl: die erste Schaltfläche (OK/Ja, mit der
+		/// ersten Zeile). Gibt zurück, was es tat ("" nichts).
+		/// </summary>
+		private static string Bedienen(Form maske)
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != maske && f.Visible && f.GetType().Name != "Menu");
+			switch (dialog?.GetType().Name)
+			{
+				case "DialogForm":
+					object datei = dialog.GetType().GetField("owner", Intern).GetValue(dialog);
+					var knopf = (Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei);
+					if (!knopf.CanSelect)
+						return "";
+					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(datei)).Text = Programmlauf.Argument;
+					knopf.PerformClick();
+					return "Datei";
+				case "MessageBoxForm":
+					string text = (string)dialog.GetType().GetField("msgbox_text", Intern).GetValue(dialog);
+					dialog.DialogResult = text.Contains("annehmen") ? DialogResult.Yes : DialogResult.OK;
+					return "Meldung: " + text;
+				case null:
+					return "";
+				case "GridWindow":
+					// Die erste Zeile: der gefundene Lieferant.
+					var zeilen = (DataGridView)dialog.GetType().GetField("grid", Intern).GetValue(dialog);
+					zeilen.CurrentCell = zeilen.Rows[0].Cells[0];
+					dialog.DialogResult = DialogResult.OK;
+					return "Lieferant: " + string.Join(";", zeilen.Rows.Cast<DataGridViewRow>().Select(z => ((DataRowView)z.DataBoundItem)["Erfolgreiche Suchen"]));
+				default:
+					dialog.DialogResult = DialogResult.OK;
+					return dialog.GetType().Name + ": " + dialog.Text;
+			}
+		}
+
+		/// <summary>Was die Maske zeigt: Rechnungsnummer|Lieferant (PersonID)|Zahlbetrag|MWSt-Zeilen (Netto/Satz/Brutto).</summary>
+		private static string Gezeigt(Form maske)
+		{
+			object lieferant = Feld(maske, "Lieferant");
+			var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
+			return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2:0.00}|{3}", ((Control)Feld(maske, "RechnungsNummer")).Text, lieferant.GetType().GetProperty("PersonID").GetValue(lieferant),
+				((dynamic)Feld(maske, "Zahlbetrag")).ValueText, string.Join(";", daten.Tables["TVorgangEingangDetail"].Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
+					.Select(r => string.Format(CultureInfo.InvariantCulture, "{0:0.00}/{1}/{2:0.00}", r["_vewcy2_Netto"], r["_vew_MWSt"], r["_vewcy2_Brutto"]))));
+		}
+
+		/// <summary>Speichert mit dem Befehl OK der Maske.</summary>
+		private static string Ok(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+		private static string Offen(Form f) => string.Join(", ", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Visible));
+
+		/// <summary>
+		/// Liest die Datei über die Maske ein und bedient ihre Fenster, bis sie zeigt, was erwartet ist (siehe Gezeigt);
+		/// speichert. Gibt die Fenster zurück, die der Test bediente.
+		/// </summary>
+		private List<string> EinlesenUndSpeichern(string datei, string erwartet)
+		{
+			programm.Lauf.MenueeintragOeffnen("E-Rechnung einlesen (neu)");
+			programm.Lauf.ImFenster("VorgangEingang", Einlesen, nurAnstossen: true);
+			var bedient = new List<string>();
+			string gezeigt = null;
+			for (int i = 0; i < 300 && gezeigt != erwartet; i++, Thread.Sleep(100))
+			{
+				string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, argument: datei);
+				if (schritt != "")
+					bedient.Add(schritt);
+				else
+					gezeigt = programm.Lauf.ImFenster("VorgangEingang", Gezeigt);
+			}
+			Assert.True(gezeigt == erwartet, gezeigt + " / " + string.Join(" | ", bedient) + " / " + programm.Lauf.ImFenster("VorgangEingang", Offen));
+			programm.Lauf.ImFenster("VorgangEingang", Ok, nurAnstossen: true);
+			for (int i = 0; i < 150; i++, Thread.Sleep(200))
+			{
+				try { string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, TimeSpan.Zero); if (schritt != "") bedient.Add(schritt); }
+				catch (TimeoutException) { return bedient; }
+			}
+			throw new TimeoutException("Eingangsrechnung bleibt offen: " + gezeigt + " / " + string.Join(" | ", bedient));
+		}
+
+		[Fact]
+		public void Von_Hand_gemachte_E_Rechnung_als_Eingangsrechnung_einlesen_und_speichern()
+		{
+			int lieferant;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				if (!db.TestExistance("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID" }, 3))
+					db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "Bezeichnung" }, new object[] { 3, "Lieferant" }, false, true);
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Land", "UStIdNr", "Geloescht" },
+					new object[] { 3, "Papier Lieferant KG", "Hamburg", "DE", "DE111222333", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70077 }, true, false);
+			}
+			string datei = Path.Combine(programm.Lauf.Ordner, "L-77.xml");
+			File.WriteAllText(datei, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")));
+
+			List<string> bedient;
+			using (Stand_in())
+				bedient = EinlesenUndSpeichern(datei, $"L-77|{lieferant}|59.50|50.00/0.19/59.50");
+
+			DataTable kopf = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangEingangID],[RechnungsNummer],[BetragZahlung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
+			Assert.True(kopf.Rows.Count == 1, string.Join(" | ", bedient));
+			Assert.Equal("L-77", kopf.Rows[0]["RechnungsNummer"]);
+			Assert.Equal(59.50m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
+			DataTable mwst = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
+			Assert.Equal(50m, Convert.ToDecimal(mwst.Rows.Cast<DataRow>().Single()["Netto_Betrag"]));
+		}
+
+		/// <summary>Der Stand-in des E-Rechnungsdienstes unter der Adresse, die das Programm ohne Einstellung nimmt.</summary>
+		private static IDisposable Stand_in()
+		{
+			try { return new MustangStandIn("http://localhost:8080/"); }
+			// Belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in dort schon gestartet.
+			catch (System.Net.HttpListenerException) { return null; }
+			catch (System.Net.Sockets.SocketException) { return null; }
+		}
+	}
+}
