@@ -9,6 +9,7 @@ using System.Threading;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Tests.Framework;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Printing;
@@ -36,9 +37,15 @@ namespace IxvoTia.Tests.ZUGFeRD
 			// Der Port ist belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in schon gestartet.
 			catch (System.Net.Sockets.SocketException) { }
 			catch (System.Net.HttpListenerException) { }
+			Anmeldung = Anmelden(erst.MandantDb, erst.BenutzerDb);
+		}
+
+		/// <summary>Die Anmeldung mit der Testlizenz am Mandanten (Datenbanken aus einem Erststart).</summary>
+		internal static OfficeKitPrincipal Anmelden(string mandantDb, string benutzerDb)
+		{
 			var lizenz = MainLicense.CreateTestLicense("OF");
-			Anmeldung = (OfficeKitPrincipal)typeof(OfficeKitPrincipal).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[]
-				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
+			return (OfficeKitPrincipal)typeof(OfficeKitPrincipal).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single().Invoke(new object[]
+				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, mandantDb, DataBaseTypes.SqlServer, benutzerDb, DataBaseTypes.SqlServer, lizenz, null });
 		}
 
 		public void Dispose()
@@ -209,7 +216,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 		/// <summary>
 		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
-		/// ZUGFeRD-Einstellungen setzen (Zuordnung "Zahlungsart", hier die automatische Zuordnung nach der Bezeichnung).
+		/// ZUGFeRD-Einstellungen setzen: eine neue Zahlungsart "Bar" ohne Code im Mandanten, die automatischen Einstellungen
+		/// (ZUGFeRDSettingsFacade.DoAutoSettingsFor, Zuordnung "Zahlungsart") ordnen sie nach der Bezeichnung zu und
+		/// speichern sie (Store, wie DoAutoSettings in einer Transaktion); die nächste E-Rechnung mit ihr trägt den Code.
 		/// </summary>
 		[Fact]
 		public void Geaenderte_Zuordnung_der_Zahlungsart_steht_in_der_naechsten_E_Rechnung()
@@ -219,14 +228,42 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("58", Wert(vorher, "TypeCode"));
 			Assert.Equal("DE02120300000000202051", Wert(vorher, "PayeePartyCreditorFinancialAccount", "IBANID"));
 
-			var rechnung = Rechnung(zahlungsart: null);
-			DataRow zeile = rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0];
-			zeile["Bezeichnung"] = "Bar";
-			var zuordnung = Activator.CreateInstance(typeof(ZUGFeRDServices).Assembly.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem"), true);
-			var automatisch = (Func<DataRow, bool>)zuordnung.GetType().GetProperty("AutoSet").GetValue(zuordnung);
-			Assert.True(automatisch(zeile));
-			Assert.Equal("10", zeile["ZUGFeRD"]);
+			Assembly zugferd = typeof(ZUGFeRDServices).Assembly;
+			Type zuordnungTyp = zugferd.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem");
+			MethodInfo speichern = zuordnungTyp.GetMethod("Store", BindingFlags.NonPublic | BindingFlags.Instance);
+			DataRow Bar(object zuordnung) => ((DataTable)zuordnungTyp.GetProperty("Table").GetValue(zuordnung)).Rows.Cast<DataRow>().Single(r => (string)r["Bezeichnung"] == "Bar");
+			var principal = Thread.CurrentPrincipal;
+			Thread.CurrentPrincipal = anmeldung;
+			DataRow gespeichert;
+			try
+			{
+				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+					db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Bar", false }, true, false);
+				var zuordnung = Array.CreateInstance(zuordnungTyp.BaseType, 1);
+				zuordnung.SetValue(Activator.CreateInstance(zuordnungTyp, true), 0);
+				Assert.True(Bar(zuordnung.GetValue(0))["ZUGFeRD"] is DBNull);
+				var argumente = new object[] { zuordnung, null };
+				zugferd.GetType("OF.Zugferd.Settings.ZUGFeRDSettingsFacade").GetMethod("DoAutoSettingsFor", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, argumente);
+				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				{
+					bool offen = db.Open();
+					db.OpenTransaction();
+					bool ok = (bool)speichern.Invoke(zuordnung.GetValue(0), new object[] { db });
+					db.CloseTransaction(ok);
+					db.Close(offen);
+					Assert.True(ok, (string)argumente[1]);
+				}
+				// Neu gelesen, wie die Einstellungen sie zeigen und ein Vorgang sie lädt.
+				gespeichert = Bar(Activator.CreateInstance(zuordnungTyp, true));
+			}
+			finally
+			{
+				Thread.CurrentPrincipal = principal;
+			}
+			Assert.Equal("10", gespeichert["ZUGFeRD"]);
 
+			var rechnung = Rechnung(zahlungsart: (string)gespeichert["ZUGFeRD"]);
+			rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0]["Bezeichnung"] = gespeichert["Bezeichnung"];
 			var nachher = Zahlung(ERechnung(rechnung));
 			Assert.Equal("10", Wert(nachher, "TypeCode"));
 			Assert.Equal("Bar", Wert(nachher, "Information"));

@@ -145,37 +145,54 @@ namespace IxvoTia.Tests.ZUGFeRD
 			throw new TimeoutException("Eingangsrechnung bleibt offen: " + gezeigt + " / " + string.Join(" | ", bedient));
 		}
 
-		[Fact]
-		public void Von_Hand_gemachte_E_Rechnung_als_Eingangsrechnung_einlesen_und_speichern()
+		/// <summary>Ein Lieferant, wie ihn die Zuordnung nach seiner USt-IdNr. findet.</summary>
+		private int Lieferant(string firma, string ustId)
 		{
-			int lieferant;
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				if (!db.TestExistance("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID" }, 3))
 					db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "Bezeichnung" }, new object[] { 3, "Lieferant" }, false, true);
-				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Land", "UStIdNr", "Geloescht" },
-					new object[] { 3, "Papier Lieferant KG", "Hamburg", "DE", "DE111222333", false }, true, false);
-				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70077 }, true, false);
+				int lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "UStIdNr", "Geloescht" }, new object[] { 3, firma, ustId, false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70000 + lieferant }, true, false);
+				return lieferant;
 			}
-			string datei = Path.Combine(programm.Lauf.Ordner, "L-77.xml");
-			File.WriteAllText(datei, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")));
-
-			List<string> bedient;
-			using (Stand_in())
-				bedient = EinlesenUndSpeichern(datei, $"L-77|{lieferant}|59.50|50.00/0.19/59.50");
-
-			DataTable kopf = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangEingangID],[RechnungsNummer],[BetragZahlung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
-			Assert.True(kopf.Rows.Count == 1, string.Join(" | ", bedient));
-			Assert.Equal("L-77", kopf.Rows[0]["RechnungsNummer"]);
-			Assert.Equal(59.50m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
-			DataTable mwst = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
-			Assert.Equal(50m, Convert.ToDecimal(mwst.Rows.Cast<DataRow>().Single()["Netto_Betrag"]));
 		}
 
-		/// <summary>Der Stand-in des E-Rechnungsdienstes unter der Adresse, die das Programm ohne Einstellung nimmt.</summary>
-		private static IDisposable Stand_in()
+		/// <summary>
+		/// Die von Hand gemachte E-Rechnung (eine Position, 19 %) und die, die der Druckdienst für eine Rechnung mit zwei
+		/// Positionen schreibt: je Lieferant, MWSt-Aufstellung, Zahlbetrag und Rechnungsnummer in der Maske und gespeichert.
+		/// </summary>
+		[Fact]
+		public void Von_Hand_gemachte_und_geschriebene_E_Rechnung_als_Eingangsrechnung_einlesen_und_speichern()
 		{
-			try { return new MustangStandIn("http://localhost:8080/"); }
+			int papier = Lieferant("Papier Lieferant KG", "DE111222333"), eigen = Lieferant("Eigen AG", "DE123456789");
+			string vonHand = Path.Combine(programm.Lauf.Ordner, "L-77.xml"), geschrieben = Path.Combine(programm.Lauf.Ordner, "RE-2026-0042.xml");
+			File.WriteAllText(vonHand, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")));
+
+			var bedient = new List<string>();
+			using (Stand_in("http://localhost:8080/"))
+			using (Stand_in("http://localhost:18431/"))
+			{
+				ERechnungTests.ERechnung(ERechnungTests.Rechnung(), ERechnungsdienst.Anmelden(programm.Lauf.MandantDb, programm.Lauf.BenutzerDb)).Save(geschrieben);
+				bedient.AddRange(EinlesenUndSpeichern(vonHand, $"L-77|{papier}|59.50|50.00/0.19/59.50"));
+				bedient.AddRange(EinlesenUndSpeichern(geschrieben, $"RE-2026-0042|{eigen}|261.80|220.00/0.19/261.80"));
+			}
+
+			foreach (var (lieferant, nummer, zahlbetrag, netto) in new[] { (papier, "L-77", 59.50m, 50m), (eigen, "RE-2026-0042", 261.80m, 220m) })
+			{
+				DataTable kopf = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangEingangID],[RechnungsNummer],[BetragZahlung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
+				Assert.True(kopf.Rows.Count == 1, string.Join(" | ", bedient));
+				Assert.Equal(nummer, kopf.Rows[0]["RechnungsNummer"]);
+				Assert.Equal(zahlbetrag, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
+				DataTable mwst = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
+				Assert.Equal(netto, Convert.ToDecimal(Assert.Single(mwst.Rows.Cast<DataRow>())["Netto_Betrag"]));
+			}
+		}
+
+		/// <summary>Der Stand-in des E-Rechnungsdienstes: 8080 nimmt das Programm ohne Einstellung, 18431 der Druck im Test (App.config).</summary>
+		private static IDisposable Stand_in(string adresse)
+		{
+			try { return new MustangStandIn(adresse); }
 			// Belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in dort schon gestartet.
 			catch (System.Net.HttpListenerException) { return null; }
 			catch (System.Net.Sockets.SocketException) { return null; }
