@@ -127,7 +127,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 			programm.Lauf.ImFenster("VorgangEingang", Einlesen, nurAnstossen: true);
 			var bedient = new List<string>();
 			string gezeigt = null;
-			for (int i = 0; i < 300 && gezeigt != erwartet; i++, Thread.Sleep(100))
+			// Höchstens zwei Minuten je Schritt: ein Fenster, das nicht antwortet, hält sonst jeden Aufruf zwei Minuten auf.
+			DateTime bis = DateTime.Now.AddMinutes(2);
+			for (; DateTime.Now < bis && gezeigt != erwartet; Thread.Sleep(100))
 			{
 				string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, argument: datei);
 				if (schritt != "")
@@ -137,7 +139,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			}
 			Assert.True(gezeigt == erwartet, gezeigt + " / " + string.Join(" | ", bedient) + " / " + programm.Lauf.ImFenster("VorgangEingang", Offen));
 			programm.Lauf.ImFenster("VorgangEingang", Ok, nurAnstossen: true);
-			for (int i = 0; i < 150; i++, Thread.Sleep(200))
+			for (bis = DateTime.Now.AddMinutes(2); DateTime.Now < bis; Thread.Sleep(200))
 			{
 				try { string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, TimeSpan.Zero); if (schritt != "") bedient.Add(schritt); }
 				catch (TimeoutException) { return bedient; }
