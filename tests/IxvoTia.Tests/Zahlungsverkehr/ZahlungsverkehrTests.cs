@@ -119,11 +119,35 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			feld.Text = text;
 		}
 
+		/// <summary>
+		/// Die Personensuche der Maske (Kunde) findet person mit ihrem Konto: das Ergebnis geht durch ihre eigene Übernahme
+		/// (Adresse, Konto, SearchSuccessful), wie es die Suche liefert.
+		/// </summary>
+		private static void Gefunden(Control suche, int person, string inhaber, string iban, string bic)
+		{
+			var ergebnis = new SimmoTech.Utils.Data.FastSerializableDataSet();
+			DataTable personen = ergebnis.Tables.Add("TPerson");
+			personen.Columns.Add("PersonID", typeof(int));
+			personen.Columns.Add("Firma");
+			personen.Rows.Add(person, inhaber);
+			DataTable konten = ergebnis.Tables.Add("TZahlungsverkehrKonto");
+			foreach (string spalte in new[] { "Inhaber", "IBAN", "BIC" })
+				konten.Columns.Add(spalte);
+			konten.Rows.Add(inhaber, iban, bic);
+			var infos = new IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchResultInfos { ResultSet = ergebnis, Action = IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.VIEW };
+			suche.GetType().GetMethod("_SearchComponent_FullSearchTrigger_SearchResultDataAvailable", Intern).Invoke(suche,
+				new object[] { null, new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(infos) });
+		}
+
 		[Fact]
 		public void SEPA_Ueberweisung_anlegen_und_speichern()
 		{
+			int lieferant;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 3, "Holz", "Holz KG", false }, true, false);
 			var meldungen = Bedienen("NeuVonTemplate+SEPA-Überweisung", new object[0], maske => new Action[]
 			{
+				() => Gefunden(Feld<Control>(maske, "Kunde"), lieferant, "Holz KG", "DE02120300000000202051", "BYLADEM1001"),
 				() => Eingeben(Feld<Control>(maske, "Betrag"), "123,45"),
 				() => Eingeben(Feld<Control>(maske, "VZweck1"), "Rechnung 4711"),
 				() => Eingeben(Feld<Control>(maske, "VZweck2"), "Kunde 99"),
@@ -138,8 +162,69 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.Equal("DE89370400440532013000", zeile["EIBAN"]);
 			Assert.Equal("COBADEFFXXX", zeile["EBIC"]);
 			Assert.Equal(123.45m, Convert.ToDecimal(zeile["Betrag"]));
+			// Der Empfänger aus der Personensuche.
+			Assert.Equal(lieferant, Convert.ToInt32(zeile["PersonID_Fremd"]));
+			Assert.Equal("Holz KG", zeile["FKontoInhaber"]);
+			Assert.Equal("DE02120300000000202051", zeile["FIBAN"]);
+			Assert.Equal("BYLADEM1001", zeile["FBIC"]);
 			DataTable zwecke = Db.Tabelle(erst.MandantDb, $"SELECT [ZeilenNummer],[VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]");
 			Assert.Equal(new[] { "Rechnung 4711", "Kunde 99" }, zwecke.Rows.Cast<DataRow>().Select(r => (string)r["VerwendungsZweck"]));
+		}
+
+		/// <summary>
+		/// Job: die Tages-Eigenüberweisungsliste (Plugin KIT.EigenueberweisungTagesliste.Allgemein) zeigt die Rechnungen des Tages
+		/// (TTagesDruckliste Typ 2 mit ihrem Vorgang, wie der Druck einer Rechnung mit dem Zusatz „In Tageseigenüberweisungsliste“
+		/// sie einträgt: die Vorgangsmaske steht nicht im Baum); ein Eintrag von vorgestern wird beim Öffnen entfernt. Der Druck der
+		/// angehakten Zeile mit dem eigenen Konto geht über ZahlungsVorgangDiskret (Serie) an den Druck-Manager, der Stand-in der
+		/// Engine schreibt den Vordruck.
+		/// </summary>
+		[Fact]
+		public void Tagesliste_druckt_die_Eigenueberweisungen_des_Tages()
+		{
+			string nummer = "R-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			int heute, alt;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int rechnung = db.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Eigen", "Datum", "VorgangNummer", "PersonNummer", "BetragZahlung", "Firma", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 4, eigen, DateTime.Today, nummer, "K-77", 99.5m, "Kunde AG", "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				string[] spalten = { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "VorgangID", "Datum" };
+				heute = db.InsertData("TTagesDruckliste", spalten, new object[] { 2, eigen, rechnung, DateTime.Today }, true, false);
+				alt = db.InsertData("TTagesDruckliste", spalten, new object[] { 2, eigen, rechnung, DateTime.Today.AddDays(-2) }, true, false);
+			}
+			var meldungen = new List<string>();
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { }))
+			{
+				PrintManager.DruckTests.Ausliefern();
+				var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
+					.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
+					.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
+				liste.Show();
+				DataTable eintraege = null;
+				for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + heute).Length == 0); Thread.Sleep(20))
+				{
+					Application.DoEvents();
+					eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
+				}
+				DataRow zeile = eintraege.Select("[TagesDrucklisteID] = " + heute).Single();
+				Assert.Equal(nummer, zeile["RechnungsNr"]);
+				Assert.Empty(eintraege.Select("[TagesDrucklisteID] = " + alt));
+				Assert.Equal(konto, ((ComboBox)Feld<Control>(liste, "EigenesKonto")).SelectedValue);
+				zeile["_vw_f_X"] = true;
+				liste.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(liste, new object[] { null, EventArgs.Empty });
+				liste.Close();
+			}
+			Assert.Empty(meldungen);
+			// Der Vordruck: Zahler (Anschrift der Rechnung), eigenes Konto als Empfänger, Betrag und Verwendungszweck aus der Rechnung.
+			string vordruck = PrintManager.DruckTests.Druckausgabe(beginn, nummer);
+			Assert.NotNull(vordruck);
+			Assert.Contains("Dokument.Spezialdaten.VZweck1 = Rechnungs-Nr.: " + nummer, vordruck);
+			Assert.Contains("Dokument.Spezialdaten.VZweck2 = Kunden-Nr.: K-77", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.FFirma = Kunde AG", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.EIBAN = DE89370400440532013000", vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.Betrag = 99", vordruck);
 		}
 
 		[Fact]
@@ -170,8 +255,14 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 				db.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { original, 1, "Rechnung 815" }, true, false);
 			}
 
-			var meldungen = Bedienen("NeuAlsKopie+SEPA-Überweisung", new object[] { new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(original), null }, maske => new Action[0]);
+			string gezeigt = null;
+			var meldungen = Bedienen("NeuAlsKopie+SEPA-Überweisung", new object[] { new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(original), null }, maske => new Action[]
+			{
+				() => { var kunde = Feld<Control>(maske, "Kunde"); gezeigt = (string)kunde.GetType().GetProperty("IBAN").GetValue(kunde); },
+			});
 			Assert.Empty(meldungen);
+			// Die Personensuche zeigt den Empfänger der Kopie.
+			Assert.Equal("DE02120300000000202051", gezeigt);
 
 			DataTable kopie = Db.Tabelle(erst.MandantDb, $"SELECT * FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangID]<>{original} AND [FIBAN]='DE02120300000000202051'");
 			Assert.Equal(1, kopie.Rows.Count);
