@@ -364,7 +364,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// <summary>
         /// Öffnet das Plugin CreationID modal zum Anlegen (leer, nach Vorlage, als Kopie) oder
         /// Bearbeiten des Datensatzes EditKey. Die Parameter des Plugins sind: Schlüssel (beim
-        /// leeren Anlegen null), Rückmeldung der Id, RelatedID, Presets. Das Ergebnis ist die Id,
+        /// leeren Anlegen null), Rückmeldung der Id, RelatedID (nur wenn gegeben), Presets. Das Ergebnis ist die Id,
         /// die das Plugin zuletzt meldet (0 ohne Meldung, -1 während schon ein Plugin offen ist);
         /// mit Selector wird die Zeile dieser Id im Grid gewählt.
         /// </summary>
@@ -393,7 +393,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 }))
                 {
                     Cursor.Current = Cursors.WaitCursor;
-                    object[] PluginParams = new object[] { NeedsKey || Mode == CallMode.Remoting_NoResult ? EditKey : null, resultMessages, RelatedID, Presets };
+                    // Ohne Bezug nimmt das Plugin (Schlüssel, Rückmeldung, Presets); mit Bezug den Konstruktor mit RelatedID davor.
+                    object Key = NeedsKey || Mode == CallMode.Remoting_NoResult ? EditKey : null;
+                    object[] PluginParams = RelatedID == null ? new object[] { Key, resultMessages, Presets } : new object[] { Key, resultMessages, RelatedID, Presets };
                     ILocalLoader loader = Loader.GetLocalLoader();
                     if (Mode == CallMode.Remoting_NoResult)
                     {

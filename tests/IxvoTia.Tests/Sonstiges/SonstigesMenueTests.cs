@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using Xunit;
+
+namespace IxvoTia.Tests.Sonstiges
+{
+	/// <summary>
+	/// Sonstiges (023) aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): freie Berechnungsliste (neu) und (verwalten).
+	/// Die Aktionen laufen in der Domäne des Plug-ins (KIT_Sonstiges).
+	/// </summary>
+	[Collection("Programm")]
+	public class SonstigesMenueTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public SonstigesMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
+		public void Dispose()
+		{
+			foreach (string fenster in new[] { "MessageBoxForm", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten" })
+				try
+				{
+					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
+					Geschlossen(fenster);
+				}
+				catch (TimeoutException) { }
+		}
+
+		private static object Feld(object ziel, string name)
+		{
+			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
+				if (typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is FieldInfo feld)
+					return feld.GetValue(ziel);
+			throw new MissingFieldException(ziel.GetType().Name, name);
+		}
+
+		private static string Schliessen(Form f)
+		{
+			f.Close();
+			return null;
+		}
+
+		/// <summary>Führt den Befehl (Feldname, Argument) der Maske aus.</summary>
+		private static string Befehl(Form maske)
+		{
+			((dynamic)Feld(maske, Programmlauf.Argument)).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Ein Meldungsfenster im Plug-in: liest seinen Text und bestätigt es (Ja).</summary>
+		private static string Bestaetigen(Form meldung)
+		{
+			meldung.DialogResult = DialogResult.Yes;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>Wartet (bis 30 s), bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
+		private List<string> Geschlossen(string fenstertyp)
+		{
+			var meldungen = new List<string>();
+			for (int i = 0; i < 150; i++)
+			{
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); continue; }
+				catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster(fenstertyp, f => f.Text, TimeSpan.Zero); }
+				catch (TimeoutException) { return meldungen; }
+				Thread.Sleep(200);
+			}
+			throw new TimeoutException(fenstertyp + " bleibt offen; Meldungen: " + string.Join(" | ", meldungen));
+		}
+
+		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
+		private string Warten(string fenstertyp, Func<Form, string> aktion, string argument = null)
+		{
+			string wert = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); wert == null && DateTime.Now < bis; Thread.Sleep(200))
+				wert = programm.Lauf.ImFenster(fenstertyp, aktion, argument: argument);
+			return wert;
+		}
+
+		/// <summary>Beschreibungen, Summen der Zeilen und Gesamtsumme, wie die Maske sie zeigt; null, solange sie lädt.</summary>
+		private static string Gezeigt(Form maske)
+		{
+			if (!(((DataGridView)Feld(maske, "DGVPositionen")).DataSource is BindingSource quelle))
+				return null;
+			var zeilen = quelle.Cast<DataRowView>().Where(r => !r.IsNew).ToList();
+			object gesamt = Feld(maske, "Gesamt");
+			return ((Control)Feld(maske, "Beschreibung")).Text + "|" + string.Join(",", zeilen.Select(r => r["_vew_Beschreibung"])) + "|"
+				+ string.Join(";", zeilen.Select(r => Math.Round(Convert.ToDouble(r["_veflt2_Summe"]), 2).ToString(System.Globalization.CultureInfo.InvariantCulture))) + "|" + ((string)gesamt.GetType().GetProperty("ValueText").GetValue(gesamt)).Replace(',', '.');
+		}
+
+		/// <summary>In der neuen Liste: Beschreibung, Beschriftung und drei Zeilen eingegeben, „Sortieren“; gibt, was die Maske zeigt.</summary>
+		private static string Anlegen(Form maske)
+		{
+			if (!(((DataGridView)Feld(maske, "DGVPositionen")).DataSource is BindingSource quelle))
+				return null;
+			((Control)Feld(maske, "Beschreibung")).Text = "Dachausbau Menü";
+			((Control)Feld(maske, "Beschriftung")).Text = "Müller";
+			DataTable positionen = IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools.GetAttachedDataTable(quelle);
+			DataRelation zuListe = positionen.ParentRelations["TFreieBerechnungsListe_TFreieBerechnungsListeDetail"];
+			foreach (object[] zeile in new[] { new object[] { "03.05.2026", "Dachlatten", 10.0, 2.5, 1.0 }, new object[] { "01.05.2026", "Ziegel", 200.0, 0.8, 1.5 }, new object[] { "02.05.2026", "Folie", 3.0, 19.9, 1.0 } })
+			{
+				DataRow neu = positionen.NewRow();
+				string[] spalten = { "_vewdt_Datum", "_vew_Beschreibung", "_vewflt2_Anzahl", "_vewflt2_Einzelpreis", "_vewflt2_Faktor" };
+				for (int i = 0; i < spalten.Length; i++)
+					neu[spalten[i]] = zeile[i];
+				neu.SetParentRow(zuListe.ParentTable.Rows[0], zuListe);
+				positionen.Rows.Add(neu);
+			}
+			object sortieren = Feld(maske, "BtnSortierung");
+			sortieren.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(sortieren, null);
+			return Gezeigt(maske);
+		}
+
+		/// <summary>In der Verwaltung: die Liste (Beschreibung im Argument) gewählt; gibt die Zahl ihrer Einträge im Detail, null solange nicht da.</summary>
+		private static string Waehlen(Form verwaltung)
+		{
+			var liste = (DataGridView)Feld(verwaltung, "DGVMain");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Cells["_v_fs_Beschreibung"].Value as string) == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			if (liste.CurrentRow != zeile)
+				liste.CurrentCell = zeile.Cells["_v_fs_Beschreibung"];
+			int eintraege = ((DataGridView)Feld(verwaltung, "DGVDetail")).Rows.Count;
+			return eintraege == 3 ? "3" : null;
+		}
+
+		/// <summary>
+		/// Job: „freie Berechnungsliste (neu)“ mit drei Zeilen; Summen (Anzahl * Einzelpreis * Faktor) und Sortierung (Datum) rechnet die
+		/// Maske, OK speichert. In „freie Berechnungsliste (verwalten)“ steht sie mit ihren drei Einträgen; „Bearbeiten“ öffnet sie wieder.
+		/// </summary>
+		[Fact]
+		public void Liste_aus_dem_Menue_anlegen_speichern_finden_und_wieder_oeffnen()
+		{
+			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (neu)");
+			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Anlegen));
+			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "CmdOk");
+			List<string> meldungen = Geschlossen("FreieBerechnungslisteDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
+			Assert.Equal("3", Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Gezeigt));
+			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Schliessen, nurAnstossen: true);
+			Geschlossen("FreieBerechnungslisteDiskret");
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
+			Geschlossen("FreieBerechnungslisteVerwalten");
+		}
+	}
+}
