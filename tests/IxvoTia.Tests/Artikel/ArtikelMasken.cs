@@ -52,7 +52,7 @@ namespace IxvoTia.Tests.Artikel
 			id == "KIT.DataBaseManager.Default" ? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, mandant)) : null;
 
 		/// <summary>Setzt den Datenbank-Manager der gespeicherten Einstellungen (ConfigAccess) und leert ihre Sitzungen.</summary>
-		private static void KonfigurationsZugriff(DataBaseManager manager)
+		internal static void KonfigurationsZugriff(DataBaseManager manager)
 		{
 			foreach (FieldInfo feld in typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 				if (feld.Name == "dataBaseManager")
@@ -70,7 +70,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>Der Typ der Maske, die Bedienen öffnet (je Plug-in-Ordner der Tests).</summary>
 		protected virtual Type MaskenTyp(string name) => Typ(name);
 
-		protected static T Feld<T>(object ziel, string name)
+		internal static T Feld<T>(object ziel, string name)
 		{
 			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
 			{
