@@ -64,10 +64,10 @@ namespace IxvoTia.Tests.Datenpflege
 		private static object Eigenschaft(object ziel, string name) => ziel.GetType().GetProperty(name).GetValue(ziel);
 
 		/// <summary>Öffnet die Maske aus Plugins/KIT_Datenpflege (wie der Plugin-Scanner sie findet) und zeigt sie.</summary>
-		protected static Form Oeffnen(string maske, DataBaseManager manager)
+		protected static Form Oeffnen(string maske, DataBaseManager manager, string namensraum = "IxvoTia.Wo5.Datenpflege")
 		{
 			var form = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Datenpflege", "IxvoTia.Wo5.Datenpflege.dll"))
-				.GetType("IxvoTia.Wo5.Datenpflege." + maske, true));
+				.GetType(namensraum + "." + maske, true));
 			var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(k => k.GetParameters().Length == 4)
 				.Invoke(new object[] { "KIT", maske, "Allgemein", null });
 			((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)form).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
@@ -136,7 +136,7 @@ namespace IxvoTia.Tests.Datenpflege
 
 	/// <summary>Die Importe nacheinander in einem Mandanten (jeder Import lädt nur die Zeilen seiner eigenen Zielsätze).</summary>
 	[Collection(DatenbankTests.Sammlung)]
-	public class ImportTests : DatenpflegeTests, IClassFixture<Erststart>
+	public partial class ImportTests : DatenpflegeTests, IClassFixture<Erststart>
 	{
 		public ImportTests(Erststart erst) : base(erst) { }
 
