@@ -150,13 +150,13 @@ namespace IxvoTia.Tests.Datenpflege
 			{
 				Markieren(maske, "DGVMainKassenbuch");
 				Assert.Equal(2, Markieren(maske, "DGVDetailKassenbucheintraege").Rows.Count);
-				Feld<ComboBox>(maske, "Kassenkonto").SelectedItem = "1000";
+				Feld<ComboBox>(maske, "Kassenkonto").SelectedItem = "1600";
 				Assert.Equal(new[] { "Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei },
 					Exportieren(maske, datei));
 			});
 			// Umsatz (Ausgabe negativ); BU-Schlüssel; Kassenkonto; Rechnungsnummer; Belegdatum; Sach-/Personenkonto; Buchungstext; USt in %,
 			// dahinter Kassenbuch, laufende Nummer und Beginn des Kassenbuchs, nach Datum sortiert.
-			Assert.Equal(new[] { $"-25,50;;1000;;05032026;4910;\"Briefmarken\";19,00;{buch};\"1\";01032026;", $"119,00;;1000;;07032026;8400;\"Barverkauf\";19,00;{buch};\"2\";01032026;" },
+			Assert.Equal(new[] { $"-25,50;;1600;;05032026;4910;\"Briefmarken\";19,00;{buch};\"1\";01032026;", $"119,00;;1600;;07032026;8400;\"Barverkauf\";19,00;{buch};\"2\";01032026;" },
 				File.ReadAllLines(datei));
 		}
 	}

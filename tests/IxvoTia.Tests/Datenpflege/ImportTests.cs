@@ -107,26 +107,35 @@ namespace IxvoTia.Tests.Datenpflege
 				object helfer = maske.GetType().GetField("ImportHelper", Intern)?.GetValue(maske) ?? Feld<object>(maske, "DATANORMHelper");
 				helfer.GetType().GetProperty("ImportReader").SetValue(helfer, new CsvLeser { Datei = datei });
 				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { kopfzeile });
-				Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
-				Application.DoEvents();
 
-				// Die Frage, ob Zeilen mit nicht zuweisbaren Werten doch importiert werden sollen: Nein (ohne sie weiter).
+				// Die Frage, ob Zeilen mit nicht zuweisbaren Werten doch importiert werden sollen: Nein (ohne sie weiter); die Frage,
+				// ob von einer nicht ganz passenden Zuordnung die möglichen Zuordnungen übernommen werden sollen: Ja.
 				using (Dialoge(f => { string text = (string)f.GetType().GetField("msgbox_text", Intern).GetValue(f); meldungen.Add(text);
-					f.DialogResult = text.Contains("trotzdem importiert") ? DialogResult.No : DialogResult.OK; }))
+					f.DialogResult = text.Contains("trotzdem importiert") ? DialogResult.No : text.Contains("trotzdem übernommen") ? DialogResult.Yes : DialogResult.OK; }))
+				{
+					Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
+					Application.DoEvents();
 					Feld<IButtonControl>(maske, "BtnImportStarten").PerformClick();
+				}
 				maske.Close();
 			}
 			return meldungen;
 		}
 
-		/// <summary>Behandelt jedes modale Fenster (Meldung), sobald es offen ist, bis zum Dispose.</summary>
+		/// <summary>
+		/// Behandelt jedes modale Fenster (Meldung), sobald es sichtbar ist, bis zum Dispose; nach 60 s wird ein noch offenes
+		/// abgebrochen (kein Test bleibt an einem Dialog stehen).
+		/// </summary>
 		protected static IDisposable Dialoge(Action<Form> behandeln)
 		{
 			var uhr = new System.Windows.Forms.Timer { Interval = 100 };
+			var dauer = System.Diagnostics.Stopwatch.StartNew();
 			uhr.Tick += (s, e) =>
 			{
-				Form offen = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-				if (offen != null)
+				Form offen = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+				if (offen != null && dauer.Elapsed.TotalSeconds > 60)
+					offen.DialogResult = DialogResult.Cancel;
+				else if (offen != null)
 					behandeln(offen);
 			};
 			uhr.Start();
@@ -168,6 +177,21 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.StartsWith("Im Feld 'Name' existieren Werte, die nicht zugewiesen werden können." + Environment.NewLine + "Betroffen sind hiervon 1 Daten-Zeilen.", meldungen[0]);
 			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen[1]);
 			Assert.Equal(new object[] { "Eva" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [VorName] IN ('Eva','Dora')").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+		}
+
+
+		[Fact]
+		public void Zuordnung_mit_fehlender_Spalte_uebernimmt_die_moeglichen_Zuordnungen()
+		{
+			// Die Zuordnungsdatei nennt die Spalte „Stadt“, die in der Datei fehlt: die Maske fragt mit ihrer Meldung, ob die
+			// möglichen Zuordnungen übernommen werden sollen; mit „Ja“ importiert sie die Person ohne Ort.
+			var meldungen = Importieren(new[] { "Name;Vorname", "Roth;Ida" },
+				"*\"Name\" -> \"NachName\":\"\"", "\"Vorname\" -> \"VorName\":\"\"", "\"Stadt\" -> \"Ort\":\"\"");
+
+			Assert.Equal(2, meldungen.Count);
+			Assert.StartsWith("Fehler bei Übernahme der Zuordnung:" + Environment.NewLine + Environment.NewLine + "Nicht alle Zuordnungen können auf die importierten Daten angewendet werden.", meldungen[0]);
+			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen[1]);
+			Assert.Equal(new object[] { "Ida" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [NachName]='Roth'").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
 		}
 
 
