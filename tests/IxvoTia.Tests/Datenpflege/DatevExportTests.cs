@@ -102,6 +102,8 @@ namespace IxvoTia.Tests.Datenpflege
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
+			// Ohne die Eingabezeile, die das Grid je nach Zeitpunkt schon zeigt: markiert sind die Datenzeilen.
+			dgv.AllowUserToAddRows = false;
 			dgv.SelectAll();
 			return dgv;
 		}
