@@ -70,24 +70,25 @@ namespace IxvoTia.DataSetDefinitionen
             foreach (XElement DataSet in Wurzel.Elements("DataSet"))
             {
                 string Ordner = (string)DataSet.Attribute("Ordner") ?? (string)Wurzel.Attribute("Ordner");
-                foreach (string ID in Pflicht(DataSet, "ID", Quelle).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                string IDs = Pflicht(DataSet, "ID", Quelle);
+                string Target = (string)DataSet.Attribute("Target") ?? "grid";
+                if (string.IsNullOrEmpty(Ordner))
+                    throw new Exception($"{Quelle}: DataSet {IDs} ohne Ordner");
+                try
                 {
-                    string Target = (string)DataSet.Attribute("Target") ?? "grid";
-                    if (string.IsNullOrEmpty(Ordner))
-                        throw new Exception($"{Quelle}: DataSet {ID} ohne Ordner");
-                    try
+                    // Eine Beschreibung, in die Datei jeder ID geschrieben.
+                    byte[] Daten = MacheSetup(DataSet.Elements("Table").Select(t => MacheTabelle(t)).ToArray()).SerializeToBuffer();
+                    foreach (string ID in IDs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        TableDefinition[] Tabellen = DataSet.Elements("Table").Select(t => MacheTabelle(t)).ToArray();
                         string Datei = (string)Fabrik.GetMethod("MakeFileName").Invoke(null, new object[] { Path.Combine(Programmordner, Ordner), Target, ID });
                         Directory.CreateDirectory(Path.GetDirectoryName(Datei));
-                        using (FileStream Ziel = new FileStream(Datei, FileMode.Create))
-                            MacheSetup(Tabellen).SerializeToStream(Ziel);
+                        File.WriteAllBytes(Datei, Daten);
                         Anzahl++;
                     }
-                    catch (Exception ex)
-                    {
-                        throw new Exception($"{Quelle}, DataSet {ID}: {ex.Message}", ex);
-                    }
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception($"{Quelle}, DataSet {IDs}: {ex.Message}", ex);
                 }
             }
             foreach (XElement Zustand in Wurzel.Elements("Zustand"))
