@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Artikel
@@ -20,17 +21,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
-		public void Dispose()
-		{
-			foreach (string fenster in new[] { "MessageBoxForm", "ArtikelDiskret", "ArtikelVerwaltung" })
-				try
-				{
-					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
-					Geschlossen(fenster);
-				}
-				catch (TimeoutException) { }
-		}
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "ArtikelVerwaltung");
 
 		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
 		private static string Eingeben(Form maske)
@@ -50,39 +41,9 @@ namespace IxvoTia.Tests.Artikel
 			return null;
 		}
 
-
 		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
 		private static string Nummern(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
-
-		private static string Bestaetigen(Form meldung)
-		{
-			meldung.DialogResult = DialogResult.Yes;
-			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
-		}
-
-		private static string Offen(Form f) => f.Text;
-
-		private static string Schliessen(Form f)
-		{
-			f.Close();
-			return null;
-		}
-
-		/// <summary>Wartet, bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
-		private List<string> Geschlossen(string fenstertyp)
-		{
-			var meldungen = new List<string>();
-			for (int i = 0; i < 150; i++)
-			{
-				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); continue; }
-				catch (TimeoutException) { }
-				try { programm.Lauf.ImFenster(fenstertyp, Offen, TimeSpan.Zero); }
-				catch (TimeoutException) { return meldungen; }
-				Thread.Sleep(200);
-			}
-			throw new TimeoutException(fenstertyp + " bleibt offen; Meldungen: " + string.Join(" | ", meldungen));
-		}
 
 		[Fact]
 		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
@@ -93,7 +54,7 @@ namespace IxvoTia.Tests.Artikel
 				gezeigt = programm.Lauf.ImFenster("ArtikelDiskret", Eingeben, argument: "M-1|Menüartikel");
 			Assert.Equal("M-1", gezeigt);
 			programm.Lauf.ImFenster("ArtikelDiskret", Ok, nurAnstossen: true);
-			List<string> meldungen = Geschlossen("ArtikelDiskret");
+			List<string> meldungen = programm.Geschlossen("ArtikelDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
 			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
@@ -102,7 +63,7 @@ namespace IxvoTia.Tests.Artikel
 				nummern = programm.Lauf.ImFenster("ArtikelVerwaltung", Nummern);
 			Assert.Contains("M-1", nummern.Split(','));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
-			Geschlossen("ArtikelVerwaltung");
+			programm.Geschlossen("ArtikelVerwaltung");
 		}
 	}
 }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Personen
@@ -20,28 +21,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
-		public void Dispose()
-		{
-			foreach (string fenster in new[] { "MessageBoxForm", "PersonDiskret", "PersonEigen", "PersonVerwaltung" })
-				try
-				{
-					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
-					Geschlossen(fenster);
-				}
-				catch (TimeoutException) { }
-		}
-
-		private static object Feld(object ziel, string name)
-		{
-			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
-			{
-				FieldInfo feld = typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-				if (feld != null)
-					return feld.GetValue(ziel);
-			}
-			throw new MissingFieldException(ziel.GetType().Name, name);
-		}
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PersonDiskret", "PersonEigen", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail des Arguments eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
 		private static string Eingeben(Form maske)
@@ -74,45 +54,6 @@ namespace IxvoTia.Tests.Personen
 			return null;
 		}
 
-		/// <summary>Ein Meldungsfenster im Plug-in: liest seinen Text und bestätigt es (Ja).</summary>
-		private static string Bestaetigen(Form meldung)
-		{
-			meldung.DialogResult = DialogResult.Yes;
-			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
-		}
-
-		/// <summary>Die offenen Fenster der Domäne (für die Meldung, wenn eins offen bleibt).</summary>
-		private static string Offen(Form f) => string.Join(", ", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Text + ":" + x.Visible));
-
-		/// <summary>Wartet, bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
-		private List<string> Geschlossen(string fenstertyp)
-		{
-			var meldungen = new List<string>();
-			string offen = null;
-			for (int i = 0; i < 150; i++)
-			{
-				if (Meldung(meldungen))
-					continue;
-				try { offen = programm.Lauf.ImFenster(fenstertyp, Offen, TimeSpan.Zero); }
-				catch (TimeoutException) { return meldungen; }
-				Thread.Sleep(200);
-			}
-			throw new TimeoutException(fenstertyp + " bleibt offen: " + offen + "; Meldungen: " + string.Join(" | ", meldungen));
-		}
-
-		/// <summary>Bestätigt ein offenes Meldungsfenster des Plug-ins, wenn eins offen ist.</summary>
-		private bool Meldung(List<string> meldungen)
-		{
-			try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); return true; }
-			catch (TimeoutException) { return false; }
-		}
-
-		private static string Schliessen(Form f)
-		{
-			f.Close();
-			return null;
-		}
-
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
@@ -136,7 +77,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
 			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
-			Geschlossen("PersonVerwaltung");
+			programm.Geschlossen("PersonVerwaltung");
 		}
 
 		/// <summary>„Lieferant (neu)“: gespeichert mit der nächsten Nummer des Lieferantenkreises (L_0001); die Seite der Lieferanten in der Verwaltung findet ihn.</summary>
@@ -149,7 +90,7 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
-			Geschlossen("PersonVerwaltung");
+			programm.Geschlossen("PersonVerwaltung");
 		}
 
 		/// <summary>Die Verwaltung zeigt die Seite der Lieferanten.</summary>
@@ -174,7 +115,7 @@ namespace IxvoTia.Tests.Personen
 		private void Speichern(string fenster)
 		{
 			programm.Lauf.ImFenster(fenster, Ok, nurAnstossen: true);
-			List<string> meldungen = Geschlossen(fenster);
+			List<string> meldungen = programm.Geschlossen(fenster);
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
@@ -233,7 +174,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Muster GmbH|Neustadt|0511 2|", gezeigt);
 			Assert.Equal("Sitz Neustadt", programm.Lauf.ImFenster("PersonEigen", Fusszeile1));
 			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
-			Geschlossen("PersonEigen");
+			programm.Geschlossen("PersonEigen");
 		}
 	}
 }

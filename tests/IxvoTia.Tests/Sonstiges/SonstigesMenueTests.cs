@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Sonstiges
@@ -20,59 +21,13 @@ namespace IxvoTia.Tests.Sonstiges
 		private readonly HinterDerLizenz programm;
 		public SonstigesMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
-		public void Dispose()
-		{
-			foreach (string fenster in new[] { "MessageBoxForm", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten" })
-				try
-				{
-					programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true);
-					Geschlossen(fenster);
-				}
-				catch (TimeoutException) { }
-		}
-
-		private static object Feld(object ziel, string name)
-		{
-			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
-				if (typ.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is FieldInfo feld)
-					return feld.GetValue(ziel);
-			throw new MissingFieldException(ziel.GetType().Name, name);
-		}
-
-		private static string Schliessen(Form f)
-		{
-			f.Close();
-			return null;
-		}
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten");
 
 		/// <summary>Führt den Befehl (Feldname, Argument) der Maske aus.</summary>
 		private static string Befehl(Form maske)
 		{
 			((dynamic)Feld(maske, Programmlauf.Argument)).PerformExecute();
 			return null;
-		}
-
-		/// <summary>Ein Meldungsfenster im Plug-in: liest seinen Text und bestätigt es (Ja).</summary>
-		private static string Bestaetigen(Form meldung)
-		{
-			meldung.DialogResult = DialogResult.Yes;
-			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
-		}
-
-		/// <summary>Wartet (bis 30 s), bis kein Fenster dieses Typs mehr offen ist; Meldungen des Plug-ins bestätigt es und gibt sie zurück.</summary>
-		private List<string> Geschlossen(string fenstertyp)
-		{
-			var meldungen = new List<string>();
-			for (int i = 0; i < 150; i++)
-			{
-				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); continue; }
-				catch (TimeoutException) { }
-				try { programm.Lauf.ImFenster(fenstertyp, f => f.Text, TimeSpan.Zero); }
-				catch (TimeoutException) { return meldungen; }
-				Thread.Sleep(200);
-			}
-			throw new TimeoutException(fenstertyp + " bleibt offen; Meldungen: " + string.Join(" | ", meldungen));
 		}
 
 		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
@@ -141,7 +96,7 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (neu)");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Anlegen));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "CmdOk");
-			List<string> meldungen = Geschlossen("FreieBerechnungslisteDiskret");
+			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
@@ -149,9 +104,9 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Gezeigt));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Schliessen, nurAnstossen: true);
-			Geschlossen("FreieBerechnungslisteDiskret");
+			programm.Geschlossen("FreieBerechnungslisteDiskret");
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
-			Geschlossen("FreieBerechnungslisteVerwalten");
+			programm.Geschlossen("FreieBerechnungslisteVerwalten");
 		}
 	}
 }
