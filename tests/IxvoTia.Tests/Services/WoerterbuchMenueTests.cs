@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Services
@@ -21,12 +22,6 @@ namespace IxvoTia.Tests.Services
 		{
 			try { programm.Lauf.ImFenster("SpellDicMaintenance", Schliessen, TimeSpan.Zero, nurAnstossen: true); }
 			catch (TimeoutException) { }
-		}
-
-		private static string Schliessen(Form pflege)
-		{
-			pflege.Close();
-			return null;
 		}
 
 		/// <summary>Die Wörter im Raster der Pflege (okGrid1), wie es sie aus dem Wörterbuch liest.</summary>

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.Stubs.Mustang;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.ZUGFeRD
@@ -45,14 +46,6 @@ namespace IxvoTia.Tests.ZUGFeRD
 			else
 				maske.Close();
 			return null;
-		}
-
-		private static object Feld(object ziel, string name)
-		{
-			for (Type typ = ziel.GetType(); typ != null; typ = typ.BaseType)
-				if (typ.GetField(name, Intern | BindingFlags.Public | BindingFlags.DeclaredOnly) is FieldInfo feld)
-					return feld.GetValue(ziel);
-			throw new MissingFieldException(ziel.GetType().Name, name);
 		}
 
 		/// <summary>In der Maske: "E-Rechnung einlesen..." (öffnet modal den Dateidialog).</summary>
