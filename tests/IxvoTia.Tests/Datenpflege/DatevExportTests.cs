@@ -21,8 +21,9 @@ namespace IxvoTia.Tests.Datenpflege
 	public partial class ImportTests
 	{
 		/// <summary>
-		/// Führt den Export der Maske aus: im Dateidialog die Datei datei (erst wenn er sichtbar ist und seine Schaltfläche
-		/// wählbar), die Meldungen gesammelt und bestätigt; nach 30 s wird jedes noch offene Fenster abgebrochen.
+		/// Führt den Export der Maske aus: die Frage nach den markierten Zeilen (zeigt das Grid seine Eingabezeile, sind nicht alle
+		/// markiert) mit Ja, im Dateidialog die Datei datei (erst wenn er sichtbar ist und seine Schaltfläche wählbar), die übrigen
+		/// Meldungen gesammelt und bestätigt; nach 30 s wird jedes noch offene Fenster abgebrochen.
 		/// </summary>
 		private static List<string> Exportieren(Form maske, string datei)
 		{
@@ -46,6 +47,8 @@ namespace IxvoTia.Tests.Datenpflege
 						((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(dialog)).Text = datei;
 						knopf.PerformClick();
 					}
+					else if (offen.GetType().GetField("msgbox_text", Intern)?.GetValue(offen) is string frage && frage.StartsWith("Sollen nur die ausgewählten"))
+						offen.DialogResult = DialogResult.Yes;
 					else if (offen.GetType().GetField("msgbox_text", Intern)?.GetValue(offen) is string text)
 					{
 						meldungen.Add(text);
@@ -92,8 +95,11 @@ namespace IxvoTia.Tests.Datenpflege
 			}
 		}
 
-		/// <summary>Wartet (höchstens 20 s), bis das Grid der Maske Zeilen zeigt, und markiert sie alle.</summary>
-		private static DataGridView Markieren(Form maske, string grid)
+		/// <summary>
+		/// Wartet (höchstens 20 s), bis das Grid der Maske Zeilen zeigt, markiert die gespeicherten Zeilen (ohne die Eingabezeile
+		/// und die leere neue Zeile, die das Grid je nach Zeitpunkt schon zeigt) und gibt ihre Zahl zurück.
+		/// </summary>
+		private static int Markieren(Form maske, string grid)
 		{
 			var dgv = Feld<DataGridView>(maske, grid);
 			var uhr = Stopwatch.StartNew();
@@ -102,10 +108,10 @@ namespace IxvoTia.Tests.Datenpflege
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
-			// Ohne die Eingabezeile, die das Grid je nach Zeitpunkt schon zeigt: markiert sind die Datenzeilen.
-			dgv.AllowUserToAddRows = false;
-			dgv.SelectAll();
-			return dgv;
+			dgv.ClearSelection();
+			foreach (DataGridViewRow zeile in dgv.Rows)
+				zeile.Selected = zeile.DataBoundItem is System.Data.DataRowView satz && !satz.IsNew;
+			return dgv.SelectedRows.Count;
 		}
 
 		[Fact]
@@ -125,7 +131,7 @@ namespace IxvoTia.Tests.Datenpflege
 			string datei = Path.Combine(erst.Ordner, "Eingangsrechnungen.csv");
 			MitMaske("DatevExportEingangsrechnungen", "IxvoTia.Wo5.Datenpflege", maske =>
 			{
-				Assert.Equal(1, Markieren(maske, "DGVVorgaenge").Rows.Count);
+				Assert.Equal(1, Markieren(maske, "DGVVorgaenge"));
 				Assert.Equal(new[] { "Es wurde eine DATEV Datei für die ausgewählten Eingangsrechnungen erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei },
 					Exportieren(maske, datei));
 			});
@@ -151,7 +157,7 @@ namespace IxvoTia.Tests.Datenpflege
 			MitMaske("DatevExportKassenbuecher", "IxvoTia.Wo5.Buchhaltung", maske =>
 			{
 				Markieren(maske, "DGVMainKassenbuch");
-				Assert.Equal(2, Markieren(maske, "DGVDetailKassenbucheintraege").Rows.Count);
+				Assert.Equal(2, Markieren(maske, "DGVDetailKassenbucheintraege"));
 				Feld<ComboBox>(maske, "Kassenkonto").SelectedItem = "1600";
 				Assert.Equal(new[] { "Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei },
 					Exportieren(maske, datei));

@@ -22,6 +22,8 @@ namespace IxvoTia.Tests.Framework
 		public readonly string BenutzerDb, MandantDb, Freigabe, MandantFreigabe;
 		public readonly byte[] MandantId;
 
+		static Erststart() => Testlauf.DialogwaechterStarten();
+
 		public Erststart()
 		{
 			Environment.SetEnvironmentVariable("IXVOTIA_SQLITE_DIR", Path.Combine(Ordner, "sqlite"));
