@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 										if (DGVArtikel.AllowUserToAddRows)
 										{
-											if (CurrCol == -1) CurrCol = DGVArtikel.Columns.GetFirstColumn(DataGridViewElementStates.Displayed).Index;
+											if (CurrCol == -1) CurrCol = DGVArtikel.Columns.GetFirstColumn(DataGridViewElementStates.Displayed)?.Index ?? 0;
 											// Moves the cursor to the row after the inserted one.
 											// If there is no current column, the first displayed
 											// column is used.

@@ -12,7 +12,8 @@ using Xunit;
 namespace IxvoTia.Tests.Artikel
 {
 	/// <summary>
-	/// Die Artikel aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): „Artikel (neu)“ und „Artikel (verwalten)“.
+	/// Die Artikel aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): „Artikel (neu)“ und „Artikel (verwalten)“,
+	/// „Renner und Penner (ansehen)“.
 	/// Die Aktionen laufen in der Domäne des Plug-ins (KIT_Artikel).
 	/// </summary>
 	[Collection("Programm")]
@@ -21,7 +22,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
 		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
 		private static string Eingeben(Form maske)
@@ -44,6 +45,30 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
 		private static string Nummern(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
+
+		/// <summary>Renner und Penner, sobald sichtbar: ein Jahr ohne Vorgänge (2001) ausgewertet; gibt Zeilen und Hinweis des Rasters.</summary>
+		private static string Auswerten(Form maske)
+		{
+			if (!maske.Visible)
+				return null;
+			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumVon")).Date = new DateTime(2001, 1, 1);
+			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumBis")).Date = new DateTime(2001, 12, 31);
+			((Button)ArtikelMasken.Feld<Control>(maske, "Anzeigen")).PerformClick();
+			dynamic raster = ArtikelMasken.Feld<DataGridView>(maske, "DGVMain");
+			return ((DataGridView)raster).Rows.Count + "|" + raster.InfoGridNoData;
+		}
+
+		[Fact]
+		public void Renner_und_Penner_aus_dem_Menue_ohne_Vorgaenge_ist_leer()
+		{
+			programm.Lauf.MenueeintragOeffnen("Renner und Penner (ansehen)");
+			string ergebnis = null;
+			for (int i = 0; i < 50 && ergebnis == null; i++, Thread.Sleep(200))
+				ergebnis = programm.Lauf.ImFenster("ArtikelAuswertung", Auswerten);
+			Assert.Equal("0|Für diesen Zeitraum gibt es keine Renner, bzw. Penner!", ergebnis);
+			programm.Lauf.ImFenster("ArtikelAuswertung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelAuswertung"));
+		}
 
 		[Fact]
 		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()

@@ -31,14 +31,6 @@ namespace IxvoTia.Tests.Artikel
 		}
 
 		[Fact]
-		public void Ohne_Vorgaenge_ist_die_Auswertung_leer()
-		{
-			// Der Zeitraum ohne Vorgänge (die Rechnung des anderen Tests liegt in 2026).
-			Assert.Empty(Auswerten(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31), out DataTable ergebnis));
-			Assert.Null(ergebnis);
-		}
-
-		[Fact]
 		public void Renner_rechnet_Umsatz_und_Erloes_aus_den_Rechnungen()
 		{
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
