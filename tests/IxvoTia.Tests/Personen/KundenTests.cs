@@ -13,7 +13,8 @@ namespace IxvoTia.Tests.Personen
 	/// Kunden (PersonDiskret, Kunde): ein neuer Kunde mit Anschrift und Kommunikationsdaten. Der neue Mandant hat noch keinen
 	/// Nummernkreis (ihn legen erst die eigenen Daten an): die Fehlermeldung des Nummernkreises, auf „Ignorieren“ (die
 	/// Vorgabe der Meldung) wird der Kunde ohne Kundennummer gespeichert. Die eigene Firma (PersonEigen) legt die Nummernkreise an;
-	/// danach bekommt der nächste die erste Nummer. Die Verwaltung: suchen, bearbeiten, löschen, Seite der Lieferanten.
+	/// danach bekommt der nächste die erste Nummer. Die Verwaltung (suchen, bearbeiten, löschen, Seite der Lieferanten) bedient
+	/// PersonenMenueTests aus dem Hauptmenü.
 	/// </summary>
 	[Collection(DatenbankTests.Sammlung)]
 	public class KundenTests : PersonenMasken
@@ -68,82 +69,6 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt);
 			Assert.Equal("K_0001", Db.Tabelle(erst.MandantDb, "SELECT z.[Nummer] FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Nummernkunde AG'").Rows[0][0]);
 			Assert.Equal(1, Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1").Rows[0][0]));
-		}
-
-		/// <summary>Öffnet die Verwaltung auf der Seite und liest die Firmen der Hauptliste, dann nach schritte noch einmal.</summary>
-		private List<string> Firmen(string seite, out List<string> meldungen, params Func<Form, Action>[] schritte)
-		{
-			var gelesen = new List<string>();
-			meldungen = Bedienen("PersonVerwaltung", "Allgemein+" + seite, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10)
-				.Concat(schritte.SelectMany(s => new[] { s(maske) }.Concat(Enumerable.Repeat<Action>(() => { }, 5))))
-				.Concat(new Action[] { () =>
-				{
-					// Die Liste lädt im Hintergrund: gelesen wird, sobald sie Zeilen zeigt.
-					var zeilen = Feld<DataGridView>(maske, "DGVMainPersonenFremd").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
-					if (zeilen.Count == 0)
-						throw new NochNicht();
-					gelesen.AddRange(zeilen.Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Firma"])));
-				} }).ToArray());
-			return gelesen;
-		}
-
-		private int Neu(string typ, string firma, string ort)
-		{
-			Bedienen("PersonDiskret", "NeuVonTemplate+" + typ, new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
-			{
-				() => { Setze(Feld<Control>(maske, "Stammdaten"), "Firma", firma); Setze(Feld<Control>(maske, "Stammdaten"), "Ort", ort); },
-			}).ToArray());
-			return Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='" + firma + "'").Rows[0][0]);
-		}
-
-		[Fact]
-		public void Kunden_in_der_Verwaltung_suchen_bearbeiten_loeschen_Lieferant_nur_in_seiner_Liste()
-		{
-			int suche = Neu("Kunde", "Suchkunde KG", "Bonn"), weg = Neu("Kunde", "Loeschkunde OHG", "Kiel");
-			Neu("Lieferant", "Lieferfirma AG", "Ulm");
-
-			// Die Suche der Liste (Vorgabe: Firma,Nachname) findet den einen Kunden; sie sucht erst, wenn die Liste ihre
-			// Suchsitzung im Hintergrund angelegt hat.
-			List<string> liste = Firmen("Kunde", out List<string> meldungen, maske => () =>
-			{
-				Control suche = Feld<Control>(maske, "OkSearchBarMaster");
-				if (Feld<object>(suche, "_ActualSession") == null)
-					throw new NochNicht();
-				Feld<Control>(suche, "TextBoxSearch").Text = "Suchkunde";
-			});
-			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
-			Assert.Equal(new[] { "Suchkunde KG" }, liste);
-
-			// Bearbeitet (wie der Doppelklick der Liste die Maske mit dem Schlüssel öffnet): der neue Ort steht in der Liste.
-			Assert.Empty(Bedienen("PersonDiskret", "Bearbeiten+Kunde", new object[] { new TypedTableTypedKey<TPerson, int>(suche) }, maske => new Action[]
-			{
-				() => Setze(Feld<Control>(maske, "Stammdaten"), "Firma", "Suchkunde GmbH"),
-			}));
-			liste = Firmen("Kunde", out meldungen);
-			Assert.Contains("Suchkunde GmbH", liste);
-			Assert.DoesNotContain("Suchkunde KG", liste);
-			Assert.DoesNotContain("Lieferfirma AG", liste);
-
-			// Den anderen markieren und löschen (Rückfrage „VORSICHT“ bestätigt): als gelöscht markiert, nicht mehr in der Liste.
-			liste = Firmen("Kunde", out meldungen, maske => () =>
-			{
-				var grid = Feld<DataGridView>(maske, "DGVMainPersonenFremd");
-				DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Firma"], "Loeschkunde OHG"))
-					?? throw new NochNicht();
-				grid.ClearSelection();
-				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-				zeile.Selected = true;
-			}, maske => () => Feld<dynamic>(maske, "CmdDelete").PerformExecute());
-			Assert.Contains("VORSICHT", Assert.Single(meldungen));
-			Assert.DoesNotContain("Loeschkunde OHG", liste);
-			Assert.Equal(true, Db.Tabelle(erst.MandantDb, "SELECT [Geloescht] FROM [TPerson] WHERE [PersonID]=" + weg).Rows[0][0]);
-
-			// Die Seite der Lieferanten gewählt: dort steht der Lieferant allein.
-			Assert.Equal(new[] { "Lieferfirma AG" }, Firmen("Kunde", out meldungen, maske => () =>
-			{
-				dynamic navigator = Feld<Control>(maske, "OkNavigatorContent");
-				navigator.SelectedPage = navigator.Pages["Lieferant"];
-			}));
 		}
 	}
 }

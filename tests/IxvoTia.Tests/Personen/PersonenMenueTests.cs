@@ -58,10 +58,12 @@ namespace IxvoTia.Tests.Personen
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
-		/// „Adressen (verwalten)“: die Suche der Liste findet jeden der beiden.
+		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
+		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der wieder geöffneten Liste; der andere, gewählt und mit „Löschen“ nach der
+		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten.
 		/// </summary>
 		[Fact]
-		public void Zwei_Kunden_aus_dem_Menue_mit_ihren_Nummern_gespeichert_und_in_der_Verwaltung_gesucht()
+		public void Kunden_und_Lieferant_aus_dem_Menue_gespeichert_in_der_Verwaltung_gesucht_bearbeitet_geloescht()
 		{
 			string[] gezeigt = PersonEingeben("Kunde (neu)", "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de");
 			Assert.Equal("K_0001", gezeigt[0]);
@@ -70,27 +72,39 @@ namespace IxvoTia.Tests.Personen
 			Speichern("PersonDiskret");
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
+			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm")[0]);
+			Speichern("PersonDiskret");
 			Assert.Equal("Menü Alpha GmbH K_0001|Menü Beta KG K_0002", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],z.[Nummer] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[PersonTyp_FixedChoiceID]=1 AND p.[Firma] LIKE 'Menü%' ORDER BY z.[Nummer]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
 
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
-			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
+			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
+			Speichern("PersonDiskret");
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
-		}
-
-		/// <summary>„Lieferant (neu)“: gespeichert mit der nächsten Nummer des Lieferantenkreises (L_0001); die Seite der Lieferanten in der Verwaltung findet ihn.</summary>
-		[Fact]
-		public void Lieferant_aus_dem_Menue_mit_Nummer_gespeichert_und_auf_der_Seite_der_Lieferanten_gesucht()
-		{
-			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm")[0]);
-			Speichern("PersonDiskret");
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
+			Assert.Equal("Menü Alpha AG", Gesucht("Menü Alpha"));
+			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
+			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
+			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>Wählt die erste Zeile der Hauptliste der Verwaltung und führt den Befehl (Argument) aus, wie sein Knopf es tut.</summary>
+		private static string Befehl(Form maske)
+		{
+			var liste = (DataGridView)Feld(maske, "DGVMainPersonenFremd");
+			liste.ClearSelection();
+			liste.CurrentCell = liste.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			liste.Rows[0].Selected = true;
+			((dynamic)Feld(maske, Programmlauf.Argument)).PerformExecute();
+			return null;
 		}
 
 		/// <summary>Die Verwaltung zeigt die Seite der Lieferanten.</summary>
@@ -105,6 +119,12 @@ namespace IxvoTia.Tests.Personen
 		private string[] PersonEingeben(string eintrag, string eingabe)
 		{
 			programm.Lauf.MenueeintragOeffnen(eintrag);
+			return Eingegeben(eingabe);
+		}
+
+		/// <summary>In der offenen PersonDiskret eingegeben, sobald sie ihre Nummer zeigt: die Nummer und was die Maske zeigt.</summary>
+		private string[] Eingegeben(string eingabe)
+		{
 			string[] gezeigt = null;
 			for (int i = 0; i < 100 && string.IsNullOrEmpty(gezeigt?[0]); i++, Thread.Sleep(200))
 				gezeigt = new[] { programm.Lauf.ImFenster("PersonDiskret", Eingeben, argument: eingabe), programm.Lauf.ImFenster("PersonDiskret", Gezeigt) };
@@ -119,13 +139,13 @@ namespace IxvoTia.Tests.Personen
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
-		/// <summary>Sucht in der offenen Verwaltung und gibt die Firmen der Hauptliste, sobald sie nur noch Treffer zeigt (oder nach 20 s).</summary>
-		private string Gesucht(string text)
+		/// <summary>Sucht in der offenen Verwaltung und gibt die Firmen der Hauptliste, sobald sie nur noch Treffer (oder die erwarteten) zeigt, sonst nach 20 s.</summary>
+		private string Gesucht(string text, string erwartet = null)
 		{
 			for (int i = 0; i < 100 && programm.Lauf.ImFenster("PersonVerwaltung", Suchen, argument: text) == null; i++)
 				Thread.Sleep(200);
 			string liste = null;
-			for (int i = 0; i < 100 && (liste == null || liste == "" || liste.Split(',').Any(f => !f.StartsWith(text))); i++, Thread.Sleep(200))
+			for (int i = 0; i < 100 && (erwartet != null ? liste != erwartet : liste == null || liste == "" || liste.Split(',').Any(f => !f.StartsWith(text))); i++, Thread.Sleep(200))
 				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
 			return liste;
 		}
