@@ -110,11 +110,12 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Send(DataBaseSearch.RequestedAction.None);
         }
 
-        /// <summary>Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt.</summary>
+        /// <summary>Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, allein: alle Zeilen).</summary>
         private void ApplySearchText(string Column, string Text)
         {
             if (Data == null) return;
             DataTable Table = Data.Tables[0];
+            Text = Text?.TrimEnd('*');
             if (string.IsNullOrEmpty(Text) || string.IsNullOrEmpty(Column) || !Table.Columns.Contains(Column))
             {
                 Table.DefaultView.RowFilter = string.Empty;

@@ -195,6 +195,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
                     new object[] { "KIT.Settings.Person_Kundennummern", 2, "Person_Kundennummern", "Kundennummern", "TPersonNummer", "PersonNummerID", "Person_Kundennummern" },
                     new object[] { "KIT.Settings.Sucheinstellungen", 2, "", "Sucheinstellungen", "", "", "Sucheinstellungen" },
+                    new object[] { "KIT.Settings.Vorgang_Vorgangsnummern", 2, "Vorgang_Vorgangsnummern", "Auftragsnummern", "TVorgangNummer", "VorgangNummerID", "Vorgang_Vorgangsnummern" },
+                    new object[] { "KIT.Settings.Vorgang_Typ", 2, "Vorgang_Typ", "Auftragstypen", "TVorgangTyp_FixedChoice", "VorgangTyp_FixedChoiceID", "Vorgang_Typ" },
+                    new object[] { "KIT.Settings.Vorgang_Waehrung", 2, "Vorgang_Waehrung", "Währung", "TWaehrung_FixedChoice", "Bezeichnung", "Vorgang_Waehrung" },
                 })
                 {
                     Db.InsertData("TSettingsMapping", new[] { "CallID", "SettingsEditorTyp_FixedChoiceID", "DataSetKey_Name", "GUI_Name", "Table_Name", "SortField_Name", "Config_Name" }, Seite);
@@ -202,6 +205,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     if ((int)Seite[1] == 1 && !Db.TestExistance(Tabelle, new[] { Tabelle.Substring(1) + "ID" }, new object[] { 1 }))
                         Db.InsertData(Tabelle, new[] { Tabelle.Substring(1) + "ID", "Bezeichnung" }, new object[] { 1, "" }, false, true);
                 }
+            // Die Standardwährung (ID 1, Euro), die der Start setzt, wenn keine gewählt ist (RequiredComponentsManager).
+            if (!Db.TestExistance("TWaehrung_FixedChoice", new[] { "Waehrung_FixedChoiceID" }, new object[] { 1 }))
+                Db.InsertData("TWaehrung_FixedChoice", new[] { "Waehrung_FixedChoiceID", "Bezeichnung", "Kuerzel", "Symbol", "Basic", "Geloescht" }, new object[] { 1, "Euro", "EUR", "€", true, false }, false, true);
             // Die freien Berechnungslisten (023): Typen (1 Liste, 2 Voreinstellung), Rechenoperatoren (IDs wie in
             // FreieBerechnungslisteDiskret.CalculateRow) und die Voreinstellung, nach der neue Listen angelegt werden.
             if (!Db.TestExistance("TFreieBerechnungsListeTyp_FixedChoice", new string[0], new object[0]))
@@ -223,10 +229,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
                 bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
+                // Die Seite Auftragsnummern (030) zeigt die Vorgangsart unter ihrer BezeichnungDefault.
+                bool MitDefault = Preisgruppe || Art == typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID);
                 foreach (int ID in new HashSet<int>((int[])Enum.GetValues(Art)))
                     if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { ID }))
-                        Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : new[] { Schluessel, "Bezeichnung" },
-                            Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
+                        Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : MitDefault ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault" } : new[] { Schluessel, "Bezeichnung" },
+                            Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : MitDefault ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID) } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
             }
             // Die festen Typen der Korrespondenz (006): je Art der Schriftverkehr (ungerade ID) und sein
             // Voreinstellungs-Datensatz (gerade ID, IsTemplate); die Standardbriefe ebenso; die Einträge der Tagesliste.

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
+using Xunit;
+
+namespace IxvoTia.Tests.Grundeinstellungen
+{
+	/// <summary>
+	/// Grundeinstellungen (030, Fenster Settings) aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): Auswahlboxinhalte,
+	/// Auftragsnummern, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
+	/// </summary>
+	[Collection("Programm")]
+	public class GrundeinstellungenMenueTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public GrundeinstellungenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings");
+
+		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
+		private string Warten(Func<Form, string> aktion, string argument = null)
+		{
+			string wert = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); wert == null && DateTime.Now < bis; Thread.Sleep(200))
+				wert = programm.Lauf.ImFenster("Settings", aktion, argument: argument);
+			return wert;
+		}
+
+		/// <summary>Öffnet den Menüeintrag, führt die Aktionen nacheinander aus (jede bis sie nicht null gibt), schließt mit OK; gibt ihre Werte.</summary>
+		private List<string> Bedienen(string eintrag, params (Func<Form, string> aktion, string argument)[] schritte)
+		{
+			programm.Lauf.MenueeintragOeffnen(eintrag);
+			var werte = schritte.Select(s => Warten(s.aktion, s.argument)).ToList();
+			programm.Lauf.ImFenster("Settings", Befehl, nurAnstossen: true, argument: "CmdOk");
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			return werte;
+		}
+
+		private static string Befehl(Form f)
+		{
+			((dynamic)Feld(f, Programmlauf.Argument)).PerformExecute();
+			return "";
+		}
+
+		/// <summary>Die Zeilen des Rasters der Seite (Spalten im Argument, durch Komma getrennt); null, solange es nicht geladen ist.</summary>
+		private static string Zeilen(Form f)
+		{
+			if (!(((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource quelle) || quelle.Count == 0)
+				return null;
+			return string.Join(";", quelle.Cast<DataRowView>().Select(z => string.Join("|", Programmlauf.Argument.Split(',').Select(s => Convert.ToString(z[s])))));
+		}
+
+		/// <summary>Die Zeile des Rasters, deren erste Spalte (Argument „Spalte=Wert;Spalte2=neu;…“) den Wert hat, bekommt die übrigen Werte.</summary>
+		private static string Setzen(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "DGV_Details");
+			string[][] paare = Programmlauf.Argument.Split(';').Select(p => p.Split('=')).ToArray();
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(((DataRowView)r.DataBoundItem)[paare[0][0]]) == paare[0][1]);
+			var daten = (DataRowView)zeile.DataBoundItem;
+			foreach (string[] paar in paare.Skip(1))
+				daten[paar[0]] = Convert.ChangeType(paar[1], daten.Row.Table.Columns[paar[0]].DataType, System.Globalization.CultureInfo.InvariantCulture);
+			daten.EndEdit();
+			raster.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return Convert.ToString(((Control)Feld(f, "NummerPreview")).Text);
+		}
+
+		/// <summary>
+		/// Job: „Auswahlboxinhalte“, Kategorie Anrede, „Neu“, „Frau Dr.“ eingegeben und übernommen; sie steht in der Liste der Seite und in
+		/// TPersonAnrede_LookUp (aus der die Personenmaske ihre Anreden nachschlägt, siehe GrundeinstellungenTests).
+		/// </summary>
+		[Fact]
+		public void Anrede_in_den_Auswahlboxinhalten_anlegen()
+		{
+			List<string> werte = Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "Anrede"), (Neu, "Frau Dr."), (Zeilen, "Bezeichnung"));
+			Assert.Contains("Frau Dr.", werte[2].Split(';'));
+			Assert.Contains("Frau Dr.", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonAnrede_LookUp").Rows.Cast<DataRow>().Select(z => z[0]));
+		}
+
+		private static string Kategorie(Form f)
+		{
+			var liste = (ListBox)Feld(f, "ListKategorie");
+			int index = liste.Items.Cast<DataRowView>().ToList().FindIndex(z => (string)z["GUI_Name"] == Programmlauf.Argument);
+			if (index < 0)
+				return null;
+			liste.SelectedIndex = index;
+			return "";
+		}
+
+		private static string Neu(Form f)
+		{
+			((Button)Feld(f, "ButtonNew")).PerformClick();
+			((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			((Button)Feld(f, "ButtonOK")).PerformClick();
+			return "";
+		}
+
+		/// <summary>
+		/// Job: „Auftragsnummern“ zeigt die Nummernkreise der eigenen Firma mit ihrer Vorgangsart; beim Kreis der Rechnung Präfix „RE-“ und
+		/// Zähler 41 gesetzt, die Vorschau zeigt die Nummer, mit OK gespeichert.
+		/// </summary>
+		[Fact]
+		public void Auftragsnummern_Praefix_und_Zaehler_der_Rechnung_setzen()
+		{
+			List<string> werte = Bedienen("Auftragsnummern", (Zeilen, "_v_Typ,Präfix"), (Setzen, "VorgangTyp_FixedChoiceID=11;Präfix=RE-;Aktuell=41"));
+			Assert.Contains("Rechnung_netto|R_", werte[0].Split(';'));
+			Assert.Equal("RE-41", werte[1]);
+			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT PraeFix, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID=11").Rows[0];
+			Assert.Equal(new object[] { "RE-", 41L }, new[] { kreis[0], Convert.ToInt64(kreis[1]) });
+		}
+
+		/// <summary>Job: „Währung“ zeigt die Standardwährung des ersten Starts (Euro) als Standard; „als Standard“ und OK.</summary>
+		[Fact]
+		public void Waehrung_zeigt_Euro_als_Standard()
+		{
+			List<string> werte = Bedienen("Währung", (Zeilen, "Bezeichnung,Kürzel,Symbol"), (Standard, null), (Befehl, "CmdSetEigenAsStandard"));
+			Assert.Equal("Euro|EUR|€", werte[0]);
+			Assert.Equal("Euro", werte[1]);
+		}
+
+		/// <summary>Die Bezeichnung der Zeile, der die Spalte IsStandard das Währungssymbol gibt.</summary>
+		private static string Standard(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "DGV_Details");
+			return raster.Rows.Cast<DataGridViewRow>().Where(r => r.Cells["IsStandard"].Value != null).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Bezeichnung"])).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Job: „Sucheinstellungen“: Suche erst auf Enter/Strg+F und höchstens 2500 Datensätze gewählt, mit OK an den Einstellungs-Manager des
+		/// Programms; neu geöffnet zeigt die Seite die gespeicherten Werte.
+		/// </summary>
+		[Fact]
+		public void Sucheinstellungen_gespeichert_und_wieder_gezeigt()
+		{
+			Assert.Equal("True|5000", Bedienen("Sucheinstellungen", (Suche, "2500"))[0]);
+			Assert.Equal("False|2500", Bedienen("Sucheinstellungen", (Suche, null))[0]);
+		}
+
+		/// <summary>Standardsuche (nach dem zweiten Zeichen) und Höchstzahl der Suche, wie die Seite sie zeigt; mit Argument: Enter/Strg+F und diese Zahl gewählt.</summary>
+		private static string Suche(Form f)
+		{
+			dynamic standard = Feld(f, "OpStandard"), enter = Feld(f, "OpNachEnterOderStrgPlusF"), hoechstens = Feld(f, "MaxDataSuche");
+			string gezeigt = standard.Checked + "|" + hoechstens.Value;
+			if (Programmlauf.Argument != null)
+			{
+				enter.Checked = true;
+				hoechstens.Value = decimal.Parse(Programmlauf.Argument);
+			}
+			return gezeigt;
+		}
+	}
+}
