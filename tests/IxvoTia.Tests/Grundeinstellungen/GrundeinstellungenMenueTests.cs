@@ -12,7 +12,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 {
 	/// <summary>
 	/// Grundeinstellungen (030, Fenster Settings) aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): Auswahlboxinhalte,
-	/// Auftragsnummern, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
+	/// Auftragsnummern, Auftragstypen, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
 	/// </summary>
 	[Collection("Programm")]
 	public class GrundeinstellungenMenueTests : IDisposable
@@ -112,6 +112,15 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Equal("RE-41", werte[1]);
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT PraeFix, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID=11").Rows[0];
 			Assert.Equal(new object[] { "RE-", 41L }, new[] { kreis[0], Convert.ToInt64(kreis[1]) });
+		}
+
+		/// <summary>Job: „Auftragstypen“ zeigt die Vorgangsarten des ersten Starts; die Kostenschätzung (netto) heißt danach „Kostenvoranschlag“, mit OK gespeichert.</summary>
+		[Fact]
+		public void Auftragstyp_umbenennen()
+		{
+			List<string> werte = Bedienen("Auftragstypen", (Zeilen, "VorgangTyp_FixedChoiceID,Bezeichnung"), (Setzen, "VorgangTyp_FixedChoiceID=23;Bezeichnung=Kostenvoranschlag"));
+			Assert.Contains("23|Kostenschätzung_netto", werte[0].Split(';'));
+			Assert.Equal("Kostenvoranschlag", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TVorgangTyp_FixedChoice WHERE VorgangTyp_FixedChoiceID=23").Rows[0][0]);
 		}
 
 		/// <summary>Job: „Währung“ zeigt die Standardwährung des ersten Starts (Euro) als Standard; „als Standard“ und OK.</summary>
