@@ -22,6 +22,7 @@
 //   SET IDENTITY_INSERT / SET NOCOUNT / SET ...  -> entfällt (SQLite nimmt ausdrückliche Schlüsselwerte)
 //   CREATE TABLE: Spalte "int ... IDENTITY(1,1) ... PRIMARY KEY" -> "INTEGER ... PRIMARY KEY AUTOINCREMENT";
 //     "CREATE TABLE X;" ohne Spalten (Access-Weg) -> Tabelle mit der verborgenen Platzhalterspalte
+//   Access: UPDATE A INNER JOIN B ON c SET A.x = B.y [WHERE w] -> UPDATE A SET x = B.y FROM B WHERE c [AND (w)]
 //   ALTER TABLE T ADD [COLUMN] a .., b ..       -> je Spalte ADD COLUMN, wo SQLite es kann, sonst Neuaufbau
 //   ALTER TABLE T ALTER COLUMN c typ            -> Neuaufbau der Tabelle mit dem neuen Typ
 //   ALTER TABLE T ADD CONSTRAINT n FOREIGN KEY  -> Eintrag in [__ixvotia_fk] und Trigger (CASCADE / NO ACTION)
@@ -128,6 +129,16 @@ namespace IxvoTia.Stubs.SqlServer
                 int delete = Statement.FindIndex(t => t.Is("DELETE")), from = Statement.FindIndex(t => t.Is("FROM"));
                 if (from > delete)
                     Statement = Statement.Take(delete + 1).Concat(new[] { new Tok(TokKind.Space, " ") }).Concat(Statement.Skip(from)).ToList();
+            }
+            if (s[0].Is("UPDATE") && s.Count > 3 && s[2].Is("INNER") && s[3].Is("JOIN"))
+            {
+                // Access: UPDATE A INNER JOIN B ON c SET A.x = B.y [WHERE w]; SQLite: UPDATE A SET x = B.y FROM B WHERE c [AND (w)] (Spalten hinter SET ohne Tabelle).
+                int on = s.FindIndex(t => t.Is("ON")), set = s.FindIndex(t => t.Is("SET")), where = s.FindIndex(set, t => t.Is("WHERE"));
+                Func<int, int, string> part = (From, To) => string.Join(" ", s.Skip(From).Take(To - From).Select(t => t.Text));
+                var assignments = TSqlTokens.SplitTopLevel(s.GetRange(set + 1, (where < 0 ? s.Count : where) - set - 1))
+                    .Select(a => string.Join(" ", a.Skip(a.Count > 3 && a[1].IsOp(".") && a[3].IsOp("=") ? 2 : 0).Select(t => t.Text)));
+                Statement = TSqlTokens.Tokenize("UPDATE " + s[1].Text + " SET " + string.Join(", ", assignments) + " FROM " + part(4, on) + " WHERE " + part(on + 1, set)
+                    + (where < 0 ? string.Empty : " AND (" + part(where + 1, s.Count) + ")"));
             }
             pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
             return pieces;
