@@ -4,6 +4,8 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.Tests.Framework;
 using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
@@ -121,6 +123,20 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			List<string> werte = Bedienen("Auftragstypen", (Zeilen, "VorgangTyp_FixedChoiceID,Bezeichnung"), (Setzen, "VorgangTyp_FixedChoiceID=23;Bezeichnung=Kostenvoranschlag"));
 			Assert.Contains("23|Kostenschätzung_netto", werte[0].Split(';'));
 			Assert.Equal("Kostenvoranschlag", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TVorgangTyp_FixedChoice WHERE VorgangTyp_FixedChoiceID=23").Rows[0][0]);
+		}
+
+		/// <summary>
+		/// Job: „Preisgruppen“: Preisgruppe 2 heißt „Händler“ mit Faktor 1,25, OK speichert ohne Meldung; die Kunden-Preisgruppe 2 (der
+		/// Erststart legt keine an: hier als Daten des Mandanten) bekommt den Namen.
+		/// </summary>
+		[Fact]
+		public void Preisgruppe_umbenennen_und_Faktor_setzen()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPersonPreisGruppe_FixedChoice", new[] { "PersonPreisGruppe_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 2, "Preisgruppe2", false }, false, true);
+			Bedienen("Preisgruppen", (Zeilen, "Bezeichnung"), (Setzen, "ArtikelPreisGruppe_FixedChoiceID=2;Bezeichnung=Händler;Prozent=1.25"));
+			Assert.Equal(new object[] { "Händler", 1.25 }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung, Prozent FROM TArtikelPreisGruppe_FixedChoice WHERE ArtikelPreisGruppe_FixedChoiceID=2").Rows[0].ItemArray.Select(w => w is string ? w : (object)Convert.ToDouble(w)));
+			Assert.Equal("Händler", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);
 		}
 
 		/// <summary>Job: „Währung“ zeigt die Standardwährung des ersten Starts (Euro) als Standard; „als Standard“ und OK.</summary>
