@@ -35,6 +35,11 @@ namespace IxvoTia.OfficeKit.WinForms
             }
 
             F.Show();
+            // Unter Mono hat jede Domäne ihre eigene Windows-Forms-Schleife: ein Fenster aus einer anderen Domäne als der
+            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht; dort läuft sie,
+            // bis es geschlossen ist.
+            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop)
+                System.Windows.Forms.Application.Run(new System.Windows.Forms.ApplicationContext(F));
 
             return State.Loaded;
         }
