@@ -21,7 +21,7 @@ namespace IxvoTia.Tests.Services
 		public DiensteMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
 		/// <summary>Was ein Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SpellDicMaintenance", "KorrespondenzDiskret", "Filter", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SpellDicMaintenance", "KorrespondenzDiskret", "PersonVerwaltung");
 
 		/// <summary>Die Wörter im Raster der Pflege (okGrid1), wie es sie aus dem Wörterbuch liest.</summary>
 		private static string Woerter(Form pflege)
@@ -133,13 +133,20 @@ namespace IxvoTia.Tests.Services
 			return null;
 		}
 
+		/// <summary>Die Schaltfläche „Schließen“ des Filterfensters (es verbirgt sich; die Liste ist wieder frei).</summary>
+		private static string FilterSchliessen(Form filter)
+		{
+			((dynamic)Feld(filter, "CmdClose")).PerformExecute();
+			return null;
+		}
+
 		/// <summary>Firma|Ort der Zeilen, die die Hauptliste der Verwaltung zeigt.</summary>
 		private static string Gezeigt(Form verwaltung) => string.Join(",", ((DataGridView)Feld(verwaltung, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"] + "|" + ((DataRowView)r.DataBoundItem)["Ort"]));
 
 		/// <summary>
 		/// Filter im laufenden Programm: „Adressen (verwalten)“ zeigt die Kunden; „Filter bearbeiten...“ aus dem Filtermenü der Liste
-		/// öffnet das Filterfenster (KIT.Filterfenster.DataTable); „Ort gleich Filterstadt“ angewandt, zeigt die Liste nur noch die
+		/// öffnet das Filterfenster (KIT.Filterfenster.DataTable); „Ort gleich Filterstadt“ angewandt und „Schließen“, zeigt die Liste nur noch die
 		/// beiden Kunden aus Filterstadt.
 		/// </summary>
 		[Fact]
@@ -156,8 +163,7 @@ namespace IxvoTia.Tests.Services
 
 			programm.Lauf.ImFenster("PersonVerwaltung", FilterBearbeiten, nurAnstossen: true);
 			programm.Lauf.ImFenster("Filter", FilterAnwenden, TimeSpan.FromSeconds(30), argument: "Ort|Filterstadt");
-			programm.Lauf.ImFenster("Filter", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("Filter");
+			programm.Lauf.ImFenster("Filter", FilterSchliessen, nurAnstossen: true);
 			Assert.Equal("Filter Eins GmbH|Filterstadt,Filter Drei AG|Filterstadt", programm.Lauf.ImFenster("PersonVerwaltung", Gezeigt));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");

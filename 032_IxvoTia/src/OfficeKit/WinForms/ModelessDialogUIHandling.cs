@@ -36,10 +36,14 @@ namespace IxvoTia.OfficeKit.WinForms
 
             F.Show();
             // Unter Mono hat jede Domäne ihre eigene Windows-Forms-Schleife: ein Fenster aus einer anderen Domäne als der
-            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht; dort läuft sie,
-            // bis es geschlossen ist.
+            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht; dort werden sie
+            // bedient, bis es geschlossen oder verborgen (Pause) ist.
             if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop)
-                System.Windows.Forms.Application.Run(new System.Windows.Forms.ApplicationContext(F));
+                while (!F.IsDisposed && F.Visible)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
 
             return State.Loaded;
         }
