@@ -35,6 +35,15 @@ namespace IxvoTia.OfficeKit.WinForms
             }
 
             F.Show();
+            // Unter Mono hat jede Domäne ihre eigene Windows-Forms-Schleife: ein Fenster aus einer anderen Domäne als der
+            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht; dort werden sie
+            // bedient, bis es geschlossen oder verborgen (Pause) ist.
+            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop)
+                while (!F.IsDisposed && F.Visible)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
 
             return State.Loaded;
         }
