@@ -1,4 +1,4 @@
-#region using...
+﻿#region using...
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -567,7 +567,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                 {
                     key1stControl.Focus();
                     Int32 intRowIndex = DGVPositionen.NewRowIndex; //remembers the row position
-                    Int32 intColumnIndex = DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index; //remembers the column position
+                    // Mono: GetFirstColumn gibt immer null; dann die sichtbare Spalte mit dem kleinsten DisplayIndex
+                    DataGridViewColumn firstColumn = DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Visible)
+                        ?? DGVPositionen.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault();
+                    Int32 intColumnIndex = firstColumn == null ? -1 : firstColumn.Index; //remembers the column position
 
                     // The new-row cell is selected only for an existing book. A newly requested
                     // book keeps the grid's default cell.

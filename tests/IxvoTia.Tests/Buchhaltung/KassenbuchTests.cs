@@ -25,42 +25,56 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// </summary>
 		private void HauptmenueBereit()
 		{
-			for (int i = 0; i < 300 && programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f =>
+			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f =>
 			{
 				using (var db = IxvoTia.OfficeKit.Plugin.DbManager.CreateMainDbAccess("Test"))
 					return Convert.ToString(db.ExecuteScalarExt("SELECT COUNT(*) FROM [TPlugin]"));
-			}) == "0"; i++)
+			}) == "0"; )
 				Thread.Sleep(200);
 		}
 
-		/// <summary>In der Domäne des Menüs: die Werte der ersten Zeile der Abfrage (Argument) auf der Mandantendatenbank.</summary>
-		private static string Abfrage(Form menue)
+		/// <summary>In der Domäne, die das Fenster zeigt: die Werte der ersten Zeile der Abfrage (Argument) auf der Mandantendatenbank.</summary>
+		private static string Abfrage(Form fenster)
 		{
 			using (var db = IxvoTia.OfficeKit.Plugin.DbManager.CreateMainDbAccess("Test"))
 				return string.Join("|", db.DbQueryTable(Programmlauf.Argument).Rows[0].ItemArray.Select(w => w is DateTime d ? d.ToString("yyyy-MM-dd")
 					: w is decimal z ? z.ToString("0.00", CultureInfo.InvariantCulture) : Convert.ToString(w, CultureInfo.InvariantCulture)));
 		}
 
+		/// <summary>Die Maske ist sichtbar und zeigt im Positionen-Grid die Vorlagezeile des neuen Buchs (ohne Beschreibung).</summary>
+		private static string Positionen(Form maske)
+		{
+			var grid = (DataGridView)ImPlugin.Feld(maske, "DGVPositionen");
+			return maske.Visible && grid.DataSource != null ? grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) + ":"
+				+ grid.Rows[0].Cells[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName.EndsWith("_Beschreibung")).Index].Value : null;
+		}
+
 		/// <summary>
-		/// „Aktuelles offenes Laden-Kassenbuch“: gibt es für den laufenden Monat noch keins, legt die Maske es an und speichert
-		/// es sofort (Typ 1, Beginn am Ersten des Monats, Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung
-		/// „Erzeugt am …“).
+		/// „Aktuelles offenes Laden-Kassenbuch“: gibt es für den laufenden Monat noch keins, legt die Maske es an und speichert es
+		/// sofort (Typ 1, Beginn am Ersten des Monats, Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt
+		/// am …“); seine erste Position ist die Kopie der Vorlagezeile. Die Maske antwortet danach (sie setzt beim Anzeigen den Fokus
+		/// in die erste Spalte des Grids).
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_wird_fuer_den_Monat_angelegt()
 		{
 			HauptmenueBereit();
 			programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
-			string buch = "0";
-			for (int i = 0; i < 300 && buch == "0"; i++)
+			try
 			{
-				Thread.Sleep(200);
-				buch = programm.Lauf.ImFenster(Programmlauf.Hauptmenue, Abfrage, argument: "SELECT COUNT(*) FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 1");
+				string positionen = null;
+				for (DateTime bis = DateTime.Now.AddMinutes(1); (positionen = programm.Lauf.ImFenster("KassenbuchDiskret", Positionen)) == null && DateTime.Now < bis; )
+					Thread.Sleep(200);
+				Assert.Equal("1:", positionen);
+				var erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+				Assert.Equal(erster.ToString("yyyy-MM-dd") + "|0.00|Erzeugt am |1", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage,
+					argument: "SELECT b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]) "
+						+ "FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1"));
 			}
-			Assert.Equal("1", buch);
-			var erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-			Assert.Equal(erster.ToString("yyyy-MM-dd") + "|0.00|Erzeugt am ", programm.Lauf.ImFenster(Programmlauf.Hauptmenue, Abfrage,
-				argument: "SELECT [DatumStart], [BestandAnfang], SUBSTRING([Beschriftung], 1, 11) FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 1"));
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "KassenbuchDiskret");
+			}
 		}
 	}
 }

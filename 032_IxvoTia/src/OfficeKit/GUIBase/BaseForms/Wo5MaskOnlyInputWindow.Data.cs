@@ -244,11 +244,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// </summary>
         private FastSerializableDataSet CreateFromLoaded(FastSerializableDataSet Loaded, DataTable Main)
         {
-            var Result = (FastSerializableDataSet)Loaded.Clone();
-            // Clone übernimmt die Spaltenzuordnung der geladenen Tabellen (ExtendedProperties): neu, mit den eigenen Spalten.
-            foreach (DataTable Table in Result.Tables)
-                DataColumnParser.GetMappingDictionary(Table, true);
+            // Gebaut wird im geladenen DataSet selbst (die Masken merken sich in GetDataSet seine Spalten); die Vorlage bleibt in einer Kopie.
+            var Result = Loaded;
+            Loaded = (FastSerializableDataSet)Result.Copy();
+            Main = Loaded.Tables[Main.TableName];
             Result.EnforceConstraints = false;
+            Result.Clear();
             DataTable NewMain = Result.Tables[Main.TableName];
             DataRow NewRow = GetNewMainRow(NewMain);
             DataRow Source = Main.Rows.Count > 0 ? Main.Rows[0] : null;

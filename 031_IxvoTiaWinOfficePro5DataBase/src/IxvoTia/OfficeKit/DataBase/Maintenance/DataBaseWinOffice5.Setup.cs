@@ -252,7 +252,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             {
                 string Tabelle = (string)Vorlage[0], Typ = Tabelle.Substring(1) + "Typ_FixedChoiceID";
                 if (!Db.TestExistance(Tabelle, new[] { Typ }, new object[] { Vorlage[1] }))
-                    Db.InsertData(Tabelle, new[] { Typ, "Geloescht" }, new object[] { Vorlage[1], false });
+                {
+                    int ID = Db.InsertData(Tabelle, new[] { Typ, "Geloescht" }, new object[] { Vorlage[1], false }, true, false);
+                    // Die Vorlagezeile, als deren Kopie jede neue Position eines Kassenbuchs beginnt (KassenbuchDiskret.DefaultRows).
+                    if (Tabelle == "TKassenBuch")
+                        Db.InsertData("TKassenBuchDetail", new[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "Geloescht" }, new object[] { ID, (int)DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID.Manuell, false });
+                }
             }
             if (!Db.TestExistance("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID" }, new object[] { 2 }))
                 Db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Geloescht" }, new object[] { 2, false });
