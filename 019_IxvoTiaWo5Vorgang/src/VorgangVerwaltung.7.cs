@@ -526,7 +526,7 @@ namespace IxvoTia.Wo5.Vorgang {
                                         // return false.
                                         case KitPrintJobResult.None:
                                         case KitPrintJobResult.DataMismatchError:
-                                        case KitPrintJobResult.DONTCOPY:
+                                        case KitPrintJobResult.Skipped:
                                             break;
                                         default:
                                             MessageBox.Show("Ausgabe wegen Fehler abgebrochen.", caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -16,14 +16,15 @@ namespace IxvoTia.OfficeKit.Printing
 		FinishedSuccessfully = Success,
 		/// <summary>Der Druckdienst erzeugt keine Ausgabedaten.</summary>
 		VirtualPrintJobNotSupported = 8,
-		// Namen, unter denen der Druck-Manager (008) die Ergebnisse nutzt; CANCELED und DONTCOPY
-		// (Ausgabe erledigt, nichts zurückzugeben) kommen dazu.
+		// Namen, unter denen der Druck-Manager (008) die Ergebnisse nutzt; CANCELED kommt dazu, DONTCOPY
+		// (Ausgabe an Drucker oder Export erledigt, nichts zurückzugeben) ist ein Erfolg wie OK.
 		OK = Success,
 		Ok = Success,
 		ERROR = PrintingError,
 		UserAbort = UserAborted,
 		CANCELED = 9,
-		DONTCOPY = 10,
+		DONTCOPY = Success,
+		Skipped = 10,
 		PrintAbortedWithError = PrintingError,
 		PrintSuccessFullDone = Success,
 	}
