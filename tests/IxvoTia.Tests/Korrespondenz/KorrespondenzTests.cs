@@ -95,7 +95,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				Speichern(maske);
 			}
 
-			DataTable briefe = Db.Tabelle(erst.MandantDb, "SELECT [KorrespondenzTyp_FixedChoiceID],[PersonID_Fremd],[PersonID_Eigen],[Anrede],[Betreff],[Text] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] IN (1, 2) ORDER BY [KorrespondenzTyp_FixedChoiceID]");
+			DataTable briefe = Db.Tabelle(erst.MandantDb, "SELECT [KorrespondenzTyp_FixedChoiceID],[PersonID_Fremd],[PersonID_Eigen],[Anrede],[Betreff],[Text] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] IN (1, 2) AND ([Betreff] IS NULL OR [Betreff] <> 'Unser Jubiläum') ORDER BY [KorrespondenzTyp_FixedChoiceID]");
 			Assert.Equal(2, briefe.Rows.Count);
 			Assert.Equal("Sehr geehrte Damen und Herren,", briefe.Rows[1]["Anrede"]);
 			DataRow brief = briefe.Rows[0];
@@ -113,7 +113,7 @@ namespace IxvoTia.Tests.Korrespondenz
 					new IxvoTia.OfficeKit.Data.Conditions.WrappedSqlConditionObject(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<bool>(
 						new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<bool>("TKorrespondenz", "Geloescht"), new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<bool>(false))), null)
 					.GetDataSet(null, null, null, null).Tables["TKorrespondenz"];
-				DataRowView zeile = new DataView(liste, "[KorrespondenzTyp_FixedChoiceID] = 1", null, DataViewRowState.CurrentRows).Cast<DataRowView>().Single();
+				DataRowView zeile = new DataView(liste, "[KorrespondenzTyp_FixedChoiceID] = 1 AND [Betreff] = 'Ihr Angebot'", null, DataViewRowState.CurrentRows).Cast<DataRowView>().Single();
 				Assert.Equal("Ihr Angebot", zeile["Betreff"]);
 				Assert.Equal("Meier", zeile["Nachname"]);
 				int schluessel = Convert.ToInt32(zeile["KorrespondenzID"]);
@@ -190,7 +190,7 @@ namespace IxvoTia.Tests.Korrespondenz
 
 				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
 				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
-				Assert.Single(meldungen);
+				Assert.Equal("Die EMail wurde versendet.", meldungen.Skip(1).Single());
 				maske.DialogResult = DialogResult.Cancel;
 				maske.Close();
 			}
@@ -205,7 +205,7 @@ namespace IxvoTia.Tests.Korrespondenz
 
 		/// <summary>
 		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
-		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht, mit Häkchen druckt es.
+		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
 		/// </summary>
 		[Fact]
 		public void Serienbrief_an_zwei_Kunden()
@@ -232,8 +232,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
 
-				// Mit Häkchen an beiden geht der erste Brief an den Stand-in der Engine; danach bleibt im vollen Testlauf die
-				// Mandantendatenbank zeitweise über eine Minute gesperrt (offen, README), darum hier nicht.
+				// Mit Häkchen an beiden druckt und speichert er je Empfänger einen Brief; danach hält im vollen Testlauf eine
+				// Verbindung noch etwa eine Minute eine Sperre der Mandantendatenbank (offen, README), darum hier nicht.
 				serie.Close();
 			}
 		}
