@@ -415,13 +415,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 foreach (var Bound in Bindings.Keys)
                     Bound.Key.DataBindings.Clear();
                 foreach (var Chosen in Bindings)
-                {
-                    // Eine Bindung überträgt erst, wenn ihr Steuerelement sein Fenster hat: auch eine Maske, die ungezeigt
-                    // druckt (Serienbrief), bekommt es.
-                    if (!Chosen.Key.Key.IsHandleCreated)
-                        Chosen.Key.Key.Handle.ToString();
-                    Chosen.Key.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Value, true, DataSourceUpdateMode.OnPropertyChanged).BindingComplete += Input_Committed;
-                }
+                    Chosen.Key.Key.DataBindings.Add(Chosen.Value.Key, MainSource, Chosen.Key.Value, true, DataSourceUpdateMode.OnPropertyChanged);
             }
             finally
             {
@@ -507,16 +501,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Table.TableNewRow -= WorkingDataSet_Changed;
                 }
             }
-        }
-
-        /// <summary>
-        /// Eine Eingabe steht gleich im Arbeits-DataSet, nicht als offene Bearbeitung der Zeile: Kopien (Vorlage des
-        /// Serienbriefs, Druckauftrag in der Domäne des Druck-Managers) enthalten sie.
-        /// </summary>
-        private void Input_Committed(object sender, BindingCompleteEventArgs e)
-        {
-            if (e.BindingCompleteContext == BindingCompleteContext.DataSourceUpdate && e.BindingCompleteState == BindingCompleteState.Success)
-                MainSource.EndEdit();
         }
 
         /// <summary>Eine Änderung am Arbeits-DataSet macht die Maske "dirty" (nicht beim Laden, Binden oder Auffrischen).</summary>
