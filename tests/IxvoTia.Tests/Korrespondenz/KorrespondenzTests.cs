@@ -302,84 +302,46 @@ namespace IxvoTia.Tests.Korrespondenz
 			.GetConstructors(Intern).Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", plugin, konfiguration, null });
 
 		/// <summary>
-		/// Was das laufende Programm dem Druck gibt: den Auslieferungsstand des Druck-Managers (Briefpapier, Berichte „Standard“),
-		/// den der Start (KIT.ConfigDeployment.Default) in den Mandanten überträgt; Einstellungen über ConfigAccess mit dem
-		/// DataBaseManager, den Standard-Druck-Manager (008) und den Datenbank-Manager des Laders (KIT.DataBaseManager.Default, für
-		/// Anschriften und SMTP-Einstellungen). Meldungen werden gelesen und bestätigt; im Druckdialog und in der Frage nach dem
-		/// ersten Etikett „OK“, im E-Mail-Dialog „Senden“ wie der Benutzer (scheitert das Senden, kommt die Statuszeile zu den
-		/// Meldungen und der Dialog wird abgebrochen). Bedient wird ein Fenster erst, wenn es sichtbar ist und sein Knopf wählbar.
+		/// Was das laufende Programm dem Druck gibt (DruckTests.Druckumgebung: Einstellungen, Druck-Manager, Datenbank-Manager des
+		/// Laders; Meldungen gelesen und bestätigt, Druckdialog und erstes Etikett „OK“) und den Auslieferungsstand des Druck-Managers
+		/// (DruckTests.Ausliefern). Dazu im E-Mail-Dialog „Senden“ wie der Benutzer, sobald der Knopf wählbar ist (scheitert das Senden,
+		/// kommt die Statuszeile zu den Meldungen und der Dialog wird abgebrochen).
 		/// </summary>
 		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, string empfaenger = null)
 		{
-			string anwendungsdaten = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(erst.Ordner, "appdata"));
-			FieldInfo[] zugang = typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetFields(BindingFlags.NonPublic | BindingFlags.Static)
-				.Where(f => f.FieldType == typeof(DbManager) || f.FieldType.DeclaringType == typeof(DbManager) || f.FieldType == typeof(IDbAccessHelpers)).ToArray();
-			foreach (FieldInfo f in zugang)
-				f.SetValue(null, f.Name == "dataBaseManager" ? manager : null);
-			RequestPluginHandler druckManager = (id, p) => id == IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID
-				? System.Runtime.Remoting.RemotingServices.Marshal(new IxvoTia.Wo5.PrintManager.LL12PrintManager()) : null;
-			IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager += druckManager;
-			object lader = Loader.GetLocalLoader();
-			EventInfo anfrage = lader.GetType().GetEvent("PluginCreationRequested", Intern);
-			RequestPluginHandler datenbank = (id, p) => id == "KIT.DataBaseManager.Default"
-				? System.Runtime.Remoting.RemotingServices.Marshal(new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb)) : null;
-			anfrage.GetAddMethod(true).Invoke(lader, new object[] { datenbank });
-
-			Assembly konfiguration = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
-			var ausliefern = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.IModalServicePlugin)Activator.CreateInstance(konfiguration.GetType("IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager", true));
-			using (var rueckmeldung = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages(null, (s, m) => { }))
-				Assert.Equal(IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.Succeeded, ausliefern.InvokeService(rueckmeldung));
-
+			IDisposable druck = PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { });
+			PrintManager.DruckTests.Ausliefern();
 			var gesendet = new HashSet<Form>();
 			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
 			uhr.Tick += (s, e) =>
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
-					if (f.GetType().Name == "MessageBoxForm")
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None && f.GetType().Name == "EmailDialog").ToList())
+				{
+					var senden = (Button)f.GetType().GetField("BtnSenden", Intern).GetValue(f);
+					if (gesendet.Add(f))
 					{
-						meldungen.Add((string)f.GetType().GetField("msgbox_text", Intern).GetValue(f));
-						f.DialogResult = DialogResult.OK;
-					}
-					else if (f.GetType().Name == "PrintSetupDialog")
-					{
-						var ok = (Button)f.GetType().GetField("BtnOK", Intern).GetValue(f);
-						if (ok.CanSelect)
-							ok.PerformClick();
-					}
-					else if (f.GetType().Name == "LabelOffsetDialog")
-						f.DialogResult = DialogResult.OK;
-					else if (f.GetType().Name == "EmailDialog")
-					{
-						var senden = (Button)f.GetType().GetField("BtnSenden", Intern).GetValue(f);
-						if (gesendet.Add(f))
-						{
-							var an = (TextBox)f.GetType().GetField("TxtAn", Intern).GetValue(f);
-							// Den Empfänger (Projektparameter LL.MAIL.To) wertet erst die Engine aus, die es hier nicht gibt: der
-							// Benutzer trägt ihn ein.
-							if (an.Text == "")
-								an.Text = empfaenger;
-							if (senden.CanSelect)
-								senden.PerformClick();
-							else
-								gesendet.Remove(f);
-						}
+						var an = (TextBox)f.GetType().GetField("TxtAn", Intern).GetValue(f);
+						// Den Empfänger (Projektparameter LL.MAIL.To) wertet erst die Engine aus, die es hier nicht gibt: der
+						// Benutzer trägt ihn ein.
+						if (an.Text == "")
+							an.Text = empfaenger;
+						if (senden.CanSelect)
+							senden.PerformClick();
 						else
-						{
-							meldungen.Add(((Label)f.GetType().GetField("LblStatus", Intern).GetValue(f)).Text);
-							f.DialogResult = DialogResult.Cancel;
-						}
+							gesendet.Remove(f);
 					}
+					else
+					{
+						meldungen.Add(((Label)f.GetType().GetField("LblStatus", Intern).GetValue(f)).Text);
+						f.DialogResult = DialogResult.Cancel;
+					}
+				}
 			};
 			uhr.Start();
 			return new Aufraeumen(() =>
 			{
 				uhr.Dispose();
-				foreach (FieldInfo f in zugang)
-					f.SetValue(null, null);
-				Environment.SetEnvironmentVariable("XDG_DATA_HOME", anwendungsdaten);
-				IxvoTia.OfficeKit.Plugin.PrintManager.CallToLocalComponentManager -= druckManager;
-				anfrage.GetRemoveMethod(true).Invoke(lader, new object[] { datenbank });
+				druck.Dispose();
 			});
 		}
 
