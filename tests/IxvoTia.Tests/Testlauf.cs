@@ -22,8 +22,16 @@ namespace IxvoTia.Tests
 		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void Start() => GC.KeepAlive(IxvoTia.OfficeKit.Build.BuildVersion.VersionsText_Programm);
 
-		/// <summary>Startet den Dialogwächter einmal je Domäne (aus dem statischen Konstruktor von Erststart).</summary>
-		internal static void DialogwaechterStarten() => new Thread(Dialogwaechter) { Name = "Dialogwächter", IsBackground = true }.Start();
+		/// <summary>
+		/// Startet den Dialogwächter einmal je Domäne (aus dem statischen Konstruktor von Erststart). Monos Dateidialog fällt
+		/// auf den Desktop zurück, wenn sein zuletzt gewählter Ordner (ein Testordner) nicht mehr steht, und meldet modal,
+		/// wenn es ihn nicht gibt (frische Maschine): unter Windows steht er immer, hier wird er angelegt.
+		/// </summary>
+		internal static void DialogwaechterStarten()
+		{
+			System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+			new Thread(Dialogwaechter) { Name = "Dialogwächter", IsBackground = true }.Start();
+		}
 
 		/// <summary>
 		/// Ein modales Fenster, das kein Test behandelt (etwa die Fehlermeldung, die KitPluginForms Fehlerbehandlung zu einer
