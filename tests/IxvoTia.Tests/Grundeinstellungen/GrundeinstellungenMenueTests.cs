@@ -63,7 +63,9 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		{
 			var raster = (DataGridView)Feld(f, "DGV_Details");
 			string[][] paare = Programmlauf.Argument.Split(';').Select(p => p.Split('=')).ToArray();
-			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(((DataRowView)r.DataBoundItem)[paare[0][0]]) == paare[0][1]);
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView z && Convert.ToString(z[paare[0][0]]) == paare[0][1]);
+			if (zeile == null)
+				return null;
 			var daten = (DataRowView)zeile.DataBoundItem;
 			foreach (string[] paar in paare.Skip(1))
 				daten[paar[0]] = Convert.ChangeType(paar[1], daten.Row.Table.Columns[paar[0]].DataType, System.Globalization.CultureInfo.InvariantCulture);
