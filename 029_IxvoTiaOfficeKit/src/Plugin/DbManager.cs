@@ -328,22 +328,6 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
-        /// Nur die Schlüssel aus der Antwort auf das eigene Zurückschreiben (RefreshSet) in die neuen Zeilen von Target und
-        /// deren Kindzeilen; alle übrigen Werte bleiben, wie der Aufrufer (eine Maske) sie gespeichert hat.
-        /// </summary>
-        public static void TakeInsertedKeys(FastSerializableDataSet Target, FastSerializableDataSet RefreshSet)
-        {
-            bool Constraints = Target.EnforceConstraints;
-            Target.EnforceConstraints = false;
-            foreach (DataTable Refresh in RefreshSet.Tables)
-            {
-                if (Target.Tables[Refresh.TableName] is DataTable Table && Refresh.Rows.Count > 0)
-                    TakeInsertedKeys(Table, Refresh, EnsurePrimaryKey(Table, false));
-            }
-            Target.EnforceConstraints = Constraints;
-        }
-
-        /// <summary>
         /// Antwort auf das eigene Zurückschreiben: die neuen Zeilen (Added) kommen mit den Schlüsseln der Datenbank.
         /// Der Aufrufer (auch in einer anderen AppDomain) hält sie noch unter vorläufigen Schlüsseln; die Datenbank
         /// vergab die Schlüssel aufsteigend in der Reihenfolge seiner Zeilen. So erhalten seine neuen Zeilen und deren

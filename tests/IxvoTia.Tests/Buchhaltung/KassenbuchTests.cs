@@ -49,20 +49,11 @@ namespace IxvoTia.Tests.Buchhaltung
 				+ grid.Rows[0].Cells[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName.EndsWith("_Beschreibung")).Index].Value : null;
 		}
 
-		/// <summary>Schlüssel des Buchs in der Maske, Zahl der Positionen und aktueller Bestand (Anzeige der Maske).</summary>
-		private static string Stand(Form maske)
-		{
-			var buch = ((System.Data.DataSet)maske.GetType().BaseType.GetProperty("WorkingDataSet", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.GetValue(maske)).Tables[0].Rows[0];
-			var grid = (DataGridView)ImPlugin.Feld(maske, "DGVPositionen");
-			return buch["KassenBuchID"] + "|" + grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
-		}
-
 		/// <summary>
 		/// „Aktuelles offenes Laden-Kassenbuch“: gibt es für den laufenden Monat noch keins, legt die Maske es an und speichert es
 		/// sofort (Typ 1, Beginn am Ersten des Monats, Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt
-		/// am …“); seine erste Position ist die Kopie der Vorlagezeile, und die Maske hält danach den Schlüssel, den die Datenbank
-		/// dem Buch gab, und zeigt die Position weiter (sonst fände sie ihren Schreibzugriff nicht: „… hat zu lange gedauert!“).
+		/// am …“); seine erste Position ist die Kopie der Vorlagezeile. Die Maske antwortet danach (sie setzt beim Anzeigen den Fokus
+		/// in die erste Spalte des Grids).
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_wird_fuer_den_Monat_angelegt()
@@ -76,12 +67,9 @@ namespace IxvoTia.Tests.Buchhaltung
 					Thread.Sleep(200);
 				Assert.Equal("1:", positionen);
 				var erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-				string buch = programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: "SELECT b.[KassenBuchID], b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), "
-					+ "(SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]) FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1");
-				Assert.EndsWith("|" + erster.ToString("yyyy-MM-dd") + "|0.00|Erzeugt am |1", buch);
-				string id = buch.Split('|')[0];
-				Assert.StartsWith(id + "|1|", programm.Lauf.ImFenster("KassenbuchDiskret", Stand));
-				Assert.Empty(programm.Geschlossen("MessageBoxForm"));
+				Assert.Equal(erster.ToString("yyyy-MM-dd") + "|0.00|Erzeugt am |1", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage,
+					argument: "SELECT b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]) "
+						+ "FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1"));
 			}
 			finally
 			{

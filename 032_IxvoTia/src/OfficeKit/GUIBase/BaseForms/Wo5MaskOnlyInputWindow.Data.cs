@@ -36,7 +36,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     {
         private FastSerializableDataSet _WorkingDataSet;
         private BindingSource MainSource;
-        private readonly List<BindingSource> DetailSources = new List<BindingSource>();
         private CallbackMessages<FastSerializableDataSet> RefreshCallback;
         private bool Binding;
 
@@ -327,32 +326,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             get { return Convert.ToInt32(IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Reference_EigeneDaten)); }
         }
 
-        /// <summary>
-        /// Spielt einen Refresh des Dienstes in den Arbeits-DataSet ein. Während des eigenen Zurückschreibens ist er dessen
-        /// Antwort: die neuen Zeilen erhalten nur die Schlüssel der Datenbank (ihre Werte hat die Maske eben gespeichert).
-        /// </summary>
+        /// <summary>Spielt einen Refresh des Dienstes in den Arbeits-DataSet ein (nicht während des eigenen Zurückschreibens).</summary>
         private void RefreshWorkingDataSet(FastSerializableDataSet RefreshSet)
         {
-            if (WorkingDataSet == null || RefreshSet == null || IsDisposed)
+            if (WorkingDataSet == null || RefreshSet == null || WorkingDataSet_IsInsideUpdate || IsDisposed)
                 return;
-            if (WorkingDataSet_IsInsideUpdate)
-            {
-                DataTable Main = WorkingDataSet.Tables[0];
-                object Key = Main.Rows.Count > 0 && Main.PrimaryKey.Length == 1 ? Main.Rows[0][Main.PrimaryKey[0]] : null;
-                DbManager.TakeInsertedKeys(WorkingDataSet, RefreshSet);
-                // Unter Mono folgt die Detailansicht (RelatedView) einem neuen Schlüssel der Hauptzeile nicht: neu an ihre Beziehung binden.
-                if (Key != null && !Key.Equals(Main.Rows[0][Main.PrimaryKey[0]]))
-                    foreach (BindingSource Detail in DetailSources)
-                    {
-                        string Relation = Detail.DataMember;
-                        Detail.RaiseListChangedEvents = false;
-                        Detail.DataMember = string.Empty;
-                        Detail.DataMember = Relation;
-                        Detail.RaiseListChangedEvents = true;
-                        Detail.ResetBindings(false);
-                    }
-                return;
-            }
             object Info = WorkingDataSet_DisconnectBeforeRefreshGUI();
             bool Dirty = IsDirty;
             Binding = true;
@@ -399,7 +377,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (Binder == null)
                     return;
                 var BoundDetails = new List<DataTable>();
-                DetailSources.Clear();
                 // Je Steuerelement eine Bindung an die Spalte seines Namens: die erste Eigenschaft, deren Typ dem der Spalte
                 // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
                 // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
@@ -422,7 +399,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
                         var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
-                        DetailSources.Add(DetailSource);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
                     else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
