@@ -74,6 +74,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 										// new-row line means the new row is appended at the end.
 										if (InsertIndex < 0) InsertIndex = DGVArtikel.DataSource.Count;
 
+										// Mono: kommt die Zeile als erste in die leere Liste, meldet Monos CurrencyManager den Positionswechsel
+										// vor der Zeile; ohne Neuzeile betritt das Raster dabei keine (sonst nähme es sie als vom Benutzer angelegt, AddNew).
+										bool Neuzeile = DGVArtikel.AllowUserToAddRows;
+										if (DGVArtikel.DataSource.Count == 0) DGVArtikel.AllowUserToAddRows = false;
 										// neue Zeile für Artikel einfügen
 										DataRow TargetRow = GetArtikelTargetRow(Trigger);
 
@@ -81,6 +85,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 											TargetRow, Row, Preisgruppe,
 											out int errZA, out int errSR, false
 										);
+										DGVArtikel.AllowUserToAddRows = Neuzeile;
 										NotifyInsertErrors(errZA, errSR);
 
 										if (DGVArtikel.AllowUserToAddRows)
@@ -89,7 +94,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 											// Moves the cursor to the row after the inserted one.
 											// If there is no current column, the first displayed
 											// column is used.
-											DGVArtikel.CurrentCell = DGVArtikel[CurrCol, InsertIndex + 1];
+											// Mono: das Betreten der Neuzeile legt über AddNew leere Zeilen an (doppelt); dort bleibt
+											// keine aktuelle Zelle, und der nächste Artikel wird angehängt.
+											if (InsertIndex + 1 == DGVArtikel.NewRowIndex) DGVArtikel.CurrentCell = null;
+											else DGVArtikel.CurrentCell = DGVArtikel[CurrCol, InsertIndex + 1];
 										}
 									}
 									break;

@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
 		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
 		private static string Eingeben(Form maske)
@@ -35,6 +35,17 @@ namespace IxvoTia.Tests.Artikel
 			return ArtikelMasken.Feld<Control>(maske, "Artikelnummer").Text;
 		}
 
+		/// <summary>In der Fahrzeugmaske, sobald sie sichtbar ist: Kennzeichen|FIN des Arguments eingeben; gibt das gezeigte Kennzeichen.</summary>
+		private static string FahrzeugEingeben(Form maske)
+		{
+			if (!maske.Visible)
+				return null;
+			string[] werte = Programmlauf.Argument.Split('|');
+			ArtikelMasken.Feld<Control>(maske, "KFZKennzeichen").Text = werte[0];
+			ArtikelMasken.Feld<Control>(maske, "FIN").Text = werte[1];
+			return ArtikelMasken.Feld<Control>(maske, "KFZKennzeichen").Text;
+		}
+
 		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
 		private static string Ok(Form maske)
 		{
@@ -45,6 +56,10 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
 		private static string Nummern(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
+
+		/// <summary>Die Kennzeichen der Fahrzeugliste der Verwaltung.</summary>
+		private static string Kennzeichen(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainFahrzeuge").Rows.Cast<DataGridViewRow>()
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["KFZKennzeichen"]));
 
 		/// <summary>Renner und Penner, sobald sichtbar: ein Jahr ohne Vorgänge (2001) ausgewertet; gibt Zeilen und Hinweis des Rasters.</summary>
 		private static string Auswerten(Form maske)
@@ -87,6 +102,55 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && !nummern.Contains("M-1"); i++, Thread.Sleep(200))
 				nummern = programm.Lauf.ImFenster("ArtikelVerwaltung", Nummern);
 			Assert.Contains("M-1", nummern.Split(','));
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("ArtikelVerwaltung");
+		}
+
+		/// <summary>
+		/// In der Domäne des Plug-ins: die Meldung der Lizenzprüfung lesen, dann bekommt die Anmeldung dort die Zusatzlizenz
+		/// OF.PL.Fahrzeugstamm (als Testlizenz, wie die Finanzamt-Sitzung ihre OF.PL.IDEA), und die Meldung wird mit Nein
+		/// beantwortet (keine Testlizenz online beantragen).
+		/// </summary>
+		private static string ZusatzlizenzGeben(Form meldung)
+		{
+			var principal = IxvoTia.OfficeKit.Logon.PrincipalAccess.CheckPrincipal();
+			object lizenz = principal.GetType().GetProperty("MainLicense", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(principal);
+			object mandant = lizenz.GetType().GetMethod("FindClient", new[] { typeof(Guid), typeof(bool) })
+				.Invoke(lizenz, new object[] { principal.GetType().GetProperty("DBGUID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(principal), true });
+			var zusatz = (IxvoTia.OfficeKit.Logon.AddonLicense)typeof(IxvoTia.OfficeKit.Logon.AddonLicense).Assembly.GetType("IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl.AddonLicenseImp", true)
+				.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single(c => c.GetParameters().Length == 6)
+				.Invoke(new object[] { mandant, "OF.PL.Fahrzeugstamm", 1, 1, DateTime.Today.AddDays(30), true });
+			mandant.GetType().GetField("_Addons", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mandant, new[] { zusatz }.ToList().AsReadOnly());
+			meldung.DialogResult = DialogResult.No;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>
+		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
+		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie. Mit ihr (im Test gegeben) wird ein Fahrzeug aus dem Menü
+		/// angelegt; „Fahrzeuge (verwalten)“ listet es.
+		/// </summary>
+		[Fact]
+		public void Fahrzeug_aus_dem_Menue_braucht_die_Zusatzlizenz_und_steht_dann_in_der_Verwaltung()
+		{
+			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", ZusatzlizenzGeben));
+			programm.Geschlossen("FahrzeugstammDiskret");
+
+			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt != "M-FZ 1"; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("FahrzeugstammDiskret", FahrzeugEingeben, argument: "M-FZ 1|WVWZZZ1JZXW000009");
+			Assert.Equal("M-FZ 1", gezeigt);
+			programm.Lauf.ImFenster("FahrzeugstammDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("FahrzeugstammDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			programm.Lauf.MenueeintragOeffnen("Fahrzeuge (verwalten)");
+			string kennzeichen = "";
+			for (int i = 0; i < 50 && !kennzeichen.Contains("M-FZ 1"); i++, Thread.Sleep(200))
+				kennzeichen = programm.Lauf.ImFenster("ArtikelVerwaltung", Kennzeichen);
+			Assert.Contains("M-FZ 1", kennzeichen.Split(','));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("ArtikelVerwaltung");
 		}

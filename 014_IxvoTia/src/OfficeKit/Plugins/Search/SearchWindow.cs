@@ -178,12 +178,20 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             {
                 FastSerializableDataSet Chosen = (FastSerializableDataSet)Data.Clone();
                 DataTable Table = Chosen.Tables[0];
+                var Rows = new System.Collections.Generic.List<DataRow>();
                 if (Action == DataBaseSearch.RequestedAction.None)
-                    foreach (DataRowView v in Data.Tables[0].DefaultView) Table.ImportRow(v.Row);
+                    foreach (DataRowView v in Data.Tables[0].DefaultView) Rows.Add(v.Row);
                 else if (Grid.SelectedRows.Count > 0)
-                    for (int i = Grid.SelectedRows.Count - 1; i >= 0; i--) Table.ImportRow(((DataRowView)Grid.SelectedRows[i].DataBoundItem).Row);
+                    for (int i = Grid.SelectedRows.Count - 1; i >= 0; i--) Rows.Add(((DataRowView)Grid.SelectedRows[i].DataBoundItem).Row);
                 else
-                    Table.ImportRow(((DataRowView)Grid.CurrentRow.DataBoundItem).Row);
+                    Rows.Add(((DataRowView)Grid.CurrentRow.DataBoundItem).Row);
+                // Die Hauptzeilen samt ihren Details (etwa die Preise eines Artikels je Preisgruppe).
+                foreach (DataRow Row in Rows)
+                {
+                    Table.ImportRow(Row);
+                    foreach (DataRelation Relation in Row.Table.ChildRelations)
+                        foreach (DataRow Child in Row.GetChildRows(Relation)) Chosen.Tables[Relation.ChildTable.TableName].ImportRow(Child);
+                }
                 Result.ResultSet = Chosen;
                 Result.RemoteCall = RemoteCall;
                 Result.SearchColumn = Settings.SelectedColumn;
