@@ -24,26 +24,15 @@ namespace IxvoTia.Tests.Artikel
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
-		/// <summary>In der Artikelmaske, sobald sie sichtbar ist: Nummer|Bezeichnung des Arguments eingeben; gibt die gezeigte Nummer.</summary>
+		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
 		{
 			if (!maske.Visible)
 				return null;
-			string[] werte = Programmlauf.Argument.Split('|');
-			ArtikelMasken.Feld<Control>(maske, "Artikelnummer").Text = werte[0];
-			ArtikelMasken.Feld<Control>(maske, "Bezeichnung").Text = werte[1];
-			return ArtikelMasken.Feld<Control>(maske, "Artikelnummer").Text;
-		}
-
-		/// <summary>In der Fahrzeugmaske, sobald sie sichtbar ist: Kennzeichen|FIN des Arguments eingeben; gibt das gezeigte Kennzeichen.</summary>
-		private static string FahrzeugEingeben(Form maske)
-		{
-			if (!maske.Visible)
-				return null;
-			string[] werte = Programmlauf.Argument.Split('|');
-			ArtikelMasken.Feld<Control>(maske, "KFZKennzeichen").Text = werte[0];
-			ArtikelMasken.Feld<Control>(maske, "FIN").Text = werte[1];
-			return ArtikelMasken.Feld<Control>(maske, "KFZKennzeichen").Text;
+			string[][] felder = Programmlauf.Argument.Split('|').Select(f => f.Split('=')).ToArray();
+			foreach (string[] feld in felder)
+				ArtikelMasken.Feld<Control>(maske, feld[0]).Text = feld[1];
+			return ArtikelMasken.Feld<Control>(maske, felder[0][0]).Text;
 		}
 
 		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
@@ -53,13 +42,38 @@ namespace IxvoTia.Tests.Artikel
 			return null;
 		}
 
-		/// <summary>Die Nummern der Hauptliste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
-		private static string Nummern(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
-			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]));
+		/// <summary>Die Werte einer Spalte (Argument Raster|Spalte) einer Liste der Verwaltung (leer, solange sie im Hintergrund lädt).</summary>
+		private static string Spalte(Form verwaltung)
+		{
+			string[] liste = Programmlauf.Argument.Split('|');
+			return string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, liste[0]).Rows.Cast<DataGridViewRow>()
+				.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)[liste[1]]));
+		}
 
-		/// <summary>Die Kennzeichen der Fahrzeugliste der Verwaltung.</summary>
-		private static string Kennzeichen(Form verwaltung) => string.Join(",", ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainFahrzeuge").Rows.Cast<DataGridViewRow>()
-			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["KFZKennzeichen"]));
+		/// <summary>
+		/// Öffnet den Menüeintrag neu, gibt die Felder ein (bis die Maske den ersten Wert zeigt) und speichert mit OK ohne Meldung;
+		/// dann listet die Verwaltung des Menüeintrags verwaltung den ersten Wert in ihrer Liste (Raster|Spalte).
+		/// </summary>
+		private void AnlegenUndFinden(string neu, string maske, string felder, string verwaltung, string liste)
+		{
+			string wert = felder.Split('|')[0].Split('=')[1];
+			programm.Lauf.MenueeintragOeffnen(neu);
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt != wert; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster(maske, Eingeben, argument: felder);
+			Assert.Equal(wert, gezeigt);
+			programm.Lauf.ImFenster(maske, Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen(maske);
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			programm.Lauf.MenueeintragOeffnen(verwaltung);
+			string werte = "";
+			for (int i = 0; i < 50 && !werte.Split(',').Contains(wert); i++, Thread.Sleep(200))
+				werte = programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: liste);
+			Assert.Contains(wert, werte.Split(','));
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("ArtikelVerwaltung");
+		}
 
 		/// <summary>Renner und Penner, sobald sichtbar: ein Jahr ohne Vorgänge (2001) ausgewertet; gibt Zeilen und Hinweis des Rasters.</summary>
 		private static string Auswerten(Form maske)
@@ -86,25 +100,8 @@ namespace IxvoTia.Tests.Artikel
 		}
 
 		[Fact]
-		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
-		{
-			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
-			string gezeigt = null;
-			for (int i = 0; i < 50 && gezeigt != "M-1"; i++, Thread.Sleep(200))
-				gezeigt = programm.Lauf.ImFenster("ArtikelDiskret", Eingeben, argument: "M-1|Menüartikel");
-			Assert.Equal("M-1", gezeigt);
-			programm.Lauf.ImFenster("ArtikelDiskret", Ok, nurAnstossen: true);
-			List<string> meldungen = programm.Geschlossen("ArtikelDiskret");
-			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-
-			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
-			string nummern = "";
-			for (int i = 0; i < 50 && !nummern.Contains("M-1"); i++, Thread.Sleep(200))
-				nummern = programm.Lauf.ImFenster("ArtikelVerwaltung", Nummern);
-			Assert.Contains("M-1", nummern.Split(','));
-			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("ArtikelVerwaltung");
-		}
+		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung() =>
+			AnlegenUndFinden("Artikel (neu)", "ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel", "Artikel (verwalten)", "DGVMainArtikel|Nummer");
 
 		/// <summary>
 		/// In der Domäne des Plug-ins: die Meldung der Lizenzprüfung lesen, dann bekommt die Anmeldung dort die Zusatzlizenz
@@ -136,23 +133,7 @@ namespace IxvoTia.Tests.Artikel
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
 			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", ZusatzlizenzGeben));
 			programm.Geschlossen("FahrzeugstammDiskret");
-
-			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
-			string gezeigt = null;
-			for (int i = 0; i < 50 && gezeigt != "M-FZ 1"; i++, Thread.Sleep(200))
-				gezeigt = programm.Lauf.ImFenster("FahrzeugstammDiskret", FahrzeugEingeben, argument: "M-FZ 1|WVWZZZ1JZXW000009");
-			Assert.Equal("M-FZ 1", gezeigt);
-			programm.Lauf.ImFenster("FahrzeugstammDiskret", Ok, nurAnstossen: true);
-			List<string> meldungen = programm.Geschlossen("FahrzeugstammDiskret");
-			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-
-			programm.Lauf.MenueeintragOeffnen("Fahrzeuge (verwalten)");
-			string kennzeichen = "";
-			for (int i = 0; i < 50 && !kennzeichen.Contains("M-FZ 1"); i++, Thread.Sleep(200))
-				kennzeichen = programm.Lauf.ImFenster("ArtikelVerwaltung", Kennzeichen);
-			Assert.Contains("M-FZ 1", kennzeichen.Split(','));
-			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("ArtikelVerwaltung");
+			AnlegenUndFinden("Fahrzeug (neu)", "FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
 		}
 	}
 }

@@ -128,14 +128,13 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		}
 
 		/// <summary>
-		/// Job: „Preisgruppen“: Preisgruppe 2 heißt „Händler“ mit Faktor 1,25, OK speichert ohne Meldung; die Kunden-Preisgruppe 2 (der
-		/// Erststart legt keine an: hier als Daten des Mandanten) bekommt den Namen.
+		/// Job: „Preisgruppen“: Preisgruppe 2 heißt „Händler“ mit Faktor 1,25, OK speichert ohne Meldung; die Kunden-Preisgruppe 2 (vom
+		/// Erststart angelegt) bekommt den Namen.
 		/// </summary>
 		[Fact]
 		public void Preisgruppe_umbenennen_und_Faktor_setzen()
 		{
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				db.InsertData("TPersonPreisGruppe_FixedChoice", new[] { "PersonPreisGruppe_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 2, "Preisgruppe2", false }, false, true);
+			Assert.Equal("Preisgruppe2", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);
 			Bedienen("Preisgruppen", (Zeilen, "Bezeichnung"), (Setzen, "ArtikelPreisGruppe_FixedChoiceID=2;Bezeichnung=Händler;Prozent=1.25"));
 			Assert.Equal(new object[] { "Händler", 1.25 }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung, Prozent FROM TArtikelPreisGruppe_FixedChoice WHERE ArtikelPreisGruppe_FixedChoiceID=2").Rows[0].ItemArray.Select(w => w is string ? w : (object)Convert.ToDouble(w)));
 			Assert.Equal("Händler", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);

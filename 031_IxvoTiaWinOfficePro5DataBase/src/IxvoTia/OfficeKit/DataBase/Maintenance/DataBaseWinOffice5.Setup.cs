@@ -236,6 +236,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : MitDefault ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault" } : new[] { Schluessel, "Bezeichnung" },
                             Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : MitDefault ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID) } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
             }
+            // Die Kunden-Preisgruppen zu den Preisgruppen gleicher ID: die Seite Preisgruppen (030) gleicht ihre Namen über die ID ab,
+            // die Preisliste der Artikelverwaltung (027, ArtikelListChoices) bietet sie zur Wahl an.
+            Type Preisgruppen = typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
+            foreach (int ID in Enum.GetValues(Preisgruppen))
+                if (!Db.TestExistance("TPersonPreisGruppe_FixedChoice", new[] { "PersonPreisGruppe_FixedChoiceID" }, new object[] { ID }))
+                    Db.InsertData("TPersonPreisGruppe_FixedChoice", new[] { "PersonPreisGruppe_FixedChoiceID", "Bezeichnung", "BezeichnungDefault" },
+                        new object[] { ID, Enum.GetName(Preisgruppen, ID), Enum.GetName(Preisgruppen, ID) }, false, true);
             // Die festen Typen der Korrespondenz (006): je Art der Schriftverkehr (ungerade ID) und sein
             // Voreinstellungs-Datensatz (gerade ID, IsTemplate); die Standardbriefe ebenso; die Einträge der Tagesliste.
             foreach (object[] Typ in new[]
