@@ -70,10 +70,16 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.configIdP = "NeuVonTemplate";
             this.PrintOwner = (string)(object)EnumProperties<KorrespondenzTyp>.GetDefaultValue(Typ);
 
+            // Die Maske wird nie gezeigt: ihre gebundenen Steuerelemente bekommen ihr Fenster selbst, sonst übertragen
+            // ihre Bindungen (unter Mono) nichts in den Arbeits-DataSet.
+            foreach (var Access in this.lateBinder1.BindingProperties.OfType<OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess>())
+                if (Access.Owner is Control BoundControl && !BoundControl.IsHandleCreated)
+                    BoundControl.Handle.ToString();
             Initialize(null, ObjectBag);
             // OnLoad is called directly because in serial mode the form is never shown, so the
             // usual load event does not run.
             this.OnLoad(EventArgs.Empty);
+            EndEditInput();
 
 
             this.SerialCallIsTemplateSet = true;
@@ -240,10 +246,25 @@ namespace IxvoTia.Wo5.Korrespondenz
             else
                 Row0[CC["Anrede"]] = OfficeKitHelpers.CreateBriefAnrede(Anrede, Titel, Nachname, true);
 
+            EndEditInput();
             // Marks the working set as dirty so the next row first restores the template copy
             // taken in SerialCallInit.
             SerialCallIsTemplateSet = false;
             return true;
+        }
+
+        /// <summary>
+        /// Übernimmt die Eingaben der Steuerelemente in die Zeile des Arbeits-DataSets (wie das Schließen mit OK): die
+        /// Kopien für Vorlage und Druckauftrag und das Speichern im Serienmodus enthalten sie sonst nicht.
+        /// </summary>
+        private void EndEditInput()
+        {
+            // Monos RTF-Feld meldet einen gesetzten Rtf-Text (Vorgabe "Text") nicht als Änderung: der Text geht
+            // ausdrücklich in seine Bindung.
+            foreach (Binding EditorBinding in this.Editor.DataBindings)
+                EditorBinding.WriteValue();
+            if (this.Betreff.DataBindings.Count > 0)
+                this.Betreff.DataBindings[0].BindingManagerBase?.EndCurrentEdit();
         }
 
         /// <summary>

@@ -253,6 +253,8 @@ namespace IxvoTia.Wo5.Korrespondenz
         /// </summary>
         protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
             {
+            // Der Druck-Manager erhält den Datensatz als Kopie: die Eingaben stehen vorher in seiner Zeile.
+            EndEditInput();
             return base.HandlePrintJob(PA, PJ, performPrint);
             }
 

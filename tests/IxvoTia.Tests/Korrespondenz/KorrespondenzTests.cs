@@ -205,7 +205,9 @@ namespace IxvoTia.Tests.Korrespondenz
 
 		/// <summary>
 		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
-		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
+		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht, mit Häkchen druckt und speichert
+		/// es je Empfänger einen Brief mit Betreff und Text der Serie (der erste mit dem Druckdialog, die folgenden mit seinen
+		/// Einstellungen).
 		/// </summary>
 		[Fact]
 		public void Serienbrief_an_zwei_Kunden()
@@ -218,6 +220,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { zweiter, "10002" });
 			}
 			var meldungen = new List<string>();
+			DateTime beginn;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Druckumgebung(manager, meldungen))
 			using (var serie = (Form)Activator.CreateInstance(Plugin.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
@@ -232,10 +235,26 @@ namespace IxvoTia.Tests.Korrespondenz
 				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
 
-				// Mit Häkchen an beiden druckt und speichert er je Empfänger einen Brief; danach hält im vollen Testlauf eine
-				// Verbindung noch etwa eine Minute eine Sperre der Mandantendatenbank (offen, README), darum hier nicht.
+				// Mit Häkchen an beiden, Betreff und Text: je Empfänger ein Brief, gedruckt und gespeichert.
+				foreach (DataRow zeile in personen.Select("[PersonID] IN (" + kunde + ", " + zweiter + ")"))
+					zeile["_vw_f_X"] = true;
+				Feld<Control>(serie, "Betreff").Text = "Unser Jubiläum";
+				var editor = Feld<Control>(serie, "Editor");
+				((Control)editor.GetType().GetField("RtfBox").GetValue(editor)).Text = "wir feiern 25 Jahre.";
+				beginn = DateTime.Now.AddSeconds(-1);
+				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
+				Assert.Single(meldungen);
 				serie.Close();
 			}
+			// Gespeichert ist je Empfänger ein Brief mit Betreff und Text der Serie, seiner Anrede und ihm als Empfänger.
+			DataTable briefe = Db.Tabelle(erst.MandantDb, "SELECT [Anrede],[PersonID_Fremd],[Text] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = 1 AND [Betreff] = 'Unser Jubiläum' ORDER BY [KorrespondenzID]");
+			Assert.Equal(new[] { "Sehr geehrte Damen und Herren,", "Sehr geehrter Herr Schulz," }, briefe.Rows.Cast<DataRow>().Select(r => (string)r[0]));
+			Assert.Equal(new object[] { kunde, zweiter }, briefe.Rows.Cast<DataRow>().Select(r => (object)Convert.ToInt32(r[1])));
+			Assert.All(briefe.Rows.Cast<DataRow>(), r => Assert.Contains("wir feiern 25 Jahre.", (string)r[2]));
+			string brief = Druckausgaben(beginn).First();
+			Assert.Contains("TKorrespondenz.Person(Fremd) = " + zweiter + "\n", brief);
+			Assert.Contains("TKorrespondenz.Betreff = Unser Jubiläum\n", brief);
+			Assert.Contains("wir feiern 25 Jahre.", brief);
 		}
 
 		/// <summary>
@@ -311,6 +330,12 @@ namespace IxvoTia.Tests.Korrespondenz
 		{
 			IDisposable druck = PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { });
 			PrintManager.DruckTests.Ausliefern();
+			// Im Programm liegt der Druck-Manager in seiner eigenen Domäne: Aufträge und Daten kommen dort als Kopie an.
+			var geladen = (Dictionary<string, IxvoTia.OfficeKit.Plugin.PrintManager>)typeof(IxvoTia.OfficeKit.Plugin.PrintManager)
+				.GetField("LoadedManagers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			geladen.TryGetValue(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID, out var frueher);
+			geladen[IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID] =
+				(IxvoTia.OfficeKit.Plugin.PrintManager)new Domaenengrenze(new IxvoTia.Wo5.PrintManager.LL12PrintManager()).GetTransparentProxy();
 			var gesendet = new HashSet<Form>();
 			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
 			uhr.Tick += (s, e) =>
@@ -341,6 +366,10 @@ namespace IxvoTia.Tests.Korrespondenz
 			return new Aufraeumen(() =>
 			{
 				uhr.Dispose();
+				if (frueher == null)
+					geladen.Remove(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID);
+				else
+					geladen[IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID] = frueher;
 				druck.Dispose();
 			});
 		}
@@ -348,6 +377,45 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// <summary>Was der Stand-in der Engine seit beginn als Druckauftrag ausgab (Text der Dateien, neueste zuerst).</summary>
 		private static List<string> Druckausgaben(DateTime beginn) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
 			.Where(f => File.GetLastWriteTime(f) >= beginn).OrderByDescending(File.GetLastWriteTime).Select(File.ReadAllText).ToList();
+
+		/// <summary>
+		/// Ein Objekt jenseits einer Domänengrenze: Aufrufe gehen an das Ziel, Werte als Kopie hin und zurück (wie
+		/// Remoting sie serialisiert), gelieferte Dienste (MarshalByRefObject) wieder hinter einer solchen Grenze.
+		/// </summary>
+		private sealed class Domaenengrenze : System.Runtime.Remoting.Proxies.RealProxy
+		{
+			private readonly MarshalByRefObject ziel;
+			public Domaenengrenze(MarshalByRefObject ziel) : base(ziel.GetType()) { this.ziel = ziel; }
+
+			public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage nachricht)
+			{
+				var aufruf = (System.Runtime.Remoting.Messaging.IMethodCallMessage)nachricht;
+				object[] werte = aufruf.Args.Select(Kopie).ToArray();
+				try
+				{
+					object ergebnis = aufruf.MethodBase.Invoke(ziel, werte);
+					ergebnis = ergebnis is MarshalByRefObject dienst ? new Domaenengrenze(dienst).GetTransparentProxy() : Kopie(ergebnis);
+					return new System.Runtime.Remoting.Messaging.ReturnMessage(ergebnis, werte.Select(Kopie).ToArray(), werte.Length, aufruf.LogicalCallContext, aufruf);
+				}
+				catch (TargetInvocationException e)
+				{
+					return new System.Runtime.Remoting.Messaging.ReturnMessage(e.InnerException, aufruf);
+				}
+			}
+
+			private static object Kopie(object wert)
+			{
+				if (wert == null || wert is MarshalByRefObject || wert is string || wert.GetType().IsPrimitive || wert.GetType().IsEnum || wert is IntPtr)
+					return wert;
+				var formatierer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				using (var puffer = new MemoryStream())
+				{
+					formatierer.Serialize(puffer, wert);
+					puffer.Position = 0;
+					return formatierer.Deserialize(puffer);
+				}
+			}
+		}
 
 		private sealed class Aufraeumen : IDisposable
 		{
