@@ -255,6 +255,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Contains("TKorrespondenz.Person(Fremd) = " + zweiter + "\n", brief);
 			Assert.Contains("TKorrespondenz.Betreff = Unser Jubiläum\n", brief);
 			Assert.Contains("wir feiern 25 Jahre.", brief);
+			// Absender und Empfänger mit Anschrift.
+			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH\n", brief);
+			Assert.Contains("Dokument.Fremddaten.Strasse = Nebenweg 2\n", brief);
 		}
 
 		/// <summary>
