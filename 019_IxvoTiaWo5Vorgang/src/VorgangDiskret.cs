@@ -1,14 +1,388 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Business.BusinessObjects;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.Wo5.Constants;
+using IxvoTia.Wo5.GUITools;
+using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
+using IxvoTia.Wo5.Tools;
+using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang
 {
     /// <summary>
-    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftrag/Lieferschein/Rechnung).
-    /// Ihr Code steht nicht im Baum; hier steht nur der Typ, den der Stapeldruck der VorgangVerwaltung
-    /// (PrintDistincs_ParallelExecutionState.PrintItems) und die gespeicherte E-Rechnung (PersitedZUGFeRD)
-    /// nennen (README).
+    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung, netto und brutto).
+    /// Ihr Code stand nicht im Baum; hier ihre schlichteste Form aus ihren Aufrufern: die VorgangVerwaltung ruft sie mit
+    /// "NeuVonTemplate", "NeuAlsKopie" und "Bearbeiten" und dem Vorgangsart-Teil (z.B. "AngebotNetto", Konstruktor mit
+    /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
+    /// (BezugAufRemote_FromGrid). Kunde aus der Personensuche, Positionen (TVorgangDetail), Summen aus der Berechnung der
+    /// Positionen (021 ArtikelCalculationManager), die Nummer aus dem Nummernkreis der Vorgangsart (NumberGroupBase) beim
+    /// ersten Speichern; ein Folgevorgang kommt in die Historie seines Quellvorgangs (TVorgangHistorie/-Detail).
     /// </summary>
+    [MenuListedPluginExt("KIT", "VorgangDiskret", "NeuVonTemplate+AngebotNetto", "Angebot", "Neu", "Erstellen Sie ein neues Angebot.", "#E20E41",
+        MenuCategorys.Vorgang, "Angebot (neu)", "KIT4.0003", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
+    [MenuListedPluginExt("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungNetto", "Rechnung", "Neu", "Erstellen Sie eine neue Rechnung.", "#E20E41",
+        MenuCategorys.Vorgang, "Rechnung (neu)", "KIT4.0004", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AngebotBrutto", "Angebot", "Neu", "Erstellen Sie ein neues Angebot.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu", "Erstellen Sie eine neue Auftragsbestätigung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AuftragsbestätigungBrutto", "Auftragsbestätigung", "Neu", "Erstellen Sie eine neue Auftragsbestätigung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungBrutto", "Rechnung", "Neu", "Erstellen Sie eine neue Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotNetto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotNetto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotBrutto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungNetto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungBrutto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungNetto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungBrutto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
     public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
     {
+        TypedTableTypedKey<TVorgang, int> CtorID;
+        CallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback;
+        Dictionary<string, string> CtorPresets;
+        // Folgevorgang: Person, Quellvorgänge und Historie aus der Verwaltung (BezugAufRemote_FromGrid).
+        TableKey BezugAuf_Person;
+        TypedTableTypedKey<TVorgang, int>[] BezugAuf_ImportIDs;
+        TypedTableTypedKey<TVorgangHistorie, int> BezugAuf_History;
+
+        public VorgangDiskret()
+        {
+            this.SuspendLayout();
+            this.InitializeComponent();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.ResumeLayout(false);
+
+            this.WorkingDataSetUsesGeloeschtFlag = true;
+            SetGridLayout(DGVPositionen, GridAppearance.MasterEditable);
+            DGVPositionen.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
+            DGVPositionen.AllowUserToDeleteRows = true;
+            GUIHelpers.SetInputControlInfoStyle(Netto, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+            GUIHelpers.SetInputControlInfoStyle(enthalteneMWSt, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+            GUIHelpers.SetInputControlInfoStyle(Brutto, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+            GUIHelpers.SetInputControlInfoStyle(VorgangNummer, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
+        }
+
+        public VorgangDiskret(TypedTableTypedKey<TVorgang, int> TemplateID, CallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback, Dictionary<string, string> Presets) : this()
+        {
+            CtorID = TemplateID;
+            this.NewVorgangID_Callback = NewVorgangID_Callback;
+            CtorPresets = Presets;
+        }
+
+        public VorgangDiskret(TypedTableTypedKey<TVorgang, int> TemplateID, CallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback, TableKey RelatedID, Dictionary<string, string> Presets)
+            : this(TemplateID, NewVorgangID_Callback, Presets)
+        {
+            BezugAuf_Person = RelatedID;
+        }
+
+        /// <summary>Folgevorgang (BezugAufRemote_FromGrid): Person, Quellvorgänge, Historie; die Zeilenschalter der Verwaltung.</summary>
+        public VorgangDiskret(CallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback, TableKey RelatedID, TypedTableTypedKey<TVorgang, int>[] BezugAuf_ImportIDs,
+            TypedTableTypedKey<TVorgangHistorie, int> BezugAuf_History, bool UseInfoRows, bool UseEmptyRows, bool BezugAuf) : this()
+        {
+            this.NewVorgangID_Callback = NewVorgangID_Callback;
+            BezugAuf_Person = RelatedID;
+            this.BezugAuf_ImportIDs = BezugAuf_ImportIDs;
+            this.BezugAuf_History = BezugAuf_History;
+        }
+
+        /// <summary>Die Vorgangsart (TVorgangTyp_FixedChoice) zum Vorgangsart-Teil der Konfiguration (z.B. "AngebotNetto"); brutto ist netto + 2.</summary>
+        private int VorgangTypID
+        {
+            get
+            {
+                switch (ConfigIdF)
+                {
+                    case "Lieferschein": return (int)TVorgangTyp_FixedChoice.ID.Lieferschein;
+                    case "AngebotNetto": return 3;
+                    case "AngebotBrutto": return 5;
+                    case "AuftragsbestätigungNetto": return 7;
+                    case "AuftragsbestätigungBrutto": return 9;
+                    case "RechnungNetto": return 11;
+                    case "RechnungBrutto": return 13;
+                    default: throw new InvalidOperationException("Diese Vorgangsart wird nicht unterstützt!");
+                }
+            }
+        }
+
+        /// <summary>Der Nummernkreis der Vorgangsart.</summary>
+        private NumberGroupBase.NumberGroupIdentifer Nummernkreis
+        {
+            get
+            {
+                switch (VorgangTypID)
+                {
+                    case 3: case 5: return NumberGroupBase.NumberGroupIdentifer.Angebot;
+                    case 7: case 9: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
+                    case 11: case 13: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
+                    default: return NumberGroupBase.NumberGroupIdentifer.Lieferschein;
+                }
+            }
+        }
+
+        private bool IsBrutto => TVorgangTyp_FixedChoice.IsBrutto(VorgangTypID);
+
+        protected override void HandleConfigIdPsOnInitialization()
+        {
+            base.HandleConfigIdPsOnInitialization();
+
+            WorkingDataSetType configType = WorkingDataSetType.Template;
+            TableKey Key = CtorID;
+            switch (ConfigIdP)
+            {
+                case "NeuAlsKopie":
+                    configType = WorkingDataSetType.Copy;
+                    break;
+                case "Bearbeiten":
+                    configType = WorkingDataSetType.Manage;
+                    break;
+            }
+            // Ein Folgevorgang übernimmt Kopf und Positionen seines (ersten) Quellvorgangs.
+            if (BezugAuf_ImportIDs != null && BezugAuf_ImportIDs.Length > 0 && BezugAuf_ImportIDs[0] != null)
+            {
+                configType = WorkingDataSetType.Copy;
+                Key = BezugAuf_ImportIDs[0];
+            }
+
+            BLidFormat = "{0}.{1}.{5}";
+            CostumBLId = "Allgemein";
+            WorkingDataSet = this.CreatedBusinessLogic<TVorgang>(Key, configType, typeof(BusinessClassBase), null);
+
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            if (configType != WorkingDataSetType.Manage)
+            {
+                // Neu: Art dieser Konfiguration, heutiges Datum, eigene Firma, noch ohne Nummer.
+                Kopf["VorgangTyp_FixedChoiceID"] = VorgangTypID;
+                Kopf["VorgangStatus_FixedChoiceID"] = (int)TVorgangStatus_FixedChoice.ID.keinStatus;
+                Kopf["Datum"] = DateTime.Today;
+                Kopf["PersonID_Eigen"] = PersonID_Eigen;
+                Kopf["VorgangNummer"] = DBNull.Value;
+                if (BezugAuf_Person is TypedTableTypedKey<TPerson, int> Person && Person.TypedKey > 0)
+                    Kopf["PersonID_Fremd"] = Person.TypedKey;
+            }
+            Binden();
+        }
+
+        protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType)
+        {
+            // Die Vorlage einer Vorgangsart ist die Art + 1 (z.B. Angebot_netto_Template).
+            return new OfficeKit.Data.Conditions.Compare.EQUAL<int>(
+                new OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>(TableType.Name, "VorgangTyp_FixedChoiceID"),
+                new OfficeKit.Data.Conditions.Objects.LITERAL<int>(VorgangTypID + 1));
+        }
+
+        /// <summary>Die Steuerelemente an die Spalten des Vorgangs, das Raster an seine Positionen.</summary>
+        private void Binden()
+        {
+            var Main = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
+            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
+            foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
+                { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" } })
+                Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
+            // Die gewählte Person gleich in die Zeile: unter Mono schreibt die Bindung der Personensuche nicht zurück, und ein
+            // Neuladen der Bindung (z.B. nach einer neuen Position) zeigte wieder die leere Zeile.
+            Kunde.PersonIDChanged += (s, e) =>
+            {
+                // Nur eine neu gewählte Person (nicht das Laden der Bindung aus der Zeile).
+                if (!Equals(WorkingDataSet.Tables[0].Rows[0]["PersonID_Fremd"], Kunde.PersonID) && Kunde.PersonID > 0)
+                    KundeUebernehmen();
+            };
+            Datum.DataBindings.Add("Date", Main, "Datum", true, DataSourceUpdateMode.OnPropertyChanged);
+            VorgangNummer.DataBindings.Add("Text", Main, "VorgangNummer", true, DataSourceUpdateMode.OnPropertyChanged);
+            DGVPositionen.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangDetail");
+            WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => Berechnen();
+            WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
+            WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
+        }
+
+        /// <summary>Person und Anschrift der Personensuche in den Vorgang.</summary>
+        private void KundeUebernehmen()
+        {
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            Uebernehmen(Kopf, "PersonID_Fremd", Kunde.PersonID > 0 ? (object)Kunde.PersonID : DBNull.Value);
+            foreach (var Feld in new Dictionary<string, string> { { "Firma", Kunde.Firma }, { "NachName", Kunde.Nachname }, { "VorName", Kunde.Vorname },
+                { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort } })
+                Uebernehmen(Kopf, Feld.Key, string.IsNullOrEmpty(Feld.Value) ? (object)DBNull.Value : Feld.Value);
+        }
+
+        private static void Uebernehmen(DataRow Row, string Spalte, object Wert)
+        {
+            if (!Row[Spalte].Equals(Wert))
+                Row[Spalte] = Wert;
+        }
+
+        /// <summary>Eine neue Position gehört zum Vorgang, ist sichtbar, neutral berechnet und steht hinter den übrigen.</summary>
+        private void Position_NewRow(object sender, DataTableNewRowEventArgs e)
+        {
+            var Spalten = DataColumnParser.GetMappingDictionary(e.Row.Table, true);
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            e.Row["VorgangID"] = Kopf["VorgangID"];
+            e.Row[Spalten["Sichtbar"]] = true;
+            e.Row[Spalten["Typ"]] = (int)TVorgangDetailTyp_FixedChoice.ID.Artikel;
+            e.Row[Spalten["Gruppe"]] = (int)TBerechnungsGruppe_FixedChoice.ID.Neutral;
+            e.Row[Spalten["Berechnungsvorschrift"]] = (int)TBerechnungsVorschrift_FixedChoice.ID.Neutral;
+            e.Row[Spalten["Abzug"]] = 0.0;
+            int Anzahl = Kopf.GetChildRows("TVorgang_TVorgangDetail").Length + 1;
+            e.Row[Spalten["Sorting"]] = Anzahl.ToString("0000");
+            e.Row[Spalten["Position"]] = Anzahl.ToString();
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Berechnen();
+            IsDirty = false;
+        }
+
+        /// <summary>
+        /// Die Summen des Vorgangs, wie das Programm sie rechnet (ArtikelCalculationManager, wie bei der Neuberechnung der
+        /// Vorgangssummen): Rundung des Vorgangs, Zu-/Abschläge, netto oder brutto nach der Vorgangsart; Netto, MWSt und
+        /// Brutto in die Maske, Gesamt- und Zahlbetrag und Nettoerlös in den Vorgang.
+        /// </summary>
+        internal bool Berechnen()
+        {
+            // Die Berechnung schreibt ihre Zeilenergebnisse (Netto, Brutto) in die Positionen: deren Änderung rechnet nicht erneut.
+            if (Berechnend || WorkingDataSet == null || WorkingDataSet.Tables[0].Rows.Count == 0)
+                return false;
+            Berechnend = true;
+            try
+            {
+                return BerechnenOhneSperre();
+            }
+            finally
+            {
+                Berechnend = false;
+            }
+        }
+        bool Berechnend;
+
+        private bool BerechnenOhneSperre()
+        {
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            var Einstellungen = PersistedGlobalSettings.Settings.GetIndependenCopy();
+            ArtikelCalculationManager.InitRoundingSettings(Einstellungen, Kopf, false);
+            decimal Abzug = ArtikelCalculationManager.GetReducingPercentage(Kopf, WorkingDataSet.Relations["TVorgang_TVorgangZuschlagAbzug"]);
+            ArtikelCalculationManager.CalculationResultsAvailableEventArgs Ergebnis;
+            if (!ArtikelCalculationManager.Calculate(this, Kopf, WorkingDataSet.Relations["TVorgang_TVorgangDetail"], Einstellungen, IsBrutto, Abzug, decimal.Zero, out Ergebnis))
+                return false;
+            ArtikelCalculationManager.CalculationResultInterpretation Summen;
+            if (!ArtikelCalculationManager.InterpreteResult(IsBrutto, Ergebnis, out Summen))
+                return false;
+            Netto.ValueText = Summen.RechnungsbetragNetto;
+            enthalteneMWSt.ValueText = Summen.GesamtMWSt;
+            Brutto.ValueText = Summen.RechnungsbetragBrutto;
+            Uebernehmen(Kopf, "BetragGesamt", Summen.RechnungsbetragBrutto);
+            Uebernehmen(Kopf, "BetragZahlung", Summen.RechnungsbetragBrutto);
+            Uebernehmen(Kopf, "NettoErloes", Summen.RechnungsbetragNetto);
+            return true;
+        }
+
+
+        protected override void OnValidateOnExit(FormClosingEventArgs e)
+        {
+            if (e.Cancel)
+                return;
+            if (DialogResult == DialogResult.OK)
+            {
+                if (Kunde.PersonID <= 0)
+                {
+                    MessageBox.Show("Damit ein Vorgang gespeichert werden kann, muß ein Kunde ausgewählt werden!", "Hinweis", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    if (Kunde.CanFocus)
+                        Kunde.Focus();
+                    e.Cancel = true;
+                }
+            }
+            else if (IsDirty)
+            {
+                if (MessageBox.Show($"Es sind Änderungen im Vorgang die noch nicht gespeichert wurden.{Environment.NewLine}{Environment.NewLine}Wollen Sie wirklich abbrechen?", "Bestätigung", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
+                    e.Cancel = true;
+            }
+        }
+
+        protected override void OnSaveOnExit(FormClosingEventArgs e)
+        {
+            base.OnSaveOnExit(e);
+            if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null)
+            {
+                BindingContext[WorkingDataSet, "TVorgang"].EndCurrentEdit();
+                KundeUebernehmen();
+                Berechnen();
+                DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+                bool Neu = Kopf.RowState == DataRowState.Added;
+                NumberGroupBase Nummer = null;
+                bool Gespeichert = false;
+                WorkingDataSet_IsInsideUpdate = true;
+                try
+                {
+                    // Die Nummer aus dem Nummernkreis der Vorgangsart erst beim Speichern: so ist sie die nächste; misslingt
+                    // das Speichern, gibt der Kreis sie zurück.
+                    if (Kopf["VorgangNummer"] is DBNull || string.IsNullOrEmpty((string)Kopf["VorgangNummer"]))
+                    {
+                        Nummer = NumberGroupBase.CreateNumberGroupBase(Nummernkreis, new TypedTableTypedKey<TPerson, int>(PersonID_Eigen), null, null);
+                        if (Nummer != null)
+                        {
+                            Nummer.UndoOnDispose = true;
+                            Kopf["VorgangNummer"] = Nummer.Number;
+                        }
+                    }
+                    this.ApplyTouchDate("TouchDate");
+                    Gespeichert = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null);
+                    e.Cancel = !Gespeichert;
+                    if (Gespeichert)
+                    {
+                        CtorID = new TypedTableTypedKey<TVorgang, int>((int)Kopf["VorgangID"]);
+                        if (Neu && BezugAuf_ImportIDs != null)
+                            InHistorieEintragen(CtorID.TypedKey, (int)Kopf["PersonID_Fremd"]);
+                    }
+                    if (Nummer != null)
+                        Nummer.UndoOnDispose = !Gespeichert;
+                }
+                finally
+                {
+                    Nummer?.Dispose();
+                    if (!Gespeichert)
+                        GUIHelpers.KonkurrenzSimpleHandling(this);
+                    IsDirty = !Gespeichert;
+                    WorkingDataSet_IsInsideUpdate = false;
+                }
+            }
+            if (!e.Cancel)
+            {
+                WorkingDataSet_RefreshService?.Dispose();
+                WorkingDataSet_RefreshService = null;
+                if (NewVorgangID_Callback != null && CtorID != null)
+                    NewVorgangID_Callback.SendMessage(CtorID);
+            }
+        }
+
+        /// <summary>
+        /// Ein Folgevorgang kommt in die Historie seiner Quellvorgänge; haben sie noch keine, entsteht sie mit ihnen
+        /// (Bezeichnung: Art und Nummer des ersten Quellvorgangs).
+        /// </summary>
+        private void InHistorieEintragen(int VorgangID, int PersonID_Fremd)
+        {
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Historie"))
+            {
+                int HistorieID = BezugAuf_History != null ? BezugAuf_History.TypedKey : -1;
+                if (HistorieID <= 0)
+                {
+                    HistorieID = Db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" },
+                        new object[] { PersonID_Fremd, string.Format("{0} {1}", PluginInit.GuiInfo.PluginTitle, WorkingDataSet.Tables[0].Rows[0]["VorgangNummer"]), DateTime.Today, false }, true, false);
+                    foreach (var Quelle in BezugAuf_ImportIDs)
+                        Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, Quelle.TypedKey }, true, false);
+                }
+                Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, VorgangID }, true, false);
+            }
+        }
     }
 }

@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
+using Xunit;
+
+namespace IxvoTia.Tests.Vorgang
+{
+	/// <summary>
+	/// Die Maske eines Vorgangs (019 VorgangDiskret) im laufenden Programm hinter der Lizenz: ein Angebot aus dem Menü erfasst
+	/// und gespeichert, in der Liste wiedergefunden; aus einem Angebot über die Liste Auftragsbestätigung und Rechnung; ohne
+	/// Kunde die Meldung der Maske.
+	/// </summary>
+	[Collection("Programm")]
+	public class VorgangDiskretTests : IDisposable
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly HinterDerLizenz programm;
+		public VorgangDiskretTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "VorgangDiskret", "VorgangVerwaltung");
+
+		private int Kunde(string firma)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				return db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, firma, "Korn", false }, true, false);
+		}
+
+		/// <summary>
+		/// In der Maske (Argument: Kunde;Firma;Artikel;Artikel): der Kunde, wie seine Suche ihn einträgt; zwei Artikelpositionen und
+		/// eine Freitextzeile, wie das Raster sie anlegt; gibt die Summen der Maske (Netto|MWSt|Brutto).
+		/// </summary>
+		private static string Erfassen(Form maske)
+		{
+			string[] a = Programmlauf.Argument.Split(';');
+			if (a[0] != "")
+			{
+				object kunde = Feld(maske, "Kunde");
+				// Erst die Anschrift, dann die Person: eine von Hand geänderte Anschrift löst die Suche von ihrer Person.
+				kunde.GetType().GetProperty("Firma").SetValue(kunde, a[1]);
+				kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(a[0]));
+			}
+			// Wie das Einfügen aus der Artikelsuche: neue Zeilen der Positionstabelle (das Raster zeigt sie über seine Bindung).
+			DataTable positionen = ((DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern).GetValue(maske)).Tables["TVorgangDetail"];
+			foreach (object[] p in new[] { new object[] { a[2], "A-100", "Brötchenkorb", 2.0, 50m, 0.19, 1 }, new object[] { a[3], "A-200", "Mehl 25 kg", 1.0, 100m, 0.07, 1 },
+				new object[] { "", "", "Lieferung frei Haus", 0.0, 0m, 0.0, 4 } })
+			{
+				DataRow zeile = positionen.NewRow();
+				if ((string)p[0] != "")
+					zeile["_i_ArtikelID"] = int.Parse((string)p[0]);
+				zeile["_vew_Artikel Nr"] = p[1];
+				zeile["_vew_Bezeichnung"] = p[2];
+				zeile["_vewflt2_Anzahl"] = p[3];
+				zeile["_vewcy2_Preis"] = p[4];
+				zeile["_vprc_MWSt"] = p[5];
+				zeile["_i_Typ_FixedChoiceID"] = p[6];
+				positionen.Rows.Add(zeile);
+			}
+			return string.Join("|", new[] { "Netto", "enthalteneMWSt", "Brutto" }.Select(f => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", ((dynamic)Feld(maske, f)).ValueText)));
+		}
+
+		private static string Ok(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Die Zeilen der Liste (Art|Nummer|Status|Zahlbetrag), sobald eine die Nummer (Argument) trägt.</summary>
+		private static string Zeilen(Form liste)
+		{
+			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
+			string zeilen = string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
+			{
+				var v = (DataRowView)r.DataBoundItem;
+				return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3:0.00}", v["Vorgangsart"], v["_ve_fs_Vorgangsnummer"], v["Status"], v["Zahlungsbetrag"]);
+			}));
+			return Programmlauf.Argument.Split(',').All(n => zeilen.Contains(n)) ? zeilen : null;
+		}
+
+		private string ListeZeigt(params string[] nummern)
+		{
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string zeilen = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); zeilen == null && DateTime.Now < bis; Thread.Sleep(500))
+				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen, argument: string.Join(",", nummern));
+			return zeilen ?? "";
+		}
+
+		private void Speichern()
+		{
+			programm.Lauf.ImFenster("VorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("VorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
+		/// <summary>
+		/// „Angebot (neu)“: Kunde, zwei Artikelpositionen (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %) und eine Freitextzeile; die Maske
+		/// zeigt die Summen ihrer Berechnung, speichert mit der nächsten Angebotsnummer, und „Alle Vorgänge“ zeigt das Angebot.
+		/// </summary>
+		[Fact]
+		public void Angebot_mit_Artikeln_und_Freitext_erfassen_speichern_und_in_der_Liste_finden()
+		{
+			int kunde = Kunde("Bäckerei Korn");
+			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Bäckerei Korn;1;2"));
+			Speichern();
+
+			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung],[NettoErloes],[Firma] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
+			Assert.Equal(3, Convert.ToInt32(angebot["VorgangTyp_FixedChoiceID"]));
+			Assert.Equal(226m, Convert.ToDecimal(angebot["BetragZahlung"]));
+			Assert.Equal(200m, Convert.ToDecimal(angebot["NettoErloes"]));
+			Assert.StartsWith("An_", (string)angebot["VorgangNummer"]);
+			Assert.Equal("Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
+				$"SELECT [Bezeichnung] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0])));
+
+			string zeilen = ListeZeigt((string)angebot["VorgangNummer"]);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|226.00", zeilen.Split('\n'));
+		}
+
+		/// <summary>In der Liste: wählt die Zeile mit der Nummer (erster Teil des Arguments); null, solange sie fehlt.</summary>
+		private static DataGridViewRow Waehlen(Form liste)
+		{
+			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument.Split(';')[0]));
+			if (zeile != null)
+				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return zeile;
+		}
+
+		/// <summary>
+		/// In der Liste: zum gewählten Angebot eine Auftragsbestätigung, wie „Zu Historie hinzufügen“ sie anlegt
+		/// (NewBezugVorgangWith_RelatedID: BezugAufRemote_FromGrid mit Person, Quellvorgang und Historie).
+		/// </summary>
+		private static string AuftragZumAngebot(Form liste)
+		{
+			DataGridViewRow zeile = Waehlen(liste);
+			var v = (DataRowView)zeile.DataBoundItem;
+			MethodInfo ruf = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetMethod("BezugAufRemote_FromGrid", Intern).MakeGenericMethod(typeof(TVorgang));
+			ruf.Invoke(liste, new object[] { Feld(liste, "DGVMainVorgaenge"), "KIT.VorgangDiskret.NeuVonTemplate+AuftragsbestätigungNetto",
+				IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.TemplateNew_ResultingId, null, new TypedTableTypedKey<TPerson, int>((int)v["PersonID_Fremd"]),
+				new[] { new TypedTableTypedKey<TVorgang, int>((int)v["VorgangID"]) }, new TypedTableTypedKey<TVorgangHistorie, int>(-1), true, false });
+			return null;
+		}
+
+		/// <summary>In der Liste: zur gewählten Auftragsbestätigung die Rechnung über ihr Kontextmenü („Rechnung netto“, FromContext).</summary>
+		private static string RechnungZumAuftrag(Form liste)
+		{
+			Waehlen(liste);
+			var eintrag = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem { Tag = IxvoTia.Wo5.GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate };
+			liste.GetType().GetMethod("FromContext", Intern).Invoke(liste, new object[] { eintrag, EventArgs.Empty, true });
+			return null;
+		}
+
+		private static string Bereit(Form liste) => Waehlen(liste) != null ? "ja" : null;
+
+		/// <summary>Öffnet die Liste, wartet auf die Zeile der Nummer und stößt die Aktion an; die Maske des Folgevorgangs speichert mit OK.</summary>
+		private void Folgevorgang(string nummer, Func<Form, string> aktion)
+		{
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string bereit = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", Bereit, argument: nummer);
+			Assert.Equal("ja", bereit);
+			programm.Lauf.ImFenster("VorgangVerwaltung", aktion, nurAnstossen: true, argument: nummer);
+			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);
+			Speichern();
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+		}
+
+		/// <summary>
+		/// Ein Angebot (2 Positionen zu je 100,00, 19 %) wird über die Liste zur Auftragsbestätigung, diese über ihr Kontextmenü zur
+		/// Rechnung: beide übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem
+		/// Angebot in einer Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status.
+		/// </summary>
+		[Fact]
+		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
+		{
+			int kunde = Kunde("Gärtnerei Blatt");
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int angebot = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, 3, 2, "An_4711", kunde, "Gärtnerei Blatt", 238m, false }, true, false);
+				foreach (string pos in new[] { "0001", "0002" })
+					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "BerechnungsVorschrift_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
+						new object[] { angebot, pos, pos, true, 1, 1, 1, "Rasen " + pos, 1.0, 100m, 0.19, 0.0 }, true, false);
+			}
+			Func<int> rechnungsZaehler = () => Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Aktuell] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
+			int zaehlerVorher = rechnungsZaehler();
+
+			Folgevorgang("An_4711", AuftragZumAngebot);
+			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
+			DataRow auftrag = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 7);
+			Assert.StartsWith("Au_", (string)auftrag["VorgangNummer"]);
+			Assert.Equal(238m, Convert.ToDecimal(auftrag["BetragZahlung"]));
+
+			Folgevorgang((string)auftrag["VorgangNummer"], RechnungZumAuftrag);
+			vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
+			DataRow rechnung = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 11);
+			Assert.StartsWith("R_", (string)rechnung["VorgangNummer"]);
+			Assert.EndsWith((zaehlerVorher + 1).ToString("00"), (string)rechnung["VorgangNummer"]);
+			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
+			Assert.Equal(238m, Convert.ToDecimal(rechnung["BetragZahlung"]));
+			Assert.Equal(2, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
+			// Eine Historie mit allen dreien.
+			Assert.Equal(string.Join(",", vorgaenge.Rows.Cast<DataRow>().Select(r => r["VorgangID"])), string.Join(",", Db.Tabelle(programm.Lauf.MandantDb,
+				$"SELECT [VorgangID] FROM [TVorgangHistorieDetail] WHERE [VorgangHistorieID]=(SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}) ORDER BY [VorgangID]").Rows.Cast<DataRow>().Select(r => r[0])));
+
+			string[] zeilen = ListeZeigt("An_4711", (string)auftrag["VorgangNummer"], (string)rechnung["VorgangNummer"]).Split('\n');
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+			Assert.Contains("Angebot_netto|An_4711|wartend|238.00", zeilen);
+			Assert.Contains($"Auftragsbestätigung_netto|{auftrag["VorgangNummer"]}|keinStatus|238.00", zeilen);
+			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|238.00", zeilen);
+		}
+
+		/// <summary>Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen.</summary>
+		[Fact]
+		public void Ohne_Kunde_meldet_die_Maske_den_fehlenden_Kunden()
+		{
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;1;2");
+			programm.Lauf.ImFenster("VorgangDiskret", Ok, nurAnstossen: true);
+			string meldung = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); meldung == null && DateTime.Now < bis; Thread.Sleep(200))
+				try { meldung = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero); } catch (TimeoutException) { }
+			Assert.Contains("muß ein Kunde ausgewählt werden", meldung);
+			Assert.Equal("offen", programm.Lauf.ImFenster("VorgangDiskret", f => f.Visible ? "offen" : "zu"));
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
+		private static string Abbrechen(Form maske)
+		{
+			((Form)maske).DialogResult = DialogResult.Cancel;
+			maske.Close();
+			return null;
+		}
+	}
+}
