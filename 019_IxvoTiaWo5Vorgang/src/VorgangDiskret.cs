@@ -15,7 +15,6 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using IxvoTia.Wo5.Tools;
-using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang
 {

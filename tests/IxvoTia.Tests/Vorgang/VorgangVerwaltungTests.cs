@@ -14,8 +14,8 @@ namespace IxvoTia.Tests.Vorgang
 	/// <summary>
 	/// Die Liste der Vorgänge (019 VorgangVerwaltung, "Aufträge (verwalten)") im laufenden Programm hinter der Lizenz: ihre
 	/// DataSets (KIT.VorgangVerwaltung_&lt;Key&gt;.Allgemein) laden, die Seite "Alle Vorgänge" zeigt die Vorgänge des Mandanten.
-	/// Die Maske eines Vorgangs (VorgangDiskret) fehlt im Baum: die Vorgänge legt der Test darum mit dem Datenzugriff des
-	/// Programms in der Mandantendatenbank an (Anlegen).
+	/// Die Vorgänge legt der Test mit dem Datenzugriff des Programms in der Mandantendatenbank an (Anlegen); Vorgänge aus ihrer
+	/// Maske: VorgangDiskretTests.
 	/// </summary>
 	[Collection("Programm")]
 	public class VorgangVerwaltungTests
