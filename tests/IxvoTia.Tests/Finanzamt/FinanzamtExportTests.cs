@@ -5,14 +5,13 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
-using System.Xml.Linq;
 using Xunit;
 
 namespace IxvoTia.Tests.Finanzamt
 {
 	/// <summary>
-	/// Der Datenexport für die Steuerprüfung (007 FinanzamtExport, "KIT.Finanzamt.Export") hinter der Lizenz: Daten
+	/// Der Datenexport für die Steuerprüfung (007 FinanzamtExport, "KIT.Finanzamt.Export") hinter der Lizenz, seine Regeln (der Export
+	/// selbst aus dem Hauptmenü: FinanzamtMenueTests): Daten
 	/// über die Datenschicht des Programms erfasst, Export über den Knopf des Fensters; die Dialoge (Beschreibungen,
 	/// Speicherorte, Meldung) beantwortet <see cref="Dialoge"/> wie ein Benutzer.
 	/// </summary>
@@ -28,42 +27,6 @@ namespace IxvoTia.Tests.Finanzamt
 		{
 			using (ZipArchive archiv = ZipFile.OpenRead(zip))
 				return archiv.Entries.ToDictionary(e => e.FullName, e => new StreamReader(e.Open()).ReadToEnd());
-		}
-
-		[Fact]
-		public void Export_legt_index_xml_mit_Tabellen_Spalten_Schlüsseln_und_die_Datendateien_mit_den_Zeilen_ins_Zip()
-		{
-			sitzung.Erfassen(kunden: 2);
-			string zip = Datei("Finanzamt.zip");
-			var dialoge = sitzung.Exportieren(volleLizenz: true, zip, Datei("Export.ini"));
-
-			Assert.Equal(new[] { "Export erfolgreich abgeschlossen." }, dialoge.Meldungen);
-			var inhalt = Entpacken(zip);
-			// index.xml ist gültig gegen die mitgelieferte DTD.
-			string ordner = Path.GetDirectoryName(zip);
-			File.WriteAllText(Path.Combine(ordner, "index.xml"), inhalt["index.xml"]);
-			File.WriteAllText(Path.Combine(ordner, "gdpdu-01-08-2002.dtd"), inhalt["gdpdu-01-08-2002.dtd"]);
-			using (var leser = XmlReader.Create(Path.Combine(ordner, "index.xml"), new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, ValidationType = ValidationType.DTD, XmlResolver = new XmlUrlResolver() }))
-				while (leser.Read()) { }
-
-			XElement index = XElement.Parse(inhalt["index.xml"].TrimStart('\uFEFF'));
-			Assert.Equal("Muster GmbH Meier", (string)index.Element("DataSupplier").Element("Name"));
-			var tabellen = index.Element("Media").Elements("Table").ToDictionary(t => (string)t.Element("Name"));
-			Assert.DoesNotContain("TConfigData", tabellen.Keys);
-			XElement positionen = tabellen["TVorgangDetail"].Element("VariableLength");
-			Assert.Equal("VorgangDetailID", (string)positionen.Element("VariablePrimaryKey").Element("Name"));
-			Assert.Contains("Preis", positionen.Elements("VariableColumn").Select(c => (string)c.Element("Name")));
-			Assert.Contains(positionen.Elements("ForeignKey"), f => (string)f.Element("Name") == "ArtikelID" && (string)f.Element("References") == "TArtikel");
-			Assert.Equal("Vorgänge: Angebote, Aufträge, Lieferscheine, Rechnungen", (string)tabellen["TVorgang"].Element("Description"));
-
-			foreach (var t in tabellen.Values)
-				Assert.True(inhalt.ContainsKey((string)t.Element("URL")));
-			Assert.Contains("\"Kunde \"\"A\"\"\"", inhalt["TPerson.csv"]);
-			Assert.Contains("\"A-1\";\"Schraube\nverzinkt\"", inhalt["TArtikel.csv"]);
-			Assert.Contains(";2026-03-04;", inhalt["TVorgang.csv"]);
-			Assert.Contains("\"R-1001\"", inhalt["TVorgang.csv"]);
-			Assert.Contains(";2.5;", inhalt["TVorgangDetail.csv"]);
-			Assert.Contains(";4.76;19;", inhalt["TVorgangDetail.csv"]);
 		}
 
 		[Fact]
