@@ -25,8 +25,8 @@ namespace IxvoTia.Tests.Finanzamt
 
 		public void Dispose()
 		{
-			programm.Lauf.Zusatzlizenzen();
 			programm.Aufraeumen("MessageBoxForm", "FinanzamtExport");
+			programm.Lauf.Zusatzlizenzen();
 		}
 
 		/// <summary>

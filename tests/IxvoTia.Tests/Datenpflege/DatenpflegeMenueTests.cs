@@ -14,20 +14,22 @@ using Xunit;
 namespace IxvoTia.Tests.Datenpflege
 {
 	/// <summary>
-	/// Die DATEV-Exporte (009) aus dem Hauptmenü des laufenden Programms hinter der Lizenz, mit der Zusatzlizenz OF.PL.DATEV (nur in
-	/// der Testlizenz dieses Laufs): die vorher erfassten Einträge in der Liste gewählt, „Exportieren“, die Datei im Dateidialog.
+	/// Datenpflege (009) aus dem Hauptmenü des laufenden Programms hinter der Lizenz. Die DATEV-Exporte mit der Zusatzlizenz OF.PL.DATEV
+	/// (nur in der Testlizenz dieses Laufs): die vorher erfassten Einträge in der Liste gewählt, „Exportieren“, die Datei im Dateidialog;
+	/// doppelte Kunden zusammenführen.
 	/// </summary>
 	[Collection("Programm")]
-	public class DatevMenueTests : IDisposable
+	public class DatenpflegeMenueTests : IDisposable
 	{
 		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
 		private readonly HinterDerLizenz programm;
-		public DatevMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+		public DatenpflegeMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
 		public void Dispose()
 		{
+			// Erst die Fenster: solange ein Plug-in-Fenster offen ist, antwortet das Hauptmenü nicht.
+			programm.Aufraeumen("MessageBoxForm", "DoppelteDSBereinigenDiskret", "DoppelteDSBereinigen", "DatevExportEingangsrechnungen", "DatevExportKassenbuecher");
 			programm.Lauf.Zusatzlizenzen();
-			programm.Aufraeumen("MessageBoxForm", "DatevExportEingangsrechnungen", "DatevExportKassenbuecher");
 		}
 
 		/// <summary>
@@ -157,6 +159,90 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal("Meldung: Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei, bedient.Last());
 			Assert.Equal(new[] { $"{Betrag(-25.5m)};;1600;;05032026;4910;\"Briefmarken\";{Betrag(19)};{buch};\"1\";01032026;", $"{Betrag(119)};;1600;;07032026;8400;\"Barverkauf\";{Betrag(19)};{buch};\"2\";01032026;" },
 				File.ReadAllLines(datei));
+		}
+
+		/// <summary>In der Liste der doppelten Kunden die Zeilen der PersonIDs (Argument, durch | getrennt) wählen; "" solange nicht alle da sind.</summary>
+		private static string Waehlen(Form maske)
+		{
+			string[] ids = Programmlauf.Argument.Split('|');
+			var grid = (DataGridView)Feld(maske, "DGVMain");
+			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(z => z.DataBoundItem is DataRowView satz && ids.Contains(Convert.ToString(satz["PersonID"]))).ToList();
+			if (zeilen.Count < ids.Length)
+				return "";
+			grid.ClearSelection();
+			foreach (var z in zeilen)
+				z.Selected = true;
+			return zeilen.Count.ToString();
+		}
+
+		/// <summary>„Bereinigen“ (öffnet modal die Meldung oder den Dialog des Zusammenführens).</summary>
+		private static string Bereinigen(Form maske)
+		{
+			((IButtonControl)Feld(maske, "Bereinigen")).PerformClick();
+			return null;
+		}
+
+		/// <summary>Das oberste Fenster über der Liste: Meldung lesen und bestätigen, Dialog des Zusammenführens mit OK (Vorgabe: die obere Adresse bleibt).</summary>
+		private static string Zusammenfuehren(Form maske)
+		{
+			Form oben = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != maske && f.Visible && f.GetType().Name != "Menu");
+			switch (oben?.GetType().Name)
+			{
+				case null:
+					return "";
+				case "MessageBoxForm":
+					oben.DialogResult = DialogResult.OK;
+					return "Meldung: " + (string)oben.GetType().GetField("msgbox_text", Intern).GetValue(oben);
+				default:
+					((IButtonControl)oben.AcceptButton).PerformClick();
+					return oben.GetType().Name;
+			}
+		}
+
+		private string Geloescht(int a, int b) => string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Geloescht] FROM [TPerson] WHERE [PersonID] IN ({a},{b}) ORDER BY [PersonID]")
+			.Rows.Cast<DataRow>().Select(r => Convert.ToBoolean(r[0])));
+
+		/// <summary>
+		/// „Doppelte Kunden-Datensätze zusammenführen“: zwei Kunden mit gleicher PLZ und gleichem Anfang und Ende der Straße stehen in der
+		/// Liste; einer gewählt, meldet die Maske, dass genau zwei zu wählen sind; beide gewählt, führt der Dialog sie mit OK zusammen: einer
+		/// ist als gelöscht markiert, die Vorgangshistorie des anderen zeigt auf den bleibenden.
+		/// </summary>
+		[Fact]
+		public void Doppelte_Kunden_aus_dem_Hauptmenue_zusammenfuehren()
+		{
+			int a, b;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int Kunde(string nachname, string strasse) => db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "", "Erika", nachname, strasse, "98765", "Doppelstadt", false }, true, false);
+				a = Kunde("Doppel", "Hauptstraße 12");
+				b = Kunde("Doppelmann", "Hauptstr. 12");
+				db.InsertData("TVorgangHistorie", new[] { "PersonID" }, new object[] { b }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Doppelte Kunden-Datensätze zusammenführen");
+			var bedient = new List<string>();
+			foreach (string ids in new[] { a.ToString(), a + "|" + b })
+			{
+				string gewaehlt = "";
+				for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == "" && DateTime.Now < bis; Thread.Sleep(200))
+					gewaehlt = programm.Lauf.ImFenster("DoppelteDSBereinigen", Waehlen, argument: ids);
+				Assert.True(gewaehlt != "", "Nicht in der Liste: " + ids);
+				programm.Lauf.ImFenster("DoppelteDSBereinigen", Bereinigen, nurAnstossen: true);
+				for (DateTime bis = DateTime.Now.AddMinutes(1); bedient.Count < (ids == a.ToString() ? 1 : 2) || Geloescht(a, b) == "False|False"; Thread.Sleep(200))
+				{
+					Assert.True(DateTime.Now < bis, string.Join(" | ", bedient));
+					string schritt = programm.Lauf.ImFenster("DoppelteDSBereinigen", Zusammenfuehren);
+					if (schritt != "")
+						bedient.Add(schritt);
+					if (ids == a.ToString() && bedient.Count == 1)
+						break;
+				}
+			}
+			Assert.StartsWith("Meldung: Sie haben 1 Kunden ausgewählt.", bedient[0]);
+			Assert.Equal("DoppelteDSBereinigenDiskret", bedient[1]);
+			string geloescht = Geloescht(a, b);
+			Assert.True(geloescht == "True|False" || geloescht == "False|True", geloescht);
+			Assert.Equal(geloescht == "True|False" ? b : a, Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [PersonID] FROM [TVorgangHistorie] WHERE [PersonID] IN ({a},{b})").Rows[0][0]));
 		}
 	}
 }
