@@ -71,13 +71,7 @@ namespace IxvoTia.Tests.Datenpflege
 				case null:
 					return "";
 				case "DialogForm":
-					object dialog = oben.GetType().GetField("owner", Intern).GetValue(oben);
-					var knopf = (Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(dialog);
-					if (knopf == null || !knopf.CanSelect)
-						return "";
-					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(dialog)).Text = Programmlauf.Argument;
-					knopf.PerformClick();
-					return "Datei";
+					return DateiWaehlen(oben, Programmlauf.Argument) ? "Datei" : "";
 				case "MessageBoxForm":
 					string text = (string)oben.GetType().GetField("msgbox_text", Intern).GetValue(oben);
 					oben.DialogResult = text.StartsWith("Sollen nur die ausgewählten") ? DialogResult.Yes : text.StartsWith("Sollen alle") ? DialogResult.No : DialogResult.OK;
@@ -125,7 +119,7 @@ namespace IxvoTia.Tests.Datenpflege
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
-				int lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Datev Holz GmbH", "Maier", false }, true, false);
+				int lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 3, "Datev Holz GmbH", "Maier", false }, true, false);
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70077 }, true, false);
 				int konto = db.InsertData("TVorgangEingangKonto_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "4930 Bürobedarf", false }, true, false);
 				int rechnung = db.InsertData("TVorgangEingang", new[] { "PersonID_Fremd", "RechnungsNummer", "RechnungsDatum", "BuchungsDatum", "LaufendeNummer", "Rechnungsgegenstand", "VorgangEingangKonto_FixedChoiceID", "Geloescht" },

@@ -73,13 +73,7 @@ namespace IxvoTia.Tests.Finanzamt
 					((IButtonControl)oben.AcceptButton).PerformClick();
 					return "Editor";
 				case "DialogForm":
-					object dialog = oben.GetType().GetField("owner", Intern).GetValue(oben);
-					var speichern = (Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(dialog);
-					if (speichern == null || !speichern.CanSelect)
-						return "";
-					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(dialog)).Text = oben.Text.StartsWith("Export.ini") ? pfade[1] : pfade[0];
-					speichern.PerformClick();
-					return "Datei: " + oben.Text;
+					return DateiWaehlen(oben, oben.Text.StartsWith("Export.ini") ? pfade[1] : pfade[0]) ? "Datei: " + oben.Text : "";
 				case "MessageBoxForm":
 					oben.DialogResult = DialogResult.No;
 					return "Meldung: " + (string)oben.GetType().GetField("msgbox_text", Intern).GetValue(oben);
