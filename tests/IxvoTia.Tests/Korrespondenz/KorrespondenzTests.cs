@@ -200,6 +200,8 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
 			string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
 			Assert.Contains("TKorrespondenz.Betreff = Ihre Anfrage", text);
+			// Mit dem Absender (Anschrift seiner Person).
+			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", text);
 			}
 		}
 
@@ -232,8 +234,9 @@ namespace IxvoTia.Tests.Korrespondenz
 				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
 
-				// Mit Häkchen an beiden druckt und speichert er je Empfänger einen Brief; danach hält im vollen Testlauf eine
-				// Verbindung noch etwa eine Minute eine Sperre der Mandantendatenbank (offen, README), darum hier nicht.
+				// Mit Häkchen an beiden druckt und speichert er je Empfänger einen Brief (mit Empfänger, Betreff und Text der Serie);
+				// danach hält im vollen Testlauf eine Verbindung noch etwa eine Minute eine Sperre der Mandantendatenbank (offen,
+				// README), darum hier nicht.
 				serie.Close();
 			}
 		}
@@ -311,6 +314,12 @@ namespace IxvoTia.Tests.Korrespondenz
 		{
 			IDisposable druck = PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { });
 			PrintManager.DruckTests.Ausliefern();
+			// Im Programm liegt der Druck-Manager in seiner eigenen Domäne: Aufträge und Daten kommen dort als Kopie an.
+			var geladen = (Dictionary<string, IxvoTia.OfficeKit.Plugin.PrintManager>)typeof(IxvoTia.OfficeKit.Plugin.PrintManager)
+				.GetField("LoadedManagers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			geladen.TryGetValue(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID, out var frueher);
+			geladen[IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID] =
+				(IxvoTia.OfficeKit.Plugin.PrintManager)new Domaenengrenze(new IxvoTia.Wo5.PrintManager.LL12PrintManager()).GetTransparentProxy();
 			var gesendet = new HashSet<Form>();
 			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
 			uhr.Tick += (s, e) =>
@@ -341,6 +350,10 @@ namespace IxvoTia.Tests.Korrespondenz
 			return new Aufraeumen(() =>
 			{
 				uhr.Dispose();
+				if (frueher == null)
+					geladen.Remove(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID);
+				else
+					geladen[IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID] = frueher;
 				druck.Dispose();
 			});
 		}
@@ -348,6 +361,45 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// <summary>Was der Stand-in der Engine seit beginn als Druckauftrag ausgab (Text der Dateien, neueste zuerst).</summary>
 		private static List<string> Druckausgaben(DateTime beginn) => Directory.GetFiles(Path.GetTempPath(), "*.druck.txt")
 			.Where(f => File.GetLastWriteTime(f) >= beginn).OrderByDescending(File.GetLastWriteTime).Select(File.ReadAllText).ToList();
+
+		/// <summary>
+		/// Ein Objekt jenseits einer Domänengrenze: Aufrufe gehen an das Ziel, Werte als Kopie hin und zurück (wie
+		/// Remoting sie serialisiert), gelieferte Dienste (MarshalByRefObject) wieder hinter einer solchen Grenze.
+		/// </summary>
+		private sealed class Domaenengrenze : System.Runtime.Remoting.Proxies.RealProxy
+		{
+			private readonly MarshalByRefObject ziel;
+			public Domaenengrenze(MarshalByRefObject ziel) : base(ziel.GetType()) { this.ziel = ziel; }
+
+			public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage nachricht)
+			{
+				var aufruf = (System.Runtime.Remoting.Messaging.IMethodCallMessage)nachricht;
+				object[] werte = aufruf.Args.Select(Kopie).ToArray();
+				try
+				{
+					object ergebnis = aufruf.MethodBase.Invoke(ziel, werte);
+					ergebnis = ergebnis is MarshalByRefObject dienst ? new Domaenengrenze(dienst).GetTransparentProxy() : Kopie(ergebnis);
+					return new System.Runtime.Remoting.Messaging.ReturnMessage(ergebnis, werte.Select(Kopie).ToArray(), werte.Length, aufruf.LogicalCallContext, aufruf);
+				}
+				catch (TargetInvocationException e)
+				{
+					return new System.Runtime.Remoting.Messaging.ReturnMessage(e.InnerException, aufruf);
+				}
+			}
+
+			private static object Kopie(object wert)
+			{
+				if (wert == null || wert is MarshalByRefObject || wert is string || wert.GetType().IsPrimitive || wert.GetType().IsEnum || wert is IntPtr)
+					return wert;
+				var formatierer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				using (var puffer = new MemoryStream())
+				{
+					formatierer.Serialize(puffer, wert);
+					puffer.Position = 0;
+					return formatierer.Deserialize(puffer);
+				}
+			}
+		}
 
 		private sealed class Aufraeumen : IDisposable
 		{
