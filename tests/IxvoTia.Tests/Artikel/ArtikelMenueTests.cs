@@ -103,37 +103,33 @@ namespace IxvoTia.Tests.Artikel
 		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung() =>
 			AnlegenUndFinden("Artikel (neu)", "ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel", "Artikel (verwalten)", "DGVMainArtikel|Nummer");
 
-		/// <summary>
-		/// In der Domäne des Plug-ins: die Meldung der Lizenzprüfung lesen, dann bekommt die Anmeldung dort die Zusatzlizenz
-		/// OF.PL.Fahrzeugstamm (als Testlizenz, wie die Finanzamt-Sitzung ihre OF.PL.IDEA), und die Meldung wird mit Nein
-		/// beantwortet (keine Testlizenz online beantragen).
-		/// </summary>
-		private static string ZusatzlizenzGeben(Form meldung)
+		/// <summary>Liest die Meldung der Lizenzprüfung und beantwortet sie mit Nein (keine Testlizenz online beantragen).</summary>
+		private static string Nein(Form meldung)
 		{
-			var principal = IxvoTia.OfficeKit.Logon.PrincipalAccess.CheckPrincipal();
-			object lizenz = principal.GetType().GetProperty("MainLicense", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(principal);
-			object mandant = lizenz.GetType().GetMethod("FindClient", new[] { typeof(Guid), typeof(bool) })
-				.Invoke(lizenz, new object[] { principal.GetType().GetProperty("DBGUID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(principal), true });
-			var zusatz = (IxvoTia.OfficeKit.Logon.AddonLicense)typeof(IxvoTia.OfficeKit.Logon.AddonLicense).Assembly.GetType("IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl.AddonLicenseImp", true)
-				.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single(c => c.GetParameters().Length == 6)
-				.Invoke(new object[] { mandant, "OF.PL.Fahrzeugstamm", 1, 1, DateTime.Today.AddDays(30), true });
-			mandant.GetType().GetField("_Addons", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mandant, new[] { zusatz }.ToList().AsReadOnly());
 			meldung.DialogResult = DialogResult.No;
 			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
 		}
 
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
-		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie. Mit ihr (im Test gegeben) wird ein Fahrzeug aus dem Menü
+		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie. Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
 		/// angelegt; „Fahrzeuge (verwalten)“ listet es.
 		/// </summary>
 		[Fact]
 		public void Fahrzeug_aus_dem_Menue_braucht_die_Zusatzlizenz_und_steht_dann_in_der_Verwaltung()
 		{
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
-			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", ZusatzlizenzGeben));
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", Nein));
 			programm.Geschlossen("FahrzeugstammDiskret");
-			AnlegenUndFinden("Fahrzeug (neu)", "FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
+			programm.Lauf.Zusatzlizenzen("OF.PL.Fahrzeugstamm");
+			try
+			{
+				AnlegenUndFinden("Fahrzeug (neu)", "FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
+			}
+			finally
+			{
+				programm.Lauf.Zusatzlizenzen();
+			}
 		}
 	}
 }
