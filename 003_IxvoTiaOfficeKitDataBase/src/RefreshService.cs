@@ -311,11 +311,8 @@ namespace IxvoTia.OfficeKit.DataBase
 						Action DoDispose = () =>
 										   {
 											   // Db is disposed under RefreshSyncRoot so that it
-											   // cannot go away in the middle of a refresh. The
-											   // service itself is disposed afterwards, which means
-											   // a background refresh ends the service.
+											   // cannot go away in the middle of a refresh.
 											   lock (RefreshSyncRoot) ((IDisposable) Db).Dispose();
-											   Dispose();
 										   };
 
 						ThreadPool.QueueUserWorkItem(DoRefreshBackground);
