@@ -857,6 +857,33 @@ namespace IxvoTia.Wo5.Personen
             this.Fusszeile4.DataBindings.Add("Text", this.DB_FusszeilenText4, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.UnterschriftFloskel.DataBindings.Add("Text", this.DB_Signatur, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.EigeneAnschriftInAdr.DataBindings.Add("Text", this.DB_AnschriftAbsenderKurz, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // E-Mail-Zugang (TEMailSettings) über seine DetailBindings, die Kennwörter verschlüsselt (SmtpPasswordBytes, PopPasswordBytes);
+            // Anmeldeart und OAuth2 schreibt die Maske selbst (UpdateDbFromExtraSmtpFields).
+            this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "EMailSettingsToControlBinder.DataSource", Owner = this.EMailSettingsToControlBinder, Property = "DataSource" });
+            this.EMailSettingsToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_PopServer, this.DB_PopPort, this.DB_PopUser, this.DB_PopPassword, this.DB_PopBeforeSmtp, this.DB_SmtpServer,
+                this.DB_SmtpPort, this.DB_SmtpUser, this.DB_SmtpPassword, this.DB_SmtpSSL, this.DB_PopSSL, this.DB_SenderEmail, this.DB_SenderAnzeigeName });
+            this.DB_PopBeforeSmtp.NullValue = this.DB_SmtpSSL.NullValue = this.DB_PopSSL.NullValue = false;
+            this.PopServer.DataBindings.Add("Text", this.DB_PopServer, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.PopPort.DataBindings.Add("Text", this.DB_PopPort, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.PopUser.DataBindings.Add("Text", this.DB_PopUser, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.DataBindings.Add("PopPasswordBytes", this.DB_PopPassword, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, null);
+            this.PopBeforeSmtp.DataBindings.Add("Checked", this.DB_PopBeforeSmtp, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, false);
+            this.PopSSL.DataBindings.Add("Checked", this.DB_PopSSL, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, false);
+            this.SmtpServer.DataBindings.Add("Text", this.DB_SmtpServer, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.SmtpPort.DataBindings.Add("Text", this.DB_SmtpPort, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.SmtpUser.DataBindings.Add("Text", this.DB_SmtpUser, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.DataBindings.Add("SmtpPasswordBytes", this.DB_SmtpPassword, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, null);
+            this.SmtpSSL.DataBindings.Add("Checked", this.DB_SmtpSSL, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, false);
+            this.EMail1.DataBindings.Add("Text", this.DB_SenderEmail, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.EMailAnzeigeName.DataBindings.Add("Text", this.DB_SenderAnzeigeName, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // Druckschalter der Zusätze (Print_…), je Spalte eine DetailBinding.
+            foreach (var Schalter in new[] { new { Feld = this.ChBxStandarddaten, Spalte = "Print_AbsenderHeaderData" }, new { Feld = this.ChBxStandarddatenFax, Spalte = "Print_AbsenderFaxData" },
+                new { Feld = this.ChBxFusszeilen, Spalte = "Print_Fusszeilen" }, new { Feld = this.ChBxLogo, Spalte = "Print_AbsenderHeaderLogo" }, new { Feld = this.ChBxLeerzeile, Spalte = "Print_AdresseNachDIN" } })
+            {
+                var Bindung = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding { ColumnName = Schalter.Spalte, Owner = this.EigenZusätzeToControlBinder, NullValue = false };
+                this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(Bindung);
+                Schalter.Feld.DataBindings.Add("Checked", Bindung, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, false);
+            }
             this.GEigenLogo.Panel.Controls.Add(this.Logo);
             this.Logo.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Logo.Name = "Logo";

@@ -59,7 +59,7 @@ namespace IxvoTia.Tests.Personen
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
-		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der wieder geöffneten Liste; der andere, gewählt und mit „Löschen“ nach der
+		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh nach dem Speichern); der andere, gewählt und mit „Löschen“ nach der
 		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten.
 		/// </summary>
 		[Fact]
@@ -82,10 +82,10 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Speichern("PersonDiskret");
-			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("PersonVerwaltung");
-			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
-			Assert.Equal("Menü Alpha AG", Gesucht("Menü Alpha"));
+			string liste = null;
+			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
+				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
+			Assert.Equal("Menü Alpha AG", liste);
 			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
@@ -172,6 +172,22 @@ namespace IxvoTia.Tests.Personen
 			return ((Control)Feld(maske, "Fusszeile1")).Text;
 		}
 
+		/// <summary>E-Mail-Zugang (SMTP-Server|Port|Benutzer|Kennwort|Absender, auf seiner Seite) und „Logo drucken“ der eigenen Daten: mit
+		/// Argument eingegeben (Logo angehakt); gibt, was die Maske zeigt.</summary>
+		private static string EMailZugang(Form maske)
+		{
+			string[] felder = { "SmtpServer", "SmtpPort", "SmtpUser", "SmtpPassword", "EMail1" };
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageEMailSettings");
+			if (Programmlauf.Argument != null)
+			{
+				string[] werte = Programmlauf.Argument.Split('|');
+				for (int i = 0; i < felder.Length; i++)
+					((Control)Feld(maske, felder[i])).Text = werte[i];
+				((CheckBox)Feld(maske, "ChBxLogo")).Checked = true;
+			}
+			return string.Join("|", felder.Select(f => ((Control)Feld(maske, f)).Text)) + "|" + ((CheckBox)Feld(maske, "ChBxLogo")).Checked;
+		}
+
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
 		private static string KorrigiertGezeigt(Form maske)
 		{
@@ -179,13 +195,15 @@ namespace IxvoTia.Tests.Personen
 			return Gezeigt(maske);
 		}
 
-		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon und Fußzeile der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
+		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang und ein Druckschalter der eigenen Firma geändert und gespeichert;
+		/// neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
-			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2");
+			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
 			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
+			programm.Lauf.ImFenster("PersonEigen", EMailZugang, argument: "smtp.muster.de|587|info|geheim|info@muster.de");
 			Speichern("PersonEigen");
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			string gezeigt = null;
@@ -193,6 +211,9 @@ namespace IxvoTia.Tests.Personen
 				gezeigt = programm.Lauf.ImFenster("PersonEigen", Gezeigt);
 			Assert.Equal("Muster GmbH|Neustadt|0511 2|", gezeigt);
 			Assert.Equal("Sitz Neustadt", programm.Lauf.ImFenster("PersonEigen", Fusszeile1));
+			Assert.Equal("smtp.muster.de 587 info info@muster.de True", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT m.[SmtpServer],m.[SmtpPort],m.[SmtpUser],m.[SenderEmail],z.[Print_AbsenderHeaderLogo] "
+				+ "FROM [TEMailSettings] m JOIN [TPersonEigenZusaetze] z ON z.[PersonID]=m.[PersonID] JOIN [TPerson] p ON p.[PersonID]=m.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
+			Assert.Equal("smtp.muster.de|587|info|geheim|info@muster.de|True", programm.Lauf.ImFenster("PersonEigen", EMailZugang));
 			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonEigen");
 		}
