@@ -311,8 +311,11 @@ namespace IxvoTia.OfficeKit.DataBase
 						Action DoDispose = () =>
 										   {
 											   // Db is disposed under RefreshSyncRoot so that it
-											   // cannot go away in the middle of a refresh.
+											   // cannot go away in the middle of a refresh. The
+											   // service itself is disposed afterwards, which means
+											   // a background refresh ends the service.
 											   lock (RefreshSyncRoot) ((IDisposable) Db).Dispose();
+											   Dispose();
 										   };
 
 						ThreadPool.QueueUserWorkItem(DoRefreshBackground);

@@ -304,9 +304,6 @@ namespace IxvoTia.OfficeKit.Data
         private List<Func<IDbAccessHelpers, object>> TransactionEndCalls = new List<Func<IDbAccessHelpers, object>>();
         private int Jobs = 1;
         private int BackgroundJobs;
-        // Stufen (TransactionRegistrations), auf denen ein Hintergrundjob sich angemeldet hat und die er noch hält.
-        private readonly Stack<int> JobRegistrations = new Stack<int>();
-        private bool JobOpening;
         private bool disposed;
 
         public event DbAccessMessageHandler Message;
@@ -407,9 +404,6 @@ namespace IxvoTia.OfficeKit.Data
                     TransactionRollback = false;
                 }
                 TransactionRegistrations++;
-                if (JobOpening)
-                    JobRegistrations.Push(TransactionRegistrations);
-                JobOpening = false;
                 return true;
             }
         }
@@ -421,8 +415,6 @@ namespace IxvoTia.OfficeKit.Data
             {
                 if (TransactionRegistrations == 0)
                     return;
-                if (JobRegistrations.Count > 0 && JobRegistrations.Peek() == TransactionRegistrations)
-                    JobRegistrations.Pop();
                 if (!commit)
                     TransactionRollback = true;
                 if (--TransactionRegistrations > 0)
@@ -457,7 +449,6 @@ namespace IxvoTia.OfficeKit.Data
         {
             Interlocked.Increment(ref Jobs);
             Interlocked.Increment(ref BackgroundJobs);
-            JobOpening = true;
         }
 
         public object InitializationTransactionCall(Func<IDbAccessHelpers, object> Call)
@@ -476,18 +467,7 @@ namespace IxvoTia.OfficeKit.Data
         public void Dispose()
         {
             if (Interlocked.Decrement(ref Jobs) > 0)
-            {
-                // Ein Hintergrundjob, der seine Anmeldung nicht selbst beendet hat (der Refresh eines Refresh-Dienstes),
-                // beendet sie mit seinem Dispose, auch wenn der Zugriff weiter gebraucht wird.
-                lock (SyncRoot)
-                {
-                    if (JobRegistrations.Count == 0)
-                        return;
-                    JobRegistrations.Pop();
-                }
-                CloseUnregisterTransaction(true);
                 return;
-            }
             // Ein Hintergrundjob (der Refresh nach dem Speichern) trägt die Transaktion mit, in der er gestartet wurde
             // (OpenRegisterTransaction), und endet mit Dispose: bleiben nur seine Anmeldungen, endet sie hier wie verlangt.
             while (Transaction != null && !disposed && BackgroundJobs > 0 && TransactionRegistrations <= BackgroundJobs && !TransactionRollback)
