@@ -197,6 +197,8 @@ namespace IxvoTia.Tests.Vorgang
 			}
 			Func<int> rechnungsZaehler = () => Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Aktuell] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
 			int zaehlerVorher = rechnungsZaehler();
+			// Der Präfix des Kreises, wie er steht (die Grundeinstellungen-Tests des Laufs setzen ihn auf „RE-“).
+			string praefix = Convert.ToString(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PraeFix] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
 
 			Folgevorgang("An_4711", AuftragZumAngebot);
 			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
@@ -207,7 +209,7 @@ namespace IxvoTia.Tests.Vorgang
 			Folgevorgang((string)auftrag["VorgangNummer"], RechnungZumAuftrag);
 			vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow rechnung = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 11);
-			Assert.StartsWith("R_", (string)rechnung["VorgangNummer"]);
+			Assert.StartsWith(praefix, (string)rechnung["VorgangNummer"]);
 			Assert.EndsWith((zaehlerVorher + 1).ToString("00"), (string)rechnung["VorgangNummer"]);
 			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
 			Assert.Equal(238m, Convert.ToDecimal(rechnung["BetragZahlung"]));
