@@ -21,7 +21,7 @@ namespace IxvoTia.Tests.Sonstiges
 		private readonly HinterDerLizenz programm;
 		public SonstigesMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "LabelOffsetDialog", "PrintSetupDialog", "OrdnerRuecken", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten");
 
 		/// <summary>Führt den Befehl (Feldname, Argument) der Maske aus.</summary>
 		private static string Befehl(Form maske)
@@ -107,6 +107,66 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Geschlossen("FreieBerechnungslisteDiskret");
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("FreieBerechnungslisteVerwalten");
+		}
+
+		/// <summary>Im Ordnerrücken (Argument: Breit oder Schmal, dann der Text): zwei Zeilen Text eingegeben, dann „Drucken“.</summary>
+		private static string OrdnerrueckenDrucken(Form maske)
+		{
+			string[] teile = Programmlauf.Argument.Split('|');
+			((Control)Feld(maske, "L1_" + teile[0] + "_Top")).Text = teile[1];
+			((Control)Feld(maske, "L1_" + teile[0] + "_Middle")).Text = "2026";
+			object drucken = Feld(maske, "OkButtonPrint");
+			drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null);
+			return null;
+		}
+
+		/// <summary>Im Druckdialog (Domäne des Druck-Managers), sobald er bedienbar ist: gibt das vorgewählte Formular und drückt „OK“.</summary>
+		private static string DruckdialogOk(Form dialog)
+		{
+			var ok = (Button)Feld(dialog, "BtnOK");
+			if (!dialog.Visible || !ok.CanSelect)
+				return null;
+			string formular = ((ComboBox)Feld(dialog, "CbxFormular")).Text;
+			ok.PerformClick();
+			return formular;
+		}
+
+		/// <summary>Bedient bis 60 s Druckdialog und Frage nach dem ersten Etikett, bis der Stand-in der Engine den Text ausgab; gibt Formulare und Ausgabe.</summary>
+		private string Druckauftrag(DateTime beginn, string text, List<string> formulare)
+		{
+			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { if (programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero) is string formular) formulare.Add(formular); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				if (IxvoTia.Tests.PrintManager.DruckTests.Druckausgabe(beginn, text) is string ausgabe)
+					return ausgabe;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Job: Ordnerrücken aus dem Menü drucken, breit und schmal, mit zwei Zeilen Text. Der Start hat den Auslieferungsstand des
+		/// Druck-Managers eingespielt (KIT.ConfigDeployment.Default): im Druckdialog steht das Formular „Standard“, „OK“ druckt; der
+		/// Stand-in der Engine gibt die Texte und die Anschrift der eigenen Firma aus.
+		/// </summary>
+		[Fact]
+		public void Ordnerruecken_breit_und_schmal_aus_dem_Menue_drucken()
+		{
+			foreach (string[] format in new[] { new[] { "Ordnerrücken-breit (neu)", "Breit" }, new[] { "Ordnerrücken-schmal (neu) ", "Schmal" } })
+			{
+				string text = "Ordner " + Guid.NewGuid().ToString("N").Substring(0, 8);
+				DateTime beginn = DateTime.Now.AddSeconds(-1);
+				programm.Lauf.MenueeintragOeffnen(format[0]);
+				programm.Lauf.ImFenster("OrdnerRuecken", OrdnerrueckenDrucken, nurAnstossen: true, argument: format[1] + "|" + text);
+				var formulare = new List<string>();
+				string ausgabe = Druckauftrag(beginn, text, formulare);
+				Assert.True(ausgabe != null, format[1] + ": keine Druckausgabe. Meldungen: " + string.Join(" | ", programm.Lauf.Meldungen()));
+				Assert.Equal(new[] { "Standard" }, formulare);
+				Assert.Contains("Dokument.Spezialdaten.MITTEL_1 = 2026", ausgabe);
+				Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", ausgabe);
+				programm.Lauf.ImFenster("OrdnerRuecken", Schliessen, nurAnstossen: true);
+				programm.Geschlossen("OrdnerRuecken");
+			}
 		}
 	}
 }
