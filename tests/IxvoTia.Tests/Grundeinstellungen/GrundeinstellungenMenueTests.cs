@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		private readonly HinterDerLizenz programm;
 		public GrundeinstellungenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "VorgangDiskret");
 
 		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
 		private string Warten(Func<Form, string> aktion, string argument = null)
@@ -106,7 +106,8 @@ namespace IxvoTia.Tests.Grundeinstellungen
 
 		/// <summary>
 		/// Job: „Auftragsnummern“ zeigt die Nummernkreise der eigenen Firma mit ihrer Vorgangsart; beim Kreis der Rechnung Präfix „RE-“ und
-		/// Zähler 41 gesetzt, die Vorschau zeigt die Nummer, mit OK gespeichert.
+		/// Zähler 41 gesetzt, die Vorschau zeigt die Nummer, mit OK gespeichert. Die nächste Rechnung aus „Rechnung (neu)“ trägt die
+		/// nächste Nummer des Kreises (fortlaufend: Präfix und Zähler + 1 im Nummerformat „00“).
 		/// </summary>
 		[Fact]
 		public void Auftragsnummern_Praefix_und_Zaehler_der_Rechnung_setzen()
@@ -116,6 +117,12 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Equal("RE-41", werte[1]);
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT PraeFix, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID=11").Rows[0];
 			Assert.Equal(new object[] { "RE-", 41L }, new[] { kreis[0], Convert.ToInt64(kreis[1]) });
+
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, "Mühle Stein");
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";Mühle Stein;1;2");
+			Vorgang.VorgangDiskretTests.Speichern(programm);
+			Assert.Equal("RE-42", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows[0][0]);
 		}
 
 		/// <summary>Job: „Auftragstypen“ zeigt die Vorgangsarten des ersten Starts; die Kostenschätzung (netto) heißt danach „Kostenvoranschlag“, mit OK gespeichert.</summary>

@@ -28,7 +28,7 @@ namespace IxvoTia.Tests.Vorgang
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "VorgangDiskret", "VorgangVerwaltung");
 
-		private int Kunde(string firma)
+		internal static int Kunde(HinterDerLizenz programm, string firma)
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 				return db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, firma, "Korn", false }, true, false);
@@ -38,7 +38,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// In der Maske (Argument: Kunde;Firma;Artikel;Artikel): der Kunde, wie seine Suche ihn einträgt; zwei Artikelpositionen und
 		/// eine Freitextzeile, wie das Raster sie anlegt; gibt die Summen der Maske (Netto|MWSt|Brutto).
 		/// </summary>
-		private static string Erfassen(Form maske)
+		internal static string Erfassen(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
 			if (a[0] != "")
@@ -94,7 +94,7 @@ namespace IxvoTia.Tests.Vorgang
 			return zeilen ?? "";
 		}
 
-		private void Speichern()
+		internal static void Speichern(HinterDerLizenz programm)
 		{
 			programm.Lauf.ImFenster("VorgangDiskret", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("VorgangDiskret");
@@ -108,10 +108,10 @@ namespace IxvoTia.Tests.Vorgang
 		[Fact]
 		public void Angebot_mit_Artikeln_und_Freitext_erfassen_speichern_und_in_der_Liste_finden()
 		{
-			int kunde = Kunde("Bäckerei Korn");
+			int kunde = Kunde(programm, "Bäckerei Korn");
 			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
 			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Bäckerei Korn;1;2"));
-			Speichern();
+			Speichern(programm);
 
 			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung],[NettoErloes],[Firma] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
 			Assert.Equal(3, Convert.ToInt32(angebot["VorgangTyp_FixedChoiceID"]));
@@ -173,7 +173,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("ja", bereit);
 			programm.Lauf.ImFenster("VorgangVerwaltung", aktion, nurAnstossen: true, argument: nummer);
 			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);
-			Speichern();
+			Speichern(programm);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 		}
@@ -186,7 +186,7 @@ namespace IxvoTia.Tests.Vorgang
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
 		{
-			int kunde = Kunde("Gärtnerei Blatt");
+			int kunde = Kunde(programm, "Gärtnerei Blatt");
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				int angebot = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
@@ -197,6 +197,8 @@ namespace IxvoTia.Tests.Vorgang
 			}
 			Func<int> rechnungsZaehler = () => Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Aktuell] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
 			int zaehlerVorher = rechnungsZaehler();
+			// Den Präfix kann „Auftragsnummern“ (GrundeinstellungenMenueTests, im selben Programm) schon geändert haben.
+			string praefix = (string)Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PraeFix] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0];
 
 			Folgevorgang("An_4711", AuftragZumAngebot);
 			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
@@ -207,8 +209,7 @@ namespace IxvoTia.Tests.Vorgang
 			Folgevorgang((string)auftrag["VorgangNummer"], RechnungZumAuftrag);
 			vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow rechnung = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 11);
-			Assert.StartsWith("R_", (string)rechnung["VorgangNummer"]);
-			Assert.EndsWith((zaehlerVorher + 1).ToString("00"), (string)rechnung["VorgangNummer"]);
+			Assert.Equal(praefix + (zaehlerVorher + 1).ToString("00"), (string)rechnung["VorgangNummer"]);
 			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
 			Assert.Equal(238m, Convert.ToDecimal(rechnung["BetragZahlung"]));
 			Assert.Equal(2, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
