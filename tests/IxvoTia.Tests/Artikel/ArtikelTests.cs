@@ -102,6 +102,71 @@ namespace IxvoTia.Tests.Artikel
 				"Es sind Änderungen in der Artikelkombination die noch nicht gespeichert wurden.\n\nWollen Sie wirklich abbrechen?".Replace("\n", Environment.NewLine) }, meldungen);
 		}
 
+		/// <summary>
+		/// Eine Artikelkombination aus zwei Einzelartikeln, eingefügt über „suchen…“ (das Auswahlfenster wählt die Zeile der Nummer)
+		/// mit der Preisvorgabe aus Preisgruppe 2: die Stückliste trägt deren Netto- und Bruttopreise; gespeichert (Artikeltyp 5) und in der
+		/// Artikelverwaltung wiedergefunden.
+		/// </summary>
+		[Fact]
+		public void Artikelkombination_aus_zwei_Artikeln_mit_Preisen_der_Preisgruppe_wird_gespeichert()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				foreach (object[] a in new[] { new object[] { "K-1", "Rahmen", 10m, 15m }, new object[] { "K-2", "Glas", 4m, 6m } })
+				{
+					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "DecimalPlace", "Nummer", "Bezeichnung" }, new object[] { 1, 2, a[0], a[1] }, true, false);
+					for (int gruppe = 1; gruppe <= 2; gruppe++)
+						db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Brutto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" },
+							new object[] { artikel, a[gruppe + 1], (decimal)a[gruppe + 1] * 1.19m, 1.0, gruppe }, true, false);
+				}
+			Action<Form, string> einfuegen = (maske, nummer) =>
+			{
+				DateTime bis = DateTime.Now.AddSeconds(30);
+				var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+				uhr.Tick += (s, e) =>
+				{
+					Form fenster = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SearchWindow" && f.Visible);
+					Button ok = fenster?.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+					if (fenster != null && ok != null && ok.CanSelect)
+					{
+						var raster = fenster.Controls.OfType<DataGridView>().Single();
+						DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, nummer));
+						if (zeile == null)
+							return;
+						uhr.Stop();
+						raster.CurrentCell = zeile.Cells["Nummer"];
+						ok.PerformClick();
+					}
+					else if (DateTime.Now > bis)
+					{
+						uhr.Stop();
+						fenster?.Close();
+					}
+				};
+				Grundeinstellungen.GrundeinstellungenTests.MitSuchfenster(uhr, () => Feld<dynamic>(maske, "CmdSearchArtikel").PerformExecute());
+			};
+			List<string> meldungen = Bedienen("ArtikelKombinationDiskret", "NeuVonTemplate+Artikelkombination", new object[0], maske => new Action[]
+			{
+				() =>
+				{
+					Feld<Control>(maske, "Nummer").Text = "KS-1";
+					Feld<Control>(maske, "Bezeichnung").Text = "Fenster";
+					Feld<RadioButton>(maske, "RbPreisAusPreisgruppe").Checked = true;
+					Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue = 2;
+				},
+				() => einfuegen(maske, "K-1"),
+				() => einfuegen(maske, "K-2"),
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			DataTable stueckliste = Db.Tabelle(erst.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[Netto],[Brutto] FROM [TArtikelSetDetail] INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] " +
+				"WHERE [TArtikel].[Nummer]='KS-1' AND [TArtikel].[ArtikelTyp_FixedChoiceID]=5 ORDER BY [PositionIntern]");
+			Assert.Equal(new[] { "K-1|15|17.85", "K-2|6|7.14" }, stueckliste.Rows.Cast<DataRow>().Select(z => z["Nummer"] + "|" +
+				Math.Round(Convert.ToDecimal(z["Netto"]), 2).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "|" +
+				Math.Round(Convert.ToDecimal(z["Brutto"]), 2).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
+			// Wiedergefunden: die Artikelverwaltung, Seite Artikelkombination, listet sie.
+			Assert.Contains("KS-1", Liste("Artikelkombination", "DGVMainArtikel", "Nummer", out meldungen));
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+		}
+
 		[Fact]
 		public void Neues_Fahrzeug_wird_gespeichert_und_wiedergefunden()
 		{
