@@ -58,17 +58,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>In Monos Dateidialog (Domäne des Druck-Managers), sobald bedienbar: den vollen Dateinamen (Argument) eingetippt, „Speichern“.</summary>
-		private static string Speichern(Form form)
-		{
-			const BindingFlags intern = BindingFlags.Instance | BindingFlags.NonPublic;
-			object dialog = form.GetType().GetField("owner", intern).GetValue(form);
-			var knopf = (Button)typeof(FileDialog).GetField("openSaveButton", intern).GetValue(dialog);
-			if (!form.Visible || knopf == null || !knopf.CanSelect)
-				return null;
-			((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", intern).GetValue(dialog)).Text = Programmlauf.Argument;
-			knopf.PerformClick();
-			return "gespeichert";
-		}
+		private static string Speichern(Form form) => DateiWaehlen(form, Programmlauf.Argument) ? "gespeichert" : null;
 
 		/// <summary>
 		/// Job: eine Liste als Excel-Datei. „Adressen (verwalten)“, im Druckmenü der Hauptliste „in EXCEL Datei abspeichern“: der

@@ -63,13 +63,11 @@ namespace IxvoTia.Tests.Vorgang
 			{
 				// Erst wenn der Dialog sichtbar ist: vorher verwirft PerformClick den Klick, und der Dialog bliebe offen.
 				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
-				object datei = dialog?.GetType().GetField("owner", Intern).GetValue(dialog);
-				var knopf = (Button)(datei == null ? null : typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei));
-				if (knopf == null || !knopf.CanSelect)
+				if (dialog == null)
 					return;
 				timer.Stop();
-				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(datei)).Text = pfad;
-				knopf.PerformClick();
+				if (!ImPlugin.DateiWaehlen(dialog, pfad))
+					timer.Start();
 			};
 			timer.Start();
 		}

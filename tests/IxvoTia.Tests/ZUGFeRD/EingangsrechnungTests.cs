@@ -66,13 +66,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			switch (dialog?.GetType().Name)
 			{
 				case "DialogForm":
-					object datei = dialog.GetType().GetField("owner", Intern).GetValue(dialog);
-					var knopf = (Button)typeof(FileDialog).GetField("openSaveButton", Intern).GetValue(datei);
-					if (!knopf.CanSelect)
-						return "";
-					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Intern).GetValue(datei)).Text = Programmlauf.Argument;
-					knopf.PerformClick();
-					return "Datei";
+					return DateiWaehlen(dialog, Programmlauf.Argument) ? "Datei" : "";
 				case "MessageBoxForm":
 					string text = (string)dialog.GetType().GetField("msgbox_text", Intern).GetValue(dialog);
 					dialog.DialogResult = text.Contains("annehmen") ? DialogResult.Yes : DialogResult.OK;
