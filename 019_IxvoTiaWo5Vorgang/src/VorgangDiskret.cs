@@ -103,12 +103,12 @@ namespace IxvoTia.Wo5.Vorgang
                 switch (ConfigIdF)
                 {
                     case "Lieferschein": return (int)TVorgangTyp_FixedChoice.ID.Lieferschein;
-                    case "AngebotNetto": return 3;
-                    case "AngebotBrutto": return 5;
-                    case "AuftragsbestätigungNetto": return 7;
-                    case "AuftragsbestätigungBrutto": return 9;
-                    case "RechnungNetto": return 11;
-                    case "RechnungBrutto": return 13;
+                    case "AngebotNetto": return (int)TVorgangTyp_FixedChoice.ID.Angebot_netto;
+                    case "AngebotBrutto": return (int)TVorgangTyp_FixedChoice.ID.Angebot_brutto;
+                    case "AuftragsbestätigungNetto": return (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto;
+                    case "AuftragsbestätigungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto;
+                    case "RechnungNetto": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto;
+                    case "RechnungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto;
                     default: throw new InvalidOperationException("Diese Vorgangsart wird nicht unterstützt!");
                 }
             }
@@ -119,11 +119,11 @@ namespace IxvoTia.Wo5.Vorgang
         {
             get
             {
-                switch (VorgangTypID)
+                switch ((TVorgangTyp_FixedChoice.ID)VorgangTypID)
                 {
-                    case 3: case 5: return NumberGroupBase.NumberGroupIdentifer.Angebot;
-                    case 7: case 9: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
-                    case 11: case 13: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
+                    case TVorgangTyp_FixedChoice.ID.Angebot_netto: case TVorgangTyp_FixedChoice.ID.Angebot_brutto: return NumberGroupBase.NumberGroupIdentifer.Angebot;
+                    case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto: case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
+                    case TVorgangTyp_FixedChoice.ID.Rechnung_netto: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
                     default: return NumberGroupBase.NumberGroupIdentifer.Lieferschein;
                 }
             }
