@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
+using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 
 namespace IxvoTia.Wo5.Vorgang
 {
@@ -25,10 +26,15 @@ namespace IxvoTia.Wo5.Vorgang
         private OKFormatBox enthalteneMWSt;
         private Label BruttoLbl;
         private OKFormatBox Brutto;
+        private OKButton ArtikelSuchen;
+        private OKCommand CmdSearchArtikel;
+        private ArtikelGridHelper artikelGridHelper;
+        private OKGridRowSorting okGridRowSorting;
+        private IxvoTia.Wo5.GUIBase.Helpers.OwnedSearchDefinitionExtender ownedSearchDefinitionExtender1;
 
         /// <summary>
-        /// Die Maske: Kunde (Personensuche), Kopf (Datum, Nummer), Positionen (Raster der TVorgangDetail-Zeilen) und die
-        /// Summen, die die Berechnung der Positionen liefert.
+        /// Die Maske: Kunde (Personensuche), Kopf (Datum, Nummer), Positionen (Raster der TVorgangDetail-Zeilen mit der
+        /// Artikelsuche des ArtikelGridHelper, „Artikel suchen...“) und die Summen, die die Berechnung der Positionen liefert.
         /// </summary>
         private void InitializeComponent()
         {
@@ -49,8 +55,15 @@ namespace IxvoTia.Wo5.Vorgang
             this.enthalteneMWSt = new OKFormatBox();
             this.BruttoLbl = new Label();
             this.Brutto = new OKFormatBox();
+            this.ArtikelSuchen = new OKButton();
+            this.CmdSearchArtikel = new OKCommand();
+            this.artikelGridHelper = new ArtikelGridHelper(this.components);
+            this.okGridRowSorting = new OKGridRowSorting();
+            this.ownedSearchDefinitionExtender1 = new IxvoTia.Wo5.GUIBase.Helpers.OwnedSearchDefinitionExtender(this.components);
             ((ISupportInitialize)(this.Kunde)).BeginInit();
             ((ISupportInitialize)(this.DGVPositionen)).BeginInit();
+            ((ISupportInitialize)(this.artikelGridHelper)).BeginInit();
+            ((ISupportInitialize)(this.okGridRowSorting)).BeginInit();
             this.SuspendLayout();
             // 
             // Kunde
@@ -116,10 +129,34 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpPositionen.Location = new Point(15, 180);
             this.HGrpPositionen.Name = "HGrpPositionen";
             this.HGrpPositionen.Panel.Controls.Add(this.DGVPositionen);
+            this.HGrpPositionen.Panel.Controls.Add(this.ArtikelSuchen);
             this.HGrpPositionen.Size = new Size(860, 330);
             this.HGrpPositionen.TabIndex = 2;
             this.HGrpPositionen.ValuesPrimary.Heading = "Positionen";
             this.HGrpPositionen.ValuesPrimary.Image = null;
+            // 
+            // ArtikelSuchen, CmdSearchArtikel: die Artikelsuche des Rasters (Einzelartikel und Freitexte)
+            // 
+            this.ArtikelSuchen.Dock = DockStyle.Top;
+            this.ArtikelSuchen.KryptonCommand = this.CmdSearchArtikel;
+            this.ArtikelSuchen.Name = "ArtikelSuchen";
+            this.ArtikelSuchen.Size = new Size(860, 28);
+            this.ArtikelSuchen.TabIndex = 1;
+            this.CmdSearchArtikel.Text = "Artikel suchen...";
+            // 
+            // artikelGridHelper
+            // 
+            this.artikelGridHelper.ArtikelGrid = this.DGVPositionen;
+            this.artikelGridHelper.ExtraTypeFilter = "";
+            this.ownedSearchDefinitionExtender1.Owner = this;
+            this.ownedSearchDefinitionExtender1.SetIsConnected(this.artikelGridHelper, true);
+            this.artikelGridHelper.Owner = this;
+            this.artikelGridHelper.PersistedGlobalSettings = this.PersistedGlobalSettings;
+            this.artikelGridHelper.RowSortingHelper = this.okGridRowSorting;
+            this.artikelGridHelper.TriggerCommand_FullArtikelSearch_Single = this.CmdSearchArtikel;
+            this.artikelGridHelper.NeedActualPreisgruppeID += new ArtikelGridHelper.GetIDCallback(this.artikelGridHelper_NeedActualPreisgruppeID);
+            this.okGridRowSorting.Activated = true;
+            this.okGridRowSorting.Owner = this.DGVPositionen;
             // 
             // Summen
             // 
@@ -168,6 +205,8 @@ namespace IxvoTia.Wo5.Vorgang
             this.Text = "office freund  -  Mandant: ";
             ((ISupportInitialize)(this.Kunde)).EndInit();
             ((ISupportInitialize)(this.DGVPositionen)).EndInit();
+            ((ISupportInitialize)(this.artikelGridHelper)).EndInit();
+            ((ISupportInitialize)(this.okGridRowSorting)).EndInit();
             this.ResumeLayout(false);
         }
     }

@@ -155,6 +155,8 @@ namespace IxvoTia.Wo5.Vorgang
 
             BLidFormat = "{0}.{1}.{5}";
             CostumBLId = "Allgemein";
+            // Das Raster rechnet und übernimmt Preise netto oder brutto nach der Vorgangsart.
+            artikelGridHelper.IsNettoGridHandling = !IsBrutto;
             WorkingDataSet = this.CreatedBusinessLogic<TVorgang>(Key, configType, typeof(BusinessClassBase), null);
 
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
@@ -214,6 +216,15 @@ namespace IxvoTia.Wo5.Vorgang
                 Uebernehmen(Kopf, Feld.Key, string.IsNullOrEmpty(Feld.Value) ? (object)DBNull.Value : Feld.Value);
         }
 
+        /// <summary>
+        /// Die Preisgruppe, aus der ein eingefügter Artikel seinen Preis nimmt: die des Kunden (seine Personensuche liest sie
+        /// aus seinen Zusätzen).
+        /// </summary>
+        private int artikelGridHelper_NeedActualPreisgruppeID()
+        {
+            return Kunde.PersonPreisGruppe_FixedChoiceID;
+        }
+
         private static void Uebernehmen(DataRow Row, string Spalte, object Wert)
         {
             if (!Row[Spalte].Equals(Wert))
@@ -234,6 +245,15 @@ namespace IxvoTia.Wo5.Vorgang
             int Anzahl = Kopf.GetChildRows("TVorgang_TVorgangDetail").Length + 1;
             e.Row[Spalten["Sorting"]] = Anzahl.ToString("0000");
             e.Row[Spalten["Position"]] = Anzahl.ToString();
+        }
+
+        protected override void CustomSettings()
+        {
+            base.CustomSettings();
+            // Die Farben des Plug-ins für die Suchen der Maske (Kunde, Artikelsuche des Rasters).
+            var PCS = new IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle(this.PluginColor);
+            Kunde.PCS = PCS;
+            artikelGridHelper.PCS = PCS;
         }
 
         protected override void OnLoad(EventArgs e)

@@ -123,7 +123,7 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70001 }, true, false);
 			}
 
-			string vorlaeufig;
+			string vorlaeufig, beleg;
 			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
 			using (Form maske = NeueEingangsrechnung(manager))
 			{
@@ -142,7 +142,7 @@ namespace IxvoTia.Tests.Vorgang
 				Application.DoEvents();
 
 				// Der Beleg: eine Datei, über den Dialog der Schaltfläche "Beleg" vorläufig abgelegt.
-				string beleg = Path.Combine(Path.GetTempPath(), "Rechnung-4711.pdf");
+				beleg = Path.Combine(erst.Ordner, "Rechnung-4711.pdf");
 				File.WriteAllText(beleg, "%PDF Rechnung 4711");
 				DateiImDialogWaehlen(beleg);
 				vorlaeufig = (string)Ruf(maske, "AttachedFile_Add");
@@ -184,7 +184,32 @@ namespace IxvoTia.Tests.Vorgang
 				// Was das Laden nachrechnet, macht die Maske nicht "geändert" (Abbrechen fragt nicht nach).
 				Assert.False(((IxvoTia.OfficeKit.GUIBase.BaseForms.IDirtyHandling)maske).IsDirty);
 				// Der Beleg lag ohne Datum in der Maske unter "[Jahr fehlt]": jetzt in der Ablage des Rechnungsdatums.
-				Assert.Single(Directory.GetFiles(Path.Combine(ablage, DateTime.Today.Year.ToString(), DateTime.Today.ToString("MM")), "Rechnung-4711.pdf", SearchOption.AllDirectories));
+				gespeichert = Assert.Single(Directory.GetFiles(Path.Combine(ablage, DateTime.Today.Year.ToString(), DateTime.Today.ToString("MM")), "Rechnung-4711.pdf", SearchOption.AllDirectories));
+
+				// „Beleg öffnen“ (Menü der Schaltfläche „Beleg“, Eintrag der abgelegten Datei): das Programm legt eine eigene Kopie der
+				// abgelegten Datei an (Temp unter seinen Anwendungsdaten) und startet sie (Process.Start); die Datei aus dem Dialog gibt es
+				// nicht mehr. Ein Programm, das sie zeigt, gibt es hier nicht: die Maske meldet es selbst, die Kopie bleibt.
+				File.Delete(beleg);
+				string meldung = null;
+				var uhr = new System.Windows.Forms.Timer { Interval = 50 };
+				uhr.Tick += (s, e) =>
+				{
+					Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+					if (box == null)
+						return;
+					uhr.Stop();
+					meldung = box.Text + ": " + box.GetType().GetField("msgbox_text", Intern).GetValue(box);
+					box.Close();
+				};
+				uhr.Start();
+				var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems)((dynamic)maske.GetType().GetField("AttachedFile_Split", Intern).GetValue(maske)).KitContextMenuItems;
+				menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().First(e => e.Text == "Beleg öffnen" && Equals(e.Tag, gespeichert)).PerformClick();
+				uhr.Dispose();
+				string anwendungsdaten = IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase);
+				string geoeffnet = Assert.Single(Directory.GetFiles(anwendungsdaten, "Rechnung-4711.pdf", SearchOption.AllDirectories));
+				Assert.Equal("Temp", Path.GetFileName(Path.GetDirectoryName(geoeffnet)));
+				Assert.Equal(File.ReadAllText(gespeichert), File.ReadAllText(geoeffnet));
+				Assert.StartsWith("Anhang: Rechnung-4711.pdf: Anhang konnte nicht geöffnet werden:", meldung);
 				maske.DialogResult = DialogResult.OK;
 				maske.Close();
 			}
