@@ -164,6 +164,9 @@ namespace IxvoTia.Tests.Sonstiges
 				Assert.Equal(new[] { "Standard" }, formulare);
 				Assert.Contains("Dokument.Spezialdaten.MITTEL_1 = 2026", ausgabe);
 				Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", ausgabe);
+				// Das Format: vier breite (192x61 mm) oder sieben schmale (192x38 mm) Rücken je Bogen.
+				Assert.Equal(format[1] == "Breit", !ausgabe.Contains("Dokument.Spezialdaten.FUSS_5"));
+				Assert.Contains("Dokument.Spezialdaten.FUSS_" + (format[1] == "Breit" ? 4 : 7), ausgabe);
 				programm.Lauf.ImFenster("OrdnerRuecken", Schliessen, nurAnstossen: true);
 				programm.Geschlossen("OrdnerRuecken");
 			}
