@@ -918,7 +918,7 @@ namespace IxvoTia.OfficeKit.Shared {
             IModalUIPlugin sWindow = RemoteLoader.Loader.GetLocalLoader().CreatePluginInstance("KIT.SearchWindow.Modal", new object[] { SearchSession }) as IModalUIPlugin;
             SearchResultInfos Result = new SearchResultInfos();
             using(PluginContainer<IModalUIPlugin> pcInfo = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)sWindow)) {
-                ((HandlingInterfaces.IModalDialogUIHandling)pcInfo.Plugin).OpenModal();
+                pcInfo.Plugin.OpenModal();
             }
             return Result;
         }
@@ -954,7 +954,9 @@ namespace IxvoTia.OfficeKit.Shared {
                         // restored afterwards, because callers are assumed to be busy.
                         Cursor.Current = Cursors.Default;
                         try {
-                            ((HandlingInterfaces.IModalDialogUIHandling)pcInfo.Plugin).OpenModal();
+                            // Über IModalUIPlugin, als das das Fenster aus seiner Domäne kommt (Monos Proxy lässt sich
+                            // nur in dessen Schnittstellen wandeln, nicht in IModalDialogUIHandling).
+                            pcInfo.Plugin.OpenModal();
                         }
                         finally {
                             Cursor.Current = Cursors.WaitCursor;

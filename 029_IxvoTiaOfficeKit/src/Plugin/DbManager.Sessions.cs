@@ -27,6 +27,10 @@ namespace IxvoTia.OfficeKit.Plugin
                 if (!(Session is DbManager.Session target))
                     throw new ArgumentException("Keine Sitzung des Datenbank-Managers.", nameof(Session));
                 this.Session = Session;
+                // Die Sitzung einer anderen Domäne (die Suche im Auswahlfenster aus KIT_Required): eine Verbindung reist nicht über
+                // die Domänengrenze, die Sitzung lädt dort über ihre eigene.
+                if (Db == null && System.Runtime.Remoting.RemotingServices.IsTransparentProxy(Session))
+                    return;
                 Target = target;
                 if (Db == null)
                     Db = OwnDb = CreateMainDbAccess(Name);
@@ -48,7 +52,7 @@ namespace IxvoTia.OfficeKit.Plugin
                 if (disposed)
                     return;
                 disposed = true;
-                Target.Release();
+                Target?.Release();
                 OwnDb?.Dispose();
             }
         }

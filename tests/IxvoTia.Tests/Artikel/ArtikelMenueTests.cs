@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -22,7 +23,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
 		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
@@ -56,16 +57,33 @@ namespace IxvoTia.Tests.Artikel
 		/// </summary>
 		private void AnlegenUndFinden(string neu, string maske, string felder, string verwaltung, string liste)
 		{
-			string wert = felder.Split('|')[0].Split('=')[1];
 			programm.Lauf.MenueeintragOeffnen(neu);
+			Oeffnen(maske, felder);
+			Speichern(maske);
+			Finden(felder.Split('|')[0].Split('=')[1], verwaltung, liste);
+		}
+
+		/// <summary>Gibt in der geöffneten Maske die Felder ein (bis sie den ersten Wert zeigt).</summary>
+		private void Oeffnen(string maske, string felder)
+		{
+			string wert = felder.Split('|')[0].Split('=')[1];
 			string gezeigt = null;
 			for (int i = 0; i < 50 && gezeigt != wert; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster(maske, Eingeben, argument: felder);
 			Assert.Equal(wert, gezeigt);
+		}
+
+		/// <summary>OK in der Maske: sie schließt sich ohne Meldung.</summary>
+		private void Speichern(string maske)
+		{
 			programm.Lauf.ImFenster(maske, Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen(maske);
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
 
+		/// <summary>Die Verwaltung des Menüeintrags listet den Wert in ihrer Liste (Raster|Spalte).</summary>
+		private void Finden(string wert, string verwaltung, string liste)
+		{
 			programm.Lauf.MenueeintragOeffnen(verwaltung);
 			string werte = "";
 			for (int i = 0; i < 50 && !werte.Split(',').Contains(wert); i++, Thread.Sleep(200))
@@ -102,6 +120,87 @@ namespace IxvoTia.Tests.Artikel
 		[Fact]
 		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung() =>
 			AnlegenUndFinden("Artikel (neu)", "ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel", "Artikel (verwalten)", "DGVMainArtikel|Nummer");
+
+		/// <summary>In der Artikelkombination: Preisvorgabe aus Preisgruppe 1.</summary>
+		private static string Preisgruppe(Form maske)
+		{
+			ArtikelMasken.Feld<RadioButton>(maske, "RbPreisAusPreisgruppe").Checked = true;
+			ArtikelMasken.Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue = 1;
+			return Convert.ToString(ArtikelMasken.Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue);
+		}
+
+		/// <summary>In der Artikelkombination „suchen…“ der Stückliste (öffnet das Auswahlfenster der Suche modal).</summary>
+		private static string Suchen(Form maske)
+		{
+			ArtikelMasken.Feld<dynamic>(maske, "CmdSearchArtikel").PerformExecute();
+			return null;
+		}
+
+		/// <summary>
+		/// Im Auswahlfenster der Suche (Domäne KIT_Required), sobald es sichtbar ist und die Zeile der Nummer (Argument) zeigt: diese
+		/// Zeile und OK.
+		/// </summary>
+		private static string Waehlen(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			DataGridViewRow zeile = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()
+				.FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, Programmlauf.Argument));
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
+				return null;
+			zeile.DataGridView.CurrentCell = zeile.Cells["Nummer"];
+			ok.PerformClick();
+			return "gewählt";
+		}
+
+		/// <summary>Die Nummern der Stückliste der Artikelkombination.</summary>
+		private static string Stueckliste(Form maske) => string.Join(",", ArtikelMasken.Feld<DataGridView>(maske, "DGVArtikel").Rows.Cast<DataGridViewRow>()
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"]));
+
+		/// <summary>
+		/// „Artikelkombination (neu)“ aus zwei Artikeln, die „Artikel (neu)“ mit Nettopreis anlegt: beide über „suchen…“ der Stückliste im
+		/// Auswahlfenster der Suche gewählt, mit der Preisvorgabe aus Preisgruppe 1 tragen die Zeilen die Preise der Artikel in dieser Gruppe;
+		/// gespeichert (Artikeltyp 5), „Artikelkombinationen (verwalten)“ listet sie.
+		/// </summary>
+		[Fact]
+		public void Artikelkombination_aus_dem_Menue_mit_zwei_Artikeln_aus_der_Suche_steht_in_der_Verwaltung()
+		{
+			foreach (string teil in new[] { "Artikelnummer=MK-1|Bezeichnung=Rahmen|NettoVK1=10", "Artikelnummer=MK-2|Bezeichnung=Glas|NettoVK1=4" })
+			{
+				programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+				Oeffnen("ArtikelDiskret", teil);
+				Speichern("ArtikelDiskret");
+			}
+			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
+			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKS-1|Bezeichnung=Menüfenster");
+			Assert.Equal("1", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Preisgruppe));
+			string zeilen = "";
+			foreach (string teil in new[] { "MK-1", "MK-2" })
+			{
+				programm.Lauf.ImFenster("ArtikelKombinationDiskret", Suchen, nurAnstossen: true);
+				string gewaehlt = null;
+				for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+					gewaehlt = programm.Lauf.ImFenster("SearchWindow", Waehlen, argument: teil);
+				Assert.Equal("gewählt", gewaehlt);
+				programm.Geschlossen("SearchWindow");
+				string erwartet = zeilen + (zeilen == "" ? "" : ",") + teil;
+				for (int i = 0; i < 50 && zeilen != erwartet; i++, Thread.Sleep(200))
+					zeilen = programm.Lauf.ImFenster("ArtikelKombinationDiskret", Stueckliste);
+				Assert.Equal(erwartet, zeilen);
+			}
+			Speichern("ArtikelKombinationDiskret");
+
+			const string Preise = "SELECT [TArtikel].[Nummer],[Netto],[Brutto] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] " +
+				"WHERE [TArtikel].[Nummer] IN ('MK-1','MK-2') AND [ArtikelPreisGruppe_FixedChoiceID]=1 ORDER BY [TArtikel].[Nummer]";
+			const string Zeilen = "SELECT [TArtikelSetDetail].[Nummer],[Netto],[Brutto] FROM [TArtikelSetDetail] INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] " +
+				"WHERE [TArtikel].[Nummer]='MKS-1' AND [TArtikel].[ArtikelTyp_FixedChoiceID]=5 ORDER BY [PositionIntern]";
+			Func<string, string[]> lesen = sql => Db.Tabelle(programm.Lauf.MandantDb, sql).Rows.Cast<DataRow>().Select(z => z["Nummer"] + "|" +
+				Math.Round(Convert.ToDecimal(z["Netto"]), 2).ToString("0.00", CultureInfo.InvariantCulture) + "|" +
+				Math.Round(Convert.ToDecimal(z["Brutto"]), 2).ToString("0.00", CultureInfo.InvariantCulture)).ToArray();
+			string[] teile = lesen(Preise);
+			Assert.Equal(new[] { "MK-1|10.00", "MK-2|4.00" }, teile.Select(t => t.Substring(0, t.LastIndexOf('|'))));
+			Assert.Equal(teile, lesen(Zeilen));
+			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer");
+		}
 
 		/// <summary>Liest die Meldung der Lizenzprüfung und beantwortet sie mit Nein (keine Testlizenz online beantragen).</summary>
 		private static string Nein(Form meldung)
