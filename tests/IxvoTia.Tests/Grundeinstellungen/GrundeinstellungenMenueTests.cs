@@ -14,7 +14,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 {
 	/// <summary>
 	/// Grundeinstellungen (030, Fenster Settings) aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): Auswahlboxinhalte,
-	/// Auftragsnummern, Auftragstypen, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
+	/// Auftragsnummern, Kundennummern, Auftragstypen, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
 	/// </summary>
 	[Collection("Programm")]
 	public class GrundeinstellungenMenueTests : IDisposable
@@ -123,6 +123,38 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";Mühle Stein;1;2");
 			Vorgang.VorgangDiskretTests.Speichern(programm);
 			Assert.Equal("RE-42", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows[0][0]);
+		}
+
+		/// <summary>
+		/// Job: „Kundennummern“ zeigt die Nummernkreise der eigenen Firma; beim Kundenkreis (K_) Präfix „KD-“ und Zähler 41 gesetzt, mit OK
+		/// gespeichert. „Kunde (neu)“ zeigt danach die Nummer KD-0042 (ungespeichert geschlossen). Der Kreis steht danach wieder wie vorher
+		/// (die Personen-Tests rechnen mit K_0001).
+		/// </summary>
+		[Fact]
+		public void Kundennummern_Praefix_und_Zaehler_gibt_die_Nummer_des_naechsten_Kunden()
+		{
+			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonNummerID],[Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1 AND [PraeFix]='K_'").Rows[0];
+			try
+			{
+				Bedienen("Kundennummern", (Zeilen, "Präfix"), (Setzen, "PersonNummerID=" + kreis[0] + ";Präfix=KD-;Aktuell=41"));
+				programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
+				string nummer = null;
+				for (int i = 0; i < 100 && string.IsNullOrEmpty(nummer); i++, Thread.Sleep(200))
+					nummer = programm.Lauf.ImFenster("PersonDiskret", Kundennummer);
+				Assert.Equal("KD-0042", nummer);
+			}
+			finally
+			{
+				programm.Aufraeumen("PersonDiskret");
+				using (IDbAccessHelpers db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+					db.ExecuteQuery("UPDATE [TPersonNummer] SET [PraeFix]='K_', [Aktuell]=@param0 WHERE [PersonNummerID]=@param1", null, kreis[1], kreis[0]);
+			}
+		}
+
+		private static string Kundennummer(Form maske)
+		{
+			object stammdaten = Feld(maske, "Stammdaten");
+			return (string)stammdaten.GetType().GetProperty("Kundennummer").GetValue(stammdaten);
 		}
 
 		/// <summary>Job: „Auftragstypen“ zeigt die Vorgangsarten des ersten Starts; die Kostenschätzung (netto) heißt danach „Kostenvoranschlag“, mit OK gespeichert.</summary>
