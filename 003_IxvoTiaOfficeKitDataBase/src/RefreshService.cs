@@ -289,9 +289,6 @@ namespace IxvoTia.OfficeKit.DataBase
 				if (Db == null) Db = this.Db;
 
 				var Flags = RefreshFlags;
-				// The writer's Db stays with the writer's thread: its transaction is not carried over into the background.
-				if (Flags == RefreshFlag.BackgroundAllowed && Db != this.Db)
-					Flags = RefreshFlag.IsRefreshAllowed;
 				switch (Flags)
 				{
 					case RefreshFlag.NoRefresh:
@@ -311,18 +308,14 @@ namespace IxvoTia.OfficeKit.DataBase
 						// This registers the job before the work item is queued, so RowsForRefresh
 						// stays alive until the finally in DoRefreshBackground.
 						RowsForRefresh.RegisterJob();
-						int Disposed = 0;
 						Action DoDispose = () =>
 										   {
-											   // The job ends once: its transaction registration and its Db
-											   // job end under RefreshSyncRoot so that they cannot go away in
-											   // the middle of a refresh. The service stays for its user.
-											   if (Interlocked.Exchange(ref Disposed, 1) != 0) return;
-											   lock (RefreshSyncRoot)
-											   {
-												   Db.CloseUnregisterTransaction(true);
-												   ((IDisposable) Db).Dispose();
-											   }
+											   // Db is disposed under RefreshSyncRoot so that it
+											   // cannot go away in the middle of a refresh. The
+											   // service itself is disposed afterwards, which means
+											   // a background refresh ends the service.
+											   lock (RefreshSyncRoot) ((IDisposable) Db).Dispose();
+											   Dispose();
 										   };
 
 						ThreadPool.QueueUserWorkItem(DoRefreshBackground);

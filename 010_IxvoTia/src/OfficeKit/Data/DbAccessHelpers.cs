@@ -303,6 +303,7 @@ namespace IxvoTia.OfficeKit.Data
         private bool TransactionOpenedConnection;
         private List<Func<IDbAccessHelpers, object>> TransactionEndCalls = new List<Func<IDbAccessHelpers, object>>();
         private int Jobs = 1;
+        private int BackgroundJobs;
         private bool disposed;
 
         public event DbAccessMessageHandler Message;
@@ -447,6 +448,7 @@ namespace IxvoTia.OfficeKit.Data
         public void RegisterBackgroundJob()
         {
             Interlocked.Increment(ref Jobs);
+            Interlocked.Increment(ref BackgroundJobs);
         }
 
         public object InitializationTransactionCall(Func<IDbAccessHelpers, object> Call)
@@ -466,6 +468,10 @@ namespace IxvoTia.OfficeKit.Data
         {
             if (Interlocked.Decrement(ref Jobs) > 0)
                 return;
+            // Ein Hintergrundjob (der Refresh nach dem Speichern) trägt die Transaktion mit, in der er gestartet wurde
+            // (OpenRegisterTransaction), und endet mit Dispose: bleiben nur seine Anmeldungen, endet sie hier wie verlangt.
+            while (Transaction != null && !disposed && BackgroundJobs > 0 && TransactionRegistrations <= BackgroundJobs && !TransactionRollback)
+                CloseUnregisterTransaction(true);
             lock (SyncRoot)
             {
                 if (disposed) return;
