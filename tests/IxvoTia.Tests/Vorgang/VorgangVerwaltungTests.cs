@@ -124,7 +124,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang mit der Nummer (Argument) und gibt die Zeilen des
 		/// Mahnungsverlaufs (Stufe je Zeile) zurück, die die Detailseite zu ihm lud; null, solange die Liste nicht geladen ist.
 		/// </summary>
-		private static string Mahnungen(Form liste)
+		internal static string Mahnungen(Form liste)
 		{
 			if (DialogSchliessen(liste) is string dialog)
 				return dialog;

@@ -225,7 +225,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             foreach (Type Art in new[] { typeof(DataTableTyping.TArtikelTyp_FixedChoice.ID), typeof(DataTableTyping.TFahrzeugTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID), typeof(DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TPersonTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangEingangTyp_FixedChoice.ID),
-                typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID) })
+                typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID),
+                typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID) })
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
                 bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
@@ -279,6 +280,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             foreach (object[] Typ in new[] { new object[] { 1, "Adresse" }, new object[] { 2, "Eigenüberweisung" } })
                 if (!Db.TestExistance("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID" }, new object[] { Typ[0] }))
                     Db.InsertData("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID", "Bezeichnung" }, Typ, false, true);
+            // Die Mahneinstellungen (022 MahnungEinstellungen, IDs 1–4: Erinnerung, erste bis dritte Mahnung) mit ihrer Stufe; die Frist
+            // von 14 Tagen zählt ab dem Tag des Mahnlaufs, ohne Aufschlag, bis der Anwender sie ändert.
+            foreach (int ID in Enum.GetValues(typeof(DataTableTyping.TVorgangMahnungDetail_FixedChoice.ID)))
+                if (!Db.TestExistance("TVorgangMahnungDetail_FixedChoice", new[] { "VorgangMahnungDetail_FixedChoiceID" }, new object[] { ID }))
+                    Db.InsertData("TVorgangMahnungDetail_FixedChoice", new[] { "VorgangMahnungDetail_FixedChoiceID", "VorgangMahnungStufe_FixedChoiceID", "Frist", "Aufschlag",
+                        "TextOben", "TextUnten", "VorgangMahnungVorgehen_FixedChoiceID", "Geloescht" },
+                        new object[] { ID, ID + 1, 14, 0m, "", "", (int)DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufAktuellesDatum, false }, false, true);
             // Die Artikelgruppe „Alle“ (ID 1 per Definition): ihr teilt der Import (StdALLEGroupHandler) jeden neuen Artikel zu.
             if (!Db.TestExistance("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID" }, new object[] { 1 }))
                 Db.InsertData("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Visible", "Geloescht" }, new object[] { 1, "Alle", true, false }, false, true);

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
+using Xunit;
+
+namespace IxvoTia.Tests.Buchhaltung
+{
+	/// <summary>
+	/// Offene Posten und Mahnlauf (022 OffenePostenVerwaltung) hinter der Lizenz: eine fertige, unbezahlte Rechnung steht in den
+	/// offenen Posten; eine Teilzahlung lässt den Rest stehen; ein Mahnlauf schreibt mit den Mahneinstellungen die Mahnung, die
+	/// die Seite Mahnungsverlauf der Vorgänge (019) danach zeigt.
+	/// </summary>
+	[Collection("Programm")]
+	public class OffenePostenTests : IDisposable
+	{
+		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+		private readonly HinterDerLizenz programm;
+		public OffenePostenTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung");
+
+		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma.</summary>
+		private int Rechnung(string nummer)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Gärtnerei Moos", "Moos", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Bemerkung" }, new object[] { kunde, "zahlt spät" }, true, false);
+				object eigen = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [PersonTyp_FixedChoiceID]=7").Rows[0][0];
+				return db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "PersonID_Eigen", "Firma",
+					"BetragGesamt", "BetragZahlung", "Waehrung_FixedChoiceID", "Geloescht" },
+					new object[] { DateTime.Today.AddDays(-40), 11, 4, nummer, kunde, eigen, "Gärtnerei Moos", 238m, 238m, 1, false }, true, false);
+			}
+		}
+
+		/// <summary>In den offenen Posten: wählt die Zeile der Nummer (Argument); null, solange sie fehlt.</summary>
+		private static DataRowView Waehlen(Form liste)
+		{
+			var grid = (DataGridView)Feld(liste, "DGVMainOffenePosten");
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			if (grid.CurrentRow != zeile)
+				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return (DataRowView)zeile.DataBoundItem;
+		}
+
+		/// <summary>Trägt wie in der Spalte „Betrag gezahlt“ 100,00 ein; gibt Zahlbetrag|Rest (die Ausdrucksspalte der Liste).</summary>
+		private static string Teilzahlung(Form liste)
+		{
+			// Ein Dialog des Plug-ins (z.B. die Fehler der DataSet-Initialisierung) wird geschlossen und gemeldet.
+			if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != liste && f.Visible && f.Modal) is Form dialog)
+			{
+				dialog.Close();
+				return "Dialog: " + dialog.Text + ": " + (dialog.GetType().GetField("msgbox_text", Intern)?.GetValue(dialog) as string ?? string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+			}
+			DataRowView zeile = Waehlen(liste);
+			if (zeile == null)
+				return null;
+			zeile["_vewcy_f_Betrag gezahlt"] = 100m;
+			zeile.EndEdit();
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1:0.00}", zeile["_vecy_f_Zahlungsbetrag"], zeile["_vcy_Restbetrag"]);
+		}
+
+		/// <summary>Der Mahnlauf der gewählten Rechnung: „Zahlungserinnerung drucken“ aus dem Kontextmenü der Liste.</summary>
+		private static string Erinnern(Form liste)
+		{
+			Waehlen(liste);
+			Type art = liste.GetType().GetNestedType("Local_CallType_OffenePostenMahnen", BindingFlags.NonPublic | BindingFlags.Public);
+			var eintrag = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem { Tag = Enum.Parse(art, "Zahlungserinnerung_Print") };
+			liste.GetType().GetMethod("Mahnen", Intern).Invoke(liste, new object[] { eintrag, EventArgs.Empty });
+			return null;
+		}
+
+		/// <summary>Im Druckdialog, sobald bedienbar: „OK“.</summary>
+		private static string DruckdialogOk(Form dialog)
+		{
+			var ok = (Button)Feld(dialog, "BtnOK");
+			if (!dialog.Visible || !ok.CanSelect)
+				return null;
+			ok.PerformClick();
+			return "ok";
+		}
+
+		private static string Ok(Form liste)
+		{
+			liste.DialogResult = DialogResult.OK;
+			liste.Close();
+			return null;
+		}
+
+		/// <summary>
+		/// Die Rechnung (238,00) steht in „Offene Posten und Mahnungsverlauf“; 100,00 gezahlt lassen 138,00 offen, gespeichert mit
+		/// OK. Die Zahlungserinnerung legt mit der Einstellung der Erinnerung (Frist 14 Tage ab heute, kein Aufschlag) die Mahnung
+		/// an: Stufe Zahlungserinnerung, fällig in 14 Tagen, Zahlbetrag 238,00, bisher gezahlt 100,00.
+		/// </summary>
+		[Fact]
+		public void Teilzahlung_und_Zahlungserinnerung_einer_offenen_Rechnung()
+		{
+			string nummer = "RE-OP-" + DateTime.Now.Ticks % 100000;
+			int rechnung = Rechnung(nummer);
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			string betraege = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); betraege == null && DateTime.Now < bis; Thread.Sleep(500))
+				betraege = programm.Lauf.ImFenster("OffenePostenVerwaltung", Teilzahlung, argument: nummer);
+			Assert.True(betraege == "238.00|138.00", betraege);
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
+			Assert.Equal(100m, Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [BetragGezahlt] FROM [TVorgang] WHERE [VorgangID]={rechnung}").Rows[0][0]));
+
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			string bereit = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : "ja", argument: nummer);
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Erinnern, nurAnstossen: true, argument: nummer);
+			Func<DataTable> mahnungen = () => Db.Tabelle(programm.Lauf.MandantDb, $"SELECT * FROM [TVorgangMahnung] WHERE [VorgangID]={rechnung}");
+			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && mahnungen().Rows.Count == 0; Thread.Sleep(500))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); die Liste fragt darum beim Schließen ohne OK nach.
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Schliessen, nurAnstossen: true);
+			meldungen.AddRange(programm.Geschlossen("OffenePostenVerwaltung"));
+			Assert.True(meldungen.All(m => m.StartsWith("Es sind Änderungen in der offenen Postenverwaltung")), string.Join(" | ", meldungen));
+			DataRow mahnung = mahnungen().Rows.Cast<DataRow>().Single();
+			Assert.Equal(2, Convert.ToInt32(mahnung["VorgangMahnungStufe_FixedChoiceID"]));
+			Assert.Equal(DateTime.Today.AddDays(14), Convert.ToDateTime(mahnung["Faellig"]));
+			Assert.Equal(238m, Convert.ToDecimal(mahnung["BetragZahlung"]));
+			Assert.Equal(100m, Convert.ToDecimal(mahnung["BetragGezahlt"]));
+
+			// Die Seite Mahnungsverlauf der Vorgänge (019) zeigt die Mahnung der Rechnung.
+			programm.Lauf.MenueeintragOeffnen("Mahnungsverlauf einer Rechnung (ansehen)");
+			string verlauf = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && string.IsNullOrEmpty(verlauf); Thread.Sleep(500))
+				verlauf = programm.Lauf.ImFenster("VorgangVerwaltung", Vorgang.VorgangVerwaltungTests.Mahnungen, argument: nummer);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
+			Assert.Equal("Stufe 2", verlauf);
+		}
+	}
+}
