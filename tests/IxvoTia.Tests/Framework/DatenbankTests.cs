@@ -15,6 +15,7 @@ namespace IxvoTia.Tests.Framework
 	/// Erster Start wie der Assistent ihn unter der Oberfläche ausführt (031 FirstStartFacade.CreateBenutzerDb,
 	/// DbNeuFacade.CreateDatenDb): Anmelde- und Mandanten-Datenbank auf dem SQLite-Stand-in in einem frischen Ordner.
 	/// </summary>
+	[Serializable] // eine neue Anmeldung (HinterDerLizenz.NeuAnmelden) bekommt ihn in ihre Domäne
 	public sealed class Erststart : IDisposable
 	{
 		public readonly string Ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());

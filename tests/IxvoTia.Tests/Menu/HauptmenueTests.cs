@@ -73,14 +73,20 @@ namespace IxvoTia.Tests.Menu
 			string wieder = Warten("MenuVerwaltung", s => s != null);
 			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonCancel"), nurAnstossen: true);
 			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", wieder);
+
+			// Nach einer neuen Anmeldung liest das Hauptmenü die Änderung aus der Datenbank.
+			string neu = null;
+			programm.NeuAnmelden(lauf => neu = Warten(Programmlauf.Hauptmenue, s => s != null, lauf));
+			Assert.Contains("|Auftragstypen|Auftragsnummern|Kundennummern|", neu);
+			Assert.DoesNotContain("|Preisgruppen|", neu);
 		}
 
-		/// <summary>Wartet (bis zu einer Minute), bis die Seite Grundeinstellungen des Fensters so weit ist.</summary>
-		private string Warten(string fenster, Func<string, bool> fertig)
+		/// <summary>Wartet (bis zu einer Minute), bis die Seite Grundeinstellungen des Fensters (im Programm lauf, sonst im ersten) so weit ist.</summary>
+		private string Warten(string fenster, Func<string, bool> fertig, Programmlauf lauf = null)
 		{
 			string seite = null;
 			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && !fertig(seite); System.Threading.Thread.Sleep(300))
-				seite = programm.Lauf.ImFenster(fenster, Seite);
+				seite = (lauf ?? programm.Lauf).ImFenster(fenster, Seite);
 			return seite;
 		}
 
