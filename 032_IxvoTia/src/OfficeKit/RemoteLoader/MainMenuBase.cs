@@ -210,8 +210,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader {
                     // Set must come before ExitThread, which raises ThreadExit; that handler
                     // blocks on this event.
                     ExitCoordination.Set();
-                    // Mono schickt das Ende der Schleife an das Fenster des Hauptfensters (ohne eines an das erste Fenster der
-                    // Domäne, auf einem anderen Thread) und verwirft es ohne Fenster: das geschlossene Menü bekommt wieder eins.
+                    // Mono schickt das Ende der Schleife (WM_QUIT) an das Hauptfenster des Kontexts, ohne eines an das erste Fenster
+                    // der Domäne (auf einem anderen Thread), und verwirft es ohne Fenster: das geschlossene Menü wird dafür Hauptfenster.
                     if (!p.IsDisposed) {
                         GC.KeepAlive(p.Handle);
                         MainForm = p;
