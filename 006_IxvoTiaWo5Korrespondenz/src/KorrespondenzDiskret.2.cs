@@ -265,6 +265,15 @@ namespace IxvoTia.Wo5.Korrespondenz
                 EditorBinding.WriteValue();
             if (this.Betreff.DataBindings.Count > 0)
                 this.Betreff.DataBindings[0].BindingManagerBase?.EndCurrentEdit();
+            // Das Empfängerfeld bindet an die Spalte seines Namens (Kunde); Druck (Dokument.Fremddaten), Serienbrief und
+            // Tagesliste lesen denselben Empfänger als Person(Fremd) (beide aus PersonID_Fremd): er steht in beiden.
+            DataRow Row0 = this.WorkingDataSet.Tables[0].Rows[0];
+            DataColumn Fremd = DataColumnParser.FindColumn("Person(Fremd)", Row0.Table);
+            if (this.Kunde.PersonID > 0 && !Equals(Row0[Fremd], this.Kunde.PersonID))
+            {
+                PersonEigenFremd.PersonFremd?.Clear();
+                Row0[Fremd] = this.Kunde.PersonID;
+            }
         }
 
         /// <summary>

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Korrespondenz
@@ -14,20 +19,7 @@ namespace IxvoTia.Tests.Korrespondenz
 		private readonly HinterDerLizenz programm;
 		public KorrespondenzMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		/// <summary>Was der Test offen ließ, wird geschlossen (sonst bliebe das Hauptmenü für die folgenden Tests blockiert).</summary>
-		public void Dispose()
-		{
-			foreach (string fenster in new[] { "MessageBoxForm", "KorrespondenzDiskret" })
-				try { programm.Lauf.ImFenster(fenster, Schliessen, TimeSpan.Zero, nurAnstossen: true); }
-				catch (TimeoutException) { }
-		}
-
-		private static string Schliessen(Form f)
-		{
-			f.DialogResult = DialogResult.Cancel;
-			f.Close();
-			return null;
-		}
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "LabelOffsetDialog", "PrintSetupDialog", "KorrespondenzDiskret", "KorrespondenzVerwaltung", "SerienKorrespondenz");
 
 		/// <summary>Die Einträge des Hauptmenüs der Seite Schriftverkehr (Anzeigetexte).</summary>
 		private static string Eintraege(Form menue)
@@ -44,19 +36,149 @@ namespace IxvoTia.Tests.Korrespondenz
 			return maske.GetType().GetProperty("ConfigIdF", Intern | BindingFlags.Public).GetValue(maske) + "|" + ((Control)maske.GetType().GetField("Betreff", Intern).GetValue(maske)).Enabled;
 		}
 
+		/// <summary>Im neuen Brief (Argument: Kunde, Betreff): Empfänger, Betreff und Text eingegeben, dann „OK“.</summary>
+		private static string Schreiben(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			object kunde = Feld(maske, "Kunde");
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
+			((Control)Feld(maske, "Betreff")).Text = argument[1];
+			((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text = "vielen Dank fuer Ihr Angebot.";
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>In der Verwaltung: den Brief mit dem Betreff (Argument) gewählt, sobald er gelistet ist, mit seinem Empfänger; dann „Bearbeiten“.</summary>
+		private static string Oeffnen(Form verwaltung)
+		{
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenz");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as DataRowView)?["Betreff"] as string == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			liste.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			object bearbeiten = Feld(verwaltung, "CmdEdit");
+			verwaltung.BeginInvoke(new Action(() => ((dynamic)bearbeiten).PerformExecute()));
+			return (string)((DataRowView)zeile.DataBoundItem)["Nachname"];
+		}
+
+		/// <summary>Der wieder geöffnete Brief: Betreff und Text, sobald geladen.</summary>
+		private static string Gezeigt(Form maske)
+		{
+			string betreff = ((Control)Feld(maske, "Betreff")).Text;
+			return betreff == "" ? null : betreff + "|" + ((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text.Trim();
+		}
+
 		/// <summary>
-		/// Job: einen Brief aus dem Hauptmenü öffnen. Die Seite Schriftverkehr zeigt die Einträge der Korrespondenz; „Brief (neu)“
-		/// öffnet die Maske KorrespondenzDiskret für einen neuen Brief.
+		/// Job: einen Brief an einen Kunden schreiben, speichern, in der Liste finden und wieder öffnen. Die Seite Schriftverkehr zeigt
+		/// die Einträge der Korrespondenz; „Brief (neu)“ öffnet die Maske (aus der Vorlage der Voreinstellungen): Kunde, Betreff, Text im
+		/// Editor, „OK“. In „Schriftverkehr (verwalten)“ steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn wieder mit seinem Text.
 		/// </summary>
 		[Fact]
-		public void Brief_neu_aus_dem_Hauptmenue()
+		public void Brief_aus_dem_Hauptmenue_schreiben_speichern_finden_und_wieder_oeffnen()
 		{
 			string[] eintraege = programm.Lauf.ImFenster(Programmlauf.Hauptmenue, Eintraege).Split('|');
 			Assert.Contains("Schriftverkehr (verwalten)", eintraege);
 			Assert.Contains("Brief (neu)", eintraege);
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), betreff = "Angebot " + zeichen;
+			int kunde;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Erika", "Brief" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+			}
 
 			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
 			Assert.Equal("Brief|True", programm.Lauf.ImFenster("KorrespondenzDiskret", Brief));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schreiben, nurAnstossen: true, argument: kunde + "|" + betreff);
+			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			string empfaenger = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); empfaenger == null && DateTime.Now < bis; Thread.Sleep(200))
+				empfaenger = programm.Lauf.ImFenster("KorrespondenzVerwaltung", Oeffnen, argument: betreff);
+			Assert.Equal("Brief" + zeichen, empfaenger);
+			string gezeigt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gezeigt == null && DateTime.Now < bis; Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("KorrespondenzDiskret", Gezeigt);
+			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", gezeigt);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzVerwaltung");
+		}
+
+		/// <summary>
+		/// In der Serie, sobald die Kunden (Argument: Nachnamen, dann der Betreff, mit |) gelistet sind: beide angehakt, Betreff und
+		/// Text der Serie eingegeben, dann „Drucken“ (danach, der Druckdialog ist modal).
+		/// </summary>
+		private static string SerieDrucken(Form serie)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			DataTable personen = ((((DataGridView)Feld(serie, "DGVMainPersonen")).DataSource as BindingSource)?.List as DataView)?.Table;
+			DataRow[] zeilen = personen?.Rows.Cast<DataRow>().Where(r => argument.Take(2).Contains(r["Nachname"] as string)).ToArray();
+			if (zeilen == null || zeilen.Length < 2)
+				return null;
+			foreach (DataRow zeile in zeilen)
+				zeile["_vw_f_X"] = true;
+			((Control)Feld(serie, "Betreff")).Text = argument[2];
+			((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
+			serie.BeginInvoke(new Action(() => serie.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(serie, new object[] { null, EventArgs.Empty })));
+			return "angehakt";
+		}
+
+		/// <summary>Im Druckdialog (Domäne des Druck-Managers), sobald er bedienbar ist: „OK“.</summary>
+		private static string DruckdialogOk(Form dialog)
+		{
+			var ok = (Button)Feld(dialog, "BtnOK");
+			if (!dialog.Visible || !ok.CanSelect)
+				return null;
+			ok.PerformClick();
+			return "OK";
+		}
+
+		/// <summary>
+		/// Job: ein Serienbrief an zwei ausgewählte Kunden. „Serien - Brief, Fax oder EMail“: beide Kunden angehakt, Betreff und Text,
+		/// „Drucken“; im Druckdialog des ersten Briefs „OK“ (und bei der Frage nach dem ersten Etikett), der zweite folgt mit dessen Einstellungen. Gespeichert ist je Kunde ein Brief
+		/// mit seiner Anrede und ihm als Empfänger; gedruckt ist jeder mit seiner Anschrift (der Stand-in der Engine behält die
+		/// Ausgabe des letzten).
+		/// </summary>
+		[Fact]
+		public void Serienbrief_an_zwei_Kunden_aus_dem_Hauptmenue()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), betreff = "Jubiläum " + zeichen;
+			int erste, zweiter;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				string[] spalten = { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" };
+				erste = db.InsertData("TPerson", spalten, new object[] { 1, null, "Erika", "Meier" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				zweiter = db.InsertData("TPerson", spalten, new object[] { 1, "Herr", "Hans", "Schulz" + zeichen, "Nebenweg 2", "54321", "Beispielheim", false }, true, false);
+				foreach (int kunde in new[] { erste, zweiter })
+					db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+			}
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			programm.Lauf.MenueeintragOeffnen("Serien - Brief, Fax oder EMail");
+			string angehakt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); angehakt == null && DateTime.Now < bis; Thread.Sleep(200))
+				angehakt = programm.Lauf.ImFenster("SerienKorrespondenz", SerieDrucken, argument: "Meier" + zeichen + "|Schulz" + zeichen + "|" + betreff);
+			Assert.NotNull(angehakt);
+
+			string briefe = "SELECT [Anrede],[PersonID_Fremd] FROM [TKorrespondenz] WHERE [Betreff] = '" + betreff + "' ORDER BY [KorrespondenzID]";
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(90); Db.Tabelle(programm.Lauf.MandantDb, briefe).Rows.Count < 2 && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			DataTable gespeichert = Db.Tabelle(programm.Lauf.MandantDb, briefe);
+			Assert.True(gespeichert.Rows.Count == 2, "Briefe: " + gespeichert.Rows.Count + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Equal(new[] { "Sehr geehrte Damen und Herren,", "Sehr geehrter Herr Schulz" + zeichen + "," }, gespeichert.Rows.Cast<DataRow>().Select(r => (string)r["Anrede"]));
+			Assert.Equal(new[] { erste, zweiter }, gespeichert.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PersonID_Fremd"])));
+			Assert.Contains("Dokument.Fremddaten.Strasse = Nebenweg 2\n", IxvoTia.Tests.PrintManager.DruckTests.Druckausgabe(beginn, "Schulz" + zeichen));
+			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("SerienKorrespondenz");
 		}
 	}
 }

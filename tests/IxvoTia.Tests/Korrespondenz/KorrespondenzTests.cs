@@ -200,13 +200,14 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
 			string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
 			Assert.Contains("TKorrespondenz.Betreff = Ihre Anfrage", text);
-			// Mit dem Absender (Anschrift seiner Person).
+			// Mit dem Absender und dem gewählten Empfänger (Anschrift ihrer Personen).
 			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", text);
+			Assert.Contains("Dokument.Fremddaten.Strasse = Hauptstraße 1", text);
 			}
 		}
 
 		/// <summary>
-		/// Job: ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
+		/// Ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
 		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
 		/// </summary>
 		[Fact]
@@ -234,9 +235,7 @@ namespace IxvoTia.Tests.Korrespondenz
 				drucken.Invoke(serie, new object[] { null, EventArgs.Empty });
 				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
 
-				// Mit Häkchen an beiden druckt und speichert er je Empfänger einen Brief (mit Empfänger, Betreff und Text der Serie);
-				// danach hält im vollen Testlauf eine Verbindung noch etwa eine Minute eine Sperre der Mandantendatenbank (offen,
-				// README), darum hier nicht.
+				// Mit Häkchen an beiden: KorrespondenzMenueTests (aus dem Hauptmenü).
 				serie.Close();
 			}
 		}
