@@ -146,6 +146,13 @@ namespace IxvoTia.Stubs.SqlServer
             }
         }
 
+        /// <summary>Vor dem ersten Schreiben einer ReadCommitted-Transaktion (StandInConnection): ihre SQLite-Transaktion beginnt, sofort.</summary>
+        internal void Begin()
+        {
+            if (Inner == null && !joined)
+                Inner = connection.Inner.BeginTransaction(IsolationLevel.Serializable);
+        }
+
         /// <summary>Der Schreiber hat seine Transaktion beendet, und mit ihr das, was diese hier darin tat.</summary>
         internal void HostEnded() => joined = false;
 
@@ -155,23 +162,23 @@ namespace IxvoTia.Stubs.SqlServer
         public override void Commit()
         {
             Check();
-            if (savepoint == null)
-                Inner.Commit();
-            else if (joined)
+            if (joined)
                 Savepoint("RELEASE ");
+            else
+                Inner?.Commit();
             End();
         }
 
         public override void Rollback()
         {
             Check();
-            if (savepoint == null)
-                Inner.Rollback();
-            else if (joined)
+            if (joined)
             {
                 Savepoint("ROLLBACK TO ");
                 Savepoint("RELEASE ");
             }
+            else
+                Inner?.Rollback();
             End();
         }
 

@@ -257,10 +257,14 @@ namespace IxvoTia.Stubs.SqlServer
                 throw new InvalidOperationException("Die Verbindung hat bereits eine Transaktion; parallele Transaktionen gibt es nicht.");
             if (host != null || fremd != null && FremdGilt())
                 return CurrentTransaction = new StandInTransaction(this, isolationLevel);
-            // SQLite kennt nur serialisierbare Transaktionen; ReadCommitted beginnt verzögert, alles andere sofort.
-            var tx = new StandInTransaction(this, Inner.BeginTransaction(isolationLevel == IsolationLevel.ReadCommitted || isolationLevel == IsolationLevel.Unspecified ? IsolationLevel.ReadCommitted : IsolationLevel.Serializable), isolationLevel);
+            // SQLite kennt nur serialisierbare Transaktionen. ReadCommitted liest wie beim SQL Server ohne bleibende Lesesperre: die
+            // SQLite-Transaktion beginnt erst vor dem ersten Schreiben, sofort (BeforeWrite). Eine verzögerte hielte ab dem ersten
+            // Lesen die Lesesperre der Datei, und zwei solche Schreiber warteten bis zum Timeout aufeinander (der Refresh nach dem
+            // Speichern schließt seine auf einem anderen Faden, während dort die nächste schreiben will). Alles andere sofort.
+            bool readCommitted = isolationLevel == IsolationLevel.ReadCommitted || isolationLevel == IsolationLevel.Unspecified;
+            var tx = new StandInTransaction(this, readCommitted ? null : Inner.BeginTransaction(IsolationLevel.Serializable), isolationLevel);
             CurrentTransaction = tx;
-            if (isolationLevel != IsolationLevel.ReadCommitted && isolationLevel != IsolationLevel.Unspecified)
+            if (!readCommitted)
                 BeforeWrite();
             return tx;
         }
@@ -293,6 +297,7 @@ namespace IxvoTia.Stubs.SqlServer
                 Writers.TryGetValue(PoolKey(file), out writer);
                 if (writer == null && fremder == null && CurrentTransaction != null)
                 {
+                    CurrentTransaction.Begin();
                     Writers[PoolKey(file)] = this;
                     writerThread = Thread.CurrentThread.ManagedThreadId;
                     Prozess.SetData(ProzessKey, writerThread + "|" + Handle(inner).ToInt64());
@@ -309,7 +314,10 @@ namespace IxvoTia.Stubs.SqlServer
                 return;
             }
             if (writer == null || writer == this || writer.writerThread != Thread.CurrentThread.ManagedThreadId)
+            {
+                CurrentTransaction?.Begin();
                 return;
+            }
             host = writer;
             writer.guests.Add(this);
             CurrentTransaction?.Join();
