@@ -179,6 +179,12 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Contains("Dokument.Fremddaten.Strasse = Nebenweg 2\n", IxvoTia.Tests.PrintManager.DruckTests.Druckausgabe(beginn, "Schulz" + zeichen));
 			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("SerienKorrespondenz");
+			// Danach ist die Mandantendatenbank gleich wieder beschreibbar (vorher sperrte die Konfiguration, die das Programm dabei
+			// schreibt, sie etwa eine Minute: README).
+			var uhr = System.Diagnostics.Stopwatch.StartNew();
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.UpdateData("TPerson", "WHERE [PersonID] = " + erste, new[] { "Ort" }, new object[] { "Musterstadt" });
+			Assert.True(uhr.Elapsed < TimeSpan.FromSeconds(10), "Schreiben nach dem Serienbrief: " + uhr.Elapsed);
 		}
 	}
 }
