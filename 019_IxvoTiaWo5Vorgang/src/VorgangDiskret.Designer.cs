@@ -16,6 +16,8 @@ namespace IxvoTia.Wo5.Vorgang
         private OKDateBox Datum;
         private Label VorgangNummerLbl;
         private OKTextboxLight VorgangNummer;
+        private Label ZusaetzeLbl;
+        private OKCheckListBox Zusaetze;
         private OKHeaderGroupForMask HGrpPositionen;
         private OKGrid DGVPositionen;
         private OKHeaderGroupForMask HGrpSummen;
@@ -40,6 +42,8 @@ namespace IxvoTia.Wo5.Vorgang
             this.Datum = new OKDateBox();
             this.VorgangNummerLbl = new Label();
             this.VorgangNummer = new OKTextboxLight();
+            this.ZusaetzeLbl = new Label();
+            this.Zusaetze = new OKCheckListBox();
             this.HGrpPositionen = new OKHeaderGroupForMask();
             this.DGVPositionen = new OKGrid();
             this.HGrpSummen = new OKHeaderGroupForMask();
@@ -91,6 +95,14 @@ namespace IxvoTia.Wo5.Vorgang
             this.VorgangNummer.Name = "VorgangNummer";
             this.VorgangNummer.Size = new Size(200, 24);
             this.VorgangNummer.TabIndex = 2;
+            this.ZusaetzeLbl.Location = new Point(15, 82);
+            this.ZusaetzeLbl.Size = new Size(110, 20);
+            this.ZusaetzeLbl.Text = "Zusätze:";
+            this.Zusaetze.CheckOnClick = true;
+            this.Zusaetze.Location = new Point(130, 79);
+            this.Zusaetze.Name = "Zusaetze";
+            this.Zusaetze.Size = new Size(220, 40);
+            this.Zusaetze.TabIndex = 3;
             this.HGrpVorgang.HeaderVisibleSecondary = false;
             this.HGrpVorgang.Location = new Point(510, 15);
             this.HGrpVorgang.Name = "HGrpVorgang";
@@ -98,6 +110,8 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpVorgang.Panel.Controls.Add(this.Datum);
             this.HGrpVorgang.Panel.Controls.Add(this.VorgangNummerLbl);
             this.HGrpVorgang.Panel.Controls.Add(this.VorgangNummer);
+            this.HGrpVorgang.Panel.Controls.Add(this.ZusaetzeLbl);
+            this.HGrpVorgang.Panel.Controls.Add(this.Zusaetze);
             this.HGrpVorgang.Size = new Size(365, 152);
             this.HGrpVorgang.TabIndex = 1;
             this.HGrpVorgang.ValuesPrimary.Heading = "Vorgang";

@@ -143,6 +143,10 @@ namespace IxvoTia.Wo5.Vorgang
                     configType = WorkingDataSetType.Copy;
                     break;
                 case "Bearbeiten":
+                case "Print":
+                case "PrintAsPDF":
+                case "PrintAsEXCEL":
+                case "SendAsEMail":
                     configType = WorkingDataSetType.Manage;
                     break;
             }
@@ -202,6 +206,7 @@ namespace IxvoTia.Wo5.Vorgang
             WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
+            ZusaetzeBinden();
         }
 
         /// <summary>Person und Anschrift der Personensuche in den Vorgang.</summary>

@@ -596,6 +596,24 @@ namespace IxvoTia.Wo5.Vorgang
                 CreateCMI_MasterPrint();
         }
 
+        /// <summary>
+        /// Das Druckmenü der Hauptliste: die Liste (Prepare_PrintJob: Drucker, Datei, E-Mail) und der gewählte Vorgang
+        /// (PrintMasterDistinct: über seine Maske als Druckdienst), wie das Menü der Detailliste.
+        /// </summary>
+        private new void CreateCMI_MasterPrint()
+        {
+            var Items = OkButtonPrintSplit.KitContextMenuItems.Items;
+            Items.Clear();
+            Items.Add(CMCHelper.CreateMenuHeading("Liste"));
+            Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend.ToFragment, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.ToFile, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("als EMail senden", Resources.SendMail_16, Wo5MainWindow.CallType_PrintSend.ToEMail, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateMenuHeading("Vorgang"));
+            Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend.Print, PrintMasterDistinct));
+            Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.PrintAsPDF, PrintMasterDistinct));
+            Items.Add(CMCHelper.CreateItem("als EMail senden", Resources.SendMail_16, Wo5MainWindow.CallType_PrintSend.SendAsEMail, PrintMasterDistinct));
+        }
+
         private void PrintMasterDistinct(object sender, EventArgs e)
         {
             MainCall = true;

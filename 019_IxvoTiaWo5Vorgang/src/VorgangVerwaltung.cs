@@ -28,7 +28,7 @@ namespace IxvoTia.Wo5.Vorgang
 {
     public sealed partial class VorgangVerwaltung : Wo5MasterDetailFiltered
     {
-        private ContextMenuCreationHelper CMCHelper;
+        private ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
         private int localSplitContainerMasterDetailMinSplitterDistance;
         private string StartPageMaster;
 

@@ -31,6 +31,10 @@ namespace evrilix.ListLabel12
 		readonly List<KeyValuePair<string, string>> ChartFields = new List<KeyValuePair<string, string>>();
 		readonly List<string> Tables = new List<string>();
 		readonly List<string> ChildTables = new List<string>();
+		// Je Tabelle ihre Untertabellen mit der Relation (Untertabelle, Relation).
+		readonly Dictionary<string, List<KeyValuePair<string, string>>> Relations = new Dictionary<string, List<KeyValuePair<string, string>>>();
+		// Die Untertabellen der gerade gedruckten Zeile einer Wurzeltabelle, die noch folgen (die erste wird gedruckt).
+		readonly Queue<KeyValuePair<string, string>> PendingChildTables = new Queue<KeyValuePair<string, string>>();
 		readonly Dictionary<int, string> Expressions = new Dictionary<int, string>();
 		readonly object Owner;
 
@@ -132,10 +136,15 @@ namespace evrilix.ListLabel12
 		#region Datenbindung
 		public void LlDbAddTable(string table)
 		{
-			if (table == null) { Tables.Clear(); ChildTables.Clear(); return; }
+			if (table == null) { Tables.Clear(); ChildTables.Clear(); Relations.Clear(); return; }
 			if (!Tables.Contains(table)) Tables.Add(table);
 		}
-		public void LlDbAddTableRelation(string childTable, string parentTable, string relation) { if (!ChildTables.Contains(childTable)) ChildTables.Add(childTable); }
+		public void LlDbAddTableRelation(string childTable, string parentTable, string relation)
+		{
+			if (!ChildTables.Contains(childTable)) ChildTables.Add(childTable);
+			if (!Relations.ContainsKey(parentTable)) Relations[parentTable] = new List<KeyValuePair<string, string>>();
+			Relations[parentTable].Add(new KeyValuePair<string, string>(childTable, relation));
+		}
 		public void LlDbAddTableSortOrder(string table, string sortOrder, string displayName) { }
 		public void LlDbSetMasterTable(string table) { MasterTable = table; }
 
@@ -148,10 +157,13 @@ namespace evrilix.ListLabel12
 		public string LlPrintDbGetCurrentTable() { return LlPrintDbGetCurrentTable(false); }
 		public string LlPrintDbGetCurrentTable(bool completeName)
 		{
+			if (PendingChildTables.Count > 0)
+				return PendingChildTables.Peek().Key;
 			var roots = RootTables;
 			return CurrentRootTable < roots.Count ? roots[CurrentRootTable] : string.Empty;
 		}
-		public string LlPrintDbGetCurrentTableRelation() { return string.Empty; }
+		/// <summary>Die Relation der Untertabelle, die gerade zu einer Zeile gedruckt wird (sonst leer).</summary>
+		public string LlPrintDbGetCurrentTableRelation() { return PendingChildTables.Count > 0 ? PendingChildTables.Peek().Value : string.Empty; }
 		public string LlPrintDbGetCurrentTableSortOrder() { return string.Empty; }
 		#endregion
 
@@ -212,6 +224,7 @@ namespace evrilix.ListLabel12
 				throw new InvalidOperationException("Es läuft schon ein Druckauftrag.");
 			Mode = printMode;
 			CurrentRootTable = 0;
+			PendingChildTables.Clear();
 			FileNamePendingPrint = projectFile;
 			IsPrinting = true;
 			Output = new ReportOutput(projectFile);
@@ -227,17 +240,31 @@ namespace evrilix.ListLabel12
 			return true;
 		}
 
-		/// <summary>Schreibt eine Zeile mit den aktuellen Feldern.</summary>
+		/// <summary>
+		/// Schreibt eine Zeile mit den aktuellen Feldern. Hat die Wurzeltabelle Untertabellen (z.B. die Positionen eines Belegs),
+		/// fordert sie danach deren Zeilen an, eine Untertabelle nach der anderen.
+		/// </summary>
 		public int LlPrintFields()
 		{
 			if (Output != null)
 				Output.Row(LlPrintDbGetCurrentTable(), Fields);
+			if (PendingChildTables.Count == 0 && Relations.TryGetValue(LlPrintDbGetCurrentTable(), out var children))
+			{
+				foreach (var child in children)
+					PendingChildTables.Enqueue(child);
+				return WarningRepeatData;
+			}
 			return 0;
 		}
 
 		/// <summary>Schließt die aktuelle Tabelle; folgt eine weitere Wurzeltabelle, wird sie angefordert.</summary>
 		public int LlPrintFieldsEnd()
 		{
+			if (PendingChildTables.Count > 0)
+			{
+				PendingChildTables.Dequeue();
+				return PendingChildTables.Count > 0 ? WarningRepeatData : 0;
+			}
 			if (CurrentRootTable + 1 < RootTables.Count)
 			{
 				CurrentRootTable++;
@@ -246,7 +273,7 @@ namespace evrilix.ListLabel12
 			return 0;
 		}
 
-		public void LlPrintResetProjectState() { CurrentRootTable = 0; }
+		public void LlPrintResetProjectState() { CurrentRootTable = 0; PendingChildTables.Clear(); }
 
 		public void LlPrintEnd() { LlPrintEnd(0); }
 

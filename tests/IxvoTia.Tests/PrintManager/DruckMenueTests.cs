@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +24,7 @@ namespace IxvoTia.Tests.PrintManager
 		private readonly HinterDerLizenz programm;
 		public DruckMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "PersonVerwaltung", "VorgangDiskret", "VorgangVerwaltung");
 
 		/// <summary>In der Verwaltung: die Firmen der Hauptliste, sobald die Firma (Argument) darin steht (sonst null).</summary>
 		private static string Gelistet(Form verwaltung)
@@ -94,6 +96,105 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Contains(firma, File.ReadAllText(datei));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>In der Vorgangsmaske: hakt den Zusatz (Argument) an.</summary>
+		private static string ZusatzAnhaken(Form maske)
+		{
+			var zusaetze = (CheckedListBox)Feld(maske, "Zusaetze");
+			for (int i = 0; i < zusaetze.Items.Count; i++)
+				if (zusaetze.Items[i].ToString() == Programmlauf.Argument)
+				{
+					zusaetze.SetItemChecked(i, true);
+					return "angehakt";
+				}
+			return "kein Zusatz: " + string.Join(", ", zusaetze.Items.Cast<object>());
+		}
+
+		/// <summary>In der Vorgangsliste („Alle Vorgänge“): wählt die Zeile mit der Nummer (Argument); null, solange sie fehlt.</summary>
+		private static string VorgangWaehlen(Form liste)
+		{
+			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return "gewählt";
+		}
+
+		/// <summary>Das Druckmenü der Vorgangsliste, wie es beim Aufklappen entsteht; klickt den Eintrag mit der Ausgabe (Argument) unter „Vorgang“.</summary>
+		private static string VorgangDruckmenue(Form liste)
+		{
+			liste.GetType().GetMethod("CreateCMI_MasterPrint", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(liste, null);
+			dynamic knopf = Feld(liste, "OkButtonPrintSplit");
+			foreach (object eintrag in (IEnumerable)knopf.KitContextMenuItems.Items)
+				if (eintrag.GetType().GetProperty("Tag")?.GetValue(eintrag)?.ToString() == Programmlauf.Argument)
+				{
+					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+					return "geklickt";
+				}
+			return "kein Eintrag";
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“ für einen neuen Kunden mit zwei Artikelpositionen und einer Freitextzeile und dem Zusatz (falls gegeben),
+		/// gespeichert; in „Aufträge (verwalten)“ gewählt und im Druckmenü unter „Vorgang“ ausgegeben (Ausgabe: Print, PrintAsPDF,
+		/// SendAsEMail). Gibt die Nummer der Rechnung; die Dialoge der Ausgabe bedient imDialog, bis fertig() gilt.
+		/// </summary>
+		internal static string RechnungAusgeben(HinterDerLizenz programm, string firma, string zusatz, string ausgabe, Func<bool> fertig, Action imDialog)
+		{
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
+			if (zusatz != null)
+				Assert.Equal("angehakt", programm.Lauf.ImFenster("VorgangDiskret", ZusatzAnhaken, argument: zusatz));
+			Vorgang.VorgangDiskretTests.Speichern(programm);
+			string nummer = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows[0][0];
+
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(500))
+				gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", VorgangWaehlen, argument: nummer);
+			Assert.NotNull(gewaehlt);
+			programm.Lauf.ImFenster("VorgangVerwaltung", VorgangDruckmenue, nurAnstossen: true, argument: ausgabe);
+			for (DateTime bis = DateTime.Now.AddSeconds(60); !fertig() && DateTime.Now < bis; Thread.Sleep(300))
+				imDialog();
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+			return nummer;
+		}
+
+		/// <summary>
+		/// Job: eine Rechnung (019) in eine Datei. „Rechnung (neu)“ (Kunde, Positionen), gespeichert; in „Aufträge (verwalten)“ im
+		/// Druckmenü „als PDF abspeichern“: die Maske druckt als Druckdienst (KIT.VorgangDiskret.PrintAsPDF+RechnungNetto), der
+		/// Druckdialog zeigt den Bericht „Standard“, im Dateidialog der Dateiname. Die Datei (vom Stand-in der Engine) hält die
+		/// Variablen der Rechnung und ihre Positionen.
+		/// </summary>
+		[Fact]
+		public void Rechnung_aus_dem_Menue_in_eine_Datei()
+		{
+			string firma = "Druck " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
+			var formulare = new List<string>();
+			var meldungen = new List<string>();
+			string nummer = RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei), () =>
+			{
+				try { if (programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero) is string formular) formulare.Add(formular); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("DialogForm", Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			});
+			Assert.True(File.Exists(datei), "keine Datei. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Equal(new[] { "Standard" }, formulare);
+			// Der Kopf als Zeile der Rechnung, darunter je Position eine Zeile ihrer Tabelle.
+			string inhalt = File.ReadAllText(datei);
+			Assert.Contains("TVorgang.VorgangNummer = " + nummer + "\n", inhalt);
+			Assert.Contains("TVorgang.BetragZahlung = 226\n", inhalt);
+			string[] positionen = inhalt.Split(new[] { "[Zeile " }, StringSplitOptions.None).Where(z => z.Contains(" TVorgangDetail]")).ToArray();
+			Assert.Equal(3, positionen.Length);
+			Assert.Contains("TVorgangDetail.Bezeichnung = Brötchenkorb\n", positionen[0]);
+			Assert.Contains("TVorgangDetail.Anzahl = 2\n", positionen[0]);
+			Assert.Contains("TVorgangDetail.Bezeichnung = Mehl 25 kg\n", positionen[1]);
+			Assert.Contains("TVorgangDetail.Bezeichnung = Lieferung frei Haus\n", positionen[2]);
 		}
 	}
 }

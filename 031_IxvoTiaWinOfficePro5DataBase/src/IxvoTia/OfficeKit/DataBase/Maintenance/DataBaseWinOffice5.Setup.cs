@@ -279,6 +279,11 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             foreach (object[] Typ in new[] { new object[] { 1, "Adresse" }, new object[] { 2, "Eigenüberweisung" } })
                 if (!Db.TestExistance("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID" }, new object[] { Typ[0] }))
                     Db.InsertData("TTagesDrucklisteTyp_FixedChoice", new[] { "TagesDrucklisteTyp_FixedChoiceID", "Bezeichnung" }, Typ, false, true);
+            // Die Zusätze eines Vorgangs (TVorgangZusaetzeTyp_FixedChoice.ID), die die Vorgangsmaske zur Wahl stellt.
+            foreach (object[] Typ in new[] { new object[] { 1, "Druck nach §13b UStG" }, new object[] { 2, "In Tagesadressliste" }, new object[] { 3, "In Tageseigenüberweisungsliste" },
+                new object[] { 4, "Barrechnung in Kassenbuch" }, new object[] { 5, "Barrechnung automatisch buchen" } })
+                if (!Db.TestExistance("TVorgangZusaetzeTyp_FixedChoice", new[] { "VorgangZusaetzeTyp_FixedChoiceID" }, new object[] { Typ[0] }))
+                    Db.InsertData("TVorgangZusaetzeTyp_FixedChoice", new[] { "VorgangZusaetzeTyp_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { Typ[0], Typ[1], false }, false, true);
             // Die Artikelgruppe „Alle“ (ID 1 per Definition): ihr teilt der Import (StdALLEGroupHandler) jeden neuen Artikel zu.
             if (!Db.TestExistance("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID" }, new object[] { 1 }))
                 Db.InsertData("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Visible", "Geloescht" }, new object[] { 1, "Alle", true, false }, false, true);

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Printing;
+
+namespace IxvoTia.Wo5.Vorgang
+{
+    /// <summary>
+    /// Der Vorgang als Druckdienst: die VorgangVerwaltung druckt einen Vorgang, speichert ihn als PDF oder sendet ihn über
+    /// "KIT.VorgangDiskret.&lt;Ausgabe&gt;+&lt;Vorgangsart&gt;" (Print_Distinct, CallMode.Remoting_NoResult: die Maske lädt den
+    /// Vorgang und druckt ihn über ihre Drucksitzung, ohne sich zu zeigen). Nach gelungenem Druck schreibt sie die Einträge der
+    /// Tageslisten, die ihre Zusätze verlangen (TTagesDruckliste).
+    /// </summary>
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+RechnungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+RechnungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+RechnungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+RechnungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+RechnungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+RechnungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+RechnungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+RechnungBrutto", typeof(IPrintRemoter))]
+    public sealed partial class VorgangDiskret
+    {
+        protected override KitPrintJobResult InvokeRemotePrinting(bool performPrint = true, Dictionary<string, object> extraParams = null)
+        {
+            // Die Maske wird nie gezeigt: sie lädt sich wie beim Zeigen (Summen der Berechnung).
+            OnLoad(EventArgs.Empty);
+            PrintJob.Targets Ziel;
+            switch (ConfigIdP)
+            {
+                case "Print": Ziel = PrintJob.Targets.Printer; break;
+                case "PrintAsPDF": Ziel = PrintJob.Targets.PdfExport; break;
+                case "PrintAsEXCEL": Ziel = PrintJob.Targets.Excel; break;
+                case "SendAsEMail": Ziel = PrintJob.Targets.Email; break;
+                default: Ziel = PrintJob.Targets.None; break;
+            }
+            // Ein Beleg mit Positionen: Kopf und Positionen als Tabelle (Listenprojekt), nicht als Karteikarte.
+            KitPrintJobResult Ergebnis = Print(PrintOwner, PluginTitle, Ziel, PrintJob.Types.List, performPrint);
+            if (performPrint && Ergebnis == KitPrintJobResult.Success)
+                InTageslistenEintragen();
+            return Ergebnis;
+        }
+
+        /// <summary>Die Zusätze des Vorgangs zur Wahl (TVorgangZusaetzeTyp_FixedChoice), angehakt die des Vorgangs (TVorgangZusaetze).</summary>
+        private void ZusaetzeBinden()
+        {
+            DataTable Typen;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Zusaetze"))
+                Typen = Db.DbQueryTable("SELECT [VorgangZusaetzeTyp_FixedChoiceID],[Bezeichnung] FROM [TVorgangZusaetzeTyp_FixedChoice] WHERE [Geloescht]=0 ORDER BY [VorgangZusaetzeTyp_FixedChoiceID]");
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            var Gesetzt = Kopf.GetChildRows("TVorgang_TVorgangZusaetze").Select(r => r["VorgangZusaetzeTyp"]).ToList();
+            Zusaetze.DisplayMember = "Bezeichnung";
+            foreach (DataRow Typ in Typen.Rows)
+                Zusaetze.Items.Add(new ZusatzEintrag(Typ), Gesetzt.Any(g => Convert.ToInt32(g) == Convert.ToInt32(Typ[0])));
+            Zusaetze.ItemCheck += (s, e) =>
+            {
+                int ID = ((ZusatzEintrag)Zusaetze.Items[e.Index]).ID;
+                DataRow[] Vorhanden = Kopf.GetChildRows("TVorgang_TVorgangZusaetze").Where(r => Convert.ToInt32(r["VorgangZusaetzeTyp"]) == ID).ToArray();
+                if (e.NewValue == CheckState.Checked && Vorhanden.Length == 0)
+                {
+                    DataRow Zusatz = WorkingDataSet.Tables["TVorgangZusaetze"].NewRow();
+                    Zusatz["VorgangID"] = Kopf["VorgangID"];
+                    Zusatz["VorgangZusaetzeTyp"] = ID;
+                    WorkingDataSet.Tables["TVorgangZusaetze"].Rows.Add(Zusatz);
+                }
+                else if (e.NewValue == CheckState.Unchecked)
+                {
+                    foreach (DataRow Zusatz in Vorhanden)
+                        Zusatz.Delete();
+                }
+                IsDirty = true;
+            };
+        }
+
+        /// <summary>Ein Eintrag der Zusatzliste: Bezeichnung und Art.</summary>
+        private sealed class ZusatzEintrag
+        {
+            public readonly int ID;
+            public string Bezeichnung { get; }
+            public ZusatzEintrag(DataRow Typ) { ID = Convert.ToInt32(Typ[0]); Bezeichnung = Typ[1] as string; }
+            public override string ToString() => Bezeichnung;
+        }
+
+        /// <summary>
+        /// Ein gedruckter Vorgang mit dem Zusatz "In Tageseigenüberweisungsliste" kommt in die Tagesliste der Eigenüberweisungen
+        /// (Art 2, mit dem Vorgang), einer mit "In Tagesadressliste" in die der Adressen (Art 1, mit dem Kunden); Datum heute.
+        /// </summary>
+        private void InTageslistenEintragen()
+        {
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Tagesliste"))
+            {
+                foreach (DataRow Zusatz in Kopf.GetChildRows("TVorgang_TVorgangZusaetze"))
+                {
+                    switch ((TVorgangZusaetzeTyp_FixedChoice.ID)Convert.ToInt32(Zusatz["VorgangZusaetzeTyp"]))
+                    {
+                        case TVorgangZusaetzeTyp_FixedChoice.ID.InTagesEigenueberweisungsliste:
+                            Db.InsertData("TTagesDruckliste", new[] { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "VorgangID", "Datum" },
+                                new object[] { (int)TTagesDrucklisteTyp_FixedChoiceID.ID.Eigenüberweisung, Kopf["PersonID_Eigen"], Kopf["VorgangID"], DateTime.Today });
+                            break;
+                        case TVorgangZusaetzeTyp_FixedChoice.ID.InTagesAdressliste:
+                            Db.InsertData("TTagesDruckliste", new[] { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "Datum" },
+                                new object[] { (int)TTagesDrucklisteTyp_FixedChoiceID.ID.Adresse, Kopf["PersonID_Eigen"], Kopf["PersonID_Fremd"], DateTime.Today });
+                            break;
+                    }
+                }
+            }
+        }
+    }
+}
