@@ -49,7 +49,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>Im Druckdialog, sobald bedienbar: gibt Formular und Ausgabe und drückt „OK“.</summary>
-		private static string DruckdialogOk(Form dialog)
+		internal static string DruckdialogOk(Form dialog)
 		{
 			var ok = (Button)Feld(dialog, "BtnOK");
 			if (!dialog.Visible || !ok.CanSelect)

@@ -22,16 +22,6 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "VorgangDiskret", "VorgangVerwaltung", "EigenueberweisungTagesliste");
 
-		/// <summary>Im Druckdialog, sobald bedienbar: „OK“.</summary>
-		private static string DruckdialogOk(Form dialog)
-		{
-			var ok = (Button)Feld(dialog, "BtnOK");
-			if (!dialog.Visible || !ok.CanSelect)
-				return null;
-			ok.PerformClick();
-			return "ok";
-		}
-
 		/// <summary>In der Tagesliste: die Rechnungsnummern ihrer Einträge, sobald die Nummer (Argument) darunter ist (sonst null).</summary>
 		private static string Eintraege(Form liste)
 		{
@@ -54,7 +44,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 				+ $"JOIN [TPerson] p ON p.[PersonID]=v.[PersonID_Fremd] WHERE p.[Firma]='{firma}'");
 			string nummer = PrintManager.DruckMenueTests.RechnungAusgeben(programm, firma, "In Tageseigenüberweisungsliste", "Print", () => Eintrag().Rows.Count > 0, () =>
 			{
-				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			});
 			DataRow eintrag = Assert.Single(Eintrag().Rows.Cast<DataRow>());
