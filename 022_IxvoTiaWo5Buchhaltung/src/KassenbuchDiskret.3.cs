@@ -404,6 +404,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                         // This flag marks the running update for the whole save and is reset in
                         // the outer finally, even when an exception occurs.
                         WorkingDataSet_IsInsideUpdate = true;
+                        // Das Grid sieht die Zeilen erst nach dem Speichern wieder (wie beim Sortieren): unter Mono verliert es
+                        // bei den Änderungen der Historie seine aktuelle Zelle (ArgumentOutOfRangeException).
+                        DGVPositionen.DataSource.SuspendListChangedEvents();
                         try
                         {
                             // touch-date-Handling
@@ -501,6 +504,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                                 }
                             }
 
+                            DGVPositionen.DataSource.ResumeListChangedEvents();
+                            DGVPositionen.DataSource.ResetBindings(false);
                             WorkingDataSet_IsInsideUpdate = false;
                         }
                     }

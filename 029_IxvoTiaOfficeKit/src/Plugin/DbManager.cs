@@ -286,8 +286,12 @@ namespace IxvoTia.OfficeKit.Plugin
                                 }
                                 continue;
                             }
+                            // Spalten, die der Refresh nicht trägt (z.B. nur in der Maske berechnete), behalten ihren Wert.
+                            DataRow Own = Table.Rows.Find(Key.Select(c => Row[c.ColumnName]).ToArray());
+                            if (Own != null && Own.RowState == DataRowState.Deleted)
+                                Own = null;
                             object[] Values = Table.Columns.Cast<DataColumn>()
-                                .Select(c => Refresh.Columns.Contains(c.ColumnName) ? Row[c.ColumnName] : null).ToArray();
+                                .Select(c => Refresh.Columns.Contains(c.ColumnName) ? Row[c.ColumnName] : Own?[c]).ToArray();
                             if (InsideDbUpdate)
                             {
                                 DataRow Loaded = Table.LoadDataRow(Values, LoadOption.OverwriteChanges);

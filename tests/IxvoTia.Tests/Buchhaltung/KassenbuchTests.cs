@@ -50,13 +50,45 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
-		/// „Aktuelles offenes Laden-Kassenbuch“: gibt es für den laufenden Monat noch keins, legt die Maske es an und speichert es
-		/// sofort (Typ 1, Beginn am Ersten des Monats, Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt
-		/// am …“); seine erste Position ist die Kopie der Vorlagezeile. Die Maske antwortet danach (sie setzt beim Anzeigen den Fokus
-		/// in die erste Spalte des Grids).
+		/// Einnahme (120,50) und Ausgabe (20,25) als neue Zeilen der Positionen, wie das Grid sie anlegt (die Maske füllt sie aus der
+		/// Vorlagezeile); „Neu sortieren“ rechnet Summen und Bestand. Gibt Einnahmen|Ausgaben|Bestand der Maske zurück.
+		/// </summary>
+		private static string Buchen(Form maske)
+		{
+			var quelle = (BindingSource)((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).DataSource;
+			foreach (var buchung in new[] { new object[] { "Wechselgeld", "_vewcy_Einnahme", 120.50m }, new object[] { "Porto", "_vewcy_Ausgabe", 20.25m } })
+			{
+				var zeile = (System.Data.DataRowView)quelle.AddNew();
+				zeile["_vewdt_Datum"] = DateTime.Today;
+				zeile["_vew_Beschreibung"] = buchung[0];
+				zeile[(string)buchung[1]] = buchung[2];
+				quelle.EndEdit();
+			}
+			Klicken(maske, "BtnSortierung");
+			return string.Join("|", new[] { "SummeEinnahmen", "SummeAusgaben", "AktuellerBestand" }.Select(n => ((Control)ImPlugin.Feld(maske, n)).Text));
+		}
+
+		private static void Klicken(Form maske, string knopf)
+		{
+			object k = ImPlugin.Feld(maske, knopf);
+			k.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(k, null);
+		}
+
+		private static string Abbrechen(Form maske)
+		{
+			Klicken(maske, "OkButtonCancel");
+			return null;
+		}
+
+		/// <summary>
+		/// „Aktuelles offenes Laden-Kassenbuch“ legt das Buch des Monats an und speichert es sofort (Typ 1, Beginn am Ersten,
+		/// Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt am …“; erste Position: die Kopie der
+		/// Vorlagezeile); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
+		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
+		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske.
 		/// </summary>
 		[Fact]
-		public void Aktuelles_Kassenbuch_wird_fuer_den_Monat_angelegt()
+		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
 		{
 			HauptmenueBereit();
 			programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
@@ -66,10 +98,14 @@ namespace IxvoTia.Tests.Buchhaltung
 				for (DateTime bis = DateTime.Now.AddMinutes(1); (positionen = programm.Lauf.ImFenster("KassenbuchDiskret", Positionen)) == null && DateTime.Now < bis; )
 					Thread.Sleep(200);
 				Assert.Equal("1:", positionen);
-				var erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-				Assert.Equal(erster.ToString("yyyy-MM-dd") + "|0.00|Erzeugt am |1", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage,
-					argument: "SELECT b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]) "
-						+ "FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1"));
+				const string buch = "SELECT b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]), b.[BestandEnde] "
+					+ "FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1";
+				string erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).ToString("yyyy-MM-dd");
+				Assert.StartsWith(erster + "|0.00|Erzeugt am |1|", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: buch));
+
+				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
+				programm.Lauf.ImFenster("KassenbuchDiskret", Abbrechen, nurAnstossen: true);
+				Assert.DoesNotContain(programm.Geschlossen("KassenbuchDiskret"), m => m.Contains("zu lange gedauert"));
 			}
 			finally
 			{

@@ -109,7 +109,16 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             if (WorkingDataSet_RefreshService == null)
             {
-                RefreshCallback = new CallbackMessages<FastSerializableDataSet>(this, (s, RefreshSet) => BeginInvokeIfNeeded(() => RefreshWorkingDataSet(RefreshSet)));
+                RefreshCallback = new CallbackMessages<FastSerializableDataSet>(this, (s, RefreshSet) =>
+                {
+                    // Die Antwort auf das eigene Zurückschreiben kommt, solange es läuft, im selben Thread: der Arbeits-DataSet
+                    // übernimmt die Schlüssel, die die Datenbank seinen neuen Zeilen gab, und die Werte, die sie schrieb (das
+                    // Zurückschreiben selbst schrieb sie in seine Kopie in der Domäne des Programms).
+                    if (WorkingDataSet_IsInsideUpdate && !InvokeRequired)
+                        DbManager.RefreshDataSet(WorkingDataSet, RefreshSet, true);
+                    else
+                        BeginInvokeIfNeeded(() => RefreshWorkingDataSet(RefreshSet));
+                });
                 WorkingDataSet_RefreshService = KitService.GetService<IRefreshService>((DbManager)ObjectBag.DataBaseManager, GetDataSetURI(),
                     new WrappedSqlConditionObject(Condition), RefreshCallback.Marshalled);
             }
@@ -398,7 +407,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         if (Relation == null)
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
-                        var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
+                        // Die Kindansicht der Hauptzeile, die ihrem Schlüssel folgt (auch dem, den sie beim ersten Speichern erhält);
+                        // unter Mono behält die Liste einer BindingSource auf der Beziehung den alten Schlüssel.
+                        var DetailSource = Main.Rows.Count > 0 ? new OKBindingSource(((DataRowView)MainSource[0]).CreateChildView(Relation, true))
+                            : new OKBindingSource(MainSource, Relation.RelationName);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
                     else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
