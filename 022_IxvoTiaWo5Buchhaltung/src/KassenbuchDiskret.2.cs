@@ -258,6 +258,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             CostumBLId = "Allgemein";
 
             WorkingDataSet = CreatedBusinessLogic<TKassenBuch>(CtorID, wdsType, typeof(BusinessClassBase), lateBinder1);
+            // Die Positionen an der Kindansicht des Buchs, die seinem Schlüssel folgt (auch dem, den es beim ersten Speichern
+            // erhält); unter Mono behält die Liste einer BindingSource auf der Beziehung den vorläufigen Schlüssel.
+            if (((DataSet)WorkingDataSet).Tables[0].Rows.Count > 0)
+                DGVPositionen.DataSource = new OKBindingSource(((DataSet)WorkingDataSet).Tables[0].DefaultView[0].CreateChildView(((DataSet)WorkingDataSet).Relations["TKassenBuch_TKassenBuchDetail"], true));
             AttachDetailHistory();
             if (wdsType == WorkingDataSetType.DataSetFromTemplate)
             {

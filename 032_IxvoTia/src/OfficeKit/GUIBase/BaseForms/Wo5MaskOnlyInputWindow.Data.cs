@@ -407,10 +407,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         if (Relation == null)
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
-                        // Die Kindansicht der Hauptzeile, die ihrem Schlüssel folgt (auch dem, den sie beim ersten Speichern erhält);
-                        // unter Mono behält die Liste einer BindingSource auf der Beziehung den alten Schlüssel.
-                        var DetailSource = Main.Rows.Count > 0 ? new OKBindingSource(((DataRowView)MainSource[0]).CreateChildView(Relation, true))
-                            : new OKBindingSource(MainSource, Relation.RelationName);
+                        var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
                     else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
