@@ -109,7 +109,16 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             if (WorkingDataSet_RefreshService == null)
             {
-                RefreshCallback = new CallbackMessages<FastSerializableDataSet>(this, (s, RefreshSet) => BeginInvokeIfNeeded(() => RefreshWorkingDataSet(RefreshSet)));
+                RefreshCallback = new CallbackMessages<FastSerializableDataSet>(this, (s, RefreshSet) =>
+                {
+                    // Die Antwort auf das eigene Zurückschreiben kommt, solange es läuft, im selben Thread: der Arbeits-DataSet
+                    // übernimmt die Schlüssel, die die Datenbank seinen neuen Zeilen gab, und die Werte, die sie schrieb (das
+                    // Zurückschreiben selbst schrieb sie in seine Kopie in der Domäne des Programms).
+                    if (WorkingDataSet_IsInsideUpdate && !InvokeRequired)
+                        DbManager.RefreshDataSet(WorkingDataSet, RefreshSet, true);
+                    else
+                        BeginInvokeIfNeeded(() => RefreshWorkingDataSet(RefreshSet));
+                });
                 WorkingDataSet_RefreshService = KitService.GetService<IRefreshService>((DbManager)ObjectBag.DataBaseManager, GetDataSetURI(),
                     new WrappedSqlConditionObject(Condition), RefreshCallback.Marshalled);
             }
