@@ -62,14 +62,14 @@ namespace IxvoTia.Tests.Menu
 		[Fact]
 		public void Menue_anpassen_blendet_aus_und_sortiert_um()
 		{
-			programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f => Klicken(f, "OkButtonSettings"), nurAnstossen: true);
+			EinstellungenKlicken();
 			Assert.Contains("|Auftragsnummern|Auftragstypen|Preisgruppen|Kundennummern|", Warten("MenuVerwaltung", s => s != null));
 			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", programm.Lauf.ImFenster("MenuVerwaltung", Aendern));
 			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonOK"), nurAnstossen: true);
 
 			Assert.Contains("|Auftragstypen|Auftragsnummern|Kundennummern|", Warten(Programmlauf.Hauptmenue, s => s != null && !s.Contains("|Preisgruppen|")));
 
-			programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f => Klicken(f, "OkButtonSettings"), nurAnstossen: true);
+			EinstellungenKlicken();
 			string wieder = Warten("MenuVerwaltung", s => s != null);
 			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonCancel"), nurAnstossen: true);
 			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", wieder);
@@ -82,12 +82,19 @@ namespace IxvoTia.Tests.Menu
 		}
 
 		/// <summary>Wartet (bis zu einer Minute), bis die Seite Grundeinstellungen des Fensters (im Programm lauf, sonst im ersten) so weit ist.</summary>
-		private string Warten(string fenster, Func<string, bool> fertig, Programmlauf lauf = null)
+		private string Warten(string fenster, Func<string, bool> fertig, Programmlauf lauf = null, Func<Form, string> lesen = null)
 		{
 			string seite = null;
 			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && !fertig(seite); System.Threading.Thread.Sleep(300))
-				seite = (lauf ?? programm.Lauf).ImFenster(fenster, Seite);
+				seite = (lauf ?? programm.Lauf).ImFenster(fenster, lesen ?? Seite);
 			return seite;
+		}
+
+		/// <summary>"Einstellungen" des Hauptmenüs, sobald es wieder wählbar ist (nach dem Schließen eines modalen Fensters).</summary>
+		private void EinstellungenKlicken()
+		{
+			Warten(Programmlauf.Hauptmenue, s => s != null, lesen: f => ((Button)Feld(f, "OkButtonSettings")).CanSelect ? "" : null);
+			programm.Lauf.ImFenster(Programmlauf.Hauptmenue, f => Klicken(f, "OkButtonSettings"), nurAnstossen: true);
 		}
 
 		private static string Klicken(Form f, string schaltflaeche)
