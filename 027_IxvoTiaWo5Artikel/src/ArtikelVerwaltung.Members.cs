@@ -175,6 +175,38 @@ namespace IxvoTia.Wo5.Artikel
             return base.GetFinishInitPage(ConfigIdF, ref FoundPage);
         }
 
+        /// <summary>
+        /// Die Detailseiten Details (Artikel) und Details (Freitext) lesen die aktuelle Zeile der Artikelliste: Beschreibung,
+        /// Einkauf, Verkaufspreise je Preisgruppe, Gruppen und Zusätze.
+        /// </summary>
+        protected override void InitOnDemandDetailDataHandler()
+        {
+            Dictionary<string, OKGrid> MasterGridMapping = new Dictionary<string, OKGrid>();
+            foreach (string Seite in new[] { PageName_Artikel, "Freitext", "Artikelkombination" })
+                MasterGridMapping.Add(Seite, DGVMainArtikel);
+            MasterGridMapping.Add(DataSetKey_Fahrzeug, DGVMainFahrzeuge);
+            Dictionary<string, DetailPage> DetailTyps = new Dictionary<string, DetailPage>();
+            DetailTyps.Add(PageName_DetailDetails, new DetailPage(Col_ColumnName_ArtikelID));
+            DetailTyps.Add(PageName_DetailFreitext, new DetailPage(Col_ColumnName_ArtikelID));
+            base.InitOnDemandDetailDataHandler(MasterGridMapping, DetailTyps, OkNavigatorDetail);
+            MainPageName = ConfigIdF ?? PageName_Artikel;
+        }
+
+        protected override void RefreshOnDemandDetailData(string detailPageName, DataRowView dataRowView, int masterID, RefreshData refreshData)
+        {
+            if (detailPageName == PageName_DetailDetails)
+                RefreshDetailDetailsAndAttach(dataRowView, masterID);
+            else if (detailPageName == PageName_DetailFreitext)
+                RefreshDetailFreitextAndAttach(dataRowView, masterID);
+        }
+
+        // Die Detailseiten folgen dem Raster der gezeigten Seite.
+        protected override void CleanupPageContents_PostStoreSelections(OfficeKit.Krypton.Navigator.KryptonPage ActualPage, OfficeKit.Krypton.Navigator.KryptonPage PageToShow)
+        {
+            UpdateOnDemandDetailDataHandler(PageToShow.Name);
+            base.CleanupPageContents_PostStoreSelections(ActualPage, PageToShow);
+        }
+
         protected override void GetDataSetAccessStrings(string DataSetKey, out string DataSetURL, out string FilterConfigName)
         {
             FilterConfigName = string.Format("{0}.{1}_{2}", PluginInit.CompanyId, PluginInit.PluginId, DataSetKey);

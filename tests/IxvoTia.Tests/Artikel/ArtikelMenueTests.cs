@@ -117,9 +117,96 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Empty(programm.Geschlossen("ArtikelAuswertung"));
 		}
 
+		/// <summary>In der Artikelmaske die Mehrwertsteuer (Argument: ihre Bezeichnung) wählen.</summary>
+		private static string Mehrwertsteuer(Form maske)
+		{
+			var auswahl = ArtikelMasken.Feld<ComboBox>(maske, "MWSt");
+			auswahl.SelectedIndex = auswahl.Items.Cast<object>().ToList().FindIndex(e => auswahl.GetItemText(e) == Programmlauf.Argument);
+			return auswahl.Text;
+		}
+
+		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
+		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
+
+		/// <summary>Wartet (bis 10 s), bis die Maske den Bruttopreis zeigt (sie rechnet nach der Eingabe); gibt den gezeigten.</summary>
+		private string BruttoGezeigt(string erwartet)
+		{
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt?.Contains(erwartet) != true; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("ArtikelDiskret", Brutto);
+			return gezeigt;
+		}
+
+		/// <summary>In der Verwaltung, sobald die Liste die Nummer (Argument) zeigt: ihre Zeile markieren; gibt die Verkaufspreise der Details.</summary>
+		private static string Markieren(Form verwaltung)
+		{
+			var liste = ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			liste.ClearSelection();
+			liste.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			zeile.Selected = true;
+			return ArtikelMasken.Feld<Control>(verwaltung, "RtfDetailVerkauf").Text;
+		}
+
+		/// <summary>Ein Befehl der Verwaltung (Argument: CmdEdit, CmdDelete); öffnet ein modales Fenster.</summary>
+		private static string Befehl(Form verwaltung)
+		{
+			ArtikelMasken.Feld<dynamic>(verwaltung, Programmlauf.Argument).PerformExecute();
+			return null;
+		}
+
+		/// <summary>
+		/// „Artikel (neu)“: M-1 mit 20 € netto zu 7 % (die Maske rechnet brutto 21,40), gespeichert; „Artikel (verwalten)“ listet ihn
+		/// und zeigt seine Verkaufspreise in den Details; „Bearbeiten“ öffnet ihn, 30 € netto gespeichert (brutto 32,10), die Details
+		/// zeigen den neuen Preis; „Löschen“ fragt nach, mit Ja ist er aus Liste und Datenbank fort.
+		/// </summary>
 		[Fact]
-		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung() =>
-			AnlegenUndFinden("Artikel (neu)", "ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel", "Artikel (verwalten)", "DGVMainArtikel|Nummer");
+		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
+		{
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Menü", 0.07, false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+			Oeffnen("ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel");
+			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
+			Oeffnen("ArtikelDiskret", "NettoVK1=20");
+			Assert.Contains("21.40", BruttoGezeigt("21.40"));
+			Speichern("ArtikelDiskret");
+			const string Preis = "SELECT [Netto],[Brutto] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] " +
+				"WHERE [Nummer]='M-1' AND [ArtikelPreisGruppe_FixedChoiceID]=1";
+			Func<string> preis = () => string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, Preis).Rows.Cast<DataRow>()
+				.SelectMany(z => new[] { z[0], z[1] }).Select(w => Math.Round(Convert.ToDecimal(w), 2).ToString("0.00", CultureInfo.InvariantCulture)));
+			Assert.Equal("20.00|21.40", preis());
+
+			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
+			string details = null;
+			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
+				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
+			Assert.Matches("20[.,]00.*21[.,]40", details);
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			Oeffnen("ArtikelDiskret", "NettoVK1=30");
+			Assert.Contains("32.10", BruttoGezeigt("32.10"));
+			Speichern("ArtikelDiskret");
+			Assert.Equal("30.00|32.10", preis());
+			// Die offene Liste frischt ihre Verkaufspreise nach dem Speichern nicht auf (README 026, Refresh-Dienst): neu geöffnet.
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("ArtikelVerwaltung");
+			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
+			for (int i = 0; i < 50 && details?.Contains("32") != true; i++, Thread.Sleep(200))
+				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
+			Assert.Matches("30[.,]00.*32[.,]10", details);
+
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
+			Assert.StartsWith("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			string werte = "M-1";
+			for (int i = 0; i < 50 && werte.Split(',').Contains("M-1"); i++, Thread.Sleep(200))
+				werte = programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: "DGVMainArtikel|Nummer");
+			Assert.DoesNotContain("M-1", werte.Split(','));
+			Assert.Empty(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Nummer] FROM [TArtikel] WHERE [Nummer]='M-1'").Rows);
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
+		}
 
 		/// <summary>In der Artikelkombination: Preisvorgabe aus Preisgruppe 1.</summary>
 		private static string Preisgruppe(Form maske)
