@@ -93,26 +93,51 @@ namespace IxvoTia.Tests.Artikel
 			programm.Geschlossen("ArtikelVerwaltung");
 		}
 
-		/// <summary>Renner und Penner, sobald sichtbar: ein Jahr ohne Vorgänge (2001) ausgewertet; gibt Zeilen und Hinweis des Rasters.</summary>
+		/// <summary>
+		/// Renner und Penner, sobald sichtbar: das Jahr des Arguments ausgewertet; gibt die Zahl der Zeilen, ohne Zeilen den Hinweis des
+		/// Rasters, sonst je Zeile Nummer, Umsatz und Nettoerlös.
+		/// </summary>
 		private static string Auswerten(Form maske)
 		{
 			if (!maske.Visible)
 				return null;
-			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumVon")).Date = new DateTime(2001, 1, 1);
-			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumBis")).Date = new DateTime(2001, 12, 31);
+			int jahr = int.Parse(Programmlauf.Argument);
+			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumVon")).Date = new DateTime(jahr, 1, 1);
+			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumBis")).Date = new DateTime(jahr, 12, 31);
 			((Button)ArtikelMasken.Feld<Control>(maske, "Anzeigen")).PerformClick();
 			dynamic raster = ArtikelMasken.Feld<DataGridView>(maske, "DGVMain");
-			return ((DataGridView)raster).Rows.Count + "|" + raster.InfoGridNoData;
+			DataTable zeilen = ((BindingSource)((DataGridView)raster).DataSource)?.DataSource as DataTable;
+			int anzahl = ((DataGridView)raster).Rows.Count;
+			return anzahl + (anzahl == 0 ? "|" + raster.InfoGridNoData : "") + string.Concat((zeilen?.Rows.Cast<DataRow>() ?? new DataRow[0])
+				.Select(z => string.Format(CultureInfo.InvariantCulture, "|{0}:{1:0.00}:{2:0.00}", z["Nummer"], z["_vecy_Umsatz"], z["_vecy_Netto_Erloes"])));
 		}
 
+		/// <summary>
+		/// „Renner und Penner (ansehen)“: 2001 (ohne Vorgänge) zeigt keine Zeile, nur den Hinweis des Rasters; 2002 mit einer gedruckten
+		/// Rechnung über 5 × 12 € des Artikels RM-1 (Einkauf 8 €) zeigt ihn mit Umsatz 60 € und Nettoerlös 20 €.
+		/// </summary>
 		[Fact]
-		public void Renner_und_Penner_aus_dem_Menue_ohne_Vorgaenge_ist_leer()
+		public void Renner_und_Penner_aus_dem_Menue_rechnet_aus_den_Rechnungen_und_ist_ohne_Vorgaenge_leer()
 		{
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+			{
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "RM-1", "Rennerartikel" }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { artikel, 8m }, true, false);
+				if (!db.TestExistance("TVorgangStatus_FixedChoice", new[] { "VorgangStatus_FixedChoiceID" }, new object[] { 4 }))
+					db.InsertData("TVorgangStatus_FixedChoice", new[] { "VorgangStatus_FixedChoiceID", "Bezeichnung" }, new object[] { 4, "gedruckt" }, false, true);
+				int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "Geloescht" },
+					new object[] { new DateTime(2002, 3, 2), 11, 4, "RE-2002-1", false }, true, false);
+				db.InsertData("TVorgangDetail", new[] { "VorgangID", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "Anzahl", "Nummer", "Bezeichnung", "Preis", "MWSt" },
+					new object[] { rechnung, artikel, 1, 5.0, "RM-1", "Rennerartikel", 12m, 0.19 }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("Renner und Penner (ansehen)");
-			string ergebnis = null;
-			for (int i = 0; i < 50 && ergebnis == null; i++, Thread.Sleep(200))
-				ergebnis = programm.Lauf.ImFenster("ArtikelAuswertung", Auswerten);
-			Assert.Equal("0|Für diesen Zeitraum gibt es keine Renner, bzw. Penner!", ergebnis);
+			foreach (var (jahr, erwartet) in new[] { ("2001", "0|Für diesen Zeitraum gibt es keine Renner, bzw. Penner!"), ("2002", "1|RM-1:60.00:20.00") })
+			{
+				string ergebnis = null;
+				for (int i = 0; i < 50 && ergebnis == null; i++, Thread.Sleep(200))
+					ergebnis = programm.Lauf.ImFenster("ArtikelAuswertung", Auswerten, argument: jahr);
+				Assert.Equal(erwartet, ergebnis);
+			}
 			programm.Lauf.ImFenster("ArtikelAuswertung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelAuswertung"));
 		}
