@@ -23,7 +23,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
     /// steuert die Suche das Fenster über den Fernsteuer-Kanal, den das Fenster ihr gibt.
     /// </summary>
     [GUIPlugin("KIT", "SearchWindow", "Modal", "Suche", "Auswahl", "wählt Datensätze aus einer Suchsitzung", "")]
-    [GUIPlugin("KIT", "SearchWindow", "Modeless", "Suche", "Auswahl", "wählt Datensätze aus einer Suchsitzung", "")]
+    // An einem Eingabefeld als IModelessUIPlugin übergeben (erkannt würde IModalUIPlugin, Monos Proxy wandelt es nicht weiter).
+    [GUIPlugin("KIT", "SearchWindow", "Modeless", typeof(IModelessUIPlugin), "Suche", "Auswahl", "wählt Datensätze aus einer Suchsitzung", "")]
     public class SearchWindow : KitModelessWindow, IModalUIPlugin, IModalDialogUIHandling, IModelessUIPlugin
     {
         private readonly DataGridView Grid = new DataGridView();
