@@ -286,6 +286,17 @@ namespace IxvoTia.OfficeKit.DataBase
                 this.SettingsManager = ObjectBag.ConfiguratonManager;
             }
         }
+        /// <summary>
+        /// Sucheinstellungen: mit „Maximalzahl begrenzen“ laden Suchsitzungen höchstens Search_MaxDataCount, die übrigen
+        /// DbMananger_MaxDataCount Zeilen; sonst alle.
+        /// </summary>
+        public override int GetSessionMaxRowCount(bool IsSearch)
+        {
+            var Settings = SettingsManager?.Settings;
+            if (Settings == null || !(bool)Settings[OfficeKit.Plugin.SettingsManager.GlobalSetting.DbMananger_UseMaxDataCount])
+                return 0;
+            return (int)Settings[IsSearch ? OfficeKit.Plugin.SettingsManager.GlobalSetting.Search_MaxDataCount : OfficeKit.Plugin.SettingsManager.GlobalSetting.DbMananger_MaxDataCount];
+        }
         protected override bool UpdateDataSetImpl(FastSerializableDataSet theDataSet, IDbAccessHelpers Db, ICallbackMessages<Object> ResultNotify)
         {
             #region Vorbereitung Datensätze ermitteln, die geändert werden müssen

@@ -128,6 +128,12 @@ namespace IxvoTia.OfficeKit.Plugin
             ProvideDataSetForRefresh(DataSetForRefresh, Service);
         }
 
+        /// <summary>
+        /// Höchstzahl der Zeilen, die eine Sitzung ohne eigene Angabe (MaxRowCount 0) lädt, Suchsitzungen die der Suchen;
+        /// 0: alle. Der DataBaseManager nimmt sie aus den Sucheinstellungen.
+        /// </summary>
+        public virtual int GetSessionMaxRowCount(bool IsSearch) => 0;
+
         #endregion
 
         #region statische Hilfen
@@ -387,7 +393,8 @@ namespace IxvoTia.OfficeKit.Plugin
         {
             /// <summary>
             /// Höchstzahl der Zeilen der Haupttabelle, die GetDataSet lädt (die ersten nach der
-            /// Sortierung). 0 oder weniger (etwa int.MinValue): alle Zeilen.
+            /// Sortierung). 0: die des Datenbank-Managers (GetSessionMaxRowCount); weniger (etwa
+            /// int.MinValue): alle Zeilen.
             /// </summary>
             int MaxRowCount { get; set; }
 
@@ -623,10 +630,11 @@ namespace IxvoTia.OfficeKit.Plugin
 
             public FastSerializableDataSet GetDataSet(SqlConditionObject<bool> Condition, SORT Sorting = null, bool AllChoices = true)
             {
-                if (Mode == GetDataSetMode.Paging && MaxRowCount > 0)
-                    return GetDataSet(Condition, MaxRowCount, DefaultPage);
-                if (MaxRowCount > 0)
-                    return GetDataSet(Condition, MaxRowCount, Sorting);
+                int Max = MaxRowCount == 0 ? Manager.GetSessionMaxRowCount(IsSearch) : MaxRowCount;
+                if (Mode == GetDataSetMode.Paging && Max > 0)
+                    return GetDataSet(Condition, Max, DefaultPage);
+                if (Max > 0)
+                    return GetDataSet(Condition, Max, Sorting);
                 DataSetInfos Infos = GetInfos(Sorting ?? this.Sorting, GetDataSetMode.All);
                 return WithDb(Db => Load(Db, Infos, Condition, 0, 0));
             }

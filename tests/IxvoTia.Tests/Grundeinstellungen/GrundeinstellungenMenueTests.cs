@@ -196,27 +196,58 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		}
 
 		/// <summary>
-		/// Job: „Sucheinstellungen“: Suche erst auf Enter/Strg+F und höchstens 2500 Datensätze gewählt, mit OK an den Einstellungs-Manager des
-		/// Programms; neu geöffnet zeigt die Seite die gespeicherten Werte.
+		/// Job: „Sucheinstellungen“: Suche erst auf Enter/Strg+F, „Maximalzahl begrenzen“ und höchstens 1000 Datensätze in Suchen gewählt,
+		/// mit OK an den Einstellungs-Manager des Programms. Bei mehr als 1000 Artikeln zeigt das Auswahlfenster der Artikelsuche („suchen…“
+		/// der Artikelkombination) danach 1000. Neu geöffnet zeigt die Seite die gespeicherten Werte; sie werden zurückgesetzt, die Artikel gelöscht.
 		/// </summary>
 		[Fact]
 		public void Sucheinstellungen_gespeichert_und_wieder_gezeigt()
 		{
-			Assert.Equal("True|5000", Bedienen("Sucheinstellungen", (Suche, "2500"))[0]);
-			Assert.Equal("False|2500", Bedienen("Sucheinstellungen", (Suche, null))[0]);
+			Assert.Equal("True|False|5000", Bedienen("Sucheinstellungen", (Suche, "False|True|1000"))[0]);
+			using (IDbAccessHelpers db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.ExecuteQuery("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i+1 FROM n WHERE i<1001) " +
+					"INSERT INTO [TArtikel] ([Nummer],[Bezeichnung],[ArtikelTyp_FixedChoiceID]) SELECT 'SU-'||i,'Suchartikel',1 FROM n", null);
+			try
+			{
+				programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
+				programm.Lauf.ImFenster("ArtikelKombinationDiskret", Befehl, nurAnstossen: true, argument: "CmdSearchArtikel");
+				string zahl = null;
+				for (int i = 0; i < 100 && zahl == null; i++, Thread.Sleep(200))
+					zahl = programm.Lauf.ImFenster("SearchWindow", Trefferzahl);
+				Assert.Equal("1000", zahl);
+			}
+			finally
+			{
+				programm.Aufraeumen("SearchWindow", "ArtikelKombinationDiskret");
+				Assert.Equal("False|True|1000", Bedienen("Sucheinstellungen", (Suche, "True|False|5000"))[0]);
+				using (IDbAccessHelpers db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+					db.ExecuteQuery("DELETE FROM [TArtikel] WHERE [Bezeichnung]='Suchartikel'", null);
+			}
 		}
 
-		/// <summary>Standardsuche (nach dem zweiten Zeichen) und Höchstzahl der Suche, wie die Seite sie zeigt; mit Argument: Enter/Strg+F und diese Zahl gewählt.</summary>
+		/// <summary>Standardsuche (nach dem zweiten Zeichen), „Maximalzahl begrenzen“ und Höchstzahl der Suche, wie die Seite sie zeigt; das Argument setzt sie.</summary>
 		private static string Suche(Form f)
 		{
-			dynamic standard = Feld(f, "OpStandard"), enter = Feld(f, "OpNachEnterOderStrgPlusF"), hoechstens = Feld(f, "MaxDataSuche");
-			string gezeigt = standard.Checked + "|" + hoechstens.Value;
-			if (Programmlauf.Argument != null)
-			{
-				enter.Checked = true;
-				hoechstens.Value = decimal.Parse(Programmlauf.Argument);
-			}
+			dynamic standard = Feld(f, "OpStandard"), enter = Feld(f, "OpNachEnterOderStrgPlusF"), begrenzen = Feld(f, "chUseMaxCount"), hoechstens = Feld(f, "MaxDataSuche");
+			string gezeigt = standard.Checked + "|" + begrenzen.Checked + "|" + hoechstens.Value;
+			string[] neu = Programmlauf.Argument.Split('|');
+			standard.Checked = bool.Parse(neu[0]);
+			enter.Checked = !standard.Checked;
+			begrenzen.Checked = bool.Parse(neu[1]);
+			hoechstens.Value = decimal.Parse(neu[2]);
 			return gezeigt;
+		}
+
+		/// <summary>Im Auswahlfenster der Suche, sobald es sichtbar ist und Zeilen zeigt: deren Zahl; das Fenster wird ohne Wahl geschlossen.</summary>
+		private static string Trefferzahl(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			var raster = fenster.Controls.OfType<DataGridView>().Single();
+			if (!fenster.Visible || ok == null || !ok.CanSelect || raster.Rows.Count == 0)
+				return null;
+			string zahl = raster.Rows.Count.ToString();
+			fenster.Close();
+			return zahl;
 		}
 	}
 }
