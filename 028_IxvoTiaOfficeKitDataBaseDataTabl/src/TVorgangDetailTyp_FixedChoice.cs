@@ -82,7 +82,6 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			ZwischensummeKopf = 33,
 			Abschlagrechnung = 34,
 			Schlussrechnung = 35,
-			im_Labor = 36,
 			Interner_Aufwand = 37,
 			Externer_Aufwand = 38,
 			Externe_Waren = 39,
@@ -135,6 +134,8 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			DefaultTyp = Artikel,
 			Position = Artikel,
 			BArtikel = Artikel,
+			// die Zeile eines Artikels (mit Artikelbezug), wie das Einfügen aus der Artikelsuche sie anlegt
+			im_Labor = Artikel,
 			Alternativ = AlternativArtikel,
 			AlternativPosition = AlternativArtikel,
 			KommentarPosition = Freitext,

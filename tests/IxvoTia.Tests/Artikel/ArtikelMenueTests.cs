@@ -140,7 +140,7 @@ namespace IxvoTia.Tests.Artikel
 		/// Im Auswahlfenster der Suche (Domäne KIT_Required), sobald es sichtbar ist und die Zeile der Nummer (Argument) zeigt: diese
 		/// Zeile und OK.
 		/// </summary>
-		private static string Waehlen(Form fenster)
+		internal static string Waehlen(Form fenster)
 		{
 			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
 			DataGridViewRow zeile = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()

@@ -26,7 +26,7 @@ namespace IxvoTia.Tests.Vorgang
 		private readonly HinterDerLizenz programm;
 		public VorgangDiskretTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "VorgangDiskret", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung");
 
 		internal static int Kunde(HinterDerLizenz programm, string firma)
 		{
@@ -35,8 +35,8 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
-		/// In der Maske (Argument: Kunde;Firma;Artikel;Artikel): der Kunde, wie seine Suche ihn einträgt; zwei Artikelpositionen und
-		/// eine Freitextzeile, wie das Raster sie anlegt; gibt die Summen der Maske (Netto|MWSt|Brutto).
+		/// In der Maske (Argument: Kunde;Firma;Artikel;Artikel[;Preisgruppe]): der Kunde, wie seine Suche ihn einträgt (mit der
+		/// Preisgruppe aus seinen Zusätzen); zwei Artikelpositionen und eine Freitextzeile, wie das Raster sie anlegt; gibt die Summen.
 		/// </summary>
 		internal static string Erfassen(Form maske)
 		{
@@ -46,6 +46,8 @@ namespace IxvoTia.Tests.Vorgang
 				object kunde = Feld(maske, "Kunde");
 				// Erst die Anschrift, dann die Person: eine von Hand geänderte Anschrift löst die Suche von ihrer Person.
 				kunde.GetType().GetProperty("Firma").SetValue(kunde, a[1]);
+				if (a.Length > 4)
+					kunde.GetType().GetProperty("PersonPreisGruppe_FixedChoiceID").SetValue(kunde, int.Parse(a[4]));
 				kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(a[0]));
 			}
 			// Wie das Einfügen aus der Artikelsuche: neue Zeilen der Positionstabelle (das Raster zeigt sie über seine Bindung).
@@ -64,7 +66,29 @@ namespace IxvoTia.Tests.Vorgang
 				zeile["_i_Typ_FixedChoiceID"] = p[6];
 				positionen.Rows.Add(zeile);
 			}
-			return string.Join("|", new[] { "Netto", "enthalteneMWSt", "Brutto" }.Select(f => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", ((dynamic)Feld(maske, f)).ValueText)));
+			return Summen(maske);
+		}
+
+		/// <summary>Die Summen der Maske (Netto|MWSt|Brutto).</summary>
+		private static string Summen(Form maske) =>
+			string.Join("|", new[] { "Netto", "enthalteneMWSt", "Brutto" }.Select(f => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", ((dynamic)Feld(maske, f)).ValueText)));
+
+		/// <summary>Sobald die Suche den Artikel (Argument: Nummer) eingefügt hat: die Menge 1 in seine Zeile, wie man sie eintippt; gibt die Summen.</summary>
+		private static string Menge(Form maske)
+		{
+			DataTable positionen = ((DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern).GetValue(maske)).Tables["TVorgangDetail"];
+			DataRow zeile = positionen.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(r["_vew_Artikel Nr"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			zeile["_vewflt2_Anzahl"] = 1.0;
+			return Summen(maske);
+		}
+
+		/// <summary>„Artikel suchen...“ des Rasters (öffnet das Auswahlfenster der Suche modal).</summary>
+		private static string ArtikelSuchen(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdSearchArtikel")).PerformExecute();
+			return null;
 		}
 
 		private static string Ok(Form maske)
@@ -102,29 +126,50 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
-		/// „Angebot (neu)“: Kunde, zwei Artikelpositionen (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %) und eine Freitextzeile; die Maske
-		/// zeigt die Summen ihrer Berechnung, speichert mit der nächsten Angebotsnummer, und „Alle Vorgänge“ zeigt das Angebot.
+		/// „Angebot (neu)“: Kunde der Preisgruppe 2, zwei Artikelpositionen (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %) und eine Freitextzeile;
+		/// dazu über „Artikel suchen...“ im Auswahlfenster der Suche der Artikel VS-1 (Preisgruppe 1: 20,00, Preisgruppe 2: 30,00, 19 %):
+		/// er kommt mit dem Preis der Preisgruppe des Kunden; die Maske zeigt die Summen ihrer Berechnung, speichert mit der nächsten
+		/// Angebotsnummer, und „Alle Vorgänge“ zeigt das Angebot.
 		/// </summary>
 		[Fact]
 		public void Angebot_mit_Artikeln_und_Freitext_erfassen_speichern_und_in_der_Liste_finden()
 		{
 			int kunde = Kunde(programm, "Bäckerei Korn");
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Vorgang", 0.19, false }, true, false);
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, "VS-1", "Vesperbrett", mwst, 2 }, true, false);
+				foreach (object[] preis in new[] { new object[] { 1, 20m, 23.8m }, new object[] { 2, 30m, 35.7m } })
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, preis[0], preis[1], preis[2] }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
-			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Bäckerei Korn;1;2"));
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Bäckerei Korn;1;2;2"));
+			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: "VS-1");
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string summen = null;
+			for (int i = 0; i < 50 && summen == null; i++, Thread.Sleep(200))
+				summen = programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "VS-1");
+			Assert.Equal("230.00|31.70|261.70", summen);
 			Speichern(programm);
 
 			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung],[NettoErloes],[Firma] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
 			Assert.Equal(3, Convert.ToInt32(angebot["VorgangTyp_FixedChoiceID"]));
-			Assert.Equal(226m, Convert.ToDecimal(angebot["BetragZahlung"]));
-			Assert.Equal(200m, Convert.ToDecimal(angebot["NettoErloes"]));
+			Assert.Equal(261.7m, Convert.ToDecimal(angebot["BetragZahlung"]));
+			Assert.Equal(230m, Convert.ToDecimal(angebot["NettoErloes"]));
 			Assert.StartsWith("An_", (string)angebot["VorgangNummer"]);
-			Assert.Equal("Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
-				$"SELECT [Bezeichnung] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0])));
+			// Die Suche fügt an der aktuellen Zeile des Rasters ein (der ersten).
+			Assert.Equal("Vesperbrett 30.00|Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
+				$"SELECT [Bezeichnung],[Preis] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>()
+				.Select(r => r[0] + (r[0].Equals("Vesperbrett") ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0:0.00}", r[1]) : ""))));
 
 			string zeilen = ListeZeigt((string)angebot["VorgangNummer"]);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
-			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|226.00", zeilen.Split('\n'));
+			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|261.70", zeilen.Split('\n'));
 		}
 
 		/// <summary>In der Liste: wählt die Zeile mit der Nummer (erster Teil des Arguments); null, solange sie fehlt.</summary>
