@@ -365,6 +365,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                 // The editor is assigned once with the merged RTF. If no option matches, it is
                 // assigned an empty box.
                 Editor.Rtf = TmpRTF1.Rtf;
+                // Monos RTF-Feld meldet einen gesetzten Rtf-Text nicht als Änderung: der Text geht ausdrücklich in seine
+                // Bindung (sonst stellt die nächste Aktualisierung der Bindungen den alten Text wieder her).
+                foreach (System.Windows.Forms.Binding EditorBinding in Editor.DataBindings)
+                  EditorBinding.WriteValue();
                 break;
             }
           }

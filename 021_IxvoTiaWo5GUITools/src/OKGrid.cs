@@ -1432,6 +1432,7 @@ namespace IxvoTia.Wo5.GUITools
 							switch (Result.GridColumnType)
 							{
 								case ColumnTypes.TextBox:
+								case ColumnTypes.Integer:
 									ColNeu = new KryptonDataGridViewTextBoxColumn();
 									ColNeu.ValueType = Column.ValueType;
 									// Strings are right aligned here as well, so all TextBox

@@ -116,8 +116,19 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		}
 	}
 
-	/// <summary>Eine Textzelle der Krypton-Tabelle.</summary>
-	public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell { }
+	/// <summary>
+	/// Eine Textzelle der Krypton-Tabelle. Der Nullwert des Stils (leerer Text einer Zelle ohne Wert) wird wie unter .NET zum
+	/// DataSourceNullValue; Monos DataGridViewCell parst ihn als Zahl oder Datum und meldet beim Beenden der Bearbeitung einen Fehler.
+	/// </summary>
+	public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell
+	{
+		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+		{
+			if (ValueType != null && ValueType.IsValueType && cellStyle != null && Equals(formattedValue, cellStyle.NullValue))
+				return cellStyle.DataSourceNullValue;
+			return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+		}
+	}
 
 	/// <summary>Eine Tabellenspalte, die in ihren Zellen eine Aufklapp-Suche anbieten kann.</summary>
 	public interface IColumnSearchDropDownHandling

@@ -19,7 +19,7 @@ namespace IxvoTia.Tests.Korrespondenz
 		private readonly HinterDerLizenz programm;
 		public KorrespondenzMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "LabelOffsetDialog", "PrintSetupDialog", "KorrespondenzDiskret", "KorrespondenzVerwaltung", "SerienKorrespondenz");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "LabelOffsetDialog", "PrintSetupDialog", "KorrespondenzDiskret", "KorrespondenzVerwaltung", "SerienKorrespondenz", "TagesKorrespondenz");
 
 		/// <summary>Die Einträge des Hauptmenüs der Seite Schriftverkehr (Anzeigetexte).</summary>
 		private static string Eintraege(Form menue)
@@ -36,14 +36,37 @@ namespace IxvoTia.Tests.Korrespondenz
 			return maske.GetType().GetProperty("ConfigIdF", Intern | BindingFlags.Public).GetValue(maske) + "|" + ((Control)maske.GetType().GetField("Betreff", Intern).GetValue(maske)).Enabled;
 		}
 
-		/// <summary>Im neuen Brief (Argument: Kunde, Betreff): Empfänger, Betreff und Text eingegeben, dann „OK“.</summary>
+		/// <summary>
+		/// Im neuen Brief (Argument: Kunde): den Empfänger eingetragen, wie ihn die Kundensuche überträgt (mit ihrer Erfolgsmeldung), dann
+		/// „Standardbrief...“, sobald wählbar (die Suche öffnet ihr Auswahlfenster modal).
+		/// </summary>
 		private static string Schreiben(Form maske)
 		{
-			string[] argument = Programmlauf.Argument.Split('|');
 			object kunde = Feld(maske, "Kunde");
-			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
-			((Control)Feld(maske, "Betreff")).Text = argument[1];
-			((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text = "vielen Dank fuer Ihr Angebot.";
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(Programmlauf.Argument));
+			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			var standardbrief = (Control)Feld(maske, "StandardbriefSuchen");
+			if (standardbrief.Enabled)
+				maske.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(standardbrief, new object[] { EventArgs.Empty })));
+			return standardbrief.Enabled.ToString();
+		}
+
+		/// <summary>Im Auswahlfenster der Suche (Domäne KIT_Required), sobald es bedienbar ist und den Standardbrief mit dem Betreff (Argument) zeigt: ihn und OK.</summary>
+		private static string Waehlen(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			DataGridViewRow zeile = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()
+				.FirstOrDefault(z => Equals(z.Cells["Betreff"].Value, Programmlauf.Argument));
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
+				return null;
+			zeile.DataGridView.CurrentCell = zeile.Cells["Betreff"];
+			ok.PerformClick();
+			return "gewählt";
+		}
+
+		/// <summary>Speichert die Maske mit „OK“.</summary>
+		private static string Ok(Form maske)
+		{
 			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
 			return null;
 		}
@@ -69,9 +92,11 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
-		/// Job: einen Brief an einen Kunden schreiben, speichern, in der Liste finden und wieder öffnen. Die Seite Schriftverkehr zeigt
-		/// die Einträge der Korrespondenz; „Brief (neu)“ öffnet die Maske (aus der Vorlage der Voreinstellungen): Kunde, Betreff, Text im
-		/// Editor, „OK“. In „Schriftverkehr (verwalten)“ steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn wieder mit seinem Text.
+		/// Job: einen Brief an einen Kunden aus einem Standardbrief schreiben, speichern, in der Liste finden und wieder öffnen. Die
+		/// Seite Schriftverkehr zeigt die Einträge der Korrespondenz; „Brief (neu)“ öffnet die Maske (aus der Vorlage der
+		/// Voreinstellungen): Kunde, „Standardbrief...“, im Auswahlfenster der Suche der gespeicherte Standardbrief; die Maske übernimmt
+		/// Betreff und Text in den Editor, „OK“. In „Schriftverkehr (verwalten)“ steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn
+		/// wieder mit seinem Text.
 		/// </summary>
 		[Fact]
 		public void Brief_aus_dem_Hauptmenue_schreiben_speichern_finden_und_wieder_oeffnen()
@@ -86,11 +111,24 @@ namespace IxvoTia.Tests.Korrespondenz
 				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
 					new object[] { 1, "Erika", "Brief" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+				foreach (string[] standardbrief in new[] { new[] { betreff, "vielen Dank fuer Ihr Angebot." }, new[] { "Mahnung " + zeichen, "leider ist Ihre Zahlung offen." } })
+					db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Betreff", "Text", "Geloescht" },
+						new object[] { 1, standardbrief[0], standardbrief[1], false });
 			}
 
 			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
 			Assert.Equal("Brief|True", programm.Lauf.ImFenster("KorrespondenzDiskret", Brief));
-			programm.Lauf.ImFenster("KorrespondenzDiskret", Schreiben, nurAnstossen: true, argument: kunde + "|" + betreff);
+			Assert.Equal("True", programm.Lauf.ImFenster("KorrespondenzDiskret", Schreiben, argument: kunde.ToString()));
+			string gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Waehlen, argument: betreff);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string eingefuegt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); eingefuegt == null && DateTime.Now < bis; Thread.Sleep(200))
+				eingefuegt = programm.Lauf.ImFenster("KorrespondenzDiskret", Gezeigt);
+			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", eingefuegt);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
@@ -185,6 +223,45 @@ namespace IxvoTia.Tests.Korrespondenz
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 				db.UpdateData("TPerson", "WHERE [PersonID] = " + erste, new[] { "Ort" }, new object[] { "Musterstadt" });
 			Assert.True(uhr.Elapsed < TimeSpan.FromSeconds(10), "Schreiben nach dem Serienbrief: " + uhr.Elapsed);
+
+			// Job: die Tagesliste zeigt die Adressen des Tages zum Druck. Jeder gedruckte Brief trägt seinen Empfänger ein (Art 1,
+			// Adresse); „Tages - Adressdruckliste (verwalten)“ zeigt ihn mit Anschrift, angehakt druckt „Drucken“ sein Etikett.
+			string eintraege = "SELECT [PersonID_Fremd] FROM [TTagesDruckliste] WHERE [TagesDrucklisteTyp_FixedChoiceID] = 1 AND [PersonID_Fremd] IN (" + erste + "," + zweiter + ")";
+			Assert.Equal(new[] { erste, zweiter }, Db.Tabelle(programm.Lauf.MandantDb, eintraege).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PersonID_Fremd"])).OrderBy(p => p));
+			beginn = DateTime.Now.AddSeconds(-1);
+			programm.Lauf.MenueeintragOeffnen("Tages - Adressdruckliste (verwalten)");
+			string anschrift = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); anschrift == null && DateTime.Now < bis; Thread.Sleep(200))
+				anschrift = programm.Lauf.ImFenster("TagesKorrespondenz", TageslisteDrucken, argument: "Schulz" + zeichen);
+			Assert.Equal("Nebenweg 2|54321 Beispielheim", anschrift);
+			string etikett = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); etikett == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+				etikett = IxvoTia.Tests.PrintManager.DruckTests.Druckausgabe(beginn, "TTagesDruckliste.Nachname = Schulz" + zeichen + "\n");
+			}
+			Assert.True(etikett != null, "Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Contains("TTagesDruckliste.Strasse = Nebenweg 2\n", etikett);
+			programm.Lauf.ImFenster("TagesKorrespondenz", Schliessen, nurAnstossen: true);
+			meldungen = programm.Geschlossen("TagesKorrespondenz");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
+		/// <summary>
+		/// In der Tagesliste, sobald der Empfänger (Argument: Nachname) gelistet ist: angehakt, dann „Drucken“ (danach, der Druckdialog
+		/// ist modal); gibt seine Anschrift.
+		/// </summary>
+		private static string TageslisteDrucken(Form liste)
+		{
+			DataTable adressen = ((((DataGridView)Feld(liste, "DGVMainPersonen")).DataSource as BindingSource)?.List as DataView)?.Table;
+			DataRow zeile = adressen?.Rows.Cast<DataRow>().FirstOrDefault(r => r["Nachname"] as string == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			zeile["_vw_f_X"] = true;
+			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
+			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
 		}
 	}
 }

@@ -271,17 +271,15 @@ namespace IxvoTia.Tests.Korrespondenz
 				Assert.Empty(adressen.Select("[TagesDrucklisteID] = " + alt));
 				var drucken = liste.GetType().GetMethod("CmdPrint_Execute", Intern);
 
-				// Beim Anzeigen meldet das Grid unter Mono noch Fehler der Zählspalte (offen, README); gezählt wird die Meldung des Drucks.
-				int vorher = meldungen.Count;
+				// Die leere Druckanzahl (Int32) meldet beim Anzeigen keinen Fehler des Grids.
 				drucken.Invoke(liste, new object[] { null, EventArgs.Empty });
-				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen.Skip(vorher)));
+				Assert.Equal("Sie können nur Datensätze drucken für die ein Häckchen gesetzt wurde!", Assert.Single(meldungen));
 
 				zeile["_vw_f_X"] = true;
 				beginn = DateTime.Now.AddSeconds(-1);
 				drucken.Invoke(liste, new object[] { null, EventArgs.Empty });
-				Assert.Single(meldungen.Skip(vorher));
-				// Beim Schließen meldet Monos Grid noch einen Fehler beim Lösen der Bindung (offen, README).
 				liste.Close();
+				Assert.Single(meldungen);
 			}
 			// Die Etiketten gehen mit der Anschrift an den Stand-in der Engine.
 			Assert.Contains(Druckausgaben(beginn), a => a.Contains("TTagesDruckliste.Nachname = Meier\n") && a.Contains("TTagesDruckliste.Strasse = Hauptstraße 1\n")
