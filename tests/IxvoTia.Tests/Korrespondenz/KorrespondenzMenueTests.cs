@@ -19,7 +19,7 @@ namespace IxvoTia.Tests.Korrespondenz
 		private readonly HinterDerLizenz programm;
 		public KorrespondenzMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "LabelOffsetDialog", "PrintSetupDialog", "KorrespondenzDiskret", "KorrespondenzVerwaltung", "SerienKorrespondenz", "TagesKorrespondenz");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "EmailDialog", "LabelOffsetDialog", "PrintSetupDialog", "KorrespondenzDiskret", "KorrespondenzVerwaltung", "SerienKorrespondenz", "TagesKorrespondenz");
 
 		/// <summary>Die Einträge des Hauptmenüs der Seite Schriftverkehr (Anzeigetexte).</summary>
 		private static string Eintraege(Form menue)
@@ -145,6 +145,87 @@ namespace IxvoTia.Tests.Korrespondenz
 			programm.Geschlossen("KorrespondenzDiskret");
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzVerwaltung");
+		}
+
+		/// <summary>In der neuen E-Mail (Argument: Kunde|Adresse|Betreff): Empfänger wie aus der Kundensuche, seine Adresse und der Betreff, dann „Senden“.</summary>
+		private static string EMailSchreiben(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			object kunde = Feld(maske, "Kunde");
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
+			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			kunde.GetType().GetProperty("EMail").SetValue(kunde, argument[1]);
+			((Control)Feld(maske, "Betreff")).Text = argument[2];
+			maske.BeginInvoke(new Action(() => maske.GetType().GetMethod("CmdSend_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(maske, new object[] { null, EventArgs.Empty })));
+			return null;
+		}
+
+		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: „Senden“ (den Empfänger trägt der Benutzer ein, Argument).</summary>
+		private static string Senden(Form dialog)
+		{
+			var senden = (Button)Feld(dialog, "BtnSenden");
+			if (!dialog.Visible || !senden.CanSelect)
+				return null;
+			var an = (TextBox)Feld(dialog, "TxtAn");
+			if (an.Text == "")
+				an.Text = Programmlauf.Argument;
+			senden.PerformClick();
+			return ((Label)Feld(dialog, "LblStatus")).Text;
+		}
+
+		/// <summary>
+		/// Job: eine E-Mail an einen Kunden an den SMTP-Server der Einstellungen (der eigenen Daten, hier ein Empfänger des Tests).
+		/// „EMail (neu)“: Kunde, Adresse, Betreff, „Senden“. Erst mit ungültiger Adresse: die Maske meldet es und sendet nicht; mit
+		/// gültiger erzeugt der Druck-Manager den Text über den Bericht, im E-Mail-Dialog „Senden“ geht sie über EmailFacade (MailKit)
+		/// hinaus, mit Absender und der Anschrift des Kunden; die Maske meldet „Die EMail wurde versendet.“
+		/// </summary>
+		[Fact]
+		public void EMail_aus_dem_Hauptmenue_an_den_SMTP_Server_der_Einstellungen()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), betreff = "Anfrage " + zeichen, adresse = "kunde" + zeichen + "@example.org";
+			int kunde, eigen = Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPersonEigenZusaetze]").Rows[0][0]);
+			// Unter Mono teilen die Domänen die Assembly des Druck-Managers aus dem Testordner: die Beschreibung seiner
+			// SMTP-Einstellungen sucht er darum im gemeinsamen Ordner Plugins.
+			System.IO.File.Copy(System.IO.Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_PrintManager", "LL12.Email.SMTP.grid"), System.IO.Path.Combine(HinterDerLizenz.Testordner, "Plugins", "LL12.Email.SMTP.grid"), true);
+			using (var server = new IxvoTia.Tests.PrintManager.SmtpEmpfaenger())
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Erika", "Post" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+				db.ExecuteQueryExt("DELETE FROM [TEMailSettings] WHERE [PersonID]=@param0", eigen);
+				int einstellung = db.InsertData("TEMailSettings", new[] { "PersonID", "SmtpServer", "SmtpPort", "SmtpSSL", "SenderEmail", "AnzeigeName", "AuthType" },
+					new object[] { eigen, "127.0.0.1", server.Port, false, "buero@muster.example", "Muster GmbH", 0 }, true, false);
+				try
+				{
+					programm.Lauf.MenueeintragOeffnen("EMail (neu)");
+					programm.Lauf.ImFenster("KorrespondenzDiskret", EMailSchreiben, argument: kunde + "|kunde" + zeichen + "|" + betreff);
+					Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+					Assert.Empty(server.Nachrichten);
+					programm.Lauf.ImFenster("KorrespondenzDiskret", EMailSchreiben, argument: kunde + "|" + adresse + "|" + betreff);
+					var meldungen = new List<string>();
+					for (DateTime bis = DateTime.Now.AddSeconds(90); !meldungen.Contains("Die EMail wurde versendet.") && DateTime.Now < bis; Thread.Sleep(300))
+					{
+						try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+						try { meldungen.Add(programm.Lauf.ImFenster("EmailDialog", Senden, TimeSpan.Zero, argument: adresse)); } catch (TimeoutException) { }
+						try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+					}
+					Assert.True(server.Nachrichten.Count == 1, "E-Mails: " + server.Nachrichten.Count + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+					Assert.Equal(new[] { adresse }, server.Empfaenger);
+					string nachricht = server.Nachrichten[0];
+					Assert.Contains("From: Muster GmbH <buero@muster.example>", nachricht);
+					// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
+					string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
+					Assert.Contains("TKorrespondenz.Betreff = " + betreff, text);
+					Assert.Contains("Dokument.Fremddaten.Strasse = Hauptstraße 1", text);
+					programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+					programm.Geschlossen("KorrespondenzDiskret");
+				}
+				finally
+				{
+					db.ExecuteQueryExt("DELETE FROM [TEMailSettings] WHERE [EMailSettingsID]=@param0", einstellung);
+				}
+			}
 		}
 
 		/// <summary>

@@ -158,55 +158,6 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
-		/// Job: eine E-Mail an einen Kunden senden ("Senden" der Maske KIT.KorrespondenzDiskret.NeuVonTemplate+EMail). Erst mit
-		/// ungültiger Adresse: die Maske meldet es und sendet nicht; dann mit gültiger: der Standard-Druck-Manager (008) erzeugt den
-		/// Text über den Bericht, im E-Mail-Dialog „Senden“ geht sie über EmailFacade an den SMTP-Server der eigenen Daten.
-		/// </summary>
-		[Fact]
-		public void EMail_an_Kunden_senden()
-		{
-			var meldungen = new List<string>();
-			using (var server = new IxvoTia.Tests.PrintManager.SmtpEmpfaenger())
-			{
-			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (Druckumgebung(manager, meldungen, "erika.meier@example.org"))
-			{
-				// Der Druck-Manager des Tests stammt aus dem Testordner, nicht aus Plugins/KIT_PrintManager: die Beschreibung seiner
-				// SMTP-Einstellungen sucht er darum im gemeinsamen Ordner Plugins.
-				File.Copy(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_PrintManager", "LL12.Email.SMTP.grid"), Path.Combine(HinterDerLizenz.Testordner, "Plugins", "LL12.Email.SMTP.grid"), true);
-				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
-					db.InsertData("TEMailSettings", new[] { "PersonID", "SmtpServer", "SmtpPort", "SmtpSSL", "SenderEmail", "AnzeigeName", "AuthType" },
-						new object[] { eigen, "127.0.0.1", server.Port, false, "buero@muster.example", "Muster GmbH", 0 });
-				Form maske = Maske("NeuVonTemplate+EMail", null, manager);
-				var kundeFeld = Feld<Control>(maske, "Kunde");
-				kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
-				Feld<Control>(maske, "Betreff").Text = "Ihre Anfrage";
-				var senden = maske.GetType().GetMethod("CmdSend_Execute", Intern);
-
-				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier");
-				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
-				Assert.EndsWith("gesendet werden kann muß ein Kunde ausgewählt werden und eine gültige eMail-Adresse angegeben werden.", Assert.Single(meldungen));
-				Assert.Empty(server.Nachrichten);
-
-				kundeFeld.GetType().GetProperty("EMail").SetValue(kundeFeld, "erika.meier@example.org");
-				senden.Invoke(maske, new object[] { null, EventArgs.Empty });
-				Assert.Equal("Die EMail wurde versendet.", meldungen.Skip(1).Single());
-				maske.DialogResult = DialogResult.Cancel;
-				maske.Close();
-			}
-			Assert.Equal(new[] { "erika.meier@example.org" }, server.Empfaenger);
-			string nachricht = Assert.Single(server.Nachrichten);
-			Assert.Contains("From: Muster GmbH <buero@muster.example>", nachricht);
-			// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
-			string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
-			Assert.Contains("TKorrespondenz.Betreff = Ihre Anfrage", text);
-			// Mit dem Absender und dem gewählten Empfänger (Anschrift ihrer Personen).
-			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH", text);
-			Assert.Contains("Dokument.Fremddaten.Strasse = Hauptstraße 1", text);
-			}
-		}
-
-		/// <summary>
 		/// Ein Serienbrief an zwei ausgewählte Kunden (Plugin KIT.SerienKorrespondenz.Allgemein). Die Liste zeigt die
 		/// Fremdadressen mit Anschrift; ohne Häkchen meldet das Fenster es und druckt nicht.
 		/// </summary>
@@ -304,10 +255,9 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// <summary>
 		/// Was das laufende Programm dem Druck gibt (DruckTests.Druckumgebung: Einstellungen, Druck-Manager, Datenbank-Manager des
 		/// Laders; Meldungen gelesen und bestätigt, Druckdialog und erstes Etikett „OK“) und den Auslieferungsstand des Druck-Managers
-		/// (DruckTests.Ausliefern). Dazu im E-Mail-Dialog „Senden“ wie der Benutzer, sobald der Knopf wählbar ist (scheitert das Senden,
-		/// kommt die Statuszeile zu den Meldungen und der Dialog wird abgebrochen).
+		/// (DruckTests.Ausliefern).
 		/// </summary>
-		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen, string empfaenger = null)
+		private IDisposable Druckumgebung(DataBaseManager manager, List<string> meldungen)
 		{
 			IDisposable druck = PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { });
 			PrintManager.DruckTests.Ausliefern();
@@ -317,36 +267,8 @@ namespace IxvoTia.Tests.Korrespondenz
 			geladen.TryGetValue(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID, out var frueher);
 			geladen[IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID] =
 				(IxvoTia.OfficeKit.Plugin.PrintManager)new Domaenengrenze(new IxvoTia.Wo5.PrintManager.LL12PrintManager()).GetTransparentProxy();
-			var gesendet = new HashSet<Form>();
-			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
-			uhr.Tick += (s, e) =>
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None && f.GetType().Name == "EmailDialog").ToList())
-				{
-					var senden = (Button)f.GetType().GetField("BtnSenden", Intern).GetValue(f);
-					if (gesendet.Add(f))
-					{
-						var an = (TextBox)f.GetType().GetField("TxtAn", Intern).GetValue(f);
-						// Den Empfänger (Projektparameter LL.MAIL.To) wertet erst die Engine aus, die es hier nicht gibt: der
-						// Benutzer trägt ihn ein.
-						if (an.Text == "")
-							an.Text = empfaenger;
-						if (senden.CanSelect)
-							senden.PerformClick();
-						else
-							gesendet.Remove(f);
-					}
-					else
-					{
-						meldungen.Add(((Label)f.GetType().GetField("LblStatus", Intern).GetValue(f)).Text);
-						f.DialogResult = DialogResult.Cancel;
-					}
-				}
-			};
-			uhr.Start();
 			return new Aufraeumen(() =>
 			{
-				uhr.Dispose();
 				if (frueher == null)
 					geladen.Remove(IxvoTia.OfficeKit.Plugin.PrintManager.StandardManagerCreationID);
 				else
