@@ -8,6 +8,8 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
+using IxvoTia.OfficeKit.Shared;
+using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang
 {
@@ -45,6 +47,16 @@ namespace IxvoTia.Wo5.Vorgang
             if (performPrint && Ergebnis == KitPrintJobResult.Success)
                 InTageslistenEintragen();
             return Ergebnis;
+        }
+
+        /// <summary>
+        /// Der Kopf der Rechnung: Absender (eigene Firma) und Kunde mit ihrer Anschrift (Tabellen TPersonEigenZusaetze und
+        /// TPersonFremdZusaetze des Vorgangs) als Dokument.Eigendaten und Dokument.Fremddaten in den Auftrag.
+        /// </summary>
+        protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
+        {
+            new PrintJobPersonEigenFremdHandling(Data).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
+            return base.PerformPrintJob(PA, PJ, Data);
         }
 
         /// <summary>Die Zusätze des Vorgangs zur Wahl (TVorgangZusaetzeTyp_FixedChoice), angehakt die des Vorgangs (TVorgangZusaetze).</summary>

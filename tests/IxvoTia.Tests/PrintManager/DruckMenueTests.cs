@@ -144,6 +144,9 @@ namespace IxvoTia.Tests.PrintManager
 		internal static string RechnungAusgeben(HinterDerLizenz programm, string firma, string zusatz, string ausgabe, Func<bool> fertig, Action imDialog)
 		{
 			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			// Mit Kundennummer, wie „Kunde (neu)“ ihn anlegt (Zusätze des Kunden: seine Anschrift im Druck).
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
 			if (zusatz != null)
@@ -195,6 +198,78 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Contains("TVorgangDetail.Anzahl = 2\n", positionen[0]);
 			Assert.Contains("TVorgangDetail.Bezeichnung = Mehl 25 kg\n", positionen[1]);
 			Assert.Contains("TVorgangDetail.Bezeichnung = Lieferung frei Haus\n", positionen[2]);
+			// Im Kopf Absender und Kunde mit Anschrift.
+			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH\n", inhalt);
+			Assert.Contains("Dokument.Fremddaten.Firma = " + firma + "\n", inhalt);
+		}
+
+		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: der Empfänger (Argument) eingetragen, „Senden“.</summary>
+		private static string EMailSenden(Form dialog)
+		{
+			var senden = (Button)Feld(dialog, "BtnSenden");
+			if (!dialog.Visible || !senden.CanSelect)
+				return null;
+			// Scheiterte das Senden schon, steht der Grund in der Statuszeile: abbrechen.
+			string status = ((Label)Feld(dialog, "LblStatus")).Text;
+			if (status != "")
+			{
+				dialog.DialogResult = DialogResult.Cancel;
+				return status;
+			}
+			((TextBox)Feld(dialog, "TxtAn")).Text = Programmlauf.Argument;
+			senden.PerformClick();
+			return ((Label)Feld(dialog, "LblStatus")).Text;
+		}
+
+		/// <summary>
+		/// Job: eine Rechnung als E-Mail. In „Aufträge (verwalten)“ im Druckmenü unter „Vorgang“ „als EMail senden“ (Druckdienst
+		/// KIT.VorgangDiskret.SendAsEMail+RechnungNetto): Druckdialog „OK“, im E-Mail-Dialog der Empfänger und „Senden“; MailKit liefert
+		/// sie an den SMTP-Server der eigenen Daten (ein Empfänger des Tests), ihr Text ist der Bericht der Rechnung.
+		/// </summary>
+		[Fact]
+		public void Rechnung_aus_dem_Menue_als_EMail()
+		{
+			string firma = "Post " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			int eigen = (int)Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPersonEigenZusaetze]").Rows[0][0];
+			// Unter Mono teilen die Domänen die Assembly des Druck-Managers aus dem Testordner: die Beschreibung seiner
+			// SMTP-Einstellungen sucht er darum im gemeinsamen Ordner Plugins (wie KorrespondenzTests.EMail_an_Kunden_senden).
+			File.Copy(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_PrintManager", "LL12.Email.SMTP.grid"), Path.Combine(HinterDerLizenz.Testordner, "Plugins", "LL12.Email.SMTP.grid"), true);
+			using (var server = new SmtpEmpfaenger())
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				// Die SMTP-Einstellungen der eigenen Firma zeigen auf den Empfänger; frühere (anderer Tests) danach zurück.
+				DataTable frueher = db.DbQueryTable("SELECT * FROM [TEMailSettings] WHERE [PersonID]=@param0", eigen);
+				db.ExecuteQueryExt("DELETE FROM [TEMailSettings] WHERE [PersonID]=@param0", eigen);
+				db.InsertData("TEMailSettings", new[] { "PersonID", "SmtpServer", "SmtpPort", "SmtpSSL", "SenderEmail", "AnzeigeName", "AuthType" },
+					new object[] { eigen, "127.0.0.1", server.Port, false, "buero@muster.example", "Muster GmbH", 0 });
+				try
+				{
+					var meldungen = new List<string>();
+					string nummer = RechnungAusgeben(programm, firma, null, "SendAsEMail", () => server.Nachrichten.Count > 0, () =>
+					{
+						try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+						try { meldungen.Add(programm.Lauf.ImFenster("EmailDialog", EMailSenden, TimeSpan.Zero, argument: "einkauf@post.example")); } catch (TimeoutException) { }
+						try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+					});
+					Assert.True(server.Nachrichten.Count == 1, "keine E-Mail. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+					Assert.Equal(new[] { "einkauf@post.example" }, server.Empfaenger);
+					string nachricht = server.Nachrichten[0];
+					Assert.Contains("From: Muster GmbH <buero@muster.example>", nachricht);
+					// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
+					string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
+					Assert.Contains("TVorgang.VorgangNummer = " + nummer, text);
+					Assert.Contains("Dokument.Fremddaten.Firma = " + firma, text);
+				}
+				finally
+				{
+					db.ExecuteQueryExt("DELETE FROM [TEMailSettings] WHERE [PersonID]=@param0", eigen);
+					foreach (DataRow zeile in frueher.Rows)
+					{
+						var spalten = frueher.Columns.Cast<DataColumn>().Where(c => c.ColumnName != "EMailSettingsID" && !(zeile[c] is DBNull)).ToArray();
+						db.InsertData("TEMailSettings", spalten.Select(c => c.ColumnName).ToArray(), spalten.Select(c => zeile[c]).ToArray());
+					}
+				}
+			}
 		}
 	}
 }
