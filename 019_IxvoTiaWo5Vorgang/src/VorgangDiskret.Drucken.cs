@@ -7,8 +7,12 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
+using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang
@@ -45,8 +49,80 @@ namespace IxvoTia.Wo5.Vorgang
             // Ein Beleg mit Positionen: Kopf und Positionen als Tabelle (Listenprojekt), nicht als Karteikarte.
             KitPrintJobResult Ergebnis = Print(PrintOwner, PluginTitle, Ziel, PrintJob.Types.List, performPrint);
             if (performPrint && Ergebnis == KitPrintJobResult.Success)
+            {
                 InTageslistenEintragen();
+                ERechnungErzeugen();
+            }
             return Ergebnis;
+        }
+
+        /// <summary>
+        /// Die Summen der Berechnung, wie der Druck sie als Spezialdaten erhält (ResultDictionary: je Summe Brutto, Netto, MWSt
+        /// und ihre Quellen), gerechnet wie in Berechnen.
+        /// </summary>
+        private Dictionary<string, object> Spezialdaten(DataSet Data)
+        {
+            DataRow Kopf = Data.Tables[0].Rows[0];
+            var Einstellungen = PersistedGlobalSettings.Settings.GetIndependenCopy();
+            ArtikelCalculationManager.InitRoundingSettings(Einstellungen, Kopf, false);
+            decimal Abzug = ArtikelCalculationManager.GetReducingPercentage(Kopf, Data.Relations["TVorgang_TVorgangZuschlagAbzug"]);
+            ArtikelCalculationManager.Calculate(this, Kopf, Data.Relations["TVorgang_TVorgangDetail"], Einstellungen, IsBrutto, Abzug, decimal.Zero, out _, out Dictionary<string, object> Summen);
+            return Summen;
+        }
+
+        /// <summary>
+        /// Die E-Rechnung einer gedruckten Rechnung: der Druckdienst "ZUGFeRD XML" erzeugt sie aus dem Vorgang (virtueller Druck mit
+        /// Eigen-, Fremd- und Spezialdaten); XML, Prüfergebnisse, Vorschau und Info kommen in den Vorgang (TVorgang.ZUGFeRD). Meldet
+        /// die Prüfung Fehler (z.B. fehlendes Land des Käufers), zeigt die Maske sie und speichert nichts.
+        /// </summary>
+        private void ERechnungErzeugen()
+        {
+            PrintManager ZF = PrintManager.Find("ZUGFeRD XML");
+            if (ZF == null)
+                return;
+            IPrintAdapter PA = ZF.GetService<IPrintAdapter>(typeof(IPrintAdapter).FullName, Handle);
+            var PJ = new PrintJob(PrintOwner, PluginTitle, WorkingDataSet, PrintJob.Types.List);
+            new PrintJobPersonEigenFremdHandling(WorkingDataSet).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
+            PJ.ExtraSettings["Dokument.Spezialdaten"] = Spezialdaten(WorkingDataSet);
+            // Die Vorprüfung des Dienstes (Käufer, Verkäufer, Zahlungsart, Positionen): ihre Fehler zeigt die Maske.
+            string Meldung = null;
+            using (var Rueckruf = new CallbackMessages<string>(null, (s, m) => Meldung = m))
+            {
+                if (ZF.GetService<IModalServicePlugin>("PrevalidateData").InvokeService(WorkingDataSet, Tabelle("TPersonEigen", PJ.ExtraSettings["Dokument.Eigendaten"]),
+                    Tabelle("TPersonFremd", PJ.ExtraSettings["Dokument.Fremddaten"]), Rueckruf.Marshalled) != KitServiceResult.Success)
+                {
+                    MessageBox.Show(this, Meldung, "E-Rechnung (ZUGFeRD)", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
+                }
+            }
+            PA.PrintJobInfos = PJ;
+            KitPrintJobResult Ergebnis;
+            try
+            {
+                Ergebnis = PA.PerformVirtualPrintJob(out _);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, (ex.InnerException ?? ex).Message, "E-Rechnung (ZUGFeRD)", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            var X = PA.PrintJobInfos.ExtraSettings;
+            string Fehler = string.Join(Environment.NewLine, new[] { PrintJob.XtraS_ZUGFeRD.XSD_Validation, PrintJob.XtraS_ZUGFeRD.SCHEMATRON_Validation }
+                .Select(k => X.TryGetValue(k, out object v) ? v as string : null).Where(v => !string.IsNullOrWhiteSpace(v)));
+            if (Ergebnis != KitPrintJobResult.FinishedSuccessfully || Fehler != "")
+            {
+                MessageBox.Show(this, Fehler != "" ? Fehler : "Die E-Rechnung wurde nicht erzeugt.", "E-Rechnung (ZUGFeRD)", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            var ERechnung = new PersitedZUGFeRD
+            {
+                xml = X[PrintJob.XtraS_ZUGFeRD.XML] as string,
+                info = X.TryGetValue(PrintJob.XtraS_ZUGFeRD.INFO, out object Info) ? Info as string : null,
+                preview = X.TryGetValue(PrintJob.XtraS_ZUGFeRD.PREVIEW, out object Vorschau) ? Vorschau as string : null,
+                Token = X.TryGetValue(PrintJob.XtraS_ZUGFeRD.TOKEN, out object Token) ? Token as string : null,
+            };
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_ZUGFeRD"))
+                Db.ExecuteQueryExt("UPDATE [TVorgang] SET [ZUGFeRD]=@param0 WHERE [VorgangID]=@param1", ERechnung.SerializeToBuffer(), WorkingDataSet.Tables[0].Rows[0]["VorgangID"]);
         }
 
         /// <summary>
@@ -57,6 +133,18 @@ namespace IxvoTia.Wo5.Vorgang
         {
             new PrintJobPersonEigenFremdHandling(Data).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
             return base.PerformPrintJob(PA, PJ, Data);
+        }
+
+        /// <summary>Die Druckvariablen einer Person (Dokument.Eigendaten/Fremddaten) als Zeile, wie die Vorprüfung sie liest.</summary>
+        private static DataTable Tabelle(string Name, object Variablen)
+        {
+            var T = new DataTable(Name);
+            // Texte und Werte; Bilder (Logo) gehen nicht über die Grenze der Domäne.
+            var Werte = ((Variablen as Dictionary<string, object>) ?? new Dictionary<string, object>()).Where(w => w.Value == null || w.Value is string || w.Value is ValueType).ToArray();
+            foreach (var W in Werte)
+                T.Columns.Add(W.Key, W.Value?.GetType() ?? typeof(string));
+            T.Rows.Add(Werte.Select(w => w.Value ?? DBNull.Value).ToArray());
+            return T;
         }
 
         /// <summary>Die Zusätze des Vorgangs zur Wahl (TVorgangZusaetzeTyp_FixedChoice), angehakt die des Vorgangs (TVorgangZusaetze).</summary>

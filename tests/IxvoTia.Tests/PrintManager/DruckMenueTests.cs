@@ -180,7 +180,10 @@ namespace IxvoTia.Tests.PrintManager
 			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
 			var formulare = new List<string>();
 			var meldungen = new List<string>();
-			string nummer = RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei), () =>
+			// Nach dem Druck die E-Rechnung (Druckdienst „ZUGFeRD XML“): der Kunde hat kein Land, die Vorprüfung meldet es.
+			const string ohneLand = "Das Land der Käuferadresse muss gesetzt sein!";
+			Func<bool> gemeldet = () => meldungen.Concat(programm.Lauf.Meldungen()).Any(m => m != null && m.Contains(ohneLand));
+			string nummer = RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei) && gemeldet(), () =>
 			{
 				try { if (programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero) is string formular) formulare.Add(formular); } catch (TimeoutException) { }
 				try { programm.Lauf.ImFenster("DialogForm", Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
@@ -201,6 +204,7 @@ namespace IxvoTia.Tests.PrintManager
 			// Im Kopf Absender und Kunde mit Anschrift.
 			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH\n", inhalt);
 			Assert.Contains("Dokument.Fremddaten.Firma = " + firma + "\n", inhalt);
+			Assert.True(gemeldet(), "keine Vorprüfung der E-Rechnung. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 		}
 
 		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: der Empfänger (Argument) eingetragen, „Senden“.</summary>
