@@ -136,6 +136,9 @@ namespace IxvoTia.Tests.PrintManager
 			return "kein Eintrag";
 		}
 
+		/// <summary>Was die Vorprüfung der E-Rechnung nach der Ausgabe der letzten Rechnung meldete (RechnungAusgeben).</summary>
+		internal static string ERechnungGemeldet;
+
 		/// <summary>
 		/// „Rechnung (neu)“ für einen neuen Kunden mit zwei Artikelpositionen und einer Freitextzeile und dem Zusatz (falls gegeben),
 		/// gespeichert; in „Aufträge (verwalten)“ gewählt und im Druckmenü unter „Vorgang“ ausgegeben (Ausgabe: Print, PrintAsPDF,
@@ -162,6 +165,10 @@ namespace IxvoTia.Tests.PrintManager
 			programm.Lauf.ImFenster("VorgangVerwaltung", VorgangDruckmenue, nurAnstossen: true, argument: ausgabe);
 			for (DateTime bis = DateTime.Now.AddSeconds(60); !fertig() && DateTime.Now < bis; Thread.Sleep(300))
 				imDialog();
+			// Nach der Ausgabe die E-Rechnung: die Meldung ihrer Vorprüfung bestätigt (sonst bliebe die Liste offen).
+			ERechnungGemeldet = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(20); ERechnungGemeldet == null && DateTime.Now < bis; Thread.Sleep(300))
+				try { ERechnungGemeldet = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero); } catch (TimeoutException) { }
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 			return nummer;
@@ -180,10 +187,7 @@ namespace IxvoTia.Tests.PrintManager
 			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
 			var formulare = new List<string>();
 			var meldungen = new List<string>();
-			// Nach dem Druck die E-Rechnung (Druckdienst „ZUGFeRD XML“): der Kunde hat kein Land, die Vorprüfung meldet es.
-			const string ohneLand = "Das Land der Käuferadresse muss gesetzt sein!";
-			Func<bool> gemeldet = () => meldungen.Concat(programm.Lauf.Meldungen()).Any(m => m != null && m.Contains(ohneLand));
-			string nummer = RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei) && gemeldet(), () =>
+			string nummer = RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei), () =>
 			{
 				try { if (programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero) is string formular) formulare.Add(formular); } catch (TimeoutException) { }
 				try { programm.Lauf.ImFenster("DialogForm", Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
@@ -204,7 +208,8 @@ namespace IxvoTia.Tests.PrintManager
 			// Im Kopf Absender und Kunde mit Anschrift.
 			Assert.Contains("Dokument.Eigendaten.Firma = Muster GmbH\n", inhalt);
 			Assert.Contains("Dokument.Fremddaten.Firma = " + firma + "\n", inhalt);
-			Assert.True(gemeldet(), "keine Vorprüfung der E-Rechnung. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			// Nach dem Druck die E-Rechnung (Druckdienst „ZUGFeRD XML“): der Kunde hat kein Land, die Vorprüfung meldet es.
+			Assert.Contains("Das Land der Käuferadresse muss gesetzt sein!", ERechnungGemeldet ?? string.Join(" | ", meldungen));
 		}
 
 		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: der Empfänger (Argument) eingetragen, „Senden“.</summary>
