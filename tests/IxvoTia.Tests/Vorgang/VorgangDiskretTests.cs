@@ -35,6 +35,33 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
+		/// Der Kunde über seine Suche, wie ein Benutzer ihn wählt: seine Firma ins Feld „Kunde“ getippt (ab zwei Zeichen öffnet die
+		/// schnelle Suche das Auswahlfenster am Feld), dort seine Zeile gewählt und mit OK übernommen; wartet, bis die Maske ihn trägt.
+		/// </summary>
+		internal static void KundeSuchen(HinterDerLizenz programm, int kunde, string firma)
+		{
+			programm.Lauf.ImFenster("VorgangDiskret", m => { ((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: firma);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Firma"].Value, Programmlauf.Argument));
+					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
+						return null;
+					zeile.DataGridView.CurrentCell = zeile.Cells["Firma"];
+					ok.PerformClick();
+					return "gewählt";
+				}, argument: firma);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string person = null;
+			for (int i = 0; i < 50 && person != kunde.ToString(); i++, Thread.Sleep(200))
+				person = programm.Lauf.ImFenster("VorgangDiskret", m => ((dynamic)Feld(m, "Kunde")).PersonID.ToString());
+			Assert.Equal(kunde.ToString(), person);
+		}
+
+		/// <summary>
 		/// In der Maske (Argument: Kunde;Firma;Artikel;Artikel[;Preisgruppe]): der Kunde, wie seine Suche ihn einträgt (mit der
 		/// Preisgruppe aus seinen Zusätzen); zwei Artikelpositionen und eine Freitextzeile, wie das Raster sie anlegt; gibt die Summen.
 		/// </summary>
@@ -137,13 +164,15 @@ namespace IxvoTia.Tests.Vorgang
 			int kunde = Kunde(programm, "Bäckerei Korn");
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonPreisGruppe_FixedChoiceID" }, new object[] { kunde, 2 }, true, false);
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Vorgang", 0.19, false }, true, false);
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, "VS-1", "Vesperbrett", mwst, 2 }, true, false);
 				foreach (object[] preis in new[] { new object[] { 1, 20m, 23.8m }, new object[] { 2, 30m, 35.7m } })
 					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, preis[0], preis[1], preis[2] }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
-			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Bäckerei Korn;1;2;2"));
+			KundeSuchen(programm, kunde, "Bäckerei Korn");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;1;2"));
 			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
