@@ -310,12 +310,16 @@ namespace IxvoTia.OfficeKit.DataBase
 						RowsForRefresh.RegisterJob();
 						Action DoDispose = () =>
 										   {
-											   // Db is disposed under RefreshSyncRoot so that it
-											   // cannot go away in the middle of a refresh. The
-											   // service itself is disposed afterwards, which means
-											   // a background refresh ends the service.
-											   lock (RefreshSyncRoot) ((IDisposable) Db).Dispose();
-											   Dispose();
+											   // Db is released under RefreshSyncRoot so that it
+											   // cannot go away in the middle of a refresh: the job
+											   // ends its transaction registration and its job on Db
+											   // (like the fill of the DataSetFactory); the service
+											   // stays for the next refresh until its user disposes it.
+											   lock (RefreshSyncRoot)
+											   {
+												   Db.CloseUnregisterTransaction(true);
+												   ((IDisposable) Db).Dispose();
+											   }
 										   };
 
 						ThreadPool.QueueUserWorkItem(DoRefreshBackground);

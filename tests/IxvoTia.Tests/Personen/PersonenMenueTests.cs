@@ -59,7 +59,7 @@ namespace IxvoTia.Tests.Personen
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
-		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der wieder geöffneten Liste; der andere, gewählt und mit „Löschen“ nach der
+		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
 		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten.
 		/// </summary>
 		[Fact]
@@ -82,10 +82,10 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Speichern("PersonDiskret");
-			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("PersonVerwaltung");
-			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
-			Assert.Equal("Menü Alpha AG", Gesucht("Menü Alpha"));
+			string liste = null;
+			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
+				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
+			Assert.Equal("Menü Alpha AG", liste);
 			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));

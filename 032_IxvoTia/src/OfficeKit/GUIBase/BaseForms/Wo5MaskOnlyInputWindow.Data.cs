@@ -742,13 +742,18 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             get { return ((IPrintServiceInfos)((IPrintRemoter)this).WrappedPA).PrintServiceProvider; }
         }
 
-        /// <summary>Mit der Maske endet ihre Drucksitzung.</summary>
+        /// <summary>Mit der Maske enden ihre Drucksitzung und ihr Refresh-Dienst (wie die Masken ihn beim Schließen freigeben).</summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && _PrintSession != null)
             {
                 (_PrintSession as IDisposable)?.Dispose();
                 _PrintSession = null;
+            }
+            if (disposing && WorkingDataSet_RefreshService != null)
+            {
+                WorkingDataSet_RefreshService.Dispose();
+                WorkingDataSet_RefreshService = null;
             }
             base.Dispose(disposing);
         }
