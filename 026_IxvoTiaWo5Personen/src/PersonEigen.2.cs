@@ -163,6 +163,11 @@ namespace IxvoTia.Wo5.Personen {
 			// Called with a null sender; the handler must tolerate that.
 			CustomPluginTitle( null, EventArgs.Empty );
 
+			// Die Liste der Konten zeigt die Konten der eigenen Firma (Detailtabelle der Hauptzeile); neue Konten legt
+			// BtnKontoNew_Click über diese Quelle an.
+			this.Konten.DisplayMember = ColumnName_Bezeichnung;
+			this.Konten.DataSource = new GUITools.OKBindingSource( MainSource, TableName_Person + "_" + new oDT.DataTableTyping.TZahlungsverkehrKonto().Name );
+
 			// Both arguments are null; the handler must not rely on sender or e.
 			Konten_SelectedIndexChanged( null, null );
 

@@ -812,7 +812,7 @@ namespace IxvoTia.Wo5.Personen
             this.DB_AnschriftAbsenderKurz.Owner = this.EigenZusätzeToControlBinder;
             this.DB_Logo.ColumnName = "Logo";
             this.DB_Logo.Owner = this.EigenZusätzeToControlBinder;
-            this.DB_IsStandard.ColumnName = "IsStandard";
+            this.DB_IsStandard.ColumnName = "ZahlungsverkehrKontoID";
             this.DB_IsStandard.Owner = this.EigenZusätzeToControlBinder;
             this.DB_PopServer.ColumnName = "PopServer";
             this.DB_PopServer.Owner = this.EMailSettingsToControlBinder;
@@ -844,7 +844,7 @@ namespace IxvoTia.Wo5.Personen
             this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" });
             this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "PersonEigenZusaetzeToControlBinder.DataSource", Owner = this.EigenZusätzeToControlBinder, Property = "DataSource" });
             this.PersonKommunikationsDatenToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_Telefon1, this.DB_Telefon2, this.DB_Fax, this.DB_Mobil, this.DB_Email, this.DB_WWW });
-            this.EigenZusätzeToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_FusszeilenText1, this.DB_FusszeilenText2, this.DB_FusszeilenText3, this.DB_FusszeilenText4, this.DB_Signatur, this.DB_AnschriftAbsenderKurz });
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_FusszeilenText1, this.DB_FusszeilenText2, this.DB_FusszeilenText3, this.DB_FusszeilenText4, this.DB_Signatur, this.DB_AnschriftAbsenderKurz, this.DB_IsStandard });
             this.Telefon1.DataBindings.Add("Text", this.DB_Telefon1, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Telefon2.DataBindings.Add("Text", this.DB_Telefon2, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Fax.DataBindings.Add("Text", this.DB_Fax, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
@@ -857,6 +857,8 @@ namespace IxvoTia.Wo5.Personen
             this.Fusszeile4.DataBindings.Add("Text", this.DB_FusszeilenText4, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.UnterschriftFloskel.DataBindings.Add("Text", this.DB_Signatur, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.EigeneAnschriftInAdr.DataBindings.Add("Text", this.DB_AnschriftAbsenderKurz, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // Das Standardkonto der Zusätze (ChIsStandard schreibt seinen Schlüssel in das verborgene Feld).
+            this.ZahlungsverkehrKontoID.DataBindings.Add("Text", this.DB_IsStandard, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             // E-Mail-Zugang (TEMailSettings) über seine DetailBindings, die Kennwörter verschlüsselt (SmtpPasswordBytes, PopPasswordBytes);
             // Anmeldeart und OAuth2 schreibt die Maske selbst (UpdateDbFromExtraSmtpFields).
             this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "EMailSettingsToControlBinder.DataSource", Owner = this.EMailSettingsToControlBinder, Property = "DataSource" });

@@ -195,8 +195,35 @@ namespace IxvoTia.Tests.Personen
 			return Gezeigt(maske);
 		}
 
-		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang und ein Druckschalter der eigenen Firma geändert und gespeichert;
-		/// neu geöffnet zeigt die Maske sie.</summary>
+		/// <summary>Auf der Seite der Konten „Neu“ geklickt, sobald der Knopf wählbar ist (öffnet den Kontodialog modal; sonst null).</summary>
+		private static string KontoNeu(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageLogoKonten");
+			var neu = (Button)Feld(maske, "BtnKontoNew");
+			if (!neu.CanSelect)
+				return null;
+			maske.BeginInvoke(new Action(neu.PerformClick));
+			return "neu";
+		}
+
+		/// <summary>Im Kontodialog Beschreibung|Inhaber|IBAN|BIC eingegeben und mit OK übernommen, sobald OK wählbar ist (sonst null).</summary>
+		private static string KontoEingeben(Form dialog)
+		{
+			var ok = (Button)Feld(dialog, "okButton");
+			if (!dialog.Visible || !ok.CanSelect)
+				return null;
+			string[] werte = Programmlauf.Argument.Split('|'), felder = { "Beschreibung", "Inhaber", "IBAN", "BIC" };
+			for (int i = 0; i < felder.Length; i++)
+				dialog.GetType().GetProperty(felder[i]).SetValue(dialog, werte[i]);
+			ok.PerformClick();
+			return "ok";
+		}
+
+		/// <summary>Die Konten der eigenen Daten, wie ihre Liste sie zeigt (Bezeichnung IBAN).</summary>
+		private static string Konten(Form maske) => string.Join("|", ((ListBox)Feld(maske, "Konten")).Items.Cast<DataRowView>().Select(r => r["Bezeichnung"] + " " + r["IBAN"]));
+
+		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang, ein Druckschalter und ein neues Konto der eigenen Firma geändert
+		/// und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
@@ -204,6 +231,12 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
 			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
 			programm.Lauf.ImFenster("PersonEigen", EMailZugang, argument: "smtp.muster.de|587|info|geheim|info@muster.de");
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
+				Thread.Sleep(200);
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigenKontoIntern", KontoEingeben, argument: "Geschäftskonto Neustadt|Muster GmbH|DE02120300000000202051|BYLADEM1001") == null; i++)
+				Thread.Sleep(200);
+			programm.Geschlossen("PersonEigenKontoIntern");
+			Assert.Contains("Geschäftskonto Neustadt DE02120300000000202051", programm.Lauf.ImFenster("PersonEigen", Konten).Split('|'));
 			Speichern("PersonEigen");
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			string gezeigt = null;
@@ -214,6 +247,9 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("smtp.muster.de 587 info info@muster.de True", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT m.[SmtpServer],m.[SmtpPort],m.[SmtpUser],m.[SenderEmail],z.[Print_AbsenderHeaderLogo] "
 				+ "FROM [TEMailSettings] m JOIN [TPersonEigenZusaetze] z ON z.[PersonID]=m.[PersonID] JOIN [TPerson] p ON p.[PersonID]=m.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("smtp.muster.de|587|info|geheim|info@muster.de|True", programm.Lauf.ImFenster("PersonEigen", EMailZugang));
+			Assert.Contains("Geschäftskonto Neustadt DE02120300000000202051", programm.Lauf.ImFenster("PersonEigen", Konten).Split('|'));
+			Assert.Equal("Muster GmbH 70", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],kz.[ScheckEinreicherSchlüsselNr] FROM [TZahlungsverkehrKonto] k "
+				+ "JOIN [TPerson] p ON p.[PersonID]=k.[PersonID] JOIN [TZahlungsverkehrKontoZusaetze] kz ON kz.[ZahlungsverkehrKontoID]=k.[ZahlungsverkehrKontoID] WHERE k.[Bezeichnung]='Geschäftskonto Neustadt'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonEigen");
 		}

@@ -35,7 +35,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     public partial class Wo5MaskOnlyInputWindow
     {
         private FastSerializableDataSet _WorkingDataSet;
-        private BindingSource MainSource;
+        /// <summary>Die Bindung der Hauptzeile (Quelle der Detailbindungen).</summary>
+        protected BindingSource MainSource;
         private CallbackMessages<FastSerializableDataSet> RefreshCallback;
         private bool Binding;
 
