@@ -4,6 +4,8 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Tests.Framework;
 using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
@@ -11,8 +13,8 @@ using Xunit;
 namespace IxvoTia.Tests.Zahlungsverkehr
 {
 	/// <summary>
-	/// Die Tages-Eigenüberweisungsliste (011) im laufenden Programm hinter der Lizenz: ihren Eintrag schreibt der Druck einer
-	/// Rechnung (019) mit dem Zusatz „In Tageseigenüberweisungsliste“.
+	/// Der Zahlungsverkehr (011) im laufenden Programm hinter der Lizenz: „SEPA-Überweisung (neu)“ und die Tages-Eigenüberweisungsliste
+	/// (ihren Eintrag schreibt der Druck einer Rechnung (019) mit dem Zusatz „In Tageseigenüberweisungsliste“).
 	/// </summary>
 	[Collection("Programm")]
 	public class TageslisteMenueTests : IDisposable
@@ -20,7 +22,88 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		private readonly HinterDerLizenz programm;
 		public TageslisteMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "VorgangDiskret", "VorgangVerwaltung", "EigenueberweisungTagesliste");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "LabelOffsetDialog", "PrintSetupDialog", "VorgangDiskret", "VorgangVerwaltung", "EigenueberweisungTagesliste", "ZahlungsVorgangDiskret");
+
+		private const string Geschaeftskonto = "Menü-Geschäftskonto";
+
+		/// <summary>Die eigene Firma des Programms (Einstellung Reference_EigeneDaten, im Menü gelesen).</summary>
+		private static string EigeneFirma(Form menue) => Convert.ToString(SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten));
+
+		/// <summary>Ein Konto der eigenen Firma (einmal angelegt, wie „Eigene Konten“ es tut; nicht ihr Standardkonto).</summary>
+		private int EigenesKonto()
+		{
+			DataTable konten = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [ZahlungsverkehrKontoID] FROM [TZahlungsverkehrKonto] WHERE [Bezeichnung]='{Geschaeftskonto}'");
+			if (konten.Rows.Count > 0)
+				return Convert.ToInt32(konten.Rows[0][0]);
+			int eigen = int.Parse(programm.Lauf.ImFenster(Programmlauf.Hauptmenue, EigeneFirma));
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				return db.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung", "Inhaber", "Bank", "IBAN", "BIC" },
+					new object[] { eigen, Geschaeftskonto, "Muster GmbH", "Musterbank", "DE89370400440532013000", "COBADEFFXXX" }, true, false);
+		}
+
+		/// <summary>
+		/// In „SEPA-Überweisung (neu)“ (Argument: Lieferant;Firma;Konto): der Empfänger in der Personensuche (Person, Kontoinhaber, IBAN,
+		/// BIC), das eigene Konto gewählt; gibt die IBAN, die die Maske zum eigenen Konto zeigt.
+		/// </summary>
+		private static string Empfaenger(Form maske)
+		{
+			string[] a = Programmlauf.Argument.Split(';');
+			dynamic kunde = Feld(maske, "Kunde");
+			kunde.LieferFirma = a[1];
+			kunde.PersonID = int.Parse(a[0]);
+			kunde.Inhaber = a[1];
+			kunde.IBAN = "DE02120300000000202051";
+			kunde.BIC = "BYLADEM1001";
+			((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
+			return ((Control)Feld(maske, "EIBAN")).Text;
+		}
+
+		/// <summary>In der Maske: ins Feld gehen und den Text eingeben (Argument: Feld=Text; ohne Text nur hinein), wie ein Benutzer; beim Verlassen übernimmt die Bindung ihn.</summary>
+		private static string Eingeben(Form maske)
+		{
+			string[] a = Programmlauf.Argument.Split('=');
+			var feld = (Control)Feld(maske, a[0]);
+			feld.Focus();
+			if (a[1] != "")
+				feld.Text = a[1];
+			return null;
+		}
+
+		private static string Ok(Form maske)
+		{
+			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>
+		/// Job: „SEPA-Überweisung (neu)“ aus dem Hauptmenü an einen Lieferanten (IBAN, BIC), vom eigenen Konto, Betrag und zwei Zeilen
+		/// Verwendungszweck, mit OK gespeichert: der Auftrag (Art 11) steht mit Empfänger, eigenem Konto, Betrag und Zwecken in der Datenbank.
+		/// Eine Prüfung der IBAN hat der Code nicht.
+		/// </summary>
+		[Fact]
+		public void SEPA_Ueberweisung_aus_dem_Menue_speichern()
+		{
+			string firma = "Holz " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			int konto = EigenesKonto(), lieferant;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 3, firma, "Holz", false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("SEPA-Überweisung (neu)");
+			Assert.Equal("DE89370400440532013000", programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Empfaenger, argument: $"{lieferant};{firma};{konto}"));
+			foreach (string eingabe in new[] { "Betrag=250", "VZweck1=Rechnung 4711", "VZweck2=Kunde 99", "Datum=" })
+				programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Eingeben, argument: eingabe);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow zeile = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT * FROM [TZahlungsverkehrVorgang] WHERE [PersonID_Fremd]={lieferant}").Rows.Cast<DataRow>().Single();
+			Assert.Equal(11, Convert.ToInt32(zeile["ZahlungsverkehrVorgangTyp_FixedChoiceID"]));
+			Assert.Equal(firma + "|DE02120300000000202051|BYLADEM1001", $"{zeile["FKontoInhaber"]}|{zeile["FIBAN"]}|{zeile["FBIC"]}");
+			Assert.Equal(konto, Convert.ToInt32(zeile["ZahlungsverkehrKontoID_Eigen"]));
+			Assert.Equal("DE89370400440532013000|COBADEFFXXX", $"{zeile["EIBAN"]}|{zeile["EBIC"]}");
+			Assert.Equal(250m, Convert.ToDecimal(zeile["Betrag"]));
+			Assert.Equal("Rechnung 4711|Kunde 99", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
+				$"SELECT [VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]").Rows.Cast<DataRow>().Select(r => r[0])));
+		}
 
 		/// <summary>In der Tagesliste: die Rechnungsnummern ihrer Einträge, sobald die Nummer (Argument) darunter ist (sonst null).</summary>
 		private static string Eintraege(Form liste)
@@ -30,23 +113,46 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			return nummern.Contains(Programmlauf.Argument) ? string.Join(",", nummern) : null;
 		}
 
+		/// <summary>In der Tagesliste (Argument: Nummer;Konto): die Zeile der Rechnung angehakt und das eigene Konto gewählt.</summary>
+		private static string Ankreuzen(Form liste)
+		{
+			string[] a = Programmlauf.Argument.Split(';');
+			foreach (DataGridViewRow r in ((DataGridView)Feld(liste, "DGVMain")).Rows)
+				if (r.DataBoundItem is DataRowView v && Equals(v["RechnungsNr"], a[0]))
+					v.Row["_vw_f_X"] = true;
+			((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
+			return null;
+		}
+
+		/// <summary>„Drucken“ der Tagesliste (öffnet den Druckdialog modal).</summary>
+		private static string Drucken(Form liste)
+		{
+			liste.GetType().GetMethod("CmdPrint_Execute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(liste, new object[] { null, EventArgs.Empty });
+			return null;
+		}
+
 		/// <summary>
 		/// Job: „Rechnung (neu)“ mit dem Zusatz „In Tageseigenüberweisungsliste“, gespeichert und aus „Aufträge (verwalten)“ gedruckt
 		/// (Druckdialog „OK“): der Druck trägt sie in die Tagesliste ein (TTagesDruckliste Art 2 mit der Rechnung, heute), und
-		/// „Tages - Eigenüberweisungsliste“ aus dem Hauptmenü zeigt ihre Nummer.
+		/// „Tages - Eigenüberweisungsliste“ aus dem Hauptmenü zeigt ihre Nummer. Ihre Zeile angehakt, das eigene Konto gewählt,
+		/// „Drucken“, im Druckdialog „OK“ (erstes Etikett des Bogens: „OK“): der Stand-in der Engine schreibt den Vordruck (eigenes
+		/// Konto, Betrag und Rechnungsnummer als Verwendungszweck).
 		/// </summary>
 		[Fact]
-		public void Gedruckte_Rechnung_mit_Zusatz_steht_in_der_Tagesliste()
+		public void Gedruckte_Rechnung_mit_Zusatz_steht_in_der_Tagesliste_und_druckt_den_Vordruck()
 		{
 			string firma = "Tagesliste " + Guid.NewGuid().ToString("N").Substring(0, 8) + " OHG";
+			int konto = EigenesKonto();
 			var meldungen = new List<string>();
 			DataTable Eintrag() => Db.Tabelle(programm.Lauf.MandantDb, "SELECT d.[TagesDrucklisteTyp_FixedChoiceID],d.[Datum],v.[VorgangNummer] FROM [TTagesDruckliste] d JOIN [TVorgang] v ON v.[VorgangID]=d.[VorgangID] "
 				+ $"JOIN [TPerson] p ON p.[PersonID]=v.[PersonID_Fremd] WHERE p.[Firma]='{firma}'");
-			string nummer = PrintManager.DruckMenueTests.RechnungAusgeben(programm, firma, "In Tageseigenüberweisungsliste", "Print", () => Eintrag().Rows.Count > 0, () =>
+			Action imDialog = () =>
 			{
 				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
-			});
+			};
+			string nummer = PrintManager.DruckMenueTests.RechnungAusgeben(programm, firma, "In Tageseigenüberweisungsliste", "Print", () => Eintrag().Rows.Count > 0, imDialog);
 			DataRow eintrag = Assert.Single(Eintrag().Rows.Cast<DataRow>());
 			Assert.Equal(2, Convert.ToInt32(eintrag[0]));
 			Assert.Equal(DateTime.Today, Convert.ToDateTime(eintrag[1]).Date);
@@ -56,9 +162,22 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			string nummern = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); nummern == null && DateTime.Now < bis; Thread.Sleep(500))
 				nummern = programm.Lauf.ImFenster("EigenueberweisungTagesliste", Eintraege, argument: nummer);
+			Assert.True(nummern != null, "nicht in der Tagesliste. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Ankreuzen, argument: nummer + ";" + konto);
+			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Drucken, nurAnstossen: true);
+			string vordruck = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); vordruck == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				imDialog();
+				vordruck = PrintManager.DruckTests.Druckausgabe(beginn, "Rechnungs-Nr.: " + nummer);
+			}
 			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("EigenueberweisungTagesliste");
-			Assert.True(nummern != null, "nicht in der Tagesliste. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.True(vordruck != null, "kein Vordruck. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			foreach (string zeile in new[] { "Dokument.Spezialdaten.VZweck1 = Rechnungs-Nr.: " + nummer, "TZahlungsverkehrVorgang.EIBAN = DE89370400440532013000", "TZahlungsverkehrVorgang.Betrag = 226" })
+				Assert.True(vordruck.Contains(zeile + "\n"), zeile + " fehlt im Vordruck:\n" + vordruck);
 		}
 	}
 }
