@@ -113,20 +113,17 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			return nummern.Contains(Programmlauf.Argument) ? string.Join(",", nummern) : null;
 		}
 
-		/// <summary>In der Tagesliste (Argument: Nummer;Konto): die Zeile der Rechnung angehakt und das eigene Konto gewählt.</summary>
-		private static string Ankreuzen(Form liste)
+		/// <summary>
+		/// In der Tagesliste (Argument: Nummer;Konto): die Zeile der Rechnung angehakt, das eigene Konto gewählt und „Drucken“ (öffnet den
+		/// Druckdialog modal); in einem Schritt, damit kein Neuladen der Liste dazwischen den Haken nimmt.
+		/// </summary>
+		private static string AnkreuzenUndDrucken(Form liste)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
 			foreach (DataGridViewRow r in ((DataGridView)Feld(liste, "DGVMain")).Rows)
 				if (r.DataBoundItem is DataRowView v && Equals(v["RechnungsNr"], a[0]))
 					v.Row["_vw_f_X"] = true;
 			((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
-			return null;
-		}
-
-		/// <summary>„Drucken“ der Tagesliste (öffnet den Druckdialog modal).</summary>
-		private static string Drucken(Form liste)
-		{
 			liste.GetType().GetMethod("CmdPrint_Execute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(liste, new object[] { null, EventArgs.Empty });
 			return null;
 		}
@@ -165,8 +162,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.True(nummern != null, "nicht in der Tagesliste. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 
 			DateTime beginn = DateTime.Now.AddSeconds(-1);
-			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Ankreuzen, argument: nummer + ";" + konto);
-			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Drucken, nurAnstossen: true);
+			programm.Lauf.ImFenster("EigenueberweisungTagesliste", AnkreuzenUndDrucken, nurAnstossen: true, argument: nummer + ";" + konto);
 			string vordruck = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); vordruck == null && DateTime.Now < bis; Thread.Sleep(300))
 			{
