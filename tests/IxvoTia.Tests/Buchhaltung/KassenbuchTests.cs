@@ -10,7 +10,7 @@ namespace IxvoTia.Tests.Buchhaltung
 {
 	/// <summary>
 	/// Das offene Laden-Kassenbuch (022) aus dem Hauptmenü im laufenden Programm hinter der Lizenz: Einnahme und Ausgabe
-	/// eingeben, wie ein Benutzer es im Grid der Positionen tut; Summen und Bestand rechnet die Maske.
+	/// eingeben, wie ein Benutzer es im Grid der Positionen tut; Summen und Bestand rechnet die Maske, OK speichert sie.
 	/// </summary>
 	[Collection("Programm")]
 	public class KassenbuchTests
@@ -85,7 +85,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt am …“; erste Position: die Kopie der
 		/// Vorlagezeile); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
-		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske.
+		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske; OK speichert den Bestand.
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
@@ -104,8 +104,10 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.StartsWith(erster + "|0.00|Erzeugt am |1|", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: buch));
 
 				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
-				programm.Lauf.ImFenster("KassenbuchDiskret", Abbrechen, nurAnstossen: true);
-				Assert.DoesNotContain(programm.Geschlossen("KassenbuchDiskret"), m => m.Contains("zu lange gedauert"));
+				// OK speichert ein drittes Mal: die Antwort auf das zweite Speichern trug das neue Änderungsdatum (keine Konkurrenzmeldung).
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
+				Assert.Equal(100.25m, Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandEnde] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 1").Rows[0][0]));
 			}
 			finally
 			{

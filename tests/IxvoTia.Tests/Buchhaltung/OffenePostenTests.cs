@@ -127,10 +127,10 @@ namespace IxvoTia.Tests.Buchhaltung
 				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			}
-			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); die Liste fragt darum beim Schließen ohne OK nach.
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", Schliessen, nurAnstossen: true);
+			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); OK speichert sie ohne Konflikt mit dem Mahnlauf.
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			meldungen.AddRange(programm.Geschlossen("OffenePostenVerwaltung"));
-			Assert.True(meldungen.All(m => m.StartsWith("Es sind Änderungen in der offenen Postenverwaltung")), string.Join(" | ", meldungen));
+			Assert.Empty(meldungen);
 			DataRow mahnung = mahnungen().Rows.Cast<DataRow>().Single();
 			Assert.Equal(2, Convert.ToInt32(mahnung["VorgangMahnungStufe_FixedChoiceID"]));
 			Assert.Equal(DateTime.Today.AddDays(14), Convert.ToDateTime(mahnung["Faellig"]));

@@ -942,6 +942,13 @@ namespace IxvoTia.OfficeKit.Data
                     builder.DataAdapter = adapter;
                     builder.QuotePrefix = "[";
                     builder.QuoteSuffix = "]";
+                    // Eine Tabelle mit Änderungsdatum (vom DataBaseManager in ExtendedProperties["TouchDate"] genannt, die Spalte
+                    // [TouchDate]) erkennt fremde Änderungen an Schlüssel und Änderungsdatum; sonst zählen alle Originalwerte.
+                    string TouchDate = Table.ExtendedProperties["TouchDate"] as string;
+                    if (TouchDate != null && Table.Columns.Contains(TouchDate))
+                        builder.ConflictOption = ConflictOption.OverwriteChanges;
+                    else
+                        TouchDate = null;
                     adapter.InsertCommand = builder.GetInsertCommand(true);
                     adapter.InsertCommand.Transaction = Transaction;
                     // Ändern und Löschen brauchen die Schlüsselspalten in der Abfrage; nur neue Zeilen (Nummernkreise der eigenen Daten) kommen ohne sie aus.
@@ -950,6 +957,11 @@ namespace IxvoTia.OfficeKit.Data
                         adapter.UpdateCommand = builder.GetUpdateCommand(true);
                         adapter.DeleteCommand = builder.GetDeleteCommand(true);
                         adapter.UpdateCommand.Transaction = adapter.DeleteCommand.Transaction = Transaction;
+                        if (TouchDate != null)
+                        {
+                            CompareTouchDate(adapter.UpdateCommand, TouchDate);
+                            CompareTouchDate(adapter.DeleteCommand, TouchDate);
+                        }
                     }
                     adapter.ContinueUpdateOnError = ContinueUpdateOnError;
                     if (rowUpdated != null)
@@ -957,6 +969,22 @@ namespace IxvoTia.OfficeKit.Data
                     return adapter.Update(Table);
                 }
             });
+        }
+
+        /// <summary>Ändern/Löschen trifft die Zeile nur, wenn ihr Änderungsdatum (Spalte Column) noch das geladene ist.</summary>
+        private static void CompareTouchDate(DbCommand Command, string Column)
+        {
+            Command.CommandText += " AND (([TouchDate] IS NULL AND @TouchDate_IsNull = 1) OR [TouchDate] = @TouchDate_Original)";
+            foreach (bool IsNull in new[] { true, false })
+            {
+                DbParameter Parameter = Command.CreateParameter();
+                Parameter.ParameterName = IsNull ? "@TouchDate_IsNull" : "@TouchDate_Original";
+                Parameter.DbType = IsNull ? System.Data.DbType.Int32 : System.Data.DbType.DateTime;
+                Parameter.SourceColumn = Column;
+                Parameter.SourceColumnNullMapping = IsNull;
+                Parameter.SourceVersion = DataRowVersion.Original;
+                Command.Parameters.Add(Parameter);
+            }
         }
 
         /// <summary>
