@@ -109,8 +109,8 @@ namespace IxvoTia.Wo5.GUITools {
     private void RtfBox_LostFocus(object sender, EventArgs e)
     {
       // When focus leaves the whole control the selection is collapsed to its end, so a kept
-      // selection is not shown highlighted.
-      if (this.FindForm().ActiveControl != this && RtfBox.SelectionLength > 0) { RtfBox.Select(RtfBox.SelectionStart + RtfBox.SelectionLength, 0); }
+      // selection is not shown highlighted. (Mono validates also while the form disposes its controls: then there is no form.)
+      if (this.FindForm() is Form OwnerForm && OwnerForm.ActiveControl != this && RtfBox.SelectionLength > 0) { RtfBox.Select(RtfBox.SelectionStart + RtfBox.SelectionLength, 0); }
     }
 
     /// <summary>

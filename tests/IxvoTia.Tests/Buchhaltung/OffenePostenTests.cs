@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		private readonly HinterDerLizenz programm;
 		public OffenePostenTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung", "MahnungEinstellungen");
 
 		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma.</summary>
 		private int Rechnung(string nummer)
@@ -144,6 +144,22 @@ namespace IxvoTia.Tests.Buchhaltung
 				verlauf = programm.Lauf.ImFenster("VorgangVerwaltung", Vorgang.VorgangVerwaltungTests.Mahnungen, argument: nummer);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 			Assert.Equal("Stufe 2", verlauf);
+		}
+
+		/// <summary>„Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist aus den Standarddaten); 21 Tage, OK speichert sie.</summary>
+		[Fact]
+		public void Mahneinstellung_der_dritten_Mahnung_aendern()
+		{
+			programm.Lauf.MenueeintragOeffnen("Dritte Mahnung (Text)");
+			string frist = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); frist == null && DateTime.Now < bis; Thread.Sleep(500))
+				frist = programm.Lauf.ImFenster("MahnungEinstellungen", f => f.Visible ? ((NumericUpDown)Feld(f, "Frist")).Value.ToString() : null);
+			object gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0];
+			Assert.Equal(Convert.ToString(gespeichert), frist);
+			programm.Lauf.ImFenster("MahnungEinstellungen", f => { ((NumericUpDown)Feld(f, "Frist")).Value = 21; return Ok(f); }, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("MahnungEinstellungen");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal(21, Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0]));
 		}
 	}
 }
