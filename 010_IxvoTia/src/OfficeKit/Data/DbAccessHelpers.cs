@@ -974,7 +974,7 @@ namespace IxvoTia.OfficeKit.Data
         /// <summary>Ändern/Löschen trifft die Zeile nur, wenn ihr Änderungsdatum (Spalte Column) noch das geladene ist.</summary>
         private static void CompareTouchDate(DbCommand Command, string Column)
         {
-            Command.CommandText += " AND (([TouchDate] IS NULL AND @TouchDate_IsNull = 1) OR [TouchDate] = @TouchDate_Original)";
+            Command.CommandText += " AND (([" + Column + "] IS NULL AND @TouchDate_IsNull = 1) OR [" + Column + "] = @TouchDate_Original)";
             foreach (bool IsNull in new[] { true, false })
             {
                 DbParameter Parameter = Command.CreateParameter();
