@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		private readonly HinterDerLizenz programm;
 		public OffenePostenTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung", "MahnungEinstellungen");
 
 		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma.</summary>
 		private int Rechnung(string nummer)
@@ -127,10 +127,10 @@ namespace IxvoTia.Tests.Buchhaltung
 				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			}
-			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); die Liste fragt darum beim Schließen ohne OK nach.
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", Schliessen, nurAnstossen: true);
+			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); OK speichert sie ohne Konflikt mit dem Mahnlauf.
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			meldungen.AddRange(programm.Geschlossen("OffenePostenVerwaltung"));
-			Assert.True(meldungen.All(m => m.StartsWith("Es sind Änderungen in der offenen Postenverwaltung")), string.Join(" | ", meldungen));
+			Assert.Empty(meldungen);
 			DataRow mahnung = mahnungen().Rows.Cast<DataRow>().Single();
 			Assert.Equal(2, Convert.ToInt32(mahnung["VorgangMahnungStufe_FixedChoiceID"]));
 			Assert.Equal(DateTime.Today.AddDays(14), Convert.ToDateTime(mahnung["Faellig"]));
@@ -144,6 +144,22 @@ namespace IxvoTia.Tests.Buchhaltung
 				verlauf = programm.Lauf.ImFenster("VorgangVerwaltung", Vorgang.VorgangVerwaltungTests.Mahnungen, argument: nummer);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 			Assert.Equal("Stufe 2", verlauf);
+		}
+
+		/// <summary>„Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist aus den Standarddaten); 21 Tage, OK speichert sie.</summary>
+		[Fact]
+		public void Mahneinstellung_der_dritten_Mahnung_aendern()
+		{
+			programm.Lauf.MenueeintragOeffnen("Dritte Mahnung (Text)");
+			string frist = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); frist == null && DateTime.Now < bis; Thread.Sleep(500))
+				frist = programm.Lauf.ImFenster("MahnungEinstellungen", f => f.Visible ? ((NumericUpDown)Feld(f, "Frist")).Value.ToString() : null);
+			object gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0];
+			Assert.Equal(Convert.ToString(gespeichert), frist);
+			programm.Lauf.ImFenster("MahnungEinstellungen", f => { ((NumericUpDown)Feld(f, "Frist")).Value = 21; return Ok(f); }, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("MahnungEinstellungen");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal(21, Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0]));
 		}
 	}
 }
