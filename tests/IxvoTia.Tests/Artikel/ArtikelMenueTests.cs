@@ -210,6 +210,8 @@ namespace IxvoTia.Tests.Artikel
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			// Erst eingeben, wenn die Maske den Artikel geladen hat (sonst überschreibt das Laden die Eingabe).
+			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=30");
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
