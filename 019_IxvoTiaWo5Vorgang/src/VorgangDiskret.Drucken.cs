@@ -12,7 +12,6 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using SimmoTech.Utils.Data;
 
 namespace IxvoTia.Wo5.Vorgang
@@ -57,20 +56,6 @@ namespace IxvoTia.Wo5.Vorgang
         }
 
         /// <summary>
-        /// Die Summen der Berechnung, wie der Druck sie als Spezialdaten erhält (ResultDictionary: je Summe Brutto, Netto, MWSt
-        /// und ihre Quellen), gerechnet wie in Berechnen.
-        /// </summary>
-        private Dictionary<string, object> Spezialdaten(DataSet Data)
-        {
-            DataRow Kopf = Data.Tables[0].Rows[0];
-            var Einstellungen = PersistedGlobalSettings.Settings.GetIndependenCopy();
-            ArtikelCalculationManager.InitRoundingSettings(Einstellungen, Kopf, false);
-            decimal Abzug = ArtikelCalculationManager.GetReducingPercentage(Kopf, Data.Relations["TVorgang_TVorgangZuschlagAbzug"]);
-            ArtikelCalculationManager.Calculate(this, Kopf, Data.Relations["TVorgang_TVorgangDetail"], Einstellungen, IsBrutto, Abzug, decimal.Zero, out _, out Dictionary<string, object> Summen);
-            return Summen;
-        }
-
-        /// <summary>
         /// Die E-Rechnung einer gedruckten Rechnung: der Druckdienst "ZUGFeRD XML" erzeugt sie aus dem Vorgang (virtueller Druck mit
         /// Eigen-, Fremd- und Spezialdaten); XML, Prüfergebnisse, Vorschau und Info kommen in den Vorgang (TVorgang.ZUGFeRD). Meldet
         /// die Prüfung Fehler (z.B. fehlendes Land des Käufers), zeigt die Maske sie und speichert nichts.
@@ -83,7 +68,8 @@ namespace IxvoTia.Wo5.Vorgang
             IPrintAdapter PA = ZF.GetService<IPrintAdapter>(typeof(IPrintAdapter).FullName, Handle);
             var PJ = new PrintJob(PrintOwner, PluginTitle, WorkingDataSet, PrintJob.Types.List);
             new PrintJobPersonEigenFremdHandling(WorkingDataSet).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
-            PJ.ExtraSettings["Dokument.Spezialdaten"] = Spezialdaten(WorkingDataSet);
+            Rechnen(out _, out Dictionary<string, object> Summen);
+            PJ.ExtraSettings["Dokument.Spezialdaten"] = Summen;
             // Die Vorprüfung des Dienstes (Käufer, Verkäufer, Zahlungsart, Positionen): ihre Fehler zeigt die Maske.
             string Meldung = null;
             using (var Rueckruf = new CallbackMessages<string>(null, (s, m) => Meldung = m))

@@ -290,14 +290,24 @@ namespace IxvoTia.Wo5.Vorgang
         }
         bool Berechnend;
 
-        private bool BerechnenOhneSperre()
+        /// <summary>
+        /// Die Berechnung des Vorgangs (ArtikelCalculationManager) mit den Rundungen des Kopfes und seinen Zu-/Abschlägen;
+        /// Summen: je Summe Brutto, Netto, MWSt und ihre Quellen, wie der Druck sie als Spezialdaten erhält.
+        /// </summary>
+        private bool Rechnen(out ArtikelCalculationManager.CalculationResultsAvailableEventArgs Ergebnis, out Dictionary<string, object> Summen)
         {
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
             var Einstellungen = PersistedGlobalSettings.Settings.GetIndependenCopy();
             ArtikelCalculationManager.InitRoundingSettings(Einstellungen, Kopf, false);
             decimal Abzug = ArtikelCalculationManager.GetReducingPercentage(Kopf, WorkingDataSet.Relations["TVorgang_TVorgangZuschlagAbzug"]);
+            return ArtikelCalculationManager.Calculate(this, Kopf, WorkingDataSet.Relations["TVorgang_TVorgangDetail"], Einstellungen, IsBrutto, Abzug, decimal.Zero, out Ergebnis, out Summen);
+        }
+
+        private bool BerechnenOhneSperre()
+        {
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
             ArtikelCalculationManager.CalculationResultsAvailableEventArgs Ergebnis;
-            if (!ArtikelCalculationManager.Calculate(this, Kopf, WorkingDataSet.Relations["TVorgang_TVorgangDetail"], Einstellungen, IsBrutto, Abzug, decimal.Zero, out Ergebnis))
+            if (!Rechnen(out Ergebnis, out _))
                 return false;
             ArtikelCalculationManager.CalculationResultInterpretation Summen;
             if (!ArtikelCalculationManager.InterpreteResult(IsBrutto, Ergebnis, out Summen))
