@@ -167,6 +167,11 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			for (DateTime bis = DateTime.Now.AddSeconds(60); vordruck == null && DateTime.Now < bis; Thread.Sleep(300))
 			{
 				imDialog();
+				// lud die Liste gerade neu, fand „Drucken“ keine Zeile mit Häkchen: noch einmal, wenn sie wieder steht
+				Predicate<string> ohneHaekchen = m => m != null && m.StartsWith("Sie können nur Datensätze drucken");
+				if (meldungen.Exists(ohneHaekchen) && programm.Lauf.ImFenster("EigenueberweisungTagesliste", Eintraege, argument: nummer) != null
+					&& meldungen.RemoveAll(ohneHaekchen) > 0)
+					programm.Lauf.ImFenster("EigenueberweisungTagesliste", AnkreuzenUndDrucken, nurAnstossen: true, argument: nummer + ";" + konto);
 				vordruck = PrintManager.DruckTests.Druckausgabe(beginn, "Rechnungs-Nr.: " + nummer);
 			}
 			programm.Lauf.ImFenster("EigenueberweisungTagesliste", Schliessen, nurAnstossen: true);
