@@ -1283,7 +1283,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             BindingSource WorkSource = DGVArtikel.DataSource;
             // Rows are added to the detail table directly while binding, list events and painting
             // are suspended. The table is re-enabled in finally even if the import fails.
-            DataTable DestTable = ((FastSerializableDataSet)WorkSource.DataSource).Tables[TableName_InventurDetail];
+            DataTable DestTable = DataTableInBindingSourceTools.GetAttachedDataTable(WorkSource);
             DataRow Row = null;
             bool SearchForEmptyRow = true;
             bool AddRow = true;

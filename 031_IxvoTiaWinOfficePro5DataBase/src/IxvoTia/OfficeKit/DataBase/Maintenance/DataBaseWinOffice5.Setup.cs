@@ -256,15 +256,16 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 new object[] { "TKorrespondenzTextVorlagenTyp_FixedChoice", 2, "Standardbrief (Voreinstellungen)", true },
                 new object[] { "TKassenBuchTyp_FixedChoice", 1, "offenes Laden-Kassenbuch", false }, new object[] { "TKassenBuchTyp_FixedChoice", 2, "offenes Laden-Kassenbuch (Voreinstellungen)", true },
                 new object[] { "TKassenBuchTyp_FixedChoice", 3, "offenes Laden-Zusatzkassenbuch", false }, new object[] { "TKassenBuchTyp_FixedChoice", 4, "offenes Laden-Zusatzkassenbuch (Voreinstellungen)", true },
+                new object[] { "TInventurTyp_FixedChoice", 1, "Inventurliste", false }, new object[] { "TInventurTyp_FixedChoice", 2, "Inventurliste (Voreinstellungen)", true },
             })
             {
                 string Tabelle = (string)Typ[0], Schluessel = Tabelle.Substring(1) + "ID";
                 if (!Db.TestExistance(Tabelle, new[] { Schluessel }, new object[] { Typ[1] }))
                     Db.InsertData(Tabelle, new[] { Schluessel, "Bezeichnung", "IsTemplate", "Geloescht" }, new object[] { Typ[1], Typ[2], Typ[3], false }, false, true);
             }
-            // Je Art ein Voreinstellungs-Datensatz, aus dem neue Briefe, Faxe, Kurzbriefe, E-Mails, Standardbriefe und Kassenbücher entstehen.
+            // Je Art ein Voreinstellungs-Datensatz, aus dem neue Briefe, Faxe, Kurzbriefe, E-Mails, Standardbriefe, Kassenbücher und Inventurlisten entstehen.
             foreach (object[] Vorlage in new[] { new object[] { "TKorrespondenz", 2 }, new object[] { "TKorrespondenz", 4 }, new object[] { "TKorrespondenz", 6 },
-                new object[] { "TKorrespondenz", 8 }, new object[] { "TKassenBuch", 2 }, new object[] { "TKassenBuch", 4 } })
+                new object[] { "TKorrespondenz", 8 }, new object[] { "TKassenBuch", 2 }, new object[] { "TKassenBuch", 4 }, new object[] { "TInventur", 2 } })
             {
                 string Tabelle = (string)Vorlage[0], Typ = Tabelle.Substring(1) + "Typ_FixedChoiceID";
                 if (!Db.TestExistance(Tabelle, new[] { Typ }, new object[] { Vorlage[1] }))
@@ -273,6 +274,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     // Die Vorlagezeile, als deren Kopie jede neue Position eines Kassenbuchs beginnt (KassenbuchDiskret.DefaultRows).
                     if (Tabelle == "TKassenBuch")
                         Db.InsertData("TKassenBuchDetail", new[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "Geloescht" }, new object[] { ID, (int)DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID.Manuell, false });
+                    // Ebenso der leere Eintrag einer Inventurliste (InventurlisteDiskret.DefaultRows; "Artikel einlesen" füllt ihn zuerst).
+                    if (Tabelle == "TInventur")
+                        Db.InsertData("TInventurDetail", new[] { "InventurID" }, new object[] { ID });
                 }
             }
             if (!Db.TestExistance("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID" }, new object[] { 2 }))

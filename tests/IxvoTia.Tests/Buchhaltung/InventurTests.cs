@@ -1,0 +1,134 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
+using Xunit;
+
+namespace IxvoTia.Tests.Buchhaltung
+{
+	/// <summary>
+	/// Die Inventurliste (022) aus dem Hauptmenü im laufenden Programm hinter der Lizenz: Artikel einlesen, gezählte Mengen im
+	/// Grid eintragen, sperren und mit OK speichern; den Bestand der Artikel (TArtikelBestand) lässt die Liste, wie der Code es tut.
+	/// </summary>
+	[Collection("Programm")]
+	public class InventurTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public InventurTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "InventurlisteDiskret", "InventurlistenVerwaltung");
+
+		/// <summary>Die Maske ist sichtbar und ihr Grid gebunden: die Zahl seiner Zeilen (die neue Liste hat die leere Vorlagezeile).</summary>
+		private static string Geladen(Form maske)
+		{
+			var grid = (DataGridView)Feld(maske, "DGVArtikel");
+			return maske.Visible && grid.DataSource != null ? grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow).ToString() : null;
+		}
+
+		private static string Klicken(Form maske)
+		{
+			object knopf = Feld(maske, Programmlauf.Argument);
+			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
+			return null;
+		}
+
+		/// <summary>
+		/// Beschreibung eintippen, „Artikel einlesen“, in der Zeile des Artikels (Argument) „Bestand in Lager“ auf 10 setzen, wie
+		/// im Grid getippt. Gibt Bestand berechnet|Bestand in Lager|Gesamt Netto errechnet|Gesamt Netto in Lager der Zeile.
+		/// </summary>
+		private static string Zaehlen(Form maske)
+		{
+			((Control)Feld(maske, "Beschreibung")).Text = "Inventur " + Programmlauf.Argument;
+			object knopf = Feld(maske, "ArtikelEinlesen");
+			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
+			var grid = (DataGridView)Feld(maske, "DGVArtikel");
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView v && Equals(v["_vew_Artikelnummer"], Programmlauf.Argument));
+			grid.CurrentCell = zeile.Cells[grid.Columns["_vewflt_Bestand in Lager"].Index];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = "10";
+			grid.EndEdit();
+			// Die Zeile verlassen: erst dann rechnen die Ausdrucksspalten mit der Eingabe.
+			((BindingSource)grid.DataSource).EndEdit();
+			var werte = (DataRowView)zeile.DataBoundItem;
+			return string.Join("|", new[] { "_vflt_Bestand berechnet", "_vewflt_Bestand in Lager", "_vcy_Gesamt Netto errechnet", "_vcy_Gesamt Netto in Lager" }
+				.Select(s => Convert.ToDecimal(werte[s]).ToString("0.00", CultureInfo.InvariantCulture)));
+		}
+
+		/// <summary>In der Verwaltung: das Sperrdatum der Liste „Inventur &lt;Argument&gt;“; null, solange sie fehlt.</summary>
+		private static string Sperrdatum(Form verwaltung)
+		{
+			var grid = (DataGridView)Feld(verwaltung, "DGVMainInventurliste");
+			return grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as DataRowView).Where(v => v != null && Equals(v["_v_fs_Beschreibung"], "Inventur " + Programmlauf.Argument))
+				.Select(v => Convert.ToDateTime(v["_vdt_f_Sperrdatum"]).ToString("yyyy-MM-dd")).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Ein Artikel mit 12 Stück im Lager und 2,50 Netto-EK; „Inventurliste (neu)“: Artikel einlesen übernimmt den Bestand als
+		/// berechneten und als Bestand in Lager, gezählt werden 10 (Werte 30,00 und 25,00). „Sperren“ (Frage mit Ja) setzt das
+		/// Sperrdatum, OK speichert die Liste: Eintrag mit 12 berechnet und 10 gezählt, Sperrdatum heute, die Historie der eigenen
+		/// Firma. Der Bestand des Artikels bleibt 12 (die Inventurliste schreibt keinen Bestand); die Verwaltung zeigt die Liste gesperrt.
+		/// </summary>
+		[Fact]
+		public void Inventurliste_anlegen_zaehlen_sperren()
+		{
+			string nummer = "INV-" + DateTime.Now.Ticks % 1000000;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, nummer, "Schrauben M4" }, true, false);
+				db.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { artikel, 12.0 }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { artikel, 2.5m }, true, false);
+			}
+			// Das Hauptmenü speichert nach der ersten Anmeldung die Plug-ins (TPlugin) und hält bis dahin die Schreibsperre.
+			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TPlugin]").Rows[0][0]) == 0; )
+				Thread.Sleep(200);
+			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
+			string zeilen = null;
+			for (DateTime bis = DateTime.Now.AddMinutes(1); (zeilen = programm.Lauf.ImFenster("InventurlisteDiskret", Geladen)) == null && DateTime.Now < bis; )
+				Thread.Sleep(200);
+			Assert.Equal("1", zeilen);
+			Assert.Equal("12.00|10.00|30.00|25.00", programm.Lauf.ImFenster("InventurlisteDiskret", Zaehlen, argument: nummer));
+
+			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "BtnInventurlisteSperren");
+			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
+			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
+
+			DataRow liste = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [InventurID], [InventurTyp_FixedChoiceID], [DatumSperrung], [PersonEigenHistorieID] FROM [TInventur] WHERE [Bezeichnung] = 'Inventur {nummer}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal(1, Convert.ToInt32(liste["InventurTyp_FixedChoiceID"]));
+			Assert.Equal(DateTime.Today, Convert.ToDateTime(liste["DatumSperrung"]).Date);
+			Assert.IsType<int>(liste["PersonEigenHistorieID"]);
+			DataRow eintrag = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [BestandLagerCalculated], [BestandLagerVerified], [PreisEKNetto] FROM [TInventurDetail] WHERE [InventurID] = {liste["InventurID"]} AND [Nummer] = '{nummer}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal(new[] { 12m, 10m, 2.5m }, eintrag.ItemArray.Select(Convert.ToDecimal));
+			Assert.Equal(12.0, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT b.[BestandFrei] FROM [TArtikelBestand] b JOIN [TArtikel] a ON a.[ArtikelID] = b.[ArtikelID] WHERE a.[Nummer] = '{nummer}'").Rows[0][0]));
+
+			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
+			string gesperrt = null;
+			for (DateTime bis = DateTime.Now.AddMinutes(1); (gesperrt = programm.Lauf.ImFenster("InventurlistenVerwaltung", Sperrdatum, argument: nummer)) == null && DateTime.Now < bis; )
+				Thread.Sleep(200);
+			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
+			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), gesperrt);
+		}
+
+		/// <summary>OK ohne Beschreibung: die Maske meldet, dass sie eine braucht, und bleibt offen; Abbrechen schließt sie ohne Frage.</summary>
+		[Fact]
+		public void Ohne_Beschreibung_speichert_die_Inventurliste_nicht()
+		{
+			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
+			for (DateTime bis = DateTime.Now.AddMinutes(1); programm.Lauf.ImFenster("InventurlisteDiskret", Geladen) == null && DateTime.Now < bis; )
+				Thread.Sleep(200);
+			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
+			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.",
+				programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			Assert.Equal("True", programm.Lauf.ImFenster("InventurlisteDiskret", f => f.Visible.ToString()));
+			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonCancel");
+			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
+		}
+	}
+}
