@@ -99,10 +99,12 @@ namespace IxvoTia.Tests.Buchhaltung
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 
-			DataRow liste = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [InventurID], [InventurTyp_FixedChoiceID], [DatumSperrung], [PersonEigenHistorieID] FROM [TInventur] WHERE [Bezeichnung] = 'Inventur {nummer}'").Rows.Cast<DataRow>().Single();
+			DataRow liste = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT i.[InventurID], i.[InventurTyp_FixedChoiceID], i.[DatumSperrung], i.[PersonEigenHistorieID], i.[BetragNettoEKGesamt], "
+				+ $"(SELECT SUM(d.[BestandLagerVerified] * d.[PreisEKNetto]) FROM [TInventurDetail] d WHERE d.[InventurID] = i.[InventurID]) AS [Summe] FROM [TInventur] i WHERE i.[Bezeichnung] = 'Inventur {nummer}'").Rows.Cast<DataRow>().Single();
 			Assert.Equal(1, Convert.ToInt32(liste["InventurTyp_FixedChoiceID"]));
 			Assert.Equal(DateTime.Today, Convert.ToDateTime(liste["DatumSperrung"]).Date);
 			Assert.IsType<int>(liste["PersonEigenHistorieID"]);
+			Assert.Equal(Convert.ToDecimal(liste["Summe"]), Convert.ToDecimal(liste["BetragNettoEKGesamt"]));
 			DataRow eintrag = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [BestandLagerCalculated], [BestandLagerVerified], [PreisEKNetto] FROM [TInventurDetail] WHERE [InventurID] = {liste["InventurID"]} AND [Nummer] = '{nummer}'").Rows.Cast<DataRow>().Single();
 			Assert.Equal(new[] { 12m, 10m, 2.5m }, eintrag.ItemArray.Select(Convert.ToDecimal));
 			Assert.Equal(12.0, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT b.[BestandFrei] FROM [TArtikelBestand] b JOIN [TArtikel] a ON a.[ArtikelID] = b.[ArtikelID] WHERE a.[Nummer] = '{nummer}'").Rows[0][0]));
