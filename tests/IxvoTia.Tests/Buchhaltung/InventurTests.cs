@@ -24,6 +24,15 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "InventurlisteDiskret", "InventurlistenVerwaltung");
 
+		/// <summary>Wiederholt die Aktion im Fenster (bis 60 s), bis sie etwas anderes als null gibt.</summary>
+		private string Warten(string fenster, Func<Form, string> aktion, string argument = null)
+		{
+			string wert = null;
+			for (DateTime bis = DateTime.Now.AddMinutes(1); (wert = programm.Lauf.ImFenster(fenster, aktion, argument: argument)) == null && DateTime.Now < bis; )
+				Thread.Sleep(200);
+			return wert;
+		}
+
 		/// <summary>Die Maske ist sichtbar und ihr Grid gebunden: die Zahl seiner Zeilen (die neue Liste hat die leere Vorlagezeile).</summary>
 		private static string Geladen(Form maske)
 		{
@@ -31,6 +40,9 @@ namespace IxvoTia.Tests.Buchhaltung
 			return maske.Visible && grid.DataSource != null ? grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow).ToString() : null;
 		}
 
+		private static string Waehlbar(Form maske) => ((Control)Feld(maske, Programmlauf.Argument)).CanSelect ? "ok" : null;
+
+		/// <summary>Klickt die Schaltfläche (Argument; vorher mit Waehlbar abgewartet).</summary>
 		private static string Klicken(Form maske)
 		{
 			object knopf = Feld(maske, Programmlauf.Argument);
@@ -38,14 +50,19 @@ namespace IxvoTia.Tests.Buchhaltung
 			return null;
 		}
 
+		/// <summary>Ein Meldungsfenster, sobald es sichtbar und bedienbar ist: sein Text, beantwortet mit Ja.</summary>
+		private static string Ja(Form meldung) => meldung.Visible && meldung.Controls.OfType<Button>().Any(b => b.CanSelect) ? Bestaetigen(meldung) : null;
+
 		/// <summary>
 		/// Beschreibung eintippen, „Artikel einlesen“, in der Zeile des Artikels (Argument) „Bestand in Lager“ auf 10 setzen, wie
 		/// im Grid getippt. Gibt Bestand berechnet|Bestand in Lager|Gesamt Netto errechnet|Gesamt Netto in Lager der Zeile.
 		/// </summary>
 		private static string Zaehlen(Form maske)
 		{
+			var knopf = (Control)Feld(maske, "ArtikelEinlesen");
+			if (!knopf.CanSelect)
+				return null;
 			((Control)Feld(maske, "Beschreibung")).Text = "Inventur " + Programmlauf.Argument;
-			object knopf = Feld(maske, "ArtikelEinlesen");
 			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
 			var grid = (DataGridView)Feld(maske, "DGVArtikel");
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView v && Equals(v["_vew_Artikelnummer"], Programmlauf.Argument));
@@ -88,14 +105,14 @@ namespace IxvoTia.Tests.Buchhaltung
 			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TPlugin]").Rows[0][0]) == 0; )
 				Thread.Sleep(200);
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
-			string zeilen = null;
-			for (DateTime bis = DateTime.Now.AddMinutes(1); (zeilen = programm.Lauf.ImFenster("InventurlisteDiskret", Geladen)) == null && DateTime.Now < bis; )
-				Thread.Sleep(200);
-			Assert.Equal("1", zeilen);
-			Assert.Equal("12.00|10.00|30.00|25.00", programm.Lauf.ImFenster("InventurlisteDiskret", Zaehlen, argument: nummer));
+			Assert.Equal("1", Warten("InventurlisteDiskret", Geladen));
+			Assert.Equal("12.00|10.00|30.00|25.00", Warten("InventurlisteDiskret", Zaehlen, nummer));
 
+			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, "BtnInventurlisteSperren"));
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "BtnInventurlisteSperren");
-			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", Warten("MessageBoxForm", Ja));
+			// Nach dem Ja zeigt die Maske das Sperrdatum (IsLocked); OK speichert die Sperre.
+			Assert.Equal("True", Warten("InventurlisteDiskret", f => (bool)f.GetType().GetProperty("IsLocked").GetValue(f) ? "True" : null));
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 
@@ -110,9 +127,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal(12.0, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT b.[BestandFrei] FROM [TArtikelBestand] b JOIN [TArtikel] a ON a.[ArtikelID] = b.[ArtikelID] WHERE a.[Nummer] = '{nummer}'").Rows[0][0]));
 
 			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
-			string gesperrt = null;
-			for (DateTime bis = DateTime.Now.AddMinutes(1); (gesperrt = programm.Lauf.ImFenster("InventurlistenVerwaltung", Sperrdatum, argument: nummer)) == null && DateTime.Now < bis; )
-				Thread.Sleep(200);
+			string gesperrt = Warten("InventurlistenVerwaltung", Sperrdatum, nummer);
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
 			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), gesperrt);
@@ -123,11 +138,10 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Ohne_Beschreibung_speichert_die_Inventurliste_nicht()
 		{
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
-			for (DateTime bis = DateTime.Now.AddMinutes(1); programm.Lauf.ImFenster("InventurlisteDiskret", Geladen) == null && DateTime.Now < bis; )
-				Thread.Sleep(200);
+			Warten("InventurlisteDiskret", Geladen);
+			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, "OkButtonOK"));
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
-			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.",
-				programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.", Warten("MessageBoxForm", Ja));
 			Assert.Equal("True", programm.Lauf.ImFenster("InventurlisteDiskret", f => f.Visible.ToString()));
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonCancel");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
