@@ -42,12 +42,18 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		private static string Waehlbar(Form maske) => ((Control)Feld(maske, Programmlauf.Argument)).CanSelect ? "ok" : null;
 
-		/// <summary>Klickt die Schaltfläche (Argument; vorher mit Waehlbar abgewartet).</summary>
 		private static string Klicken(Form maske)
 		{
 			object knopf = Feld(maske, Programmlauf.Argument);
 			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
 			return null;
+		}
+
+		/// <summary>Klickt in der Maske die Schaltfläche, sobald sie wählbar ist (ohne auf ein Fenster zu warten, das sie öffnet).</summary>
+		private void Klicke(string knopf)
+		{
+			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, knopf));
+			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: knopf);
 		}
 
 		/// <summary>Ein Meldungsfenster, sobald es sichtbar und bedienbar ist: sein Text, beantwortet mit Ja.</summary>
@@ -66,30 +72,45 @@ namespace IxvoTia.Tests.Buchhaltung
 			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
 			var grid = (DataGridView)Feld(maske, "DGVArtikel");
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView v && Equals(v["_vew_Artikelnummer"], Programmlauf.Argument));
-			grid.CurrentCell = zeile.Cells[grid.Columns["_vewflt_Bestand in Lager"].Index];
+			grid.CurrentCell = zeile.Cells[grid.Columns["_vew_Bestand in Lager"].Index];
 			grid.BeginEdit(true);
 			grid.EditingControl.Text = "10";
 			grid.EndEdit();
 			// Die Zeile verlassen: erst dann rechnen die Ausdrucksspalten mit der Eingabe.
 			((BindingSource)grid.DataSource).EndEdit();
 			var werte = (DataRowView)zeile.DataBoundItem;
-			return string.Join("|", new[] { "_vflt_Bestand berechnet", "_vewflt_Bestand in Lager", "_vcy_Gesamt Netto errechnet", "_vcy_Gesamt Netto in Lager" }
+			return string.Join("|", new[] { "_v_Bestand berechnet", "_vew_Bestand in Lager", "_vcy_Gesamt Netto errechnet", "_vcy_Gesamt Netto in Lager" }
 				.Select(s => Convert.ToDecimal(werte[s]).ToString("0.00", CultureInfo.InvariantCulture)));
 		}
 
-		/// <summary>In der Verwaltung: das Sperrdatum der Liste „Inventur &lt;Argument&gt;“; null, solange sie fehlt.</summary>
+		/// <summary>In der Verwaltung: wählt die Liste „Inventur &lt;Argument&gt;“ und gibt ihr Sperrdatum; null, solange sie fehlt.</summary>
 		private static string Sperrdatum(Form verwaltung)
 		{
 			var grid = (DataGridView)Feld(verwaltung, "DGVMainInventurliste");
-			return grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as DataRowView).Where(v => v != null && Equals(v["_v_fs_Beschreibung"], "Inventur " + Programmlauf.Argument))
-				.Select(v => Convert.ToDateTime(v["_vdt_f_Sperrdatum"]).ToString("yyyy-MM-dd")).FirstOrDefault();
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_v_fs_Beschreibung"], "Inventur " + Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return Convert.ToDateTime(((DataRowView)zeile.DataBoundItem)["_vdt_f_Sperrdatum"]).ToString("yyyy-MM-dd");
 		}
+
+		/// <summary>„Bearbeiten“ der Verwaltung (öffnet die Maske modal).</summary>
+		private static string Bearbeiten(Form verwaltung)
+		{
+			((dynamic)Feld(verwaltung, "CmdEdit")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Die geöffnete Maske, sobald sichtbar: gesperrt|Grid schreibgeschützt|„Sperren“ sichtbar.</summary>
+		private static string Gesperrt(Form maske) => maske.Visible ? string.Join("|", maske.GetType().GetProperty("IsLocked").GetValue(maske),
+			((DataGridView)Feld(maske, "DGVArtikel")).ReadOnly, ((Control)Feld(maske, "BtnInventurlisteSperren")).Visible) : null;
 
 		/// <summary>
 		/// Ein Artikel mit 12 Stück im Lager und 2,50 Netto-EK; „Inventurliste (neu)“: Artikel einlesen übernimmt den Bestand als
 		/// berechneten und als Bestand in Lager, gezählt werden 10 (Werte 30,00 und 25,00). „Sperren“ (Frage mit Ja) setzt das
 		/// Sperrdatum, OK speichert die Liste: Eintrag mit 12 berechnet und 10 gezählt, Sperrdatum heute, die Historie der eigenen
-		/// Firma. Der Bestand des Artikels bleibt 12 (die Inventurliste schreibt keinen Bestand); die Verwaltung zeigt die Liste gesperrt.
+		/// Firma. Der Bestand des Artikels bleibt 12 (die Inventurliste schreibt keinen Bestand); die Verwaltung zeigt die Liste gesperrt
+		/// und öffnet sie nur noch schreibgeschützt.
 		/// </summary>
 		[Fact]
 		public void Inventurliste_anlegen_zaehlen_sperren()
@@ -108,12 +129,11 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("1", Warten("InventurlisteDiskret", Geladen));
 			Assert.Equal("12.00|10.00|30.00|25.00", Warten("InventurlisteDiskret", Zaehlen, nummer));
 
-			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, "BtnInventurlisteSperren"));
-			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "BtnInventurlisteSperren");
+			Klicke("BtnInventurlisteSperren");
 			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", Warten("MessageBoxForm", Ja));
 			// Nach dem Ja zeigt die Maske das Sperrdatum (IsLocked); OK speichert die Sperre.
 			Assert.Equal("True", Warten("InventurlisteDiskret", f => (bool)f.GetType().GetProperty("IsLocked").GetValue(f) ? "True" : null));
-			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
+			Klicke("OkButtonOK");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 
 			DataRow liste = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT i.[InventurID], i.[InventurTyp_FixedChoiceID], i.[DatumSperrung], i.[PersonEigenHistorieID], i.[BetragNettoEKGesamt], "
@@ -127,10 +147,14 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal(12.0, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT b.[BestandFrei] FROM [TArtikelBestand] b JOIN [TArtikel] a ON a.[ArtikelID] = b.[ArtikelID] WHERE a.[Nummer] = '{nummer}'").Rows[0][0]));
 
 			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
-			string gesperrt = Warten("InventurlistenVerwaltung", Sperrdatum, nummer);
+			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), Warten("InventurlistenVerwaltung", Sperrdatum, nummer));
+			// „Bearbeiten“ öffnet die gesperrte Liste schreibgeschützt, ohne „Sperren“.
+			programm.Lauf.ImFenster("InventurlistenVerwaltung", Bearbeiten, nurAnstossen: true);
+			Assert.Equal("True|True|False", Warten("InventurlisteDiskret", Gesperrt));
+			Klicke("OkButtonCancel");
+			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
-			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), gesperrt);
 		}
 
 		/// <summary>OK ohne Beschreibung: die Maske meldet, dass sie eine braucht, und bleibt offen; Abbrechen schließt sie ohne Frage.</summary>
@@ -139,11 +163,10 @@ namespace IxvoTia.Tests.Buchhaltung
 		{
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
 			Warten("InventurlisteDiskret", Geladen);
-			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, "OkButtonOK"));
-			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonOK");
+			Klicke("OkButtonOK");
 			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.", Warten("MessageBoxForm", Ja));
 			Assert.Equal("True", programm.Lauf.ImFenster("InventurlisteDiskret", f => f.Visible.ToString()));
-			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: "OkButtonCancel");
+			Klicke("OkButtonCancel");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 		}
 	}
