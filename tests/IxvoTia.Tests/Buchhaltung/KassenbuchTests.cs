@@ -74,6 +74,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			k.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(k, null);
 		}
 
+		/// <summary>„Sperren“ (die Maske fragt nach oder meldet, warum nicht).</summary>
+		private static string Sperren(Form maske)
+		{
+			Klicken(maske, "BtnKassenbuchSperren");
+			return null;
+		}
+
 		private static string Abbrechen(Form maske)
 		{
 			Klicken(maske, "OkButtonCancel");
@@ -85,7 +92,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt am …“; erste Position: die Kopie der
 		/// Vorlagezeile); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
-		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske; OK speichert den Bestand.
+		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske. „Sperren“ lehnt die Maske ab (das Buch des laufenden Monats
+		/// erst im Folgemonat); OK speichert den Bestand.
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
@@ -104,6 +112,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.StartsWith(erster + "|0.00|Erzeugt am |1|", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: buch));
 
 				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
+				programm.Lauf.ImFenster("KassenbuchDiskret", Sperren, nurAnstossen: true);
+				Assert.Equal("Das aktuelle offene Laden-Kassenbuches kann nicht gesperrt werden. Sie können das offene Laden-Kassenbuch erst sperren nachdem der neue Monat begonnen hat!",
+					programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				// OK speichert ein drittes Mal: die Antwort auf das zweite Speichern trug das neue Änderungsdatum (keine Konkurrenzmeldung).
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
@@ -112,6 +123,97 @@ namespace IxvoTia.Tests.Buchhaltung
 			finally
 			{
 				programm.Aufraeumen("MessageBoxForm", "KassenbuchDiskret");
+			}
+		}
+
+		/// <summary>Führt aktion im Fenster aus, bis sie erwartet zurückgibt (bis 1 min), und gibt das Letzte zurück.</summary>
+		private string Warten(string fenster, Func<Form, string> aktion, string erwartet)
+		{
+			string ergebnis = null;
+			for (DateTime bis = DateTime.Now.AddMinutes(1); (ergebnis = programm.Lauf.ImFenster(fenster, aktion)) != erwartet && DateTime.Now < bis; )
+				Thread.Sleep(200);
+			return ergebnis;
+		}
+
+		/// <summary>Die Kassenbuchliste hat geladen: wählt das Buch, das am Ersten des Vormonats beginnt; gibt sein Sperrdatum („-“: keins da).</summary>
+		private static string VormonatWaehlen(Form liste)
+		{
+			var grid = (DataGridView)ImPlugin.Feld(liste, "DGVMainKassenbuch");
+			if (!liste.Visible || grid.DataSource == null || !((Control)ImPlugin.Feld(liste, "OkButtonNew")).CanSelect)
+				return null;
+			DateTime vormonat = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(((System.Data.DataRowView)z.DataBoundItem)["_vdt_f_Startdatum"], vormonat));
+			if (zeile == null)
+				return "-";
+			grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return ((System.Data.DataRowView)zeile.DataBoundItem)["_vdt_f_Sperrdatum"] is DateTime d ? d.ToString("yyyy-MM-dd") : "";
+		}
+
+		/// <summary>Der Befehl (Argument) der Liste, wie sein Knopf ihn ausführt.</summary>
+		private static string Befehl(Form liste)
+		{
+			((dynamic)ImPlugin.Feld(liste, Programmlauf.Argument)).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Der Dialog „Neu“ der Liste: „letzter Monat“ und OK, sobald OK wählbar ist.</summary>
+		private static string LetzterMonat(Form dialog)
+		{
+			var ok = (Control)ImPlugin.Feld(dialog, "BtnOk");
+			if (!dialog.Visible || !ok.CanSelect)
+				return null;
+			((RadioButton)ImPlugin.Feld(dialog, "OpLetzterMonat")).Checked = true;
+			Klicken(dialog, "BtnOk");
+			return "OK";
+		}
+
+		/// <summary>Ein gesperrtes Buch: Positionen schreibgeschützt|„Sperren“ sichtbar|Sperrdatum der Maske.</summary>
+		private static string Gesperrt(Form maske) => Positionen(maske) == null ? null : string.Join("|", ((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).ReadOnly,
+			((Control)ImPlugin.Feld(maske, "BtnKassenbuchSperren")).Visible, ((DateTime?)((dynamic)ImPlugin.Feld(maske, "DatumSperrung")).Date)?.ToString("yyyy-MM-dd"));
+
+		/// <summary>
+		/// „offene Laden-Kassenbücher (verwalten)“, „Neu“ mit „letzter Monat“: das Buch des Vormonats; Einnahme und Ausgabe, „Sperren“
+		/// (Rückfrage: Ja), OK speichert die Sperre mit dem heutigen Datum. Mit „Bearbeiten“ wieder geöffnet zeigt die Maske es gesperrt:
+		/// die Positionen sind schreibgeschützt, „Sperren“ ist fort.
+		/// </summary>
+		[Fact]
+		public void Kassenbuch_des_Vormonats_aus_der_Liste_sperren()
+		{
+			HauptmenueBereit();
+			programm.Lauf.MenueeintragOeffnen("offene Laden-Kassenbücher (verwalten)");
+			int buch = 0;
+			try
+			{
+				Assert.Equal("-", Warten("KassenbuchVerwaltung", VormonatWaehlen, "-"));
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdNew");
+				Assert.Equal("OK", Warten("KassenbuchNew", LetzterMonat, "OK"));
+				Assert.Equal("1:", Warten("KassenbuchDiskret", Positionen, "1:"));
+				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
+				programm.Lauf.ImFenster("KassenbuchDiskret", Sperren, nurAnstossen: true);
+				Assert.StartsWith("Sind Sie sicher, daß Sie das offene Laden-Kassenbuch sperren wollen?", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
+				string heute = DateTime.Today.ToString("yyyy-MM-dd");
+				object[] gesperrt = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [KassenBuchID], [DatumStart], [DatumSperrung] FROM [TKassenBuch] WHERE [DatumSperrung] IS NOT NULL").Rows[0].ItemArray;
+				buch = Convert.ToInt32(gesperrt[0]);
+				Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1).ToString("yyyy-MM-dd") + "|" + heute,
+					string.Join("|", gesperrt.Skip(1).Select(w => ((DateTime)w).ToString("yyyy-MM-dd"))));
+
+				// Die Liste lädt ihre Bücher einmal (DataSetLoaderMode.Standard, kein Refresh-Dienst): neu geöffnet zeigt sie das gesperrte Buch.
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", ImPlugin.Schliessen, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchVerwaltung"));
+				programm.Lauf.MenueeintragOeffnen("offene Laden-Kassenbücher (verwalten)");
+				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+				Assert.Equal("True|False|" + heute, Warten("KassenbuchDiskret", Gesperrt, "True|False|" + heute));
+			}
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "KassenbuchNew", "KassenbuchDiskret", "KassenbuchVerwaltung");
+				// Der Bestand dieses Buchs wäre sonst der Anfangsbestand eines danach angelegten Buchs des laufenden Monats.
+				using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+					foreach (string tabelle in new[] { "TKassenBuchDetail", "TKassenBuch" })
+						db.ExecuteQueryExt("DELETE FROM [" + tabelle + "] WHERE [KassenBuchID]=@param0", buch);
 			}
 		}
 	}

@@ -374,7 +374,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             bool NeedsKey = Mode == CallMode.TemplateNew_NoResult || Mode == CallMode.TemplateNew_ResultingId
                 || Mode == CallMode.FromExistingNew_NoResult || Mode == CallMode.FromExistingNew_ResultingId
                 || Mode == CallMode.Edit_NoResult;
-            if (NeedsKey && EditKey == null)
+            // Nach der Vorlage entsteht ein Datensatz auch ohne gewählte Zeile (in einer leeren Liste).
+            if (NeedsKey && EditKey == null && Mode != CallMode.TemplateNew_NoResult && Mode != CallMode.TemplateNew_ResultingId)
             {
                 MessageBox.Show("Es ist kein Datensatz ausgewählt.", PluginTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return 0;
