@@ -173,8 +173,8 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		/// <summary>
 		/// „offene Laden-Kassenbücher (verwalten)“, „Neu“ mit „letzter Monat“: das Buch des Vormonats; Einnahme und Ausgabe, „Sperren“
-		/// (Rückfrage: Ja), OK speichert die Sperre mit dem heutigen Datum. Mit „Bearbeiten“ wieder geöffnet zeigt die Maske es gesperrt:
-		/// die Positionen sind schreibgeschützt, „Sperren“ ist fort.
+		/// (Rückfrage: Ja), OK speichert die Sperre mit dem heutigen Datum. „Löschen“ lehnt die Liste ab; mit „Bearbeiten“ wieder geöffnet
+		/// zeigt die Maske es gesperrt: die Positionen sind schreibgeschützt, „Sperren“ ist fort.
 		/// </summary>
 		[Fact]
 		public void Kassenbuch_des_Vormonats_aus_der_Liste_sperren()
@@ -204,6 +204,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Empty(programm.Geschlossen("KassenbuchVerwaltung"));
 				programm.Lauf.MenueeintragOeffnen("offene Laden-Kassenbücher (verwalten)");
 				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
+				Assert.Equal("Ein gesperrtes offene Laden-Kassenbuch kann nicht gelöscht werden!", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 				Assert.Equal("True|False|" + heute, Warten("KassenbuchDiskret", Gesperrt, "True|False|" + heute));
 			}
