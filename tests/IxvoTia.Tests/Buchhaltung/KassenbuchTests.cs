@@ -62,7 +62,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				zeile["_vewdt_Datum"] = DateTime.Today;
 				zeile["_vew_Beschreibung"] = buchung[0];
 				zeile[(string)buchung[1]] = buchung[2];
-				quelle.EndEdit();
+				zeile.EndEdit();
 			}
 			Klicken(maske, "BtnSortierung");
 			return string.Join("|", new[] { "SummeEinnahmen", "SummeAusgaben", "AktuellerBestand" }.Select(n => ((Control)ImPlugin.Feld(maske, n)).Text));
@@ -167,8 +167,8 @@ namespace IxvoTia.Tests.Buchhaltung
 			return "OK";
 		}
 
-		/// <summary>Ein gesperrtes Buch: Positionen schreibgeschützt|„Sperren“ sichtbar|Sperrdatum der Maske.</summary>
-		private static string Gesperrt(Form maske) => Positionen(maske) == null ? null : string.Join("|", ((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).ReadOnly,
+		/// <summary>Ein gesperrtes Buch: Positionen|Positionen schreibgeschützt|„Sperren“ sichtbar|Sperrdatum der Maske.</summary>
+		private static string Gesperrt(Form maske) => Positionen(maske) == null ? null : string.Join("|", Positionen(maske), ((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).ReadOnly,
 			((Control)ImPlugin.Feld(maske, "BtnKassenbuchSperren")).Visible, ((DateTime?)((dynamic)ImPlugin.Feld(maske, "DatumSperrung")).Date)?.ToString("yyyy-MM-dd"));
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 				Assert.Equal("Ein gesperrtes offene Laden-Kassenbuch kann nicht gelöscht werden!", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
-				Assert.Equal("True|False|" + heute, Warten("KassenbuchDiskret", Gesperrt, "True|False|" + heute));
+				Assert.Equal("3:|True|False|" + heute, Warten("KassenbuchDiskret", Gesperrt, "3:|True|False|" + heute));
 			}
 			finally
 			{
