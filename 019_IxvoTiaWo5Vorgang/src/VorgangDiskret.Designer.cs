@@ -19,6 +19,8 @@ namespace IxvoTia.Wo5.Vorgang
         private OKTextboxLight VorgangNummer;
         private Label ZusaetzeLbl;
         private OKCheckListBox Zusaetze;
+        private Label ZahlungsartLbl;
+        private OKCombobox Zahlungsart;
         private OKHeaderGroupForMask HGrpPositionen;
         private OKGrid DGVPositionen;
         private OKHeaderGroupForMask HGrpSummen;
@@ -50,6 +52,8 @@ namespace IxvoTia.Wo5.Vorgang
             this.VorgangNummer = new OKTextboxLight();
             this.ZusaetzeLbl = new Label();
             this.Zusaetze = new OKCheckListBox();
+            this.ZahlungsartLbl = new Label();
+            this.Zahlungsart = new OKCombobox();
             this.HGrpPositionen = new OKHeaderGroupForMask();
             this.DGVPositionen = new OKGrid();
             this.HGrpSummen = new OKHeaderGroupForMask();
@@ -87,7 +91,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpKunde.Name = "HGrpKunde";
             this.HGrpKunde.Panel.Controls.Add(this.Kunde);
             this.HGrpKunde.Panel.Padding = new Padding(15, 15, 15, 10);
-            this.HGrpKunde.Size = new Size(480, 152);
+            this.HGrpKunde.Size = new Size(480, 190);
             this.HGrpKunde.TabIndex = 0;
             this.HGrpKunde.ValuesPrimary.Heading = "Kunde";
             this.HGrpKunde.ValuesPrimary.Image = null;
@@ -116,6 +120,17 @@ namespace IxvoTia.Wo5.Vorgang
             this.Zusaetze.Name = "Zusaetze";
             this.Zusaetze.Size = new Size(220, 40);
             this.Zusaetze.TabIndex = 3;
+            // 
+            // ZahlungsartLbl / Zahlungsart
+            // 
+            this.ZahlungsartLbl.Location = new Point(15, 130);
+            this.ZahlungsartLbl.Size = new Size(110, 20);
+            this.ZahlungsartLbl.Text = "Zahlungsart:";
+            this.Zahlungsart.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.Zahlungsart.Location = new Point(130, 127);
+            this.Zahlungsart.Name = "Zahlungsart";
+            this.Zahlungsart.Size = new Size(200, 24);
+            this.Zahlungsart.TabIndex = 4;
             this.HGrpVorgang.HeaderVisibleSecondary = false;
             this.HGrpVorgang.Location = new Point(510, 15);
             this.HGrpVorgang.Name = "HGrpVorgang";
@@ -125,7 +140,9 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpVorgang.Panel.Controls.Add(this.VorgangNummer);
             this.HGrpVorgang.Panel.Controls.Add(this.ZusaetzeLbl);
             this.HGrpVorgang.Panel.Controls.Add(this.Zusaetze);
-            this.HGrpVorgang.Size = new Size(365, 152);
+            this.HGrpVorgang.Panel.Controls.Add(this.ZahlungsartLbl);
+            this.HGrpVorgang.Panel.Controls.Add(this.Zahlungsart);
+            this.HGrpVorgang.Size = new Size(365, 190);
             this.HGrpVorgang.TabIndex = 1;
             this.HGrpVorgang.ValuesPrimary.Heading = "Vorgang";
             this.HGrpVorgang.ValuesPrimary.Image = null;
@@ -140,11 +157,11 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVPositionen.TabIndex = 0;
             this.HGrpPositionen.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.HGrpPositionen.HeaderVisibleSecondary = false;
-            this.HGrpPositionen.Location = new Point(15, 180);
+            this.HGrpPositionen.Location = new Point(15, 218);
             this.HGrpPositionen.Name = "HGrpPositionen";
             this.HGrpPositionen.Panel.Controls.Add(this.DGVPositionen);
             this.HGrpPositionen.Panel.Controls.Add(this.ArtikelSuchen);
-            this.HGrpPositionen.Size = new Size(860, 330);
+            this.HGrpPositionen.Size = new Size(860, 292);
             this.HGrpPositionen.TabIndex = 2;
             this.HGrpPositionen.ValuesPrimary.Heading = "Positionen";
             this.HGrpPositionen.ValuesPrimary.Image = null;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
@@ -66,7 +67,7 @@ namespace IxvoTia.Wo5.Vorgang
             if (ZF == null)
                 return;
             IPrintAdapter PA = ZF.GetService<IPrintAdapter>(typeof(IPrintAdapter).FullName, Handle);
-            var PJ = new PrintJob(PrintOwner, PluginTitle, WorkingDataSet, PrintJob.Types.List);
+            var PJ = new PrintJob(PrintOwner, PluginTitle, ERechnungDaten(), PrintJob.Types.List);
             new PrintJobPersonEigenFremdHandling(WorkingDataSet).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
             Rechnen(out _, out Dictionary<string, object> Summen);
             PJ.ExtraSettings["Dokument.Spezialdaten"] = Summen;
@@ -85,7 +86,9 @@ namespace IxvoTia.Wo5.Vorgang
             KitPrintJobResult Ergebnis;
             try
             {
-                Ergebnis = PA.PerformVirtualPrintJob(out _);
+                // Wie beim Einlesen (VorgangEingang) außerhalb des Oberflächen-Threads: der Druckdienst wartet auf den E-Rechnungsdienst
+                // (async), dessen Fortsetzung auf diesem Thread hinter dem Warten stünde.
+                Ergebnis = Wo5StatusBarMain.Await(() => PA.PerformVirtualPrintJob(out _));
             }
             catch (Exception ex)
             {
@@ -109,6 +112,27 @@ namespace IxvoTia.Wo5.Vorgang
             };
             using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_ZUGFeRD"))
                 Db.ExecuteQueryExt("UPDATE [TVorgang] SET [ZUGFeRD]=@param0 WHERE [VorgangID]=@param1", ERechnung.SerializeToBuffer(), WorkingDataSet.Tables[0].Rows[0]["VorgangID"]);
+        }
+
+        /// <summary>
+        /// Der Vorgang, wie die Zuordnung der E-Rechnung ihn liest: Bestell- und Lieferdatum (TVorgangDatum nach ihrer Art) und das
+        /// Zahlungsziel als Eltern des Kopfes über eine Spalte mit ihrem Schlüssel (Beziehung "&lt;Tabelle&gt;_TVorgang:&lt;Spalte&gt;").
+        /// </summary>
+        private FastSerializableDataSet ERechnungDaten()
+        {
+            var Daten = (FastSerializableDataSet)WorkingDataSet.Copy();
+            DataTable Kopf = Daten.Tables["TVorgang"];
+            foreach (var (Tabelle, Spalte, Art) in new[] { ("TVorgangDatum", "BestellDatumID", (int?)TVorgangDatumTyp_FixedChoice.ID.Bestell_Datum),
+                ("TVorgangDatum", "LieferDatumID", (int?)TVorgangDatumTyp_FixedChoice.ID.Liefer_Datum), ("TVorgangZahlungsZiel", "ZahlungszielID", null) })
+            {
+                DataTable Eltern = Daten.Tables[Tabelle];
+                DataColumn Schluessel = Eltern.Columns[Tabelle.Substring(1) + "ID"];
+                DataRow Zeile = Eltern.Select().FirstOrDefault(r => Art == null || Convert.ToInt32(r["VorgangDatumTyp_FixedChoiceID"]) == Art);
+                Kopf.Columns.Add(Spalte, Schluessel.DataType);
+                Kopf.Rows[0][Spalte] = Zeile?[Schluessel] ?? DBNull.Value;
+                Daten.Relations.Add(Tabelle + "_TVorgang:" + Spalte, Schluessel, Kopf.Columns[Spalte], false);
+            }
+            return Daten;
         }
 
         /// <summary>
@@ -143,10 +167,10 @@ namespace IxvoTia.Wo5.Vorgang
             var Gesetzt = Kopf.GetChildRows("TVorgang_TVorgangZusaetze").Select(r => r["VorgangZusaetzeTyp"]).ToList();
             Zusaetze.DisplayMember = "Bezeichnung";
             foreach (DataRow Typ in Typen.Rows)
-                Zusaetze.Items.Add(new ZusatzEintrag(Typ), Gesetzt.Any(g => Convert.ToInt32(g) == Convert.ToInt32(Typ[0])));
+                Zusaetze.Items.Add(new Eintrag(Typ), Gesetzt.Any(g => Convert.ToInt32(g) == Convert.ToInt32(Typ[0])));
             Zusaetze.ItemCheck += (s, e) =>
             {
-                int ID = ((ZusatzEintrag)Zusaetze.Items[e.Index]).ID;
+                int ID = ((Eintrag)Zusaetze.Items[e.Index]).ID;
                 DataRow[] Vorhanden = Kopf.GetChildRows("TVorgang_TVorgangZusaetze").Where(r => Convert.ToInt32(r["VorgangZusaetzeTyp"]) == ID).ToArray();
                 if (e.NewValue == CheckState.Checked && Vorhanden.Length == 0)
                 {
@@ -164,12 +188,35 @@ namespace IxvoTia.Wo5.Vorgang
             };
         }
 
-        /// <summary>Ein Eintrag der Zusatzliste: Bezeichnung und Art.</summary>
-        private sealed class ZusatzEintrag
+        /// <summary>
+        /// Die Zahlungsart des Vorgangs zur Wahl: die der Auswahlliste (TVorgangZahlungsArt_FixedChoice, Grundeinstellungen) ohne
+        /// „keine Angabe“ (ID 1); gewählt steht sie im Vorgang (VorgangZahlungsArt_FixedChoiceID), dessen E-Rechnung ihren Code trägt.
+        /// </summary>
+        private void ZahlungsartBinden()
+        {
+            DataTable Arten;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Zahlungsart"))
+                Arten = Db.DbQueryTable("SELECT [VorgangZahlungsArt_FixedChoiceID],[Bezeichnung] FROM [TVorgangZahlungsArt_FixedChoice] WHERE [Geloescht]=0 AND [VorgangZahlungsArt_FixedChoiceID]>1 ORDER BY [Bezeichnung]");
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            foreach (DataRow Art in Arten.Rows)
+            {
+                int Index = Zahlungsart.Items.Add(new Eintrag(Art));
+                if (!(Kopf["VorgangZahlungsArt_FixedChoiceID"] is DBNull) && Convert.ToInt32(Kopf["VorgangZahlungsArt_FixedChoiceID"]) == Convert.ToInt32(Art[0]))
+                    Zahlungsart.SelectedIndex = Index;
+            }
+            Zahlungsart.SelectedIndexChanged += (s, e) =>
+            {
+                Uebernehmen(Kopf, "VorgangZahlungsArt_FixedChoiceID", ((Eintrag)Zahlungsart.SelectedItem).ID);
+                IsDirty = true;
+            };
+        }
+
+        /// <summary>Ein Eintrag einer Auswahl (Zusätze, Zahlungsart): Bezeichnung und ID.</summary>
+        private sealed class Eintrag
         {
             public readonly int ID;
             public string Bezeichnung { get; }
-            public ZusatzEintrag(DataRow Typ) { ID = Convert.ToInt32(Typ[0]); Bezeichnung = Typ[1] as string; }
+            public Eintrag(DataRow Typ) { ID = Convert.ToInt32(Typ[0]); Bezeichnung = Typ[1] as string; }
             public override string ToString() => Bezeichnung;
         }
 

@@ -174,6 +174,9 @@ namespace IxvoTia.Wo5.Vorgang
                 Kopf["VorgangNummer"] = DBNull.Value;
                 if (BezugAuf_Person is TypedTableTypedKey<TPerson, int> Person && Person.TypedKey > 0)
                     Kopf["PersonID_Fremd"] = Person.TypedKey;
+                // Ohne Währung der Vorlage die Standardwährung der Grundeinstellungen („Währung“).
+                if (Kopf["Waehrung_FixedChoiceID"] is DBNull)
+                    Kopf["Waehrung_FixedChoiceID"] = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Reference_Waehrung];
             }
             Binden();
         }
@@ -192,7 +195,7 @@ namespace IxvoTia.Wo5.Vorgang
             var Main = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
             Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
-                { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" } })
+                { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
             // Die gewählte Person gleich in die Zeile: unter Mono schreibt die Bindung der Personensuche nicht zurück, und ein
             // Neuladen der Bindung (z.B. nach einer neuen Position) zeigte wieder die leere Zeile.
@@ -200,7 +203,10 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 // Nur eine neu gewählte Person (nicht das Laden der Bindung aus der Zeile).
                 if (!Equals(WorkingDataSet.Tables[0].Rows[0]["PersonID_Fremd"], Kunde.PersonID) && Kunde.PersonID > 0)
+                {
                     KundeUebernehmen();
+                    ZahlungszielUebernehmen();
+                }
             };
             Datum.DataBindings.Add("Date", Main, "Datum", true, DataSourceUpdateMode.OnPropertyChanged);
             VorgangNummer.DataBindings.Add("Text", Main, "VorgangNummer", true, DataSourceUpdateMode.OnPropertyChanged);
@@ -209,16 +215,43 @@ namespace IxvoTia.Wo5.Vorgang
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
             ZusaetzeBinden();
+            ZahlungsartBinden();
         }
 
         /// <summary>Person und Anschrift der Personensuche in den Vorgang.</summary>
         private void KundeUebernehmen()
         {
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            // Erst alle Werte der Suche lesen: jede Änderung der Zeile frischt die Bindung auf, die der Suche dann die (noch leeren)
+            // Werte der Zeile zeigte (so kamen Firma, Name und Anschrift leer in den Vorgang).
+            var Felder = new Dictionary<string, string> { { "Firma", Kunde.Firma }, { "NachName", Kunde.Nachname }, { "VorName", Kunde.Vorname },
+                { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort }, { "Land", Kunde.Land }, { "USTIdNr", Kunde.UStId } };
             Uebernehmen(Kopf, "PersonID_Fremd", Kunde.PersonID > 0 ? (object)Kunde.PersonID : DBNull.Value);
-            foreach (var Feld in new Dictionary<string, string> { { "Firma", Kunde.Firma }, { "NachName", Kunde.Nachname }, { "VorName", Kunde.Vorname },
-                { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort } })
+            foreach (var Feld in Felder)
                 Uebernehmen(Kopf, Feld.Key, string.IsNullOrEmpty(Feld.Value) ? (object)DBNull.Value : Feld.Value);
+        }
+
+        /// <summary>
+        /// Das Zahlungsziel des gewählten Kunden (in seinen Daten gewählt: TPerson.VorgangZahlungsZiel_ChoiceID) als Zahlungsziel
+        /// des Vorgangs (TVorgangZahlungsZiel): Bezeichnung und Frist, fällig Frist Tage nach dem Datum des Vorgangs.
+        /// </summary>
+        private void ZahlungszielUebernehmen()
+        {
+            DataTable Ziel;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Zahlungsziel"))
+                Ziel = Db.DbQueryTable("SELECT [TVorgangZahlungsZiel_Choice].[Bezeichnung],COALESCE([TVorgangZahlungsZiel_Choice].[Frist],0) AS [Frist] FROM [TPerson] " +
+                    "INNER JOIN [TVorgangZahlungsZiel_Choice] ON [TPerson].[VorgangZahlungsZiel_ChoiceID] = [TVorgangZahlungsZiel_Choice].[VorgangZahlungsZiel_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Kunde.PersonID);
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangZahlungsZiel"))
+                Alt.Delete();
+            if (Ziel.Rows.Count == 0)
+                return;
+            DataRow Neu = WorkingDataSet.Tables["TVorgangZahlungsZiel"].NewRow();
+            Neu["VorgangID"] = Kopf["VorgangID"];
+            Neu["Beschreibung"] = Ziel.Rows[0]["Bezeichnung"];
+            Neu["Frist"] = Convert.ToInt32(Ziel.Rows[0]["Frist"]);
+            Neu["Datum"] = ((DateTime)Kopf["Datum"]).AddDays(Convert.ToInt32(Ziel.Rows[0]["Frist"]));
+            WorkingDataSet.Tables["TVorgangZahlungsZiel"].Rows.Add(Neu);
         }
 
         /// <summary>
@@ -271,7 +304,7 @@ namespace IxvoTia.Wo5.Vorgang
         /// <summary>
         /// Die Summen des Vorgangs, wie das Programm sie rechnet (ArtikelCalculationManager, wie bei der Neuberechnung der
         /// Vorgangssummen): Rundung des Vorgangs, Zu-/Abschläge, netto oder brutto nach der Vorgangsart; Netto, MWSt und
-        /// Brutto in die Maske, Gesamt- und Zahlbetrag und Nettoerlös in den Vorgang.
+        /// Brutto in die Maske, Gesamt- und Zahlbetrag, Nettoerlös und Vorgangssummen (TVorgangSummen) in den Vorgang.
         /// </summary>
         internal bool Berechnen()
         {
@@ -318,6 +351,8 @@ namespace IxvoTia.Wo5.Vorgang
             Uebernehmen(Kopf, "BetragGesamt", Summen.RechnungsbetragBrutto);
             Uebernehmen(Kopf, "BetragZahlung", Summen.RechnungsbetragBrutto);
             Uebernehmen(Kopf, "NettoErloes", Summen.RechnungsbetragNetto);
+            // Die Vorgangssummen je Gruppe und Steuersatz, wie die Neuberechnung sie schreibt (MWSt-Aufstellung der E-Rechnung).
+            ArtikelCalculationManager.RefreshVorgangSummen(new TypedTableTypedKey<TVorgang, int>((int)Kopf["VorgangID"]), WorkingDataSet.Tables["TVorgangSummen"], Ergebnis, false);
             return true;
         }
 

@@ -60,7 +60,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>In Monos Dateidialog (Domäne des Druck-Managers), sobald bedienbar: den vollen Dateinamen (Argument) eingetippt, „Speichern“.</summary>
-		private static string Speichern(Form form) => DateiWaehlen(form, Programmlauf.Argument) ? "gespeichert" : null;
+		internal static string Speichern(Form form) => DateiWaehlen(form, Programmlauf.Argument) ? "gespeichert" : null;
 
 		/// <summary>
 		/// Job: eine Liste als Excel-Datei. „Adressen (verwalten)“, im Druckmenü der Hauptliste „in EXCEL Datei abspeichern“: der
@@ -142,16 +142,20 @@ namespace IxvoTia.Tests.PrintManager
 		/// <summary>
 		/// „Rechnung (neu)“ für einen neuen Kunden mit zwei Artikelpositionen und einer Freitextzeile und dem Zusatz (falls gegeben),
 		/// gespeichert; in „Aufträge (verwalten)“ gewählt und im Druckmenü unter „Vorgang“ ausgegeben (Ausgabe: Print, PrintAsPDF,
-		/// SendAsEMail). Gibt die Nummer der Rechnung; die Dialoge der Ausgabe bedient imDialog, bis fertig() gilt.
+		/// SendAsEMail). Gibt die Nummer der Rechnung; die Dialoge der Ausgabe bedient imDialog, bis fertig() gilt. Mit erfassen
+		/// erfasst dieses (mit dem Kunden) die Rechnung in der Maske statt der Positionen oben.
 		/// </summary>
-		internal static string RechnungAusgeben(HinterDerLizenz programm, string firma, string zusatz, string ausgabe, Func<bool> fertig, Action imDialog)
+		internal static string RechnungAusgeben(HinterDerLizenz programm, string firma, string zusatz, string ausgabe, Func<bool> fertig, Action imDialog, Action<int> erfassen = null)
 		{
 			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
 			// Mit Kundennummer, wie „Kunde (neu)“ ihn anlegt (Zusätze des Kunden: seine Anschrift im Druck).
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
-			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
+			if (erfassen != null)
+				erfassen(kunde);
+			else
+				Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
 			if (zusatz != null)
 				Assert.Equal("angehakt", programm.Lauf.ImFenster("VorgangDiskret", ZusatzAnhaken, argument: zusatz));
 			Vorgang.VorgangDiskretTests.Speichern(programm);
@@ -165,14 +169,18 @@ namespace IxvoTia.Tests.PrintManager
 			programm.Lauf.ImFenster("VorgangVerwaltung", VorgangDruckmenue, nurAnstossen: true, argument: ausgabe);
 			for (DateTime bis = DateTime.Now.AddSeconds(60); !fertig() && DateTime.Now < bis; Thread.Sleep(300))
 				imDialog();
-			// Nach der Ausgabe die E-Rechnung: die Meldung ihrer Vorprüfung bestätigt (sonst bliebe die Liste offen).
+			// Nach der Ausgabe die E-Rechnung: die Meldung ihrer Vorprüfung bestätigt (sonst bliebe die Liste offen), oder sie steht im Vorgang.
 			ERechnungGemeldet = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(20); ERechnungGemeldet == null && DateTime.Now < bis; Thread.Sleep(300))
+			for (DateTime bis = DateTime.Now.AddSeconds(20); ERechnungGemeldet == null && ERechnung(programm, nummer) == null && DateTime.Now < bis; Thread.Sleep(300))
 				try { ERechnungGemeldet = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero); } catch (TimeoutException) { }
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 			return nummer;
 		}
+
+		/// <summary>Die E-Rechnung, die die Maske nach dem Druck im Vorgang (Nummer) speicherte (TVorgang.ZUGFeRD), sonst null.</summary>
+		internal static byte[] ERechnung(HinterDerLizenz programm, string nummer) =>
+			Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [ZUGFeRD] FROM [TVorgang] WHERE [VorgangNummer]='{nummer}'").Rows[0][0] as byte[];
 
 		/// <summary>
 		/// Job: eine Rechnung (019) in eine Datei. „Rechnung (neu)“ (Kunde, Positionen), gespeichert; in „Aufträge (verwalten)“ im

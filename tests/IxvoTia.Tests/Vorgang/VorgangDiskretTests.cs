@@ -118,6 +118,21 @@ namespace IxvoTia.Tests.Vorgang
 			return null;
 		}
 
+		/// <summary>Über „Artikel suchen...“ im Auswahlfenster der Suche den Artikel (Nummer) gewählt, in seiner Zeile die Menge 1; gibt die Summen.</summary>
+		internal static string ArtikelEinfuegen(HinterDerLizenz programm, string nummer)
+		{
+			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: nummer);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string summen = null;
+			for (int i = 0; i < 50 && summen == null; i++, Thread.Sleep(200))
+				summen = programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: nummer);
+			return summen;
+		}
+
 		private static string Ok(Form maske)
 		{
 			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
@@ -173,16 +188,7 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
 			KundeSuchen(programm, kunde, "Bäckerei Korn");
 			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;1;2"));
-			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
-			string gewaehlt = null;
-			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
-				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: "VS-1");
-			Assert.Equal("gewählt", gewaehlt);
-			programm.Geschlossen("SearchWindow");
-			string summen = null;
-			for (int i = 0; i < 50 && summen == null; i++, Thread.Sleep(200))
-				summen = programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "VS-1");
-			Assert.Equal("230.00|31.70|261.70", summen);
+			Assert.Equal("230.00|31.70|261.70", ArtikelEinfuegen(programm, "VS-1"));
 			Speichern(programm);
 
 			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung],[NettoErloes],[Firma] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();

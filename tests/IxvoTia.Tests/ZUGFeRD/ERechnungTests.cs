@@ -67,7 +67,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 	[Collection("E-Rechnungsdienst")]
 	public sealed class ERechnungTests
 	{
-		static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
+		internal static readonly XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
 		readonly OfficeKitPrincipal anmeldung;
 
 		public ERechnungTests(ERechnungsdienst dienst) { anmeldung = dienst.Anmeldung; }
@@ -191,7 +191,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			}
 		}
 
-		static string Wert(XContainer x, params string[] pfad) =>
+		internal static string Wert(XContainer x, params string[] pfad) =>
 			pfad.Aggregate((XElement)(x as XDocument)?.Root ?? (XElement)x, (e, n) => e?.Element(ram + n) ?? e?.Elements().FirstOrDefault(c => c.Name.LocalName == n))?.Value;
 
 		[Fact]

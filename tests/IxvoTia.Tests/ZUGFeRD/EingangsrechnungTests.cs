@@ -179,7 +179,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>Der Stand-in des E-Rechnungsdienstes: 8080 nimmt das Programm ohne Einstellung, 18431 der Druck im Test (App.config).</summary>
-		private static IDisposable Stand_in(string adresse)
+		internal static IDisposable Stand_in(string adresse)
 		{
 			try { return new MustangStandIn(adresse); }
 			// Belegt: ein anderer Testlauf auf diesem Rechner hat den (zustandslosen) Stand-in dort schon gestartet.

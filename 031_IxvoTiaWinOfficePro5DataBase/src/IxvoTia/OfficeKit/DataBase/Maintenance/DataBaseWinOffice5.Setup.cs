@@ -208,6 +208,10 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             // Die Standardwährung (ID 1, Euro), die der Start setzt, wenn keine gewählt ist (RequiredComponentsManager).
             if (!Db.TestExistance("TWaehrung_FixedChoice", new[] { "Waehrung_FixedChoiceID" }, new object[] { 1 }))
                 Db.InsertData("TWaehrung_FixedChoice", new[] { "Waehrung_FixedChoiceID", "Bezeichnung", "Kuerzel", "Symbol", "Basic", "Geloescht" }, new object[] { 1, "Euro", "EUR", "€", true, false }, false, true);
+            // Die Zahlungsart „keine Angabe“ (ID 1): auf sie setzt das Löschen einer Zahlungsart (030) deren Vorgänge zurück, die Vorprüfung
+            // der E-Rechnung (033) liest sie als fehlende Zahlungsart.
+            if (!Db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, new object[] { 1 }))
+                Db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 1, "", false }, false, true);
             // Die freien Berechnungslisten (023): Typen (1 Liste, 2 Voreinstellung), Rechenoperatoren (IDs wie in
             // FreieBerechnungslisteDiskret.CalculateRow) und die Voreinstellung, nach der neue Listen angelegt werden.
             if (!Db.TestExistance("TFreieBerechnungsListeTyp_FixedChoice", new string[0], new object[0]))

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.Tests.Framework;
+using IxvoTia.Tests.PrintManager;
+using static IxvoTia.Tests.Framework.ImPlugin;
+using Xunit;
+
+namespace IxvoTia.Tests.ZUGFeRD
+{
+	/// <summary>
+	/// Die E-Rechnung einer Rechnung aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): nach dem Druck holt die
+	/// Vorgangsmaske (019) sie beim Druckdienst „ZUGFeRD XML“ (033, E-Rechnungsdienst ohne Einstellung: dieser Rechner, Port 8080,
+	/// hier der Stand-in) und speichert sie im Vorgang.
+	/// </summary>
+	[Collection("Programm")]
+	public class ERechnungMenueTests : IDisposable
+	{
+		private readonly HinterDerLizenz programm;
+		public ERechnungMenueTests(HinterDerLizenz programm) { this.programm = programm; }
+
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung");
+
+		/// <summary>In der Vorgangsmaske: die Zahlungsart (Argument) in ihrer Auswahl gewählt.</summary>
+		private static string ZahlungsartWaehlen(Form maske)
+		{
+			var auswahl = (ComboBox)Feld(maske, "Zahlungsart");
+			auswahl.SelectedIndex = auswahl.FindStringExact(Programmlauf.Argument);
+			return auswahl.SelectedIndex < 0 ? "keine Zahlungsart: " + string.Join(", ", auswahl.Items.Cast<object>()) : "gewählt";
+		}
+
+		/// <summary>
+		/// Job: eine gültige E-Rechnung. Die eigene Firma mit Land, USt-IdNr. und E-Mail; Einheit „Stück“ (H87) und die Steuersätze 19 % und
+		/// 7 % (Kategorie S) mit ihren ZUGFeRD-Codes, wie die ZUGFeRD-Einstellungen sie zuordnen; die Zahlungsart „Bar“ (10); ein Kunde mit
+		/// Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“. „Rechnung (neu)“: der Kunde über seine Suche, zwei Artikel über „Artikel
+		/// suchen...“, die Zahlungsart gewählt, gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Die E-Rechnung im Vorgang trägt
+		/// Verkäufer, Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
+		/// </summary>
+		[Fact]
+		public void Rechnung_aus_dem_Menue_ergibt_gueltige_E_Rechnung()
+		{
+			string firma = "E-Rechnung " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
+			int ziel;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int eigen = Convert.ToInt32(db.DbQueryTable("SELECT [PersonID] FROM [TPersonEigenZusaetze]").Rows[0][0]);
+				db.ExecuteQueryExt("UPDATE [TPerson] SET [Land]='DE',[USTIdNr]='DE123456789' WHERE [PersonID]=@param0", eigen);
+				if (db.DbQueryTable("SELECT [PersonID] FROM [TPersonKommunikationsDaten] WHERE [PersonID]=@param0", eigen).Rows.Count == 0)
+					db.InsertData("TPersonKommunikationsDaten", new[] { "PersonID" }, new object[] { eigen });
+				db.ExecuteQueryExt("UPDATE [TPersonKommunikationsDaten] SET [Email]='buero@muster.example' WHERE [PersonID]=@param0", eigen);
+				int stueck = db.InsertData("TArtikelEinheit_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Stück", "H87", false }, true, false);
+				foreach (object[] a in new[] { new object[] { "ER-1", "Brötchenkorb", 0.19, 50m }, new object[] { "ER-2", "Mehl 25 kg", 0.07, 100m } })
+				{
+					int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "ZUGFeRD_Category", "Geloescht" }, new object[] { a[2] + " E-Rechnung", a[2], "S", false }, true, false);
+					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelEinheit_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" },
+						new object[] { 1, a[0], a[1], stueck, mwst, 2 }, true, false);
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, a[3], (decimal)a[3] * (1 + Convert.ToDecimal(a[2])) }, true, false);
+				}
+				db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Bar", "10", false }, true, false);
+				ziel = db.InsertData("TVorgangZahlungsZiel_Choice", new[] { "Bezeichnung", "Frist" }, new object[] { "14 Tage netto", 14 }, true, false);
+			}
+
+			var meldungen = new List<string>();
+			string nummer;
+			using (EingangsrechnungTests.Stand_in("http://localhost:8080/"))
+				nummer = DruckMenueTests.RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei), () =>
+				{
+					try { programm.Lauf.ImFenster("PrintSetupDialog", DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+					try { programm.Lauf.ImFenster("DialogForm", DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+					try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+				}, kunde =>
+				{
+					using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+					{
+						db.ExecuteQueryExt("UPDATE [TPerson] SET [Land]='DE',[USTIdNr]='DE987654321',[VorgangZahlungsZiel_ChoiceID]=@param0 WHERE [PersonID]=@param1", ziel, kunde);
+						db.ExecuteQueryExt("UPDATE [TPersonFremdZusaetze] SET [PersonPreisGruppe_FixedChoiceID]=1 WHERE [PersonID]=@param0", kunde);
+					}
+					Vorgang.VorgangDiskretTests.KundeSuchen(programm, kunde, firma);
+					Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-1");
+					Assert.Equal("150.00|16.50|166.50", Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-2"));
+					Assert.Equal("gewählt", programm.Lauf.ImFenster("VorgangDiskret", ZahlungsartWaehlen, argument: "Bar"));
+				});
+			byte[] gespeichert = DruckMenueTests.ERechnung(programm, nummer);
+			Assert.True(gespeichert != null, "keine E-Rechnung: " + string.Join(" | ", new[] { DruckMenueTests.ERechnungGemeldet }.Concat(meldungen).Concat(programm.Lauf.Meldungen())));
+
+			// Das XML der gespeicherten E-Rechnung (PersitedZUGFeRD der Vorgangsmaske).
+			Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Vorgang", "IxvoTia.Wo5.Vorgang.dll"));
+			object erechnung = IxvoTia.OfficeKit.Memento.Memento.Deserializer.FromBuffer(gespeichert);
+			var xml = XDocument.Parse((string)erechnung.GetType().GetProperty("xml").GetValue(erechnung));
+			XNamespace ram = ERechnungTests.ram;
+			decimal Betrag(XContainer x, params string[] pfad) => decimal.Parse(ERechnungTests.Wert(x, pfad), CultureInfo.InvariantCulture);
+			var tx = xml.Root.Elements().Single(e => e.Name.LocalName == "SupplyChainTradeTransaction");
+			Assert.Equal(nummer, ERechnungTests.Wert(xml, "ExchangedDocument", "ID"));
+			var vereinbarung = tx.Element(ram + "ApplicableHeaderTradeAgreement");
+			Assert.Equal("Muster GmbH", ERechnungTests.Wert(vereinbarung, "SellerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
+			Assert.Equal("DE123456789", ERechnungTests.Wert(vereinbarung, "SellerTradeParty", "SpecifiedTaxRegistration", "ID"));
+			Assert.Equal(firma, ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
+			Assert.Equal("DE", ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "PostalTradeAddress", "CountryID"));
+			var positionen = tx.Elements(ram + "IncludedSupplyChainTradeLineItem").ToDictionary(p => ERechnungTests.Wert(p, "SpecifiedTradeProduct", "Name"));
+			Assert.Equal(new[] { "Brötchenkorb", "Mehl 25 kg" }, positionen.Keys.OrderBy(n => n));
+			Assert.Equal(50m, Betrag(positionen["Brötchenkorb"], "SpecifiedLineTradeSettlement", "SpecifiedTradeSettlementLineMonetarySummation", "LineTotalAmount"));
+			Assert.Equal(100m, Betrag(positionen["Mehl 25 kg"], "SpecifiedLineTradeSettlement", "SpecifiedTradeSettlementLineMonetarySummation", "LineTotalAmount"));
+			Assert.Equal("H87", positionen["Mehl 25 kg"].Descendants(ram + "BilledQuantity").Single().Attribute("unitCode")?.Value);
+			var abrechnung = tx.Element(ram + "ApplicableHeaderTradeSettlement");
+			Assert.Equal("EUR", ERechnungTests.Wert(abrechnung, "InvoiceCurrencyCode"));
+			Assert.Equal("10", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
+			Assert.Equal(new[] { "7:7.00:S", "19:9.50:S" }, abrechnung.Elements(ram + "ApplicableTradeTax").Select(s => string.Format(CultureInfo.InvariantCulture, "{0:0.##}:{1:0.00}:{2}",
+				Betrag(s, "RateApplicablePercent"), Betrag(s, "CalculatedAmount"), ERechnungTests.Wert(s, "CategoryCode"))).OrderBy(s => s.Length));
+			var summen = abrechnung.Element(ram + "SpecifiedTradeSettlementHeaderMonetarySummation");
+			Assert.Equal(150m, Betrag(summen, "LineTotalAmount"));
+			Assert.Equal(166.50m, Betrag(summen, "GrandTotalAmount"));
+			Assert.Equal(166.50m, Betrag(summen, "DuePayableAmount"));
+		}
+	}
+}
