@@ -36,11 +36,11 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// Job: eine gültige E-Rechnung. Die eigene Firma mit Land, USt-IdNr. und E-Mail; Einheit „Stück“ (H87) und die Steuersätze 19 % und
-		/// 7 % (Kategorie S) mit ihren ZUGFeRD-Codes, wie die ZUGFeRD-Einstellungen sie zuordnen; die Zahlungsart „Bar“ (10); ein Kunde mit
+		/// Job: eine gültige E-Rechnung. Die eigene Firma mit Land, USt-IdNr., E-Mail und Konto; Einheit „Stück“ (H87) und die Steuersätze 19 %
+		/// und 7 % (Kategorie S) mit ihren ZUGFeRD-Codes, wie die ZUGFeRD-Einstellungen sie zuordnen; die Zahlungsart „Überweisung“ (58); ein Kunde mit
 		/// Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“. „Rechnung (neu)“: der Kunde über seine Suche, zwei Artikel über „Artikel
 		/// suchen...“, die Zahlungsart gewählt, gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Die E-Rechnung im Vorgang trägt
-		/// Verkäufer, Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
+		/// Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
 		/// </summary>
 		[Fact]
 		public void Rechnung_aus_dem_Menue_ergibt_gueltige_E_Rechnung()
@@ -55,6 +55,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 				if (db.DbQueryTable("SELECT [PersonID] FROM [TPersonKommunikationsDaten] WHERE [PersonID]=@param0", eigen).Rows.Count == 0)
 					db.InsertData("TPersonKommunikationsDaten", new[] { "PersonID" }, new object[] { eigen });
 				db.ExecuteQueryExt("UPDATE [TPersonKommunikationsDaten] SET [Email]='buero@muster.example' WHERE [PersonID]=@param0", eigen);
+				int konto = db.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Inhaber", "IBAN", "BIC", "Bank" }, new object[] { eigen, "Muster GmbH", "DE02120300000000202051", "BYLADEM1001", "Testbank" }, true, false);
+				db.ExecuteQueryExt("UPDATE [TPersonEigenZusaetze] SET [ZahlungsverkehrKontoID]=@param0 WHERE [PersonID]=@param1", konto, eigen);
 				int stueck = db.InsertData("TArtikelEinheit_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Stück", "H87", false }, true, false);
 				foreach (object[] a in new[] { new object[] { "ER-1", "Brötchenkorb", 0.19, 50m }, new object[] { "ER-2", "Mehl 25 kg", 0.07, 100m } })
 				{
@@ -63,7 +65,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 						new object[] { 1, a[0], a[1], stueck, mwst, 2 }, true, false);
 					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, a[3], (decimal)a[3] * (1 + Convert.ToDecimal(a[2])) }, true, false);
 				}
-				db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Bar", "10", false }, true, false);
+				db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Überweisung", "58", false }, true, false);
 				ziel = db.InsertData("TVorgangZahlungsZiel_Choice", new[] { "Bezeichnung", "Frist" }, new object[] { "14 Tage netto", 14 }, true, false);
 			}
 
@@ -85,7 +87,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 					Vorgang.VorgangDiskretTests.KundeSuchen(programm, kunde, firma);
 					Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-1");
 					Assert.Equal("150.00|16.50|166.50", Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-2"));
-					Assert.Equal("gewählt", programm.Lauf.ImFenster("VorgangDiskret", ZahlungsartWaehlen, argument: "Bar"));
+					Assert.Equal("gewählt", programm.Lauf.ImFenster("VorgangDiskret", ZahlungsartWaehlen, argument: "Überweisung"));
 				});
 			byte[] gespeichert = DruckMenueTests.ERechnung(programm, nummer);
 			Assert.True(gespeichert != null, "keine E-Rechnung: " + string.Join(" | ", new[] { DruckMenueTests.ERechnungGemeldet }.Concat(meldungen).Concat(programm.Lauf.Meldungen())));
@@ -110,7 +112,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("H87", positionen["Mehl 25 kg"].Descendants(ram + "BilledQuantity").Single().Attribute("unitCode")?.Value);
 			var abrechnung = tx.Element(ram + "ApplicableHeaderTradeSettlement");
 			Assert.Equal("EUR", ERechnungTests.Wert(abrechnung, "InvoiceCurrencyCode"));
-			Assert.Equal("10", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
+			Assert.Equal("58", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
+			Assert.Equal("DE02120300000000202051", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "PayeePartyCreditorFinancialAccount", "IBANID"));
 			Assert.Equal(new[] { "7:7.00:S", "19:9.50:S" }, abrechnung.Elements(ram + "ApplicableTradeTax").Select(s => string.Format(CultureInfo.InvariantCulture, "{0:0.##}:{1:0.00}:{2}",
 				Betrag(s, "RateApplicablePercent"), Betrag(s, "CalculatedAmount"), ERechnungTests.Wert(s, "CategoryCode"))).OrderBy(s => s.Length));
 			var summen = abrechnung.Element(ram + "SpecifiedTradeSettlementHeaderMonetarySummation");
