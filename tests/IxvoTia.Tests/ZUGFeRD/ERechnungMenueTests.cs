@@ -36,18 +36,12 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// Job: eine gültige E-Rechnung. Die eigene Firma mit Land, USt-IdNr., E-Mail und Konto; Einheit „Stück“ (H87) und die Steuersätze 19 %
-		/// und 7 % (Kategorie S) mit ihren ZUGFeRD-Codes, wie die ZUGFeRD-Einstellungen sie zuordnen; die Zahlungsart „Überweisung“ (58); ein Kunde mit
-		/// Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“. „Rechnung (neu)“: der Kunde über seine Suche, zwei Artikel über „Artikel
-		/// suchen...“, die Zahlungsart gewählt, gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Die E-Rechnung im Vorgang trägt
-		/// Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
+		/// Die Stammdaten der Rechnung: die eigene Firma mit Land, USt-IdNr., E-Mail und Konto; Einheit „Stück“ (H87)
+		/// und die Steuersätze 19 % und 7 % (Kategorie S) mit ihren ZUGFeRD-Codes, wie die ZUGFeRD-Einstellungen sie zuordnen; die Artikel
+		/// ER-1 (50,00, 19 %) und ER-2 (100,00, 7 %); die Zahlungsart „Überweisung“ (58). Gibt das Zahlungsziel „14 Tage netto“.
 		/// </summary>
-		[Fact]
-		public void Rechnung_aus_dem_Menue_ergibt_gueltige_E_Rechnung()
+		private int Stammdaten()
 		{
-			string firma = "E-Rechnung " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
-			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
-			int ziel;
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				int eigen = Convert.ToInt32(db.DbQueryTable("SELECT [PersonID] FROM [TPersonEigenZusaetze]").Rows[0][0]);
@@ -66,11 +60,21 @@ namespace IxvoTia.Tests.ZUGFeRD
 					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, a[3], (decimal)a[3] * (1 + Convert.ToDecimal(a[2])) }, true, false);
 				}
 				db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Überweisung", "58", false }, true, false);
-				ziel = db.InsertData("TVorgangZahlungsZiel_Choice", new[] { "Bezeichnung", "Frist" }, new object[] { "14 Tage netto", 14 }, true, false);
+				return db.InsertData("TVorgangZahlungsZiel_Choice", new[] { "Bezeichnung", "Frist" }, new object[] { "14 Tage netto", 14 }, true, false);
 			}
+		}
 
+		/// <summary>
+		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“: der Kunde über seine Suche, ER-1
+		/// und ER-2 über „Artikel suchen...“, die Zahlungsart gewählt; gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Gibt das
+		/// XML der E-Rechnung, die die Maske danach im Vorgang speicherte (PersitedZUGFeRD), und die Nummer der Rechnung.
+		/// </summary>
+		private XDocument ERechnungAusDemMenue(string zahlungsart, out string nummer)
+		{
+			int ziel = Stammdaten();
+			string firma = "E-Rechnung " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
 			var meldungen = new List<string>();
-			string nummer;
 			using (EingangsrechnungTests.Stand_in("http://localhost:8080/"))
 				nummer = DruckMenueTests.RechnungAusgeben(programm, firma, null, "PrintAsPDF", () => File.Exists(datei), () =>
 				{
@@ -87,15 +91,23 @@ namespace IxvoTia.Tests.ZUGFeRD
 					Vorgang.VorgangDiskretTests.KundeSuchen(programm, kunde, firma);
 					Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-1");
 					Assert.Equal("150.00|16.50|166.50", Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-2"));
-					Assert.Equal("gewählt", programm.Lauf.ImFenster("VorgangDiskret", ZahlungsartWaehlen, argument: "Überweisung"));
+					Assert.Equal("gewählt", programm.Lauf.ImFenster("VorgangDiskret", ZahlungsartWaehlen, argument: zahlungsart));
 				});
 			byte[] gespeichert = DruckMenueTests.ERechnung(programm, nummer);
 			Assert.True(gespeichert != null, "keine E-Rechnung: " + string.Join(" | ", new[] { DruckMenueTests.ERechnungGemeldet }.Concat(meldungen).Concat(programm.Lauf.Meldungen())));
-
-			// Das XML der gespeicherten E-Rechnung (PersitedZUGFeRD der Vorgangsmaske).
 			Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Vorgang", "IxvoTia.Wo5.Vorgang.dll"));
 			object erechnung = IxvoTia.OfficeKit.Memento.Memento.Deserializer.FromBuffer(gespeichert);
-			var xml = XDocument.Parse((string)erechnung.GetType().GetProperty("xml").GetValue(erechnung));
+			return XDocument.Parse((string)erechnung.GetType().GetProperty("xml").GetValue(erechnung));
+		}
+
+		/// <summary>
+		/// Job: eine gültige E-Rechnung. Eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart „Überweisung“: die
+		/// E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
+		/// </summary>
+		[Fact]
+		public void Rechnung_aus_dem_Menue_ergibt_gueltige_E_Rechnung()
+		{
+			var xml = ERechnungAusDemMenue("Überweisung", out string nummer);
 			XNamespace ram = ERechnungTests.ram;
 			decimal Betrag(XContainer x, params string[] pfad) => decimal.Parse(ERechnungTests.Wert(x, pfad), CultureInfo.InvariantCulture);
 			var tx = xml.Root.Elements().Single(e => e.Name.LocalName == "SupplyChainTradeTransaction");
@@ -103,7 +115,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var vereinbarung = tx.Element(ram + "ApplicableHeaderTradeAgreement");
 			Assert.Equal("Muster GmbH", ERechnungTests.Wert(vereinbarung, "SellerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
 			Assert.Equal("DE123456789", ERechnungTests.Wert(vereinbarung, "SellerTradeParty", "SpecifiedTaxRegistration", "ID"));
-			Assert.Equal(firma, ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
+			Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Firma] FROM [TVorgang] WHERE [VorgangNummer]='{nummer}'").Rows[0][0],
+				ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
 			Assert.Equal("DE", ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "PostalTradeAddress", "CountryID"));
 			var positionen = tx.Elements(ram + "IncludedSupplyChainTradeLineItem").ToDictionary(p => ERechnungTests.Wert(p, "SpecifiedTradeProduct", "Name"));
 			Assert.Equal(new[] { "Brötchenkorb", "Mehl 25 kg" }, positionen.Keys.OrderBy(n => n));
