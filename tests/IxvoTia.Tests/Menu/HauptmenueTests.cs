@@ -63,7 +63,9 @@ namespace IxvoTia.Tests.Menu
 		public void Menue_anpassen_blendet_aus_und_sortiert_um()
 		{
 			EinstellungenKlicken();
-			Assert.Contains("|Auftragsnummern|Auftragstypen|Preisgruppen|Kundennummern|", Warten("MenuVerwaltung", s => s != null));
+			string seite = Warten("MenuVerwaltung", s => s != null);
+			Assert.True(seite != null, "„Menü anpassen“ lud seine Seite nicht. Meldungen: " + string.Join(" | ", programm.Lauf.Meldungen()));
+			Assert.Contains("|Auftragsnummern|Auftragstypen|Preisgruppen|Kundennummern|", seite);
 			Assert.Contains("|Auftragstypen|Auftragsnummern|Preisgruppen (aus)|Kundennummern|", programm.Lauf.ImFenster("MenuVerwaltung", Aendern));
 			programm.Lauf.ImFenster("MenuVerwaltung", f => Klicken(f, "OkButtonOK"), nurAnstossen: true);
 
