@@ -1059,6 +1059,9 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                 var sql = "DROP TABLE [" + _tmpTVorgangSummen + "];";
                 this.dbAH.ExecuteQueryExt(sql);
             }
+            // Unter Mono meldet das DataGridView beim Entsorgen noch einen Auswahlwechsel, wenn OKGrid seine Datenquelle
+            // schon losgelassen hat (NullReferenceException in CalculateSelectedRowSum): die Summen hängen vorher ab.
+            UnbindCalculation(DGVMain.DataSource);
             base.OnFormClosed(e);
 
             if(dbAH != null)

@@ -38,8 +38,9 @@ namespace IxvoTia.Stubs.SqlServer
                 Type type;
                 try { type = inner.GetFieldType(i); }
                 catch (Exception) { type = null; }
-                // Ausdrücke über money (ohne deklarierten Typ) liefert der SQL Server als money (decimal).
-                asMoney[i] = declared.Length == 0 && (type == typeof(long) || type == typeof(double)) && isMoney != null && isMoney(inner.GetName(i));
+                // Ausdrücke über money (ohne deklarierten Typ) liefert der SQL Server als money (decimal), auch wenn alle Werte NULL sind
+                // (SQLite nennt dann Object).
+                asMoney[i] = declared.Length == 0 && (type == typeof(long) || type == typeof(double) || type == typeof(object)) && isMoney != null && isMoney(inner.GetName(i));
                 asInt32[i] = !asMoney[i] && (string.Equals(declared, "INTEGER", StringComparison.OrdinalIgnoreCase)
                              || (declared.Length == 0 && type == typeof(long)));
             }

@@ -3751,8 +3751,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
               new SqlConditionObjectArray<int>(new SqlConditionObject<int>[]
               {
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung),
+                // Rechnung und RechnungKorrektur nennen die Bruttoform; die Nettoformen (z.B. „Rechnung (neu)“) ebenso.
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_netto),
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Mahnung),
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.RechnungKorrektur),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto),
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.MahnungKorrektur),
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.RechnungKorrekturKV),
                 new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.MahnungKorrekturKV)

@@ -51,7 +51,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public string ShortcutKeyDisplayString { get => _ShortcutKeyDisplayString; set => Set(ref _ShortcutKeyDisplayString, value, "ShortcutKeyDisplayString"); }
 		public bool ShowShortcutKeys { get => _ShowShortcutKeys; set => Set(ref _ShowShortcutKeys, value, "ShowShortcutKeys"); }
 		public bool Enabled { get => _Enabled; set => Set(ref _Enabled, value, "Enabled"); }
-		public bool Visible { get => _Visible; set => Set(ref _Visible, value, "Visible"); }
+		// Meldet jedes Setzen: die Fenster zeigen so die im Designer verborgenen Schaltflächen ihres Befehls (InitializeNavigation).
+		public bool Visible { get => _Visible; set { _Visible = value; OnPropertyChanged(new PropertyChangedEventArgs("Visible")); } }
 		public object Tag { get; set; }
 
 		public bool Checked

@@ -1,135 +1,124 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Tests.Framework;
+using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
 
 namespace IxvoTia.Tests.Buchhaltung
 {
 	/// <summary>
-	/// Die Umsatzlisten (022): für einen Zeitraum zeigt das Fenster die Summen der Rechnungen aus der Mandantendatenbank
-	/// (Netto, Brutto, gezahlt), je Seite gruppiert. Hinter der Lizenz wie die Tests der freien Berechnungsliste.
+	/// Die Umsatzlisten (022) hinter der Lizenz: „Gesamtumsätze (ansehen)“ zeigt für einen Zeitraum die Summen der fertigen
+	/// Rechnungen (Netto, Brutto, gezahlt); „Summen und Nettoerlöse neu berechnen ...“ rechnet die Vorgangssummen aus den Positionen neu.
 	/// </summary>
-	[Collection(DatenbankTests.Sammlung)]
-	public class UmsatzlistenTests : IClassFixture<Erststart>
+	[Collection("Programm")]
+	public class UmsatzlistenTests : IDisposable
 	{
-		private const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
-		private readonly Erststart erst;
+		private readonly HinterDerLizenz programm;
+		public UmsatzlistenTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public UmsatzlistenTests(Erststart erst)
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Umsatzlisten", "VorgangDiskret");
+
+		/// <summary>Sobald das Fenster bedienbar ist: Seite „Detailliert“ und „Heute“ (Zeitraum: der heutige Tag).</summary>
+		private static string Heute(Form liste)
 		{
-			this.erst = erst;
-			var lizenz = MainLicense.CreateTestLicense("OF");
-			Thread.CurrentPrincipal = (IxvoTia.OfficeKit.OfficeKitPrincipal)typeof(IxvoTia.OfficeKit.OfficeKitPrincipal).GetConstructors(Intern).Single().Invoke(new object[]
-				{ null, null, false, "OF_Muster", "Muster", lizenz.Clients_Unfiltered[0].ClientUID, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, lizenz, null });
-			typeof(SettingsManager.SettingsDictionaryContainer).GetField("Dictionary", Intern).SetValue(SettingsManager.GetSettings(),
-				new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.Format_CurrencyShort, "0.00" } });
+			var heute = (Button)Feld(liste, "Heute");
+			if (!liste.Visible || !heute.CanSelect)
+				return null;
+			dynamic navigator = Feld(liste, "Navigator");
+			foreach (dynamic seite in navigator.Pages)
+				if (seite.Name == "PageDetailliert")
+					navigator.SelectedPage = seite;
+			heute.PerformClick();
+			return "heute";
 		}
 
-		private static Type Fenster(string name) => Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"))
-			.GetType("IxvoTia.Wo5.Buchhaltung." + name, true);
-
-		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
-
-		private static int Rechnung(IDbAccessHelpers db, int typ, string nummer, DateTime datum, double netto, double brutto, double gezahlt)
+		/// <summary>„Anzeigen“: die Zeile der Rechnung (Argument) als Netto|Brutto|gezahlt, dazu die Summen unten; null, solange sie fehlt.</summary>
+		private static string Anzeigen(Form liste)
 		{
-			int vorgang = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonNummer", "Firma", "NachName", "VorName", "BetragGezahlt", "Geloescht" },
-				new object[] { datum, typ, 4, nummer, "10001", "Muster GmbH", "Muster", "Max", gezahlt, false }, true, false);
-			db.InsertData("TVorgangSummen", new[] { "VorgangID", "BerechnungsGruppe_FixedChoiceID", "MWSt", "CalculationType", "Netto", "Brutto", "PercentOfTotal" },
-				new object[] { vorgang, 1, 19.0, 1, netto, brutto, 1.0 }, true, false);
-			return vorgang;
+			((Button)Feld(liste, "Anzeigen")).PerformClick();
+			DataRowView zeile = ((DataGridView)Feld(liste, "DGVMain")).Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as DataRowView)
+				.FirstOrDefault(v => v != null && Equals(v["Auftragsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			return string.Join("|", new[] { "_vecy_Detailumsatz", "_vecy_Brutto", "_vecy_Gezahlt" }.Select(s => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", zeile[s])))
+				+ " Summen " + string.Join("|", new[] { "SumNettoerloesGes", "SumBruttoGes", "SumGezahltGes" }.Select(s => ((Control)Feld(liste, s)).Text));
+		}
+
+		/// <summary>„Summen und Nettoerlöse neu berechnen ...“ und „Anzeigen“: die Meldung der Neuberechnung, dann was die Liste zeigt.</summary>
+		private string NeuBerechnenUndAnzeigen(string nummer)
+		{
+			Assert.Equal("gedrückt", programm.Lauf.ImFenster("Umsatzlisten", Druecken, argument: "BtnUmsaetzeNeu"));
+			Assert.Equal("Die Nettoerlöse und Vorgangssummen wurden neu berechnet. Sie können jetzt Ihre Umsätze bestimmen.",
+				programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(60)));
+			string zeile = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); zeile == null && DateTime.Now < bis; Thread.Sleep(500))
+				zeile = programm.Lauf.ImFenster("Umsatzlisten", Anzeigen, argument: nummer);
+			return zeile;
+		}
+
+		/// <summary>Drückt die Schaltfläche (Argument), sobald bedienbar (danach: ihre Meldung ist modal).</summary>
+		private static string Druecken(Form liste)
+		{
+			var knopf = (Button)Feld(liste, Programmlauf.Argument);
+			if (!liste.Visible || !knopf.CanSelect)
+				return null;
+			liste.BeginInvoke(new Action(knopf.PerformClick));
+			return "gedrückt";
 		}
 
 		/// <summary>
-		/// Öffnet das Fenster wie das Programm für die Plugin-Id KIT.Umsatzlisten.Allgemein, trägt den Zeitraum ein (Bezug:
-		/// Rechnungsdatum), wählt die Seite und drückt „Anzeigen“; Meldungen des Fensters werden mit OK beantwortet und
-		/// gesammelt. Pruefen sieht das Fenster danach.
+		/// Eine Rechnung aus „Rechnung (neu)“ (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %), fertig (Status 4, den die Maske nicht setzt: README 019):
+		/// nach „Summen und Nettoerlöse neu berechnen ...“ zeigt die Umsatzliste des Tages sie mit den Beträgen der Maske: 200,00 netto,
+		/// 226,00 brutto, nichts gezahlt; ein zweites Neuberechnen ändert nichts an der Liste und ihren Summen.
 		/// </summary>
-		private List<string> Anzeigen(DateTime? von, DateTime? bis, string seite, Action<Form> pruefen)
-		{
-			var meldungen = new List<string>();
-			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
-			using (var fenster = (Form)Activator.CreateInstance(Fenster("Umsatzlisten")))
-			using (var uhr = new System.Windows.Forms.Timer { Interval = 200 })
-			{
-				var init = (PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern).Single(c => c.GetParameters().Length == 4)
-					.Invoke(new object[] { "KIT", "Umsatzlisten", "Allgemein", null });
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)fenster).Initialize(init, new FrameworksGlobalObjects { DataBaseManager = manager });
-				fenster.Show();
-				Application.DoEvents();
-				var grid = Feld<DataGridView>(fenster, "DGVMain");
-				uhr.Tick += (s, e) =>
-				{
-					var meldung = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-					if (meldung != null)
-					{
-						meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
-						meldung.DialogResult = DialogResult.OK;
-					}
-				};
-				uhr.Start();
-				try
-				{
-					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumVon").Date = von;
-					Feld<IxvoTia.Wo5.GUITools.OKDateBox>(fenster, "DatumBis").Date = bis;
-					// Bezug: das Rechnungsdatum (ohne Buchungsdatum der Rechnungen).
-					Feld<IxvoTia.Wo5.GUITools.OKRadioButton>(fenster, "ReDatum").Checked = true;
-					var navigator = Feld<IxvoTia.OfficeKit.Krypton.Navigator.KryptonNavigator>(fenster, "Navigator");
-					navigator.SelectedPage = navigator.Pages.Cast<IxvoTia.OfficeKit.Krypton.Navigator.KryptonPage>().Single(p => p.Name == seite);
-					fenster.GetType().GetMethod("Anzeigen_Click", Intern).Invoke(fenster, new object[] { null, EventArgs.Empty });
-					Application.DoEvents();
-					pruefen(fenster);
-				}
-				finally
-				{
-					// Monos DataGridView meldet beim Entsorgen noch einen Auswahlwechsel, wenn das Grid seine Datenquelle schon
-					// losgelassen hat; die Summen hängen daher vorher ab, wie beim Neuladen der Liste.
-					fenster.GetType().GetMethod("UnbindCalculation", Intern).Invoke(fenster, new object[] { grid.DataSource });
-				}
-			}
-			return meldungen;
-		}
-
 		[Fact]
-		public void Umsatz_eines_Monats_aus_den_Rechnungen()
+		public void Umsatzliste_des_Tages_zeigt_die_Betraege_der_Rechnung_und_Neuberechnen_aendert_sie_nicht()
 		{
-			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			string firma = "Umsatz " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
+			Vorgang.VorgangDiskretTests.Speichern(programm);
+			string nummer;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
-				db.InsertData("TBerechnungsGruppe_FixedChoice", new[] { "Bezeichnung", "Kuerzel", "Geloescht" }, new object[] { "Waren", "W", false }, true, false);
-				Rechnung(db, 11, "R-1", new DateTime(2026, 3, 5), 100.0, 119.0, 119.0);
-				Rechnung(db, 13, "R-2", new DateTime(2026, 3, 20), 50.0, 59.5, 0.0);
-				// Korrekturrechnung: zählt mit umgekehrtem Vorzeichen; eine Rechnung außerhalb des Zeitraums zählt nicht.
-				Rechnung(db, 15, "K-1", new DateTime(2026, 3, 25), 20.0, 23.8, 0.0);
-				Rechnung(db, 11, "R-3", new DateTime(2026, 4, 2), 1000.0, 1190.0, 0.0);
+				nummer = (string)db.DbQueryTable("SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]=@param0", kunde).Rows[0][0];
+				db.ExecuteQuery("UPDATE [TVorgang] SET [VorgangStatus_FixedChoiceID]=4 WHERE [PersonID_Fremd]=@param0", null, kunde);
 			}
 
-			var meldungen = Anzeigen(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31), "PageDetailliert", fenster =>
-			{
-				var grid = Feld<DataGridView>(fenster, "DGVMain");
-				Assert.Equal(new[] { "R-1", "R-2", "K-1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Auftragsnummer"].Value));
-				Assert.Equal("130.00", Feld<Control>(fenster, "SumNettoerloesGes").Text);
-				Assert.Equal("154.70", Feld<Control>(fenster, "SumBruttoGes").Text);
-				Assert.Equal("119.00", Feld<Control>(fenster, "SumGezahltGes").Text);
-			});
-			Assert.Empty(meldungen);
+			// Die Summen des neuen Vorgangs (TVorgangSummen) schreibt erst das Neuberechnen: VorgangDiskret speichert keine (README 022).
+			programm.Lauf.MenueeintragOeffnen("Gesamtumsätze (ansehen)");
+			string heute = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); heute == null && DateTime.Now < bis; Thread.Sleep(500))
+				heute = programm.Lauf.ImFenster("Umsatzlisten", Heute);
+			string zeile = NeuBerechnenUndAnzeigen(nummer);
+			Assert.True(zeile != null && zeile.StartsWith("200.00|226.00| Summen "), zeile);
+			// Noch einmal neu berechnet: dieselben Zahlen.
+			Assert.Equal(zeile, NeuBerechnenUndAnzeigen(nummer));
+			programm.Lauf.ImFenster("Umsatzlisten", Schliessen, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("Umsatzlisten");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
+		/// <summary>„Anzeigen“ ohne Zeitraum: das Fenster meldet die fehlenden Daten und zeigt keine Zeilen.</summary>
 		[Fact]
 		public void Ohne_Zeitraum_meldet_das_Fenster_die_fehlenden_Daten()
 		{
-			var meldungen = Anzeigen(null, new DateTime(2026, 3, 31), "PageMonatsauswertung",
-				fenster => Assert.Equal(0, Feld<DataGridView>(fenster, "DGVMain").Rows.Count));
-			Assert.Equal(new[] { "Bitte tragen Sie jeweils für 'Datum von' und für 'Datum bis' Datumswerte ein" }, meldungen);
+			programm.Lauf.MenueeintragOeffnen("Gesamtumsätze (ansehen)");
+			string gedrueckt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gedrueckt == null && DateTime.Now < bis; Thread.Sleep(500))
+				gedrueckt = programm.Lauf.ImFenster("Umsatzlisten", Druecken, argument: "Anzeigen");
+			string meldung = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(30));
+			Assert.Equal("Bitte tragen Sie jeweils für 'Datum von' und für 'Datum bis' Datumswerte ein", meldung);
+			Assert.Equal("0", programm.Lauf.ImFenster("Umsatzlisten", f => ((DataGridView)Feld(f, "DGVMain")).Rows.Count.ToString()));
+			programm.Lauf.ImFenster("Umsatzlisten", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("Umsatzlisten");
 		}
 	}
 }

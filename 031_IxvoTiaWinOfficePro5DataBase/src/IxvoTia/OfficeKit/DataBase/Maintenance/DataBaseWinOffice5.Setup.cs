@@ -226,6 +226,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID), typeof(DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TPersonTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangEingangTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID),
+                // die Berechnungsgruppen der Positionen (die Umsatzliste, 022, liest die Vorgangssummen nur mit ihrer Gruppe)
+                typeof(DataTableTyping.TBerechnungsGruppe_FixedChoice.ID),
                 typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID) })
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
