@@ -445,7 +445,10 @@ namespace IxvoTia.Wo5.Buchhaltung {
                                 // Setting CurrentCell on the first visible column scrolls the open
                                 // items grid to the row; a hidden first column could not be made
                                 // current.
-                                Pos.CurrentCell = Pos[Pos.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index, scrollToIndex];
+                                // Mono: GetFirstColumn gibt immer null; dann die sichtbare Spalte mit dem kleinsten DisplayIndex
+                                var firstColumn = Pos.Columns.GetFirstColumn(DataGridViewElementStates.Visible)
+                                    ?? Pos.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault();
+                                Pos.CurrentCell = Pos[firstColumn.Index, scrollToIndex];
                             }
                         }
                     }

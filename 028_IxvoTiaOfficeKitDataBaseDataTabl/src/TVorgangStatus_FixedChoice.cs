@@ -20,9 +20,11 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			storniert = 6,
 			Abgeschlossen = 7,
 			aktiv = 8,
-			bezahlt = 9,
 			ZahlungskulanzGewährt = 10,
 			Gelöscht = 11,
+			// anderer Name von gebucht: die offenen Posten (022) buchen eine Zahlung mit bezahlt und zeigen sie als gebucht an, wenn
+			// der Status 5 ist (ihr Häkchen „gebucht“ schreibt den Status beim Übernehmen zurück)
+			bezahlt = gebucht,
 		}
 	}
 }

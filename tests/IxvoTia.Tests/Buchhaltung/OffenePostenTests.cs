@@ -28,7 +28,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung", "MahnungEinstellungen");
 
 		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma.</summary>
-		private int Rechnung(string nummer)
+		internal static int Rechnung(HinterDerLizenz programm, string nummer)
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
@@ -42,10 +42,10 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>In den offenen Posten: wählt die Zeile der Nummer (Argument); null, solange sie fehlt.</summary>
-		private static DataRowView Waehlen(Form liste)
+		internal static DataRowView Waehlen(Form liste)
 		{
 			var grid = (DataGridView)Feld(liste, "DGVMainOffenePosten");
-			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Rechnungsnummer"], Programmlauf.Argument));
 			if (zeile == null)
 				return null;
 			if (grid.CurrentRow != zeile)
@@ -90,7 +90,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			return "ok";
 		}
 
-		private static string Ok(Form liste)
+		internal static string Ok(Form liste)
 		{
 			liste.DialogResult = DialogResult.OK;
 			liste.Close();
@@ -106,7 +106,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Teilzahlung_und_Zahlungserinnerung_einer_offenen_Rechnung()
 		{
 			string nummer = "RE-OP-" + DateTime.Now.Ticks % 100000;
-			int rechnung = Rechnung(nummer);
+			int rechnung = Rechnung(programm, nummer);
 			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
 			string betraege = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); betraege == null && DateTime.Now < bis; Thread.Sleep(500))

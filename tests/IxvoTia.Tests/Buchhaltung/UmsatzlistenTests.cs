@@ -82,6 +82,9 @@ namespace IxvoTia.Tests.Buchhaltung
 		{
 			string firma = "Umsatz " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
 			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			// Mit Zusätzen, wie „Kunde (neu)“ ihn anlegt: die fertige Rechnung steht danach auch in den offenen Posten.
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_8" + kunde });
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
 			Vorgang.VorgangDiskretTests.Speichern(programm);

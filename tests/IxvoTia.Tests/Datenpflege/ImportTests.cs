@@ -40,7 +40,7 @@ namespace IxvoTia.Tests.Datenpflege
 		}
 
 		/// <summary>Liest eine Datei mit Semikolon als Trennzeichen wie der Textreiber: erste Zeile Spaltennamen (sonst F1, F2 …), Werte als Text.</summary>
-		private sealed class CsvLeser : ImportDataSetReader
+		internal sealed class CsvLeser : ImportDataSetReader
 		{
 			public override FastSerializableDataSet GetDataSet(string file, bool UseHeaders, ref string Sheetname)
 			{

@@ -18,7 +18,6 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         No,
         Close,
         Continue,
-        Start,
         Finish,
         Successful,
         Canceled,
@@ -31,5 +30,10 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
         ERROR,
         /// <summary>Andere Schreibweise von OK.</summary>
         Ok = OK,
+        /// <summary>
+        /// Ein Import-Dialog, der mit OK schloss, hat seinen Import ausgeführt (022 ImportBankauszug: OK nach dem Import; die
+        /// offenen Posten ordnen den Auszug danach zu). Ein Dialog liefert nur die Werte von DialogResult (ConvertDialogResult).
+        /// </summary>
+        Start = OK,
     }
 }
