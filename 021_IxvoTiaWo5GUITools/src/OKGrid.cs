@@ -574,6 +574,12 @@ namespace IxvoTia.Wo5.GUITools
 						// reset in finally so the next base assignment is checked again.
 						try
 						{
+							// Mono erzeugt die Spalten schon beim Setzen (nicht erst in OnDataSourceChanged) und entfernt dabei nur selbst
+							// erzeugte; wie unter .NET fallen gebundene Spalten ohne Feld in der neuen Quelle weg.
+							base.AutoGenerateColumns = AutoGenerateColumns;
+							PropertyDescriptorCollection felder = ((ITypedList)gridBS).GetItemProperties(null);
+							foreach (DataGridViewColumn alt in base.Columns.Cast<DataGridViewColumn>().Where(c => c.IsDataBound && felder.Find(c.DataPropertyName, false) == null).ToArray())
+								base.Columns.Remove(alt);
 							base.DataSource = gridBS;
 						}
 						catch (Exception)

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Data;
@@ -25,7 +26,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		private readonly HinterDerLizenz programm;
 		public ERechnungMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung", "CodeSelect", "ZUGFeRDSettings");
 
 		/// <summary>In der Vorgangsmaske: die Zahlungsart (Argument) in ihrer Auswahl gewählt.</summary>
 		private static string ZahlungsartWaehlen(Form maske)
@@ -64,14 +65,61 @@ namespace IxvoTia.Tests.ZUGFeRD
 			}
 		}
 
+		/// <summary>Wiederholt aktion im Fenster, bis sie etwas gibt (das Fenster hat geladen, sein Knopf ist wählbar), höchstens 30 s.</summary>
+		private string Bis(string fenster, Func<Form, string> aktion, string argument = null)
+		{
+			string wert = null;
+			for (DateTime ende = DateTime.Now.AddSeconds(30); wert == null && DateTime.Now < ende; Thread.Sleep(100))
+				wert = programm.Lauf.ImFenster(fenster, aktion, argument: argument);
+			return wert;
+		}
+
+		/// <summary>
+		/// In „ZUGFeRD-Einstellungen“ (Argument: Zuordnung|Bezeichnung), sobald die Liste geladen ist: die Zuordnung in der Liste gewählt und
+		/// im Raster die Zeile mit der Bezeichnung; gibt die Spalten des Rasters und den Code der Zeile.
+		/// </summary>
+		private static string ZuordnungWaehlen(Form einstellungen)
+		{
+			string[] a = Programmlauf.Argument.Split('|');
+			var liste = (ListBox)Feld(einstellungen, "ListEinheiten_Codes");
+			var raster = (DataGridView)Feld(einstellungen, "DGV_Details");
+			if (liste.Items.Count == 0)
+				return null;
+			liste.SelectedIndex = liste.FindStringExact(a[0]);
+			var zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["Bezeichnung"], a[1]));
+			if (zeile == null)
+				return null;
+			raster.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return string.Join(",", raster.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName).OrderBy(n => n)) + ":" + ((System.Data.DataRowView)zeile.DataBoundItem)["ZUGFeRD"];
+		}
+
+		/// <summary>Der Knopf (Argument) des Fensters, sobald es sichtbar und er wählbar ist: geklickt (mit nurAnstossen, wenn er ein modales Fenster öffnet).</summary>
+		private static string Klicken(Form fenster)
+		{
+			var knopf = (Button)Feld(fenster, Programmlauf.Argument);
+			if (!fenster.Visible || !knopf.CanSelect)
+				return null;
+			knopf.PerformClick();
+			return "geklickt";
+		}
+
+		/// <summary>Im Codeauswahlfenster (CodeSelect), sobald es sichtbar ist: die Zeile mit dem Code (Argument) gewählt; gibt den Titel.</summary>
+		private static string CodeWaehlen(Form auswahl)
+		{
+			var raster = (DataGridView)Feld(auswahl, "okGridLight");
+			if (!auswahl.Visible || !((Control)Feld(auswahl, "btOK")).CanSelect)
+				return null;
+			raster.CurrentCell = raster.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == Programmlauf.Argument).Cells[0];
+			return ((Control)Feld(auswahl, "lbsTitel")).Text;
+		}
+
 		/// <summary>
 		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“: der Kunde über seine Suche, ER-1
 		/// und ER-2 über „Artikel suchen...“, die Zahlungsart gewählt; gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Gibt das
 		/// XML der E-Rechnung, die die Maske danach im Vorgang speicherte (PersitedZUGFeRD), und die Nummer der Rechnung.
 		/// </summary>
-		private XDocument ERechnungAusDemMenue(string zahlungsart, out string nummer)
+		private XDocument ERechnungAusDemMenue(int ziel, string zahlungsart, out string nummer)
 		{
-			int ziel = Stammdaten();
 			string firma = "E-Rechnung " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
 			string datei = Path.Combine(programm.Lauf.Ordner, firma + ".pdf");
 			var meldungen = new List<string>();
@@ -101,13 +149,27 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// Job: eine gültige E-Rechnung. Eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart „Überweisung“: die
-		/// E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung und die Summen der Rechnung.
+		/// Jobs: eine gültige E-Rechnung; eine in den ZUGFeRD-Einstellungen geänderte Zuordnung steht in der nächsten. Erst in
+		/// „ZUGFeRD-Einstellungen“ die Zuordnung „Zahlungsart“ gewählt, „Überweisung“ bekommt über „Bearbeiten...“ in der Codeauswahl
+		/// statt 58 den Code 30, „Schließen“ speichert. Dann eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart
+		/// „Überweisung“: die E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung, die
+		/// Summen der Rechnung und den neuen Code.
 		/// </summary>
 		[Fact]
 		public void Rechnung_aus_dem_Menue_ergibt_gueltige_E_Rechnung()
 		{
-			var xml = ERechnungAusDemMenue("Überweisung", out string nummer);
+			int ziel = Stammdaten();
+			programm.Lauf.MenueeintragOeffnen("ZUGFeRD-Einstellungen");
+			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:58", Bis("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("geklickt", Bis("ZUGFeRDSettings", f => ((Control)Feld(f, "ButtonEdit")).CanSelect ? "geklickt" : null));
+			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "ButtonEdit");
+			Assert.Equal("Zuordnung für Zahlungsart Überweisung", Bis("CodeSelect", CodeWaehlen, "30"));
+			Assert.Equal("geklickt", Bis("CodeSelect", Klicken, "btOK"));
+			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:30", Bis("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+			Assert.Empty(programm.Geschlossen("ZUGFeRDSettings"));
+
+			var xml = ERechnungAusDemMenue(ziel, "Überweisung", out string nummer);
 			XNamespace ram = ERechnungTests.ram;
 			decimal Betrag(XContainer x, params string[] pfad) => decimal.Parse(ERechnungTests.Wert(x, pfad), CultureInfo.InvariantCulture);
 			var tx = xml.Root.Elements().Single(e => e.Name.LocalName == "SupplyChainTradeTransaction");
@@ -125,7 +187,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("H87", positionen["Mehl 25 kg"].Descendants(ram + "BilledQuantity").Single().Attribute("unitCode")?.Value);
 			var abrechnung = tx.Element(ram + "ApplicableHeaderTradeSettlement");
 			Assert.Equal("EUR", ERechnungTests.Wert(abrechnung, "InvoiceCurrencyCode"));
-			Assert.Equal("58", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
+			Assert.Equal("30", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
 			Assert.Equal("DE02120300000000202051", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "PayeePartyCreditorFinancialAccount", "IBANID"));
 			Assert.Equal(new[] { "7:7.00:S", "19:9.50:S" }, abrechnung.Elements(ram + "ApplicableTradeTax").Select(s => string.Format(CultureInfo.InvariantCulture, "{0:0.##}:{1:0.00}:{2}",
 				Betrag(s, "RateApplicablePercent"), Betrag(s, "CalculatedAmount"), ERechnungTests.Wert(s, "CategoryCode"))).OrderBy(s => s.Length));
