@@ -30,15 +30,6 @@ namespace IxvoTia.Tests.Sonstiges
 			return null;
 		}
 
-		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
-		private string Warten(string fenstertyp, Func<Form, string> aktion, string argument = null)
-		{
-			string wert = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(30); wert == null && DateTime.Now < bis; Thread.Sleep(200))
-				wert = programm.Lauf.ImFenster(fenstertyp, aktion, argument: argument);
-			return wert;
-		}
-
 		/// <summary>Beschreibungen, Summen der Zeilen und Gesamtsumme, wie die Maske sie zeigt; null, solange sie lädt.</summary>
 		private static string Gezeigt(Form maske)
 		{
@@ -94,15 +85,15 @@ namespace IxvoTia.Tests.Sonstiges
 		public void Liste_aus_dem_Menue_anlegen_speichern_finden_und_wieder_oeffnen()
 		{
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (neu)");
-			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Anlegen));
+			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Anlegen));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "CmdOk");
 			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
-			Assert.Equal("3", Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
+			Assert.Equal("3", programm.Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "CmdEdit");
-			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", Warten("FreieBerechnungslisteDiskret", Gezeigt));
+			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Gezeigt));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("FreieBerechnungslisteDiskret");
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);

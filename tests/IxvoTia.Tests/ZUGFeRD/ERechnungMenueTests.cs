@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Data;
@@ -63,15 +62,6 @@ namespace IxvoTia.Tests.ZUGFeRD
 				db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "ZUGFeRD", "Geloescht" }, new object[] { "Überweisung", "58", false }, true, false);
 				return db.InsertData("TVorgangZahlungsZiel_Choice", new[] { "Bezeichnung", "Frist" }, new object[] { "14 Tage netto", 14 }, true, false);
 			}
-		}
-
-		/// <summary>Wiederholt aktion im Fenster, bis sie etwas gibt (das Fenster hat geladen, sein Knopf ist wählbar), höchstens 30 s.</summary>
-		private string Bis(string fenster, Func<Form, string> aktion, string argument = null)
-		{
-			string wert = null;
-			for (DateTime ende = DateTime.Now.AddSeconds(30); wert == null && DateTime.Now < ende; Thread.Sleep(100))
-				wert = programm.Lauf.ImFenster(fenster, aktion, argument: argument);
-			return wert;
 		}
 
 		/// <summary>
@@ -160,12 +150,12 @@ namespace IxvoTia.Tests.ZUGFeRD
 		{
 			int ziel = Stammdaten();
 			programm.Lauf.MenueeintragOeffnen("ZUGFeRD-Einstellungen");
-			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:58", Bis("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
-			Assert.Equal("geklickt", Bis("ZUGFeRDSettings", f => ((Control)Feld(f, "ButtonEdit")).CanSelect ? "geklickt" : null));
+			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:58", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("wählbar", programm.Warten("ZUGFeRDSettings", f => ((Control)Feld(f, "ButtonEdit")).CanSelect ? "wählbar" : null));
 			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "ButtonEdit");
-			Assert.Equal("Zuordnung für Zahlungsart Überweisung", Bis("CodeSelect", CodeWaehlen, "30"));
-			Assert.Equal("geklickt", Bis("CodeSelect", Klicken, "btOK"));
-			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:30", Bis("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("Zuordnung für Zahlungsart Überweisung", programm.Warten("CodeSelect", CodeWaehlen, "30"));
+			Assert.Equal("geklickt", programm.Warten("CodeSelect", Klicken, "btOK"));
+			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:30", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
 			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
 			Assert.Empty(programm.Geschlossen("ZUGFeRDSettings"));
 
