@@ -213,5 +213,61 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
 		}
+
+		/// <summary>
+		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
+		/// ZUGFeRD-Einstellungen setzen: eine neue Zahlungsart "Bar" ohne Code im Mandanten, die automatischen Einstellungen
+		/// (ZUGFeRDSettingsFacade.DoAutoSettingsFor, Zuordnung "Zahlungsart") ordnen sie nach der Bezeichnung zu und
+		/// speichern sie (Store, wie DoAutoSettings in einer Transaktion); die nächste E-Rechnung mit ihr trägt den Code.
+		/// </summary>
+		[Fact]
+		public void Geaenderte_Zuordnung_der_Zahlungsart_steht_in_der_naechsten_E_Rechnung()
+		{
+			XElement Zahlung(XDocument x) => x.Descendants(ram + "SpecifiedTradeSettlementPaymentMeans").Single();
+			var vorher = Zahlung(ERechnung(Rechnung()));
+			Assert.Equal("58", Wert(vorher, "TypeCode"));
+			Assert.Equal("DE02120300000000202051", Wert(vorher, "PayeePartyCreditorFinancialAccount", "IBANID"));
+
+			Assembly zugferd = typeof(ZUGFeRDServices).Assembly;
+			Type zuordnungTyp = zugferd.GetType("OF.Zugferd.Settings.ZahlungsartSettingsContextItem");
+			MethodInfo speichern = zuordnungTyp.GetMethod("Store", BindingFlags.NonPublic | BindingFlags.Instance);
+			DataRow Bar(object zuordnung) => ((DataTable)zuordnungTyp.GetProperty("Table").GetValue(zuordnung)).Rows.Cast<DataRow>().Single(r => (string)r["Bezeichnung"] == "Bar");
+			var principal = Thread.CurrentPrincipal;
+			Thread.CurrentPrincipal = anmeldung;
+			DataRow gespeichert;
+			try
+			{
+				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+					db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Bar", false }, true, false);
+				var zuordnung = Array.CreateInstance(zuordnungTyp.BaseType, 1);
+				zuordnung.SetValue(Activator.CreateInstance(zuordnungTyp, true), 0);
+				Assert.True(Bar(zuordnung.GetValue(0))["ZUGFeRD"] is DBNull);
+				var argumente = new object[] { zuordnung, null };
+				zugferd.GetType("OF.Zugferd.Settings.ZUGFeRDSettingsFacade").GetMethod("DoAutoSettingsFor", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, argumente);
+				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+				{
+					bool offen = db.Open();
+					db.OpenTransaction();
+					bool ok = (bool)speichern.Invoke(zuordnung.GetValue(0), new object[] { db });
+					db.CloseTransaction(ok);
+					db.Close(offen);
+					Assert.True(ok, (string)argumente[1]);
+				}
+				// Neu gelesen, wie die Einstellungen sie zeigen und ein Vorgang sie lädt.
+				gespeichert = Bar(Activator.CreateInstance(zuordnungTyp, true));
+			}
+			finally
+			{
+				Thread.CurrentPrincipal = principal;
+			}
+			Assert.Equal("10", gespeichert["ZUGFeRD"]);
+
+			var rechnung = Rechnung(zahlungsart: (string)gespeichert["ZUGFeRD"]);
+			rechnung.Tables["TVorgangZahlungsArt_FixedChoice"].Rows[0]["Bezeichnung"] = gespeichert["Bezeichnung"];
+			var nachher = Zahlung(ERechnung(rechnung));
+			Assert.Equal("10", Wert(nachher, "TypeCode"));
+			Assert.Equal("Bar", Wert(nachher, "Information"));
+			Assert.Null(nachher.Element(ram + "PayeePartyCreditorFinancialAccount"));
+		}
 	}
 }
