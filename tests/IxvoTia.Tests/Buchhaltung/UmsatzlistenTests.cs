@@ -95,7 +95,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				db.ExecuteQuery("UPDATE [TVorgang] SET [VorgangStatus_FixedChoiceID]=4 WHERE [PersonID_Fremd]=@param0", null, kunde);
 			}
 
-			// Die Summen des neuen Vorgangs (TVorgangSummen) schreibt erst das Neuberechnen: VorgangDiskret speichert keine (README 022).
+			// Die Summen des neuen Vorgangs (TVorgangSummen) schreibt die Maske; das Neuberechnen rechnet sie aus den Positionen neu.
 			programm.Lauf.MenueeintragOeffnen("Gesamtumsätze (ansehen)");
 			string heute = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); heute == null && DateTime.Now < bis; Thread.Sleep(500))
