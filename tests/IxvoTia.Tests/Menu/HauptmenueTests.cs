@@ -125,8 +125,12 @@ namespace IxvoTia.Tests.Menu
 			if (seite == null || raster.DataSource == null)
 				return null;
 			navigator.SelectedTab = seite;
+			// Noch leer (die Einträge kamen erst nach dem Seitenwechsel): eine andere Seite, beim nächsten Mal wieder diese, wie ein Benutzer klickt.
 			if (raster.Rows.Count == 0)
+			{
+				navigator.SelectedTab = navigator.TabPages.Cast<TabPage>().FirstOrDefault(p => p != seite) ?? seite;
 				return null;
+			}
 			return "|" + string.Join("|", raster.Rows.Cast<DataGridViewRow>().Select(r => ((System.Data.DataRowView)r.DataBoundItem).Row)
 				.Where(r => (int)r["CreationIndex"] >= 0).Select(r => r["DisplayText"] + ((bool)r["Hide"] ? " (aus)" : ""))) + "|";
 		}
