@@ -571,6 +571,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                 {
                     key1stControl.Focus();
                     Int32 intRowIndex = DGVPositionen.NewRowIndex; //remembers the row position
+                    // Mono: eine aktuelle Zelle in der neuen Zeile legt sofort eine Position an (.NET erst bei der Eingabe), die
+                    // Maske speicherte sie mit; dort die letzte vorhandene Position.
+                    if (Type.GetType("Mono.Runtime") != null)
+                        intRowIndex--;
                     // Mono: GetFirstColumn gibt immer null; dann die sichtbare Spalte mit dem kleinsten DisplayIndex
                     DataGridViewColumn firstColumn = DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Visible)
                         ?? DGVPositionen.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault();

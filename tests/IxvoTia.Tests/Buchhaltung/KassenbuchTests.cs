@@ -93,7 +93,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// Vorlagezeile); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
 		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske. „Sperren“ lehnt die Maske ab (das Buch des laufenden Monats
-		/// erst im Folgemonat); OK speichert den Bestand.
+		/// erst im Folgemonat); OK speichert den Bestand. Ein zweites Öffnen zeigt das Buch unverändert, und OK lässt es so.
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
@@ -119,6 +119,16 @@ namespace IxvoTia.Tests.Buchhaltung
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal(100.25m, Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandEnde] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 1").Rows[0][0]));
+
+				// Zum zweiten Mal geöffnet: dieselben drei Positionen (Vorlagezeile, Einnahme, Ausgabe); OK lässt sie so in der Datenbank.
+				programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
+				for (DateTime bis = DateTime.Now.AddMinutes(1); (positionen = programm.Lauf.ImFenster("KassenbuchDiskret", Positionen)) == null && DateTime.Now < bis; )
+					Thread.Sleep(200);
+				Assert.Equal("3:", positionen);
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
+				Assert.Equal("3|100.25", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID] AND d.[Geloescht] = 0), "
+					+ "b.[BestandEnde] FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1").Rows[0].ItemArray.Select(w => w is decimal z ? z.ToString("0.00", CultureInfo.InvariantCulture) : Convert.ToString(w))));
 			}
 			finally
 			{
