@@ -24,15 +24,6 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "InventurlisteDiskret", "InventurlistenVerwaltung");
 
-		/// <summary>Wiederholt die Aktion im Fenster (bis 60 s), bis sie etwas anderes als null gibt.</summary>
-		private string Warten(string fenster, Func<Form, string> aktion, string argument = null)
-		{
-			string wert = null;
-			for (DateTime bis = DateTime.Now.AddMinutes(1); (wert = programm.Lauf.ImFenster(fenster, aktion, argument: argument)) == null && DateTime.Now < bis; )
-				Thread.Sleep(200);
-			return wert;
-		}
-
 		/// <summary>Die Maske ist sichtbar und ihr Grid gebunden: die Zahl seiner Zeilen (die neue Liste hat die leere Vorlagezeile).</summary>
 		private static string Geladen(Form maske)
 		{
@@ -52,7 +43,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// <summary>Klickt in der Maske die Schaltfläche, sobald sie wählbar ist (ohne auf ein Fenster zu warten, das sie öffnet).</summary>
 		private void Klicke(string knopf)
 		{
-			Assert.Equal("ok", Warten("InventurlisteDiskret", Waehlbar, knopf));
+			Assert.Equal("ok", programm.Warten("InventurlisteDiskret", Waehlbar, knopf));
 			programm.Lauf.ImFenster("InventurlisteDiskret", Klicken, nurAnstossen: true, argument: knopf);
 		}
 
@@ -126,13 +117,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TPlugin]").Rows[0][0]) == 0; )
 				Thread.Sleep(200);
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
-			Assert.Equal("1", Warten("InventurlisteDiskret", Geladen));
-			Assert.Equal("12.00|10.00|30.00|25.00", Warten("InventurlisteDiskret", Zaehlen, nummer));
+			Assert.Equal("1", programm.Warten("InventurlisteDiskret", Geladen));
+			Assert.Equal("12.00|10.00|30.00|25.00", programm.Warten("InventurlisteDiskret", Zaehlen, nummer));
 
 			Klicke("BtnInventurlisteSperren");
-			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", Warten("MessageBoxForm", Ja));
+			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", programm.Warten("MessageBoxForm", Ja));
 			// Nach dem Ja zeigt die Maske das Sperrdatum (IsLocked); OK speichert die Sperre.
-			Assert.Equal("True", Warten("InventurlisteDiskret", f => (bool)f.GetType().GetProperty("IsLocked").GetValue(f) ? "True" : null));
+			Assert.Equal("True", programm.Warten("InventurlisteDiskret", f => (bool)f.GetType().GetProperty("IsLocked").GetValue(f) ? "True" : null));
 			Klicke("OkButtonOK");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 
@@ -147,10 +138,10 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal(12.0, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT b.[BestandFrei] FROM [TArtikelBestand] b JOIN [TArtikel] a ON a.[ArtikelID] = b.[ArtikelID] WHERE a.[Nummer] = '{nummer}'").Rows[0][0]));
 
 			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
-			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), Warten("InventurlistenVerwaltung", Sperrdatum, nummer));
+			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), programm.Warten("InventurlistenVerwaltung", Sperrdatum, nummer));
 			// „Bearbeiten“ öffnet die gesperrte Liste schreibgeschützt, ohne „Sperren“.
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Bearbeiten, nurAnstossen: true);
-			Assert.Equal("True|True|False", Warten("InventurlisteDiskret", Gesperrt));
+			Assert.Equal("True|True|False", programm.Warten("InventurlisteDiskret", Gesperrt));
 			Klicke("OkButtonCancel");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
@@ -162,9 +153,9 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Ohne_Beschreibung_speichert_die_Inventurliste_nicht()
 		{
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
-			Warten("InventurlisteDiskret", Geladen);
+			programm.Warten("InventurlisteDiskret", Geladen);
 			Klicke("OkButtonOK");
-			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.", Warten("MessageBoxForm", Ja));
+			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.", programm.Warten("MessageBoxForm", Ja));
 			Assert.Equal("True", programm.Lauf.ImFenster("InventurlisteDiskret", f => f.Visible.ToString()));
 			Klicke("OkButtonCancel");
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
