@@ -102,6 +102,8 @@ namespace IxvoTia.Wo5.Menu
 
         private void EntriesForCategory_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            // Gibt die Maus frei, die das Raster beim Klick genommen hat (unter Mono hielte sie sonst das modal geöffnete Plug-in fest).
+            EntriesForCategory.Capture = false;
             OpenEntry(e.RowIndex);
         }
 
