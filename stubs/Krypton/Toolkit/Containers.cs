@@ -325,6 +325,26 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
 
+		/// <summary>
+		/// Die innere Fläche nimmt die neue Größe der Gruppe sofort an, auch während deren Layout ruht (Designer: Size zwischen
+		/// SuspendLayout und ResumeLayout); sonst misst ResumeLayout der Fläche die Anker ihrer Kinder an der alten, kleinen
+		/// Fläche, und unten oder rechts verankerte Kinder rücken mit dem späteren Andocken aus ihr heraus.
+		/// </summary>
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (_Secondary == null) return;
+			Rectangle r = DisplayRectangle;
+			foreach (var h in new[] { _HeaderVisiblePrimary ? _Primary : null, _HeaderVisibleSecondary ? _Secondary : null })
+				if (h != null)
+					r = h.Dock == DockStyle.Top ? Rectangle.FromLTRB(r.Left, r.Top + h.Height, r.Right, r.Bottom)
+						: h.Dock == DockStyle.Bottom ? Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom - h.Height)
+						: h.Dock == DockStyle.Left ? Rectangle.FromLTRB(r.Left + h.Width, r.Top, r.Right, r.Bottom)
+						: Rectangle.FromLTRB(r.Left, r.Top, r.Right - h.Width, r.Bottom);
+			if (r.Width > 0 && r.Height > 0)
+				Panel.Bounds = r;
+		}
+
 		private void ApplyPalette()
 		{
 			if (_InitCount > 0) return;
