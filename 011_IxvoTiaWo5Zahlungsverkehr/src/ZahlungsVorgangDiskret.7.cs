@@ -282,6 +282,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (sender is KryptonContextMenuItem)
                 callType = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
 
+            // Die laufenden Eingaben (Betrag, eigenes Konto) gehen wie beim Schließen mit OK in den Arbeits-DataSet: der Druck
+            // und das Speichern nach dem Druck lesen sie dort.
+            Validate();
+            MainSource?.EndEdit();
+
             switch (callType)
             {
                 case Wo5MainWindow.CallType_PrintSend.Print_Main_Distinct:    // Drucker mit Anzahl
