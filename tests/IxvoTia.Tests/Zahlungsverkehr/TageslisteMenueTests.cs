@@ -48,21 +48,21 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		private static string Empfaenger(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
-			dynamic kunde = Feld(maske, "Kunde");
+			dynamic kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.LieferFirma = a[1];
 			kunde.PersonID = int.Parse(a[0]);
 			kunde.Inhaber = a[1];
 			kunde.IBAN = "DE02120300000000202051";
 			kunde.BIC = "BYLADEM1001";
-			((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
-			return ((Control)Feld(maske, "EIBAN")).Text;
+			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
+			return Sichtbar((Control)Feld(maske, "EIBAN")).Text;
 		}
 
 		/// <summary>In der Maske: ins Feld gehen und den Text eingeben (Argument: Feld=Text; ohne Text nur hinein), wie ein Benutzer; beim Verlassen übernimmt die Bindung ihn.</summary>
 		private static string Eingeben(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split('=');
-			var feld = (Control)Feld(maske, a[0]);
+			var feld = Sichtbar((Control)Feld(maske, a[0]));
 			feld.Focus();
 			if (a[1] != "")
 				feld.Text = a[1];
@@ -71,6 +71,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		private static string Ok(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "OkButtonOK"));
 			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
 			return null;
 		}
@@ -120,10 +121,11 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		private static string AnkreuzenUndDrucken(Form liste)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
-			foreach (DataGridViewRow r in ((DataGridView)Feld(liste, "DGVMain")).Rows)
+			foreach (DataGridViewRow r in Sichtbar((DataGridView)Feld(liste, "DGVMain")).Rows)
 				if (r.DataBoundItem is DataRowView v && Equals(v["RechnungsNr"], a[0]))
 					v.Row["_vw_f_X"] = true;
-			((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
+			Sichtbar((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
+			Sichtbar((Control)Feld(liste, "OkButtonPrint"));
 			liste.GetType().GetMethod("CmdPrint_Execute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(liste, new object[] { null, EventArgs.Empty });
 			return null;
 		}
