@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -221,6 +222,20 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DTtype == WorkingDataSetType.New)
             {
                 WorkingDataSet.Tables[0].Rows[0][new TZahlungsverkehrVorgangTyp_FixedChoice().PrimaryKey] = ZahlungsverkehrVorgangTypeID;
+                // Die Zeilen eines Schecks kommen nur aus dem Code (das Raster nimmt keine neuen an): ein neuer Verrechnungsscheck
+                // bzw. Scheckeinreicher bekommt je Zeilenfilter seiner festen Liste eine leere Zeile.
+                if (ConfigIdF == "Verrechnungsscheck" || ConfigIdF == "Scheckeinreicher")
+                {
+                    var Detail = WorkingDataSet.Tables[new TZahlungsverkehrVorgangDetail().Name];
+                    int Zeilen = (ConfigIdF == "Verrechnungsscheck" ? FixedSizeBindingList_VScheck : FixedSizeDetailBindingList_Scheinreicher).RowFilters.Length;
+                    for (int i = 1; i <= Zeilen; i++)
+                    {
+                        DataRow Row = Detail.NewRow();
+                        Row["_ZeilenNummer"] = i;
+                        Row.SetParentRow(WorkingDataSet.Tables[0].Rows[0], Detail.ParentRelations[0]);
+                        Detail.Rows.Add(Row);
+                    }
+                }
             }
             BindKunde();
         }
@@ -242,6 +257,14 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 { "LieferNachname", "FNachName" }, { "LieferFirma", "FFirma" }, { "LieferZusatz1", "FZusatz1" }, { "LieferZusatz2", "FZusatz2" },
                 { "LieferStrasse", "FStrasse" }, { "LieferPLZ", "FPLZ" }, { "LieferOrt", "FOrt" }, { "LieferLand", "FLand" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
+            // Nachnahme: Nachnahmebetrag und Bemerkung zeigen und schreiben die Zusätze (TZahlungsverkehrVorgangZusaetzeNN) über den Binder.
+            if (ConfigIdF == "Nachnahme")
+            {
+                NNBetrag.DataBindings.Clear();
+                NNBetrag.DataBindings.Add("ValueText", DB_Betrag, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged);
+                Bemerkung.DataBindings.Clear();
+                Bemerkung.DataBindings.Add("Text", DB_Bemerkung, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+            }
         }
 
         /// <summary>

@@ -404,7 +404,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     string OwnerName = Owner?.Name ?? (Component as System.ComponentModel.IComponent)?.Site?.Name ?? GUIAccess.Name.Split('.')[0];
                     if (Property == "DataSource" && !(Component is ListControl))
                     {
-                        DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails);
+                        DataRelation Relation = FindDetailRelation(Main, OwnerName, BoundDetails, Component);
                         if (Relation == null)
                             continue;
                         BoundDetails.Add(Relation.ChildTable);
@@ -436,20 +436,34 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         /// <summary>
         /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
-        /// sonst die erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart).
+        /// die die Spalten hat, die es nennt (Spalten seiner Bindungen und Zeilenfilter), sonst die erste mit diesen Spalten, sonst die
+        /// erste (mehrere Listen einer Maske zeigen dieselbe Detailtabelle, z.B. je Zahlungsart; die Nachnahme-Zusätze gehören nur an den Binder von Betrag und Bemerkung).
         /// </summary>
-        private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound)
+        private static DataRelation FindDetailRelation(DataTable Main, string OwnerName, List<DataTable> Bound, object Component)
         {
-            DataRelation Free = null;
+            var Columns = new List<string>();
+            if (Component is OKDetailBusinessObjectToControlBinder Binder)
+                Binder.ExposedBindingDetails.ForEach(Detail => Columns.Add(Detail.ColumnName));
+            if (Component is IxvoTia.OfficeKit.Business.BusinessGUI.OKFixedSizeDetailBindingList List)
+            {
+                List.DirectBindingInfo.ForEach(Direct => Columns.Add(Direct.BindingMember));
+                foreach (string RowFilter in List.RowFilters)
+                    foreach (System.Text.RegularExpressions.Match Column in System.Text.RegularExpressions.Regex.Matches(RowFilter, @"\[([^\]]+)\]"))
+                        Columns.Add(Column.Groups[1].Value);
+            }
+            DataRelation Free = null, Fitting = null;
             foreach (DataRelation Relation in Main.ChildRelations)
             {
                 string Name = Relation.ChildTable.TableName;
                 if (Name.Length > 1 && OwnerName.IndexOf(Name.Substring(1), StringComparison.OrdinalIgnoreCase) >= 0)
                     return Relation;
+                if (!Columns.TrueForAll(Column => string.IsNullOrEmpty(Column) || Relation.ChildTable.Columns.Contains(Column)))
+                    continue;
+                Fitting = Fitting ?? Relation;
                 if (Free == null && !Bound.Contains(Relation.ChildTable))
                     Free = Relation;
             }
-            return Free ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
+            return Free ?? Fitting ?? (Main.ChildRelations.Count > 0 ? Main.ChildRelations[0] : null);
         }
 
         /// <summary>Die Geschäftslogik mit Datensatz und LateBinder als Quellen; ihre Aufgaben aus der Konfiguration unter der BL-Id.</summary>
