@@ -186,19 +186,19 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
         var dataSet = base.GetDataSet(Condition);
         DataTable detailTable;
         var typTable = new TZahlungsverkehrVorgangTyp_FixedChoice();
-        // An empty main table returns at once. It skips the type check, the detail column and
-        // handlers, and the PersonEigenFremd setup further down.
-        if (dataSet.Tables[0].Rows.Count == 0)
-            return dataSet;
+        // An empty main table (a new order) skips the type check and returns before the
+        // PersonEigenFremd setup further down; the cheques still get their detail column and
+        // handlers (the grid's row handler sums the Netto column).
+        bool leer = dataSet.Tables[0].Rows.Count == 0;
 
-        bool typPasst = false;
+        bool typPasst = leer;
         // Searches the relations of the type table for the one whose child is the main table. If
         // no such relation exists, typPasst stays false and the load throws.
         foreach (DataRelation relation in dataSet.Tables[typTable.Name].ChildRelations)
         {
             // Only the first main row is examined, so the whole dataset is judged by that row's
             // type.
-            if (relation.ChildTable == dataSet.Tables[0])
+            if (!leer && relation.ChildTable == dataSet.Tables[0])
             {
                 // Type IDs come in pairs sharing one form type. Integer division of (id+1)/2 maps
                 // both members of a pair to the same number, so 1 and 2 give 1, and 3 and 4 give
@@ -245,6 +245,8 @@ public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow {
             detailTable = dataSet.Tables[new TZahlungsverkehrVorgangDetail().Name];
             detailTable.ColumnChanged += CalculateScheckeinreicherGesamt;
         }
+        if (leer)
+            return dataSet;
         // Built from the loaded dataset, so this runs only after the empty-table early return and
         // the type check have passed.
         PersonEigenFremd = new PrintJobPersonEigenFremdHandling(dataSet, true);
