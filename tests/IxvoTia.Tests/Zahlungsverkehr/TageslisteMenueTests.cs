@@ -106,6 +106,73 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 				$"SELECT [VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]").Rows.Cast<DataRow>().Select(r => r[0])));
 		}
 
+		/// <summary>In der Maske: das eigene Konto (Argument) gewählt.</summary>
+		private static string KontoWaehlen(Form maske)
+		{
+			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(Programmlauf.Argument);
+			return null;
+		}
+
+		/// <summary>
+		/// Job: „Nachnahme (neu)“ aus dem Hauptmenü vom eigenen Konto, Verwendungszweck, Betrag, Nachnahmebetrag und Bemerkung, mit OK
+		/// gespeichert: Nachnahmebetrag und Bemerkung stehen in den Zusätzen (TZahlungsverkehrVorgangZusaetzeNN) des Auftrags (Art 9).
+		/// </summary>
+		[Fact]
+		public void Nachnahme_aus_dem_Menue_speichern()
+		{
+			int konto = EigenesKonto();
+			string bemerkung = "bar " + Guid.NewGuid().ToString("N").Substring(0, 8);
+			programm.Lauf.MenueeintragOeffnen("Nachnahme (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			foreach (string eingabe in new[] { "VZweck1=Lieferung 815", "Betrag=40", "NNBetrag=42", "Bemerkung=" + bemerkung, "Datum=" })
+				programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Eingeben, argument: eingabe);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow nn = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT n.[Betrag],v.[ZahlungsverkehrVorgangTyp_FixedChoiceID],v.[Betrag] AS [VBetrag] FROM [TZahlungsverkehrVorgangZusaetzeNN] n "
+				+ $"JOIN [TZahlungsverkehrVorgang] v ON v.[ZahlungsverkehrVorgangID]=n.[ZahlungsverkehrVorgangID] WHERE n.[Bemerkung]='{bemerkung}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal(42m, Convert.ToDecimal(nn[0]));
+			Assert.Equal(9, Convert.ToInt32(nn[1]));
+			Assert.Equal(40m, Convert.ToDecimal(nn[2]));
+		}
+
+		/// <summary>In „Verrechnungsscheck (neu)“: die erste Zeile des Schecks im Raster ausgefüllt (Argument: Schecknummer).</summary>
+		private static string ScheckZeile(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVVZweck"));
+			var zeile = (DataRowView)raster.Rows[0].DataBoundItem;
+			foreach (var wert in new Dictionary<string, object> { { "_vew_ScheckNr", Programmlauf.Argument }, { "_vew_VerwendungsZweck", "Rechnung 77" },
+				{ "_vewcy_Brutto", 120m }, { "_vew_BLZ", "50010517" }, { "_vew_Konto", "12345678" } })
+			{
+				Assert.False(raster.Columns[wert.Key].ReadOnly, wert.Key);
+				zeile[wert.Key] = wert.Value;
+			}
+			zeile.EndEdit();
+			return null;
+		}
+
+		/// <summary>
+		/// Job: „Verrechnungsscheck (neu)“ aus dem Hauptmenü: das Raster zeigt die Zeilen des Schecks, die erste ausgefüllt (Schecknummer,
+		/// Verwendungszweck, Betrag, BLZ, Konto), mit OK gespeichert: die Zeile steht beim Auftrag (Art 5) in der Datenbank.
+		/// </summary>
+		[Fact]
+		public void Verrechnungsscheck_aus_dem_Menue_speichern()
+		{
+			int konto = EigenesKonto();
+			string scheck = new Random().Next(100000, 999999).ToString();
+			programm.Lauf.MenueeintragOeffnen("Verrechnungsscheck (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ScheckZeile, argument: scheck);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow zeile = Db.Tabelle(programm.Lauf.MandantDb, "SELECT d.[ZeilenNummer],d.[VerwendungsZweck],d.[Brutto],v.[ZahlungsverkehrVorgangTyp_FixedChoiceID] FROM [TZahlungsverkehrVorgangDetail] d "
+				+ $"JOIN [TZahlungsverkehrVorgang] v ON v.[ZahlungsverkehrVorgangID]=d.[ZahlungsverkehrVorgangID] WHERE d.[ScheckNr]='{scheck}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal("1|Rechnung 77|120|5", $"{zeile[0]}|{zeile[1]}|{Convert.ToDecimal(zeile[2])}|{zeile[3]}");
+		}
+
 		/// <summary>In der Tagesliste: die Rechnungsnummern ihrer Einträge, sobald die Nummer (Argument) darunter ist (sonst null).</summary>
 		private static string Eintraege(Form liste)
 		{
