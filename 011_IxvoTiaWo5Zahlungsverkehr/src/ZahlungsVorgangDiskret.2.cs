@@ -102,9 +102,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         }
         internal bool SerialCallStoreZahlungsVorgangData()
         {
-            // Gedruckt is set only when printing succeeded; otherwise the order is saved with its
-            // current value.
-            if (SuccesFullPrinted) this.Gedruckt.Text = true.ToString();
+            // Gedruckt is set only when printing succeeded (in the hidden field and in the row,
+            // which its binding does not reach); otherwise the order is saved with its current value.
+            if (SuccesFullPrinted)
+            {
+                this.Gedruckt.Text = true.ToString();
+                WorkingDataSet.Tables[0].Rows[0][FieldName_Gedruckt] = true;
+            }
             return SaveDataSetImp();
         }
 

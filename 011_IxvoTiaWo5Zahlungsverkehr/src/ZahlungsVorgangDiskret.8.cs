@@ -342,11 +342,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             base.OnSaveOnExit(e);
             if (!e.Cancel && (this.DialogResult == DialogResult.OK))
             {
-                // The printed flag is written into its bound field before saving, so it is stored
-                // with the document and locks the cheque number for later edits.
+                // The printed flag is written into its field and, as the field is hidden and its
+                // binding does not write, into the row before saving, so it is stored with the
+                // document and locks the cheque number for later edits.
                 if (SuccesFullPrinted)
                 {
                     Gedruckt.Text = true.ToString();
+                    WorkingDataSet.Tables[0].Rows[0][FieldName_Gedruckt] = true;
                 }
 
                 if ((WorkingDataSet != null) && WorkingDataSet.HasChanges())
