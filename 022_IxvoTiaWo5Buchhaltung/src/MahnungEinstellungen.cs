@@ -159,6 +159,14 @@ namespace IxvoTia.Wo5.Buchhaltung
 		protected override void OnShown(EventArgs e)
 		{
 			FocusFirstNeededControl(String.Empty);
+			// Die Auswahl des Fristbeginns: die Arten aus TVorgangMahnungVorgehen_FixedChoice, gebunden an die Spalte der Einstellung
+			// (MahnHelper liest sie dort).
+			CbxApplyFristType.DisplayMember = "Value";
+			CbxApplyFristType.ValueMember = "Key";
+			CbxApplyFristType.DataSource = Enum.GetValues(typeof(TVorgangMahnungVorgehen_FixedChoice.ID)).Cast<TVorgangMahnungVorgehen_FixedChoice.ID>()
+				.Select(ID => new KeyValuePair<int, string>((int)ID, ID.ToString())).ToList();
+			if (MainSource != null)
+				CbxApplyFristType.DataBindings.Add("SelectedValue", MainSource, "VorgangMahnungVorgehen_FixedChoiceID", true, DataSourceUpdateMode.OnPropertyChanged);
 			// Handlers are attached only after the form is shown, so loading the record does not
 			// mark the form dirty. IsDirty is then reset to drop any change flagged before this
 			// point.
@@ -166,6 +174,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			Frist.ValueChanged += SetIsDirty;
 			Aufschlag.TextChanged += SetIsDirty;
 			EditorTextblockUnten.TextChanged += SetIsDirty;
+			CbxApplyFristType.SelectedValueChanged += SetIsDirty;
 			IsDirty = false;
 			base.OnShown(e);
 		}

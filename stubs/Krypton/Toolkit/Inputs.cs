@@ -251,6 +251,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>Das enthaltene Windows-Forms-Zahlenfeld (hier das Feld selbst).</summary>
 		public NumericUpDown NumericUpDown => this;
 		public Control ContainedControl => this;
+
+		/// <summary>
+		/// Unter Mono reicht das Textfeld des Zahlenfelds unter die Pfeile: rechtsbündiger Text (z.B. die Frist der Mahnungen)
+		/// stand verdeckt darunter. Das Textfeld endet darum vor den Pfeilen.
+		/// </summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			if (Controls.Count == 2 && Controls[1] is TextBox Feld && Feld.Right > Controls[0].Left)
+				Feld.Width = Controls[0].Left - Feld.Left;
+		}
 	}
 
 	/// <summary>Gemeinsames Verhalten von Kontrollkästchen und Optionsfeld: Values und Paletten.</summary>

@@ -91,6 +91,18 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
+        /// <summary>
+        /// Unter Mono ist die Liste einer Beziehung über einer leeren Elternliste eine BindingList&lt;IBindingList&gt;: das Grid
+        /// zeigte deren Eigenschaften (AllowNew, AllowEdit …) als Spalten. Dann gelten die Spalten der Detailtabelle.
+        /// </summary>
+        public override System.ComponentModel.PropertyDescriptorCollection GetItemProperties(System.ComponentModel.PropertyDescriptor[] listAccessors)
+        {
+            if (listAccessors == null && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList> && DataSource is BindingSource Eltern
+                && Eltern.List is System.Data.DataView Ansicht && Ansicht.Table.ChildRelations.Contains(DataMember))
+                return ((System.ComponentModel.ITypedList)Ansicht.Table.ChildRelations[DataMember].ChildTable.DefaultView).GetItemProperties(null);
+            return base.GetItemProperties(listAccessors);
+        }
+
         protected override void OnCurrentChanged(EventArgs e)
         {
             if (!IsEventSuspended)
