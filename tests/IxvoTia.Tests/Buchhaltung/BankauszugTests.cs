@@ -32,11 +32,12 @@ namespace IxvoTia.Tests.Buchhaltung
 			if (OffenePostenTests.Waehlen(liste) == null)
 				return null;
 			dynamic navigator = Feld(liste, "OkNavigatorDetail");
+			Sichtbar((Control)navigator);
 			navigator.SelectedPage = (dynamic)Feld(liste, "PageDetailAutomatischBuchen");
 			var einlesen = (Button)Feld(liste, "BtnBankauszugEinlesen");
 			if (!einlesen.CanSelect)
 				return "Seite " + navigator.SelectedPage.Name + ", Schaltfläche sichtbar: " + einlesen.Visible + ", frei: " + einlesen.Enabled;
-			liste.BeginInvoke(new Action(einlesen.PerformClick));
+			liste.BeginInvoke(new Action(Sichtbar(einlesen).PerformClick));
 			return "eingelesen";
 		}
 
@@ -61,8 +62,10 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// <summary>„Import starten“ (die Optionen nach Argument: beide an oder beide aus).</summary>
 		private static string ImportStarten(Form import)
 		{
-			((CheckBox)Feld(import, "ChNichtVorhandeneDatenAnlegen")).Checked = ((CheckBox)Feld(import, "ChBestehendeDatenAktualisieren")).Checked = Programmlauf.Argument == "an";
-			var starten = (Button)Feld(import, "BtnImportStarten");
+			// Beide Optionen sind verborgen (Designer), die Maske hakt sie selbst an; nur der Fall „ohne Option“ nimmt sie ihr weg.
+			if (Programmlauf.Argument != "an")
+				((CheckBox)Feld(import, "ChNichtVorhandeneDatenAnlegen")).Checked = ((CheckBox)Feld(import, "ChBestehendeDatenAktualisieren")).Checked = false;
+			var starten = Sichtbar((Button)Feld(import, "BtnImportStarten"));
 			import.BeginInvoke(new Action(starten.PerformClick));
 			return "gestartet";
 		}

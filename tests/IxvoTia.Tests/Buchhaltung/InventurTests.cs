@@ -35,7 +35,7 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		private static string Klicken(Form maske)
 		{
-			object knopf = Feld(maske, Programmlauf.Argument);
+			object knopf = Sichtbar((Control)Feld(maske, Programmlauf.Argument));
 			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
 			return null;
 		}
@@ -59,9 +59,9 @@ namespace IxvoTia.Tests.Buchhaltung
 			var knopf = (Control)Feld(maske, "ArtikelEinlesen");
 			if (!knopf.CanSelect)
 				return null;
-			((Control)Feld(maske, "Beschreibung")).Text = "Inventur " + Programmlauf.Argument;
-			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
-			var grid = (DataGridView)Feld(maske, "DGVArtikel");
+			Sichtbar((Control)Feld(maske, "Beschreibung")).Text = "Inventur " + Programmlauf.Argument;
+			Sichtbar(knopf).GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
+			var grid = Sichtbar((DataGridView)Feld(maske, "DGVArtikel"));
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView v && Equals(v["_vew_Artikelnummer"], Programmlauf.Argument));
 			grid.CurrentCell = zeile.Cells[grid.Columns["_vew_Bestand in Lager"].Index];
 			grid.BeginEdit(true);
@@ -81,13 +81,14 @@ namespace IxvoTia.Tests.Buchhaltung
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_v_fs_Beschreibung"], "Inventur " + Programmlauf.Argument));
 			if (zeile == null)
 				return null;
-			grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			return Convert.ToDateTime(((DataRowView)zeile.DataBoundItem)["_vdt_f_Sperrdatum"]).ToString("yyyy-MM-dd");
 		}
 
 		/// <summary>„Bearbeiten“ der Verwaltung (öffnet die Maske modal).</summary>
 		private static string Bearbeiten(Form verwaltung)
 		{
+			Sichtbar((Control)Feld(verwaltung, "OkButtonEdit"));
 			((dynamic)Feld(verwaltung, "CmdEdit")).PerformExecute();
 			return null;
 		}

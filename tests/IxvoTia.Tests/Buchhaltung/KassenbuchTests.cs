@@ -55,7 +55,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// </summary>
 		private static string Buchen(Form maske)
 		{
-			var quelle = (BindingSource)((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).DataSource;
+			var quelle = (BindingSource)ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen")).DataSource;
 			foreach (var buchung in new[] { new object[] { "Wechselgeld", "_vewcy_Einnahme", 120.50m }, new object[] { "Porto", "_vewcy_Ausgabe", 20.25m } })
 			{
 				var zeile = (System.Data.DataRowView)quelle.AddNew();
@@ -70,7 +70,7 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		private static void Klicken(Form maske, string knopf)
 		{
-			object k = ImPlugin.Feld(maske, knopf);
+			object k = ImPlugin.Sichtbar((Control)ImPlugin.Feld(maske, knopf));
 			k.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(k, null);
 		}
 
@@ -155,13 +155,15 @@ namespace IxvoTia.Tests.Buchhaltung
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(((System.Data.DataRowView)z.DataBoundItem)["_vdt_f_Startdatum"], vormonat));
 			if (zeile == null)
 				return "-";
-			grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			ImPlugin.Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			return ((System.Data.DataRowView)zeile.DataBoundItem)["_vdt_f_Sperrdatum"] is DateTime d ? d.ToString("yyyy-MM-dd") : "";
 		}
 
 		/// <summary>Der Befehl (Argument) der Liste, wie sein Knopf ihn ausführt.</summary>
 		private static string Befehl(Form liste)
 		{
+			// Den Befehl führt sein Knopf aus (CmdNew: OkButtonNew …).
+			ImPlugin.Sichtbar((Control)ImPlugin.Feld(liste, "OkButton" + Programmlauf.Argument.Substring(3)));
 			((dynamic)ImPlugin.Feld(liste, Programmlauf.Argument)).PerformExecute();
 			return null;
 		}
@@ -172,7 +174,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			var ok = (Control)ImPlugin.Feld(dialog, "BtnOk");
 			if (!dialog.Visible || !ok.CanSelect)
 				return null;
-			((RadioButton)ImPlugin.Feld(dialog, "OpLetzterMonat")).Checked = true;
+			ImPlugin.Sichtbar((RadioButton)ImPlugin.Feld(dialog, "OpLetzterMonat")).Checked = true;
 			Klicken(dialog, "BtnOk");
 			return "OK";
 		}

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Tests.Framework;
 using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
@@ -46,8 +47,9 @@ namespace IxvoTia.Tests.Buchhaltung
 		{
 			var grid = (DataGridView)Feld(liste, "DGVMainOffenePosten");
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Rechnungsnummer"], Programmlauf.Argument));
-			if (zeile == null)
+			if (zeile == null || !liste.Visible)
 				return null;
+			Sichtbar(grid);
 			if (grid.CurrentRow != zeile)
 				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			return (DataRowView)zeile.DataBoundItem;
@@ -86,12 +88,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			var ok = (Button)Feld(dialog, "BtnOK");
 			if (!dialog.Visible || !ok.CanSelect)
 				return null;
-			ok.PerformClick();
+			Sichtbar(ok).PerformClick();
 			return "ok";
 		}
 
 		internal static string Ok(Form liste)
 		{
+			Sichtbar((Control)Feld(liste, "OkButtonOK"));
 			liste.DialogResult = DialogResult.OK;
 			liste.Close();
 			return null;
@@ -146,20 +149,28 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("Stufe 2", verlauf);
 		}
 
-		/// <summary>„Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist aus den Standarddaten); 21 Tage, OK speichert sie.</summary>
+		/// <summary>
+		/// „Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist und Fristbeginn aus den Standarddaten); 21 Tage ab
+		/// Rechnungsdatum, OK speichert sie.
+		/// </summary>
 		[Fact]
 		public void Mahneinstellung_der_dritten_Mahnung_aendern()
 		{
 			programm.Lauf.MenueeintragOeffnen("Dritte Mahnung (Text)");
 			string frist = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); frist == null && DateTime.Now < bis; Thread.Sleep(500))
-				frist = programm.Lauf.ImFenster("MahnungEinstellungen", f => f.Visible ? ((NumericUpDown)Feld(f, "Frist")).Value.ToString() : null);
-			object gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0];
-			Assert.Equal(Convert.ToString(gespeichert), frist);
-			programm.Lauf.ImFenster("MahnungEinstellungen", f => { ((NumericUpDown)Feld(f, "Frist")).Value = 21; return Ok(f); }, nurAnstossen: true);
+				frist = programm.Lauf.ImFenster("MahnungEinstellungen", f => f.Visible ? ((NumericUpDown)Feld(f, "Frist")).Value + "|" + ((ComboBox)Feld(f, "CbxApplyFristType")).Text : null);
+			DataRow gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist], [VorgangMahnungVorgehen_FixedChoiceID] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0];
+			Assert.Equal(gespeichert[0] + "|" + (TVorgangMahnungVorgehen_FixedChoice.ID)Convert.ToInt32(gespeichert[1]), frist);
+			programm.Lauf.ImFenster("MahnungEinstellungen", f =>
+			{
+				Sichtbar((NumericUpDown)Feld(f, "Frist")).Value = 21;
+				Sichtbar((ComboBox)Feld(f, "CbxApplyFristType")).SelectedIndex = 0;
+				return Ok(f);
+			}, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("MahnungEinstellungen");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-			Assert.Equal(21, Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0][0]));
+			Assert.Equal("21|1", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist], [VorgangMahnungVorgehen_FixedChoiceID] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0].ItemArray));
 		}
 	}
 }

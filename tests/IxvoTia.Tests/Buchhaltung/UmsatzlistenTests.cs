@@ -33,15 +33,18 @@ namespace IxvoTia.Tests.Buchhaltung
 			dynamic navigator = Feld(liste, "Navigator");
 			foreach (dynamic seite in navigator.Pages)
 				if (seite.Name == "PageDetailliert")
+				{
+					Sichtbar((Control)navigator);
 					navigator.SelectedPage = seite;
-			heute.PerformClick();
+				}
+			Sichtbar(heute).PerformClick();
 			return "heute";
 		}
 
 		/// <summary>„Anzeigen“: die Zeile der Rechnung (Argument) als Netto|Brutto|gezahlt, dazu die Summen unten; null, solange sie fehlt.</summary>
 		private static string Anzeigen(Form liste)
 		{
-			((Button)Feld(liste, "Anzeigen")).PerformClick();
+			Sichtbar((Button)Feld(liste, "Anzeigen")).PerformClick();
 			DataRowView zeile = ((DataGridView)Feld(liste, "DGVMain")).Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as DataRowView)
 				.FirstOrDefault(v => v != null && Equals(v["Auftragsnummer"], Programmlauf.Argument));
 			if (zeile == null)
@@ -68,7 +71,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			var knopf = (Button)Feld(liste, Programmlauf.Argument);
 			if (!liste.Visible || !knopf.CanSelect)
 				return null;
-			liste.BeginInvoke(new Action(knopf.PerformClick));
+			liste.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
 			return "gedrückt";
 		}
 
