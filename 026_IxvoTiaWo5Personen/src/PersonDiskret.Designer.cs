@@ -127,6 +127,10 @@ namespace IxvoTia.Wo5.Personen
             this.DB_LeitwegID = new OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.btnLeitwegIDPruefen = new OKButton();
             this.LeitwegIDPruefungLbl = new Label();
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Lieferanschrift)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Konto)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Vertreter)).BeginInit();
             this.SuspendLayout();
             // PageStammdaten
             this.PageStammdaten.Name = "PageStammdaten";
@@ -138,6 +142,8 @@ namespace IxvoTia.Wo5.Personen
             this.Stammdaten.Name = "Stammdaten";
             this.Stammdaten.Location = new System.Drawing.Point(12, 8);
             this.Stammdaten.Size = new System.Drawing.Size(448, 230);
+            this.Stammdaten.ShowMode = OKMaskSearch.Mode.none;
+            this.Stammdaten.ViewMode = OKMaskSearch.View.Stammdaten;
             this.HGrpStammdaten.Panel.Controls.Add(this.Stammdaten);
             this.HGrpStammdaten.Size = new System.Drawing.Size(480, 284);
             // Bindungen (LateBinder): die Anschrift der Stammdaten an die Spalten der Person, die Detaillisten an die
@@ -310,6 +316,8 @@ namespace IxvoTia.Wo5.Personen
             this.Lieferanschrift.Name = "Lieferanschrift";
             this.Lieferanschrift.Location = new System.Drawing.Point(12, 8);
             this.Lieferanschrift.Size = new System.Drawing.Size(448, 230);
+            this.Lieferanschrift.ShowMode = OKMaskSearch.Mode.none;
+            this.Lieferanschrift.ViewMode = OKMaskSearch.View.LieferAnschrift;
             this.HGrpLieferAnschrift.Panel.Controls.Add(this.Lieferanschrift);
             this.PanelLieferanschriftBtn.Name = "PanelLieferanschriftBtn";
             this.PanelLieferanschriftBtn.Location = new System.Drawing.Point(12, 244);
@@ -337,6 +345,8 @@ namespace IxvoTia.Wo5.Personen
             this.Konto.Name = "Konto";
             this.Konto.Location = new System.Drawing.Point(12, 8);
             this.Konto.Size = new System.Drawing.Size(448, 202);
+            this.Konto.ShowMode = OKMaskSearch.Mode.none;
+            this.Konto.ViewMode = OKMaskSearch.View.Konto;
             this.HGrpKonto.Panel.Controls.Add(this.Konto);
             this.HGrpKonto.Size = new System.Drawing.Size(480, 256);
             this.HGrpVertreter.Name = "HGrpVertreter";
@@ -345,6 +355,9 @@ namespace IxvoTia.Wo5.Personen
             this.Vertreter.Name = "Vertreter";
             this.Vertreter.Location = new System.Drawing.Point(12, 8);
             this.Vertreter.Size = new System.Drawing.Size(448, 120);
+            this.Vertreter.SearchMode = OKMaskSearch.Search.Vertreter;
+            this.Vertreter.ShowMode = OKMaskSearch.Mode.search_not_editable_with_clearbutton;
+            this.Vertreter.ViewMode = OKMaskSearch.View.Info;
             this.HGrpVertreter.Panel.Controls.Add(this.Vertreter);
             this.HGrpVertreter.Size = new System.Drawing.Size(480, 174);
             this.PageKontoUndVertreter.Controls.Add(this.HGrpVertreter);
@@ -521,6 +534,10 @@ namespace IxvoTia.Wo5.Personen
             this.searchTrigger_FahrzeugSuchen.SearchResultDataAvailable += this.searchTrigger_FahrzeugSuchen_SearchResultDataAvailable;
             this.Name = "PersonDiskret";
             this.Text = "Person";
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Lieferanschrift)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Konto)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Vertreter)).EndInit();
             this.ResumeLayout(false);
         }
     }

@@ -302,6 +302,7 @@ namespace IxvoTia.Wo5.Personen
             this.LblFesteGroesseInfo = new Label();
             this.ChBxStandarddatenFax = new OKCheckBox();
             this.PDFFußzeilenVariablenLLbl = new OKLinkLabel();
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
             this.SuspendLayout();
             // PageAllgemein
             this.PageAllgemein.Name = "PageAllgemein";
@@ -313,6 +314,8 @@ namespace IxvoTia.Wo5.Personen
             this.Stammdaten.Name = "Stammdaten";
             this.Stammdaten.Location = new System.Drawing.Point(12, 8);
             this.Stammdaten.Size = new System.Drawing.Size(448, 230);
+            this.Stammdaten.ShowMode = OKMaskSearch.Mode.none;
+            this.Stammdaten.ViewMode = OKMaskSearch.View.StammdatenEigen;
             this.HGrpStammdaten.Panel.Controls.Add(this.Stammdaten);
             // Bindung (LateBinder): die Anschrift der Stammdaten an die Spalten der Person, wie in PersonDiskret.
             foreach (string Feld in new[] { "Anrede", "AnredeInKorrespondenz", "Titel", "Vorname", "Nachname", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" })
@@ -925,6 +928,7 @@ namespace IxvoTia.Wo5.Personen
             this.PDFFußzeilenVariablenLLbl.LinkClicked += new System.EventHandler(this.PDFFußzeilenVariablenLLbl_LinkClicked);
             this.Name = "PersonEigen";
             this.Text = "Eigene Daten";
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();
             this.ResumeLayout(false);
         }
         #endregion
