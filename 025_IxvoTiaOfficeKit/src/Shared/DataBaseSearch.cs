@@ -1179,7 +1179,10 @@ namespace IxvoTia.OfficeKit.Shared {
                             // The first highlight message is sent right after start, so the window
                             // marks the column at the caret.
                             PC.Plugin.Start();
-                            TextBoxSelectionStartChangedHandler(null, EventArgs.Empty);
+                            // Unter Mono kehrt Start erst zurück, wenn das Fenster zu ist (ModelessDialogUIHandling.Start); dann gibt
+                            // es seine Fernsteuerung nicht mehr.
+                            if(PC.Plugin.PluginState == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.State.Running)
+                                TextBoxSelectionStartChangedHandler(null, EventArgs.Empty);
                             // This keeps the UI thread pumping messages until the plugin stops
                             // running. It polls every 100 ms.
                             while(PC.Plugin.PluginState == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.State.Running) {
