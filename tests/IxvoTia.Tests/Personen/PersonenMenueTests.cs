@@ -23,19 +23,25 @@ namespace IxvoTia.Tests.Personen
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PersonDiskret", "PersonEigen", "PersonVerwaltung");
 
-		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail des Arguments eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
+		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
+		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
 		private static string Eingeben(Form maske)
 		{
 			string[] werte = Programmlauf.Argument.Split('|');
 			object stammdaten = Feld(maske, "Stammdaten");
 			if (werte[0] != "")
-				stammdaten.GetType().GetProperty("Firma").SetValue(stammdaten, werte[0]);
+				Sichtbar((Control)Feld(stammdaten, "_Firma")).Text = werte[0];
 			if (werte[1] != "")
-				stammdaten.GetType().GetProperty("Ort").SetValue(stammdaten, werte[1]);
+				Sichtbar((Control)Feld(stammdaten, "_Ort")).Text = werte[1];
 			if (werte.Length > 2)
-				((Control)Feld(maske, "Telefon1")).Text = werte[2];
+				Sichtbar((Control)Feld(maske, "Telefon1")).Text = werte[2];
 			if (werte.Length > 3)
-				((Control)Feld(maske, "EMail")).Text = werte[3];
+				Sichtbar((Control)Feld(maske, "EMail")).Text = werte[3];
+			if (werte.Length > 5)
+			{
+				Sichtbar((Control)Feld(stammdaten, "_Strasse")).Text = werte[4];
+				Sichtbar((Control)Feld(stammdaten, "_PLZ")).Text = werte[5];
+			}
 			return (string)stammdaten.GetType().GetProperty("Kundennummer").GetValue(stammdaten);
 		}
 
@@ -65,17 +71,19 @@ namespace IxvoTia.Tests.Personen
 		[Fact]
 		public void Kunden_und_Lieferant_aus_dem_Menue_gespeichert_in_der_Verwaltung_gesucht_bearbeitet_geloescht()
 		{
-			string[] gezeigt = PersonEingeben("Kunde (neu)", "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de");
+			string[] gezeigt = PersonEingeben("Kunde (neu)", "Menü Alpha GmbH|Essen|0201 1|alpha.menue.de|Ruhrallee 5|45138");
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
 			Speichern("PersonDiskret");
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
-			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm")[0]);
+			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("Menü Alpha GmbH K_0001|Menü Beta KG K_0002", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],z.[Nummer] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[PersonTyp_FixedChoiceID]=1 AND p.[Firma] LIKE 'Menü%' ORDER BY z.[Nummer]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+			Assert.Equal("Menü Alpha GmbH Ruhrallee 5 45138 Essen|Menü Liefer AG Donaustr. 9 89073 Ulm", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Firma],[Strasse],[PLZ],[Ort] "
+				+ "FROM [TPerson] WHERE [Firma] IN ('Menü Alpha GmbH','Menü Liefer AG') ORDER BY [Firma]").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
@@ -99,7 +107,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Wählt die erste Zeile der Hauptliste der Verwaltung und führt den Befehl (Argument) aus, wie sein Knopf es tut.</summary>
 		private static string Befehl(Form maske)
 		{
-			var liste = (DataGridView)Feld(maske, "DGVMainPersonenFremd");
+			var liste = Sichtbar((DataGridView)Feld(maske, "DGVMainPersonenFremd"));
 			liste.ClearSelection();
 			liste.CurrentCell = liste.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			liste.Rows[0].Selected = true;
@@ -156,7 +164,7 @@ namespace IxvoTia.Tests.Personen
 			object suche = Feld(maske, "OkSearchBarMaster");
 			if (Feld(suche, "_ActualSession") == null)
 				return null;
-			((Control)Feld(suche, "TextBoxSearch")).Text = Programmlauf.Argument;
+			Sichtbar((Control)Feld(suche, "TextBoxSearch")).Text = Programmlauf.Argument;
 			return "gesucht";
 		}
 
@@ -164,7 +172,8 @@ namespace IxvoTia.Tests.Personen
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
-		/// <summary>Die erste Fußzeile der eigenen Daten: mit Argument eingegeben; gibt, was sie zeigt.</summary>
+		/// <summary>Die erste Fußzeile der eigenen Daten: mit Argument eingegeben; gibt, was sie zeigt. (Offen: sie liegt unter dem Rand der
+		/// Seite Allgemein, die nicht rollt; deshalb hier ohne Sichtbar.)</summary>
 		private static string Fusszeile1(Form maske)
 		{
 			if (Programmlauf.Argument != null)
@@ -182,7 +191,7 @@ namespace IxvoTia.Tests.Personen
 			{
 				string[] werte = Programmlauf.Argument.Split('|');
 				for (int i = 0; i < felder.Length; i++)
-					((Control)Feld(maske, felder[i])).Text = werte[i];
+					Sichtbar((Control)Feld(maske, felder[i])).Text = werte[i];
 				((CheckBox)Feld(maske, "ChBxLogo")).Checked = true;
 			}
 			return string.Join("|", felder.Select(f => ((Control)Feld(maske, f)).Text)) + "|" + ((CheckBox)Feld(maske, "ChBxLogo")).Checked;
@@ -191,7 +200,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
 		private static string KorrigiertGezeigt(Form maske)
 		{
-			((Control)Feld(maske, "EMail")).Text = Programmlauf.Argument;
+			Sichtbar((Control)Feld(maske, "EMail")).Text = Programmlauf.Argument;
 			return Gezeigt(maske);
 		}
 
@@ -215,7 +224,7 @@ namespace IxvoTia.Tests.Personen
 			string[] werte = Programmlauf.Argument.Split('|'), felder = { "Beschreibung", "Inhaber", "IBAN", "BIC" };
 			for (int i = 0; i < felder.Length; i++)
 				dialog.GetType().GetProperty(felder[i]).SetValue(dialog, werte[i]);
-			ok.PerformClick();
+			Sichtbar(ok).PerformClick();
 			return "ok";
 		}
 
