@@ -774,6 +774,8 @@ namespace IxvoTia.Wo5.GUITools
                     // Setting Height can raise resize handling that calls this method again. The
                     // InsideAdjustLayout guard makes that call return at once.
                     this.Height = height;
+                    // Angedockt (Fill) behält das Steuerelement die Höhe seines Platzes; ist der kleiner, rollt der Rest.
+                    this.AutoScrollMinSize = new Size(0, height);
                 }
                 finally
                 {

@@ -133,15 +133,15 @@ namespace IxvoTia.Wo5.Personen {
 
 			GUITools.GUIHelpers.SetInputControlInfoStyle( EMail1, Constants.Wo5Colors.InfoBackColor, Constants.Wo5Colors.InfoForeColor, true );
 
-			// Reset after hooking so that the form starts clean. The explicit handler calls below
-			// pass a null sender and do not go through SetIsDirty.
-			IsDirty = false;
-
 			// These calls bring dependent controls in line with the loaded data once, since no
 			// real change event has fired yet.
 			this.UpdateGUI_ChIsStandard();
 			this.Logo_LogoDataChanged( null, EventArgs.Empty );
 			ChBxStandarddaten_CheckedChanged( null, EventArgs.Empty );
+
+			// Reset after hooking and after the calls above, so that the form starts clean: the
+			// fax switch they set is bound to the data set, whose change would mark the form dirty.
+			IsDirty = false;
 
 			// The base call comes last, after the start page and focus are set.
 			base.OnShown( e );

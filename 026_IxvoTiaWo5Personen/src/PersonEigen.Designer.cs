@@ -305,6 +305,7 @@ namespace IxvoTia.Wo5.Personen
             ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
             this.SuspendLayout();
             // PageAllgemein
+            this.PageAllgemein.AutoScroll = true;
             this.PageAllgemein.Name = "PageAllgemein";
             this.PageAllgemein.Text = "Allgemein";
             this.PageAllgemein.TextTitle = "Allgemein";
@@ -492,6 +493,7 @@ namespace IxvoTia.Wo5.Personen
             this.PageAllgemein.Controls.Add(this.HGrpZusaetze);
             this.PageAllgemein.Controls.Add(this.HGrpStammdaten);
             // PageLogoKonten
+            this.PageLogoKonten.AutoScroll = true;
             this.PageLogoKonten.Name = "PageLogoKonten";
             this.PageLogoKonten.Text = "Logo und Konten";
             this.PageLogoKonten.TextTitle = "Logo und Konten";

@@ -172,12 +172,23 @@ namespace IxvoTia.Tests.Personen
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
-		/// <summary>Die erste Fußzeile der eigenen Daten: mit Argument eingegeben; gibt, was sie zeigt. (Offen: sie liegt unter dem Rand der
-		/// Seite Allgemein, die nicht rollt; deshalb hier ohne Sichtbar.)</summary>
+		/// <summary>Die Seite so gerollt, wie ein Benutzer ihre Bildlaufleiste zieht: das Steuerelement in ihrer Mitte.</summary>
+		private static Control Gerollt(ScrollableControl seite, Control feld)
+		{
+			int y = seite.PointToClient(feld.PointToScreen(new System.Drawing.Point(0, feld.Height / 2))).Y - seite.AutoScrollPosition.Y;
+			seite.AutoScrollPosition = new System.Drawing.Point(0, Math.Max(0, y - seite.ClientSize.Height / 2));
+			Application.DoEvents();
+			return feld;
+		}
+
+		/// <summary>Die erste Fußzeile der eigenen Daten (unten auf der Seite Allgemein, dorthin gerollt wie vom Benutzer): mit
+		/// Argument eingegeben; gibt, was sie zeigt.</summary>
 		private static string Fusszeile1(Form maske)
 		{
 			if (Programmlauf.Argument != null)
-				((Control)Feld(maske, "Fusszeile1")).Text = Programmlauf.Argument;
+			{
+				Sichtbar(Gerollt((ScrollableControl)Feld(maske, "PageAllgemein"), (Control)Feld(maske, "Fusszeile1"))).Text = Programmlauf.Argument;
+			}
 			return ((Control)Feld(maske, "Fusszeile1")).Text;
 		}
 
@@ -211,6 +222,7 @@ namespace IxvoTia.Tests.Personen
 			var neu = (Button)Feld(maske, "BtnKontoNew");
 			if (!neu.CanSelect)
 				return null;
+			Sichtbar(Gerollt((ScrollableControl)Feld(maske, "PageLogoKonten"), neu));
 			maske.BeginInvoke(new Action(neu.PerformClick));
 			return "neu";
 		}
