@@ -1439,6 +1439,7 @@ namespace IxvoTia.Wo5.GUITools
 							{
 								case ColumnTypes.TextBox:
 								case ColumnTypes.Integer:
+								case ColumnTypes.Float:
 									ColNeu = new KryptonDataGridViewTextBoxColumn();
 									ColNeu.ValueType = Column.ValueType;
 									// Strings are right aligned here as well, so all TextBox

@@ -185,7 +185,7 @@ namespace IxvoTia.Wo5.Artikel
 
          SetLableForeColors();
 
-         this.SetGridLayout(DGVArtikel, Wo5MainWindow.GridAppearance.MasterEditable);
+         this.SetGridLayout(DGVArtikel, Wo5MainWindow.GridAppearance.MasterEditable_NoAutomticLayout);
          DGVArtikel.AllowUserToDeleteRows = true;
 
          // Preisgruppe
