@@ -325,6 +325,26 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
 
+		/// <summary>
+		/// Die innere Fläche nimmt die neue Größe der Gruppe (ohne ihre Köpfe) sofort an, auch während der Designer das Layout
+		/// anhält: Monos Anker messen die Abstände ihrer Kinder an der Fläche, und an ihrer Vorgabegröße gemessen rutschten die
+		/// unten verankerten aus der Gruppe.
+		/// </summary>
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			base.OnSizeChanged(e);
+			Rectangle r = DisplayRectangle;
+			foreach (var (kopf, sichtbar) in new[] { (_Primary, _HeaderVisiblePrimary), (_Secondary, _HeaderVisibleSecondary) })
+			{
+				if (!sichtbar) continue;
+				if (kopf.Dock == DockStyle.Top) { r.Y += kopf.Height; r.Height -= kopf.Height; }
+				else if (kopf.Dock == DockStyle.Bottom) r.Height -= kopf.Height;
+				else if (kopf.Dock == DockStyle.Left) { r.X += kopf.Width; r.Width -= kopf.Width; }
+				else if (kopf.Dock == DockStyle.Right) r.Width -= kopf.Width;
+			}
+			Panel.Bounds = new Rectangle(r.X, r.Y, Math.Max(0, r.Width), Math.Max(0, r.Height));
+		}
+
 		private void ApplyPalette()
 		{
 			if (_InitCount > 0) return;
