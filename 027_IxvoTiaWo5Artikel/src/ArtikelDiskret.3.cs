@@ -610,8 +610,9 @@ namespace IxvoTia.Wo5.Artikel
             using (TypedPrimaryKeyCallback<TArtikelMWSt_FixedChoice, int> Callback = new TypedPrimaryKeyCallback<TArtikelMWSt_FixedChoice, int>(this, -1))
             {
                 // The current VAT id is read from the first TArtikel row, so that row must exist
-                // before the picker opens.
-                int MWStID = Convert.ToInt16(WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelMWSt_FixedChoiceID"]);
+                // before the picker opens; without a VAT yet (new article) it opens with -1, like the storage place.
+                object MWStIDWert = WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelMWSt_FixedChoiceID"];
+                int MWStID = Convert.IsDBNull(MWStIDWert) ? -1 : Convert.ToInt16(MWStIDWert);
                 // Both VAT combos are suspended and then resumed in reverse order around the
                 // dialog.
                 MWSt.SuspendChanges();
@@ -638,7 +639,8 @@ namespace IxvoTia.Wo5.Artikel
             {
                 // The unit picker follows the same pattern: it opens on the row's current id, and
                 // only a received result other than -1 is written back to the row.
-                int EinheitID = Convert.ToInt16(WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelEinheit_FixedChoiceID"]);
+                object EinheitIDWert = WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelEinheit_FixedChoiceID"];
+                int EinheitID = Convert.IsDBNull(EinheitIDWert) ? -1 : Convert.ToInt16(EinheitIDWert);
                 Einheit.SuspendChanges();
                 try
                 {

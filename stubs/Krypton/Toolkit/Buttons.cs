@@ -276,13 +276,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	{
 		private readonly Control _Owner;
 		private readonly Func<bool> _AllowToolTips;
+		private readonly Action _Geklickt;
 		private readonly Dictionary<T, Button> _Buttons = new Dictionary<T, Button>();
 		private ToolTip _ToolTip;
 
-		public ButtonSpecHost(Control owner, ButtonSpecCollection<T> specs, Func<bool> allowToolTips)
+		/// <param name="geklickt">nach dem Klick eines Knopfes (z. B. das Click des Steuerelements, wie Krypton es für seine Knöpfe meldet)</param>
+		public ButtonSpecHost(Control owner, ButtonSpecCollection<T> specs, Func<bool> allowToolTips, Action geklickt = null)
 		{
 			_Owner = owner;
 			_AllowToolTips = allowToolTips;
+			_Geklickt = geklickt;
 			Specs = specs;
 			specs.Changed += (s, e) => Rebuild();
 			owner.EnabledChanged += (s, e) => Refresh();
@@ -316,7 +319,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				};
 				b.FlatAppearance.BorderSize = 0;
 				var s = spec;
-				b.Click += (o, e) => s.PerformClick();
+				b.Click += (o, e) => { s.PerformClick(); _Geklickt?.Invoke(); };
 				spec.Changed += Spec_Changed;
 				_Buttons[spec] = b;
 				_Owner.Controls.Add(b);

@@ -180,8 +180,24 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			_Palette = new InputPaletteBehaviour(this, StateCommon.ComboBox, StateNormal.ComboBox, StateActive.ComboBox, StateDisabled.ComboBox, () => AlwaysActive);
 			FormattingEnabled = true;
 			ButtonSpecs = new ButtonSpecCollection<ButtonSpecAny>();
-			_Specs = new ButtonSpecHost<ButtonSpecAny>(this, ButtonSpecs, () => AllowButtonSpecToolTips);
+			_Specs = new ButtonSpecHost<ButtonSpecAny>(this, ButtonSpecs, () => AllowButtonSpecToolTips, () =>
+			{
+				_KnopfKlick = true;
+				try { OnClick(EventArgs.Empty); }
+				finally { _KnopfKlick = false; }
+			});
 		}
+
+		/// <summary>
+		/// Wie bei Krypton, wo das Auswahlfeld ein inneres Steuerelement ist: Click der Combobox kommt von ihren Knöpfen
+		/// (ButtonSpecs), nicht vom Klick in das Auswahlfeld.
+		/// </summary>
+		protected override void OnClick(EventArgs e)
+		{
+			if (_KnopfKlick)
+				base.OnClick(e);
+		}
+		private bool _KnopfKlick;
 
 		public PaletteListState StateCommon { get; }
 		public PaletteListState StateNormal { get; }
