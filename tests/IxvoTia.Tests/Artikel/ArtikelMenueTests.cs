@@ -32,13 +32,14 @@ namespace IxvoTia.Tests.Artikel
 				return null;
 			string[][] felder = Programmlauf.Argument.Split('|').Select(f => f.Split('=')).ToArray();
 			foreach (string[] feld in felder)
-				ArtikelMasken.Feld<Control>(maske, feld[0]).Text = feld[1];
+				Sichtbar(ArtikelMasken.Feld<Control>(maske, feld[0])).Text = feld[1];
 			return ArtikelMasken.Feld<Control>(maske, felder[0][0]).Text;
 		}
 
-		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert).</summary>
+		/// <summary>Schließt die Maske mit ihrem Befehl OK (speichert; seine Schaltfläche sichtbar).</summary>
 		private static string Ok(Form maske)
 		{
+			Sichtbar(ArtikelMasken.Feld<Control>(maske, "OkButtonOK"));
 			ArtikelMasken.Feld<dynamic>(maske, "CmdOk").PerformExecute();
 			return null;
 		}
@@ -102,9 +103,9 @@ namespace IxvoTia.Tests.Artikel
 			if (!maske.Visible)
 				return null;
 			int jahr = int.Parse(Programmlauf.Argument);
-			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumVon")).Date = new DateTime(jahr, 1, 1);
-			((dynamic)ArtikelMasken.Feld<Control>(maske, "DatumBis")).Date = new DateTime(jahr, 12, 31);
-			((Button)ArtikelMasken.Feld<Control>(maske, "Anzeigen")).PerformClick();
+			((dynamic)Sichtbar(ArtikelMasken.Feld<Control>(maske, "DatumVon"))).Date = new DateTime(jahr, 1, 1);
+			((dynamic)Sichtbar(ArtikelMasken.Feld<Control>(maske, "DatumBis"))).Date = new DateTime(jahr, 12, 31);
+			((Button)Sichtbar(ArtikelMasken.Feld<Control>(maske, "Anzeigen"))).PerformClick();
 			dynamic raster = ArtikelMasken.Feld<DataGridView>(maske, "DGVMain");
 			DataTable zeilen = ((BindingSource)((DataGridView)raster).DataSource)?.DataSource as DataTable;
 			int anzahl = ((DataGridView)raster).Rows.Count;
@@ -145,7 +146,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>In der Artikelmaske die Mehrwertsteuer (Argument: ihre Bezeichnung) wählen.</summary>
 		private static string Mehrwertsteuer(Form maske)
 		{
-			var auswahl = ArtikelMasken.Feld<ComboBox>(maske, "MWSt");
+			var auswahl = Sichtbar(ArtikelMasken.Feld<ComboBox>(maske, "MWSt"));
 			auswahl.SelectedIndex = auswahl.Items.Cast<object>().ToList().FindIndex(e => auswahl.GetItemText(e) == Programmlauf.Argument);
 			return auswahl.Text;
 		}
@@ -169,15 +170,16 @@ namespace IxvoTia.Tests.Artikel
 			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], Programmlauf.Argument));
 			if (zeile == null)
 				return null;
-			liste.ClearSelection();
+			Sichtbar(liste).ClearSelection();
 			liste.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			zeile.Selected = true;
 			return ArtikelMasken.Feld<Control>(verwaltung, "RtfDetailVerkauf").Text;
 		}
 
-		/// <summary>Ein Befehl der Verwaltung (Argument: CmdEdit, CmdDelete); öffnet ein modales Fenster.</summary>
+		/// <summary>Ein Befehl der Verwaltung (Argument: CmdEdit, CmdDelete; seine Schaltfläche OkButtonEdit/-Delete sichtbar); öffnet ein modales Fenster.</summary>
 		private static string Befehl(Form verwaltung)
 		{
+			Sichtbar(ArtikelMasken.Feld<Control>(verwaltung, "OkButton" + Programmlauf.Argument.Substring(3)));
 			ArtikelMasken.Feld<dynamic>(verwaltung, Programmlauf.Argument).PerformExecute();
 			return null;
 		}
@@ -238,14 +240,15 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>In der Artikelkombination: Preisvorgabe aus Preisgruppe 1.</summary>
 		private static string Preisgruppe(Form maske)
 		{
-			ArtikelMasken.Feld<RadioButton>(maske, "RbPreisAusPreisgruppe").Checked = true;
-			ArtikelMasken.Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue = 1;
+			Sichtbar(ArtikelMasken.Feld<RadioButton>(maske, "RbPreisAusPreisgruppe")).Checked = true;
+			Sichtbar(ArtikelMasken.Feld<ComboBox>(maske, "CbxPreisgruppe")).SelectedValue = 1;
 			return Convert.ToString(ArtikelMasken.Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue);
 		}
 
-		/// <summary>In der Artikelkombination „suchen…“ der Stückliste (öffnet das Auswahlfenster der Suche modal).</summary>
+		/// <summary>In der Artikelkombination „suchen…“ der Stückliste (Schaltfläche ArtikelSearch; öffnet das Auswahlfenster der Suche modal).</summary>
 		private static string Suchen(Form maske)
 		{
+			Sichtbar(ArtikelMasken.Feld<Control>(maske, "ArtikelSearch"));
 			ArtikelMasken.Feld<dynamic>(maske, "CmdSearchArtikel").PerformExecute();
 			return null;
 		}
@@ -261,8 +264,8 @@ namespace IxvoTia.Tests.Artikel
 				.FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, Programmlauf.Argument));
 			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
 				return null;
-			zeile.DataGridView.CurrentCell = zeile.Cells["Nummer"];
-			ok.PerformClick();
+			Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Nummer"];
+			Sichtbar(ok).PerformClick();
 			return "gewählt";
 		}
 
