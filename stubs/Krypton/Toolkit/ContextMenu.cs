@@ -203,7 +203,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			}
 			else
 			{
-				mi.Click += (s, e) => PerformClick();
+				mi.Click += (s, e) =>
+				{
+					// Das Menü gibt die Maus frei, die es beim Drücken genommen hat, bevor der Eintrag ausgeführt wird: unter Mono
+					// hielte es sie sonst, und ein Fenster, das der Eintrag modal öffnet, bekäme keinen Mausklick.
+					if (mi.Owner != null) mi.Owner.Capture = false;
+					PerformClick();
+				};
 				if (!AutoClose && owner != null) mi.MouseDown += (s, e) => owner.KeepOpenOnce = true;
 			}
 			target.Add(mi);
