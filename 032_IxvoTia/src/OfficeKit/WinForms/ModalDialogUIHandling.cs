@@ -97,6 +97,9 @@ namespace IxvoTia.OfficeKit.WinForms
                             ((System.Windows.Forms.Form)Client).Dispose();
                         }
                     }
+                    // Unter Mono hat jede Domäne ihre eigene Nachrichtenschlange: die des Plug-ins läuft nach dem Dialog nicht
+                    // mehr, das Schließen und Freigeben bliebe liegen und das geschlossene Fenster auf dem Bildschirm stehen.
+                    Application.DoEvents();
                 }
 
                 return Result;
