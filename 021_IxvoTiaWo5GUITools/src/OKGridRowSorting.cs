@@ -135,7 +135,7 @@ namespace IxvoTia.Wo5.GUITools
                 while (counters.Count > level + 1) counters.RemoveAt(counters.Count - 1);
                 if (counters.Count == level) counters.Add(0);
                 counters[level] += level == 0 ? Step : 1;
-                row[column] = string.Join(Separator.ToString(), counters.Select(FormatSegment));
+                row[column] = string.Join(Separator.ToString(), counters.Select(c => FormatSegment(c, row, column)));
             }
         }
 
@@ -308,7 +308,7 @@ namespace IxvoTia.Wo5.GUITools
                 if (GetLevel(value) == 0 || currentTop == null)
                 {
                     pos += gap;
-                    currentTop = FormatSegment(pos);
+                    currentTop = FormatSegment(pos, row, column);
                     rest = string.Empty;
                 }
                 row[column] = currentTop + rest;
@@ -340,7 +340,7 @@ namespace IxvoTia.Wo5.GUITools
                 if (i == blocks.Count) break;
                 pos += Step;
                 string oldTop = GetTopSegment(GetSortValue(blocks[i][0], column));
-                string newTop = FormatSegment(pos);
+                string newTop = FormatSegment(pos, blocks[i][0], column);
                 foreach (DataRow r in blocks[i])
                     r[column] = newTop + GetSortValue(r, column).Substring(oldTop.Length);
             }
@@ -375,9 +375,11 @@ namespace IxvoTia.Wo5.GUITools
             return int.TryParse(GetTopSegment(value), out pos) ? pos : 0;
         }
 
-        private static string FormatSegment(int value)
+        /// <summary>Ein Abschnitt in fester Breite; ist die Sortierspalte schmaler (TArtikelSetDetail.PositionIntern: 4), in ihrer Breite.</summary>
+        private static string FormatSegment(int value, DataRow row, string column)
         {
-            return value.ToString(new string('0', SegmentWidth));
+            int width = row.Table.Columns[column].MaxLength;
+            return value.ToString(new string('0', width > 0 && width < SegmentWidth ? width : SegmentWidth));
         }
         #endregion
 
