@@ -356,6 +356,7 @@ namespace IxvoTia.Wo5.Artikel
          base.IsDirty = false;
 
          base.OnShown(e);
+         this.DGVArtikel.AllowUserToAddRows = this.ConfigIdP != "Grundeinstellung";
       }
 
       protected override void OnLoad(EventArgs e)
@@ -440,6 +441,10 @@ namespace IxvoTia.Wo5.Artikel
 
          // CtorID is the template, the source or the existing record depending on the mode, and it
          // is null for an unconfigured new window.
+         // Mono: steht die Stückliste beim Binden mit ihrer Neuzeile da, setzt das Raster die aktuelle Zelle hinein und legt
+         // eine Zeile an (BindingSource.AddNew); die geladenen Positionen zeigte es dann nicht. Die Neuzeile kommt in OnShown.
+         if(Type.GetType("Mono.Runtime") != null)
+            this.DGVArtikel.AllowUserToAddRows = false;
          this.WorkingDataSet = this.CreatedBusinessLogic<TArtikel>(this.CtorID, DataSetMode, typeof(BusinessClassBase), this.lateBinder1);
 
          if(DataSetMode == WorkingDataSetType.BasedOnTemplate)
