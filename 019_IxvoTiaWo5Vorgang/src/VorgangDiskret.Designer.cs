@@ -226,12 +226,15 @@ namespace IxvoTia.Wo5.Vorgang
             // 
             // VorgangDiskret
             // 
+            this.OkPanelContent.Location = new Point(0, 0);
+            this.OkPanelContent.Size = new Size(893, 643);
             this.OkPanelContent.Controls.Add(this.HGrpKunde);
             this.OkPanelContent.Controls.Add(this.HGrpVorgang);
             this.OkPanelContent.Controls.Add(this.HGrpPositionen);
             this.OkPanelContent.Controls.Add(this.HGrpSummen);
             this.AutoScaleMode = AutoScaleMode.Inherit;
             this.ClientSize = new Size(1008, 730);
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.StandardMask;
             this.Name = "VorgangDiskret";
             this.Text = "office freund  -  Mandant: ";
             ((ISupportInitialize)(this.Kunde)).EndInit();

@@ -285,6 +285,13 @@ namespace IxvoTia.Wo5.Vorgang
             e.Row[Spalten["Position"]] = Anzahl.ToString();
         }
 
+        protected override void InitializeNavigation()
+        {
+            this.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
+            OkButtonOK.TabIndex = 0;
+            OkButtonCancel.TabIndex = 1;
+        }
+
         protected override void CustomSettings()
         {
             base.CustomSettings();
