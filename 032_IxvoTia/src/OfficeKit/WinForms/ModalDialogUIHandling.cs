@@ -97,6 +97,10 @@ namespace IxvoTia.OfficeKit.WinForms
                             ((System.Windows.Forms.Form)Client).Dispose();
                         }
                     }
+                    // Unter Mono hat jede Domäne ihre eigene Windows-Forms-Schleife: kehrt der Aufruf in die Domäne des Aufrufers
+                    // zurück, bediente hier keine mehr das Schließen (das Fenster bliebe als Bild stehen und nähme die Klicks).
+                    if (System.Type.GetType("Mono.Runtime") != null)
+                        Application.DoEvents();
                 }
 
                 return Result;
