@@ -189,10 +189,12 @@ namespace IxvoTia.Wo5.Vorgang
                 new OfficeKit.Data.Conditions.Objects.LITERAL<int>(VorgangTypID + 1));
         }
 
+        BindingSource Kopfbindung;
+
         /// <summary>Die Steuerelemente an die Spalten des Vorgangs, das Raster an seine Positionen.</summary>
         private void Binden()
         {
-            var Main = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
+            var Main = Kopfbindung = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
             Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
                 { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" } })
@@ -390,7 +392,9 @@ namespace IxvoTia.Wo5.Vorgang
             base.OnSaveOnExit(e);
             if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null)
             {
-                BindingContext[WorkingDataSet, "TVorgang"].EndCurrentEdit();
+                // Die Eingaben über die Bindung des Kopfes (ein eigener CurrencyManager des DataSets warf unter Mono mit dem Raster
+                // der Positionen beim nächsten Schreiben in den Kopf, das Speichern misslang).
+                Kopfbindung.EndEdit();
                 KundeUebernehmen();
                 Berechnen();
                 DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];

@@ -101,7 +101,7 @@ namespace IxvoTia.Tests.PrintManager
 		/// <summary>In der Vorgangsmaske: hakt den Zusatz (Argument) an.</summary>
 		private static string ZusatzAnhaken(Form maske)
 		{
-			var zusaetze = (CheckedListBox)Feld(maske, "Zusaetze");
+			var zusaetze = Sichtbar((CheckedListBox)Feld(maske, "Zusaetze"));
 			for (int i = 0; i < zusaetze.Items.Count; i++)
 				if (zusaetze.Items[i].ToString() == Programmlauf.Argument)
 				{

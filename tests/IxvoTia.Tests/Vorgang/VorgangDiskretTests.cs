@@ -40,7 +40,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// </summary>
 		internal static void KundeSuchen(HinterDerLizenz programm, int kunde, string firma)
 		{
-			programm.Lauf.ImFenster("VorgangDiskret", m => { ((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: firma);
+			programm.Lauf.ImFenster("VorgangDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: firma);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
@@ -49,8 +49,8 @@ namespace IxvoTia.Tests.Vorgang
 					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Firma"].Value, Programmlauf.Argument));
 					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
 						return null;
-					zeile.DataGridView.CurrentCell = zeile.Cells["Firma"];
-					ok.PerformClick();
+					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Firma"];
+					Sichtbar(ok).PerformClick();
 					return "gewählt";
 				}, argument: firma);
 			Assert.Equal("gewählt", gewaehlt);
@@ -70,7 +70,7 @@ namespace IxvoTia.Tests.Vorgang
 			string[] a = Programmlauf.Argument.Split(';');
 			if (a[0] != "")
 			{
-				object kunde = Feld(maske, "Kunde");
+				object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 				// Erst die Anschrift, dann die Person: eine von Hand geänderte Anschrift löst die Suche von ihrer Person.
 				kunde.GetType().GetProperty("Firma").SetValue(kunde, a[1]);
 				if (a.Length > 4)
@@ -78,6 +78,7 @@ namespace IxvoTia.Tests.Vorgang
 				kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(a[0]));
 			}
 			// Wie das Einfügen aus der Artikelsuche: neue Zeilen der Positionstabelle (das Raster zeigt sie über seine Bindung).
+			Sichtbar((Control)Feld(maske, "DGVPositionen"));
 			DataTable positionen = ((DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern).GetValue(maske)).Tables["TVorgangDetail"];
 			foreach (object[] p in new[] { new object[] { a[2], "A-100", "Brötchenkorb", 2.0, 50m, 0.19, 1 }, new object[] { a[3], "A-200", "Mehl 25 kg", 1.0, 100m, 0.07, 1 },
 				new object[] { "", "", "Lieferung frei Haus", 0.0, 0m, 0.0, 4 } })
@@ -107,6 +108,7 @@ namespace IxvoTia.Tests.Vorgang
 			DataRow zeile = positionen.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(r["_vew_Artikel Nr"], Programmlauf.Argument));
 			if (zeile == null)
 				return null;
+			Sichtbar((Control)Feld(maske, "DGVPositionen"));
 			zeile["_vewflt2_Anzahl"] = 1.0;
 			return Summen(maske);
 		}
@@ -114,6 +116,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>„Artikel suchen...“ des Rasters (öffnet das Auswahlfenster der Suche modal).</summary>
 		private static string ArtikelSuchen(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "ArtikelSuchen"));
 			((dynamic)Feld(maske, "CmdSearchArtikel")).PerformExecute();
 			return null;
 		}
@@ -135,6 +138,7 @@ namespace IxvoTia.Tests.Vorgang
 
 		private static string Ok(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "OkButtonOK"));
 			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
 			return null;
 		}
@@ -323,6 +327,7 @@ namespace IxvoTia.Tests.Vorgang
 
 		private static string Abbrechen(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "OkButtonCancel"));
 			((Form)maske).DialogResult = DialogResult.Cancel;
 			maske.Close();
 			return null;

@@ -30,7 +30,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// <summary>In der Vorgangsmaske: die Zahlungsart (Argument) in ihrer Auswahl gewählt.</summary>
 		private static string ZahlungsartWaehlen(Form maske)
 		{
-			var auswahl = (ComboBox)Feld(maske, "Zahlungsart");
+			var auswahl = Sichtbar((ComboBox)Feld(maske, "Zahlungsart"));
 			auswahl.SelectedIndex = auswahl.FindStringExact(Programmlauf.Argument);
 			return auswahl.SelectedIndex < 0 ? "keine Zahlungsart: " + string.Join(", ", auswahl.Items.Cast<object>()) : "gewählt";
 		}
