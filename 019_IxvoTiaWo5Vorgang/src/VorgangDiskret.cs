@@ -195,12 +195,11 @@ namespace IxvoTia.Wo5.Vorgang
         private void Binden()
         {
             var Main = Kopfbindung = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
-            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
                 { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
-            // Die gewählte Person gleich in die Zeile: unter Mono schreibt die Bindung der Personensuche nicht zurück, und ein
-            // Neuladen der Bindung (z.B. nach einer neuen Position) zeigte wieder die leere Zeile.
+            // Die gewählte Person gleich mit Anschrift und Zahlungsziel in die Zeile: ein Neuladen der Bindung (z.B. nach einer
+            // neuen Position) zeigte sonst wieder die leere Zeile.
             Kunde.PersonIDChanged += (s, e) =>
             {
                 // Nur eine neu gewählte Person (nicht das Laden der Bindung aus der Zeile).
@@ -210,6 +209,8 @@ namespace IxvoTia.Wo5.Vorgang
                     ZahlungszielUebernehmen();
                 }
             };
+            // Nach dem Handler gebunden: die Bindung schreibt die gewählte Person (sichtbare Maske) erst nach ihm in die Zeile.
+            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             Datum.DataBindings.Add("Date", Main, "Datum", true, DataSourceUpdateMode.OnPropertyChanged);
             VorgangNummer.DataBindings.Add("Text", Main, "VorgangNummer", true, DataSourceUpdateMode.OnPropertyChanged);
             DGVPositionen.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangDetail");
