@@ -189,16 +189,17 @@ namespace IxvoTia.Wo5.Vorgang
                 new OfficeKit.Data.Conditions.Objects.LITERAL<int>(VorgangTypID + 1));
         }
 
+        BindingSource Kopfbindung;
+
         /// <summary>Die Steuerelemente an die Spalten des Vorgangs, das Raster an seine Positionen.</summary>
         private void Binden()
         {
-            var Main = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
-            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
+            var Main = Kopfbindung = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
                 { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
-            // Die gewählte Person gleich in die Zeile: unter Mono schreibt die Bindung der Personensuche nicht zurück, und ein
-            // Neuladen der Bindung (z.B. nach einer neuen Position) zeigte wieder die leere Zeile.
+            // Die gewählte Person gleich mit Anschrift und Zahlungsziel in die Zeile: ein Neuladen der Bindung (z.B. nach einer
+            // neuen Position) zeigte sonst wieder die leere Zeile.
             Kunde.PersonIDChanged += (s, e) =>
             {
                 // Nur eine neu gewählte Person (nicht das Laden der Bindung aus der Zeile).
@@ -208,6 +209,8 @@ namespace IxvoTia.Wo5.Vorgang
                     ZahlungszielUebernehmen();
                 }
             };
+            // Nach dem Handler gebunden: die Bindung schreibt die gewählte Person (sichtbare Maske) erst nach ihm in die Zeile.
+            Kunde.DataBindings.Add("PersonID", Main, "PersonID_Fremd", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             Datum.DataBindings.Add("Date", Main, "Datum", true, DataSourceUpdateMode.OnPropertyChanged);
             VorgangNummer.DataBindings.Add("Text", Main, "VorgangNummer", true, DataSourceUpdateMode.OnPropertyChanged);
             DGVPositionen.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangDetail");
@@ -283,6 +286,13 @@ namespace IxvoTia.Wo5.Vorgang
             int Anzahl = Kopf.GetChildRows("TVorgang_TVorgangDetail").Length + 1;
             e.Row[Spalten["Sorting"]] = Anzahl.ToString("0000");
             e.Row[Spalten["Position"]] = Anzahl.ToString();
+        }
+
+        protected override void InitializeNavigation()
+        {
+            this.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
+            OkButtonOK.TabIndex = 0;
+            OkButtonCancel.TabIndex = 1;
         }
 
         protected override void CustomSettings()
@@ -383,7 +393,9 @@ namespace IxvoTia.Wo5.Vorgang
             base.OnSaveOnExit(e);
             if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null)
             {
-                BindingContext[WorkingDataSet, "TVorgang"].EndCurrentEdit();
+                // Die Eingaben über die Bindung des Kopfes (ein eigener CurrencyManager des DataSets warf unter Mono mit dem Raster
+                // der Positionen beim nächsten Schreiben in den Kopf, das Speichern misslang).
+                Kopfbindung.EndEdit();
                 KundeUebernehmen();
                 Berechnen();
                 DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
