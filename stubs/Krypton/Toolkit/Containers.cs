@@ -325,6 +325,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
 
+		/// <summary>
+		/// Die Fläche nimmt die neue Größe der Gruppe gleich an, auch bei ausgesetztem Layout (Designer-Code): sonst stünden
+		/// rechts oder unten verankerte Kindsteuerelemente um den Unterschied zur Anfangsgröße der Fläche versetzt.
+		/// </summary>
+		protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); OnLayout(new LayoutEventArgs(this, "Bounds")); }
+
 		private void ApplyPalette()
 		{
 			if (_InitCount > 0) return;
