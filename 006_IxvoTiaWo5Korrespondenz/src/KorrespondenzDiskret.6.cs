@@ -144,6 +144,9 @@ namespace IxvoTia.Wo5.Korrespondenz
                      // editor text. A 40-character text is copied whole; a 250-character text is
                      // cut to 100.
                      this.Betreff.Text = this.Editor.Text.Substring(0, Math.Min(Len, 100));
+                     // Das verborgene Feld überträgt den gesetzten Text unter Mono nicht selbst in seine Bindung.
+                     foreach (Binding BetreffBinding in this.Betreff.DataBindings)
+                        BetreffBinding.WriteValue();
                   }
                }
             }

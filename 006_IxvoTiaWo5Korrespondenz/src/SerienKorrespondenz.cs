@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -772,15 +772,16 @@ namespace IxvoTia.Wo5.Korrespondenz
             try
             {
                 //Panels
+                // Der Anker zuerst: er löst ein Andocken des Rasters, sonst behielte es unter Mono die ganze Höhe der
+                // Fläche (die Größe unten setzt es unter ein angedocktes Raster nicht) und läge unter der Leiste.
+                DGVMainPersonen.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left |
+                                         AnchorStyles.Right;
                 DGVMainPersonen.Location = new Point(0, 0);
 
                 // Leaves room at the bottom of the panel for the detail button bar docked below
                 // the grid.
                 DGVMainPersonen.Height = OkSplitContainerMasterDetail.Panel1.Height - OkDetailButtonBar.Height;
                 DGVMainPersonen.Width = OkSplitContainerMasterDetail.Panel1.Width;
-
-                DGVMainPersonen.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left |
-                                         AnchorStyles.Right;
             }
             finally
             {

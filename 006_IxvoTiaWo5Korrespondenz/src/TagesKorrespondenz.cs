@@ -253,11 +253,13 @@ namespace IxvoTia.Wo5.Korrespondenz
 			SuspendLayout();
 			try
 			{
+				// Der Anker zuerst: er löst ein Andocken des Rasters, sonst behielte es unter Mono die ganze Fläche (die Größe
+				// unten setzt es unter ein angedocktes Raster nicht) und läge unter den Einstellungen.
+				DGVMainPersonen.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
 				DGVMainPersonen.Location = new Point(0, 0);
 				// The grid fills the panel's height minus the detail panel docked at the bottom.
 				DGVMainPersonen.Height = OkSplitContainerMasterDetail.Height - Panel_Detail.Height;
 				DGVMainPersonen.Width = OkSplitContainerMasterDetail.Width;
-				DGVMainPersonen.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
 			}
 			finally
 			{

@@ -962,6 +962,9 @@ namespace IxvoTia.OfficeKit.Shared {
                             Cursor.Current = Cursors.WaitCursor;
                         }
                     }
+                } else if(Result.Action == RequestedAction.None) {
+                    // Das schon gefundene Ergebnis gilt wie in der modeless Sitzung als OK.
+                    Result.Action = RequestedAction.Ok;
                 }
             }
             return Result;
