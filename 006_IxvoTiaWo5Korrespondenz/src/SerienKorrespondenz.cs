@@ -661,6 +661,9 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             if (!DataTableInBindingSourceTools.DataAvailable((BindingSource) DGVMainPersonen.DataSource))
                 return KitPrintJobResult.PrintingError;
+            // Ein eben gesetztes Häkchen steht noch in der bearbeiteten Zelle (unter Mono beendet das Verlassen des Rasters
+            // sie nicht): es geht erst in die Zeile.
+            DGVMainPersonen.EndEdit();
 
             var callType = Local_CallType_PrintSend.Print_Main_Distinct;
 

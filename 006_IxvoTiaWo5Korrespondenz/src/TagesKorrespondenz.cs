@@ -565,6 +565,9 @@ namespace IxvoTia.Wo5.Korrespondenz
 												 , bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
 		{
 			PJ.AllowSelectAllOrSelected = false;
+			// Ein eben gesetztes Häkchen steht noch in der bearbeiteten Zelle (unter Mono beendet das Verlassen des Rasters
+			// sie nicht): es geht erst in die Zeile.
+			DGVMainPersonen.EndEdit();
 			// This filter picks only the rows whose print tick column is true.
 			string sFilter = string.Format("[{0}]", CheckColumnName);
 			DataRow[] Rows = GetDataRowsToProceed(DGVMainPersonen, sFilter);

@@ -42,10 +42,10 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// </summary>
 		private static string Schreiben(Form maske)
 		{
-			object kunde = Feld(maske, "Kunde");
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(Programmlauf.Argument));
 			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
-			var standardbrief = (Control)Feld(maske, "StandardbriefSuchen");
+			var standardbrief = Sichtbar((Control)Feld(maske, "StandardbriefSuchen"));
 			if (standardbrief.Enabled)
 				maske.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(standardbrief, new object[] { EventArgs.Empty })));
 			return standardbrief.Enabled.ToString();
@@ -59,8 +59,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				.FirstOrDefault(z => Equals(z.Cells["Betreff"].Value, Programmlauf.Argument));
 			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
 				return null;
-			zeile.DataGridView.CurrentCell = zeile.Cells["Betreff"];
-			ok.PerformClick();
+			Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Betreff"];
+			Sichtbar(ok).PerformClick();
 			return "gewählt";
 		}
 
@@ -78,7 +78,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as DataRowView)?["Betreff"] as string == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
-			liste.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			object bearbeiten = Feld(verwaltung, "CmdEdit");
 			verwaltung.BeginInvoke(new Action(() => ((dynamic)bearbeiten).PerformExecute()));
 			return (string)((DataRowView)zeile.DataBoundItem)["Nachname"];
@@ -151,11 +151,11 @@ namespace IxvoTia.Tests.Korrespondenz
 		private static string EMailSchreiben(Form maske)
 		{
 			string[] argument = Programmlauf.Argument.Split('|');
-			object kunde = Feld(maske, "Kunde");
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
 			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
 			kunde.GetType().GetProperty("EMail").SetValue(kunde, argument[1]);
-			((Control)Feld(maske, "Betreff")).Text = argument[2];
+			Sichtbar((Control)Feld(maske, "Betreff")).Text = argument[2];
 			maske.BeginInvoke(new Action(() => maske.GetType().GetMethod("CmdSend_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(maske, new object[] { null, EventArgs.Empty })));
 			return null;
 		}
@@ -168,8 +168,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				return null;
 			var an = (TextBox)Feld(dialog, "TxtAn");
 			if (an.Text == "")
-				an.Text = Programmlauf.Argument;
-			senden.PerformClick();
+				Sichtbar(an).Text = Programmlauf.Argument;
+			Sichtbar(senden).PerformClick();
 			return ((Label)Feld(dialog, "LblStatus")).Text;
 		}
 
@@ -239,10 +239,11 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataRow[] zeilen = personen?.Rows.Cast<DataRow>().Where(r => argument.Take(2).Contains(r["Nachname"] as string)).ToArray();
 			if (zeilen == null || zeilen.Length < 2)
 				return null;
+			Sichtbar((Control)Feld(serie, "DGVMainPersonen"));
 			foreach (DataRow zeile in zeilen)
 				zeile["_vw_f_X"] = true;
-			((Control)Feld(serie, "Betreff")).Text = argument[2];
-			((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
+			Sichtbar((Control)Feld(serie, "Betreff")).Text = argument[2];
+			Sichtbar((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
 			serie.BeginInvoke(new Action(() => serie.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(serie, new object[] { null, EventArgs.Empty })));
 			return "angehakt";
 		}
@@ -253,7 +254,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			var ok = (Button)Feld(dialog, "BtnOK");
 			if (!dialog.Visible || !ok.CanSelect)
 				return null;
-			ok.PerformClick();
+			Sichtbar(ok).PerformClick();
 			return "OK";
 		}
 
@@ -340,6 +341,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataRow zeile = adressen?.Rows.Cast<DataRow>().FirstOrDefault(r => r["Nachname"] as string == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
+			Sichtbar((Control)Feld(liste, "DGVMainPersonen"));
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
 			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
