@@ -128,21 +128,21 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
                 case ConfigIdFragment.Vorgang_Typ:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;
 
                 case ConfigIdFragment.Artikel_Preisgruppen:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;
 
                 case ConfigIdFragment.Vorgang_Vorgangsnummern:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     // Only the two numbering configurations hook the current-cell event, because
@@ -152,7 +152,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
                 case ConfigIdFragment.Person_Kundennummern:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     DGV_Details.CurrentCellChanged += DGV_Details_CurrentCellChanged;
@@ -170,7 +170,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
                 case ConfigIdFragment.Vorgang_Waehrung:
                     AdjustLayout_Spezial (ConfigId);
-                    this.SetGridLayout (DGV_Details, GridAppearance.DetailReadOnly);
+                    this.SetGridLayout (DGV_Details, GridAppearance.SettingsEditable);
                     DGV_Details.MultiSelect = false;
                     DGV_Details.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.RowHeaderSelect;
                     break;

@@ -33,20 +33,22 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			return wert;
 		}
 
-		/// <summary>Öffnet den Menüeintrag, führt die Aktionen nacheinander aus (jede bis sie nicht null gibt), schließt mit OK; gibt ihre Werte.</summary>
+		/// <summary>Öffnet den Menüeintrag, führt die Aktionen nacheinander aus (jede bis sie nicht null gibt), schließt mit seiner Schaltfläche; gibt ihre Werte.</summary>
 		private List<string> Bedienen(string eintrag, params (Func<Form, string> aktion, string argument)[] schritte)
 		{
 			programm.Lauf.MenueeintragOeffnen(eintrag);
 			var werte = schritte.Select(s => Warten(s.aktion, s.argument)).ToList();
-			programm.Lauf.ImFenster("Settings", Befehl, nurAnstossen: true, argument: "CmdOk");
+			// Die Auswahlboxinhalte schließt „Schließen“ (OkButtonClose), die übrigen Seiten OK (OkButtonOK).
+			programm.Lauf.ImFenster("Settings", Klicken, nurAnstossen: true, argument: eintrag.StartsWith("Auswahlboxinhalte") ? "OkButtonClose" : "OkButtonOK");
 			List<string> meldungen = programm.Geschlossen("Settings");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			return werte;
 		}
 
-		private static string Befehl(Form f)
+		/// <summary>Klickt die Schaltfläche (Feldname im Argument); sie muss sichtbar und erreichbar sein.</summary>
+		private static string Klicken(Form f)
 		{
-			((dynamic)Feld(f, Programmlauf.Argument)).PerformExecute();
+			((IButtonControl)Sichtbar((Control)Feld(f, Programmlauf.Argument))).PerformClick();
 			return "";
 		}
 
@@ -58,17 +60,26 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			return string.Join(";", quelle.Cast<DataRowView>().Select(z => string.Join("|", Programmlauf.Argument.Split(',').Select(s => Convert.ToString(z[s])))));
 		}
 
-		/// <summary>Die Zeile des Rasters, deren erste Spalte (Argument „Spalte=Wert;Spalte2=neu;…“) den Wert hat, bekommt die übrigen Werte.</summary>
+		/// <summary>
+		/// Die Zeile des Rasters, deren erste Spalte (Argument „Spalte=Wert;Spalte2=neu;…“) den Wert hat, bekommt die übrigen Werte, wie ein
+		/// Benutzer sie eingibt: Zelle gewählt, bearbeitet (scheitert an einer Spalte oder einem Raster nur zum Lesen), übernommen.
+		/// </summary>
 		private static string Setzen(Form f)
 		{
-			var raster = (DataGridView)Feld(f, "DGV_Details");
+			var raster = Sichtbar((DataGridView)Feld(f, "DGV_Details"));
 			string[][] paare = Programmlauf.Argument.Split(';').Select(p => p.Split('=')).ToArray();
 			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView z && Convert.ToString(z[paare[0][0]]) == paare[0][1]);
 			if (zeile == null)
 				return null;
 			var daten = (DataRowView)zeile.DataBoundItem;
 			foreach (string[] paar in paare.Skip(1))
-				daten[paar[0]] = Convert.ChangeType(paar[1], daten.Row.Table.Columns[paar[0]].DataType, System.Globalization.CultureInfo.InvariantCulture);
+			{
+				raster.CurrentCell = zeile.Cells[paar[0]];
+				if (raster.CurrentCell.ReadOnly || !raster.IsCurrentCellInEditMode && !raster.BeginEdit(true))
+					throw new InvalidOperationException(paar[0] + " lässt sich nicht bearbeiten");
+				raster.EditingControl.Text = Convert.ToString(Convert.ChangeType(paar[1], daten.Row.Table.Columns[paar[0]].DataType, System.Globalization.CultureInfo.InvariantCulture));
+				raster.EndEdit();
+			}
 			daten.EndEdit();
 			raster.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			return Convert.ToString(((Control)Feld(f, "NummerPreview")).Text);
@@ -88,7 +99,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 
 		private static string Kategorie(Form f)
 		{
-			var liste = (ListBox)Feld(f, "ListKategorie");
+			var liste = Sichtbar((ListBox)Feld(f, "ListKategorie"));
 			int index = liste.Items.Cast<DataRowView>().ToList().FindIndex(z => (string)z["GUI_Name"] == Programmlauf.Argument);
 			if (index < 0)
 				return null;
@@ -98,9 +109,9 @@ namespace IxvoTia.Tests.Grundeinstellungen
 
 		private static string Neu(Form f)
 		{
-			((Button)Feld(f, "ButtonNew")).PerformClick();
-			((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
-			((Button)Feld(f, "ButtonOK")).PerformClick();
+			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
 			return "";
 		}
 
@@ -112,7 +123,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		[Fact]
 		public void Auftragsnummern_Praefix_und_Zaehler_der_Rechnung_setzen()
 		{
-			List<string> werte = Bedienen("Auftragsnummern", (Zeilen, "_v_Typ,Präfix"), (Setzen, "VorgangTyp_FixedChoiceID=11;Präfix=RE-;Aktuell=41"));
+			List<string> werte = Bedienen("Auftragsnummern", (Zeilen, "_v_Typ,_vew_Präfix"), (Setzen, "VorgangTyp_FixedChoiceID=11;_vew_Präfix=RE-;_vew_Aktuell=41"));
 			Assert.Contains("Rechnung_netto|R_", werte[0].Split(';'));
 			Assert.Equal("RE-41", werte[1]);
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT PraeFix, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID=11").Rows[0];
@@ -136,7 +147,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonNummerID],[Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1 AND [PraeFix]='K_'").Rows[0];
 			try
 			{
-				Bedienen("Kundennummern", (Zeilen, "Präfix"), (Setzen, "PersonNummerID=" + kreis[0] + ";Präfix=KD-;Aktuell=41"));
+				Bedienen("Kundennummern", (Zeilen, "_vew_Präfix"), (Setzen, "PersonNummerID=" + kreis[0] + ";_vew_Präfix=KD-;_vew_Aktuell=41"));
 				programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
 				string nummer = null;
 				for (int i = 0; i < 100 && string.IsNullOrEmpty(nummer); i++, Thread.Sleep(200))
@@ -161,7 +172,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		[Fact]
 		public void Auftragstyp_umbenennen()
 		{
-			List<string> werte = Bedienen("Auftragstypen", (Zeilen, "VorgangTyp_FixedChoiceID,Bezeichnung"), (Setzen, "VorgangTyp_FixedChoiceID=23;Bezeichnung=Kostenvoranschlag"));
+			List<string> werte = Bedienen("Auftragstypen", (Zeilen, "VorgangTyp_FixedChoiceID,_vew_Bezeichnung"), (Setzen, "VorgangTyp_FixedChoiceID=23;_vew_Bezeichnung=Kostenvoranschlag"));
 			Assert.Contains("23|Kostenschätzung_netto", werte[0].Split(';'));
 			Assert.Equal("Kostenvoranschlag", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TVorgangTyp_FixedChoice WHERE VorgangTyp_FixedChoiceID=23").Rows[0][0]);
 		}
@@ -174,7 +185,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		public void Preisgruppe_umbenennen_und_Faktor_setzen()
 		{
 			Assert.Equal("Preisgruppe2", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);
-			Bedienen("Preisgruppen", (Zeilen, "Bezeichnung"), (Setzen, "ArtikelPreisGruppe_FixedChoiceID=2;Bezeichnung=Händler;Prozent=1.25"));
+			Bedienen("Preisgruppen", (Zeilen, "_vew_Bezeichnung"), (Setzen, "ArtikelPreisGruppe_FixedChoiceID=2;_vew_Bezeichnung=Händler;_vew_Prozent=1.25"));
 			Assert.Equal(new object[] { "Händler", 1.25 }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung, Prozent FROM TArtikelPreisGruppe_FixedChoice WHERE ArtikelPreisGruppe_FixedChoiceID=2").Rows[0].ItemArray.Select(w => w is string ? w : (object)Convert.ToDouble(w)));
 			Assert.Equal("Händler", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);
 		}
@@ -183,7 +194,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		[Fact]
 		public void Waehrung_zeigt_Euro_als_Standard()
 		{
-			List<string> werte = Bedienen("Währung", (Zeilen, "Bezeichnung,Kürzel,Symbol"), (Standard, null), (Befehl, "CmdSetEigenAsStandard"));
+			List<string> werte = Bedienen("Währung", (Zeilen, "_vew_Bezeichnung,_vew_Kürzel,_vew_Symbol"), (Standard, null), (Klicken, "OkBtnSetEigenAsStandard"));
 			Assert.Equal("Euro|EUR|€", werte[0]);
 			Assert.Equal("Euro", werte[1]);
 		}
@@ -192,7 +203,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		private static string Standard(Form f)
 		{
 			var raster = (DataGridView)Feld(f, "DGV_Details");
-			return raster.Rows.Cast<DataGridViewRow>().Where(r => r.Cells["IsStandard"].Value != null).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Bezeichnung"])).FirstOrDefault();
+			return raster.Rows.Cast<DataGridViewRow>().Where(r => r.Cells["IsStandard"].Value != null).Select(r => Convert.ToString(((DataRowView)r.DataBoundItem)["_vew_Bezeichnung"])).FirstOrDefault();
 		}
 
 		/// <summary>
@@ -210,7 +221,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			try
 			{
 				programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
-				programm.Lauf.ImFenster("ArtikelKombinationDiskret", Befehl, nurAnstossen: true, argument: "CmdSearchArtikel");
+				programm.Lauf.ImFenster("ArtikelKombinationDiskret", Suchen, nurAnstossen: true);
 				string zahl = null;
 				for (int i = 0; i < 100 && zahl == null; i++, Thread.Sleep(200))
 					zahl = programm.Lauf.ImFenster("SearchWindow", Trefferzahl);
@@ -225,10 +236,18 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			}
 		}
 
+		/// <summary>„suchen…“ der Artikelkombination: die sichtbare Schaltfläche ArtikelSearch, ihr Befehl CmdSearchArtikel.</summary>
+		private static string Suchen(Form f)
+		{
+			Sichtbar((Control)Feld(f, "ArtikelSearch"));
+			((dynamic)Feld(f, "CmdSearchArtikel")).PerformExecute();
+			return "";
+		}
+
 		/// <summary>Standardsuche (nach dem zweiten Zeichen), „Maximalzahl begrenzen“ und Höchstzahl der Suche, wie die Seite sie zeigt; das Argument setzt sie.</summary>
 		private static string Suche(Form f)
 		{
-			dynamic standard = Feld(f, "OpStandard"), enter = Feld(f, "OpNachEnterOderStrgPlusF"), begrenzen = Feld(f, "chUseMaxCount"), hoechstens = Feld(f, "MaxDataSuche");
+			dynamic standard = Sichtbar((Control)Feld(f, "OpStandard")), enter = Sichtbar((Control)Feld(f, "OpNachEnterOderStrgPlusF")), begrenzen = Sichtbar((Control)Feld(f, "chUseMaxCount")), hoechstens = Sichtbar((Control)Feld(f, "MaxDataSuche"));
 			string gezeigt = standard.Checked + "|" + begrenzen.Checked + "|" + hoechstens.Value;
 			string[] neu = Programmlauf.Argument.Split('|');
 			standard.Checked = bool.Parse(neu[0]);
