@@ -80,7 +80,13 @@ namespace IxvoTia.Wo5.GUITools
 
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // Mono: DataGridViewTextBoxCell.InitializeEditingControl setzt sein eigenes Textfeld als Bearbeitungssteuerelement ein und
+            // entsorgt dabei die Datumsbox, die das Grid für EditType angelegt hat; Text und Stil setzt diese Methode selbst. Das Grid
+            // gibt sich der Datumsbox unter Mono erst nach dieser Methode bekannt, OnTextChanged braucht es schon hier.
+            if (Type.GetType("Mono.Runtime") == null)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            else if (DataGridView?.EditingControl is IDataGridViewEditingControl bearbeitung)
+                bearbeitung.EditingControlDataGridView = DataGridView;
 
             if ((DataGridView != null) && (DataGridView.EditingControl != null))
             {
@@ -115,6 +121,9 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     ((OKDateEditingControl)DataGridView.EditingControl).TextBox.Focus();
                 };
+                // Mono wählt dabei den Text nicht wie .NET ganz aus; die Eingabe ersetzt ihn wie dort.
+                if (Type.GetType("Mono.Runtime") != null)
+                    ((OKDateEditingControl)DataGridView.EditingControl).TextBox.SelectAll();
             }
         }
         public override void DetachEditingControl()
@@ -185,6 +194,10 @@ namespace IxvoTia.Wo5.GUITools
             switch ((WM)m.Msg)
             {
                 case WM.KEYFIRST:
+                    // Mono erzeugt das Zeichen einer Taste erst in der Standardbehandlung ihrer Nachricht (ohne sie fehlten Punkt
+                    // und Rücktaste); die Befehlstasten (H, K, T, M, J) behandelt dort OKDateBox.OnKeyDown.
+                    if (Type.GetType("Mono.Runtime") != null)
+                        goto default;
                     // The key code is combined with the modifiers held at that moment, so Shift+M
                     // and M are different cases below.
                     Keys key = (Keys)((int)m.WParam | (int)ModifierKeys);

@@ -23,10 +23,12 @@ namespace IxvoTia.Tests.Sonstiges
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "LabelOffsetDialog", "PrintSetupDialog", "OrdnerRuecken", "FreieBerechnungslisteDiskret", "FreieBerechnungslisteVerwalten");
 
-		/// <summary>Führt den Befehl (Feldname, Argument) der Maske aus.</summary>
+		/// <summary>Führt den Befehl der Maske aus, dessen sichtbare Schaltfläche das Argument nennt („Schaltfläche|Befehl“).</summary>
 		private static string Befehl(Form maske)
 		{
-			((dynamic)Feld(maske, Programmlauf.Argument)).PerformExecute();
+			string[] a = Programmlauf.Argument.Split('|');
+			Sichtbar((Control)Feld(maske, a[0]));
+			((dynamic)Feld(maske, a[1])).PerformExecute();
 			return null;
 		}
 
@@ -46,8 +48,8 @@ namespace IxvoTia.Tests.Sonstiges
 		{
 			if (!(((DataGridView)Feld(maske, "DGVPositionen")).DataSource is BindingSource quelle))
 				return null;
-			((Control)Feld(maske, "Beschreibung")).Text = "Dachausbau Menü";
-			((Control)Feld(maske, "Beschriftung")).Text = "Müller";
+			Sichtbar((Control)Feld(maske, "Beschreibung")).Text = "Dachausbau Menü";
+			Sichtbar((Control)Feld(maske, "Beschriftung")).Text = "Müller";
 			DataTable positionen = IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools.GetAttachedDataTable(quelle);
 			DataRelation zuListe = positionen.ParentRelations["TFreieBerechnungsListe_TFreieBerechnungsListeDetail"];
 			foreach (object[] zeile in new[] { new object[] { "03.05.2026", "Dachlatten", 10.0, 2.5, 1.0 }, new object[] { "01.05.2026", "Ziegel", 200.0, 0.8, 1.5 }, new object[] { "02.05.2026", "Folie", 3.0, 19.9, 1.0 } })
@@ -59,7 +61,7 @@ namespace IxvoTia.Tests.Sonstiges
 				neu.SetParentRow(zuListe.ParentTable.Rows[0], zuListe);
 				positionen.Rows.Add(neu);
 			}
-			object sortieren = Feld(maske, "BtnSortierung");
+			object sortieren = Sichtbar((Control)Feld(maske, "BtnSortierung"));
 			sortieren.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(sortieren, null);
 			return Gezeigt(maske);
 		}
@@ -67,7 +69,7 @@ namespace IxvoTia.Tests.Sonstiges
 		/// <summary>In der Verwaltung: die Liste (Beschreibung im Argument) gewählt; gibt die Zahl ihrer Einträge im Detail, null solange nicht da.</summary>
 		private static string Waehlen(Form verwaltung)
 		{
-			var liste = (DataGridView)Feld(verwaltung, "DGVMain");
+			var liste = Sichtbar((DataGridView)Feld(verwaltung, "DGVMain"));
 			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Cells["_v_fs_Beschreibung"].Value as string) == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
@@ -78,22 +80,42 @@ namespace IxvoTia.Tests.Sonstiges
 		}
 
 		/// <summary>
+		/// In der wieder geöffneten Liste: das Datum der Zeile (Beschreibung im Argument) in seiner Zelle neu eingegeben, wie ein Benutzer
+		/// (Zelle gewählt, bearbeitet, übernommen); gibt das Datum der Zeile danach.
+		/// </summary>
+		private static string DatumEingeben(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVPositionen"));
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView z && (z["_vew_Beschreibung"] as string) == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			raster.CurrentCell = zeile.Cells["_vewdt_Datum"];
+			if (!raster.IsCurrentCellInEditMode && !raster.BeginEdit(true))
+				throw new InvalidOperationException("Das Datum lässt sich nicht bearbeiten");
+			raster.EditingControl.Text = "04.05.2026";
+			raster.EndEdit();
+			return Convert.ToString(((DataRowView)zeile.DataBoundItem)["_vewdt_Datum"]);
+		}
+
+		/// <summary>
 		/// Job: „freie Berechnungsliste (neu)“ mit drei Zeilen; Summen (Anzahl * Einzelpreis * Faktor) und Sortierung (Datum) rechnet die
-		/// Maske, OK speichert. In „freie Berechnungsliste (verwalten)“ steht sie mit ihren drei Einträgen; „Bearbeiten“ öffnet sie wieder.
+		/// Maske, OK speichert. In „freie Berechnungsliste (verwalten)“ steht sie mit ihren drei Einträgen; „Bearbeiten“ öffnet sie wieder,
+		/// ein neues Datum lässt sich in seine Zelle eingeben (Abbrechen verwirft es).
 		/// </summary>
 		[Fact]
 		public void Liste_aus_dem_Menue_anlegen_speichern_finden_und_wieder_oeffnen()
 		{
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (neu)");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Anlegen));
-			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "CmdOk");
+			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "OkButtonOK|CmdOk");
 			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
 			Assert.Equal("3", programm.Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
-			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "OkButtonEdit|CmdEdit");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Gezeigt));
+			Assert.NotEqual("03.05.2026", programm.Warten("FreieBerechnungslisteDiskret", DatumEingeben, "Dachlatten"));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("FreieBerechnungslisteDiskret");
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
@@ -104,9 +126,9 @@ namespace IxvoTia.Tests.Sonstiges
 		private static string OrdnerrueckenDrucken(Form maske)
 		{
 			string[] teile = Programmlauf.Argument.Split('|');
-			((Control)Feld(maske, "L1_" + teile[0] + "_Top")).Text = teile[1];
-			((Control)Feld(maske, "L1_" + teile[0] + "_Middle")).Text = "2026";
-			object drucken = Feld(maske, "OkButtonPrint");
+			Sichtbar((Control)Feld(maske, "L1_" + teile[0] + "_Top")).Text = teile[1];
+			Sichtbar((Control)Feld(maske, "L1_" + teile[0] + "_Middle")).Text = "2026";
+			object drucken = Sichtbar((Control)Feld(maske, "OkButtonPrint"));
 			drucken.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(drucken, null);
 			return null;
 		}
@@ -118,7 +140,7 @@ namespace IxvoTia.Tests.Sonstiges
 			if (!dialog.Visible || !ok.CanSelect)
 				return null;
 			string formular = ((ComboBox)Feld(dialog, "CbxFormular")).Text;
-			ok.PerformClick();
+			Sichtbar(ok).PerformClick();
 			return formular;
 		}
 
