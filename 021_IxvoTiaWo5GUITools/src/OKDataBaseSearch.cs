@@ -773,6 +773,8 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     _InitialSearchText = Convert.ToString(e.FormattedValue);
                     DGV_LeavingCellInNewRow = e.RowIndex == _ColumnOwner.NewRowIndex;
+                    // Verlässt ein Mausklick die Zelle, hält das Raster die Maus (unter Mono bekäme die Suche dann keinen Klick).
+                    _ColumnOwner.Capture = false;
                     Owner.PerformSearch(this, EditingControl as TextBoxBase);
                 }
             }

@@ -583,7 +583,7 @@ namespace IxvoTia.Wo5.GUITools
         /// 05.07.2024 in the short date format. Input that cannot be completed, such as "31.2" or
         /// "0", comes back unchanged.
         /// </summary>
-        private string ExpandShortCutDateString(string DateText)
+        protected string ExpandShortCutDateString(string DateText)
         {
             if (DateText.Contains("."))
             {

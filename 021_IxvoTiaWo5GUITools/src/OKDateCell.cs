@@ -80,7 +80,10 @@ namespace IxvoTia.Wo5.GUITools
 
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // Mono: DataGridViewTextBoxCell setzt hier sein eigenes Textfeld als Bearbeitungssteuerelement ein (statt des
+            // OKDateEditingControl aus EditType, der Cast unten scheiterte); das Textfeld stellt diese Zelle unten selbst ein.
+            if (Type.GetType("Mono.Runtime") == null)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
 
             if ((DataGridView != null) && (DataGridView.EditingControl != null))
             {
@@ -333,6 +336,10 @@ namespace IxvoTia.Wo5.GUITools
             get
             {
                 object fv;
+                // Mono liest den Wert der Zelle vor CellValidating, wo OnValidating die Kurzform („14“, „5.7.“) ergänzt;
+                // ohne Ergänzung speicherte die Zelle kein Datum.
+                if (Type.GetType("Mono.Runtime") != null && Value == DateTime.MinValue && !string.IsNullOrEmpty(Text))
+                    Text = ExpandShortCutDateString(Text);
                 // Text that does not parse (for example "abc" or an empty box) is reported as
                 // null. The cell's ParseFormattedValue then stores it as DBNull.
                 if (Value == DateTime.MinValue)
