@@ -276,7 +276,10 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 string Tabelle = (string)Vorlage[0], Typ = Tabelle.Substring(1) + "Typ_FixedChoiceID";
                 if (!Db.TestExistance(Tabelle, new[] { Typ }, new object[] { Vorlage[1] }))
                 {
-                    int ID = Db.InsertData(Tabelle, new[] { Typ, "Geloescht" }, new object[] { Vorlage[1], false }, true, false);
+                    // Ein Kassenbuch mit Anfangsbestand 0: die Maske rechnet den Bestand der Voreinstellungen beim Laden daraus.
+                    int ID = Tabelle == "TKassenBuch"
+                        ? Db.InsertData(Tabelle, new[] { Typ, "Geloescht", "BestandAnfang" }, new object[] { Vorlage[1], false, 0m }, true, false)
+                        : Db.InsertData(Tabelle, new[] { Typ, "Geloescht" }, new object[] { Vorlage[1], false }, true, false);
                     // Die Vorlagezeile, als deren Kopie jede neue Position eines Kassenbuchs beginnt (KassenbuchDiskret.DefaultRows).
                     if (Tabelle == "TKassenBuch")
                         Db.InsertData("TKassenBuchDetail", new[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "Geloescht" }, new object[] { ID, (int)DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID.Manuell, false });
