@@ -1036,6 +1036,10 @@ namespace IxvoTia.Wo5.GUITools
 			LostFocusOnCellAddress = null;
 
 			base.OnLeave(e);
+			// Mono: verlässt der Fokus das Raster, übernimmt es die Änderungen der aktuellen Zeile nicht in die Datenquelle
+			// (.NET: RowValidated, EndCurrentEdit); Speichern fand die Zeile dann unverändert.
+			if (Type.GetType("Mono.Runtime") != null && ValidatingLine != null && ValidatingLine.IsEdit && !ValidatingLine.IsNew)
+				ValidatingLine.EndEdit();
 		}
 
 		/// <summary>

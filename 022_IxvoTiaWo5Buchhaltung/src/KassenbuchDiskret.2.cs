@@ -205,6 +205,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                         {
                             dNewStartDate = DO.GetResultDateTime();
                         }
+                        // Ein neues Zusatzkassenbuch beginnt mit dem Bestand 0 (sonst bekam es den Anfangswert decimal.MinValue).
+                        lastBestandEnde = 0;
                         newRequestedKassenbuch = true;
                         break;
                 }
