@@ -302,8 +302,10 @@ namespace IxvoTia.Wo5.Personen
             this.LblFesteGroesseInfo = new Label();
             this.ChBxStandarddatenFax = new OKCheckBox();
             this.PDFFußzeilenVariablenLLbl = new OKLinkLabel();
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
             this.SuspendLayout();
             // PageAllgemein
+            this.PageAllgemein.AutoScroll = true;
             this.PageAllgemein.Name = "PageAllgemein";
             this.PageAllgemein.Text = "Allgemein";
             this.PageAllgemein.TextTitle = "Allgemein";
@@ -313,6 +315,8 @@ namespace IxvoTia.Wo5.Personen
             this.Stammdaten.Name = "Stammdaten";
             this.Stammdaten.Location = new System.Drawing.Point(12, 8);
             this.Stammdaten.Size = new System.Drawing.Size(448, 230);
+            this.Stammdaten.ShowMode = OKMaskSearch.Mode.none;
+            this.Stammdaten.ViewMode = OKMaskSearch.View.StammdatenEigen;
             this.HGrpStammdaten.Panel.Controls.Add(this.Stammdaten);
             // Bindung (LateBinder): die Anschrift der Stammdaten an die Spalten der Person, wie in PersonDiskret.
             foreach (string Feld in new[] { "Anrede", "AnredeInKorrespondenz", "Titel", "Vorname", "Nachname", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" })
@@ -489,6 +493,7 @@ namespace IxvoTia.Wo5.Personen
             this.PageAllgemein.Controls.Add(this.HGrpZusaetze);
             this.PageAllgemein.Controls.Add(this.HGrpStammdaten);
             // PageLogoKonten
+            this.PageLogoKonten.AutoScroll = true;
             this.PageLogoKonten.Name = "PageLogoKonten";
             this.PageLogoKonten.Text = "Logo und Konten";
             this.PageLogoKonten.TextTitle = "Logo und Konten";
@@ -925,6 +930,7 @@ namespace IxvoTia.Wo5.Personen
             this.PDFFußzeilenVariablenLLbl.LinkClicked += new System.EventHandler(this.PDFFußzeilenVariablenLLbl_LinkClicked);
             this.Name = "PersonEigen";
             this.Text = "Eigene Daten";
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();
             this.ResumeLayout(false);
         }
         #endregion
