@@ -346,6 +346,10 @@ namespace IxvoTia.Wo5.GUITools
             get
             {
                 object fv;
+                // Mono liest den Wert der Zelle vor CellValidating, wo OnValidating die Kurzform („14“, „5.7.“) ergänzt;
+                // ohne Ergänzung speicherte die Zelle kein Datum.
+                if (Type.GetType("Mono.Runtime") != null && Value == DateTime.MinValue && !string.IsNullOrEmpty(Text))
+                    Text = ExpandShortCutDateString(Text);
                 // Text that does not parse (for example "abc" or an empty box) is reported as
                 // null. The cell's ParseFormattedValue then stores it as DBNull.
                 if (Value == DateTime.MinValue)
