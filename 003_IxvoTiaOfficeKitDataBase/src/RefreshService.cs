@@ -354,13 +354,15 @@ namespace IxvoTia.OfficeKit.DataBase
 				lock (HandleRowsForRefreshImpSyncRoot)
 				{
 					// This waits for the previous refresh to signal, at most 5 × 500 ms, about 2.5
-					// s. After that it carries on whether or not the event was set.
-					for (int x = 0; RefreshSyncEvent.WaitOne(500, true) == false && x < 5; x++)
+					// s. After that it carries on whether or not the event was set. A refresh that runs after
+					// its service was disposed (its list or mask closed, the event closed) ends quietly.
+					for (int x = 0; !disposed && RefreshSyncEvent.WaitOne(500, true) == false && x < 5; x++)
 					{
 					}
 
 					lock (RefreshSyncRoot)
 					{
+						if (disposed) return false;
 						RefreshSyncEvent.Reset();
 						if (IsBigRefreshSet)
 						{
