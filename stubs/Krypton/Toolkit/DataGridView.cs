@@ -171,7 +171,28 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	}
 
 	/// <summary>Eine Kontrollkästchen-Spalte der Krypton-Tabelle.</summary>
-	public class KryptonDataGridViewCheckBoxColumn : DataGridViewCheckBoxColumn { }
+	public class KryptonDataGridViewCheckBoxColumn : DataGridViewCheckBoxColumn
+	{
+		public KryptonDataGridViewCheckBoxColumn() { CellTemplate = new KryptonDataGridViewCheckBoxCell(); }
+	}
+
+	/// <summary>
+	/// Eine Kontrollkästchen-Zelle, die ihren Wert über TrueValue/FalseValue zeigt und setzt wie die Zelle von .NET; die Zelle von
+	/// Mono nimmt den Wert selbst als Häkchen (so stand „sichtbar“ in „Menü anpassen“, Hide mit TrueValue false, verkehrt herum).
+	/// </summary>
+	public class KryptonDataGridViewCheckBoxCell : DataGridViewCheckBoxCell
+	{
+		private bool Umgesetzt => TrueValue != null && FalseValue != null;
+
+		protected override object GetValue(int rowIndex)
+		{
+			object wert = base.GetValue(rowIndex);
+			return Umgesetzt && wert != null && wert != DBNull.Value ? (object)Equals(wert, TrueValue) : wert;
+		}
+
+		protected override bool SetValue(int rowIndex, object value) =>
+			base.SetValue(rowIndex, Umgesetzt && value is bool b ? (b ? TrueValue : FalseValue) : value);
+	}
 
 	/// <summary>Eine Schaltflächen-Spalte der Krypton-Tabelle.</summary>
 	public class KryptonDataGridViewButtonColumn : DataGridViewButtonColumn

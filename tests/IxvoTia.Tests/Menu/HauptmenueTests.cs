@@ -101,7 +101,7 @@ namespace IxvoTia.Tests.Menu
 
 		private static string Klicken(Form f, string schaltflaeche)
 		{
-			((Button)Feld(f, schaltflaeche)).PerformClick();
+			ImPlugin.Sichtbar((Button)Feld(f, schaltflaeche)).PerformClick();
 			return null;
 		}
 
@@ -136,17 +136,20 @@ namespace IxvoTia.Tests.Menu
 		}
 
 		/// <summary>
-		/// In "Menü anpassen": Preisgruppen ausgeblendet (Wert der gebundenen Spalte "sichtbar"), Auftragstypen markiert und mit
-		/// "Aufwärts" eins nach oben; der Wechsel der Zeile übernimmt die Änderung in die Zeile der Daten.
+		/// In "Menü anpassen": die Einträge zeigen "sichtbar" angehakt; bei Preisgruppen der Haken entfernt (die Spalte ist an Hide
+		/// gebunden, TrueValue false), Auftragstypen markiert und mit "Aufwärts" eins nach oben; der Wechsel der Zeile übernimmt die
+		/// Änderung in die Zeile der Daten. Null, wenn ein Eintrag nicht als sichtbar angehakt war.
 		/// </summary>
 		private static string Aendern(Form f)
 		{
-			var raster = (DataGridView)Feld(f, "EntriesForCategory");
+			var raster = ImPlugin.Sichtbar((DataGridView)Feld(f, "EntriesForCategory"));
 			DataGridViewRow Zeile(string text) => raster.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["DisplayText"].Value == text);
+			if (raster.Rows.Cast<DataGridViewRow>().Any(r => (int)((System.Data.DataRowView)r.DataBoundItem).Row["CreationIndex"] >= 0 && !true.Equals(r.Cells["Hide"].Value)))
+				return null;
 			raster.CurrentCell = Zeile("Preisgruppen").Cells["Hide"];
-			raster.CurrentCell.Value = true;
+			raster.CurrentCell.Value = false;
 			raster.CurrentCell = Zeile("Auftragstypen").Cells["DisplayText"];
-			((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonCommand)Feld(f, "CmdMoveUp")).PerformExecute();
+			ImPlugin.Sichtbar((Button)Feld(f, "OkButtonUp")).PerformClick();
 			return Seite(f);
 		}
 	}
