@@ -78,7 +78,7 @@ namespace IxvoTia.Tests.Services
 		{
 			if (!Woerter(pflege).Contains("|Rechnung|"))
 				return null;
-			var raster = (DataGridView)Feld(pflege, "okGrid1");
+			var raster = Sichtbar((DataGridView)Feld(pflege, "okGrid1"));
 			((DataRowView)raster.Rows[0].DataBoundItem).Row.Table.Rows.Add(Programmlauf.Argument);
 			pflege.DialogResult = DialogResult.OK;
 			pflege.Close();

@@ -75,11 +75,11 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var raster = (DataGridView)Feld(einstellungen, "DGV_Details");
 			if (liste.Items.Count == 0)
 				return null;
-			liste.SelectedIndex = liste.FindStringExact(a[0]);
+			Sichtbar(liste).SelectedIndex = liste.FindStringExact(a[0]);
 			var zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["Bezeichnung"], a[1]));
 			if (zeile == null)
 				return null;
-			raster.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			Sichtbar(raster).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			return string.Join(",", raster.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName).OrderBy(n => n)) + ":" + ((System.Data.DataRowView)zeile.DataBoundItem)["ZUGFeRD"];
 		}
 
@@ -89,7 +89,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var knopf = (Button)Feld(fenster, Programmlauf.Argument);
 			if (!fenster.Visible || !knopf.CanSelect)
 				return null;
-			knopf.PerformClick();
+			Sichtbar(knopf).PerformClick();
 			return "geklickt";
 		}
 
@@ -99,7 +99,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var raster = (DataGridView)Feld(auswahl, "okGridLight");
 			if (!auswahl.Visible || !((Control)Feld(auswahl, "btOK")).CanSelect)
 				return null;
-			raster.CurrentCell = raster.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == Programmlauf.Argument).Cells[0];
+			Sichtbar(raster).CurrentCell = raster.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == Programmlauf.Argument).Cells[0];
 			return ((Control)Feld(auswahl, "lbsTitel")).Text;
 		}
 
