@@ -246,12 +246,16 @@ namespace IxvoTia.Wo5.Vorgang
             // 
             this.OkButtonPrintSplit.Values.ExtraText = "Drucken";
             this.OkButtonPrintSplit.Values.Text = "";
+            this.OkButtonPrintSplit.GotFocus += this.OkButtonPrintSplit_GotFocus;
+            this.OkButtonPrintSplit.DropDown += this.OkButtonPrintSplit_DropDown;
             // 
             // OkButtonNewSplit
             // 
             this.OkButtonNewSplit.Splitter = false;
             this.OkButtonNewSplit.Values.ExtraText = "Neu";
             this.OkButtonNewSplit.Values.Text = "";
+            this.OkButtonNewSplit.GotFocus += this.OkButtonNewSplit_GotFocus;
+            this.OkButtonNewSplit.DropDown += this.OkButtonNewSplit_DropDown;
             // 
             // OkButtonPrint
             // 
