@@ -144,9 +144,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                      // editor text. A 40-character text is copied whole; a 250-character text is
                      // cut to 100.
                      this.Betreff.Text = this.Editor.Text.Substring(0, Math.Min(Len, 100));
-                     // Das verborgene Feld überträgt den gesetzten Text unter Mono nicht selbst in seine Bindung.
-                     foreach (Binding BetreffBinding in this.Betreff.DataBindings)
-                        BetreffBinding.WriteValue();
+                     // Das verborgene Feld hat unter Mono kein Fenster, seine Bindung überträgt nichts: der Text geht in die Zeile.
+                     this.WorkingDataSet.Tables[0].Rows[0]["Betreff"] = this.Betreff.Text;
                   }
                }
             }

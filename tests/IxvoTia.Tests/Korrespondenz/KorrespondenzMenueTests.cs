@@ -147,6 +147,43 @@ namespace IxvoTia.Tests.Korrespondenz
 			programm.Geschlossen("KorrespondenzVerwaltung");
 		}
 
+		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>
+		private static string KurzbriefSchreiben(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
+			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			Sichtbar((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text = argument[1];
+			return null;
+		}
+
+		/// <summary>
+		/// Job: ein Kurzbrief an einen Kunden. „Kurzbrief (neu)“ öffnet die Maske (eigene Beschreibung mit den Zusätzen des
+		/// Kurzbriefs); Empfänger, Text, „OK“ speichert ihn als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff.
+		/// </summary>
+		[Fact]
+		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_und_speichern()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), text = "anbei die Unterlagen " + zeichen;
+			int kunde;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Karl", "Kurz" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+			}
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (neu)");
+			programm.Lauf.ImFenster("KorrespondenzDiskret", KurzbriefSchreiben, argument: kunde + "|" + text);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			DataTable gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [KorrespondenzTyp_FixedChoiceID],[Betreff] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde);
+			Assert.Equal(1, gespeichert.Rows.Count);
+			Assert.Equal(5, Convert.ToInt32(gespeichert.Rows[0][0]));
+			Assert.Equal(text, (gespeichert.Rows[0][1] as string)?.Trim());
+		}
+
 		/// <summary>In der neuen E-Mail (Argument: Kunde|Adresse|Betreff): Empfänger wie aus der Kundensuche, seine Adresse und der Betreff, dann „Senden“.</summary>
 		private static string EMailSchreiben(Form maske)
 		{
