@@ -48,21 +48,21 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		private static string Empfaenger(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
-			dynamic kunde = Feld(maske, "Kunde");
+			dynamic kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.LieferFirma = a[1];
 			kunde.PersonID = int.Parse(a[0]);
 			kunde.Inhaber = a[1];
 			kunde.IBAN = "DE02120300000000202051";
 			kunde.BIC = "BYLADEM1001";
-			((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
-			return ((Control)Feld(maske, "EIBAN")).Text;
+			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
+			return Sichtbar((Control)Feld(maske, "EIBAN")).Text;
 		}
 
 		/// <summary>In der Maske: ins Feld gehen und den Text eingeben (Argument: Feld=Text; ohne Text nur hinein), wie ein Benutzer; beim Verlassen übernimmt die Bindung ihn.</summary>
 		private static string Eingeben(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split('=');
-			var feld = (Control)Feld(maske, a[0]);
+			var feld = Sichtbar((Control)Feld(maske, a[0]));
 			feld.Focus();
 			if (a[1] != "")
 				feld.Text = a[1];
@@ -71,6 +71,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		private static string Ok(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "OkButtonOK"));
 			((dynamic)Feld(maske, "CmdOk")).PerformExecute();
 			return null;
 		}
@@ -105,6 +106,73 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 				$"SELECT [VerwendungsZweck] FROM [TZahlungsverkehrVorgangDetail] WHERE [ZahlungsverkehrVorgangID]={zeile["ZahlungsverkehrVorgangID"]} ORDER BY [ZeilenNummer]").Rows.Cast<DataRow>().Select(r => r[0])));
 		}
 
+		/// <summary>In der Maske: das eigene Konto (Argument) gewählt.</summary>
+		private static string KontoWaehlen(Form maske)
+		{
+			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(Programmlauf.Argument);
+			return null;
+		}
+
+		/// <summary>
+		/// Job: „Nachnahme (neu)“ aus dem Hauptmenü vom eigenen Konto, Verwendungszweck, Betrag, Nachnahmebetrag und Bemerkung, mit OK
+		/// gespeichert: Nachnahmebetrag und Bemerkung stehen in den Zusätzen (TZahlungsverkehrVorgangZusaetzeNN) des Auftrags (Art 9).
+		/// </summary>
+		[Fact]
+		public void Nachnahme_aus_dem_Menue_speichern()
+		{
+			int konto = EigenesKonto();
+			string bemerkung = "bar " + Guid.NewGuid().ToString("N").Substring(0, 8);
+			programm.Lauf.MenueeintragOeffnen("Nachnahme (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			foreach (string eingabe in new[] { "VZweck1=Lieferung 815", "Betrag=40", "NNBetrag=42", "Bemerkung=" + bemerkung, "Datum=" })
+				programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Eingeben, argument: eingabe);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow nn = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT n.[Betrag],v.[ZahlungsverkehrVorgangTyp_FixedChoiceID],v.[Betrag] AS [VBetrag] FROM [TZahlungsverkehrVorgangZusaetzeNN] n "
+				+ $"JOIN [TZahlungsverkehrVorgang] v ON v.[ZahlungsverkehrVorgangID]=n.[ZahlungsverkehrVorgangID] WHERE n.[Bemerkung]='{bemerkung}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal(42m, Convert.ToDecimal(nn[0]));
+			Assert.Equal(9, Convert.ToInt32(nn[1]));
+			Assert.Equal(40m, Convert.ToDecimal(nn[2]));
+		}
+
+		/// <summary>In „Verrechnungsscheck (neu)“: die erste Zeile des Schecks im Raster ausgefüllt (Argument: Schecknummer).</summary>
+		private static string ScheckZeile(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVVZweck"));
+			var zeile = (DataRowView)raster.Rows[0].DataBoundItem;
+			foreach (var wert in new Dictionary<string, object> { { "_vew_ScheckNr", Programmlauf.Argument }, { "_vew_VerwendungsZweck", "Rechnung 77" },
+				{ "_vewcy_Brutto", 120m }, { "_vew_BLZ", "50010517" }, { "_vew_Konto", "12345678" } })
+			{
+				Assert.False(raster.Columns[wert.Key].ReadOnly, wert.Key);
+				zeile[wert.Key] = wert.Value;
+			}
+			zeile.EndEdit();
+			return null;
+		}
+
+		/// <summary>
+		/// Job: „Verrechnungsscheck (neu)“ aus dem Hauptmenü: das Raster zeigt die Zeilen des Schecks, die erste ausgefüllt (Schecknummer,
+		/// Verwendungszweck, Betrag, BLZ, Konto), mit OK gespeichert: die Zeile steht beim Auftrag (Art 5) in der Datenbank.
+		/// </summary>
+		[Fact]
+		public void Verrechnungsscheck_aus_dem_Menue_speichern()
+		{
+			int konto = EigenesKonto();
+			string scheck = new Random().Next(100000, 999999).ToString();
+			programm.Lauf.MenueeintragOeffnen("Verrechnungsscheck (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ScheckZeile, argument: scheck);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow zeile = Db.Tabelle(programm.Lauf.MandantDb, "SELECT d.[ZeilenNummer],d.[VerwendungsZweck],d.[Brutto],v.[ZahlungsverkehrVorgangTyp_FixedChoiceID] FROM [TZahlungsverkehrVorgangDetail] d "
+				+ $"JOIN [TZahlungsverkehrVorgang] v ON v.[ZahlungsverkehrVorgangID]=d.[ZahlungsverkehrVorgangID] WHERE d.[ScheckNr]='{scheck}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal("1|Rechnung 77|120|5", $"{zeile[0]}|{zeile[1]}|{Convert.ToDecimal(zeile[2])}|{zeile[3]}");
+		}
+
 		/// <summary>In der Tagesliste: die Rechnungsnummern ihrer Einträge, sobald die Nummer (Argument) darunter ist (sonst null).</summary>
 		private static string Eintraege(Form liste)
 		{
@@ -120,10 +188,11 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		private static string AnkreuzenUndDrucken(Form liste)
 		{
 			string[] a = Programmlauf.Argument.Split(';');
-			foreach (DataGridViewRow r in ((DataGridView)Feld(liste, "DGVMain")).Rows)
+			foreach (DataGridViewRow r in Sichtbar((DataGridView)Feld(liste, "DGVMain")).Rows)
 				if (r.DataBoundItem is DataRowView v && Equals(v["RechnungsNr"], a[0]))
 					v.Row["_vw_f_X"] = true;
-			((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
+			Sichtbar((ComboBox)Feld(liste, "EigenesKonto")).SelectedValue = int.Parse(a[1]);
+			Sichtbar((Control)Feld(liste, "OkButtonPrint"));
 			liste.GetType().GetMethod("CmdPrint_Execute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(liste, new object[] { null, EventArgs.Empty });
 			return null;
 		}
