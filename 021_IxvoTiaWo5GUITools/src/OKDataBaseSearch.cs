@@ -135,6 +135,9 @@ namespace IxvoTia.Wo5.GUITools
             CancelEventArgs before = new CancelEventArgs();
             trigger.OnBeforeSearchCall(before);
             if (before.Cancel) return false;
+            // Das Eingabefeld der Schnellsuche bindet erst BeforeSearchCall (OKMaskSearch: Suchfeld).
+            if (dropDownTextBox == null && trigger is SearchTrigger_Command)
+                dropDownTextBox = ((SearchTrigger_Command)trigger).GetDropDownTextBox();
 
             Searching = true;
             try

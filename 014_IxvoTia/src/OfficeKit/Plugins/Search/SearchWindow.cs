@@ -111,19 +111,25 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Send(DataBaseSearch.RequestedAction.None);
         }
 
-        /// <summary>Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, allein: alle Zeilen).</summary>
+        /// <summary>
+        /// Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, allein: alle Zeilen).
+        /// Mehrere Spalten („Firma,PLZ“): die durch Komma getrennten Teile des Suchtexts gelten der Reihe nach für sie.
+        /// </summary>
         private void ApplySearchText(string Column, string Text)
         {
             if (Data == null) return;
             DataTable Table = Data.Tables[0];
-            Text = Text?.TrimEnd('*');
-            if (string.IsNullOrEmpty(Text) || string.IsNullOrEmpty(Column) || !Table.Columns.Contains(Column))
+            string[] Columns = (Column ?? string.Empty).Split(',');
+            string[] Texts = (Text ?? string.Empty).Split(',');
+            var Filter = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < Math.Min(Columns.Length, Texts.Length); i++)
             {
-                Table.DefaultView.RowFilter = string.Empty;
-                return;
+                string Part = Texts[i].TrimStart().TrimEnd('*'), Col = Columns[i].Trim();
+                if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
+                string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
+                Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{1}*'", Col.Replace("]", "\\]"), Escaped));
             }
-            string Escaped = Text.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
-            Table.DefaultView.RowFilter = string.Format("Convert([{0}], 'System.String') LIKE '{1}*'", Column.Replace("]", "\\]"), Escaped);
+            Table.DefaultView.RowFilter = string.Join(" AND ", Filter);
         }
 
         /// <summary>Die Nachrichten der Suche am Eingabefeld: Suchtext, Bewegung im Raster, Aktion.</summary>
