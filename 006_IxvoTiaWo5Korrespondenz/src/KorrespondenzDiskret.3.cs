@@ -256,7 +256,22 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             // BC_Type must already be set before this point. This relies on the suffix
             // configuration handler having run earlier.
+            // Die Zusätze des Kurzbriefs band die Konfiguration der Geschäftslogik (sie liegt nicht vor): ihre Spalten in
+            // TKorrespondenzZusaetzeKurzbrief (so erhält der Binder beim Binden diese Detailtabelle), die Häkchen als Bits von PNr,
+            // die Texte zu „Als Anlage erhalten Sie“ und „Mit der Bitte um“.
+            if (this.ConfigIdF == "Kurzbrief")
+            {
+                DB_PNr.ColumnName = "PNr";
+                DB_Anlage.ColumnName = "Anlage";
+                DB_Bitte.ColumnName = "Bitte";
+            }
             WorkingDataSet = CreatedBusinessLogic<TKorrespondenz>(this.CtorID, TypeOfWorkingDataSet, this.BC_Type, this.lateBinder1);
+            if (this.ConfigIdF == "Kurzbrief" && this.DataBindings["PNr"] == null)
+            {
+                this.DataBindings.Add("PNr", DB_PNr, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, 0);
+                Anlage.DataBindings.Add("Text", DB_Anlage, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+                Bitte.DataBindings.Add("Text", DB_Bitte, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+            }
 
             if (TypeOfWorkingDataSet == WorkingDataSetType.Neu)
             {

@@ -37,18 +37,34 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
-		/// Im neuen Brief (Argument: Kunde): den Empfänger eingetragen, wie ihn die Kundensuche überträgt (mit ihrer Erfolgsmeldung), dann
-		/// „Standardbrief...“, sobald wählbar (die Suche öffnet ihr Auswahlfenster modal).
+		/// Im neuen Brief (Argument: Kunde), sobald die Kundensuche ihn übertragen hat: „Standardbrief...“, sobald wählbar (die Suche
+		/// öffnet ihr Auswahlfenster modal).
 		/// </summary>
 		private static string Schreiben(Form maske)
 		{
-			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
-			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(Programmlauf.Argument));
-			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			if (((dynamic)Feld(maske, "Kunde")).PersonID.ToString() != Programmlauf.Argument)
+				return null;
 			var standardbrief = Sichtbar((Control)Feld(maske, "StandardbriefSuchen"));
 			if (standardbrief.Enabled)
 				maske.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(standardbrief, new object[] { EventArgs.Empty })));
 			return standardbrief.Enabled.ToString();
+		}
+
+		/// <summary>
+		/// Im Auswahlfenster der Schnellsuche am Suchfeld, sobald es bedienbar ist: die Firmen der gelisteten Personen; die Zeile der Firma
+		/// (Argument) gewählt und OK.
+		/// </summary>
+		private static string EmpfaengerWaehlen(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			var zeilen = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().ToList();
+			DataGridViewRow zeile = zeilen.FirstOrDefault(z => Equals(z.Cells["Firma"].Value, Programmlauf.Argument));
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
+				return null;
+			string firmen = string.Join(",", zeilen.Select(z => z.Cells["Firma"].Value));
+			Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Firma"];
+			Sichtbar(ok).PerformClick();
+			return firmen;
 		}
 
 		/// <summary>Im Auswahlfenster der Suche (Domäne KIT_Required), sobald es bedienbar ist und den Standardbrief mit dem Betreff (Argument) zeigt: ihn und OK.</summary>
@@ -108,8 +124,10 @@ namespace IxvoTia.Tests.Korrespondenz
 			int kunde;
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
-				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
-					new object[] { 1, "Erika", "Brief" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Firma" + zeichen, "Erika", "Brief" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				// Eine zweite Firma, die die Schnellsuche nach dem Getippten nicht listen darf.
+				db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Andere" + zeichen, "Brief" + zeichen, false }, true, false);
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
 				foreach (string[] standardbrief in new[] { new[] { betreff, "vielen Dank fuer Ihr Angebot." }, new[] { "Mahnung " + zeichen, "leider ist Ihre Zahlung offen." } })
 					db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Betreff", "Text", "Geloescht" },
@@ -118,7 +136,18 @@ namespace IxvoTia.Tests.Korrespondenz
 
 			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
 			Assert.Equal("Brief|True", programm.Lauf.ImFenster("KorrespondenzDiskret", Brief));
-			Assert.Equal("True", programm.Lauf.ImFenster("KorrespondenzDiskret", Schreiben, argument: kunde.ToString()));
+			// Der Empfänger wie ein Benutzer ihn sucht: der Anfang seiner Firma ins Suchfeld (Suche in Feld „Firma,PLZ“); ab zwei Zeichen
+			// öffnet die Schnellsuche ihr Auswahlfenster am Feld mit den passenden Personen, seine Zeile und OK.
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: "Firma" + zeichen.Substring(0, 3));
+			string gelistet = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gelistet == null && DateTime.Now < bis; Thread.Sleep(200))
+				gelistet = programm.Lauf.ImFenster("SearchWindow", EmpfaengerWaehlen, argument: "Firma" + zeichen);
+			Assert.Equal("Firma" + zeichen, gelistet);
+			programm.Geschlossen("SearchWindow");
+			string standardbriefWaehlbar = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); standardbriefWaehlbar == null && DateTime.Now < bis; Thread.Sleep(200))
+				standardbriefWaehlbar = programm.Lauf.ImFenster("KorrespondenzDiskret", Schreiben, argument: kunde.ToString());
+			Assert.Equal("True", standardbriefWaehlbar);
 			string gewaehlt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Waehlen, argument: betreff);
