@@ -184,12 +184,18 @@ namespace IxvoTia.Tests.Korrespondenz
 			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
 			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
 			Sichtbar((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text = argument[1];
+			// Angehakt: „Kopie“ und die freien Zeilen unter „Als Anlage erhalten Sie“ und „Mit der Bitte um“ mit ihrem Text.
+			foreach (string haekchen in new[] { "Kopie", "AnlageExtra", "MitBitteExtra" })
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Sichtbar((Control)Feld(maske, haekchen)), new object[] { EventArgs.Empty });
+			Sichtbar((Control)Feld(maske, "Anlage")).Text = "Vertrag";
+			Sichtbar((Control)Feld(maske, "Bitte")).Text = "Unterschrift";
 			return null;
 		}
 
 		/// <summary>
 		/// Job: ein Kurzbrief an einen Kunden. „Kurzbrief (neu)“ öffnet die Maske (eigene Beschreibung mit den Zusätzen des
-		/// Kurzbriefs); Empfänger, Text, „OK“ speichert ihn als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff.
+		/// Kurzbriefs); Empfänger, Text, Häkchen unter „Als Anlage erhalten Sie“/„Mit der Bitte um“ mit ihren Texten, „OK“ speichert ihn
+		/// als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff und seine Zusätze (Texte, Häkchen als Bits von PNr).
 		/// </summary>
 		[Fact]
 		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_und_speichern()
@@ -211,6 +217,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(1, gespeichert.Rows.Count);
 			Assert.Equal(5, Convert.ToInt32(gespeichert.Rows[0][0]));
 			Assert.Equal(text, (gespeichert.Rows[0][1] as string)?.Trim());
+			DataTable zusaetze = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Anlage],[Bitte],[PNr] FROM [TKorrespondenzZusaetzeKurzbrief] WHERE [KorrespondenzID] IN (SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde + ")");
+			Assert.Equal(1, zusaetze.Rows.Count);
+			Assert.Equal("Vertrag|Unterschrift|" + ((1 << 2) | (1 << 10) | (1 << 24)), zusaetze.Rows[0][0] + "|" + zusaetze.Rows[0][1] + "|" + zusaetze.Rows[0][2]);
 		}
 
 		/// <summary>In der neuen E-Mail (Argument: Kunde|Adresse|Betreff): Empfänger wie aus der Kundensuche, seine Adresse und der Betreff, dann „Senden“.</summary>
