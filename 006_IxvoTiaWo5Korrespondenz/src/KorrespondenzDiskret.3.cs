@@ -272,6 +272,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                 Anlage.DataBindings.Add("Text", DB_Anlage, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
                 Bitte.DataBindings.Add("Text", DB_Bitte, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
             }
+            // Ebenso die Anhänge einer E-Mail (AttachmentSource): ohne sie legte „hinzufügen“ nichts an und die Vorlage „AnhangXYZ“
+            // blieb stehen (RefreshAttachmentsGUI ersetzt sie durch je eine Schaltfläche mit dem Namen des Anhangs).
+            if (this.AttachmentSource == null && WorkingDataSet.Relations.Contains("TKorrespondenz_TAttachment"))
+                this.AttachmentSource = new OKBindingSource(MainSource, "TKorrespondenz_TAttachment");
 
             if (TypeOfWorkingDataSet == WorkingDataSetType.Neu)
             {
