@@ -145,6 +145,38 @@ namespace IxvoTia.Tests.Buchhaltung
 			return ergebnis;
 		}
 
+		/// <summary>Bestand des Vormonats|aktueller Bestand, sobald die Maske sichtbar ist und ihre Positionen zeigt.</summary>
+		private static string Bestaende(Form maske) => Positionen(maske) == null ? null
+			: ((Control)ImPlugin.Feld(maske, "BestandVormonat")).Text + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
+
+		/// <summary>
+		/// „offenes Laden-Zusatzkassenbuch (neu)“ beginnt mit dem Bestand 0 (vorher decimal.MinValue, danach lud die Kassenbuchliste
+		/// nicht mehr) und speichert mit Beschreibung und OK; „offenes Laden-Kassenbuch (Voreinstellungen)“ öffnet mit dem Bestand 0
+		/// (vorher brach die Maske beim Laden ab: Anfangsbestand des Voreinstellungs-Kassenbuchs NULL) und schließt mit OK.
+		/// </summary>
+		[Fact]
+		public void Zusatzkassenbuch_und_Voreinstellungen_beginnen_mit_Bestand_0()
+		{
+			HauptmenueBereit();
+			programm.Lauf.MenueeintragOeffnen("offenes Laden-Zusatzkassenbuch (neu)");
+			try
+			{
+				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzkasse"; Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
+				Assert.Equal("0.00", Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandAnfang] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3").Rows[0][0]).ToString("0.00", CultureInfo.InvariantCulture));
+
+				programm.Lauf.MenueeintragOeffnen("offenes Laden-Kassenbuch (Voreinstellungen)");
+				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
+				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
+			}
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "KassenbuchDiskret");
+			}
+		}
+
 		/// <summary>Die Kassenbuchliste hat geladen: wählt das Buch, das am Ersten des Vormonats beginnt; gibt sein Sperrdatum („-“: keins da).</summary>
 		private static string VormonatWaehlen(Form liste)
 		{
