@@ -274,10 +274,11 @@ namespace IxvoTia.Wo5.Datenpflege
                 BE_Navigator_BT.Location         = new System.Drawing.Point (0,                         NavigatorHeight + PaddingTop);
                 BE_Navigator_BT.Width            = OkPanelContent.Width - AdditionalButtonBarWidth;
                 BE_Navigator_BT.Anchor           = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                // Anker zuerst: er hebt das Fill von SetGridLayout auf; Mono ließe sonst das Raster in voller Größe über den Reitern liegen
+                DGVMain.Anchor                   = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 DGVMain.Location                 = new System.Drawing.Point (0,                         NavigatorHeight + PaddingTop + 1);
                 DGVMain.Height                   = OkHeaderGroupMain.Panel.Height - NavigatorHeight - PaddingTop - 1;
                 DGVMain.Width                    = OkPanelContent.Width - AdditionalButtonBarWidth;
-                DGVMain.Anchor                   = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             }
             finally
             {

@@ -39,7 +39,7 @@ namespace IxvoTia.Tests.Datenpflege
 		private static string Markieren(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split('|');
-			var grid = (DataGridView)Feld(maske, a[0]);
+			var grid = Sichtbar((DataGridView)Feld(maske, a[0]));
 			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(z => z.DataBoundItem is DataRowView satz && !satz.IsNew && (a.Length < 3 || Convert.ToString(satz[a[1]]) == a[2])).ToList();
 			if (zeilen.Count == 0)
 				return "";
@@ -48,13 +48,14 @@ namespace IxvoTia.Tests.Datenpflege
 			foreach (var z in zeilen)
 				z.Selected = true;
 			if (maske.GetType().GetField("Kassenkonto", Intern)?.GetValue(maske) is ComboBox konto)
-				konto.SelectedItem = "1600";
+				Sichtbar(konto).SelectedItem = "1600";
 			return zeilen.Count.ToString();
 		}
 
-		/// <summary>„Exportieren“ (Befehl der Schaltfläche, öffnet modal Frage und Dateidialog).</summary>
+		/// <summary>„Exportieren“ (Befehl der sichtbaren Schaltfläche, öffnet modal Frage und Dateidialog).</summary>
 		private static string Exportieren(Form maske)
 		{
+			Sichtbar((Control)Feld(maske, "OkButtonExport"));
 			((dynamic)Feld(maske, "CmdExport")).PerformExecute();
 			return null;
 		}
@@ -159,7 +160,10 @@ namespace IxvoTia.Tests.Datenpflege
 		private static string Waehlen(Form maske)
 		{
 			string[] ids = Programmlauf.Argument.Split('|');
-			var grid = (DataGridView)Feld(maske, "DGVMain");
+			var grid = Sichtbar((DataGridView)Feld(maske, "DGVMain"));
+			// Das Raster liegt unter seinem Reiter, nicht über ihm (sonst verdeckt er Spaltenköpfe und erste Zeile).
+			if (grid.Bounds.IntersectsWith(((Control)Feld(maske, "Navigator")).Bounds))
+				throw new InvalidOperationException("Das Raster liegt über dem Reiter: " + grid.Bounds);
 			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(z => z.DataBoundItem is DataRowView satz && ids.Contains(Convert.ToString(satz["PersonID"]))).ToList();
 			if (zeilen.Count < ids.Length)
 				return "";
@@ -172,7 +176,7 @@ namespace IxvoTia.Tests.Datenpflege
 		/// <summary>„Bereinigen“ (öffnet modal die Meldung oder den Dialog des Zusammenführens).</summary>
 		private static string Bereinigen(Form maske)
 		{
-			((IButtonControl)Feld(maske, "Bereinigen")).PerformClick();
+			((IButtonControl)Sichtbar((Control)Feld(maske, "Bereinigen"))).PerformClick();
 			return null;
 		}
 
@@ -188,7 +192,7 @@ namespace IxvoTia.Tests.Datenpflege
 					oben.DialogResult = DialogResult.OK;
 					return "Meldung: " + (string)oben.GetType().GetField("msgbox_text", Intern).GetValue(oben);
 				default:
-					((IButtonControl)oben.AcceptButton).PerformClick();
+					((IButtonControl)Sichtbar((Control)oben.AcceptButton)).PerformClick();
 					return oben.GetType().Name;
 			}
 		}

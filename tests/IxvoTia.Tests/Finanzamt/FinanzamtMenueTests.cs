@@ -67,10 +67,10 @@ namespace IxvoTia.Tests.Finanzamt
 					var knopf = (Button)fenster.Controls["btnExport"];
 					if (!fenster.Visible || !fenster.Enabled || !knopf.Enabled || fenster.Controls["rtbInfo"].Text == "")
 						return "warten" + fenster.Visible + fenster.Enabled + knopf.Enabled + fenster.Controls["rtbInfo"].Text + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Visible));
-					fenster.BeginInvoke(new Action(knopf.PerformClick));
+					fenster.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
 					return "Exportieren";
 				case "Editor":
-					((IButtonControl)oben.AcceptButton).PerformClick();
+					((IButtonControl)Sichtbar((Control)oben.AcceptButton)).PerformClick();
 					return "Editor";
 				case "DialogForm":
 					return DateiWaehlen(oben, oben.Text.StartsWith("Export.ini") ? pfade[1] : pfade[0]) ? "Datei: " + oben.Text : "";
