@@ -253,11 +253,13 @@ namespace IxvoTia.Wo5.Korrespondenz
 			SuspendLayout();
 			try
 			{
+				// Der Anker zuerst: er löst ein Andocken des Rasters, sonst behielte es unter Mono die ganze Fläche (die Größe
+				// unten setzt es unter ein angedocktes Raster nicht) und läge unter den Einstellungen.
+				DGVMainPersonen.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
 				DGVMainPersonen.Location = new Point(0, 0);
 				// The grid fills the panel's height minus the detail panel docked at the bottom.
 				DGVMainPersonen.Height = OkSplitContainerMasterDetail.Height - Panel_Detail.Height;
 				DGVMainPersonen.Width = OkSplitContainerMasterDetail.Width;
-				DGVMainPersonen.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
 			}
 			finally
 			{
@@ -563,6 +565,9 @@ namespace IxvoTia.Wo5.Korrespondenz
 												 , bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
 		{
 			PJ.AllowSelectAllOrSelected = false;
+			// Ein eben gesetztes Häkchen steht noch in der bearbeiteten Zelle (unter Mono beendet das Verlassen des Rasters
+			// sie nicht): es geht erst in die Zeile.
+			DGVMainPersonen.EndEdit();
 			// This filter picks only the rows whose print tick column is true.
 			string sFilter = string.Format("[{0}]", CheckColumnName);
 			DataRow[] Rows = GetDataRowsToProceed(DGVMainPersonen, sFilter);

@@ -180,8 +180,24 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			_Palette = new InputPaletteBehaviour(this, StateCommon.ComboBox, StateNormal.ComboBox, StateActive.ComboBox, StateDisabled.ComboBox, () => AlwaysActive);
 			FormattingEnabled = true;
 			ButtonSpecs = new ButtonSpecCollection<ButtonSpecAny>();
-			_Specs = new ButtonSpecHost<ButtonSpecAny>(this, ButtonSpecs, () => AllowButtonSpecToolTips);
+			_Specs = new ButtonSpecHost<ButtonSpecAny>(this, ButtonSpecs, () => AllowButtonSpecToolTips, () =>
+			{
+				_KnopfKlick = true;
+				try { OnClick(EventArgs.Empty); }
+				finally { _KnopfKlick = false; }
+			});
 		}
+
+		/// <summary>
+		/// Wie bei Krypton, wo das Auswahlfeld ein inneres Steuerelement ist: Click der Combobox kommt von ihren Knöpfen
+		/// (ButtonSpecs), nicht vom Klick in das Auswahlfeld.
+		/// </summary>
+		protected override void OnClick(EventArgs e)
+		{
+			if (_KnopfKlick)
+				base.OnClick(e);
+		}
+		private bool _KnopfKlick;
 
 		public PaletteListState StateCommon { get; }
 		public PaletteListState StateNormal { get; }
@@ -251,6 +267,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>Das enthaltene Windows-Forms-Zahlenfeld (hier das Feld selbst).</summary>
 		public NumericUpDown NumericUpDown => this;
 		public Control ContainedControl => this;
+
+		/// <summary>
+		/// Unter Mono reicht das Textfeld des Zahlenfelds unter die Pfeile: rechtsbündiger Text (z.B. die Frist der Mahnungen)
+		/// stand verdeckt darunter. Das Textfeld endet darum vor den Pfeilen.
+		/// </summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			if (Controls.Count == 2 && Controls[1] is TextBox Feld && Feld.Right > Controls[0].Left)
+				Feld.Width = Controls[0].Left - Feld.Left;
+		}
 	}
 
 	/// <summary>Gemeinsames Verhalten von Kontrollkästchen und Optionsfeld: Values und Paletten.</summary>
