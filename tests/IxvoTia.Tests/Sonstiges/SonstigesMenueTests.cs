@@ -46,7 +46,7 @@ namespace IxvoTia.Tests.Sonstiges
 		/// <summary>In der neuen Liste: Beschreibung, Beschriftung und drei Zeilen eingegeben, „Sortieren“; gibt, was die Maske zeigt.</summary>
 		private static string Anlegen(Form maske)
 		{
-			if (!(((DataGridView)Feld(maske, "DGVPositionen")).DataSource is BindingSource quelle))
+			if (!(((DataGridView)Feld(maske, "DGVPositionen")).DataSource is BindingSource quelle) || !maske.Visible || !((Control)Feld(maske, "BtnSortierung")).Visible)
 				return null;
 			Sichtbar((Control)Feld(maske, "Beschreibung")).Text = "Dachausbau Menü";
 			Sichtbar((Control)Feld(maske, "Beschriftung")).Text = "Müller";
@@ -69,7 +69,10 @@ namespace IxvoTia.Tests.Sonstiges
 		/// <summary>In der Verwaltung: die Liste (Beschreibung im Argument) gewählt; gibt die Zahl ihrer Einträge im Detail, null solange nicht da.</summary>
 		private static string Waehlen(Form verwaltung)
 		{
-			var liste = Sichtbar((DataGridView)Feld(verwaltung, "DGVMain"));
+			var liste = (DataGridView)Feld(verwaltung, "DGVMain");
+			if (!verwaltung.Visible || !liste.Visible)
+				return null;
+			Sichtbar(liste);
 			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Cells["_v_fs_Beschreibung"].Value as string) == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
