@@ -39,7 +39,10 @@ namespace IxvoTia.Tests.Datenpflege
 		private static string Markieren(Form maske)
 		{
 			string[] a = Programmlauf.Argument.Split('|');
-			var grid = Sichtbar((DataGridView)Feld(maske, a[0]));
+			var grid = (DataGridView)Feld(maske, a[0]);
+			if (!maske.Visible || !grid.Visible)
+				return "";
+			Sichtbar(grid);
 			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(z => z.DataBoundItem is DataRowView satz && !satz.IsNew && (a.Length < 3 || Convert.ToString(satz[a[1]]) == a[2])).ToList();
 			if (zeilen.Count == 0)
 				return "";
