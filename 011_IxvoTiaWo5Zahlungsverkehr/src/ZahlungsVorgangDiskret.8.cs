@@ -395,7 +395,27 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 {
                     // With no refresh service nothing is written, yet the method still reports
                     // success.
-                    TransferOk = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto);
+                    // Das Raster der Scheckzeilen ruht, während die Datenbank den neuen Zeilen ihre Schlüssel gibt: unter Mono schrieb
+                    // es dabei eine Zelle in eine Zeile, die seine Liste gerade verlor (NullReferenceException; der Abgleich brach ab,
+                    // ein späteres Speichern legte den Vorgang noch einmal an). Danach holt es die Zeilen unter dem neuen Schlüssel der
+                    // Hauptzeile neu: Monos BindingSource folgt ihr nicht von selbst.
+                    var Raster = DGVVZweck.DataSource as OKBindingSource;
+                    string Zeilen = Raster?.DataMember;
+                    Raster?.SuspendListChangedEvents();
+                    try
+                    {
+                        TransferOk = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto);
+                    }
+                    finally
+                    {
+                        if (Raster != null)
+                        {
+                            Raster.DataMember = null;
+                            Raster.DataMember = Zeilen;
+                            Raster.ResumeListChangedEvents();
+                            Raster.ResetBindings(false);
+                        }
+                    }
 
                     if (WorkingDataSet.Tables.Count > 0 && (WorkingDataSet.Tables[0].Rows.Count > 0))
                     {
