@@ -257,6 +257,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 { "LieferNachname", "FNachName" }, { "LieferFirma", "FFirma" }, { "LieferZusatz1", "FZusatz1" }, { "LieferZusatz2", "FZusatz2" },
                 { "LieferStrasse", "FStrasse" }, { "LieferPLZ", "FPLZ" }, { "LieferOrt", "FOrt" }, { "LieferLand", "FLand" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
+            // Die Kontonummer des eigenen Kontos steht in EKonto; der Betrag eines Schecks ist die Summe seiner Zeilen (Scheckbetrag), die
+            // der Druck (Betrag in Worten, OCR-Zeile) aus dem Vorgang liest.
+            EKontonummer.DataBindings.Clear();
+            EKontonummer.DataBindings.Add("Text", Main, "EKonto", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+            if (ConfigIdF == "Verrechnungsscheck" || ConfigIdF == "Scheckeinreicher")
+            {
+                Scheckbetrag.DataBindings.Clear();
+                Scheckbetrag.DataBindings.Add("ValueText", Main, "Betrag", true, DataSourceUpdateMode.OnPropertyChanged);
+            }
             // Nachnahme: Nachnahmebetrag und Bemerkung zeigen und schreiben die Zusätze (TZahlungsverkehrVorgangZusaetzeNN) über den Binder.
             if (ConfigIdF == "Nachnahme")
             {
