@@ -222,20 +222,22 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (DTtype == WorkingDataSetType.New)
             {
                 WorkingDataSet.Tables[0].Rows[0][new TZahlungsverkehrVorgangTyp_FixedChoice().PrimaryKey] = ZahlungsverkehrVorgangTypeID;
-                // Die Zeilen eines Schecks kommen nur aus dem Code (das Raster nimmt keine neuen an): ein neuer Verrechnungsscheck
-                // bzw. Scheckeinreicher bekommt je Zeilenfilter seiner festen Liste eine leere Zeile.
-                if (ConfigIdF == "Verrechnungsscheck" || ConfigIdF == "Scheckeinreicher")
+            }
+            // Die Zeilen eines Schecks kommen nur aus dem Code (das Raster nimmt keine neuen an): ein neuer Verrechnungsscheck
+            // bzw. Scheckeinreicher und seine Voreinstellungen bekommen je Zeilenfilter seiner festen Liste eine leere Zeile, soweit die
+            // Vorlage sie nicht schon mitbringt.
+            if ((DTtype == WorkingDataSetType.New || DTtype == WorkingDataSetType.StandardChoices) && (ConfigIdF == "Verrechnungsscheck" || ConfigIdF == "Scheckeinreicher"))
+            {
+                var Detail = WorkingDataSet.Tables[new TZahlungsverkehrVorgangDetail().Name];
+                int Zeilen = (ConfigIdF == "Verrechnungsscheck" ? FixedSizeBindingList_VScheck : FixedSizeDetailBindingList_Scheinreicher).RowFilters.Length;
+                for (int i = Detail.Rows.Count + 1; i <= Zeilen; i++)
                 {
-                    var Detail = WorkingDataSet.Tables[new TZahlungsverkehrVorgangDetail().Name];
-                    int Zeilen = (ConfigIdF == "Verrechnungsscheck" ? FixedSizeBindingList_VScheck : FixedSizeDetailBindingList_Scheinreicher).RowFilters.Length;
-                    for (int i = 1; i <= Zeilen; i++)
-                    {
-                        DataRow Row = Detail.NewRow();
-                        Row["_ZeilenNummer"] = i;
-                        Row.SetParentRow(WorkingDataSet.Tables[0].Rows[0], Detail.ParentRelations[0]);
-                        Detail.Rows.Add(Row);
-                    }
+                    DataRow Row = Detail.NewRow();
+                    Row["_ZeilenNummer"] = i;
+                    Row.SetParentRow(WorkingDataSet.Tables[0].Rows[0], Detail.ParentRelations[0]);
+                    Detail.Rows.Add(Row);
                 }
+                (DGVVZweck.DataSource as BindingSource)?.ResetBindings(false);
             }
             BindKunde();
         }
