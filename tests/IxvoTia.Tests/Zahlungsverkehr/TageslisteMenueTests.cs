@@ -173,6 +173,27 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.Equal("1|Rechnung 77|120|5", $"{zeile[0]}|{zeile[1]}|{Convert.ToDecimal(zeile[2])}|{zeile[3]}");
 		}
 
+		/// <summary>
+		/// Job: „Scheckeinreicher (neu)“ aus dem Hauptmenü: die erste Scheckzeile ausgefüllt, mit OK gespeichert: der Auftrag (Art 7) steht
+		/// einmal in der Datenbank, mit der Summe seiner Schecks als Betrag und der Zeile.
+		/// </summary>
+		[Fact]
+		public void Scheckeinreicher_aus_dem_Menue_speichern()
+		{
+			int konto = EigenesKonto();
+			string scheck = new Random().Next(100000, 999999).ToString();
+			programm.Lauf.MenueeintragOeffnen("Scheckeinreicher (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ScheckZeile, argument: scheck);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+
+			DataRow zeile = Db.Tabelle(programm.Lauf.MandantDb, "SELECT v.[ZahlungsverkehrVorgangTyp_FixedChoiceID],v.[Betrag],d.[Brutto] FROM [TZahlungsverkehrVorgangDetail] d "
+				+ $"JOIN [TZahlungsverkehrVorgang] v ON v.[ZahlungsverkehrVorgangID]=d.[ZahlungsverkehrVorgangID] WHERE d.[ScheckNr]='{scheck}'").Rows.Cast<DataRow>().Single();
+			Assert.Equal("7|120|120", $"{zeile[0]}|{Convert.ToDecimal(zeile[1])}|{Convert.ToDecimal(zeile[2])}");
+		}
+
 		/// <summary>In der Tagesliste: die Rechnungsnummern ihrer Einträge, sobald die Nummer (Argument) darunter ist (sonst null).</summary>
 		private static string Eintraege(Form liste)
 		{
