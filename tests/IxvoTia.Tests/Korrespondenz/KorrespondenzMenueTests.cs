@@ -42,10 +42,10 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// </summary>
 		private static string Schreiben(Form maske)
 		{
-			object kunde = Feld(maske, "Kunde");
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(Programmlauf.Argument));
 			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
-			var standardbrief = (Control)Feld(maske, "StandardbriefSuchen");
+			var standardbrief = Sichtbar((Control)Feld(maske, "StandardbriefSuchen"));
 			if (standardbrief.Enabled)
 				maske.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(standardbrief, new object[] { EventArgs.Empty })));
 			return standardbrief.Enabled.ToString();
@@ -59,8 +59,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				.FirstOrDefault(z => Equals(z.Cells["Betreff"].Value, Programmlauf.Argument));
 			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
 				return null;
-			zeile.DataGridView.CurrentCell = zeile.Cells["Betreff"];
-			ok.PerformClick();
+			Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Betreff"];
+			Sichtbar(ok).PerformClick();
 			return "gewählt";
 		}
 
@@ -78,7 +78,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as DataRowView)?["Betreff"] as string == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
-			liste.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			object bearbeiten = Feld(verwaltung, "CmdEdit");
 			verwaltung.BeginInvoke(new Action(() => ((dynamic)bearbeiten).PerformExecute()));
 			return (string)((DataRowView)zeile.DataBoundItem)["Nachname"];
@@ -147,15 +147,52 @@ namespace IxvoTia.Tests.Korrespondenz
 			programm.Geschlossen("KorrespondenzVerwaltung");
 		}
 
+		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>
+		private static string KurzbriefSchreiben(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
+			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			Sichtbar((Control)Feld(Feld(maske, "Editor"), "RtfBox")).Text = argument[1];
+			return null;
+		}
+
+		/// <summary>
+		/// Job: ein Kurzbrief an einen Kunden. „Kurzbrief (neu)“ öffnet die Maske (eigene Beschreibung mit den Zusätzen des
+		/// Kurzbriefs); Empfänger, Text, „OK“ speichert ihn als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff.
+		/// </summary>
+		[Fact]
+		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_und_speichern()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), text = "anbei die Unterlagen " + zeichen;
+			int kunde;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 1, "Karl", "Kurz" + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+			}
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (neu)");
+			programm.Lauf.ImFenster("KorrespondenzDiskret", KurzbriefSchreiben, argument: kunde + "|" + text);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			DataTable gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [KorrespondenzTyp_FixedChoiceID],[Betreff] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde);
+			Assert.Equal(1, gespeichert.Rows.Count);
+			Assert.Equal(5, Convert.ToInt32(gespeichert.Rows[0][0]));
+			Assert.Equal(text, (gespeichert.Rows[0][1] as string)?.Trim());
+		}
+
 		/// <summary>In der neuen E-Mail (Argument: Kunde|Adresse|Betreff): Empfänger wie aus der Kundensuche, seine Adresse und der Betreff, dann „Senden“.</summary>
 		private static string EMailSchreiben(Form maske)
 		{
 			string[] argument = Programmlauf.Argument.Split('|');
-			object kunde = Feld(maske, "Kunde");
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
 			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(argument[0]));
 			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
 			kunde.GetType().GetProperty("EMail").SetValue(kunde, argument[1]);
-			((Control)Feld(maske, "Betreff")).Text = argument[2];
+			Sichtbar((Control)Feld(maske, "Betreff")).Text = argument[2];
 			maske.BeginInvoke(new Action(() => maske.GetType().GetMethod("CmdSend_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(maske, new object[] { null, EventArgs.Empty })));
 			return null;
 		}
@@ -168,8 +205,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				return null;
 			var an = (TextBox)Feld(dialog, "TxtAn");
 			if (an.Text == "")
-				an.Text = Programmlauf.Argument;
-			senden.PerformClick();
+				Sichtbar(an).Text = Programmlauf.Argument;
+			Sichtbar(senden).PerformClick();
 			return ((Label)Feld(dialog, "LblStatus")).Text;
 		}
 
@@ -239,10 +276,11 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataRow[] zeilen = personen?.Rows.Cast<DataRow>().Where(r => argument.Take(2).Contains(r["Nachname"] as string)).ToArray();
 			if (zeilen == null || zeilen.Length < 2)
 				return null;
+			Sichtbar((Control)Feld(serie, "DGVMainPersonen"));
 			foreach (DataRow zeile in zeilen)
 				zeile["_vw_f_X"] = true;
-			((Control)Feld(serie, "Betreff")).Text = argument[2];
-			((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
+			Sichtbar((Control)Feld(serie, "Betreff")).Text = argument[2];
+			Sichtbar((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
 			serie.BeginInvoke(new Action(() => serie.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(serie, new object[] { null, EventArgs.Empty })));
 			return "angehakt";
 		}
@@ -253,7 +291,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			var ok = (Button)Feld(dialog, "BtnOK");
 			if (!dialog.Visible || !ok.CanSelect)
 				return null;
-			ok.PerformClick();
+			Sichtbar(ok).PerformClick();
 			return "OK";
 		}
 
@@ -340,6 +378,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataRow zeile = adressen?.Rows.Cast<DataRow>().FirstOrDefault(r => r["Nachname"] as string == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
+			Sichtbar((Control)Feld(liste, "DGVMainPersonen"));
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
 			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
