@@ -153,6 +153,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         }
                         EKontoInhaber.Text = AktuellesKonto.Row[dcInhaber].ToString();
                         ENachName.Text = AktuellesKonto.Row[dcNachName].ToString();
+                        // Inhaber und Name sind verborgene Felder: unter Mono schreibt ihre Bindung nicht in den Vorgang (der Druck fand
+                        // keinen Auftraggeber), die Werte gehen unmittelbar hinein.
+                        WorkingDataSet.Tables[0].Rows[0]["EKontoInhaber"] = EKontoInhaber.Text;
+                        WorkingDataSet.Tables[0].Rows[0]["ENachName"] = ENachName.Text;
                         EBLZ.Text = AktuellesKonto.Row[dcBLZ].ToString();
                         EKontonummer.Text = AktuellesKonto.Row[dcKto].ToString();
                         EBank.Text = AktuellesKonto.Row[dcBank].ToString();
