@@ -112,7 +112,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
         }
 
         /// <summary>
-        /// Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, allein: alle Zeilen).
+        /// Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, am Anfang: beliebig davor,
+        /// allein: alle Zeilen).
         /// Mehrere Spalten („Firma,PLZ“): die durch Komma getrennten Teile des Suchtexts gelten der Reihe nach für sie.
         /// </summary>
         private void ApplySearchText(string Column, string Text)
@@ -125,9 +126,12 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             for (int i = 0; i < Math.Min(Columns.Length, Texts.Length); i++)
             {
                 string Part = Texts[i].TrimStart().TrimEnd('*'), Col = Columns[i].Trim();
+                // „*“ am Anfang: der Text steht irgendwo in der Spalte („*Angebot“).
+                string Anfang = Part.StartsWith("*") ? "*" : string.Empty;
+                Part = Part.TrimStart('*');
                 if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
-                Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{1}*'", Col.Replace("]", "\\]"), Escaped));
+                Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
             }
             Table.DefaultView.RowFilter = string.Join(" AND ", Filter);
         }
