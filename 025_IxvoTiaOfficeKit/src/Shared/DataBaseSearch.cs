@@ -1179,10 +1179,7 @@ namespace IxvoTia.OfficeKit.Shared {
                             // The first highlight message is sent right after start, so the window
                             // marks the column at the caret.
                             PC.Plugin.Start();
-                            // Unter Mono kehrt Start erst zurück, wenn das Fenster zu ist (ModelessDialogUIHandling.Start); dann gibt
-                            // es seine Fernsteuerung nicht mehr.
-                            if(PC.Plugin.PluginState == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.State.Running)
-                                TextBoxSelectionStartChangedHandler(null, EventArgs.Empty);
+                            TextBoxSelectionStartChangedHandler(null, EventArgs.Empty);
                             // This keeps the UI thread pumping messages until the plugin stops
                             // running. It polls every 100 ms.
                             while(PC.Plugin.PluginState == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.State.Running) {
@@ -1304,6 +1301,8 @@ namespace IxvoTia.OfficeKit.Shared {
                     ownerform.LostFocus -= OwnerFormDeactivateHander;
                     ownerform.LostFocus += OwnerFormDeactivateHander;
                     string key = kc.ConvertToString(Key);
+                    // Monos KeysConverter nennt die Ziffern D0 … D9.
+                    if(Key >= Keys.D0 && Key <= Keys.D9) key = ((char)Key).ToString();
 
                     // The selection is restored first, because it was lost while the search window
                     // had focus.

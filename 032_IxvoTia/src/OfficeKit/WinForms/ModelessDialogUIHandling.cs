@@ -34,16 +34,30 @@ namespace IxvoTia.OfficeKit.WinForms
                 return State.Loaded;
             }
 
-            F.Show();
             // Unter Mono hat jede Domäne ihre eigene Windows-Forms-Schleife: ein Fenster aus einer anderen Domäne als der
-            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht; dort werden sie
-            // bedient, bis es geschlossen oder verborgen (Pause) ist.
-            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop)
-                while (!F.IsDisposed && F.Visible)
+            // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht. Sie werden in einem
+            // eigenen Thread dieser Domäne bedient, bis es geschlossen ist (ein späteres Start nach Pause kommt über
+            // BeginInvoke dorthin); der Aufrufer bedient derweil seine Fenster weiter (etwa das Feld, an dem die Suche hängt).
+            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop && !F.IsHandleCreated)
+            {
+                System.Threading.Thread T = new System.Threading.Thread(() =>
                 {
-                    System.Windows.Forms.Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
+                    F.Show();
+                    while (!F.IsDisposed)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(20);
+                    }
+                });
+                T.SetApartmentState(System.Threading.ApartmentState.STA);
+                T.IsBackground = true;
+                T.Start();
+                while (!F.IsHandleCreated && T.IsAlive)
+                    System.Threading.Thread.Sleep(10);
+                return State.Loaded;
+            }
+
+            F.Show();
 
             return State.Loaded;
         }

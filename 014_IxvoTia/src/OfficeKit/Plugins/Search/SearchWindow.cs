@@ -86,6 +86,15 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             this.ShowInTaskbar = false;
             this.HandleCreated += (s, e) => GetHWnd.SendMessage(this.Handle);
             this.Deactivate += (s, e) => { if (!ResultSent) this.GetFocusWithKey.SendMessage(Keys.None); };
+            // Getippt wird ins Feld: was hier ankommt (das Fenster hat die Tastatur, etwa weil es unter dem Mauszeiger liegt),
+            // geht an die Suche zurück, die es ins Feld schreibt; Enter, Escape und die Pfeile bedient das Fenster selbst.
+            this.KeyPreview = true;
+            this.KeyDown += (s, e) =>
+            {
+                if (ResultSent || e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape || e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) return;
+                this.GetFocusWithKey.SendMessage(e.KeyData);
+                e.SuppressKeyPress = true;
+            };
             RemoteControl = new CallbackMessages<byte[]>(this, RemoteMessageHandler);
             RequestRemoteControl.SendMessage(RemoteControl);
         }
@@ -209,6 +218,17 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Send(DataBaseSearch.RequestedAction.Cancel);
             }
             base.OnFormClosing(e);
+        }
+
+        /// <summary>Enter wählt die Zeile (das Raster nähme es sonst für den Schritt in die nächste Zeile).</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == Keys.Enter)
+            {
+                Finish(DataBaseSearch.RequestedAction.Ok);
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         public KitDialogResult OpenModal()
