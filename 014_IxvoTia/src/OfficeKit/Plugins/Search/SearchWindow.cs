@@ -126,6 +126,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             if (Data == null) return;
             DataTable Table = Data.Tables[0];
             Text = Text?.TrimEnd('*');
+            // Die Spalten der Nachschlagesuchen heißen _v_fs_<Feld> (etwa _v_fs_PLZ), die Suchspalte am Feld nur <Feld>.
+            if (Column != null && !Table.Columns.Contains(Column) && Table.Columns.Contains("_v_fs_" + Column)) Column = "_v_fs_" + Column;
             if (string.IsNullOrEmpty(Text) || string.IsNullOrEmpty(Column) || !Table.Columns.Contains(Column))
             {
                 Table.DefaultView.RowFilter = string.Empty;
@@ -220,12 +222,12 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             base.OnFormClosing(e);
         }
 
-        /// <summary>Enter wählt die Zeile (das Raster nähme es sonst für den Schritt in die nächste Zeile).</summary>
+        /// <summary>Enter wählt die Zeile, Escape bricht ab (das Raster nähme beide sonst für sich).</summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (keyData == Keys.Enter)
+            if (keyData == Keys.Enter || keyData == Keys.Escape)
             {
-                Finish(DataBaseSearch.RequestedAction.Ok);
+                Finish(keyData == Keys.Enter ? DataBaseSearch.RequestedAction.Ok : DataBaseSearch.RequestedAction.Cancel);
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);
