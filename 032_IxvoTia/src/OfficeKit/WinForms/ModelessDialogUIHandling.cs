@@ -48,6 +48,7 @@ namespace IxvoTia.OfficeKit.WinForms
                         System.Windows.Forms.Application.DoEvents();
                         System.Threading.Thread.Sleep(20);
                     }
+                    System.Windows.Forms.Application.DoEvents();   // schickt das Schließen noch an den X-Server
                 });
                 T.SetApartmentState(System.Threading.ApartmentState.STA);
                 T.IsBackground = true;
