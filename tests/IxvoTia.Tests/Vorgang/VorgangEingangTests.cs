@@ -119,7 +119,7 @@ namespace IxvoTia.Tests.Vorgang
 			int lieferant;
 			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
 			{
-				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 2, "Holz Maier GmbH", "Maier", false }, true, false);
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 3, "Holz Maier GmbH", "Maier", false }, true, false);
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { lieferant, 70001 }, true, false);
 			}
 
