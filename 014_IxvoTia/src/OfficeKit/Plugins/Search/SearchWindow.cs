@@ -86,6 +86,15 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             this.ShowInTaskbar = false;
             this.HandleCreated += (s, e) => GetHWnd.SendMessage(this.Handle);
             this.Deactivate += (s, e) => { if (!ResultSent) this.GetFocusWithKey.SendMessage(Keys.None); };
+            // Getippt wird ins Feld: was hier ankommt (das Fenster hat die Tastatur, etwa weil es unter dem Mauszeiger liegt),
+            // geht an die Suche zurück, die es ins Feld schreibt; Enter, Escape und die Pfeile bedient das Fenster selbst.
+            this.KeyPreview = true;
+            this.KeyDown += (s, e) =>
+            {
+                if (ResultSent || e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape || e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) return;
+                this.GetFocusWithKey.SendMessage(e.KeyData);
+                e.SuppressKeyPress = true;
+            };
             RemoteControl = new CallbackMessages<byte[]>(this, RemoteMessageHandler);
             RequestRemoteControl.SendMessage(RemoteControl);
         }
@@ -117,6 +126,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             if (Data == null) return;
             DataTable Table = Data.Tables[0];
             Text = Text?.TrimEnd('*');
+            // Die Spalten der Nachschlagesuchen heißen _v_fs_<Feld> (etwa _v_fs_PLZ), die Suchspalte am Feld nur <Feld>.
+            if (Column != null && !Table.Columns.Contains(Column) && Table.Columns.Contains("_v_fs_" + Column)) Column = "_v_fs_" + Column;
             if (string.IsNullOrEmpty(Text) || string.IsNullOrEmpty(Column) || !Table.Columns.Contains(Column))
             {
                 Table.DefaultView.RowFilter = string.Empty;
@@ -209,6 +220,17 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Send(DataBaseSearch.RequestedAction.Cancel);
             }
             base.OnFormClosing(e);
+        }
+
+        /// <summary>Enter wählt die Zeile, Escape bricht ab (das Raster nähme beide sonst für sich).</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == Keys.Enter || keyData == Keys.Escape)
+            {
+                Finish(keyData == Keys.Enter ? DataBaseSearch.RequestedAction.Ok : DataBaseSearch.RequestedAction.Cancel);
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         public KitDialogResult OpenModal()
