@@ -1228,11 +1228,10 @@ namespace IxvoTia.Wo5.GUITools
 				Stack<DataGridViewColumn> OldColumns = new Stack<DataGridViewColumn>();
 				List<DataGridViewColumn> NewColumns = new List<DataGridViewColumn>();
 
-				// Columns are checked in parallel, so both OldColumns and NewColumns are changed
-				// only under the OldColumns lock. The order of NewColumns therefore follows thread
-				// timing, not the grid order. DisplayIndex is copied by CopyColumnProperties, so
-				// it still sets the visual order.
-				Parallel.ForEach<DataGridViewColumn>(base.Columns.Cast<DataGridViewColumn>(), (Column) =>
+				// Die Spalten werden nacheinander im Thread des Rasters geprüft (parallel legten fremde Threads die
+				// Steuerelement-Spalten an: je Lauf blieben andere Spalten mit ihren inneren Namen stehen); NewColumns
+				// folgt der Reihenfolge des Rasters, DisplayIndex kopiert CopyColumnProperties.
+				foreach (DataGridViewColumn Column in base.Columns.Cast<DataGridViewColumn>())
 				{
 					// Parse results are cached per DataPropertyName through the cache set up in
 					// the static constructor. Columns that share a property name share one result
@@ -1242,7 +1241,7 @@ namespace IxvoTia.Wo5.GUITools
 					{
 						lock (OldColumns)
 							OldColumns.Push(Column);
-						return;
+						continue;
 					}
 
 					DataGridViewColumn[] NewColChecked = CheckColumn(Column, Result);
@@ -1259,7 +1258,6 @@ namespace IxvoTia.Wo5.GUITools
 							NewColumns.Add(NewColChecked[i]);
 					}
 				}
-				);
 
 				//Entfernen der alten Spalten
 				while (OldColumns.Count > 0)

@@ -250,11 +250,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         {
             DataRow dr = null;
 
-            if (!searchTrigger_ArtikelBezeichnung.DGV_LeavingCellInNewRow)
+            if (!searchTrigger_ArtikelBezeichnung.DGV_LeavingCellInNewRow && DGVArtikel.CurrentCellAddress.Y != DGVArtikel.NewRowIndex)
                 dr = DGVArtikel.DataSource.GetDataRow(DGVArtikel.CurrentCellAddress.Y);
 
-            // A new row is created when no current row exists, or when the search leaves a cell in
-            // the new-row line. The row is placed at the end of the sorting helper before it is
+            // A new row is created when no current row exists, or when the search starts from (or
+            // leaves a cell in) the new-row line. The row is placed at the end of the sorting helper before it is
             // added to the table.
             if (dr == null)
             {

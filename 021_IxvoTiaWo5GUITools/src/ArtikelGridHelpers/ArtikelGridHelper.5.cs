@@ -68,7 +68,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 										int InsertIndex = DGVArtikel.CurrentCellAddress.Y;
 										// Wenn der Datensatz an der Stelle der aktuellen Zeichenposition eingefügt wird
 										// (nicht am Ende) muss InsertIndex geändert werden
-										if (searchTrigger_ArtikelBezeichnung.DGV_LeavingCellInNewRow) InsertIndex = -1;
+										if (searchTrigger_ArtikelBezeichnung.DGV_LeavingCellInNewRow || InsertIndex == DGVArtikel.NewRowIndex) InsertIndex = -1;
 
 										// A negative row index (no current cell) or leaving the
 										// new-row line means the new row is appended at the end.
@@ -96,7 +96,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 											// column is used.
 											// Mono: das Betreten der Neuzeile legt über AddNew leere Zeilen an (doppelt); dort bleibt
 											// keine aktuelle Zelle, und der nächste Artikel wird angehängt.
-											if (InsertIndex + 1 == DGVArtikel.NewRowIndex) DGVArtikel.CurrentCell = null;
+											if (InsertIndex + 1 >= DGVArtikel.NewRowIndex) DGVArtikel.CurrentCell = null;
 											else DGVArtikel.CurrentCell = DGVArtikel[CurrCol, InsertIndex + 1];
 										}
 									}

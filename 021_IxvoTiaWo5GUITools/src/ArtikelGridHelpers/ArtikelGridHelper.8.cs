@@ -542,9 +542,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 		#endregion artikel search trigger
 		#region umgang mit neuem artikel
 		/// <summary>
-		/// A row supplied by the grid gets the defaults copied in. When no object is supplied, a
-		/// row is created through the attached DataView and filled with the defaults before it is
-		/// handed back, so every new row starts with defaults.
+		/// A row supplied by the grid gets the defaults copied in. When no object is supplied, the
+		/// attached DataView creates the row and it is filled with the defaults as it is created,
+		/// so every new row starts with defaults.
 		/// </summary>
 		private void BS_AddingNew(object sender, AddingNewEventArgs e)
 		{
@@ -554,10 +554,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			}
 			else if (e.NewObject == null)
 			{
-				BindingSource BSMain = (BindingSource)sender;
-				DataRowView NewRow = DataTableInBindingSourceTools.GetAttachedDataView(BSMain).AddNew();
-				this.DGVArtikel_CopyDefaults(NewRow.Row);
-				e.NewObject = NewRow;
+				// Mono: BindingSource.AddNew fügt ein hier geliefertes Objekt noch einmal in die Liste ein („Cannot add external
+				// objects to this list“); ohne Objekt legt die Liste (DataView.AddNew) die Zeile selbst an, die Vorgaben beim Anlegen.
+				DataTable Tabelle = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)sender);
+				DataTableNewRowEventHandler Vorgaben = null;
+				Vorgaben = (s, a) => { Tabelle.TableNewRow -= Vorgaben; this.DGVArtikel_CopyDefaults(a.Row); };
+				Tabelle.TableNewRow += Vorgaben;
 			}
 		}
 		/// <summary>
