@@ -638,14 +638,17 @@ namespace IxvoTia.Wo5.Vorgang
         #endregion
         #region OVERRIDES
         /// <summary>
-        /// The detail layout is adjusted after the base layout, so it works from the sizes the base
-        /// layout has set.
+        /// The master and detail layouts are adjusted after the base layout, so they work from the sizes the base
+        /// layout has set (without these the lists stayed at their designer size, a small box in the panel).
         /// </summary>
         protected override void CustomLayout()
         {
             base.CustomLayout();
 
+            AdjustLayout();
             AdjustDetailLayout();
+            AdjustLayout_PageDetailMahnungsablauf();
+            AdjustLayout_PageDetailAutos();
         }
 
         #endregion
