@@ -132,12 +132,15 @@ namespace IxvoTia.Tests.Vorgang
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
 			if (zeile == null)
 				return null;
+			var mahnungen = (DataGridView)liste.GetType().GetField("DGVDetailMahnungsablauf", Intern).GetValue(liste);
+			// Die Liste und das Raster des Mahnungsverlaufs füllen die Breite ihres Bereichs (nicht ihre Designer-Größe).
+			if (grid.Width < grid.Parent.ClientSize.Width || mahnungen.Width < mahnungen.Parent.ClientSize.Width)
+				return $"Liste {grid.Size} in {grid.Parent.ClientSize}, Mahnungsverlauf {mahnungen.Size} in {mahnungen.Parent.ClientSize}";
 			if (grid.CurrentRow != zeile)
 			{
-				grid.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				ImPlugin.Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 				return null;
 			}
-			var mahnungen = (DataGridView)liste.GetType().GetField("DGVDetailMahnungsablauf", Intern).GetValue(liste);
 			return string.Join(",", mahnungen.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
 			{
 				var v = (DataRowView)r.DataBoundItem;
