@@ -1261,6 +1261,10 @@ namespace IxvoTia.Wo5.GUITools
 				}
 				);
 
+				//Hinzufügen der neuen Spalten (vor dem Entfernen: Mono leert die Zeilen des Rasters, wenn seine letzte Spalte geht,
+				//und füllt sie erst beim nächsten Zurücksetzen der Bindung; bis dahin stand die aktuelle Zelle in der Neuzeile und legte eine Zeile an)
+				Columns.AddRange(NewColumns.ToArray());
+
 				//Entfernen der alten Spalten
 				while (OldColumns.Count > 0)
 					try
@@ -1269,9 +1273,6 @@ namespace IxvoTia.Wo5.GUITools
 							base.Columns.Remove(OldColumns.Pop());
 					}
 					catch { }
-
-				//Hinzufügen der neuen Spalten
-				Columns.AddRange(NewColumns.ToArray());
 
 				//Erfolg
 				CheckColumns = false;
