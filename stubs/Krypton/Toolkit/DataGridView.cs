@@ -57,6 +57,41 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyPalette(); }
 
+		// Mono: betritt die Zelle die neue Zeile einer gebundenen Tabelle, nimmt Monos DataGridView sie heraus und legt über
+		// CurrencyManager.AddNew eine eigene an; beim Beenden der Eingabe verwirft es diese wieder (CancelEdit, das Wort war weg,
+		// „Index was out of range“ in OnCellEnter), und die Listenereignisse legen weitere Zeilen an. Wie unter .NET steht hier die
+		// neue Zeile für den neuen Eintrag der Liste (ohne deren Ereignisse angelegt); verlassen, wird er übernommen, wenn die
+		// Zeile eingegeben wurde (die nächste neue Zeile folgt), sonst verworfen.
+		private object _NeuerEintrag;
+		private static readonly bool _Mono = Type.GetType("Mono.Runtime") != null;
+
+		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+		{
+			if (!_Mono || !(DataSource is BindingSource bs) || !bs.AllowNew) { base.OnUserAddedRow(e); return; }
+			if (_NeuerEintrag != null && bs.IndexOf(_NeuerEintrag) == NewRowIndex) return;
+			bs.RaiseListChangedEvents = false;
+			try
+			{
+				if (_NeuerEintrag != null) { ((IEditableObject)_NeuerEintrag).EndEdit(); ((ICancelAddNew)bs).EndNew(bs.IndexOf(_NeuerEintrag)); }
+				_NeuerEintrag = bs.AddNew();
+			}
+			finally { bs.RaiseListChangedEvents = true; }
+			bs.Position = bs.IndexOf(_NeuerEintrag);
+		}
+
+		protected override void OnRowLeave(DataGridViewCellEventArgs e)
+		{
+			if (_NeuerEintrag != null && e.RowIndex == NewRowIndex && DataSource is BindingSource bs)
+			{
+				bs.RaiseListChangedEvents = false;
+				try { ((ICancelAddNew)bs).CancelNew(bs.IndexOf(_NeuerEintrag)); _NeuerEintrag = null; }
+				finally { bs.RaiseListChangedEvents = true; }
+				// Die Position des CurrencyManagers zeigte noch auf den verworfenen Eintrag.
+				typeof(CurrencyManager).GetField("listposition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(bs.CurrencyManager, bs.Count - 1);
+			}
+			base.OnRowLeave(e);
+		}
+
 		// Die DataGridView führt ihren Zell-Tooltip privat: Mono in tooltip_currently_showing (die
 		// Zelle, deren Tooltip gerade steht) und tooltip_window (das ToolTip mit seinem Fenster).
 		private static readonly System.Reflection.FieldInfo _TipCell = typeof(DataGridView).GetField("tooltip_currently_showing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);

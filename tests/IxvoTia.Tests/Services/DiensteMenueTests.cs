@@ -73,15 +73,20 @@ namespace IxvoTia.Tests.Services
 			return null;
 		}
 
-		/// <summary>In der Pflege, sobald ihr Raster die Wörter des Wörterbuchs zeigt: das Argument als neue Zeile, mit OK geschlossen.</summary>
+		/// <summary>
+		/// In der Pflege, sobald ihr Raster die Wörter des Wörterbuchs zeigt: das Argument in die neue Zeile des Rasters getippt (wie ein
+		/// Benutzer: Zelle der neuen Zeile, Eingabe, Eingabe beendet), danach mit „Schließen“ geschlossen.
+		/// </summary>
 		private static string WortAufnehmen(Form pflege)
 		{
 			if (!Woerter(pflege).Contains("|Rechnung|"))
 				return null;
 			var raster = Sichtbar((DataGridView)Feld(pflege, "okGrid1"));
-			((DataRowView)raster.Rows[0].DataBoundItem).Row.Table.Rows.Add(Programmlauf.Argument);
-			pflege.DialogResult = DialogResult.OK;
-			pflege.Close();
+			raster.CurrentCell = raster[0, raster.NewRowIndex];
+			raster.BeginEdit(true);
+			Sichtbar(raster.EditingControl).Text = Programmlauf.Argument;
+			raster.EndEdit();
+			((IButtonControl)Sichtbar((Control)Feld(pflege, "OkButtonClose"))).PerformClick();
 			return "aufgenommen";
 		}
 

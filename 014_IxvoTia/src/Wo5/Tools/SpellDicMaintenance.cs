@@ -44,6 +44,13 @@ namespace IxvoTia.Wo5.Tools
             OkButtonClose.TabIndex = 0;
         }
 
+        // "Schließen" ist der einzige Knopf der Pflege; OnSaveOnExit schreibt das Wörterbuch nur bei DialogResult.OK.
+        protected override void CmdClose_Execute(object sender, EventArgs e)
+        {
+            this.DialogResult = System.Windows.Forms.DialogResult.OK;
+            base.CmdClose_Execute(sender, e);
+        }
+
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
