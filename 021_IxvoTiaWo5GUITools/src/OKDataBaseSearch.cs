@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
@@ -155,6 +156,9 @@ namespace IxvoTia.Wo5.GUITools
                 settings.InitialSearchtext = trigger._InitialSearchText
                     ?? (dropDownTextBox != null ? dropDownTextBox.Text : null);
                 trigger._InitialSearchText = null;
+                // Am Eingabefeld erscheint das Fenster darunter, so breit wie der Auslöser es erlaubt.
+                settings.Bounds_DropDownMode = dropDownTextBox != null ? dropDownTextBox.RectangleToScreen(dropDownTextBox.ClientRectangle) : Rectangle.Empty;
+                settings.MaxSize_DropDownMode = new Size(trigger.DropDown_MaxWidth, trigger.DropDown_MaxHeight);
 
                 Form ownerForm = trigger.GetOwnerForm() ?? (OwnerControl != null ? OwnerControl.FindForm() : null) ?? Form.ActiveForm;
                 bool autoOk = trigger.AutoOkWithOneResult || Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.Lookup;
@@ -561,7 +565,13 @@ namespace IxvoTia.Wo5.GUITools
 
             private void TriggerCommand_Execute(object sender, EventArgs e)
             {
-                TryTriggerSearch();
+                // Aus der Taste im Feld (OKAutoCompleteBox: KeyPress) beginnt die Suche erst nach ihr: sie bedient Nachrichten,
+                // bis ihr Fenster zu ist, das getippte Zeichen käme sonst erst danach ins Feld (hinter die folgenden).
+                TextBoxBase box = GetDropDownTextBox();
+                if (box != null && box.Focused)
+                    box.BeginInvoke(new Func<bool>(TryTriggerSearch));
+                else
+                    TryTriggerSearch();
             }
         }
 

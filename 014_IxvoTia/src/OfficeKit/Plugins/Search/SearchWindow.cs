@@ -104,6 +104,15 @@ namespace IxvoTia.OfficeKit.Plugins.Search
         {
             this.Settings = Settings;
             this.ResultNotify = ResultNotify;
+            // Am Eingabefeld (Drop-Down): unter dem Feld, in der Größe, die die Suche höchstens erlaubt.
+            Rectangle Feld = Settings.Bounds_DropDownMode;
+            if (Feld != Rectangle.Empty)
+            {
+                this.StartPosition = FormStartPosition.Manual;
+                this.Location = new Point(Feld.Left, Feld.Bottom);
+                this.ClientSize = new Size(Settings.MaxSize_DropDownMode.Width > 0 ? Settings.MaxSize_DropDownMode.Width : this.ClientSize.Width,
+                    Settings.MaxSize_DropDownMode.Height > 0 ? Settings.MaxSize_DropDownMode.Height : this.ClientSize.Height);
+            }
             if (!string.IsNullOrEmpty(Settings.HeaderText)) this.Text = Settings.HeaderText;
             Grid.MultiSelect = Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.MultiSelectSearch;
             if (Settings.SearchSession == null) return;
