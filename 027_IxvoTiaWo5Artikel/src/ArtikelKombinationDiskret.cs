@@ -447,6 +447,18 @@ namespace IxvoTia.Wo5.Artikel
             this.DGVArtikel.AllowUserToAddRows = false;
          this.WorkingDataSet = this.CreatedBusinessLogic<TArtikel>(this.CtorID, DataSetMode, typeof(BusinessClassBase), this.lateBinder1);
 
+         // Die Voreinstellungen zeigen in der Stückliste genau eine Zeile, die Vorgabe jeder neuen Zeile (das Raster legt hier
+         // keine an): fehlt sie, kommt sie hier dazu.
+         if(DataSetMode == WorkingDataSetType.Default && this.WorkingDataSet.Tables["TArtikelSetDetail"].Rows.Count == 0)
+         {
+            DataRow Vorgabe = this.WorkingDataSet.Tables["TArtikelSetDetail"].NewRow();
+            Vorgabe.SetParentRow(this.WorkingDataSet.Tables[0].Rows[0]);
+            // sichtbar und mit der Art neuer Zeilen, sonst blendet der Filter des Rasters sie aus
+            Vorgabe[DataColumnParser.FindColumn("Sichtbar", Vorgabe.Table)] = true;
+            Vorgabe[DataColumnParser.FindColumn("Typ", Vorgabe.Table)] = (int)this.artikelGridHelper.StandardVorgangDetailTyp;
+            this.WorkingDataSet.Tables["TArtikelSetDetail"].Rows.Add(Vorgabe);
+         }
+
          if(DataSetMode == WorkingDataSetType.BasedOnTemplate)
          {
             // A template row carries the preset type. It is overwritten with the working type (5
@@ -454,6 +466,13 @@ namespace IxvoTia.Wo5.Artikel
             // preset.
             this.WorkingDataSet.Tables[0].Rows[0][new TArtikelTyp_FixedChoice().PrimaryKey] = this.ArtikelTypeID;
          }
+      }
+
+      // Die Zeile der Stückliste in den Voreinstellungen ist die Vorgabe neuer Zeilen (DGVArtikel_DefaultRows), keine Position:
+      // eine neue Artikelkombination übernimmt sie nicht (eine Kopie dagegen ihre Positionen).
+      protected override bool RowsAsTemplateRows(DataTable ChildTable, DataRelation ParentRelation)
+      {
+         return !(this.ConfigIdP == "NeuVonTemplate" && ChildTable.TableName == "TArtikelSetDetail") && base.RowsAsTemplateRows(ChildTable, ParentRelation);
       }
 
       protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType)
