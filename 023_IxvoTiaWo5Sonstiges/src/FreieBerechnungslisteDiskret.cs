@@ -516,6 +516,13 @@ namespace IxvoTia.Wo5.Sonstiges
         //dieser muss einen anderen Typ bekommen !!!
         WorkingDataSet.Tables[0].Rows[0][(new TFreieBerechnungsListeTyp_FixedChoice()).PrimaryKey] = FreieBerechnungsListeTypeID;
       }
+      //Die Voreinstellungen zeigen genau eine Zeile, die Vorgabe jeder neuen Zeile (das Raster legt hier keine an): fehlt sie, kommt sie hier dazu.
+      if (WorkingDataSetType_ == WorkingDataSetType.EditTemplate && WorkingDataSet.Tables[new TFreieBerechnungsListeDetail().Name].Rows.Count == 0)
+      {
+        DataRow Vorgabe = WorkingDataSet.Tables[new TFreieBerechnungsListeDetail().Name].NewRow();
+        Vorgabe.SetParentRow(WorkingDataSet.Tables[0].Rows[0]);
+        Vorgabe.Table.Rows.Add(Vorgabe);
+      }
 
       //Zusätzliche Voreinstellungen
       if (WorkingDataSet != null)
@@ -542,6 +549,12 @@ namespace IxvoTia.Wo5.Sonstiges
       }
     }
 
+
+    //Die Zeile der Voreinstellungen ist die Vorgabe neuer Zeilen (DefaultRows), keine Zeile der Liste: eine neue Liste übernimmt sie nicht.
+    protected override bool RowsAsTemplateRows(DataTable ChildTable, DataRelation ParentRelation)
+    {
+      return !(ConfigIdP == "NeuVonTemplate" && ChildTable.TableName == new TFreieBerechnungsListeDetail().Name) && base.RowsAsTemplateRows(ChildTable, ParentRelation);
+    }
 
     protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType)
     {
