@@ -92,6 +92,23 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			base.OnRowLeave(e);
 		}
 
+		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab und Return
+		// im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht). Wie unter
+		// .NET gehen sie an ProcessDialogKey der Tabelle.
+		protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
+		{
+			base.OnEditingControlShowing(e);
+			if (!_Mono) return;
+			e.Control.KeyDown -= EditingControl_DialogKeyDown;
+			e.Control.KeyDown += EditingControl_DialogKeyDown;
+		}
+
+		private void EditingControl_DialogKeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return) || EditingControl != sender) return;
+			e.Handled = e.SuppressKeyPress = ProcessDialogKey(e.KeyData);
+		}
+
 		// Die DataGridView führt ihren Zell-Tooltip privat: Mono in tooltip_currently_showing (die
 		// Zelle, deren Tooltip gerade steht) und tooltip_window (das ToolTip mit seinem Fenster).
 		private static readonly System.Reflection.FieldInfo _TipCell = typeof(DataGridView).GetField("tooltip_currently_showing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
