@@ -68,7 +68,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
 		{
 			if (!_Mono || !(DataSource is BindingSource bs) || !bs.AllowNew) { base.OnUserAddedRow(e); return; }
-			if (_NeuerEintrag != null && bs.IndexOf(_NeuerEintrag) == NewRowIndex) return;
+			// Die Liste hat an der Stelle der neuen Zeile schon einen Eintrag: den neuen Eintrag selbst, oder eine von der Maske
+			// eingefügte Zeile, deren Positionswechsel Monos CurrencyManager meldet, bevor das Raster ihre Zeile hat (ein neuer
+			// Eintrag hier ließe das Raster eine Zeile hinter der Liste: jeder weitere legte den nächsten an, ohne Ende).
+			if (NewRowIndex < bs.Count) return;
 			bs.RaiseListChangedEvents = false;
 			try
 			{

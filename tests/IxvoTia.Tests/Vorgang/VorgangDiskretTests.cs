@@ -113,9 +113,12 @@ namespace IxvoTia.Tests.Vorgang
 			return Summen(maske);
 		}
 
-		/// <summary>„Artikel suchen...“ des Rasters (öffnet das Auswahlfenster der Suche modal).</summary>
+		/// <summary>„Artikel suchen...“ des Rasters aus seiner leeren Zeile (öffnet das Auswahlfenster der Suche modal).</summary>
 		private static string ArtikelSuchen(Form maske)
 		{
+			// Wie ein Benutzer unter den erfassten Positionen: in der leeren Zeile (in einer Position ersetzte die Suche deren Artikel).
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVPositionen"));
+			raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			Sichtbar((Control)Feld(maske, "ArtikelSuchen"));
 			((dynamic)Feld(maske, "CmdSearchArtikel")).PerformExecute();
 			return null;
@@ -200,7 +203,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(261.7m, Convert.ToDecimal(angebot["BetragZahlung"]));
 			Assert.Equal(230m, Convert.ToDecimal(angebot["NettoErloes"]));
 			Assert.StartsWith("An_", (string)angebot["VorgangNummer"]);
-			// Die Suche fügt an der aktuellen Zeile des Rasters ein (der ersten).
+			// Die Position aus der Suche steht vorn (PositionIntern).
 			Assert.Equal("Vesperbrett 30.00|Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [Bezeichnung],[Preis] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>()
 				.Select(r => r[0] + (r[0].Equals("Vesperbrett") ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0:0.00}", r[1]) : ""))));
