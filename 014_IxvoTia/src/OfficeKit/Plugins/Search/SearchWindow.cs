@@ -123,6 +123,13 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             if (Data == null || Data.Tables.Count == 0) return;
             Grid.DataSource = Data.Tables[0].DefaultView;
             ApplySearchText(Settings.SelectedColumn, Settings.InitialSearchtext);
+            // Nachschlagen nach dem Schlüssel (PrimaryKey ohne volle Liste, etwa „Auffrischen“ einer Person nach ihrer PersonID):
+            // nur die Zeile dieses Datensatzes (vorher alle Zeilen der Sitzung, das Fenster fragte nach ihm).
+            // Der Schlüssel: der Primärschlüssel der Tabelle, sonst ihre Spalte <Tabelle ohne T>ID (TPerson: PersonID).
+            DataTable Rows = Data.Tables[0];
+            DataColumn Key = Rows.PrimaryKey.Length > 0 ? Rows.PrimaryKey[0] : Rows.Columns[(Rows.TableName.StartsWith("T") ? Rows.TableName.Substring(1) : Rows.TableName) + "ID"];
+            if (Settings.PrimaryKey > 0 && !Settings.InitWithFullSet && !Settings.InitWithFullSetVisible && string.IsNullOrEmpty(Settings.InitialSearchtext) && Key != null)
+                Rows.DefaultView.RowFilter = string.Format("[{0}] = {1}", Key.ColumnName.Replace("]", "\\]"), Settings.PrimaryKey);
             // Eine einzige Zeile ist schon ein Ergebnis: mit UseAutoOK übernimmt es die Suche, ohne
             // dass das Fenster sich zeigt.
             if (Data.Tables[0].DefaultView.Count == 1)
