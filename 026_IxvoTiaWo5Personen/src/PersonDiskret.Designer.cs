@@ -164,6 +164,11 @@ namespace IxvoTia.Wo5.Personen
             this.Mobil.DataBindings.Add("Text", this.DB_Mobil, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.EMail.DataBindings.Add("Text", this.DB_Email, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Www.DataBindings.Add("Text", this.DB_WWW, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // Die Bankverbindung (Seite „Konto“) an das Konto der Person über ihre DetailBindings; die Zeile legt der Binder beim ersten Wert an.
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" });
+            this.ZahlungsverkehrKontoToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_StandardWährung, this.DB_Bank, this.DB_BLZ, this.DB_Konto, this.DB_KontoBeschreibung, this.DB_KontoInhaber, this.DB_IBAN, this.DB_BIC, this.DB_MandatsrefNr });
+            foreach (var Feld in new[] { new { Name = "Inhaber", DB = this.DB_KontoInhaber }, new { Name = "BLZ", DB = this.DB_BLZ }, new { Name = "Bank", DB = this.DB_Bank }, new { Name = "Kontonummer", DB = this.DB_Konto }, new { Name = "IBAN", DB = this.DB_IBAN }, new { Name = "BIC", DB = this.DB_BIC }, new { Name = "MandatsrefNr", DB = this.DB_MandatsrefNr } })
+                this.Konto.DataBindings.Add(Feld.Name, Feld.DB, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.HGrpZusaetze.Name = "HGrpZusaetze";
             this.HGrpZusaetze.ValuesPrimary.Heading = "Kommunikation";
             this.HGrpZusaetze.Dock = System.Windows.Forms.DockStyle.Top;
