@@ -14,7 +14,8 @@ namespace IxvoTia.Wo5.GUITools
     {
         public OKBindingSource() { }
         public OKBindingSource(System.ComponentModel.IContainer container) : base(container) { }
-        public OKBindingSource(object dataSource, string dataMember) : base(dataSource, dataMember) { }
+        // A null dataMember means none (Mono's BindingSource kept null and looked it up on the next DataSource: "Key cannot be null").
+        public OKBindingSource(object dataSource, string dataMember) : base(dataSource, dataMember ?? string.Empty) { }
         public OKBindingSource(object dataSource) : base(dataSource, string.Empty) { }
 
         void CheckContext()
