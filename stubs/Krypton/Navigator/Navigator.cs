@@ -329,6 +329,9 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 				if (!Pages.Contains(value)) throw new ArgumentOutOfRangeException(nameof(value), "Die Seite gehört nicht zum Navigator.");
 				if (!value.Visible) return;
 				SelectedTab = value;
+				// Ohne Fenster-Handle meldet das TabControl die Auswahl nicht (kein OnSelected); sie gilt trotzdem als die
+				// zuletzt gemeldete, sonst bliebe ein späterer Klick auf die vorher gemeldete Seite ohne SelectedPageChanged.
+				if (!_Syncing) _LastSelected = SelectedPage;
 			}
 		}
 

@@ -168,6 +168,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 					// separate calls.
 					OkNavigatorContent.SelectedPage = GetFinishInitPage(ref IsSearchNeeded);
 					ActualPage = GetFinishInitPage(ref IsSearchNeeded);
+					// The name goes with the page: the loader infos of the first data ask for it (for example
+					// PersonVerwaltung opened on EigeneDaten), and the selection above doesn't change it while
+					// the pages are hidden.
+					ActualPageName = ActualPage?.Name;
 					//Dann fahren wir die RefreshData Prozedur
 					if (!SetState(GetPageMemento(DbConfigLevel.DefaulValues)))
 					{
