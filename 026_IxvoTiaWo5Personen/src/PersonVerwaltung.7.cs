@@ -235,7 +235,8 @@ namespace IxvoTia.Wo5.Personen
 
 
             // The number put into PageConditionFormat selects which kind of person the
-            // foreign-address grid shows on this page: 1 here, 3 for suppliers, 5 for agents.
+            // foreign-address grid shows on this page: 1 here, 3 for suppliers, 5 for agents;
+            // the own-address grid shows 7 (own companies).
             Add_PageDefinition(PageName_Kunden, new PageSource[]
             {
                 new PageSource(DataSetKey_PersonenFremd, string.Format(PageConditionFormat, 1)),
@@ -271,7 +272,7 @@ namespace IxvoTia.Wo5.Personen
 
             Add_PageDefinition(PageName_Eigen, new PageSource[]
             {
-                new PageSource(DataSetKey_PersonenEigen)
+                new PageSource(DataSetKey_PersonenEigen, string.Format(PageConditionFormat, 7))
             }, g_MasterPeopleOwnControls);
 
             // The base initialization runs last, so it sees the start page, presets, bindings and
