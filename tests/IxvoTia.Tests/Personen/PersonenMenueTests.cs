@@ -102,6 +102,15 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
+
+			// Auf der Seite EigeneDaten geöffnet (vorher leer): nur die eigene Firma, keine Kunden und Lieferanten.
+			programm.Lauf.MenueeintragOeffnen("Anderen eigenen Datensatz wählen");
+			string eigene = null;
+			for (int i = 0; i < 150 && string.IsNullOrEmpty(eigene); i++, Thread.Sleep(200))
+				eigene = programm.Lauf.ImFenster("PersonVerwaltung", EigeneListe);
+			Assert.Equal("Muster GmbH", eigene);
+			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("PersonVerwaltung");
 		}
 
 		/// <summary>Wählt die erste Zeile der Hauptliste der Verwaltung und führt den Befehl (Argument) aus, wie sein Knopf es tut.</summary>
@@ -167,6 +176,10 @@ namespace IxvoTia.Tests.Personen
 			Sichtbar((Control)Feld(suche, "TextBoxSearch")).Text = Programmlauf.Argument;
 			return "gesucht";
 		}
+
+		/// <summary>Die Firmen der Liste der eigenen Daten.</summary>
+		private static string EigeneListe(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenEigen")).Rows.Cast<DataGridViewRow>()
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
 		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
