@@ -183,6 +183,8 @@ namespace IxvoTia.Wo5.Menu
             // OkHeaderGroupMain
             // 
             this.OkHeaderGroupMain.Panel.Controls.Add(this.OKNavigatorMenu);
+            // Als letztes angedockt (vorn): neben der Knopfleiste, nicht unter ihr (sonst lag die Bildlaufleiste der Einträge darunter).
+            this.OKNavigatorMenu.BringToFront();
             this.OkHeaderGroupMain.ValuesPrimary.Heading = "Hauptmenü";
             // 
             // Menu
