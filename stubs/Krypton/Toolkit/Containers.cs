@@ -128,6 +128,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public virtual void BeginInit() { Panel.BeginInit(); }
 		public virtual void EndInit() { Panel.EndInit(); ApplyPalette(); }
 
+		/// <summary>
+		/// Die innere Fläche nimmt die neue Größe der Gruppe sofort an, auch während der Designer das Layout anhält (wie
+		/// bei KryptonHeaderGroup): an ihrer Vorgabegröße gemessen rutschten rechts verankerte Felder aus der Gruppe.
+		/// </summary>
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			base.OnSizeChanged(e);
+			Panel.Bounds = DisplayRectangle;
+		}
+
 		private void ApplyPalette()
 		{
 			var st = Enabled ? StateNormal : StateDisabled;
