@@ -164,6 +164,7 @@ namespace IxvoTia.Wo5.Personen
             this.Mobil.DataBindings.Add("Text", this.DB_Mobil, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.EMail.DataBindings.Add("Text", this.DB_Email, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Www.DataBindings.Add("Text", this.DB_WWW, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.Briefanrede.DataBindings.Add("Text", this.Stammdaten, "AnredeInKorrespondenz", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             // Die Bankverbindung (Seite „Konto“) an das Konto der Person über ihre DetailBindings; die Zeile legt der Binder beim ersten Wert an.
             this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" });
             this.ZahlungsverkehrKontoToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_StandardWährung, this.DB_Bank, this.DB_BLZ, this.DB_Konto, this.DB_KontoBeschreibung, this.DB_KontoInhaber, this.DB_IBAN, this.DB_BIC, this.DB_MandatsrefNr });
