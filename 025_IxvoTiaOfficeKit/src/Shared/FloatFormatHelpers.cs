@@ -499,6 +499,7 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 case FormatTyp.Text:
                 case FormatTyp.Float:
+                case FormatTyp.Naturalnumber:
                     return s;
 
                 case FormatTyp.Percent:
@@ -568,6 +569,7 @@ namespace IxvoTia.OfficeKit.Shared
 
                     case FormatTyp.Currency:
                     case FormatTyp.Float:
+                    case FormatTyp.Naturalnumber:
                     case FormatTyp.Weight_Kg:
                     case FormatTyp.StripToFloat:
                         if (String.IsNullOrEmpty(StrippedValue)) return false;
