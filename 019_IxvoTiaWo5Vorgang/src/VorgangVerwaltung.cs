@@ -468,7 +468,7 @@ namespace IxvoTia.Wo5.Vorgang
 
         private bool _MainCall;
         private Wo5MainWindow.CallType_PrintSend PrintContext;
-        private object PrintLock;
+        private object PrintLock = new object();
 
         private System.ComponentModel.IContainer components;
         private OKGrid DGVMainVorgaenge;
