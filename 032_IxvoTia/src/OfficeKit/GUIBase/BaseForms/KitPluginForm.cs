@@ -203,18 +203,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             base.OnShown(e);
 
             // The check runs after the form is visible, so the no-license message appears over it.
-            // Ohne Lizenz schließt die Maske wie in KitWindow.WndProc: Mono ruft Shown nicht über WndProc auf, der Fehler
-            // ging sonst bis in die Schleife des Hauptmenüs und beendete es. Ein gesperrtes Fenster schließt Mono nicht.
             if (!string.IsNullOrEmpty(this.RequiredLicense))
-                try
-                {
-                    this.CheckPluginLicense(this.RequiredLicense);
-                }
-                catch (ErrorHandler.FatalPluginErrorException)
-                {
-                    this.Enabled = true;
-                    this.Close();
-                }
+                this.CheckPluginLicense(this.RequiredLicense);
         }
         protected void CheckPluginLicense(string LicenseUID)
         {
