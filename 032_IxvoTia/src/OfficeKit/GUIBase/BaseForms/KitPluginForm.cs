@@ -206,6 +206,22 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             if (!string.IsNullOrEmpty(this.RequiredLicense))
                 this.CheckPluginLicense(this.RequiredLicense);
         }
+        /// <summary>
+        /// Mono raises Shown while ShowDialog makes the form visible, not from the message loop. A
+        /// FatalPluginErrorException of the license check would leave ShowDialog without closing
+        /// the form (it stayed on screen, disabled); it closes the form instead.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            try
+            {
+                base.SetVisibleCore(value);
+            }
+            catch (ErrorHandler.FatalPluginErrorException)
+            {
+                this.Close();
+            }
+        }
         protected void CheckPluginLicense(string LicenseUID)
         {
             AddonLicense lizenab = PrincipalAccess.GetValidAddonLicense(LicenseUID);
