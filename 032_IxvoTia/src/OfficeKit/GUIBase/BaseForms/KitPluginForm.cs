@@ -217,7 +217,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 base.SetVisibleCore(value);
             }
-            catch (ErrorHandler.FatalPluginErrorException)
+            catch (ErrorHandler.FatalPluginErrorException) when (this.Modal)
             {
                 this.Close();
             }
