@@ -203,24 +203,18 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             base.OnShown(e);
 
             // The check runs after the form is visible, so the no-license message appears over it.
+            // Ohne Lizenz schließt das Fenster wie in KitWindow.WndProc: Mono ruft Shown nicht über WndProc auf (der Fehler ging
+            // sonst in die Schleife des Hauptmenüs). Geschlossen wird nach dem Anzeigen, ein gesperrtes Fenster schließt Mono nicht.
             if (!string.IsNullOrEmpty(this.RequiredLicense))
-                this.CheckPluginLicense(this.RequiredLicense);
-        }
-        /// <summary>
-        /// Mono raises Shown while ShowDialog makes the form visible, not from the message loop. A
-        /// FatalPluginErrorException of the license check would leave ShowDialog without closing
-        /// the form (it stayed on screen, disabled); it closes the form instead.
-        /// </summary>
-        protected override void SetVisibleCore(bool value)
-        {
-            try
-            {
-                base.SetVisibleCore(value);
-            }
-            catch (ErrorHandler.FatalPluginErrorException) when (this.Modal)
-            {
-                this.Close();
-            }
+                try
+                {
+                    this.CheckPluginLicense(this.RequiredLicense);
+                }
+                catch (ErrorHandler.FatalPluginErrorException)
+                {
+                    this.Enabled = true;
+                    this.BeginInvoke(new MethodInvoker(this.Close));
+                }
         }
         protected void CheckPluginLicense(string LicenseUID)
         {
