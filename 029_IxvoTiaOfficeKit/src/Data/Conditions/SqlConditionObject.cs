@@ -348,12 +348,16 @@ namespace IxvoTia.OfficeKit.Data.Conditions
       {
         if (Pattern == null)
           return null;
-        if (!UniquePatterns.TryGetValue(Pattern, out RenderingPattern theOne))
+        // Gerendert wird auch aus Hintergrund-Threads (Aktualisierung, Suche): das Wörterbuch nur unter Sperre.
+        lock (UniquePatterns)
         {
-          theOne = new RenderingPattern(Pattern);
-          UniquePatterns.Add(Pattern, theOne);
+          if (!UniquePatterns.TryGetValue(Pattern, out RenderingPattern theOne))
+          {
+            theOne = new RenderingPattern(Pattern);
+            UniquePatterns.Add(Pattern, theOne);
+          }
+          return theOne;
         }
-        return theOne;
       }
 
       public readonly string Pattern;
