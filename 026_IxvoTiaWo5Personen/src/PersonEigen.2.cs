@@ -132,6 +132,8 @@ namespace IxvoTia.Wo5.Personen {
 			this.PopSSL.CheckedChanged += SetIsDirty;
 
 			GUITools.GUIHelpers.SetInputControlInfoStyle( EMail1, Constants.Wo5Colors.InfoBackColor, Constants.Wo5Colors.InfoForeColor, true );
+			// The read-only sender address of the mail settings is the e-mail address of the first page.
+			this.EMail.TextChanged += ( sender, e ) => this.DB_SenderEmail.ValueObject = this.EMail.Text;
 
 			// These calls bring dependent controls in line with the loaded data once, since no
 			// real change event has fired yet.

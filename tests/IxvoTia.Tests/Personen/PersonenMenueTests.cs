@@ -214,7 +214,8 @@ namespace IxvoTia.Tests.Personen
 			if (Programmlauf.Argument != null)
 			{
 				string[] werte = Programmlauf.Argument.Split('|');
-				for (int i = 0; i < felder.Length; i++)
+				// EMail1 zeigt nur an (die E-Mail der Seite Allgemein).
+				for (int i = 0; i < felder.Length - 1; i++)
 					Sichtbar((Control)Feld(maske, felder[i])).Text = werte[i];
 				((CheckBox)Feld(maske, "ChBxLogo")).Checked = true;
 			}
