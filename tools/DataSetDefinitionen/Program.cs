@@ -160,6 +160,10 @@ namespace IxvoTia.DataSetDefinitionen
         static int Stelle(string Select, string Spalte, out string Feld)
         {
             Match m = TableDefinition.Parser.SelectWQ.Match(Select);
+            // Eine Unterabfrage im FROM ((SELECT * FROM [TPerson] WHERE …) AS [TPerson], die Personensuchen) liest der Parser nicht;
+            // die Stelle steht in der Feldliste vor dem ersten FROM (dort trennt auch der DataBaseManager).
+            if (!m.Success && Select.Contains(" FROM ("))
+                m = TableDefinition.Parser.SelectWQ.Match(Select.Substring(0, Select.IndexOf(" FROM ") + 6) + "[T]");
             if (!m.Success)
                 throw new Exception("SELECT nicht lesbar: " + Select);
             Group Namen = m.Groups[TableDefinition.Parser.SelectFieldName], Aliase = m.Groups[TableDefinition.Parser.SelectFieldAlias];
