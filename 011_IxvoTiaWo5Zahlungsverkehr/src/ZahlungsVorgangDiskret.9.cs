@@ -365,7 +365,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Kunde.Location = new System.Drawing.Point(15, 15);
             this.Kunde.ManualInput = false;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
+            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.vertical;
             this.Kunde.PersonBewertung_FixedChoiceID = 0;
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
