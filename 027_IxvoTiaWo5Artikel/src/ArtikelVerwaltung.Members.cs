@@ -52,7 +52,7 @@ namespace IxvoTia.Wo5.Artikel
         private static readonly string TableName_ArtikelGruppenZuordnung = new TArtikelGruppenZuordnung().Name;
 
         // Spalten des DataSets "Artikel", nach ihren Namen (Aliasen) in der DataSet-Beschreibung.
-        private static readonly DataColumn Col_Bezeichnung = new DataColumn("Bezeichnung");
+        private static readonly DataColumn Col_Bezeichnung = new DataColumn("_v_fs_Bezeichnung");
         private static readonly DataColumn Col_Matchcode = new DataColumn("Matchcode");
         private static readonly DataColumn Col_EANCode = new DataColumn("EANCode");
         private static readonly DataColumn Col_Nachkommastellen = new DataColumn("DecimalPlace");
