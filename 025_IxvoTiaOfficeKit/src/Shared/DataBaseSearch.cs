@@ -1109,6 +1109,7 @@ namespace IxvoTia.OfficeKit.Shared {
 
             private bool UseAutoOK;
             private TextBoxBase SearchTextBox;
+            private bool PreviewKeyDownRaised;
             private int SelectionStart;
             private int SelectionLength;
 
@@ -1377,6 +1378,7 @@ namespace IxvoTia.OfficeKit.Shared {
             /// nothing.
             /// </summary>
             private void TextBoxPreviewKeyDownHandler(object sender, PreviewKeyDownEventArgs e) {
+                PreviewKeyDownRaised = true;
                 GUIRemoting GuiAction = GUIRemoting.None;
                 switch(e.KeyData) {
                     case Keys.Up: GuiAction = GUIRemoting.GridSelection_Up; break;
@@ -1447,6 +1449,10 @@ namespace IxvoTia.OfficeKit.Shared {
             /// text box has handled the key.
             /// </summary>
             private void TextBoxKeyDownHandler(object sender, KeyEventArgs e) {
+                // Monos Application.DoEvents (die Schleife der Suche) ruft kein PreProcessMessage, PreviewKeyDown bleibt aus:
+                // Escape, Enter und die Pfeile gehen dann von hier an das Suchfenster.
+                if(!PreviewKeyDownRaised) TextBoxPreviewKeyDownHandler(sender, new PreviewKeyDownEventArgs(e.KeyData));
+                PreviewKeyDownRaised = false;
                 switch(e.KeyData) {
                     case Keys.Enter:
                     case Keys.Escape:

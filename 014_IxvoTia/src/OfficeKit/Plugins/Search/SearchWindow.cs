@@ -91,6 +91,13 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             this.KeyPreview = true;
             this.KeyDown += (s, e) =>
             {
+                // Monos Application.DoEvents (die Schleife dieses Fensters) ruft kein ProcessCmdKey: Enter und Escape kommen hier an.
+                if (!ResultSent && (e.KeyData == Keys.Enter || e.KeyData == Keys.Escape))
+                {
+                    Finish(e.KeyData == Keys.Enter ? DataBaseSearch.RequestedAction.Ok : DataBaseSearch.RequestedAction.Cancel);
+                    e.Handled = e.SuppressKeyPress = true;
+                    return;
+                }
                 if (ResultSent || e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape || e.KeyCode == Keys.Up || e.KeyCode == Keys.Down) return;
                 this.GetFocusWithKey.SendMessage(e.KeyData);
                 e.SuppressKeyPress = true;
