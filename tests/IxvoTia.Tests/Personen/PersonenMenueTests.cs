@@ -254,6 +254,15 @@ namespace IxvoTia.Tests.Personen
 			return "ok";
 		}
 
+		/// <summary>Das gewählte Konto als „Standardkonto“ gehakt, wie ein Benutzer klickt (das erste Konto ist es schon: gehakt und gesperrt).</summary>
+		private static string AlsStandard(Form maske)
+		{
+			var standard = (CheckBox)Feld(maske, "ChIsStandard");
+			if (standard.Enabled)
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Sichtbar(Gerollt((ScrollableControl)Feld(maske, "PageLogoKonten"), standard)), new object[] { EventArgs.Empty });
+			return ((DataRowView)((ListBox)Feld(maske, "Konten")).SelectedItem)["Bezeichnung"] + " " + standard.Checked;
+		}
+
 		/// <summary>Die Konten der eigenen Daten, wie ihre Liste sie zeigt (Bezeichnung IBAN).</summary>
 		private static string Konten(Form maske) => string.Join("|", ((ListBox)Feld(maske, "Konten")).Items.Cast<DataRowView>().Select(r => r["Bezeichnung"] + " " + r["IBAN"]));
 
@@ -272,6 +281,7 @@ namespace IxvoTia.Tests.Personen
 				Thread.Sleep(200);
 			programm.Geschlossen("PersonEigenKontoIntern");
 			Assert.Contains("Geschäftskonto Neustadt DE02120300000000202051", programm.Lauf.ImFenster("PersonEigen", Konten).Split('|'));
+			Assert.Equal("Geschäftskonto Neustadt True", programm.Lauf.ImFenster("PersonEigen", AlsStandard));
 			Speichern("PersonEigen");
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
 			string gezeigt = null;
@@ -285,6 +295,9 @@ namespace IxvoTia.Tests.Personen
 			Assert.Contains("Geschäftskonto Neustadt DE02120300000000202051", programm.Lauf.ImFenster("PersonEigen", Konten).Split('|'));
 			Assert.Equal("Muster GmbH 70", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],kz.[ScheckEinreicherSchlüsselNr] FROM [TZahlungsverkehrKonto] k "
 				+ "JOIN [TPerson] p ON p.[PersonID]=k.[PersonID] JOIN [TZahlungsverkehrKontoZusaetze] kz ON kz.[ZahlungsverkehrKontoID]=k.[ZahlungsverkehrKontoID] WHERE k.[Bezeichnung]='Geschäftskonto Neustadt'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
+			// Das Standardkonto der Zusätze (Vorbelegung der Zahlungsmasken).
+			Assert.Equal("Geschäftskonto Neustadt", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT k.[Bezeichnung] FROM [TPersonEigenZusaetze] z "
+				+ "JOIN [TZahlungsverkehrKonto] k ON k.[ZahlungsverkehrKontoID]=z.[ZahlungsverkehrKontoID] JOIN [TPerson] p ON p.[PersonID]=z.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => r[0])));
 			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonEigen");
 		}
