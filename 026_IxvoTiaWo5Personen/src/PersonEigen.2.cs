@@ -170,8 +170,8 @@ namespace IxvoTia.Wo5.Personen {
 			this.Konten.DisplayMember = ColumnName_Bezeichnung;
 			this.Konten.DataSource = new GUITools.OKBindingSource( MainSource, TableName_Person + "_" + new oDT.DataTableTyping.TZahlungsverkehrKonto().Name );
 
-			// Das verborgene Feld des Standardkontos wird nie angezeigt und bekäme so kein Fenster; ohne Fenster bleibt seine
-			// Bindung an die Zusätze untätig (das Häkchen „Standardkonto“ schriebe ins Leere, gespeichert zeigte es nichts).
+			// The hidden field of the standard account is never shown and so would get no handle; without one its binding to
+			// the additions stays inactive (the standard account check box would write nowhere).
 			_ = this.ZahlungsverkehrKontoID.Handle;
 
 			// Both arguments are null; the handler must not rely on sender or e.
