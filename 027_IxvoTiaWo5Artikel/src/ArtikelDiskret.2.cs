@@ -106,6 +106,9 @@ namespace IxvoTia.Wo5.Artikel
                 Bound.Key.DataBindings.Clear();
                 Bound.Key.DataBindings.Add(Property, Bound.Value, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged);
             }
+            // Der gewählte Lieferant in die Einkaufszeile (ohne Lieferant 0).
+            Lieferant.DataBindings.Clear();
+            Lieferant.DataBindings.Add("PersonID", DB_LieferantID, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             BindChoice(Einheit, Artikel, "TArtikelEinheit_FixedChoice");
             BindChoice(MWSt, Artikel, "TArtikelMWSt_FixedChoice");
         }
