@@ -147,9 +147,30 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             Target.EnforceConstraints = false;
             try
             {
+                // Ein Ausdruck (SUM, MIN ...) hat über eine leere Abfrage den Typ Object, über Zeilen den seiner Werte; Merge lehnt
+                // abweichende Typen ab ("DataType property mismatch"): eine leere Tabelle aus Source bleibt dann weg, sonst nimmt die
+                // Spalte, solange sie noch keine Daten hatte, den Typ aus Source an.
+                var skip = new System.Collections.Generic.List<DataTable>();
                 foreach (DataTable table in Target.Tables)
+                {
                     table.Clear();
-                Target.Merge(Source, false, MissingSchemaAction.Add);
+                    DataTable source = Source.Tables[table.TableName];
+                    if (source != null)
+                        foreach (DataColumn column in table.Columns)
+                        {
+                            DataColumn sourceColumn = source.Columns[column.ColumnName];
+                            if (sourceColumn == null || sourceColumn.DataType == column.DataType)
+                                continue;
+                            if (source.Rows.Count == 0) { skip.Add(source); break; }
+                            column.DataType = sourceColumn.DataType;
+                        }
+                }
+                if (skip.Count == 0)
+                    Target.Merge(Source, false, MissingSchemaAction.Add);
+                else
+                    foreach (DataTable source in Source.Tables)
+                        if (!skip.Contains(source))
+                            Target.Merge(source, false, MissingSchemaAction.Add);
             }
             finally
             {
