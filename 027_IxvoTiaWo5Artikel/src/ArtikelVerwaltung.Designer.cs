@@ -228,6 +228,7 @@ namespace IxvoTia.Wo5.Artikel
             // OkButtonNewSplit
             // 
             this.OkButtonNewSplit.Splitter = false;
+            this.OkButtonNewSplit.DropDown += this.OkButtonNewSplit_DropDown;
             this.OkButtonNewSplit.Values.ExtraText = "Neu";
             this.OkButtonNewSplit.Values.Text = "";
             // 
