@@ -25,6 +25,12 @@ namespace IxvoTia.Wo5.GUITools
         private bool SearchOn2OrMore = true;
         #endregion Fields
 
+        /// <summary>
+        /// Search setting (Sucheinstellungen): true starts the search at the second typed character, false only on
+        /// Enter or Ctrl+F.
+        /// </summary>
+        private static bool SearchAutoOpen => (bool)IxvoTia.OfficeKit.Plugin.SettingsManager.GetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.Search_AutoOpen);
+
         #region Constructors (1)
 
         public OKSearchBox()
@@ -86,7 +92,9 @@ namespace IxvoTia.Wo5.GUITools
         {
             // Only Ctrl alone qualifies; Ctrl+Shift+F has different Modifiers and falls through as
             // a normal key.
-            if ((e.Modifiers == Keys.Control) && (e.KeyCode == Keys.F))
+            // With the search setting "Suche erst bei 'Enter', bzw. 'Strg+F'" Enter starts it as well.
+            if (((e.Modifiers == Keys.Control) && (e.KeyCode == Keys.F))
+                || ((e.Modifiers == Keys.None) && (e.KeyCode == Keys.Return) && !SearchAutoOpen))
             {
                 OnFastSearchRequest(this, e);
                 // Handled and SuppressKeyPress stop the F from reaching the text box as a typed
@@ -98,7 +106,7 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
-        /// Starts the search when two caracters are typed in the input-textbox.
+        /// Starts the search when two caracters are typed in the input-textbox (unless the search setting waits for Enter).
         /// </summary>
         /// <param name="e"></param>
         protected override void OnTextChanged(System.EventArgs e)
@@ -116,7 +124,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 // Fires at most once per non-empty stretch: typing "ab" fires, "abc" does not,
                 // deleting back to "a" does not re-arm.
-                if (SearchOn2OrMore && (Text.Length >= 2))
+                if (SearchOn2OrMore && (Text.Length >= 2) && SearchAutoOpen)
                 {
                     SearchOn2OrMore = false;
                     OnFastSearchRequest(this, e);
