@@ -337,6 +337,16 @@ namespace IxvoTia.Wo5.Personen
 
             try
             {
+                // The form is not shown here, and bindings take values only from controls that
+                // have a window. The windows are created first, otherwise the values preset from
+                // CtorPresets would not reach the record that is saved.
+                void CreateWindows(Control control)
+                {
+                    _ = control.Handle;
+                    foreach (Control child in control.Controls)
+                        CreateWindows(child);
+                }
+                CreateWindows(this);
                 // The form's load logic runs before validation, so the values it sets up are in
                 // place when validating and saving.
                 this.OnLoad(null);

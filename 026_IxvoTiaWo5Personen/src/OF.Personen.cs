@@ -140,12 +140,13 @@ namespace IxvoTia.Wo5.Personen
             }
         }
 
-        // Assigns a temporary customer number for a new record. With a window handle the number is
+        // Assigns a temporary customer number for a new record. When the form is shown the number is
         // built on a thread-pool thread and OK and Close stay disabled until the result is
-        // marshalled back; without a handle the number is left to be created when saving.
+        // marshalled back; otherwise (the SaveAndExit service, whose form has windows but is never
+        // shown) the number is left to be created when saving.
         private void TempKdNrInitHandling()
         {
-            if (this.IsHandleCreated)
+            if (this.Visible)
             {
                 CmdOk.Enabled = CmdClose.Enabled = false;
                 var KdNrUnlock = this.Stammdaten.KundennummerLock();

@@ -61,10 +61,10 @@ namespace IxvoTia.Wo5.Personen
                             // Until the save succeeds, disposing the number group must undo the
                             // allocation, so an early return or exception never uses up a number.
                             NGB.UndoOnDispose = true;
-                            // A window with a handle shows the editor whenever the displayed
-                            // number differs from the allocated one. Without a handle no dialog
-                            // can be shown, so the number is assigned directly.
-                            if (!string.Equals(Stammdaten.Kundennummer, NGB.Number) && IsHandleCreated)
+                            // A shown window shows the editor whenever the displayed number
+                            // differs from the allocated one. A form that is not shown (the
+                            // SaveAndExit service) shows no dialog, so the number is assigned directly.
+                            if (!string.Equals(Stammdaten.Kundennummer, NGB.Number) && Visible)
                             {
                                 // Die Anzeige weicht von der vergebenen Nummer ab, daher Dialog mit Nummer anzeigen bei dem man die Nummer auch ändern kann.
                                 using (NumberGroupEditor Dlg = new NumberGroupEditor(
@@ -86,9 +86,9 @@ namespace IxvoTia.Wo5.Personen
                                     }
                                 }
                             }
-                            else if (!IsHandleCreated && string.IsNullOrEmpty(Stammdaten.Kundennummer))
+                            else if (!Visible && string.IsNullOrEmpty(Stammdaten.Kundennummer))
                             {
-                                // Only without a handle and with an empty number is the allocated
+                                // Only when not shown and with an empty number is the allocated
                                 // number taken over unasked.
                                 Stammdaten.Kundennummer = NGB.Number;
                                 Stammdaten.CheckCreateKundennummerOnSave();

@@ -108,7 +108,9 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// Liest die Datei über die Maske ein und bedient ihre Fenster, bis sie zeigt, was erwartet ist (siehe Gezeigt);
 		/// speichert. Gibt die Fenster zurück, die der Test bediente.
 		/// </summary>
-		private List<string> EinlesenUndSpeichern(string datei, string erwartet)
+		private List<string> EinlesenUndSpeichern(string datei, string erwartet) => EinlesenUndSpeichern(datei, () => erwartet);
+
+		private List<string> EinlesenUndSpeichern(string datei, Func<string> erwartet)
 		{
 			programm.Lauf.MenueeintragOeffnen("E-Rechnung einlesen (neu)");
 			programm.Lauf.ImFenster("VorgangEingang", Einlesen, nurAnstossen: true);
@@ -116,7 +118,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			string gezeigt = null;
 			// Höchstens zwei Minuten je Schritt: ein Fenster, das nicht antwortet, hält sonst jeden Aufruf zwei Minuten auf.
 			DateTime bis = DateTime.Now.AddMinutes(2);
-			for (; DateTime.Now < bis && gezeigt != erwartet; Thread.Sleep(100))
+			for (; DateTime.Now < bis && gezeigt != erwartet(); Thread.Sleep(100))
 			{
 				string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, argument: datei);
 				if (schritt != "")
@@ -124,7 +126,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 				else
 					gezeigt = programm.Lauf.ImFenster("VorgangEingang", Gezeigt);
 			}
-			Assert.True(gezeigt == erwartet, gezeigt + " / " + string.Join(" | ", bedient) + " / " + programm.Lauf.ImFenster("VorgangEingang", Offen));
+			Assert.True(gezeigt == erwartet(), gezeigt + " / " + string.Join(" | ", bedient) + " / " + programm.Lauf.ImFenster("VorgangEingang", Offen));
 			programm.Lauf.ImFenster("VorgangEingang", Ok, nurAnstossen: true);
 			for (bis = DateTime.Now.AddMinutes(2); DateTime.Now < bis; Thread.Sleep(200))
 			{
@@ -176,6 +178,32 @@ namespace IxvoTia.Tests.ZUGFeRD
 				DataTable mwst = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 				Assert.Equal(netto, Convert.ToDecimal(Assert.Single(mwst.Rows.Cast<DataRow>())["Netto_Betrag"]));
 			}
+		}
+
+		/// <summary>
+		/// Ein Rechnungssteller, den die Zuordnung nicht findet: "Rechnungssteller neu anlegen" legt ihn mit den Daten der
+		/// E-Rechnung als Lieferanten an (Firma, Ort, Nummer), die Maske zeigt ihn, gespeichert steht die Eingangsrechnung mit ihm.
+		/// </summary>
+		[Fact]
+		public void E_Rechnung_eines_unbekannten_Rechnungsstellers_legt_ihn_als_Lieferanten_an()
+		{
+			string datei = Path.Combine(programm.Lauf.Ordner, "L-78.xml");
+			File.WriteAllText(datei, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")).Replace("L-77", "L-78")
+				.Replace("Papier Lieferant KG", "Neu Lieferant GmbH").Replace("DE111222333", "DE444555666"));
+			// Der neue Lieferant ist die jüngste Person.
+			Func<object> neu = () => Db.Tabelle(programm.Lauf.MandantDb, "SELECT MAX([PersonID]) FROM [TPerson]").Rows[0][0];
+
+			List<string> bedient;
+			using (Stand_in("http://localhost:8080/"))
+				bedient = EinlesenUndSpeichern(datei, () => $"L-78|{neu()}|59.50|50.00/0.19/59.50");
+
+			DataRow lieferant = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Firma],[Ort],[PersonTyp_FixedChoiceID] FROM [TPerson] WHERE [PersonID]={neu()}").Rows[0];
+			Assert.True("Neu Lieferant GmbH".Equals(lieferant["Firma"]), string.Join(" | ", bedient));
+			Assert.Equal("Hamburg", lieferant["Ort"]);
+			Assert.Equal(3, Convert.ToInt32(lieferant["PersonTyp_FixedChoiceID"]));
+			// Mit Lieferantennummer (die Zuordnung findet nur Personen mit Zusätzen).
+			Assert.NotEqual("", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Nummer] FROM [TPersonFremdZusaetze] WHERE [PersonID]={neu()}").Rows[0][0].ToString());
+			Assert.Equal("L-78", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [RechnungsNummer] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={neu()}").Rows[0][0]);
 		}
 
 		/// <summary>Der Stand-in des E-Rechnungsdienstes: 8080 nimmt das Programm ohne Einstellung, 18431 der Druck im Test (App.config).</summary>
