@@ -21,7 +21,7 @@ namespace IxvoTia.Wo5.Vorgang
     /// Der Vorgang als Druckdienst: die VorgangVerwaltung druckt einen Vorgang, speichert ihn als PDF oder sendet ihn über
     /// "KIT.VorgangDiskret.&lt;Ausgabe&gt;+&lt;Vorgangsart&gt;" (Print_Distinct, CallMode.Remoting_NoResult: die Maske lädt den
     /// Vorgang und druckt ihn über ihre Drucksitzung, ohne sich zu zeigen). Nach gelungenem Druck schreibt sie die Einträge der
-    /// Tageslisten, die ihre Zusätze verlangen (TTagesDruckliste).
+    /// Tageslisten, die ihre Zusätze verlangen (TTagesDruckliste); eine ausgegebene Rechnung wird „fertig“ (AlsFertigSpeichern).
     /// </summary>
     [ServicePlugin("KIT", "VorgangDiskret", "Print+RechnungNetto", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+RechnungNetto", typeof(IPrintRemoter))]
@@ -137,12 +137,34 @@ namespace IxvoTia.Wo5.Vorgang
 
         /// <summary>
         /// Der Kopf der Rechnung: Absender (eigene Firma) und Kunde mit ihrer Anschrift (Tabellen TPersonEigenZusaetze und
-        /// TPersonFremdZusaetze des Vorgangs) als Dokument.Eigendaten und Dokument.Fremddaten in den Auftrag.
+        /// TPersonFremdZusaetze des Vorgangs) als Dokument.Eigendaten und Dokument.Fremddaten in den Auftrag. Nach gelungener
+        /// Ausgabe ist eine Rechnung ausgestellt (AlsFertigSpeichern).
         /// </summary>
         protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
         {
             new PrintJobPersonEigenFremdHandling(Data).AddToPrintJob(PJ, PersistedGlobalSettings.Settings);
-            return base.PerformPrintJob(PA, PJ, Data);
+            KitPrintJobResult Ergebnis = base.PerformPrintJob(PA, PJ, Data);
+            if (Ergebnis == KitPrintJobResult.Success)
+                AlsFertigSpeichern(PJ.OutputTarget);
+            return Ergebnis;
+        }
+
+        /// <summary>
+        /// Eine Rechnung (die Arten, die offene Posten und Umsatzlisten in 022 und die Artikelauswertung in 027 als Rechnung lesen),
+        /// die an Drucker, PDF, E-Mail oder Fax ausgegeben wurde (nicht in die Vorschau), ist ausgestellt: steht sie noch auf
+        /// „keinStatus“, wird sie „fertig“ (Status 4; erst so steht sie in den offenen Posten und Umsätzen).
+        /// </summary>
+        private void AlsFertigSpeichern(PrintJob.Targets Ziel)
+        {
+            var Rechnungen = new[] { TVorgangTyp_FixedChoice.ID.Rechnung_netto, TVorgangTyp_FixedChoice.ID.Rechnung_brutto, TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto,
+                TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto, TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto, TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto };
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            if (!new[] { PrintJob.Targets.Printer, PrintJob.Targets.PdfExport, PrintJob.Targets.Email, PrintJob.Targets.Fax }.Contains(Ziel)
+                || !Rechnungen.Contains((TVorgangTyp_FixedChoice.ID)Convert.ToInt32(Kopf["VorgangTyp_FixedChoiceID"])))
+                return;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Status"))
+                Db.ExecuteQueryExt("UPDATE [TVorgang] SET [VorgangStatus_FixedChoiceID]=@param0 WHERE [VorgangID]=@param1 AND [VorgangStatus_FixedChoiceID]=@param2",
+                    (int)TVorgangStatus_FixedChoice.ID.fertig, Kopf["VorgangID"], (int)TVorgangStatus_FixedChoice.ID.keinStatus);
         }
 
         /// <summary>Die Druckvariablen einer Person (Dokument.Eigendaten/Fremddaten) als Zeile, wie die Vorprüfung sie liest.</summary>

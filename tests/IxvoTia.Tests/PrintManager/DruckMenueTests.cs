@@ -203,6 +203,8 @@ namespace IxvoTia.Tests.PrintManager
 			});
 			Assert.True(File.Exists(datei), "keine Datei. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 			Assert.Equal(new[] { "Standard" }, formulare);
+			// Ausgegeben ist die Rechnung ausgestellt: „fertig“ (Status 4), wie offene Posten und Umsatzlisten sie lesen.
+			Assert.Equal(4, (int)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangStatus_FixedChoiceID] FROM [TVorgang] WHERE [VorgangNummer]='{nummer}'").Rows[0][0]);
 			// Der Kopf als Zeile der Rechnung, darunter je Position eine Zeile ihrer Tabelle.
 			string inhalt = File.ReadAllText(datei);
 			Assert.Contains("TVorgang.VorgangNummer = " + nummer + "\n", inhalt);
