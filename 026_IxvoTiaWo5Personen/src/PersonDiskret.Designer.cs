@@ -150,6 +150,7 @@ namespace IxvoTia.Wo5.Personen
             // Zusätze und Kommunikationsdaten, deren Felder über ihre DetailBindings.
             foreach (string Feld in new[] { "Anrede", "AnredeInKorrespondenz", "Titel", "Vorname", "Nachname", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" })
                 this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "Stammdaten." + Feld, Owner = this.Stammdaten, Property = Feld });
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "Stammdaten.USTIdNr", Owner = this.Stammdaten, Property = "UStId" });
             this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "PersonFremdZusaetzeToControlBinder.DataSource", Owner = this.PersonFremdZusätzeToControlBinder, Property = "DataSource" });
             this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" });
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_Bemerkung, this.DB_SuchNotiz, this.DB_Nummer, this.DB_NummerBeiPerson, this.DB_PersonPreisGruppe, this.DB_Bewertung, this.DB_LeitwegID });

@@ -33,14 +33,16 @@ namespace IxvoTia.Tests.Personen
 					Control stammdaten = Feld<Control>(maske, "Stammdaten");
 					Setze(stammdaten, "Firma", "Müller GmbH");
 					Setze(stammdaten, "Ort", "Berlin");
+					Setze(stammdaten, "UStId", "DE123456789");
 					Feld<Control>(maske, "Telefon1").Text = "030 123";
 				},
 			});
 			Assert.StartsWith("Nummernkreis: Kein passender Nummernkreis gefunden!", Assert.Single(meldungen));
-			DataTable kunde = Db.Tabelle(erst.MandantDb, "SELECT p.[Ort],p.[PersonTyp_FixedChoiceID],k.[Telefon1] FROM [TPerson] p JOIN [TPersonKommunikationsDaten] k ON k.[PersonID]=p.[PersonID] WHERE p.[Firma]='Müller GmbH'");
+			DataTable kunde = Db.Tabelle(erst.MandantDb, "SELECT p.[Ort],p.[PersonTyp_FixedChoiceID],k.[Telefon1],p.[USTIdNr] FROM [TPerson] p JOIN [TPersonKommunikationsDaten] k ON k.[PersonID]=p.[PersonID] WHERE p.[Firma]='Müller GmbH'");
 			Assert.Equal("Berlin", Assert.Single(kunde.Rows.Cast<DataRow>())["Ort"]);
 			Assert.Equal(1L, Convert.ToInt64(kunde.Rows[0]["PersonTyp_FixedChoiceID"]));
 			Assert.Equal("030 123", kunde.Rows[0]["Telefon1"]);
+			Assert.Equal("DE123456789", kunde.Rows[0]["USTIdNr"]);
 
 			// Die eigene Firma eingegeben und gespeichert (PersonEigen, neu): wieder geöffnet zeigt die Maske ihre Anschrift; beim
 			// Anlegen schreibt sie die Nummernkreise. Der nächste Kunde zeigt die erste Nummer des Kundenkreises und wird mit ihr

@@ -391,7 +391,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 // entspricht, eigens eingerichtete Zugriffe vor den allgemeinen Text-Zugriffen (ControlText_GUIPA); z.B. die
                 // PersonID einer Personensuche vor ihren Textfeldern, RtfExt eines Editors vor seinem Text.
                 // Ein Steuerelement, das selbst keine Spalte nennt (z.B. die Stammdaten einer Personenmaske), bindet seine
-                // Eigenschaften an die gleichnamigen Spalten.
+                // Eigenschaften an die gleichnamigen Spalten, oder an die, die der Name des Zugriffs zuletzt nennt (Stammdaten.USTIdNr
+                // für die Eigenschaft UStId).
                 var Bindings = new Dictionary<KeyValuePair<Control, string>, KeyValuePair<string, int>>();
                 foreach (IPropertyAccess Access in Binder.BindingProperties)
                 {
@@ -411,9 +412,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         var DetailSource = new OKBindingSource(MainSource, Relation.RelationName);
                         System.ComponentModel.TypeDescriptor.GetProperties(Component)["DataSource"]?.SetValue(Component, DetailSource);
                     }
-                    else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
+                    else if (Owner != null && (Main.Columns.Contains(OwnerName) || Main.Columns.Contains(Named(GUIAccess)) || Main.Columns.Contains(Property)) && System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property]?.IsReadOnly == false)
                     {
-                        string Column = Main.Columns[Main.Columns.Contains(OwnerName) ? OwnerName : Property].ColumnName;
+                        string Column = Main.Columns[Main.Columns.Contains(OwnerName) ? OwnerName : Main.Columns.Contains(Named(GUIAccess)) ? Named(GUIAccess) : Property].ColumnName;
                         Type PropertyType = System.ComponentModel.TypeDescriptor.GetProperties(Owner)[Property].PropertyType;
                         int Rank = ((Nullable.GetUnderlyingType(PropertyType) ?? PropertyType) == Main.Columns[Column].DataType ? 2 : 0)
                             + (Access is ControlText_GUIPA ? 0 : 1);
@@ -433,6 +434,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 IsDirty = false;
             }
         }
+
+        /// <summary>Der letzte Teil des Namens eines Zugriffs ("Stammdaten.USTIdNr" → "USTIdNr"), sonst seine Eigenschaft.</summary>
+        private static string Named(GUIPropertyAccess Access) => Access.Name?.Substring(Access.Name.LastIndexOf('.') + 1) ?? Access.Property;
 
         /// <summary>
         /// Die Beziehung der Hauptzeile zur Detailtabelle, die der Name des Steuerelements nennt; sonst die erste noch ungebundene,
