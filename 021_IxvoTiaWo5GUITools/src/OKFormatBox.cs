@@ -379,6 +379,7 @@ namespace IxvoTia.Wo5.GUITools
                 case FormatTyp.Naturalnumber:
                 case FormatTyp.Percent:
                 case FormatTyp.Currency:
+                case FormatTyp.Float:
                 case FormatTyp.Weight_Kg:
                     decimal d;
                     if (IxvoTia.OfficeKit.Shared.FloatFormatHelpers.TryParse<decimal>(FormattedValue, this.Format, this.Settings, out d))
@@ -398,6 +399,7 @@ namespace IxvoTia.Wo5.GUITools
                 case FormatTyp.Naturalnumber:
                 case FormatTyp.Percent:
                 case FormatTyp.Currency:
+                case FormatTyp.Float:
                 case FormatTyp.Weight_Kg:
                     return 0.0;
             }
