@@ -216,7 +216,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 		/// <summary>
 		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
-		/// ZUGFeRD-Einstellungen setzen: eine neue Zahlungsart "Bar" ohne Code im Mandanten, die automatischen Einstellungen
+		/// ZUGFeRD-Einstellungen setzen: die Zahlungsart "Bar" (ID 2 vom Erststart) ohne Code im Mandanten, die automatischen Einstellungen
 		/// (ZUGFeRDSettingsFacade.DoAutoSettingsFor, Zuordnung "Zahlungsart") ordnen sie nach der Bezeichnung zu und
 		/// speichern sie (Store, wie DoAutoSettings in einer Transaktion); die nächste E-Rechnung mit ihr trägt den Code.
 		/// </summary>
@@ -238,7 +238,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 			try
 			{
 				using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
-					db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Bar", false }, true, false);
+					if (!db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung" }, new object[] { "Bar" }))
+						db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Bar", false }, true, false);
 				var zuordnung = Array.CreateInstance(zuordnungTyp.BaseType, 1);
 				zuordnung.SetValue(Activator.CreateInstance(zuordnungTyp, true), 0);
 				Assert.True(Bar(zuordnung.GetValue(0))["ZUGFeRD"] is DBNull);

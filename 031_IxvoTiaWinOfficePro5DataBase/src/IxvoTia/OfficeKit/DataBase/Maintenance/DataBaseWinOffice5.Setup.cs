@@ -191,6 +191,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Person_Gruppen", 1, "Person_Gruppe", "Kundengruppen", "TPersonGruppe_FixedChoice", "Bezeichnung", "Person_Gruppen" },
                     new object[] { "KIT.Settings.Person_Titel", 1, "Person_Titel", "Titel", "TPersonTitel_LookUp", "Bezeichnung", "Person_Titel" },
                     new object[] { "KIT.Settings.Vorgang_Versandart", 1, "Vorgang_Versandart", "Versandart", "TVorgangVersandArt_FixedChoice", "Bezeichnung", "Vorgang_Versandart" },
+                    new object[] { "KIT.Settings.Vorgang_Zahlungsart", 1, "Vorgang_Zahlungsart", "Zahlungsart", "TVorgangZahlungsArt_FixedChoice", "Bezeichnung", "Vorgang_Zahlungsart" },
                     new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
@@ -213,6 +214,10 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             // der E-Rechnung (033) liest sie als fehlende Zahlungsart.
             if (!Db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, new object[] { 1 }))
                 Db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 1, "", false }, false, true);
+            // Die Zahlungsart Bar (ID 2, TVorgangZahlungsArt_FixedChoice.ID.Bar): die Auswahlboxinhalte (030) blenden ID 1 und 2 aus,
+            // ohne sie bekäme die erste dort angelegte Zahlungsart die ID 2 und stünde nicht in der Liste.
+            if (!Db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, new object[] { 2 }))
+                Db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 2, "Bar", false }, false, true);
             // Die freien Berechnungslisten (023): Typen (1 Liste, 2 Voreinstellung), Rechenoperatoren (IDs wie in
             // FreieBerechnungslisteDiskret.CalculateRow) und die Voreinstellung, nach der neue Listen angelegt werden.
             if (!Db.TestExistance("TFreieBerechnungsListeTyp_FixedChoice", new string[0], new object[0]))
