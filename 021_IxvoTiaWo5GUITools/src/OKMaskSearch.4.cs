@@ -207,6 +207,7 @@ namespace IxvoTia.Wo5.GUITools
                 if (value != _PersonID)
                 {
                     _PersonID = value;
+                    Edit.Enabled = _PersonID > 0;
                     SetInfoAnschrift();
                     OnPersonIDChanged();
                 }

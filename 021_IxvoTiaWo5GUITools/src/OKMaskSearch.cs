@@ -373,6 +373,8 @@ namespace IxvoTia.Wo5.GUITools
             SetInfoStyles();
 
             Edit.Click += new EventHandler(Edit_Click);
+            // Edit opens the stored person, so it stays disabled until PersonID names one.
+            Edit.Enabled = false;
             AsNew.Click += new EventHandler(AsNew_Click);
             ClearAll.Click += new EventHandler(ClearAll_Click);
 
