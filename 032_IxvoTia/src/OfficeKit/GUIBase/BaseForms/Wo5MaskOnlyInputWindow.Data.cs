@@ -307,7 +307,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Result;
         }
 
-        /// <summary>Setzt das Änderungsdatum (Spalte ColumnName) in allen neuen und geänderten Zeilen des Arbeits-DataSets; gibt es zurück.</summary>
+        /// <summary>Setzt das Änderungsdatum (Spalte ColumnName) in der Hauptzeile und in allen neuen und geänderten Zeilen des
+        /// Arbeits-DataSets; gibt es zurück. Die Hauptzeile immer: so meldet das Speichern sie auch, wenn nur Detailzeilen
+        /// (z.B. ein neues Konto) geändert sind, und die Listen holen mit ihr die Detailzeilen neu.</summary>
         protected DateTime ApplyTouchDate(string ColumnName)
         {
             DateTime TouchDate = DateTime.Now;
@@ -318,6 +320,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (!Table.Columns.Contains(ColumnName))
                     continue;
                 DataRow[] Rows = Table.Select(null, null, DataViewRowState.Added | DataViewRowState.ModifiedCurrent);
+                if (Table == WorkingDataSet.Tables[0] && Table.Rows.Count > 0 && Table.Rows[0].RowState == DataRowState.Unchanged)
+                {
+                    Array.Resize(ref Rows, Rows.Length + 1);
+                    Rows[Rows.Length - 1] = Table.Rows[0];
+                }
                 if (Rows.Length > 0)
                     CommonTasks_DataTable.ApplyTouchDate(ColumnName, TouchDate, Rows);
             }
