@@ -95,6 +95,31 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			base.OnRowLeave(e);
 		}
 
+		// Mono: ein Klick in eine andere Zeile einer gebundenen Tabelle setzt die Position der Liste, und Monos Antwort darauf
+		// (OnListPositionChanged) wählt allein die neue Zeile; Strg+Klick schaltete sie danach wieder ab (keine Zeile gewählt).
+		// Wie unter .NET bleibt mit Strg die Auswahl stehen, und nur die geklickte Zeile bzw. Zelle wechselt ihren Zustand.
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			HitTestInfo Ziel = HitTest(e.X, e.Y);
+			if (!_Mono || !MultiSelect || (ModifierKeys & Keys.Control) == 0 || e.Button != MouseButtons.Left || Ziel.RowIndex < 0 || Ziel.ColumnIndex < 0 || Ziel.Type != DataGridViewHitTestType.Cell)
+			{
+				base.OnMouseDown(e);
+				return;
+			}
+			bool Zeilen = SelectionMode == DataGridViewSelectionMode.FullRowSelect;
+			var Vorher = new System.Collections.Generic.List<DataGridViewElement>();
+			if (Zeilen) foreach (DataGridViewRow Zeile in SelectedRows) Vorher.Add(Zeile);
+			else foreach (DataGridViewCell Zelle in SelectedCells) Vorher.Add(Zelle);
+			DataGridViewElement Geklickt = Zeilen ? (DataGridViewElement)Rows[Ziel.RowIndex] : this[Ziel.ColumnIndex, Ziel.RowIndex];
+			bool War = Zeilen ? ((DataGridViewRow)Geklickt).Selected : ((DataGridViewCell)Geklickt).Selected;
+			base.OnMouseDown(e);
+			foreach (DataGridViewElement Element in Vorher)
+				if (Element != Geklickt && Element.DataGridView == this)
+					if (Element is DataGridViewRow Zeile) Zeile.Selected = true; else ((DataGridViewCell)Element).Selected = true;
+			if (Geklickt.DataGridView != this) return;
+			if (Geklickt is DataGridViewRow GeklickteZeile) GeklickteZeile.Selected = !War; else ((DataGridViewCell)Geklickt).Selected = !War;
+		}
+
 		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab und Return
 		// im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht). Wie unter
 		// .NET gehen sie an ProcessDialogKey der Tabelle.
