@@ -153,8 +153,11 @@ namespace IxvoTia.Wo5.GUITools
                 settings.PrimaryKey = trigger.InitialPrimaryKey;
                 if (!string.IsNullOrEmpty(trigger.SearchColumn))
                     settings.SelectedColumn = trigger.SearchColumn;
-                settings.InitialSearchtext = trigger._InitialSearchText
-                    ?? (dropDownTextBox != null ? dropDownTextBox.Text : null);
+                // Nach einer Taste im Feld gilt sein Text: die Suche hört erst nach ihr zu (TriggerCommand_Execute), deren
+                // TextChanged schränkte den Starttext (etwa „*“ der Nachschlagesuchen) sonst auf das Getippte ein.
+                settings.InitialSearchtext = (trigger as SearchTrigger_Command)?.AfterKeyInBox == true && dropDownTextBox != null
+                    ? dropDownTextBox.Text
+                    : trigger._InitialSearchText ?? (dropDownTextBox != null ? dropDownTextBox.Text : null);
                 trigger._InitialSearchText = null;
                 // Am Eingabefeld erscheint das Fenster darunter, so breit wie der Auslöser es erlaubt.
                 settings.Bounds_DropDownMode = dropDownTextBox != null ? dropDownTextBox.RectangleToScreen(dropDownTextBox.ClientRectangle) : Rectangle.Empty;
@@ -566,13 +569,24 @@ namespace IxvoTia.Wo5.GUITools
             private void TriggerCommand_Execute(object sender, EventArgs e)
             {
                 // Aus der Taste im Feld (OKAutoCompleteBox: KeyPress) beginnt die Suche erst nach ihr: sie bedient Nachrichten,
-                // bis ihr Fenster zu ist, das getippte Zeichen käme sonst erst danach ins Feld (hinter die folgenden).
+                // bis ihr Fenster zu ist, das getippte Zeichen käme sonst erst danach ins Feld (hinter die folgenden). Sie beginnt dann
+                // mit dem Text des Felds samt dem Zeichen (AfterKeyInBox, PerformSearch).
                 TextBoxBase box = GetDropDownTextBox();
                 if (box != null && box.Focused)
-                    box.BeginInvoke(new Func<bool>(TryTriggerSearch));
+                    box.BeginInvoke(new Action(() =>
+                    {
+                        AfterKeyInBox = true;
+                        try { TryTriggerSearch(); }
+                        finally { AfterKeyInBox = false; }
+                    }));
                 else
                     TryTriggerSearch();
             }
+
+            /// <summary>
+            /// True, solange die Suche läuft, die eine Taste im Feld nach sich gestartet hat.
+            /// </summary>
+            internal bool AfterKeyInBox { get; private set; }
         }
 
         /// <summary>
