@@ -712,7 +712,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		private void UpdateCaption()
 		{
+			// Ohne ControlBox und Titel rechnet Mono ein Fenster mit festem Rahmen ohne Titelleiste; bekommt es seinen Titel
+			// vor dem Anlegen (Designer: ClientSize, ControlBox, FormBorderStyle, Text), behält es die Größe und der Fläche
+			// fehlt die Titelleiste (Knöpfe unten abgeschnitten). Wie unter Windows bleibt die gesetzte Fläche.
+			System.Drawing.Size clientSize = ClientSize;
 			base.Text = string.IsNullOrEmpty(_TextExtra) ? _Text : _Text + " - " + _TextExtra;
+			if (!IsHandleCreated && !ControlBox && FormBorderStyle != FormBorderStyle.Sizable && FormBorderStyle != FormBorderStyle.SizableToolWindow)
+				ClientSize = clientSize;
 		}
 
 		private void EnsureSpecBar()
