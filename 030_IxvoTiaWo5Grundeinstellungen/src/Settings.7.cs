@@ -100,7 +100,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // a column changes how its value is formatted.
                     if (Col_Wert.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        WertTxt.Format = FormatTyp.Float;
+                        WertTxt.Format = FormatTyp.Percent;
                     }
                     else if (Col_Wert.ToString().IndexOf(TypIdentifier_Currency) != -1)
                     {
@@ -143,7 +143,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 {
                     if (Col_MWSt.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        MWStTxt.Format = FormatTyp.Float;
+                        MWStTxt.Format = FormatTyp.Percent;
                     }
                     else
                     {
