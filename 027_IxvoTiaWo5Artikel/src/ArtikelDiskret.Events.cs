@@ -195,10 +195,10 @@ namespace IxvoTia.Wo5.Artikel
         {
             BaseNetto = default(decimal);
             BaseBrutto = default(decimal);
-            // The column names are looked up directly; a missing column gives null and throws when
-            // its Index is read.
-            DataGridViewColumn NettoColumn = DGVKalkulation.Columns["_vwcy_Netto"];
-            DataGridViewColumn BruttoColumn = DGVKalkulation.Columns["_vwcy_Brutto"];
+            // The columns are found through the column mapping, like in the other price
+            // calculations (the grid names them "Netto" and "Brutto", not "_vwcy_Netto").
+            DataGridViewColumn NettoColumn = DGVKalkulation.Columns[NettoPreisColIndex];
+            DataGridViewColumn BruttoColumn = DGVKalkulation.Columns[BruttoPreisColIndex];
             DataGridViewColumn ProzentSpalte = ProzentVonEKColumn;
             // Only the first visible row with a non-zero factor and at least one decimal price is
             // used. If no row qualifies, both outputs stay 0.

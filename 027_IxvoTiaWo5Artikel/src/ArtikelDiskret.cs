@@ -161,6 +161,10 @@ namespace IxvoTia.Wo5.Artikel
 
             MWStWert.TextChanged += MWStWert_TextChanged;
             MWStWert1.TextChanged += MWStWert1_TextChanged;
+            // Nothing writes the rate into MWStWert (the missing business-logic configuration did),
+            // so choosing a VAT rate recalculates the prices itself. It is posted like the price
+            // edits, so it runs after the selection change has finished.
+            MWSt.SelectedIndexChanged += (s, args) => { if (Visible) BeginInvoke(new Action<string>(NeuBerechnen), "MWSt"); };
             EANCode.TextChanged += EANCode_TextChanged;
             BtnSpecDefaultDecimalplaces.Click += BtnSpecDefaultDecimalplaces_Click;
 
