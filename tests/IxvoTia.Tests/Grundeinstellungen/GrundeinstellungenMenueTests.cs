@@ -97,6 +97,17 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Contains("Frau Dr.", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonAnrede_LookUp").Rows.Cast<DataRow>().Select(z => z[0]));
 		}
 
+		/// <summary>
+		/// Job: „Auswahlboxinhalte“, Kategorie MWSt, „Neu“, „19 %“ mit dem Wert 19 (getippt in Prozent); gespeichert als Anteil 0,19,
+		/// mit dem Artikel und Vorgänge rechnen (nicht 19, also 1900 %).
+		/// </summary>
+		[Fact]
+		public void MWSt_Satz_in_Prozent_anlegen()
+		{
+			Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "MWSt"), (Neu, "19 %|19"), (Zeilen, "Bezeichnung"));
+			Assert.Equal(0.19, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, "SELECT Wert FROM TArtikelMWSt_FixedChoice WHERE Bezeichnung='19 %'").Rows[0][0]), 3);
+		}
+
 		private static string Kategorie(Form f)
 		{
 			var liste = Sichtbar((ListBox)Feld(f, "ListKategorie"));
@@ -110,7 +121,11 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		private static string Neu(Form f)
 		{
 			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
-			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			// Bezeichnung, dahinter nach „|“ der Wert (MWSt).
+			string[] eingaben = Programmlauf.Argument.Split('|');
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = eingaben[0];
+			if (eingaben.Length > 1)
+				Sichtbar((Control)Feld(f, "WertTxt")).Text = eingaben[1];
 			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
 			return "";
 		}
