@@ -225,7 +225,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Konto.AnredeInKorrespondenz = null;
             this.Konto.Bemerkung = null;
-            this.Konto.Dock = System.Windows.Forms.DockStyle.Top;
+            this.Konto.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Konto.Location = new System.Drawing.Point(15, 28);
             this.Konto.ManualInput = false;
             this.Konto.Name = "Konto";
