@@ -137,11 +137,11 @@ namespace IxvoTia.Wo5.GUITools {
             // 
             // OKMaskSearch_LieferantSearch
             // 
+            this.FastSearchDataSets.Add(this.FastSearch_FirmaPLZ);
             this.FastSearchDataSets.Add(this.FastSearch_PLZNachname);
             this.FastSearchDataSets.Add(this.FastSearch_NachnamePLZ);
             this.FastSearchDataSets.Add(this.FastSearch_Kundennummer);
             this.FastSearchDataSets.Add(this.FastSearch_PLZFirma);
-            this.FastSearchDataSets.Add(this.FastSearch_FirmaPLZ);
             ((System.ComponentModel.ISupportInitialize)(this.DataBaseSearch)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this)).EndInit();
         }
