@@ -177,7 +177,7 @@ namespace IxvoTia.Wo5.Artikel
 
         /// <summary>
         /// Die Detailseiten Details (Artikel) und Details (Freitext) lesen die aktuelle Zeile der Artikelliste: Beschreibung,
-        /// Einkauf, Verkaufspreise je Preisgruppe, Gruppen und Zusätze.
+        /// Einkauf, Verkaufspreise je Preisgruppe, Gruppen und Zusätze; die Seite Artikel einer Artikelkombination deren Teile.
         /// </summary>
         protected override void InitOnDemandDetailDataHandler()
         {
@@ -188,6 +188,7 @@ namespace IxvoTia.Wo5.Artikel
             Dictionary<string, DetailPage> DetailTyps = new Dictionary<string, DetailPage>();
             DetailTyps.Add(PageName_DetailDetails, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailFreitext, new DetailPage(Col_ColumnName_ArtikelID));
+            DetailTyps.Add(PageName_DetailAuswahlArtikel, new DetailPage(Col_ColumnName_ArtikelID));
             base.InitOnDemandDetailDataHandler(MasterGridMapping, DetailTyps, OkNavigatorDetail);
             MainPageName = ConfigIdF ?? PageName_Artikel;
         }
@@ -198,6 +199,19 @@ namespace IxvoTia.Wo5.Artikel
                 RefreshDetailDetailsAndAttach(dataRowView, masterID);
             else if (detailPageName == PageName_DetailFreitext)
                 RefreshDetailFreitextAndAttach(dataRowView, masterID);
+            else if (detailPageName == PageName_DetailAuswahlArtikel)
+                RefreshDetailArtikelAuswahlAndAttach(masterID);
+        }
+
+        // Die Seite Artikel einer Artikelkombination: ihre Teile (TArtikelSetDetail über ArtikelID_Kopf) mit Anzahl.
+        private const string DataSetKey_ArtikelEinerArtikelkombination = "ArtikelEinerArtikelkombination";
+        private void RefreshDetailArtikelAuswahlAndAttach(int masterID)
+        {
+            string TableName_ArtikelSetDetail = new TArtikelSetDetail().Name;
+            FastSerializableDataSet FSDS = SessionArtikelEinerArtikelkombination.GetDataSet(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(
+                new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>(TableName_ArtikelSetDetail, "ArtikelID_Kopf"),
+                new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(masterID)));
+            AttachDataToDetailGrid(FSDS, TableName_ArtikelSetDetail, DGVDetailArtikelAuswahl);
         }
 
         // Die Detailseiten folgen dem Raster der gezeigten Seite.
@@ -218,7 +232,19 @@ namespace IxvoTia.Wo5.Artikel
         private ISession _SessionArtikelEinerArtikelkombination;
         private ISession _SessionPersonenAutoZugeordnet;
         private ISession _SessionFahrzeugeInVorgaengenEnthalten;
-        private ISession SessionArtikelEinerArtikelkombination { get { return _SessionArtikelEinerArtikelkombination; } }
+        private ISession SessionArtikelEinerArtikelkombination
+        {
+            get
+            {
+                if (_SessionArtikelEinerArtikelkombination == null)
+                {
+                    string DataSetURL, FilterConfigName;
+                    GetDataSetAccessStrings(DataSetKey_ArtikelEinerArtikelkombination, out DataSetURL, out FilterConfigName);
+                    _SessionArtikelEinerArtikelkombination = DbManager.CreateSession(ObjectBag.DataBaseManager, DataSetURL);
+                }
+                return _SessionArtikelEinerArtikelkombination;
+            }
+        }
         private ISession SessionPersonenAutoZugeordnet { get { return _SessionPersonenAutoZugeordnet; } }
         private ISession SessionFahrzeugeInVorgaengenEnthalten { get { return _SessionFahrzeugeInVorgaengenEnthalten; } }
 
