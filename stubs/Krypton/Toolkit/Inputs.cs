@@ -474,6 +474,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			ContentText.Format(e);
 		}
 
+		protected override void OnDisplayMemberChanged(EventArgs e)
+		{
+			base.OnDisplayMemberChanged(e);
+			// Mono leert beim Neuaufbau der Einträge die Auswahl einer gebundenen Liste; .NET behält die Zeile der Datenquelle.
+			if (SelectedIndex < 0 && DataManager != null && DataManager.Position >= 0 && DataManager.Position < Items.Count)
+				SelectedIndex = DataManager.Position;
+		}
+
 		protected override void OnDrawItem(DrawItemEventArgs e)
 		{
 			ListDrawing.DrawItem(this, e, StateNormal, StateCommon, StateTracking, StateCheckedNormal, false, e.Index == _TrackIndex);

@@ -87,8 +87,8 @@ namespace OF.Zugferd.Settings
         }
         internal int[] GetEditColumnIndex(OKGrid Grid)
         {
-            // Returns grid column indexes whose DataPropertyName is an edit column; the later
-            // OrderBy replaces the first, so the result follows grid order.
+            // Returns grid column indexes whose DataPropertyName is an edit column, in the order of
+            // the edit columns (ties in grid order), so the first one is the column to pick.
             return ((DataGridView)Grid).Columns
                                 .Cast<DataGridViewColumn>()
                                 .Select(col => new
@@ -107,7 +107,7 @@ namespace OF.Zugferd.Settings
                                 )
                                 .Where(a => a.info != null)
                                 .OrderBy(a => a.info.index)
-                                .OrderBy(a => a.col.Index)
+                                .ThenBy(a => a.col.Index)
                                 .Select(a => a.col.Index)
                                 .ToArray();
         }
