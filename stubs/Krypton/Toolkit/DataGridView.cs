@@ -62,7 +62,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		// „Index was out of range“ in OnCellEnter), und die Listenereignisse legen weitere Zeilen an. Wie unter .NET steht hier die
 		// neue Zeile für den neuen Eintrag der Liste (ohne deren Ereignisse angelegt); verlassen, wird er übernommen, wenn die
 		// Zeile eingegeben wurde (die nächste neue Zeile folgt), sonst verworfen.
-		private object _NeuerEintrag;
+		internal object _NeuerEintrag;
 		private static readonly bool _Mono = Type.GetType("Mono.Runtime") != null;
 
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
@@ -110,6 +110,41 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return) || EditingControl != sender) return;
 			e.Handled = e.SuppressKeyPress = ProcessDialogKey(e.KeyData);
+		}
+
+		// Mono: CommitEdit liest den Wert des Eingabefelds vor CellValidating und schreibt ihn danach in die dann aktuelle Zelle.
+		// Eine Suche in CellValidating legt ihr Ergebnis aber ins Eingabefeld (Nachschlageliste MWSt der Eingangsrechnung: der
+		// gewählte Satz kam nicht an, die Zeile rechnete mit dem getippten). Wie unter .NET gilt, was nach CellValidating im
+		// Eingabefeld steht, und nur, solange dieselbe Zelle bearbeitet wird und sich ihr Wert damit ändert;
+		// KryptonDataGridViewTextBoxCell.SetValue nimmt ihn statt des vorher gelesenen.
+		internal static readonly object _Unveraendert = new object();
+		internal DataGridViewCell _ZelleNachPruefung;
+		internal object _WertNachPruefung;
+		private DataGridViewCell _Pruefzelle;
+		private object _PruefWert;
+
+		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
+		{
+			DataGridViewCell Zelle = CurrentCell;
+			base.OnCellValidating(e);
+			_Pruefzelle = null;
+			if (!_Mono || e.Cancel || Zelle == null) return;
+			_Pruefzelle = CurrentCell;
+			_PruefWert = _Unveraendert;
+			if (Zelle == CurrentCell && Zelle.IsInEditMode)
+			{
+				object Wert = Zelle.ParseFormattedValue(Zelle.EditedFormattedValue, Zelle.InheritedStyle, null, null);
+				if (!Equals(Wert, Zelle.Value)) _PruefWert = Wert;
+			}
+		}
+
+		// Mono ruft CellValidated unmittelbar vor dem Schreiben.
+		protected override void OnCellValidated(DataGridViewCellEventArgs e)
+		{
+			base.OnCellValidated(e);
+			_ZelleNachPruefung = _Pruefzelle;
+			_WertNachPruefung = _PruefWert;
+			_Pruefzelle = null;
 		}
 
 		// Die DataGridView führt ihren Zell-Tooltip privat: Mono in tooltip_currently_showing (die
@@ -182,6 +217,31 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (ValueType != null && ValueType.IsValueType && cellStyle != null && Equals(formattedValue, cellStyle.NullValue))
 				return cellStyle.DataSourceNullValue;
 			return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+		}
+
+		// Mono: die neue Zeile steht für den neuen Eintrag der Liste (KryptonDataGridView.OnUserAddedRow); ihre gebundenen Zellen
+		// geben wie unter .NET dessen Wert (DBNull statt null: die Nachschlageliste MWSt schrieb den alten Wert null zurück,
+		// „Cannot set Column … to be null“, und die Maske stand hinter der ungezeichneten Meldung „Grid-Fehler“).
+		protected override object GetValue(int rowIndex)
+		{
+			object wert = base.GetValue(rowIndex);
+			if (wert == null && DataGridView is KryptonDataGridView Tabelle && rowIndex == Tabelle.NewRowIndex && Tabelle._NeuerEintrag is System.Data.DataRowView Eintrag
+				&& Eintrag.Row.HasVersion(System.Data.DataRowVersion.Default)
+				&& OwningColumn != null && Eintrag.Row.Table.Columns.Contains(OwningColumn.DataPropertyName))
+				return Eintrag[OwningColumn.DataPropertyName];
+			return wert;
+		}
+
+		protected override bool SetValue(int rowIndex, object value)
+		{
+			// Mono: was CommitEdit nach CellValidating schreibt (KryptonDataGridView.OnCellValidating).
+			if (DataGridView is KryptonDataGridView Tabelle && Tabelle._ZelleNachPruefung == this)
+			{
+				Tabelle._ZelleNachPruefung = null;
+				if (Tabelle._WertNachPruefung == KryptonDataGridView._Unveraendert) return false;
+				value = Tabelle._WertNachPruefung;
+			}
+			return base.SetValue(rowIndex, value);
 		}
 	}
 
