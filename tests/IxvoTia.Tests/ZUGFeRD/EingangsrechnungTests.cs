@@ -206,6 +206,48 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("L-78", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [RechnungsNummer] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={neu()}").Rows[0][0]);
 		}
 
+		/// <summary>
+		/// "Eingangsrechnung (neu)": der Anfang der Firma ins Suchfeld des Lieferanten getippt (Suche in Feld „Firma,PLZ“), das
+		/// Auswahlfenster am Feld zeigt ihn, OK trägt ihn in die Maske (vorher suchte das Feld in der PLZ und fand nichts).
+		/// </summary>
+		[Fact]
+		public void Lieferant_ueber_den_Anfang_seiner_Firma_im_Suchfeld_gewaehlt()
+		{
+			int lorenz = Lieferant("Lorenz Holz KG", "DE777888999");
+			programm.Lauf.MenueeintragOeffnen("Eingangsrechnung (neu)");
+			programm.Lauf.ImFenster("VorgangEingang", m => { Sichtbar((Control)Feld(Feld(m, "Lieferant"), "Suchfeld")).Text = "Lor"; return null; }, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Firma"].Value, "Lorenz Holz KG"));
+					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
+						return null;
+					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Firma"];
+					Sichtbar(ok).PerformClick();
+					return "gewählt";
+				});
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string person = null;
+			for (int i = 0; i < 50 && person != lorenz.ToString(); i++, Thread.Sleep(200))
+				person = programm.Lauf.ImFenster("VorgangEingang", m => ((dynamic)Feld(m, "Lieferant")).PersonID.ToString());
+			Assert.Equal(lorenz.ToString(), person);
+			// Ungespeichert geschlossen: „Wollen Sie wirklich abbrechen?“ mit Ja.
+			for (int i = 0; i < 20; i++, Thread.Sleep(200))
+				try
+				{
+					programm.Lauf.ImFenster("VorgangEingang", m =>
+					{
+						Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+						if (box != null) box.DialogResult = DialogResult.Yes; else m.Close();
+						return null;
+					}, TimeSpan.Zero, nurAnstossen: true);
+				}
+				catch (TimeoutException) { break; }
+		}
+
 		/// <summary>Der Stand-in des E-Rechnungsdienstes: 8080 nimmt das Programm ohne Einstellung, 18431 der Druck im Test (App.config).</summary>
 		internal static IDisposable Stand_in(string adresse)
 		{
