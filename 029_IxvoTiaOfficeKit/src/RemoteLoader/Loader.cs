@@ -168,6 +168,10 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 ConnectedSenders = new List<IRemoteLoader>();
             }
 
+            // Keine Lease: der Loader hält es, bis der letzte Sender getrennt ist. Die Plug-in-Domänen setzen keinen Guard
+            // (es ist kein IKitLifetimeClient), nach einigen Minuten ohne Plug-in-Anforderung lief es sonst ab ("No receiver for uri").
+            public override object InitializeLifetimeService() => null;
+
             internal void ConnectTo(IRemoteLoader RequestSender)
             {
                 // Duplicates are ignored, so a sender is never subscribed twice.
