@@ -104,6 +104,50 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (!_Mono) return;
 			e.Control.KeyDown -= EditingControl_DialogKeyDown;
 			e.Control.KeyDown += EditingControl_DialogKeyDown;
+			_ZelleGeaendert = false;
+			_EingabeZelle = CurrentCellAddress;
+			e.Control.TextChanged -= EditingControl_TextChanged;
+			e.Control.TextChanged += EditingControl_TextChanged;
+		}
+
+		// Mono: NotifyCurrentCellDirty merkt sich nichts (IsCurrentCellDirty bleibt false, CurrentCellDirtyStateChanged kommt
+		// nie), und CellValidating/CellValidated kommen, bevor die Eingabe in Zelle und Datenquelle steht. Masken, die in
+		// CellValidated rechnen (freie Berechnungsliste: Summe und Gesamt), rechneten mit dem alten Wert. Wie unter .NET: eine
+		// geänderte Eingabe macht die Zelle „dirty“, und nach CellValidating wird sie übernommen, bevor CellValidated kommt
+		// (Monos CommitEdit prüft dabei noch einmal: diese Ereignisse gibt es nur einmal).
+		private bool _ZelleGeaendert, _Uebernehmen;
+		private Point _EingabeZelle;
+
+		// Nur die Zelle, deren Eingabe offen ist: Mono prüft die verlassene Zelle manchmal erst, wenn die nächste schon die
+		// aktuelle ist (ein EndEdit der Maske übernähme die Eingabe dann in die nächste Zelle).
+		public new bool IsCurrentCellDirty => _Mono ? _ZelleGeaendert && CurrentCellAddress == _EingabeZelle : base.IsCurrentCellDirty;
+
+		private void EditingControl_TextChanged(object sender, EventArgs e)
+		{
+			if (_ZelleGeaendert || EditingControl != sender) return;
+			_ZelleGeaendert = true;
+			OnCurrentCellDirtyStateChanged(EventArgs.Empty);
+		}
+
+		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
+		{
+			if (_Uebernehmen) return;
+			base.OnCellValidating(e);
+			if (!_Mono || e.Cancel || !IsCurrentCellDirty || !IsCurrentCellInEditMode) return;
+			_Uebernehmen = true;
+			try { if (CommitEdit(DataGridViewDataErrorContexts.Commit)) _ZelleGeaendert = false; }
+			finally { _Uebernehmen = false; }
+		}
+
+		protected override void OnCellValidated(DataGridViewCellEventArgs e)
+		{
+			if (!_Uebernehmen) base.OnCellValidated(e);
+		}
+
+		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
+		{
+			_ZelleGeaendert = false;
+			base.OnCellEndEdit(e);
 		}
 
 		private void EditingControl_DialogKeyDown(object sender, KeyEventArgs e)
