@@ -137,6 +137,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			_Uebernehmen = true;
 			try { if (CommitEdit(DataGridViewDataErrorContexts.Commit)) _ZelleGeaendert = false; }
 			finally { _Uebernehmen = false; }
+			// Monos DataView meldet einen Wert in einer bearbeiteten Zeile erst bei deren EndEdit (kein ListChanged, Ausdrucksspalten
+			// rechnen mit dem alten Wert): Summen, die an ListChanged hängen (Inventurliste), blieben stehen. Die übernommene Zeile
+			// wird beendet (nicht der neue Eintrag der Tabelle, der erst beim Verlassen übernommen wird).
+			if (!_ZelleGeaendert && DataSource is BindingSource bs && CurrentCellAddress.Y >= 0 && CurrentCellAddress.Y < bs.Count
+				&& bs[CurrentCellAddress.Y] is IEditableObject Eintrag && Eintrag != _NeuerEintrag)
+				Eintrag.EndEdit();
 		}
 
 		protected override void OnCellValidated(DataGridViewCellEventArgs e)
