@@ -157,8 +157,23 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
 		{
 			if (_Uebernehmen) return;
+			DataGridViewCell Zelle = CurrentCell;
 			base.OnCellValidating(e);
-			if (!_Mono || e.Cancel || !IsCurrentCellDirty || !IsCurrentCellInEditMode) return;
+			_Pruefzelle = null;
+			if (!_Mono || e.Cancel || Zelle == null) return;
+			_Pruefzelle = CurrentCell;
+			_PruefWert = _Unveraendert;
+			if (IsCurrentCellDirty && IsCurrentCellInEditMode)
+				Uebernehmen();
+			if (Zelle == CurrentCell && Zelle.IsInEditMode)
+			{
+				object Wert = Zelle.ParseFormattedValue(Zelle.EditedFormattedValue, Zelle.InheritedStyle, null, null);
+				if (!Equals(Wert, Zelle.Value)) _PruefWert = Wert;
+			}
+		}
+
+		private void Uebernehmen()
+		{
 			_Uebernehmen = true;
 			try { if (CommitEdit(DataGridViewDataErrorContexts.Commit)) _ZelleGeaendert = false; }
 			finally { _Uebernehmen = false; }
@@ -168,11 +183,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (!_ZelleGeaendert && DataSource is BindingSource bs && CurrentCellAddress.Y >= 0 && CurrentCellAddress.Y < bs.Count
 				&& bs[CurrentCellAddress.Y] is IEditableObject Eintrag && Eintrag != _NeuerEintrag)
 				Eintrag.EndEdit();
-		}
-
-		protected override void OnCellValidated(DataGridViewCellEventArgs e)
-		{
-			if (!_Uebernehmen) base.OnCellValidated(e);
 		}
 
 		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
@@ -198,24 +208,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private DataGridViewCell _Pruefzelle;
 		private object _PruefWert;
 
-		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
-		{
-			DataGridViewCell Zelle = CurrentCell;
-			base.OnCellValidating(e);
-			_Pruefzelle = null;
-			if (!_Mono || e.Cancel || Zelle == null) return;
-			_Pruefzelle = CurrentCell;
-			_PruefWert = _Unveraendert;
-			if (Zelle == CurrentCell && Zelle.IsInEditMode)
-			{
-				object Wert = Zelle.ParseFormattedValue(Zelle.EditedFormattedValue, Zelle.InheritedStyle, null, null);
-				if (!Equals(Wert, Zelle.Value)) _PruefWert = Wert;
-			}
-		}
-
 		// Mono ruft CellValidated unmittelbar vor dem Schreiben.
 		protected override void OnCellValidated(DataGridViewCellEventArgs e)
 		{
+			if (_Uebernehmen) return;
 			base.OnCellValidated(e);
 			_ZelleNachPruefung = _Pruefzelle;
 			_WertNachPruefung = _PruefWert;
