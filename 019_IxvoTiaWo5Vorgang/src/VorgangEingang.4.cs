@@ -57,15 +57,28 @@ namespace IxvoTia.Wo5.Vorgang
                         // editing control, so the target is always the cell being edited.
                         DataGridViewCell ArtikelCell = dgv[dgv.CurrentCellAddress.X, dgvEditCtl.EditingControlRowIndex];
                         object ExistingValue = ArtikelCell.Value;
-                        //Hier der Trick - man will eigentlich nur einen Cell-Format Wert zurückbekommen, kann aber am Cell-Typ FormattedValue auch den ersten ValueType bereitstellen
-                        ArtikelCell.Value = recTable.Rows[0][Wert];
-                        // Writing the lookup value into the cell lets the cell's own
-                        // FormattedValue apply the grid column's format; the old value is restored
-                        // on the next line so only the editing control's text changes.
-                        string FormattedValue = ((DataGridViewCell)ArtikelCell).FormattedValue as string;
-                        // Restore the cell value at once, so the row keeps its old value until the
-                        // editor commits the formatted text.
-                        ArtikelCell.Value = ExistingValue;
+                        string FormattedValue;
+                        // Both writes reach the bound row. Under Mono each one is committed on its
+                        // own, so the restore looked like a rate change (0.19 -> empty) and
+                        // tDetail_ColumnChanged cleared Brutto, Netto and enth. MWSt. The guard keeps
+                        // the row calculations out of them; they run when the editor commits the rate.
+                        IsInsideColumnChanged = true;
+                        try
+                        {
+                            //Hier der Trick - man will eigentlich nur einen Cell-Format Wert zurückbekommen, kann aber am Cell-Typ FormattedValue auch den ersten ValueType bereitstellen
+                            ArtikelCell.Value = recTable.Rows[0][Wert];
+                            // Writing the lookup value into the cell lets the cell's own
+                            // FormattedValue apply the grid column's format; the old value is restored
+                            // on the next line so only the editing control's text changes.
+                            FormattedValue = ((DataGridViewCell)ArtikelCell).FormattedValue as string;
+                            // Restore the cell value at once, so the row keeps its old value until the
+                            // editor commits the formatted text.
+                            ArtikelCell.Value = ExistingValue;
+                        }
+                        finally
+                        {
+                            IsInsideColumnChanged = false;
+                        }
 
                         ((TextBoxBase)dgvEditCtl).Text = FormattedValue;
                         ((SearchTrigger)sender).Owner.Searching = false;
