@@ -165,7 +165,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			_PruefWert = _Unveraendert;
 			if (IsCurrentCellDirty && IsCurrentCellInEditMode)
 				Uebernehmen();
-			if (Zelle == CurrentCell && Zelle.IsInEditMode)
+			// Nur, was nicht schon übernommen ist: sonst schriebe Mono einen in ColumnChanging abgelehnten Wert noch einmal
+			// (Eingangsrechnung: nach „No“ auf die Frage zum Satzwechsel kam sie erneut, ungezeichnet, und die Maske hing).
+			else if (Zelle == CurrentCell && Zelle.IsInEditMode)
 			{
 				object Wert = Zelle.ParseFormattedValue(Zelle.EditedFormattedValue, Zelle.InheritedStyle, null, null);
 				if (!Equals(Wert, Zelle.Value)) _PruefWert = Wert;
