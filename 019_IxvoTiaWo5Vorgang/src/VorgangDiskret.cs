@@ -79,6 +79,11 @@ namespace IxvoTia.Wo5.Vorgang
             CtorPresets = Presets;
         }
 
+        /// <summary>Druckdienst für markierte Vorgänge der Verwaltung (Print_Distincts, PrintDistincs_GetPrintItem): nur der Vorgang.</summary>
+        public VorgangDiskret(TypedTableTypedKey<TVorgang, int> ID) : this(ID, null, null)
+        {
+        }
+
         public VorgangDiskret(TypedTableTypedKey<TVorgang, int> TemplateID, CallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback, TableKey RelatedID, Dictionary<string, string> Presets)
             : this(TemplateID, NewVorgangID_Callback, Presets)
         {

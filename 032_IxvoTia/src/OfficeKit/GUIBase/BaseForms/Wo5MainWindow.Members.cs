@@ -268,7 +268,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         /// <summary>
         /// Eine Kopie von Data, deren erste Tabelle nur Rows enthält, in deren Reihenfolge (z.B. Sortierung und Filter eines
-        /// Grids). OtherTables: die übrigen Tabellen mitkopieren.
+        /// Grids). OtherTables: die übrigen Tabellen mitkopieren; sonst nur die Elternzeilen von Rows (z.B. die Vorgangsart, die
+        /// der Stapeldruck der Vorgänge mit GetParentRow liest).
         /// </summary>
         protected SimmoTech.Utils.Data.FastSerializableDataSet GetSortedFilteredDataSet(SimmoTech.Utils.Data.FastSerializableDataSet Data, DataRow[] Rows, bool OtherTables = true)
         {
@@ -285,6 +286,19 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         continue;
                     foreach (DataRow Row in Table.Rows)
                         Result.Tables[Table.TableName].ImportRow(Row);
+                }
+            }
+            else
+            {
+                foreach (DataRelation Relation in Main.ParentRelations)
+                {
+                    var Parents = new HashSet<DataRow>();
+                    foreach (DataRow Row in Rows)
+                    {
+                        DataRow Parent = Row.GetParentRow(Relation.RelationName);
+                        if (Parent != null && Parents.Add(Parent))
+                            Result.Tables[Relation.ParentTable.TableName].ImportRow(Parent);
+                    }
                 }
             }
             return Result;
