@@ -9,7 +9,7 @@ namespace IxvoTia.OfficeKit.Printing
 	/// Adapter contract combining the print service with its provider info; setup data travels as
 	/// opaque provider-specific bytes.
 	/// </summary>
-	public interface IPrintAdapter: IKitServiceService, IPrintServiceInfos
+	public interface IPrintAdapter: IKitServiceService, IPrintServiceInfos, IDisposable
 	{
 		byte[] ProviderSpecificPrintSetup { get; set; }
 		/// <summary>

@@ -222,6 +222,68 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Contains("Das Land der Käuferadresse muss gesetzt sein!", ERechnungGemeldet ?? string.Join(" | ", meldungen));
 		}
 
+		/// <summary>Auf der Seite „Rechnung“ der Vorgangsliste die Rechnungen mit den Nummern (Argument, durch Komma getrennt) markiert, wie mit Umschalt+Klick.</summary>
+		private static string RechnungenMarkieren(Form liste)
+		{
+			object navigator = Feld(liste, "OkNavigatorContent");
+			PropertyInfo gewaehlt = navigator.GetType().GetProperty("SelectedPage");
+			Control seite = ((IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator)).Cast<Control>().Single(p => p.Name == "Rechnung");
+			if (gewaehlt.GetValue(navigator) != seite)
+			{
+				gewaehlt.SetValue(navigator, seite);
+				return null;
+			}
+			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
+			string[] nummern = Programmlauf.Argument.Split(',');
+			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView v && nummern.Contains(v["_ve_fs_Vorgangsnummer"] as string)).ToList();
+			if (zeilen.Count != nummern.Length)
+				return null;
+			grid.CurrentCell = zeilen[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			zeilen.ForEach(z => z.Selected = true);
+			return grid.SelectedRows.Count.ToString();
+		}
+
+		/// <summary>
+		/// Job: zwei Rechnungen auf einmal drucken. In „Aufträge (verwalten)“ auf der Seite „Rechnung“ beide markiert, im Druckmenü unter
+		/// „Vorgang“ „drucken“, die Frage „alle ausgewählten“ mit Ja, der Druckdialog der ersten „OK“; die zweite folgt mit ihren
+		/// Einstellungen. Jede Drucksitzung gibt mit ihrer Maske die Sperre der Engine frei (sonst wartete die zweite auf sie): beide
+		/// Rechnungen sind danach „fertig“, „Ausgabe erfolgreich.“.
+		/// </summary>
+		[Fact]
+		public void Zwei_markierte_Rechnungen_drucken()
+		{
+			string firma = "Stapel " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			for (int i = 0; i < 2; i++)
+			{
+				programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+				Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
+				Vorgang.VorgangDiskretTests.Speichern(programm);
+			}
+			string status = $"SELECT [VorgangStatus_FixedChoiceID] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]";
+			string[] nummern = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]").Rows.Cast<DataRow>().Select(r => (string)r[0]).ToArray();
+			Assert.Equal(2, nummern.Length);
+
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string markiert = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); markiert == null && DateTime.Now < bis; Thread.Sleep(500))
+				markiert = programm.Lauf.ImFenster("VorgangVerwaltung", RechnungenMarkieren, argument: string.Join(",", nummern));
+			Assert.Equal("2", markiert);
+			programm.Lauf.ImFenster("VorgangVerwaltung", VorgangDruckmenue, nurAnstossen: true, argument: "Print");
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(90); !meldungen.Contains("Ausgabe erfolgreich.") && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				// Der Druckdialog gehört dem Faden der ersten Rechnung: nur bis sie gedruckt ist.
+				if ((int)Db.Tabelle(programm.Lauf.MandantDb, status).Rows[0][0] != 4)
+					try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			Assert.True(meldungen.Contains("Ausgabe erfolgreich."), "nicht fertig. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Equal(new[] { 4, 4 }, Db.Tabelle(programm.Lauf.MandantDb, status).Rows.Cast<DataRow>().Select(r => (int)r[0]));
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+		}
+
 		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: der Empfänger (Argument) eingetragen, „Senden“.</summary>
 		private static string EMailSenden(Form dialog)
 		{
