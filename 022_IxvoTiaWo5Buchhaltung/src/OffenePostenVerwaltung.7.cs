@@ -245,7 +245,16 @@ namespace IxvoTia.Wo5.Buchhaltung
 				Cursor.Current = Cursors.Default;
 			}
 
-			return HandlePrintJob(RequestedJob, pj);
+			// The print session ends with the print, as in PrintList. Otherwise it keeps the List & Label job lock on this
+			// thread, and a later print on another thread (batch print of the orders) waits for it in vain.
+			try
+			{
+				return HandlePrintJob(RequestedJob, pj);
+			}
+			finally
+			{
+				RequestedJob.Dispose();
+			}
 		}
 
 		/// <summary>
