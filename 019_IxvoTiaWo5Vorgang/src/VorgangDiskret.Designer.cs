@@ -78,7 +78,7 @@ namespace IxvoTia.Wo5.Vorgang
             // 
             this.Kunde.Dock = DockStyle.Fill;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = OKMaskSearch.Orientation.horizontal;
+            this.Kunde.OrientationMode = OKMaskSearch.Orientation.vertical;
             this.Kunde.SearchMode = OKMaskSearch.Search.Kunde;
             this.Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Kunde.ViewMode = OKMaskSearch.View.All;

@@ -354,7 +354,7 @@ namespace IxvoTia.Wo5.Vorgang
             Lieferant.Location = new Point(15, 15);
             Lieferant.ManualInput = false;
             Lieferant.Name = "Lieferant";
-            Lieferant.OrientationMode = OKMaskSearch.Orientation.horizontal;
+            Lieferant.OrientationMode = OKMaskSearch.Orientation.vertical;
             Lieferant.PCS = null;
             Lieferant.PersonBewertung_FixedChoiceID = 0;
             Lieferant.PersonID = 0;
