@@ -1,6 +1,7 @@
 // Stand-in für List & Label 12 (evrilix.ListLabel12): Ereignisdaten und Delegaten der
-// Komponente. Die Rückruf-Ereignisse (Zeichnen, Menüs, Vorschau ...) löst der Stand-in nie aus:
+// Komponente. Die Rückruf-Ereignisse (Zeichnen, Menüs, Vorschau ...) löst der Stand-in nicht aus:
 // er hat keine Oberfläche und kein Layout; sie halten nur die Daten, mit denen die Komponente sie baut.
+// Ausnahme: je Seite ein DrawObject (LlCore.LlPrint), in dem der Druckadapter die Empfänger der E-Mail liest.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;

@@ -18,6 +18,7 @@ namespace evrilix.ListLabel12
 	{
 		const int WarningPageFull = -998;
 		const int WarningRepeatData = -996;
+		const short NfyDrawObject = 20;
 
 		readonly Dictionary<LlOption, int> Options = new Dictionary<LlOption, int>();
 		readonly Dictionary<LlOptionString, string> OptionStrings = new Dictionary<LlOptionString, string>();
@@ -101,6 +102,15 @@ namespace evrilix.ListLabel12
 		}
 
 		public void LlSetDefaultProjectParameter(string name, string value, LlProjectParameterFlag flags) { ProjectParameters[name] = value; }
+		/// <summary>Ein Projektparameter (z.B. LL.MAIL.To), ausgewertet wie ein Ausdruck (LlExprEvaluateVar); null, wenn er fehlt.</summary>
+		public string LlPrintGetProjectParameter(string name, bool evaluated)
+		{
+			if (!ProjectParameters.TryGetValue(name, out string value) || !evaluated)
+				return value;
+			int h = LlExprParse(value, true);
+			try { return Convert.ToString(LlExprEvaluateVar(h), System.Globalization.CultureInfo.InvariantCulture); }
+			finally { LlExprFree(h); }
+		}
 		#endregion
 
 		#region Designer, Vorschau, Drucker: ohne Oberfläche
@@ -232,12 +242,35 @@ namespace evrilix.ListLabel12
 
 		public void LlPrintSetBoxText(string text, int percent) { }
 
-		/// <summary>Beginnt eine Seite mit den aktuellen Variablen; es gibt keinen Seitenüberlauf.</summary>
+		/// <summary>
+		/// Beginnt eine Seite mit den aktuellen Variablen; es gibt keinen Seitenüberlauf. Die Seite „zeichnet“ ein Objekt: der
+		/// Rückruf NFY_DRAWOBJECT, in dem der Aufrufer z.B. die Projektparameter der E-Mail liest.
+		/// </summary>
 		public bool LlPrint()
 		{
 			if (Output != null)
+			{
 				Output.Page(Variables);
+				DrawObject();
+			}
 			return true;
+		}
+
+		void DrawObject()
+		{
+			if (Callback == null)
+				return;
+			// Ohne Namen: die Komponente schreibt die Struktur zurück und gibt dabei die alte Zeichenkette frei (mit einem
+			// Namen brach der Prozess unter Mono mit „free(): invalid pointer“ ab).
+			var obj = new LlObject { lStructSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(LlObject)) };
+			IntPtr p = System.Runtime.InteropServices.Marshal.AllocHGlobal(obj.lStructSize);
+			try
+			{
+				System.Runtime.InteropServices.Marshal.StructureToPtr(obj, p, false);
+				Callback(NfyDrawObject, p, 0);
+				System.Runtime.InteropServices.Marshal.DestroyStructure(p, typeof(LlObject));
+			}
+			finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(p); }
 		}
 
 		/// <summary>

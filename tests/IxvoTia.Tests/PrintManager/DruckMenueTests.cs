@@ -222,7 +222,7 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Contains("Das Land der Käuferadresse muss gesetzt sein!", ERechnungGemeldet ?? string.Join(" | ", meldungen));
 		}
 
-		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: der Empfänger (Argument) eingetragen, „Senden“.</summary>
+		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: „Senden“ an den vorbelegten Empfänger.</summary>
 		private static string EMailSenden(Form dialog)
 		{
 			var senden = (Button)Feld(dialog, "BtnSenden");
@@ -235,14 +235,13 @@ namespace IxvoTia.Tests.PrintManager
 				dialog.DialogResult = DialogResult.Cancel;
 				return status;
 			}
-			((TextBox)Feld(dialog, "TxtAn")).Text = Programmlauf.Argument;
 			senden.PerformClick();
 			return ((Label)Feld(dialog, "LblStatus")).Text;
 		}
 
 		/// <summary>
 		/// Job: eine Rechnung als E-Mail. In „Aufträge (verwalten)“ im Druckmenü unter „Vorgang“ „als EMail senden“ (Druckdienst
-		/// KIT.VorgangDiskret.SendAsEMail+RechnungNetto): Druckdialog „OK“, im E-Mail-Dialog der Empfänger und „Senden“; MailKit liefert
+		/// KIT.VorgangDiskret.SendAsEMail+RechnungNetto): Druckdialog „OK“, im E-Mail-Dialog die Adresse des Kunden und „Senden“; MailKit liefert
 		/// sie an den SMTP-Server der eigenen Daten (ein Empfänger des Tests), ihr Text ist der Bericht der Rechnung.
 		/// </summary>
 		[Fact]
@@ -267,13 +266,19 @@ namespace IxvoTia.Tests.PrintManager
 					string nummer = RechnungAusgeben(programm, firma, null, "SendAsEMail", () => server.Nachrichten.Count > 0, () =>
 					{
 						try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
-						try { meldungen.Add(programm.Lauf.ImFenster("EmailDialog", EMailSenden, TimeSpan.Zero, argument: "einkauf@post.example")); } catch (TimeoutException) { }
+						try { meldungen.Add(programm.Lauf.ImFenster("EmailDialog", EMailSenden, TimeSpan.Zero)); } catch (TimeoutException) { }
 						try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+					}, kunde =>
+					{
+						// Der Kunde mit E-Mail-Adresse: der E-Mail-Dialog trägt sie als Empfänger ein (LL.MAIL.To).
+						db.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { kunde, "einkauf@post.example" });
+						Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
 					});
 					Assert.True(server.Nachrichten.Count == 1, "keine E-Mail. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 					Assert.Equal(new[] { "einkauf@post.example" }, server.Empfaenger);
 					string nachricht = server.Nachrichten[0];
-					Assert.Contains("From: Muster GmbH <buero@muster.example>", nachricht);
+					// Absender: die Adresse der eigenen Daten (LL.MAIL.From), ohne sie die der SMTP-Einstellungen (mit Anzeigename).
+					Assert.Matches("From: (Muster GmbH <)?buero@muster.example", nachricht);
 					// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
 					string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
 					Assert.Contains("TVorgang.VorgangNummer = " + nummer, text);

@@ -280,7 +280,11 @@ namespace IxvoTia.Wo5.PrintManager
 
 			// The first call passes a null buffer to get the required size. The second call fills
 			// the buffer, and a return of 0 means success.
-			int bufSize = _LlPrintGetProjectParameter(hLlJob, parameter, evaluated ? 1 : 0, null, 0, ref bufferSize);
+			int bufSize;
+			// Without the native engine (cull12.dll, e.g. under Mono) the engine object itself holds
+			// the project parameters.
+			try { bufSize = _LlPrintGetProjectParameter(hLlJob, parameter, evaluated ? 1 : 0, null, 0, ref bufferSize); }
+			catch (DllNotFoundException) { return LL.Core.LlPrintGetProjectParameter(parameter, evaluated); }
 			Char[] buf = new char[bufSize];
 			if (_LlPrintGetProjectParameter(hLlJob, parameter, evaluated ? 1 : 0, buf, bufSize, ref bufferSize) == 0)
 			{
