@@ -85,14 +85,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnRowLeave(DataGridViewCellEventArgs e)
 		{
 			if (_NeuerEintrag != null && e.RowIndex == NewRowIndex && DataSource is BindingSource bs)
-			{
-				bs.RaiseListChangedEvents = false;
-				try { ((ICancelAddNew)bs).CancelNew(bs.IndexOf(_NeuerEintrag)); _NeuerEintrag = null; }
-				finally { bs.RaiseListChangedEvents = true; }
-				// Die Position des CurrencyManagers zeigte noch auf den verworfenen Eintrag.
-				typeof(CurrencyManager).GetField("listposition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(bs.CurrencyManager, bs.Count - 1);
-			}
+				NeuenEintragVerwerfen(bs);
 			base.OnRowLeave(e);
+		}
+
+		private void NeuenEintragVerwerfen(BindingSource bs)
+		{
+			bs.RaiseListChangedEvents = false;
+			try { ((ICancelAddNew)bs).CancelNew(bs.IndexOf(_NeuerEintrag)); _NeuerEintrag = null; }
+			finally { bs.RaiseListChangedEvents = true; }
+			// Die Position des CurrencyManagers zeigte noch auf den verworfenen Eintrag.
+			typeof(CurrencyManager).GetField("listposition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(bs.CurrencyManager, bs.Count - 1);
 		}
 
 		// Mono: ein Klick in eine andere Zeile einer gebundenen Tabelle setzt die Position der Liste, und Monos Antwort darauf
@@ -120,9 +123,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (Geklickt is DataGridViewRow GeklickteZeile) GeklickteZeile.Selected = !War; else ((DataGridViewCell)Geklickt).Selected = !War;
 		}
 
-		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab und Return
-		// im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht). Wie unter
-		// .NET gehen sie an ProcessDialogKey der Tabelle.
+		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab, Return und
+		// Escape im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht,
+		// Escape verwarf nichts). Wie unter .NET gehen sie an ProcessDialogKey der Tabelle.
 		protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
 		{
 			base.OnEditingControlShowing(e);
@@ -158,7 +161,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			if (_Uebernehmen) return;
 			DataGridViewCell Zelle = CurrentCell;
-			base.OnCellValidating(e);
+			bool NeueZeile = _NeuerEintrag != null && CurrentCellAddress.Y == NewRowIndex;
+			_Bestaetigt = false;
+			_Pruefung = true;
+			try { base.OnCellValidating(e); }
+			finally { _Pruefung = false; }
+			// Hat die Suche die Eingabe der neuen Zeile verworfen (CancelEdit), bleibt die Zelle: Monos EndEdit machte sonst die
+			// neue Zeile ohne Eintrag zur Datenzeile, und der Wechsel ginge in eine Zelle außerhalb der Tabelle.
+			if (NeueZeile && _NeuerEintrag == null) { e.Cancel = true; Focus(); }
 			_Pruefzelle = null;
 			if (!_Mono || e.Cancel || Zelle == null) return;
 			_Pruefzelle = CurrentCell;
@@ -191,10 +201,50 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			base.OnCellEndEdit(e);
 		}
 
+		// Solange CellValidating läuft (die Suche einer Spalte am Eingabefeld), gehören die Tasten der Suche: ein zweites Tab
+		// wechselte sonst mitten in der Prüfung die Zelle, und Monos CommitEdit schrieb danach den Text der verlassenen Zelle in
+		// die nächste („Couldn't store <Porto> in _vewcy_Einnahme Column. Expected type is Decimal.“).
+		private bool _Pruefung;
+
 		private void EditingControl_DialogKeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return) || EditingControl != sender) return;
-			e.Handled = e.SuppressKeyPress = ProcessDialogKey(e.KeyData);
+			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return && e.KeyCode != Keys.Escape) || EditingControl != sender) return;
+			if (_Pruefung) { e.Handled = e.SuppressKeyPress = true; return; }
+			// Die offene Liste eines Auswahlfelds schließt Escape selbst.
+			if (e.KeyCode == Keys.Escape && sender is ComboBox Liste && Liste.DroppedDown) return;
+			_Bestaetigt = false;
+			_Escape = e.KeyCode == Keys.Escape;
+			try { e.Handled = e.SuppressKeyPress = ProcessDialogKey(e.KeyData); }
+			finally { _Escape = false; }
+			if (IsCurrentCellInEditMode) return;
+			_ZelleGeaendert = false;
+			// Monos CancelEdit gibt den Fokus nicht an die Tabelle zurück (mit dem Eingabefeld war er fort, Tasten gingen ins Leere).
+			if (e.KeyCode == Keys.Escape) Focus();
+		}
+
+		// Mono: CancelEdit in der neuen Zeile nimmt deren Eintrag über CancelCurrentEdit zurück, und auf dessen ListChanged nahm
+		// Monos Tabelle die neue Zeile selbst heraus (die letzte Datenzeile galt dann als neue; eine laufende Navigation zeigte
+		// auf eine Zelle außerhalb der Tabelle: Absturz in OnLostFocus). Wie beim Verlassen der Zeile wird der Eintrag vorher
+		// ohne Listenereignisse verworfen, beim Abkoppeln des Eingabefelds, das CancelEdit (Escape; eine Suche, die die Eingabe
+		// verwirft) wie EndEdit vorausgeht; bei EndEdit kam vorher CellValidated. Die neue Zeile bleibt und legt beim nächsten
+		// Bearbeiten einen neuen Eintrag an.
+		private bool _Escape, _Bestaetigt, _Verworfen;
+
+		internal void EingabefeldAbgekoppelt()
+		{
+			if (!_Mono || !(_Escape || _Pruefung) || _Bestaetigt || _NeuerEintrag == null || CurrentCellAddress.Y != NewRowIndex || !(DataSource is BindingSource bs)) return;
+			NeuenEintragVerwerfen(bs);
+			_Verworfen = true;
+			_ZelleGeaendert = false;
+			InvalidateRow(NewRowIndex);
+		}
+
+		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		{
+			if (_Verworfen && _NeuerEintrag == null && e.RowIndex == NewRowIndex)
+				OnUserAddedRow(new DataGridViewRowEventArgs(Rows[e.RowIndex]));
+			_Verworfen = false;
+			base.OnCellBeginEdit(e);
 		}
 
 		// Mono: CommitEdit liest den Wert des Eingabefelds vor CellValidating und schreibt ihn danach in die dann aktuelle Zelle.
@@ -212,6 +262,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnCellValidated(DataGridViewCellEventArgs e)
 		{
 			if (_Uebernehmen) return;
+			_Bestaetigt = true;
 			base.OnCellValidated(e);
 			_ZelleNachPruefung = _Pruefzelle;
 			_WertNachPruefung = _PruefWert;
@@ -301,6 +352,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				&& OwningColumn != null && Eintrag.Row.Table.Columns.Contains(OwningColumn.DataPropertyName))
 				return Eintrag[OwningColumn.DataPropertyName];
 			return wert;
+		}
+
+		// Mono: bei CancelEdit in der neuen Zeile wird ihr Eintrag verworfen (KryptonDataGridView.EingabefeldAbgekoppelt).
+		public override void DetachEditingControl()
+		{
+			(DataGridView as KryptonDataGridView)?.EingabefeldAbgekoppelt();
+			base.DetachEditingControl();
 		}
 
 		protected override bool SetValue(int rowIndex, object value)
