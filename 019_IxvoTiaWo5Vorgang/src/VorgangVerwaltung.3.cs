@@ -103,6 +103,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 DGVMainVorgaenge.Location = new Point(0, 0);
                 DGVMainABOVorgaenge.Location = new Point(0, 0);
+                DGVMainHistory.Location = new Point(0, 0);
 
                 // Users with full ERP rights get the footer panel below the grid, so the grid
                 // leaves room for it; otherwise the grid fills the whole panel.
@@ -116,11 +117,14 @@ namespace IxvoTia.Wo5.Vorgang
                 }
 
                 DGVMainABOVorgaenge.Height = OkSplitContainerMasterDetail.Panel1.Height;
+                DGVMainHistory.Height = OkSplitContainerMasterDetail.Panel1.Height;
 
                 DGVMainVorgaenge.Width = OkSplitContainerMasterDetail.Panel1.Width;
                 DGVMainVorgaenge.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 DGVMainABOVorgaenge.Width = OkSplitContainerMasterDetail.Panel1.Width;
                 DGVMainABOVorgaenge.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                DGVMainHistory.Width = OkSplitContainerMasterDetail.Panel1.Width;
+                DGVMainHistory.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             }
             finally
             {

@@ -139,6 +139,9 @@ namespace IxvoTia.Wo5.Vorgang
             this.OkNavigatorContent.Button.ButtonDisplayLogic = ButtonDisplayLogic.None;
             this.OkNavigatorContent.Button.CloseButtonAction = CloseButtonAction.None;
             this.OkNavigatorContent.Button.CloseButtonDisplay = ButtonDisplay.Hide;
+            this.OkNavigatorContent.Selecting += this.OkNavigatorContent_Selecting;
+            this.OkNavigatorContent.Deselecting += this.OkNavigatorContent_Deselecting;
+            this.OkNavigatorContent.SelectedPageChanged += this.OkNavigatorContent_SelectedPageChanged;
             // 
             // OkSearchBarMaster
             // 
@@ -350,6 +353,9 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVMainVorgaenge.SortInfoProviders.Add(new OKGridBase.SortByColumnInfoProviderSetup() { Provider = this.OkButtonSortSplit, HeaderText = "Vorgänge sortieren" });
             this.DGVMainVorgaenge.TabIndex = 3;
             this.DGVMainVorgaenge.VScrollValue = 0;
+            this.DGVMainVorgaenge.CellDoubleClick += this.DGVMainXXX_CellDoubleClick;
+            this.DGVMainVorgaenge.KeyDown += this.DGVMain_KeyDown;
+            this.DGVMainVorgaenge.MouseDown += this.DGVMainVorgaenge_MouseDown;
             // 
             // DGVMainABOVorgaenge
             // 
@@ -392,6 +398,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.OkNavigatorDetail.Button.ButtonDisplayLogic = ButtonDisplayLogic.None;
             this.OkNavigatorDetail.Button.CloseButtonAction = CloseButtonAction.None;
             this.OkNavigatorDetail.Button.CloseButtonDisplay = ButtonDisplay.Hide;
+            this.OkNavigatorDetail.Selected += this.OkNavigatorDetail_Selected;
             this.OkNavigatorDetail.Group.GroupBackStyle = PaletteBackStyle.FormMainClient;
             this.OkNavigatorDetail.Group.GroupBorderStyle = PaletteBorderStyle.HeaderForm;
             this.OkNavigatorDetail.Location = new System.Drawing.Point(10, 0);
@@ -527,6 +534,9 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVDetailVorgaenge.Size = new System.Drawing.Size(881, 199);
             this.DGVDetailVorgaenge.TabIndex = 4;
             this.DGVDetailVorgaenge.VScrollValue = 0;
+            this.DGVDetailVorgaenge.CellDoubleClick += this.DGVDetailVorgaenge_CellDoubleClick;
+            this.DGVDetailVorgaenge.KeyDown += this.DGVDetailVorgaenge_KeyDown;
+            this.DGVDetailVorgaenge.MouseDown += this.DGVDetailVorgaenge_MouseDown;
             // 
             // PageDetailABOEinstellungen
             // 
@@ -660,6 +670,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.CmdNewDetail.Text = "";
             this.CmdNewDetail.TextLine1 = "";
             this.CmdNewDetail.TextLine2 = "";
+            this.CmdNewDetail.Execute += this.CmdNewDetail_Execute;
             // 
             // ContextMenuDetail
             // 
@@ -677,6 +688,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.CmdEditDetail.Text = "";
             this.CmdEditDetail.TextLine1 = "";
             this.CmdEditDetail.TextLine2 = "";
+            this.CmdEditDetail.Execute += this.CmdEditDetail_Execute;
             // 
             // CmdDeleteDetail
             // 
@@ -689,6 +701,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.CmdDeleteDetail.Text = "";
             this.CmdDeleteDetail.TextLine1 = "";
             this.CmdDeleteDetail.TextLine2 = "";
+            this.CmdDeleteDetail.Execute += this.CmdDeleteDetail_Execute;
             // 
             // CmdPrintDetail
             // 
@@ -701,6 +714,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.CmdPrintDetail.Text = "";
             this.CmdPrintDetail.TextLine1 = "";
             this.CmdPrintDetail.TextLine2 = "";
+            this.CmdPrintDetail.Execute += this.CmdPrintDetail_Execute;
             // 
             // DGVMainHistory
             // 
