@@ -298,7 +298,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 case DataSetKey_Vorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     // The preset filter "Nur löschbare Vorgänge" matches a process if its number
                     // is still "Neu" or its type ID is one of the listed values; the conditions
@@ -333,7 +333,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case DataSetKey_AboVorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     if (ActualPageName != PageName_Rechnung_ABO)
                     {
@@ -344,7 +344,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case "Historie":
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     if (ActualPageName != "Historie")
                     {
