@@ -19,7 +19,7 @@ using IxvoTia.Wo5.Tools;
 namespace IxvoTia.Wo5.Vorgang
 {
     /// <summary>
-    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung, netto und brutto).
+    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung, netto und brutto, und Lieferschein).
     /// Ihr Code stand nicht im Baum; hier ihre schlichteste Form aus ihren Aufrufern: die VorgangVerwaltung ruft sie mit
     /// "NeuVonTemplate", "NeuAlsKopie" und "Bearbeiten" und dem Vorgangsart-Teil (z.B. "AngebotNetto", Konstruktor mit
     /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
@@ -35,15 +35,18 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu", "Erstellen Sie eine neue Auftragsbestätigung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AuftragsbestätigungBrutto", "Auftragsbestätigung", "Neu", "Erstellen Sie eine neue Auftragsbestätigung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungBrutto", "Rechnung", "Neu", "Erstellen Sie eine neue Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+Lieferschein", "Lieferschein", "Neu", "Erstellen Sie einen neuen Lieferschein.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotNetto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+Lieferschein", "Lieferschein", "Neu als Kopie", "Erstellen Sie einen Lieferschein als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotNetto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotBrutto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungNetto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungBrutto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungNetto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungBrutto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+Lieferschein", "Lieferschein", "bearbeiten", "Bearbeiten Sie diesen Lieferschein.", "#E20E41")]
     public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
     {
         TypedTableTypedKey<TVorgang, int> CtorID;
