@@ -31,6 +31,26 @@ namespace IxvoTia.Wo5.Vorgang
     [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+RechnungBrutto", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+RechnungBrutto", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+RechnungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+AngebotNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+AngebotNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+AngebotNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+AngebotNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+AngebotBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+AngebotBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+AngebotBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+AngebotBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+AuftragsbestätigungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+AuftragsbestätigungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+AuftragsbestätigungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+AuftragsbestätigungNetto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+AuftragsbestätigungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+AuftragsbestätigungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+AuftragsbestätigungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+AuftragsbestätigungBrutto", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "Print+Lieferschein", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsPDF+Lieferschein", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "PrintAsEXCEL+Lieferschein", typeof(IPrintRemoter))]
+    [ServicePlugin("KIT", "VorgangDiskret", "SendAsEMail+Lieferschein", typeof(IPrintRemoter))]
     public sealed partial class VorgangDiskret
     {
         protected override KitPrintJobResult InvokeRemotePrinting(bool performPrint = true, Dictionary<string, object> extraParams = null)
@@ -51,7 +71,9 @@ namespace IxvoTia.Wo5.Vorgang
             if (performPrint && Ergebnis == KitPrintJobResult.Success)
             {
                 InTageslistenEintragen();
-                ERechnungErzeugen();
+                // Eine E-Rechnung gibt es nur zu einer Rechnung (nicht zu Angebot, Auftragsbestätigung oder Lieferschein).
+                if (VorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto || VorgangTypID == (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto)
+                    ERechnungErzeugen();
             }
             return Ergebnis;
         }
