@@ -258,8 +258,9 @@ namespace IxvoTia.Wo5.Vorgang
                 case PageName_PageDetailPositionen:
 
                     // Before initialisation has finished, the positions binding source may not yet
-                    // be attached to a table, so sort and filter are only set afterwards.
-                    if (InitFinished)
+                    // be attached to a table, so sort and filter are only set afterwards. Without a
+                    // current master row (empty page) the binding source has no table to sort.
+                    if (InitFinished && dataRowView != null)
                     {
                         DataTable dt = ((BindingSource) DGVDetailPositions.DataSource).GetAttachedDataTable();
                         DataColumn JoinColumTyp = DataColumnParser.FindColumn("Typ", dt);
