@@ -199,7 +199,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             var Main = Kopfbindung = new BindingSource(WorkingDataSet, WorkingDataSet.Tables[0].TableName);
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
-                { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" } })
+                { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" }, { "Kundennummer", "PersonNummer" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
             // Die gewählte Person gleich mit Anschrift und Zahlungsziel in die Zeile: ein Neuladen der Bindung (z.B. nach einer
             // neuen Position) zeigte sonst wieder die leere Zeile.
@@ -231,7 +231,8 @@ namespace IxvoTia.Wo5.Vorgang
             // Erst alle Werte der Suche lesen: jede Änderung der Zeile frischt die Bindung auf, die der Suche dann die (noch leeren)
             // Werte der Zeile zeigte (so kamen Firma, Name und Anschrift leer in den Vorgang).
             var Felder = new Dictionary<string, string> { { "Firma", Kunde.Firma }, { "NachName", Kunde.Nachname }, { "VorName", Kunde.Vorname },
-                { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort }, { "Land", Kunde.Land }, { "USTIdNr", Kunde.UStId } };
+                { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort }, { "Land", Kunde.Land }, { "USTIdNr", Kunde.UStId },
+                { "PersonNummer", Kunde.Kundennummer } };
             Uebernehmen(Kopf, "PersonID_Fremd", Kunde.PersonID > 0 ? (object)Kunde.PersonID : DBNull.Value);
             foreach (var Feld in Felder)
                 Uebernehmen(Kopf, Feld.Key, string.IsNullOrEmpty(Feld.Value) ? (object)DBNull.Value : Feld.Value);
