@@ -103,6 +103,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 DGVMainVorgaenge.Location = new Point(0, 0);
                 DGVMainABOVorgaenge.Location = new Point(0, 0);
+                DGVMainHistory.Location = new Point(0, 0);
 
                 // Users with full ERP rights get the footer panel below the grid, so the grid
                 // leaves room for it; otherwise the grid fills the whole panel.
@@ -116,11 +117,14 @@ namespace IxvoTia.Wo5.Vorgang
                 }
 
                 DGVMainABOVorgaenge.Height = OkSplitContainerMasterDetail.Panel1.Height;
+                DGVMainHistory.Height = OkSplitContainerMasterDetail.Panel1.Height;
 
                 DGVMainVorgaenge.Width = OkSplitContainerMasterDetail.Panel1.Width;
                 DGVMainVorgaenge.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 DGVMainABOVorgaenge.Width = OkSplitContainerMasterDetail.Panel1.Width;
                 DGVMainABOVorgaenge.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                DGVMainHistory.Width = OkSplitContainerMasterDetail.Panel1.Width;
+                DGVMainHistory.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             }
             finally
             {
@@ -254,8 +258,9 @@ namespace IxvoTia.Wo5.Vorgang
                 case PageName_PageDetailPositionen:
 
                     // Before initialisation has finished, the positions binding source may not yet
-                    // be attached to a table, so sort and filter are only set afterwards.
-                    if (InitFinished)
+                    // be attached to a table, so sort and filter are only set afterwards. Without a
+                    // current master row (empty page) the binding source has no table to sort.
+                    if (InitFinished && dataRowView != null)
                     {
                         DataTable dt = ((BindingSource) DGVDetailPositions.DataSource).GetAttachedDataTable();
                         DataColumn JoinColumTyp = DataColumnParser.FindColumn("Typ", dt);
@@ -294,7 +299,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 case DataSetKey_Vorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     // The preset filter "Nur löschbare Vorgänge" matches a process if its number
                     // is still "Neu" or its type ID is one of the listed values; the conditions
@@ -329,7 +334,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case DataSetKey_AboVorgaenge:
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     if (ActualPageName != PageName_Rechnung_ABO)
                     {
@@ -340,7 +345,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case "Historie":
                     MainDataSetLoaderInfos.AttachServices = DataSet_AttachServices;
-                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.Standard;
+                    MainDataSetLoaderInfos.Mode = DataSetLoaderMode.RefreshService;
 
                     if (ActualPageName != "Historie")
                     {
