@@ -214,7 +214,11 @@ namespace IxvoTia.Wo5.Vorgang
             Datum.DataBindings.Add("Date", Main, "Datum", true, DataSourceUpdateMode.OnPropertyChanged);
             VorgangNummer.DataBindings.Add("Text", Main, "VorgangNummer", true, DataSourceUpdateMode.OnPropertyChanged);
             DGVPositionen.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangDetail");
-            WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => Berechnen();
+            // Die neue Zeile des Rasters steht erst mit ihrer Übernahme in der Tabelle und wird dann gerechnet: in einer leeren Tabelle
+            // verwarf die Berechnung (BeginLoadData/EndLoadData setzt ihre Ansicht zurück) die neue Zeile samt dem Artikel, den die
+            // Suche nach der getippten Artikelnummer in sie schrieb.
+            WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => { if (e.Row.RowState != DataRowState.Detached) Berechnen(); };
+            WorkingDataSet.Tables["TVorgangDetail"].RowChanged += (s, e) => { if (e.Action == DataRowAction.Add) Berechnen(); };
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
             ZusaetzeBinden();

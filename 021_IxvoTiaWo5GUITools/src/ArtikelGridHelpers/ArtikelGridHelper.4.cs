@@ -278,6 +278,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					DatVis vis = (o is int) ? (DatVis)o : (DatVis)(-1);
 					switch (vis)
 					{
+					case DatVis.Artikel:
 					case DatVis.Menge_Artikel:
 					case DatVis.Menge_Artikel_EKfix:
 					case DatVis.Universalpreis:
