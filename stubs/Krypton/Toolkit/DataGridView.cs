@@ -95,6 +95,11 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			base.OnRowLeave(e);
 		}
 
+		// Mono: GetCellCount(Selected) zählt nur selbst markierte Zellen, nicht die Zellen markierter Zeilen (ganze Zeile
+		// markiert: 0, „Zeilen kopieren“ im Kontextmenü der Listen blieb ohne Wirkung); SelectedCells zählt sie wie .NET mit.
+		public new int GetCellCount(DataGridViewElementStates includeFilter) =>
+			_Mono && includeFilter == DataGridViewElementStates.Selected ? SelectedCells.Count : base.GetCellCount(includeFilter);
+
 		// Mono: ein Klick in eine andere Zeile einer gebundenen Tabelle setzt die Position der Liste, und Monos Antwort darauf
 		// (OnListPositionChanged) wählt allein die neue Zeile; Strg+Klick schaltete sie danach wieder ab (keine Zeile gewählt).
 		// Wie unter .NET bleibt mit Strg die Auswahl stehen, und nur die geklickte Zeile bzw. Zelle wechselt ihren Zustand.
