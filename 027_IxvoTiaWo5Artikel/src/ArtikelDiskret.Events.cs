@@ -179,9 +179,11 @@ namespace IxvoTia.Wo5.Artikel
             if (Row != null)
             {
                 DataRow r = Row.Row;
-                // With no VAT entry selected the rate stays 0, so net and gross conversions use a
-                // rate of 0.
-                Satz = Convert.ToDecimal(r[DataColumnParser.FindColumn("Wert", r.Table)]);
+                // With no VAT entry selected, or the entry "keine Angabe" (ID 1, no value), the
+                // rate stays 0, so net and gross conversions use a rate of 0.
+                object Wert = r[DataColumnParser.FindColumn("Wert", r.Table)];
+                if (!(Wert is DBNull))
+                    Satz = Convert.ToDecimal(Wert);
             }
             return Satz;
         }
@@ -490,7 +492,10 @@ namespace IxvoTia.Wo5.Artikel
                 if (Row != null)
                 {
                     DataRow r = Row.Row;
-                    MWStSatz = Convert.ToDecimal(r[DataColumnParser.FindColumn("Wert", r.Table)]);
+                    // The entry "keine Angabe" (ID 1) has no value: rate 0, as with no selection.
+                    object Satz = r[DataColumnParser.FindColumn("Wert", r.Table)];
+                    if (!(Satz is DBNull))
+                        MWStSatz = Convert.ToDecimal(Satz);
                 }
 
                 DataGridViewRow lRow = DGVKalkulation.Rows.SharedRow(e.RowIndex);
