@@ -936,6 +936,7 @@ namespace IxvoTia.Wo5.Artikel
             this.BtnGemeinsam.Size = new System.Drawing.Size(80, 28);
             this.BtnGemeinsam.TabIndex = 48;
             this.BtnGemeinsam.Values.Text = "Ändern...";
+            this.BtnGemeinsam.Click += new System.EventHandler(this.BtnGemeinsam_Click);
             // 
             // DGVMainFahrzeuge
             // 
