@@ -222,6 +222,7 @@ namespace IxvoTia.Wo5.Artikel
             // 
             // OkButtonPrintSplit
             // 
+            this.OkButtonPrintSplit.DropDown += this.OkButtonPrintSplit_DropDown;
             this.OkButtonPrintSplit.Values.ExtraText = "Drucken";
             this.OkButtonPrintSplit.Values.Text = "";
             // 
@@ -278,6 +279,7 @@ namespace IxvoTia.Wo5.Artikel
             this.DGVDetailEnthaltenIn.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.DGVDetailEnthaltenIn.Size = new System.Drawing.Size(881, 282);
             this.DGVDetailEnthaltenIn.TabIndex = 4;
+            this.DGVDetailEnthaltenIn.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DGVDetailEnthaltenIn_CellDoubleClick);
             this.DGVDetailEnthaltenIn.VScrollValue = 0;
             // 
             // DGVMainArtikel
@@ -298,6 +300,8 @@ namespace IxvoTia.Wo5.Artikel
             sortByColumnInfoProviderSetup1.Provider = this.OkButtonSortSplit;
             this.DGVMainArtikel.SortInfoProviders.Add(sortByColumnInfoProviderSetup1);
             this.DGVMainArtikel.TabIndex = 5;
+            this.DGVMainArtikel.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DGVMain_CellDoubleClick);
+            this.DGVMainArtikel.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DGVMain_KeyDown);
             this.DGVMainArtikel.VScrollValue = 0;
             // 
             // OkNavigatorDetail
@@ -854,6 +858,7 @@ namespace IxvoTia.Wo5.Artikel
             this.CmdPrintDetail.Text = "";
             this.CmdPrintDetail.TextLine1 = "";
             this.CmdPrintDetail.TextLine2 = "";
+            this.CmdPrintDetail.Execute += new System.EventHandler(this.CmdPrintDetail_Execute);
             // 
             // ContextMenuDetail
             // 
@@ -956,6 +961,8 @@ namespace IxvoTia.Wo5.Artikel
             sortByColumnInfoProviderSetup2.Provider = this.OkButtonSortSplit;
             this.DGVMainFahrzeuge.SortInfoProviders.Add(sortByColumnInfoProviderSetup2);
             this.DGVMainFahrzeuge.TabIndex = 6;
+            this.DGVMainFahrzeuge.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DGVMain_CellDoubleClick);
+            this.DGVMainFahrzeuge.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DGVMain_KeyDown);
             this.DGVMainFahrzeuge.VScrollValue = 0;
             // 
             // ArtikelVerwaltung

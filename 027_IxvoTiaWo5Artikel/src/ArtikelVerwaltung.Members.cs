@@ -267,6 +267,35 @@ namespace IxvoTia.Wo5.Artikel
             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie des markierten Datensatzes", Wo5MainWindow.CallType.NewAsCopy, CmdNewEditRemote_FromGrid));
         }
 
+        // Das Menü des Schalters Drucken (OkButtonPrintSplit_DropDown): die Listen der Seite als Druck, PDF und Excel,
+        // ein Eintrag ruft CmdPrint_Execute mit seiner Druckart im Tag (Prepare_PrintJob). Fahrzeuge druckt die Seite nicht.
+        private new void CreatePrintContextMenuItems()
+        {
+            var Items = OkButtonPrintSplit.KitContextMenuItems.Items;
+            Items.Clear();
+            string PageName = OkNavigatorContent.SelectedPage.Name;
+            if (PageName == PageName_Artikel)
+            {
+                AddPrintItems(PrintDisplay_ArtikelMitAllenPreisen, Local_CallType_Print.Print_Main_ArtikelAllePreise_List, Local_CallType_Print.Print_Main_ArtikelAllePreise_ListAsPDF, Local_CallType_Print.Print_Main_ArtikelAllePreise_ListAsExcel);
+                AddPrintItems("Preise", Local_CallType_Print.Print_Main_Preis_List, Local_CallType_Print.Print_Main_Preis_ListAsPDF, Local_CallType_Print.Print_Main_Preis_ListAsEXCEL);
+                AddPrintItems("Artikel", Local_CallType_Print.Print_Main_Artikel_List, Local_CallType_Print.Print_Main_Artikel_ListAsPDF, Local_CallType_Print.Print_Main_Artikel_ListAsEXCEL);
+                AddPrintItems(PrintDisplay_Bestaende, Local_CallType_Print.Print_Main_Bestand_List, Local_CallType_Print.Print_Main_Bestand_ListAsPDF, Local_CallType_Print.Print_Main_Bestand_ListAsEXCEL);
+                Items.Add(CMCHelper.CreateMenuHeading("Etiketten"));
+                Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_Print.Print_Main_Etiketten, CmdPrint_Execute));
+            }
+            else if (PageName != "Fahrzeug")
+                AddPrintItems(PageName, Local_CallType_Print.Print_Main_List, Local_CallType_Print.Print_Main_ListAsPDF, Local_CallType_Print.Print_Main_ListAsEXCEL);
+        }
+
+        private void AddPrintItems(string Heading, Local_CallType_Print Drucken, Local_CallType_Print AlsPDF, Local_CallType_Print AlsExcel)
+        {
+            var Items = OkButtonPrintSplit.KitContextMenuItems.Items;
+            Items.Add(CMCHelper.CreateMenuHeading(Heading));
+            Items.Add(CMCHelper.CreateItem("drucken", Drucken, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, AlsPDF, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Properties.Resources.ExcelExport_16, AlsExcel, CmdPrint_Execute));
+        }
+
         // Die Kontextmenüs, die dieses Fenster füllt, werden vor dem Freigeben geleert.
         private void DetachContextInfos()
         {
