@@ -303,7 +303,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// </summary>
         protected void CreatePrintContextMenuItems()
         {
-            var Items = new KryptonContextMenuItems();
+            // Der Schalter zeigt seine KitContextMenuItems (eine zugewiesene KryptonContextMenu verwirft OKSplitButton).
+            var Items = OkButtonPrintSplit.KitContextMenuItems;
+            Items.Items.Clear();
             string Prefix = GetType().Name + "_";
             foreach (CallType_PrintSend Type in Enum.GetValues(typeof(CallType_PrintSend)))
             {
@@ -314,24 +316,19 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 Item.Click += CmdPrint_Execute;
                 Items.Items.Add(Item);
             }
-            var Menu = new KryptonContextMenu();
-            Menu.Items.Add(Items);
-            OkButtonPrintSplit.KryptonContextMenu = Menu;
         }
 
         /// <summary>Das Druckmenü der Verwaltungsfenster: Liste der Hauptansicht als Druck, PDF und Excel.</summary>
         protected void CreateCMI_MasterPrint()
         {
-            var Items = new KryptonContextMenuItems();
+            var Items = OkButtonPrintSplit.KitContextMenuItems;
+            Items.Items.Clear();
             foreach (var Entry in new[] { Tuple.Create("Liste drucken", CallType_PrintSend.Print_Main_List), Tuple.Create("Liste als PDF", CallType_PrintSend.Print_Main_ListAsPDF), Tuple.Create("Liste als Excel", CallType_PrintSend.Print_Main_ListAsEXCEL) })
             {
                 var Item = new KryptonContextMenuItem(Entry.Item1) { Tag = Entry.Item2 };
                 Item.Click += CmdPrint_Execute;
                 Items.Items.Add(Item);
             }
-            var Menu = new KryptonContextMenu();
-            Menu.Items.Add(Items);
-            OkButtonPrintSplit.KryptonContextMenu = Menu;
         }
 
         /// <summary>Versendet die Ausgabe eines Druckauftrags (PDF) als Anhänge einer E-Mail.</summary>
