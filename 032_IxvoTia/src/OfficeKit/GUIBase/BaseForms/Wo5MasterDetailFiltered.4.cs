@@ -123,6 +123,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 {
                     case DataSetLoaderMode.Standard:
                     case DataSetLoaderMode.Standard_BigSet:
+                        // No loader helper, but an entry (null): deleting looks the key up in
+                        // DataSetKeyToLoaderHelper and then deletes through the default manager.
+                        DataSetKey2LoaderHelpers[Key] = null;
                         break;
                     case DataSetLoaderMode.RefreshService:
                     case DataSetLoaderMode.RefreshService_BigSet:
