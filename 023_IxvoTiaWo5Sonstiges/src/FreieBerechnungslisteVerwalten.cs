@@ -521,6 +521,12 @@ namespace IxvoTia.Wo5.Sonstiges
 
                 DataRow
                     selectedRow = DataTableInBindingSourceTools.GetDataRow(DGVMain.DataSource, aktuelleZeile);
+                // While a deleted list leaves the grid, Mono reports the selection change before the
+                // current cell moves: the row index is already past the end of the list.
+                if (selectedRow == null)
+                {
+                    return;
+                }
 
                 DGVDetail.Columns[DGVCol_Datumseingaben].HeaderText = selectedRow[Col_Datumseingaben.ColumnName].ToString();
                 DGVDetail.Columns[DGVCol_Beschreibungstext].HeaderText = selectedRow[Col_Beschreibungstext.ColumnName].ToString();
