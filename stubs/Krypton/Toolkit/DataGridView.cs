@@ -123,6 +123,42 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (Geklickt is DataGridViewRow GeklickteZeile) GeklickteZeile.Selected = !War; else ((DataGridViewCell)Geklickt).Selected = !War;
 		}
 
+		// Mono: Tab (auch Return, OKGridBase) und die Pfeile links/rechts gehen zur nächsten Anzeigeposition, auch wenn deren
+		// Spalte ausgeblendet ist; dann war keine Zelle mehr aktuell, und die nächste Eingabe ging verloren (Inventurliste:
+		// Tab aus MWSt, Netto EK blieb leer). Wie unter .NET geht es zur nächsten sichtbaren Spalte, mit Tab nach der letzten
+		// in die erste der nächsten Zeile; gewechselt wird über CurrentCell (Monos Weg: EndEdit, CellValidating).
+		protected new bool ProcessTabKey(Keys keyData) =>
+			_Mono && CurrentCell != null ? ZurSichtbarenSpalte((keyData & Keys.Shift) == Keys.Shift, true) : base.ProcessTabKey(keyData);
+
+		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+		{
+			if (_Mono && CurrentCell != null && e.KeyCode == Keys.Tab) return ProcessTabKey(e.KeyData);
+			if (_Mono && CurrentCell != null && (e.KeyData == Keys.Right || e.KeyData == Keys.Left)) { ZurSichtbarenSpalte(e.KeyData == Keys.Left, false); return true; }
+			return base.ProcessDataGridViewKey(e);
+		}
+
+		private bool ZurSichtbarenSpalte(bool Zurueck, bool Zeilenwechsel)
+		{
+			int Schritt = Zurueck ? -1 : 1, Anzeige = CurrentCell.OwningColumn.DisplayIndex, Zeile = CurrentCellAddress.Y;
+			DataGridViewColumn Spalte;
+			do
+			{
+				Anzeige += Schritt;
+				if (Anzeige < 0 || Anzeige >= Columns.Count)
+				{
+					if (!Zeilenwechsel) return false;
+					Anzeige = Zurueck ? Columns.Count - 1 : 0;
+					Zeile += Schritt;
+				}
+				if (Zeile < 0 || Zeile >= Rows.Count) return false;
+				Spalte = null;
+				foreach (DataGridViewColumn S in Columns) if (S.DisplayIndex == Anzeige) Spalte = S;
+			}
+			while (Spalte == null || !Spalte.Visible);
+			CurrentCell = this[Spalte.Index, Zeile];
+			return true;
+		}
+
 		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab, Return und
 		// Escape im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht,
 		// Escape verwarf nichts). Wie unter .NET gehen sie an ProcessDialogKey der Tabelle.
