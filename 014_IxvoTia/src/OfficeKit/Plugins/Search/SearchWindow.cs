@@ -161,8 +161,9 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 // „*“ am Anfang: der Text steht irgendwo in der Spalte („*Angebot“).
                 string Anfang = Part.StartsWith("*") ? "*" : string.Empty;
                 Part = Part.TrimStart('*');
-                // Die Spalten der Nachschlagesuchen heißen _v_fs_<Feld> (etwa _v_fs_PLZ), die Suchspalte am Feld nur <Feld>.
-                if (!Table.Columns.Contains(Col) && Table.Columns.Contains("_v_fs_" + Col)) Col = "_v_fs_" + Col;
+                // Die Spalten der Nachschlagesuchen tragen Vorsilben (_v_fs_PLZ, _vew_fs_Bezeichnung), die Suchspalte am Feld nur <Feld>.
+                DataColumn Found = DataColumnParser.FindColumn(Col, Table);
+                if (Found != null) Col = Found.ColumnName;
                 if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
                 Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
@@ -207,8 +208,6 @@ namespace IxvoTia.OfficeKit.Plugins.Search
         private void Finish(DataBaseSearch.RequestedAction Action)
         {
             if (ResultSent) return;
-            if (Action == DataBaseSearch.RequestedAction.Ok && Grid.CurrentRow == null && Grid.SelectedRows.Count == 0)
-                return;
             ResultSent = Action != DataBaseSearch.RequestedAction.None;
             Send(Action);
             this.DialogResult = Action == DataBaseSearch.RequestedAction.Cancel ? DialogResult.Cancel : DialogResult.OK;
@@ -228,7 +227,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                     foreach (DataRowView v in Data.Tables[0].DefaultView) Rows.Add(v.Row);
                 else if (Grid.SelectedRows.Count > 0)
                     for (int i = Grid.SelectedRows.Count - 1; i >= 0; i--) Rows.Add(((DataRowView)Grid.SelectedRows[i].DataBoundItem).Row);
-                else
+                // OK ohne Zeile (kein Treffer): ein leeres Ergebnis, der getippte Text bleibt im Feld.
+                else if (Grid.CurrentRow != null)
                     Rows.Add(((DataRowView)Grid.CurrentRow.DataBoundItem).Row);
                 // Die Hauptzeilen samt ihren Details (etwa die Preise eines Artikels je Preisgruppe).
                 foreach (DataRow Row in Rows)
