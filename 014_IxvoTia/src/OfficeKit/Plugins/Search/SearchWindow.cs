@@ -162,8 +162,7 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 string Anfang = Part.StartsWith("*") ? "*" : string.Empty;
                 Part = Part.TrimStart('*');
                 // Die Spalten der Nachschlagesuchen tragen Vorsilben (_v_fs_PLZ, _vew_fs_Bezeichnung), die Suchspalte am Feld nur <Feld>.
-                DataColumn Found = DataColumnParser.FindColumn(Col, Table);
-                if (Found != null) Col = Found.ColumnName;
+                if (!Table.Columns.Contains(Col) && DataColumnParser.FindColumn(Col, Table) is DataColumn Found) Col = Found.ColumnName;
                 if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
                 Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
