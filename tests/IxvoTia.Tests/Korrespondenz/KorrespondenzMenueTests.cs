@@ -288,8 +288,7 @@ namespace IxvoTia.Tests.Korrespondenz
 					Assert.True(server.Nachrichten.Count == 1, "E-Mails: " + server.Nachrichten.Count + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 					Assert.Equal(new[] { adresse }, server.Empfaenger);
 					string nachricht = server.Nachrichten[0];
-					// Absender: die Adresse der eigenen Daten (LL.MAIL.From), ohne sie die der SMTP-Einstellungen (mit Anzeigename).
-					Assert.Matches("From: (Muster GmbH <)?buero@muster.example", nachricht);
+					Assert.Matches(IxvoTia.Tests.PrintManager.DruckMenueTests.Absender(db, eigen), nachricht);
 					// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
 					string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
 					Assert.Contains("TKorrespondenz.Betreff = " + betreff, text);

@@ -284,6 +284,17 @@ namespace IxvoTia.Tests.PrintManager
 			programm.Geschlossen("VorgangVerwaltung");
 		}
 
+		/// <summary>
+		/// Der Absender: die Adresse der eigenen Daten (LL.MAIL.From; andere Tests setzen sie), ohne sie die der SMTP-Einstellungen
+		/// mit Anzeigename.
+		/// </summary>
+		internal static string Absender(IDbAccessHelpers db, int eigen)
+		{
+			string adresse = db.DbQueryTable("SELECT [Email] FROM [TPersonKommunikationsDaten] WHERE [PersonID]=@param0", eigen).Rows.Cast<DataRow>()
+				.Select(r => r[0] as string).FirstOrDefault(a => !string.IsNullOrEmpty(a));
+			return "From: " + (adresse == null ? "Muster GmbH <buero@muster.example>" : System.Text.RegularExpressions.Regex.Escape(adresse));
+		}
+
 		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: „Senden“ an den vorbelegten Empfänger.</summary>
 		private static string EMailSenden(Form dialog)
 		{
@@ -339,8 +350,7 @@ namespace IxvoTia.Tests.PrintManager
 					Assert.True(server.Nachrichten.Count == 1, "keine E-Mail. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 					Assert.Equal(new[] { "einkauf@post.example" }, server.Empfaenger);
 					string nachricht = server.Nachrichten[0];
-					// Absender: die Adresse der eigenen Daten (LL.MAIL.From), ohne sie die der SMTP-Einstellungen (mit Anzeigename).
-					Assert.Matches("From: (Muster GmbH <)?buero@muster.example", nachricht);
+					Assert.Matches(Absender(db, eigen), nachricht);
 					// Der Text ist der Bericht (HTML-Export des Stand-ins), als UTF-16 in Base64.
 					string text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(nachricht.Substring(nachricht.IndexOf("\n\n") + 2).Replace("\n", "")));
 					Assert.Contains("TVorgang.VorgangNummer = " + nummer, text);
