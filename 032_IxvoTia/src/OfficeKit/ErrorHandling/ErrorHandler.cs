@@ -453,6 +453,9 @@ namespace IxvoTia.OfficeKit.ErrorHandling
             {
                 if (c is ConfigurationException ce && ConfigErrorCallback != null && ConfigErrorCallback(ce))
                     return;
+                // Ein Abbruch bleibt auch eingepackt stumm (PrintHandling reicht ihn als PrintException weiter).
+                if (c is AbortException)
+                    return;
             }
             if (ex is AbortException || ex is TryToHandleException)
                 return;
