@@ -42,7 +42,9 @@ namespace IxvoTia.Tests.PrintManager
 			foreach (object eintrag in (System.Collections.IEnumerable)knopf.KitContextMenuItems.Items)
 				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == Programmlauf.Argument)
 				{
-					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+					// Wie ein Mausklick: ein Fehler des Eintrags geht an die Fehlerbehandlung der Oberfläche (ThreadException).
+					try { eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null); }
+					catch (TargetInvocationException e) { Application.OnThreadException(e.InnerException); }
 					return "geklickt";
 				}
 			return "kein Eintrag";
@@ -70,18 +72,8 @@ namespace IxvoTia.Tests.PrintManager
 		[Fact]
 		public void Adressliste_aus_dem_Menue_als_Excel_Datei()
 		{
-			string firma = "Export " + Guid.NewGuid().ToString("N").Substring(0, 8) + " GmbH";
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-			{
-				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Geloescht" }, new object[] { 1, firma, "Köln", false }, true, false);
-				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
-			}
+			string firma = KundeInAdressen("Export ");
 			string datei = Path.Combine(programm.Lauf.Ordner, "Adressen.xls");
-			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
-			string liste = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(30); liste == null && DateTime.Now < bis; Thread.Sleep(200))
-				liste = programm.Lauf.ImFenster("PersonVerwaltung", Gelistet, argument: firma);
-			Assert.NotNull(liste);
 			programm.Lauf.ImFenster("PersonVerwaltung", Druckmenue, nurAnstossen: true, argument: "in EXCEL Datei abspeichern");
 			var formulare = new List<string>();
 			var meldungen = new List<string>();
@@ -96,6 +88,56 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Contains(firma, File.ReadAllText(datei));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>Legt einen Kunden an (Firma: Präfix und Zufall) und öffnet „Adressen (verwalten)“, bis er darin steht; gibt die Firma.</summary>
+		private string KundeInAdressen(string praefix)
+		{
+			string firma = praefix + Guid.NewGuid().ToString("N").Substring(0, 8) + " GmbH";
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Geloescht" }, new object[] { 1, firma, "Köln", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+			}
+			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
+			string liste = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); liste == null && DateTime.Now < bis; Thread.Sleep(200))
+				liste = programm.Lauf.ImFenster("PersonVerwaltung", Gelistet, argument: firma);
+			Assert.NotNull(liste);
+			return firma;
+		}
+
+		/// <summary>Ein Meldungsfenster (Frage): liest seinen Text und antwortet „Nein“.</summary>
+		private static string Nein(Form meldung)
+		{
+			meldung.DialogResult = DialogResult.No;
+			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>
+		/// Job: ein Druck, zu dem der Druck-Manager keinen Bericht hat. „Adressen (verwalten)“, im Druckmenü „Adress-Stammdaten (jede
+		/// Adresse eine Seite)“, im Druckdialog (ohne Formular) „OK“: der Adapter fragt „Angeforderter Bericht existiert nicht. Soll er
+		/// erstellt werden?“ (unter Mono warf die Frage, ihr Besitzer lag in einer anderen Domäne); „Nein“ bricht den Druck ohne weitere
+		/// Meldung ab, die Liste bleibt offen.
+		/// </summary>
+		[Fact]
+		public void Druck_ohne_Bericht_fragt_und_bricht_mit_Nein_ab()
+		{
+			KundeInAdressen("Ohne Bericht ");
+			programm.Lauf.ImFenster("PersonVerwaltung", Druckmenue, nurAnstossen: true, argument: "Adress-Stammdaten (jede Adresse eine Seite)");
+			string frage = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); frage == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { frage = programm.Lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
+			}
+			Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", frage);
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(8); DateTime.Now < bis; Thread.Sleep(300))
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			Assert.Empty(meldungen);
+			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("PersonVerwaltung"));
 		}
 
 		/// <summary>In der Vorgangsmaske: hakt den Zusatz (Argument) an.</summary>
