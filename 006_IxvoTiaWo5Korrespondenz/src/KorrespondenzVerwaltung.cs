@@ -840,7 +840,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                 case DataSetKey_Korrespondenz:
                     Infos.AttachServices = this.DataSet_AttachServices;
-                    Infos.Mode = DataSetLoaderMode.Standard;
+                    Infos.Mode = DataSetLoaderMode.RefreshService;
 
                     // Each data set is marked on demand while its grid is not the visible one:
                     // correspondence while on Standardbrief, templates on every other page.
@@ -851,7 +851,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                 case DataSetKey_KorrespondenzTextVorlagen:
                     Infos.AttachServices = this.DataSet_AttachServices;
-                    Infos.Mode = DataSetLoaderMode.Standard;
+                    Infos.Mode = DataSetLoaderMode.RefreshService;
 
                     if (ActualPageName != PageName_StandardBrief)
                         Infos.DataSetOnDemand = true;

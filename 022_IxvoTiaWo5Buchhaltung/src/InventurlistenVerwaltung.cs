@@ -296,7 +296,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             if (DataSetKey == DataSetKey_Inventur)
             {
                 Attributes.AttachServices = DataSet_AttachServices;
-                Attributes.Mode = DataSetLoaderMode.Standard;
+                Attributes.Mode = DataSetLoaderMode.RefreshService;
             }
             else
             {

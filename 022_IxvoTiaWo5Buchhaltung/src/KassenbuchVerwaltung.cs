@@ -464,7 +464,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       if (DataSetKey == DataSetKey_Kassenbuch)
       {
         erg.AttachServices = DataSet_AttachServices;
-        erg.Mode = DataSetLoaderMode.Standard;
+        erg.Mode = DataSetLoaderMode.RefreshService;
       }
       else
       {

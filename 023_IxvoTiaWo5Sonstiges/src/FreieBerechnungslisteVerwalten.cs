@@ -391,7 +391,7 @@ namespace IxvoTia.Wo5.Sonstiges
                 case DataSetKey_FreieBerechnungsliste:
                     {
                         loaderInfos.AttachServices = this.DataSet_AttachServices;
-                        loaderInfos.Mode = DataSetLoaderMode.Standard;
+                        loaderInfos.Mode = DataSetLoaderMode.RefreshService;
                         break;
                     }
 

@@ -243,10 +243,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1).ToString("yyyy-MM-dd") + "|" + heute,
 					string.Join("|", gesperrt.Skip(1).Select(w => ((DateTime)w).ToString("yyyy-MM-dd"))));
 
-				// Die Liste lädt ihre Bücher einmal (DataSetLoaderMode.Standard, kein Refresh-Dienst): neu geöffnet zeigt sie das gesperrte Buch.
-				programm.Lauf.ImFenster("KassenbuchVerwaltung", ImPlugin.Schliessen, nurAnstossen: true);
-				Assert.Empty(programm.Geschlossen("KassenbuchVerwaltung"));
-				programm.Lauf.MenueeintragOeffnen("offene Laden-Kassenbücher (verwalten)");
+				// Die offene Liste bekommt das gesperrte Buch über ihren Refresh-Dienst, ohne Aktualisieren.
 				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 				Assert.Equal("Ein gesperrtes offene Laden-Kassenbuch kann nicht gelöscht werden!", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
