@@ -203,6 +203,19 @@ namespace IxvoTia.Wo5.Artikel
                 RefreshDetailArtikelAuswahlAndAttach(masterID);
         }
 
+        // Die Detailseiten zeichnen den Artikel nur bei einem Wechsel der Zeile; der Refresh nach dem Speichern kommt oft erst
+        // nach dem Neuzeichnen (aus dem Hintergrund), darum zeichnen sie ihn nach jedem Refresh der Artikel neu (wie PersonVerwaltung).
+        protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
+        {
+            base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
+            if (DataSetKey == DataSetKey_Artikel && !IsDisposed)
+            {
+                ForceNextDetailPageRefresh(PageName_DetailDetails);
+                ForceNextDetailPageRefresh(PageName_DetailFreitext);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, string.Empty);
+            }
+        }
+
         // Die Seite Artikel einer Artikelkombination: ihre Teile (TArtikelSetDetail über ArtikelID_Kopf) mit Anzahl.
         private const string DataSetKey_ArtikelEinerArtikelkombination = "ArtikelEinerArtikelkombination";
         private void RefreshDetailArtikelAuswahlAndAttach(int masterID)

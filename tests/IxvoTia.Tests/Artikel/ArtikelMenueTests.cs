@@ -218,10 +218,7 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
 			Assert.Equal("30.00|32.10", preis());
-			// Die offene Liste frischt ihre Verkaufspreise nach dem Speichern nicht auf (README 026, Refresh-Dienst): neu geöffnet.
-			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("ArtikelVerwaltung");
-			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
+			// Die offene Liste zeichnet die Seite „Details“ nach dem Refresh der gespeicherten Zeile neu.
 			for (int i = 0; i < 50 && details?.Contains("32") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("30[.,]00.*32[.,]10", details);

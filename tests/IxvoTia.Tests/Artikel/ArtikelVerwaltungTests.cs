@@ -60,7 +60,8 @@ namespace IxvoTia.Tests.Artikel
 				}
 			}
 			DataGridView liste = null;
-			string markiertBeimDialog = null;
+			string markiertBeimDialog = null, details = null;
+			int versuche = 0;
 			// Beide markieren, Rechtsklick, "Matchcode bzw. Bestand ändern...": Preise der Preisgruppe 1 auf Netto um 10 Prozent.
 			List<string> meldungen = Bedienen("ArtikelVerwaltung", "Allgemein+Einzelartikel", new object[0], maske => Enumerable.Repeat<Action>(() => { }, 10).Concat(new Action[]
 			{
@@ -78,6 +79,13 @@ namespace IxvoTia.Tests.Artikel
 						if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Matchcode bzw. Bestand ändern...")
 							((dynamic)eintrag).PerformClick();
 				},
+				() =>
+				{
+					// Die Seite „Details“ der aktuellen Zeile (P-1) zeichnet die Liste nach dem Refresh neu, ohne Zeilenwechsel.
+					details = Feld<Control>(maske, "RtfDetailVerkauf").Text;
+					if (!details.Contains("11.00") && ++versuche < 50)
+						throw new NochNicht();
+				},
 			}).ToArray(), dialog =>
 			{
 				markiertBeimDialog = string.Join(",", liste.SelectedRows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Nummer"]).OrderBy(n => n));
@@ -91,6 +99,7 @@ namespace IxvoTia.Tests.Artikel
 				dialog.DialogResult = DialogResult.OK;
 			});
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			Assert.Contains("11.00", details);
 			DataTable preise = Db.Tabelle(erst.MandantDb, "SELECT [Netto],[Brutto] FROM [TArtikelPreisVK] INNER JOIN [TArtikel] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] WHERE [Nummer] LIKE 'P-%' ORDER BY [Nummer]");
 			// Vorher 10/12 und 20/24: geändert ist eine Zeile mit 10 % mehr netto und dem Bruttopreis nach 19 % Mehrwertsteuer.
 			Assert.Equal("P-1,P-2 0.1 1 | 11.00/13.09 22.00/26.18", markiertBeimDialog + " | " + string.Join(" ", preise.Rows.Cast<DataRow>().Select(z =>

@@ -488,7 +488,12 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 			DetailPage detailPage;
 			// -2 can never match an ID read from a row (those are -1 or above), so the next update
 			// reloads this page even if the master row has not changed.
-			if (DetailPages.TryGetValue(detailPageName, out detailPage)) detailPage.LastParentKeyID = -2;
+			// DetailPage is a struct: the changed copy goes back into the dictionary.
+			if (DetailPages.TryGetValue(detailPageName, out detailPage))
+			{
+				detailPage.LastParentKeyID = -2;
+				DetailPages[detailPageName] = detailPage;
+			}
 		}
 
 		private void SetLastParentKeyID(String detailPageName, String parentKey, Int32 parentKeyID)
