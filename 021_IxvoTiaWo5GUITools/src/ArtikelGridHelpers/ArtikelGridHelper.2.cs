@@ -343,7 +343,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         /// <summary>
         /// A row is filled from the first default row if the callback supplies one. Otherwise, each
         /// int link column to the DataSet's first table that is still unset is tied to that table's
-        /// first row, and the visibility column is set to true.
+        /// first row, the visibility column is set to true and an unset type column gets
+        /// StandardVorgangDetailTyp.
         /// </summary>
         private void DGVArtikel_CopyDefaults(DataRow TargetRow)
         {
@@ -379,6 +380,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     VisibleCol = DataColumnParser.FindColumn("Sichtbar", TargetRow.Table);
                 if (VisibleCol != null)
                     TargetRow[VisibleCol] = true;
+                // Die Art neuer Zeilen, wie sie die Vorgabezeile der Voreinstellungen trägt: eine Zeile ohne Art blendete der Filter
+                // des Rasters mit ihrer Übernahme aus, und die Suche nach einer getippten Artikelnummer brach ab.
+                DataColumn TypCol = DataColumnParser.FindColumn("Typ", TargetRow.Table);
+                if (TypCol != null && !(TargetRow[TypCol] is int))
+                    TargetRow[TypCol] = (int)StandardVorgangDetailTyp;
             }
         }
 

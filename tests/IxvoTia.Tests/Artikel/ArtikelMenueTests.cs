@@ -319,6 +319,58 @@ namespace IxvoTia.Tests.Artikel
 			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer");
 		}
 
+		/// <summary>In der Stückliste: das Argument in „Artikel Nr“ der neuen Zeile getippt und die Eingabe beendet (sucht die Nummer).</summary>
+		private static string NummerTippen(Form maske)
+		{
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVArtikel"));
+			raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Artikel Nr");
+			raster.BeginEdit(true);
+			Sichtbar(raster.EditingControl).Text = Programmlauf.Argument;
+			raster.EndEdit();
+			return null;
+		}
+
+		/// <summary>Im Auswahlfenster der Suche, sobald es sichtbar ist und keine Zeile zeigt: „Abbrechen“.</summary>
+		private static string Abbrechen(Form fenster)
+		{
+			Button abbrechen = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "Abbrechen");
+			if (!fenster.Visible || abbrechen == null || !abbrechen.CanSelect || fenster.Controls.OfType<DataGridView>().Single().Rows.Count > 0)
+				return null;
+			Sichtbar(abbrechen).PerformClick();
+			return "abgebrochen";
+		}
+
+		/// <summary>
+		/// „Artikelkombination (neu)“ ohne Voreinstellungen, eine Artikelnummer in die neue Zeile der Stückliste getippt: eine unbekannte
+		/// öffnet das Auswahlfenster leer, abgebrochen bleibt die Stückliste leer; die Nummer eines Artikels zeigt ihn dort, gewählt steht er
+		/// mit seiner Bezeichnung in der Zeile und gespeichert in der Stückliste.
+		/// </summary>
+		[Fact]
+		public void Artikelkombination_aus_dem_Menue_mit_getippter_Artikelnummer()
+		{
+			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+			Oeffnen("ArtikelDiskret", "Artikelnummer=MKT-1|Bezeichnung=Scharnier");
+			Speichern("ArtikelDiskret");
+			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
+			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKT-S|Bezeichnung=Getippt");
+			foreach (var (nummer, aktion, erwartet) in new (string, Func<Form, string>, string)[] { ("MKT-0", Abbrechen, "abgebrochen"), ("MKT-1", Waehlen, "gewählt") })
+			{
+				programm.Lauf.ImFenster("ArtikelKombinationDiskret", NummerTippen, nurAnstossen: true, argument: nummer);
+				string antwort = null;
+				for (int i = 0; i < 100 && antwort == null; i++, Thread.Sleep(200))
+					antwort = programm.Lauf.ImFenster("SearchWindow", aktion, argument: nummer);
+				Assert.Equal(erwartet, antwort);
+				programm.Geschlossen("SearchWindow");
+			}
+			string zeilen = "";
+			for (int i = 0; i < 50 && zeilen != "MKT-1"; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("ArtikelKombinationDiskret", Stueckliste);
+			Assert.Equal("MKT-1", zeilen);
+			Speichern("ArtikelKombinationDiskret");
+			Assert.Equal(new[] { "MKT-1|Scharnier" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[TArtikelSetDetail].[Bezeichnung] FROM [TArtikelSetDetail] " +
+				"INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKT-S'").Rows.Cast<DataRow>().Select(z => z[0] + "|" + z[1]));
+		}
+
 		/// <summary>Liest die Meldung der Lizenzprüfung und beantwortet sie mit Nein (keine Testlizenz online beantragen).</summary>
 		private static string Nein(Form meldung)
 		{
