@@ -1390,7 +1390,9 @@ namespace IxvoTia.Wo5.GUITools
 
 		protected override void OnCellValueNeeded(DataGridViewCellValueEventArgs e)
 		{
-			if (DoingOwnBindings) return;
+			// Mono bindet (und fragt Werte ab: EditOnEnter beginnt die Bearbeitung der ersten Zelle) schon beim Setzen der Quelle
+			// über die Basis, bevor OnDataSourceChanged sie als DataSource übernimmt; bis dahin nennt DataSource die alte Quelle.
+			if (DoingOwnBindings || base.DataSource != gridBS) return;
 			base.OnCellValueNeeded(e);
 		}
 

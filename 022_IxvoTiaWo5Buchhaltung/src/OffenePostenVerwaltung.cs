@@ -208,7 +208,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // ==========================================================================
 
             #region Vorgänge
-            base.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterReadOnly);
+            base.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterEditable);
             // Open items only come from the data. Rows cannot be added or deleted in the main
             // grid.
             this.DGVMainOffenePosten.AllowUserToAddRows = false;

@@ -63,7 +63,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		// neue Zeile für den neuen Eintrag der Liste (ohne deren Ereignisse angelegt); verlassen, wird er übernommen, wenn die
 		// Zeile eingegeben wurde (die nächste neue Zeile folgt), sonst verworfen.
 		internal object _NeuerEintrag;
-		private static readonly bool _Mono = Type.GetType("Mono.Runtime") != null;
+		internal static readonly bool _Mono = Type.GetType("Mono.Runtime") != null;
 
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
 		{
@@ -221,7 +221,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			else if (Zelle == CurrentCell && Zelle.IsInEditMode)
 			{
 				object Wert = Zelle.ParseFormattedValue(Zelle.EditedFormattedValue, Zelle.InheritedStyle, null, null);
-				if (!Equals(Wert, Zelle.Value)) _PruefWert = Wert;
+				if (Wert != _Unveraendert && !Equals(Wert, Zelle.Value)) _PruefWert = Wert;
 			}
 		}
 
@@ -477,8 +477,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			return Umgesetzt && wert != null && wert != DBNull.Value ? (object)Equals(wert, TrueValue) : wert;
 		}
 
+		// Mono: CommitEdit übernimmt die aktuelle Zelle auch ungeändert und liest dazu ihren Wert (.NET nur eine geänderte). In
+		// einer Tabelle mit CellValueNeeded/CellValuePushed (offene Posten, „Gebucht“) schrieb das Verlassen der Zelle das Häkchen
+		// zurück, und beim Neuladen der Liste fragte Mono nach dem Wert einer Zeile, die die Datenquelle nicht mehr hatte
+		// („Grid-Fehler: Index was out of range“). Ungeändert bleibt die Zelle, wie sie ist.
+		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter) =>
+			KryptonDataGridView._Mono && IsInEditMode && !EditingCellValueChanged ? KryptonDataGridView._Unveraendert
+				: base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+
 		protected override bool SetValue(int rowIndex, object value) =>
-			base.SetValue(rowIndex, Umgesetzt && value is bool b ? (b ? TrueValue : FalseValue) : value);
+			value != KryptonDataGridView._Unveraendert && base.SetValue(rowIndex, Umgesetzt && value is bool b ? (b ? TrueValue : FalseValue) : value);
 	}
 
 	/// <summary>Eine Schaltflächen-Spalte der Krypton-Tabelle.</summary>

@@ -55,7 +55,8 @@ namespace IxvoTia.Tests.Buchhaltung
 			return (DataRowView)zeile.DataBoundItem;
 		}
 
-		/// <summary>Trägt wie in der Spalte „Betrag gezahlt“ 100,00 ein; gibt Zahlbetrag|Rest (die Ausdrucksspalte der Liste).</summary>
+		/// <summary>Trägt in der Spalte „Betrag gezahlt“ 100,00 ein wie ein Benutzer (Zelle gewählt, bearbeitet, übernommen; scheitert an
+		/// einem Raster nur zum Lesen); gibt Zahlbetrag|Rest (die Ausdrucksspalte der Liste).</summary>
 		private static string Teilzahlung(Form liste)
 		{
 			// Ein Dialog des Plug-ins (z.B. die Fehler der DataSet-Initialisierung) wird geschlossen und gemeldet.
@@ -67,7 +68,20 @@ namespace IxvoTia.Tests.Buchhaltung
 			DataRowView zeile = Waehlen(liste);
 			if (zeile == null)
 				return null;
-			zeile["_vewcy_f_Betrag gezahlt"] = 100m;
+			var grid = (DataGridView)Feld(liste, "DGVMainOffenePosten");
+			// Die Spalte steht rechts: die Tabelle rollt beim Wählen der Zelle dorthin, das Eingabefeld steht danach an ihr.
+			DataGridViewCell zelle = grid.CurrentRow.Cells["_vewcy_f_Betrag gezahlt"];
+			if (grid.CurrentCell != zelle)
+			{
+				grid.CurrentCell = zelle;
+				return null;
+			}
+			// Monos Eingabefeld steht noch, wo die Zelle vor dem Rollen war: wie ein Klick in die nun sichtbare Zelle.
+			grid.EndEdit();
+			if (grid.CurrentCell.ReadOnly || !grid.BeginEdit(true))
+				throw new InvalidOperationException("„Betrag gezahlt“ lässt sich nicht bearbeiten");
+			Sichtbar(grid.EditingControl).Text = "100";
+			grid.EndEdit();
 			zeile.EndEdit();
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1:0.00}", zeile["_vecy_f_Zahlungsbetrag"], zeile["_vcy_Restbetrag"]);
 		}
