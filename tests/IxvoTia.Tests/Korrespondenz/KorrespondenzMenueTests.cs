@@ -195,10 +195,11 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// <summary>
 		/// Job: ein Kurzbrief an einen Kunden. „Kurzbrief (neu)“ öffnet die Maske (eigene Beschreibung mit den Zusätzen des
 		/// Kurzbriefs); Empfänger, Text, Häkchen unter „Als Anlage erhalten Sie“/„Mit der Bitte um“ mit ihren Texten, „OK“ speichert ihn
-		/// als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff und seine Zusätze (Texte, Häkchen als Bits von PNr).
+		/// als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff und seine Zusätze (Texte, Häkchen als Bits von PNr). In
+		/// „Schriftverkehr (verwalten)“ gewählt, „Löschen“ und Ja: er fehlt in der Liste, ist als gelöscht markiert, seine Zusätze sind fort.
 		/// </summary>
 		[Fact]
-		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_und_speichern()
+		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_speichern_und_in_der_Verwaltung_loeschen()
 		{
 			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), text = "anbei die Unterlagen " + zeichen;
 			int kunde;
@@ -220,7 +221,46 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataTable zusaetze = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Anlage],[Bitte],[PNr] FROM [TKorrespondenzZusaetzeKurzbrief] WHERE [KorrespondenzID] IN (SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde + ")");
 			Assert.Equal(1, zusaetze.Rows.Count);
 			Assert.Equal("Vertrag|Unterschrift|" + ((1 << 2) | (1 << 10) | (1 << 24)), zusaetze.Rows[0][0] + "|" + zusaetze.Rows[0][1] + "|" + zusaetze.Rows[0][2]);
+
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", KurzbriefWaehlen, text));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Loeschen, nurAnstossen: true);
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			string betreffe = text;
+			for (int i = 0; i < 50 && betreffe.Split('|').Contains(text); i++, Thread.Sleep(200))
+				betreffe = programm.Lauf.ImFenster("KorrespondenzVerwaltung", Betreffe);
+			Assert.DoesNotContain(text, betreffe.Split('|'));
+			Assert.True(Convert.ToBoolean(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde).Rows[0][0]));
+			Assert.Empty(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Anlage] FROM [TKorrespondenzZusaetzeKurzbrief] WHERE [KorrespondenzID] IN (SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde + ")").Rows);
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
+
+		/// <summary>In der Verwaltung auf der Seite Kurzbrief: der Kurzbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
+		private static string KurzbriefWaehlen(Form verwaltung)
+		{
+			dynamic navigator = Feld(verwaltung, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["Kurzbrief"];
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenz");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((r.DataBoundItem as DataRowView)?["Betreff"] as string)?.Trim() == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			zeile.Selected = true;
+			return "gewählt";
+		}
+
+		/// <summary>„Löschen“ der Verwaltung, wie seine Schaltfläche (die Rückfrage ist modal).</summary>
+		private static string Loeschen(Form verwaltung)
+		{
+			Sichtbar((Control)Feld(verwaltung, "OkButtonDelete"));
+			((dynamic)Feld(verwaltung, "CmdDelete")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Die Betreffe der Liste der Verwaltung.</summary>
+		private static string Betreffe(Form verwaltung) => string.Join("|", ((DataGridView)Feld(verwaltung, "DGVMainKorrespondenz")).Rows.Cast<DataGridViewRow>()
+			.Select(r => ((r.DataBoundItem as DataRowView)?["Betreff"] as string)?.Trim()));
 
 		/// <summary>In der neuen E-Mail (Argument: Kunde|Adresse|Betreff): Empfänger wie aus der Kundensuche, seine Adresse und der Betreff, dann „Senden“.</summary>
 		private static string EMailSchreiben(Form maske)
