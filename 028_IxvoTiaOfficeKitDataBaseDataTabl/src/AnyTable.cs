@@ -216,7 +216,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 
         /// <summary>
         /// Löscht die Zeilen (je nach ihrer Tabellenart) in der Datenbank. Die gelöschten Zeilen
-        /// stehen danach je Tabellenname in DeletedRows; CleanUp nimmt sie aus ihren Tabellen
+        /// stehen danach je vollem Typnamen der Tabelle (typeof(TPerson).FullName) in DeletedRows; CleanUp nimmt sie aus ihren Tabellen
         /// (außer bei KeepRows) und gibt die benutzten DataSets frei. false, wenn eine Tabelle nicht
         /// zurückgeschrieben werden konnte.
         /// </summary>
@@ -262,8 +262,8 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
                     success = false;
                     continue;
                 }
-                if (!DeletedRows.TryGetValue(table.Name, out List<DataRow> list))
-                    DeletedRows.Add(table.Name, list = new List<DataRow>());
+                if (!DeletedRows.TryGetValue(table.GetType().FullName, out List<DataRow> list))
+                    DeletedRows.Add(table.GetType().FullName, list = new List<DataRow>());
                 list.AddRange(rows);
                 deleted.AddRange(rows);
             }
