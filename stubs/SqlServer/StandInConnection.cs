@@ -293,16 +293,19 @@ namespace IxvoTia.Stubs.SqlServer
             StandInConnection writer;
             string fremder = Prozess.GetData(ProzessKey) as string;
             lock (Writers)
-            {
                 Writers.TryGetValue(PoolKey(file), out writer);
-                if (writer == null && fremder == null && CurrentTransaction != null)
+            if (writer == null && fremder == null && CurrentTransaction != null)
+            {
+                // Auf die Schreibsperre der Datei nicht unter lock (Writers) warten: ihr Halter (ein anderer Faden) braucht
+                // das Wörterbuch, um seine Transaktion zu beenden oder eine Verbindung zu schließen.
+                CurrentTransaction.Begin();
+                lock (Writers)
                 {
-                    CurrentTransaction.Begin();
                     Writers[PoolKey(file)] = this;
                     writerThread = Thread.CurrentThread.ManagedThreadId;
                     Prozess.SetData(ProzessKey, writerThread + "|" + Handle(inner).ToInt64());
-                    return;
                 }
+                return;
             }
             if (writer == null && fremder != null && fremder.StartsWith(Thread.CurrentThread.ManagedThreadId + "|"))
             {
