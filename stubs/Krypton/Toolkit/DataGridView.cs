@@ -374,12 +374,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	/// <summary>
 	/// Eine Textzelle der Krypton-Tabelle. Der Nullwert des Stils (leerer Text einer Zelle ohne Wert) wird wie unter .NET zum
 	/// DataSourceNullValue; Monos DataGridViewCell parst ihn als Zahl oder Datum und meldet beim Beenden der Bearbeitung einen Fehler.
+	/// Eine Zelle vom Typ object parst Mono mit dem Konverter der gebundenen Spalte (MWSt der Eingangsrechnung: double).
 	/// </summary>
 	public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell
 	{
 		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
 		{
-			if (ValueType != null && ValueType.IsValueType && cellStyle != null && Equals(formattedValue, cellStyle.NullValue))
+			if (ValueType != null && (ValueType.IsValueType || ValueType == typeof(object)) && cellStyle != null && Equals(formattedValue, cellStyle.NullValue))
 				return cellStyle.DataSourceNullValue;
 			return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
 		}
