@@ -63,6 +63,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		// neue Zeile für den neuen Eintrag der Liste (ohne deren Ereignisse angelegt); verlassen, wird er übernommen, wenn die
 		// Zeile eingegeben wurde (die nächste neue Zeile folgt), sonst verworfen.
 		internal object _NeuerEintrag;
+		// Monos EndEdit macht die eingegebene neue Zeile zur Datenzeile und geht in die nächste neue Zeile (deren Eintrag
+		// übernimmt den vorigen); bis die Zeile verlassen ist, verwirft Escape ihn wie unter .NET (ProcessDataGridViewKey).
+		private object _BegonnenerEintrag;
 		private static readonly bool _Mono = Type.GetType("Mono.Runtime") != null;
 
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
@@ -76,10 +79,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			try
 			{
 				if (_NeuerEintrag != null) { ((IEditableObject)_NeuerEintrag).EndEdit(); ((ICancelAddNew)bs).EndNew(bs.IndexOf(_NeuerEintrag)); }
+				_BegonnenerEintrag = _NeuerEintrag;
 				_NeuerEintrag = bs.AddNew();
 			}
 			finally { bs.RaiseListChangedEvents = true; }
 			bs.Position = bs.IndexOf(_NeuerEintrag);
+		}
+
+		protected override void OnRowEnter(DataGridViewCellEventArgs e)
+		{
+			if (_BegonnenerEintrag != null && e.RowIndex != NewRowIndex && DataSource is BindingSource bs && bs.IndexOf(_BegonnenerEintrag) != e.RowIndex) _BegonnenerEintrag = null;
+			base.OnRowEnter(e);
 		}
 
 		protected override void OnRowLeave(DataGridViewCellEventArgs e)
@@ -139,6 +149,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			if (_Mono && CurrentCell != null && e.KeyCode == Keys.Tab) return ProcessTabKey(e.KeyData);
 			if (_Mono && CurrentCell != null && (e.KeyData == Keys.Right || e.KeyData == Keys.Left)) { ZurSichtbarenSpalte(e.KeyData == Keys.Left, false); return true; }
+			// Monos Escape tut ohne offene Eingabe nichts.
+			if (_Mono && e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && _BegonnenerEintrag != null && DataSource is BindingSource bs && bs.IndexOf(_BegonnenerEintrag) == CurrentCellAddress.Y)
+			{
+				int Spalte = CurrentCellAddress.X;
+				_BegonnenerEintrag = null;
+				bs.RemoveAt(CurrentCellAddress.Y);
+				// Mono lässt danach keine Zelle aktuell; wie unter .NET geht es in die neue Zeile.
+				if (CurrentCell == null) CurrentCell = this[Spalte, NewRowIndex];
+				return true;
+			}
 			return base.ProcessDataGridViewKey(e);
 		}
 
