@@ -363,14 +363,17 @@ namespace IxvoTia.Wo5.Buchhaltung
 			this.SuspendLayout();
 			try
 			{
-				DGVMainOffenePosten.Location = new System.Drawing.Point(0, 0);
-				// The grid fills Panel1 minus the footer panel. The anchors set afterwards keep
-				// that gap when the panel is resized.
-				DGVMainOffenePosten.Height = OkSplitContainerMasterDetail.Panel1.Height - PanelFuss.Height;
-				DGVMainOffenePosten.Width = OkSplitContainerMasterDetail.Panel1.Width;
+				// Der Anker zuerst: er löst das Andocken des Rasters (SetGridLayout), sonst behielte es unter Mono die ganze
+				// Höhe der Fläche (die Größe unten setzt es unter ein angedocktes Raster nicht) und seine waagrechte
+				// Bildlaufleiste läge unter dem Fuß.
 				DGVMainOffenePosten.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
 							| AnchorStyles.Left)
 							| AnchorStyles.Right;
+				DGVMainOffenePosten.Location = new System.Drawing.Point(0, 0);
+				// The grid fills Panel1 minus the footer panel. The anchors keep that gap when the
+				// panel is resized.
+				DGVMainOffenePosten.Height = OkSplitContainerMasterDetail.Panel1.Height - PanelFuss.Height;
+				DGVMainOffenePosten.Width = OkSplitContainerMasterDetail.Panel1.Width;
 
 				DGVDetailMahnungsverlauf.Height = GPDetailMahnungsverlauf.Height - OkDetailButtonBar.Height;
 				DGVDetailMahnungsverlauf.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
