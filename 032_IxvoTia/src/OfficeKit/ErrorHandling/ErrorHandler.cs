@@ -457,7 +457,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling
                 if (c is AbortException)
                     return;
             }
-            if (ex is AbortException || ex is TryToHandleException)
+            if (ex is TryToHandleException)
                 return;
             if (ex is ForceShutDownException sd)
             {
