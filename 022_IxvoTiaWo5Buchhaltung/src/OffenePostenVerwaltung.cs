@@ -468,10 +468,11 @@ namespace IxvoTia.Wo5.Buchhaltung
                 }
                 catch
                 {
-                    // Rows without a TouchDate column throw here. The change time then goes to the
-                    // parent row reached over the binding source's DataMember, in its
-                    // "Änderungsdatum" column.
-                    DataRow PersonFremdZusaetze = drvz.Row.GetParentRow(bs.DataMember);
+                    // Rows without a TouchDate column throw here (the note of the Vorgang, the
+                    // customer additions). The change time then goes to the current Vorgang of the
+                    // list, in its "Änderungsdatum" column. The customer additions are bound without
+                    // a DataMember, so they have no parent row to reach it over.
+                    DataRow PersonFremdZusaetze = ((DataRowView)((BindingSource)DGVMainOffenePosten.DataSource).Current).Row;
                     PersonFremdZusaetze[DataColumnParser.FindColumn("Änderungsdatum", PersonFremdZusaetze.Table)] = DateTime.Now;
                 }
                 drvz.EndEdit();

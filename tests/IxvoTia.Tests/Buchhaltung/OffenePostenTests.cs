@@ -28,13 +28,14 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "OffenePostenVerwaltung", "VorgangVerwaltung", "MahnungEinstellungen");
 
-		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma.</summary>
+		/// <summary>Eine fertige (gedruckte) Rechnung über 238,00 an einen neuen Kunden, 40 Tage alt, von der eigenen Firma. Die Zusätze des
+		/// Kunden tragen wie nach „Kunde (neu)“ nur seine Nummer, keine Bemerkung.</summary>
 		internal static int Rechnung(HinterDerLizenz programm, string nummer)
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 1, "Gärtnerei Moos", "Moos", false }, true, false);
-				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Bemerkung" }, new object[] { kunde, "zahlt spät" }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_" + kunde }, true, false);
 				object eigen = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [PersonTyp_FixedChoiceID]=7").Rows[0][0];
 				return db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "PersonID_Eigen", "Firma",
 					"BetragGesamt", "BetragZahlung", "Waehrung_FixedChoiceID", "Geloescht" },
