@@ -557,35 +557,30 @@ und öffnen Sie es erneut.",
                 return;
             }
 
-            // Refreshes for this window never run at the same time. A second refresh polls every
-            // 20 ms on a pool thread until the running one finishes, then queues itself again on
-            // the UI thread. It is not dropped, so refreshes that arrive while one is running all
-            // end up applied in turn.
-            if (IsDoingRefresh)
+            // Refreshes for this window never run at the same time. A refresh that arrives while one
+            // is running (or while a waiting one is queued again) waits in the queue and runs on
+            // the UI thread after it, one after the other in the order they arrived: the newest
+            // data is applied last. It is not dropped.
+            ManualResetEvent myMRE;
+            lock (_WartendeRefreshs)
             {
-                // Ein laufender Refresh wird abgewartet, danach wird der Refresh erneut im UI-Thread angestoßen.
-
-                Task.Run(()=>
+                if (IsDoingRefresh || _WartenderRefreshAngestossen)
                 {
-                    while (IsDoingRefresh)
+                    // Ein laufender Refresh wird abgewartet, danach werden die wartenden der Reihe nach im UI-Thread angestoßen.
+                    _WartendeRefreshs.Enqueue(() =>
                     {
-                        if(_InsideRefreshDataSetMRE.WaitOne(20))
-                        {
-                            break;
-                        }
-                    }
+                        lock (_WartendeRefreshs)
+                            _WartenderRefreshAngestossen = false;
+                        RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
+                    });
+                    return;
+                }
 
-                    BeginInvoke(new Action(() => { RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS); }));
-                });
-
-                return;
+                // The event is the busy flag (non-null means a refresh runs). A local copy is kept
+                // so the finally block clears the field only if it still holds this refresh's
+                // event, and disposes exactly the event it created.
+                myMRE = _InsideRefreshDataSetMRE = new ManualResetEvent(false);
             }
-
-
-            // The event is both the busy flag (non-null means a refresh runs) and the signal that
-            // waiters poll. A local copy is kept so the finally block clears the field only if it
-            // still holds this refresh's event, and disposes exactly the event it created.
-            ManualResetEvent myMRE = _InsideRefreshDataSetMRE = new ManualResetEvent(false);
             try
             {
                 using (var autoPop = Wo5StatusBarMain.InjectFeedbackSession())
@@ -666,12 +661,18 @@ und öffnen Sie es erneut.",
 
                 Cursor.Current = Cursors.Default;
 
-                // The event is set before the field is cleared, so a waiter blocked in WaitOne
-                // wakes. A waiter that reads the field after it is cleared leaves its loop through
-                // the IsDoingRefresh test instead.
+                // The next waiting refresh is queued on the UI thread once this one is done.
                 myMRE.Set();
-                if(myMRE == _InsideRefreshDataSetMRE)
-                    _InsideRefreshDataSetMRE = null;
+                lock (_WartendeRefreshs)
+                {
+                    if(myMRE == _InsideRefreshDataSetMRE)
+                        _InsideRefreshDataSetMRE = null;
+                    if (_WartendeRefreshs.Count > 0 && !_WartenderRefreshAngestossen && !Disposing && !IsDisposed)
+                    {
+                        _WartenderRefreshAngestossen = true;
+                        BeginInvoke(_WartendeRefreshs.Dequeue());
+                    }
+                }
                 myMRE.Dispose();
             }
         }

@@ -47,6 +47,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 		private ManualResetEvent DataInitSync;
 		private Boolean InitAbortRequestPending;
 		private volatile ManualResetEvent _InsideRefreshDataSetMRE;
+		// Refreshs, die während eines laufenden eintreffen, in der Reihenfolge ihres Eintreffens (RefreshDataSetImp).
+		private readonly Queue<Action> _WartendeRefreshs = new Queue<Action>();
+		private bool _WartenderRefreshAngestossen;
 		private volatile Boolean IsFininshingInit;
 		private static Dictionary<String, Object> _PageMementoSyncLocks;
 		private String _SettingsConfigPath;
