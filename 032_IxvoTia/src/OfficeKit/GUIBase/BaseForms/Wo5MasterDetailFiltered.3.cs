@@ -652,6 +652,7 @@ und öffnen Sie es erneut.",
                                                                    () => { },
                                                                    () => { },
                                                                    () => { }, finallyAction);
+                    SelectNewRowAfterRefresh(DataSetKey);
                 }
             }
             finally

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
@@ -65,9 +66,25 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             CurrentRowSelector Selector = new CurrentRowSelector(DGV, primaryKeyColumnName);
             KitDialogResult Result;
             int ID = CmdNewEditRemote_FromGrid<TableType>(DGV, creationId, mode, Selector, RelatedID, Presets, out Result);
+            // Der Refresh, der eine neue Zeile bringt, kommt meist erst nach der Rückmeldung des Plugins: sie wird dann nach ihm gewählt.
+            SelectAfterRefresh = ID > 0 && !Selector.SelectCurrentRowByKey(ID) ? Tuple.Create(DGV, (Func<bool>)(() => Selector.SelectCurrentRowByKey(ID))) : null;
             if (ID > 0 && IsMainGrid)
                 UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
             extraAction?.Invoke(ID, Selector, Result);
+        }
+
+        private Tuple<OKGrid, Func<bool>> SelectAfterRefresh;
+
+        /// <summary>Nach dem Refresh eines DataSets: wählt die von NewEdit vorgemerkte Zeile, wenn ihr Grid an diesem DataSet hängt.</summary>
+        private void SelectNewRowAfterRefresh(string DataSetKey)
+        {
+            var Pending = SelectAfterRefresh;
+            if (Pending != null && DataSetKey2BindingSourceToDataGridMappings.TryGetValue(DataSetKey, out var Mappings)
+                && Mappings.Values.Any(Mapping => Mapping.Grid == Pending.Item1))
+            {
+                SelectAfterRefresh = null;
+                Pending.Item2();
+            }
         }
 
         /// <summary>
