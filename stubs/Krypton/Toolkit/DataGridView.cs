@@ -138,6 +138,26 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (Geklickt is DataGridViewRow GeklickteZeile) GeklickteZeile.Selected = !War; else ((DataGridViewCell)Geklickt).Selected = !War;
 		}
 
+		// Mono: nach einem eingefügten oder gelöschten Eintrag der gebundenen Liste meldet Monos DataGridView kein DataBindingComplete
+		// (.NET nach jeder Änderung der Liste); die Zahl der Datensätze in der Statusleiste (OKGrid) blieb beim alten Stand, nach dem
+		// Löschen des letzten Eintrags einer Seite „ein Datensatz vorhanden“. Wie unter .NET folgt es der Änderung.
+		private IBindingList _GebundeneListe;
+
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			base.OnDataSourceChanged(e);
+			if (!_Mono) return;
+			if (_GebundeneListe != null) _GebundeneListe.ListChanged -= GebundeneListe_ListChanged;
+			_GebundeneListe = DataSource as IBindingList;
+			if (_GebundeneListe != null) _GebundeneListe.ListChanged += GebundeneListe_ListChanged;
+		}
+
+		private void GebundeneListe_ListChanged(object sender, ListChangedEventArgs e)
+		{
+			if (e.ListChangedType == ListChangedType.ItemAdded || e.ListChangedType == ListChangedType.ItemDeleted)
+				OnDataBindingComplete(new DataGridViewBindingCompleteEventArgs(e.ListChangedType));
+		}
+
 		// Mono: Tab (auch Return, OKGridBase) und die Pfeile links/rechts gehen zur nächsten Anzeigeposition, auch wenn deren
 		// Spalte ausgeblendet ist; dann war keine Zelle mehr aktuell, und die nächste Eingabe ging verloren (Inventurliste:
 		// Tab aus MWSt, Netto EK blieb leer). Wie unter .NET geht es zur nächsten sichtbaren Spalte, mit Tab nach der letzten

@@ -196,7 +196,8 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// Job: ein Kurzbrief an einen Kunden. „Kurzbrief (neu)“ öffnet die Maske (eigene Beschreibung mit den Zusätzen des
 		/// Kurzbriefs); Empfänger, Text, Häkchen unter „Als Anlage erhalten Sie“/„Mit der Bitte um“ mit ihren Texten, „OK“ speichert ihn
 		/// als Kurzbrief (Typ 5) mit dem Anfang des Texts als Betreff und seine Zusätze (Texte, Häkchen als Bits von PNr). In
-		/// „Schriftverkehr (verwalten)“ gewählt, „Löschen“ und Ja: er fehlt in der Liste, ist als gelöscht markiert, seine Zusätze sind fort.
+		/// „Schriftverkehr (verwalten)“ gewählt, „Löschen“ und Ja: er fehlt in der Liste (die Statusleiste zählt ihn nicht mehr), ist als
+		/// gelöscht markiert, seine Zusätze sind fort.
 		/// </summary>
 		[Fact]
 		public void Kurzbrief_aus_dem_Hauptmenue_schreiben_speichern_und_in_der_Verwaltung_loeschen()
@@ -230,6 +231,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			for (int i = 0; i < 50 && betreffe.Split('|').Contains(text); i++, Thread.Sleep(200))
 				betreffe = programm.Lauf.ImFenster("KorrespondenzVerwaltung", Betreffe);
 			Assert.DoesNotContain(text, betreffe.Split('|'));
+			Assert.Equal("stimmt", programm.Warten("KorrespondenzVerwaltung", ZahlDerStatusleiste));
 			Assert.True(Convert.ToBoolean(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde).Rows[0][0]));
 			Assert.Empty(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Anlage] FROM [TKorrespondenzZusaetzeKurzbrief] WHERE [KorrespondenzID] IN (SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde + ")").Rows);
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
@@ -256,6 +258,14 @@ namespace IxvoTia.Tests.Korrespondenz
 			Sichtbar((Control)Feld(verwaltung, "OkButtonDelete"));
 			((dynamic)Feld(verwaltung, "CmdDelete")).PerformExecute();
 			return null;
+		}
+
+		/// <summary>„stimmt“, sobald die Zahl der Datensätze, die die Liste der Verwaltung der Statusleiste gibt, ihre Zeilen zählt.</summary>
+		private static string ZahlDerStatusleiste(Form verwaltung)
+		{
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenz");
+			string zahl = liste.RowCount == 0 ? "kein Datensatz" : liste.RowCount == 1 ? "ein Datensatz vorhanden" : liste.RowCount + " Datensätze vorhanden";
+			return ((string)liste.GetType().GetProperty("ProvidedInfo").GetValue(liste)).StartsWith(zahl) ? "stimmt" : null;
 		}
 
 		/// <summary>Die Betreffe der Liste der Verwaltung.</summary>
