@@ -444,7 +444,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// <summary>
         /// Löscht die markierten Zeilen des Grids (ohne Markierung die aktuelle) nach Rückfrage.
         /// Filter kann die Zeilen vorher prüfen und ändern (false: nichts löschen). Das Löschen
-        /// selbst läuft unter Lock zwischen BeforeDelete und AfterDelete; SuccessAction erhält die
+        /// selbst läuft unter Lock zwischen BeforeDelete und AfterDelete; SuccessAction erhält dort die
         /// gelöschten Zeilen je Tabelle, FinallyAction läuft in jedem Fall zuletzt.
         /// </summary>
         protected bool Verwaltung_Delete(IDataBaseManager Manager, OKGrid DGV, object Lock, string AdditionalAskDeletionText, AnyTable.DeleteHandler DeleteHandler,
@@ -494,6 +494,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     try
                     {
                         Deleted = DeleteHandler(Manager ?? ObjectBag.DataBaseManager, Box.Rows, false, DeletedRows, out CleanUp);
+                        // Die gelöschten Zeilen tragen ihre Werte nur bis CleanUp (es nimmt sie aus ihren Tabellen).
+                        if (Deleted)
+                            SuccessAction?.Invoke(DeletedRows);
                     }
                     finally
                     {
@@ -503,9 +506,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                 }
 
-                if (Deleted)
-                    SuccessAction?.Invoke(DeletedRows);
-                else
+                if (!Deleted)
                     MessageBox.Show(this, "Die Datensätze konnten nicht (vollständig) gelöscht werden.", "Löschen", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return Deleted;
             }
