@@ -125,6 +125,42 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Geschlossen("FreieBerechnungslisteVerwalten");
 		}
 
+		/// <summary>Die Verwaltung, sobald ihre Liste geladen ist.</summary>
+		private static string Geladen(Form verwaltung) => verwaltung.Visible && ((DataGridView)Feld(verwaltung, "DGVMain")).RowCount > 0 ? "geladen" : null;
+
+		/// <summary>In der neuen Liste, sobald sie bedienbar ist: die Beschreibung (Argument) eingegeben.</summary>
+		private static string Beschreiben(Form maske)
+		{
+			if (!maske.Visible || !((Control)Feld(maske, "Beschreibung")).Visible)
+				return null;
+			Sichtbar((Control)Feld(maske, "Beschreibung")).Text = Programmlauf.Argument;
+			return "eingegeben";
+		}
+
+		/// <summary>„gewählt“, sobald die aktuelle Zeile der Verwaltung die Liste mit der Beschreibung im Argument ist.</summary>
+		private static string Gewaehlt(Form verwaltung) =>
+			((DataGridView)Feld(verwaltung, "DGVMain")).CurrentRow?.Cells["_v_fs_Beschreibung"].Value as string == Programmlauf.Argument ? "gewählt" : null;
+
+		/// <summary>
+		/// Job: in „freie Berechnungsliste (verwalten)“ „Neu“, die Beschreibung eingegeben und OK: die Verwaltung zeigt die neue Liste
+		/// als aktuelle Zeile (das Plugin meldet ihre Id, bevor der Refresh sie in die Liste bringt).
+		/// </summary>
+		[Fact]
+		public void Neue_Liste_aus_der_Verwaltung_ist_danach_gewaehlt()
+		{
+			string name = "Neu " + Guid.NewGuid().ToString("N").Substring(0, 6);
+			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
+			Assert.Equal("geladen", programm.Warten("FreieBerechnungslisteVerwalten", Geladen));
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "OkButtonNewSplit|CmdNewSplit");
+			Assert.Equal("eingegeben", programm.Warten("FreieBerechnungslisteDiskret", Beschreiben, name));
+			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "OkButtonOK|CmdOk");
+			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal("gewählt", programm.Warten("FreieBerechnungslisteVerwalten", Gewaehlt, name));
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("FreieBerechnungslisteVerwalten");
+		}
+
 		/// <summary>Im Ordnerrücken (Argument: Breit oder Schmal, dann der Text): zwei Zeilen Text eingegeben, dann „Drucken“.</summary>
 		private static string OrdnerrueckenDrucken(Form maske)
 		{
