@@ -647,6 +647,7 @@ und öffnen Sie es erneut.",
                                                                    () => { },
                                                                    () => { },
                                                                    () => { }, finallyAction);
+                    SelectNewRowAfterRefresh(DataSetKey);
                 }
             }
             finally
