@@ -204,7 +204,8 @@ namespace IxvoTia.Wo5.Artikel
         }
 
         // Die Detailseiten zeichnen den Artikel nur bei einem Wechsel der Zeile; der Refresh nach dem Speichern kommt oft erst
-        // nach dem Neuzeichnen (aus dem Hintergrund), darum zeichnen sie ihn nach jedem Refresh der Artikel neu (wie PersonVerwaltung).
+        // nach dem Neuzeichnen (aus dem Hintergrund), darum zeichnen sie ihn nach jedem Refresh der Artikel neu (wie PersonVerwaltung);
+        // ebenso die Teile einer Artikelkombination (eine neue stand sonst ohne Teile in der offenen Liste).
         protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
         {
             base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
@@ -212,6 +213,7 @@ namespace IxvoTia.Wo5.Artikel
             {
                 ForceNextDetailPageRefresh(PageName_DetailDetails);
                 ForceNextDetailPageRefresh(PageName_DetailFreitext);
+                ForceNextDetailPageRefresh(PageName_DetailAuswahlArtikel);
                 UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, string.Empty);
             }
         }
