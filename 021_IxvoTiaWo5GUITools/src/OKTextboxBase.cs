@@ -149,6 +149,11 @@ namespace IxvoTia.Wo5.GUITools
                     }
                     break;
                 case Keys.Tab:
+                    // Als Eingabefeld einer Rasterzelle hat das Raster die Taste schon genommen und die Zelle gewechselt (unter
+                    // Mono über KeyDown); sonst ging der Fokus zusätzlich aus dem Raster (die nächste Eingabe ging verloren) oder
+                    // das schon abgelöste Feld fand kein Formular (NullReferenceException).
+                    if (e.Handled)
+                        return;
                     var NextControl = e.Shift ? _PreviousTabControl : _NextTabControl;
 
                     //der Benutzer hat für diesen Textbox einen explizten Next Control gesetzt
