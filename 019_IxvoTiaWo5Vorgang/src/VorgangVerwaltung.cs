@@ -151,6 +151,15 @@ namespace IxvoTia.Wo5.Vorgang
                                                                .ToString((string)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Format_CurrencyShort));
 
         }
+
+        // Während des Refresh hält das Raster die Listenereignisse seiner Quelle an (SuspendPaint), ihr ResetBindings kommt
+        // nicht an: die Summen werden nach dem Einspielen neu gerechnet (sonst blieb nach dem Speichern eines Vorgangs die alte Summe).
+        protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
+        {
+            base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
+            if (DataSetKey == DataSetKey_Vorgaenge && !IsDisposed)
+                CalculateAllRowsSum(this, null);
+        }
         #endregion
         #region Data Set Accessors        
         private ISession _SessionMahnungEinerRechnung;

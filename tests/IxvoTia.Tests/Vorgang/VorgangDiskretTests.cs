@@ -274,14 +274,7 @@ namespace IxvoTia.Tests.Vorgang
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
 		{
 			int kunde = Kunde(programm, "Gärtnerei Blatt");
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-			{
-				int angebot = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
-					new object[] { DateTime.Today, 3, 2, "An_4711", kunde, "Gärtnerei Blatt", 238m, false }, true, false);
-				foreach (string pos in new[] { "0001", "0002" })
-					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "BerechnungsVorschrift_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
-						new object[] { angebot, pos, pos, true, 1, 1, 1, "Rasen " + pos, 1.0, 100m, 0.19, 0.0 }, true, false);
-			}
+			Anlegen(kunde, "Gärtnerei Blatt", 3, 2, "An_4711", 238m, "Rasen 0001", "Rasen 0002");
 			Func<int> rechnungsZaehler = () => Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Aktuell] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
 			int zaehlerVorher = rechnungsZaehler();
 			// Den Präfix kann „Auftragsnummern“ (GrundeinstellungenMenueTests, im selben Programm) schon geändert haben.
@@ -310,6 +303,80 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains("Angebot_netto|An_4711|wartend|238.00", zeilen);
 			Assert.Contains($"Auftragsbestätigung_netto|{auftrag["VorgangNummer"]}|keinStatus|238.00", zeilen);
 			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|238.00", zeilen);
+		}
+
+		/// <summary>Ein Vorgang des Kunden (Art, Status, Nummer, Zahlbetrag) mit Positionen zu je 1 × 100,00, 19 % („Bezeichnung Position“).</summary>
+		private void Anlegen(int kunde, string firma, int art, int status, string nummer, decimal betrag, params string[] positionen)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int vorgang = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, art, status, nummer, kunde, firma, betrag, false }, true, false);
+				foreach (string[] pos in positionen.Select(p => p.Split(' ')))
+					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "BerechnungsVorschrift_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
+						new object[] { vorgang, pos[1], pos[1], true, 1, 1, 1, pos[0] + " " + pos[1], 1.0, 100m, 0.19, 0.0 }, true, false);
+			}
+		}
+
+		/// <summary>In der Liste: „Bearbeiten“ für die Zeile der Nummer.</summary>
+		private static string Bearbeiten(Form liste)
+		{
+			Waehlen(liste);
+			Sichtbar((Control)Feld(liste, "OkButtonEdit"));
+			((dynamic)Feld(liste, "CmdEdit")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>In der Maske: die Menge 2 in die erste Position (wie eingetippt).</summary>
+		private static string MengeZwei(Form maske)
+		{
+			DataTable positionen = ((DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern).GetValue(maske)).Tables["TVorgangDetail"];
+			if (positionen.Rows.Count == 0)
+				return null;
+			Sichtbar((Control)Feld(maske, "DGVPositionen"));
+			positionen.Rows[0]["_vewflt2_Anzahl"] = 2.0;
+			return "ja";
+		}
+
+		/// <summary>In der Liste: sobald die Zeile der Nummer den Zahlbetrag 238 trägt, die Summe im Fuß und die der Zeilen.</summary>
+		private static string FussUndZeilen(Form liste)
+		{
+			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
+			var zeilen = grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<DataRowView>().ToList();
+			if (!zeilen.Any(v => Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument) && Convert.ToDecimal(v["Zahlungsbetrag"]) == 238m))
+				return null;
+			decimal fuss = decimal.Parse(Sichtbar((Control)Feld(liste, "SumZahlungsbetraege")).Text.Replace("€", "").Trim());
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1:0.00}", fuss, zeilen.Sum(v => v["Zahlungsbetrag"] is DBNull ? 0m : Convert.ToDecimal(v["Zahlungsbetrag"])));
+		}
+
+		/// <summary>
+		/// Eine Rechnung aus „Aufträge (verwalten)“ bearbeitet (Menge 1 → 2) und gespeichert: die offene Liste zeigt den neuen
+		/// Zahlbetrag, und die Summe der Zahlbeträge im Fuß folgt ihm.
+		/// </summary>
+		[Fact]
+		public void Bearbeitete_Rechnung_aendert_die_Summe_im_Fuss_der_Liste()
+		{
+			Anlegen(Kunde(programm, "Imkerei Wabe"), "Imkerei Wabe", 11, 1, "R_Wabe", 119m, "Honig 0001");
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string bereit = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", Bereit, argument: "R_Wabe");
+			Assert.Equal("ja", bereit);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Bearbeiten, nurAnstossen: true, argument: "R_Wabe");
+			string menge = null;
+			for (int i = 0; i < 100 && menge == null; i++, Thread.Sleep(200))
+				menge = programm.Lauf.ImFenster("VorgangDiskret", MengeZwei);
+			Assert.Equal("ja", menge);
+			Speichern(programm);
+
+			string fuss = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); fuss == null && DateTime.Now < bis; Thread.Sleep(500))
+				fuss = programm.Lauf.ImFenster("VorgangVerwaltung", FussUndZeilen, argument: "R_Wabe");
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+			Assert.NotNull(fuss);
+			string[] teile = fuss.Split('|');
+			Assert.Equal(teile[1], teile[0]);
 		}
 
 		/// <summary>Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen.</summary>
