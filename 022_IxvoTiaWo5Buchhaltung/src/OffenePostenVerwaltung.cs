@@ -436,7 +436,12 @@ namespace IxvoTia.Wo5.Buchhaltung
             OKBindingSource BSBem = (OKBindingSource)AuftragBemerkung.DataSource;
             if (BSBem.Count == 0)
             {
+                // Die neue Zeile wird aktuell, die Bindung schreibt ihren leeren Wert ins Feld: der
+                // getippte Text kommt zurück, die Einfügemarke an sein Ende.
+                string getippt = TxtDetailDetailBemAuftrag.Text;
                 ((DataView)BSBem.List).AddNew();
+                TxtDetailDetailBemAuftrag.Text = getippt;
+                TxtDetailDetailBemAuftrag.SelectionStart = getippt.Length;
             }
 
             if (BSBem.Position == -1)

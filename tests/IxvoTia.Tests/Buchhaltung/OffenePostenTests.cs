@@ -165,6 +165,37 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
+		/// „Auftrag (Bemerkung)“ der ersten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
+		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren). Die erste
+		/// Zeile, weil die Bemerkung unter Mono dem Wechsel der Zeile nicht folgt.
+		/// </summary>
+		[Fact]
+		public void Erste_Bemerkung_zum_Auftrag()
+		{
+			Rechnung(programm, "RE-OPB-" + DateTime.Now.Ticks % 100000);
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			string getippt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); getippt == null && DateTime.Now < bis; Thread.Sleep(500))
+				getippt = programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
+				{
+					var grid = (DataGridView)Feld(f, "DGVMainOffenePosten");
+					if (!f.Visible || grid.CurrentRow == null)
+						return null;
+					var feld = Sichtbar((TextBox)Feld(f, "TxtDetailDetailBemAuftrag"));
+					feld.Focus();
+					feld.SelectedText = "A";
+					feld.SelectedText = "B";
+					return feld.Text + "|" + ((DataRowView)grid.CurrentRow.DataBoundItem)["VorgangID"];
+				});
+			string[] text = getippt.Split('|');
+			Assert.Equal("AB", text[0]);
+			// Wie ein Klick auf „Schließen“: der Knopf nimmt den Fokus, das Feld wird verlassen und übernimmt den Text.
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => { Sichtbar((Control)Feld(f, "OkButtonOK")).Focus(); return Ok(f); }, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("OffenePostenVerwaltung"));
+			Assert.Equal("AB", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Bemerkung] FROM [TVorgangBemerkung] WHERE [VorgangID]={text[1]}").Rows.Cast<DataRow>().Single()[0]);
+		}
+
+		/// <summary>
 		/// „Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist und Fristbeginn aus den Standarddaten); 21 Tage ab
 		/// Rechnungsdatum, OK speichert sie.
 		/// </summary>
