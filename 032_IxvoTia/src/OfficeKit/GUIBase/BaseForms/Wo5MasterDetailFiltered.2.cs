@@ -724,7 +724,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                             if (bs2grid != null)
                             {
                                 DataGridView Grid = BindingSourceToDataGridMapping.GetDataGridForBindingSource(ControlMappings, info.BindingSource);
-                                if (Grid != null)
+                                // Grids without a data source (still loading, not yet bound) are
+                                // skipped, as in RestoreSelections: they have no selection to keep.
+                                if (Grid != null && Grid.DataSource != null)
                                 {
                                     // The selection is captured per table, so each page keeps its
                                     // own selected rows for the same grid.
