@@ -331,18 +331,17 @@ namespace IxvoTia.Wo5.Buchhaltung
                     ((BindingSource)DGVMainOffenePosten.DataSource).CurrentItemChanged += OffenePostenDataSource_CurrentItemChanged;
 
                     // Datasource-BM für Bemerkung @Vorgang holen ...
+                    // The Bemerkung binding source follows the main grid through the
+                    // "TVorgang_TVorgangBemerkung" relation, so it only shows notes of the
+                    // current Vorgang. Beide über die Eigenschaften gesetzt: unter Mono meldet sich
+                    // nur der DataSource-Setter beim Zeilenwechsel des Rasters an, der Konstruktor
+                    // mit DataMember nicht (die Bemerkung bliebe beim ersten Vorgang).
                     if (BSRechnungZusaetze == null)
                     {
-                        // The Bemerkung binding source follows the main grid through the
-                        // "TVorgang_TVorgangBemerkung" relation, so it only shows notes of the
-                        // current Vorgang.
-                        BSRechnungZusaetze = new OKBindingSource(DGVMainOffenePosten.DataSource, DataSet_VorgangBemerkung);
+                        BSRechnungZusaetze = new OKBindingSource();
                     }
-                    else
-                    {
-                        BSRechnungZusaetze.DataSource = DGVMainOffenePosten.DataSource;
-                        BSRechnungZusaetze.DataMember = DataSet_VorgangBemerkung;
-                    }
+                    BSRechnungZusaetze.DataSource = DGVMainOffenePosten.DataSource;
+                    BSRechnungZusaetze.DataMember = DataSet_VorgangBemerkung;
 
                     // ... und Kundenzusätze initial holen
                     DataTable dtKunde = GetDataSet(DataSetKey).Tables["TPersonFremdZusaetze"];
@@ -564,6 +563,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                     TxtDetailDetailBemKunde.Enabled = true;
                     Bewertung.Enabled = true;
+
+                    // Ohne Bemerkung zum Vorgang leert .NETs Bindung das Feld, Monos lässt den Text des vorigen stehen.
+                    if (drv.Row.GetChildRows(DataSet_VorgangBemerkung).Length == 0)
+                        TxtDetailDetailBemAuftrag.Text = String.Empty;
 
                     this.IsDirty = was;
                     return;

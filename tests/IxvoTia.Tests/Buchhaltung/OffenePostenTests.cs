@@ -165,30 +165,40 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
-		/// „Auftrag (Bemerkung)“ der ersten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
-		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren). Die erste
-		/// Zeile, weil die Bemerkung unter Mono dem Wechsel der Zeile nicht folgt.
+		/// „Auftrag (Bemerkung)“ der zweiten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
+		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren); die erste
+		/// Zeile gewählt, zeigt das Feld deren (leere) Bemerkung, die zweite wieder „AB“. Die zweite Zeile und die Wechsel, weil die Bemerkung
+		/// unter Mono bei dem Vorgang blieb, an den sie anfangs gebunden war, und ihr Text im Feld bei einem Vorgang ohne Bemerkung stehen blieb.
 		/// </summary>
 		[Fact]
 		public void Erste_Bemerkung_zum_Auftrag()
 		{
 			Rechnung(programm, "RE-OPB-" + DateTime.Now.Ticks % 100000);
+			Rechnung(programm, "RE-OPC-" + DateTime.Now.Ticks % 100000);
 			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
 			string getippt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); getippt == null && DateTime.Now < bis; Thread.Sleep(500))
 				getippt = programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
 				{
 					var grid = (DataGridView)Feld(f, "DGVMainOffenePosten");
-					if (!f.Visible || grid.CurrentRow == null)
+					if (!f.Visible || grid.Rows.Count < 2)
 						return null;
+					Sichtbar(grid).CurrentCell = grid.Rows[1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 					var feld = Sichtbar((TextBox)Feld(f, "TxtDetailDetailBemAuftrag"));
 					feld.Focus();
 					feld.SelectedText = "A";
 					feld.SelectedText = "B";
-					return feld.Text + "|" + ((DataRowView)grid.CurrentRow.DataBoundItem)["VorgangID"];
+					string zweite = feld.Text + "|" + ((DataRowView)grid.CurrentRow.DataBoundItem)["VorgangID"];
+					// Wie ein Klick in die erste Zeile: das Raster nimmt den Fokus, das Feld übernimmt den Text und zeigt danach die Bemerkung der ersten.
+					grid.Focus();
+					grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+					string erste = feld.Text;
+					grid.CurrentCell = grid.Rows[1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+					return zweite + "|" + erste + "|" + feld.Text;
 				});
 			string[] text = getippt.Split('|');
 			Assert.Equal("AB", text[0]);
+			Assert.Equal("|AB", text[2] + "|" + text[3]);
 			// Wie ein Klick auf „Schließen“: der Knopf nimmt den Fokus, das Feld wird verlassen und übernimmt den Text.
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => { Sichtbar((Control)Feld(f, "OkButtonOK")).Focus(); return Ok(f); }, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("OffenePostenVerwaltung"));
