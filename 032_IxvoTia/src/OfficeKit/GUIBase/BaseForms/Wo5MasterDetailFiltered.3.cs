@@ -663,7 +663,6 @@ und öffnen Sie es erneut.",
                 Cursor.Current = Cursors.Default;
 
                 // The next waiting refresh is queued on the UI thread once this one is done.
-                myMRE.Set();
                 lock (_WartendeRefreshs)
                 {
                     if(myMRE == _InsideRefreshDataSetMRE)
