@@ -292,17 +292,37 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private void EditingControl_DialogKeyDown(object sender, KeyEventArgs e)
 		{
 			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return && e.KeyCode != Keys.Escape) || EditingControl != sender) return;
-			if (_Pruefung) { e.Handled = e.SuppressKeyPress = true; return; }
+			if (_Pruefung) { e.Handled = e.SuppressKeyPress = true; _TasteGenommen = _Weitergereicht; return; }
 			// Die offene Liste eines Auswahlfelds schließt Escape selbst.
 			if (e.KeyCode == Keys.Escape && sender is ComboBox Liste && Liste.DroppedDown) return;
 			_Bestaetigt = false;
 			_Escape = e.KeyCode == Keys.Escape;
 			try { e.Handled = e.SuppressKeyPress = ProcessDialogKey(e.KeyData); }
 			finally { _Escape = false; }
+			_TasteGenommen = _Weitergereicht && e.Handled;
 			if (IsCurrentCellInEditMode) return;
 			_ZelleGeaendert = false;
 			// Monos CancelEdit gibt den Fokus nicht an die Tabelle zurück (mit dem Eingabefeld war er fort, Tasten gingen ins Leere).
 			if (e.KeyCode == Keys.Escape) Focus();
+		}
+
+		// Mono: hat die Tabelle selbst den Fokus (die Datumsbox nimmt ihn beim Bearbeiten nicht), reicht ihr ProcessKeyEventArgs
+		// die Taste an das Eingabefeld weiter und behandelt sie danach noch einmal selbst: Tab schaltete zwei Zellen weiter
+		// (Kassenbuch: vom Datum an „lfd Nummer“ vorbei in die Beschreibung). Wie unter .NET, wo nur das Eingabefeld die Taste
+		// bekommt, bleibt es bei dem, was es mit ihr getan hat.
+		private bool _Weitergereicht, _TasteGenommen;
+
+		protected override bool ProcessKeyEventArgs(ref Message m)
+		{
+			_Weitergereicht = _Mono && EditingControl != null;
+			try { return base.ProcessKeyEventArgs(ref m); }
+			finally { _Weitergereicht = _TasteGenommen = false; }
+		}
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (_TasteGenommen) e.Handled = e.SuppressKeyPress = true;
+			else base.OnKeyDown(e);
 		}
 
 		// Mono: CancelEdit in der neuen Zeile nimmt deren Eintrag über CancelCurrentEdit zurück, und auf dessen ListChanged nahm

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.Tests.Framework;
@@ -150,9 +151,24 @@ namespace IxvoTia.Tests.Buchhaltung
 			: ((Control)ImPlugin.Feld(maske, "BestandVormonat")).Text + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
 
 		/// <summary>
+		/// „14“ im Datum der ersten Position und Tab, wie die Tastatur sie der Tabelle gibt (die Datumsbox nimmt beim Bearbeiten
+		/// den Fokus nicht, die Tabelle reicht ihr die Tasten weiter): gibt die Spalte zurück, in der die Zelle danach steht.
+		/// </summary>
+		private static string DatumUndTab(Form maske)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
+			grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Datum");
+			grid.BeginEdit(true);
+			ImPlugin.Sichtbar(grid.EditingControl).Text = "14";
+			typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+			return grid.CurrentCell.OwningColumn.HeaderText;
+		}
+
+		/// <summary>
 		/// „offenes Laden-Zusatzkassenbuch (neu)“ beginnt mit dem Bestand 0 (vorher decimal.MinValue, danach lud die Kassenbuchliste
 		/// nicht mehr) und speichert mit Beschreibung und OK; „offenes Laden-Kassenbuch (Voreinstellungen)“ öffnet mit dem Bestand 0
 		/// (vorher brach die Maske beim Laden ab: Anfangsbestand des Voreinstellungs-Kassenbuchs NULL) und schließt mit OK.
+		/// Tab aus dem Datum einer Position geht in „lfd Nummer“ (vorher zwei Zellen weiter, in die Beschreibung).
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_und_Voreinstellungen_beginnen_mit_Bestand_0()
@@ -162,6 +178,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			try
 			{
 				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
+				Assert.Equal("lfd Nummer", programm.Lauf.ImFenster("KassenbuchDiskret", DatumUndTab));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzkasse"; Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal("0.00", Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandAnfang] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3").Rows[0][0]).ToString("0.00", CultureInfo.InvariantCulture));
