@@ -367,7 +367,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                         }
                                                         catch (SmtpException)
                                                         {
-                                                            var AnswerDiag = MessageBox.Show(this,
+                                                            var AnswerDiag = MessageBox.Show(MeldungsBesitzer,
                                                                 "Wollen Sie jetzt die Email-Versandeinstellungen editieren?",
                                                                 "Email-Versand",
                                                                 MessageBoxButtons.YesNo);

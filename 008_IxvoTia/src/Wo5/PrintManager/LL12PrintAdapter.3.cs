@@ -211,9 +211,7 @@ namespace IxvoTia.Wo5.PrintManager
 				// and answering No aborts the print.
 				if (Setup.PrintMode != (global::evrilix.ListLabel12.LlPrintMode)(-1))
 				{
-					// Das Fenster des Aufrufers liegt in einer anderen Domäne; Monos MessageBox sucht den Besitzer über
-					// Control.FromHandle in der eigenen und fände keinen (NullReferenceException): dort ohne Besitzer.
-					if (System.Windows.Forms.MessageBox.Show(Type.GetType("Mono.Runtime") == null ? this : null, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?", "Druckbericht Fehler", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Error) != System.Windows.Forms.DialogResult.Yes)
+					if (System.Windows.Forms.MessageBox.Show(MeldungsBesitzer, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?", "Druckbericht Fehler", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Error) != System.Windows.Forms.DialogResult.Yes)
 						throw new IxvoTia.OfficeKit.ErrorHandling.ErrorHandler.AbortException();
 				}
 

@@ -604,6 +604,15 @@ namespace IxvoTia.Wo5.PrintManager
         {
             get { return Handle; }
         }
+
+        /// <summary>
+        /// Besitzer der Meldungen des Adapters: das Fenster des Aufrufers liegt in einer anderen Domäne; Monos MessageBox sucht den
+        /// Besitzer über Control.FromHandle in der eigenen und fände keinen (NullReferenceException): dort ohne Besitzer.
+        /// </summary>
+        private IWin32Window MeldungsBesitzer
+        {
+            get { return Type.GetType("Mono.Runtime") == null ? this : null; }
+        }
         #endregion
 
         #region ReportFile
