@@ -24,7 +24,7 @@ namespace IxvoTia.Tests.PrintManager
 		private readonly HinterDerLizenz programm;
 		public DruckMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "PersonVerwaltung", "VorgangDiskret", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "DialogForm", "PrintSetupDialog", "EmailDialog", "PersonVerwaltung", "VorgangDiskret", "VorgangVerwaltung");
 
 		/// <summary>In der Verwaltung: die Firmen der Hauptliste, sobald die Firma (Argument) darin steht (sonst null).</summary>
 		private static string Gelistet(Form verwaltung)
@@ -115,23 +115,23 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>
-		/// Job: ein Druck, zu dem der Druck-Manager keinen Bericht hat. „Adressen (verwalten)“, im Druckmenü „Adress-Stammdaten (jede
-		/// Adresse eine Seite)“, im Druckdialog (ohne Formular) „OK“: der Adapter fragt „Angeforderter Bericht existiert nicht. Soll er
-		/// erstellt werden?“ (unter Mono warf die Frage, ihr Besitzer lag in einer anderen Domäne); „Nein“ bricht den Druck ohne weitere
-		/// Meldung ab, die Liste bleibt offen.
+		/// Ein Kunde in „Adressen (verwalten)“, im Druckmenü der Eintrag: bedient den Druckdialog (druckdialog) und, falls genannt, den
+		/// Dialog danach, bis eine Meldung kommt, und antwortet „Nein“. Sie ist die Frage, danach kommt keine weitere Meldung, die Liste
+		/// bleibt offen.
 		/// </summary>
-		[Fact]
-		public void Druck_ohne_Bericht_fragt_und_bricht_mit_Nein_ab()
+		private void NeinAufFrage(string eintrag, Func<Form, string> druckdialog, string frage, string dialog = null, Func<Form, string> imDialog = null)
 		{
-			KundeInAdressen("Ohne Bericht ");
-			programm.Lauf.ImFenster("PersonVerwaltung", Druckmenue, nurAnstossen: true, argument: "Adress-Stammdaten (jede Adresse eine Seite)");
-			string frage = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(60); frage == null && DateTime.Now < bis; Thread.Sleep(300))
+			KundeInAdressen("Frage ");
+			programm.Lauf.ImFenster("PersonVerwaltung", Druckmenue, nurAnstossen: true, argument: eintrag);
+			string gefragt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
 			{
-				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
-				try { frage = programm.Lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("PrintSetupDialog", druckdialog, TimeSpan.Zero); } catch (TimeoutException) { }
+				if (dialog != null)
+					try { programm.Lauf.ImFenster(dialog, imDialog, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { gefragt = programm.Lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
 			}
-			Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", frage);
+			Assert.Equal(frage, gefragt);
 			var meldungen = new List<string>();
 			for (DateTime bis = DateTime.Now.AddSeconds(8); DateTime.Now < bis; Thread.Sleep(300))
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
@@ -139,6 +139,43 @@ namespace IxvoTia.Tests.PrintManager
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("PersonVerwaltung"));
 		}
+
+		/// <summary>
+		/// Job: ein Druck, zu dem der Druck-Manager keinen Bericht hat. „Adressen (verwalten)“, im Druckmenü „Adress-Stammdaten (jede
+		/// Adresse eine Seite)“, im Druckdialog (ohne Formular) „OK“: der Adapter fragt „Angeforderter Bericht existiert nicht. Soll er
+		/// erstellt werden?“ (unter Mono warf die Frage, ihr Besitzer lag in einer anderen Domäne); „Nein“ bricht den Druck ohne weitere
+		/// Meldung ab, die Liste bleibt offen.
+		/// </summary>
+		[Fact]
+		public void Druck_ohne_Bericht_fragt_und_bricht_mit_Nein_ab() =>
+			NeinAufFrage("Adress-Stammdaten (jede Adresse eine Seite)", DruckdialogOk, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?");
+
+		/// <summary>Im Druckdialog, sobald bedienbar: wählt die Ausgabe „EMail“ und drückt „OK“.</summary>
+		private static string DruckdialogEMail(Form dialog)
+		{
+			if (dialog.Visible && ((Button)Feld(dialog, "BtnOK")).CanSelect)
+				Sichtbar((ComboBox)Feld(dialog, "CbxZiel")).SelectedItem = "EMail";
+			return DruckdialogOk(dialog);
+		}
+
+		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: „Einstellungen“.</summary>
+		private static string EMailEinstellungen(Form dialog)
+		{
+			var knopf = (Button)Feld(dialog, "BtnEinstellungen");
+			bool bedienbar = dialog.Visible && knopf.CanSelect;
+			if (bedienbar)
+				Sichtbar(knopf).PerformClick();
+			return bedienbar ? "geklickt" : null;
+		}
+
+		/// <summary>
+		/// Job: die Versandeinstellungen aus dem E-Mail-Dialog. „Adressen (verwalten)“, im Druckmenü „drucken“, im Druckdialog die Ausgabe
+		/// „EMail“ und „OK“, im E-Mail-Dialog „Einstellungen“: der Adapter fragt „Wollen Sie jetzt die Email-Versandeinstellungen
+		/// editieren?“ (unter Mono warf die Frage, ihr Besitzer lag in einer anderen Domäne); „Nein“ bricht ohne weitere Meldung ab.
+		/// </summary>
+		[Fact]
+		public void EMail_Einstellungen_fragt_und_bricht_mit_Nein_ab() =>
+			NeinAufFrage("drucken", DruckdialogEMail, "Wollen Sie jetzt die Email-Versandeinstellungen editieren?", "EmailDialog", EMailEinstellungen);
 
 		/// <summary>In der Vorgangsmaske: hakt den Zusatz (Argument) an.</summary>
 		private static string ZusatzAnhaken(Form maske)
