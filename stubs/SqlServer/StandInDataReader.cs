@@ -1,5 +1,5 @@
-// Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): der Leser. Er reicht den
-// SqliteDataReader durch und gleicht nur die Typen an den SQL Server an: SQLite rechnet ganze Zahlen
+// Stand-in für Microsoft SQL Server / MS Access (stubs/SqlServer): der Leser. Er liest den
+// SqliteDataReader und gleicht die Typen an den SQL Server an: SQLite rechnet ganze Zahlen
 // in 64 Bit; der SQL Server liefert für int-Spalten (im Stand-in INTEGER, z.B. IDENTITY-Schlüssel)
 // und für Ausdrücke wie COUNT(*) ein Int32. Solche Spalten meldet der Leser als Int32, und Werte, die
 // in 32 Bit passen, kommen als int (größere bleiben long, wie bigint). Ausdrücke über money-Spalten
