@@ -648,6 +648,20 @@ namespace IxvoTia.Wo5.Korrespondenz
             CreateCMI_MasterPrint();
         }
 
+        /// <summary>
+        /// Das Menü von „Ausführen“: die Serie als Briefe, E-Mails oder Faxe; ein Eintrag ruft CmdPrint_Execute mit seiner
+        /// Art (Local_CallType_PrintSend) im Tag (das Listenmenü der Basis trug Drucktypen, die Print_Distinct_s nicht kennt).
+        /// </summary>
+        private new void CreateCMI_MasterPrint()
+        {
+            var Items = OkButtonPrintSplit.KitContextMenuItems.Items;
+            Items.Clear();
+            Items.Add(CMCHelper.CreateMenuHeading("Serie"));
+            Items.Add(CMCHelper.CreateItem("als Brief drucken", Local_CallType_PrintSend.Print_Main_Distinct, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("als EMail senden", Local_CallType_PrintSend.Send_Main_DistinctAsEMail, CmdPrint_Execute));
+            Items.Add(CMCHelper.CreateItem("als Fax senden", Local_CallType_PrintSend.Send_Main_DistinctAsFax, CmdPrint_Execute));
+        }
+
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
             Print_Distinct_s(sender, e);

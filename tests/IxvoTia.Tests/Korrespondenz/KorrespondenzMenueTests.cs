@@ -355,7 +355,8 @@ namespace IxvoTia.Tests.Korrespondenz
 
 		/// <summary>
 		/// In der Serie, sobald die Kunden (Argument: Nachnamen, dann der Betreff, mit |) gelistet sind: beide angehakt, Betreff und
-		/// Text der Serie eingegeben, dann „Drucken“ (danach, der Druckdialog ist modal).
+		/// Text der Serie eingegeben, dann „Drucken“ (danach, der Druckdialog ist modal); mit einem vierten Argument statt dessen dieser
+		/// Eintrag des Menüs von „Ausführen“, wie es beim Aufklappen entsteht.
 		/// </summary>
 		private static string SerieDrucken(Form serie)
 		{
@@ -369,6 +370,15 @@ namespace IxvoTia.Tests.Korrespondenz
 				zeile["_vw_f_X"] = true;
 			Sichtbar((Control)Feld(serie, "Betreff")).Text = argument[2];
 			Sichtbar((Control)Feld(Feld(serie, "Editor"), "RtfBox")).Text = "wir feiern 25 Jahre.";
+			if (argument.Length > 3)
+			{
+				serie.GetType().GetMethod("OkButtonPrintSplit_DropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(serie, new object[] { null, null });
+				object eintrag = ((System.Collections.IEnumerable)((dynamic)Feld(serie, "OkButtonPrintSplit")).KitContextMenuItems.Items).Cast<object>().FirstOrDefault(e => e.GetType().GetProperty("Text")?.GetValue(e) as string == argument[3]);
+				if (eintrag == null)
+					return "kein Eintrag";
+				serie.BeginInvoke(new Action(() => eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null)));
+				return "angehakt";
+			}
 			serie.BeginInvoke(new Action(() => serie.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(serie, new object[] { null, EventArgs.Empty })));
 			return "angehakt";
 		}
@@ -381,6 +391,22 @@ namespace IxvoTia.Tests.Korrespondenz
 				return null;
 			Sichtbar(ok).PerformClick();
 			return "OK";
+		}
+
+		/// <summary>
+		/// Bedient die Ausgabe einer Serie, bis die Abfrage (Argument) zwei gespeicherte Schreiben gibt (höchstens 90 s): im Druckdialog
+		/// „OK“, bei der Frage nach dem ersten Etikett „OK“, Meldungen bestätigt; gibt die Meldungen.
+		/// </summary>
+		private List<string> ZweiGespeichert(string abfrage)
+		{
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(90); Db.Tabelle(programm.Lauf.MandantDb, abfrage).Rows.Count < 2 && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			return meldungen;
 		}
 
 		/// <summary>
@@ -410,13 +436,7 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.NotNull(angehakt);
 
 			string briefe = "SELECT [Anrede],[PersonID_Fremd] FROM [TKorrespondenz] WHERE [Betreff] = '" + betreff + "' ORDER BY [KorrespondenzID]";
-			var meldungen = new List<string>();
-			for (DateTime bis = DateTime.Now.AddSeconds(90); Db.Tabelle(programm.Lauf.MandantDb, briefe).Rows.Count < 2 && DateTime.Now < bis; Thread.Sleep(300))
-			{
-				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
-				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
-				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
-			}
+			List<string> meldungen = ZweiGespeichert(briefe);
 			DataTable gespeichert = Db.Tabelle(programm.Lauf.MandantDb, briefe);
 			Assert.True(gespeichert.Rows.Count == 2, "Briefe: " + gespeichert.Rows.Count + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 			Assert.Equal(new[] { "Sehr geehrte Damen und Herren,", "Sehr geehrter Herr Schulz" + zeichen + "," }, gespeichert.Rows.Cast<DataRow>().Select(r => (string)r["Anrede"]));
@@ -454,6 +474,41 @@ namespace IxvoTia.Tests.Korrespondenz
 			programm.Lauf.ImFenster("TagesKorrespondenz", Schliessen, nurAnstossen: true);
 			meldungen = programm.Geschlossen("TagesKorrespondenz");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
+		/// <summary>
+		/// Job: ein Serienfax an zwei ausgewählte Kunden. „Serien - Brief, Fax oder EMail“: beide angehakt, Betreff und Text, im Menü
+		/// von „Ausführen“ „als Fax senden“ (vorher trug es nur die Einträge der Liste, eine Serie als Fax oder E-Mail war nicht zu
+		/// wählen); Druckdialog „OK“. Gespeichert ist je Kunde ein Fax (Art 3) mit dem Betreff der Serie.
+		/// </summary>
+		[Fact]
+		public void Serienfax_an_zwei_Kunden_ueber_das_Menue_von_Ausfuehren()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), betreff = "Umzug " + zeichen;
+			var kunden = new List<int>();
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				foreach (string name in new[] { "Fuchs", "Wolf" })
+				{
+					int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+						new object[] { 1, name + zeichen, "Hauptstraße 1", "12345", "Musterstadt", false }, true, false);
+					db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+					db.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Fax" }, new object[] { kunde, "030 " + kunde });
+					kunden.Add(kunde);
+				}
+			programm.Lauf.MenueeintragOeffnen("Serien - Brief, Fax oder EMail");
+			string angehakt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); angehakt == null && DateTime.Now < bis; Thread.Sleep(200))
+				angehakt = programm.Lauf.ImFenster("SerienKorrespondenz", SerieDrucken, argument: "Fuchs" + zeichen + "|Wolf" + zeichen + "|" + betreff + "|als Fax senden");
+			Assert.Equal("angehakt", angehakt);
+
+			string faxe = "SELECT [KorrespondenzTyp_FixedChoiceID],[PersonID_Fremd] FROM [TKorrespondenz] WHERE [Betreff] = '" + betreff + "' ORDER BY [KorrespondenzID]";
+			List<string> meldungen = ZweiGespeichert(faxe);
+			DataTable gespeichert = Db.Tabelle(programm.Lauf.MandantDb, faxe);
+			Assert.True(gespeichert.Rows.Count == 2, "Faxe: " + gespeichert.Rows.Count + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Equal(new[] { 3, 3 }, gespeichert.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["KorrespondenzTyp_FixedChoiceID"])));
+			Assert.Equal(kunden, gespeichert.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PersonID_Fremd"])));
+			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("SerienKorrespondenz");
 		}
 
 		/// <summary>
