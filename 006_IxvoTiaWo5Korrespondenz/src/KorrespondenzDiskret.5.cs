@@ -67,6 +67,29 @@ namespace IxvoTia.Wo5.Korrespondenz
             CreatePrintContextMenuItems();
             }
 
+        /// <summary>
+        /// Das Menü der Ausgabe-Schaltfläche (Drucken bzw. Senden, je nach Art gezeigt): die Ausgaben, die CmdPrint_Execute kennt.
+        /// In den Voreinstellungen setzt ein Eintrag statt dessen die Ausgabe-Voreinstellung der Art (SetAusgabeVoreinstellungen,
+        /// danach neu gebaut); die gesetzte ist angehakt. (Das Menü der Basis füllte nur die Drucken-Schaltfläche und gab aus.)
+        /// </summary>
+        private new void CreatePrintContextMenuItems()
+            {
+            bool Voreinstellung = this.ConfigIdP == "Grundeinstellung";
+            CallType_PrintSend Gesetzt = Voreinstellung ? GetVoreinstellungAusgabeCtype() : CallType_PrintSend.KorrespondenzDiskret_PrintDocument;
+            foreach (OKSplitButton Button in new[] { OkButtonPrintSplit, OkButtonSendSplit })
+                {
+                Button.KitContextMenuItems.Items.Clear();
+                foreach (var Entry in new[] { Tuple.Create("drucken", CallType_PrintSend.KorrespondenzDiskret_PrintDocument), Tuple.Create("als PDF abspeichern", CallType_PrintSend.KorrespondenzDiskret_ExportPDF),
+                    Tuple.Create("in EXCEL Datei abspeichern", CallType_PrintSend.KorrespondenzDiskret_ExportEXCEL), Tuple.Create("als Fax senden", CallType_PrintSend.KorrespondenzDiskret_PrintSendFax),
+                    Tuple.Create("als EMail senden", CallType_PrintSend.KorrespondenzDiskret_PrintSendEMail) })
+                    {
+                    KryptonContextMenuItem Item = CMCHelper.CreateItem(Entry.Item1, Entry.Item2, Voreinstellung ? (EventHandler)SetAusgabeVoreinstellungen : CmdPrint_Execute);
+                    Item.Checked = Voreinstellung && Entry.Item2 == Gesetzt;
+                    Button.KitContextMenuItems.Items.Add(Item);
+                    }
+                }
+            }
+
         protected override void CmdSend_Execute(object sender, EventArgs e)
             {
             KryptonContextMenuItem KCMI = new KryptonContextMenuItem();
