@@ -147,7 +147,7 @@ namespace IxvoTia.Wo5.Personen
             }
         }
 
-        // Die gewählte Korrespondenz erscheint in den Textfeldern der Seite.
+        // Die gewählte Korrespondenz erscheint in den Textfeldern der Seite (ihr Text ist Rtf: als Text gesetzt stand der Rtf-Quelltext da).
         private void DataSource_CurrentItemChanged(object sender, EventArgs e)
         {
             DataRowView current = (DGVDetailKorrespondenz.DataSource as BindingSource)?.Current as DataRowView;
@@ -157,7 +157,7 @@ namespace IxvoTia.Wo5.Personen
                 RtfDetailKurzBrief.Text = string.Empty;
                 return;
             }
-            RtfDetailKorrespondenz.Text = IDH.GetStr(Col_Text.ColumnName, current.Row);
+            RtfDetailKorrespondenz.RtfExt = IDH.GetStr(Col_Text.ColumnName, current.Row);
             RtfDetailKurzBrief.Text = string.Join(Environment.NewLine, IDH.GetVal(new[] { Col_Bitte.ColumnName, Col_Anlage.ColumnName }, current.Row));
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
 using IxvoTia.Tests.Framework;
 using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
@@ -111,6 +112,44 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Muster GmbH", eigene);
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>
+		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text
+		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
+		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext).
+		/// </summary>
+		[Fact]
+		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
+		{
+			string firma = "Schrift " + Guid.NewGuid().ToString("N").Substring(0, 6);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Geloescht" }, new object[] { 1, firma, "Essen", false }, true, false);
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
+				db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Betreff", "Text", "Geloescht" },
+					new object[] { 1, kunde, DateTime.Today, "Unterlagen", @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\pard\f0 Anbei die Unterlagen.\par}", false }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
+			Assert.Equal(firma, Gesucht(firma));
+			string text = null;
+			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
+				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
+			Assert.Equal("Anbei die Unterlagen.", text);
+			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("PersonVerwaltung");
+		}
+
+		/// <summary>Die Verwaltung zeigt die Seite Schriftverkehr der gewählten Person; gibt den Text im Textfeld, sobald er dasteht.</summary>
+		private static string SchriftverkehrText(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailKorrespondenz"];
+			var feld = (Control)Feld(maske, "RtfDetailKorrespondenz");
+			if (!feld.Visible || !feld.IsHandleCreated)
+				return null;
+			string text = Sichtbar(feld).Text.Trim();
+			return text == "" ? null : text;
 		}
 
 		/// <summary>Wählt die erste Zeile der Hauptliste der Verwaltung und führt den Befehl (Argument) aus, wie sein Knopf es tut.</summary>
