@@ -290,7 +290,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             var Spalten = DataColumnParser.GetMappingDictionary(e.Row.Table, true);
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
-            e.Row["VorgangID"] = Kopf["VorgangID"];
+            e.Row[Spalten["Vorgang"]] = Kopf["VorgangID"];
             e.Row[Spalten["Sichtbar"]] = true;
             e.Row[Spalten["Typ"]] = (int)TVorgangDetailTyp_FixedChoice.ID.Artikel;
             e.Row[Spalten["Gruppe"]] = (int)TBerechnungsGruppe_FixedChoice.ID.Neutral;
