@@ -267,6 +267,10 @@ namespace IxvoTia.Tests.Artikel
 		}
 
 		/// <summary>Die Nummern der Stückliste der Artikelkombination.</summary>
+		/// <summary>Die sichtbaren Spalten des Rasters (Argument: sein Feld) in der Reihenfolge, in der die Maske sie zeigt.</summary>
+		internal static string Spalten(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, Programmlauf.Argument)).Columns.Cast<DataGridViewColumn>()
+			.Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
+
 		private static string Stueckliste(Form maske) => string.Join(",", ArtikelMasken.Feld<DataGridView>(maske, "DGVArtikel").Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"]));
 
@@ -286,6 +290,8 @@ namespace IxvoTia.Tests.Artikel
 			}
 			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
 			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKS-1|Bezeichnung=Menüfenster");
+			// Die Schlüssel der Stückliste sind keine Spalten des Benutzers (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile).
+			Assert.Equal("Position|Anzahl|Artikel Nr|Einheit|Bezeichnung|Netto Preis|Brutto Preis|MWSt", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Spalten, argument: "DGVArtikel"));
 			Assert.Equal("1", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Preisgruppe));
 			string zeilen = "";
 			foreach (string teil in new[] { "MK-1", "MK-2" })

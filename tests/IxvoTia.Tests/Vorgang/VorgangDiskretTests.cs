@@ -379,11 +379,15 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(teile[1], teile[0]);
 		}
 
-		/// <summary>Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen.</summary>
+		/// <summary>
+		/// Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen. Ihr Positionsraster zeigt schon beim Öffnen nur
+		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile).
+		/// </summary>
 		[Fact]
 		public void Ohne_Kunde_meldet_die_Maske_den_fehlenden_Kunden()
 		{
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			Assert.Equal("Position|Anzahl|Artikel Nr|Einheit|Bezeichnung|Preis|MWSt", programm.Lauf.ImFenster("VorgangDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVPositionen"));
 			programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;1;2");
 			programm.Lauf.ImFenster("VorgangDiskret", Ok, nurAnstossen: true);
 			string meldung = null;
