@@ -194,6 +194,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 					if (!Zeilenwechsel) return false;
 					Anzeige = Zurueck ? Columns.Count - 1 : 0;
 					Zeile += Schritt;
+					// Unter .NET folgt der eingegebenen neuen Zeile schon die nächste neue Zeile; Mono legt sie erst mit dem Ende
+					// der Eingabe an (sonst ging es aus dem Raster, die Zeile wurde mitten in der Prüfung übernommen).
+					if (Zeile == Rows.Count && CurrentCellAddress.Y == NewRowIndex && IsCurrentCellInEditMode) EndEdit();
 				}
 				if (Zeile < 0 || Zeile >= Rows.Count) return false;
 				Spalte = null;
