@@ -216,25 +216,37 @@ namespace IxvoTia.Tests.ZUGFeRD
 			int lorenz = Lieferant("Lorenz Holz KG", "DE777888999");
 			programm.Lauf.MenueeintragOeffnen("Eingangsrechnung (neu)");
 			programm.Lauf.ImFenster("VorgangEingang", m => { Sichtbar((Control)Feld(Feld(m, "Lieferant"), "Suchfeld")).Text = "Lor"; return null; }, nurAnstossen: true);
-			string gewaehlt = null;
-			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
-				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
-				{
-					Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
-					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Firma"].Value, "Lorenz Holz KG"));
-					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
-						return null;
-					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Firma"];
-					Sichtbar(ok).PerformClick();
-					return "gewählt";
-				});
-			Assert.Equal("gewählt", gewaehlt);
-			programm.Geschlossen("SearchWindow");
+			ImAuswahlfensterWaehlen("Firma", "Lorenz Holz KG");
 			string person = null;
 			for (int i = 0; i < 50 && person != lorenz.ToString(); i++, Thread.Sleep(200))
 				person = programm.Lauf.ImFenster("VorgangEingang", m => ((dynamic)Feld(m, "Lieferant")).PersonID.ToString());
 			Assert.Equal(lorenz.ToString(), person);
-			// Ungespeichert geschlossen: „Wollen Sie wirklich abbrechen?“ mit Ja.
+			UngespeichertSchliessen();
+		}
+
+		/// <summary>Im Auswahlfenster der Suche, sobald es die Zeile mit wert in spalte zeigt: die Zeile gewählt und OK.</summary>
+		private void ImAuswahlfensterWaehlen(string spalte, string wert)
+		{
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					string[] gesucht = Programmlauf.Argument.Split('|');
+					Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells[gesucht[0]].Value, gesucht[1]));
+					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
+						return null;
+					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells[gesucht[0]];
+					Sichtbar(ok).PerformClick();
+					return "gewählt";
+				}, argument: spalte + "|" + wert);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+		}
+
+		/// <summary>Schließt die Maske ungespeichert: „Wollen Sie wirklich abbrechen?“ mit Ja.</summary>
+		private void UngespeichertSchliessen()
+		{
 			for (int i = 0; i < 20; i++, Thread.Sleep(200))
 				try
 				{
@@ -246,6 +258,60 @@ namespace IxvoTia.Tests.ZUGFeRD
 					}, TimeSpan.Zero, nurAnstossen: true);
 				}
 				catch (TimeoutException) { break; }
+		}
+
+		/// <summary>Die Zelle der Spalte spalte in der Zeile zeile der Teilbeträge.</summary>
+		private static DataGridViewCell Teilbetrag(Form maske, int zeile, string spalte)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVMWStDetails"));
+			return raster.Rows[zeile < 0 ? raster.NewRowIndex : zeile].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == spalte);
+		}
+
+		/// <summary>
+		/// "Eingangsrechnung (neu)", Teilbeträge: in der leeren neuen Zeile zuerst der Satz, „0“ in MWSt getippt und Tab: die
+		/// Nachschlageliste zeigt ihn, OK trägt ihn in die Zeile, und Tab führt wie unter .NET in die nächste neue Zeile, die Eingabe
+		/// bleibt im Raster (vorher ging Tab aus dem Raster, die Zeile wurde mitten in der Prüfung übernommen); dort Brutto 119 → Netto 100.
+		/// </summary>
+		[Fact]
+		public void Teilbetrag_erst_den_Satz_aus_der_Nachschlageliste_dann_Brutto()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Teilbetrag", 0.19, false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Eingangsrechnung (neu)");
+			// Tab kommt unter Mono über KeyDown des Eingabefelds an das Raster.
+			programm.Lauf.ImFenster("VorgangEingang", m =>
+			{
+				DataGridView raster = Teilbetrag(m, -1, "MWSt").DataGridView;
+				raster.Focus();
+				raster.CurrentCell = Teilbetrag(m, -1, "MWSt");
+				raster.BeginEdit(true);
+				Sichtbar(raster.EditingControl).Text = "0";
+				typeof(Control).GetMethod("OnKeyDown", Intern).Invoke(raster.EditingControl, new object[] { new KeyEventArgs(Keys.Tab) });
+				return null;
+			}, nurAnstossen: true);
+			ImAuswahlfensterWaehlen("Bezeichnung", "19 % Teilbetrag");
+			string stand = null;
+			for (int i = 0; i < 50 && stand != "0.19|1|True"; i++, Thread.Sleep(200))
+				stand = programm.Lauf.ImFenster("VorgangEingang", m =>
+				{
+					DataGridView raster = Teilbetrag(m, 0, "MWSt").DataGridView;
+					return Convert.ToString(Teilbetrag(m, 0, "MWSt").Value, CultureInfo.InvariantCulture) + "|" + raster.CurrentCellAddress.Y + "|" + raster.ContainsFocus;
+				});
+			Assert.Equal("0.19|1|True", stand);
+			programm.Lauf.ImFenster("VorgangEingang", m =>
+			{
+				DataGridView raster = Teilbetrag(m, 0, "Brutto").DataGridView;
+				raster.CurrentCell = Teilbetrag(m, 0, "Brutto");
+				raster.BeginEdit(true);
+				Sichtbar(raster.EditingControl).Text = "119";
+				raster.EndEdit();
+				return null;
+			});
+			string netto = null;
+			for (int i = 0; i < 50 && netto != "100.00"; i++, Thread.Sleep(200))
+				netto = programm.Lauf.ImFenster("VorgangEingang", m => Convert.ToDecimal(Teilbetrag(m, 0, "Netto").Value).ToString("0.00", CultureInfo.InvariantCulture));
+			Assert.Equal("100.00", netto);
+			UngespeichertSchliessen();
 		}
 
 		/// <summary>Der Stand-in des E-Rechnungsdienstes: 8080 nimmt das Programm ohne Einstellung, 18431 der Druck im Test (App.config).</summary>
