@@ -84,7 +84,9 @@ namespace IxvoTia.Wo5.GUITools
                         // The wait cursor is reset before the dialog opens, so it does not stay
                         // while the modal is shown.
                         Cursor.Current = Cursors.Default;
-                        ((IModalDialogUIHandling)Container.Plugin).OpenModal();
+                        // Über IModalUIPlugin, als das das Plugin aus seiner Domäne kommt (Monos Proxy lässt sich nur in
+                        // dessen Schnittstellen wandeln, nicht in IModalDialogUIHandling).
+                        Container.Plugin.OpenModal();
                         return;
                     }
                     catch

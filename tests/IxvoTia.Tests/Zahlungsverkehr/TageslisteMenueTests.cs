@@ -113,6 +113,33 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			return null;
 		}
 
+		/// <summary>In der Maske: der Bearbeiten-Knopf im Auswahlfeld des eigenen Kontos (sein Zusatzknopf), wie ein Klick darauf.</summary>
+		private static string KontoBearbeiten(Form maske)
+		{
+			var konto = Sichtbar((ComboBox)Feld(maske, "EigenesKonto"));
+			Sichtbar(konto.Controls.OfType<Button>().Single()).PerformClick();
+			return null;
+		}
+
+		/// <summary>
+		/// Job: in „Verrechnungsscheck (neu)“ öffnet der Bearbeiten-Knopf am eigenen Konto die Konten der eigenen Daten (PersonEigen aus
+		/// der Domäne der Personen, modal über GUIHelpers.ShowModalPlugin); geschlossen, steht wieder die Maske da.
+		/// </summary>
+		[Fact]
+		public void Bearbeiten_am_eigenen_Konto_oeffnet_die_eigenen_Konten()
+		{
+			int konto = EigenesKonto();
+			programm.Lauf.MenueeintragOeffnen("Verrechnungsscheck (neu)");
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoBearbeiten, nurAnstossen: true);
+			Assert.Equal("PersonEigen", programm.Warten("PersonEigen", f => f.Visible ? f.GetType().Name : null));
+			// Geschlossen kehrt der Faden in die Domäne der Maske zurück; die der Personen holt ihre Nachrichten erst beim nächsten
+			// Fenster dort wieder ab (ein Auftrag an das geschlossene Fenster bliebe unbeantwortet): gewartet wird auf die Maske.
+			programm.Lauf.ImFenster("PersonEigen", Schliessen, nurAnstossen: true);
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("ZahlungsVorgangDiskret");
+		}
+
 		/// <summary>
 		/// Job: „Nachnahme (neu)“ aus dem Hauptmenü vom eigenen Konto, Verwendungszweck, Betrag, Nachnahmebetrag und Bemerkung, mit OK
 		/// gespeichert: Nachnahmebetrag und Bemerkung stehen in den Zusätzen (TZahlungsverkehrVorgangZusaetzeNN) des Auftrags (Art 9).
