@@ -116,6 +116,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     if (masterTable != null && masterTable.Rows.Count > 0)
                     {
                         masterRow = masterTable.Rows[0];
+                        // Die Schecknummer ist ein verborgenes Feld: sie geht wie Inhaber und Name des eigenen Kontos unmittelbar in den Vorgang.
+                        masterRow[FieldName_VScheckNr] = EVScheckNr.Text;
                     }
                     else
                     {

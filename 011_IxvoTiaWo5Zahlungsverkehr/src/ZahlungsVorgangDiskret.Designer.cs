@@ -147,6 +147,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                             case "Scheckeinreicher":
                                 dcSN = mapping["ScheckEinreicherSchlüsselNr"];
                                 EScheckEinreicherSchluesselNr.Text = AktuellesKonto.Row[dcSN].ToString();
+                                // Verborgenes Feld wie Inhaber und Name unten: der Textschlüssel geht unmittelbar in den Vorgang.
+                                WorkingDataSet.Tables[0].Rows[0]["ScheckEinreicherSchlüsselNr"] = EScheckEinreicherSchluesselNr.Text;
                                 break;
                             default:
                                 break;
