@@ -36,13 +36,47 @@ namespace IxvoTia.Tests.Framework
 			BenutzerDb = (string)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.UserRequestHandlers", "CreateNewUserDB",
 				rueckmeldung, Ordner, MSSqlServer.GetUserDbName(""), DataBaseTypes.SqlServer, "", Freigabe, FirmenSchluessel, null);
 
-			object sitzung = Activator.CreateInstance(Db.Typ("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade+Session"));
-			Assert.True((bool)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade", "CreateDatenDb", sitzung, rueckmeldung,
-				new List<KeyValuePair<IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting, object>>(), "Muster", Ordner, MandantFreigabe,
-				"OF", MSSqlServer.ServerType.SqlServerExpressLocalDb, null, null));
-			MandantDb = (string)sitzung.GetType().GetProperty("DatenDbConString").GetValue(sitzung);
-			MandantId = (byte[])sitzung.GetType().GetProperty("DatenDbUniqueID").GetValue(sitzung);
+			string name = MSSqlServer.CreateNewFullDbName("Muster");
+			string[] dateien = { MSSqlServer.CreateFullUserDbFileName(Ordner, name), MSSqlServer.CreateFullUserDbLogFileName(Ordner, name) };
+			if (vorlage == null)
+			{
+				object sitzung = Activator.CreateInstance(Db.Typ("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade+Session"));
+				Assert.True((bool)Db.Ruf("IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu.DbNeuFacade", "CreateDatenDb", sitzung, rueckmeldung,
+					new List<KeyValuePair<IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting, object>>(), "Muster", Ordner, MandantFreigabe,
+					"OF", MSSqlServer.ServerType.SqlServerExpressLocalDb, null, null));
+				MandantDb = (string)sitzung.GetType().GetProperty("DatenDbConString").GetValue(sitzung);
+				MandantId = (byte[])sitzung.GetType().GetProperty("DatenDbUniqueID").GetValue(sitzung);
+				string ablage = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", "Vorlage-" + Path.GetRandomFileName());
+				Directory.CreateDirectory(ablage);
+				foreach (string datei in dateien)
+					File.Copy(datei, Path.Combine(ablage, Path.GetFileName(datei)));
+				EventHandler loeschen = (s, e) => { try { Directory.Delete(ablage, true); } catch (IOException) { } };
+				AppDomain.CurrentDomain.DomainUnload += loeschen;
+				AppDomain.CurrentDomain.ProcessExit += loeschen;
+				vorlage = Tuple.Create(ablage, MandantDb);
+			}
+			else
+			{
+				// Die Kopie hängt der Server an, wie das Programm vorhandene Dateien anhängt; Freigabe und Kennung wie CreateDatenDb sie setzt.
+				foreach (string datei in dateien)
+					File.Copy(Path.Combine(vorlage.Item1, Path.GetFileName(datei)), datei);
+				MSSqlServer.EnsureDataBase(null, Ordner, name, null, MSSqlServer.ServerType.SqlServerExpressLocalDb, "OF", null, true, true);
+				MandantDb = vorlage.Item2;
+				MandantId = IxvoTia.OfficeKit.Security.CryptingHelpers.CreateRandomArray(20);
+				using (var db = DbAccessHelpers.New("Test", MandantDb, DataBaseTypes.SqlServer))
+				{
+					Db.Ruf("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5", "SetSharedFolder", db, null, MandantFreigabe);
+					db.UpdateData("TUniqueDbId", null, new[] { "UniqueDbId" }, new object[] { MandantId });
+					db.UpdateData("TMandantInfo", null, new[] { "UniqueDbId" }, new object[] { MandantId });
+				}
+			}
 		}
+
+		/// <summary>
+		/// Die Dateien der ersten Mandantendatenbank dieser Domäne, wie CreateDatenDb sie anlegte (Ablageordner), und ihre Verbindung: jeder
+		/// weitere Erststart nimmt eine Kopie davon, statt die Datenbank neu anzulegen (rund 12 s je Erststart, im ganzen Lauf fast 20-mal).
+		/// </summary>
+		private static Tuple<string, string> vorlage;
 
 		public void Dispose()
 		{
