@@ -272,6 +272,15 @@ namespace IxvoTia.Wo5.Korrespondenz
                 Anlage.DataBindings.Add("Text", DB_Anlage, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
                 Bitte.DataBindings.Add("Text", DB_Bitte, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
             }
+            // Ebenso (aus derselben Konfiguration) bei E-Mail und Fax die Adressen des Empfängers und das Versanddatum in
+            // TKorrespondenzZusaetze: ohne sie blieb die Zeile leer und die wieder geöffnete E-Mail bzw. das Fax ohne Adresse.
+            if ((this.ConfigIdF == "EMail" || this.ConfigIdF == "Fax") && Kunde.DataBindings["EMail"] == null)
+            {
+                Kunde.DataBindings.Add("EMail", DB_Email, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+                Kunde.DataBindings.Add("Fax", DB_Fax, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, string.Empty);
+                // Das Versanddatum steht in einem verborgenen Feld (eine Bindung daran schreibt nicht): sein Wert wird übernommen.
+                DatumVersand.DateChanged += (s, e) => DB_DatumVersand.ValueObject = DatumVersand.Date;
+            }
             // Ebenso die Anhänge einer E-Mail (AttachmentSource): ohne sie legte „hinzufügen“ nichts an und die Vorlage „AnhangXYZ“
             // blieb stehen (RefreshAttachmentsGUI ersetzt sie durch je eine Schaltfläche mit dem Namen des Anhangs).
             if (this.AttachmentSource == null && WorkingDataSet.Relations.Contains("TKorrespondenz_TAttachment"))

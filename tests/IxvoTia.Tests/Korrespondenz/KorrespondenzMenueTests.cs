@@ -302,7 +302,8 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// Job: eine E-Mail an einen Kunden an den SMTP-Server der Einstellungen (der eigenen Daten, hier ein Empfänger des Tests).
 		/// „EMail (neu)“: Kunde, Adresse, Betreff, „Senden“. Erst mit ungültiger Adresse: die Maske meldet es und sendet nicht; mit
 		/// gültiger erzeugt der Druck-Manager den Text über den Bericht, im E-Mail-Dialog „Senden“ geht sie über EmailFacade (MailKit)
-		/// hinaus, mit Absender und der Anschrift des Kunden; die Maske meldet „Die EMail wurde versendet.“
+		/// hinaus, mit Absender und der Anschrift des Kunden; die Maske meldet „Die EMail wurde versendet.“ Gespeichert ist sie mit
+		/// Adresse und Versanddatum (TKorrespondenzZusaetze); „Bearbeiten“ in der Verwaltung öffnet sie wieder mit der Adresse.
 		/// </summary>
 		[Fact]
 		public void EMail_aus_dem_Hauptmenue_an_den_SMTP_Server_der_Einstellungen()
@@ -345,6 +346,17 @@ namespace IxvoTia.Tests.Korrespondenz
 					Assert.Contains("Dokument.Fremddaten.Strasse = Hauptstraße 1", text);
 					programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
 					programm.Geschlossen("KorrespondenzDiskret");
+					// Gespeichert mit Adresse und Versanddatum in ihren Zusätzen; „Bearbeiten“ in der Verwaltung zeigt die Adresse wieder.
+					DataTable zusaetze = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Email],[DatumVersand] FROM [TKorrespondenzZusaetze] WHERE [KorrespondenzID] IN (SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde + ")");
+					Assert.Equal(1, zusaetze.Rows.Count);
+					Assert.Equal(adresse + "|" + DateTime.Today, zusaetze.Rows[0][0] + "|" + Convert.ToDateTime(zusaetze.Rows[0][1]).Date);
+					programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+					Assert.Equal("Post" + zeichen, programm.Warten("KorrespondenzVerwaltung", v => { dynamic navigator = Feld(v, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["EMail"]; return Oeffnen(v); }, betreff));
+					Assert.Equal(adresse, programm.Warten("KorrespondenzDiskret", m => { string an = Sichtbar((Control)Feld(Feld(m, "Kunde"), "_EMail")).Text; return an == "" ? null : an; }));
+					programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+					programm.Geschlossen("KorrespondenzDiskret");
+					programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+					programm.Geschlossen("KorrespondenzVerwaltung");
 				}
 				finally
 				{
