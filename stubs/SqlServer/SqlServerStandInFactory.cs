@@ -165,7 +165,10 @@ namespace IxvoTia.Stubs.SqlServer
             if (joined)
                 Savepoint("RELEASE ");
             else
+            {
+                Freigeben();
                 Inner?.Commit();
+            }
             End();
         }
 
@@ -178,8 +181,21 @@ namespace IxvoTia.Stubs.SqlServer
                 Savepoint("RELEASE ");
             }
             else
+            {
+                Freigeben();
                 Inner?.Rollback();
+            }
             End();
+        }
+
+        /// <summary>
+        /// Vor dem Ende der eigenen SQLite-Transaktion: Schreibsperre und beigetretene Verbindungen frei, damit keine Verbindung
+        /// (auf dem Faden, der die Transaktion begann) ihr noch beitritt, während ein anderer Faden sie beendet.
+        /// </summary>
+        private void Freigeben()
+        {
+            if (connection.CurrentTransaction == this)
+                connection.TransactionEnded();
         }
 
         private void Check()

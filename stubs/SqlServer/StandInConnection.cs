@@ -321,9 +321,17 @@ namespace IxvoTia.Stubs.SqlServer
                 CurrentTransaction?.Begin();
                 return;
             }
-            host = writer;
-            writer.guests.Add(this);
-            CurrentTransaction?.Join();
+            // Nur einem Schreiber beitreten, dessen Transaktion noch läuft: ein anderer Faden kann sie eben beenden (der Refresh
+            // nach dem Speichern); trat sie nach deren Ende bei, bliebe ihr Sicherungspunkt als Transaktion mit Schreibsperre offen.
+            lock (Writers)
+                if (Writers.TryGetValue(PoolKey(file), out var noch) && noch == writer)
+                {
+                    host = writer;
+                    writer.guests.Add(this);
+                    CurrentTransaction?.Join();
+                    return;
+                }
+            CurrentTransaction?.Begin();
         }
 
         /// <summary>Die SQLite-Transaktion, in der ein Befehl dieser Verbindung läuft.</summary>
@@ -374,17 +382,19 @@ namespace IxvoTia.Stubs.SqlServer
         internal void TransactionEnded()
         {
             lock (Writers)
+            {
                 if (file != null && Writers.TryGetValue(PoolKey(file), out var writer) && writer == this)
                 {
                     Writers.Remove(PoolKey(file));
                     Prozess.SetData(ProzessKey, null);
                 }
-            foreach (var guest in guests)
-            {
-                guest.host = null;
-                guest.CurrentTransaction?.HostEnded();
+                foreach (var guest in guests)
+                {
+                    guest.host = null;
+                    guest.CurrentTransaction?.HostEnded();
+                }
+                guests.Clear();
             }
-            guests.Clear();
         }
 
         private void Leave()
