@@ -135,7 +135,7 @@ namespace IxvoTia.Tests.Vorgang
 				daten.Tables["TVorgangEingang"].Rows[0]["DateRechnung"] = DateTime.Today;
 				DataTable mwst = daten.Tables["TVorgangEingangDetail"];
 				DataRow zeile = mwst.NewRow();
-				zeile["VorgangEingangID"] = daten.Tables["TVorgangEingang"].Rows[0]["VorgangEingangID"];
+				zeile["_i_VorgangEingangID"] = daten.Tables["TVorgangEingang"].Rows[0]["VorgangEingangID"];
 				mwst.Rows.Add(zeile);
 				zeile["_vew_MWSt"] = 0.19;
 				zeile["_vewcy2_Brutto"] = 119m;
