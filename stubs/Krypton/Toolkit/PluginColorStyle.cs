@@ -19,7 +19,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 	/// <summary>
 	/// Die Farben, in denen ein Plug-in seine Masken zeichnet, abgestuft aus seiner Grundfarbe:
-	/// Dunkel (Köpfe, Rahmen), Mittel, Hell und Heller (Flächen), Focus/FocusBack (Auswahl).
+	/// Dunkel (Köpfe, Rahmen), Mittel, Hell und Heller (Flächen), Focus/FocusBack (Auswahl): Focus ist hell (Grund eines
+	/// Feldes mit dem Fokus, schwarzer Text darauf; Text der Auswahl), FocusBack dunkel (Grund der Auswahl).
 	/// Eine geladene Skin-Datei kann jede Stufe mit einer eigenen Farbe ersetzen.
 	/// </summary>
 	public sealed class PluginColorStyle : IDisposable
@@ -53,8 +54,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public Color Heller => _Adjustment == PCSAdjustment.BGTransparentControl
 			? Color.Transparent
 			: Shade("Heller", Mix(refColor, Color.White, 0.9));
-		public Color Focus => Shade("Focus", Mix(refColor, Color.Black, 0.25));
-		public Color FocusBack => Shade("FocusBack", Mix(refColor, Color.White, 0.8));
+		public Color Focus => Shade("Focus", Mix(refColor, Color.White, 0.8));
+		public Color FocusBack => Shade("FocusBack", Mix(refColor, Color.Black, 0.25));
 		public Color Black => Shade("Black", Color.Black);
 		public Color White => Shade("White", Color.White);
 		public Color ForeColor => Shade("ForeColor", Color.Black);
