@@ -113,19 +113,24 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
-        /// Text mit Schriftstil und Farbe, ohne Absatzende.
+        /// Text mit Schriftstil und Farbe, ohne Absatzende; die Aufrufer reihen Wörter ohne eigene Leerzeichen
+        /// („In den Spalten mit“, „blauer“, „Überschrift …“): ein Leerzeichen trennt den Text vom nächsten.
         /// </summary>
         public static StringBuilder AddSingleText(StringBuilder sb, string Text, FontStyle Style = FontStyle.Regular, _Color Color = _Color.Default)
         {
             sb.Append('{');
+            int start = sb.Length;
             if (Style.HasFlag(FontStyle.Bold)) sb.Append(@"\b");
             if (Style.HasFlag(FontStyle.Italic)) sb.Append(@"\i");
             if (Style.HasFlag(FontStyle.Underline)) sb.Append(@"\ul");
             if (Style.HasFlag(FontStyle.Strikeout)) sb.Append(@"\strike");
             var ci = ColorIndex(Color);
             if (ci >= 0) sb.Append(@"\cf").Append(ci + 1);
-            sb.Append(' ');
+            // Das Leerzeichen beendet nur ein Steuerwort; ohne eines stünde es als Text vor dem Text.
+            if (sb.Length > start) sb.Append(' ');
             AppendEscaped(sb, Text);
+            if (!string.IsNullOrEmpty(Text) && !char.IsWhiteSpace(Text[Text.Length - 1]))
+                sb.Append(' ');
             return sb.Append('}');
         }
 
