@@ -110,12 +110,15 @@ namespace IxvoTia.Tests.Sonstiges
 		{
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (neu)");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Anlegen));
+			// Die Schlüssel der Einträge sind keine Spalten des Benutzers (Tab aus der letzten Spalte führt ins Datum der neuen Zeile).
+			Assert.Equal("Datum|Beschreibung|Anzahl|Einzelpreis|Faktor|Summe", programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVPositionen"));
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "OkButtonOK|CmdOk");
 			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
 			Assert.Equal("3", programm.Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
+			Assert.Equal("Datum|Beschreibung|Anzahl|Einzelpreis|Faktor|Summe", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetail"));
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "OkButtonEdit|CmdEdit");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Gezeigt));
 			Assert.NotEqual("03.05.2026", programm.Warten("FreieBerechnungslisteDiskret", DatumEingeben, "Dachlatten"));
