@@ -389,6 +389,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private KryptonCommand _KryptonCommand;
 		private KryptonContextMenu _KryptonContextMenu;
 		private bool _Tracking, _Pressed, _Updating;
+		// Ob die Textfarbe aus einer Palette stammt, und die eigene davor (ein Zustand ohne Textfarbe nimmt sie wieder).
+		private bool _PaletteForeColor;
+		private Color _OwnForeColor;
 
 		public KryptonButton()
 		{
@@ -529,7 +532,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				UseVisualStyleBackColor = false;
 				PaletteApply.Back(this, backs);
 			}
-			PaletteApply.Content(this, focus?.Content, state.Content, StateCommon.Content);
+			PaletteContent[] contents = { focus?.Content, state.Content, StateCommon.Content };
+			bool paletteForeColor = Array.Exists(contents, c => c != null && !c.EffectiveColor.IsEmpty);
+			if (paletteForeColor && !_PaletteForeColor)
+				_OwnForeColor = ForeColor;
+			else if (!paletteForeColor && _PaletteForeColor)
+				ForeColor = _OwnForeColor;
+			_PaletteForeColor = paletteForeColor;
+			PaletteApply.Content(this, contents);
 		}
 	}
 
