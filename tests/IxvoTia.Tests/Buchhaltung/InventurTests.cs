@@ -149,12 +149,16 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
 		}
 
-		/// <summary>OK ohne Beschreibung: die Maske meldet, dass sie eine braucht, und bleibt offen; Abbrechen schließt sie ohne Frage.</summary>
+		/// <summary>
+		/// OK ohne Beschreibung: die Maske meldet, dass sie eine braucht, und bleibt offen; Abbrechen schließt sie ohne Frage. Ihr Grid
+		/// zeigt nur die Spalten eines Eintrags, nicht dessen Schlüssel (Tab aus „Netto EK“ führt in „Artikelnummer“ der neuen Zeile).
+		/// </summary>
 		[Fact]
 		public void Ohne_Beschreibung_speichert_die_Inventurliste_nicht()
 		{
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
 			programm.Warten("InventurlisteDiskret", Geladen);
+			Assert.Equal("Artikelnummer|Bezeichnung|Bestand berechnet|Bestand in Lager|MWSt|Netto EK", programm.Lauf.ImFenster("InventurlisteDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVArtikel"));
 			Klicke("OkButtonOK");
 			Assert.Equal("Damit die Inventurliste gespeichert werden kann muß mindestens in der Beschreibung etwas eingegeben werden.", programm.Warten("MessageBoxForm", Ja));
 			Assert.Equal("True", programm.Lauf.ImFenster("InventurlisteDiskret", f => f.Visible.ToString()));
