@@ -116,10 +116,12 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (!File<OFAdmin>.Exists(f))
             {
                 // A failed create is swallowed; reads then fall back to the type defaults and
-                // writes are skipped.
+                // writes are skipped. The plug-in's folder in the application data folder is made here as
+                // when an attachment is opened; the new file is closed at once, or it would lock out both.
                 try
                 {
-                    File<OFAdmin>.Create(f);
+                    OfficeKitHelpers<OFAdmin>.EnsureDirectoryExists(Path.GetDirectoryName(f), null);
+                    File<OFAdmin>.Create(f).DoOn(stream => stream.Close());
                 }
                 catch
                 { }

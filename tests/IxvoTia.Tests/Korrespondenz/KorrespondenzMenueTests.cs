@@ -238,6 +238,44 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
 
+		/// <summary>
+		/// Job: die Ausgabe-Voreinstellung des Kurzbriefs. „Kurzbrief (Voreinstellungen)“, im Menü von „Ausgabe“ „als PDF abspeichern“,
+		/// „Schließen“: erneut geöffnet ist der Eintrag angehakt (vorher fehlte der Ordner der ini-Datei im Anwendungsdatenordner,
+		/// die Wahl ging verloren).
+		/// </summary>
+		[Fact]
+		public void Kurzbrief_Voreinstellungen_Ausgabe_gilt_nach_erneutem_Oeffnen()
+		{
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (Voreinstellungen)");
+			Assert.NotNull(programm.Warten("KorrespondenzDiskret", AusgabeWaehlen, "als PDF abspeichern"));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (Voreinstellungen)");
+			Assert.Equal("als PDF abspeichern", programm.Warten("KorrespondenzDiskret", AusgabeWaehlen, ""));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
+		}
+
+		/// <summary>
+		/// Die Ausgabe-Schaltfläche, sobald sie sichtbar ist, fokussiert wie beim Klick (dabei baut die Maske ihr Menü); steht darin
+		/// „drucken“: die angehakten Einträge, der Eintrag (Argument) wird gewählt.
+		/// </summary>
+		private static string AusgabeWaehlen(Form maske)
+		{
+			var knopf = (Control)Feld(maske, "OkButtonPrintSplit");
+			if (!knopf.Visible || !Sichtbar(knopf).Focus())
+				return null;
+			var eintraege = ((System.Collections.IEnumerable)((dynamic)knopf).KitContextMenuItems.Items).Cast<object>().ToList();
+			Func<object, string> text = e => e.GetType().GetProperty("Text").GetValue(e) as string;
+			if (!eintraege.Any(e => text(e) == "drucken"))
+				return null;
+			string angehakt = string.Join("|", eintraege.Where(e => (bool)e.GetType().GetProperty("Checked").GetValue(e)).Select(text));
+			object eintrag = eintraege.FirstOrDefault(e => text(e) == Programmlauf.Argument);
+			eintrag?.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+			return angehakt;
+		}
+
 		/// <summary>In der Verwaltung auf der Seite Kurzbrief: der Kurzbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
 		private static string KurzbriefWaehlen(Form verwaltung)
 		{
