@@ -1215,11 +1215,12 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
         {
-            // Only Print, Edit and MassPrint get past here. Vorschau, PrintAsPDF and SendAsEMail
-            // throw, even though Prepare_PrintJob maps them to a target.
+            // Only the list outputs get past here (the print menu's printer, PDF and Excel, and the
+            // detail list); every other call type throws.
             switch (PrintContext)
             {
                 case Wo5MainWindow.CallType_PrintSend.Print_Main_List:
+                case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsPDF:
                 case Wo5MainWindow.CallType_PrintSend.Print_Main_ListAsEXCEL:
                 case Wo5MainWindow.CallType_PrintSend.Print_Detail_List:
                     PJ.AllowSelectAllOrSelected = true;

@@ -276,6 +276,53 @@ namespace IxvoTia.Tests.Korrespondenz
 			return angehakt;
 		}
 
+		/// <summary>
+		/// Job: die Liste des Schriftverkehrs als PDF. „Schriftverkehr (verwalten)“, im Menü von „Drucken“ „Liste als PDF“: der
+		/// Druckdialog zeigt die Ausgabe PDF (vorher endete der Eintrag in „Diese Ausgabe-Art wird nicht unterstützt.“), „Abbrechen“.
+		/// </summary>
+		[Fact]
+		public void Schriftverkehr_Liste_als_PDF_aus_dem_Menue_von_Drucken()
+		{
+			string betreff = "Liste " + Guid.NewGuid().ToString("N").Substring(0, 6);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Datum", "Betreff", "Geloescht" }, new object[] { 1, DateTime.Today, betreff, false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			Assert.NotNull(programm.Warten("KorrespondenzVerwaltung", v => Betreffe(v).Split('|').Contains(Programmlauf.Argument) ? "gelistet" : null, betreff));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Druckmenue, nurAnstossen: true, argument: "Liste als PDF");
+			string ausgabe = null;
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); ausgabe == null && meldungen.Count == 0 && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { ausgabe = programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogAbbrechen, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			Assert.True(ausgabe == "PDF", "Ausgabe: " + ausgabe + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
+		}
+
+		/// <summary>Das Menü von „Drucken“ der Verwaltung, wie es beim Aufklappen entsteht; klickt seinen Eintrag (Argument).</summary>
+		private static string Druckmenue(Form verwaltung)
+		{
+			verwaltung.GetType().GetMethod("OkButtonPrintSplit_DropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(verwaltung, new object[] { null, null });
+			object eintrag = ((System.Collections.IEnumerable)((dynamic)Sichtbar((Control)Feld(verwaltung, "OkButtonPrintSplit"))).KitContextMenuItems.Items).Cast<object>()
+				.FirstOrDefault(e => e.GetType().GetProperty("Text")?.GetValue(e) as string == Programmlauf.Argument);
+			// Wie ein Mausklick: ein Fehler des Eintrags geht an die Fehlerbehandlung der Oberfläche (ThreadException).
+			try { eintrag?.GetType().GetMethod("PerformClick").Invoke(eintrag, null); }
+			catch (TargetInvocationException e) { Application.OnThreadException(e.InnerException); }
+			return eintrag == null ? "kein Eintrag" : "geklickt";
+		}
+
+		/// <summary>Im Druckdialog, sobald bedienbar: gibt die Ausgabe und drückt „Abbrechen“.</summary>
+		private static string DruckdialogAbbrechen(Form dialog)
+		{
+			if (!dialog.Visible)
+				return null;
+			string ausgabe = ((ComboBox)Feld(dialog, "CbxZiel")).Text;
+			Sichtbar((Button)Feld(dialog, "BtnAbbrechen")).PerformClick();
+			return ausgabe;
+		}
+
 		/// <summary>In der Verwaltung auf der Seite Kurzbrief: der Kurzbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
 		private static string KurzbriefWaehlen(Form verwaltung)
 		{
