@@ -238,6 +238,91 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
 
+		/// <summary>
+		/// Job: die Ausgabe-Voreinstellung des Kurzbriefs. „Kurzbrief (Voreinstellungen)“, im Menü von „Ausgabe“ „als PDF abspeichern“,
+		/// „Schließen“: erneut geöffnet ist der Eintrag angehakt (vorher fehlte der Ordner der ini-Datei im Anwendungsdatenordner,
+		/// die Wahl ging verloren).
+		/// </summary>
+		[Fact]
+		public void Kurzbrief_Voreinstellungen_Ausgabe_gilt_nach_erneutem_Oeffnen()
+		{
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (Voreinstellungen)");
+			Assert.NotNull(programm.Warten("KorrespondenzDiskret", AusgabeWaehlen, "als PDF abspeichern"));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			programm.Lauf.MenueeintragOeffnen("Kurzbrief (Voreinstellungen)");
+			Assert.Equal("als PDF abspeichern", programm.Warten("KorrespondenzDiskret", AusgabeWaehlen, ""));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
+		}
+
+		/// <summary>
+		/// Die Ausgabe-Schaltfläche, sobald sie sichtbar ist, fokussiert wie beim Klick (dabei baut die Maske ihr Menü); steht darin
+		/// „drucken“: die angehakten Einträge, der Eintrag (Argument) wird gewählt.
+		/// </summary>
+		private static string AusgabeWaehlen(Form maske)
+		{
+			var knopf = (Control)Feld(maske, "OkButtonPrintSplit");
+			if (!knopf.Visible || !Sichtbar(knopf).Focus())
+				return null;
+			var eintraege = ((System.Collections.IEnumerable)((dynamic)knopf).KitContextMenuItems.Items).Cast<object>().ToList();
+			Func<object, string> text = e => e.GetType().GetProperty("Text").GetValue(e) as string;
+			if (!eintraege.Any(e => text(e) == "drucken"))
+				return null;
+			string angehakt = string.Join("|", eintraege.Where(e => (bool)e.GetType().GetProperty("Checked").GetValue(e)).Select(text));
+			object eintrag = eintraege.FirstOrDefault(e => text(e) == Programmlauf.Argument);
+			eintrag?.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+			return angehakt;
+		}
+
+		/// <summary>
+		/// Job: die Liste des Schriftverkehrs als PDF. „Schriftverkehr (verwalten)“, im Menü von „Drucken“ „Liste als PDF“: der
+		/// Druckdialog zeigt die Ausgabe PDF (vorher endete der Eintrag in „Diese Ausgabe-Art wird nicht unterstützt.“), „Abbrechen“.
+		/// </summary>
+		[Fact]
+		public void Schriftverkehr_Liste_als_PDF_aus_dem_Menue_von_Drucken()
+		{
+			string betreff = "Liste " + Guid.NewGuid().ToString("N").Substring(0, 6);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Datum", "Betreff", "Geloescht" }, new object[] { 1, DateTime.Today, betreff, false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			Assert.NotNull(programm.Warten("KorrespondenzVerwaltung", v => Betreffe(v).Split('|').Contains(Programmlauf.Argument) ? "gelistet" : null, betreff));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Druckmenue, nurAnstossen: true, argument: "Liste als PDF");
+			string ausgabe = null;
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); ausgabe == null && meldungen.Count == 0 && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { ausgabe = programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogAbbrechen, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			Assert.True(ausgabe == "PDF", "Ausgabe: " + ausgabe + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
+		}
+
+		/// <summary>Das Menü von „Drucken“ der Verwaltung, wie es beim Aufklappen entsteht; klickt seinen Eintrag (Argument).</summary>
+		private static string Druckmenue(Form verwaltung)
+		{
+			verwaltung.GetType().GetMethod("OkButtonPrintSplit_DropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(verwaltung, new object[] { null, null });
+			object eintrag = ((System.Collections.IEnumerable)((dynamic)Sichtbar((Control)Feld(verwaltung, "OkButtonPrintSplit"))).KitContextMenuItems.Items).Cast<object>()
+				.FirstOrDefault(e => e.GetType().GetProperty("Text")?.GetValue(e) as string == Programmlauf.Argument);
+			// Wie ein Mausklick: ein Fehler des Eintrags geht an die Fehlerbehandlung der Oberfläche (ThreadException).
+			try { eintrag?.GetType().GetMethod("PerformClick").Invoke(eintrag, null); }
+			catch (TargetInvocationException e) { Application.OnThreadException(e.InnerException); }
+			return eintrag == null ? "kein Eintrag" : "geklickt";
+		}
+
+		/// <summary>Im Druckdialog, sobald bedienbar: gibt die Ausgabe und drückt „Abbrechen“.</summary>
+		private static string DruckdialogAbbrechen(Form dialog)
+		{
+			if (!dialog.Visible)
+				return null;
+			string ausgabe = ((ComboBox)Feld(dialog, "CbxZiel")).Text;
+			Sichtbar((Button)Feld(dialog, "BtnAbbrechen")).PerformClick();
+			return ausgabe;
+		}
+
 		/// <summary>In der Verwaltung auf der Seite Kurzbrief: der Kurzbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
 		private static string KurzbriefWaehlen(Form verwaltung)
 		{
