@@ -297,8 +297,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected override void Dispose( bool disposing )
 		{
             // Disposal from another thread is marshalled to the UI thread; finalizer calls with
-            // disposing false run directly.
-            if (InvokeRequired & disposing)
+            // disposing false run directly. Ohne Handle (geschlossen) gleich hier: Monos InvokeRequired ist dann
+            // wahr (unter .NET falsch), das BeginInvoke scheiterte beim Beenden mit einem Fehlerfenster.
+            if (InvokeRequired & disposing & IsHandleCreated)
             {
                 BeginInvoke(new DisposeInvoker(this.Dispose), true);
             }
