@@ -83,6 +83,19 @@ namespace IxvoTia.Tests.Menu
 			Assert.DoesNotContain("|Preisgruppen|", neu);
 		}
 
+		/// <summary>
+		/// Das Hauptmenü einer neuen Anmeldung geschlossen, wie der Benutzer sich abmeldet: das Programm endet ohne Fehlerfenster (vorher
+		/// „Unbehandelter Fehler: Cannot call Invoke or BeginInvoke …“, als das Framework das geschlossene Menü von seinem Faden entsorgte).
+		/// </summary>
+		[Fact]
+		public void Schliessen_des_Hauptmenues_beendet_das_Programm_ohne_Fehlermeldung()
+		{
+			programm.NeuAnmelden(lauf => { });
+			using (var protokoll = new System.IO.StreamReader(new System.IO.FileStream(System.IO.Path.Combine(programm.Lauf.Ordner, "trace-2.log"),
+				System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+				Assert.DoesNotContain("Unbehandelter Fehler", protokoll.ReadToEnd());
+		}
+
 		/// <summary>Wartet (bis zu einer Minute), bis die Seite Grundeinstellungen des Fensters (im Programm lauf, sonst im ersten) so weit ist.</summary>
 		private string Warten(string fenster, Func<string, bool> fertig, Programmlauf lauf = null, Func<Form, string> lesen = null)
 		{
