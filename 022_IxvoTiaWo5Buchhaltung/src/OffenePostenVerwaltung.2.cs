@@ -193,7 +193,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if(DataSetKey == DataSetKey_OffenePosten)
 			{
 				nRightChain.AttachServices = DataSet_AttachServices;
-				nRightChain.Mode = DataSetLoaderMode.Standard;
+				nRightChain.Mode = DataSetLoaderMode.RefreshService;
 				// Applied on refresh in addition to the preselection, so a refresh again limits
 				// the rows by CondOffenerPosten.
 				nRightChain.ExtraRefreshWhereCondition = CondOffenerPosten;

@@ -107,6 +107,15 @@ namespace IxvoTia.Tests.Buchhaltung
 			return "ok";
 		}
 
+		/// <summary>Seite „Detailinformationen“: die Mahnstufen im Mahnungsverlauf der gewählten Rechnung; null, solange er leer ist.</summary>
+		private static string Verlauf(Form liste)
+		{
+			Waehlen(liste);
+			string[] stufen = Sichtbar((DataGridView)Feld(liste, "DGVDetailMahnungsverlauf")).Rows.Cast<DataGridViewRow>()
+				.Where(r => r.DataBoundItem is DataRowView).Select(r => "Stufe " + ((DataRowView)r.DataBoundItem)["Mahnstufe_FixedChoiceID"]).ToArray();
+			return stufen.Length == 0 ? null : string.Join("|", stufen);
+		}
+
 		internal static string Ok(Form liste)
 		{
 			Sichtbar((Control)Feld(liste, "OkButtonOK"));
@@ -118,7 +127,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// <summary>
 		/// Die Rechnung (238,00) steht in „Offene Posten und Mahnungsverlauf“; 100,00 gezahlt lassen 138,00 offen, gespeichert mit
 		/// OK. Die Zahlungserinnerung legt mit der Einstellung der Erinnerung (Frist 14 Tage ab heute, kein Aufschlag) die Mahnung
-		/// an: Stufe Zahlungserinnerung, fällig in 14 Tagen, Zahlbetrag 238,00, bisher gezahlt 100,00.
+		/// an: Stufe Zahlungserinnerung, fällig in 14 Tagen, Zahlbetrag 238,00, bisher gezahlt 100,00; die Seite „Detailinformationen“
+		/// der Liste zeigt sie gleich (vorher erst nach erneutem Öffnen).
 		/// </summary>
 		[Fact]
 		public void Teilzahlung_und_Zahlungserinnerung_einer_offenen_Rechnung()
@@ -145,6 +155,11 @@ namespace IxvoTia.Tests.Buchhaltung
 				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			}
+			// Die offene Liste zeigt die Mahnung gleich (Refresh-Dienst), nicht erst nach erneutem Öffnen.
+			string verlaufListe = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && verlaufListe == null; Thread.Sleep(500))
+				verlaufListe = programm.Lauf.ImFenster("OffenePostenVerwaltung", Verlauf, argument: nummer);
+			Assert.Equal("Stufe 2", verlaufListe);
 			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); OK speichert sie ohne Konflikt mit dem Mahnlauf.
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			meldungen.AddRange(programm.Geschlossen("OffenePostenVerwaltung"));
