@@ -215,8 +215,8 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
         }
 
         /// <summary>
-        /// Löscht die Zeilen (je nach ihrer Tabellenart) in der Datenbank. Die gelöschten Zeilen
-        /// stehen danach je vollem Typnamen der Tabelle (typeof(TPerson).FullName) in DeletedRows; CleanUp nimmt sie aus ihren Tabellen
+        /// Löscht die Zeilen (je nach ihrer Tabellenart) in der Datenbank. Die Schlüssel der gelöschten Zeilen (als Zeilen mit
+        /// dem Primärschlüssel) stehen danach je vollem Typnamen der Tabelle (typeof(TPerson).FullName) in DeletedRows; CleanUp nimmt die Zeilen aus ihren Tabellen
         /// (außer bei KeepRows) und gibt die benutzten DataSets frei. false, wenn eine Tabelle nicht
         /// zurückgeschrieben werden konnte.
         /// </summary>
@@ -251,12 +251,18 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
                     : DbManager.EnsurePrimaryKey(sourceTable, false)[0];
 
                 var rows = group.ToList();
-                TableKey[] keys = rows.Select(r => TableKey.CreateTypedTableKey(table.GetType(),
-                    r.RowState == DataRowState.Deleted ? r[keyColumn, DataRowVersion.Original] : r[keyColumn])).ToArray();
+                object[] values = rows.Select(r => r.RowState == DataRowState.Deleted ? r[keyColumn, DataRowVersion.Original] : r[keyColumn]).ToArray();
+                TableKey[] keys = values.Select(v => TableKey.CreateTypedTableKey(table.GetType(), v)).ToArray();
 
                 table.UsedDataBaseManager = manager;
                 FastSerializableDataSet deleteSet = table.GetDeleteDataSet(keys);
                 used.Add(deleteSet);
+                // Der Refresh der eigenen Liste nimmt die Zeilen schon beim Zurückschreiben aus ihrer Tabelle (danach ohne
+                // Werte); die Aufrufer lesen danach die Schlüssel: DeletedRows bekommt Zeilen einer Tabelle nur mit dem Schlüssel.
+                var keyRows = new DataTable(sourceTable.TableName);
+                keyRows.PrimaryKey = new[] { keyRows.Columns.Add(keyColumn.ColumnName, keyColumn.DataType) };
+                foreach (object value in values)
+                    keyRows.Rows.Add(value);
                 if (!manager.UpdateDataSet(deleteSet, null))
                 {
                     success = false;
@@ -264,7 +270,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
                 }
                 if (!DeletedRows.TryGetValue(table.GetType().FullName, out List<DataRow> list))
                     DeletedRows.Add(table.GetType().FullName, list = new List<DataRow>());
-                list.AddRange(rows);
+                list.AddRange(keyRows.Rows.Cast<DataRow>());
                 deleted.AddRange(rows);
             }
             return success;
