@@ -581,11 +581,6 @@ und öffnen Sie es erneut.",
                 // event, and disposes exactly the event it created.
                 myMRE = _InsideRefreshDataSetMRE = new ManualResetEvent(false);
             }
-            // Während des Refreshs holt die Statusleiste keine Nachrichten ab (wie beim Seitenwechsel): ein Klick oder Befehl
-            // dazwischen träfe Rasterzeilen, deren Daten schon geändert oder fort sind, im DBUpdate-Kontext auch die noch
-            // offene Transaktion des Schreibers.
-            bool OldAllowDoEvents = Wo5StatusBarMain.AllowDoEvents;
-            Wo5StatusBarMain.AllowDoEvents = false;
             try
             {
                 using (var autoPop = Wo5StatusBarMain.InjectFeedbackSession())
@@ -595,9 +590,8 @@ und öffnen Sie es erneut.",
                     if(Visible && !ModalPluginOpened)
                     {
                         // DoEvents can let the user close the window, so disposal is checked again
-                        // right after it before the status bar is used. Not inside a DB update.
-                        if (!IsInsideDbUpdate(DataSetKey))
-                            Application.DoEvents();
+                        // right after it before the status bar is used.
+                        Application.DoEvents();
 
                         if (Disposing || IsDisposed)
                         {
@@ -667,7 +661,6 @@ und öffnen Sie es erneut.",
                 }
 
                 Cursor.Current = Cursors.Default;
-                Wo5StatusBarMain.AllowDoEvents = OldAllowDoEvents;
 
                 // The next waiting refresh is queued on the UI thread once this one is done.
                 lock (_WartendeRefreshs)
