@@ -246,6 +246,9 @@ namespace IxvoTia.Wo5.PrintManager
 						throw new IxvoTia.OfficeKit.ErrorHandling.ErrorHandler.AbortException ("Abbruch durch USER in Dialog LabelOffset");
 					}
 				}
+				// Unter Mono hat jede Domäne ihre eigene Nachrichtenschlange: in der des Druck-Managers läuft nach dem Dialog
+				// keine mehr (Folgedruck der Serie), das Schließen bliebe liegen und der Dialog auf dem Bildschirm stehen.
+				Application.DoEvents();
 			}
 			
 			//Label-offset aktuellen Druck zuweisen
