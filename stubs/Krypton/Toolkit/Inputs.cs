@@ -477,7 +477,21 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnDisplayMemberChanged(EventArgs e)
 		{
 			base.OnDisplayMemberChanged(e);
-			// Mono leert beim Neuaufbau der Einträge die Auswahl einer gebundenen Liste; .NET behält die Zeile der Datenquelle.
+			ZeileDerDatenquelle();
+		}
+
+		protected override void SetItemsCore(System.Collections.IList value)
+		{
+			base.SetItemsCore(value);
+			ZeileDerDatenquelle();
+		}
+
+		/// <summary>
+		/// Mono leert beim Neuaufbau der Einträge (neuer DisplayMember, Reset der Datenquelle etwa nach dem Speichern) die Auswahl einer
+		/// gebundenen Liste mit mehr als einer Zeile; .NET behält die Zeile der Datenquelle.
+		/// </summary>
+		private void ZeileDerDatenquelle()
+		{
 			if (SelectedIndex < 0 && DataManager != null && DataManager.Position >= 0 && DataManager.Position < Items.Count)
 				SelectedIndex = DataManager.Position;
 		}
