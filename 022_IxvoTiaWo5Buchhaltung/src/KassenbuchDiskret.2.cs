@@ -346,6 +346,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 throw new InvalidOperationException("ConfigID und DatenSatz widersprechen sich im KassenBuchtyp!");
             }
             var childTable = dataSet.Tables["TKassenBuchDetail"];
+            // Die inneren Spalten der Positionen (Schlüssel, Historie, Sperre, Typ) liest der Code mit ihrem Namen; das Raster zeigt sie nicht.
+            foreach (string Innen in new[] { "KassenBuchDetailID", "KassenBuchID", "VorgangID", "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID", "DatumSperrung", "Typ_FixedChoiceID", "KassenberichtID" })
+                childTable.Columns[Innen].ColumnMapping = MappingType.Hidden;
             var childPropertyMapping = DataColumnParser.GetMappingDictionary(childTable);
             ColEin = childPropertyMapping["Einnahme"];
             ColAus = childPropertyMapping["Ausgabe"];
