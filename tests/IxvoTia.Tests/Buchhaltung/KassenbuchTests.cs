@@ -91,7 +91,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// <summary>
 		/// „Aktuelles offenes Laden-Kassenbuch“ legt das Buch des Monats an und speichert es sofort (Typ 1, Beginn am Ersten,
 		/// Anfangsbestand aus dem Endbestand des letzten, hier 0, Beschriftung „Erzeugt am …“; erste Position: die Kopie der
-		/// Vorlagezeile); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
+		/// Vorlagezeile; das Grid zeigt nur die Spalten des Benutzers); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
 		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske. „Sperren“ lehnt die Maske ab (das Buch des laufenden Monats
 		/// erst im Folgemonat); OK speichert den Bestand. Ein zweites Öffnen zeigt das Buch unverändert, und OK lässt es so.
@@ -107,6 +107,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				for (DateTime bis = DateTime.Now.AddMinutes(1); (positionen = programm.Lauf.ImFenster("KassenbuchDiskret", Positionen)) == null && DateTime.Now < bis; )
 					Thread.Sleep(200);
 				Assert.Equal("1:", positionen);
+				// Die inneren Spalten der Positionen (Schlüssel, Historie, Sperre, Typ) sind keine Spalten des Benutzers: Tab aus „Konto“ geht weiter.
+				Assert.Equal("||Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto|MWSt Ausgabe|MWSt Einnahme|aktueller Bestand|Bestandsänderung",
+					programm.Lauf.ImFenster("KassenbuchDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVPositionen"));
 				const string buch = "SELECT b.[DatumStart], b.[BestandAnfang], SUBSTRING(b.[Beschriftung], 1, 11), (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID]), b.[BestandEnde] "
 					+ "FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1";
 				string erster = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).ToString("yyyy-MM-dd");
