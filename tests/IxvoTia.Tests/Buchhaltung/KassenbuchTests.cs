@@ -154,15 +154,17 @@ namespace IxvoTia.Tests.Buchhaltung
 			: ((Control)ImPlugin.Feld(maske, "BestandVormonat")).Text + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
 
 		/// <summary>
-		/// „14“ im Datum der ersten Position und Tab, wie die Tastatur sie der Tabelle gibt (die Datumsbox nimmt beim Bearbeiten
-		/// den Fokus nicht, die Tabelle reicht ihr die Tasten weiter): gibt die Spalte zurück, in der die Zelle danach steht.
+		/// Text in einer Spalte der ersten Position und Tab (Argument: Spalte|Text), wie die Tastatur sie der Tabelle gibt (die
+		/// Datumsbox nimmt beim Bearbeiten den Fokus nicht, die Tabelle reicht ihr die Tasten weiter): gibt die Spalte zurück, in
+		/// der die Zelle danach steht.
 		/// </summary>
-		private static string DatumUndTab(Form maske)
+		private static string EingabeUndTab(Form maske)
 		{
+			string[] eingabe = Programmlauf.Argument.Split('|');
 			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
-			grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Datum");
+			grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == eingabe[0]);
 			grid.BeginEdit(true);
-			ImPlugin.Sichtbar(grid.EditingControl).Text = "14";
+			ImPlugin.Sichtbar(grid.EditingControl).Text = eingabe[1];
 			typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
 			return grid.CurrentCell.OwningColumn.HeaderText;
 		}
@@ -171,7 +173,9 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// „offenes Laden-Zusatzkassenbuch (neu)“ beginnt mit dem Bestand 0 (vorher decimal.MinValue, danach lud die Kassenbuchliste
 		/// nicht mehr) und speichert mit Beschreibung und OK; „offenes Laden-Kassenbuch (Voreinstellungen)“ öffnet mit dem Bestand 0
 		/// (vorher brach die Maske beim Laden ab: Anfangsbestand des Voreinstellungs-Kassenbuchs NULL) und schließt mit OK.
-		/// Tab aus dem Datum einer Position geht in „lfd Nummer“ (vorher zwei Zellen weiter, in die Beschreibung).
+		/// Tab aus dem Datum einer Position geht in „lfd Nummer“ (vorher zwei Zellen weiter, in die Beschreibung). Tab aus dem Konto
+		/// öffnet seine Nachschlageliste (vorher fehlte ihre DataSet-Beschreibung); OK ohne Treffer lässt das Konto, die Zelle geht
+		/// weiter in „MWSt Ausgabe“ (vorher in die innere Spalte „Vorgang“).
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_und_Voreinstellungen_beginnen_mit_Bestand_0()
@@ -181,7 +185,11 @@ namespace IxvoTia.Tests.Buchhaltung
 			try
 			{
 				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
-				Assert.Equal("lfd Nummer", programm.Lauf.ImFenster("KassenbuchDiskret", DatumUndTab));
+				Assert.Equal("lfd Nummer", programm.Lauf.ImFenster("KassenbuchDiskret", EingabeUndTab, argument: "Datum|14"));
+				programm.Lauf.ImFenster("KassenbuchDiskret", EingabeUndTab, nurAnstossen: true, argument: "Konto|4910");
+				Assert.Equal("OK", Warten("SearchWindow", SucheOk, "OK"));
+				Assert.Equal("MWSt Ausgabe|4910", Warten("KassenbuchDiskret", f => { var grid = (DataGridView)ImPlugin.Feld(f, "DGVPositionen");
+					return grid.CurrentCell.OwningColumn.HeaderText + "|" + grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Konto").Value; }, "MWSt Ausgabe|4910"));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzkasse"; Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal("0.00", Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandAnfang] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3").Rows[0][0]).ToString("0.00", CultureInfo.InvariantCulture));
@@ -193,8 +201,18 @@ namespace IxvoTia.Tests.Buchhaltung
 			}
 			finally
 			{
-				programm.Aufraeumen("MessageBoxForm", "KassenbuchDiskret");
+				programm.Aufraeumen("MessageBoxForm", "SearchWindow", "KassenbuchDiskret");
 			}
+		}
+
+		/// <summary>Das Auswahlfenster der Suche am Feld: OK, sobald es sichtbar ist (ohne Treffer bleibt der getippte Text).</summary>
+		private static string SucheOk(Form f)
+		{
+			Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			if (!f.Visible || ok == null || !ok.CanSelect)
+				return null;
+			ImPlugin.Sichtbar(ok).PerformClick();
+			return "OK";
 		}
 
 		/// <summary>Die Kassenbuchliste hat geladen: wählt das Buch, das am Ersten des Vormonats beginnt; gibt sein Sperrdatum („-“: keins da).</summary>
