@@ -90,7 +90,7 @@ namespace IxvoTia.Tests.Vorgang
 				zeile["_vew_Bezeichnung"] = p[2];
 				zeile["_vewflt2_Anzahl"] = p[3];
 				zeile["_vewcy2_Preis"] = p[4];
-				zeile["_vprc_MWSt"] = p[5];
+				zeile["_vewprc_MWSt"] = p[5];
 				zeile["_i_Typ_FixedChoiceID"] = p[6];
 				positionen.Rows.Add(zeile);
 			}
