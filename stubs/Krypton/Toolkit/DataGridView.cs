@@ -328,6 +328,11 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			else base.OnKeyDown(e);
 		}
 
+		// Mono: Tasten im Eingabefeld gehen zuerst an ProcessKeyPreview der Tabelle; während der Prüfung wechselte ein Pfeil so mitten in
+		// der Suche die Zelle (Nachschlageliste MWSt der Rechnung: Pfeil ab übernahm das Getippte in die Zeile und ging in die nächste,
+		// die Liste blieb offen). Wie die übrigen Tasten gehören sie dann dem Eingabefeld und seiner Suche.
+		protected override bool ProcessKeyPreview(ref Message m) => !(_Mono && _Pruefung) && base.ProcessKeyPreview(ref m);
+
 		// Mono: CancelEdit in der neuen Zeile nimmt deren Eintrag über CancelCurrentEdit zurück, und auf dessen ListChanged nahm
 		// Monos Tabelle die neue Zeile selbst heraus (die letzte Datenzeile galt dann als neue; eine laufende Navigation zeigte
 		// auf eine Zelle außerhalb der Tabelle: Absturz in OnLostFocus). Wie beim Verlassen der Zeile wird der Eintrag vorher
