@@ -75,9 +75,10 @@ namespace IxvoTia.Tests.Buchhaltung
 		{
 			DataRowView zeile = OffenePostenTests.Waehlen(liste);
 			var auszug = (DataGridView)Feld(liste, "DGVDetailAutomatischBuchen");
-			if (zeile == null || auszug.Rows.Count == 0)
+			// Die Spalte _Zuordnung legt erst das Zuordnen nach dem Import an.
+			if (zeile == null || auszug.Rows.Count == 0 || !(auszug.Rows[0].DataBoundItem is DataRowView bank && bank.Row.Table.Columns.Contains("_Zuordnung")))
 				return null;
-			object zuordnung = ((DataRowView)auszug.Rows[0].DataBoundItem)["_Zuordnung"];
+			object zuordnung = bank["_Zuordnung"];
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1:0.00} ", zeile["_vewcy_f_Betrag gezahlt"], zeile["_vcy_Restbetrag"])
 				+ zuordnung?.GetType().GetProperty("MatchState").GetValue(zuordnung);
 		}
