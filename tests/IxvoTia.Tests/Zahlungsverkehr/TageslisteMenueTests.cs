@@ -202,7 +202,8 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		/// <summary>
 		/// Job: „Scheckeinreicher (neu)“ aus dem Hauptmenü: die erste Scheckzeile ausgefüllt, mit OK gespeichert: der Auftrag (Art 7) steht
-		/// einmal in der Datenbank, mit der Summe seiner Schecks als Betrag und der Zeile.
+		/// einmal in der Datenbank, mit der Summe seiner Schecks als Betrag und der Zeile. Das Raster zeigt nur die Spalten einer Scheckzeile,
+		/// nicht deren Schlüssel.
 		/// </summary>
 		[Fact]
 		public void Scheckeinreicher_aus_dem_Menue_speichern()
@@ -210,6 +211,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			int konto = EigenesKonto();
 			string scheck = new Random().Next(100000, 999999).ToString();
 			programm.Lauf.MenueeintragOeffnen("Scheckeinreicher (neu)");
+			Assert.Equal("VerwendungsZweck|Brutto|Skonto|ScheckNr|Konto|BLZ", programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVVZweck"));
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ScheckZeile, argument: scheck);
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
