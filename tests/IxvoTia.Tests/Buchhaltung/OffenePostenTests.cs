@@ -179,6 +179,17 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("Stufe 2", verlauf);
 		}
 
+		/// <summary>Die Rechnung (siehe Rechnung) mit einer Zahlungserinnerung von heute; öffnet die offenen Posten.</summary>
+		private int GemahnteRechnungOeffnen(string nummer)
+		{
+			int rechnung = Rechnung(programm, nummer);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "VorgangMahnungDetail_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
+					new object[] { rechnung, 2, 1, DateTime.Today, DateTime.Today.AddDays(14), 238m }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			return rechnung;
+		}
+
 		/// <summary>
 		/// Eine 40 Tage alte Rechnung mit Mahnung: die Vorwahl „Offene Posten der letzten 7 Tage“ lädt die Liste ohne sie und ohne
 		/// Meldung (vorher kamen die Mahnungen über Mahnstufen und Mahneinstellungen ohne ihre Rechnung in die Liste: „Beziehung
@@ -188,11 +199,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Vorwahl_der_letzten_7_Tage_nach_einer_Mahnung()
 		{
 			string nummer = "RE-OPV-" + DateTime.Now.Ticks % 100000;
-			int rechnung = Rechnung(programm, nummer);
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "VorgangMahnungDetail_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
-					new object[] { rechnung, 2, 1, DateTime.Today, DateTime.Today.AddDays(14), 238m }, true, false);
-			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			GemahnteRechnungOeffnen(nummer);
 			Assert.Equal("ja", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : "ja", nummer));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
 			{
@@ -216,11 +223,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		public void Mahnung_im_Mahnungsverlauf_loeschen()
 		{
 			string nummer = "RE-OPL-" + DateTime.Now.Ticks % 100000;
-			int rechnung = Rechnung(programm, nummer);
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "VorgangMahnungDetail_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
-					new object[] { rechnung, 2, 1, DateTime.Today, DateTime.Today.AddDays(14), 238m }, true, false);
-			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			int rechnung = GemahnteRechnungOeffnen(nummer);
 			Assert.Equal("Stufe 2", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : Verlauf(f), nummer));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => { Sichtbar((Button)Feld(f, "BtnDeleteDetail")).PerformClick(); return null; }, nurAnstossen: true);
 			Assert.Equal("Soll die ausgewählte Mahnungsaktion wirklich gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
