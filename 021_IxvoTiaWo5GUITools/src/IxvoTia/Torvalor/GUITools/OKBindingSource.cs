@@ -68,27 +68,57 @@ namespace IxvoTia.Wo5.GUITools
         /// <summary>
         /// Eine Sortierung, die gesetzt wird, bevor eine Liste gebunden ist (z.B. im Designer-Code), gilt ab
         /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"). Monos BindingSource nimmt
-        /// beides nicht an.
+        /// beides nicht an. Ebenso eine Sortierung der Liste einer Beziehung über einer leeren Elternliste (unter
+        /// Mono eine BindingList&lt;IBindingList&gt;, die nicht sortiert): sie gilt, sobald die Elternliste eine Zeile hat.
         /// </summary>
         public new string Sort
         {
-            get { return DataSource == null ? SortOhneListe : base.Sort; }
+            get { return DataSource == null || SortOhneListe != null ? SortOhneListe : base.Sort; }
             set
             {
-                if (DataSource == null)
+                if (DataSource == null || List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
                     SortOhneListe = value;
                 else
                     base.Sort = value?.Replace("[", "").Replace("]", "");
             }
         }
 
+        private void SortNachholen()
+        {
+            if (DataSource != null && SortOhneListe != null && !(List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>))
+            {
+                string sort = SortOhneListe;
+                SortOhneListe = null;
+                Sort = sort;
+            }
+        }
+
         protected override void OnDataSourceChanged(EventArgs e)
         {
             base.OnDataSourceChanged(e);
-            if (DataSource != null && SortOhneListe != null)
+            SortNachholen();
+            if (DataSource is BindingSource Eltern)
             {
-                Sort = SortOhneListe;
+                Eltern.CurrentChanged += Eltern_CurrentChanged;
+                Eltern.ListChanged += Eltern_CurrentChanged;
+            }
+        }
+
+        /// <summary>
+        /// Monos BindingSource holt die Liste einer Beziehung über einer leeren Elternliste nicht neu, wenn die Elternliste
+        /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged): dann wird sie hier über ihr DataMember neu gebunden.
+        /// </summary>
+        private void Eltern_CurrentChanged(object sender, EventArgs e)
+        {
+            if (sender == DataSource && ((BindingSource)sender).Current != null && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
+            {
+                // Die aufgeschobene Sortierung gilt erst wieder der Liste der Beziehung, nicht der Elternliste dazwischen.
+                string member = DataMember, sort = SortOhneListe;
                 SortOhneListe = null;
+                DataMember = "";
+                DataMember = member;
+                if (sort != null)
+                    Sort = sort;
             }
         }
 
@@ -119,6 +149,8 @@ namespace IxvoTia.Wo5.GUITools
         [System.Diagnostics.DebuggerStepThrough]
         protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
         {
+            if (e.ListChangedType == System.ComponentModel.ListChangedType.Reset)
+                SortNachholen();
             if (!IsEventSuspended)
             {
                 // A filter change only shows as a Reset, so the last seen filter is compared to

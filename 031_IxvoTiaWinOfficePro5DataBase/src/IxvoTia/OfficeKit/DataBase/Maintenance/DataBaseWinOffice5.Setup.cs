@@ -238,7 +238,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID),
                 // die Berechnungsgruppen der Positionen (die Umsatzliste, 022, liest die Vorgangssummen nur mit ihrer Gruppe)
                 typeof(DataTableTyping.TBerechnungsGruppe_FixedChoice.ID),
-                typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID) })
+                typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID),
+                // die Arten der Kassenbuchzeilen (das Zählprotokoll, 022, druckt jede Zeile mit ihrer Art)
+                typeof(DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID) })
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
                 bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
@@ -249,6 +251,11 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : MitDefault ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault" } : new[] { Schluessel, "Bezeichnung" },
                             Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : MitDefault ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID) } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
             }
+            // Die Zahlungsmittel des Zählprotokolls (022, „T.-Abschluss“): Euro-Scheine und -Münzen, je eine Zeile zum Zählen.
+            if (!Db.TestExistance("TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", new[] { "Geloescht" }, new object[] { false }))
+                foreach (decimal Wert in new[] { 500m, 200m, 100m, 50m, 20m, 10m, 5m, 2m, 1m, 0.5m, 0.2m, 0.1m, 0.05m, 0.02m, 0.01m })
+                    Db.InsertData("TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", new[] { "Bezeichnung", "Wert_EURO", "Geloescht" },
+                        new object[] { Wert >= 1m ? Wert.ToString("0") + " Euro" : (Wert * 100m).ToString("0") + " Cent", Wert, false });
             // Die Kunden-Preisgruppen zu den Preisgruppen gleicher ID: die Seite Preisgruppen (030) gleicht ihre Namen über die ID ab,
             // die Preisliste der Artikelverwaltung (027, ArtikelListChoices) bietet sie zur Wahl an.
             Type Preisgruppen = typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
