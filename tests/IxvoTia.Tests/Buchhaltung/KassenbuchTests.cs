@@ -140,6 +140,55 @@ namespace IxvoTia.Tests.Buchhaltung
 			}
 		}
 
+		/// <summary>
+		/// Sobald die Maske ihre Positionen zeigt: die erste auf heute und „T.-Abschluss“ (das Zählprotokoll öffnet zur Zeile der
+		/// aktuellen Zelle, in einem eigenen Fenster). Gibt die Aufschrift des Knopfs zurück.
+		/// </summary>
+		private static string TagesabschlussOeffnen(Form maske)
+		{
+			if (Positionen(maske) == null)
+				return null;
+			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
+			grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			((System.Data.DataRowView)grid.Rows[0].DataBoundItem)["_vewdt_Datum"] = DateTime.Today;
+			Klicken(maske, "BtnZaehlprotokoll");
+			return ((Control)ImPlugin.Feld(maske, "BtnZaehlprotokoll")).Text;
+		}
+
+		/// <summary>Zeilen des sichtbaren Zählprotokolls; 2 in „Anzahl“ der ersten Zeile: ihr Wert.</summary>
+		private static string Zaehlen(Form fenster)
+		{
+			var grid = (DataGridView)ImPlugin.Feld(fenster, "DGVZaehlprotokoll");
+			if (!fenster.Visible || !grid.Visible || grid.Rows.Count == 0)
+				return null;
+			ImPlugin.Sichtbar(grid).CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Anzahl");
+			grid.BeginEdit(true);
+			ImPlugin.Sichtbar(grid.EditingControl).Text = "2";
+			grid.EndEdit();
+			return grid.Rows.Count + "|" + grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Wert").FormattedValue;
+		}
+
+		/// <summary>
+		/// „T.-Abschluss“ an einer Position von heute öffnet das Zählprotokoll (vorher fehlten im DataSet der Maske Zählprotokoll,
+		/// Zahlungsmittel und Zeilenarten: NullReferenceException beim Laden; unter Mono sortierte und band die Liste des neuen
+		/// Kassenberichts nicht): je Zahlungsmittel des Erststarts (Euro-Scheine und -Münzen, zuerst 500 Euro) eine Zeile zum Zählen.
+		/// </summary>
+		[Fact]
+		public void Tagesabschluss_Zaehlprotokoll_zaehlen()
+		{
+			HauptmenueBereit();
+			programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
+			try
+			{
+				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
+				Assert.Equal("15|1,000.00 €", Warten("Zaehlprotokoll", Zaehlen, "15|1,000.00 €"));
+			}
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "Zaehlprotokoll", "KassenbuchDiskret");
+			}
+		}
+
 		/// <summary>Führt aktion im Fenster aus, bis sie erwartet zurückgibt (bis 1 min), und gibt das Letzte zurück.</summary>
 		private string Warten(string fenster, Func<Form, string> aktion, string erwartet)
 		{
