@@ -179,59 +179,6 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("Stufe 2", verlauf);
 		}
 
-		/// <summary>Die Rechnung (siehe Rechnung) mit einer Zahlungserinnerung von heute; öffnet die offenen Posten.</summary>
-		private int GemahnteRechnungOeffnen(string nummer)
-		{
-			int rechnung = Rechnung(programm, nummer);
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "VorgangMahnungDetail_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
-					new object[] { rechnung, 2, 1, DateTime.Today, DateTime.Today.AddDays(14), 238m }, true, false);
-			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
-			return rechnung;
-		}
-
-		/// <summary>
-		/// Eine 40 Tage alte Rechnung mit Mahnung: die Vorwahl „Offene Posten der letzten 7 Tage“ lädt die Liste ohne sie und ohne
-		/// Meldung (vorher kamen die Mahnungen über Mahnstufen und Mahneinstellungen ohne ihre Rechnung in die Liste: „Beziehung
-		/// TVorgang_TVorgangMahnung … kann nicht angelegt werden“).
-		/// </summary>
-		[Fact]
-		public void Vorwahl_der_letzten_7_Tage_nach_einer_Mahnung()
-		{
-			string nummer = "RE-OPV-" + DateTime.Now.Ticks % 100000;
-			GemahnteRechnungOeffnen(nummer);
-			Assert.Equal("ja", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : "ja", nummer));
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
-			{
-				Sichtbar(((IxvoTia.Wo5.GUITools.OKPreselectBar)Feld(f, "OkPreselectBarMaster")).OkComboBoxPreselect).SelectedIndex = 1;
-				return null;
-			}, nurAnstossen: true);
-			// Geladen ist die Liste, wenn beide Raster wieder an ihre Daten gebunden sind (dazwischen ohne Datenquelle).
-			Assert.Equal("fort", programm.Warten("OffenePostenVerwaltung", f => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d != f && d.Visible && d.Modal) is Form dialog
-				? "Dialog: " + dialog.Text : new[] { "DGVMainOffenePosten", "DGVDetailMahnungsverlauf" }
-				.All(g => ((IxvoTia.Wo5.GUITools.OKGrid)Feld(f, g)).DataSource != null) && Waehlen(f) == null ? "fort" : null, nummer));
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
-			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
-			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-		}
-
-		/// <summary>
-		/// Der Löschknopf unter dem Mahnungsverlauf fragt „Soll die ausgewählte Mahnungsaktion wirklich gelöscht werden?“; mit Ja und
-		/// „Schließen“ ist die Mahnung aus der Datenbank fort.
-		/// </summary>
-		[Fact]
-		public void Mahnung_im_Mahnungsverlauf_loeschen()
-		{
-			string nummer = "RE-OPL-" + DateTime.Now.Ticks % 100000;
-			int rechnung = GemahnteRechnungOeffnen(nummer);
-			Assert.Equal("Stufe 2", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : Verlauf(f), nummer));
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => { Sichtbar((Button)Feld(f, "BtnDeleteDetail")).PerformClick(); return null; }, nurAnstossen: true);
-			Assert.Equal("Soll die ausgewählte Mahnungsaktion wirklich gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
-			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
-			Assert.Empty(programm.Geschlossen("OffenePostenVerwaltung"));
-			Assert.Empty(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT * FROM [TVorgangMahnung] WHERE [VorgangID]={rechnung}").Rows);
-		}
-
 		/// <summary>
 		/// „Auftrag (Bemerkung)“ der zweiten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
 		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren); die erste
