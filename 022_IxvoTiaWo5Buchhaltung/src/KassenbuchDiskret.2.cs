@@ -349,6 +349,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Die inneren Spalten der Positionen (Schlüssel, Historie, Sperre, Typ) liest der Code mit ihrem Namen; das Raster zeigt sie nicht.
             foreach (string Innen in new[] { "KassenBuchDetailID", "KassenBuchID", "VorgangID", "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID", "DatumSperrung", "Typ_FixedChoiceID", "KassenberichtID" })
                 childTable.Columns[Innen].ColumnMapping = MappingType.Hidden;
+            // Ebenso die Schlüssel der Zeilen des Zählprotokolls („T.-Abschluss“).
+            foreach (string Innen in new[] { "ZaehlprotokollID", "KassenberichtID" })
+                dataSet.Tables["TZaehlprotokoll"].Columns[Innen].ColumnMapping = MappingType.Hidden;
             var childPropertyMapping = DataColumnParser.GetMappingDictionary(childTable);
             ColEin = childPropertyMapping["Einnahme"];
             ColAus = childPropertyMapping["Ausgabe"];
