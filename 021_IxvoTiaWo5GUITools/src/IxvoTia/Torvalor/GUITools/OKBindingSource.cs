@@ -76,7 +76,7 @@ namespace IxvoTia.Wo5.GUITools
             get { return DataSource == null || SortOhneListe != null ? SortOhneListe : base.Sort; }
             set
             {
-                if (DataSource == null || List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
+                if (DataSource == null || ListeUeberLeererElternliste)
                     SortOhneListe = value;
                 else
                     base.Sort = value?.Replace("[", "").Replace("]", "");
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.GUITools
 
         private void SortNachholen()
         {
-            if (DataSource != null && SortOhneListe != null && !(List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>))
+            if (DataSource != null && SortOhneListe != null && !ListeUeberLeererElternliste)
             {
                 string sort = SortOhneListe;
                 SortOhneListe = null;
@@ -93,14 +93,25 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
+        /// <summary>Unter Mono die Liste einer Beziehung über einer leeren Elternliste.</summary>
+        private bool ListeUeberLeererElternliste => List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>;
+
+        private BindingSource Elternliste;
+
         protected override void OnDataSourceChanged(EventArgs e)
         {
             base.OnDataSourceChanged(e);
             SortNachholen();
-            if (DataSource is BindingSource Eltern)
+            if (Elternliste != null)
             {
-                Eltern.CurrentChanged += Eltern_CurrentChanged;
-                Eltern.ListChanged += Eltern_CurrentChanged;
+                Elternliste.CurrentChanged -= Eltern_CurrentChanged;
+                Elternliste.ListChanged -= Eltern_CurrentChanged;
+            }
+            Elternliste = DataSource as BindingSource;
+            if (Elternliste != null)
+            {
+                Elternliste.CurrentChanged += Eltern_CurrentChanged;
+                Elternliste.ListChanged += Eltern_CurrentChanged;
             }
         }
 
@@ -110,7 +121,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         private void Eltern_CurrentChanged(object sender, EventArgs e)
         {
-            if (sender == DataSource && ((BindingSource)sender).Current != null && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
+            if (sender == DataSource && ((BindingSource)sender).Current != null && ListeUeberLeererElternliste)
             {
                 // Die aufgeschobene Sortierung gilt erst wieder der Liste der Beziehung, nicht der Elternliste dazwischen.
                 string member = DataMember, sort = SortOhneListe;
@@ -128,7 +139,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         public override System.ComponentModel.PropertyDescriptorCollection GetItemProperties(System.ComponentModel.PropertyDescriptor[] listAccessors)
         {
-            if (listAccessors == null && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList> && DataSource is BindingSource Eltern
+            if (listAccessors == null && ListeUeberLeererElternliste && DataSource is BindingSource Eltern
                 && Eltern.List is System.Data.DataView Ansicht && Ansicht.Table.ChildRelations.Contains(DataMember))
                 return ((System.ComponentModel.ITypedList)Ansicht.Table.ChildRelations[DataMember].ChildTable.DefaultView).GetItemProperties(null);
             return base.GetItemProperties(listAccessors);
