@@ -749,6 +749,8 @@ namespace IxvoTia.Wo5.GUITools
             /// </summary>
             internal override void OnSearchResultDataAvailable(SearchResultDataAvailableEventArgs e)
             {
+                DataGridViewCell Zelle = _ColumnOwner == null ? null : _ColumnOwner.CurrentCell;
+                object Vorher = Zelle == null ? null : Zelle.Value;
                 base.OnSearchResultDataAvailable(e);
                 DGVSearchResultDataAvailableEventArgs dgvArgs = e as DGVSearchResultDataAvailableEventArgs;
                 if (dgvArgs == null || _ColumnOwner == null) return;
@@ -757,6 +759,12 @@ namespace IxvoTia.Wo5.GUITools
                     case DataBaseSearch.RequestedAction.NotFound:
                     case DataBaseSearch.RequestedAction.Cancel:
                         if (_ColumnOwner.IsCurrentCellInEditMode) _ColumnOwner.CancelEdit();
+                        break;
+                    default:
+                        // Hat ein Handler das Ergebnis in die Zeile geschrieben, zeigt das Eingabefeld es: sonst übernähme das Raster
+                        // danach den getippten Text darüber („VS“ statt der Nummer VS-1, „Mehl“ statt der Bezeichnung des Artikels).
+                        if (Zelle == _ColumnOwner.CurrentCell && _ColumnOwner.IsCurrentCellInEditMode && !Equals(Vorher, Zelle.Value))
+                            _ColumnOwner.RefreshEdit();
                         break;
                 }
                 if (dgvArgs.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None && _ColumnOwner is OKGridBase grid)
@@ -796,7 +804,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 if (Searching || !IsTriggerColumn(e.ColumnIndex) || EditingControl == null || !EditingControl.EditingControlValueChanged)
                     return;
-                if (SearchOnLeave(Convert.ToString(e.FormattedValue)))
+                if (SearchOnLeave(Convert.ToString(e.FormattedValue), e.RowIndex == _ColumnOwner.NewRowIndex))
                 {
                     _InitialSearchText = Convert.ToString(e.FormattedValue);
                     DGV_LeavingCellInNewRow = e.RowIndex == _ColumnOwner.NewRowIndex;
@@ -809,7 +817,7 @@ namespace IxvoTia.Wo5.GUITools
             /// <summary>
             /// Ob beim Verlassen einer geänderten Zelle mit diesem Text gesucht wird.
             /// </summary>
-            protected abstract bool SearchOnLeave(string Text);
+            protected abstract bool SearchOnLeave(string Text, bool NeueZeile);
 
             /// <summary>
             /// Ergebnis einer Spaltensuche mit der vom Handler gewünschten Abschlussaktion.
@@ -834,20 +842,21 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         public class SearchTrigger_DGVColumnSearchOnly : SearchTrigger_DGVColumn
         {
-            protected override bool SearchOnLeave(string Text)
+            protected override bool SearchOnLeave(string Text, bool NeueZeile)
             {
                 return true;
             }
         }
 
         /// <summary>
-        /// Freie Eingabe erlaubt; gesucht wird nur auf Anforderung (Drop-Down-Knopf, Alt+Unten).
+        /// Freie Eingabe erlaubt; gesucht wird auf Anforderung (Drop-Down-Knopf, Alt+Unten) und beim Verlassen einer getippten
+        /// Zelle der neuen Zeile (DGV_LeavingCellInNewRow: ein Teil der Bezeichnung findet dort den Artikel, ohne Treffer bleibt der Text).
         /// </summary>
         public class SearchTrigger_DGVColumnOptional : SearchTrigger_DGVColumn
         {
-            protected override bool SearchOnLeave(string Text)
+            protected override bool SearchOnLeave(string Text, bool NeueZeile)
             {
-                return false;
+                return NeueZeile && !string.IsNullOrEmpty(Text);
             }
         }
 
@@ -856,7 +865,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         public class SearchTrigger_DGVColumnAlwaysLookup : SearchTrigger_DGVColumn
         {
-            protected override bool SearchOnLeave(string Text)
+            protected override bool SearchOnLeave(string Text, bool NeueZeile)
             {
                 return !string.IsNullOrEmpty(Text);
             }

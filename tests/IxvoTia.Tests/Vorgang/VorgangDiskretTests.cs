@@ -379,6 +379,50 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(teile[1], teile[0]);
 		}
 
+		/// <summary>Text in eine Spalte der neuen Positionszeile (Argument: Spalte|Text) und Tab, wie die Tastatur sie der Tabelle gibt.</summary>
+		private static string EingabeUndTab(Form maske)
+		{
+			string[] eingabe = Programmlauf.Argument.Split('|');
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVPositionen"));
+			raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == eingabe[0]);
+			raster.BeginEdit(true);
+			Sichtbar(raster.EditingControl).Text = eingabe[1];
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+			return null;
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“: ein Teil des Namens eines Artikels in die Bezeichnung der neuen Positionszeile getippt und Tab öffnet die
+		/// Suche am Feld (vorher blieb der Text eine freie Position); der dort gewählte Artikel steht mit Nummer, ganzer Bezeichnung und
+		/// Preis in der Zeile (nicht das Getippte darüber).
+		/// </summary>
+		[Fact]
+		public void Teil_der_Bezeichnung_in_der_neuen_Zeile_findet_den_Artikel()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Bezeichnung", 0.19, false }, true, false);
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, "BZ-7", "Brotzeitbrett Buche", mwst, 2 }, true, false);
+				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 12m, 14.28m }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Bezeichnung|Brotzeit");
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: "BZ-7");
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			// Erst nach der Eingabe der Zelle: das Raster schrieb sonst mit ihr das Getippte über die Bezeichnung des Artikels.
+			string zeile = null;
+			for (int i = 0; i < 50 && zeile == null; i++, Thread.Sleep(200))
+				zeile = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).IsCurrentCellInEditMode ? null
+					: ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
+					.Where(r => Equals(r["_vew_Artikel Nr"], "BZ-7")).Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1:0.00}", r["_vew_Bezeichnung"], r["_vewcy2_Preis"])).FirstOrDefault());
+			Assert.Equal("Brotzeitbrett Buche|12.00", zeile);
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
 		/// <summary>
 		/// Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen. Ihr Positionsraster zeigt schon beim Öffnen nur
 		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile).
