@@ -375,6 +375,14 @@ namespace IxvoTia.Wo5.GUITools
                     return null;
 
                 }
+                // Monos Auswahlzelle schlägt den Text zum Wert nicht nach (sie zeigt den Wert selbst): die Zeile der Auswahl mit
+                // diesem Wert gibt ihren Text.
+                if (!IsInEditMode && DataSource is BindingSource bs && !string.IsNullOrEmpty(DisplayMember))
+                {
+                    var row = DataTableInBindingSourceTools.GetAttachedDataTable(bs).Select().FirstOrDefault(r => Equals(r[ValueMember], value));
+                    if (row != null)
+                        return row[DisplayMember].ToString();
+                }
                 return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
             }
             catch

@@ -1439,6 +1439,12 @@ namespace IxvoTia.Wo5.GUITools
 							ColNeu = TryCreateDisplayColumn(Column, Result);
 							Column = null;
 							break;
+						// Eine feste Auswahl (…_FixedChoiceID), deren Tabelle im DataSet Elter mit „Bezeichnung“ ist, zeigt den Text;
+						// ohne solche Beziehung bleibt sie eine Zahlenspalte.
+						case IDTypes.FixedChoice when TryCreateDisplayColumn(Column, Result) is DataGridViewColumn Anzeige:
+							ColNeu = Anzeige;
+							Column = null;
+							break;
 						default:
 							switch (Result.GridColumnType)
 							{
