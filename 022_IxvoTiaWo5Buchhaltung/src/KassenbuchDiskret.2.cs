@@ -357,6 +357,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             ColAus = childPropertyMapping["Ausgabe"];
             ColMWSt = childPropertyMapping["MWSt"];
             ColBezeichnung = childPropertyMapping["Beschreibung"];
+            ColLfdNummer = childPropertyMapping[FieldName_LaufendeNummer];
             ColKonto = childPropertyMapping["Konto"];
             Col_Datum = childPropertyMapping[FieldName_Datum];
 

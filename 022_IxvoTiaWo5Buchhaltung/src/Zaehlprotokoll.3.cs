@@ -71,8 +71,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // The count list table is built from the schema of the table behind the grid, so it
             // keeps any columns the grid's table has, but only the rows that are children of the
-            // selected report are imported.
-            DataTable tZaehlprotokoll = GuiKit.DataTableInBindingSourceTools.GetAttachedDataTable(DGVZaehlprotokoll.DataSource).Clone();
+            // selected report are imported. Die Rechenspalten des Rasters (Wert, Text des Zahlungsmittels) lesen über Beziehungen
+            // des DataSets der Maske, die die Kopie nicht hat (Clone brach ab): die leere Sicht gibt die Spalten ohne Ausdruck,
+            // ImportRow ihre Werte.
+            DataTable tZaehlprotokoll = new DataView(GuiKit.DataTableInBindingSourceTools.GetAttachedDataTable(DGVZaehlprotokoll.DataSource), "false", null, DataViewRowState.CurrentRows).ToTable();
             foreach (DataRow rZaehlprotokoll in rowsZaehlprotokolle)
                 tZaehlprotokoll.ImportRow(rZaehlprotokoll);
 
