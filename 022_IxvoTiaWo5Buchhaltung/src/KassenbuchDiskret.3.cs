@@ -337,6 +337,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         private bool SaveWorkingDataSet4Printing()
         {
+            // Wie beim Schließen mit OK (OnSaveOnExit): die laufende Eingabe der gebundenen Felder (Beschreibung, aktueller
+            // Bestand) in die Zeile des Kassenbuchs übernehmen; sonst speicherte der Druck ein neues Buch ohne sie, und danach
+            // galten sie als gespeichert.
+            MainSource?.EndEdit();
             var res = SaveWorkingDataSetImpl(false);
             if (zaehlProt is not null && !zaehlProt.IsDisposed)
             {
