@@ -346,12 +346,11 @@ namespace IxvoTia.Wo5.Buchhaltung
                 throw new InvalidOperationException("ConfigID und DatenSatz widersprechen sich im KassenBuchtyp!");
             }
             var childTable = dataSet.Tables["TKassenBuchDetail"];
-            // Die inneren Spalten der Positionen (Schlüssel, Historie, Sperre, Typ) liest der Code mit ihrem Namen; das Raster zeigt sie nicht.
-            foreach (string Innen in new[] { "KassenBuchDetailID", "KassenBuchID", "VorgangID", "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID", "DatumSperrung", "Typ_FixedChoiceID", "KassenberichtID" })
-                childTable.Columns[Innen].ColumnMapping = MappingType.Hidden;
-            // Ebenso die Schlüssel der Zeilen des Zählprotokolls („T.-Abschluss“).
-            foreach (string Innen in new[] { "ZaehlprotokollID", "KassenberichtID" })
-                dataSet.Tables["TZaehlprotokoll"].Columns[Innen].ColumnMapping = MappingType.Hidden;
+            // Die inneren Spalten der Positionen (Schlüssel, Historie, Sperre, Typ) und die Schlüssel der Zeilen des Zählprotokolls
+            // („T.-Abschluss“) liest der Code mit ihrem Namen; die Raster zeigen sie nicht.
+            foreach (DataColumn Innen in new[] { "KassenBuchDetailID", "KassenBuchID", "VorgangID", "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID", "DatumSperrung", "Typ_FixedChoiceID", "KassenberichtID" }.Select(Name => childTable.Columns[Name])
+                .Concat(new[] { "ZaehlprotokollID", "KassenberichtID" }.Select(Name => dataSet.Tables["TZaehlprotokoll"].Columns[Name])))
+                Innen.ColumnMapping = MappingType.Hidden;
             var childPropertyMapping = DataColumnParser.GetMappingDictionary(childTable);
             ColEin = childPropertyMapping["Einnahme"];
             ColAus = childPropertyMapping["Ausgabe"];
