@@ -151,11 +151,12 @@ namespace IxvoTia.Tests.Buchhaltung
 			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
 			grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			((System.Data.DataRowView)grid.Rows[0].DataBoundItem)["_vewdt_Datum"] = DateTime.Today;
+			((System.Data.DataRowView)grid.Rows[0].DataBoundItem)["_vew_lfd Nummer"] = "1";
 			Klicken(maske, "BtnZaehlprotokoll");
 			return ((Control)ImPlugin.Feld(maske, "BtnZaehlprotokoll")).Text;
 		}
 
-		/// <summary>Zeilen des sichtbaren Zählprotokolls; 2 in „Anzahl“ der ersten Zeile: ihr Wert.</summary>
+		/// <summary>Zeilen des sichtbaren Zählprotokolls; die Anzahl (Argument) in „Anzahl“ der ersten Zeile: ihr Wert und ihr Zahlungsmittel.</summary>
 		private static string Zaehlen(Form fenster)
 		{
 			var grid = (DataGridView)ImPlugin.Feld(fenster, "DGVZaehlprotokoll");
@@ -163,15 +164,16 @@ namespace IxvoTia.Tests.Buchhaltung
 				return null;
 			ImPlugin.Sichtbar(grid).CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Anzahl");
 			grid.BeginEdit(true);
-			ImPlugin.Sichtbar(grid.EditingControl).Text = "2";
+			ImPlugin.Sichtbar(grid.EditingControl).Text = Programmlauf.Argument;
 			grid.EndEdit();
-			return grid.Rows.Count + "|" + grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Wert").FormattedValue;
+			return grid.Rows.Count + "|" + string.Join("|", new[] { "Wert", "Zahlungsmittel" }.Select(s => grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == s).FormattedValue));
 		}
 
 		/// <summary>
 		/// „T.-Abschluss“ an einer Position von heute öffnet das Zählprotokoll (vorher fehlten im DataSet der Maske Zählprotokoll,
 		/// Zahlungsmittel und Zeilenarten: NullReferenceException beim Laden; unter Mono sortierte und band die Liste des neuen
-		/// Kassenberichts nicht): je Zahlungsmittel des Erststarts (Euro-Scheine und -Münzen, zuerst 500 Euro) eine Zeile zum Zählen.
+		/// Kassenberichts nicht): je Zahlungsmittel des Erststarts (Euro-Scheine und -Münzen, zuerst 500 Euro) eine Zeile zum Zählen;
+		/// die Spalte Zahlungsmittel zeigt den Namen (vorher die Nummer).
 		/// </summary>
 		[Fact]
 		public void Tagesabschluss_Zaehlprotokoll_zaehlen()
@@ -181,7 +183,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			try
 			{
 				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
-				Assert.Equal("15|1,000.00 €", Warten("Zaehlprotokoll", Zaehlen, "15|1,000.00 €"));
+				Assert.Equal("15|1,000.00 €|500 Euro", Warten("Zaehlprotokoll", Zaehlen, "15|1,000.00 €|500 Euro", "2"));
 			}
 			finally
 			{
@@ -189,11 +191,69 @@ namespace IxvoTia.Tests.Buchhaltung
 			}
 		}
 
+		/// <summary>Im Fenster die Schaltfläche Drucken (Argument): der Eintrag „drucken“ ihres Menüs, wie der Code es beim Aufklappen baut.</summary>
+		private static string Drucken(Form fenster)
+		{
+			dynamic knopf = ImPlugin.Sichtbar((Control)ImPlugin.Feld(fenster, Programmlauf.Argument));
+			fenster.GetType().GetMethod("CreatePrintTagesberichtContextMenuItems", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, null);
+			foreach (object eintrag in (System.Collections.IEnumerable)knopf.KitContextMenuItems.Items)
+				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "drucken")
+					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+			return null;
+		}
+
+		/// <summary>Im Druckdialog, sobald bedienbar: „Abbrechen“.</summary>
+		private static string DruckdialogAbbrechen(Form dialog)
+		{
+			var abbrechen = (Button)ImPlugin.Feld(dialog, "BtnAbbrechen");
+			if (!dialog.Visible || !abbrechen.CanSelect)
+				return null;
+			ImPlugin.Sichtbar(abbrechen).PerformClick();
+			return abbrechen.Text;
+		}
+
+		/// <summary>Druckdialog OK, bis eine Meldung kommt; antwortet „Nein“ und gibt ihren Text.</summary>
+		private string DruckdialogBisMeldung()
+		{
+			string gefragt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { gefragt = programm.Lauf.ImFenster("MessageBoxForm", PrintManager.DruckMenueTests.Nein, TimeSpan.Zero); } catch (TimeoutException) { }
+			}
+			return gefragt;
+		}
+
+		/// <summary>
+		/// Kassenbericht drucken: im Zählprotokoll so viel gezählt, wie das Kassenbuch hat (0), „Weiter >“, im Menü „Drucken“ des
+		/// Tagesabschlusses „drucken“: der Druckdialog (Abbrechen: der Bericht bleibt ungesperrt). Vorher brach der Druck davor ab (die
+		/// Prüfung der laufenden Nummern las eine Spalte ohne Tabelle; die Kopie des Zählprotokolls für den Druck fand die Beziehung
+		/// ihrer Rechenspalte nicht).
+		/// </summary>
+		[Fact]
+		public void Tagesabschluss_Kassenbericht_drucken()
+		{
+			HauptmenueBereit();
+			programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
+			try
+			{
+				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
+				Assert.Equal("15|0.00 €|500 Euro", Warten("Zaehlprotokoll", Zaehlen, "15|0.00 €|500 Euro", "0"));
+				programm.Lauf.ImFenster("Zaehlprotokoll", f => { Klicken(f, "BtnForewardOK"); return null; });
+				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintTagesberichtSplit");
+				Assert.Equal("Abbrechen", Warten("PrintSetupDialog", DruckdialogAbbrechen, "Abbrechen"));
+			}
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "Zaehlprotokoll", "KassenbuchDiskret");
+			}
+		}
+
 		/// <summary>Führt aktion im Fenster aus, bis sie erwartet zurückgibt (bis 1 min), und gibt das Letzte zurück.</summary>
-		private string Warten(string fenster, Func<Form, string> aktion, string erwartet)
+		private string Warten(string fenster, Func<Form, string> aktion, string erwartet, string argument = null)
 		{
 			string ergebnis = null;
-			for (DateTime bis = DateTime.Now.AddMinutes(1); (ergebnis = programm.Lauf.ImFenster(fenster, aktion)) != erwartet && DateTime.Now < bis; )
+			for (DateTime bis = DateTime.Now.AddMinutes(1); (ergebnis = programm.Lauf.ImFenster(fenster, aktion, argument: argument)) != erwartet && DateTime.Now < bis; )
 				Thread.Sleep(200);
 			return ergebnis;
 		}
@@ -251,6 +311,28 @@ namespace IxvoTia.Tests.Buchhaltung
 			finally
 			{
 				programm.Aufraeumen("MessageBoxForm", "SearchWindow", "KassenbuchDiskret");
+			}
+		}
+
+		/// <summary>
+		/// „offenes Laden-Zusatzkassenbuch (neu)“, Beschreibung, „Drucken“, im Druckdialog OK (der Bericht existiert nicht): der Druck
+		/// speichert das neue Buch mit der Beschreibung (vorher ohne sie und ohne Endbestand, und danach galten beide als gespeichert).
+		/// </summary>
+		[Fact]
+		public void Zusatzkassenbuch_drucken_speichert_Beschreibung()
+		{
+			HauptmenueBereit();
+			programm.Lauf.MenueeintragOeffnen("offenes Laden-Zusatzkassenbuch (neu)");
+			try
+			{
+				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzdruck"; Klicken(f, "OkButtonPrintSplit"); return null; }, nurAnstossen: true);
+				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", DruckdialogBisMeldung());
+				Assert.Equal("Zusatzdruck", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: "SELECT [Beschriftung] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3 ORDER BY [KassenBuchID] DESC"));
+			}
+			finally
+			{
+				programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "KassenbuchDiskret");
 			}
 		}
 

@@ -108,7 +108,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>Ein Meldungsfenster (Frage): liest seinen Text und antwortet „Nein“.</summary>
-		private static string Nein(Form meldung)
+		internal static string Nein(Form meldung)
 		{
 			meldung.DialogResult = DialogResult.No;
 			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
