@@ -179,6 +179,52 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("Stufe 2", verlauf);
 		}
 
+		/// <summary>Die Liste ist geladen und gebunden (davor lehnt ein Wechsel der Vorwahl mit „System ausgelastet“ ab).</summary>
+		private static bool Geladen(Form liste) => (bool)liste.GetType().GetProperty("InitFinished", Intern).GetValue(liste)
+			&& !(bool)liste.GetType().BaseType.GetField("IsFininshingInit", Intern).GetValue(liste);
+
+		/// <summary>
+		/// Zwei Rechnungen mit Zahlungserinnerung, eine 40 Tage alt, eine von heute; in der Liste die letzte Zeile gewählt, dann die
+		/// Vorwahl „Offene Posten der letzten 7 Tage“: die Liste lädt ohne Meldung, mit der heutigen und ihrem Mahnungsverlauf, ohne die
+		/// alte. Vorher kamen die Mahnungen über Mahnstufen und Mahneinstellungen ohne ihre Rechnung in die Liste („Beziehung
+		/// TVorgang_TVorgangMahnung … kann nicht angelegt werden“), danach warf das Binden der kürzeren Liste „list position“.
+		/// </summary>
+		[Fact]
+		public void Vorwahl_der_letzten_7_Tage_nach_einer_Mahnung()
+		{
+			long zeichen = DateTime.Now.Ticks % 100000;
+			string alt = "RE-OPA-" + zeichen, neu = "RE-OPN-" + zeichen;
+			int[] rechnungen = { Rechnung(programm, alt), Rechnung(programm, neu) };
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				db.ExecuteQueryExt("UPDATE [TVorgang] SET [Datum]=@param0 WHERE [VorgangID]=@param1", DateTime.Today, rechnungen[1]);
+				foreach (int rechnung in rechnungen)
+					db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "VorgangMahnungDetail_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
+						new object[] { rechnung, 2, 1, DateTime.Today, DateTime.Today.AddDays(14), 238m }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			Assert.Equal("ja", programm.Warten("OffenePostenVerwaltung", f =>
+			{
+				if (Waehlen(f) == null || !Geladen(f))
+					return null;
+				var grid = (DataGridView)Feld(f, "DGVMainOffenePosten");
+				grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return "ja";
+			}, alt));
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
+			{
+				Sichtbar(((IxvoTia.Wo5.GUITools.OKPreselectBar)Feld(f, "OkPreselectBarMaster")).OkComboBoxPreselect).SelectedIndex = 1;
+				return null;
+			}, nurAnstossen: true);
+			Assert.Equal("Stufe 2|ohne " + alt, programm.Warten("OffenePostenVerwaltung", f => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d != f && d.Visible && d.Modal) is Form dialog
+				? "Dialog: " + dialog.Text : Geladen(f) && Verlauf(f) is string verlauf
+				? verlauf + (((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is DataRowView v
+				&& Equals(v["_ve_fs_Rechnungsnummer"], Programmlauf.Argument.Replace("OPN", "OPA"))) ? "|mit " : "|ohne ") + Programmlauf.Argument.Replace("OPN", "OPA") : null, neu));
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
 		/// <summary>
 		/// „Auftrag (Bemerkung)“ der zweiten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
 		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren); die erste

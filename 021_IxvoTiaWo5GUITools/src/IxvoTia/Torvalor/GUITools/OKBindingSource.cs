@@ -107,10 +107,12 @@ namespace IxvoTia.Wo5.GUITools
         /// <summary>
         /// Monos BindingSource holt die Liste einer Beziehung über einer leeren Elternliste nicht neu, wenn die Elternliste
         /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged): dann wird sie hier über ihr DataMember neu gebunden.
+        /// Beim Binden einer neuen Elternliste steht deren Position noch auf der alten Liste (Current wirft dann "list position").
         /// </summary>
         private void Eltern_CurrentChanged(object sender, EventArgs e)
         {
-            if (sender == DataSource && ((BindingSource)sender).Current != null && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
+            if (sender == DataSource && sender is BindingSource Eltern && Eltern.Position > -1 && Eltern.Position < Eltern.Count
+                && List is System.ComponentModel.BindingList<System.ComponentModel.IBindingList>)
             {
                 // Die aufgeschobene Sortierung gilt erst wieder der Liste der Beziehung, nicht der Elternliste dazwischen.
                 string member = DataMember, sort = SortOhneListe;
