@@ -90,7 +90,8 @@ namespace IxvoTia.Tests.PrintManager
 			programm.Geschlossen("PersonVerwaltung");
 		}
 
-		/// <summary>Legt einen Kunden an (Firma: Präfix und Zufall) und öffnet „Adressen (verwalten)“, bis er darin steht; gibt die Firma.</summary>
+		/// <summary>Legt einen Kunden an (Firma: Präfix und Zufall) und öffnet „Adressen (verwalten)“, bis er darin steht (die Liste lädt nach dem
+		/// Öffnen im Hintergrund, auf einer langsamen Maschine über 30 s); gibt die Firma.</summary>
 		private string KundeInAdressen(string praefix)
 		{
 			string firma = praefix + Guid.NewGuid().ToString("N").Substring(0, 8) + " GmbH";
@@ -101,7 +102,7 @@ namespace IxvoTia.Tests.PrintManager
 			}
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			string liste = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(30); liste == null && DateTime.Now < bis; Thread.Sleep(200))
+			for (DateTime bis = DateTime.Now.AddMinutes(3); liste == null && DateTime.Now < bis; Thread.Sleep(200))
 				liste = programm.Lauf.ImFenster("PersonVerwaltung", Gelistet, argument: firma);
 			Assert.NotNull(liste);
 			return firma;
