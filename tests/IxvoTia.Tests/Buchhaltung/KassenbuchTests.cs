@@ -264,11 +264,12 @@ namespace IxvoTia.Tests.Buchhaltung
 			return "OK";
 		}
 
-		/// <summary>Die Kassenbuchliste hat geladen: wählt das Buch, das am Ersten des Vormonats beginnt; gibt sein Sperrdatum („-“: keins da).</summary>
+		/// <summary>Die Kassenbuchliste hat geladen und ist mit dem vorigen Neu/Bearbeiten fertig (bis dahin verwirft sie jeden weiteren, auch
+		/// „Bearbeiten“): wählt das Buch, das am Ersten des Vormonats beginnt; gibt sein Sperrdatum („-“: keins da).</summary>
 		private static string VormonatWaehlen(Form liste)
 		{
 			var grid = (DataGridView)ImPlugin.Feld(liste, "DGVMainKassenbuch");
-			if (!liste.Visible || grid.DataSource == null || !((Control)ImPlugin.Feld(liste, "OkButtonNew")).CanSelect)
+			if (!liste.Visible || grid.DataSource == null || !((Control)ImPlugin.Feld(liste, "OkButtonNew")).CanSelect || (bool)ImPlugin.Feld(liste, "_callInProgress"))
 				return null;
 			DateTime vormonat = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(((System.Data.DataRowView)z.DataBoundItem)["_vdt_f_Startdatum"], vormonat));
