@@ -546,21 +546,22 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
 
         /// <summary>
-        /// Der Inhaltsbereich unter der Menüleiste: mit Rand eingerückt, bei fester Größe höchstens
-        /// so groß wie bei der optimalen Auflösung und dann mittig.
+        /// Der Inhaltsbereich unter der Menüleiste: mit Rand eingerückt; bei fester Größe so groß wie bei der optimalen
+        /// Auflösung und mittig, der Platz darüber hinaus ist der Rand. Ein Fenster der optimalen Auflösung füllt der Inhalt
+        /// also ganz, wie die Masken im Designer liegen (Kopf 1008 x 682 unter der Menüleiste, Statusleiste bis unten); mit
+        /// Rand fehlten ihnen rechts und unten 20 Punkte (abgeschnittene Gruppen im Briefpapier und im Wörterbuch).
         /// </summary>
         private void AdjustOkHeaderGroupMain()
         {
             int Border = ContentAreaBorders ? _ChildNullDist : 0;
             System.Drawing.Rectangle Area = new System.Drawing.Rectangle(0, _MenuStripHeight, ClientSize.Width, Math.Max(0, ClientSize.Height - _MenuStripHeight));
-            Area.Inflate(-Border, -Border);
+            if (!ContentAreaFixedSize)
+                Area.Inflate(-Border, -Border);
             Area.Width = Math.Max(0, Area.Width);
             Area.Height = Math.Max(0, Area.Height);
             if (ContentAreaFixedSize)
             {
                 Size Optimized = new Size(_OptimizedResolution.Width - (Size.Width - ClientSize.Width), _OptimizedResolution.Height - (Size.Height - ClientSize.Height) - _MenuStripHeight);
-                Optimized.Width -= 2 * Border;
-                Optimized.Height -= 2 * Border;
                 if (Area.Width > Optimized.Width)
                     Area = new System.Drawing.Rectangle(Area.X + (Area.Width - Optimized.Width) / 2, Area.Y, Optimized.Width, Area.Height);
                 if (Area.Height > Optimized.Height)
