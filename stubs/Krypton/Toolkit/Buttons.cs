@@ -483,6 +483,40 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			finally { _Updating = false; }
 		}
 
+		/// <summary>
+		/// Krypton bricht den Text einer Schaltfläche um; Mono auch, zeigt aber nur die Zeilen, die ganz in die Fläche 4 Punkte
+		/// innerhalb des Rahmens passen: in der Knopfleiste (34 Punkte hoch) blieb von „Aktuelle Version setzen“ nur die erste
+		/// Zeile, von „Summen und Nettoerlöse neu berechnen ...“ (Umsatzliste) nur „Summen und“. Ist eine Schaltfläche für mehrere
+		/// Zeilen angelegt (mindestens zwei hoch) und braucht ihr umbrochener Text mehr, wird sie so hoch wie er; eine einzeilige
+		/// bleibt, wie sie ist.
+		/// </summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			base.SetBoundsCore(x, y, width, Math.Max(height, TextHeight(width, height)), specified);
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			if (Height < TextHeight(Width, Height)) Height = TextHeight(Width, Height);
+		}
+
+		protected override void OnFontChanged(EventArgs e)
+		{
+			base.OnFontChanged(e);
+			if (Height < TextHeight(Width, Height)) Height = TextHeight(Width, Height);
+		}
+
+		/// <summary>Die Höhe, die der Text umbrochen in dieser Breite braucht; 0 bei einer einzeiligen Schaltfläche.</summary>
+		private int TextHeight(int width, int height)
+		{
+			int breite = width - 8 - (Image != null ? Image.Width : 0);
+			if (string.IsNullOrEmpty(Text) || breite <= 0) return 0;
+			var flags = TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl | TextFormatFlags.NoPadding;
+			if (height < 2 * TextRenderer.MeasureText(Text, Font, new Size(int.MaxValue, 0), flags).Height) return 0;
+			return TextRenderer.MeasureText(Text, Font, new Size(breite, 0), flags).Height + 8;
+		}
+
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
