@@ -467,6 +467,10 @@ namespace IxvoTia.OfficeKit.DataBase
                     // does not wait for the reload of changed rows.
                     if (ResultNotify != null)
                         ResultNotify.SendMessage(ok);
+                    // Erst festschreiben, dann auffrischen: ein Hintergrund-Refresh trug die Transaktion sonst mit, und wer nach dem
+                    // Speichern neu lud (die Zahlungsmaske nach „bearbeiten“ am eigenen Konto), sah das gespeicherte Konto oft nicht.
+                    Db.CloseUnregisterTransaction(commit: ok);
+                    bIgnoreRefreshWaiter = true;
 
                     #region Führe die Refreshs durch
                     // UpdateTables für Refresh anschliessend selektieren:
