@@ -504,8 +504,9 @@ namespace IxvoTia.OfficeKit.DataBase
                     ok = false;
                     // On an exception the transaction is rolled back and the connection disposed
                     // here. The flag then stops the finally block from closing the transaction a
-                    // second time.
-                    Db.CloseUnregisterTransaction(commit: false);
+                    // second time (nach dem Festschreiben vor den Refreshs ist sie schon geschlossen).
+                    if (!bIgnoreRefreshWaiter)
+                        Db.CloseUnregisterTransaction(commit: false);
                     Db.Dispose();
                     if (Loader.PublicTrace.TraceError)
                     {
