@@ -191,11 +191,15 @@ namespace IxvoTia.Tests.Buchhaltung
 			}
 		}
 
-		/// <summary>Im Fenster die Schaltfläche Drucken (Argument): der Eintrag „drucken“ ihres Menüs, wie der Code es beim Aufklappen baut.</summary>
+		/// <summary>
+		/// Im Fenster die Schaltfläche Drucken (Argument: Knopf|Methode, die ihr Menü baut): der Eintrag „drucken“ ihres Menüs, wie der
+		/// Code es beim Aufklappen baut.
+		/// </summary>
 		private static string Drucken(Form fenster)
 		{
-			dynamic knopf = ImPlugin.Sichtbar((Control)ImPlugin.Feld(fenster, Programmlauf.Argument));
-			fenster.GetType().GetMethod("CreatePrintTagesberichtContextMenuItems", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, null);
+			string[] knopfUndMenue = Programmlauf.Argument.Split('|');
+			dynamic knopf = ImPlugin.Sichtbar((Control)ImPlugin.Feld(fenster, knopfUndMenue[0]));
+			fenster.GetType().GetMethod(knopfUndMenue[1], BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, null);
 			foreach (object eintrag in (System.Collections.IEnumerable)knopf.KitContextMenuItems.Items)
 				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "drucken")
 					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
@@ -240,7 +244,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
 				Assert.Equal("15|0.00 €|500 Euro", Warten("Zaehlprotokoll", Zaehlen, "15|0.00 €|500 Euro", "0"));
 				programm.Lauf.ImFenster("Zaehlprotokoll", f => { Klicken(f, "BtnForewardOK"); return null; });
-				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintTagesberichtSplit");
+				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintTagesberichtSplit|CreatePrintTagesberichtContextMenuItems");
 				Assert.Equal("Abbrechen", Warten("PrintSetupDialog", DruckdialogAbbrechen, "Abbrechen"));
 			}
 			finally
@@ -315,8 +319,9 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
-		/// „offenes Laden-Zusatzkassenbuch (neu)“, Beschreibung, „Drucken“, im Druckdialog OK (der Bericht existiert nicht): der Druck
-		/// speichert das neue Buch mit der Beschreibung (vorher ohne sie und ohne Endbestand, und danach galten beide als gespeichert).
+		/// „offenes Laden-Zusatzkassenbuch (neu)“, Beschreibung, im Menü „Drucken“ „drucken“ (vorher war das Menü leer), im Druckdialog
+		/// OK (der Bericht existiert nicht): der Druck speichert das neue Buch mit der Beschreibung (vorher ohne sie und ohne Endbestand,
+		/// und danach galten beide als gespeichert).
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_drucken_speichert_Beschreibung()
@@ -326,7 +331,8 @@ namespace IxvoTia.Tests.Buchhaltung
 			try
 			{
 				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
-				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzdruck"; Klicken(f, "OkButtonPrintSplit"); return null; }, nurAnstossen: true);
+				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzdruck"; return null; });
+				programm.Lauf.ImFenster("KassenbuchDiskret", Drucken, nurAnstossen: true, argument: "OkButtonPrintSplit|CreatePrintContextMenuItems");
 				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", DruckdialogBisMeldung());
 				Assert.Equal("Zusatzdruck", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: "SELECT [Beschriftung] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3 ORDER BY [KassenBuchID] DESC"));
 			}

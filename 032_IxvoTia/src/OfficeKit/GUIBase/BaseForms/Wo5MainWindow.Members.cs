@@ -313,7 +313,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         /// <summary>
         /// Baut das Menü der Druck-Schaltfläche aus den Drucktypen dieses Fensters (CallType_PrintSend "&lt;Fenster&gt;_...");
-        /// ein Eintrag ruft CmdPrint_Execute mit dem Drucktyp im Tag.
+        /// ein Eintrag ruft CmdPrint_Execute mit dem Drucktyp im Tag. Ein Fenster ohne eigene Drucktypen (Kassenbuch, Inventurliste)
+        /// druckt seinen Datensatz: drucken, als PDF, in EXCEL (Print_Main_Distinct...).
         /// </summary>
         protected void CreatePrintContextMenuItems()
         {
@@ -330,6 +331,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 Item.Click += CmdPrint_Execute;
                 Items.Items.Add(Item);
             }
+            if (Items.Items.Count == 0)
+                AddPrintItems(Items, Tuple.Create("drucken", CallType_PrintSend.Print_Main_Distinct), Tuple.Create("als PDF abspeichern", CallType_PrintSend.Print_Main_DistinctAsPDF), Tuple.Create("in EXCEL Datei abspeichern", CallType_PrintSend.Print_Main_DistinctAsEXCEL));
         }
 
         /// <summary>Das Druckmenü der Verwaltungsfenster: Liste der Hauptansicht als Druck, PDF und Excel.</summary>
@@ -337,7 +340,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             var Items = OkButtonPrintSplit.KitContextMenuItems;
             Items.Items.Clear();
-            foreach (var Entry in new[] { Tuple.Create("Liste drucken", CallType_PrintSend.Print_Main_List), Tuple.Create("Liste als PDF", CallType_PrintSend.Print_Main_ListAsPDF), Tuple.Create("Liste als Excel", CallType_PrintSend.Print_Main_ListAsEXCEL) })
+            AddPrintItems(Items, Tuple.Create("Liste drucken", CallType_PrintSend.Print_Main_List), Tuple.Create("Liste als PDF", CallType_PrintSend.Print_Main_ListAsPDF), Tuple.Create("Liste als Excel", CallType_PrintSend.Print_Main_ListAsEXCEL));
+        }
+
+        /// <summary>Je (Text, Drucktyp) ein Eintrag, der CmdPrint_Execute mit dem Drucktyp im Tag ruft.</summary>
+        private void AddPrintItems(KryptonContextMenuItems Items, params Tuple<string, CallType_PrintSend>[] Entries)
+        {
+            foreach (var Entry in Entries)
             {
                 var Item = new KryptonContextMenuItem(Entry.Item1) { Tag = Entry.Item2 };
                 Item.Click += CmdPrint_Execute;
