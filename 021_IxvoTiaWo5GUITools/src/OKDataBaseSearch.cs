@@ -804,10 +804,11 @@ namespace IxvoTia.Wo5.GUITools
             {
                 if (Searching || !IsTriggerColumn(e.ColumnIndex) || EditingControl == null || !EditingControl.EditingControlValueChanged)
                     return;
-                if (SearchOnLeave(Convert.ToString(e.FormattedValue), e.RowIndex == _ColumnOwner.NewRowIndex))
+                bool NeueZeile = e.RowIndex == _ColumnOwner.NewRowIndex;
+                if (SearchOnLeave(Convert.ToString(e.FormattedValue), NeueZeile))
                 {
                     _InitialSearchText = Convert.ToString(e.FormattedValue);
-                    DGV_LeavingCellInNewRow = e.RowIndex == _ColumnOwner.NewRowIndex;
+                    DGV_LeavingCellInNewRow = NeueZeile;
                     // Verlässt ein Mausklick die Zelle, hält das Raster die Maus (unter Mono bekäme die Suche dann keinen Klick).
                     _ColumnOwner.Capture = false;
                     Owner.PerformSearch(this, EditingControl as TextBoxBase);

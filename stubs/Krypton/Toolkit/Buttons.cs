@@ -498,13 +498,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
-			if (Height < TextHeight(Width, Height)) Height = TextHeight(Width, Height);
+			HoeheNachText();
 		}
 
 		protected override void OnFontChanged(EventArgs e)
 		{
 			base.OnFontChanged(e);
-			if (Height < TextHeight(Width, Height)) Height = TextHeight(Width, Height);
+			HoeheNachText();
+		}
+
+		/// <summary>Nach neuem Text oder neuer Schrift: die Schaltfläche wächst, wenn der umbrochene Text mehr braucht.</summary>
+		private void HoeheNachText()
+		{
+			int hoehe = TextHeight(Width, Height);
+			if (Height < hoehe) Height = hoehe;
 		}
 
 		/// <summary>Die Höhe, die der Text umbrochen in dieser Breite braucht; 0 bei einer einzeiligen Schaltfläche.</summary>
