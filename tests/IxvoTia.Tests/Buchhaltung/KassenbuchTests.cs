@@ -216,18 +216,6 @@ namespace IxvoTia.Tests.Buchhaltung
 			return abbrechen.Text;
 		}
 
-		/// <summary>Druckdialog OK, bis eine Meldung kommt; antwortet „Nein“ und gibt ihren Text.</summary>
-		private string DruckdialogBisMeldung()
-		{
-			string gefragt = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(60); gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
-			{
-				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
-				try { gefragt = programm.Lauf.ImFenster("MessageBoxForm", PrintManager.DruckMenueTests.Nein, TimeSpan.Zero); } catch (TimeoutException) { }
-			}
-			return gefragt;
-		}
-
 		/// <summary>
 		/// Kassenbericht drucken: im Zählprotokoll so viel gezählt, wie das Kassenbuch hat (0), „Weiter >“, im Menü „Drucken“ des
 		/// Tagesabschlusses „drucken“: der Druckdialog (Abbrechen: der Bericht bleibt ungesperrt). Vorher brach der Druck davor ab (die
@@ -333,7 +321,7 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzdruck"; return null; });
 				programm.Lauf.ImFenster("KassenbuchDiskret", Drucken, nurAnstossen: true, argument: "OkButtonPrintSplit|CreatePrintContextMenuItems");
-				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", DruckdialogBisMeldung());
+				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
 				Assert.Equal("Zusatzdruck", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: "SELECT [Beschriftung] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3 ORDER BY [KassenBuchID] DESC"));
 			}
 			finally

@@ -115,6 +115,20 @@ namespace IxvoTia.Tests.PrintManager
 			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
 		}
 
+		/// <summary>Bedient den Druckdialog (druckdialog) und, falls genannt, den Dialog danach, bis eine Meldung kommt; antwortet „Nein“ und gibt ihren Text.</summary>
+		internal static string DruckdialogBisFrage(Programmlauf lauf, Func<Form, string> druckdialog, string dialog = null, Func<Form, string> imDialog = null)
+		{
+			string gefragt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { lauf.ImFenster("PrintSetupDialog", druckdialog, TimeSpan.Zero); } catch (TimeoutException) { }
+				if (dialog != null)
+					try { lauf.ImFenster(dialog, imDialog, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { gefragt = lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
+			}
+			return gefragt;
+		}
+
 		/// <summary>
 		/// Ein Kunde in „Adressen (verwalten)“, im Druckmenü der Eintrag: bedient den Druckdialog (druckdialog) und, falls genannt, den
 		/// Dialog danach, bis eine Meldung kommt, und antwortet „Nein“. Sie ist die Frage, danach kommt keine weitere Meldung, die Liste
@@ -124,15 +138,7 @@ namespace IxvoTia.Tests.PrintManager
 		{
 			KundeInAdressen("Frage ");
 			programm.Lauf.ImFenster("PersonVerwaltung", Druckmenue, nurAnstossen: true, argument: eintrag);
-			string gefragt = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(60); gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
-			{
-				try { programm.Lauf.ImFenster("PrintSetupDialog", druckdialog, TimeSpan.Zero); } catch (TimeoutException) { }
-				if (dialog != null)
-					try { programm.Lauf.ImFenster(dialog, imDialog, TimeSpan.Zero); } catch (TimeoutException) { }
-				try { gefragt = programm.Lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
-			}
-			Assert.Equal(frage, gefragt);
+			Assert.Equal(frage, DruckdialogBisFrage(programm.Lauf, druckdialog, dialog, imDialog));
 			var meldungen = new List<string>();
 			for (DateTime bis = DateTime.Now.AddSeconds(8); DateTime.Now < bis; Thread.Sleep(300))
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
