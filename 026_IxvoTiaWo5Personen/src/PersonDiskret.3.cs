@@ -592,8 +592,6 @@ namespace IxvoTia.Wo5.Personen
                 {
                     if (!GUIHelpers.IsEmailValid(EMail.Text))
                     {
-                        // The negative padding moves the error icon into the text box.
-                        ErrProvider.SetIconPadding(EMail, -20);
                         ErrProvider.SetError(EMail, "Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!");
                     }
                     else // email is fine
