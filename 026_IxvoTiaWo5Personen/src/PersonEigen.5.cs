@@ -410,9 +410,6 @@ namespace IxvoTia.Wo5.Personen
 			{
 				if( GUIHelpers.IsEmailValid( EMail.Text ) == false )
 				{
-					// The negative padding places the error icon over the right edge of the box
-					// instead of beside it.
-					ErrProvider.SetIconPadding( EMail, -20 );
 					ErrProvider.SetError( EMail, @"Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!" );
 					return;
 				}

@@ -928,6 +928,7 @@ namespace IxvoTia.Wo5.Personen
             this.Logo_DPI.ValueChanged += new System.EventHandler(this.Logo_DPI_ValueChanged);
             this.BtnTestdruck.Click += new System.EventHandler(this.CmdPrint_Execute);
             this.PDFFußzeilenVariablenLLbl.LinkClicked += new System.EventHandler(this.PDFFußzeilenVariablenLLbl_LinkClicked);
+            this.EMail.TextChanged += new System.EventHandler(this.EMail_TextChanged);
             this.Name = "PersonEigen";
             this.Text = "Eigene Daten";
             ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();

@@ -305,12 +305,14 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Konten der eigenen Daten, wie ihre Liste sie zeigt (Bezeichnung IBAN).</summary>
 		private static string Konten(Form maske) => string.Join("|", ((ListBox)Feld(maske, "Konten")).Items.Cast<DataRowView>().Select(r => r["Bezeichnung"] + " " + r["IBAN"]));
 
-		/// <summary>„Aktuelle Eigene Daten“: Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang, ein Druckschalter und ein neues Konto der eigenen Firma geändert
-		/// und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
+		/// <summary>„Aktuelle Eigene Daten“: eine falsche E-Mail-Adresse zeigt den Hinweis der Maske; Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang,
+		/// ein Druckschalter und ein neues Konto der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
+			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info.muster.de");
+			Assert.EndsWith("|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", programm.Lauf.ImFenster("PersonEigen", Gezeigt));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
 			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
 			programm.Lauf.ImFenster("PersonEigen", EMailZugang, argument: "smtp.muster.de|587|info|geheim|info@muster.de");
