@@ -139,6 +139,8 @@ namespace IxvoTia.Tests.Vorgang
 				mwst.Rows.Add(zeile);
 				zeile["_vew_MWSt"] = 0.19;
 				zeile["_vewcy2_Brutto"] = 119m;
+				// Die Notiz im Feld "Bemerkungen".
+				((Control)maske.GetType().GetField("Bemerkungen", Intern).GetValue(maske)).Text = "Lieferung vollständig";
 				Application.DoEvents();
 
 				// Der Beleg: eine Datei, über den Dialog der Schaltfläche "Beleg" vorläufig abgelegt.
@@ -153,10 +155,11 @@ namespace IxvoTia.Tests.Vorgang
 				maske.Close();
 			}
 
-			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung],[LaufendeNummer],[LfdNrErzeugungsDatum] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
+			DataTable kopf = Db.Tabelle(erst.MandantDb, $"SELECT [VorgangEingangID],[PersonID_Fremd],[BetragZahlung],[LaufendeNummer],[LfdNrErzeugungsDatum],[Bemerkung] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={lieferant}");
 			Assert.Equal(1, kopf.Rows.Count);
 			Assert.Equal(lieferant, Convert.ToInt32(kopf.Rows[0]["PersonID_Fremd"]));
 			Assert.Equal(119m, Convert.ToDecimal(kopf.Rows[0]["BetragZahlung"]));
+			Assert.Equal("Lieferung vollständig", kopf.Rows[0]["Bemerkung"]);
 			DataTable mwstZeilen = Db.Tabelle(erst.MandantDb, $"SELECT [Brutto_Betrag],[Netto_Betrag],[MWSt] FROM [TVorgangEingangDetail] WHERE [VorgangEingangID]={kopf.Rows[0]["VorgangEingangID"]}");
 			Assert.Equal(100m, Convert.ToDecimal(mwstZeilen.Rows[0]["Netto_Betrag"]));
 			// Der Beleg kam aus der vorläufigen Ablage in die der gespeicherten Rechnung, in den Ordner mit ihrem Schlüssel.
@@ -177,6 +180,7 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(lieferant, (int)suche.GetType().GetProperty("PersonID").GetValue(suche));
 				Assert.Equal(DateTime.Today, (DateTime)daten.Tables["TVorgangEingang"].Rows[0]["DateRechnung"]);
 				Assert.Equal(119m, Convert.ToDecimal(daten.Tables["TVorgangEingangDetail"].Rows[0]["_vewcy2_Brutto"]));
+				Assert.Equal("Lieferung vollständig", ((Control)maske.GetType().GetField("Bemerkungen", Intern).GetValue(maske)).Text);
 				var nummer = (NumericUpDown)maske.GetType().GetField("LaufendeNr", Intern).GetValue(maske);
 				Assert.Equal(1m, nummer.Value);
 				object datum = maske.GetType().GetField("DateLfdNrErzeugung", Intern).GetValue(maske);
