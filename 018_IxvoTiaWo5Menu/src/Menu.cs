@@ -63,7 +63,7 @@ namespace IxvoTia.Wo5.Menu
                     EntriesForCategory.DataSource = Session.MenuInfoSource;
                 };
                 Session.RecreatingMenuInfoSource += (s, e) => EntriesForCategory.DataSource = null;
-                Session.RefreshMenu += (s, e) => Session.MenuInfoSource?.ResetBindings(false);
+                Session.RefreshMenu += (s, e) => { Session.MenuInfoSource?.ResetBindings(false); Session.SetSeperatorRowStyles(); };
                 Session.SetSeperatorRowStyle += SetSeperatorRowStyle;
             }
             return Session;
