@@ -581,6 +581,9 @@ namespace IxvoTia.Wo5.GUITools
 							foreach (DataGridViewColumn alt in base.Columns.Cast<DataGridViewColumn>().Where(c => c.IsDataBound && felder.Find(c.DataPropertyName, false) == null).ToArray())
 								base.Columns.Remove(alt);
 							base.DataSource = gridBS;
+							OKDataSourceSet = false;
+							if (BindingBeimSetzen != null)
+								OnDataBindingComplete(BindingBeimSetzen);
 						}
 						catch (Exception)
 						{
@@ -600,6 +603,7 @@ namespace IxvoTia.Wo5.GUITools
 			}
 		}
 		private bool OKDataSourceSet = false;
+		private DataGridViewBindingCompleteEventArgs BindingBeimSetzen;
 
 
 		[Description("Sets the Default RowHeight Mode. This value may be overriden by a user configuration.")]
@@ -976,6 +980,14 @@ namespace IxvoTia.Wo5.GUITools
 
     protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
 		{
+			// Mono meldet das Binden schon beim Setzen der Quelle, vor DataSourceChanged (.NET danach): der Setter meldet es nach
+			// DataSourceChanged, wenn dessen Handler (ArtikelGridHelper) schon auf OwnBindingComplete warten.
+			if (OKDataSourceSet)
+			{
+				BindingBeimSetzen = e;
+				return;
+			}
+			BindingBeimSetzen = null;
 			if (CheckColumns && (e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorChanged))
 			{
 				DoOwnBinding();
