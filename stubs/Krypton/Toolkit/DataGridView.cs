@@ -289,13 +289,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		// Solange CellValidating läuft (die Suche einer Spalte am Eingabefeld), gehören die Tasten der Suche: ein zweites Tab
 		// wechselte sonst mitten in der Prüfung die Zelle, und Monos CommitEdit schrieb danach den Text der verlassenen Zelle in
-		// die nächste („Couldn't store <Porto> in _vewcy_Einnahme Column. Expected type is Decimal.“).
+		// die nächste („Couldn't store <Porto> in _vewcy_Einnahme Column. Expected type is Decimal.“). Ebenso, solange die Suche
+		// der Spalte offen ist (Alt+Unten, Knopf am Rand der Zelle): Return schloss sonst die Eingabe, bevor die Suche den Satz
+		// übernahm (die Zelle blieb leer, die Zeile wechselte).
 		private bool _Pruefung;
+		private bool TastenDerSuche => _Pruefung || CurrentCell?.OwningColumn is IColumnSearchDropDownHandling Spalte && Spalte.SearchTrigger != null && Spalte.SearchTrigger.Searching;
 
 		private void EditingControl_DialogKeyDown(object sender, KeyEventArgs e)
 		{
 			if (e.Handled || (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Return && e.KeyCode != Keys.Escape) || EditingControl != sender) return;
-			if (_Pruefung) { e.Handled = e.SuppressKeyPress = true; _TasteGenommen = _Weitergereicht; return; }
+			if (TastenDerSuche) { e.Handled = e.SuppressKeyPress = true; _TasteGenommen = _Weitergereicht; return; }
 			// Die offene Liste eines Auswahlfelds schließt Escape selbst.
 			if (e.KeyCode == Keys.Escape && sender is ComboBox Liste && Liste.DroppedDown) return;
 			_Bestaetigt = false;
@@ -330,8 +333,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		// Mono: Tasten im Eingabefeld gehen zuerst an ProcessKeyPreview der Tabelle; während der Prüfung wechselte ein Pfeil so mitten in
 		// der Suche die Zelle (Nachschlageliste MWSt der Rechnung: Pfeil ab übernahm das Getippte in die Zeile und ging in die nächste,
-		// die Liste blieb offen). Wie die übrigen Tasten gehören sie dann dem Eingabefeld und seiner Suche.
-		protected override bool ProcessKeyPreview(ref Message m) => !(_Mono && _Pruefung) && base.ProcessKeyPreview(ref m);
+		// die Liste blieb offen). Wie die übrigen Tasten gehören sie dann dem Eingabefeld und seiner Suche (TastenDerSuche).
+		protected override bool ProcessKeyPreview(ref Message m) => !(_Mono && TastenDerSuche) && base.ProcessKeyPreview(ref m);
 
 		// Mono: CancelEdit in der neuen Zeile nimmt deren Eintrag über CancelCurrentEdit zurück, und auf dessen ListChanged nahm
 		// Monos Tabelle die neue Zeile selbst heraus (die letzte Datenzeile galt dann als neue; eine laufende Navigation zeigte
@@ -343,7 +346,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		internal void EingabefeldAbgekoppelt()
 		{
-			if (!_Mono || !(_Escape || _Pruefung) || _Bestaetigt || _NeuerEintrag == null || CurrentCellAddress.Y != NewRowIndex || !(DataSource is BindingSource bs)) return;
+			if (!_Mono || !(_Escape || TastenDerSuche) || _Bestaetigt || _NeuerEintrag == null || CurrentCellAddress.Y != NewRowIndex || !(DataSource is BindingSource bs)) return;
 			NeuenEintragVerwerfen(bs);
 			_Verworfen = true;
 			_ZelleGeaendert = false;
@@ -354,7 +357,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			if (_Verworfen && _NeuerEintrag == null && e.RowIndex == NewRowIndex)
 				OnUserAddedRow(new DataGridViewRowEventArgs(Rows[e.RowIndex]));
-			_Verworfen = false;
+			// CellValidated einer früheren Eingabe gilt nicht für diese (verwarf eine Suche sie, nahm Mono sonst die letzte Datenzeile heraus).
+			_Verworfen = _Bestaetigt = false;
 			base.OnCellBeginEdit(e);
 		}
 
