@@ -652,6 +652,9 @@ namespace IxvoTia.Wo5.GUITools
         public abstract class SearchTrigger_DGVColumn : SearchTrigger, IColumnSearchTrigger
         {
             private DataGridView _ColumnOwner;
+            // Der Text, den die Suche ins Eingabefeld schrieb: mit ihm verlassen, ist die Zelle nicht noch einmal zu suchen (nach
+            // Alt+Unten oder dem Knopf der Zelle ging die Liste beim Weitergehen sonst erneut auf).
+            private string _GefundenerText;
 
             protected SearchTrigger_DGVColumn()
             {
@@ -699,6 +702,8 @@ namespace IxvoTia.Wo5.GUITools
                 if (Owner == null || _ColumnOwner == null || !IsTriggerColumn(_ColumnOwner.CurrentCellAddress.X)) return false;
                 if (!_ColumnOwner.IsCurrentCellInEditMode) _ColumnOwner.BeginEdit(true);
                 DGV_LeavingCellInNewRow = _ColumnOwner.CurrentCellAddress.Y == _ColumnOwner.NewRowIndex;
+                // Aus dem Klick auf den Knopf der Zelle hält das Raster die Maus (wie beim Verlassen, CellValidating).
+                _ColumnOwner.Capture = false;
                 return Owner.PerformSearch(this, EditingControl as TextBoxBase);
             }
 
@@ -751,6 +756,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 DataGridViewCell Zelle = _ColumnOwner == null ? null : _ColumnOwner.CurrentCell;
                 object Vorher = Zelle == null ? null : Zelle.Value;
+                string TextVorher = (EditingControl as TextBoxBase)?.Text;
                 base.OnSearchResultDataAvailable(e);
                 DGVSearchResultDataAvailableEventArgs dgvArgs = e as DGVSearchResultDataAvailableEventArgs;
                 if (dgvArgs == null || _ColumnOwner == null) return;
@@ -765,6 +771,8 @@ namespace IxvoTia.Wo5.GUITools
                         // danach den getippten Text darüber („VS“ statt der Nummer VS-1, „Mehl“ statt der Bezeichnung des Artikels).
                         if (Zelle == _ColumnOwner.CurrentCell && _ColumnOwner.IsCurrentCellInEditMode && !Equals(Vorher, Zelle.Value))
                             _ColumnOwner.RefreshEdit();
+                        if (EditingControl is TextBoxBase Feld && Zelle == _ColumnOwner.CurrentCell && Feld.Text != TextVorher)
+                            _GefundenerText = Feld.Text;
                         break;
                 }
                 if (dgvArgs.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None && _ColumnOwner is OKGridBase grid)
@@ -797,12 +805,13 @@ namespace IxvoTia.Wo5.GUITools
 
             private void ColumnOwner_CellEndEdit(object sender, DataGridViewCellEventArgs e)
             {
-                if (IsTriggerColumn(e.ColumnIndex)) EditingControl = null;
+                if (IsTriggerColumn(e.ColumnIndex)) { EditingControl = null; _GefundenerText = null; }
             }
 
             private void ColumnOwner_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
             {
-                if (Searching || !IsTriggerColumn(e.ColumnIndex) || EditingControl == null || !EditingControl.EditingControlValueChanged)
+                if (Searching || !IsTriggerColumn(e.ColumnIndex) || EditingControl == null || !EditingControl.EditingControlValueChanged
+                    || ((Control)EditingControl).Text == _GefundenerText)
                     return;
                 bool NeueZeile = e.RowIndex == _ColumnOwner.NewRowIndex;
                 if (SearchOnLeave(Convert.ToString(e.FormattedValue), NeueZeile))

@@ -1545,7 +1545,7 @@ namespace IxvoTia.Wo5.GUITools
 						return OriginalCellAdress;
 					return new Point(lc.Index, lr);
 				case CellNav_StandardAction.Right:
-					lc = Columns.GetNextColumn(lc, DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly);
+					lc = Columns.GetNextColumn(lc, DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly) ?? SpalteNeben(lc, false);
 					if (lc == null)
 					{
 						if ((Action & CellNav_StandardAction.DoWrap) == CellNav_StandardAction.DoWrap)
@@ -1563,7 +1563,7 @@ namespace IxvoTia.Wo5.GUITools
 							if (CalculateNavigationWrapsRow != null)
 								CalculateNavigationWrapsRow(this, args);
 							if (!args.Cancel)
-								lc = Columns.GetFirstColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly);
+								lc = Columns.GetFirstColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly) ?? SpalteNeben(null, false);
 						}
 						if (lc == null || lr == -1)
 						{
@@ -1572,7 +1572,7 @@ namespace IxvoTia.Wo5.GUITools
 					}
 					return new Point(lc.Index, lr);
 				case CellNav_StandardAction.Left:
-					lc = Columns.GetPreviousColumn(lc, DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly);
+					lc = Columns.GetPreviousColumn(lc, DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly) ?? SpalteNeben(lc, true);
 					if (lc == null)
 					{
 						if ((Action & CellNav_StandardAction.DoWrap) == CellNav_StandardAction.DoWrap)
@@ -1583,7 +1583,7 @@ namespace IxvoTia.Wo5.GUITools
 							if (CalculateNavigationWrapsRow != null)
 								CalculateNavigationWrapsRow(this, args);
 							if (!args.Cancel)
-								lc = Columns.GetLastColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly);
+								lc = Columns.GetLastColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.ReadOnly) ?? SpalteNeben(null, true);
 						}
 						if (lc == null || lr == -1)
 						{
@@ -1620,6 +1620,19 @@ namespace IxvoTia.Wo5.GUITools
 				default:
 					return OriginalCellAdress;
 			}
+		}
+
+		// Mono: Columns.GetNextColumn/GetPreviousColumn (ebenso GetFirst-/GetLastColumn) geben immer null; die Zelle blieb nach
+		// einer Nachschlageliste stehen (TabForward). Wie unter .NET: die nächste sichtbare, beschreibbare Spalte in Anzeigereihenfolge
+		// nach (Zurueck: vor) Start, ohne Start die erste (letzte).
+		private DataGridViewColumn SpalteNeben(DataGridViewColumn Start, bool Zurueck)
+		{
+			DataGridViewColumn Gefunden = null;
+			foreach (DataGridViewColumn c in Columns)
+				if (c.Visible && !c.ReadOnly && (Start == null || (Zurueck ? c.DisplayIndex < Start.DisplayIndex : c.DisplayIndex > Start.DisplayIndex))
+					&& (Gefunden == null || (Zurueck ? c.DisplayIndex > Gefunden.DisplayIndex : c.DisplayIndex < Gefunden.DisplayIndex)))
+					Gefunden = c;
+			return Gefunden;
 		}
 
 		private void OnCalculateNavigationTarget(CalcCellNavEventArgs args)
