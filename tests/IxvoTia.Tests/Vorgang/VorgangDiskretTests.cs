@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -419,6 +420,65 @@ namespace IxvoTia.Tests.Vorgang
 					: ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
 					.Where(r => Equals(r["_vew_Artikel Nr"], "BZ-7")).Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1:0.00}", r["_vew_Bezeichnung"], r["_vewcy2_Preis"])).FirstOrDefault());
 			Assert.Equal("Brotzeitbrett Buche|12.00", zeile);
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“: ein Klick auf den Knopf am rechten Rand der Zelle MWSt der neuen Zeile öffnet die Nachschlageliste; dort
+		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
+		/// </summary>
+		[Fact]
+		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Knopf", 0.07, false }, true, false);
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+				raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
+				Rectangle zelle = raster.GetCellDisplayRectangle(raster.CurrentCell.ColumnIndex, raster.CurrentCell.RowIndex, false);
+				IntPtr ort = (IntPtr)(((zelle.Y + zelle.Height / 2) << 16) | (zelle.Right - 5));
+				foreach (int taste in new[] { 0x201, 0x202 })
+					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, taste, (IntPtr)1, ort) });
+				return null;
+			}, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, "7 % Knopf")));
+					if (!f.Visible || zeile == null)
+						return null;
+					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells[0];
+					return "gewählt";
+				});
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				Control feld = Sichtbar(((DataGridView)Feld(m, "DGVPositionen")).EditingControl);
+				typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+				return null;
+			}, nurAnstossen: true);
+			programm.Geschlossen("SearchWindow");
+			// Im Feld steht der gewählte Satz; Tab übernimmt ihn in die Zeile.
+			string feld = null;
+			for (int i = 0; i < 50 && string.IsNullOrEmpty(feld); i++, Thread.Sleep(200))
+				feld = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text);
+			Assert.Equal("7.00%", feld);
+			programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+				typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+				return null;
+			}, nurAnstossen: true);
+			string mwst = null;
+			for (int i = 0; i < 50 && mwst == null; i++, Thread.Sleep(200))
+				mwst = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).IsCurrentCellInEditMode ? null
+					: ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
+					.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", r["_vewprc_MWSt"])).FirstOrDefault());
+			Assert.Equal("0.07", mwst);
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
