@@ -173,7 +173,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// „T.-Abschluss“ an einer Position von heute öffnet das Zählprotokoll (vorher fehlten im DataSet der Maske Zählprotokoll,
 		/// Zahlungsmittel und Zeilenarten: NullReferenceException beim Laden; unter Mono sortierte und band die Liste des neuen
 		/// Kassenberichts nicht): je Zahlungsmittel des Erststarts (Euro-Scheine und -Münzen, zuerst 500 Euro) eine Zeile zum Zählen;
-		/// die Spalte Zahlungsmittel zeigt den Namen (vorher die Nummer).
+		/// die Spalte Zahlungsmittel zeigt den Namen (vorher die Nummer). Das Fenster läuft im Thread seines Kassenbuchs (in einem
+		/// eigenen zeigte das erste Aufklappen von „Drucken“ nur einen schmalen Streifen).
 		/// </summary>
 		[Fact]
 		public void Tagesabschluss_Zaehlprotokoll_zaehlen()
@@ -184,6 +185,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			{
 				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
 				Assert.Equal("15|1,000.00 €|500 Euro", Warten("Zaehlprotokoll", Zaehlen, "15|1,000.00 €|500 Euro", "2"));
+				Assert.Equal("False", programm.Lauf.ImFenster("Zaehlprotokoll", f => f.Owner.InvokeRequired.ToString()));
 			}
 			finally
 			{

@@ -38,7 +38,9 @@ namespace IxvoTia.OfficeKit.WinForms
             // seines Aufrufers (etwa aus Plugins/KIT_Required) bekäme ohne eine in seiner keine Nachricht. Sie werden in einem
             // eigenen Thread dieser Domäne bedient, bis es geschlossen ist (ein späteres Start nach Pause kommt über
             // BeginInvoke dorthin); der Aufrufer bedient derweil seine Fenster weiter (etwa das Feld, an dem die Suche hängt).
-            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop && !F.IsHandleCreated)
+            // Ein Fenster, dessen Besitzer in diesem Thread läuft (das Zählprotokoll des Kassenbuchs), bedient dessen Schleife.
+            if (System.Type.GetType("Mono.Runtime") != null && !System.Windows.Forms.Application.MessageLoop && !F.IsHandleCreated
+                && (F.Owner == null || F.Owner.InvokeRequired))
             {
                 System.Threading.Thread T = new System.Threading.Thread(() =>
                 {
