@@ -370,23 +370,37 @@ namespace IxvoTia.Tests.Korrespondenz
 			return null;
 		}
 
-		/// <summary>Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: „Senden“ (den Empfänger trägt der Benutzer ein, Argument).</summary>
+		/// <summary>
+		/// Im E-Mail-Dialog (Domäne des Druck-Managers), sobald bedienbar: erst „Senden“ an eine ungültige Adresse (der Dialog sendet
+		/// nicht, der Grund steht ganz lesbar in der Statuszeile, sonst bricht er mit ihr ab), dann an den Empfänger (Argument).
+		/// </summary>
 		private static string Senden(Form dialog)
 		{
 			var senden = (Button)Feld(dialog, "BtnSenden");
 			if (!dialog.Visible || !senden.CanSelect)
 				return null;
 			var an = (TextBox)Feld(dialog, "TxtAn");
-			if (an.Text == "")
-				Sichtbar(an).Text = Programmlauf.Argument;
+			var status = (Label)Feld(dialog, "LblStatus");
+			if (status.Text == "")
+			{
+				Sichtbar(an).Text = "kunde-ohne-at";
+				Sichtbar(senden).PerformClick();
+				if (status.Text == "" || TextRenderer.MeasureText(status.Text, status.Font, new System.Drawing.Size(status.Width, 0), TextFormatFlags.WordBreak).Height > status.Height)
+				{
+					dialog.DialogResult = DialogResult.Cancel;
+					return "Statuszeile: " + status.Text;
+				}
+			}
+			Sichtbar(an).Text = Programmlauf.Argument;
 			Sichtbar(senden).PerformClick();
-			return ((Label)Feld(dialog, "LblStatus")).Text;
+			return status.Text;
 		}
 
 		/// <summary>
 		/// Job: eine E-Mail an einen Kunden an den SMTP-Server der Einstellungen (der eigenen Daten, hier ein Empfänger des Tests).
 		/// „EMail (neu)“: Kunde, Adresse, Betreff, „Senden“. Erst mit ungültiger Adresse: die Maske meldet es und sendet nicht; mit
-		/// gültiger erzeugt der Druck-Manager den Text über den Bericht, im E-Mail-Dialog „Senden“ geht sie über EmailFacade (MailKit)
+		/// gültiger erzeugt der Druck-Manager den Text über den Bericht, im E-Mail-Dialog (an eine ungültige Adresse: der Grund ganz
+		/// lesbar in seiner Statuszeile) „Senden“ geht sie über EmailFacade (MailKit)
 		/// hinaus, mit Absender und der Anschrift des Kunden; die Maske meldet „Die EMail wurde versendet.“ Gespeichert ist sie mit
 		/// Adresse und Versanddatum (TKorrespondenzZusaetze); „Bearbeiten“ in der Verwaltung öffnet sie wieder mit der Adresse.
 		/// </summary>

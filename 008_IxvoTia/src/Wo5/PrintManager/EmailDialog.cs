@@ -29,7 +29,7 @@ namespace IxvoTia.Wo5.PrintManager
         internal readonly Button BtnSenden = new Button { Text = "Senden", Left = 330, Top = 372 };
         internal readonly Button BtnEinstellungen = new Button { Text = "Einstellungen", Left = 410, Top = 372, Width = 90, DialogResult = DialogResult.Retry };
         internal readonly Button BtnAbbrechen = new Button { Text = "Abbrechen", Left = 505, Top = 372, DialogResult = DialogResult.Cancel };
-        internal readonly Label LblStatus = new Label { Left = 12, Top = 376, Width = 310 };
+        internal readonly Label LblStatus = new Label { Left = 12, Top = 362, Width = 310, Height = 44 };
 
         public EmailDialog(MailMessage Message, string HtmlFile, SettingsManager.SettingsDictionaryContainer GlobalSettings, Dictionary<string, byte[]> Attachments, bool Preview)
         {
