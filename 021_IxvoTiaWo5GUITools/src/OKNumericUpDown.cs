@@ -76,9 +76,14 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
+        /// <summary>
+        /// Enter (mit TabOnEnterKey) und Tab gehen zum nächsten Steuerelement, Umschalt rückwärts: Tab wie in
+        /// OKTextboxBase selbst, denn die Schleife eines Plug-in-Fensters unter Mono (DoEvents) gibt Tab nicht an das
+        /// Formular, der Fokus blieb im Feld und die nächste Eingabe ging mit hinein.
+        /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (TabOnEnterKey && e.KeyCode == Keys.Enter && !e.Alt && !e.Control)
+            if ((e.KeyCode == Keys.Tab || TabOnEnterKey && e.KeyCode == Keys.Enter) && !e.Alt && !e.Control)
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;

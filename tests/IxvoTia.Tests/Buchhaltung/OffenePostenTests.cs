@@ -289,5 +289,26 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			Assert.Equal("21|1", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist], [VorgangMahnungVorgehen_FixedChoiceID] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=4").Rows[0].ItemArray));
 		}
+
+		/// <summary>
+		/// „Erinnerung (Text)“: Tab in der Frist führt zum Fristbeginn (unter Mono gibt die Schleife des Plug-in-Fensters Tab nicht an
+		/// das Formular; der Fokus blieb in der Frist, die nächste Eingabe ging hinein).
+		/// </summary>
+		[Fact]
+		public void Tab_in_der_Frist_geht_zum_Fristbeginn()
+		{
+			programm.Lauf.MenueeintragOeffnen("Erinnerung (Text)");
+			string fokus = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); fokus == null && DateTime.Now < bis; Thread.Sleep(500))
+				fokus = programm.Lauf.ImFenster("MahnungEinstellungen", f =>
+				{
+					if (!f.Visible) return null;
+					Control frist = Sichtbar((Control)Feld(f, "Frist"));
+					frist.Focus();
+					typeof(Control).GetMethod("OnKeyDown", Intern).Invoke(frist, new object[] { new KeyEventArgs(Keys.Tab) });
+					return frist.ContainsFocus + "|" + ((Control)Feld(f, "CbxApplyFristType")).ContainsFocus;
+				});
+			Assert.Equal("False|True", fokus);
+		}
 	}
 }
