@@ -278,6 +278,18 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (Controls.Count == 2 && Controls[1] is TextBox Feld && Feld.Right > Controls[0].Left)
 				Feld.Width = Controls[0].Left - Feld.Left;
 		}
+
+		/// <summary>
+		/// Unter Mono zählte die erste Änderung des Textes nach dem Betreten nicht als Eingabe: der markierte Text durch eine
+		/// Ziffer ersetzt, zeigte das Feld sie, Value blieb der alte Wert (im Briefpapier wurde „Oben“ 5 nicht gespeichert).
+		/// Eine Änderung, während das Feld den Fokus hat, ist Eingabe des Benutzers.
+		/// </summary>
+		protected override void OnTextChanged(EventArgs e)
+		{
+			if (ContainsFocus)
+				UserEdit = true;
+			base.OnTextChanged(e);
+		}
 	}
 
 	/// <summary>Gemeinsames Verhalten von Kontrollkästchen und Optionsfeld: Values und Paletten.</summary>
