@@ -24,8 +24,6 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Leistung = 9,
 			Regie_Stunden = 13,
 			Regie_Normstunden = 15,
-			Regie_KM = 17,
-			Gruppe_geschlossen = 19,
 			Gruppe_geöffnet = 21,
 			Info = 23,
 			Textbaustein = 25,
@@ -33,9 +31,13 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Einzelartikel = Artikel,
 			Einzelstück = Artikel,
 			Material = Artikel,
-			KombinationArtikel = ArtikelSetKopf,
-			Kombistück = ArtikelSetKopf,
-			Text = Freitext,
+			// die Artikelkombination (ArtikelKombinationDiskret speichert 5): die Suchen finden sie, eingefügt kommt ihre Stückliste
+			KombinationArtikel = ArtikelAuswahlKopf,
+			Kombistück = ArtikelAuswahlKopf,
+			Gruppe_geschlossen = ArtikelAuswahlKopf,
+			// Kopfzeile samt Stückliste (ArtikelSetKopf); ein Freitext kommt als eine Zeile wie ein Artikel
+			Text = ArtikelSetKopf,
+			Regie_KM = Freitext,
 		}
     }
 }
