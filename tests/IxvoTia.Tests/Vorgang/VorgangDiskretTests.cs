@@ -391,6 +391,17 @@ namespace IxvoTia.Tests.Vorgang
 			return null;
 		}
 
+		/// <summary>Text in „Bezeichnung“ der neuen Positionszeile und Tab; im Auswahlfenster der Suche den Artikel (Nummer) gewählt.</summary>
+		private void BezeichnungSuchen(string text, string nummer)
+		{
+			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Bezeichnung|" + text);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: nummer);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+		}
+
 		/// <summary>
 		/// „Rechnung (neu)“: ein Teil des Namens eines Artikels in die Bezeichnung der neuen Positionszeile getippt und Tab öffnet die
 		/// Suche am Feld (vorher blieb der Text eine freie Position); der dort gewählte Artikel steht mit Nummer, ganzer Bezeichnung und
@@ -406,12 +417,7 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 12m, 14.28m }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
-			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Bezeichnung|Brotzeit");
-			string gewaehlt = null;
-			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
-				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: "BZ-7");
-			Assert.Equal("gewählt", gewaehlt);
-			programm.Geschlossen("SearchWindow");
+			BezeichnungSuchen("Brotzeit", "BZ-7");
 			// Erst nach der Eingabe der Zelle: das Raster schrieb sonst mit ihr das Getippte über die Bezeichnung des Artikels.
 			string zeile = null;
 			for (int i = 0; i < 50 && zeile == null; i++, Thread.Sleep(200))
@@ -419,6 +425,34 @@ namespace IxvoTia.Tests.Vorgang
 					: ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
 					.Where(r => Equals(r["_vew_Artikel Nr"], "BZ-7")).Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1:0.00}", r["_vew_Bezeichnung"], r["_vewcy2_Preis"])).FirstOrDefault());
 			Assert.Equal("Brotzeitbrett Buche|12.00", zeile);
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“: ein Freitext über „Artikel suchen...“ kommt als eine Zeile, ohne Meldung; eine Artikelkombination (Artikeltyp 5,
+		/// wie „Artikelkombination (neu)“ sie speichert) über ihre Bezeichnung in der neuen Zeile gesucht und gewählt: an ihrer Stelle steht
+		/// ihre Stückliste mit deren Anzahl.
+		/// </summary>
+		[Fact]
+		public void Freitext_und_Artikelkombination_aus_der_Suche_einfuegen()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, "KB-1", "Regalboden", 2 }, true, false);
+				int kombi = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 5, "KS-1", "Regalsatz" }, true, false);
+				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "Sichtbar" }, new object[] { kombi, artikel, "KB-1", "Regalboden", 4.0, true }, true, false);
+				db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 7, "FX-1", "Montage nach Aufwand" }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			Assert.Equal("0.00|0.00|0.00", ArtikelEinfuegen(programm, "FX-1"));
+			BezeichnungSuchen("Regalsa", "KS-1");
+			string zeilen = null;
+			for (int i = 0; i < 50 && zeilen != "FX-1|1,KB-1|4"; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m => string.Join(",", ((DataGridView)Feld(m, "DGVPositionen")).Rows.Cast<DataGridViewRow>()
+					.Where(r => !r.IsNewRow && ((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"] is string).Select(r => (DataRowView)r.DataBoundItem)
+					.Select(v => v["_vew_Artikel Nr"] + "|" + v["_vewflt2_Anzahl"])));
+			Assert.Equal("FX-1|1,KB-1|4", zeilen);
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
