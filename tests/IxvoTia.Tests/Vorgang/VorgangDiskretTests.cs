@@ -370,9 +370,10 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("ja", menge);
 			Speichern(programm);
 
+			// Der Fuß folgt der neu geladenen Zeile einen Augenblick später: gewartet, bis er ihr folgt (längstens 30 s).
 			string fuss = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(30); fuss == null && DateTime.Now < bis; Thread.Sleep(500))
-				fuss = programm.Lauf.ImFenster("VorgangVerwaltung", FussUndZeilen, argument: "R_Wabe");
+			for (DateTime bis = DateTime.Now.AddSeconds(30); (fuss == null || fuss.Split('|')[0] != fuss.Split('|')[1]) && DateTime.Now < bis; Thread.Sleep(500))
+				fuss = programm.Lauf.ImFenster("VorgangVerwaltung", FussUndZeilen, argument: "R_Wabe") ?? fuss;
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 			Assert.NotNull(fuss);
