@@ -207,6 +207,27 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			return true;
 		}
 
+		// Mono: die Tabelle rollt spaltenweise (ab der Anzeigeposition first_col_index), und am rechten Ende der Rollleiste begann
+		// sie eine Spalte zu weit links: die letzte Spalte war rechts abgeschnitten (Tages-Adressdruckliste: die rechtsbündige
+		// Druckanzahl war nicht zu sehen). Wie unter .NET, das pixelweise rollt, steht am Ende die letzte Spalte ganz in der Tabelle.
+		private static readonly System.Reflection.FieldInfo _ErsteSpalte = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+		protected override void OnScroll(ScrollEventArgs e)
+		{
+			if (_Mono && _ErsteSpalte != null && HorizontalScrollBar.Visible && HorizontalScrollingOffset > HorizontalScrollBar.Maximum - HorizontalScrollBar.LargeChange)
+			{
+				int Breite = ClientSize.Width - (RowHeadersVisible ? RowHeadersWidth : 0) - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0), Erste = Columns.Count;
+				for (int Anzeige = Columns.Count - 1; Anzeige >= 0; Erste = Anzeige--)
+				{
+					DataGridViewColumn Spalte = null;
+					foreach (DataGridViewColumn S in Columns) if (S.DisplayIndex == Anzeige) Spalte = S;
+					if (Spalte != null && Spalte.Visible && (Breite -= Spalte.Width) < 0) break;
+				}
+				if (Erste < Columns.Count && Erste > (int)_ErsteSpalte.GetValue(this)) { _ErsteSpalte.SetValue(this, Erste); Invalidate(); }
+			}
+			base.OnScroll(e);
+		}
+
 		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab, Return und
 		// Escape im Eingabefeld einer Zelle kamen nie bei der Tabelle an (die Eingabe blieb offen, die Zelle wechselte nicht,
 		// Escape verwarf nichts). Wie unter .NET gehen sie an ProcessDialogKey der Tabelle.

@@ -623,8 +623,8 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
-		/// In der Tagesliste, sobald der Empfänger (Argument: Nachname) gelistet ist: angehakt, dann „Drucken“ (danach, der Druckdialog
-		/// ist modal); gibt seine Anschrift.
+		/// In der Tagesliste, sobald der Empfänger (Argument: Nachname) gelistet ist: ans rechte Ende gerollt, angehakt, dann „Drucken“
+		/// (danach, der Druckdialog ist modal); gibt seine Anschrift.
 		/// </summary>
 		private static string TageslisteDrucken(Form liste)
 		{
@@ -632,7 +632,15 @@ namespace IxvoTia.Tests.Korrespondenz
 			DataRow zeile = adressen?.Rows.Cast<DataRow>().FirstOrDefault(r => r["Nachname"] as string == Programmlauf.Argument);
 			if (zeile == null)
 				return null;
-			Sichtbar((Control)Feld(liste, "DGVMainPersonen"));
+			var raster = Sichtbar((DataGridView)Feld(liste, "DGVMainPersonen"));
+			// Wie ein Klick ans rechte Ende der Rollleiste: danach steht die Druckanzahl (letzte Spalte) ganz in der Tabelle.
+			ScrollBar leiste = Sichtbar(raster.Controls.OfType<HScrollBar>().Single());
+			int ende = leiste.Maximum - leiste.LargeChange + 1;
+			typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(leiste, new object[] { new ScrollEventArgs(ScrollEventType.LargeIncrement, ende) });
+			leiste.Value = ende;
+			var anzahl = raster.GetCellDisplayRectangle(raster.Columns.Cast<DataGridViewColumn>().Single(s => s.DataPropertyName == "_vewint_Druckanzahl").Index, -1, false);
+			if (anzahl.Right > leiste.Right)
+				return "Druckanzahl abgeschnitten: " + anzahl + ", Tabelle bis " + leiste.Right;
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
 			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
