@@ -14,7 +14,8 @@ namespace IxvoTia.Tests.Grundeinstellungen
 {
 	/// <summary>
 	/// Grundeinstellungen (030, Fenster Settings) aus dem Hauptmenü des laufenden Programms (hinter der Lizenz): Auswahlboxinhalte,
-	/// Auftragsnummern, Kundennummern, Auftragstypen, Währung, Sucheinstellungen. Die Aktionen laufen in der Domäne des Plug-ins (KIT_Grundeinstellungen).
+	/// Auftragsnummern, Kundennummern, Auftragstypen, Währung, Sucheinstellungen; dazu das Briefpapier (008, Fenster ReportSettings). Die Aktionen
+	/// laufen in der Domäne des Plug-ins.
 	/// </summary>
 	[Collection("Programm")]
 	public class GrundeinstellungenMenueTests : IDisposable
@@ -22,7 +23,7 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		private readonly HinterDerLizenz programm;
 		public GrundeinstellungenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "VorgangDiskret");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "VorgangDiskret", "ReportSettings");
 
 		/// <summary>Wiederholt die Aktion (bis 30 s), bis sie etwas anderes als null gibt.</summary>
 		private string Warten(Func<Form, string> aktion, string argument = null)
@@ -249,6 +250,30 @@ namespace IxvoTia.Tests.Grundeinstellungen
 				using (IDbAccessHelpers db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 					db.ExecuteQuery("DELETE FROM [TArtikel] WHERE [Bezeichnung]='Suchartikel'", null);
 			}
+		}
+
+		/// <summary>
+		/// Job: „Briefpapier“, Rand oben um 1 mm erhöht, „Schließen“: die Maske speichert das Briefpapier und ist sofort zu (sie wartete
+		/// nach dem Speichern zehn Sekunden auf das verzögerte Schreiben, das nur eine Access-Hauptdatenbank kennt, und blieb so lange stehen).
+		/// </summary>
+		[Fact]
+		public void Briefpapier_speichert_und_schliesst_sofort()
+		{
+			programm.Lauf.MenueeintragOeffnen("Briefpapier");
+			programm.Lauf.ImFenster("ReportSettings", RandOben);
+			var uhr = System.Diagnostics.Stopwatch.StartNew();
+			programm.Lauf.ImFenster("ReportSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+			List<string> meldungen = programm.Geschlossen("ReportSettings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.True(uhr.Elapsed < TimeSpan.FromSeconds(5), "Briefpapier erst nach " + uhr.Elapsed + " geschlossen");
+		}
+
+		/// <summary>Das sichtbare Feld „Oben“ der äußeren Ränder um 1 mm erhöht (so hat „Schließen“ zu speichern).</summary>
+		private static string RandOben(Form f)
+		{
+			dynamic oben = Sichtbar((Control)Feld(f, "txtRandOben"));
+			oben.Value += 1;
+			return "";
 		}
 
 		/// <summary>„suchen…“ der Artikelkombination: die sichtbare Schaltfläche ArtikelSearch, ihr Befehl CmdSearchArtikel.</summary>

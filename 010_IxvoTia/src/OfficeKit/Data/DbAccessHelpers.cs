@@ -128,9 +128,12 @@ namespace IxvoTia.OfficeKit.Data
         /// <summary>
         /// Prüft Condition, bis sie erfüllt ist, höchstens etwa TimeoutSeconds Sekunden lang, mit
         /// BlindTimeMS Millisekunden Pause zwischen den Versuchen. true, wenn sie erfüllt wurde.
+        /// Wie oben nur bei einer Access-Hauptdatenbank; sonst ist das Geschriebene sofort sichtbar.
         /// </summary>
         public static bool MainDbWaitLazyWrite(int TimeoutSeconds, Func<bool> Condition, int BlindTimeMS)
         {
+            if (!IsMainDbLazyWrite())
+                return true;
             Stopwatch watch = Stopwatch.StartNew();
             while (true)
             {
