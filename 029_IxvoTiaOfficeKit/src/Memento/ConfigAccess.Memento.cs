@@ -734,7 +734,7 @@ namespace IxvoTia.OfficeKit.Memento
 				case DbConfigLevel.ComputerProfile:
 					return new object[] { 1, -1, PrincipalAccess.CurrentIdentity.ComputerProfileID, -1, EmptyCompanyKeyHash };
 				case DbConfigLevel.CompanyKey:
-					return new object[] { 1, -1, -1, -1, EmptyCompanyKeyHash };
+					return new object[] { 1, -1, -1, -1, CurrentCompanyKeyHash };
 				default:
 					throw new NotSupportedException(string.Format("Der Konfigurations-Zugriffslevel {1} wird noch nicht unterstützt!", Environment.NewLine, Level));
 			}

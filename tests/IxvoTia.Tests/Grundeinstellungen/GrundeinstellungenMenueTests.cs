@@ -268,12 +268,32 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.True(uhr.Elapsed < TimeSpan.FromSeconds(5), "Briefpapier erst nach " + uhr.Elapsed + " geschlossen");
 		}
 
-		/// <summary>Das sichtbare Feld „Oben“ der äußeren Ränder um 1 mm erhöht (so hat „Schließen“ zu speichern).</summary>
+		/// <summary>
+		/// Job: „Briefpapier“ dreimal geöffnet, jedes Mal Rand oben um 1 mm erhöht und „Schließen“: jedes Öffnen zeigt die letzte Änderung (die
+		/// Firmenebene schrieb ihre Schlüssel mit dem leeren Firmenschlüssel und suchte sie unter dem der Firma: jedes Speichern eine neue Zeile,
+		/// gelesen wurde die ältere).
+		/// </summary>
+		[Fact]
+		public void Briefpapier_zeigt_die_letzte_Aenderung()
+		{
+			var gezeigt = Enumerable.Range(0, 3).Select(i =>
+			{
+				programm.Lauf.MenueeintragOeffnen("Briefpapier");
+				string oben = programm.Lauf.ImFenster("ReportSettings", RandOben);
+				programm.Lauf.ImFenster("ReportSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+				Assert.Empty(programm.Geschlossen("ReportSettings"));
+				return decimal.Parse(oben, System.Globalization.CultureInfo.InvariantCulture);
+			}).ToList();
+			Assert.Equal(new[] { gezeigt[0], gezeigt[0] + 1, gezeigt[0] + 2 }, gezeigt);
+		}
+
+		/// <summary>Das sichtbare Feld „Oben“ der äußeren Ränder um 1 mm erhöht (so hat „Schließen“ zu speichern); gibt den Wert, den es zeigte.</summary>
 		private static string RandOben(Form f)
 		{
 			dynamic oben = Sichtbar((Control)Feld(f, "txtRandOben"));
+			string gezeigt = ((decimal)oben.Value).ToString(System.Globalization.CultureInfo.InvariantCulture);
 			oben.Value += 1;
-			return "";
+			return gezeigt;
 		}
 
 		/// <summary>„suchen…“ der Artikelkombination: die sichtbare Schaltfläche ArtikelSearch, ihr Befehl CmdSearchArtikel.</summary>
