@@ -582,7 +582,8 @@ namespace IxvoTia.Wo5.GUITools
 								base.Columns.Remove(alt);
 							base.DataSource = gridBS;
 							OKDataSourceSet = false;
-							if (BindingBeimSetzen != null)
+							// Eine angehaltene Quelle (etwa die der Importmasken) meldet das Binden beim Fortsetzen selbst.
+							if (BindingBeimSetzen != null && !gridBS.IsBindingSuspended)
 								OnDataBindingComplete(BindingBeimSetzen);
 						}
 						catch (Exception)

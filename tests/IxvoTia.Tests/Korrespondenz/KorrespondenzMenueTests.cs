@@ -634,12 +634,16 @@ namespace IxvoTia.Tests.Korrespondenz
 				return null;
 			var raster = Sichtbar((DataGridView)Feld(liste, "DGVMainPersonen"));
 			// Wie ein Klick ans rechte Ende der Rollleiste: danach steht die Druckanzahl (letzte Spalte) ganz in der Tabelle.
-			ScrollBar leiste = Sichtbar(raster.Controls.OfType<HScrollBar>().Single());
-			int ende = leiste.Maximum - leiste.LargeChange + 1;
-			typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(leiste, new object[] { new ScrollEventArgs(ScrollEventType.LargeIncrement, ende) });
-			leiste.Value = ende;
+			// (Passen alle Spalten, zeigt die Tabelle keine Leiste; dann steht die Druckanzahl ohnehin ganz da.)
+			ScrollBar leiste = raster.Controls.OfType<HScrollBar>().Single();
+			if (leiste.Visible)
+			{
+				int ende = leiste.Maximum - leiste.LargeChange + 1;
+				typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Sichtbar(leiste), new object[] { new ScrollEventArgs(ScrollEventType.LargeIncrement, ende) });
+				leiste.Value = ende;
+			}
 			var anzahl = raster.GetCellDisplayRectangle(raster.Columns.Cast<DataGridViewColumn>().Single(s => s.DataPropertyName == "_vewint_Druckanzahl").Index, -1, false);
-			if (anzahl.Right > leiste.Right)
+			if (anzahl.Width == 0 || leiste.Visible && anzahl.Right > leiste.Right)
 				return "Druckanzahl abgeschnitten: " + anzahl + ", Tabelle bis " + leiste.Right;
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
