@@ -582,8 +582,8 @@ namespace IxvoTia.Wo5.GUITools
 								base.Columns.Remove(alt);
 							base.DataSource = gridBS;
 							OKDataSourceSet = false;
-							// Eine Quelle, deren Listenereignisse angehalten sind (die der Importmasken), meldet das Binden beim Fortsetzen selbst.
-							if (BindingBeimSetzen != null && gridBS.RaiseListChangedEvents)
+							// Eine ganz angehaltene Quelle (Bindung und Listenereignisse, wie die der Importmasken) meldet das Binden beim Fortsetzen selbst.
+							if (BindingBeimSetzen != null && !(gridBS.IsBindingSuspended && !gridBS.RaiseListChangedEvents))
 								OnDataBindingComplete(BindingBeimSetzen);
 						}
 						catch (Exception)
