@@ -35,6 +35,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			foreach (var p in new[] { StateCommon, StateNormal, StateDisabled, StateTracking, StatePressed, StateSelected })
 				p.Changed += (s, e) => ApplyPalette();
 			GridStyles = new DataGridViewStyles();
+			HorizontalScrollBar.Scroll += (s, e) => LetzteSpalteGanz();
 		}
 
 		public PaletteDataGridViewAll StateCommon { get; }
@@ -210,9 +211,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		// Mono: die Tabelle rollt spaltenweise (ab der Anzeigeposition first_col_index), und am rechten Ende der Rollleiste begann
 		// sie eine Spalte zu weit links: die letzte Spalte war rechts abgeschnitten (Tages-Adressdruckliste: die rechtsbündige
 		// Druckanzahl war nicht zu sehen). Wie unter .NET, das pixelweise rollt, steht am Ende die letzte Spalte ganz in der Tabelle.
+		// OnScroll ruft Mono nur, wenn seine erste Spalte wechselt; ist der Überhang schmaler als die erste Spalte (Positionen in
+		// „Aufträge (verwalten)“), wechselt sie nie, und die rechten Spalten blieben unerreichbar: darum auch nach jedem Rollen der Leiste.
 		private static readonly System.Reflection.FieldInfo _ErsteSpalte = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 		protected override void OnScroll(ScrollEventArgs e)
+		{
+			LetzteSpalteGanz();
+			base.OnScroll(e);
+		}
+
+		private void LetzteSpalteGanz()
 		{
 			if (_Mono && _ErsteSpalte != null && HorizontalScrollBar.Visible && HorizontalScrollingOffset > HorizontalScrollBar.Maximum - HorizontalScrollBar.LargeChange)
 			{
@@ -225,7 +234,6 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				}
 				if (Erste < Columns.Count && Erste > (int)_ErsteSpalte.GetValue(this)) { _ErsteSpalte.SetValue(this, Erste); Invalidate(); }
 			}
-			base.OnScroll(e);
 		}
 
 		// Mono: Application.DoEvents (Schleife der Masken, ModalDialogUIHandling) ruft kein PreProcessMessage; Tab, Return und

@@ -149,9 +149,45 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
+		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang mit der Nummer (Argument) und rollt, sobald seine Positionen
+		/// geladen sind, deren Raster wie ein Klick ans rechte Ende seiner Rollleiste; gibt "" zurück, wenn danach die letzte Spalte
+		/// ganz im Raster steht, sonst was zu sehen ist; null, solange die Liste nicht geladen ist.
+		/// </summary>
+		private static string PositionenRollen(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			if (grid.CurrentRow != zeile)
+			{
+				ImPlugin.Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			var positionen = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVDetailPositions", Intern).GetValue(liste));
+			if (!positionen.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is DataRowView))
+				return null;
+			// Passen alle Spalten (ohne Leiste), gibt es nichts zu rollen.
+			ScrollBar leiste = positionen.Controls.OfType<HScrollBar>().Single();
+			if (leiste.Visible)
+			{
+				int ende = ImPlugin.Sichtbar(leiste).Maximum - leiste.LargeChange + 1;
+				typeof(ScrollBar).GetMethod("OnScroll", Intern).Invoke(leiste, new object[] { new ScrollEventArgs(ScrollEventType.LargeIncrement, ende) });
+				leiste.Value = ende;
+			}
+			DataGridViewColumn letzte = positionen.Columns.Cast<DataGridViewColumn>().Where(s => s.Visible).OrderBy(s => s.DisplayIndex).Last();
+			var rechteck = positionen.GetCellDisplayRectangle(letzte.Index, -1, false);
+			int rand = leiste.Visible ? leiste.Right : positionen.ClientSize.Width;
+			return rechteck.Right <= rand ? "" : $"{letzte.HeaderText} bei {rechteck}, Raster bis {rand}";
+		}
+
+		/// <summary>
 		/// Angebot, Auftragsbestätigung und Rechnung einer Vorgangskette stehen mit Art, Nummer, Status und Zahlbetrag in der
 		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
-		/// zeigt die Kette mit ihren Vorgängen.
+		/// zeigt die Kette mit ihren Vorgängen. Die Positionen der gewählten Rechnung rollen ans rechte Ende ihrer Leiste (ihr Überhang
+		/// ist schmaler als die erste Spalte; Mono rollte da nicht, Preis blieb abgeschnitten).
 		/// </summary>
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
@@ -160,11 +196,16 @@ namespace IxvoTia.Tests.Vorgang
 			string zeilen = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
 				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			// Die Positionen der gewählten Rechnung, ans rechte Ende gerollt: ihre letzte Spalte steht ganz im Raster.
+			string gerollt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
+				gerollt = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenRollen, argument: "R-1001");
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(ketten ?? "").Contains("Küche Holz") && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
+			Assert.Equal("", gerollt);
 			// Die Kette auf der Seite "Historie": alle vier Vorgänge.
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			string[] liste = zeilen.Split('\n');
