@@ -226,12 +226,11 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			if (_Mono && _ErsteSpalte != null && HorizontalScrollBar.Visible && HorizontalScrollingOffset > HorizontalScrollBar.Maximum - HorizontalScrollBar.LargeChange)
 			{
 				int Breite = ClientSize.Width - (RowHeadersVisible ? RowHeadersWidth : 0) - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0), Erste = Columns.Count;
-				for (int Anzeige = Columns.Count - 1; Anzeige >= 0; Erste = Anzeige--)
-				{
-					DataGridViewColumn Spalte = null;
-					foreach (DataGridViewColumn S in Columns) if (S.DisplayIndex == Anzeige) Spalte = S;
-					if (Spalte != null && Spalte.Visible && (Breite -= Spalte.Width) < 0) break;
-				}
+				var Spalten = new DataGridViewColumn[Columns.Count];
+				Columns.CopyTo(Spalten, 0);
+				Array.Sort(Spalten, (A, B) => A.DisplayIndex.CompareTo(B.DisplayIndex));
+				for (int Anzeige = Spalten.Length - 1; Anzeige >= 0; Erste = Anzeige--)
+					if (Spalten[Anzeige].Visible && (Breite -= Spalten[Anzeige].Width) < 0) break;
 				if (Erste < Columns.Count && Erste > (int)_ErsteSpalte.GetValue(this)) { _ErsteSpalte.SetValue(this, Erste); Invalidate(); }
 			}
 		}
