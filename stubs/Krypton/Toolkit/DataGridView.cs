@@ -374,6 +374,28 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			InvalidateRow(NewRowIndex);
 		}
 
+		// Mono entsorgt das Eingabefeld beim Beenden der Eingabe (.NET nimmt es wieder). X11 gibt die Tasten aber dem Fenster unter dem
+		// Zeiger: was nach Tab schon getippt war, gehörte dem Eingabefeld der geklickten Zelle und ging mit ihm verloren (im
+		// Scheckeinreicher wurde aus „Tab 123“ 23). Wie unter .NET kommen die Tasten in der nächsten Zelle an (Mono gibt sie dem
+		// Fokus): das Eingabefeld wird nur aus der Tabelle genommen und erst beim nächsten Beenden entsorgt.
+		private static readonly System.Reflection.FieldInfo _Eingabefeld = typeof(DataGridView).GetField("editingControl", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		private Control _AltesEingabefeld;
+
+		internal void EingabefeldAufheben()
+		{
+			if (!_Mono || _Eingabefeld == null || EditingControl == null) return;
+			_AltesEingabefeld?.Dispose();
+			_AltesEingabefeld = EditingControl;
+			_Eingabefeld.SetValue(this, null);
+			Controls.Remove(_AltesEingabefeld);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing) _AltesEingabefeld?.Dispose();
+			base.Dispose(disposing);
+		}
+
 		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
 		{
 			if (_Verworfen && _NeuerEintrag == null && e.RowIndex == NewRowIndex)
@@ -495,6 +517,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public override void DetachEditingControl()
 		{
 			(DataGridView as KryptonDataGridView)?.EingabefeldAbgekoppelt();
+			(DataGridView as KryptonDataGridView)?.EingabefeldAufheben();
 			base.DetachEditingControl();
 		}
 

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -201,9 +204,35 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		}
 
 		/// <summary>
+		/// In „Scheckeinreicher (neu)“ getippt wie am Bildschirm (xdotool): in der ersten Zeile in den Verwendungszweck geklickt, der
+		/// Verwendungszweck (Argument), Tab, gleich der Betrag 120 und Tab. Die Aktion hält die Oberfläche an: die Tasten nach dem ersten
+		/// Tab stehen schon an, bevor die nächste Zelle ihr Eingabefeld hat.
+		/// </summary>
+		private static string ZweckUndBetragTippen(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVVZweck"));
+			raster.CurrentCell = raster.Rows[0].Cells["_vew_VerwendungsZweck"];
+			raster.BeginEdit(true);
+			Control feld = Sichtbar(raster.EditingControl);
+			Point mitte = feld.PointToScreen(new Point(feld.Width / 2, feld.Height / 2));
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool",
+				$"mousemove {mitte.X} {mitte.Y} click 1 type --delay 20 \"{Programmlauf.Argument}\t120\t\"") { UseShellExecute = false }))
+				xdotool.WaitForExit();
+			return null;
+		}
+
+		/// <summary>Verwendungszweck|Brutto der ersten Zeile, sobald dort der Verwendungszweck (Argument) steht (sonst null).</summary>
+		private static string ErsteZeile(Form maske)
+		{
+			var zeile = (DataRowView)((DataGridView)Feld(maske, "DGVVZweck")).Rows[0].DataBoundItem;
+			return Equals(zeile["_vew_VerwendungsZweck"], Programmlauf.Argument) ? string.Format(CultureInfo.InvariantCulture, "{0}|{1:0.##}", zeile["_vew_VerwendungsZweck"], zeile["_vewcy_Brutto"]) : null;
+		}
+
+		/// <summary>
 		/// Job: „Scheckeinreicher (neu)“ aus dem Hauptmenü: die erste Scheckzeile ausgefüllt, mit OK gespeichert: der Auftrag (Art 7) steht
 		/// einmal in der Datenbank, mit der Summe seiner Schecks als Betrag und der Zeile. Das Raster zeigt nur die Spalten einer Scheckzeile,
-		/// nicht deren Schlüssel.
+		/// nicht deren Schlüssel. Vorher getippt: „Tab 120“ in einem Zug aus dem Verwendungszweck kommt ganz im Betrag an (vorher gingen die
+		/// Tasten mit dem Eingabefeld der Zelle unter dem Zeiger verloren).
 		/// </summary>
 		[Fact]
 		public void Scheckeinreicher_aus_dem_Menue_speichern()
@@ -213,6 +242,8 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			programm.Lauf.MenueeintragOeffnen("Scheckeinreicher (neu)");
 			Assert.Equal("VerwendungsZweck|Brutto|Skonto|ScheckNr|Konto|BLZ", programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVVZweck"));
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", KontoWaehlen, argument: konto.ToString());
+			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ZweckUndBetragTippen, argument: "Rechnung 77");
+			Assert.Equal("Rechnung 77|120", programm.Warten("ZahlungsVorgangDiskret", ErsteZeile, "Rechnung 77"));
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", ScheckZeile, argument: scheck);
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("ZahlungsVorgangDiskret");
