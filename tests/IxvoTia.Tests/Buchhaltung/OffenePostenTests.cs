@@ -225,6 +225,58 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
+		/// <summary>Im Filterfenster, erste Zeile: in einer Auswahlspalte den Eintrag mit diesem Text gewählt, wie mit der Maus.</summary>
+		private static void FilterWaehlen(DataGridView raster, string spalte, string text)
+		{
+			raster.CurrentCell = raster.Rows[0].Cells[spalte];
+			raster.BeginEdit(true);
+			var auswahl = (ComboBox)Sichtbar(raster.EditingControl);
+			auswahl.DroppedDown = true;
+			int index = auswahl.FindStringExact(text);
+			Assert.True(index >= 0, spalte + ": " + text + " nicht unter " + auswahl.Items.Count + " Einträgen");
+			auswahl.SelectedIndex = index;
+			auswahl.DroppedDown = false;
+			Assert.True(raster.EndEdit());
+		}
+
+		/// <summary>
+		/// „Filter bearbeiten...“ aus dem Filtermenü der Liste, im Filterfenster „Rechnungsnummer gleich &lt;Nummer&gt;“ (Argument), Feld und
+		/// Vergleich in ihren Auswahlspalten gewählt: die Zeile zeigt beide, „Anwenden“ und „Schließen“ ohne Meldung. Unter Mono gab die Auswahlzelle
+		/// den gewählten Text statt seines Werts weiter („Object of type 'System.String' cannot be converted to type …SqlConditionObject“)
+		/// und zeigte den leeren Vergleich als „System.DBNull“.
+		/// </summary>
+		[Fact]
+		public void Filterfenster_Rechnungsnummer_gleich()
+		{
+			string eine = "RE-OPF-" + DateTime.Now.Ticks % 100000, andere = "RE-OPG-" + DateTime.Now.Ticks % 100000;
+			Rechnung(programm, eine);
+			Rechnung(programm, andere);
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			Assert.Equal("ja", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null || !Geladen(f) ? null : "ja", andere));
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
+			{
+				object liste = ((DataGridView)Feld(f, "DGVMainOffenePosten")).DataSource;
+				object info = ((System.Collections.IEnumerable)Feld(Feld(f, "filteredDataSetManager"), "FilterInfos")).Cast<object>()
+					.First(i => i.GetType().GetProperty("BindingSource").GetValue(i) == liste);
+				((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items[1].PerformClick();
+				return null;
+			}, nurAnstossen: true);
+			Assert.Equal("Rechnungsnummer|gleich", programm.Lauf.ImFenster("Filter", f =>
+			{
+				var raster = Sichtbar((DataGridView)Feld(f, "OkDGVExtended"));
+				Assert.Equal(" ", raster.Rows[0].Cells["OperationColumn"].FormattedValue);
+				FilterWaehlen(raster, "ColumnColumn", "Rechnungsnummer");
+				FilterWaehlen(raster, "OperationColumn", "gleich");
+				((dynamic)Feld(f, "FilterEditorSession")).FilterParts[0].Value = Programmlauf.Argument;
+				((dynamic)Feld(f, "CmdExecute")).PerformExecute();
+				return raster.Rows[0].Cells["ColumnColumn"].FormattedValue + "|" + raster.Rows[0].Cells["OperationColumn"].FormattedValue;
+			}, TimeSpan.FromSeconds(30), argument: eine));
+			programm.Lauf.ImFenster("Filter", f => { ((dynamic)Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
 		/// <summary>
 		/// „Auftrag (Bemerkung)“ der zweiten offenen Rechnung, die noch keine Bemerkung hat: „A“ und „B“ getippt legen die Bemerkungszeile
 		/// an, „Schließen“ speichert „AB“ (die neue Zeile schrieb ihren leeren Wert ins Feld, der erste Buchstabe ging verloren); die erste

@@ -49,12 +49,36 @@ namespace System.Windows.Forms
                         }
                     }
                 }
+                // Monos Auswahlzelle schlägt den Text zum Wert nicht nach (sie zeigt den Wert selbst, etwa „System.DBNull“): die Zeile
+                // der Auswahl mit diesem Wert gibt ihren Text.
+                if (this.IsInEditMode == false && this.DataSource is BindingSource bs && !string.IsNullOrEmpty(this.DisplayMember))
+                {
+                    DataRow te = bs.List.OfType<DataRowView>().Select(row => row.Row).Concat(DataTableInBindingSourceTools.GetAttachedDataTable(bs).Rows.Cast<DataRow>())
+                        .FirstOrDefault(row => object.Equals(row[this.ValueMember], value));
+                    if (te != null)
+                        return te[this.DisplayMember].ToString();
+                }
                 return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
             }
             catch
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Monos Auswahlzelle gibt beim Übernehmen den gewählten Text statt seines Werts weiter („Object of type 'System.String' cannot be
+        /// converted to type …SqlConditionObject“ bei der Wahl eines Felds im Filterfenster): der Wert der Zeile mit diesem Text, wie .NET.
+        /// </summary>
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            if (formattedValue is string text && this.DataSource is BindingSource bs && !string.IsNullOrEmpty(this.DisplayMember))
+            {
+                DataRowView te = bs.List.OfType<DataRowView>().FirstOrDefault(row => object.Equals(row[this.DisplayMember]?.ToString(), text));
+                if (te != null)
+                    return te[this.ValueMember];
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
     }
 }
