@@ -413,7 +413,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 Int32 OldCount = DGVPositionen.DataSource.Count; //hinteres Ende des einzufügenden Bereichs
                 PasteCopiedRows(Pos, Rows);
 
-                DGVPositionen.CurrentCell = DGVPositionen[DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Displayed).Index, Pos];
+                // Mono: GetFirstColumn gibt immer null; dann die sichtbare Spalte mit dem kleinsten DisplayIndex
+                DGVPositionen.CurrentCell = DGVPositionen[(DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Displayed)
+                    ?? DGVPositionen.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).First()).Index, Pos];
 
                 //2011-02-05: Selektieren der eingefügten Zeilen (da sie oft verändert werden sollen)
                 if (DGVPositionen.DataSource.Count == OldCount + Rows.Length)
@@ -684,6 +686,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             foreach (DataRow R in SourceRows)
             {
                 DataRow NewRow = DGVPositionen.DataSource.CreateNewShownDataRow();
+                // Die Positionen hängen an der Kindansicht des Buchs (KassenbuchDiskret.2), nicht an der Beziehung, deren Schlüssel
+                // CreateNewShownDataRow setzt: die Zeile bekam den Schlüssel der Vorlagezeile und landete im Voreinstellungs-Kassenbuch.
+                DataRelation BuchRelation = ((DataSet)WorkingDataSet).Relations["TKassenBuch_TKassenBuchDetail"];
+                NewRow[BuchRelation.ChildColumns[0]] = BuchRelation.ParentTable.Rows[0][BuchRelation.ParentColumns[0]];
 
                 if (DC_Map == null)
                 {

@@ -69,6 +69,25 @@ namespace IxvoTia.Tests.Buchhaltung
 			return string.Join("|", new[] { "SummeEinnahmen", "SummeAusgaben", "AktuellerBestand" }.Select(n => ((Control)ImPlugin.Feld(maske, n)).Text));
 		}
 
+		/// <summary>
+		/// Kontextmenü der Positionen (wie der Rechtsklick es baut) an der Ausgabe „Porto“: „aktuelle Zeile kopieren“, dann erneut
+		/// aufgeklappt „am Ende anhängen“. Gibt Positionen|Bestand der Maske zurück.
+		/// </summary>
+		private static string ZeileKopierenUndAnhaengen(Form maske)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
+			grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.DataBoundItem is System.Data.DataRowView v && Equals(v["_vew_Beschreibung"], "Porto"))
+				.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			foreach (string eintrag in new[] { "aktuelle Zeile kopieren", "am Ende anhängen" })
+			{
+				maske.GetType().GetMethod("ExtrasMenuShowing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(maske, new object[] { grid, EventArgs.Empty });
+				dynamic menue = ImPlugin.Feld(maske, "ExtrasMenu");
+				object punkt = ((System.Collections.IEnumerable)menue.Items).Cast<object>().Single(i => i.GetType().GetProperty("Text")?.GetValue(i) as string == eintrag);
+				punkt.GetType().GetMethod("PerformClick").Invoke(punkt, null);
+			}
+			return grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
+		}
+
 		private static void Klicken(Form maske, string knopf)
 		{
 			object k = ImPlugin.Sichtbar((Control)ImPlugin.Feld(maske, knopf));
@@ -94,7 +113,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// Vorlagezeile; das Grid zeigt nur die Spalten des Benutzers); beim Laden speichert die Maske ein zweites Mal: das Buch trägt dort schon den Schlüssel der Datenbank, der
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
 		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske. „Sperren“ lehnt die Maske ab (das Buch des laufenden Monats
-		/// erst im Folgemonat); OK speichert den Bestand. Ein zweites Öffnen zeigt das Buch unverändert, und OK lässt es so.
+		/// erst im Folgemonat); OK speichert den Bestand. Ein zweites Öffnen zeigt das Buch unverändert; die Ausgabe, über das
+		/// Kontextmenü kopiert und am Ende angehängt, speichert OK als vierte Position dieses Buchs.
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
@@ -124,14 +144,20 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal(100.25m, Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandEnde] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 1").Rows[0][0]));
 
-				// Zum zweiten Mal geöffnet: dieselben drei Positionen (Vorlagezeile, Einnahme, Ausgabe); OK lässt sie so in der Datenbank.
+				// Zum zweiten Mal geöffnet: dieselben drei Positionen (Vorlagezeile, Einnahme, Ausgabe); mit der angehängten Kopie der Ausgabe
+				// speichert OK vier, das Voreinstellungs-Kassenbuch behält seine eine Vorlagezeile.
 				programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
 				for (DateTime bis = DateTime.Now.AddMinutes(1); (positionen = programm.Lauf.ImFenster("KassenbuchDiskret", Positionen)) == null && DateTime.Now < bis; )
 					Thread.Sleep(200);
 				Assert.Equal("3:", positionen);
+				// Die Ausgabe kopiert und am Ende angehängt: eine vierte Position dieses Buchs (vorher kam sie mit dem Schlüssel der
+				// Vorlagezeile ins Voreinstellungs-Kassenbuch, und das Setzen der Zelle warf unter Mono „Value cannot be null“).
+				Assert.Equal("4|80.00 €", programm.Lauf.ImFenster("KassenbuchDiskret", ZeileKopierenUndAnhaengen));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
-				Assert.Equal("3|100.25", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID] AND d.[Geloescht] = 0), "
+				Assert.Equal("1", Convert.ToString(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TKassenBuchDetail] d JOIN [TKassenBuch] b ON b.[KassenBuchID] = d.[KassenBuchID] "
+					+ "WHERE b.[KassenBuchTyp_FixedChoiceID] = 2").Rows[0][0]));
+				Assert.Equal("4|80.00", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID] AND d.[Geloescht] = 0), "
 					+ "b.[BestandEnde] FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1").Rows[0].ItemArray.Select(w => w is decimal z ? z.ToString("0.00", CultureInfo.InvariantCulture) : Convert.ToString(w))));
 			}
 			finally
