@@ -399,6 +399,9 @@ namespace IxvoTia.Wo5.Artikel
                         row = DGVKalkulation.Rows.GetNextRow(row, DataGridViewElementStates.Visible);
                     }
                 }
+                // Die aktuelle Zeile hält ihre Bindung in Bearbeitung: die berechneten Preise stünden dort nur vorgeschlagen,
+                // die Felder VK1 zeigten sie nicht und gespeichert würden die alten (beim Bearbeiten eines Artikels).
+                (DGVKalkulation.DataSource as BindingSource)?.EndEdit();
                 DGVKalkulation.Refresh();
                 Success = true;
             }

@@ -187,13 +187,17 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Artikel (neu)“: M-1 mit 20 € netto zu 7 % (die Maske rechnet brutto 21,40), gespeichert; „Artikel (verwalten)“ listet ihn
 		/// und zeigt seine Verkaufspreise in den Details; „Bearbeiten“ öffnet ihn, 30 € netto gespeichert (brutto 32,10), die Details
-		/// zeigen den neuen Preis; „Löschen“ fragt nach, mit Ja ist er aus Liste und Datenbank fort.
+		/// zeigen den neuen Preis; wieder bearbeitet, zu 19 % (Netto nach Brutto: Ja) brutto 35,70 gezeigt und gespeichert; „Löschen“
+		/// fragt nach, mit Ja ist er aus Liste und Datenbank fort.
 		/// </summary>
 		[Fact]
 		public void Artikel_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
 		{
 			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+			{
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Menü", 0.07, false }, true, false);
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Menü", 0.19, false }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
 			Oeffnen("ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel");
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
@@ -222,6 +226,14 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("32") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("30[.,]00.*32[.,]10", details);
+			// Ein anderer Satz beim Bearbeiten: „Netto nach Brutto“ mit Ja rechnet die Preise neu, die Maske zeigt und speichert sie.
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			Assert.Contains("32.10", BruttoGezeigt("32.10"));
+			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "19 % Menü"));
+			Assert.StartsWith("Berechnung von Netto nach Brutto", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			Assert.Contains("35.70", BruttoGezeigt("35.70"));
+			Speichern("ArtikelDiskret");
+			Assert.Equal("30.00|35.70", preis());
 
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.StartsWith("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
