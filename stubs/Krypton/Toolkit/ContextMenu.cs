@@ -272,6 +272,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			Items.AddTo(base.Items, this);
 		}
 
+		private static readonly System.Reflection.FieldInfo _TastaturFang = typeof(Application).GetField("keyboard_capture", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+
+		/// <summary>
+		/// Mono gibt den Tastaturfang eines gezeigten Menüs beim Schließen nicht zurück: entsorgt (mit seinem Fenster) fragte die
+		/// Nachrichtenschleife danach beim nächsten Klick sein Handle ab („Cannot access a disposed object“, z. B. nach dem Kontextmenü
+		/// einer Liste auf „Nein“ der Lizenzmeldung, die Maske blieb gesperrt). Das gezeichnete Krypton-Menü hält keinen.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && _TastaturFang?.GetValue(null) == this)
+				_TastaturFang.SetValue(null, null);
+			base.Dispose(disposing);
+		}
+
 		protected override void OnOpening(CancelEventArgs e)
 		{
 			base.OnOpening(e);

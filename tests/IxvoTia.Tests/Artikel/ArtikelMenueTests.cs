@@ -393,16 +393,41 @@ namespace IxvoTia.Tests.Artikel
 			return (string)meldung.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(meldung);
 		}
 
+		private static readonly FieldInfo Tastaturfang = typeof(Application).GetField("keyboard_capture", BindingFlags.Static | BindingFlags.NonPublic);
+
+		/// <summary>Rechtsklick in die Liste (Argument: ihr Raster); „gezeigt“, sobald ihr Kontextmenü offen ist.</summary>
+		private static string Rechtsklick(Form verwaltung)
+		{
+			var liste = ArtikelMasken.Feld<DataGridView>(verwaltung, Programmlauf.Argument);
+			if (!liste.Visible)
+				return null;
+			Sichtbar(liste);
+			typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 20, 40, 0) });
+			return (Tastaturfang.GetValue(null) as ToolStrip)?.Visible == true ? "gezeigt" : null;
+		}
+
+		/// <summary>Auf der Lizenzmeldung „Nein“; vorn „entsorgt“, wenn ein entsorgtes Menü den nächsten Klick oder Tastendruck des Plug-ins bekäme.</summary>
+		private static string FangUndNein(Form meldung) => ((Tastaturfang.GetValue(null) as Control)?.IsDisposed == true ? "entsorgt: " : "") + Nein(meldung);
+
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
-		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie. Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
+		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“. Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
 		/// angelegt; „Fahrzeuge (verwalten)“ listet es.
 		/// </summary>
 		[Fact]
 		public void Fahrzeug_aus_dem_Menue_braucht_die_Zusatzlizenz_und_steht_dann_in_der_Verwaltung()
 		{
+			// Vorher das Kontextmenü der Liste (Rechtsklick) und die Verwaltung geschlossen: das mit ihr entsorgte Menü bekäme sonst den
+			// nächsten Klick des Plug-ins („Nein“ auf die Lizenzmeldung: „Cannot access a disposed object“, die Maske blieb gesperrt).
+			programm.Lauf.MenueeintragOeffnen("Fahrzeuge (verwalten)");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt != "gezeigt"; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("ArtikelVerwaltung", Rechtsklick, argument: "DGVMainFahrzeuge");
+			Assert.Equal("gezeigt", gezeigt);
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
-			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", Nein));
+			Assert.StartsWith("Zur Nutzung dieser Komponente liegt keine gültige Lizenz vor.", programm.Lauf.ImFenster("MessageBoxForm", FangUndNein));
 			programm.Geschlossen("FahrzeugstammDiskret");
 			programm.Lauf.Zusatzlizenzen("OF.PL.Fahrzeugstamm");
 			try
