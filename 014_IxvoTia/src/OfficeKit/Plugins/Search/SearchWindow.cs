@@ -213,6 +213,23 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             this.Close();
         }
 
+        /// <summary>
+        /// Nimmt die Detailzeile und, was nach ihrer Tabelle geladen ist und an ihr hängt (Kind- oder Elternzeilen), einmal ins Ergebnis.
+        /// </summary>
+        private static void MitDetails(DataSet Chosen, DataRow Row, System.Collections.Generic.HashSet<DataRow> Genommen)
+        {
+            if (!Genommen.Add(Row)) return;
+            Chosen.Tables[Row.Table.TableName].ImportRow(Row);
+            DataTableCollection Tabellen = Row.Table.DataSet.Tables;
+            int Stelle = Tabellen.IndexOf(Row.Table);
+            foreach (DataRelation Relation in Row.Table.ChildRelations)
+                if (Tabellen.IndexOf(Relation.ChildTable) > Stelle)
+                    foreach (DataRow Kind in Row.GetChildRows(Relation)) MitDetails(Chosen, Kind, Genommen);
+            foreach (DataRelation Relation in Row.Table.ParentRelations)
+                if (Tabellen.IndexOf(Relation.ParentTable) > Stelle)
+                    foreach (DataRow Eltern in Row.GetParentRows(Relation)) MitDetails(Chosen, Eltern, Genommen);
+        }
+
         private void Send(DataBaseSearch.RequestedAction Action)
         {
             if (ResultNotify == null) return;
@@ -229,13 +246,19 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 // OK ohne Zeile (kein Treffer): ein leeres Ergebnis, der getippte Text bleibt im Feld.
                 else if (Grid.CurrentRow != null)
                     Rows.Add(((DataRowView)Grid.CurrentRow.DataBoundItem).Row);
-                // Die Hauptzeilen samt ihren Details (etwa die Preise eines Artikels je Preisgruppe).
+                // Die Hauptzeilen samt ihren Details (etwa die Preise eines Artikels je Preisgruppe, die Teile einer Artikelkombination
+                // mit deren Artikel und Preisen); die Einschränkungen gelten wieder, wenn alle da sind (der Artikel eines Teils ist in
+                // der Beziehung sein Elternteil).
+                bool Pruefen = Chosen.EnforceConstraints;
+                Chosen.EnforceConstraints = false;
+                var Genommen = new System.Collections.Generic.HashSet<DataRow>();
                 foreach (DataRow Row in Rows)
                 {
                     Table.ImportRow(Row);
                     foreach (DataRelation Relation in Row.Table.ChildRelations)
-                        foreach (DataRow Child in Row.GetChildRows(Relation)) Chosen.Tables[Relation.ChildTable.TableName].ImportRow(Child);
+                        foreach (DataRow Child in Row.GetChildRows(Relation)) MitDetails(Chosen, Child, Genommen);
                 }
+                Chosen.EnforceConstraints = Pruefen;
                 Result.ResultSet = Chosen;
                 Result.RemoteCall = RemoteCall;
                 Result.SearchColumn = Settings.SelectedColumn;
