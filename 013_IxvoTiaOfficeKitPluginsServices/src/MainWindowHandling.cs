@@ -449,6 +449,10 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             {
                 m_MainWindows.Push(ActualProxy);
             }
+            // Die Verwaltung lebt, solange ihr erstes Fenster angemeldet ist: ohne Guard lief ihre Lease nach fünf Minuten ab
+            // (Aufrufe verlängern sie nicht), der Dienst entstand mit leerem Stapel neu, und jedes weitere Fenster öffnete als
+            // erstes, versetzt neben dem Hauptmenü statt darüber, bis seine Knöpfe aus dem Bildschirm rückten.
+            LiveWith(ActualProxy);
 
             RegisterEvents(ActualProxy);
         }
@@ -465,6 +469,7 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             {
                 ActualProxy = (WindowParametersProxy)m_MainWindows.Pop();
             }
+            LiveWithout(ActualProxy);
 
             UnRegisterEvents(ActualProxy);
 

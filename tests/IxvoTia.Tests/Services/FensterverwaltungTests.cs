@@ -1,5 +1,8 @@
 using System;
 using System.Drawing;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Lifetime;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -77,6 +80,38 @@ namespace IxvoTia.Tests.Services
 				// Nur noch das Hauptfenster liegt auf dem Stapel: Exit gibt es zurück.
 				start.Exit().Dispose();
 				Assert.Throws<Exception>(() => start.Exit());
+			}
+		}
+
+		/// <summary>
+		/// Läuft die Lease der Fensterverwaltung ab (nach fünf Minuten, Aufrufe verlängern sie nicht), solange ihr Hauptfenster
+		/// angemeldet ist, verlängert sie sich: der Dienst bleibt derselbe, mit seinem Stapel. Lief sie ab, entstand er neu, und jedes
+		/// weitere Plug-in-Fenster öffnete als erstes, versetzt neben dem Hauptmenü statt darüber.
+		/// </summary>
+		[Fact]
+		public void Fensterverwaltung_lebt_mit_ihrem_Hauptfenster_über_die_Lease_hinaus()
+		{
+			var dienste = new WindowingServices();
+			var start = KitService.GetService<IMainWindowHandlingInit>(dienste);
+			var verwaltung = KitService.GetService<IMainWindowHandling>(dienste);
+
+			using (var haupt = new Fenster("Hauptfenster") { Bounds = new Rectangle(40, 30, 700, 500) })
+			{
+				haupt.Show();
+				start.Init(new MainWindowParameters(haupt));
+				try
+				{
+					// Die Zeit der Lease ist um (Monos Lease: Ablaufzeit jetzt); wie ihr Verwalter fragt sie die Sponsoren.
+					var lease = (ILease)RemotingServices.GetLifetimeService((MarshalByRefObject)verwaltung);
+					lease.GetType().GetField("_leaseExpireTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lease, DateTime.Now.AddSeconds(-1));
+					lease.GetType().GetMethod("UpdateState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lease, null);
+					for (int i = 0; i < 150 && lease.CurrentState == LeaseState.Renewing; i++)
+						System.Threading.Thread.Sleep(100);
+
+					Assert.Equal(LeaseState.Active, lease.CurrentState);
+					Assert.Same(verwaltung, KitService.GetService<IMainWindowHandling>(dienste));
+				}
+				finally { start.Exit().Dispose(); }
 			}
 		}
 	}
