@@ -368,6 +368,9 @@ namespace IxvoTia.Wo5.GUITools
             cSucheHeight = Suche.Height;
 
             SizeChanged += new EventHandler(OKMaskSearch_SizeChanged);
+            foreach (Control panel in PanelContainer.Controls)
+                foreach (Control feld in panel.Controls)
+                    feld.GotFocus += new EventHandler(Feld_GotFocus);
             UpdateGUIColor();
             SetLableForeColors();
             SetInfoStyles();
@@ -773,6 +776,21 @@ namespace IxvoTia.Wo5.GUITools
             {
                 EnableEditCalls(sender, e);
             }
+        }
+
+        /// <summary>
+        /// Angedockt in kleinerem Platz rollt das Steuerelement (AutoScrollMinSize): das Feld, das den Fokus bekommt (Tab, Klick),
+        /// kommt wie unter .NET ganz in Sicht. Monos ContainerControl rollt es nach seiner Lage im eigenen Panel statt in diesem
+        /// Steuerelement (ScrollControlIntoView), mit Tab erreichte Felder unter dem Rand blieben verdeckt.
+        /// </summary>
+        private void Feld_GotFocus(object sender, EventArgs e)
+        {
+            Control feld = (Control)sender;
+            Rectangle lage = RectangleToClient(feld.Parent.RectangleToScreen(feld.Bounds));
+            if (lage.Top < 0)
+                AutoScrollPosition = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y + lage.Top);
+            else if (lage.Bottom > ClientSize.Height)
+                AutoScrollPosition = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y + lage.Bottom - ClientSize.Height);
         }
 
         /// <summary>

@@ -520,13 +520,23 @@ namespace IxvoTia.Tests.Vorgang
 
 		/// <summary>
 		/// Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen. Ihr Positionsraster zeigt schon beim Öffnen nur
-		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile).
+		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile). Im rollenden
+		/// Kundenteil bringt Tab jedes Feld ganz in Sicht.
 		/// </summary>
 		[Fact]
 		public void Ohne_Kunde_meldet_die_Maske_den_fehlenden_Kunden()
 		{
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("Position|Anzahl|Artikel Nr|Einheit|Bezeichnung|Preis|MWSt", programm.Lauf.ImFenster("VorgangDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVPositionen"));
+			// Der Kundenteil rollt: in „Vorname“ geklickt und mit Tab über Nachname, Firma nach „Zusatz1“ (unter dem Rand der Gruppe)
+			// kommt jedes Feld ganz in Sicht und nimmt die Eingabe.
+			Assert.Equal("_Vorname", programm.Lauf.ImFenster("VorgangDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "_Vorname")).Focus(); return ((ContainerControl)Feld(m, "Kunde")).ActiveControl.Name; }));
+			foreach (string feld in new[] { "_Nachname", "_Firma", "_Zusatz1" })
+			{
+				Assert.Null(programm.Lauf.ImFenster("VorgangDiskret", TabImKunden));
+				Assert.Equal(feld, programm.Lauf.ImFenster("VorgangDiskret", m => ((ContainerControl)Feld(m, "Kunde")).ActiveControl.Name));
+			}
+			Assert.Equal("Hinterhaus", programm.Lauf.ImFenster("VorgangDiskret", m => { Control z = Sichtbar((Control)Feld(Feld(m, "Kunde"), "_Zusatz1")); z.Text = "Hinterhaus"; return z.Text; }));
 			programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;1;2");
 			programm.Lauf.ImFenster("VorgangDiskret", Ok, nurAnstossen: true);
 			string meldung = null;
@@ -536,6 +546,14 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("offen", programm.Lauf.ImFenster("VorgangDiskret", f => f.Visible ? "offen" : "zu"));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
+		}
+
+		/// <summary>Tab im Feld des Kundenteils, das den Fokus hat, wie die Tastatur (das Feld nimmt die Taste selbst).</summary>
+		private static string TabImKunden(Form maske)
+		{
+			Control feld = ((ContainerControl)Feld(maske, "Kunde")).ActiveControl;
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+			return null;
 		}
 
 		private static string Abbrechen(Form maske)
