@@ -283,6 +283,10 @@ namespace IxvoTia.Wo5.Personen {
             // CtorID, PersonTypeID and the grid settings above must already be set, because the
             // business logic is created from them here.
             WorkingDataSet = CreatedBusinessLogic<TPerson>(CtorID, WorkingDataSetTypeValue, typeof(BusinessClassBase), lateBinder1);
+            // Preisgruppe und Bewertung zeigen ihre feste Auswahl und schreiben den Schlüssel in die Zusätze (die Bindung, die die
+            // fehlende Konfiguration der Maske herstellte); ohne Wert gilt die Bewertung 1, wie in den offenen Posten.
+            BindFixedChoice(Preisgruppe, DB_PersonPreisGruppe, "TPersonPreisGruppe_FixedChoice", null);
+            BindFixedChoice(Bewertung, DB_Bewertung, "TPersonBewertung_FixedChoice", 1);
 
             // PersonTypeID is odd here (1, 3 or 5). This overwrites the even key copied from the
             // template, so the new record gets the actual record type instead of the
@@ -293,6 +297,16 @@ namespace IxvoTia.Wo5.Personen {
             }
             //Anpassen der UI auf Interface Personentyp.
             Stammdaten.PersonTyp_FixedChoiceID = PersonTypeID;
+        }
+
+        private void BindFixedChoice(OKCombobox cbx, IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding Detail, string TableName, object NullValue) {
+            var Choices = new DataTable(TableName);
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("PD_Choice"))
+                Db.FillTable(Choices, "SELECT * FROM [" + TableName + "] ORDER BY [" + TableName.Substring(1) + "ID]");
+            cbx.DataSource = Choices;
+            cbx.DisplayMember = "Bezeichnung";
+            cbx.ValueMember = TableName.Substring(1) + "ID";
+            cbx.DataBindings.Add("SelectedValue", Detail, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, NullValue);
         }
 
         protected override string GetDataSetURI() {

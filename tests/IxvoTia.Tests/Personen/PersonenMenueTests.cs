@@ -76,7 +76,10 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
+			Assert.Equal("Preisgruppe2|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe2|Gesperrt"));
 			Speichern("PersonDiskret");
+			Assert.Equal("2 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
+				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
@@ -90,6 +93,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
+			Assert.Equal("Preisgruppe2|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -259,6 +263,15 @@ namespace IxvoTia.Tests.Personen
 				((CheckBox)Feld(maske, "ChBxLogo")).Checked = true;
 			}
 			return string.Join("|", felder.Select(f => ((Control)Feld(maske, f)).Text)) + "|" + ((CheckBox)Feld(maske, "ChBxLogo")).Checked;
+		}
+
+		/// <summary>Preisgruppe|Bewertung (Argument) in ihren Auswahlen gewählt, wie ein Benutzer sie aufklappt und wählt; gibt, was sie zeigen.</summary>
+		private static string Auswahlen(Form maske)
+		{
+			var auswahl = new[] { (ComboBox)Feld(maske, "Preisgruppe"), (ComboBox)Feld(maske, "Bewertung") };
+			for (int i = 0; Programmlauf.Argument != null && i < auswahl.Length; i++)
+				Sichtbar(auswahl[i]).SelectedIndex = auswahl[i].FindStringExact(Programmlauf.Argument.Split('|')[i]);
+			return string.Join("|", auswahl.Select(a => a.Text));
 		}
 
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>

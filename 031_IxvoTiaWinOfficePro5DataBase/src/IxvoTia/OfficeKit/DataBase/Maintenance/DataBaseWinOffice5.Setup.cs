@@ -230,11 +230,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "FreieBerechnungsListeOperator_FixedChoiceID_1", "FreieBerechnungsListeOperator_FixedChoiceID_2", "GesamtSumme" },
                     new object[] { 2, "", "", "Datum", "Beschreibung", "Anzahl", "Einzelpreis", "Faktor", "Summe", 1, 1, 0.0 });
             }
-            // Die festen Arten der Artikel, Fahrzeuge, Zahlungsvorgänge, Personen, Eingangsrechnungen und Vorgänge samt deren Status (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
+            // Die festen Arten der Artikel, Fahrzeuge, Zahlungsvorgänge, Personen, Bewertungen, Eingangsrechnungen und Vorgänge samt deren Status (ihre Aufzählungen; gerade IDs: die Vorlagen) und die fünf
             // Preisgruppen (Faktor 1), auf die die Artikelmasken (027) und der Zahlungsverkehr (011) ihre Datensätze festlegen.
             foreach (Type Art in new[] { typeof(DataTableTyping.TArtikelTyp_FixedChoice.ID), typeof(DataTableTyping.TFahrzeugTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID), typeof(DataTableTyping.TZahlungsverkehrVorgangTyp_FixedChoice.ID),
                 typeof(DataTableTyping.TPersonTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangEingangTyp_FixedChoice.ID),
+                // die Bewertungen der Kunden (Auswahl der Personenmaske, 026, und der offenen Posten, 022)
+                typeof(DataTableTyping.TPersonBewertung_FixedChoice.ID),
                 typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID),
                 // die Berechnungsgruppen der Positionen (die Umsatzliste, 022, liest die Vorgangssummen nur mit ihrer Gruppe)
                 typeof(DataTableTyping.TBerechnungsGruppe_FixedChoice.ID),
