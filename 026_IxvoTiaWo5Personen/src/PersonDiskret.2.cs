@@ -283,10 +283,12 @@ namespace IxvoTia.Wo5.Personen {
             // CtorID, PersonTypeID and the grid settings above must already be set, because the
             // business logic is created from them here.
             WorkingDataSet = CreatedBusinessLogic<TPerson>(CtorID, WorkingDataSetTypeValue, typeof(BusinessClassBase), lateBinder1);
-            // Preisgruppe und Bewertung zeigen ihre feste Auswahl und schreiben den Schlüssel in die Zusätze (die Bindung, die die
-            // fehlende Konfiguration der Maske herstellte); ohne Wert gilt die Bewertung 1, wie in den offenen Posten.
-            BindFixedChoice(Preisgruppe, DB_PersonPreisGruppe, "TPersonPreisGruppe_FixedChoice", null);
-            BindFixedChoice(Bewertung, DB_Bewertung, "TPersonBewertung_FixedChoice", 1);
+            // Preisgruppe und Bewertung zeigen ihre feste Auswahl und schreiben den Schlüssel in die Zusätze, das Zahlungsziel in die
+            // Person (die Bindung, die die fehlende Konfiguration der Maske herstellte); ohne Wert gilt die Bewertung 1, wie in den
+            // offenen Posten.
+            BindFixedChoice(Preisgruppe, DB_PersonPreisGruppe, "ValueObject", "TPersonPreisGruppe_FixedChoice", null);
+            BindFixedChoice(Bewertung, DB_Bewertung, "ValueObject", "TPersonBewertung_FixedChoice", 1);
+            BindFixedChoice(Zahlungsziel, MainSource, "VorgangZahlungsZiel_ChoiceID", "TVorgangZahlungsZiel_Choice", null);
 
             // PersonTypeID is odd here (1, 3 or 5). This overwrites the even key copied from the
             // template, so the new record gets the actual record type instead of the
@@ -299,14 +301,24 @@ namespace IxvoTia.Wo5.Personen {
             Stammdaten.PersonTyp_FixedChoiceID = PersonTypeID;
         }
 
-        private void BindFixedChoice(OKCombobox cbx, IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding Detail, string TableName, object NullValue) {
+        private void BindFixedChoice(OKCombobox cbx, object Source, string Member, string TableName, object NullValue) {
             var Choices = new DataTable(TableName);
             using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("PD_Choice"))
                 Db.FillTable(Choices, "SELECT * FROM [" + TableName + "] ORDER BY [" + TableName.Substring(1) + "ID]");
+            Choices.PrimaryKey = new[] { Choices.Columns[TableName.Substring(1) + "ID"] };
             cbx.DataSource = Choices;
             cbx.DisplayMember = "Bezeichnung";
             cbx.ValueMember = TableName.Substring(1) + "ID";
-            cbx.DataBindings.Add("SelectedValue", Detail, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, NullValue);
+            cbx.DataBindings.Add("SelectedValue", Source, Member, true, DataSourceUpdateMode.OnPropertyChanged, NullValue);
+        }
+
+        /// <summary>Die Auswahl mit den Zeilen, die die Einstellungen hinter ihrem Bearbeiten-Knopf angelegt oder geändert haben.</summary>
+        private void ReloadFixedChoice(OKCombobox cbx) {
+            var Choices = (DataTable)cbx.DataSource;
+            var Read = Choices.Clone();
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("PD_Choice"))
+                Db.FillTable(Read, "SELECT * FROM [" + Choices.TableName + "]");
+            Choices.Merge(Read);
         }
 
         protected override string GetDataSetURI() {

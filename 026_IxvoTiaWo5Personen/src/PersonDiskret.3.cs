@@ -483,7 +483,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 // Convert.ToInt16 limits the stored ID to the Int16 range; larger values throw an
                 // OverflowException.
-                int ztID = Convert.ToInt16(WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangZahlungsZiel_ChoiceID"]);
+                int ztID = WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangZahlungsZiel_ChoiceID"] is DBNull ? -1 : Convert.ToInt16(WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangZahlungsZiel_ChoiceID"]);
 
                 // Show Selector with current setting
                 Zahlungsziel.SuspendChanges();
@@ -492,6 +492,7 @@ namespace IxvoTia.Wo5.Personen
                     GUIHelpers.ShowModalPlugin("KIT.Settings.Vorgang_Zahlungsziel", new object[]
                     {TableKeyCreator.CreateTypedTableKey(typeof (TVorgangZahlungsZiel_Choice), ztID),
                     cbDlg.CallBack });
+                    ReloadFixedChoice(Zahlungsziel);
                 }
                 finally
                 {
@@ -505,6 +506,8 @@ namespace IxvoTia.Wo5.Personen
                     {
                         // Ergebnis in die Tabelle schreiben
                         WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangZahlungsZiel_ChoiceID"] = cbDlg.Result;
+                        // Die Auswahl zeigt das übernommene Ziel (unter Mono liest die Bindung die geänderte Zeile nicht von selbst nach).
+                        Zahlungsziel.DataBindings["SelectedValue"].ReadValue();
                     }
                 }
             }

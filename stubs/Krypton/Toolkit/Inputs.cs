@@ -270,13 +270,19 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		/// <summary>
 		/// Unter Mono reicht das Textfeld des Zahlenfelds unter die Pfeile: rechtsbündiger Text (z.B. die Frist der Mahnungen)
-		/// stand verdeckt darunter. Das Textfeld endet darum vor den Pfeilen.
+		/// stand verdeckt darunter. Das Textfeld endet darum vor den Pfeilen; stehen sie links (UpDownAlign Left, die Frist der
+		/// Grundeinstellungen), beginnt es hinter ihnen (Mono ließ es ebenso unter ihnen beginnen, die Zahl war nicht zu sehen).
 		/// </summary>
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
-			if (Controls.Count == 2 && Controls[1] is TextBox Feld && Feld.Right > Controls[0].Left)
-				Feld.Width = Controls[0].Left - Feld.Left;
+			if (Controls.Count == 2 && Controls[1] is TextBox Feld)
+			{
+				if (Feld.Left < Controls[0].Left && Feld.Right > Controls[0].Left)
+					Feld.Width = Controls[0].Left - Feld.Left;
+				else if (UpDownAlign == LeftRightAlignment.Left && Feld.Left < Controls[0].Right)
+					Feld.SetBounds(Controls[0].Right, Feld.Top, Feld.Right - Controls[0].Right, Feld.Height);
+			}
 		}
 
 		/// <summary>

@@ -22,7 +22,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PersonDiskret", "PersonEigen", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
 		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
@@ -63,7 +63,8 @@ namespace IxvoTia.Tests.Personen
 
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
-		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
+		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung und ein über den Knopf der Auswahl angelegtes
+		/// Zahlungsziel gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
@@ -76,10 +77,13 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
-			Assert.Equal("Preisgruppe2|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe2|Gesperrt"));
+			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
+			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
 			Speichern("PersonDiskret");
-			Assert.Equal("2 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
+			Assert.Equal("4 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
+			Assert.Equal("14 Tage 14", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Frist] FROM [TPerson] p "
+				+ "JOIN [TVorgangZahlungsZiel_Choice] z ON z.[VorgangZahlungsZiel_ChoiceID]=p.[VorgangZahlungsZiel_ChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
@@ -93,7 +97,8 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
-			Assert.Equal("Preisgruppe2|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
+			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
+			Assert.Equal("14 Tage", programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -117,6 +122,60 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
+
+		/// <summary>
+		/// Das Zahlungsziel der offenen PersonDiskret: der Knopf an der Auswahl „Zahlungsziel“ (Seite Rechnung) öffnet die Grundeinstellungen
+		/// auf ihrer Seite Zahlungsziel (vorher bei einer Person ohne Ziel „Object cannot be cast from DBNull…“, die Seite fehlte, die Auswahl
+		/// war leer und ungebunden); dort „Neu“, Bezeichnung|Frist (die Zahl neben den Pfeilen ihres Feldes zu sehen, vorher darunter),
+		/// „Übernehmen“; gibt, was die Auswahl danach zeigt.
+		/// </summary>
+		private string ZahlungszielAnlegen(string eingabe)
+		{
+			string geklickt = null;
+			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
+				geklickt = programm.Lauf.ImFenster("PersonDiskret", ZahlungszielKnopf);
+			string seite = null;
+			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
+				seite = programm.Lauf.ImFenster("Settings", ZahlungszielEingeben, argument: eingabe);
+			Assert.Equal("Zahlungsziel", seite);
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			return programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel);
+		}
+
+		/// <summary>Auf der Seite Rechnung den Knopf an der Auswahl „Zahlungsziel“ geklickt, sobald er zu sehen ist (öffnet die Grundeinstellungen modal).</summary>
+		private static string ZahlungszielKnopf(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageRechnung");
+			Application.DoEvents();
+			Button knopf = ((Control)Feld(maske, "Zahlungsziel")).Controls.OfType<Button>().Single();
+			if (!knopf.Visible || !knopf.IsHandleCreated)
+				return null;
+			maske.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
+			return "geklickt";
+		}
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, Bezeichnung|Frist (Argument) eingegeben, OK, dann „Übernehmen“;
+		/// gibt die Seite, auf der sie öffneten.</summary>
+		private static string ZahlungszielEingeben(Form f)
+		{
+			if (!(((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource) || !((Control)Feld(f, "ButtonNew")).Visible)
+				return null;
+			string seite = Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]);
+			string[] eingaben = Programmlauf.Argument.Split('|');
+			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = eingaben[0];
+			var frist = Sichtbar((NumericUpDown)Feld(f, "FristTxt"));
+			frist.Value = decimal.Parse(eingaben[1]);
+			// Die Zahl steht im Textfeld des Zahlenfelds neben seinen Pfeilen (links), nicht unter ihnen.
+			bool zuSehen = frist.Controls.OfType<TextBox>().Single().Left >= frist.Controls.Cast<Control>().First(c => !(c is TextBox)).Right;
+			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return seite + (zuSehen ? "" : " (Frist unter den Pfeilen)");
+		}
+
+		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
+		private static string Zahlungsziel(Form maske) => ((Control)Feld(maske, "Zahlungsziel")).Text;
 
 		/// <summary>
 		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text
