@@ -184,7 +184,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 		}
 		protected override FilterDisplayMode GetPageDisplayMode(string PageKey)
 		{
-			return FilterDisplayMode.SearchBar;
+			// Suchleiste und Filterfenster (die Quelle nennt hier den Modus "Flow"); geänderte Zeilen hält die Liste nicht eigens sichtbar.
+			return FilterDisplayMode.SearchBar | FilterDisplayMode.FilterService;
 		}
 
 		protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)

@@ -241,7 +241,8 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		/// <summary>
 		/// „Filter bearbeiten...“ aus dem Filtermenü der Liste, im Filterfenster „Rechnungsnummer gleich &lt;Nummer&gt;“ (Argument), Feld und
-		/// Vergleich in ihren Auswahlspalten gewählt: die Zeile zeigt beide, „Anwenden“ und „Schließen“ ohne Meldung. Unter Mono gab die Auswahlzelle
+		/// Vergleich in ihren Auswahlspalten gewählt: die Zeile zeigt beide, „Anwenden“ und „Schließen“ ohne Meldung, die Liste zeigt nur noch diese
+		/// Rechnung (die Seite der Liste ließ den Filter des Filterfensters aus ihrer Sicht, es galt nur die Suchleiste). Unter Mono gab die Auswahlzelle
 		/// den gewählten Text statt seines Werts weiter („Object of type 'System.String' cannot be converted to type …SqlConditionObject“)
 		/// und zeigte den leeren Vergleich als „System.DBNull“.
 		/// </summary>
@@ -272,6 +273,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				return raster.Rows[0].Cells["ColumnColumn"].FormattedValue + "|" + raster.Rows[0].Cells["OperationColumn"].FormattedValue;
 			}, TimeSpan.FromSeconds(30), argument: eine));
 			programm.Lauf.ImFenster("Filter", f => { ((dynamic)Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
+			Assert.Equal(eine, programm.Lauf.ImFenster("OffenePostenVerwaltung", f => string.Join(",", ((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows
+				.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_ve_fs_Rechnungsnummer"]))));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
