@@ -222,7 +222,7 @@ namespace IxvoTia.Tests.Personen
 
 		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
-			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_v_f_Firma"]));
 
 		/// <summary>Die Seite so gerollt, wie ein Benutzer ihre Bildlaufleiste zieht: das Steuerelement in ihrer Mitte.</summary>
 		private static Control Gerollt(ScrollableControl seite, Control feld)

@@ -30,7 +30,7 @@ namespace IxvoTia.Tests.PrintManager
 		private static string Gelistet(Form verwaltung)
 		{
 			var firmen = ((DataGridView)Feld(verwaltung, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
-				.Select(r => ((System.Data.DataRowView)r.DataBoundItem)["Firma"] as string).ToList();
+				.Select(r => ((System.Data.DataRowView)r.DataBoundItem)["_v_f_Firma"] as string).ToList();
 			return firmen.Contains(Programmlauf.Argument) ? string.Join(",", firmen) : null;
 		}
 

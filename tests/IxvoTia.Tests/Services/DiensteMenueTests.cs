@@ -123,17 +123,30 @@ namespace IxvoTia.Tests.Services
 			return null;
 		}
 
-		/// <summary>Im Filterfenster: erste Zeile „Feld gleich Wert“ (Argument „Feld|Wert“), dann „Anwenden“.</summary>
+		/// <summary>Im Filterfenster, erste Zeile: in einer Auswahlspalte den Eintrag mit diesem Text gewählt, wie mit der Maus.</summary>
+		private static void FilterWaehlen(DataGridView raster, string spalte, string text)
+		{
+			raster.CurrentCell = raster.Rows[0].Cells[spalte];
+			raster.BeginEdit(true);
+			var auswahl = (ComboBox)Sichtbar(raster.EditingControl);
+			auswahl.DroppedDown = true;
+			int index = auswahl.FindStringExact(text);
+			Assert.True(index >= 0, spalte + ": " + text + " nicht unter " + auswahl.Items.Count + " Einträgen");
+			auswahl.SelectedIndex = index;
+			auswahl.DroppedDown = false;
+			Assert.True(raster.EndEdit());
+		}
+
+		/// <summary>Im Filterfenster: erste Zeile „Feld gleich Wert“ (Argument „Feld|Wert“), Feld und Vergleich in ihren Auswahlspalten
+		/// gewählt, dann „Anwenden“.</summary>
 		private static string FilterAnwenden(Form filter)
 		{
 			string[] eingabe = Programmlauf.Argument.Split('|');
 			((dynamic)Feld(filter, "CmdClearFilter")).PerformExecute();
-			dynamic sitzung = Feld(filter, "FilterEditorSession");
-			DataRow feld = ((DataTable)sitzung.FilterFields).Rows.Cast<DataRow>().Single(r => (string)r["Disp"] == eingabe[0]);
-			dynamic zeile = sitzung.FilterParts[0];
-			zeile.FilterField = (dynamic)feld["DBF"];
-			zeile.Operation = feld["DBF"].GetType().Assembly.GetType("IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL`1", true);
-			zeile.Value = eingabe[1];
+			var raster = Sichtbar((DataGridView)Feld(filter, "OkDGVExtended"));
+			FilterWaehlen(raster, "ColumnColumn", eingabe[0]);
+			FilterWaehlen(raster, "OperationColumn", "gleich");
+			((dynamic)Feld(filter, "FilterEditorSession")).FilterParts[0].Value = eingabe[1];
 			((dynamic)Feld(filter, "CmdExecute")).PerformExecute();
 			return null;
 		}
@@ -147,11 +160,12 @@ namespace IxvoTia.Tests.Services
 
 		/// <summary>Firma|Ort der Zeilen, die die Hauptliste der Verwaltung zeigt.</summary>
 		private static string Gezeigt(Form verwaltung) => string.Join(",", ((DataGridView)Feld(verwaltung, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
-			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"] + "|" + ((DataRowView)r.DataBoundItem)["Ort"]));
+			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_v_f_Firma"] + "|" + ((DataRowView)r.DataBoundItem)["_v_f_Ort"]));
 
 		/// <summary>
 		/// Filter im laufenden Programm: „Adressen (verwalten)“ zeigt die Kunden; „Filter bearbeiten...“ aus dem Filtermenü der Liste
-		/// öffnet das Filterfenster (KIT.Filterfenster.DataTable); „Ort gleich Filterstadt“ angewandt und „Schließen“, zeigt die Liste nur noch die
+		/// öffnet das Filterfenster (KIT.Filterfenster.DataTable); „Ort gleich Filterstadt“ über die Auswahlspalten gewählt (die Beschreibung der
+		/// Liste nannte kein Feld mit dem Zeichen des Filterfensters, die Auswahl war leer), angewandt und „Schließen“, zeigt die Liste nur noch die
 		/// beiden Kunden aus Filterstadt.
 		/// </summary>
 		[Fact]
