@@ -220,7 +220,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 	/// Ein Kontextmenü aus Krypton-Einträgen. Beim Zeigen (und nach den Opening-Empfängern) baut es
 	/// seine Windows-Forms-Einträge aus <see cref="Items"/>.
 	/// </summary>
-	public class KryptonContextMenu : ContextMenuStrip
+	public class KryptonContextMenu : ContextMenuStrip, IMessageFilter
 	{
 		private CancelEventHandler _Closing;
 
@@ -277,13 +277,44 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// <summary>
 		/// Mono gibt den Tastaturfang eines gezeigten Menüs beim Schließen nicht zurück: entsorgt (mit seinem Fenster) fragte die
 		/// Nachrichtenschleife danach beim nächsten Klick sein Handle ab („Cannot access a disposed object“, z. B. nach dem Kontextmenü
-		/// einer Liste auf „Nein“ der Lizenzmeldung, die Maske blieb gesperrt). Das gezeichnete Krypton-Menü hält keinen.
+		/// einer Liste auf „Nein“ der Lizenzmeldung, die Maske blieb gesperrt). Das gezeichnete Krypton-Menü hält keinen. Mit dem
+		/// Fenster offen entsorgt, wird es nicht geschlossen: auch sein Nachrichtenfilter geht hier.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && _TastaturFang?.GetValue(null) == this)
 				_TastaturFang.SetValue(null, null);
+			if (disposing)
+				Application.RemoveMessageFilter(this);
 			base.Dispose(disposing);
+		}
+
+		/// <summary>
+		/// Unter Mono führt nur Application.Run dem Menü mit dem Tastaturfang die Tasten und Klicks zu; die Fenster der Plug-ins bedient
+		/// eine Schleife aus DoEvents (KitMainWindow), dort schlossen weder Escape noch ein Klick daneben das Menü. Solange es offen ist,
+		/// tut dieser Filter dort, was Application.Run täte: Tasten gehen ans Menü, ein Klick außerhalb der offenen Menüs schließt sie.
+		/// </summary>
+		bool IMessageFilter.PreFilterMessage(ref Message m)
+		{
+			var fang = _TastaturFang?.GetValue(null) as ToolStrip;
+			if (fang == null || Application.MessageLoop) return false;
+			if (m.Msg >= 0x100 && m.Msg <= 0x107)   // WM_KEYDOWN … WM_SYSDEADCHAR
+			{
+				m.HWnd = fang.Handle;
+				fang.PreProcessMessage(ref m);
+				return true;
+			}
+			if (m.Msg != 0x201 && m.Msg != 0x204 && m.Msg != 0x207) return false;   // Maustaste gedrückt: links, rechts, Mitte
+			var pt = Control.FromHandle(m.HWnd)?.PointToScreen(new Point((short)(long)m.LParam, (short)((long)m.LParam >> 16)));
+			if (pt == null || !fang.Bounds.Contains(pt.Value) && !Bounds.Contains(pt.Value))
+				Close(ToolStripDropDownCloseReason.AppClicked);
+			return false;
+		}
+
+		protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
+		{
+			Application.RemoveMessageFilter(this);
+			base.OnClosed(e);
 		}
 
 		protected override void OnOpening(CancelEventArgs e)
@@ -369,6 +400,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				var pt = Place(Size);
 				if (pt != Location) Location = pt;
 			}
+			Application.AddMessageFilter(this);
 			base.OnOpened(e);
 		}
 

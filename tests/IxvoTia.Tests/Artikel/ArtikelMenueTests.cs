@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -406,12 +408,42 @@ namespace IxvoTia.Tests.Artikel
 			return (Tastaturfang.GetValue(null) as ToolStrip)?.Visible == true ? "gezeigt" : null;
 		}
 
+		/// <summary>
+		/// Wie am Bildschirm (xdotool) in der Liste (Argument: Raster|Befehl): „rechts“ klickt rechts in ihre Mitte, „daneben“ links
+		/// daneben in die Liste, sonst die Taste; null, solange die Liste nicht sichtbar ist.
+		/// </summary>
+		private static string Xdotool(Form verwaltung)
+		{
+			string[] a = Programmlauf.Argument.Split('|');
+			var liste = ArtikelMasken.Feld<DataGridView>(verwaltung, a[0]);
+			if (!liste.Visible)
+				return null;
+			Sichtbar(liste);
+			Point p = liste.PointToScreen(new Point(liste.Width / 2, liste.Height / 2));
+			string befehl = a[1] == "rechts" ? $"mousemove {p.X} {p.Y} click 3" : a[1] == "daneben" ? $"mousemove {p.X - 150} {p.Y} click 1" : "key " + a[1];
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", befehl) { UseShellExecute = false }))
+				xdotool.WaitForExit();
+			return "";
+		}
+
+		/// <summary>„offen“, solange ein Kontextmenü des Plug-ins gezeigt ist, sonst „zu“.</summary>
+		private static string Menue(Form verwaltung) => (Tastaturfang.GetValue(null) as ToolStrip)?.Visible == true ? "offen" : "zu";
+
+		/// <summary>Wartet (bis 5 s), bis das Kontextmenü der Verwaltung im Zustand ist („offen“ oder „zu“); gibt den letzten Zustand.</summary>
+		private string MenueWarten(string zustand)
+		{
+			string ist = null;
+			for (int i = 0; i < 25 && ist != zustand; i++, Thread.Sleep(200))
+				ist = programm.Lauf.ImFenster("ArtikelVerwaltung", Menue);
+			return ist;
+		}
+
 		/// <summary>Auf der Lizenzmeldung „Nein“; vorn „entsorgt“, wenn ein entsorgtes Menü den nächsten Klick oder Tastendruck des Plug-ins bekäme.</summary>
 		private static string FangUndNein(Form meldung) => ((Tastaturfang.GetValue(null) as Control)?.IsDisposed == true ? "entsorgt: " : "") + Nein(meldung);
 
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
-		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“. Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
+		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
 		/// angelegt; „Fahrzeuge (verwalten)“ listet es.
 		/// </summary>
 		[Fact]
@@ -420,6 +452,14 @@ namespace IxvoTia.Tests.Artikel
 			// Vorher das Kontextmenü der Liste (Rechtsklick) und die Verwaltung geschlossen: das mit ihr entsorgte Menü bekäme sonst den
 			// nächsten Klick des Plug-ins („Nein“ auf die Lizenzmeldung: „Cannot access a disposed object“, die Maske blieb gesperrt).
 			programm.Lauf.MenueeintragOeffnen("Fahrzeuge (verwalten)");
+			// Wie am Bildschirm: Escape und ein Klick daneben schließen das Kontextmenü (in der Schleife der Plug-in-Fenster blieb es offen).
+			foreach (string schliessen in new[] { "Escape", "daneben" })
+			{
+				Assert.Equal("", programm.Warten("ArtikelVerwaltung", Xdotool, "DGVMainFahrzeuge|rechts"));
+				Assert.Equal("offen", MenueWarten("offen"));
+				Assert.Equal("", programm.Warten("ArtikelVerwaltung", Xdotool, "DGVMainFahrzeuge|" + schliessen));
+				Assert.Equal("zu", MenueWarten("zu"));
+			}
 			string gezeigt = null;
 			for (int i = 0; i < 50 && gezeigt != "gezeigt"; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster("ArtikelVerwaltung", Rechtsklick, argument: "DGVMainFahrzeuge");
