@@ -25,7 +25,7 @@ namespace IxvoTia.Wo5.Vorgang
     /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
     /// (BezugAufRemote_FromGrid). Kunde aus der Personensuche, Positionen (TVorgangDetail), Summen aus der Berechnung der
     /// Positionen (021 ArtikelCalculationManager), die Nummer aus dem Nummernkreis der Vorgangsart (NumberGroupBase) beim
-    /// ersten Speichern; ein Folgevorgang kommt in die Historie seines Quellvorgangs (TVorgangHistorie/-Detail).
+    /// ersten Speichern; ein Folgevorgang kommt in die Historie seines Quellvorgangs, ein neuer Vorgang ohne Quelle beginnt seine eigene (TVorgangHistorie/-Detail).
     /// </summary>
     [MenuListedPluginExt("KIT", "VorgangDiskret", "NeuVonTemplate+AngebotNetto", "Angebot", "Neu", "Erstellen Sie ein neues Angebot.", "#E20E41",
         MenuCategorys.Vorgang, "Angebot (neu)", "KIT4.0003", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Auftrag, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "", false)]
@@ -435,7 +435,7 @@ namespace IxvoTia.Wo5.Vorgang
                     if (Gespeichert)
                     {
                         CtorID = new TypedTableTypedKey<TVorgang, int>((int)Kopf["VorgangID"]);
-                        if (Neu && BezugAuf_ImportIDs != null)
+                        if (Neu)
                             InHistorieEintragen(CtorID.TypedKey, (int)Kopf["PersonID_Fremd"]);
                     }
                     if (Nummer != null)
@@ -461,7 +461,8 @@ namespace IxvoTia.Wo5.Vorgang
 
         /// <summary>
         /// Ein Folgevorgang kommt in die Historie seiner Quellvorgänge; haben sie noch keine, entsteht sie mit ihnen
-        /// (Bezeichnung: Art und Nummer des ersten Quellvorgangs).
+        /// (Bezeichnung: Art und Nummer des ersten Quellvorgangs). Ein neuer Vorgang ohne Quelle (z.B. ein Angebot) beginnt seine
+        /// eigene Historie: an sie hängt die Seite Historie der Verwaltung („Zu Historie hinzufügen“) Auftragsbestätigung und Rechnung.
         /// </summary>
         private void InHistorieEintragen(int VorgangID, int PersonID_Fremd)
         {
@@ -472,7 +473,7 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     HistorieID = Db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" },
                         new object[] { PersonID_Fremd, string.Format("{0} {1}", PluginInit.GuiInfo.PluginTitle, WorkingDataSet.Tables[0].Rows[0]["VorgangNummer"]), DateTime.Today, false }, true, false);
-                    foreach (var Quelle in BezugAuf_ImportIDs)
+                    foreach (var Quelle in BezugAuf_ImportIDs ?? new TypedTableTypedKey<TVorgang, int>[0])
                         Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, Quelle.TypedKey }, true, false);
                 }
                 Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, VorgangID }, true, false);

@@ -226,40 +226,55 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
-		/// In der Liste: zum gewählten Angebot eine Auftragsbestätigung, wie „Zu Historie hinzufügen“ sie anlegt
-		/// (NewBezugVorgangWith_RelatedID: BezugAufRemote_FromGrid mit Person, Quellvorgang und Historie).
+		/// In der Liste, Seite „Historie“ (wie ein Benutzer ihren Reiter wählt): die Historie, deren Vorgänge die Nummer (erster Teil des
+		/// Arguments) tragen, gewählt (mit einem dritten Teil nur das: „ja“), dann „Neu“ der Detailliste und im Menü „Zu Historie
+		/// hinzufügen“ der Eintrag (zweiter Teil); null, solange die Historie fehlt.
 		/// </summary>
-		private static string AuftragZumAngebot(Form liste)
+		private static string ZuHistorieHinzufuegen(Form liste)
 		{
-			DataGridViewRow zeile = Waehlen(liste);
-			var v = (DataRowView)zeile.DataBoundItem;
-			MethodInfo ruf = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetMethod("BezugAufRemote_FromGrid", Intern).MakeGenericMethod(typeof(TVorgang));
-			ruf.Invoke(liste, new object[] { Feld(liste, "DGVMainVorgaenge"), "KIT.VorgangDiskret.NeuVonTemplate+AuftragsbestätigungNetto",
-				IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.TemplateNew_ResultingId, null, new TypedTableTypedKey<TPerson, int>((int)v["PersonID_Fremd"]),
-				new[] { new TypedTableTypedKey<TVorgang, int>((int)v["VorgangID"]) }, new TypedTableTypedKey<TVorgangHistorie, int>(-1), true, false });
-			return null;
-		}
-
-		/// <summary>In der Liste: zur gewählten Auftragsbestätigung die Rechnung über ihr Kontextmenü („Rechnung netto“, FromContext).</summary>
-		private static string RechnungZumAuftrag(Form liste)
-		{
-			Waehlen(liste);
-			var eintrag = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem { Tag = IxvoTia.Wo5.GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate };
-			liste.GetType().GetMethod("FromContext", Intern).Invoke(liste, new object[] { eintrag, EventArgs.Empty, true });
+			string[] a = Programmlauf.Argument.Split(';');
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorContent", Intern) == null) typ = typ.BaseType;
+			object navigator = typ.GetField("OkNavigatorContent", Intern).GetValue(liste);
+			Control seite = ((System.Collections.IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator)).Cast<Control>().Single(p => p.Name == "Historie");
+			if (navigator.GetType().GetProperty("SelectedPage").GetValue(navigator) != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			var historien = Sichtbar((DataGridView)Feld(liste, "DGVMainHistory"));
+			DataGridViewRow zeile = historien.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v
+				&& v.Row.GetChildRows("TVorgangHistorie_TVorgangHistorieDetail").Any(d => Equals(d["Vorgangsnummer"], a[0])));
+			if (zeile == null)
+				return null;
+			historien.CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			if (a.Length > 2)
+				return "ja";
+			Sichtbar((Control)Feld(liste, "BtnNewDetail"));
+			((dynamic)Feld(liste, "CmdNewDetail")).PerformExecute();
+			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(liste, "ContextMenuDetail");
+			IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem eintrag = menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>()
+				.SelectMany(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>()).FirstOrDefault(e => e.Text == a[1]);
+			if (eintrag == null)
+				return "kein Eintrag " + a[1];
+			eintrag.PerformClick();
 			return null;
 		}
 
 		private static string Bereit(Form liste) => Waehlen(liste) != null ? "ja" : null;
 
-		/// <summary>Öffnet die Liste, wartet auf die Zeile der Nummer und stößt die Aktion an; die Maske des Folgevorgangs speichert mit OK.</summary>
-		private void Folgevorgang(string nummer, Func<Form, string> aktion)
+		/// <summary>
+		/// Öffnet die Liste, wählt auf der Seite „Historie“ die Historie des Vorgangs (Nummer) und legt über „Neu“ ▸ „Zu Historie
+		/// hinzufügen“ den Eintrag an; die Maske des Folgevorgangs speichert mit OK.
+		/// </summary>
+		private void Folgevorgang(string nummer, string eintrag)
 		{
 			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			string bereit = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
-				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", Bereit, argument: nummer);
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, argument: nummer + ";" + eintrag + ";wählen");
 			Assert.Equal("ja", bereit);
-			programm.Lauf.ImFenster("VorgangVerwaltung", aktion, nurAnstossen: true, argument: nummer);
+			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: nummer + ";" + eintrag);
 			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);
 			Speichern(programm);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
@@ -267,43 +282,48 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
-		/// Ein Angebot (2 Positionen zu je 100,00, 19 %) wird über die Liste zur Auftragsbestätigung, diese über ihr Kontextmenü zur
-		/// Rechnung: beide übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem
-		/// Angebot in einer Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status.
+		/// Ein Angebot aus „Angebot (neu)“ (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %, Freitext) beginnt beim Speichern seine Historie; auf der
+		/// Seite „Historie“ der Liste wird es über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung, ebenso zur Rechnung: beide
+		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
+		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status.
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
 		{
 			int kunde = Kunde(programm, "Gärtnerei Blatt");
-			Anlegen(kunde, "Gärtnerei Blatt", 3, 2, "An_4711", 238m, "Rasen 0001", "Rasen 0002");
 			Func<int> rechnungsZaehler = () => Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Aktuell] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0]);
 			int zaehlerVorher = rechnungsZaehler();
 			// Den Präfix kann „Auftragsnummern“ (GrundeinstellungenMenueTests, im selben Programm) schon geändert haben.
 			string praefix = (string)Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PraeFix] FROM [TVorgangNummer] WHERE [VorgangTyp_FixedChoiceID]=11").Rows[0][0];
+			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
+			KundeSuchen(programm, kunde, "Gärtnerei Blatt");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;;"));
+			Speichern(programm);
+			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
 
-			Folgevorgang("An_4711", AuftragZumAngebot);
+			Folgevorgang((string)angebot["VorgangNummer"], "Auftragsbestätigung - netto");
 			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow auftrag = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 7);
 			Assert.StartsWith("Au_", (string)auftrag["VorgangNummer"]);
-			Assert.Equal(238m, Convert.ToDecimal(auftrag["BetragZahlung"]));
+			Assert.Equal(226m, Convert.ToDecimal(auftrag["BetragZahlung"]));
 
-			Folgevorgang((string)auftrag["VorgangNummer"], RechnungZumAuftrag);
+			Folgevorgang((string)auftrag["VorgangNummer"], "Rechnung - netto");
 			vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow rechnung = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 11);
 			Assert.Equal(praefix + (zaehlerVorher + 1).ToString("00"), (string)rechnung["VorgangNummer"]);
 			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
-			Assert.Equal(238m, Convert.ToDecimal(rechnung["BetragZahlung"]));
-			Assert.Equal(2, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
+			Assert.Equal(226m, Convert.ToDecimal(rechnung["BetragZahlung"]));
+			Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
 			// Eine Historie mit allen dreien.
 			Assert.Equal(string.Join(",", vorgaenge.Rows.Cast<DataRow>().Select(r => r["VorgangID"])), string.Join(",", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [VorgangID] FROM [TVorgangHistorieDetail] WHERE [VorgangHistorieID]=(SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}) ORDER BY [VorgangID]").Rows.Cast<DataRow>().Select(r => r[0])));
 
-			string[] zeilen = ListeZeigt("An_4711", (string)auftrag["VorgangNummer"], (string)rechnung["VorgangNummer"]).Split('\n');
+			string[] zeilen = ListeZeigt((string)angebot["VorgangNummer"], (string)auftrag["VorgangNummer"], (string)rechnung["VorgangNummer"]).Split('\n');
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
-			Assert.Contains("Angebot_netto|An_4711|wartend|238.00", zeilen);
-			Assert.Contains($"Auftragsbestätigung_netto|{auftrag["VorgangNummer"]}|keinStatus|238.00", zeilen);
-			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|238.00", zeilen);
+			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|226.00", zeilen);
+			Assert.Contains($"Auftragsbestätigung_netto|{auftrag["VorgangNummer"]}|keinStatus|226.00", zeilen);
+			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|226.00", zeilen);
 		}
 
 		/// <summary>Ein Vorgang des Kunden (Art, Status, Nummer, Zahlbetrag) mit Positionen zu je 1 × 100,00, 19 % („Bezeichnung Position“).</summary>

@@ -251,6 +251,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         Db.InsertData(Tabelle, Preisgruppe ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault", "Prozent" } : MitDefault ? new[] { Schluessel, "Bezeichnung", "BezeichnungDefault" } : new[] { Schluessel, "Bezeichnung" },
                             Preisgruppe ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID), 1.0 } : MitDefault ? new object[] { ID, Enum.GetName(Art, ID), Enum.GetName(Art, ID) } : new object[] { ID, Enum.GetName(Art, ID) }, false, true);
             }
+            // Die Stufe der Vorgangsarten in einer Historie (Angebot/Kostenschätzung 0, Auftragsbestätigung 1, Rechnung/Lieferschein 2,
+            // Korrekturrechnung/Bestellung 3), nach der die Seite Historie der Verwaltung („Zu Historie hinzufügen“, 019) die
+            // nächsten Arten anbietet; ohne sie brach das Menü ab („Specified cast is not valid“).
+            foreach (int[] Stufe in new[] { new[] { 3, 0 }, new[] { 5, 0 }, new[] { 23, 0 }, new[] { 25, 0 }, new[] { 7, 1 }, new[] { 9, 1 }, new[] { 1, 2 }, new[] { 11, 2 },
+                new[] { 13, 2 }, new[] { 15, 3 }, new[] { 17, 3 }, new[] { 19, 3 }, new[] { 21, 3 } })
+                Db.UpdateData("TVorgangTyp_FixedChoice", "WHERE VorgangTyp_FixedChoiceID=@Art AND Dependency IS NULL", new[] { "Dependency" }, new object[] { Stufe[1] },
+                    new[] { Db.CreateParameter(Stufe[0], "Art") });
             // Die Zahlungsmittel des Zählprotokolls (022, „T.-Abschluss“): Euro-Scheine und -Münzen, je eine Zeile zum Zählen.
             if (!Db.TestExistance("TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", new[] { "Geloescht" }, new object[] { false }))
                 foreach (decimal Wert in new[] { 500m, 200m, 100m, 50m, 20m, 10m, 5m, 2m, 1m, 0.5m, 0.2m, 0.1m, 0.05m, 0.02m, 0.01m })
