@@ -153,6 +153,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public RichTextBox RichTextBox => this;
 		public Control ContainedControl => this;
 
+		/// <summary>
+		/// Der RTF-Inhalt; wie im Windows-RTF-Feld steht die Einfügemarke nach dem Setzen am Anfang. Monos Feld ließ sie am Ende, und
+		/// endete der Text ohne Absatzmarke bei gesetzter Schrift, warf beim Anlegen des Fensters die Abfrage der Ausrichtung
+		/// (NullReferenceException in Document.ParagraphStart: ein gespeicherter, ganz überschriebener Mahntext öffnete nicht wieder).
+		/// </summary>
+		public new string Rtf
+		{
+			get => base.Rtf;
+			set { base.Rtf = value; Select(0, 0); }
+		}
+
 		protected override void OnMouseUp(MouseEventArgs mevent)
 		{
 			base.OnMouseUp(mevent);

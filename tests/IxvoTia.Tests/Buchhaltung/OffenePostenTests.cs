@@ -362,5 +362,46 @@ namespace IxvoTia.Tests.Buchhaltung
 				});
 			Assert.Equal("False|True", fokus);
 		}
+
+		/// <summary>
+		/// „Zweite Mahnung (Text)“: der ganze Text im oberen Textblock überschrieben (er endet dann ohne Absatzmarke) und die Frist, mit OK
+		/// gespeichert, stehen beim erneuten Öffnen wieder da, ohne Meldung (Monos RTF-Feld ließ die Einfügemarke nach dem Laden am Ende,
+		/// und beim Anlegen des Fensters warf die Abfrage der Ausrichtung: das Fenster öffnete nicht).
+		/// </summary>
+		[Fact]
+		public void Mahntext_gespeichert_und_wieder_geoeffnet()
+		{
+			programm.Lauf.MenueeintragOeffnen("Zweite Mahnung (Text)");
+			programm.Warten("MahnungEinstellungen", f =>
+			{
+				if (!f.Visible) return null;
+				var box = Sichtbar((RichTextBox)Feld(Feld(f, "EditorTextblockOben"), "RtfBox"));
+				box.Focus();
+				box.SelectedText = "Alter Text.";
+				box.SelectAll();
+				box.SelectedText = "Bitte zahlen Sie bis zum Termin.";
+				Sichtbar((NumericUpDown)Feld(f, "Frist")).Value = 10;
+				Sichtbar((Control)Feld(f, "OkButtonOK")).Focus();
+				return Ok(f) ?? "";
+			});
+			Assert.Empty(programm.Geschlossen("MahnungEinstellungen"));
+			DataRow gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist], [TextOben] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=3").Rows[0];
+			Assert.Equal(10, Convert.ToInt32(gespeichert[0]));
+			Assert.Contains("Bitte zahlen Sie bis zum Termin.}", (string)gespeichert[1]);
+
+			programm.Lauf.MenueeintragOeffnen("Zweite Mahnung (Text)");
+			var meldungen = new List<string>();
+			string text = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); text == null && DateTime.Now < bis; Thread.Sleep(500))
+			{
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); continue; }
+				catch (TimeoutException) { }
+				text = programm.Lauf.ImFenster("MahnungEinstellungen", f => f.Visible ? Sichtbar((Control)Feld(Feld(f, "EditorTextblockOben"), "RtfBox")).Text + "|" + ((NumericUpDown)Feld(f, "Frist")).Value : null);
+			}
+			programm.Lauf.ImFenster("MahnungEinstellungen", Ok, nurAnstossen: true);
+			meldungen.AddRange(programm.Geschlossen("MahnungEinstellungen"));
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal("Bitte zahlen Sie bis zum Termin.|10", text);
+		}
 	}
 }
