@@ -293,6 +293,18 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
 		public ButtonSpecCollection<T> Specs { get; }
 
+		/// <summary>Die Breite der sichtbaren Knöpfe am rechten Rand.</summary>
+		public int Breite
+		{
+			get
+			{
+				int breite = 0;
+				foreach (var kv in _Buttons)
+					if (kv.Key.EffectiveVisible) breite += kv.Value.Width;
+				return breite;
+			}
+		}
+
 		private void Rebuild()
 		{
 			foreach (var kv in new List<KeyValuePair<T, Button>>(_Buttons))

@@ -5,6 +5,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace IxvoTia.OfficeKit.Krypton.Toolkit
@@ -198,6 +199,50 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 				base.OnClick(e);
 		}
 		private bool _KnopfKlick;
+
+		/// <summary>
+		/// Mono legt Text und Pfeil der Liste über die ganze Breite des Auswahlfelds und ordnet bei einer Größenänderung die Knöpfe
+		/// (ButtonSpecs) nicht neu an: der Bearbeiten-Knopf des OKCombobox lag als Quadrat über dem Pfeil (die Liste öffnete sich mit
+		/// der Maus nicht) oder mitten über dem Text. Wie bei Krypton stehen die Knöpfe rechts neben dem Pfeil: Text und Pfeil enden vor ihnen.
+		/// </summary>
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			PerformLayout();
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			PerformLayout();
+		}
+
+		protected override void OnFontChanged(EventArgs e)
+		{
+			base.OnFontChanged(e);
+			PerformLayout();
+		}
+
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			base.OnLayout(levent);
+			var text = typeof(ComboBox).GetField("text_area", BindingFlags.NonPublic | BindingFlags.Instance);
+			var pfeil = typeof(ComboBox).GetField("button_area", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (text == null || pfeil == null || DropDownStyle == ComboBoxStyle.Simple)
+				return;
+			var textRect = (Rectangle)text.GetValue(this);
+			int weg = textRect.Width - (ClientSize.Width - _Specs.Breite);
+			if (weg == 0)
+				return;
+			var pfeilRect = (Rectangle)pfeil.GetValue(this);
+			textRect.Width -= weg;
+			pfeilRect.X -= weg;
+			text.SetValue(this, textRect);
+			pfeil.SetValue(this, pfeilRect);
+			if (typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this) is Control feld)
+				feld.Width -= weg;
+			Invalidate();
+		}
 
 		public PaletteListState StateCommon { get; }
 		public PaletteListState StateNormal { get; }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -79,6 +81,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
+			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Speichern("PersonDiskret");
 			Assert.Equal("4 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
@@ -172,6 +175,42 @@ namespace IxvoTia.Tests.Personen
 			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
 			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
 			return seite + (zuSehen ? "" : " (Frist unter den Pfeilen)");
+		}
+
+		/// <summary>
+		/// Mit der Maus (xdotool) auf den Pfeil der Auswahl „Zahlungsziel“ (Seite Rechnung) geklickt, der wie bei Krypton links neben ihrem
+		/// Knopf steht (vorher lag der Knopf als weißes Quadrat über dem Pfeil, die Liste ging nur mit Alt+Down auf); gibt, ob die Liste aufging.
+		/// </summary>
+		private string ZahlungszielPfeilGeklickt()
+		{
+			programm.Lauf.ImFenster("PersonDiskret", PfeilKlicken);
+			string offen = null;
+			for (int i = 0; i < 25 && offen == null; i++, Thread.Sleep(200))
+				offen = programm.Lauf.ImFenster("PersonDiskret", ListeOffen);
+			return offen ?? "zu";
+		}
+
+		/// <summary>Auf der Seite Rechnung mit der Maus neben den Knopf der Auswahl „Zahlungsziel“ geklickt, wo ihr Pfeil steht.</summary>
+		private static string PfeilKlicken(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageRechnung");
+			Application.DoEvents();
+			var auswahl = Sichtbar((ComboBox)Feld(maske, "Zahlungsziel"));
+			Button knopf = Sichtbar(auswahl.Controls.OfType<Button>().Single());
+			Point pfeil = auswahl.PointToScreen(new Point(knopf.Left - 9, auswahl.Height / 2));
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", $"mousemove {pfeil.X} {pfeil.Y} click 1") { UseShellExecute = false }))
+				xdotool.WaitForExit();
+			return null;
+		}
+
+		/// <summary>Ob die Liste der Auswahl „Zahlungsziel“ offen ist (dann wieder zugeklappt; sonst null).</summary>
+		private static string ListeOffen(Form maske)
+		{
+			var auswahl = (ComboBox)Feld(maske, "Zahlungsziel");
+			if (!auswahl.DroppedDown)
+				return null;
+			auswahl.DroppedDown = false;
+			return "offen";
 		}
 
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
