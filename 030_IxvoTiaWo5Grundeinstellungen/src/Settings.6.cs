@@ -364,9 +364,11 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
         private void show_DetailData()
         {
+            // Auch die Seiten ohne DataSet (Sucheinstellungen, Netzwerk) verbergen den Editor: sichtbar unter Details
+            // nahm er den Fokus mit Tab aus dem letzten Feld, die Eingabe ging ungesehen hinein.
+            StandardEditor.Visible = false;
             if (!string.IsNullOrEmpty(DataSetKey))
             {
-                StandardEditor.Visible = false;
                 Details.Visible = true;
                 Details.BringToFront();
 

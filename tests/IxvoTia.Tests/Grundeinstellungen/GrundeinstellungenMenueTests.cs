@@ -317,6 +317,41 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			return gezeigt;
 		}
 
+		/// <summary>
+		/// „Sucheinstellungen“, „Maximalzahl begrenzen“ gewählt: Tab im letzten Zahlenfeld (Höchstzahl der Suche) führt zur sichtbaren
+		/// Schaltfläche OK („Schließen“), Umschalt+Tab ins erste Zahlenfeld (der Editor der Auswahllisten lag sichtbar unter der Seite, Tab
+		/// führte in sein verdecktes Textfeld, die nächste Eingabe ging ungesehen hinein). Die Einstellungen bleiben, wie sie waren.
+		/// </summary>
+		[Fact]
+		public void Tab_im_letzten_Zahlenfeld_der_Sucheinstellungen()
+		{
+			Assert.Equal("OkButtonOK|MaxDataFenster", Bedienen("Sucheinstellungen", (TabImLetztenFeld, null))[0]);
+		}
+
+		/// <summary>Tab und Umschalt+Tab in der Höchstzahl der Suche; gibt die Namen der sichtbaren Steuerelemente, die danach den Fokus haben.</summary>
+		private static string TabImLetztenFeld(Form f)
+		{
+			if (!f.Visible)
+				return null;
+			dynamic begrenzen = Sichtbar((Control)Feld(f, "chUseMaxCount"));
+			bool vorher = begrenzen.Checked;
+			begrenzen.Checked = true;
+			Control suche = Sichtbar((Control)Feld(f, "MaxDataSuche"));
+			var taste = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			var fokus = new List<string>();
+			foreach (Keys k in new[] { Keys.Tab, Keys.Tab | Keys.Shift })
+			{
+				suche.Focus();
+				taste.Invoke(suche, new object[] { new KeyEventArgs(k) });
+				Control c = f;
+				while (c != null && !c.Focused)
+					c = c.Controls.Cast<Control>().FirstOrDefault(k2 => k2.ContainsFocus);
+				fokus.Add(c == null ? "kein Fokus" : Sichtbar(c).Name);
+			}
+			begrenzen.Checked = vorher;
+			return string.Join("|", fokus);
+		}
+
 		/// <summary>Im Auswahlfenster der Suche, sobald es sichtbar ist und Zeilen zeigt: deren Zahl; das Fenster wird ohne Wahl geschlossen.</summary>
 		private static string Trefferzahl(Form fenster)
 		{
