@@ -504,7 +504,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		{
 			if (ValueType != null && (ValueType.IsValueType || ValueType == typeof(object)) && cellStyle != null && Equals(formattedValue, cellStyle.NullValue))
 				return cellStyle.DataSourceNullValue;
-			return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+			// Unparsbarer Text gibt wie unter .NET eine FormatException (Monos Konverter hüllt sie in eine ArgumentException; die
+			// Tabellen zeigten statt „Eingabefehler!“ den „Grid-Fehler“, Wiederholen danach „Unbehandelter Fehler“).
+			try { return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter); }
+			catch (ArgumentException ex) when (ex.InnerException is FormatException) { throw new FormatException(ex.InnerException.Message, ex.InnerException); }
 		}
 
 		// Mono: die neue Zeile steht für den neuen Eintrag der Liste (KryptonDataGridView.OnUserAddedRow); ihre gebundenen Zellen

@@ -206,6 +206,59 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Equal("Händler", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonPreisGruppe_FixedChoice WHERE PersonPreisGruppe_FixedChoiceID=2").Rows[0][0]);
 		}
 
+		/// <summary>
+		/// Job: „Preisgruppen“, „abc“ in Prozent der Gruppe 2 übernommen: die Tabelle meldet „Eingabefehler!“ (Monos Konverter gab statt der
+		/// FormatException eine ArgumentException, es kam der „Grid-Fehler“ und nach Wiederholen „Unbehandelter Fehler“); Wiederholen
+		/// lässt die Eingabe offen, ohne zweite Meldung, mit dem Fokus im Eingabefeld. Der alte Wert wird wieder übernommen, Abbrechen.
+		/// </summary>
+		[Fact]
+		public void Preisgruppe_ungueltige_Prozent_wiederholen()
+		{
+			programm.Lauf.MenueeintragOeffnen("Preisgruppen");
+			Warten(Zeilen, "_vew_Prozent");
+			programm.Lauf.ImFenster("Settings", ProzentEingeben, nurAnstossen: true, argument: "abc");
+			Assert.Equal("Ihre Eingabe ist für das Feld Prozent nicht gültig!", programm.Warten("MessageBoxForm", Wiederholen));
+			string zweite = null;
+			try { zweite = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(3)); } catch (TimeoutException) { }
+			Assert.Null(zweite);
+			Assert.Equal("abc|True", programm.Lauf.ImFenster("Settings", OffeneEingabe));
+			programm.Lauf.ImFenster("Settings", Klicken, nurAnstossen: true, argument: "OkButtonCancel");
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+		}
+
+		/// <summary>Prozent der Preisgruppe 2 gewählt, das Argument getippt und übernommen (meldet die Tabelle, wartet dies auf die Meldung).</summary>
+		private static string ProzentEingeben(Form f)
+		{
+			var raster = Sichtbar((DataGridView)Feld(f, "DGV_Details"));
+			raster.CurrentCell = raster.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(((DataRowView)r.DataBoundItem)["ArtikelPreisGruppe_FixedChoiceID"]) == "2").Cells["_vew_Prozent"];
+			raster.BeginEdit(true);
+			raster.EditingControl.Text = Programmlauf.Argument;
+			raster.EndEdit();
+			return "";
+		}
+
+		/// <summary>Eine Meldung, sobald sichtbar, mit Wiederholen beantwortet; gibt ihren Text.</summary>
+		private static string Wiederholen(Form meldung)
+		{
+			if (!meldung.Visible)
+				return null;
+			meldung.DialogResult = DialogResult.Retry;
+			return (string)meldung.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>Text des offenen Eingabefelds der Tabelle und ob es den Fokus hat; danach bekommt es den Wert der Zelle zurück und wird übernommen.</summary>
+		private static string OffeneEingabe(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "DGV_Details");
+			if (!raster.IsCurrentCellInEditMode)
+				return "keine offene Eingabe";
+			string offen = raster.EditingControl.Text + "|" + raster.EditingControl.ContainsFocus;
+			raster.EditingControl.Text = Convert.ToString(raster.CurrentCell.Value);
+			raster.EndEdit();
+			return offen;
+		}
+
 		/// <summary>Job: „Währung“ zeigt die Standardwährung des ersten Starts (Euro) als Standard; „als Standard“ und OK.</summary>
 		[Fact]
 		public void Waehrung_zeigt_Euro_als_Standard()
