@@ -215,13 +215,18 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
+			// Die Nachkommastellen des Artikels zeigt „Bearbeiten“ im Feld der Kalkulation (es zeigte immer 0) und speichert sie wieder.
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+				db.ExecuteQuery("UPDATE [TArtikel] SET [DecimalPlace]=3 WHERE [Nummer]='M-1'", null);
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			// Erst eingeben, wenn die Maske den Artikel geladen hat (sonst überschreibt das Laden die Eingabe).
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
+			Assert.Equal("3", programm.Lauf.ImFenster("ArtikelDiskret", m => Convert.ToString(ArtikelMasken.Feld<NumericUpDown>(m, "Decimalplaces").Value)));
 			Oeffnen("ArtikelDiskret", "NettoVK1=30");
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
 			Assert.Equal("30.00|32.10", preis());
+			Assert.Equal(3L, Convert.ToInt64(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [DecimalPlace] FROM [TArtikel] WHERE [Nummer]='M-1'").Rows[0][0]));
 			// Die offene Liste zeichnet die Seite „Details“ nach dem Refresh der gespeicherten Zeile neu.
 			for (int i = 0; i < 50 && details?.Contains("32") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
