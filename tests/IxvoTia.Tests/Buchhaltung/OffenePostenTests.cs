@@ -257,6 +257,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
 			{
 				object liste = ((DataGridView)Feld(f, "DGVMainOffenePosten")).DataSource;
+				// Die Liste ändert sich nur im Thread ihres Fensters (aus dem des Filterfensters zeichnete das Raster daneben: „Object reference …“ aus OnPaint).
+				int eigener = Thread.CurrentThread.ManagedThreadId;
+				((BindingSource)liste).ListChanged += (s, e) =>
+				{
+					if (Thread.CurrentThread.ManagedThreadId != eigener)
+						AppDomain.CurrentDomain.SetData("OPFremd", AppDomain.CurrentDomain.GetData("OPFremd") ?? Environment.StackTrace);
+				};
 				object info = ((System.Collections.IEnumerable)Feld(Feld(f, "filteredDataSetManager"), "FilterInfos")).Cast<object>()
 					.First(i => i.GetType().GetProperty("BindingSource").GetValue(i) == liste);
 				((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items[1].PerformClick();
@@ -273,6 +280,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				return raster.Rows[0].Cells["ColumnColumn"].FormattedValue + "|" + raster.Rows[0].Cells["OperationColumn"].FormattedValue;
 			}, TimeSpan.FromSeconds(30), argument: eine));
 			programm.Lauf.ImFenster("Filter", f => { ((dynamic)Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
+			string fremd = programm.Lauf.ImFenster("OffenePostenVerwaltung", f => (string)AppDomain.CurrentDomain.GetData("OPFremd"));
+			Assert.True(fremd == null, "Liste aus fremdem Thread geändert: " + fremd);
 			Assert.Equal(eine, programm.Lauf.ImFenster("OffenePostenVerwaltung", f => string.Join(",", ((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows
 				.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_ve_fs_Rechnungsnummer"]))));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);

@@ -1589,6 +1589,15 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
 
         private void Filter_GUIRefreshNeeded(object sender, EventArgs e)
         {
+            // Unter Mono ruft „Anwenden“ des Filterfensters aus dessen eigenem Thread (ModelessDialogUIHandling.Start); neu gefiltert wird
+            // im Thread der Liste (sonst neben ihrem Zeichnen: „Object reference …“ aus OKGridBase.OnPaint), synchron, damit der Filter steht.
+            Control OwnerControl = Owner as Control;
+            if (OwnerControl != null && OwnerControl.InvokeRequired)
+            {
+                OwnerControl.Invoke(new EventHandler(Filter_GUIRefreshNeeded), sender, e);
+                return;
+            }
+
             DataTable TableToRefresh = null;
             ISearchFilter sf = sender as ISearchFilter;
             if (sf != null)
