@@ -224,8 +224,10 @@ namespace IxvoTia.Wo5.Vorgang
             DGVPositionen.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangDetail");
             // Die neue Zeile des Rasters steht erst mit ihrer Übernahme in der Tabelle und wird dann gerechnet: in einer leeren Tabelle
             // verwarf die Berechnung (BeginLoadData/EndLoadData setzt ihre Ansicht zurück) die neue Zeile samt dem Artikel, den die
-            // Suche nach der getippten Artikelnummer in sie schrieb.
-            WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => { if (e.Row.RowState != DataRowState.Detached) Berechnen(); };
+            // Suche nach der getippten Artikelnummer in sie schrieb. Ein geleerter Satz wird nicht gerechnet: die Nachschlageliste der MWSt
+            // setzt die Zelle kurz und leert sie wieder; die Zeile im Bearbeiten stand dann mit dem Satz in dessen Gruppe und wurde ohne
+            // ihn gerechnet („Fehler in den Daten oder fehlerhafte Rekursion!“).
+            WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => { if (e.Row.RowState != DataRowState.Detached && !(e.Row[e.Column] is DBNull && DataColumnParser.GetParsedName(e.Column.ColumnName) == "MWSt")) Berechnen(); };
             WorkingDataSet.Tables["TVorgangDetail"].RowChanged += (s, e) => { if (e.Action == DataRowAction.Add) Berechnen(); };
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;

@@ -434,6 +434,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// „Rechnung (neu)“: ein Klick auf den Knopf am rechten Rand der Zelle MWSt der neuen Zeile öffnet die Nachschlageliste; dort
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
+		/// Derselbe Satz so für eine zweite Zeile mit Anzahl und Preis: ohne Meldung („Fehler in den Daten oder fehlerhafte Rekursion!“),
+		/// sie zählt in der Summe.
 		/// </summary>
 		[Fact]
 		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
@@ -441,16 +443,46 @@ namespace IxvoTia.Tests.Vorgang
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Knopf", 0.07, false }, true, false);
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			Assert.Equal("0.07", SatzAusDerListe(null));
+			// Eine zweite Zeile mit Anzahl und Preis (steht schon in der Tabelle), dann derselbe Satz: ohne Meldung gerechnet, in der Summe.
+			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Anzahl|2");
+			Thread.Sleep(1000);
 			programm.Lauf.ImFenster("VorgangDiskret", m =>
 			{
 				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
-				raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
+				raster.CurrentCell = raster.Rows[1].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Preis");
+				raster.BeginEdit(true);
+				Sichtbar(raster.EditingControl).Text = "25";
+				typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+				return null;
+			}, nurAnstossen: true);
+			Thread.Sleep(1000);
+			Assert.Equal("0.07,0.07", SatzAusDerListe("1"));
+			string summe = null;
+			for (int i = 0; i < 50 && summe != "53.50"; i++, Thread.Sleep(200))
+				summe = programm.Lauf.ImFenster("VorgangDiskret", m => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}",
+					((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables[0].Rows[0]["BetragGesamt"]));
+			Assert.Equal("53.50", summe);
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
+		/// <summary>
+		/// Am Knopf der Zelle MWSt (Argument: Zeile, sonst die neue) die Nachschlageliste, dort „7 % Knopf“, Return im Feld, Tab; gibt
+		/// die Sätze der Positionen.
+		/// </summary>
+		private string SatzAusDerListe(string zeile)
+		{
+			programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+				raster.CurrentCell = raster.Rows[Programmlauf.Argument == null ? raster.NewRowIndex : int.Parse(Programmlauf.Argument)].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
 				Rectangle zelle = raster.GetCellDisplayRectangle(raster.CurrentCell.ColumnIndex, raster.CurrentCell.RowIndex, false);
 				IntPtr ort = (IntPtr)(((zelle.Y + zelle.Height / 2) << 16) | (zelle.Right - 5));
 				foreach (int taste in new[] { 0x201, 0x202 })
 					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, taste, (IntPtr)1, ort) });
 				return null;
-			}, nurAnstossen: true);
+			}, nurAnstossen: true, argument: zeile);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
@@ -469,25 +501,26 @@ namespace IxvoTia.Tests.Vorgang
 				return null;
 			}, nurAnstossen: true);
 			programm.Geschlossen("SearchWindow");
-			// Im Feld steht der gewählte Satz; Tab übernimmt ihn in die Zeile.
-			string feld = null;
-			for (int i = 0; i < 50 && string.IsNullOrEmpty(feld); i++, Thread.Sleep(200))
-				feld = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text);
-			Assert.Equal("7.00%", feld);
-			programm.Lauf.ImFenster("VorgangDiskret", m =>
+			// Im Feld steht der gewählte Satz; Tab übernimmt ihn in die Zeile (in einer bestehenden Zeile übernimmt ihn schon Return).
+			if (zeile == null)
 			{
-				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
-				typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
-				return null;
-			}, nurAnstossen: true);
+				string feld = null;
+				for (int i = 0; i < 50 && string.IsNullOrEmpty(feld); i++, Thread.Sleep(200))
+					feld = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text);
+				Assert.Equal("7.00%", feld);
+				programm.Lauf.ImFenster("VorgangDiskret", m =>
+				{
+					var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+					return null;
+				}, nurAnstossen: true);
+			}
 			string mwst = null;
 			for (int i = 0; i < 50 && mwst == null; i++, Thread.Sleep(200))
 				mwst = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).IsCurrentCellInEditMode ? null
-					: ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
-					.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", r["_vewprc_MWSt"])).FirstOrDefault());
-			Assert.Equal("0.07", mwst);
-			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
-			programm.Geschlossen("VorgangDiskret");
+					: string.Join(",", ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
+					.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", r["_vewprc_MWSt"]))));
+			return mwst;
 		}
 
 		/// <summary>
