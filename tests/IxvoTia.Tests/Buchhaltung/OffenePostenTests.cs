@@ -225,20 +225,6 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
-		/// <summary>Im Filterfenster, erste Zeile: in einer Auswahlspalte den Eintrag mit diesem Text gewählt, wie mit der Maus.</summary>
-		private static void FilterWaehlen(DataGridView raster, string spalte, string text)
-		{
-			raster.CurrentCell = raster.Rows[0].Cells[spalte];
-			raster.BeginEdit(true);
-			var auswahl = (ComboBox)Sichtbar(raster.EditingControl);
-			auswahl.DroppedDown = true;
-			int index = auswahl.FindStringExact(text);
-			Assert.True(index >= 0, spalte + ": " + text + " nicht unter " + auswahl.Items.Count + " Einträgen");
-			auswahl.SelectedIndex = index;
-			auswahl.DroppedDown = false;
-			Assert.True(raster.EndEdit());
-		}
-
 		/// <summary>
 		/// „Filter bearbeiten...“ aus dem Filtermenü der Liste, im Filterfenster „Rechnungsnummer gleich &lt;Nummer&gt;“ (Argument), Feld und
 		/// Vergleich in ihren Auswahlspalten gewählt: die Zeile zeigt beide, „Anwenden“ und „Schließen“ ohne Meldung, die Liste zeigt nur noch diese

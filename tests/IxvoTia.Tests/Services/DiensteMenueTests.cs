@@ -123,20 +123,6 @@ namespace IxvoTia.Tests.Services
 			return null;
 		}
 
-		/// <summary>Im Filterfenster, erste Zeile: in einer Auswahlspalte den Eintrag mit diesem Text gewählt, wie mit der Maus.</summary>
-		private static void FilterWaehlen(DataGridView raster, string spalte, string text)
-		{
-			raster.CurrentCell = raster.Rows[0].Cells[spalte];
-			raster.BeginEdit(true);
-			var auswahl = (ComboBox)Sichtbar(raster.EditingControl);
-			auswahl.DroppedDown = true;
-			int index = auswahl.FindStringExact(text);
-			Assert.True(index >= 0, spalte + ": " + text + " nicht unter " + auswahl.Items.Count + " Einträgen");
-			auswahl.SelectedIndex = index;
-			auswahl.DroppedDown = false;
-			Assert.True(raster.EndEdit());
-		}
-
 		/// <summary>Im Filterfenster: erste Zeile „Feld gleich Wert“ (Argument „Feld|Wert“), Feld und Vergleich in ihren Auswahlspalten
 		/// gewählt, dann „Anwenden“.</summary>
 		private static string FilterAnwenden(Form filter)
