@@ -234,23 +234,25 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			PerformLayout();
 		}
 
+		private static readonly FieldInfo _Textbereich = typeof(ComboBox).GetField("text_area", BindingFlags.NonPublic | BindingFlags.Instance);
+		private static readonly FieldInfo _Pfeilbereich = typeof(ComboBox).GetField("button_area", BindingFlags.NonPublic | BindingFlags.Instance);
+		private static readonly FieldInfo _Textfeld = typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance);
+
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			base.OnLayout(levent);
-			var text = typeof(ComboBox).GetField("text_area", BindingFlags.NonPublic | BindingFlags.Instance);
-			var pfeil = typeof(ComboBox).GetField("button_area", BindingFlags.NonPublic | BindingFlags.Instance);
-			if (text == null || pfeil == null || DropDownStyle == ComboBoxStyle.Simple)
+			if (_Textbereich == null || _Pfeilbereich == null || DropDownStyle == ComboBoxStyle.Simple)
 				return;
-			var textRect = (Rectangle)text.GetValue(this);
+			var textRect = (Rectangle)_Textbereich.GetValue(this);
 			int weg = textRect.Width - (ClientSize.Width - _Specs.Breite);
 			if (weg == 0)
 				return;
-			var pfeilRect = (Rectangle)pfeil.GetValue(this);
+			var pfeilRect = (Rectangle)_Pfeilbereich.GetValue(this);
 			textRect.Width -= weg;
 			pfeilRect.X -= weg;
-			text.SetValue(this, textRect);
-			pfeil.SetValue(this, pfeilRect);
-			if (typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this) is Control feld)
+			_Textbereich.SetValue(this, textRect);
+			_Pfeilbereich.SetValue(this, pfeilRect);
+			if (_Textfeld?.GetValue(this) is Control feld)
 				feld.Width -= weg;
 			Invalidate();
 		}
