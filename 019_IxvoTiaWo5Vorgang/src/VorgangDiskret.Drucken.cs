@@ -138,14 +138,14 @@ namespace IxvoTia.Wo5.Vorgang
 
         /// <summary>
         /// Der Vorgang, wie die Zuordnung der E-Rechnung ihn liest: Bestell- und Lieferdatum (TVorgangDatum nach ihrer Art) und das
-        /// Zahlungsziel als Eltern des Kopfes über eine Spalte mit ihrem Schlüssel (Beziehung "&lt;Tabelle&gt;_TVorgang:&lt;Spalte&gt;").
+        /// Zahlungsziel und Skonto als Eltern des Kopfes über eine Spalte mit ihrem Schlüssel (Beziehung "&lt;Tabelle&gt;_TVorgang:&lt;Spalte&gt;").
         /// </summary>
         private FastSerializableDataSet ERechnungDaten()
         {
             var Daten = (FastSerializableDataSet)WorkingDataSet.Copy();
             DataTable Kopf = Daten.Tables["TVorgang"];
             foreach (var (Tabelle, Spalte, Art) in new[] { ("TVorgangDatum", "BestellDatumID", (int?)TVorgangDatumTyp_FixedChoice.ID.Bestell_Datum),
-                ("TVorgangDatum", "LieferDatumID", (int?)TVorgangDatumTyp_FixedChoice.ID.Liefer_Datum), ("TVorgangZahlungsZiel", "ZahlungszielID", null) })
+                ("TVorgangDatum", "LieferDatumID", (int?)TVorgangDatumTyp_FixedChoice.ID.Liefer_Datum), ("TVorgangZahlungsZiel", "ZahlungszielID", null), ("TVorgangSkonto", "SkontoID", null) })
             {
                 DataTable Eltern = Daten.Tables[Tabelle];
                 DataColumn Schluessel = Eltern.Columns[Tabelle.Substring(1) + "ID"];

@@ -206,7 +206,7 @@ namespace IxvoTia.Wo5.Vorgang
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
                 { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" }, { "Kundennummer", "PersonNummer" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
-            // Die gewählte Person gleich mit Anschrift und Zahlungsziel in die Zeile: ein Neuladen der Bindung (z.B. nach einer
+            // Die gewählte Person gleich mit Anschrift, Zahlungsziel und Skonto in die Zeile: ein Neuladen der Bindung (z.B. nach einer
             // neuen Position) zeigte sonst wieder die leere Zeile.
             Kunde.PersonIDChanged += (s, e) =>
             {
@@ -215,6 +215,7 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     KundeUebernehmen();
                     ZahlungszielUebernehmen();
+                    SkontoUebernehmen();
                 }
             };
             // Nach dem Handler gebunden: die Bindung schreibt die gewählte Person (sichtbare Maske) erst nach ihm in die Zeile.
@@ -270,6 +271,29 @@ namespace IxvoTia.Wo5.Vorgang
             Neu["Frist"] = Convert.ToInt32(Ziel.Rows[0]["Frist"]);
             Neu["Datum"] = ((DateTime)Kopf["Datum"]).AddDays(Convert.ToInt32(Ziel.Rows[0]["Frist"]));
             WorkingDataSet.Tables["TVorgangZahlungsZiel"].Rows.Add(Neu);
+        }
+
+        /// <summary>
+        /// Das Skonto des gewählten Kunden (TPerson.VorgangSkonto_ChoiceID) als Skonto des Vorgangs (TVorgangSkonto): Bezeichnung, Frist
+        /// und Wert (Anteil, 0,02 für 2 %), wie die offenen Posten (Restbetrag(Skonto)) und die E-Rechnung es lesen.
+        /// </summary>
+        private void SkontoUebernehmen()
+        {
+            DataTable Skonto;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Skonto"))
+                Skonto = Db.DbQueryTable("SELECT [TVorgangSkonto_Choice].[Bezeichnung],[TVorgangSkonto_Choice].[Frist],[TVorgangSkonto_Choice].[Wert] FROM [TPerson] " +
+                    "INNER JOIN [TVorgangSkonto_Choice] ON [TPerson].[VorgangSkonto_ChoiceID] = [TVorgangSkonto_Choice].[VorgangSkonto_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Kunde.PersonID);
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangSkonto"))
+                Alt.Delete();
+            if (Skonto.Rows.Count == 0)
+                return;
+            DataRow Neu = WorkingDataSet.Tables["TVorgangSkonto"].NewRow();
+            Neu["VorgangID"] = Kopf["VorgangID"];
+            Neu["Beschreibung"] = Skonto.Rows[0]["Bezeichnung"];
+            Neu["Frist"] = Skonto.Rows[0]["Frist"];
+            Neu["Wert"] = Skonto.Rows[0]["Wert"];
+            WorkingDataSet.Tables["TVorgangSkonto"].Rows.Add(Neu);
         }
 
         /// <summary>

@@ -283,12 +283,13 @@ namespace IxvoTia.Wo5.Personen {
             // CtorID, PersonTypeID and the grid settings above must already be set, because the
             // business logic is created from them here.
             WorkingDataSet = CreatedBusinessLogic<TPerson>(CtorID, WorkingDataSetTypeValue, typeof(BusinessClassBase), lateBinder1);
-            // Preisgruppe und Bewertung zeigen ihre feste Auswahl und schreiben den Schlüssel in die Zusätze, das Zahlungsziel in die
-            // Person (die Bindung, die die fehlende Konfiguration der Maske herstellte); ohne Wert gilt die Bewertung 1, wie in den
+            // Preisgruppe und Bewertung zeigen ihre feste Auswahl und schreiben den Schlüssel in die Zusätze, Zahlungsziel und Skonto in
+            // die Person (die Bindung, die die fehlende Konfiguration der Maske herstellte); ohne Wert gilt die Bewertung 1, wie in den
             // offenen Posten.
             BindFixedChoice(Preisgruppe, DB_PersonPreisGruppe, "ValueObject", "TPersonPreisGruppe_FixedChoice", null);
             BindFixedChoice(Bewertung, DB_Bewertung, "ValueObject", "TPersonBewertung_FixedChoice", 1);
             BindFixedChoice(Zahlungsziel, MainSource, "VorgangZahlungsZiel_ChoiceID", "TVorgangZahlungsZiel_Choice", null);
+            BindFixedChoice(Skonto, MainSource, "VorgangSkonto_ChoiceID", "TVorgangSkonto_Choice", null);
 
             // PersonTypeID is odd here (1, 3 or 5). This overwrites the even key copied from the
             // template, so the new record gets the actual record type instead of the

@@ -518,7 +518,7 @@ namespace IxvoTia.Wo5.Personen
             using (TypedPrimaryKeyCallback<TVorgangSkonto_Choice, Int32> cbDlg = new TypedPrimaryKeyCallback<TVorgangSkonto_Choice, int>(this, -1))
             {
                 // As with the payment terms, the ID must fit into Int16.
-                int ztID = Convert.ToInt16(WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangSkonto_ChoiceID"]);
+                int ztID = WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangSkonto_ChoiceID"] is DBNull ? -1 : Convert.ToInt16(WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangSkonto_ChoiceID"]);
 
                 // Show Selector with current setting
                 Skonto.SuspendChanges();
@@ -527,6 +527,7 @@ namespace IxvoTia.Wo5.Personen
                     GUIHelpers.ShowModalPlugin("KIT.Settings.Vorgang_Skonto", new object[]
                 {TableKeyCreator.CreateTypedTableKey(typeof (TVorgangSkonto_Choice), ztID),
                     cbDlg.CallBack });
+                    ReloadFixedChoice(Skonto);
                 }
                 finally
                 {
@@ -538,6 +539,7 @@ namespace IxvoTia.Wo5.Personen
                     {
                         // Ergebnis in die Tabelle schreiben
                         WorkingDataSet.Tables[TableName_Person].Rows[0]["VorgangSkonto_ChoiceID"] = cbDlg.Result;
+                        Skonto.DataBindings["SelectedValue"].ReadValue();
                     }
                 }
             }

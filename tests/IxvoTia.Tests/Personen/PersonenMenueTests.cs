@@ -66,7 +66,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung und ein über den Knopf der Auswahl angelegtes
-		/// Zahlungsziel gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
+		/// Zahlungsziel und Skonto gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
@@ -82,11 +82,15 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
+			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
 			Speichern("PersonDiskret");
 			Assert.Equal("4 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("14 Tage 14", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Frist] FROM [TPerson] p "
 				+ "JOIN [TVorgangZahlungsZiel_Choice] z ON z.[VorgangZahlungsZiel_ChoiceID]=p.[VorgangZahlungsZiel_ChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
+			// Der Wert als Anteil (in Prozent eingegeben), wie die offenen Posten und die E-Rechnung ihn lesen.
+			Assert.Equal("2 % bei Zahlung in 10 Tagen 10 0.02", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT s.[Bezeichnung],s.[Frist],s.[Wert] FROM [TPerson] p "
+				+ "JOIN [TVorgangSkonto_Choice] s ON s.[VorgangSkonto_ChoiceID]=p.[VorgangSkonto_ChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray.Select(w => Convert.ToString(w, System.Globalization.CultureInfo.InvariantCulture))));
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
@@ -102,6 +106,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
 			Assert.Equal("14 Tage", programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel));
+			Assert.Equal("2 % bei Zahlung in 10 Tagen", programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: "Skonto"));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -130,35 +135,38 @@ namespace IxvoTia.Tests.Personen
 		/// Das Zahlungsziel der offenen PersonDiskret: der Knopf an der Auswahl „Zahlungsziel“ (Seite Rechnung) öffnet die Grundeinstellungen
 		/// auf ihrer Seite Zahlungsziel (vorher bei einer Person ohne Ziel „Object cannot be cast from DBNull…“, die Seite fehlte, die Auswahl
 		/// war leer und ungebunden); dort „Neu“, Bezeichnung|Frist (die Zahl neben den Pfeilen ihres Feldes zu sehen, vorher darunter),
-		/// „Übernehmen“; gibt, was die Auswahl danach zeigt.
+		/// „Übernehmen“; gibt, was die Auswahl danach zeigt. Ebenso das Skonto (Auswahl und Seite „Skonto“, Bezeichnung|Frist|Wert in Prozent;
+		/// vorher war die Auswahl ungebunden, ihr Knopf endete in „Object cannot be cast from DBNull…“, die Seite fehlte).
 		/// </summary>
-		private string ZahlungszielAnlegen(string eingabe)
+		private string ZahlungszielAnlegen(string eingabe) => AuswahlAnlegen("Zahlungsziel", eingabe);
+
+		private string AuswahlAnlegen(string auswahl, string eingabe)
 		{
 			string geklickt = null;
 			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
-				geklickt = programm.Lauf.ImFenster("PersonDiskret", ZahlungszielKnopf);
+				geklickt = programm.Lauf.ImFenster("PersonDiskret", ZahlungszielKnopf, argument: auswahl);
 			string seite = null;
 			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
 				seite = programm.Lauf.ImFenster("Settings", ZahlungszielEingeben, argument: eingabe);
-			Assert.Equal("Zahlungsziel", seite);
+			Assert.Equal(auswahl, seite);
 			List<string> meldungen = programm.Geschlossen("Settings");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
-			return programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel);
+			return programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: auswahl);
 		}
 
-		/// <summary>Auf der Seite Rechnung den Knopf an der Auswahl „Zahlungsziel“ geklickt, sobald er zu sehen ist (öffnet die Grundeinstellungen modal).</summary>
+		/// <summary>Auf der Seite Rechnung den Knopf an der Auswahl des Arguments („Zahlungsziel“, „Skonto“) geklickt, sobald er zu sehen ist (öffnet die Grundeinstellungen modal).</summary>
 		private static string ZahlungszielKnopf(Form maske)
 		{
 			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageRechnung");
 			Application.DoEvents();
-			Button knopf = ((Control)Feld(maske, "Zahlungsziel")).Controls.OfType<Button>().Single();
+			Button knopf = ((Control)Feld(maske, Programmlauf.Argument)).Controls.OfType<Button>().Single();
 			if (!knopf.Visible || !knopf.IsHandleCreated)
 				return null;
 			maske.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
 			return "geklickt";
 		}
 
-		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, Bezeichnung|Frist (Argument) eingegeben, OK, dann „Übernehmen“;
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, Bezeichnung|Frist[|Wert] (Argument) eingegeben, OK, dann „Übernehmen“;
 		/// gibt die Seite, auf der sie öffneten.</summary>
 		private static string ZahlungszielEingeben(Form f)
 		{
@@ -172,6 +180,8 @@ namespace IxvoTia.Tests.Personen
 			frist.Value = decimal.Parse(eingaben[1]);
 			// Die Zahl steht im Textfeld des Zahlenfelds neben seinen Pfeilen (links), nicht unter ihnen.
 			bool zuSehen = frist.Controls.OfType<TextBox>().Single().Left >= frist.Controls.Cast<Control>().First(c => !(c is TextBox)).Right;
+			if (eingaben.Length > 2)
+				Sichtbar((Control)Feld(f, "WertTxt")).Text = eingaben[2];
 			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
 			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
 			return seite + (zuSehen ? "" : " (Frist unter den Pfeilen)");
@@ -215,6 +225,9 @@ namespace IxvoTia.Tests.Personen
 
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
 		private static string Zahlungsziel(Form maske) => ((Control)Feld(maske, "Zahlungsziel")).Text;
+
+		/// <summary>Was die Auswahl des Arguments zeigt.</summary>
+		private static string Gewaehlt(Form maske) => ((Control)Feld(maske, Programmlauf.Argument)).Text;
 
 		/// <summary>
 		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text

@@ -176,10 +176,10 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
-		/// „Angebot (neu)“: Kunde der Preisgruppe 2, zwei Artikelpositionen (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %) und eine Freitextzeile;
+		/// „Angebot (neu)“: Kunde der Preisgruppe 2 mit Skonto, zwei Artikelpositionen (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %) und eine Freitextzeile;
 		/// dazu über „Artikel suchen...“ im Auswahlfenster der Suche der Artikel VS-1 (Preisgruppe 1: 20,00, Preisgruppe 2: 30,00, 19 %):
 		/// er kommt mit dem Preis der Preisgruppe des Kunden; die Maske zeigt die Summen ihrer Berechnung, speichert mit der nächsten
-		/// Angebotsnummer, und „Alle Vorgänge“ zeigt das Angebot.
+		/// Angebotsnummer und dem Skonto des Kunden (TVorgangSkonto, das offene Posten und E-Rechnung lesen), und „Alle Vorgänge“ zeigt das Angebot.
 		/// </summary>
 		[Fact]
 		public void Angebot_mit_Artikeln_und_Freitext_erfassen_speichern_und_in_der_Liste_finden()
@@ -188,6 +188,8 @@ namespace IxvoTia.Tests.Vorgang
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonPreisGruppe_FixedChoiceID" }, new object[] { kunde, 2 }, true, false);
+				int skonto = db.InsertData("TVorgangSkonto_Choice", new[] { "Bezeichnung", "Frist", "Wert" }, new object[] { "2 % in 10 Tagen", 10, 0.02 }, true, false);
+				db.ExecuteQueryExt("UPDATE [TPerson] SET [VorgangSkonto_ChoiceID]=@param0 WHERE [PersonID]=@param1", skonto, kunde);
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Vorgang", 0.19, false }, true, false);
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, "VS-1", "Vesperbrett", mwst, 2 }, true, false);
 				foreach (object[] preis in new[] { new object[] { 1, 20m, 23.8m }, new object[] { 2, 30m, 35.7m } })
@@ -204,6 +206,8 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(261.7m, Convert.ToDecimal(angebot["BetragZahlung"]));
 			Assert.Equal(230m, Convert.ToDecimal(angebot["NettoErloes"]));
 			Assert.StartsWith("An_", (string)angebot["VorgangNummer"]);
+			Assert.Equal("2 % in 10 Tagen 10 0.02", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Beschreibung],[Frist],[Wert] FROM [TVorgangSkonto] WHERE [VorgangID]={angebot["VorgangID"]}")
+				.Rows.Cast<DataRow>().Single().ItemArray.Select(w => Convert.ToString(w, System.Globalization.CultureInfo.InvariantCulture))));
 			// Die Position aus der Suche steht vorn (PositionIntern).
 			Assert.Equal("Vesperbrett 30.00|Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [Bezeichnung],[Preis] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>()

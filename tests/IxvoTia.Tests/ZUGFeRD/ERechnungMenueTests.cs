@@ -104,7 +104,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr. und dem Zahlungsziel „14 Tage netto“: der Kunde über seine Suche, ER-1
+		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr., dem Zahlungsziel „14 Tage netto“ und 2 % Skonto in 10 Tagen: der Kunde über seine Suche, ER-1
 		/// und ER-2 über „Artikel suchen...“, die Zahlungsart gewählt; gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Gibt das
 		/// XML der E-Rechnung, die die Maske danach im Vorgang speicherte (PersitedZUGFeRD), und die Nummer der Rechnung.
 		/// </summary>
@@ -124,6 +124,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 					using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 					{
 						db.ExecuteQueryExt("UPDATE [TPerson] SET [Land]='DE',[USTIdNr]='DE987654321',[VorgangZahlungsZiel_ChoiceID]=@param0 WHERE [PersonID]=@param1", ziel, kunde);
+						int skonto = db.InsertData("TVorgangSkonto_Choice", new[] { "Bezeichnung", "Frist", "Wert" }, new object[] { "2 % Skonto", 10, 0.02 }, true, false);
+						db.ExecuteQueryExt("UPDATE [TPerson] SET [VorgangSkonto_ChoiceID]=@param0 WHERE [PersonID]=@param1", skonto, kunde);
 						db.ExecuteQueryExt("UPDATE [TPersonFremdZusaetze] SET [PersonPreisGruppe_FixedChoiceID]=1 WHERE [PersonID]=@param0", kunde);
 					}
 					Vorgang.VorgangDiskretTests.KundeSuchen(programm, kunde, firma);
@@ -178,6 +180,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var abrechnung = tx.Element(ram + "ApplicableHeaderTradeSettlement");
 			Assert.Equal("EUR", ERechnungTests.Wert(abrechnung, "InvoiceCurrencyCode"));
 			Assert.Equal("30", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
+			// Das Skonto des Kunden in den Zahlungsbedingungen (die Zuordnung liest den Wert als Anteil).
+			Assert.Contains("#SKONTO#TAGE=10#PROZENT=2.00#", ERechnungTests.Wert(abrechnung, "SpecifiedTradePaymentTerms", "Description"));
 			Assert.Equal("DE02120300000000202051", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "PayeePartyCreditorFinancialAccount", "IBANID"));
 			Assert.Equal(new[] { "7:7.00:S", "19:9.50:S" }, abrechnung.Elements(ram + "ApplicableTradeTax").Select(s => string.Format(CultureInfo.InvariantCulture, "{0:0.##}:{1:0.00}:{2}",
 				Betrag(s, "RateApplicablePercent"), Betrag(s, "CalculatedAmount"), ERechnungTests.Wert(s, "CategoryCode"))).OrderBy(s => s.Length));

@@ -193,6 +193,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Vorgang_Versandart", 1, "Vorgang_Versandart", "Versandart", "TVorgangVersandArt_FixedChoice", "Bezeichnung", "Vorgang_Versandart" },
                     new object[] { "KIT.Settings.Vorgang_Zahlungsart", 1, "Vorgang_Zahlungsart", "Zahlungsart", "TVorgangZahlungsArt_FixedChoice", "Bezeichnung", "Vorgang_Zahlungsart" },
                     new object[] { "KIT.Settings.Vorgang_Zahlungsziel", 1, "Vorgang_Zahlungsziel", "Zahlungsziel", "TVorgangZahlungsZiel_Choice", "Bezeichnung", "Vorgang_Zahlungsziel" },
+                    new object[] { "KIT.Settings.Vorgang_Skonto", 1, "Vorgang_Skonto", "Skonto", "TVorgangSkonto_Choice", "Bezeichnung", "Vorgang_Skonto" },
                     new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
