@@ -578,7 +578,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         {
                             switch (DataSetKey)
                             {
-                                case "Vorgang_ZahlungsZiel":
+                                case "Vorgang_Zahlungsziel":
                                     strSql.Append("UPDATE TPerson SET TPerson.VorgangZahlungsZiel_ChoiceID = NULL ");
                                     strSql.Append("WHERE (((TPerson.VorgangZahlungsZiel_ChoiceID)=" + iUsedValue + "));");
                                     dbAH2.ExecuteQueryExt(strSql.ToString());

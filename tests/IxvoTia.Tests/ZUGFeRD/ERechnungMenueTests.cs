@@ -181,7 +181,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("EUR", ERechnungTests.Wert(abrechnung, "InvoiceCurrencyCode"));
 			Assert.Equal("30", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "TypeCode"));
 			// Das Skonto des Kunden in den Zahlungsbedingungen (die Zuordnung liest den Wert als Anteil).
-			Assert.Contains("#SKONTO#TAGE=10#PROZENT=2.00#", ERechnungTests.Wert(abrechnung, "SpecifiedTradePaymentTerms", "Description"));
+			Assert.Contains("#SKONTO#TAGE=10#PROZENT=2.00#BASISBETRAG=166.50#", ERechnungTests.Wert(abrechnung, "SpecifiedTradePaymentTerms", "Description"));
 			Assert.Equal("DE02120300000000202051", ERechnungTests.Wert(abrechnung, "SpecifiedTradeSettlementPaymentMeans", "PayeePartyCreditorFinancialAccount", "IBANID"));
 			Assert.Equal(new[] { "7:7.00:S", "19:9.50:S" }, abrechnung.Elements(ram + "ApplicableTradeTax").Select(s => string.Format(CultureInfo.InvariantCulture, "{0:0.##}:{1:0.00}:{2}",
 				Betrag(s, "RateApplicablePercent"), Betrag(s, "CalculatedAmount"), ERechnungTests.Wert(s, "CategoryCode"))).OrderBy(s => s.Length));

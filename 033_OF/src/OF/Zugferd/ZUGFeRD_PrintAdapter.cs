@@ -2367,7 +2367,7 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
                     // structured line uses the invariant culture. Example: 2 % within 10 days
                     // gives "#SKONTO#TAGE=10#PROZENT=2.00#BASISBETRAG=…#".
                     var basis = totals.GrandTotal - totals.SkontoTotalBrutto;
-                    var basisBetrag = prozent != 0 ? basis / prozent : 0;
+                    var basisBetrag = basis;
                     var frmStd = string.Format(System.Globalization.CultureInfo.InvariantCulture, "#SKONTO#TAGE={4}#PROZENT={1:0.00}#BASISBETRAG={5:0.00}#", duedate, 100.00m * prozent, basis, session.Waehrung, frist, basisBetrag);
                     // In the description text, "@Datum", "@SkontoBetrag" and "@Skonto" are
                     // replaced with the due date, the base with currency, and the percentage.
