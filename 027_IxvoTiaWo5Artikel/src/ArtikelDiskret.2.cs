@@ -111,6 +111,7 @@ namespace IxvoTia.Wo5.Artikel
             Lieferant.DataBindings.Add("PersonID", DB_LieferantID, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, 0);
             BindChoice(Einheit, Artikel, "TArtikelEinheit_FixedChoice");
             BindChoice(MWSt, Artikel, "TArtikelMWSt_FixedChoice");
+            BindChoice(MWSt1, Artikel, "TArtikelMWSt_FixedChoice");
         }
 
         /// <summary>

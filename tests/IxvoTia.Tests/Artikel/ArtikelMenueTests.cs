@@ -153,6 +153,20 @@ namespace IxvoTia.Tests.Artikel
 			return auswahl.Text;
 		}
 
+		/// <summary>
+		/// In der Artikelmaske die Seite „Preiskalkulation und Lieferant“ gewählt: der Satz ihrer Mehrwertsteuer und die Sätze ihrer
+		/// Auswahl (Satz|Satz,Satz…); danach wieder die erste Seite.
+		/// </summary>
+		private static string KalkulationMehrwertsteuer(Form maske)
+		{
+			dynamic seiten = ArtikelMasken.Feld<Control>(maske, "OkNavigatorContent");
+			seiten.SelectedPage = ArtikelMasken.Feld<dynamic>(maske, "PagePreiskalkulation");
+			var auswahl = Sichtbar(ArtikelMasken.Feld<ComboBox>(maske, "MWSt1"));
+			string gezeigt = auswahl.Text + "|" + string.Join(",", auswahl.Items.Cast<object>().Select(auswahl.GetItemText));
+			seiten.SelectedPage = seiten.Pages[0];
+			return gezeigt;
+		}
+
 		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
 		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
 
@@ -224,6 +238,10 @@ namespace IxvoTia.Tests.Artikel
 			// Erst eingeben, wenn die Maske den Artikel geladen hat (sonst überschreibt das Laden die Eingabe).
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Assert.Equal("3", programm.Lauf.ImFenster("ArtikelDiskret", m => Convert.ToString(ArtikelMasken.Feld<NumericUpDown>(m, "Decimalplaces").Value)));
+			// Die Mehrwertsteuer der Kalkulation bietet die Sätze an und zeigt den des Artikels (ihre Auswahl war leer).
+			string kalkulation = programm.Lauf.ImFenster("ArtikelDiskret", KalkulationMehrwertsteuer);
+			Assert.StartsWith("7 % Menü|", kalkulation);
+			Assert.Contains("19 % Menü", kalkulation);
 			Oeffnen("ArtikelDiskret", "NettoVK1=30");
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
