@@ -582,9 +582,12 @@ namespace IxvoTia.Wo5.GUITools
 								base.Columns.Remove(alt);
 							base.DataSource = gridBS;
 							OKDataSourceSet = false;
-							// Eine ganz angehaltene Quelle (Bindung und Listenereignisse, wie die der Importmasken) meldet das Binden beim Fortsetzen selbst.
+							// Eine ganz angehaltene Quelle (Bindung und Listenereignisse, wie die der Importmasken und der Detailseiten) meldet das
+							// Binden erst mit ihrem Zurücksetzen nach dem Fortsetzen (ResetBindings: .NET meldet es bei jedem Reset, Monos Raster nicht).
 							if (BindingBeimSetzen != null && !(gridBS.IsBindingSuspended && !gridBS.RaiseListChangedEvents))
 								OnDataBindingComplete(BindingBeimSetzen);
+							else if (BindingBeimSetzen != null)
+								gridBS.ListChanged += BindenBeimZuruecksetzen;
 						}
 						catch (Exception)
 						{
@@ -605,6 +608,16 @@ namespace IxvoTia.Wo5.GUITools
 		}
 		private bool OKDataSourceSet = false;
 		private DataGridViewBindingCompleteEventArgs BindingBeimSetzen;
+
+		/// <summary>Das beim Setzen einer ganz angehaltenen Quelle gekommene Binden, gemeldet mit deren erstem Zurücksetzen.</summary>
+		private void BindenBeimZuruecksetzen(object sender, ListChangedEventArgs e)
+		{
+			if (e.ListChangedType != ListChangedType.Reset)
+				return;
+			((OKBindingSource)sender).ListChanged -= BindenBeimZuruecksetzen;
+			if (sender == gridBS && BindingBeimSetzen != null)
+				OnDataBindingComplete(BindingBeimSetzen);
+		}
 
 
 		[Description("Sets the Default RowHeight Mode. This value may be overriden by a user configuration.")]

@@ -175,8 +175,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			string verlauf = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && string.IsNullOrEmpty(verlauf); Thread.Sleep(500))
 				verlauf = programm.Lauf.ImFenster("VorgangVerwaltung", Vorgang.VorgangVerwaltungTests.Mahnungen, argument: nummer);
+			// Sein Raster zeigt die Überschriften der Beschreibung ohne die inneren Spalten (es zeigte die Namen der Spalten, auch _i_…).
+			string spalten = programm.Lauf.ImFenster("VorgangVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailMahnungsablauf");
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 			Assert.Equal("Stufe 2", verlauf);
+			Assert.Contains("|Stufe|Fällig|", "|" + spalten + "|");
+			Assert.DoesNotContain("_", spalten);
+			Assert.DoesNotContain("VorgangID", spalten);
 		}
 
 		/// <summary>Die Liste ist geladen und gebunden (davor lehnt ein Wechsel der Vorwahl mit „System ausgelastet“ ab).</summary>
