@@ -455,13 +455,17 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“: ein Klick auf den Knopf am rechten Rand der Zelle MWSt der neuen Zeile öffnet die Nachschlageliste; dort
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
 		/// Derselbe Satz so für eine zweite Zeile mit Anzahl und Preis: ohne Meldung („Fehler in den Daten oder fehlerhafte Rekursion!“),
-		/// sie zählt in der Summe.
+		/// sie zählt in der Summe. In der neuen Zeile „19“ getippt und Tab: die Liste zeigt den Satz 19 % (Wert 0.19; sie verglich den
+		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn.
 		/// </summary>
 		[Fact]
 		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Knopf", 0.07, false }, true, false);
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % getippt", 0.19, false }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("0.07", SatzAusDerListe(null));
 			// Eine zweite Zeile mit Anzahl und Preis (steht schon in der Tabelle), dann derselbe Satz: ohne Meldung gerechnet, in der Summe.
@@ -483,36 +487,51 @@ namespace IxvoTia.Tests.Vorgang
 				summe = programm.Lauf.ImFenster("VorgangDiskret", m => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}",
 					((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables[0].Rows[0]["BetragGesamt"]));
 			Assert.Equal("53.50", summe);
+			Assert.Equal("0.07,0.07,0.19", SatzAusDerListe(null, "19", "19 % getippt"));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
 
 		/// <summary>
 		/// Am Knopf der Zelle MWSt (Argument: Zeile, sonst die neue) die Nachschlageliste, dort „7 % Knopf“, Return im Feld, Tab; gibt
-		/// die Sätze der Positionen.
+		/// die Sätze der Positionen. Mit getippt: der Text in MWSt der neuen Zeile und Tab öffnet die Liste, dort der Satz.
 		/// </summary>
-		private string SatzAusDerListe(string zeile)
+		private string SatzAusDerListe(string zeile, string getippt = null, string satz = "7 % Knopf")
 		{
-			programm.Lauf.ImFenster("VorgangDiskret", m =>
-			{
-				var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
-				raster.CurrentCell = raster.Rows[Programmlauf.Argument == null ? raster.NewRowIndex : int.Parse(Programmlauf.Argument)].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
-				Rectangle zelle = raster.GetCellDisplayRectangle(raster.CurrentCell.ColumnIndex, raster.CurrentCell.RowIndex, false);
-				IntPtr ort = (IntPtr)(((zelle.Y + zelle.Height / 2) << 16) | (zelle.Right - 5));
-				foreach (int taste in new[] { 0x201, 0x202 })
-					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, taste, (IntPtr)1, ort) });
-				return null;
-			}, nurAnstossen: true, argument: zeile);
+			// Getippt: Zeichen für Zeichen ins Eingabefeld der Zelle (wie am Bildschirm steht die Einfügemarke dahinter), dann Tab.
+			if (getippt != null)
+				programm.Lauf.ImFenster("VorgangDiskret", m =>
+				{
+					var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+					raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
+					raster.BeginEdit(true);
+					Control feld = Sichtbar(raster.EditingControl);
+					foreach (char zeichen in Programmlauf.Argument)
+						typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x102, (IntPtr)zeichen, IntPtr.Zero) });
+					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
+					return null;
+				}, nurAnstossen: true, argument: getippt);
+			else
+				programm.Lauf.ImFenster("VorgangDiskret", m =>
+				{
+					var raster = Sichtbar((DataGridView)Feld(m, "DGVPositionen"));
+					raster.CurrentCell = raster.Rows[Programmlauf.Argument == null ? raster.NewRowIndex : int.Parse(Programmlauf.Argument)].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
+					Rectangle zelle = raster.GetCellDisplayRectangle(raster.CurrentCell.ColumnIndex, raster.CurrentCell.RowIndex, false);
+					IntPtr ort = (IntPtr)(((zelle.Y + zelle.Height / 2) << 16) | (zelle.Right - 5));
+					foreach (int taste in new[] { 0x201, 0x202 })
+						typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, taste, (IntPtr)1, ort) });
+					return null;
+				}, nurAnstossen: true, argument: zeile);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
 				{
-					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, "7 % Knopf")));
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, Programmlauf.Argument)));
 					if (!f.Visible || zeile == null)
 						return null;
 					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells[0];
 					return "gewählt";
-				});
+				}, argument: satz);
 			Assert.Equal("gewählt", gewaehlt);
 			programm.Lauf.ImFenster("VorgangDiskret", m =>
 			{
@@ -521,8 +540,9 @@ namespace IxvoTia.Tests.Vorgang
 				return null;
 			}, nurAnstossen: true);
 			programm.Geschlossen("SearchWindow");
-			// Im Feld steht der gewählte Satz; Tab übernimmt ihn in die Zeile (in einer bestehenden Zeile übernimmt ihn schon Return).
-			if (zeile == null)
+			// Im Feld steht der gewählte Satz; Tab übernimmt ihn in die Zeile (in einer bestehenden Zeile übernimmt ihn schon Return, nach
+			// dem getippten Tab geht die Liste mit ihm weiter).
+			if (zeile == null && getippt == null)
 			{
 				string feld = null;
 				for (int i = 0; i < 50 && string.IsNullOrEmpty(feld); i++, Thread.Sleep(200))

@@ -165,7 +165,9 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 if (!Table.Columns.Contains(Col) && DataColumnParser.FindColumn(Col, Table) is DataColumn Found) Col = Found.ColumnName;
                 if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
-                Filter.Add(string.Format("Convert([{0}], 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
+                // Eine Prozentspalte (prc: der Anteil 0.19) gilt wie in DataBaseSearch.CreateFilter mal 100: getippt 19.
+                string Wert = new DataColumnParser.DataColumnParseResult(Col).GridColumnType == DataColumnParser.ColumnTypes.Percent ? "[{0}] * 100" : "[{0}]";
+                Filter.Add(string.Format("Convert(" + Wert + ", 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
             }
             Table.DefaultView.RowFilter = string.Join(" AND ", Filter);
         }
