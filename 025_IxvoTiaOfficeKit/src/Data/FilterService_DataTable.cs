@@ -197,6 +197,7 @@ namespace IxvoTia.OfficeKit.Data
 
 				String oldExpression        = _FilterColumn.Expression;
 				RenderResult oldRenderResult= _lastFilterRenderResult;
+				string oldSelectedFilter    = _SelectedFilter;
 				try
 				{
 					RenderResult rendered   = Renderer[FilterName];
@@ -221,10 +222,14 @@ namespace IxvoTia.OfficeKit.Data
 					// so it has to run while that field still holds the previous result.
 					HandleHelperColumns(rendered);	// dont change order of calls (needs _lastFilterRenderResult to be the old one)
 					_lastFilterRenderResult = rendered;
+					// Der Name gilt schon, wenn ApplyFilterExpression GUIRefreshNeeded meldet: unter Mono wendet das Filterfenster aus
+					// seinem eigenen Thread an, die Statuszeile der Liste las ihn sonst manchmal, bevor er hier gesetzt war (den vorigen).
+					_SelectedFilter = InvertedFilterName;
 					ApplyFilter(filterCondition, InvertFilter, InvertOld, LogicMode);
 				}
 				catch (Exception ex)
 				{
+					_SelectedFilter = oldSelectedFilter;
 					try
 					{
 						// This rolls back by comparing the old result against whatever

@@ -252,6 +252,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				};
 				object info = ((System.Collections.IEnumerable)Feld(Feld(f, "filteredDataSetManager"), "FilterInfos")).Cast<object>()
 					.First(i => i.GetType().GetProperty("BindingSource").GetValue(i) == liste);
+				// Der Name des Filters, wenn der Filterdienst die Liste neu filtern lässt (danach liest ihn die Statuszeile).
+				dynamic dienst = info.GetType().GetProperty("FilterService").GetValue(info);
+				((IxvoTia.OfficeKit.Data.FilterService_DataTable)dienst).GUIRefreshNeeded += (s, e) => AppDomain.CurrentDomain.SetData("OPName", dienst.SelectedFilter);
 				((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items[1].PerformClick();
 				return null;
 			}, nurAnstossen: true);
@@ -268,6 +271,10 @@ namespace IxvoTia.Tests.Buchhaltung
 			programm.Lauf.ImFenster("Filter", f => { ((dynamic)Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
 			string fremd = programm.Lauf.ImFenster("OffenePostenVerwaltung", f => (string)AppDomain.CurrentDomain.GetData("OPFremd"));
 			Assert.True(fremd == null, "Liste aus fremdem Thread geändert: " + fremd);
+			// Die Statuszeile nennt den angewandten Filter (sie las ihn manchmal, bevor der Filterdienst ihn gesetzt hatte: „_ShowAll_“).
+			Assert.Equal("letzter erweiterter Filter", programm.Lauf.ImFenster("OffenePostenVerwaltung", f => (string)AppDomain.CurrentDomain.GetData("OPName")));
+			Assert.Equal("Hauptdaten Filter: letzter erweiterter Filter.", programm.Warten("OffenePostenVerwaltung",
+				f => ((dynamic)Feld(f, "Wo5StatusBarMain")).WorkInfo is string info && info.Contains("erweiterter") ? info : null));
 			Assert.Equal(eine, programm.Lauf.ImFenster("OffenePostenVerwaltung", f => string.Join(",", ((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows
 				.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_ve_fs_Rechnungsnummer"]))));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
