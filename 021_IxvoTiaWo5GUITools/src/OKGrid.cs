@@ -495,7 +495,9 @@ namespace IxvoTia.Wo5.GUITools
 					throw new System.ArgumentException("OKGrid arbeitet nur mit OKBindingSource als DataSource!");
 				}
 				RemoveBindingSource();
-				gridBS = (OKBindingSource)base.DataSource;
+				// Wie im Setter wird null zur leeren Quelle (die Verwaltungen lösen beim Neuladen die Grids über die DataSource des
+				// DataGridView; danach las ihr Anzeigen der Detaildaten über einer leeren Liste null: NullReferenceException).
+				gridBS = (OKBindingSource)base.DataSource ?? new OKBindingSource(null, String.Empty);
 				AddBindingSource();
 			}
 			base.OnDataSourceChanged(e);

@@ -148,6 +148,24 @@ namespace IxvoTia.Tests.Services
 		private static string Gezeigt(Form verwaltung) => string.Join(",", ((DataGridView)Feld(verwaltung, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_v_f_Firma"] + "|" + ((DataRowView)r.DataBoundItem)["_v_f_Ort"]));
 
+		/// <summary>Die Vorwahl über der Liste (Argument: ihr Index), wie ihre Auswahl sie wählt.</summary>
+		private static string Vorwahl(Form verwaltung)
+		{
+			Sichtbar(((IxvoTia.Wo5.GUITools.OKPreselectBar)Feld(verwaltung, "OkPreselectBarMaster")).OkComboBoxPreselect).SelectedIndex = int.Parse(Programmlauf.Argument);
+			return null;
+		}
+
+		/// <summary>Nach dem Neuladen der Liste: ein Meldungsfenster („Dialog: …“) oder die gezeigten Zeilen, sobald sie die erwartete
+		/// Firma (Argument, leer: keine Zeile) zeigt.</summary>
+		private static string NeuGeladen(Form verwaltung)
+		{
+			if (Application.OpenForms.Cast<Form>().FirstOrDefault(d => d != verwaltung && d.Visible && d.Modal) is Form dialog)
+				return "Dialog: " + dialog.Text;
+			string gezeigt = Gezeigt(verwaltung);
+			return (bool)verwaltung.GetType().GetProperty("InitFinished", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(verwaltung) && !(bool)Feld(verwaltung, "IsFininshingInit")
+				&& (string.IsNullOrEmpty(Programmlauf.Argument) ? gezeigt.Length == 0 : gezeigt.Contains(Programmlauf.Argument)) ? "geladen" : null;
+		}
+
 		/// <summary>
 		/// Filter im laufenden Programm: „Adressen (verwalten)“ zeigt die Kunden; „Filter bearbeiten...“ aus dem Filtermenü der Liste
 		/// öffnet das Filterfenster (KIT.Filterfenster.DataTable); „Ort gleich Filterstadt“ über die Auswahlspalten gewählt (die Beschreibung der
@@ -170,6 +188,13 @@ namespace IxvoTia.Tests.Services
 			programm.Lauf.ImFenster("Filter", FilterAnwenden, TimeSpan.FromSeconds(30), argument: "Ort|Filterstadt");
 			programm.Lauf.ImFenster("Filter", FilterSchliessen, nurAnstossen: true);
 			Assert.Equal("Filter Eins GmbH|Filterstadt,Filter Drei AG|Filterstadt", programm.Lauf.ImFenster("PersonVerwaltung", Gezeigt));
+
+			// Die Vorwahl „Keine Fremdadressen“ lädt die Liste leer, „Alle Fremdadressen“ wieder mit den Kunden, beides ohne Meldung (beim
+			// Neuladen war die Quelle der Grids null: NullReferenceException aus dem Anzeigen der Detaildaten).
+			programm.Lauf.ImFenster("PersonVerwaltung", Vorwahl, nurAnstossen: true, argument: "1");
+			Assert.Equal("geladen", programm.Warten("PersonVerwaltung", NeuGeladen, ""));
+			programm.Lauf.ImFenster("PersonVerwaltung", Vorwahl, nurAnstossen: true, argument: "0");
+			Assert.Equal("geladen", programm.Warten("PersonVerwaltung", NeuGeladen, "Filter Zwei KG"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
