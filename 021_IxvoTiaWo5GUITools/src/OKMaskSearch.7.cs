@@ -522,7 +522,9 @@ namespace IxvoTia.Wo5.GUITools
                     }
                     catch (InvalidOperationException ioe)
                     {
-                        MessageBox.Show(ioe.Message, @"Person Nummernkreis", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        // Im Thread des Steuerelements gezeigt: aus dem Hintergrund (TempKdNrInitHandling) sperrte Monos modale Schleife die Maske
+                        // von dort, ihr Schreibmarken-Timer lief dann in dieser Schleife, und selten folgte „Index was out of range“ (CheckTimers).
+                        this.Invoke((Action)(() => MessageBox.Show(ioe.Message, @"Person Nummernkreis", MessageBoxButtons.OK, MessageBoxIcon.Error)));
                         break;
                     }
                     catch (System.Data.DataException de)

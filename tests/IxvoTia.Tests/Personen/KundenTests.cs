@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Tests.Framework;
@@ -26,18 +27,27 @@ namespace IxvoTia.Tests.Personen
 		[Fact]
 		public void Neuer_Kunde_ohne_Nummernkreis_nach_Meldung_eigene_Firma_gespeichert_dann_mit_Kundennummer()
 		{
-			List<string> meldungen = Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske => new Action[]
+			string fremd = null;
+			List<string> meldungen = Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske =>
 			{
-				() =>
+				// Die Meldung sperrt die Maske nur aus deren Thread (aus dem Hintergrund der Nummernvergabe gezeigt, sperrte Mono sie von
+				// dort, und selten folgte „Index was out of range“).
+				int eigener = Thread.CurrentThread.ManagedThreadId;
+				maske.EnabledChanged += (s, e) => fremd = fremd ?? (Thread.CurrentThread.ManagedThreadId != eigener ? Environment.StackTrace : null);
+				return new Action[]
 				{
-					Control stammdaten = Feld<Control>(maske, "Stammdaten");
-					Setze(stammdaten, "Firma", "Müller GmbH");
-					Setze(stammdaten, "Ort", "Berlin");
-					Setze(stammdaten, "UStId", "DE123456789");
-					Feld<Control>(maske, "Telefon1").Text = "030 123";
-				},
+					() =>
+					{
+						Control stammdaten = Feld<Control>(maske, "Stammdaten");
+						Setze(stammdaten, "Firma", "Müller GmbH");
+						Setze(stammdaten, "Ort", "Berlin");
+						Setze(stammdaten, "UStId", "DE123456789");
+						Feld<Control>(maske, "Telefon1").Text = "030 123";
+					},
+				};
 			});
 			Assert.StartsWith("Nummernkreis: Kein passender Nummernkreis gefunden!", Assert.Single(meldungen));
+			Assert.True(fremd == null, "Maske aus fremdem Thread gesperrt: " + fremd);
 			DataTable kunde = Db.Tabelle(erst.MandantDb, "SELECT p.[Ort],p.[PersonTyp_FixedChoiceID],k.[Telefon1],p.[USTIdNr] FROM [TPerson] p JOIN [TPersonKommunikationsDaten] k ON k.[PersonID]=p.[PersonID] WHERE p.[Firma]='Müller GmbH'");
 			Assert.Equal("Berlin", Assert.Single(kunde.Rows.Cast<DataRow>())["Ort"]);
 			Assert.Equal(1L, Convert.ToInt64(kunde.Rows[0]["PersonTyp_FixedChoiceID"]));
