@@ -573,7 +573,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								case TArtikelTyp_FixedChoice.ID.Gruppe_geschlossen:
 								case TArtikelTyp_FixedChoice.ID.Gruppe_geöffnet:
 									{
-										bool insertParamsResult = Trigger.GetInsertParams(true, true, out InsertIndex, out t);
+										bool insertParamsResult = Trigger.GetInsertParams(true, false, out InsertIndex, out t);
+										DataRow Getippt = null;
 
 										var Group = Row.GetChildRows("TArtikel_TArtikelSetDetail");
 
@@ -606,14 +607,19 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 													}
 												}
 
-												// NewRow behandlung
-												if (selectedRow.RowState == DataRowState.Detached) ((DataRowView)DGVArtikel.DataSource[InsertIndex]).Delete();
-												selectedRow.Delete();
+												// NewRow behandlung: die getippte Zeile am Ende nimmt wie beim einzelnen Artikel den letzten Teil auf
+												// (gelöscht schrieb Monos Raster das Getippte danach in die gelöschte Zeile)
+												if (selectedRow.RowState == DataRowState.Detached) Getippt = selectedRow;
+												else selectedRow.Delete();
 											}
 										}
 
 										okGridRowSortingArtikel.InsertAt(InsertIndex, Rows, false, true);
 										NotifyInsertErrors(errZA, errSR);
+										Action<DataRow> Hinzufuegen = Zeile => {
+											if (Getippt == null || Zeile != Rows[Rows.Length - 1]) t.Rows.Add(Zeile);
+											else foreach (DataColumn Col in t.Columns) if (!Col.ReadOnly) Getippt[Col] = Zeile[Col];
+										};
 
 										// With a factor of 1 the rows are added unchanged.
 										// Otherwise each non-null Anzahl is scaled before its row
@@ -624,10 +630,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 											{
 												object v = Zeile[anzCol];
 												if (v != DBNull.Value) Zeile[anzCol] = Convert.ToDecimal(v) * quotient;
-												t.Rows.Add(Zeile);
+												Hinzufuegen(Zeile);
 											}
 										}
-										else foreach (DataRow Zeile in Rows) t.Rows.Add(Zeile);
+										else foreach (DataRow Zeile in Rows) Hinzufuegen(Zeile);
 
 										// Set the Navigation
 										if (Rows.Length <= 1) NavAction = OKGridBase.CellNav_StandardAction.DropDownSearchResult;

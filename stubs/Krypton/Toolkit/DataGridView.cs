@@ -103,7 +103,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		private void NeuenEintragVerwerfen(BindingSource bs)
 		{
 			bs.RaiseListChangedEvents = false;
-			try { ((ICancelAddNew)bs).CancelNew(bs.IndexOf(_NeuerEintrag)); _NeuerEintrag = null; }
+			// Monos BindingSource verwirft den Eintrag nur an der Stelle, an der er angelegt wurde: kam davor eine Zeile in die Liste
+			// („Artikel suchen...“ aus der neuen Zeile), blieb er stehen, und die nächste neue Zeile schrieb in ihn.
+			try { int Index = bs.IndexOf(_NeuerEintrag); ((ICancelAddNew)bs).CancelNew(Index); if (Index >= 0 && bs.IndexOf(_NeuerEintrag) == Index) ((IEditableObject)_NeuerEintrag).CancelEdit(); _NeuerEintrag = null; }
 			finally { bs.RaiseListChangedEvents = true; }
 			// Die Position des CurrencyManagers zeigte noch auf den verworfenen Eintrag.
 			typeof(CurrencyManager).GetField("listposition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(bs.CurrencyManager, bs.Count - 1);

@@ -562,10 +562,11 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("0.00|0.00|0.00", ArtikelEinfuegen(programm, "FX-1"));
 			BezeichnungSuchen("Regalsa", "KS-1");
+			// Die Zeile der Suche steht nicht mehr als leere Position daneben: sie nimmt den Teil der Stückliste auf.
 			string zeilen = null;
 			for (int i = 0; i < 50 && zeilen != "FX-1|1|,KB-1|4|12.50"; i++, Thread.Sleep(200))
 				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m => string.Join(",", ((DataGridView)Feld(m, "DGVPositionen")).Rows.Cast<DataGridViewRow>()
-					.Where(r => !r.IsNewRow && ((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"] is string).Select(r => (DataRowView)r.DataBoundItem)
+					.Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem)
 					.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2:0.00}", v["_vew_Artikel Nr"], v["_vewflt2_Anzahl"], v["_vewcy2_Preis"]))));
 			Assert.Equal("FX-1|1|,KB-1|4|12.50", zeilen);
 			string summen = null;
