@@ -144,10 +144,27 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		// Löschen des letzten Eintrags einer Seite „ein Datensatz vorhanden“. Wie unter .NET folgt es der Änderung.
 		private IBindingList _GebundeneListe;
 
+		// Mono: bekommt das Raster seine Quelle, solange es in keinem Fenster steht (BindingContext null), bindet Monos DataGridView
+		// sie nicht, und wird es eingehängt, meldet Mono den BindingContext nur schon angelegten Steuerelementen (.NET bindet dann):
+		// die Detailliste „Vorgänge“ der Seite Historie (019), deren Seite erst nach dem Laden eingehängt wird, blieb ohne Spalten
+		// und Zeilen. Wird das Raster im Fenster angelegt, bindet es die Quelle.
+		private bool _OhneBindung;
+
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (_OhneBindung && BindingContext != null)
+			{
+				_OhneBindung = false;
+				OnBindingContextChanged(EventArgs.Empty);
+			}
+		}
+
 		protected override void OnDataSourceChanged(EventArgs e)
 		{
 			base.OnDataSourceChanged(e);
 			if (!_Mono) return;
+			_OhneBindung = DataSource != null && BindingContext == null;
 			if (_GebundeneListe != null) _GebundeneListe.ListChanged -= GebundeneListe_ListChanged;
 			_GebundeneListe = DataSource as IBindingList;
 			if (_GebundeneListe != null) _GebundeneListe.ListChanged += GebundeneListe_ListChanged;

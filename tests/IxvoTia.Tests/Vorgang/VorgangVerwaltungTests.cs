@@ -86,7 +86,8 @@ namespace IxvoTia.Tests.Vorgang
 
 		/// <summary>
 		/// In der Domäne des Plug-ins: wechselt auf die Seite "Historie" und gibt, sobald sie geladen ist, die Vorgangsketten
-		/// mit den Nummern ihrer Vorgänge zurück (Bezeichnung: Nummer,Nummer je Kette).
+		/// mit den Nummern ihrer Vorgänge zurück (Bezeichnung: Nummer,Nummer je Kette), dazu die Nummern, die die Detailliste
+		/// „Vorgänge“ zur gewählten Kette „Küche Holz“ zeigt (Liste: Nummer,Nummer).
 		/// </summary>
 		private static string Historie(Form liste)
 		{
@@ -102,11 +103,22 @@ namespace IxvoTia.Tests.Vorgang
 				return null;
 			}
 			var grid = (DataGridView)liste.GetType().GetField("DGVMainHistory", Intern).GetValue(liste);
+			// Die Kette des Tests gewählt (andere Tests legen weitere an); ihre Detailliste „Vorgänge“ zeigt ihre Vorgänge: die
+			// Nummern, wie ihre Zellen sie zeigen.
+			DataGridViewRow gewaehlt = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["Bezeichnung"], "Küche Holz"));
+			if (gewaehlt != null && grid.CurrentRow != gewaehlt)
+			{
+				ImPlugin.Sichtbar(grid).CurrentCell = gewaehlt.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			var vorgaenge = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVDetailVorgaenge", Intern).GetValue(liste));
+			string gezeigt = string.Join(",", vorgaenge.Rows.Cast<DataGridViewRow>().Where(r => r.Visible && vorgaenge.Columns.Contains("Vorgangsnummer"))
+				.Select(r => r.Cells["Vorgangsnummer"].FormattedValue).OrderBy(n => n));
 			return string.Join("\n", grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
 			{
 				DataRow kette = ((DataRowView)r.DataBoundItem).Row;
 				return kette["Bezeichnung"] + ": " + string.Join(",", kette.GetChildRows("TVorgangHistorie_TVorgangHistorieDetail").Select(v => v["Vorgangsnummer"]).OrderBy(n => n));
-			}));
+			})) + "\nListe: " + gezeigt;
 		}
 
 		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
@@ -201,13 +213,14 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
 				gerollt = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenRollen, argument: "R-1001");
 			string ketten = null;
-			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(ketten ?? "").Contains("Küche Holz") && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
-			// Die Kette auf der Seite "Historie": alle vier Vorgänge.
+			// Die Kette auf der Seite "Historie": alle vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
+			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			string[] liste = zeilen.Split('\n');
 			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
