@@ -23,6 +23,7 @@
 //   CREATE TABLE: Spalte "int ... IDENTITY(1,1) ... PRIMARY KEY" -> "INTEGER ... PRIMARY KEY AUTOINCREMENT";
 //     "CREATE TABLE X;" ohne Spalten (Access-Weg) -> Tabelle mit der verborgenen Platzhalterspalte
 //   Access: UPDATE A INNER JOIN B ON c SET A.x = B.y [WHERE w] -> UPDATE A SET x = B.y FROM B WHERE c [AND (w)]
+//   UPDATE T SET T.x = .. -> UPDATE T SET x = ..
 //   ALTER TABLE T ADD [COLUMN] a .., b ..       -> je Spalte ADD COLUMN, wo SQLite es kann, sonst Neuaufbau
 //   ALTER TABLE T ALTER COLUMN c typ            -> Neuaufbau der Tabelle mit dem neuen Typ
 //   ALTER TABLE T ADD CONSTRAINT n FOREIGN KEY  -> Eintrag in [__ixvotia_fk] und Trigger (CASCADE / NO ACTION)
@@ -139,6 +140,14 @@ namespace IxvoTia.Stubs.SqlServer
                     .Select(a => string.Join(" ", a.Skip(a.Count > 3 && a[1].IsOp(".") && a[3].IsOp("=") ? 2 : 0).Select(t => t.Text)));
                 Statement = TSqlTokens.Tokenize("UPDATE " + s[1].Text + " SET " + string.Join(", ", assignments) + " FROM " + part(4, on) + " WHERE " + part(on + 1, set)
                     + (where < 0 ? string.Empty : " AND (" + part(where + 1, s.Count) + ")"));
+            }
+            else if (s[0].Is("UPDATE") && s.Count > 4 && s[2].Is("SET") && s[4].IsOp(".") && string.Equals(s[3].Name, s[1].Name, StringComparison.OrdinalIgnoreCase))
+            {
+                // UPDATE T SET T.x = .. (SQL Server und Access); SQLite nimmt die Spalte hinter SET nur ohne Tabelle.
+                int where = s.FindIndex(3, t => t.Is("WHERE") || t.Is("FROM"));
+                var assignments = TSqlTokens.SplitTopLevel(s.GetRange(3, (where < 0 ? s.Count : where) - 3))
+                    .Select(a => string.Join(" ", a.Skip(a.Count > 3 && a[1].IsOp(".") && a[3].IsOp("=") && string.Equals(a[0].Name, s[1].Name, StringComparison.OrdinalIgnoreCase) ? 2 : 0).Select(t => t.Text)));
+                Statement = TSqlTokens.Tokenize("UPDATE " + s[1].Text + " SET " + string.Join(", ", assignments) + (where < 0 ? string.Empty : " " + string.Join(" ", s.Skip(where).Select(t => t.Text))));
             }
             pieces.Add(SqlPiece.Plain(Expressions(StripDbo(Statement), Ctx)));
             return pieces;

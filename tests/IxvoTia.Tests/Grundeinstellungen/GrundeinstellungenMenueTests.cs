@@ -109,6 +109,45 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Equal(0.19, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, "SELECT Wert FROM TArtikelMWSt_FixedChoice WHERE Bezeichnung='19 %'").Rows[0][0]), 3);
 		}
 
+		/// <summary>
+		/// Job: „Auswahlboxinhalte“, Kategorie Zahlungsziel: ein neues Ziel, das ein Kunde trägt, gewählt, „Löschen“, Rückfrage mit Ja; es
+		/// fehlt in der Liste und in der Tabelle, der Kunde verliert den Verweis (vorher „SQLite error … near ".": syntax error“ aus
+		/// UPDATE TPerson SET TPerson.… = NULL, nichts gelöscht).
+		/// </summary>
+		[Fact]
+		public void Zahlungsziel_eines_Kunden_loeschen()
+		{
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, "Zielkunde Löschen");
+			programm.Lauf.MenueeintragOeffnen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)");
+			Warten(Kategorie, "Zahlungsziel");
+			Warten(Neu, "Ziel zum Löschen");
+			Assert.Contains("Ziel zum Löschen", Warten(Zeilen, "Bezeichnung").Split(';'));
+			object ziel = Db.Tabelle(programm.Lauf.MandantDb, "SELECT VorgangZahlungsZiel_ChoiceID FROM TVorgangZahlungsZiel_Choice WHERE Bezeichnung='Ziel zum Löschen'").Rows[0][0];
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.ExecuteQueryExt("UPDATE [TPerson] SET [VorgangZahlungsZiel_ChoiceID]=@param0 WHERE [PersonID]=@param1", ziel, kunde);
+			programm.Lauf.ImFenster("Settings", ZeileLoeschen, nurAnstossen: true, argument: "Ziel zum Löschen");
+			Assert.Equal("Soll dieser Eintrag wirklich gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
+			Assert.True(Warten(Geloescht, "Ziel zum Löschen") != null, "nicht gelöscht; Meldungen: " + string.Join(" | ", programm.Lauf.Meldungen()));
+			programm.Lauf.ImFenster("Settings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal(0, Db.Tabelle(programm.Lauf.MandantDb, "SELECT * FROM TVorgangZahlungsZiel_Choice WHERE Bezeichnung='Ziel zum Löschen'").Rows.Count);
+			Assert.Equal(DBNull.Value, Db.Tabelle(programm.Lauf.MandantDb, "SELECT VorgangZahlungsZiel_ChoiceID FROM TPerson WHERE PersonID=" + kunde).Rows[0][0]);
+		}
+
+		/// <summary>"" sobald keine Zeile des Rasters die Bezeichnung des Arguments trägt, sonst null.</summary>
+		private static string Geloescht(Form f) => ((BindingSource)((DataGridView)Feld(f, "DGV_Details")).DataSource).Cast<DataRowView>()
+			.Any(z => Convert.ToString(z["Bezeichnung"]) == Programmlauf.Argument) ? null : "";
+
+		/// <summary>Die Zeile des Rasters mit der Bezeichnung des Arguments gewählt und „Löschen“ geklickt (die Rückfrage ist modal).</summary>
+		private static string ZeileLoeschen(Form f)
+		{
+			var raster = Sichtbar((DataGridView)Feld(f, "DGV_Details"));
+			raster.CurrentCell = raster.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Bezeichnung"]) == Programmlauf.Argument).Cells["Bezeichnung"];
+			Sichtbar((Button)Feld(f, "ButtonDelete")).PerformClick();
+			return "";
+		}
+
 		private static string Kategorie(Form f)
 		{
 			var liste = Sichtbar((ListBox)Feld(f, "ListKategorie"));
