@@ -34,6 +34,8 @@ namespace IxvoTia.Wo5.GUITools
 
         readonly Lazy<MethodInfo> miChangeRecordState = new Lazy<MethodInfo>(() => 
             typeof(CurrencyManager).GetMethod("ChangeRecordState", System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Instance));
+        readonly Lazy<MethodInfo> miResetList = new Lazy<MethodInfo>(() =>
+            typeof(BindingSource).GetMethod("ResetList", System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Instance));
 
         public bool IsEventSuspended { get { return SuspendEventCount > 0; } }
 
@@ -117,21 +119,24 @@ namespace IxvoTia.Wo5.GUITools
 
         /// <summary>
         /// Monos BindingSource holt die Liste einer Beziehung über einer leeren Elternliste nicht neu, wenn die Elternliste
-        /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged): dann wird sie hier über ihr DataMember neu gebunden.
-        /// Beim Binden einer neuen Elternliste steht deren Position noch auf der alten Liste (Current wirft dann "list position").
+        /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged), und wird sie leer (etwa durch ihren Filter), meldet
+        /// Monos CurrencyManager keinen Wechsel der aktuellen Zeile: die Liste zeigte weiter die Zeilen der vorigen (.NET leert sie). Dann wird
+        /// sie hier mit Monos ResetList neu geholt (nicht über ein leeres DataMember: dessen Liste ist die DataView der Elternliste, und der
+        /// eigene Filter ersetzte deren Filter). Beim Binden einer neuen Elternliste steht deren Position noch auf der alten Liste (Current wirft dann "list position").
         /// </summary>
         private void Eltern_CurrentChanged(object sender, EventArgs e)
         {
             if (sender == DataSource && sender is BindingSource Eltern && Eltern.Position > -1 && Eltern.Position < Eltern.Count && ListeUeberLeererElternliste)
             {
-                // Die aufgeschobene Sortierung gilt erst wieder der Liste der Beziehung, nicht der Elternliste dazwischen.
-                string member = DataMember, sort = SortOhneListe;
+                // Die aufgeschobene Sortierung gilt der neu geholten Liste der Beziehung.
+                string sort = SortOhneListe;
                 SortOhneListe = null;
-                DataMember = "";
-                DataMember = member;
+                miResetList.Value.Invoke(this, null);
                 if (sort != null)
                     Sort = sort;
             }
+            else if (sender == DataSource && sender is BindingSource LeereEltern && LeereEltern.Count == 0 && List is System.Data.DataView && !string.IsNullOrEmpty(DataMember))
+                miResetList.Value.Invoke(this, null);
         }
 
         /// <summary>
