@@ -6,6 +6,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace IxvoTia.OfficeKit.Krypton.Toolkit
@@ -158,11 +159,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		/// Der RTF-Inhalt; wie im Windows-RTF-Feld steht die Einfügemarke nach dem Setzen am Anfang. Monos Feld ließ sie am Ende, und
 		/// endete der Text ohne Absatzmarke bei gesetzter Schrift, warf beim Anlegen des Fensters die Abfrage der Ausrichtung
 		/// (NullReferenceException in Document.ParagraphStart: ein gespeicherter, ganz überschriebener Mahntext öffnete nicht wieder).
+		/// Wie dort schließt die letzte Absatzmarke vor dem Ende des RTF den letzten Absatz ab, und Rtf schreibt jeden Absatz mit seiner
+		/// Absatzmarke: Monos Feld machte beim Setzen aus ihr einen weiteren, leeren Absatz (ein Text wuchs bei jedem Speichern um einen)
+		/// und schrieb nach einem über SelectedText ersetzten Text den letzten Absatz ohne sie.
 		/// </summary>
 		public new string Rtf
 		{
-			get => base.Rtf;
-			set { base.Rtf = value; Select(0, 0); }
+			get { string rtf = base.Rtf; return Regex.Matches(rtf, @"\\par\b").Count < Lines.Length ? rtf.Insert(rtf.LastIndexOf('}'), "\\par\n") : rtf; }
+			set { base.Rtf = value == null ? value : Regex.Replace(value, @"\\par(?=(\s*\})+[\s\0]*$)", ""); Select(0, 0); }
 		}
 
 		protected override void OnMouseUp(MouseEventArgs mevent)

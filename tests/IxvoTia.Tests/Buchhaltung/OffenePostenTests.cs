@@ -385,7 +385,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Empty(programm.Geschlossen("MahnungEinstellungen"));
 			DataRow gespeichert = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Frist], [TextOben] FROM [TVorgangMahnungDetail_FixedChoice] WHERE [VorgangMahnungDetail_FixedChoiceID]=3").Rows[0];
 			Assert.Equal(10, Convert.ToInt32(gespeichert[0]));
-			Assert.Contains("Bitte zahlen Sie bis zum Termin.}", (string)gespeichert[1]);
+			Assert.Contains("Bitte zahlen Sie bis zum Termin.\\par", (string)gespeichert[1]);
 
 			programm.Lauf.MenueeintragOeffnen("Zweite Mahnung (Text)");
 			var meldungen = new List<string>();
@@ -400,6 +400,34 @@ namespace IxvoTia.Tests.Buchhaltung
 			meldungen.AddRange(programm.Geschlossen("MahnungEinstellungen"));
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			Assert.Equal("Bitte zahlen Sie bis zum Termin.|10", text);
+		}
+
+		/// <summary>
+		/// „Erste Mahnung (Text)“: je Öffnen eine Zeile mit Absatzmarke am Ende des oberen Textblocks angefügt und mit OK gespeichert;
+		/// beim Wiederöffnen steht der Text so da, wie er gespeichert wurde (Monos RTF-Feld machte aus der letzten Absatzmarke beim Laden
+		/// einen weiteren Absatz: der Text wuchs bei jedem Speichern um einen).
+		/// </summary>
+		[Fact]
+		public void Mahntext_mit_Absatzmarke_am_Ende_waechst_nicht()
+		{
+			var gezeigt = new List<string>();
+			foreach (string zeile in new[] { "Sehr geehrte Damen und Herren,\n", "bitte zahlen Sie.\n", "" })
+			{
+				programm.Lauf.MenueeintragOeffnen("Erste Mahnung (Text)");
+				gezeigt.Add(programm.Warten("MahnungEinstellungen", f =>
+				{
+					if (!f.Visible) return null;
+					var box = Sichtbar((RichTextBox)Feld(Feld(f, "EditorTextblockOben"), "RtfBox"));
+					string text = box.Text;
+					box.Focus();
+					box.Select(box.TextLength, 0);
+					box.SelectedText = Programmlauf.Argument;
+					Ok(f);
+					return text;
+				}, zeile));
+				Assert.Empty(programm.Geschlossen("MahnungEinstellungen"));
+			}
+			Assert.Equal(new[] { "Sehr geehrte Damen und Herren,\n", "Sehr geehrte Damen und Herren,\nbitte zahlen Sie.\n" }, gezeigt.Skip(1));
 		}
 	}
 }
