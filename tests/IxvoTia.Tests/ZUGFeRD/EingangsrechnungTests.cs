@@ -268,7 +268,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// "Eingangsrechnung (neu)", Teilbeträge: in der leeren neuen Zeile zuerst der Satz, „0“ in MWSt getippt und Tab: die
+		/// "Eingangsrechnung (neu)", Teilbeträge: in der leeren neuen Zeile zuerst der Satz, „19“ in MWSt getippt und Tab: die
 		/// Nachschlageliste zeigt ihn, OK trägt ihn in die Zeile, und Tab führt wie unter .NET in die nächste neue Zeile, die Eingabe
 		/// bleibt im Raster (vorher ging Tab aus dem Raster, die Zeile wurde mitten in der Prüfung übernommen); dort Brutto 119 → Netto 100.
 		/// </summary>
@@ -285,7 +285,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 				raster.Focus();
 				raster.CurrentCell = Teilbetrag(m, -1, "MWSt");
 				raster.BeginEdit(true);
-				Sichtbar(raster.EditingControl).Text = "0";
+				Sichtbar(raster.EditingControl).Text = "19";
 				typeof(Control).GetMethod("OnKeyDown", Intern).Invoke(raster.EditingControl, new object[] { new KeyEventArgs(Keys.Tab) });
 				return null;
 			}, nurAnstossen: true);
