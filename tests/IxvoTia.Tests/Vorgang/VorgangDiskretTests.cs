@@ -537,6 +537,17 @@ namespace IxvoTia.Tests.Vorgang
 					return "gewählt";
 				}, argument: satz);
 			Assert.Equal("gewählt", gewaehlt);
+			// Die Liste zeigt ihre Spalten, wie die Namen es sagen (wie die Listen des Programms): keine inneren Namen (_vprc_Wert),
+			// vorn Bezeichnung und Wert, der Wert in Prozent.
+			if (getippt != null)
+				Assert.Equal("Bezeichnung|Wert|19.00%", programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					DataGridView liste = Sichtbar(f.Controls.OfType<DataGridView>().Single());
+					var spalten = liste.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+					DataGridViewRow gewaehlte = liste.Rows.Cast<DataGridViewRow>().First(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, Programmlauf.Argument)));
+					return string.Join("|", spalten.Select(c => c.HeaderText).Where(u => u.StartsWith("_")).Concat(spalten.Take(2).Select(c => c.HeaderText)))
+						+ "|" + gewaehlte.Cells[spalten[1].Index].FormattedValue;
+				}, argument: satz));
 			programm.Lauf.ImFenster("VorgangDiskret", m =>
 			{
 				Control feld = Sichtbar(((DataGridView)Feld(m, "DGVPositionen")).EditingControl);

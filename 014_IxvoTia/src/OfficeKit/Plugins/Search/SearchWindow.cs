@@ -51,6 +51,18 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             Grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             Grid.MultiSelect = false;
             Grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) Finish(DataBaseSearch.RequestedAction.Ok); };
+            // Überschrift, Sichtbarkeit und Format liest die Spalte wie in den Listen des Programms (OKGrid.CheckColumn) aus ihrem
+            // Namen (_vprc_Wert: „Wert“, 19.00%); nach jedem Binden, Mono legt die Spalten beim Zeigen des Fensters neu an.
+            Grid.DataBindingComplete += (s, e) =>
+            {
+                foreach (DataGridViewColumn Spalte in Grid.Columns)
+                {
+                    DataColumnParser.DataColumnParseResult Result = new DataColumnParser.DataColumnParseResult(Spalte.DataPropertyName);
+                    Spalte.HeaderText = Result.DataColumnName;
+                    Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible;
+                    Spalte.DefaultCellStyle.Format = FloatFormatHelpers.GetFormat(Result, SettingsManager.GetSettings());
+                }
+            };
             CmdOk.Text = "OK";
             CmdOk.Click += (s, e) => Finish(DataBaseSearch.RequestedAction.Ok);
             CmdCancel.Text = "Abbrechen";
