@@ -256,21 +256,8 @@ namespace IxvoTia.Wo5.Vorgang
         /// </summary>
         private void ZahlungszielUebernehmen()
         {
-            DataTable Ziel;
-            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Zahlungsziel"))
-                Ziel = Db.DbQueryTable("SELECT [TVorgangZahlungsZiel_Choice].[Bezeichnung],COALESCE([TVorgangZahlungsZiel_Choice].[Frist],0) AS [Frist] FROM [TPerson] " +
-                    "INNER JOIN [TVorgangZahlungsZiel_Choice] ON [TPerson].[VorgangZahlungsZiel_ChoiceID] = [TVorgangZahlungsZiel_Choice].[VorgangZahlungsZiel_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Kunde.PersonID);
-            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
-            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangZahlungsZiel"))
-                Alt.Delete();
-            if (Ziel.Rows.Count == 0)
-                return;
-            DataRow Neu = WorkingDataSet.Tables["TVorgangZahlungsZiel"].NewRow();
-            Neu["VorgangID"] = Kopf["VorgangID"];
-            Neu["Beschreibung"] = Ziel.Rows[0]["Bezeichnung"];
-            Neu["Frist"] = Convert.ToInt32(Ziel.Rows[0]["Frist"]);
-            Neu["Datum"] = ((DateTime)Kopf["Datum"]).AddDays(Convert.ToInt32(Ziel.Rows[0]["Frist"]));
-            WorkingDataSet.Tables["TVorgangZahlungsZiel"].Rows.Add(Neu);
+            WahlDesKundenUebernehmen("VorgangZahlungsZiel", "COALESCE([TVorgangZahlungsZiel_Choice].[Frist],0) AS [Frist]",
+                Neu => Neu["Datum"] = ((DateTime)WorkingDataSet.Tables[0].Rows[0]["Datum"]).AddDays(Convert.ToInt32(Neu["Frist"])));
         }
 
         /// <summary>
@@ -279,21 +266,30 @@ namespace IxvoTia.Wo5.Vorgang
         /// </summary>
         private void SkontoUebernehmen()
         {
-            DataTable Skonto;
-            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Skonto"))
-                Skonto = Db.DbQueryTable("SELECT [TVorgangSkonto_Choice].[Bezeichnung],[TVorgangSkonto_Choice].[Frist],[TVorgangSkonto_Choice].[Wert] FROM [TPerson] " +
-                    "INNER JOIN [TVorgangSkonto_Choice] ON [TPerson].[VorgangSkonto_ChoiceID] = [TVorgangSkonto_Choice].[VorgangSkonto_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Kunde.PersonID);
+            WahlDesKundenUebernehmen("VorgangSkonto", "[TVorgangSkonto_Choice].[Frist],[TVorgangSkonto_Choice].[Wert]", Neu => { });
+        }
+
+        /// <summary>
+        /// Die Wahl des Kunden (TPerson.&lt;Art&gt;_ChoiceID aus T&lt;Art&gt;_Choice) als einzige Zeile T&lt;Art&gt; des Vorgangs: ihre Bezeichnung
+        /// als Beschreibung und die Spalten, ergänzt vor dem Einfügen; ohne Wahl keine Zeile.
+        /// </summary>
+        private void WahlDesKundenUebernehmen(string Art, string Spalten, Action<DataRow> Ergaenzen)
+        {
+            DataTable Wahl;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_" + Art))
+                Wahl = Db.DbQueryTable(string.Format("SELECT [T{0}_Choice].[Bezeichnung] AS [Beschreibung],{1} FROM [TPerson] INNER JOIN [T{0}_Choice] " +
+                    "ON [TPerson].[{0}_ChoiceID] = [T{0}_Choice].[{0}_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Art, Spalten), Kunde.PersonID);
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
-            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangSkonto"))
+            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_T" + Art))
                 Alt.Delete();
-            if (Skonto.Rows.Count == 0)
+            if (Wahl.Rows.Count == 0)
                 return;
-            DataRow Neu = WorkingDataSet.Tables["TVorgangSkonto"].NewRow();
+            DataRow Neu = WorkingDataSet.Tables["T" + Art].NewRow();
             Neu["VorgangID"] = Kopf["VorgangID"];
-            Neu["Beschreibung"] = Skonto.Rows[0]["Bezeichnung"];
-            Neu["Frist"] = Skonto.Rows[0]["Frist"];
-            Neu["Wert"] = Skonto.Rows[0]["Wert"];
-            WorkingDataSet.Tables["TVorgangSkonto"].Rows.Add(Neu);
+            foreach (DataColumn Spalte in Wahl.Columns)
+                Neu[Spalte.ColumnName] = Wahl.Rows[0][Spalte];
+            Ergaenzen(Neu);
+            WorkingDataSet.Tables["T" + Art].Rows.Add(Neu);
         }
 
         /// <summary>
