@@ -449,8 +449,11 @@ namespace IxvoTia.Wo5.Vorgang
             if (e.Item.Name != PageDetailMahnungsablauf.Name)
                 ResetTitle();
             // Detail data is loaded on demand, and only if it is not loaded yet, so switching back
-            // to a detail page does not query the database again.
-            UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
+            // to a detail page does not query the database again. Not while the master page is being switched
+            // (selection suspended): hiding the old detail pages selects the next one, which belongs to the page
+            // being left; its key (VorgangID) is not in the master grid of "Historie".
+            if (!OkNavigatorDetail.IsSelectSuspended)
+                UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
             SetCmdsInAddictionToTabPageContext(e.Item.Name);
         }
 

@@ -121,6 +121,24 @@ namespace IxvoTia.Tests.Vorgang
 			})) + "\nListe: " + gezeigt;
 		}
 
+		/// <summary>
+		/// In der Domäne des Plug-ins: wechselt auf die Seite mit dem Text (Argument) und gibt "", sobald sie gewählt ist; ein
+		/// offener Dialog wird geschlossen und gemeldet.
+		/// </summary>
+		private static string SeiteWaehlen(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorContent", Intern) == null) typ = typ.BaseType;
+			var navigator = (TabControl)typ.GetField("OkNavigatorContent", Intern).GetValue(liste);
+			TabPage seite = ImPlugin.Sichtbar(navigator).TabPages.Cast<TabPage>().Single(p => p.Text == Programmlauf.Argument);
+			if (navigator.SelectedTab == seite)
+				return "";
+			navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+			return null;
+		}
+
 		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
 		private static string DialogSchliessen(Form liste)
 		{
@@ -215,12 +233,22 @@ namespace IxvoTia.Tests.Vorgang
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			// Eine andere Seite und zurück auf "Historie": ohne Meldung, die Detailliste zeigt wieder die Vorgänge der Kette
+			// (zurück meldete die Liste „CurrentRow Index der BindingSource außerhalb der möglichen DataGridView Rows.“).
+			string gewechselt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gewechselt == null; Thread.Sleep(500))
+				gewechselt = programm.Lauf.ImFenster("VorgangVerwaltung", SeiteWaehlen, argument: "Alle Vorgänge");
+			string zurueck = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((zurueck ?? "").Contains("Küche Holz") && !zurueck.EndsWith("Liste: ")) && !(zurueck ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				zurueck = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
 			// Die Kette auf der Seite "Historie": alle vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
+			Assert.Equal("", gewechselt);
+			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (zurueck ?? "").Split('\n'));
 			string[] liste = zeilen.Split('\n');
 			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
