@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -180,6 +181,31 @@ namespace IxvoTia.Wo5.GUITools
 			}
 		
 		}
+
+        /// <summary>
+        /// Monos Binding schreibt bei jeder Validierung den Text in die Quelle, .NETs nur einen seit dem Anzeigen geänderten (ein
+        /// unberührtes leeres Feld schrieb "" über DBNull, etwa beim Schließen über ValidateChildren). Eine Bindung, deren Quelle
+        /// noch diesen Text zeigt, ruht darum unter Mono für diese Validierung.
+        /// </summary>
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            List<Binding> ruhend = new List<Binding>();
+            if (Type.GetType("Mono.Runtime") != null)
+                foreach (Binding b in this.DataBindings)
+                    if (b.PropertyName == "Text" && b.DataSourceUpdateMode == DataSourceUpdateMode.OnValidation && b.IsBinding
+                        && b.BindingManagerBase.Count > 0 && b.BindingManagerBase.Position >= 0
+                        && TypeDescriptor.GetProperties(b.BindingManagerBase.Current).Find(b.BindingMemberInfo.BindingField, true) is PropertyDescriptor pd)
+                    {
+                        object wert = pd.GetValue(b.BindingManagerBase.Current);
+                        if (this.Text == Convert.ToString(wert == null || wert == DBNull.Value ? b.NullValue : wert))
+                        {
+                            b.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+                            ruhend.Add(b);
+                        }
+                    }
+            try { base.OnValidating(e); }
+            finally { foreach (Binding b in ruhend) b.DataSourceUpdateMode = DataSourceUpdateMode.OnValidation; }
+        }
 
 
         protected override void Dispose(bool disposing)

@@ -329,6 +329,36 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
+		/// Eine Suche, die keine Rechnung findet, leert die Liste; ein Klick auf „Schließen“ schließt sie beim ersten Mal. Vorher schrieb
+		/// Monos Bindung beim Validieren des Formulars das unberührte leere Feld „Kunde (Bemerkung)“ als "" über die leere Bemerkung eines
+		/// Kunden, ihr Änderungsdatum suchte den Vorgang der leeren Liste (NullReferenceException), und Mono brach das Schließen ab.
+		/// </summary>
+		[Fact]
+		public void Schliessen_ueber_leerer_Liste()
+		{
+			Rechnung(programm, "RE-OPL-" + DateTime.Now.Ticks % 100000);
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			Assert.Equal("leer", programm.Warten("OffenePostenVerwaltung", f =>
+			{
+				object suche = Feld(f, "OkSearchBarMaster");
+				var grid = (DataGridView)Feld(f, "DGVMainOffenePosten");
+				if (!f.Visible || !Geladen(f) || Feld(suche, "_ActualSession") == null)
+					return null;
+				if (grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is DataRowView))
+				{
+					var feld = Sichtbar((Control)Feld(suche, "TextBoxSearch"));
+					if (feld.Text != "keine solche Firma")
+						feld.Text = "keine solche Firma";
+					return null;
+				}
+				return "leer";
+			}));
+			// Wie ein Klick auf „Schließen“: der Knopf nimmt den Fokus und löst aus.
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => { var knopf = Sichtbar((Button)Feld(f, "OkButtonOK")); knopf.Focus(); knopf.PerformClick(); return null; }, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("OffenePostenVerwaltung"));
+		}
+
+		/// <summary>
 		/// „Dritte Mahnung (Text)“ zeigt die Einstellung der dritten Mahnung (Frist und Fristbeginn aus den Standarddaten); 21 Tage ab
 		/// Rechnungsdatum, OK speichert sie.
 		/// </summary>
