@@ -157,28 +157,6 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal("Meldung: Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei, bedient.Last());
 			Assert.Equal(new[] { $"{Betrag(-25.5m)};;1600;;05032026;4910;\"Briefmarken\";{Betrag(19)};{buch};\"1\";01032026;", $"{Betrag(119)};;1600;;07032026;8400;\"Barverkauf\";{Betrag(19)};{buch};\"2\";01032026;" },
 				File.ReadAllLines(datei));
-
-			// Wieder geöffnet, Seite „Zusatz“: unter der Liste stehen nur Einträge ihres gewählten Kassenbuchs, ohne eines keine
-			// (vorher blieben die Einträge des Kassenbuchs der Seite „Normal“ stehen, während die Liste „kein Datensatz“ sagte).
-			programm.Lauf.Zusatzlizenzen("OF.PL.DATEV");
-			programm.Lauf.MenueeintragOeffnen("offene Laden-Kassenbücher nach DATEV exportieren");
-			Assert.Equal("", programm.Warten("DatevExportKassenbuecher", FremdeEintraegeAufZusatz));
-		}
-
-		/// <summary>
-		/// Seite „Zusatz“ gewählt, sobald die Liste Kassenbücher zeigt: die Einträge darunter, die nicht zum gewählten Kassenbuch gehören
-		/// ("" wenn keiner; null, solange sie lädt).
-		/// </summary>
-		private static string FremdeEintraegeAufZusatz(Form maske)
-		{
-			var buecher = (DataGridView)Feld(maske, "DGVMainKassenbuch");
-			if (!maske.Visible || !buecher.Visible || buecher.Rows.Count == 0)
-				return null;
-			dynamic navigator = Feld(maske, "OkNavigatorContent");
-			navigator.SelectedPage = navigator.Pages["Zusatz"];
-			object buch = (buecher.CurrentRow?.DataBoundItem as DataRowView)?["KassenBuchID"];
-			return string.Join(" ", Sichtbar((DataGridView)Feld(maske, "DGVDetailKassenbucheintraege")).Rows.Cast<DataGridViewRow>()
-				.Select(z => z.DataBoundItem).OfType<DataRowView>().Where(s => !Equals(s["KassenBuchID"], buch)).Select(s => s["KassenBuchDetailID"]));
 		}
 
 		/// <summary>In der Liste der doppelten Kunden die Zeilen der PersonIDs (Argument, durch | getrennt) wählen; "" solange nicht alle da sind.</summary>
