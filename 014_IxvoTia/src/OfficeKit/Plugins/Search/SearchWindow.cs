@@ -55,12 +55,13 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             // Namen (_vprc_Wert: „Wert“, 19.00%); nach jedem Binden, Mono legt die Spalten beim Zeigen des Fensters neu an.
             Grid.DataBindingComplete += (s, e) =>
             {
+                var Einstellungen = SettingsManager.GetSettings();
                 foreach (DataGridViewColumn Spalte in Grid.Columns)
                 {
                     DataColumnParser.DataColumnParseResult Result = new DataColumnParser.DataColumnParseResult(Spalte.DataPropertyName);
                     Spalte.HeaderText = Result.DataColumnName;
                     Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible;
-                    Spalte.DefaultCellStyle.Format = FloatFormatHelpers.GetFormat(Result, SettingsManager.GetSettings());
+                    Spalte.DefaultCellStyle.Format = FloatFormatHelpers.GetFormat(Result, Einstellungen);
                 }
             };
             CmdOk.Text = "OK";
