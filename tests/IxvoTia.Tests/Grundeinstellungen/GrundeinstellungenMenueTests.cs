@@ -135,6 +135,48 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.Equal(DBNull.Value, Db.Tabelle(programm.Lauf.MandantDb, "SELECT VorgangZahlungsZiel_ChoiceID FROM TPerson WHERE PersonID=" + kunde).Rows[0][0]);
 		}
 
+		/// <summary>
+		/// Job: „Auswahlboxinhalte“, Kategorie Versandart, zwei neue Einträge; wie am Bildschirm (xdotool) auf den ersten geklickt und Entf,
+		/// Rückfrage mit Ja, gleich noch einmal Entf: die Rückfrage kommt wieder, beide sind gelöscht (vorher kam nach der ersten Rückfrage
+		/// keine Taste mehr an, auch nicht nach einem Klick ins Raster; nur der Knopf „Löschen“ ging).
+		/// </summary>
+		[Fact]
+		public void Versandarten_zweimal_mit_Entf_loeschen()
+		{
+			programm.Lauf.MenueeintragOeffnen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)");
+			Warten(Kategorie, "Versandart");
+			Warten(Neu, "Entf eins");
+			Warten(Neu, "Entf zwei");
+			Assert.Contains("Entf zwei", Warten(Zeilen, "Bezeichnung").Split(';'));
+			string punkt = programm.Lauf.ImFenster("Settings", ZeileAmBildschirm, argument: "Entf eins");
+			Xdotool($"mousemove {punkt} click 1 sleep 0.5 key Delete");
+			Assert.Equal("Soll dieser Eintrag wirklich gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
+			Assert.True(Warten(Geloescht, "Entf eins") != null, "nicht gelöscht; Meldungen: " + string.Join(" | ", programm.Lauf.Meldungen()));
+			Xdotool("key Delete");
+			Assert.Equal("Soll dieser Eintrag wirklich gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(20)));
+			Assert.True(Warten(Geloescht, "Entf zwei") != null, "nicht gelöscht; Meldungen: " + string.Join(" | ", programm.Lauf.Meldungen()));
+			programm.Lauf.ImFenster("Settings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal(0, Db.Tabelle(programm.Lauf.MandantDb, "SELECT * FROM TVorgangVersandArt_FixedChoice WHERE Bezeichnung LIKE 'Entf %' AND Geloescht=0").Rows.Count);
+		}
+
+		/// <summary>Die Bildschirmmitte der Zelle „Bezeichnung“ in der Zeile mit der Bezeichnung des Arguments („x y“ für xdotool).</summary>
+		private static string ZeileAmBildschirm(Form f)
+		{
+			var raster = Sichtbar((DataGridView)Feld(f, "DGV_Details"));
+			int zeile = raster.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(((DataRowView)r.DataBoundItem)["Bezeichnung"]) == Programmlauf.Argument).Index;
+			System.Drawing.Rectangle zelle = raster.GetCellDisplayRectangle(raster.Columns["Bezeichnung"].Index, zeile, true);
+			System.Drawing.Point mitte = raster.PointToScreen(new System.Drawing.Point(zelle.X + zelle.Width / 2, zelle.Y + zelle.Height / 2));
+			return mitte.X + " " + mitte.Y;
+		}
+
+		private static void Xdotool(string befehl)
+		{
+			using (var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", befehl) { UseShellExecute = false }))
+				xdotool.WaitForExit();
+		}
+
 		/// <summary>"" sobald keine Zeile des Rasters die Bezeichnung des Arguments trägt, sonst null.</summary>
 		private static string Geloescht(Form f) => ((BindingSource)((DataGridView)Feld(f, "DGV_Details")).DataSource).Cast<DataRowView>()
 			.Any(z => Convert.ToString(z["Bezeichnung"]) == Programmlauf.Argument) ? null : "";
