@@ -263,6 +263,15 @@ namespace IxvoTia.Tests.Buchhaltung
 				((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items[1].PerformClick();
 				return null;
 			}, nurAnstossen: true);
+			// Der Datumsbereich bietet nur die Datumsfelder der Liste an (vorher jede Spalte: Monos BindingSource hob den Filter der Auswahl auf).
+			Assert.Equal("Aktuelle Fälligkeit|Fälligkeit|Rechnungsdatum", programm.Lauf.ImFenster("Filter", f =>
+			{
+				dynamic navigator = Feld(f, "OKNavigatorFilter");
+				navigator.SelectedPage = (dynamic)Feld(f, "PageDateInterval");
+				string felder = string.Join("|", Sichtbar((ComboBox)Feld(f, "DateSourceSelector")).Items.Cast<DataRowView>().Select(z => z["Disp"]));
+				navigator.SelectedPage = (dynamic)Feld(f, "PageExtended");
+				return felder;
+			}, TimeSpan.FromSeconds(30)));
 			Assert.Equal("Rechnungsnummer|gleich", programm.Lauf.ImFenster("Filter", f =>
 			{
 				var raster = Sichtbar((DataGridView)Feld(f, "OkDGVExtended"));

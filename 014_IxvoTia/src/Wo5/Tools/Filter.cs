@@ -231,6 +231,8 @@ namespace IxvoTia.Wo5.Tools
                 DataView dvDate = new DataView(this.FilterEditorSession.FilterFields, SortList, "Disp", DataViewRowState.CurrentRows);
 
                 OKBindingSource DateSource = new OKBindingSource(dvDate, null);
+                // Monos BindingSource setzt beim Binden seinen (leeren) Filter auf die DataView: der Datumsbereich bot jede Spalte an.
+                DateSource.Filter = SortList;
 
                 // Without any DateTime field, the date range page would have nothing to choose
                 // from, so it is removed entirely.
