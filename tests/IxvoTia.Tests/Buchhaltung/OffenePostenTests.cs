@@ -291,6 +291,21 @@ namespace IxvoTia.Tests.Buchhaltung
 				f => ((dynamic)Feld(f, "Wo5StatusBarMain")).WorkInfo is string info && info.Contains("erweiterter") ? info : null));
 			Assert.Equal(eine, programm.Lauf.ImFenster("OffenePostenVerwaltung", f => string.Join(",", ((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows
 				.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_ve_fs_Rechnungsnummer"]))));
+			// „Alle anzeigen“ aus dem Filtermenü: beide Rechnungen stehen wieder da, der Knopf zeigt „Filter“, die Statuszeile nichts (vorher
+			// „Gefiltert“ und „Hauptdaten Filter: _ShowAll_.“).
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
+			{
+				object liste = ((DataGridView)Feld(f, "DGVMainOffenePosten")).DataSource;
+				object info = ((System.Collections.IEnumerable)Feld(Feld(f, "filteredDataSetManager"), "FilterInfos")).Cast<object>()
+					.First(i => i.GetType().GetProperty("BindingSource").GetValue(i) == liste);
+				((System.Collections.IEnumerable)((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items).Cast<dynamic>()
+					.First(i => i.GetType().Name == "KryptonContextMenuItem" && i.Text == "Alle anzeigen").PerformClick();
+				return null;
+			}, nurAnstossen: true);
+			programm.Warten("OffenePostenVerwaltung", f => ((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows.Cast<DataGridViewRow>()
+				.Any(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Rechnungsnummer"], Programmlauf.Argument)) ? "" : null, andere);
+			Assert.Equal("Filter|", programm.Lauf.ImFenster("OffenePostenVerwaltung", f => ((dynamic)Feld(f, "CmdFilterDropDown")).Text + "|"
+				+ ((dynamic)Feld(f, "Wo5StatusBarMain")).WorkInfo));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));

@@ -379,8 +379,9 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
             {
                 get
                 {
-                    // A filter column whose expression is exactly "True" counts as unfiltered.
-                    return !string.Equals(FilterService.FilterColumn.Expression, true.ToString());
+                    // Eine Filterspalte mit der Konstanten True gilt als ungefiltert; der Filterdienst schreibt sie „TRUE“ (Init, „Alle
+                    // anzeigen“), gegen „True“ genau verglichen zeigte die Liste danach „Gefiltert“ und „Hauptdaten Filter: _ShowAll_.“.
+                    return !string.Equals(FilterService.FilterColumn.Expression, true.ToString(), StringComparison.OrdinalIgnoreCase);
                 }
             }
             public string FilterName
