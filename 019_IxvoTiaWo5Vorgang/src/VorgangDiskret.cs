@@ -488,18 +488,40 @@ namespace IxvoTia.Wo5.Vorgang
         /// </summary>
         private void InHistorieEintragen(int VorgangID, int PersonID_Fremd)
         {
+            // InsertData schreibt am Refresh-Dienst vorbei: die offenen Listen (Seite Historie der Verwaltung) bekommen die Historie
+            // (neu, sonst geändert) und ihre neuen Zeilen von ihm gemeldet, wie nach einem Speichern über ihn.
+            var Meldung = new SimmoTech.Utils.Data.FastSerializableDataSet();
+            DataTable Historien = NeueZeilen(Meldung, new TVorgangHistorie()), Details = NeueZeilen(Meldung, new TVorgangHistorieDetail());
+            int HistorieID = BezugAuf_History != null ? BezugAuf_History.TypedKey : -1;
+            bool NeueHistorie = HistorieID <= 0;
             using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_Historie"))
             {
-                int HistorieID = BezugAuf_History != null ? BezugAuf_History.TypedKey : -1;
-                if (HistorieID <= 0)
+                if (NeueHistorie)
                 {
                     HistorieID = Db.InsertData("TVorgangHistorie", new[] { "PersonID_Fremd", "Bezeichnung", "Datum", "Geloescht" },
                         new object[] { PersonID_Fremd, string.Format("{0} {1}", PluginInit.GuiInfo.PluginTitle, WorkingDataSet.Tables[0].Rows[0]["VorgangNummer"]), DateTime.Today, false }, true, false);
                     foreach (var Quelle in BezugAuf_ImportIDs ?? new TypedTableTypedKey<TVorgang, int>[0])
-                        Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, Quelle.TypedKey }, true, false);
+                        Details.Rows.Add(Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, Quelle.TypedKey }, true, false));
                 }
-                Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, VorgangID }, true, false);
+                Details.Rows.Add(Db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { HistorieID, VorgangID }, true, false));
             }
+            DataRow Historie = Historien.Rows.Add(HistorieID);
+            if (!NeueHistorie)
+            {
+                Historie.AcceptChanges();
+                Historie.SetModified();
+            }
+            WorkingDataSet_RefreshService.PerformRefreshFrom(Meldung);
+        }
+
+        /// <summary>Eine Tabelle neuer oder geänderter Zeilen (nur der Schlüssel) für eine Meldung an den Refresh-Dienst.</summary>
+        private static DataTable NeueZeilen(DataSet Meldung, AnyTable Tabelle)
+        {
+            DataTable t = Meldung.Tables.Add(Tabelle.Name);
+            t.Namespace = Tabelle.Namespace;
+            t.PrimaryKey = new[] { t.Columns.Add(Tabelle.PrimaryKey, typeof(int)) };
+            t.ExtendedProperties["SELECT"] = string.Format("SELECT [{1}].[{0}] FROM [{1}]", Tabelle.PrimaryKey, Tabelle.Name);
+            return t;
         }
     }
 }

@@ -330,6 +330,45 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|226.00", zeilen);
 		}
 
+		/// <summary>In der Liste, Seite „Historie“: die Nummern, die die Detailliste „Vorgänge“ der gewählten Historie zeigt (Nummer,Nummer).</summary>
+		private static string DetailVorgaenge(Form liste)
+		{
+			var vorgaenge = Sichtbar((DataGridView)Feld(liste, "DGVDetailVorgaenge"));
+			return string.Join(",", vorgaenge.Rows.Cast<DataGridViewRow>().Where(r => r.Visible && r.DataBoundItem is DataRowView)
+				.Select(r => r.Cells["Vorgangsnummer"].FormattedValue).OrderBy(n => n));
+		}
+
+		/// <summary>
+		/// In der offenen Liste, Seite „Historie“: ein Angebot über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung gemacht und
+		/// gespeichert, zeigt die Detailliste „Vorgänge“ der Historie beide, ohne die Liste zu schließen (sie zeigte den neuen Vorgang erst
+		/// nach dem Wiederöffnen).
+		/// </summary>
+		[Fact]
+		public void Folgevorgang_steht_gleich_in_der_Detailliste_der_Historie()
+		{
+			int kunde = Kunde(programm, "Imkerei Wabe");
+			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Imkerei Wabe;;");
+			Speichern(programm);
+			string angebot = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows[0][0];
+
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string bereit = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, argument: angebot + ";Auftragsbestätigung - netto;wählen");
+			Assert.Equal("ja", bereit);
+			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: angebot + ";Auftragsbestätigung - netto");
+			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);
+			Speichern(programm);
+			string auftrag = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=7").Rows[0][0];
+			string gezeigt = "";
+			for (DateTime bis = DateTime.Now.AddSeconds(30); !gezeigt.Split(',').Contains(auftrag) && DateTime.Now < bis; Thread.Sleep(500))
+				gezeigt = programm.Lauf.ImFenster("VorgangVerwaltung", DetailVorgaenge);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+			Assert.Equal(angebot + "," + auftrag, gezeigt);
+		}
+
 		/// <summary>Ein Vorgang des Kunden (Art, Status, Nummer, Zahlbetrag) mit Positionen zu je 1 × 100,00, 19 % („Bezeichnung Position“).</summary>
 		private void Anlegen(int kunde, string firma, int art, int status, string nummer, decimal betrag, params string[] positionen)
 		{
