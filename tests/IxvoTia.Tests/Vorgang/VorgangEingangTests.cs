@@ -137,7 +137,7 @@ namespace IxvoTia.Tests.Vorgang
 				DataRow zeile = mwst.NewRow();
 				zeile["_i_VorgangEingangID"] = daten.Tables["TVorgangEingang"].Rows[0]["VorgangEingangID"];
 				mwst.Rows.Add(zeile);
-				zeile["_vew_MWSt"] = 0.19;
+				zeile["_vewprc_MWSt"] = 0.19;
 				zeile["_vewcy2_Brutto"] = 119m;
 				// Die Notiz im Feld "Bemerkungen".
 				((Control)maske.GetType().GetField("Bemerkungen", Intern).GetValue(maske)).Text = "Lieferung vollständig";

@@ -92,7 +92,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
 			return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2:0.00}|{3}", ((Control)Feld(maske, "RechnungsNummer")).Text, lieferant.GetType().GetProperty("PersonID").GetValue(lieferant),
 				((dynamic)Feld(maske, "Zahlbetrag")).ValueText, string.Join(";", daten.Tables["TVorgangEingangDetail"].Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
-					.Select(r => string.Format(CultureInfo.InvariantCulture, "{0:0.00}/{1}/{2:0.00}", r["_vewcy2_Netto"], r["_vew_MWSt"], r["_vewcy2_Brutto"]))));
+					.Select(r => string.Format(CultureInfo.InvariantCulture, "{0:0.00}/{1}/{2:0.00}", r["_vewcy2_Netto"], r["_vewprc_MWSt"], r["_vewcy2_Brutto"]))));
 		}
 
 		/// <summary>Speichert mit dem Befehl OK der Maske.</summary>
@@ -271,6 +271,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// "Eingangsrechnung (neu)", Teilbeträge: in der leeren neuen Zeile zuerst der Satz, „19“ in MWSt getippt und Tab: die
 		/// Nachschlageliste zeigt ihn, OK trägt ihn in die Zeile, und Tab führt wie unter .NET in die nächste neue Zeile, die Eingabe
 		/// bleibt im Raster (vorher ging Tab aus dem Raster, die Zeile wurde mitten in der Prüfung übernommen); dort Brutto 119 → Netto 100.
+		/// Die Zeile zeigt den Satz in Prozent (19.00%); ein Satz, den die Liste nicht kennt („23“), bleibt mit Return als 23.00% stehen.
 		/// </summary>
 		[Fact]
 		public void Teilbetrag_erst_den_Satz_aus_der_Nachschlageliste_dann_Brutto()
@@ -285,19 +286,23 @@ namespace IxvoTia.Tests.ZUGFeRD
 				raster.Focus();
 				raster.CurrentCell = Teilbetrag(m, -1, "MWSt");
 				raster.BeginEdit(true);
-				Sichtbar(raster.EditingControl).Text = "19";
+				// Zeichen für Zeichen getippt: die Einfügemarke steht wie am Bildschirm dahinter.
+				Control feld = Sichtbar(raster.EditingControl);
+				foreach (char zeichen in "19")
+					typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x102, (IntPtr)zeichen, IntPtr.Zero) });
 				typeof(Control).GetMethod("OnKeyDown", Intern).Invoke(raster.EditingControl, new object[] { new KeyEventArgs(Keys.Tab) });
 				return null;
 			}, nurAnstossen: true);
 			ImAuswahlfensterWaehlen("Bezeichnung", "19 % Teilbetrag");
 			string stand = null;
-			for (int i = 0; i < 50 && stand != "0.19|1|True"; i++, Thread.Sleep(200))
+			for (int i = 0; i < 50 && stand != "0.19|19.00%|1|True"; i++, Thread.Sleep(200))
 				stand = programm.Lauf.ImFenster("VorgangEingang", m =>
 				{
 					DataGridView raster = Teilbetrag(m, 0, "MWSt").DataGridView;
-					return Convert.ToString(Teilbetrag(m, 0, "MWSt").Value, CultureInfo.InvariantCulture) + "|" + raster.CurrentCellAddress.Y + "|" + raster.ContainsFocus;
+					return Convert.ToString(Teilbetrag(m, 0, "MWSt").Value, CultureInfo.InvariantCulture) + "|" + Teilbetrag(m, 0, "MWSt").FormattedValue + "|" + raster.CurrentCellAddress.Y + "|" + raster.ContainsFocus;
 				});
-			Assert.Equal("0.19|1|True", stand);
+			// Die Zeile zeigt den Satz wie die Rechnung in Prozent (vorher den Anteil 0.19).
+			Assert.Equal("0.19|19.00%|1|True", stand);
 			programm.Lauf.ImFenster("VorgangEingang", m =>
 			{
 				DataGridView raster = Teilbetrag(m, 0, "Brutto").DataGridView;
@@ -311,6 +316,34 @@ namespace IxvoTia.Tests.ZUGFeRD
 			for (int i = 0; i < 50 && netto != "100.00"; i++, Thread.Sleep(200))
 				netto = programm.Lauf.ImFenster("VorgangEingang", m => Convert.ToDecimal(Teilbetrag(m, 0, "Netto").Value).ToString("0.00", CultureInfo.InvariantCulture));
 			Assert.Equal("100.00", netto);
+			// Ein Satz, den die Liste nicht kennt („23“ in der neuen Zeile, Tab): sie öffnet wie in der Rechnung leer, Return lässt ihn
+			// stehen, als Satz in Prozent wie dort (vorher stand die Zahl 23 als Anteil in der Zeile).
+			programm.Lauf.ImFenster("VorgangEingang", m =>
+			{
+				DataGridView raster = Teilbetrag(m, -1, "MWSt").DataGridView;
+				raster.CurrentCell = Teilbetrag(m, -1, "MWSt");
+				raster.BeginEdit(true);
+				Control feld = Sichtbar(raster.EditingControl);
+				foreach (char zeichen in "23")
+					typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x102, (IntPtr)zeichen, IntPtr.Zero) });
+				typeof(Control).GetMethod("OnKeyDown", Intern).Invoke(raster.EditingControl, new object[] { new KeyEventArgs(Keys.Tab) });
+				return null;
+			}, nurAnstossen: true);
+			string zeilen = null;
+			for (int i = 0; i < 100 && zeilen == null; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("SearchWindow", f => f.Visible ? Sichtbar(f.Controls.OfType<DataGridView>().Single()).Rows.Count.ToString() : null);
+			Assert.Equal("0", zeilen);
+			programm.Lauf.ImFenster("VorgangEingang", m =>
+			{
+				Control feld = Sichtbar(((DataGridView)Feld(m, "DGVMWStDetails")).EditingControl);
+				typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+				return null;
+			}, nurAnstossen: true);
+			programm.Geschlossen("SearchWindow");
+			string getippt = null;
+			for (int i = 0; i < 50 && getippt != "0.23|23.00%"; i++, Thread.Sleep(200))
+				getippt = programm.Lauf.ImFenster("VorgangEingang", m => Convert.ToString(Teilbetrag(m, 1, "MWSt").Value, CultureInfo.InvariantCulture) + "|" + Teilbetrag(m, 1, "MWSt").FormattedValue);
+			Assert.Equal("0.23|23.00%", getippt);
 			UngespeichertSchliessen();
 		}
 
