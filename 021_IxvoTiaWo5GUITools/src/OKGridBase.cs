@@ -1102,6 +1102,9 @@ namespace IxvoTia.Wo5.GUITools
 							case DialogResult.Abort:
 							case DialogResult.Cancel:
 							default:
+								// Monos EndEdit übernimmt den Text des Eingabefelds ohne Rücksicht auf den Kontext (die Meldung kam
+								// sonst immer wieder): das Eingabefeld bekommt erst den alten Wert der Zelle zurück.
+								this.EditingControl.Text = Convert.ToString(this.CurrentCell.FormattedValue);
 								((IDataGridViewEditingControl)this.EditingControl).EditingControlValueChanged = false;
 								this.NotifyCurrentCellDirty(false);
 								this.EndEdit(DataGridViewDataErrorContexts.InitialValueRestoration);

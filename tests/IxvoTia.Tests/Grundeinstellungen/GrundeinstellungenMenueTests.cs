@@ -248,7 +248,8 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		/// <summary>
 		/// Job: „Preisgruppen“, „abc“ in Prozent der Gruppe 2 übernommen: die Tabelle meldet „Eingabefehler!“ (Monos Konverter gab statt der
 		/// FormatException eine ArgumentException, es kam der „Grid-Fehler“ und nach Wiederholen „Unbehandelter Fehler“); Wiederholen
-		/// lässt die Eingabe offen, ohne zweite Meldung, mit dem Fokus im Eingabefeld. Der alte Wert wird wieder übernommen, Abbrechen.
+		/// lässt die Eingabe offen, ohne zweite Meldung, mit dem Fokus im Eingabefeld. Der alte Wert wird wieder übernommen. Noch einmal
+		/// „abc“, in der Meldung Abbrechen: ohne zweite Meldung ist die Eingabe zu, die Zeile hat ihren alten Wert. Abbrechen.
 		/// </summary>
 		[Fact]
 		public void Preisgruppe_ungueltige_Prozent_wiederholen()
@@ -261,6 +262,15 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			try { zweite = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(3)); } catch (TimeoutException) { }
 			Assert.Null(zweite);
 			Assert.Equal("abc|True", programm.Lauf.ImFenster("Settings", OffeneEingabe));
+			// Abbrechen schließt die Eingabe mit dem alten Wert (unter Mono kam die Meldung darauf immer wieder).
+			string alt = programm.Lauf.ImFenster("Settings", Zeilen, argument: "_vew_Prozent");
+			programm.Lauf.ImFenster("Settings", ProzentEingeben, nurAnstossen: true, argument: "abc");
+			Assert.Equal("Ihre Eingabe ist für das Feld Prozent nicht gültig!", programm.Warten("MessageBoxForm", Abbrechen));
+			zweite = null;
+			try { zweite = programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.FromSeconds(3)); } catch (TimeoutException) { }
+			Assert.Null(zweite);
+			Assert.Equal("keine offene Eingabe", programm.Lauf.ImFenster("Settings", OffeneEingabe));
+			Assert.Equal(alt, programm.Lauf.ImFenster("Settings", Zeilen, argument: "_vew_Prozent"));
 			programm.Lauf.ImFenster("Settings", Klicken, nurAnstossen: true, argument: "OkButtonCancel");
 			List<string> meldungen = programm.Geschlossen("Settings");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
@@ -283,6 +293,15 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			if (!meldung.Visible)
 				return null;
 			meldung.DialogResult = DialogResult.Retry;
+			return (string)meldung.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(meldung);
+		}
+
+		/// <summary>Eine Meldung, sobald sichtbar, mit Abbrechen beantwortet; gibt ihren Text.</summary>
+		private static string Abbrechen(Form meldung)
+		{
+			if (!meldung.Visible)
+				return null;
+			meldung.DialogResult = DialogResult.Cancel;
 			return (string)meldung.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(meldung);
 		}
 
