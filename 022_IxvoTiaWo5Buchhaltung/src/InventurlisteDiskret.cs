@@ -1376,10 +1376,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         private void ArtikelKleinerGleichNullEntfernen_Click(object sender, EventArgs e)
         {
-            FastSerializableDataSet OutputDataSet = (FastSerializableDataSet)this.DGVArtikel.DataSource.DataSource;
-            if (OutputDataSet != null)
+            // Die Liste hängt an der Hauptzeile, nicht am DataSet: die Tabelle kommt wie bei Artikel einlesen über das Grid.
+            DataTable LeData = DataTableInBindingSourceTools.GetAttachedDataTable(this.DGVArtikel.DataSource);
+            if (LeData != null)
             {
-                DataTable LeData = OutputDataSet.Tables[TableName_InventurDetail];
                 DataRow[] rows;
                 DataColumn anzahlColumn = DataColumnParser.FindColumn(FieldName_BestandBerechnet, LeData);
                 // Selects rows whose computed stock is zero or negative. Delete() only marks them,

@@ -74,6 +74,15 @@ namespace IxvoTia.Tests.Buchhaltung
 				.Select(s => Convert.ToDecimal(werte[s]).ToString("0.00", CultureInfo.InvariantCulture)));
 		}
 
+		/// <summary>Klickt „Artikel mit Anzahl &lt;= 0 entfernen“; gibt die Zahl der Zeilen des Artikels ohne Bestand (Argument + „-0“)|des Artikels (Argument).</summary>
+		private static string NullEntfernen(Form maske)
+		{
+			var knopf = Sichtbar((Control)Feld(maske, "ArtikelKleinerGleichNullEntfernen"));
+			knopf.GetType().GetMethod("PerformClick", Type.EmptyTypes).Invoke(knopf, null);
+			var zeilen = ((DataGridView)Feld(maske, "DGVArtikel")).Rows.Cast<DataGridViewRow>().Select(r => (r.DataBoundItem as DataRowView)?["_vew_Artikelnummer"]).ToList();
+			return zeilen.Count(n => Equals(n, Programmlauf.Argument + "-0")) + "|" + zeilen.Count(n => Equals(n, Programmlauf.Argument));
+		}
+
 		/// <summary>In der Verwaltung: wählt die Liste „Inventur &lt;Argument&gt;“ und gibt ihr Sperrdatum; null, solange sie fehlt.</summary>
 		private static string Sperrdatum(Form verwaltung)
 		{
@@ -99,7 +108,8 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		/// <summary>
 		/// Ein Artikel mit 12 Stück im Lager und 2,50 Netto-EK; „Inventurliste (neu)“: Artikel einlesen übernimmt den Bestand als
-		/// berechneten und als Bestand in Lager, gezählt werden 10 (Werte 30,00 und 25,00). „Sperren“ (Frage mit Ja) setzt das
+		/// berechneten und als Bestand in Lager, gezählt werden 10 (Werte 30,00 und 25,00). „Artikel mit Anzahl &lt;= 0 entfernen“ nimmt
+		/// einen zweiten Artikel ohne Bestand aus der Liste (der Klick brach mit „Specified cast is not valid“ ab). „Sperren“ (Frage mit Ja) setzt das
 		/// Sperrdatum, OK speichert die Liste: Eintrag mit 12 berechnet und 10 gezählt, Sperrdatum heute, die Historie der eigenen
 		/// Firma. Der Bestand des Artikels bleibt 12 (die Inventurliste schreibt keinen Bestand); die Verwaltung zeigt die Liste gesperrt
 		/// und öffnet sie nur noch schreibgeschützt.
@@ -113,6 +123,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, nummer, "Schrauben M4" }, true, false);
 				db.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { artikel, 12.0 }, true, false);
 				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { artikel, 2.5m }, true, false);
+				int leer = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, nummer + "-0", "Muttern M4" }, true, false);
+				db.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { leer, 0.0 }, true, false);
 			}
 			// Das Hauptmenü speichert nach der ersten Anmeldung die Plug-ins (TPlugin) und hält bis dahin die Schreibsperre.
 			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TPlugin]").Rows[0][0]) == 0; )
@@ -120,6 +132,8 @@ namespace IxvoTia.Tests.Buchhaltung
 			programm.Lauf.MenueeintragOeffnen("Inventurliste (neu)");
 			Assert.Equal("1", programm.Warten("InventurlisteDiskret", Geladen));
 			Assert.Equal("12.00|10.00|30.00|25.00", programm.Warten("InventurlisteDiskret", Zaehlen, nummer));
+			// „Artikel mit Anzahl <= 0 entfernen“: der Artikel ohne Bestand geht aus der Liste, der gezählte bleibt.
+			Assert.Equal("0|1", programm.Warten("InventurlisteDiskret", NullEntfernen, nummer));
 
 			Klicke("BtnInventurlisteSperren");
 			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", programm.Warten("MessageBoxForm", Ja));
