@@ -165,12 +165,19 @@ namespace IxvoTia.Wo5.Personen
             this.Mobil.DataBindings.Add("Text", this.DB_Mobil, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.EMail.DataBindings.Add("Text", this.DB_Email, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Www.DataBindings.Add("Text", this.DB_WWW, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            this.LeitwegID.DataBindings.Add("Text", this.DB_LeitwegID, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.Briefanrede.DataBindings.Add("Text", this.Stammdaten, "AnredeInKorrespondenz", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             // Die Bankverbindung (Seite „Konto“) an das Konto der Person über ihre DetailBindings; die Zeile legt der Binder beim ersten Wert an.
             this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" });
             this.ZahlungsverkehrKontoToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_StandardWährung, this.DB_Bank, this.DB_BLZ, this.DB_Konto, this.DB_KontoBeschreibung, this.DB_KontoInhaber, this.DB_IBAN, this.DB_BIC, this.DB_MandatsrefNr });
             foreach (var Feld in new[] { new { Name = "Inhaber", DB = this.DB_KontoInhaber }, new { Name = "BLZ", DB = this.DB_BLZ }, new { Name = "Bank", DB = this.DB_Bank }, new { Name = "Kontonummer", DB = this.DB_Konto }, new { Name = "IBAN", DB = this.DB_IBAN }, new { Name = "BIC", DB = this.DB_BIC }, new { Name = "MandatsrefNr", DB = this.DB_MandatsrefNr } })
                 this.Konto.DataBindings.Add(Feld.Name, Feld.DB, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // Die Lieferanschrift (Seite „Lieferadresse“) an die Adresse der Person vom Typ 1 (so liest sie die Verwaltung) über ihre DetailBindings.
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "KorrespondenzToControlBinder.DataSource", Owner = this.KorrespondenzToControlBinder, Property = "DataSource" });
+            this.KorrespondenzToControlBinder.Filter = "[PersonAdresseTyp_FixedChoiceID]=1";
+            this.KorrespondenzToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_LieferAnrede, this.DB_LieferTitel, this.DB_LieferVorname, this.DB_LieferNachname, this.DB_LieferFirma, this.DB_LieferZusatz1, this.DB_LieferZusatz2, this.DB_LieferStrasse, this.DB_LieferPLZ, this.DB_LieferOrt, this.DB_LieferLand });
+            foreach (var Feld in new[] { new { Name = "LieferAnrede", DB = this.DB_LieferAnrede }, new { Name = "LieferTitel", DB = this.DB_LieferTitel }, new { Name = "LieferVorname", DB = this.DB_LieferVorname }, new { Name = "LieferNachname", DB = this.DB_LieferNachname }, new { Name = "LieferFirma", DB = this.DB_LieferFirma }, new { Name = "LieferZusatz1", DB = this.DB_LieferZusatz1 }, new { Name = "LieferZusatz2", DB = this.DB_LieferZusatz2 }, new { Name = "LieferStrasse", DB = this.DB_LieferStrasse }, new { Name = "LieferPLZ", DB = this.DB_LieferPLZ }, new { Name = "LieferOrt", DB = this.DB_LieferOrt }, new { Name = "LieferLand", DB = this.DB_LieferLand } })
+                this.Lieferanschrift.DataBindings.Add(Feld.Name, Feld.DB, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
             this.HGrpZusaetze.Name = "HGrpZusaetze";
             this.HGrpZusaetze.ValuesPrimary.Heading = "Kommunikation";
             this.HGrpZusaetze.Dock = System.Windows.Forms.DockStyle.Top;

@@ -65,7 +65,7 @@ namespace IxvoTia.Tests.Personen
 
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
-		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung und ein über den Knopf der Auswahl angelegtes
+		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung, Leitweg-ID, die aus der Rechnungsanschrift übernommene Lieferanschrift und ein über den Knopf der Auswahl angelegtes
 		/// Zahlungsziel und Skonto gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
@@ -80,17 +80,21 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
+			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg, argument: "991-12345-67"));
+			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift, argument: "übernehmen"));
 			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
 			Speichern("PersonDiskret");
-			Assert.Equal("4 3", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID] "
+			Assert.Equal("4 3 991-12345-67", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID],z.[LeitwegNr] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("14 Tage 14", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Frist] FROM [TPerson] p "
 				+ "JOIN [TVorgangZahlungsZiel_Choice] z ON z.[VorgangZahlungsZiel_ChoiceID]=p.[VorgangZahlungsZiel_ChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			// Der Wert als Anteil (in Prozent eingegeben), wie die offenen Posten und die E-Rechnung ihn lesen.
 			Assert.Equal("2 % bei Zahlung in 10 Tagen 10 0.02", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT s.[Bezeichnung],s.[Frist],s.[Wert] FROM [TPerson] p "
 				+ "JOIN [TVorgangSkonto_Choice] s ON s.[VorgangSkonto_ChoiceID]=p.[VorgangSkonto_ChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray.Select(w => Convert.ToString(w, System.Globalization.CultureInfo.InvariantCulture))));
+			Assert.Equal("1 Menü Alpha GmbH Ruhrallee 5 45138 Essen", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT a.[PersonAdresseTyp_FixedChoiceID],a.[Firma],a.[Strasse],a.[PLZ],a.[Ort] FROM [TPerson] p "
+				+ "JOIN [TPersonAdresse] a ON a.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
 			Speichern("PersonDiskret");
 			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
@@ -107,6 +111,8 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
 			Assert.Equal("14 Tage", programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel));
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: "Skonto"));
+			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg));
+			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -383,6 +389,29 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; Programmlauf.Argument != null && i < auswahl.Length; i++)
 				Sichtbar(auswahl[i]).SelectedIndex = auswahl[i].FindStringExact(Programmlauf.Argument.Split('|')[i]);
 			return string.Join("|", auswahl.Select(a => a.Text));
+		}
+
+		/// <summary>Die Leitweg-ID auf der Seite Zusätze: mit Argument eingegeben; gibt, was ihr Feld zeigt (vorher war es an nichts gebunden,
+		/// die Eingabe ging beim Speichern verloren).</summary>
+		private static string Leitweg(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageZusaetze");
+			Application.DoEvents();
+			if (Programmlauf.Argument != null)
+				Sichtbar((Control)Feld(maske, "LeitwegID")).Text = Programmlauf.Argument;
+			return ((Control)Feld(maske, "LeitwegID")).Text;
+		}
+
+		/// <summary>Die Lieferanschrift auf der Seite Lieferadresse: mit Argument über den Knopf „Daten aus Rechnungsanschrift“ übernommen;
+		/// gibt Firma|Ort, wie sie sie zeigt (vorher waren ihre Felder an nichts gebunden, die Eingabe ging beim Speichern verloren).</summary>
+		private static string Lieferanschrift(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageLieferadresse");
+			Application.DoEvents();
+			if (Programmlauf.Argument != null)
+				Sichtbar((Button)Feld(maske, "DatenAusRechnungsanschrift")).PerformClick();
+			object liefer = Feld(maske, "Lieferanschrift");
+			return liefer.GetType().GetProperty("LieferFirma").GetValue(liefer) + "|" + liefer.GetType().GetProperty("LieferOrt").GetValue(liefer);
 		}
 
 		/// <summary>Die E-Mail-Adresse (Argument) berichtigt; gibt, was die Maske dann zeigt.</summary>
