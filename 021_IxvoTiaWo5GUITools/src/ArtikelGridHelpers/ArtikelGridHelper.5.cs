@@ -353,7 +353,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 			if (DGVArtikel.AllowUserToAddRows)
 			{
-				if (CurrCol == -1) CurrCol = DGVArtikel.Columns.GetFirstColumn(DataGridViewElementStates.Displayed).Index;
+				if (CurrCol == -1) CurrCol = DGVArtikel.Columns.GetFirstColumn(DataGridViewElementStates.Displayed)?.Index ?? 0;
 				// Puts the cursor on the row after the inserted block, minus errZA. Inserting 3
 				// rows at index 4 with errZA = 1 gives row 4 + 3 - 1 = 6.
 				DGVArtikel.CurrentCell = DGVArtikel[CurrCol, InsertIndex + Rows.Length - errZA];
