@@ -539,8 +539,10 @@ namespace IxvoTia.Wo5.GUITools
                             // shown to the user as the reason.
                             string WrongPrefixationTxt = de.Message.Substring(stdVar.Length + 1, de.Message.Length - stdVar.Length - 1);
 
-                            var dret = MessageBox.Show(new StringBuilder(WrongPrefixationTxt).AppendLine().AppendLine().AppendLine(@"[Ja] Einstellungen jetzt öffnen").AppendLine(@"[Nein] Nochmal probieren").AppendLine(@"[Abbrechen] Vorgang abbrechen").ToString(),
-                                string.Format(@"Nummer erzeugen ({0}/3)", i + 1), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Information);
+                            // Wie die Meldung oben im Thread des Steuerelements, ebenso die Einstellungen: aus dem Hintergrund sperrte Monos
+                            // modale Schleife die Maske von dort, und die Einstellungen hingen ungezeichnet über ihr.
+                            var dret = (DialogResult)this.Invoke((Func<DialogResult>)(() => MessageBox.Show(new StringBuilder(WrongPrefixationTxt).AppendLine().AppendLine().AppendLine(@"[Ja] Einstellungen jetzt öffnen").AppendLine(@"[Nein] Nochmal probieren").AppendLine(@"[Abbrechen] Vorgang abbrechen").ToString(),
+                                string.Format(@"Nummer erzeugen ({0}/3)", i + 1), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Information)));
                             // Yes opens the number-range settings and then retries, No retries
                             // right away, and Cancel throws AbortException, which the outer catch
                             // turns into leaving the loop.
@@ -549,6 +551,7 @@ namespace IxvoTia.Wo5.GUITools
                                 case DialogResult.Cancel:
                                     throw new OfficeKit.ErrorHandling.ErrorHandler.AbortException();
                                 case DialogResult.Yes:
+                                    this.Invoke((Action)(() =>
                                     {
                                         using (var session = PluginCallSession<int>.CreateSession(@"KIT.Settings.Person_Kundennummern",
                                             typeof(OfficeKit.DataBase.DataTableTyping.TPerson).FullName, EigenID.TypedKey))
@@ -556,7 +559,7 @@ namespace IxvoTia.Wo5.GUITools
                                             int param1 = EigenID.TypedKey;
                                             session.Call(ref param1);
                                         }
-                                    }
+                                    }));
                                     break;
                                 default:
                                     break;

@@ -185,7 +185,8 @@ namespace IxvoTia.Wo5.Personen
                     {
                         // A failure is reported here and cbSuccess stays false, but the finally
                         // block still posts the callback so the buttons are never left disabled.
-                        ErrorHandler.ShowError(expt, "Kundennummer erzeugen");
+                        // Im Thread der Maske gezeigt (wie die Meldungen des Nummernkreises in OKMaskSearch.CreateTempKundennummer).
+                        this.Invoke((Action)(() => ErrorHandler.ShowError(expt, "Kundennummer erzeugen")));
                     }
                     finally
                     {

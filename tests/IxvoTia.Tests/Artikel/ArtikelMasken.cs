@@ -102,10 +102,11 @@ namespace IxvoTia.Tests.Artikel
 
 		/// <summary>
 		/// Öffnet die Maske (Plugin-Id KIT.&lt;plugin&gt;.&lt;konfiguration&gt;, Konstruktor mit argumente), führt die Schritte
-		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils bestätigt); ein
-		/// anderer Dialog, den sie öffnet, wird einmal mit dialog bedient.
+		/// nacheinander aus und schließt sie mit OK (DialogResult, wie der Schalter OK); gibt die gezeigten Meldungen zurück (jeweils bestätigt,
+		/// Fragen mit antwort); ein anderer Dialog, den sie öffnet, wird einmal mit dialog bedient.
 		/// </summary>
-		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung, Action<Form> dialog = null)
+		protected List<string> Bedienen(string plugin, string konfiguration, object[] argumente, Func<Form, Action[]> bedienung, Action<Form> dialog = null,
+			DialogResult antwort = DialogResult.Yes)
 		{
 			var meldungen = new List<string>();
 			Exception fehler = null;
@@ -139,8 +140,8 @@ namespace IxvoTia.Tests.Artikel
 							else if (meldung != null)
 							{
 								meldungen.Add((string)meldung.GetType().GetField("msgbox_text", Intern).GetValue(meldung));
-								// Bestätigt (Ja bei Fragen).
-								meldung.DialogResult = DialogResult.Yes;
+								// Bestätigt (Ja bei Fragen, sonst die verlangte Antwort).
+								meldung.DialogResult = antwort;
 							}
 							else if (schritte.Count > 0 && maske.Visible && !laeuft)
 							{

@@ -81,6 +81,33 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt);
 			Assert.Equal("K_0001", Db.Tabelle(erst.MandantDb, "SELECT z.[Nummer] FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Nummernkunde AG'").Rows[0][0]);
 			Assert.Equal(1, Convert.ToInt32(Db.Tabelle(erst.MandantDb, "SELECT [Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1").Rows[0][0]));
+
+			// Verfälschte Daten des Kundenkreises: der Zähler am Maximum ohne Start (die Wiederholungsfrage „Nummer erzeugen (1/3)“ …,
+			// je mit „Nein“ nochmal probiert), dann ein Zähler, der keine Zahl ist (der Fehler „Kundennummer erzeugen“). Beide zeigt die
+			// vorläufige Nummer der Maske im Thread der Maske (aus ihrem Hintergrund gezeigt, sperrte Monos modale Schleife die Maske von
+			// dort; die Einstellungen, mit „Ja“ geöffnet, hingen ungezeichnet über ihr).
+			foreach ((string verfaelscht, string meldung, int anzahl) in new[] { ("[Start]=NULL,[Aktuell]=[Maximum]", " Die Daten des verwendeten Nummernkreis (Kunde) enthalten Fehler!", 3),
+				("[Aktuell]='x'", "Nummernkreis: Konkurrenz Schreibzugriff", 1) })
+			{
+				using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", erst.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+					db.ExecuteQueryExt("UPDATE [TPersonNummer] SET " + verfaelscht + " WHERE [PersonTyp_FixedChoiceID]=1");
+				fremd = null;
+				List<string> fragen = Bedienen("PersonDiskret", "NeuVonTemplate+Kunde", new object[0], maske =>
+				{
+					int eigener = Thread.CurrentThread.ManagedThreadId;
+					maske.EnabledChanged += (s, e) => fremd = fremd ?? (Thread.CurrentThread.ManagedThreadId != eigener ? Environment.StackTrace : null);
+					return new Action[]
+					{
+						() => { if (!((dynamic)Feld<object>(maske, "CmdOk")).Enabled) throw new NochNicht(); },
+						() => Setze(Feld<Control>(maske, "Stammdaten"), "Firma", "Kreisfehler " + verfaelscht.Length),
+					};
+				}, antwort: DialogResult.No);
+				Assert.True(fremd == null, "Maske aus fremdem Thread gesperrt: " + fremd);
+				Assert.Equal(anzahl, fragen.Count);
+				Assert.All(fragen, f => Assert.StartsWith(meldung, f));
+			}
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", erst.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+				db.ExecuteQueryExt("UPDATE [TPersonNummer] SET [Start]=0,[Aktuell]=1 WHERE [PersonTyp_FixedChoiceID]=1");
 		}
 	}
 }
