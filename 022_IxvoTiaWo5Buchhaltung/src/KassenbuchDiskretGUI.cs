@@ -141,7 +141,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                     return;
 
                 CleanUpDataSource(DGVHistorie);
+                string filter = dv.RowFilter;
                 OKBindingSource dataSource = new OKBindingSource(dv);
+                // Monos BindingSource setzt beim Binden seinen (leeren) Filter auf die DataView: die Historie zeigte jede Position.
+                dataSource.Filter = filter;
                 DGVHistorie.DataSource = dataSource;
                 DGVHistorie.SetLastState();
             };

@@ -88,6 +88,26 @@ namespace IxvoTia.Tests.Buchhaltung
 			return grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) + "|" + ((Control)ImPlugin.Feld(maske, "AktuellerBestand")).Text;
 		}
 
+		/// <summary>
+		/// Die erste Ausgabe „Porto“ gewählt (wie ein Klick auf ihre Zeile), dann „Änderungen“; sobald die Historie unter den
+		/// Positionen sichtbar ist: die Beschreibungen ihrer Zeilen.
+		/// </summary>
+		private static string Historie(Form maske)
+		{
+			if (Positionen(maske) == null)
+				return null;
+			var historie = (DataGridView)ImPlugin.Feld(maske, "DGVHistorie");
+			if (!historie.Visible)
+			{
+				var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
+				grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is System.Data.DataRowView v && Equals(v["_vew_Beschreibung"], "Porto"))
+					.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				Klicken(maske, "BtnHistorie");
+				return null;
+			}
+			return string.Join("|", ImPlugin.Sichtbar(historie).Rows.Cast<DataGridViewRow>().Select(r => ((System.Data.DataRowView)r.DataBoundItem)["_vew_Beschreibung"]));
+		}
+
 		private static void Klicken(Form maske, string knopf)
 		{
 			object k = ImPlugin.Sichtbar((Control)ImPlugin.Feld(maske, knopf));
@@ -114,7 +134,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// eigene Schreibzugriff gilt (kein „… hat zu lange gedauert!“), die Positionen stehen unter dem Buch. Eine Einnahme und eine
 		/// Ausgabe, „Neu sortieren“: Summen und Bestand rechnet die Maske. „Sperren“ lehnt die Maske ab (das Buch des laufenden Monats
 		/// erst im Folgemonat); OK speichert den Bestand. Ein zweites Öffnen zeigt das Buch unverändert; die Ausgabe, über das
-		/// Kontextmenü kopiert und am Ende angehängt, speichert OK als vierte Position dieses Buchs.
+		/// Kontextmenü kopiert und am Ende angehängt, speichert OK als vierte Position dieses Buchs. Beim dritten Öffnen zeigen
+		/// „Änderungen“ an der Ausgabe nur ihre eigene Zeile.
 		/// </summary>
 		[Fact]
 		public void Aktuelles_Kassenbuch_anlegen_Einnahme_und_Ausgabe_buchen()
@@ -159,6 +180,11 @@ namespace IxvoTia.Tests.Buchhaltung
 					+ "WHERE b.[KassenBuchTyp_FixedChoiceID] = 2").Rows[0][0]));
 				Assert.Equal("4|80.00", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT (SELECT COUNT(*) FROM [TKassenBuchDetail] d WHERE d.[KassenBuchID] = b.[KassenBuchID] AND d.[Geloescht] = 0), "
 					+ "b.[BestandEnde] FROM [TKassenBuch] b WHERE b.[KassenBuchTyp_FixedChoiceID] = 1").Rows[0].ItemArray.Select(w => w is decimal z ? z.ToString("0.00", CultureInfo.InvariantCulture) : Convert.ToString(w))));
+
+				// Zum dritten Mal geöffnet, „Änderungen“ an der Ausgabe: die Historie zeigt nur diesen Eintrag (vorher jede Position des
+				// Buchs – Monos BindingSource hob beim Binden den Filter der DataView auf).
+				programm.Lauf.MenueeintragOeffnen("Aktuelles offenes Laden-Kassenbuch");
+				Assert.Equal("Porto", Warten("KassenbuchDiskret", Historie, "Porto"));
 			}
 			finally
 			{
