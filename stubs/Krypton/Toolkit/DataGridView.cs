@@ -288,6 +288,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			OnCurrentCellDirtyStateChanged(EventArgs.Empty);
 		}
 
+		private static readonly System.Reflection.FieldInfo _GepruefterText = typeof(DataGridViewCellValidatingEventArgs).GetField("formattedValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
 		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
 		{
 			if (_Uebernehmen) return;
@@ -295,6 +297,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 			bool NeueZeile = _NeuerEintrag != null && CurrentCellAddress.Y == NewRowIndex;
 			_Bestaetigt = false;
 			_Pruefung = true;
+			// Mono gibt als FormattedValue den schon geparsten Wert (MWSt: 0.19 statt des getippten „19“; die Nachschlageliste suchte
+			// „0.19“ und blieb leer, wenn die Einfügemarke nicht am Ende stand), .NET den Text des Eingabefelds.
+			if (_Mono && Zelle != null && Zelle.IsInEditMode) _GepruefterText?.SetValue(e, Zelle.EditedFormattedValue);
 			try { base.OnCellValidating(e); }
 			finally { _Pruefung = false; }
 			// Hat die Suche die Eingabe der neuen Zeile verworfen (CancelEdit), bleibt die Zelle: Monos EndEdit machte sonst die

@@ -499,7 +499,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
 		/// Derselbe Satz so für eine zweite Zeile mit Anzahl und Preis: ohne Meldung („Fehler in den Daten oder fehlerhafte Rekursion!“),
 		/// sie zählt in der Summe. In der neuen Zeile „19“ getippt und Tab: die Liste zeigt den Satz 19 % (Wert 0.19; sie verglich den
-		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn.
+		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn; ebenso mit Pos1 vor Tab.
 		/// </summary>
 		[Fact]
 		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
@@ -531,13 +531,16 @@ namespace IxvoTia.Tests.Vorgang
 					((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables[0].Rows[0]["BetragGesamt"]));
 			Assert.Equal("53.50", summe);
 			Assert.Equal("0.07,0.07,0.19", SatzAusDerListe(null, "19", "19 % getippt"));
+			// „19“, Pos1, Tab: die Liste zeigt den Satz ebenso (sie suchte den geparsten Wert „0.19“ und blieb leer).
+			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe(null, "19|Pos1", "19 % getippt"));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
 
 		/// <summary>
 		/// Am Knopf der Zelle MWSt (Argument: Zeile, sonst die neue) die Nachschlageliste, dort „7 % Knopf“, Return im Feld, Tab; gibt
-		/// die Sätze der Positionen. Mit getippt: der Text in MWSt der neuen Zeile und Tab öffnet die Liste, dort der Satz.
+		/// die Sätze der Positionen. Mit getippt: der Text in MWSt der neuen Zeile (mit „|Pos1“ danach die Taste Pos1) und Tab öffnet
+		/// die Liste, dort der Satz.
 		/// </summary>
 		private string SatzAusDerListe(string zeile, string getippt = null, string satz = "7 % Knopf")
 		{
@@ -549,8 +552,14 @@ namespace IxvoTia.Tests.Vorgang
 					raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "MWSt");
 					raster.BeginEdit(true);
 					Control feld = Sichtbar(raster.EditingControl);
-					foreach (char zeichen in Programmlauf.Argument)
+					foreach (char zeichen in Programmlauf.Argument.Split('|')[0])
 						typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x102, (IntPtr)zeichen, IntPtr.Zero) });
+					// „|Pos1“: danach die Taste Pos1, die Einfügemarke steht vor dem Text.
+					if (Programmlauf.Argument.EndsWith("|Pos1"))
+					{
+						typeof(Control).GetMethod("WndProc", Intern).Invoke(feld, new object[] { Message.Create(feld.Handle, 0x100, (IntPtr)Keys.Home, IntPtr.Zero) });
+						Assert.Equal(0, ((TextBoxBase)feld).SelectionStart);
+					}
 					typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero) });
 					return null;
 				}, nurAnstossen: true, argument: getippt);
