@@ -499,7 +499,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
 		/// Derselbe Satz so für eine zweite Zeile mit Anzahl und Preis: ohne Meldung („Fehler in den Daten oder fehlerhafte Rekursion!“),
 		/// sie zählt in der Summe. In der neuen Zeile „19“ getippt und Tab: die Liste zeigt den Satz 19 % (Wert 0.19; sie verglich den
-		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn; ebenso mit Pos1 vor Tab.
+		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn; ebenso mit Pos1 vor Tab. Der Knopf der Zelle mit 7.00%
+		/// zeigt in der Liste den Satz 7 %.
 		/// </summary>
 		[Fact]
 		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
@@ -533,6 +534,8 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("0.07,0.07,0.19", SatzAusDerListe(null, "19", "19 % getippt"));
 			// „19“, Pos1, Tab: die Liste zeigt den Satz ebenso (sie suchte den geparsten Wert „0.19“ und blieb leer).
 			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe(null, "19|Pos1", "19 % getippt"));
+			// Der Knopf einer Zelle mit Satz (7.00%): die Liste zeigt ihn (sie verglich den Text „7.00%“ und blieb leer).
+			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe("0"));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}

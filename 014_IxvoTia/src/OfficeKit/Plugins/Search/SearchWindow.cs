@@ -177,9 +177,12 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 // Die Spalten der Nachschlagesuchen tragen Vorsilben (_v_fs_PLZ, _vew_fs_Bezeichnung), die Suchspalte am Feld nur <Feld>.
                 if (!Table.Columns.Contains(Col) && DataColumnParser.FindColumn(Col, Table) is DataColumn Found) Col = Found.ColumnName;
                 if (Part.Length == 0 || !Table.Columns.Contains(Col)) continue;
+                // Eine Prozentspalte (prc: der Anteil 0.19) gilt wie in DataBaseSearch.CreateFilter mal 100: getippt 19; wie dort ohne
+                // das Prozentzeichen als Zahl gelesen (der Knopf einer Zelle mit Satz suchte deren Text „7.00%“ und fand nichts).
+                bool Prozent = new DataColumnParser.DataColumnParseResult(Col).GridColumnType == DataColumnParser.ColumnTypes.Percent;
+                if (Prozent && double.TryParse(Part.Replace("%", string.Empty), out double Zahl)) Part = Zahl.ToString();
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
-                // Eine Prozentspalte (prc: der Anteil 0.19) gilt wie in DataBaseSearch.CreateFilter mal 100: getippt 19.
-                string Wert = new DataColumnParser.DataColumnParseResult(Col).GridColumnType == DataColumnParser.ColumnTypes.Percent ? "[{0}] * 100" : "[{0}]";
+                string Wert = Prozent ? "[{0}] * 100" : "[{0}]";
                 Filter.Add(string.Format("Convert(" + Wert + ", 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
             }
             Table.DefaultView.RowFilter = string.Join(" AND ", Filter);
