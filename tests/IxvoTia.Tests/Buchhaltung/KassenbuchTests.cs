@@ -392,6 +392,36 @@ namespace IxvoTia.Tests.Buchhaltung
 			return null;
 		}
 
+		/// <summary>In der Liste: der Eintrag (Argument, etwa „Filter bearbeiten...“) im Filtermenü der Bücher, wie der Rechtsklick in die
+		/// Liste es zeigt.</summary>
+		private static string Filtermenue(Form liste)
+		{
+			object buecher = ((DataGridView)ImPlugin.Feld(liste, "DGVMainKassenbuch")).DataSource;
+			object info = ((System.Collections.IEnumerable)ImPlugin.Feld(ImPlugin.Feld(liste, "filteredDataSetManager"), "FilterInfos")).Cast<object>()
+				.First(i => i.GetType().GetProperty("BindingSource").GetValue(i) == buecher);
+			foreach (dynamic eintrag in ((dynamic)info.GetType().GetProperty("FilterMenu").GetValue(info)).Items)
+				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) == Programmlauf.Argument)
+					eintrag.PerformClick();
+			return null;
+		}
+
+		/// <summary>Im Filterfenster, Seite „Datumsbereich“: nach Startdatum, „letztes Jahr“, beide Grenzen mit „&lt;&lt;&lt;“ ein Jahr
+		/// früher (dort beginnt kein Buch), „Anwenden“.</summary>
+		private static string VorvorjahrFiltern(Form filter)
+		{
+			((dynamic)ImPlugin.Feld(filter, "OKNavigatorFilter")).SelectedPage = (dynamic)ImPlugin.Feld(filter, "PageDateInterval");
+			var datum = ImPlugin.Sichtbar((ComboBox)ImPlugin.Feld(filter, "DateSourceSelector"));
+			datum.SelectedIndex = datum.FindStringExact("Startdatum");
+			foreach (string knopf in new[] { "DatumPreLastYear", "DatumVonIncYear", "DatumBisIncYear" })
+				Klicken(filter, knopf);
+			((dynamic)ImPlugin.Feld(filter, "CmdExecute")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>Die Zeilen der Bücher|die der Positionen darunter, wie die Liste sie zeigt.</summary>
+		private static string Gezeigt(Form liste) => string.Join("|", new[] { "DGVMainKassenbuch", "DGVDetailKassenbucheintraege" }
+			.Select(g => ((DataGridView)ImPlugin.Feld(liste, g)).Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow)));
+
 		/// <summary>Der Dialog „Neu“ der Liste: „letzter Monat“ und OK, sobald OK wählbar ist.</summary>
 		private static string LetzterMonat(Form dialog)
 		{
@@ -437,6 +467,17 @@ namespace IxvoTia.Tests.Buchhaltung
 
 				// Die offene Liste bekommt das gesperrte Buch über ihren Refresh-Dienst, ohne Aktualisieren.
 				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
+				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
+				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter (die Liste bekommt die erste
+				// Position des Buchs, aus seinem ersten Speichern, über ihren Refresh-Dienst nicht immer: offen).
+				string vorher = programm.Lauf.ImFenster("KassenbuchVerwaltung", Gezeigt);
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", Filtermenue, nurAnstossen: true, argument: "Filter bearbeiten...");
+				programm.Lauf.ImFenster("Filter", VorvorjahrFiltern, TimeSpan.FromSeconds(30));
+				programm.Lauf.ImFenster("Filter", f => { ((dynamic)ImPlugin.Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
+				Assert.Equal("0|0", Warten("KassenbuchVerwaltung", Gezeigt, "0|0"));
+				programm.Lauf.ImFenster("KassenbuchVerwaltung", Filtermenue, argument: "Alle anzeigen");
+				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
+				Assert.Equal(vorher, Warten("KassenbuchVerwaltung", Gezeigt, vorher));
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 				Assert.Equal("Ein gesperrtes offene Laden-Kassenbuch kann nicht gelöscht werden!", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");

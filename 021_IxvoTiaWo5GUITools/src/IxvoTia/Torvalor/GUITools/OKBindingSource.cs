@@ -32,6 +32,9 @@ namespace IxvoTia.Wo5.GUITools
         int SuspendEventCount = 0;
         bool RaiseListChangedHelper;
 
+        readonly Lazy<MethodInfo> miResetList = new Lazy<MethodInfo>(() =>
+            typeof(BindingSource).GetMethod("ResetList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance));
+
         readonly Lazy<MethodInfo> miChangeRecordState = new Lazy<MethodInfo>(() => 
             typeof(CurrencyManager).GetMethod("ChangeRecordState", System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Instance));
 
@@ -117,7 +120,7 @@ namespace IxvoTia.Wo5.GUITools
 
         /// <summary>
         /// Monos BindingSource holt die Liste einer Beziehung über einer leeren Elternliste nicht neu, wenn die Elternliste
-        /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged): dann wird sie hier über ihr DataMember neu gebunden.
+        /// eine aktuelle Zeile bekommt (.NET tut es; Mono meldet dabei nur ListChanged): dann wird sie hier neu geholt.
         /// Beim Binden einer neuen Elternliste steht deren Position noch auf der alten Liste (Current wirft dann "list position").
         /// </summary>
         private void Eltern_CurrentChanged(object sender, EventArgs e)
@@ -125,13 +128,18 @@ namespace IxvoTia.Wo5.GUITools
             if (sender == DataSource && sender is BindingSource Eltern && Eltern.Position > -1 && Eltern.Position < Eltern.Count && ListeUeberLeererElternliste)
             {
                 // Die aufgeschobene Sortierung gilt erst wieder der Liste der Beziehung, nicht der Elternliste dazwischen.
-                string member = DataMember, sort = SortOhneListe;
+                // Neu geholt über ResetList: ein DataMember "" dazwischen band die Elternliste selbst und hob deren Filter auf.
+                string sort = SortOhneListe;
                 SortOhneListe = null;
-                DataMember = "";
-                DataMember = member;
+                miResetList.Value.Invoke(this, null);
                 if (sort != null)
                     Sort = sort;
             }
+            // Ebenso behält sie die Liste einer Beziehung, wenn die Elternliste leer wird (etwa durch einen Filter); .NET zeigt dann
+            // keine Zeilen mehr: wie beim Binden über einer leeren Elternliste.
+            else if (sender == DataSource && sender is BindingSource LeereEltern && LeereEltern.List is System.Data.DataView && LeereEltern.Count == 0
+                && !string.IsNullOrEmpty(DataMember) && !ListeUeberLeererElternliste)
+                miResetList.Value.Invoke(this, null);
         }
 
         /// <summary>
