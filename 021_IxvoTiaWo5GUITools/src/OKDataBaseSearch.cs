@@ -861,23 +861,25 @@ namespace IxvoTia.Wo5.GUITools
         /// <summary>
         /// Freie Eingabe erlaubt; gesucht wird auf Anforderung (Drop-Down-Knopf, Alt+Unten) und beim Verlassen einer getippten
         /// Zelle der neuen Zeile (DGV_LeavingCellInNewRow: ein Teil der Bezeichnung findet dort den Artikel, ohne Treffer bleibt der Text).
+        /// Verlässt ein Mausklick die Zelle, übernimmt sie den Text ohne Suche: das Loslassen desselben Klicks, ein Klick neben die
+        /// Suche, brach diese sonst gleich ab (CancelReasonHandler), und der Abbruch verwarf den Text.
         /// </summary>
         public class SearchTrigger_DGVColumnOptional : SearchTrigger_DGVColumn
         {
             protected override bool SearchOnLeave(string Text, bool NeueZeile)
             {
-                return NeueZeile && !string.IsNullOrEmpty(Text);
+                return NeueZeile && !string.IsNullOrEmpty(Text) && Control.MouseButtons == MouseButtons.None;
             }
         }
 
         /// <summary>
-        /// Jede nicht leere geänderte Eingabe wird beim Verlassen nachgeschlagen.
+        /// Jede nicht leere geänderte Eingabe wird beim Verlassen nachgeschlagen, außer mit einem Mausklick (wie SearchTrigger_DGVColumnOptional).
         /// </summary>
         public class SearchTrigger_DGVColumnAlwaysLookup : SearchTrigger_DGVColumn
         {
             protected override bool SearchOnLeave(string Text, bool NeueZeile)
             {
-                return !string.IsNullOrEmpty(Text);
+                return !string.IsNullOrEmpty(Text) && Control.MouseButtons == MouseButtons.None;
             }
         }
         #endregion

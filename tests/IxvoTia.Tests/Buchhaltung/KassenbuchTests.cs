@@ -298,13 +298,32 @@ namespace IxvoTia.Tests.Buchhaltung
 			return grid.CurrentCell.OwningColumn.HeaderText;
 		}
 
+		/// <summary>Die Bildschirmmitten der Zellen (Argument: Spalte|Spalte) der ersten Position („x y x y“ für xdotool).</summary>
+		private static string ZellenAmBildschirm(Form maske)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)ImPlugin.Feld(maske, "DGVPositionen"));
+			return string.Join(" ", Programmlauf.Argument.Split('|').Select(s =>
+			{
+				System.Drawing.Rectangle zelle = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == s).Index, 0, true);
+				System.Drawing.Point mitte = grid.PointToScreen(new System.Drawing.Point(zelle.X + zelle.Width / 2, zelle.Y + zelle.Height / 2));
+				return mitte.X + " " + mitte.Y;
+			}));
+		}
+
+		private static void Xdotool(string befehl)
+		{
+			using (var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", befehl) { UseShellExecute = false }))
+				xdotool.WaitForExit();
+		}
+
 		/// <summary>
 		/// „offenes Laden-Zusatzkassenbuch (neu)“ beginnt mit dem Bestand 0 (vorher decimal.MinValue, danach lud die Kassenbuchliste
 		/// nicht mehr) und speichert mit Beschreibung und OK; „offenes Laden-Kassenbuch (Voreinstellungen)“ öffnet mit dem Bestand 0
 		/// (vorher brach die Maske beim Laden ab: Anfangsbestand des Voreinstellungs-Kassenbuchs NULL) und schließt mit OK.
 		/// Tab aus dem Datum einer Position geht in „lfd Nummer“ (vorher zwei Zellen weiter, in die Beschreibung). Tab aus dem Konto
 		/// öffnet seine Nachschlageliste (vorher fehlte ihre DataSet-Beschreibung); OK ohne Treffer lässt das Konto, die Zelle geht
-		/// weiter in „MWSt Ausgabe“ (vorher in die innere Spalte „Vorgang“).
+		/// weiter in „MWSt Ausgabe“ (vorher in die innere Spalte „Vorgang“). Ein Mausklick aus der getippten Beschreibung in die Einnahme
+		/// übernimmt den Text (xdotool).
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_und_Voreinstellungen_beginnen_mit_Bestand_0()
@@ -319,6 +338,14 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("OK", Warten("SearchWindow", SucheOk, "OK"));
 				Assert.Equal("MWSt Ausgabe|4910", Warten("KassenbuchDiskret", f => { var grid = (DataGridView)ImPlugin.Feld(f, "DGVPositionen");
 					return grid.CurrentCell.OwningColumn.HeaderText + "|" + grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Konto").Value; }, "MWSt Ausgabe|4910"));
+				// Am Bildschirm (xdotool): in die Beschreibung der Position geklickt, „Porto“ getippt und in die Einnahme geklickt: der Text bleibt
+				// (vorher öffnete das Verlassen die Nachschlageliste, das Loslassen des Klicks brach sie ab und verwarf ihn).
+				string[] punkte = programm.Lauf.ImFenster("KassenbuchDiskret", ZellenAmBildschirm, argument: "Beschreibung|Einnahme").Split(' ');
+				Xdotool($"mousemove {punkte[0]} {punkte[1]} click 1 sleep 1 type --delay 60 Porto");
+				Thread.Sleep(1000);
+				Xdotool($"mousemove {punkte[2]} {punkte[3]} click 1");
+				Assert.Equal("Porto", Warten("KassenbuchDiskret", f => Convert.ToString(((DataGridView)ImPlugin.Feld(f, "DGVPositionen")).Rows[0].Cells.Cast<DataGridViewCell>()
+					.Single(c => c.OwningColumn.HeaderText == "Beschreibung").Value), "Porto"));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzkasse"; Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal("0.00", Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandAnfang] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3").Rows[0][0]).ToString("0.00", CultureInfo.InvariantCulture));

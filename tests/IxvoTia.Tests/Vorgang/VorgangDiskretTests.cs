@@ -494,6 +494,64 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Geschlossen("VorgangDiskret");
 		}
 
+		/// <summary>Die Bildschirmmitten der Zellen (Argument: Spalte|Spalte) der neuen Positionszeile („x y x y“ für xdotool).</summary>
+		private static string ZellenAmBildschirm(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVPositionen"));
+			return string.Join(" ", Programmlauf.Argument.Split('|').Select(s =>
+			{
+				Rectangle zelle = raster.GetCellDisplayRectangle(raster.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == s).Index, raster.NewRowIndex, true);
+				Point mitte = raster.PointToScreen(new Point(zelle.X + zelle.Width / 2, zelle.Y + zelle.Height / 2));
+				return mitte.X + " " + mitte.Y;
+			}));
+		}
+
+		private static void Xdotool(string befehl)
+		{
+			using (var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", befehl) { UseShellExecute = false }))
+				xdotool.WaitForExit();
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“ am Bildschirm (xdotool): in die Bezeichnung der neuen Zeile geklickt, „Montage“ getippt und mit der Maus in
+		/// den Preis derselben Zeile geklickt: wie unter .NET übernimmt der Klick den Text, die Zeile ist eine Position, und die neue
+		/// Zeile folgt (vorher öffnete das Verlassen die Suche der Bezeichnung, das Loslassen des Klicks brach sie ab, der Text war weg).
+		/// </summary>
+		[Fact]
+		public void Bezeichnung_in_der_neuen_Zeile_bleibt_nach_einem_Klick_in_eine_andere_Zelle()
+		{
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			// Geklickt, bis die Zelle mit dem Fokus ihre Eingabe offen hat (nach dem Laden setzt die Maske den Fokus noch selbst; ein Klick
+			// in die aktuelle Zelle öffnet sie), dann getippt.
+			string zelle = null;
+			string[] punkte = null;
+			for (int i = 0; i < 10 && zelle != "Bezeichnung"; i++)
+			{
+				punkte = programm.Warten("VorgangDiskret", ZellenAmBildschirm, "Bezeichnung|Preis").Split(' ');
+				Xdotool($"mousemove {punkte[0]} {punkte[1]} click 1 sleep 1");
+				zelle = programm.Lauf.ImFenster("VorgangDiskret", m =>
+				{
+					var raster = (DataGridView)Feld(m, "DGVPositionen");
+					return raster.ContainsFocus && raster.IsCurrentCellInEditMode && raster.CurrentCellAddress.Y == raster.NewRowIndex ? raster.CurrentCell.OwningColumn.HeaderText : null;
+				});
+			}
+			Assert.Equal("Bezeichnung", zelle);
+			Xdotool("type --delay 60 Montage");
+			Assert.Equal("Montage", programm.Warten("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text == "Montage" ? "Montage" : null));
+			Xdotool($"mousemove {punkte[2]} {punkte[3]} click 1");
+			string zeilen = null;
+			for (int i = 0; i < 25 && zeilen != "Montage|2"; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m =>
+				{
+					var raster = (DataGridView)Feld(m, "DGVPositionen");
+					return string.Join(",", ((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDetail"].Rows.Cast<DataRow>()
+						.Where(r => r.RowState != DataRowState.Deleted).Select(r => r["_vew_Bezeichnung"])) + "|" + raster.Rows.Count;
+				});
+			Assert.Equal("Montage|2", zeilen);
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+		}
+
 		/// <summary>
 		/// „Rechnung (neu)“: ein Klick auf den Knopf am rechten Rand der Zelle MWSt der neuen Zeile öffnet die Nachschlageliste; dort
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
