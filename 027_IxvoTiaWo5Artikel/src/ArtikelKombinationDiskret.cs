@@ -373,6 +373,8 @@ namespace IxvoTia.Wo5.Artikel
             8,
             7
             );
+         // Die Stückliste zeigt ihre Zeilen in der Reihenfolge ihrer Sortierspalte, die „aufwärts“/„abwärts“ tauschen.
+         okBindingSource.Sort = this.okGridRowSorting.SortingColumnName;
 
          // The stored state is applied after base.OnLoad, because the grid needs its data source
          // bound before its state can be set.

@@ -556,9 +556,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				// Mono: BindingSource.AddNew fügt ein hier geliefertes Objekt noch einmal in die Liste ein („Cannot add external
 				// objects to this list“); ohne Objekt legt die Liste (DataView.AddNew) die Zeile selbst an, die Vorgaben beim Anlegen.
+				// Ohne Sortierwert (den etwa der Vorgang neuen Zeilen selbst gibt) kommt sie wie die der Suche ans Ende.
 				DataTable Tabelle = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)sender);
 				DataTableNewRowEventHandler Vorgaben = null;
-				Vorgaben = (s, a) => { Tabelle.TableNewRow -= Vorgaben; this.DGVArtikel_CopyDefaults(a.Row); };
+				Vorgaben = (s, a) => { Tabelle.TableNewRow -= Vorgaben; this.DGVArtikel_CopyDefaults(a.Row);
+					if (a.Row[okGridRowSortingArtikel.SortingColumnName] is DBNull) okGridRowSortingArtikel.InsertAt(Tabelle.Rows.Count, new DataRow[] { a.Row }, false, true); };
 				Tabelle.TableNewRow += Vorgaben;
 			}
 		}

@@ -380,20 +380,35 @@ namespace IxvoTia.Tests.Artikel
 			return "abgebrochen";
 		}
 
+		/// <summary>In der Stückliste die Zeile der Nummer (Argument) gewählt und „aufwärts“ (Schaltfläche ArtikelUp); gibt die Stückliste.</summary>
+		private static string Aufwaerts(Form maske)
+		{
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVArtikel"));
+			raster.CurrentCell = raster.Rows.Cast<DataGridViewRow>().Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"], Programmlauf.Argument))
+				.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Bezeichnung");
+			Sichtbar(ArtikelMasken.Feld<Control>(maske, "ArtikelUp"));
+			ArtikelMasken.Feld<dynamic>(maske, "CmdArtikelUp").PerformExecute();
+			return Stueckliste(maske);
+		}
+
 		/// <summary>
 		/// „Artikelkombination (neu)“ ohne Voreinstellungen, eine Artikelnummer in die neue Zeile der Stückliste getippt: eine unbekannte
 		/// öffnet das Auswahlfenster leer, abgebrochen bleibt die Stückliste leer; die Nummer eines Artikels zeigt ihn dort, gewählt steht er
-		/// mit seiner Bezeichnung in der Zeile und gespeichert in der Stückliste.
+		/// mit seiner Bezeichnung in der Zeile und gespeichert in der Stückliste. Eine zweite getippte Nummer kommt ans Ende, „aufwärts“
+		/// stellt sie vor die erste, gespeichert in dieser Reihenfolge (PositionIntern).
 		/// </summary>
 		[Fact]
 		public void Artikelkombination_aus_dem_Menue_mit_getippter_Artikelnummer()
 		{
-			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
-			Oeffnen("ArtikelDiskret", "Artikelnummer=MKT-1|Bezeichnung=Scharnier");
-			Speichern("ArtikelDiskret");
+			foreach (string teil in new[] { "Artikelnummer=MKT-1|Bezeichnung=Scharnier", "Artikelnummer=MKT-2|Bezeichnung=Riegel" })
+			{
+				programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+				Oeffnen("ArtikelDiskret", teil);
+				Speichern("ArtikelDiskret");
+			}
 			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
 			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKT-S|Bezeichnung=Getippt");
-			foreach (var (nummer, aktion, erwartet) in new (string, Func<Form, string>, string)[] { ("MKT-0", Abbrechen, "abgebrochen"), ("MKT-1", Waehlen, "gewählt") })
+			foreach (var (nummer, aktion, erwartet) in new (string, Func<Form, string>, string)[] { ("MKT-0", Abbrechen, "abgebrochen"), ("MKT-1", Waehlen, "gewählt"), ("MKT-2", Waehlen, "gewählt") })
 			{
 				programm.Lauf.ImFenster("ArtikelKombinationDiskret", NummerTippen, nurAnstossen: true, argument: nummer);
 				string antwort = null;
@@ -403,12 +418,13 @@ namespace IxvoTia.Tests.Artikel
 				programm.Geschlossen("SearchWindow");
 			}
 			string zeilen = "";
-			for (int i = 0; i < 50 && zeilen != "MKT-1"; i++, Thread.Sleep(200))
+			for (int i = 0; i < 50 && zeilen != "MKT-1,MKT-2"; i++, Thread.Sleep(200))
 				zeilen = programm.Lauf.ImFenster("ArtikelKombinationDiskret", Stueckliste);
-			Assert.Equal("MKT-1", zeilen);
+			Assert.Equal("MKT-1,MKT-2", zeilen);
+			Assert.Equal("MKT-2,MKT-1", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Aufwaerts, argument: "MKT-2"));
 			Speichern("ArtikelKombinationDiskret");
-			Assert.Equal(new[] { "MKT-1|Scharnier" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[TArtikelSetDetail].[Bezeichnung] FROM [TArtikelSetDetail] " +
-				"INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKT-S'").Rows.Cast<DataRow>().Select(z => z[0] + "|" + z[1]));
+			Assert.Equal(new[] { "MKT-2|Riegel|True", "MKT-1|Scharnier|True" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[TArtikelSetDetail].[Bezeichnung],[PositionIntern] FROM [TArtikelSetDetail] " +
+				"INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKT-S' ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(z => z[0] + "|" + z[1] + "|" + (z[2] is string)));
 		}
 
 		/// <summary>Liest die Meldung der Lizenzprüfung und beantwortet sie mit Nein (keine Testlizenz online beantragen).</summary>
