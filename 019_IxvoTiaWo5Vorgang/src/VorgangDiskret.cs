@@ -227,9 +227,11 @@ namespace IxvoTia.Wo5.Vorgang
             // verwarf die Berechnung (BeginLoadData/EndLoadData setzt ihre Ansicht zurück) die neue Zeile samt dem Artikel, den die
             // Suche nach der getippten Artikelnummer in sie schrieb. Ein geleerter Satz wird nicht gerechnet: die Nachschlageliste der MWSt
             // setzt die Zelle kurz und leert sie wieder; die Zeile im Bearbeiten stand dann mit dem Satz in dessen Gruppe und wurde ohne
-            // ihn gerechnet („Fehler in den Daten oder fehlerhafte Rekursion!“).
+            // ihn gerechnet („Fehler in den Daten oder fehlerhafte Rekursion!“). Ebenso eine im Raster geänderte Zeile mit ihrer Übernahme:
+            // solange sie bearbeitet wird, wählen die Gruppen der Berechnung (Select) nach ihren alten Werten, ein getippter Satz zählte
+            // sonst erst mit der nächsten Änderung.
             WorkingDataSet.Tables["TVorgangDetail"].ColumnChanged += (s, e) => { if (e.Row.RowState != DataRowState.Detached && !(e.Row[e.Column] is DBNull && DataColumnParser.GetParsedName(e.Column.ColumnName) == "MWSt")) Berechnen(); };
-            WorkingDataSet.Tables["TVorgangDetail"].RowChanged += (s, e) => { if (e.Action == DataRowAction.Add) Berechnen(); };
+            WorkingDataSet.Tables["TVorgangDetail"].RowChanged += (s, e) => { if (e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) Berechnen(); };
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
             ZusaetzeBinden();

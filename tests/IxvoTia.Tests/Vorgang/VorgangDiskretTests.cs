@@ -516,10 +516,14 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“ am Bildschirm (xdotool): in die Bezeichnung der neuen Zeile geklickt, „Montage“ getippt und mit der Maus in
 		/// den Preis derselben Zeile geklickt: wie unter .NET übernimmt der Klick den Text, die Zeile ist eine Position, und die neue
 		/// Zeile folgt (vorher öffnete das Verlassen die Suche der Bezeichnung, das Loslassen des Klicks brach sie ab, der Text war weg).
+		/// Dann Preis 80 und Anzahl 2 per Klick in ihre Zelle: ohne Satz zählt die Position nicht (so gewollt); in MWSt „23“ und Tab, die
+		/// leere Nachschlageliste lässt ihn mit Return stehen, und mit der Übernahme der Zeile zählt sie (vorher blieben die Summen 0, bis
+		/// sich die Zeile noch einmal änderte); mit Kunde gespeichert.
 		/// </summary>
 		[Fact]
 		public void Bezeichnung_in_der_neuen_Zeile_bleibt_nach_einem_Klick_in_eine_andere_Zelle()
 		{
+			int kunde = Kunde(programm, "Montagebau Ast");
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			// Geklickt, bis die Zelle mit dem Fokus ihre Eingabe offen hat (nach dem Laden setzt die Maske den Fokus noch selbst; ein Klick
 			// in die aktuelle Zelle öffnet sie), dann getippt.
@@ -527,7 +531,7 @@ namespace IxvoTia.Tests.Vorgang
 			string[] punkte = null;
 			for (int i = 0; i < 10 && zelle != "Bezeichnung"; i++)
 			{
-				punkte = programm.Warten("VorgangDiskret", ZellenAmBildschirm, "Bezeichnung|Preis").Split(' ');
+				punkte = programm.Warten("VorgangDiskret", ZellenAmBildschirm, "Bezeichnung|Preis|Anzahl|MWSt").Split(' ');
 				Xdotool($"mousemove {punkte[0]} {punkte[1]} click 1 sleep 1");
 				zelle = programm.Lauf.ImFenster("VorgangDiskret", m =>
 				{
@@ -548,8 +552,28 @@ namespace IxvoTia.Tests.Vorgang
 						.Where(r => r.RowState != DataRowState.Deleted).Select(r => r["_vew_Bezeichnung"])) + "|" + raster.Rows.Count;
 				});
 			Assert.Equal("Montage|2", zeilen);
-			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
-			programm.Geschlossen("VorgangDiskret");
+			Func<string, string> eingabe = text => programm.Warten("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text == Programmlauf.Argument ? Programmlauf.Argument : null, text);
+			Xdotool("type --delay 60 80");
+			Assert.Equal("80", eingabe("80"));
+			Xdotool($"mousemove {punkte[4]} {punkte[5]} click 1 sleep 1 type --delay 60 2");
+			Assert.Equal("2", eingabe("2"));
+			Xdotool($"mousemove {punkte[6]} {punkte[7]} click 1 sleep 1");
+			Assert.Equal("0.00|0.00|0.00", programm.Warten("VorgangDiskret", Summen));
+			Xdotool("type --delay 60 23");
+			Assert.Equal("23", eingabe("23"));
+			Xdotool("key Tab");
+			Assert.Equal("ja", programm.Warten("SearchWindow", f => f.Visible ? "ja" : null));
+			Xdotool("key Return");
+			programm.Geschlossen("SearchWindow");
+			string summen = null;
+			for (int i = 0; i < 50 && summen != "160.00|36.80|196.80"; i++, Thread.Sleep(200))
+				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
+			Assert.Equal("160.00|36.80|196.80", summen);
+			KundeSuchen(programm, kunde, "Montagebau Ast");
+			Speichern(programm);
+			Assert.Equal("196.80|Montage 2.00 80.00 0.23", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgang].[BetragZahlung],[Bezeichnung],[Anzahl],[Preis],[MWSt] " +
+				$"FROM [TVorgang] INNER JOIN [TVorgangDetail] ON [TVorgangDetail].[VorgangID]=[TVorgang].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>()
+				.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1} {2:0.00} {3:0.00} {4:0.00}", r[0], r[1], r[2], r[3], r[4]))));
 		}
 
 		/// <summary>
