@@ -260,8 +260,12 @@ namespace IxvoTia.Wo5.GUITools
             List<DataRow> blockB = new List<DataRow> { other }; blockB.AddRange(GetChildRows(other, column));
             string posA = GetTopSegment(GetSortValue(head, column));
             string posB = GetTopSegment(GetSortValue(other, column));
+            int spalte = _Owner.CurrentCellAddress.X;
             foreach (DataRow r in blockA) r[column] = posB + GetSortValue(r, column).Substring(posA.Length);
             foreach (DataRow r in blockB) r[column] = posA + GetSortValue(r, column).Substring(posB.Length);
+            // Der Cursor folgt der verschobenen Zeile (die Liste zeigt ihre Zeilen nach der Sortierspalte).
+            foreach (DataGridViewRow r in _Owner.Rows)
+                if (!r.IsNewRow && r.DataBoundItem is DataRowView v && v.Row == current && spalte >= 0) { _Owner.CurrentCell = r.Cells[spalte]; break; }
         }
         #endregion
 

@@ -255,7 +255,10 @@ namespace IxvoTia.Wo5.Artikel
                 {
                     string DataSetURL, FilterConfigName;
                     GetDataSetAccessStrings(DataSetKey_ArtikelEinerArtikelkombination, out DataSetURL, out FilterConfigName);
-                    _SessionArtikelEinerArtikelkombination = DbManager.CreateSession(ObjectBag.DataBaseManager, DataSetURL);
+                    // Die Teile in der Reihenfolge der Stückliste (PositionIntern), wie die Positionen der Vorgänge.
+                    _SessionArtikelEinerArtikelkombination = DbManager.CreateSession(ObjectBag.DataBaseManager, DataSetURL, new IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT(
+                        new IxvoTia.OfficeKit.Data.Conditions.SqlConditionObjectArray<IxvoTia.OfficeKit.Data.Conditions.Sorting.Sorting>(new IxvoTia.OfficeKit.Data.Conditions.Sorting.ASC<string>(
+                            new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<string>(new TArtikelSetDetail().Name, "PositionIntern")))));
                 }
                 return _SessionArtikelEinerArtikelkombination;
             }

@@ -59,10 +59,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			PositionText = 1 << 6,
 			[EnumDisplayText("nur leere Zellen")]
 			OnlyEmptyCells = 1 << 7,
+			// Die Werte, die CreateFilter als eigene Einträge überspringt (OnlyEmptyCells | Artikel …): ihre Bits wählen die Artikel
+			// bzw. freien Artikel („Position (Nummern)“ setzen; eigene Bits wählten keine Zeile).
 			[EnumDisplayText("einschließlich Einzelartikel")]
-			InclOnlySingleArt = 1 << 8,
+			InclOnlySingleArt = OnlyEmptyCells | Artikel,
 			[EnumDisplayText("einschließlich Textartikel")]
-			InclOnlyTextArt = 1 << 9
+			InclOnlyTextArt = OnlyEmptyCells | FreierArtikel
 		}
 		#endregion
 		#region class IndexedRow

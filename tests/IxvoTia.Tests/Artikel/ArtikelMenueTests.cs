@@ -303,6 +303,26 @@ namespace IxvoTia.Tests.Artikel
 			return "gewählt";
 		}
 
+		/// <summary>
+		/// Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: nach „Nummer“ aufsteigend
+		/// sortiert (Klick auf die Überschrift), diese Zeilen markiert und OK.
+		/// </summary>
+		private static string SortiertWaehlen(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			DataGridView raster = fenster.Controls.OfType<DataGridView>().Single();
+			string[] nummern = Programmlauf.Argument.Split(',');
+			Func<DataGridViewRow[]> zeilen = () => raster.Rows.Cast<DataGridViewRow>().Where(z => nummern.Contains(z.Cells["Nummer"].Value as string)).ToArray();
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeilen().Length != nummern.Length)
+				return null;
+			Sichtbar(raster).Sort(raster.Columns["Nummer"], System.ComponentModel.ListSortDirection.Ascending);
+			raster.ClearSelection();
+			foreach (DataGridViewRow zeile in zeilen())
+				zeile.Selected = true;
+			Sichtbar(ok).PerformClick();
+			return "gewählt";
+		}
+
 		/// <summary>Die Nummern der Stückliste der Artikelkombination.</summary>
 		/// <summary>Die sichtbaren Spalten des Rasters (Argument: sein Feld) in der Reihenfolge, in der die Maske sie zeigt.</summary>
 		internal static string Spalten(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, Programmlauf.Argument)).Columns.Cast<DataGridViewColumn>()
@@ -359,6 +379,36 @@ namespace IxvoTia.Tests.Artikel
 			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer");
 		}
 
+		/// <summary>
+		/// „Artikelkombination (neu)“: zwei im Auswahlfenster von „suchen…“ markierte Artikel kommen in der Sortierung des Fensters (nach
+		/// „Nummer“ aufsteigend) in die Stückliste, so gespeichert.
+		/// </summary>
+		[Fact]
+		public void Artikelkombination_aus_dem_Menue_mit_zwei_markierten_Artikeln_in_der_Sortierung_des_Auswahlfensters()
+		{
+			foreach (string teil in new[] { "Artikelnummer=MKM-1|Bezeichnung=Deckel", "Artikelnummer=MKM-2|Bezeichnung=Boden" })
+			{
+				programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
+				Oeffnen("ArtikelDiskret", teil);
+				Speichern("ArtikelDiskret");
+			}
+			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
+			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKM-S|Bezeichnung=Markiert");
+			programm.Lauf.ImFenster("ArtikelKombinationDiskret", Suchen, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", SortiertWaehlen, argument: "MKM-1,MKM-2");
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string zeilen = "";
+			for (int i = 0; i < 50 && zeilen.Split(',').Length < 2; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("ArtikelKombinationDiskret", Stueckliste);
+			Assert.Equal("MKM-1,MKM-2", zeilen);
+			Speichern("ArtikelKombinationDiskret");
+			Assert.Equal(new[] { "MKM-1", "MKM-2" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer] FROM [TArtikelSetDetail] INNER JOIN [TArtikel] " +
+				"ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKM-S' ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(z => (string)z[0]));
+		}
+
 		/// <summary>In der Stückliste: das Argument in „Artikel Nr“ der neuen Zeile getippt und die Eingabe beendet (sucht die Nummer).</summary>
 		private static string NummerTippen(Form maske)
 		{
@@ -388,14 +438,46 @@ namespace IxvoTia.Tests.Artikel
 				.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Bezeichnung");
 			Sichtbar(ArtikelMasken.Feld<Control>(maske, "ArtikelUp"));
 			ArtikelMasken.Feld<dynamic>(maske, "CmdArtikelUp").PerformExecute();
-			return Stueckliste(maske);
+			return Stueckliste(maske) + "|" + ((DataRowView)raster.CurrentRow.DataBoundItem)["_vew_Artikel Nr"];
+		}
+
+		/// <summary>Kontextmenü der Stückliste (wie der Rechtsklick es baut): „Position (Nummern)“ „setzen, bzw. aktualisieren“; gibt die Spalte Position.</summary>
+		private static string PositionenSetzen(Form maske)
+		{
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVArtikel"));
+			object helfer = Feld(maske, "artikelGridHelper");
+			helfer.GetType().GetMethod("ArtikelPositionsnummernMenuShowing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(helfer, new object[] { raster, EventArgs.Empty });
+			dynamic menue = Feld(helfer, "ArtikelPositionsnummernMenu");
+			object punkt = ((System.Collections.IEnumerable)menue.Items).Cast<object>().Single(i => i.GetType().GetProperty("Text")?.GetValue(i) as string == "setzen, bzw. aktualisieren");
+			punkt.GetType().GetMethod("PerformClick").Invoke(punkt, null);
+			return string.Join(",", raster.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_vew_Position"]));
+		}
+
+		/// <summary>
+		/// In der Verwaltung der Artikelkombinationen die Kombination (Argument) gewählt; gibt, sobald die Seite „Artikel“ sie zeigt, die
+		/// Nummern ihrer Teile.
+		/// </summary>
+		private static string Teile(Form verwaltung)
+		{
+			var liste = ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel");
+			var teile = ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVDetailArtikelAuswahl");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], Programmlauf.Argument));
+			if (!liste.Visible || zeile == null)
+				return null;
+			if (liste.CurrentRow != zeile)
+			{
+				Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			return teile.Visible ? string.Join(",", Sichtbar(teile).Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Artikel Nr"])) : null;
 		}
 
 		/// <summary>
 		/// „Artikelkombination (neu)“ ohne Voreinstellungen, eine Artikelnummer in die neue Zeile der Stückliste getippt: eine unbekannte
 		/// öffnet das Auswahlfenster leer, abgebrochen bleibt die Stückliste leer; die Nummer eines Artikels zeigt ihn dort, gewählt steht er
 		/// mit seiner Bezeichnung in der Zeile und gespeichert in der Stückliste. Eine zweite getippte Nummer kommt ans Ende, „aufwärts“
-		/// stellt sie vor die erste, gespeichert in dieser Reihenfolge (PositionIntern).
+		/// stellt sie vor die erste (der Cursor bleibt auf ihr), „Position (Nummern)“ setzt 1 und 2, gespeichert in dieser Reihenfolge
+		/// (PositionIntern); „Artikelkombinationen (verwalten)“ zeigt die Teile in dieser Reihenfolge.
 		/// </summary>
 		[Fact]
 		public void Artikelkombination_aus_dem_Menue_mit_getippter_Artikelnummer()
@@ -421,10 +503,18 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && zeilen != "MKT-1,MKT-2"; i++, Thread.Sleep(200))
 				zeilen = programm.Lauf.ImFenster("ArtikelKombinationDiskret", Stueckliste);
 			Assert.Equal("MKT-1,MKT-2", zeilen);
-			Assert.Equal("MKT-2,MKT-1", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Aufwaerts, argument: "MKT-2"));
+			Assert.Equal("MKT-2,MKT-1|MKT-2", programm.Lauf.ImFenster("ArtikelKombinationDiskret", Aufwaerts, argument: "MKT-2"));
+			Assert.Equal("1,2", programm.Lauf.ImFenster("ArtikelKombinationDiskret", PositionenSetzen));
 			Speichern("ArtikelKombinationDiskret");
-			Assert.Equal(new[] { "MKT-2|Riegel|True", "MKT-1|Scharnier|True" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[TArtikelSetDetail].[Bezeichnung],[PositionIntern] FROM [TArtikelSetDetail] " +
-				"INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKT-S' ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(z => z[0] + "|" + z[1] + "|" + (z[2] is string)));
+			Assert.Equal(new[] { "MKT-2|Riegel|True|1", "MKT-1|Scharnier|True|2" }, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[TArtikelSetDetail].[Bezeichnung],[PositionIntern],[Position] FROM [TArtikelSetDetail] " +
+				"INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKT-S' ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(z => z[0] + "|" + z[1] + "|" + (z[2] is string) + "|" + z[3]));
+			programm.Lauf.MenueeintragOeffnen("Artikelkombinationen (verwalten)");
+			string teile = null;
+			for (int i = 0; i < 50 && teile != "MKT-2,MKT-1"; i++, Thread.Sleep(200))
+				teile = programm.Lauf.ImFenster("ArtikelVerwaltung", Teile, argument: "MKT-S");
+			Assert.Equal("MKT-2,MKT-1", teile);
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("ArtikelVerwaltung");
 		}
 
 		/// <summary>Liest die Meldung der Lizenzprüfung und beantwortet sie mit Nein (keine Testlizenz online beantragen).</summary>

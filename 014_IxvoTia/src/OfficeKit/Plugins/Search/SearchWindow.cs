@@ -280,6 +280,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Result.ResultSet = Chosen;
                 Result.RemoteCall = RemoteCall;
                 Result.SearchColumn = Settings.SelectedColumn;
+                // Die Sortierung des Rasters (Klick auf eine Überschrift): in ihr fügt die Suche mehrere gewählte Zeilen ein.
+                Result.SortString = Data.Tables[0].DefaultView.Sort;
             }
             ResultNotify.SendMessage(DataBaseSearch.PackResult(Result));
         }
