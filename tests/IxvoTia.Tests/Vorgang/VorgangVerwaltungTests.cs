@@ -214,10 +214,23 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
+		/// In der Domäne des Plug-ins: die Überschriften der sichtbaren Spalten der Positionen in ihrer Reihenfolge und der Text der
+		/// Zelle MWSt ihrer ersten Zeile („Überschrift|…: Text“).
+		/// </summary>
+		private static string PositionenSpalten(Form liste)
+		{
+			var positionen = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVDetailPositions", Intern).GetValue(liste));
+			var spalten = positionen.Columns.Cast<DataGridViewColumn>().Where(s => s.Visible).OrderBy(s => s.DisplayIndex).ToList();
+			DataGridViewColumn mwst = spalten.FirstOrDefault(s => s.HeaderText == "MWSt");
+			return string.Join("|", spalten.Select(s => s.HeaderText)) + ": " + (mwst == null || positionen.RowCount == 0 ? "" : positionen.Rows[0].Cells[mwst.Index].FormattedValue);
+		}
+
+		/// <summary>
 		/// Angebot, Auftragsbestätigung und Rechnung einer Vorgangskette stehen mit Art, Nummer, Status und Zahlbetrag in der
 		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
 		/// zeigt die Kette mit ihren Vorgängen. Die Positionen der gewählten Rechnung rollen ans rechte Ende ihrer Leiste (ihr Überhang
-		/// ist schmaler als die erste Spalte; Mono rollte da nicht, Preis blieb abgeschnitten).
+		/// ist schmaler als die erste Spalte; Mono rollte da nicht, Preis blieb abgeschnitten) und zeigen ihre Spalten ohne Schlüssel,
+		/// den Satz der MWSt in Prozent.
 		/// </summary>
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
@@ -230,6 +243,7 @@ namespace IxvoTia.Tests.Vorgang
 			string gerollt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
 				gerollt = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenRollen, argument: "R-1001");
+			string positionen = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenSpalten);
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
@@ -244,6 +258,8 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
+			// Ohne die Schlüssel der Positionen (vorher „VorgangDetail“, „Vorgang“ vorn), der Satz in Prozent wie in der Maske (vorher 0.19).
+			Assert.Equal("Position|Nummer|Bezeichnung|Anzahl|Einheit|MWSt|Preis: 19.00%", positionen);
 			// Die Kette auf der Seite "Historie": alle vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
