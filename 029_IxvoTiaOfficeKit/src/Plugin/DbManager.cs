@@ -240,7 +240,8 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
-        /// Fragt während eines längeren Abgleichs, ob er abgebrochen werden soll (true: abbrechen).
+        /// Eine Pause während eines längeren Abgleichs: ein verborgenes Fenster (eine Liste hinter ihrer modalen Maske) holt
+        /// dort Nachrichten ab (true: es hat pausiert); der Abgleich läuft danach weiter.
         /// </summary>
         public delegate bool JobBreak();
 
@@ -251,7 +252,7 @@ namespace IxvoTia.OfficeKit.Plugin
         /// Zurückschreiben; dann gelten seine Werte und Fehler, seine Zeilenzustände nur, wenn das
         /// Zurückschreiben fehlschlug (UpdSuccess), sonst sind die Zeilen gespeichert. Sonst (Änderungen
         /// anderer) bleiben eigene, noch nicht geschriebene Änderungen erhalten.
-        /// true, wenn sich dabei etwas geändert hat; false auch, wenn Break abbricht.
+        /// true, wenn sich dabei etwas geändert hat.
         /// </summary>
         public static bool RefreshDataSet(FastSerializableDataSet Target, FastSerializableDataSet RefreshSet, bool InsideDbUpdate, JobBreak Break = null)
         {
@@ -267,8 +268,7 @@ namespace IxvoTia.OfficeKit.Plugin
                     DataTable Table = Target.Tables[Refresh.TableName];
                     if (Table == null || Refresh.Rows.Count == 0)
                         continue;
-                    if (Break != null && Break())
-                        return false;
+                    Break?.Invoke();
                     if (Table.PrimaryKey.Length == 0 && Refresh.PrimaryKey.Length > 0)
                         Table.PrimaryKey = Refresh.PrimaryKey.Select(c => Table.Columns[c.ColumnName]).ToArray();
                     DataColumn[] Key = EnsurePrimaryKey(Table, false);

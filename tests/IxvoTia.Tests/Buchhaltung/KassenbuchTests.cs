@@ -491,8 +491,8 @@ namespace IxvoTia.Tests.Buchhaltung
 			((Control)ImPlugin.Feld(maske, "BtnKassenbuchSperren")).Visible, ((DateTime?)((dynamic)ImPlugin.Feld(maske, "DatumSperrung")).Date)?.ToString("yyyy-MM-dd"));
 
 		/// <summary>
-		/// „offene Laden-Kassenbücher (verwalten)“, „Neu“ mit „letzter Monat“: das Buch des Vormonats; Einnahme und Ausgabe, „Sperren“
-		/// (Rückfrage: Ja), OK speichert die Sperre mit dem heutigen Datum. „Löschen“ lehnt die Liste ab; mit „Bearbeiten“ wieder geöffnet
+		/// „offene Laden-Kassenbücher (verwalten)“, „Neu“ mit „letzter Monat“: das Buch des Vormonats; Einnahme und Ausgabe, „Drucken“, „Sperren“
+		/// (Rückfrage: Ja), OK speichert die Sperre mit dem heutigen Datum; die Liste zeigt es mit seinen drei Positionen. „Löschen“ lehnt die Liste ab; mit „Bearbeiten“ wieder geöffnet
 		/// zeigt die Maske es gesperrt: die Positionen sind schreibgeschützt, „Sperren“ ist fort.
 		/// </summary>
 		[Fact]
@@ -508,6 +508,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("OK", Warten("KassenbuchNew", LetzterMonat, "OK"));
 				Assert.Equal("1:", Warten("KassenbuchDiskret", Positionen, "1:"));
 				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
+				// „Drucken“ speichert Einnahme und Ausgabe; die Liste, verborgen hinter der Maske, bekommt sie über ihren Refresh-Dienst.
+				programm.Lauf.ImFenster("KassenbuchDiskret", Drucken, nurAnstossen: true, argument: "OkButtonPrintSplit|CreatePrintContextMenuItems");
+				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
 				programm.Lauf.ImFenster("KassenbuchDiskret", Sperren, nurAnstossen: true);
 				Assert.StartsWith("Sind Sie sicher, daß Sie das offene Laden-Kassenbuch sperren wollen?", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
@@ -520,10 +523,12 @@ namespace IxvoTia.Tests.Buchhaltung
 
 				// Die offene Liste bekommt das gesperrte Buch über ihren Refresh-Dienst, ohne Aktualisieren.
 				Assert.Equal(heute, Warten("KassenbuchVerwaltung", VormonatWaehlen, heute));
-				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
-				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter (die Liste bekommt die erste
-				// Position des Buchs, aus seinem ersten Speichern, über ihren Refresh-Dienst nicht immer: offen).
+				// Darunter seine drei Positionen: auch die erste aus seinem ersten Speichern, dessen Refresh die Liste verborgen hinter
+				// der Maske erreicht (vorher verwarf sie ihn, es fehlte die Vorlagezeile).
+				Assert.Equal("3", Warten("KassenbuchVerwaltung", l => Gezeigt(l).Split('|')[1], "3"));
 				string vorher = programm.Lauf.ImFenster("KassenbuchVerwaltung", Gezeigt);
+				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
+				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter.
 				programm.Lauf.ImFenster("KassenbuchVerwaltung", Filtermenue, nurAnstossen: true, argument: "Filter bearbeiten...");
 				programm.Lauf.ImFenster("Filter", VorvorjahrFiltern, TimeSpan.FromSeconds(30));
 				programm.Lauf.ImFenster("Filter", f => { ((dynamic)ImPlugin.Feld(f, "CmdClose")).PerformExecute(); return null; }, nurAnstossen: true);
@@ -538,7 +543,7 @@ namespace IxvoTia.Tests.Buchhaltung
 			}
 			finally
 			{
-				programm.Aufraeumen("MessageBoxForm", "KassenbuchNew", "KassenbuchDiskret", "KassenbuchVerwaltung");
+				programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "KassenbuchNew", "KassenbuchDiskret", "KassenbuchVerwaltung");
 				// Der Bestand dieses Buchs wäre sonst der Anfangsbestand eines danach angelegten Buchs des laufenden Monats.
 				using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
 					foreach (string tabelle in new[] { "TKassenBuchDetail", "TKassenBuch" })
