@@ -1224,6 +1224,9 @@ namespace IxvoTia.OfficeKit.Shared {
                             ownerform.Click -= CancelReasonHandler;
                             RemoveClickPanel(ownerform, Panels);
                         }
+                    } else if(ResultReceived && UseAutoOK && Result.Action == RequestedAction.None) {
+                        // Das schon gefundene Ergebnis (ein Treffer) gilt wie in der Schleife als OK.
+                        Result.Action = RequestedAction.Ok;
                     }
                     return Result;
                 } finally {
@@ -1267,7 +1270,8 @@ namespace IxvoTia.OfficeKit.Shared {
                 if(!ResultReceived || Result.Action == RequestedAction.None) {
                     Result = UnpackResult(Message);
                     if(RemoteLoader.Loader.PublicTrace.TraceVerbose) Trace.WriteLine(string.Format("ResultMessageHandler: -> ResultMessageReceived: {0}", Result.Action), "DataBaseSearch.ModelessSearchSession");
-                    ResultReceived = Result.Action != DataBaseSearch.RequestedAction.None;
+                    // Auch ein Ergebnis ohne Aktion ist angekommen (ShowDialog und die Schleife übernehmen es mit UseAutoOK als OK).
+                    ResultReceived = true;
                 }
             }
 

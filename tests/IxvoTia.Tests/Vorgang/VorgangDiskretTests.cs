@@ -556,9 +556,10 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“: ein Klick auf den Knopf am rechten Rand der Zelle MWSt der neuen Zeile öffnet die Nachschlageliste; dort
 		/// eine Zeile gewählt, nimmt Return im Feld sie (nicht das Raster, das sonst die Eingabe schloss) und die Zeile trägt ihren Satz.
 		/// Derselbe Satz so für eine zweite Zeile mit Anzahl und Preis: ohne Meldung („Fehler in den Daten oder fehlerhafte Rekursion!“),
-		/// sie zählt in der Summe. In der neuen Zeile „19“ getippt und Tab: die Liste zeigt den Satz 19 % (Wert 0.19; sie verglich den
-		/// getippten Text mit „0.19“ und blieb leer), gewählt trägt die Zeile ihn; ebenso mit Pos1 vor Tab. Der Knopf der Zelle mit 7.00%
-		/// zeigt in der Liste den Satz 7 %.
+		/// sie zählt in der Summe. In der neuen Zeile „1“ getippt und Tab: die Liste zeigt den Satz 19 % (Wert 0.19; sie verglich den
+		/// getippten Text mit „0.01“ und blieb leer), gewählt trägt die Zeile ihn; ebenso mit Pos1 vor Tab. „16“ und Tab, ein einziger
+		/// Treffer: die Nachschlagesuche übernimmt ihn ohne Liste (vorher zeigte sie die Liste mit der einen Zeile). Ebenso der Knopf der
+		/// Zelle mit 16.00% (die Liste blieb einmal leer, sie verglich den Text „7.00%“): der Satz gleich wieder, ohne Liste.
 		/// </summary>
 		[Fact]
 		public void MWSt_aus_der_Liste_am_Knopf_der_Zelle_mit_Return()
@@ -567,6 +568,7 @@ namespace IxvoTia.Tests.Vorgang
 			{
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "7 % Knopf", 0.07, false }, true, false);
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % getippt", 0.19, false }, true, false);
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "16 % einzeln", 0.16, false }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			Assert.Equal("0.07", SatzAusDerListe(null));
@@ -589,11 +591,13 @@ namespace IxvoTia.Tests.Vorgang
 				summe = programm.Lauf.ImFenster("VorgangDiskret", m => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}",
 					((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables[0].Rows[0]["BetragGesamt"]));
 			Assert.Equal("53.50", summe);
-			Assert.Equal("0.07,0.07,0.19", SatzAusDerListe(null, "19", "19 % getippt"));
-			// „19“, Pos1, Tab: die Liste zeigt den Satz ebenso (sie suchte den geparsten Wert „0.19“ und blieb leer).
-			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe(null, "19|Pos1", "19 % getippt"));
-			// Der Knopf einer Zelle mit Satz (7.00%): die Liste zeigt ihn (sie verglich den Text „7.00%“ und blieb leer).
-			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe("0"));
+			Assert.Equal("0.07,0.07,0.19", SatzAusDerListe(null, "1", "19 % getippt"));
+			// „1“, Pos1, Tab: die Liste zeigt den Satz ebenso (sie suchte den geparsten Wert „0.01“ und blieb leer).
+			Assert.Equal("0.07,0.07,0.19,0.19", SatzAusDerListe(null, "1|Pos1", "19 % getippt"));
+			// „16“, Tab: ein Treffer (die anderen Tests legen 7 % und 19 % an), die Nachschlagesuche übernimmt ihn ohne Liste.
+			Assert.Equal("0.07,0.07,0.19,0.19,0.16", SatzAusDerListe(null, "16", null));
+			// Der Knopf einer Zelle mit Satz (16.00%): ein Treffer, der Satz ohne Liste (sie verglich einmal den Text „7.00%“ und blieb leer).
+			Assert.Equal("0.07,0.07,0.19,0.19,0.16", SatzAusDerListe("4", satz: null));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
@@ -601,7 +605,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// Am Knopf der Zelle MWSt (Argument: Zeile, sonst die neue) die Nachschlageliste, dort „7 % Knopf“, Return im Feld, Tab; gibt
 		/// die Sätze der Positionen. Mit getippt: der Text in MWSt der neuen Zeile (mit „|Pos1“ danach die Taste Pos1) und Tab öffnet
-		/// die Liste, dort der Satz.
+		/// die Liste, dort der Satz. Ohne Satz: die Suche übernimmt ihn ohne Liste (ein Treffer), kein Suchfenster ist offen.
 		/// </summary>
 		private string SatzAusDerListe(string zeile, string getippt = null, string satz = "7 % Knopf")
 		{
@@ -635,6 +639,14 @@ namespace IxvoTia.Tests.Vorgang
 						typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, taste, (IntPtr)1, ort) });
 					return null;
 				}, nurAnstossen: true, argument: zeile);
+			if (satz == null)
+			{
+				// Ein Suchfenster, das doch aufginge, stünde nach 3 s.
+				Thread.Sleep(3000);
+				string saetze = Saetze();
+				Assert.Throws<TimeoutException>(() => programm.Lauf.ImFenster("SearchWindow", f => "offen", TimeSpan.Zero));
+				return saetze;
+			}
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
@@ -679,6 +691,12 @@ namespace IxvoTia.Tests.Vorgang
 					return null;
 				}, nurAnstossen: true);
 			}
+			return Saetze();
+		}
+
+		/// <summary>Die Sätze der Positionen, sobald das Raster keine Zelle mehr bearbeitet (sonst null).</summary>
+		private string Saetze()
+		{
 			string mwst = null;
 			for (int i = 0; i < 50 && mwst == null; i++, Thread.Sleep(200))
 				mwst = programm.Lauf.ImFenster("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).IsCurrentCellInEditMode ? null

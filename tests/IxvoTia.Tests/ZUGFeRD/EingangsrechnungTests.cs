@@ -277,7 +277,11 @@ namespace IxvoTia.Tests.ZUGFeRD
 		public void Teilbetrag_erst_den_Satz_aus_der_Nachschlageliste_dann_Brutto()
 		{
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
 				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Teilbetrag", 0.19, false }, true, false);
+				// Ein zweiter Satz mit „19“: die Liste geht auf (einen einzigen Treffer übernimmt die Nachschlagesuche ohne sie).
+				db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19,5 % Teilbetrag", 0.195, false }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("Eingangsrechnung (neu)");
 			// Tab kommt unter Mono über KeyDown des Eingabefelds an das Raster.
 			programm.Lauf.ImFenster("VorgangEingang", m =>
