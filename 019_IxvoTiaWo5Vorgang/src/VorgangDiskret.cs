@@ -234,6 +234,7 @@ namespace IxvoTia.Wo5.Vorgang
             WorkingDataSet.Tables["TVorgangDetail"].RowChanged += (s, e) => { if (e.Action == DataRowAction.Add || e.Action == DataRowAction.Change) Berechnen(); };
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
+            WorkingDataSet.Tables["TVorgangDetail"].RowChanged += Position_Uebernommen;
             ZusaetzeBinden();
             ZahlungsartBinden();
         }
@@ -322,7 +323,25 @@ namespace IxvoTia.Wo5.Vorgang
             e.Row[Spalten["Abzug"]] = 0.0;
             int Anzahl = Kopf.GetChildRows("TVorgang_TVorgangDetail").Length + 1;
             e.Row[Spalten["Sorting"]] = Anzahl.ToString("0000");
-            e.Row[Spalten["Position"]] = Anzahl.ToString();
+            e.Row[Spalten["Position"]] = VergebenePositionen[e.Row] = Anzahl.ToString();
+        }
+
+        /// <summary>Die Nummern, die Position_NewRow neuen Zeilen gab, bis zu deren Übernahme.</summary>
+        readonly Dictionary<DataRow, string> VergebenePositionen = new Dictionary<DataRow, string>();
+
+        /// <summary>
+        /// Mehrere Zeilen aus der Suche (markierte Artikel, Stückliste) entstehen alle vor der ersten Übernahme und bekamen so dieselbe
+        /// Nummer: eine Zeile mit ihrer unveränderten Nummer steht mit der Übernahme hinter den übrigen.
+        /// </summary>
+        private void Position_Uebernommen(object sender, DataRowChangeEventArgs e)
+        {
+            if (e.Action != DataRowAction.Add || !VergebenePositionen.TryGetValue(e.Row, out string Nummer))
+                return;
+            VergebenePositionen.Remove(e.Row);
+            DataColumn Spalte = DataColumnParser.GetMappingDictionary(e.Row.Table, true)["Position"];
+            string Hinten = WorkingDataSet.Tables[0].Rows[0].GetChildRows("TVorgang_TVorgangDetail").Length.ToString();
+            if (Equals(e.Row[Spalte], Nummer) && Nummer != Hinten)
+                e.Row[Spalte] = Hinten;
         }
 
         protected override void InitializeNavigation()

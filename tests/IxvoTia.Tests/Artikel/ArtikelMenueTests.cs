@@ -307,7 +307,7 @@ namespace IxvoTia.Tests.Artikel
 		/// Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: nach „Nummer“ aufsteigend
 		/// sortiert (Klick auf die Überschrift), diese Zeilen markiert und OK.
 		/// </summary>
-		private static string SortiertWaehlen(Form fenster)
+		internal static string SortiertWaehlen(Form fenster)
 		{
 			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
 			DataGridView raster = fenster.Controls.OfType<DataGridView>().Single();

@@ -746,6 +746,45 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
+		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
+		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
+		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert.
+		/// </summary>
+		[Fact]
+		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
+		{
+			int kunde = Kunde(programm, "Markthalle Zwei");
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Markiert", 0.19, false }, true, false);
+				foreach (object[] a in new[] { new object[] { "MA-1", 10m, 11.9m }, new object[] { "MA-2", 20m, 23.8m } })
+				{
+					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, a[0], "Markiert " + a[0], mwst, 2 }, true, false);
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, a[1], a[2] }, true, false);
+				}
+			}
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			KundeSuchen(programm, kunde, "Markthalle Zwei");
+			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.SortiertWaehlen, argument: "MA-1,MA-2");
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string zeilen = null;
+			for (int i = 0; i < 50 && zeilen != "1|MA-1,2|MA-2"; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m => string.Join(",", Sichtbar((DataGridView)Feld(m, "DGVPositionen")).Rows.Cast<DataGridViewRow>()
+					.Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem).Select(v => v["_vew_Position"] + "|" + v["_vew_Artikel Nr"])));
+			Assert.Equal("1|MA-1,2|MA-2", zeilen);
+			Assert.Equal("0.00|0.00|0.00", programm.Lauf.ImFenster("VorgangDiskret", Summen));
+			programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "MA-1");
+			Assert.Equal("30.00|5.70|35.70", programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "MA-2"));
+			Speichern(programm);
+			Assert.Equal("1 MA-1|2 MA-2", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Position],[Nummer] FROM [TVorgangDetail] INNER JOIN [TVorgang] " +
+				$"ON [TVorgang].[VorgangID] = [TVorgangDetail].[VorgangID] WHERE [PersonID_Fremd]={kunde} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+		}
+
+		/// <summary>
 		/// Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen. Ihr Positionsraster zeigt schon beim Öffnen nur
 		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile). Im rollenden
 		/// Kundenteil bringt Tab jedes Feld ganz in Sicht.
