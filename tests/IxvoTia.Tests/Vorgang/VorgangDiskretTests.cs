@@ -460,6 +460,8 @@ namespace IxvoTia.Tests.Vorgang
 		private void BezeichnungSuchen(string text, string nummer)
 		{
 			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Bezeichnung|" + text);
+			// Das Auswahlfenster an der Zelle liegt ganz auf dem Bildschirm.
+			Assert.Equal("ja", programm.Warten("SearchWindow", f => f.Visible ? (Screen.FromControl(f).WorkingArea.Contains(f.Bounds) ? "ja" : f.Bounds.ToString()) : null));
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: nummer);

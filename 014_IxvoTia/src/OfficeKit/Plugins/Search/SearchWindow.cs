@@ -132,6 +132,9 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 this.Location = new Point(Feld.Left, Feld.Bottom);
                 this.ClientSize = new Size(Settings.MaxSize_DropDownMode.Width > 0 ? Settings.MaxSize_DropDownMode.Width : this.ClientSize.Width,
                     Settings.MaxSize_DropDownMode.Height > 0 ? Settings.MaxSize_DropDownMode.Height : this.ClientSize.Height);
+                // Wie ein Drop-Down endet es nicht hinter dem rechten Rand des Bildschirms.
+                Rectangle Bereich = Screen.FromRectangle(Feld).WorkingArea;
+                this.Left = Math.Max(Bereich.Left, Math.Min(Feld.Left, Bereich.Right - this.Width));
             }
             if (!string.IsNullOrEmpty(Settings.HeaderText)) this.Text = Settings.HeaderText;
             Grid.MultiSelect = Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.MultiSelectSearch;
