@@ -83,8 +83,12 @@ namespace IxvoTia.Wo5.Artikel
                     // Geschrieben wird nur ein anderer Wert: jedes Schreiben meldet die Zeile als geändert, das Raster
                     // zeichnet sie neu und fragt hier wieder an (ohne Ende, die Maske reagierte nicht mehr).
                     object Prozent = undefinedPrice ? DBNull.Value : value;
+                    // Die Vorgabe schreibt die Maske, nicht der Benutzer (wie die Werte beim Laden, siehe OnShown): sie macht die
+                    // Maske nicht geändert (sonst fragte Abbrechen eines unveränderten Artikels nach ungespeicherten Änderungen).
+                    bool Dirty = IsDirty;
                     if (!Equals(row.Cells[ProzentColIndex].Value, Prozent))
                         row.Cells[ProzentColIndex].Value = Prozent;
+                    IsDirty = Dirty;
                 }
                 else
                 {

@@ -110,6 +110,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 		public Control ContainedControl => this;
 
 		/// <summary>
+		/// Der Text; null ist wie unter .NET der leere Text (Monos Feld meldete für null an einem leeren Feld TextChanged: eine Bindung
+		/// ohne Wert machte so beim ersten Zeigen die Artikelmaske geändert).
+		/// </summary>
+		public override string Text { get => base.Text; set => base.Text = value ?? string.Empty; }
+
+		/// <summary>
 		/// Der Mauszeiger des Steuerelements, getrennt von dem des enthaltenen Textfelds (Control.Cursor): eine
 		/// Ableitung, die beim Setzen auch TextBox.Cursor setzt, ruft sich so nicht selbst auf.
 		/// </summary>

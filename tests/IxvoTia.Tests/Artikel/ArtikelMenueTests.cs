@@ -167,6 +167,26 @@ namespace IxvoTia.Tests.Artikel
 			return gezeigt;
 		}
 
+		/// <summary>
+		/// In der Artikelmaske die Seite „Preiskalkulation und Lieferant“ gewählt und ihr Raster gezeichnet: der Prozentsatz der ersten
+		/// Preisgruppe, wie das Raster ihn zeigt.
+		/// </summary>
+		private static string Kalkulation(Form maske)
+		{
+			dynamic seiten = ArtikelMasken.Feld<Control>(maske, "OkNavigatorContent");
+			seiten.SelectedPage = ArtikelMasken.Feld<dynamic>(maske, "PagePreiskalkulation");
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVKalkulation"));
+			raster.Refresh();
+			return Convert.ToString(raster.Rows[0].Cells["ProzentVonEKColumn"].FormattedValue);
+		}
+
+		/// <summary>„Abbrechen“ der Maske (seine Schaltfläche sichtbar).</summary>
+		private static string MaskeAbbrechen(Form maske)
+		{
+			((dynamic)Sichtbar(ArtikelMasken.Feld<Control>(maske, "OkButtonCancel"))).PerformClick();
+			return null;
+		}
+
 		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
 		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
 
@@ -231,6 +251,14 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
+			// „Bearbeiten“, die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
+			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
+			// ersten Zeigen eine Änderung).
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			Assert.Contains("21.40", BruttoGezeigt("21.40"));
+			Assert.Equal("100.00%", programm.Lauf.ImFenster("ArtikelDiskret", Kalkulation));
+			programm.Lauf.ImFenster("ArtikelDiskret", MaskeAbbrechen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelDiskret"));
 			// Die Nachkommastellen des Artikels zeigt „Bearbeiten“ im Feld der Kalkulation (es zeigte immer 0) und speichert sie wieder.
 			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
 				db.ExecuteQuery("UPDATE [TArtikel] SET [DecimalPlace]=3 WHERE [Nummer]='M-1'", null);
