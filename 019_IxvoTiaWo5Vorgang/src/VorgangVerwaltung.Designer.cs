@@ -519,6 +519,7 @@ namespace IxvoTia.Wo5.Vorgang
             // DGVDetailVorgaenge
             // 
             this.DGVDetailVorgaenge.AllowUserToAddRows = false;
+            this.DGVDetailVorgaenge.AllowUserToDeleteRows = false;
             this.DGVDetailVorgaenge.AllowUserToOrderColumns = true;
             this.DGVDetailVorgaenge.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.DGVDetailVorgaenge.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -339,9 +339,27 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		/// <summary>
+		/// In der Liste, Seite „Historie“: die Zeile der Nummer (Argument) in der Detailliste „Vorgänge“ gewählt und Entf, wie die Tastatur
+		/// (das Raster nimmt die Taste selbst); null, solange die Zeile fehlt.
+		/// </summary>
+		private static string EntfInDenVorgaengen(Form liste)
+		{
+			var vorgaenge = Sichtbar((DataGridView)Feld(liste, "DGVDetailVorgaenge"));
+			DataGridViewRow zeile = vorgaenge.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Visible && Equals(r.Cells["Vorgangsnummer"].FormattedValue, Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			vorgaenge.CurrentCell = zeile.Cells["Vorgangsnummer"];
+			vorgaenge.Focus();
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(vorgaenge, new object[] { Message.Create(vorgaenge.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+			return "ja";
+		}
+
+		/// <summary>
 		/// In der offenen Liste, Seite „Historie“: ein Angebot über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung gemacht und
 		/// gespeichert, zeigt die Detailliste „Vorgänge“ der Historie beide, ohne die Liste zu schließen (sie zeigte den neuen Vorgang erst
-		/// nach dem Wiederöffnen).
+		/// nach dem Wiederöffnen). Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
+		/// sie steht nicht mehr in der Historie, die Liste zeigt das Angebot, der Vorgang selbst bleibt (vorher meldete das Löschen
+		/// „Informationen zur DatenStruktur &lt;KIT.TVorgangHistorieDetailDelete.Memento.grid&gt; konnten nicht gefunden werden!“).
 		/// </summary>
 		[Fact]
 		public void Folgevorgang_steht_gleich_in_der_Detailliste_der_Historie()
@@ -364,9 +382,20 @@ namespace IxvoTia.Tests.Vorgang
 			string gezeigt = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(30); !gezeigt.Split(',').Contains(auftrag) && DateTime.Now < bis; Thread.Sleep(500))
 				gezeigt = programm.Lauf.ImFenster("VorgangVerwaltung", DetailVorgaenge);
-			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
-			programm.Geschlossen("VorgangVerwaltung");
 			Assert.Equal(angebot + "," + auftrag, gezeigt);
+
+			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDenVorgaengen, nurAnstossen: true, argument: auftrag);
+			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
+			for (DateTime bis = DateTime.Now.AddSeconds(30); gezeigt != angebot && DateTime.Now < bis; Thread.Sleep(500))
+				gezeigt = programm.Lauf.ImFenster("VorgangVerwaltung", DetailVorgaenge);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("VorgangVerwaltung");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal(angebot, gezeigt);
+			Assert.Equal(angebot, string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT v.[VorgangNummer] FROM [TVorgangHistorieDetail] d JOIN [TVorgang] v ON v.[VorgangID]=d.[VorgangID] "
+				+ $"WHERE v.[PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Select(r => r[0])));
+			Assert.Equal(auftrag + "|False", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer],[Geloescht] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=7")
+				.Rows.Cast<DataRow>().Select(r => r[0] + "|" + Convert.ToBoolean(r[1]))));
 		}
 
 		/// <summary>Ein Vorgang des Kunden (Art, Status, Nummer, Zahlbetrag) mit Positionen zu je 1 × 100,00, 19 % („Bezeichnung Position“).</summary>
