@@ -336,6 +336,7 @@ namespace IxvoTia.Wo5.Vorgang
             // DGVMainVorgaenge
             // 
             this.DGVMainVorgaenge.AllowUserToAddRows = false;
+            this.DGVMainVorgaenge.AllowUserToDeleteRows = false;
             this.DGVMainVorgaenge.AllowUserToOrderColumns = true;
             this.DGVMainVorgaenge.ColumnHeadersHeight = 30;
             this.DGVMainVorgaenge.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;

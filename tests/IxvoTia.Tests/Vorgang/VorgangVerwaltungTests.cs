@@ -84,6 +84,17 @@ namespace IxvoTia.Tests.Vorgang
 
 		private static string Schliessen(Form liste) { liste.Close(); return null; }
 
+		/// <summary>In der Liste die Zeile der Nummer (Argument) gewählt und Entf, wie die Tastatur.</summary>
+		private static string EntfInDerListe(Form liste)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste));
+			grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView z && Equals(z["_ve_fs_Vorgangsnummer"], Programmlauf.Argument)).Cells
+				.Cast<DataGridViewCell>().First(c => c.Visible);
+			grid.Focus();
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+			return null;
+		}
+
 		/// <summary>
 		/// In der Domäne des Plug-ins: wechselt auf die Seite "Historie" und gibt, sobald sie geladen ist, die Vorgangsketten
 		/// mit den Nummern ihrer Vorgänge zurück (Bezeichnung: Nummer,Nummer je Kette), dazu die Nummern, die die Detailliste
@@ -239,6 +250,11 @@ namespace IxvoTia.Tests.Vorgang
 			string zeilen = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
 				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			// Entf auf dem Angebot und „Nein“: es bleibt in der Liste (das Raster löschte die Zeile selbst aus der Ansicht).
+			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerListe, nurAnstossen: true, argument: "A-1001");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.No; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
+			Thread.Sleep(1000);
+			Assert.Equal(zeilen, programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen));
 			// Die Positionen der gewählten Rechnung, ans rechte Ende gerollt: ihre letzte Spalte steht ganz im Raster.
 			string gerollt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
