@@ -456,15 +456,31 @@ namespace IxvoTia.Tests.Vorgang
 			return null;
 		}
 
-		/// <summary>Text in „Bezeichnung“ der neuen Positionszeile und Tab; im Auswahlfenster der Suche den Artikel (Nummer) gewählt.</summary>
-		private void BezeichnungSuchen(string text, string nummer)
+		/// <summary>
+		/// Text in „Bezeichnung“ der neuen Positionszeile und Tab; im Auswahlfenster der Suche den Artikel (Nummer) gewählt. Gibt die
+		/// sichtbaren Spalten des Fensters ab „Nummer“ und den Satz des Artikels in MWSt („Nummer|…|MWSt: Text“).
+		/// </summary>
+		private string BezeichnungSuchen(string text, string nummer)
 		{
 			programm.Lauf.ImFenster("VorgangDiskret", EingabeUndTab, nurAnstossen: true, argument: "Bezeichnung|" + text);
+			string spalten = null;
+			for (int i = 0; i < 100 && spalten == null; i++, Thread.Sleep(200))
+				spalten = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					DataGridView liste = f.Controls.OfType<DataGridView>().Single();
+					DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, Programmlauf.Argument));
+					if (!f.Visible || zeile == null)
+						return null;
+					var sichtbar = liste.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+					DataGridViewColumn mwst = sichtbar.FirstOrDefault(c => c.HeaderText == "MWSt");
+					return string.Join("|", sichtbar.Select(c => c.HeaderText).SkipWhile(u => u != "Nummer")) + ": " + (mwst == null ? "" : zeile.Cells[mwst.Index].FormattedValue);
+				}, argument: nummer);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Artikel.ArtikelMenueTests.Waehlen, argument: nummer);
 			Assert.Equal("gewählt", gewaehlt);
 			programm.Geschlossen("SearchWindow");
+			return spalten;
 		}
 
 		/// <summary>
@@ -482,7 +498,9 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 12m, 14.28m }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
-			BezeichnungSuchen("Brotzeit", "BZ-7");
+			// Das Auswahlfenster zeigt Nummer, Bezeichnung, Einheit und den Satz in Prozent, nicht die Codes und Arten, die die Übernahme
+			// liest (vorher ZF_Einheit, ZF_Steuerkategorie, VorgangDetailTyp, BerechnungsGruppe, BerechnungsVorschrift und MWSt 0.19).
+			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt: 19.00%", BezeichnungSuchen("Brotzeit", "BZ-7"));
 			// Erst nach der Eingabe der Zelle: das Raster schrieb sonst mit ihr das Getippte über die Bezeichnung des Artikels.
 			string zeile = null;
 			for (int i = 0; i < 50 && zeile == null; i++, Thread.Sleep(200))

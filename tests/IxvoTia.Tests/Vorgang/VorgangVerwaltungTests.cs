@@ -60,8 +60,14 @@ namespace IxvoTia.Tests.Vorgang
 					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
 						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
 					if (nummer == "R-2002")
+					{
 						db.InsertData("TVorgangMahnung", new[] { "VorgangID", "VorgangMahnungStufe_FixedChoiceID", "Datum", "Faellig", "BetragZahlung" },
 							new object[] { rechnung, (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung, DateTime.Today, DateTime.Today.AddDays(14), 50m }, true, false);
+						db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Preis" },
+							new object[] { rechnung, "0002", 9, "Frachtzuschlag", 7.5m }, true, false);
+						db.InsertData("TVorgangZuschlagAbzug", new[] { "VorgangID", "Bezeichnung", "Wert" }, new object[] { rechnung, "Skonto", -3.0 }, true, false);
+						db.InsertData("TVorgangFahrzeug", new[] { "VorgangID", "KFZKennzeichen", "Hersteller", "Modell" }, new object[] { rechnung, "KI-HZ 12", "VW", "Golf" }, true, false);
+					}
 				}
 			}
 		}
@@ -174,8 +180,41 @@ namespace IxvoTia.Tests.Vorgang
 			return string.Join(",", mahnungen.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r =>
 			{
 				var v = (DataRowView)r.DataBoundItem;
-				return Equals(v["VorgangID"], ((DataRowView)zeile.DataBoundItem)["VorgangID"]) ? "Stufe " + v["_i_VorgangMahnungStufe_FixedChoiceID"] : "fremd";
+				return Equals(v["_i_VorgangID"], ((DataRowView)zeile.DataBoundItem)["VorgangID"]) ? "Stufe " + v["_i_VorgangMahnungStufe_FixedChoiceID"] : "fremd";
 			}));
+		}
+
+		/// <summary>
+		/// In der Domäne des Plug-ins: wählt in der Hauptliste den Vorgang (Argument: Nummer|Text der Detailseite) und die Detailseite
+		/// und gibt, sobald ihre Raster Zeilen haben, deren sichtbare Überschriften (Überschrift|… je Raster, durch „ / “ getrennt).
+		/// </summary>
+		private static string DetailSpalten(Form liste)
+		{
+			if (DialogSchliessen(liste) is string dialog)
+				return dialog;
+			string[] argument = Programmlauf.Argument.Split('|');
+			var grid = (DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste);
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], argument[0]));
+			if (zeile == null)
+				return null;
+			if (grid.CurrentRow != zeile)
+			{
+				ImPlugin.Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorDetail", Intern) == null) typ = typ.BaseType;
+			var navigator = (TabControl)typ.GetField("OkNavigatorDetail", Intern).GetValue(liste);
+			TabPage seite = ImPlugin.Sichtbar(navigator).TabPages.Cast<TabPage>().Single(p => p.Text == argument[1]);
+			if (navigator.SelectedTab != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			var raster = seite.Controls.OfType<DataGridView>().OrderBy(r => r.Top).ToList();
+			if (raster.Any(r => !r.Rows.Cast<DataGridViewRow>().Any(z => z.DataBoundItem is DataRowView)))
+				return null;
+			return string.Join(" / ", raster.Select(r => string.Join("|", ImPlugin.Sichtbar(r).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText))));
 		}
 
 		/// <summary>
@@ -244,6 +283,13 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
 				gerollt = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenRollen, argument: "R-1001");
 			string positionen = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenSpalten);
+			var detailseiten = new[] { "Abzüge und Zuschläge", "Mahnungsverlauf", "Autos" }.Select(seite =>
+			{
+				string spalten = null;
+				for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && spalten == null; Thread.Sleep(500))
+					spalten = programm.Lauf.ImFenster("VorgangVerwaltung", DetailSpalten, argument: "R-2002|" + seite);
+				return spalten;
+			}).ToList();
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
@@ -260,6 +306,10 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("", gerollt);
 			// Ohne die Schlüssel der Positionen (vorher „VorgangDetail“, „Vorgang“ vorn), der Satz in Prozent wie in der Maske (vorher 0.19).
 			Assert.Equal("Position|Nummer|Bezeichnung|Anzahl|Einheit|MWSt|Preis: 19.00%", positionen);
+			// Die Detailseiten der Rechnung mit Mahnung ohne ihre Schlüssel (vorher vorn „VorgangZuschlagAbzug“, „VorgangDetail“,
+			// „VorgangMahnung“, „VorgangFahrzeug“ und je „Vorgang“).
+			Assert.Equal(new[] { "Bezeichnung|Wert|Prozent / Bezeichnung|Betrag", "Datum|Stufe|Fällig|Zahlungsbetrag|Aufschlag|Gezahlt",
+				"Kennzeichen|FIN|Hersteller|Modell|Erstzulassung|Einheit|Laufleistung" }, detailseiten);
 			// Die Kette auf der Seite "Historie": alle vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
