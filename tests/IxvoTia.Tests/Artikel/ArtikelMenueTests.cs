@@ -323,6 +323,15 @@ namespace IxvoTia.Tests.Artikel
 			return "gewählt";
 		}
 
+		/// <summary>Im Auswahlfenster der Suche, sobald es Zeilen zeigt: seine sichtbaren Spalten ab „Nummer“.</summary>
+		private static string SuchSpalten(Form fenster)
+		{
+			DataGridView raster = fenster.Controls.OfType<DataGridView>().Single();
+			if (!fenster.Visible || raster.Rows.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).SkipWhile(u => u != "Nummer"));
+		}
+
 		/// <summary>Die Nummern der Stückliste der Artikelkombination.</summary>
 		/// <summary>Die sichtbaren Spalten des Rasters (Argument: sein Feld) in der Reihenfolge, in der die Maske sie zeigt.</summary>
 		internal static string Spalten(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, Programmlauf.Argument)).Columns.Cast<DataGridViewColumn>()
@@ -395,6 +404,11 @@ namespace IxvoTia.Tests.Artikel
 			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
 			Oeffnen("ArtikelKombinationDiskret", "Nummer=MKM-S|Bezeichnung=Markiert");
 			programm.Lauf.ImFenster("ArtikelKombinationDiskret", Suchen, nurAnstossen: true);
+			// Das Auswahlfenster zeigt nicht die Arten, die das Einfügen liest (vorher VorgangDetailTyp, BerechnungsGruppe/-Vorschrift).
+			string spalten = null;
+			for (int i = 0; i < 100 && spalten == null; i++, Thread.Sleep(200))
+				spalten = programm.Lauf.ImFenster("SearchWindow", SuchSpalten);
+			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt", spalten);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", SortiertWaehlen, argument: "MKM-1,MKM-2");
