@@ -154,8 +154,11 @@ namespace IxvoTia.Wo5.GUITools
                 if (!string.IsNullOrEmpty(trigger.SearchColumn))
                     settings.SelectedColumn = trigger.SearchColumn;
                 // Nach einer Taste im Feld gilt sein Text: die Suche hört erst nach ihr zu (TriggerCommand_Execute), deren
-                // TextChanged schränkte den Starttext (etwa „*“ der Nachschlagesuchen) sonst auf das Getippte ein.
-                settings.InitialSearchtext = (trigger as SearchTrigger_Command)?.AfterKeyInBox == true && dropDownTextBox != null
+                // TextChanged schränkte den Starttext (etwa „*“ der Nachschlagesuchen) sonst auf das Getippte ein. Ebenso beim
+                // Verlassen einer getippten Zelle: der „*“ aus BeforeSearchCall zeigte sonst alle Zeilen, und eine einzige (Auto-OK)
+                // ersetzte das Getippte (eine neue Beschreibung im Kassenbuch wurde leer).
+                settings.InitialSearchtext = ((trigger as SearchTrigger_Command)?.AfterKeyInBox == true
+                    || (trigger as SearchTrigger_DGVColumn)?.LeavingTypedCell == true) && dropDownTextBox != null
                     ? dropDownTextBox.Text
                     : trigger._InitialSearchText ?? (dropDownTextBox != null ? dropDownTextBox.Text : null);
                 trigger._InitialSearchText = null;
@@ -820,9 +823,16 @@ namespace IxvoTia.Wo5.GUITools
                     DGV_LeavingCellInNewRow = NeueZeile;
                     // Verlässt ein Mausklick die Zelle, hält das Raster die Maus (unter Mono bekäme die Suche dann keinen Klick).
                     _ColumnOwner.Capture = false;
-                    Owner.PerformSearch(this, EditingControl as TextBoxBase);
+                    LeavingTypedCell = true;
+                    try { Owner.PerformSearch(this, EditingControl as TextBoxBase); }
+                    finally { LeavingTypedCell = false; }
                 }
             }
+
+            /// <summary>
+            /// True, solange die Suche läuft, die das Verlassen einer getippten Zelle gestartet hat (sie sucht deren Text).
+            /// </summary>
+            internal bool LeavingTypedCell { get; private set; }
 
             /// <summary>
             /// Ob beim Verlassen einer geänderten Zelle mit diesem Text gesucht wird.

@@ -349,7 +349,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// Tab aus dem Datum einer Position geht in „lfd Nummer“ (vorher zwei Zellen weiter, in die Beschreibung). Tab aus dem Konto
 		/// öffnet seine Nachschlageliste (vorher fehlte ihre DataSet-Beschreibung); OK ohne Treffer lässt das Konto, die Zelle geht
 		/// weiter in „MWSt Ausgabe“ (vorher in die innere Spalte „Vorgang“). Ein Mausklick aus der getippten Beschreibung in die Einnahme
-		/// übernimmt den Text (xdotool).
+		/// übernimmt den Text (xdotool); eine neue Beschreibung mit Tab ebenso, nach OK im Fenster ohne Treffer.
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_und_Voreinstellungen_beginnen_mit_Bestand_0()
@@ -372,6 +372,12 @@ namespace IxvoTia.Tests.Buchhaltung
 				Xdotool($"mousemove {punkte[2]} {punkte[3]} click 1");
 				Assert.Equal("Porto", Warten("KassenbuchDiskret", f => Convert.ToString(((DataGridView)ImPlugin.Feld(f, "DGVPositionen")).Rows[0].Cells.Cast<DataGridViewCell>()
 					.Single(c => c.OwningColumn.HeaderText == "Beschreibung").Value), "Porto"));
+				// Eine neue Beschreibung mit Tab: die Nachschlageliste sucht den getippten Text, ohne Treffer kommt das Fenster, OK lässt den Text
+				// (vorher suchte sie den „*“ ihres BeforeSearchCall, und die eine Zeile der Liste, die leere Vorlageposition, ersetzte ihn per Auto-OK).
+				programm.Lauf.ImFenster("KassenbuchDiskret", EingabeUndTab, nurAnstossen: true, argument: "Beschreibung|Miete Lager");
+				Assert.Equal("OK", Warten("SearchWindow", SucheOk, "OK"));
+				Assert.Equal("Miete Lager", Warten("KassenbuchDiskret", f => Convert.ToString(((DataGridView)ImPlugin.Feld(f, "DGVPositionen")).Rows[0].Cells.Cast<DataGridViewCell>()
+					.Single(c => c.OwningColumn.HeaderText == "Beschreibung").Value), "Miete Lager"));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzkasse"; Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);
 				Assert.Empty(programm.Geschlossen("KassenbuchDiskret"));
 				Assert.Equal("0.00", Convert.ToDecimal(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [BestandAnfang] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3").Rows[0][0]).ToString("0.00", CultureInfo.InvariantCulture));
