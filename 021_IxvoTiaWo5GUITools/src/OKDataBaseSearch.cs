@@ -164,7 +164,10 @@ namespace IxvoTia.Wo5.GUITools
                 settings.MaxSize_DropDownMode = new Size(trigger.DropDown_MaxWidth, trigger.DropDown_MaxHeight);
 
                 Form ownerForm = trigger.GetOwnerForm() ?? (OwnerControl != null ? OwnerControl.FindForm() : null) ?? Form.ActiveForm;
-                bool autoOk = trigger.AutoOkWithOneResult || Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.Lookup;
+                // Nicht nach einer Taste im Feld: der Benutzer tippt weiter, ein schon übernommener einziger Treffer bekäme die
+                // folgenden Zeichen vor sich („He“ in Anrede gab „eHerr“); das Fenster zeigt ihn, Tab übernimmt ihn.
+                bool autoOk = (trigger.AutoOkWithOneResult || Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.Lookup)
+                    && (trigger as SearchTrigger_Command)?.AfterKeyInBox != true;
 
                 DataBaseSearch.SearchResultInfos result = dropDownTextBox != null
                     ? DataBaseSearch.SearchModeless(ownerForm, dropDownTextBox, settings, autoOk, null)

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.Tests.Framework;
 using static IxvoTia.Tests.Framework.ImPlugin;
 using Xunit;
@@ -79,6 +80,9 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("K_0001", gezeigt[0]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", gezeigt[1]);
 			Assert.Equal("Menü Alpha GmbH|Essen|0201 1|", programm.Lauf.ImFenster("PersonDiskret", KorrigiertGezeigt, argument: "alpha@menue.de"));
+			// Am Bildschirm „Ex“ in die Anrede getippt und Tab: die eine passende Anrede der Nachschlageliste (vorher übernahm die Suche den
+			// einzigen Treffer schon nach dem „E“, das „x“ kam vor ihn: „xExzellenz“).
+			Assert.Equal("Exzellenz", AnredeGetippt("Ex"));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg, argument: "991-12345-67"));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift, argument: "übernehmen"));
@@ -227,6 +231,33 @@ namespace IxvoTia.Tests.Personen
 				return null;
 			auswahl.DroppedDown = false;
 			return "offen";
+		}
+
+		/// <summary>In der offenen PersonDiskret mit der Maus (xdotool) in das Feld Anrede geklickt, den Text getippt und Tab (die
+		/// Nachschlageliste hat „Exzellenz“); gibt, was die Anrede danach zeigt, sobald kein Suchfenster mehr offen ist.</summary>
+		private string AnredeGetippt(string text)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPersonAnrede_LookUp", new[] { "Bezeichnung" }, new object[] { "Exzellenz" }, true, false);
+			string[] punkt = programm.Lauf.ImFenster("PersonDiskret", m =>
+			{
+				Control anrede = Sichtbar((Control)Feld(Feld(m, "Stammdaten"), "_Anrede"));
+				Point mitte = anrede.PointToScreen(new Point(anrede.Width / 2, anrede.Height / 2));
+				return mitte.X + " " + mitte.Y;
+			}).Split(' ');
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", $"mousemove {punkt[0]} {punkt[1]} click 1 sleep 1 type --delay 300 {text}") { UseShellExecute = false }))
+				xdotool.WaitForExit();
+			Thread.Sleep(1500);
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", "key Tab") { UseShellExecute = false }))
+				xdotool.WaitForExit();
+			string gezeigt = null;
+			for (int i = 0; i < 50 && gezeigt == null; i++, Thread.Sleep(200))
+			{
+				try { programm.Lauf.ImFenster("SearchWindow", f => "offen", TimeSpan.Zero); continue; }
+				catch (TimeoutException) { }
+				gezeigt = programm.Lauf.ImFenster("PersonDiskret", m => ((Control)Feld(Feld(m, "Stammdaten"), "_Anrede")).Text);
+			}
+			return gezeigt;
 		}
 
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
