@@ -588,6 +588,40 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
+		/// „Serien - Brief, Fax oder EMail“, „bestehenden Standardbrief suchen...“: im Auswahlfenster (zwei Standardbriefe) der gewählte
+		/// gibt Betreff und Text der Serie (vorher fehlte die Beschreibung der Suchsitzung: „Informationen zur DatenStruktur
+		/// &lt;KIT.SerienKorrespondenz.KorrespondenzTemplateFull.grid&gt; konnten nicht gefunden werden!“, die Felder blieben leer).
+		/// </summary>
+		[Fact]
+		public void Serienbrief_mit_bestehendem_Standardbrief()
+		{
+			string zeichen = Guid.NewGuid().ToString("N").Substring(0, 6), betreff = "Einladung " + zeichen;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				foreach (string[] standardbrief in new[] { new[] { betreff, "wir laden Sie herzlich ein." }, new[] { "Absage " + zeichen, "leider muessen wir absagen." } })
+					db.InsertData("TKorrespondenzTextVorlagen", new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Betreff", "Text", "Geloescht" },
+						new object[] { 1, standardbrief[0], standardbrief[1], false });
+			programm.Lauf.MenueeintragOeffnen("Serien - Brief, Fax oder EMail");
+			programm.Lauf.ImFenster("SerienKorrespondenz", m =>
+			{
+				var suchen = Sichtbar((Control)Feld(m, "StandardbriefSuchen"));
+				m.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(suchen, new object[] { EventArgs.Empty })));
+				return null;
+			});
+			string gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", Waehlen, TimeSpan.FromSeconds(30), argument: betreff);
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string gezeigt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); gezeigt == null && DateTime.Now < bis; Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("SerienKorrespondenz", m => ((Control)Feld(m, "Betreff")).Text == Programmlauf.Argument
+					? Programmlauf.Argument + "|" + ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() : null, argument: betreff);
+			Assert.Equal(betreff + "|wir laden Sie herzlich ein.", gezeigt);
+			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("SerienKorrespondenz");
+		}
+
+		/// <summary>
 		/// Job: ein Serienfax an zwei ausgewählte Kunden. „Serien - Brief, Fax oder EMail“: beide angehakt, Betreff und Text, im Menü
 		/// von „Ausführen“ „als Fax senden“ (vorher trug es nur die Einträge der Liste, eine Serie als Fax oder E-Mail war nicht zu
 		/// wählen); Druckdialog „OK“. Gespeichert ist je Kunde ein Fax (Art 3) mit dem Betreff der Serie.
