@@ -322,7 +322,8 @@ namespace IxvoTia.Wo5.Vorgang
             e.Row[Spalten["Berechnungsvorschrift"]] = (int)TBerechnungsVorschrift_FixedChoice.ID.Neutral;
             e.Row[Spalten["Abzug"]] = 0.0;
             int Anzahl = Kopf.GetChildRows("TVorgang_TVorgangDetail").Length + 1;
-            e.Row[Spalten["Sorting"]] = Anzahl.ToString("0000");
+            // Der Sortierwert am Ende in der Form der Zeilensortierung (ein eigenes „0003“ stand ordinal vor deren „000010“).
+            okGridRowSorting.InsertAt(int.MaxValue, new[] { e.Row }, false, true);
             e.Row[Spalten["Position"]] = VergebenePositionen[e.Row] = Anzahl.ToString();
         }
 

@@ -208,8 +208,8 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.StartsWith("An_", (string)angebot["VorgangNummer"]);
 			Assert.Equal("2 % in 10 Tagen 10 0.02", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Beschreibung],[Frist],[Wert] FROM [TVorgangSkonto] WHERE [VorgangID]={angebot["VorgangID"]}")
 				.Rows.Cast<DataRow>().Single().ItemArray.Select(w => Convert.ToString(w, System.Globalization.CultureInfo.InvariantCulture))));
-			// Die Position aus der Suche steht vorn (PositionIntern).
-			Assert.Equal("Vesperbrett 30.00|Brötchenkorb|Mehl 25 kg|Lieferung frei Haus", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
+			// Die Position aus der Suche (aus der leeren Zeile) steht hinter den übrigen (PositionIntern, danach ordnet die Liste).
+			Assert.Equal("Brötchenkorb|Mehl 25 kg|Lieferung frei Haus|Vesperbrett 30.00", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [Bezeichnung],[Preis] FROM [TVorgangDetail] WHERE [VorgangID]={angebot["VorgangID"]} ORDER BY [PositionIntern]").Rows.Cast<DataRow>()
 				.Select(r => r[0] + (r[0].Equals("Vesperbrett") ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0:0.00}", r[1]) : ""))));
 
