@@ -104,6 +104,11 @@ namespace IxvoTia.Wo5.GUITools
         protected override void OnDataSourceChanged(EventArgs e)
         {
             base.OnDataSourceChanged(e);
+            // Solange die Ereignisse angehalten sind, erfährt Monos CurrencyManager die neue Liste nicht und behält die Position der
+            // alten (-1 vor der ersten Bindung); das Binden der Liste einer Beziehung an diese Quelle warf dann "list position" (Monos
+            // ListBindingHelper.GetList liest Current, .NET nur bei gültiger Position). Sie bekommt die Position einer Bindung ohne Pause.
+            if (IsEventSuspended && (Position >= Count || Position < 0 && Count > 0))
+                SmuggleInPosition(Count > 0 ? Math.Min(Math.Max(Position, 0), Count - 1) : -1);
             SortNachholen();
             if (Elternliste != null)
             {
