@@ -19,7 +19,7 @@ using IxvoTia.Wo5.Tools;
 namespace IxvoTia.Wo5.Vorgang
 {
     /// <summary>
-    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung, netto und brutto, und Lieferschein).
+    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung/Korrekturrechnung/Bestellung, netto und brutto, und Lieferschein).
     /// Ihr Code stand nicht im Baum; hier ihre schlichteste Form aus ihren Aufrufern: die VorgangVerwaltung ruft sie mit
     /// "NeuVonTemplate", "NeuAlsKopie" und "Bearbeiten" und dem Vorgangsart-Teil (z.B. "AngebotNetto", Konstruktor mit
     /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
@@ -36,10 +36,16 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+AuftragsbestätigungBrutto", "Auftragsbestätigung", "Neu", "Erstellen Sie eine neue Auftragsbestätigung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungBrutto", "Rechnung", "Neu", "Erstellen Sie eine neue Rechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+Lieferschein", "Lieferschein", "Neu", "Erstellen Sie einen neuen Lieferschein.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+GutschriftNetto", "Korrekturrechnung", "Neu", "Erstellen Sie eine neue Korrekturrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+GutschriftBrutto", "Korrekturrechnung", "Neu", "Erstellen Sie eine neue Korrekturrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+BestellungNetto", "Bestellung", "Neu", "Erstellen Sie eine neue Bestellung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+BestellungBrutto", "Bestellung", "Neu", "Erstellen Sie eine neue Bestellung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotNetto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+Lieferschein", "Lieferschein", "Neu als Kopie", "Erstellen Sie einen Lieferschein als Kopie eines bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+GutschriftNetto", "Korrekturrechnung", "Neu als Kopie", "Erstellen Sie eine Korrekturrechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+BestellungNetto", "Bestellung", "Neu als Kopie", "Erstellen Sie eine Bestellung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotNetto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotBrutto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungNetto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
@@ -47,6 +53,10 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungNetto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungBrutto", "Rechnung", "bearbeiten", "Bearbeiten Sie diese Rechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+Lieferschein", "Lieferschein", "bearbeiten", "Bearbeiten Sie diesen Lieferschein.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+GutschriftNetto", "Korrekturrechnung", "bearbeiten", "Bearbeiten Sie diese Korrekturrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+GutschriftBrutto", "Korrekturrechnung", "bearbeiten", "Bearbeiten Sie diese Korrekturrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+BestellungNetto", "Bestellung", "bearbeiten", "Bearbeiten Sie diese Bestellung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+BestellungBrutto", "Bestellung", "bearbeiten", "Bearbeiten Sie diese Bestellung.", "#E20E41")]
     public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
     {
         TypedTableTypedKey<TVorgang, int> CtorID;
@@ -117,6 +127,10 @@ namespace IxvoTia.Wo5.Vorgang
                     case "AuftragsbestätigungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto;
                     case "RechnungNetto": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto;
                     case "RechnungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto;
+                    case "GutschriftNetto": return (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto;
+                    case "GutschriftBrutto": return (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto;
+                    case "BestellungNetto": return (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto;
+                    case "BestellungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Bestellung_brutto;
                     default: throw new InvalidOperationException("Diese Vorgangsart wird nicht unterstützt!");
                 }
             }
@@ -132,6 +146,8 @@ namespace IxvoTia.Wo5.Vorgang
                     case TVorgangTyp_FixedChoice.ID.Angebot_netto: case TVorgangTyp_FixedChoice.ID.Angebot_brutto: return NumberGroupBase.NumberGroupIdentifer.Angebot;
                     case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto: case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
                     case TVorgangTyp_FixedChoice.ID.Rechnung_netto: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
+                    case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto: case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Korrekturrechnung;
+                    case TVorgangTyp_FixedChoice.ID.Bestellung_netto: case TVorgangTyp_FixedChoice.ID.Bestellung_brutto: return NumberGroupBase.NumberGroupIdentifer.Bestellung;
                     default: return NumberGroupBase.NumberGroupIdentifer.Lieferschein;
                 }
             }

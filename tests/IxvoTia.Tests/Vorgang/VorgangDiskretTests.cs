@@ -289,7 +289,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Ein Angebot aus „Angebot (neu)“ (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %, Freitext) beginnt beim Speichern seine Historie; auf der
 		/// Seite „Historie“ der Liste wird es über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung, ebenso zur Rechnung: beide
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
-		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status.
+		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Die Rechnung wird dort ebenso zur Korrekturrechnung und diese zur
+		/// Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -328,6 +329,18 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|226.00", zeilen);
 			Assert.Contains($"Auftragsbestätigung_netto|{auftrag["VorgangNummer"]}|keinStatus|226.00", zeilen);
 			Assert.Contains($"Rechnung_netto|{rechnung["VorgangNummer"]}|keinStatus|226.00", zeilen);
+
+			Folgevorgang((string)rechnung["VorgangNummer"], "Korrekturrechnung - netto");
+			Folgevorgang((string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=15").Rows[0][0], "Bestellung - netto");
+			foreach (int art in new[] { 15, 19 })
+			{
+				DataRow folge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT v.[VorgangID],[VorgangNummer],[BetragZahlung],[VorgangHistorieID],[Aktuell],[PraeFix] FROM [TVorgang] v JOIN [TVorgangHistorieDetail] d ON d.[VorgangID]=v.[VorgangID] "
+					+ $"JOIN [TVorgangNummer] n ON n.[VorgangTyp_FixedChoiceID]=v.[VorgangTyp_FixedChoiceID] WHERE v.[PersonID_Fremd]={kunde} AND v.[VorgangTyp_FixedChoiceID]={art}").Rows.Cast<DataRow>().Single();
+				Assert.Equal((string)folge["PraeFix"] + Convert.ToInt32(folge["Aktuell"]).ToString("00"), (string)folge["VorgangNummer"]);
+				Assert.Equal(226m, Convert.ToDecimal(folge["BetragZahlung"]));
+				Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={folge["VorgangID"]}").Rows.Count);
+				Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows[0][0].ToString(), folge["VorgangHistorieID"].ToString());
+			}
 		}
 
 		/// <summary>In der Liste, Seite „Historie“: die Nummern, die die Detailliste „Vorgänge“ der gewählten Historie zeigt (Nummer,Nummer).</summary>
