@@ -222,6 +222,44 @@ namespace IxvoTia.Tests.PrintManager
 			return "kein Eintrag";
 		}
 
+		/// <summary>
+		/// Job: die Vorgangsliste in eine Datei. Angebot und Auftragsbestätigung einer Historie; „Aufträge (verwalten)“, im Druckmenü
+		/// unter „Liste“ „als PDF abspeichern“: Druckdialog „OK“, im Dateidialog ein Dateiname. Die Datei hält beide Vorgänge (vorher
+		/// meldete der Druck „A child row has multiple parents.“: die Liste verknüpft die Vorgänge einer Historie untereinander).
+		/// </summary>
+		[Fact]
+		public void Vorgangsliste_mit_einer_Historie_in_eine_Datei()
+		{
+			string angebot = "LA-" + Guid.NewGuid().ToString("N").Substring(0, 6), auftrag = "LB-" + angebot.Substring(3);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int historie = db.InsertData("TVorgangHistorie", new[] { "Bezeichnung", "Datum", "Geloescht" }, new object[] { "Liste", DateTime.Today, false }, true, false);
+				foreach (object[] v in new[] { new object[] { 3, angebot }, new object[] { 7, auftrag } })
+					db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { historie, db.InsertData("TVorgang",
+						new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "Firma", "BetragZahlung", "Geloescht" },
+						new object[] { DateTime.Today, v[0], 1, v[1], "Liste GmbH", 10m, false }, true, false) }, true, false);
+			}
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(300))
+				gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", VorgangWaehlen, argument: auftrag);
+			Assert.Equal("gewählt", gewaehlt);
+			string datei = Path.Combine(programm.Lauf.Ordner, "Vorgaenge.pdf");
+			programm.Lauf.ImFenster("VorgangVerwaltung", VorgangDruckmenue, nurAnstossen: true, argument: "ToFile");
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("DialogForm", Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			Assert.True(File.Exists(datei), "keine Datei. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			Assert.Contains(angebot, File.ReadAllText(datei));
+			Assert.Contains(auftrag, File.ReadAllText(datei));
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+		}
+
 		/// <summary>Was die Vorprüfung der E-Rechnung nach der Ausgabe der letzten Rechnung meldete (RechnungAusgeben).</summary>
 		internal static string ERechnungGemeldet;
 

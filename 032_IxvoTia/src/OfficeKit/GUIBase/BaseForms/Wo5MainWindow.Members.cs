@@ -292,6 +292,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 foreach (DataRelation Relation in Main.ParentRelations)
                 {
+                    // Eine Beziehung der Tabelle auf sich selbst (die Vorgänge einer Historie untereinander) hat mehrere Eltern je Zeile; diese sind schon da.
+                    if (Relation.ParentTable == Main)
+                        continue;
                     var Parents = new HashSet<DataRow>();
                     foreach (DataRow Row in Rows)
                     {
