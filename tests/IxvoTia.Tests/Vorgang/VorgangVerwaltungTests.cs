@@ -55,6 +55,9 @@ namespace IxvoTia.Tests.Vorgang
 					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
 						new object[] { vorgang, "0001", "1", 1, "Arbeitsplatte", 1.0, 100m, 0.19 }, true, false);
 				}
+				// Ein Angebot ohne Kette, das der Test löscht.
+				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, 3, 4, "A-1002", kunde, "Schreinerei Holz", 119m, false }, true, false);
 				foreach (string nummer in new[] { "R-2001", "R-2002" })
 				{
 					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
@@ -280,7 +283,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
 		/// zeigt die Kette mit ihren Vorgängen. Die Positionen der gewählten Rechnung rollen ans rechte Ende ihrer Leiste (ihr Überhang
 		/// ist schmaler als die erste Spalte; Mono rollte da nicht, Preis blieb abgeschnitten) und zeigen ihre Spalten ohne Schlüssel,
-		/// den Satz der MWSt in Prozent.
+		/// den Satz der MWSt in Prozent. Entf mit „Ja“ löscht ein Angebot: es steht als gelöscht in der Datenbank und auch nach
+		/// dem Wiederöffnen nicht in der Liste.
 		/// </summary>
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
@@ -294,6 +298,15 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.No; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
 			Thread.Sleep(1000);
 			Assert.Equal(zeilen, programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen));
+			// Entf auf dem zweiten Angebot und „Ja“: es verschwindet aus der Liste, steht als gelöscht in der Datenbank und auch
+			// wieder geöffnet nicht in der Liste (vorher lud sie die gelöschten Vorgänge mit).
+			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerListe, nurAnstossen: true, argument: "A-1002");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.Yes; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
+			string geloescht = zeilen;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && geloescht.Contains("A-1002"); Thread.Sleep(500))
+				geloescht = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			Assert.DoesNotContain("A-1002", geloescht);
+			Assert.Equal("True", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TVorgang] WHERE [VorgangNummer]='A-1002'").Rows.Cast<DataRow>().Select(r => r[0])));
 			// Die Positionen der gewählten Rechnung, ans rechte Ende gerollt: ihre letzte Spalte steht ganz im Raster.
 			string gerollt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
@@ -318,6 +331,11 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((zurueck ?? "").Contains("Küche Holz") && !zurueck.EndsWith("Liste: ")) && !(zurueck ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				zurueck = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string wieder = "";
+			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !wieder.Contains("R-1001") && !wieder.StartsWith("Dialog"); Thread.Sleep(500))
+				wieder = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
 			// Ohne die Schlüssel der Positionen (vorher „VorgangDetail“, „Vorgang“ vorn), der Satz in Prozent wie in der Maske (vorher 0.19).
@@ -336,6 +354,8 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Rechnung_netto|R-1001|keinStatus|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.DoesNotContain(liste, z => z.Contains("ABO-1"));
+			Assert.Contains("R-1001", wieder);
+			Assert.DoesNotContain("A-1002", wieder);
 		}
 
 		/// <summary>
