@@ -97,6 +97,13 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case DataSetKey_AboVorgaenge:
                     break;
+
+                case DataSetKey_History:
+                    // Die Schlüssel der Detailliste „Vorgänge“ liest der Code mit ihrem Namen (VorgangHistorieID bei der Auswahl des
+                    // letzten Vorgangs der Kette, VorgangID beim Bearbeiten, den Typ beim Löschen); das Raster zeigt sie nicht.
+                    foreach (string Innen in new[] { "VorgangHistorieDetailID", "VorgangHistorieID", "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd" })
+                        ds.Tables["TVorgangHistorieDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
+                    break;
             }
         }
 

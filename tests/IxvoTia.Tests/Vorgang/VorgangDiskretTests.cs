@@ -383,6 +383,8 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); !gezeigt.Split(',').Contains(auftrag) && DateTime.Now < bis; Thread.Sleep(500))
 				gezeigt = programm.Lauf.ImFenster("VorgangVerwaltung", DetailVorgaenge);
 			Assert.Equal(angebot + "," + auftrag, gezeigt);
+			// Die Detailliste zeigt die Vorgänge ohne ihre Schlüssel (vorher vorn „VorgangHistorieDetail“, „VorgangHistorie“, „Vorgang“, „VorgangTyp“, dazu „Person“).
+			Assert.Equal("Vorgangsart|Vorgangsnummer|Vorgangsdatum|Zahlungsbetrag", programm.Lauf.ImFenster("VorgangVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
 
 			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDenVorgaengen, nurAnstossen: true, argument: auftrag);
 			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
