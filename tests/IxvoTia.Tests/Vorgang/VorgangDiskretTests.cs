@@ -853,6 +853,52 @@ namespace IxvoTia.Tests.Vorgang
 				$"ON [TVorgang].[VorgangID] = [TVorgangDetail].[VorgangID] WHERE [PersonID_Fremd]={kunde} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
 		}
 
+		/// <summary>Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: ohne Sortierung diese Zeilen markiert und OK.</summary>
+		private static string UnsortiertWaehlen(Form fenster)
+		{
+			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			DataGridView raster = fenster.Controls.OfType<DataGridView>().Single();
+			string[] nummern = Programmlauf.Argument.Split(',');
+			DataGridViewRow[] zeilen = raster.Rows.Cast<DataGridViewRow>().Where(z => nummern.Contains(z.Cells["Nummer"].Value as string)).ToArray();
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeilen.Length != nummern.Length)
+				return null;
+			Sichtbar(raster).ClearSelection();
+			foreach (DataGridViewRow zeile in zeilen)
+				zeile.Selected = true;
+			Sichtbar(ok).PerformClick();
+			return "gewählt";
+		}
+
+		/// <summary>
+		/// „Rechnung (neu)“: drei im Auswahlfenster von „Artikel suchen...“ markierte Artikel, ohne das Fenster zu sortieren: sie kommen in
+		/// der Reihenfolge, in der das Fenster sie zeigt (nach Nummer), mit den Positionen 1 bis 3 (vorher umgekehrt: ohne Sortierung nahm
+		/// die Suche ihre Suchspalte absteigend).
+		/// </summary>
+		[Fact]
+		public void Drei_markierte_Artikel_ohne_Sortierung_kommen_in_der_Reihenfolge_des_Fensters()
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				foreach (string nummer in new[] { "UA-1", "UA-2", "UA-3" })
+				{
+					int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, nummer, "Unsortiert " + nummer, 2 }, true, false);
+					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 10m, 11.9m }, true, false);
+				}
+			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
+			string gewaehlt = null;
+			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("SearchWindow", UnsortiertWaehlen, argument: "UA-1,UA-2,UA-3");
+			Assert.Equal("gewählt", gewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string zeilen = null;
+			for (int i = 0; i < 50 && (zeilen ?? "").Split(',').Length < 3; i++, Thread.Sleep(200))
+				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m => string.Join(",", Sichtbar((DataGridView)Feld(m, "DGVPositionen")).Rows.Cast<DataGridViewRow>()
+					.Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem).Select(v => v["_vew_Position"] + "|" + v["_vew_Artikel Nr"])));
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+			Assert.Equal("1|UA-1,2|UA-2,3|UA-3", zeilen);
+		}
+
 		/// <summary>
 		/// Ohne Kunde speichert die Maske nicht: sie meldet es selbst und bleibt offen. Ihr Positionsraster zeigt schon beim Öffnen nur
 		/// die Spalten der Position, nicht deren Schlüssel (Tab aus der letzten Spalte führt in „Position“ der neuen Zeile). Im rollenden

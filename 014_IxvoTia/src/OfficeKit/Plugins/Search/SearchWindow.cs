@@ -285,6 +285,14 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 Result.SearchColumn = Settings.SelectedColumn;
                 // Die Sortierung des Rasters (Klick auf eine Überschrift): in ihr fügt die Suche mehrere gewählte Zeilen ein.
                 Result.SortString = Data.Tables[0].DefaultView.Sort;
+                // Ungeordnet die Reihenfolge, in der das Fenster sie zeigt (die der Suchsitzung), in der Sortierspalte der Auswahl;
+                // ohne Sortierung nahm die Suche ihre Suchspalte absteigend, die Zeilen kamen umgekehrt.
+                if (string.IsNullOrEmpty(Result.SortString) && Rows.Count > 1)
+                {
+                    DataColumn Folge = Table.Columns.Add(DataBaseSearch.SearchSortColumnName, typeof(int));
+                    for (int i = 0; i < Rows.Count; i++) Table.Rows[i][Folge] = Data.Tables[0].Rows.IndexOf(Rows[i]);
+                    Result.SortString = DataColumnParser.GetParsedName(Folge.ColumnName);
+                }
             }
             ResultNotify.SendMessage(DataBaseSearch.PackResult(Result));
         }
