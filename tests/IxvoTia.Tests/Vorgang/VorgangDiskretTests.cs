@@ -853,7 +853,10 @@ namespace IxvoTia.Tests.Vorgang
 				$"ON [TVorgang].[VorgangID] = [TVorgangDetail].[VorgangID] WHERE [PersonID_Fremd]={kunde} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
 		}
 
-		/// <summary>Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: ohne Sortierung diese Zeilen markiert und OK.</summary>
+		/// <summary>
+		/// Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: ohne Sortierung diese Zeilen
+		/// markiert und OK; gibt die Überschriften seiner sichtbaren Spalten.
+		/// </summary>
 		private static string UnsortiertWaehlen(Form fenster)
 		{
 			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
@@ -865,14 +868,16 @@ namespace IxvoTia.Tests.Vorgang
 			Sichtbar(raster).ClearSelection();
 			foreach (DataGridViewRow zeile in zeilen)
 				zeile.Selected = true;
+			string spalten = string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 			Sichtbar(ok).PerformClick();
-			return "gewählt";
+			return spalten;
 		}
 
 		/// <summary>
 		/// „Rechnung (neu)“: drei im Auswahlfenster von „Artikel suchen...“ markierte Artikel, ohne das Fenster zu sortieren: sie kommen in
 		/// der Reihenfolge, in der das Fenster sie zeigt (nach Nummer), mit den Positionen 1 bis 3 (vorher umgekehrt: ohne Sortierung nahm
-		/// die Suche ihre Suchspalte absteigend).
+		/// die Suche ihre Suchspalte absteigend). Das Fenster zeigt Nummer, Bezeichnung, Einheit und MWSt, nicht den Schlüssel und die Art,
+		/// die die Übernahme unter ihrem Namen liest (vorher vorn „Artikel“ und „ArtikelTyp“).
 		/// </summary>
 		[Fact]
 		public void Drei_markierte_Artikel_ohne_Sortierung_kommen_in_der_Reihenfolge_des_Fensters()
@@ -888,7 +893,7 @@ namespace IxvoTia.Tests.Vorgang
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", UnsortiertWaehlen, argument: "UA-1,UA-2,UA-3");
-			Assert.Equal("gewählt", gewaehlt);
+			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt", gewaehlt);
 			programm.Geschlossen("SearchWindow");
 			string zeilen = null;
 			for (int i = 0; i < 50 && (zeilen ?? "").Split(',').Length < 3; i++, Thread.Sleep(200))

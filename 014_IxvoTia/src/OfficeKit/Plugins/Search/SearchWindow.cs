@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -53,6 +54,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             Grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) Finish(DataBaseSearch.RequestedAction.Ok); };
             // Überschrift, Sichtbarkeit und Format liest die Spalte wie in den Listen des Programms (OKGrid.CheckColumn) aus ihrem
             // Namen (_vprc_Wert: „Wert“, 19.00%); nach jedem Binden, Mono legt die Spalten beim Zeigen des Fensters neu an.
+            // Schlüssel und Arten ohne Beziehung zu einer Elterntabelle (ArtikelID, ArtikelTyp_FixedChoiceID: die Übernahme liest sie
+            // unter diesem Namen) zeigt es nicht, wie die Spaltenbeschreibung der Suche (FilterableColumnsSource, FilterIDsWithoutRelation).
             Grid.DataBindingComplete += (s, e) =>
             {
                 var Einstellungen = SettingsManager.GetSettings();
@@ -60,7 +63,8 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 {
                     DataColumnParser.DataColumnParseResult Result = new DataColumnParser.DataColumnParseResult(Spalte.DataPropertyName);
                     Spalte.HeaderText = Result.DataColumnName;
-                    Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible;
+                    Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible && (Result.IDType == DataColumnParser.IDTypes.None
+                        || Data.Tables[0].ParentRelations.Cast<DataRelation>().Any(r => r.ChildColumns[0].ColumnName == Spalte.DataPropertyName));
                     Spalte.DefaultCellStyle.Format = FloatFormatHelpers.GetFormat(Result, Einstellungen);
                 }
             };
