@@ -142,7 +142,11 @@ namespace IxvoTia.Stubs.SqlServer
             {
                 cmd.Transaction = connection.SqliteTransaction(null);
                 cmd.CommandText = Sql + savepoint;
-                cmd.ExecuteNonQuery();
+                // Endete die Transaktion des Schreibers nach dem Blick auf ihn (sein Commit auf dem Oberflächenfaden, während der Refresh
+                // nach dem Speichern diese hier beendet) oder mit einem äußeren Sicherungspunkt, ist ihr Punkt fort: wie beim SQL Server,
+                // der keine Sicherungspunkte der Gäste kennt, ist das Ende dann ohne Wirkung.
+                try { cmd.ExecuteNonQuery(); }
+                catch (SqliteException ex) when (ex.Message.Contains("no such savepoint")) { }
             }
         }
 
