@@ -118,6 +118,12 @@ namespace IxvoTia.Tests.Sonstiges
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
 			Assert.Equal("3", programm.Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
+			// Die Liste zeigt Beschreibung, Beschriftung und Summe, nicht Typ, Änderungsdatum und Überschriften der Einträge.
+			string spalten = programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain");
+			Assert.Contains("Beschreibung|Beschriftung|GesamtSumme", spalten);
+			Assert.DoesNotContain("Header", spalten);
+			Assert.DoesNotContain("TouchDate", spalten);
+			Assert.DoesNotContain("Typ", spalten);
 			Assert.Equal("Datum|Beschreibung|Anzahl|Einzelpreis|Faktor|Summe", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetail"));
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "OkButtonEdit|CmdEdit");
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Gezeigt));
