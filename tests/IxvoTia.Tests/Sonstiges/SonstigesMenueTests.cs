@@ -152,7 +152,8 @@ namespace IxvoTia.Tests.Sonstiges
 
 		/// <summary>
 		/// Job: in „freie Berechnungsliste (verwalten)“ „Neu“, die Beschreibung eingegeben und OK: die Verwaltung zeigt die neue Liste
-		/// als aktuelle Zeile (das Plugin meldet ihre Id, bevor der Refresh sie in die Liste bringt).
+		/// als aktuelle Zeile (das Plugin meldet ihre Id, bevor der Refresh sie in die Liste bringt); „Löschen“ mit Ja nimmt sie aus der
+		/// Liste, auch nach neuem Öffnen.
 		/// </summary>
 		[Fact]
 		public void Neue_Liste_aus_der_Verwaltung_ist_danach_gewaehlt()
@@ -166,9 +167,21 @@ namespace IxvoTia.Tests.Sonstiges
 			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			Assert.Equal("gewählt", programm.Warten("FreieBerechnungslisteVerwalten", Gewaehlt, name));
+			// Gelöscht (Löschen, Ja) steht sie auch in der wieder geöffneten Verwaltung nicht mehr (vorher mit Haken „Geloescht“).
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Befehl, nurAnstossen: true, argument: "OkButtonDelete|CmdDelete");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("FreieBerechnungslisteVerwalten");
+			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
+			Assert.Equal("geladen", programm.Warten("FreieBerechnungslisteVerwalten", Geladen));
+			Assert.DoesNotContain(name, programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Beschreibungen));
 			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("FreieBerechnungslisteVerwalten");
 		}
+
+		/// <summary>Die Beschreibungen der Listen, die die Verwaltung zeigt.</summary>
+		private static string Beschreibungen(Form verwaltung) => string.Join("|", Sichtbar((DataGridView)Feld(verwaltung, "DGVMain")).Rows.Cast<DataGridViewRow>()
+			.Select(r => r.Cells["_v_fs_Beschreibung"].Value as string));
 
 		/// <summary>Im Ordnerrücken (Argument: Breit oder Schmal, dann der Text): zwei Zeilen Text eingegeben, dann „Drucken“.</summary>
 		private static string OrdnerrueckenDrucken(Form maske)
