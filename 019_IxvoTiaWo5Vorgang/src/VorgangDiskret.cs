@@ -19,7 +19,7 @@ using IxvoTia.Wo5.Tools;
 namespace IxvoTia.Wo5.Vorgang
 {
     /// <summary>
-    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Auftragsbestätigung/Rechnung/Korrekturrechnung/Bestellung, netto und brutto, und Lieferschein).
+    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Kostenschätzung/Auftragsbestätigung/Rechnung/Schlussrechnung/Korrekturrechnung/Bestellung, netto und brutto, und Lieferschein).
     /// Ihr Code stand nicht im Baum; hier ihre schlichteste Form aus ihren Aufrufern: die VorgangVerwaltung ruft sie mit
     /// "NeuVonTemplate", "NeuAlsKopie" und "Bearbeiten" und dem Vorgangsart-Teil (z.B. "AngebotNetto", Konstruktor mit
     /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
@@ -40,12 +40,25 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+GutschriftBrutto", "Korrekturrechnung", "Neu", "Erstellen Sie eine neue Korrekturrechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+BestellungNetto", "Bestellung", "Neu", "Erstellen Sie eine neue Bestellung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+BestellungBrutto", "Bestellung", "Neu", "Erstellen Sie eine neue Bestellung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+KostenschaetzungNetto", "Kostenschätzung", "Neu", "Erstellen Sie eine neue Kostenschätzung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+KostenschaetzungBrutto", "Kostenschätzung", "Neu", "Erstellen Sie eine neue Kostenschätzung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+SchlussrechnungNetto", "Schlussrechnung", "Neu", "Erstellen Sie eine neue Schlussrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+SchlussrechnungBrutto", "Schlussrechnung", "Neu", "Erstellen Sie eine neue Schlussrechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotNetto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+Lieferschein", "Lieferschein", "Neu als Kopie", "Erstellen Sie einen Lieferschein als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+GutschriftNetto", "Korrekturrechnung", "Neu als Kopie", "Erstellen Sie eine Korrekturrechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+BestellungNetto", "Bestellung", "Neu als Kopie", "Erstellen Sie eine Bestellung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotBrutto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungBrutto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungBrutto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+GutschriftBrutto", "Korrekturrechnung", "Neu als Kopie", "Erstellen Sie eine Korrekturrechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+BestellungBrutto", "Bestellung", "Neu als Kopie", "Erstellen Sie eine Bestellung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+KostenschaetzungNetto", "Kostenschätzung", "Neu als Kopie", "Erstellen Sie eine Kostenschätzung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+KostenschaetzungBrutto", "Kostenschätzung", "Neu als Kopie", "Erstellen Sie eine Kostenschätzung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+SchlussrechnungNetto", "Schlussrechnung", "Neu als Kopie", "Erstellen Sie eine Schlussrechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+SchlussrechnungBrutto", "Schlussrechnung", "Neu als Kopie", "Erstellen Sie eine Schlussrechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotNetto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotBrutto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungNetto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
@@ -57,6 +70,10 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+GutschriftBrutto", "Korrekturrechnung", "bearbeiten", "Bearbeiten Sie diese Korrekturrechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+BestellungNetto", "Bestellung", "bearbeiten", "Bearbeiten Sie diese Bestellung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+BestellungBrutto", "Bestellung", "bearbeiten", "Bearbeiten Sie diese Bestellung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+KostenschaetzungNetto", "Kostenschätzung", "bearbeiten", "Bearbeiten Sie diese Kostenschätzung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+KostenschaetzungBrutto", "Kostenschätzung", "bearbeiten", "Bearbeiten Sie diese Kostenschätzung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+SchlussrechnungNetto", "Schlussrechnung", "bearbeiten", "Bearbeiten Sie diese Schlussrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+SchlussrechnungBrutto", "Schlussrechnung", "bearbeiten", "Bearbeiten Sie diese Schlussrechnung.", "#E20E41")]
     public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
     {
         TypedTableTypedKey<TVorgang, int> CtorID;
@@ -131,6 +148,10 @@ namespace IxvoTia.Wo5.Vorgang
                     case "GutschriftBrutto": return (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto;
                     case "BestellungNetto": return (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto;
                     case "BestellungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Bestellung_brutto;
+                    case "KostenschaetzungNetto": return (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto;
+                    case "KostenschaetzungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto;
+                    case "SchlussrechnungNetto": return (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto;
+                    case "SchlussrechnungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto;
                     default: throw new InvalidOperationException("Diese Vorgangsart wird nicht unterstützt!");
                 }
             }
@@ -145,7 +166,10 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     case TVorgangTyp_FixedChoice.ID.Angebot_netto: case TVorgangTyp_FixedChoice.ID.Angebot_brutto: return NumberGroupBase.NumberGroupIdentifer.Angebot;
                     case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto: case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
-                    case TVorgangTyp_FixedChoice.ID.Rechnung_netto: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
+                    // Die Schlussrechnung hat keinen eigenen Kreis (NumberGroupIdentifer kennt keinen): sie zählt als Rechnung.
+                    case TVorgangTyp_FixedChoice.ID.Rechnung_netto: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto:
+                    case TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto: case TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
+                    case TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto: case TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto: return NumberGroupBase.NumberGroupIdentifer.Kostenschätzung;
                     case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto: case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Korrekturrechnung;
                     case TVorgangTyp_FixedChoice.ID.Bestellung_netto: case TVorgangTyp_FixedChoice.ID.Bestellung_brutto: return NumberGroupBase.NumberGroupIdentifer.Bestellung;
                     default: return NumberGroupBase.NumberGroupIdentifer.Lieferschein;

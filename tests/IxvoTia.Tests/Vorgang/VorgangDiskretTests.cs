@@ -289,8 +289,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Ein Angebot aus „Angebot (neu)“ (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %, Freitext) beginnt beim Speichern seine Historie; auf der
 		/// Seite „Historie“ der Liste wird es über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung, ebenso zur Rechnung: beide
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
-		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Die Rechnung wird dort ebenso zur Korrekturrechnung und diese zur
-		/// Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
+		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Das Angebot wird dort auch zur Kostenschätzung, die Rechnung zur
+		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -306,6 +306,7 @@ namespace IxvoTia.Tests.Vorgang
 			Speichern(programm);
 			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
 
+			Folgevorgang((string)angebot["VorgangNummer"], "Kostenschätzung - netto");
 			Folgevorgang((string)angebot["VorgangNummer"], "Auftragsbestätigung - netto");
 			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow auftrag = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 7);
@@ -319,7 +320,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
 			Assert.Equal(226m, Convert.ToDecimal(rechnung["BetragZahlung"]));
 			Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
-			// Eine Historie mit allen dreien.
+			// Eine Historie mit allen (auch der Kostenschätzung).
 			Assert.Equal(string.Join(",", vorgaenge.Rows.Cast<DataRow>().Select(r => r["VorgangID"])), string.Join(",", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [VorgangID] FROM [TVorgangHistorieDetail] WHERE [VorgangHistorieID]=(SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}) ORDER BY [VorgangID]").Rows.Cast<DataRow>().Select(r => r[0])));
 
@@ -332,7 +333,7 @@ namespace IxvoTia.Tests.Vorgang
 
 			Folgevorgang((string)rechnung["VorgangNummer"], "Korrekturrechnung - netto");
 			Folgevorgang((string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=15").Rows[0][0], "Bestellung - netto");
-			foreach (int art in new[] { 15, 19 })
+			foreach (int art in new[] { 23, 15, 19 })
 			{
 				DataRow folge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT v.[VorgangID],[VorgangNummer],[BetragZahlung],[VorgangHistorieID],[Aktuell],[PraeFix] FROM [TVorgang] v JOIN [TVorgangHistorieDetail] d ON d.[VorgangID]=v.[VorgangID] "
 					+ $"JOIN [TVorgangNummer] n ON n.[VorgangTyp_FixedChoiceID]=v.[VorgangTyp_FixedChoiceID] WHERE v.[PersonID_Fremd]={kunde} AND v.[VorgangTyp_FixedChoiceID]={art}").Rows.Cast<DataRow>().Single();
