@@ -368,10 +368,20 @@ namespace IxvoTia.Tests.Vorgang
 			return "ja";
 		}
 
+		/// <summary>In der Liste, Seite „Historie“: die Zeile der Nummer (Argument) in der Detailliste „Vorgänge“ gewählt und „Bearbeiten“ der Detaildaten.</summary>
+		private static string BearbeitenInDenVorgaengen(Form liste)
+		{
+			var vorgaenge = Sichtbar((DataGridView)Feld(liste, "DGVDetailVorgaenge"));
+			vorgaenge.CurrentCell = vorgaenge.Rows.Cast<DataGridViewRow>().First(r => r.Visible && Equals(r.Cells["Vorgangsnummer"].FormattedValue, Programmlauf.Argument)).Cells["Vorgangsnummer"];
+			Sichtbar((Control)Feld(liste, "BtnEditDetail"));
+			((dynamic)Feld(liste, "CmdEditDetail")).PerformExecute();
+			return null;
+		}
+
 		/// <summary>
 		/// In der offenen Liste, Seite „Historie“: ein Angebot über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung gemacht und
 		/// gespeichert, zeigt die Detailliste „Vorgänge“ der Historie beide, ohne die Liste zu schließen (sie zeigte den neuen Vorgang erst
-		/// nach dem Wiederöffnen). Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
+		/// nach dem Wiederöffnen); „Bearbeiten“ der Detailliste öffnet die gewählte Auftragsbestätigung. Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
 		/// sie steht nicht mehr in der Historie, die Liste zeigt das Angebot, der Vorgang selbst bleibt (vorher meldete das Löschen
 		/// „Informationen zur DatenStruktur &lt;KIT.TVorgangHistorieDetailDelete.Memento.grid&gt; konnten nicht gefunden werden!“).
 		/// </summary>
@@ -397,6 +407,11 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); !gezeigt.Split(',').Contains(auftrag) && DateTime.Now < bis; Thread.Sleep(500))
 				gezeigt = programm.Lauf.ImFenster("VorgangVerwaltung", DetailVorgaenge);
 			Assert.Equal(angebot + "," + auftrag, gezeigt);
+			// „Bearbeiten“ der Detailliste öffnet die Maske des gewählten Vorgangs (vorher „There was no valid Vorgang-Typ for the selected Data.“).
+			programm.Lauf.ImFenster("VorgangVerwaltung", BearbeitenInDenVorgaengen, nurAnstossen: true, argument: auftrag);
+			Assert.Equal(auftrag, programm.Lauf.ImFenster("VorgangDiskret", m => ((Control)Feld(m, "VorgangNummer")).Text));
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
 
 			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDenVorgaengen, nurAnstossen: true, argument: auftrag);
 			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
