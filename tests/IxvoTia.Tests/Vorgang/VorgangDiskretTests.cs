@@ -289,8 +289,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Ein Angebot aus „Angebot (neu)“ (2 × 50,00 zu 19 %, 1 × 100,00 zu 7 %, Freitext) beginnt beim Speichern seine Historie; auf der
 		/// Seite „Historie“ der Liste wird es über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung, ebenso zur Rechnung: beide
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
-		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Die Rechnung wird dort ebenso zur Korrekturrechnung und diese zur
-		/// Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
+		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Das Angebot wird dort auch zur Kostenschätzung, die Rechnung zur
+		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -306,6 +306,7 @@ namespace IxvoTia.Tests.Vorgang
 			Speichern(programm);
 			DataRow angebot = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Single();
 
+			Folgevorgang((string)angebot["VorgangNummer"], "Kostenschätzung - netto");
 			Folgevorgang((string)angebot["VorgangNummer"], "Auftragsbestätigung - netto");
 			DataTable vorgaenge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID],[VorgangTyp_FixedChoiceID],[VorgangNummer],[BetragZahlung] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} ORDER BY [VorgangID]");
 			DataRow auftrag = vorgaenge.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["VorgangTyp_FixedChoiceID"]) == 7);
@@ -319,7 +320,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(zaehlerVorher + 1, rechnungsZaehler());
 			Assert.Equal(226m, Convert.ToDecimal(rechnung["BetragZahlung"]));
 			Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows.Count);
-			// Eine Historie mit allen dreien.
+			// Eine Historie mit allen (auch der Kostenschätzung).
 			Assert.Equal(string.Join(",", vorgaenge.Rows.Cast<DataRow>().Select(r => r["VorgangID"])), string.Join(",", Db.Tabelle(programm.Lauf.MandantDb,
 				$"SELECT [VorgangID] FROM [TVorgangHistorieDetail] WHERE [VorgangHistorieID]=(SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}) ORDER BY [VorgangID]").Rows.Cast<DataRow>().Select(r => r[0])));
 
@@ -332,7 +333,7 @@ namespace IxvoTia.Tests.Vorgang
 
 			Folgevorgang((string)rechnung["VorgangNummer"], "Korrekturrechnung - netto");
 			Folgevorgang((string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=15").Rows[0][0], "Bestellung - netto");
-			foreach (int art in new[] { 15, 19 })
+			foreach (int art in new[] { 23, 15, 19 })
 			{
 				DataRow folge = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT v.[VorgangID],[VorgangNummer],[BetragZahlung],[VorgangHistorieID],[Aktuell],[PraeFix] FROM [TVorgang] v JOIN [TVorgangHistorieDetail] d ON d.[VorgangID]=v.[VorgangID] "
 					+ $"JOIN [TVorgangNummer] n ON n.[VorgangTyp_FixedChoiceID]=v.[VorgangTyp_FixedChoiceID] WHERE v.[PersonID_Fremd]={kunde} AND v.[VorgangTyp_FixedChoiceID]={art}").Rows.Cast<DataRow>().Single();
@@ -367,10 +368,20 @@ namespace IxvoTia.Tests.Vorgang
 			return "ja";
 		}
 
+		/// <summary>In der Liste, Seite „Historie“: die Zeile der Nummer (Argument) in der Detailliste „Vorgänge“ gewählt und „Bearbeiten“ der Detaildaten.</summary>
+		private static string BearbeitenInDenVorgaengen(Form liste)
+		{
+			var vorgaenge = Sichtbar((DataGridView)Feld(liste, "DGVDetailVorgaenge"));
+			vorgaenge.CurrentCell = vorgaenge.Rows.Cast<DataGridViewRow>().First(r => r.Visible && Equals(r.Cells["Vorgangsnummer"].FormattedValue, Programmlauf.Argument)).Cells["Vorgangsnummer"];
+			Sichtbar((Control)Feld(liste, "BtnEditDetail"));
+			((dynamic)Feld(liste, "CmdEditDetail")).PerformExecute();
+			return null;
+		}
+
 		/// <summary>
 		/// In der offenen Liste, Seite „Historie“: ein Angebot über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung gemacht und
 		/// gespeichert, zeigt die Detailliste „Vorgänge“ der Historie beide, ohne die Liste zu schließen (sie zeigte den neuen Vorgang erst
-		/// nach dem Wiederöffnen). Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
+		/// nach dem Wiederöffnen); „Bearbeiten“ der Detailliste öffnet die gewählte Auftragsbestätigung. Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
 		/// sie steht nicht mehr in der Historie, die Liste zeigt das Angebot, der Vorgang selbst bleibt (vorher meldete das Löschen
 		/// „Informationen zur DatenStruktur &lt;KIT.TVorgangHistorieDetailDelete.Memento.grid&gt; konnten nicht gefunden werden!“).
 		/// </summary>
@@ -398,6 +409,11 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(angebot + "," + auftrag, gezeigt);
 			// Die Detailliste zeigt die Vorgänge ohne ihre Schlüssel (vorher vorn „VorgangHistorieDetail“, „VorgangHistorie“, „Vorgang“, „VorgangTyp“, dazu „Person“).
 			Assert.Equal("Vorgangsart|Vorgangsnummer|Vorgangsdatum|Zahlungsbetrag", programm.Lauf.ImFenster("VorgangVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
+			// „Bearbeiten“ der Detailliste öffnet die Maske des gewählten Vorgangs (vorher „There was no valid Vorgang-Typ for the selected Data.“).
+			programm.Lauf.ImFenster("VorgangVerwaltung", BearbeitenInDenVorgaengen, nurAnstossen: true, argument: auftrag);
+			Assert.Equal(auftrag, programm.Lauf.ImFenster("VorgangDiskret", m => ((Control)Feld(m, "VorgangNummer")).Text));
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
 
 			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDenVorgaengen, nurAnstossen: true, argument: auftrag);
 			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Bestaetigen));
