@@ -361,6 +361,7 @@ namespace IxvoTia.Wo5.Vorgang
             // DGVMainABOVorgaenge
             // 
             this.DGVMainABOVorgaenge.AllowUserToAddRows = false;
+            this.DGVMainABOVorgaenge.AllowUserToDeleteRows = false;
             this.DGVMainABOVorgaenge.AllowUserToOrderColumns = true;
             this.DGVMainABOVorgaenge.ColumnHeadersHeight = 30;
             this.DGVMainABOVorgaenge.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
@@ -382,6 +383,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVMainABOVorgaenge.VirtualMode = true;
             this.DGVMainABOVorgaenge.VScrollValue = 0;
             this.DGVMainABOVorgaenge.CellValueNeeded += new System.Windows.Forms.DataGridViewCellValueEventHandler(this.DGVABOVorgaenge_CellValueNeeded);
+            this.DGVMainABOVorgaenge.KeyDown += this.DGVMain_KeyDown;
             // 
             // AktivierungPic
             // 

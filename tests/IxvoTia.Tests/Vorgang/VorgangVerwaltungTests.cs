@@ -58,6 +58,12 @@ namespace IxvoTia.Tests.Vorgang
 				// Ein Angebot ohne Kette, das der Test löscht.
 				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
 					new object[] { DateTime.Today, 3, 4, "A-1002", kunde, "Schreinerei Holz", 119m, false }, true, false);
+				// Eine ABO-Rechnung ohne Kette mit ihrem (nicht aktivierten) Auftrag der Aufgabenplanung, die der Test löscht.
+				int abo = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, 31, 8, "ABO-2", kunde, "Schreinerei Holz", 119m, false }, true, false);
+				int auftrag = db.InsertData("TJobDescription", new[] { "Description", "MatchCode", "DataID", "DataIDTable", "JobType", "Geloescht" },
+					new object[] { "Wartung monatlich", "ABO-2", abo, "TVorgang", 1, false }, true, false);
+				db.InsertData("TJobZuordnungVorgang", new[] { "JobDescriptionID", "VorgangID" }, new object[] { auftrag, abo }, true, false);
 				foreach (string nummer in new[] { "R-2001", "R-2002" })
 				{
 					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
@@ -92,6 +98,28 @@ namespace IxvoTia.Tests.Vorgang
 		}
 
 		private static string Schliessen(Form liste) { liste.Close(); return null; }
+
+		/// <summary>Wählt die Seite „ABO Rechnung“ (Argument) und gibt die Nummern ihrer Liste (Nummer,Nummer), sobald sie gewählt ist;
+		/// vorher null, ein offener Dialog wird gemeldet.</summary>
+		private static string AboZeilen(Form liste)
+		{
+			string seite = SeiteWaehlen(liste);
+			if (seite != "")
+				return seite;
+			var grid = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVMainABOVorgaenge", Intern).GetValue(liste));
+			return string.Join(",", grid.Rows.Cast<DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r => ((DataRowView)r.DataBoundItem)["Vorgangsnummer"]));
+		}
+
+		/// <summary>In der Liste der Seite „ABO Rechnung“ die Zeile der Nummer (Argument) gewählt und Entf, wie die Tastatur.</summary>
+		private static string EntfInDerAboListe(Form liste)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVMainABOVorgaenge", Intern).GetValue(liste));
+			grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView z && Equals(z["Vorgangsnummer"], Programmlauf.Argument)).Cells
+				.Cast<DataGridViewCell>().First(c => c.Visible);
+			grid.Focus();
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+			return null;
+		}
 
 		/// <summary>In der Liste die Zeile der Nummer (Argument) gewählt und Entf, wie die Tastatur.</summary>
 		private static string EntfInDerListe(Form liste)
@@ -283,8 +311,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Liste; die Rechnung einer anderen Art (ABO-Rechnung) steht nicht auf der Seite "Alle Vorgänge". Die Seite "Historie"
 		/// zeigt die Kette mit ihren Vorgängen. Die Positionen der gewählten Rechnung rollen ans rechte Ende ihrer Leiste (ihr Überhang
 		/// ist schmaler als die erste Spalte; Mono rollte da nicht, Preis blieb abgeschnitten) und zeigen ihre Spalten ohne Schlüssel,
-		/// den Satz der MWSt in Prozent. Entf mit „Ja“ löscht ein Angebot: es steht als gelöscht in der Datenbank und auch nach
-		/// dem Wiederöffnen nicht in der Liste.
+		/// den Satz der MWSt in Prozent. Entf mit „Ja“ löscht ein Angebot und auf der Seite „ABO Rechnung“ eine ABO-Rechnung: sie
+		/// stehen als gelöscht in der Datenbank und auch nach dem Wiederöffnen nicht in der Liste.
 		/// </summary>
 		[Fact]
 		public void Alle_Vorgaenge_zeigen_Angebot_Auftrag_und_Rechnung_mit_ihrem_Status()
@@ -330,11 +358,28 @@ namespace IxvoTia.Tests.Vorgang
 			string zurueck = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((zurueck ?? "").Contains("Küche Holz") && !zurueck.EndsWith("Liste: ")) && !(zurueck ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				zurueck = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			// Seite „ABO Rechnung“, Entf auf der ABO-Rechnung und „Ja“ (vorher fragte Entf dort nicht: das Raster nahm die Zeile
+			// nur aus der Ansicht, in der Datenbank blieb sie): sie steht als gelöscht in der Datenbank, auch wieder geöffnet nicht in der Liste.
+			string abo = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(abo ?? "").Contains("ABO-2") && !(abo ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				abo = programm.Lauf.ImFenster("VorgangVerwaltung", AboZeilen, argument: "ABO Rechnung");
+			Assert.Contains("ABO-2", abo);
+			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerAboListe, nurAnstossen: true, argument: "ABO-2");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.Yes; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && (abo ?? "").Contains("ABO-2"); Thread.Sleep(500))
+				abo = programm.Lauf.ImFenster("VorgangVerwaltung", AboZeilen, argument: "ABO Rechnung");
+			Assert.DoesNotContain("ABO-2", abo);
+			Assert.Equal("True", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TVorgang] WHERE [VorgangNummer]='ABO-2'").Rows.Cast<DataRow>().Select(r => r[0])));
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			string wieder = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !wieder.Contains("R-1001") && !wieder.StartsWith("Dialog"); Thread.Sleep(500))
 				wieder = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			string aboWieder = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && aboWieder == null; Thread.Sleep(500))
+				aboWieder = programm.Lauf.ImFenster("VorgangVerwaltung", AboZeilen, argument: "ABO Rechnung");
+			Thread.Sleep(2000);
+			aboWieder = programm.Lauf.ImFenster("VorgangVerwaltung", AboZeilen, argument: "ABO Rechnung");
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
@@ -356,6 +401,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.DoesNotContain(liste, z => z.Contains("ABO-1"));
 			Assert.Contains("R-1001", wieder);
 			Assert.DoesNotContain("A-1002", wieder);
+			Assert.Equal("", aboWieder);
 		}
 
 		/// <summary>
