@@ -282,6 +282,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var MSTable = ((DataSet)fds).Tables[new TInventur().Name];
                 Mapping = DataColumnParser.GetMappingDictionary(MSTable);
                 Col_Sperrdatum = Mapping["Sperrdatum"];
+                // Den Löschvermerk liest der Refresh mit seinem Namen; das Raster zeigt ihn nicht.
+                MSTable.Columns["Geloescht"].ColumnMapping = MappingType.Hidden;
             }
 
             return fds;

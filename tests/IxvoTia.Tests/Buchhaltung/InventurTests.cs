@@ -163,6 +163,66 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
 		}
 
+		/// <summary>In der Verwaltung: wählt die Liste „Inventur &lt;Argument&gt;“; null, solange sie fehlt.</summary>
+		private static string Waehlen(Form verwaltung)
+		{
+			var grid = (DataGridView)Feld(verwaltung, "DGVMainInventurliste");
+			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_v_fs_Beschreibung"], "Inventur " + Programmlauf.Argument));
+			if (zeile == null)
+				return null;
+			Sichtbar(grid).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return "gewählt";
+		}
+
+		/// <summary>Die Beschreibungen der Listen, die die Verwaltung zeigt.</summary>
+		private static string Beschreibungen(Form verwaltung) => string.Join("|", Sichtbar((DataGridView)Feld(verwaltung, "DGVMainInventurliste")).Rows.Cast<DataGridViewRow>()
+			.Select(r => (r.DataBoundItem as DataRowView)?["_v_fs_Beschreibung"] as string));
+
+		/// <summary>„Löschen“ der Verwaltung (fragt mit einem Meldungsfenster).</summary>
+		private static string Loeschen(Form verwaltung)
+		{
+			Sichtbar((Control)Feld(verwaltung, "OkButtonDelete"));
+			((dynamic)Feld(verwaltung, "CmdDelete")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>
+		/// „Inventurlisten (verwalten)“ zeigt die Listen ohne Löschvermerk und ihre Einträge ohne Schlüssel; „Löschen“ mit Ja markiert
+		/// die gewählte Liste als gelöscht, auch in der wieder geöffneten Verwaltung steht sie nicht mehr (vorher kam sie mit Haken
+		/// „Geloescht“ wieder).
+		/// </summary>
+		[Fact]
+		public void Geloeschte_Inventurliste_bleibt_aus_der_Verwaltung()
+		{
+			string nummer = "DEL-" + DateTime.Now.Ticks % 1000000;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int liste = db.InsertData("TInventur", new[] { "InventurTyp_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 1, "Inventur " + nummer, false }, true, false);
+				db.InsertData("TInventurDetail", new[] { "InventurID", "Nummer", "Bezeichnung" }, new object[] { liste, nummer, "Schrauben M4" }, true, false);
+				// Eine zweite Liste, an der der Test sieht, dass die Verwaltung geladen hat.
+				db.InsertData("TInventur", new[] { "InventurTyp_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 1, "Inventur " + nummer + "-2", false }, true, false);
+			}
+			for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis && Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT COUNT(*) FROM [TPlugin]").Rows[0][0]) == 0; )
+				Thread.Sleep(200);
+			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
+			Assert.Equal("gewählt", programm.Warten("InventurlistenVerwaltung", Waehlen, nummer));
+			// Ohne Löschvermerk und ohne die Schlüssel der Einträge (vorher „Geloescht“ und in den Einträgen „InventurDetail“, „Inventur“).
+			Assert.Equal("SperrPic|Inventur|Geändert|Beschreibung|Beschriftung|Sperrdatum|Netto EK gesamt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainInventurliste"));
+			Assert.Equal("Artikelnummer|Bezeichnung|Bestand berechnet|Bestand in Lager|Netto EK|MWSt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailInventurlisteneintraege"));
+			programm.Lauf.ImFenster("InventurlistenVerwaltung", Loeschen, nurAnstossen: true);
+			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Ja));
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && programm.Lauf.ImFenster("InventurlistenVerwaltung", Beschreibungen).Split('|').Contains("Inventur " + nummer); )
+				Thread.Sleep(500);
+			Assert.Equal("True", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Geloescht] FROM [TInventur] WHERE [Bezeichnung] = 'Inventur {nummer}'").Rows.Cast<DataRow>().Select(r => r[0])));
+			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
+			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
+			Assert.Equal("gewählt", programm.Warten("InventurlistenVerwaltung", Waehlen, nummer + "-2"));
+			Assert.DoesNotContain("Inventur " + nummer, programm.Lauf.ImFenster("InventurlistenVerwaltung", Beschreibungen).Split('|'));
+			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
+		}
+
 		/// <summary>
 		/// OK ohne Beschreibung: die Maske meldet, dass sie eine braucht, und bleibt offen; Abbrechen schließt sie ohne Frage. Ihr Grid
 		/// zeigt nur die Spalten eines Eintrags, nicht dessen Schlüssel (Tab aus „Netto EK“ führt in „Artikelnummer“ der neuen Zeile).
