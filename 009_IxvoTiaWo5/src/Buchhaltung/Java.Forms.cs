@@ -319,6 +319,10 @@ namespace IxvoTia.Wo5.Buchhaltung {
                 DataTable masterTable = returnVal.Tables[new TKassenBuch().Name];
                 this.Mapping = OfficeKit.Shared.DataColumnParser.GetMappingDictionary(masterTable);
                 this.Col_Sperrdatum = this.Mapping["Sperrdatum"];
+                // Die inneren Spalten der Einträge (Buch, Historie, Löschvermerk) liest der Code mit ihrem Namen (Beziehung,
+                // Historienfilter wie im Kassenbuch); das Raster zeigt sie nicht.
+                foreach (string Innen in new[] { KassenBuchID, "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID" })
+                    returnVal.Tables["TKassenBuchDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
             }
 
             return returnVal;
@@ -390,6 +394,8 @@ namespace IxvoTia.Wo5.Buchhaltung {
                         KassenbuchDetailHelper.CreateHistoryFilterFramework(table, out relation, out col1, out col2);
 
                         KassenbuchDetailHelper.CalculateHistoryColumns(table, col1, col2, null);
+                        // Ihre errechneten Spalten (Anfang der Historie, aktuell) liest der Filter mit ihrem Namen; das Raster zeigt sie nicht.
+                        col1.ColumnMapping = col2.ColumnMapping = MappingType.Hidden;
 
                         var col_IsCurrent = OfficeKit.Shared.DataColumnParser.FindColumn("IsCurrent", table);
                         var col_IsDelete = OfficeKit.Shared.DataColumnParser.FindColumn("Geloescht", table);

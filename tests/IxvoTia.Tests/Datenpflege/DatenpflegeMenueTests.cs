@@ -85,6 +85,9 @@ namespace IxvoTia.Tests.Datenpflege
 			}
 		}
 
+		/// <summary>Die sichtbaren Spalten der Raster, in denen <see cref="Exportieren"/> Zeilen markierte.</summary>
+		private readonly List<string> Raster = new List<string>();
+
 		/// <summary>Öffnet den Menüeintrag, wählt die Zeilen (je Grid ein Argument für Markieren), exportiert nach datei; gibt die bedienten Fenster.</summary>
 		private List<string> Exportieren(string eintrag, string maske, string datei, params string[] markieren)
 		{
@@ -96,6 +99,7 @@ namespace IxvoTia.Tests.Datenpflege
 				for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == "" && DateTime.Now < bis; Thread.Sleep(200))
 					gewaehlt = programm.Lauf.ImFenster(maske, Markieren, argument: m);
 				Assert.True(gewaehlt != "", "Keine Zeile in " + m);
+				Raster.Add(programm.Lauf.ImFenster(maske, Artikel.ArtikelMenueTests.Spalten, argument: m.Split('|')[0]));
 			}
 			programm.Lauf.ImFenster(maske, Exportieren, nurAnstossen: true);
 			var bedient = new List<string>();
@@ -154,6 +158,8 @@ namespace IxvoTia.Tests.Datenpflege
 			string datei = Path.Combine(programm.Lauf.Ordner, "DATEV-Kassenbuch.csv");
 			var bedient = Exportieren("offene Laden-Kassenbücher nach DATEV exportieren", "DatevExportKassenbuecher", datei,
 				"DGVMainKassenbuch|Beschriftung|DATEV März", "DGVDetailKassenbucheintraege|KassenBuchID|" + buch);
+			// Die Einträge ohne ihre inneren Spalten (vorher dazu „KassenBuch“, Historie, Zeitstempel, Löschvermerk, Benutzer, „IsCurrent“).
+			Assert.Equal("KassenBuchDetail|Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto", Raster[1]);
 			Assert.Equal("Meldung: Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei, bedient.Last());
 			Assert.Equal(new[] { $"{Betrag(-25.5m)};;1600;;05032026;4910;\"Briefmarken\";{Betrag(19)};{buch};\"1\";01032026;", $"{Betrag(119)};;1600;;07032026;8400;\"Barverkauf\";{Betrag(19)};{buch};\"2\";01032026;" },
 				File.ReadAllLines(datei));
