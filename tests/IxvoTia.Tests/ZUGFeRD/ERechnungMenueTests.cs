@@ -142,7 +142,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 		/// <summary>
 		/// Jobs: eine gültige E-Rechnung; eine in den ZUGFeRD-Einstellungen geänderte Zuordnung steht in der nächsten. Erst in
-		/// „ZUGFeRD-Einstellungen“ die Zuordnung „Zahlungsart“ gewählt, „Überweisung“ bekommt über „Bearbeiten...“ in der Codeauswahl
+		/// „ZUGFeRD-Einstellungen“ die Zuordnung „Zahlungsart“ gewählt (das Raster zeigt Bezeichnung und Code, nicht den Schlüssel; vorher
+		/// stand „VorgangZahlungsArt“ davor), „Überweisung“ bekommt über „Bearbeiten...“ in der Codeauswahl
 		/// statt 58 den Code 30, „Schließen“ speichert. Dann eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart
 		/// „Überweisung“: die E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung, die
 		/// Summen der Rechnung und den neuen Code.
@@ -152,12 +153,12 @@ namespace IxvoTia.Tests.ZUGFeRD
 		{
 			int ziel = Stammdaten();
 			programm.Lauf.MenueeintragOeffnen("ZUGFeRD-Einstellungen");
-			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:58", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("Bezeichnung,ZUGFeRD:58", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
 			Assert.Equal("wählbar", programm.Warten("ZUGFeRDSettings", f => ((Control)Feld(f, "ButtonEdit")).CanSelect ? "wählbar" : null));
 			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "ButtonEdit");
 			Assert.Equal("Zuordnung für Zahlungsart Überweisung", programm.Warten("CodeSelect", CodeWaehlen, "30"));
 			Assert.Equal("geklickt", programm.Warten("CodeSelect", Klicken, "btOK"));
-			Assert.Equal("Bezeichnung,VorgangZahlungsArt_FixedChoiceID,ZUGFeRD:30", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("Bezeichnung,ZUGFeRD:30", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
 			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
 			Assert.Empty(programm.Geschlossen("ZUGFeRDSettings"));
 

@@ -54,6 +54,8 @@ namespace OF.Zugferd.Settings
         {
             using (var db = DbManager.CreateMainDbAccess("ZFSetup"))
                 db.FillTable(t, SQL);
+            // Den Schlüssel der Zeile (erste Spalte der Abfrage) braucht das Speichern unter seinem Namen; das Raster zeigt ihn nicht.
+            t.Columns[0].ColumnMapping = MappingType.Hidden;
         }
 
         public Exception Exception { get; private set; }
