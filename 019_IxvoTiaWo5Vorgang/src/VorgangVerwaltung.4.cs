@@ -87,6 +87,12 @@ namespace IxvoTia.Wo5.Vorgang
                         // set to 1.
                         Tab.Columns.Add("_i_fs_Rechnung erzeugt", typeof(bool), @"MAX(child(_r_Vorgang2HistoryVorgang)._IsRechnung) > 0");
                         Tab.Columns.Add("_i_fs_Lieferschein erzeugt", typeof(bool), @"MAX(child(_r_Vorgang2HistoryVorgang)._IsLieferschein) > 0");
+
+                        // Typ, Person, Historie (auch ihre Kopie für die Beziehung) und Löschvermerk liest der Code mit ihrem Namen aus
+                        // der Zeile (Seitenfilter, Kontextmenü); das Raster zeigt sie nicht. VorgangID bleibt: die Auswahl nach Refresh
+                        // und Bearbeiten sucht den Schlüssel über die Spalte der Liste (PropertyDescriptor).
+                        foreach (string Innen in new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangHistorieID", "VorgangHistorieChild", "Geloescht" })
+                            Tab.Columns[Innen].ColumnMapping = MappingType.Hidden;
                     }
                     catch (Exception)
                     {
@@ -103,6 +109,9 @@ namespace IxvoTia.Wo5.Vorgang
                     // letzten Vorgangs der Kette, VorgangID beim Bearbeiten, den Typ beim Löschen); das Raster zeigt sie nicht.
                     foreach (string Innen in new[] { "VorgangHistorieDetailID", "VorgangHistorieID", "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd" })
                         ds.Tables["TVorgangHistorieDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
+                    // Ebenso Person und Löschvermerk der Hauptliste; VorgangHistorieID bleibt (Auswahl über die Spalte der Liste).
+                    foreach (string Innen in new[] { "PersonID_Fremd", "Geloescht" })
+                        ds.Tables["TVorgangHistorie"].Columns[Innen].ColumnMapping = MappingType.Hidden;
                     break;
             }
         }

@@ -293,6 +293,7 @@ namespace IxvoTia.Tests.Vorgang
 			string zeilen = "";
 			for (DateTime bis = DateTime.Now.AddSeconds(60); DateTime.Now < bis && !zeilen.Contains("R-1001") && !zeilen.StartsWith("Dialog"); Thread.Sleep(500))
 				zeilen = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
+			string spalten = programm.Lauf.ImFenster("VorgangVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainVorgaenge");
 			// Entf auf dem Angebot und „Nein“: es bleibt in der Liste (das Raster löschte die Zeile selbst aus der Ansicht).
 			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerListe, nurAnstossen: true, argument: "A-1001");
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.No; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
@@ -322,6 +323,7 @@ namespace IxvoTia.Tests.Vorgang
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			string kettenSpalten = programm.Lauf.ImFenster("VorgangVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainHistory");
 			// Eine andere Seite und zurück auf "Historie": ohne Meldung, die Detailliste zeigt wieder die Vorgänge der Kette
 			// (zurück meldete die Liste „CurrentRow Index der BindingSource außerhalb der möglichen DataGridView Rows.“).
 			string gewechselt = null;
@@ -338,6 +340,11 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
+			// Die Hauptlisten ohne Typ, Person, Historie und Löschvermerk (vorher „VorgangTyp“ und „Person“ vorn, weiter rechts
+			// „VorgangHistorie“, „Geloescht“ und „VorgangHistorieChild“; in der Historie „Person“ und „Geloescht“); der Schlüssel
+			// bleibt, die Auswahl nach einem Refresh sucht ihn über die Spalte.
+			Assert.Equal("Vorgang|Vorgangsart|Vorgangsnummer|Vorgangsdatum|Status|Kundennummer|Firma|Vorname|Nachname|PLZ|Ort|Netto|Gesamtbetrag|Zahlungsbetrag|Gezahlt", spalten);
+			Assert.Equal("VorgangHistorie|Bezeichnung|Nummer|Datum", kettenSpalten);
 			// Ohne die Schlüssel der Positionen (vorher „VorgangDetail“, „Vorgang“ vorn), der Satz in Prozent wie in der Maske (vorher 0.19).
 			Assert.Equal("Position|Nummer|Bezeichnung|Anzahl|Einheit|MWSt|Preis: 19.00%", positionen);
 			// Die Detailseiten der Rechnung mit Mahnung ohne ihre Schlüssel (vorher vorn „VorgangZuschlagAbzug“, „VorgangDetail“,
