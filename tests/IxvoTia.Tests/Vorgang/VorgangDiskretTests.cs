@@ -620,8 +620,11 @@ namespace IxvoTia.Tests.Vorgang
 				});
 			}
 			Assert.Equal("Bezeichnung", zelle);
-			Xdotool("type --delay 60 Montage");
-			Assert.Equal("Montage", programm.Warten("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text == "Montage" ? "Montage" : null));
+			// Noch ein Klick in die offene Eingabe unmittelbar vor dem Tippen: unter Last nahm ein anderes Fenster des Programms den Fokus
+			// des X-Servers dazwischen, und die Tasten gingen dorthin.
+			Xdotool($"mousemove {punkte[0]} {punkte[1]} click 1 sleep 0.5 type --delay 60 Montage");
+			Assert.True("Montage" == programm.Warten("VorgangDiskret", m => ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text == "Montage" ? "Montage" : null),
+				programm.Lauf.ImFenster("VorgangDiskret", m => "Zelle: " + ((DataGridView)Feld(m, "DGVPositionen")).EditingControl?.Text + ", Fokus: " + m.ActiveControl?.Name));
 			Xdotool($"mousemove {punkte[2]} {punkte[3]} click 1");
 			string zeilen = null;
 			for (int i = 0; i < 25 && zeilen != "Montage|2"; i++, Thread.Sleep(200))
