@@ -106,7 +106,10 @@ namespace IxvoTia.Wo5.Vorgang
 
                 case DataSetKey_History:
                     // Die Schlüssel der Detailliste „Vorgänge“ liest der Code mit ihrem Namen (VorgangHistorieID bei der Auswahl des
-                    // letzten Vorgangs der Kette, VorgangID beim Bearbeiten, den Typ beim Löschen); das Raster zeigt sie nicht.
+                    // letzten Vorgangs der Kette, VorgangID beim Bearbeiten, den Typ beim Löschen); das Raster zeigt sie nicht. Ohne
+                    // geladene Daten (die Seite wird erst beim Zeigen geladen) ist nichts zu verbergen.
+                    if (ds == null)
+                        break;
                     foreach (string Innen in new[] { "VorgangHistorieDetailID", "VorgangHistorieID", "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd" })
                         ds.Tables["TVorgangHistorieDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
                     // Ebenso Person und Löschvermerk der Hauptliste; VorgangHistorieID bleibt (Auswahl über die Spalte der Liste).
