@@ -198,7 +198,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>In der Vorgangsliste („Alle Vorgänge“): wählt die Zeile mit der Nummer (Argument); null, solange sie fehlt.</summary>
-		private static string VorgangWaehlen(Form liste)
+		internal static string VorgangWaehlen(Form liste)
 		{
 			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
@@ -209,7 +209,7 @@ namespace IxvoTia.Tests.PrintManager
 		}
 
 		/// <summary>Das Druckmenü der Vorgangsliste, wie es beim Aufklappen entsteht; klickt den Eintrag mit der Ausgabe (Argument) unter „Vorgang“.</summary>
-		private static string VorgangDruckmenue(Form liste)
+		internal static string VorgangDruckmenue(Form liste)
 		{
 			liste.GetType().GetMethod("CreateCMI_MasterPrint", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(liste, null);
 			dynamic knopf = Feld(liste, "OkButtonPrintSplit");

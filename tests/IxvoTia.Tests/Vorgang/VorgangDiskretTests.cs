@@ -27,7 +27,7 @@ namespace IxvoTia.Tests.Vorgang
 		private readonly HinterDerLizenz programm;
 		public VorgangDiskretTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "SearchWindow", "VorgangDiskret", "VorgangVerwaltung");
 
 		internal static int Kunde(HinterDerLizenz programm, string firma)
 		{
@@ -290,7 +290,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// Seite „Historie“ der Liste wird es über „Neu“ ▸ „Zu Historie hinzufügen“ zur Auftragsbestätigung, ebenso zur Rechnung: beide
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
 		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Das Angebot wird dort auch zur Kostenschätzung, die Rechnung zur
-		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
+		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie;
+		/// aus der Liste als PDF ausgegeben, fragt der Druck-Manager nach ihrem Bericht (vorher „Plugin not registered“ ihres Druckdienstes, nichts geschah).
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -342,6 +343,22 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={folge["VorgangID"]}").Rows.Count);
 				Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows[0][0].ToString(), folge["VorgangHistorieID"].ToString());
 			}
+
+			// Jede als PDF aus der Liste (Druckmenü unter „Vorgang“): ihr Druckdienst zeigt den Druckdialog, nach „OK“ fragt der Druck-Manager
+			// nach dem Bericht, den er für diese Arten nicht hat (vorher „Plugin not registered“, nichts geschah).
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			foreach (int art in new[] { 23, 15, 19 })
+			{
+				string nummer = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]={art}").Rows[0][0];
+				string gewaehlt = null;
+				for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(300))
+					gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", PrintManager.DruckMenueTests.VorgangWaehlen, argument: nummer);
+				Assert.Equal("gewählt", gewaehlt);
+				programm.Lauf.ImFenster("VorgangVerwaltung", PrintManager.DruckMenueTests.VorgangDruckmenue, nurAnstossen: true, argument: "PrintAsPDF");
+				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
+			}
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
 		}
 
 		/// <summary>In der Liste, Seite „Historie“: die Nummern, die die Detailliste „Vorgänge“ der gewählten Historie zeigt (Nummer,Nummer).</summary>
