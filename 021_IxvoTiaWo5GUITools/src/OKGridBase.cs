@@ -1844,6 +1844,10 @@ namespace IxvoTia.Wo5.GUITools
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
+			// Mono ohne Fenstermanager gibt dem Fenster nach der Rückfrage des Entf („… löschen?“) den Fokus nicht zurück, auch ein
+			// Klick ins Raster nicht (ContainerControl fokussiert nur, wenn das Fenster ihn schon hat): das nächste Entf ging ins Leere.
+			// Wie unter Windows behält das Raster ihn.
+			if (e.KeyCode == Keys.Delete && !ContainsFocus) Focus();
 
 			if (e.Modifiers == Keys.Control && e.KeyCode == Keys.V)
 			{

@@ -429,9 +429,6 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             // The Delete key goes through the same confirmation and reference cleanup as the
             // button.
             if (e.KeyCode == Keys.Delete) ButtonDelete_Click(null, EventArgs.Empty);
-            // Mono ohne Fenstermanager gibt der Maske nach der Rückfrage den Fokus nicht zurück (auch kein Klick ins Raster):
-            // das nächste Entf ging ins Leere. Wie unter Windows behält das Raster ihn.
-            if (e.KeyCode == Keys.Delete) DGV_Details.Focus();
         }
 
         private void ButtonDelete_Click(object sender, EventArgs e)

@@ -586,7 +586,7 @@ namespace IxvoTia.Tests.Vorgang
 			}));
 		}
 
-		private static void Xdotool(string befehl)
+		internal static void Xdotool(string befehl)
 		{
 			using (var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", befehl) { UseShellExecute = false }))
 				xdotool.WaitForExit();

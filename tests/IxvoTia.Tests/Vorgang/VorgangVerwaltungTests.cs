@@ -294,6 +294,17 @@ namespace IxvoTia.Tests.Vorgang
 			return rechteck.Right <= rand ? "" : $"{letzte.HeaderText} bei {rechteck}, Raster bis {rand}";
 		}
 
+		/// <summary>Die Bildschirmmitte der ersten sichtbaren Zelle in der Zeile der Liste mit der Nummer des Arguments („x y“ für xdotool).</summary>
+		private static string ZeileAmBildschirm(Form liste)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste));
+			DataGridViewCell zelle = grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem is DataRowView z && Equals(z["_ve_fs_Vorgangsnummer"], Programmlauf.Argument)).Cells
+				.Cast<DataGridViewCell>().First(c => c.Visible);
+			System.Drawing.Rectangle rechteck = grid.GetCellDisplayRectangle(zelle.ColumnIndex, zelle.RowIndex, true);
+			System.Drawing.Point mitte = grid.PointToScreen(new System.Drawing.Point(rechteck.X + rechteck.Width / 2, rechteck.Y + rechteck.Height / 2));
+			return mitte.X + " " + mitte.Y;
+		}
+
 		/// <summary>
 		/// In der Domäne des Plug-ins: die Überschriften der sichtbaren Spalten der Positionen in ihrer Reihenfolge und der Text der
 		/// Zelle MWSt ihrer ersten Zeile („Überschrift|…: Text“).
@@ -327,6 +338,10 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.No; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
 			Thread.Sleep(1000);
 			Assert.Equal(zeilen, programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen));
+			// Am Bildschirm (xdotool) auf das Angebot geklickt und noch einmal Entf: die Rückfrage kommt wieder, „Nein“ (vorher kam nach
+			// der ersten Rückfrage keine Taste mehr im Raster an, auch nicht nach einem Klick hinein).
+			VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("VorgangVerwaltung", ZeileAmBildschirm, argument: "A-1001")} click 1 sleep 0.5 key Delete");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", f => { f.DialogResult = DialogResult.No; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }, TimeSpan.FromSeconds(20)));
 			// Entf auf dem zweiten Angebot und „Ja“: es verschwindet aus der Liste, steht als gelöscht in der Datenbank und auch
 			// wieder geöffnet nicht in der Liste (vorher lud sie die gelöschten Vorgänge mit).
 			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerListe, nurAnstossen: true, argument: "A-1002");
