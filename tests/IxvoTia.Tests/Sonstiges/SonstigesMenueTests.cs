@@ -82,6 +82,10 @@ namespace IxvoTia.Tests.Sonstiges
 			return eintraege == 3 ? "3" : null;
 		}
 
+		/// <summary>Die Summe der gewählten Liste in der Verwaltung.</summary>
+		private static string Summe(Form verwaltung) =>
+			Convert.ToString(((DataGridView)Feld(verwaltung, "DGVMain")).CurrentRow.Cells["_vflt2_f_GesamtSumme"].Value, System.Globalization.CultureInfo.InvariantCulture);
+
 		/// <summary>
 		/// In der wieder geöffneten Liste: das Datum der Zeile (Beschreibung im Argument) in seiner Zelle neu eingegeben, wie ein Benutzer
 		/// (Zelle gewählt, bearbeitet, übernommen); gibt das Datum der Zeile danach.
@@ -121,6 +125,8 @@ namespace IxvoTia.Tests.Sonstiges
 			// Die Liste zeigt Beschreibung, Beschriftung und Summe, nicht Typ, Änderungsdatum und Überschriften der Einträge.
 			string spalten = programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain");
 			Assert.Contains("Beschreibung|Beschriftung|GesamtSumme", spalten);
+			// Die Summe der Liste ist gespeichert (sie stand mit 0.00 da).
+			Assert.Equal("324.7", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Summe));
 			Assert.DoesNotContain("Header", spalten);
 			Assert.DoesNotContain("TouchDate", spalten);
 			Assert.DoesNotContain("Typ", spalten);
