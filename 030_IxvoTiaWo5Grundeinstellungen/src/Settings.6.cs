@@ -236,6 +236,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 try
                 {
                     this.DGV_Details.AutoGenerateColumns = true;
+                    // Den Schlüssel liest die Seite aus der Zeile (Col_ID, Filter); das Raster zeigt ihn nicht (RepositionGrid sucht
+                    // die Bezeichnung in der ersten Zelle).
+                    dataSet.Tables[this.TableName].Columns[GetIDColumnName()].ColumnMapping = MappingType.Hidden;
                     source.DataMember = this.TableName;
                     source.DataSource = dataSet;
                     if (base.ConfigId == "Vorgang_Vorgangsnummern")

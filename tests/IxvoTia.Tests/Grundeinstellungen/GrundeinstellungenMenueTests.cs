@@ -93,8 +93,11 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		[Fact]
 		public void Anrede_in_den_Auswahlboxinhalten_anlegen()
 		{
-			List<string> werte = Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "Anrede"), (Neu, "Frau Dr."), (Zeilen, "Bezeichnung"));
+			List<string> werte = Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "Anrede"), (Neu, "Frau Dr."), (Zeilen, "Bezeichnung"),
+				(Neu, "Herr Prof."), (Gewaehlt, null));
 			Assert.Contains("Frau Dr.", werte[2].Split(';'));
+			// Der zweite neue Eintrag ist gewählt (vorher blieb die erste Zeile gewählt: vorn stand der Schlüssel als Spalte).
+			Assert.Equal("Herr Prof.", werte[4]);
 			Assert.Contains("Frau Dr.", Db.Tabelle(programm.Lauf.MandantDb, "SELECT Bezeichnung FROM TPersonAnrede_LookUp").Rows.Cast<DataRow>().Select(z => z[0]));
 		}
 
@@ -160,6 +163,9 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			Assert.Equal(0, Db.Tabelle(programm.Lauf.MandantDb, "SELECT * FROM TVorgangVersandArt_FixedChoice WHERE Bezeichnung LIKE 'Entf %' AND Geloescht=0").Rows.Count);
 		}
+
+		/// <summary>Die Bezeichnung der gewählten Zeile des Rasters.</summary>
+		private static string Gewaehlt(Form f) => Convert.ToString(((DataRowView)((DataGridView)Feld(f, "DGV_Details")).CurrentRow.DataBoundItem)["Bezeichnung"]);
 
 		/// <summary>Die Bildschirmmitte der Zelle „Bezeichnung“ in der Zeile mit der Bezeichnung des Arguments („x y“ für xdotool).</summary>
 		private static string ZeileAmBildschirm(Form f)
