@@ -127,6 +127,8 @@ namespace IxvoTia.Tests.Sonstiges
 			Assert.Contains("Beschreibung|Beschriftung|GesamtSumme", spalten);
 			// Die Summe der Liste ist gespeichert (sie stand mit 0.00 da).
 			Assert.Equal("324.7", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Summe));
+			// Die Voreinstellung (ohne Beschreibung) ist keine Liste der Verwaltung (sie stand als leere Zeile darin).
+			Assert.DoesNotContain("", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Beschreibungen).Split('|'));
 			Assert.DoesNotContain("Header", spalten);
 			Assert.DoesNotContain("TouchDate", spalten);
 			Assert.DoesNotContain("Typ", spalten);
@@ -140,8 +142,8 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Geschlossen("FreieBerechnungslisteVerwalten");
 		}
 
-		/// <summary>Die Verwaltung, sobald ihre Liste geladen ist.</summary>
-		private static string Geladen(Form verwaltung) => verwaltung.Visible && ((DataGridView)Feld(verwaltung, "DGVMain")).RowCount > 0 ? "geladen" : null;
+		/// <summary>Die Verwaltung, sobald ihre Liste geladen (gebunden) ist, auch ohne Listen.</summary>
+		private static string Geladen(Form verwaltung) => verwaltung.Visible && ((DataGridView)Feld(verwaltung, "DGVMain")).DataSource != null ? "geladen" : null;
 
 		/// <summary>In der neuen Liste, sobald sie bedienbar ist: die Beschreibung (Argument) eingegeben.</summary>
 		private static string Beschreiben(Form maske)
