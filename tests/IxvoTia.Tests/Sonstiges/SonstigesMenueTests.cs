@@ -82,6 +82,10 @@ namespace IxvoTia.Tests.Sonstiges
 			return eintraege == 3 ? "3" : null;
 		}
 
+		/// <summary>Die Summe der gewählten Liste in der Verwaltung.</summary>
+		private static string Summe(Form verwaltung) =>
+			Convert.ToString(((DataGridView)Feld(verwaltung, "DGVMain")).CurrentRow.Cells["_vflt2_f_GesamtSumme"].Value, System.Globalization.CultureInfo.InvariantCulture);
+
 		/// <summary>
 		/// In der wieder geöffneten Liste: das Datum der Zeile (Beschreibung im Argument) in seiner Zelle neu eingegeben, wie ein Benutzer
 		/// (Zelle gewählt, bearbeitet, übernommen); gibt das Datum der Zeile danach.
@@ -121,6 +125,10 @@ namespace IxvoTia.Tests.Sonstiges
 			// Die Liste zeigt Beschreibung, Beschriftung und Summe, nicht Typ, Änderungsdatum und Überschriften der Einträge.
 			string spalten = programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain");
 			Assert.Contains("Beschreibung|Beschriftung|GesamtSumme", spalten);
+			// Die Summe der Liste ist gespeichert (sie stand mit 0.00 da).
+			Assert.Equal("324.7", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Summe));
+			// Die Voreinstellung (ohne Beschreibung) ist keine Liste der Verwaltung (sie stand als leere Zeile darin).
+			Assert.DoesNotContain("", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Beschreibungen).Split('|'));
 			Assert.DoesNotContain("Header", spalten);
 			Assert.DoesNotContain("TouchDate", spalten);
 			Assert.DoesNotContain("Typ", spalten);
@@ -134,8 +142,8 @@ namespace IxvoTia.Tests.Sonstiges
 			programm.Geschlossen("FreieBerechnungslisteVerwalten");
 		}
 
-		/// <summary>Die Verwaltung, sobald ihre Liste geladen ist.</summary>
-		private static string Geladen(Form verwaltung) => verwaltung.Visible && ((DataGridView)Feld(verwaltung, "DGVMain")).RowCount > 0 ? "geladen" : null;
+		/// <summary>Die Verwaltung, sobald ihre Liste geladen (gebunden) ist, auch ohne Listen.</summary>
+		private static string Geladen(Form verwaltung) => verwaltung.Visible && ((DataGridView)Feld(verwaltung, "DGVMain")).DataSource != null ? "geladen" : null;
 
 		/// <summary>In der neuen Liste, sobald sie bedienbar ist: die Beschreibung (Argument) eingegeben.</summary>
 		private static string Beschreiben(Form maske)
