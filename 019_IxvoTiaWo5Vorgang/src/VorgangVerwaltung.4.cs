@@ -88,10 +88,9 @@ namespace IxvoTia.Wo5.Vorgang
                         Tab.Columns.Add("_i_fs_Rechnung erzeugt", typeof(bool), @"MAX(child(_r_Vorgang2HistoryVorgang)._IsRechnung) > 0");
                         Tab.Columns.Add("_i_fs_Lieferschein erzeugt", typeof(bool), @"MAX(child(_r_Vorgang2HistoryVorgang)._IsLieferschein) > 0");
 
-                        // Typ, Person, Historie (auch ihre Kopie für die Beziehung) und Löschvermerk liest der Code mit ihrem Namen aus
-                        // der Zeile (Seitenfilter, Kontextmenü); das Raster zeigt sie nicht. VorgangID bleibt: die Auswahl nach Refresh
-                        // und Bearbeiten sucht den Schlüssel über die Spalte der Liste (PropertyDescriptor).
-                        foreach (string Innen in new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangHistorieID", "VorgangHistorieChild", "Geloescht" })
+                        // Schlüssel, Typ, Person, Historie (auch ihre Kopie für die Beziehung) und Löschvermerk liest der Code mit ihrem
+                        // Namen aus der Zeile (Auswahl nach Refresh und Bearbeiten, Seitenfilter, Kontextmenü); das Raster zeigt sie nicht.
+                        foreach (string Innen in new[] { "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangHistorieID", "VorgangHistorieChild", "Geloescht" })
                             Tab.Columns[Innen].ColumnMapping = MappingType.Hidden;
                     }
                     catch (Exception)
@@ -112,8 +111,8 @@ namespace IxvoTia.Wo5.Vorgang
                         break;
                     foreach (string Innen in new[] { "VorgangHistorieDetailID", "VorgangHistorieID", "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd" })
                         ds.Tables["TVorgangHistorieDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
-                    // Ebenso Person und Löschvermerk der Hauptliste; VorgangHistorieID bleibt (Auswahl über die Spalte der Liste).
-                    foreach (string Innen in new[] { "PersonID_Fremd", "Geloescht" })
+                    // Ebenso Schlüssel, Person und Löschvermerk der Hauptliste.
+                    foreach (string Innen in new[] { "VorgangHistorieID", "PersonID_Fremd", "Geloescht" })
                         ds.Tables["TVorgangHistorie"].Columns[Innen].ColumnMapping = MappingType.Hidden;
                     break;
             }

@@ -385,11 +385,11 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen);
 
 			Assert.Equal("", gerollt);
-			// Die Hauptlisten ohne Typ, Person, Historie und Löschvermerk (vorher „VorgangTyp“ und „Person“ vorn, weiter rechts
-			// „VorgangHistorie“, „Geloescht“ und „VorgangHistorieChild“; in der Historie „Person“ und „Geloescht“); der Schlüssel
-			// bleibt, die Auswahl nach einem Refresh sucht ihn über die Spalte.
-			Assert.Equal("Vorgang|Vorgangsart|Vorgangsnummer|Vorgangsdatum|Status|Kundennummer|Firma|Vorname|Nachname|PLZ|Ort|Netto|Gesamtbetrag|Zahlungsbetrag|Gezahlt", spalten);
-			Assert.Equal("VorgangHistorie|Bezeichnung|Nummer|Datum", kettenSpalten);
+			// Die Hauptlisten ohne Schlüssel, Typ, Person, Historie und Löschvermerk (vorher „Vorgang“, „VorgangTyp“ und „Person“ vorn,
+			// weiter rechts „VorgangHistorie“, „Geloescht“ und „VorgangHistorieChild“; in der Historie „VorgangHistorie“, „Person“ und
+			// „Geloescht“).
+			Assert.Equal("Vorgangsart|Vorgangsnummer|Vorgangsdatum|Status|Kundennummer|Firma|Vorname|Nachname|PLZ|Ort|Netto|Gesamtbetrag|Zahlungsbetrag|Gezahlt", spalten);
+			Assert.Equal("Bezeichnung|Nummer|Datum", kettenSpalten);
 			// Ohne die Schlüssel der Positionen (vorher „VorgangDetail“, „Vorgang“ vorn), der Satz in Prozent wie in der Maske (vorher 0.19).
 			Assert.Equal("Position|Nummer|Bezeichnung|Anzahl|Einheit|MWSt|Preis: 19.00%", positionen);
 			// Die Detailseiten der Rechnung mit Mahnung ohne ihre Schlüssel (vorher vorn „VorgangZuschlagAbzug“, „VorgangDetail“,
