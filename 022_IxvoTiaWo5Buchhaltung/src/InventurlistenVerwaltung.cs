@@ -282,8 +282,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var MSTable = ((DataSet)fds).Tables[new TInventur().Name];
                 Mapping = DataColumnParser.GetMappingDictionary(MSTable);
                 Col_Sperrdatum = Mapping["Sperrdatum"];
-                // Den Löschvermerk liest der Refresh mit seinem Namen; das Raster zeigt ihn nicht.
-                MSTable.Columns["Geloescht"].ColumnMapping = MappingType.Hidden;
+                // Schlüssel und Löschvermerk liest der Code mit ihrem Namen (Auswahl nach Refresh und Bearbeiten, Refresh); das Raster
+                // zeigt sie nicht.
+                MSTable.Columns["InventurID"].ColumnMapping = MSTable.Columns["Geloescht"].ColumnMapping = MappingType.Hidden;
             }
 
             return fds;

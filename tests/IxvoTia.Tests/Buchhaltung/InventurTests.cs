@@ -206,8 +206,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				Thread.Sleep(200);
 			programm.Lauf.MenueeintragOeffnen("Inventurlisten (verwalten)");
 			Assert.Equal("gewählt", programm.Warten("InventurlistenVerwaltung", Waehlen, nummer));
-			// Ohne Löschvermerk und ohne die Schlüssel der Einträge (vorher „Geloescht“ und in den Einträgen „InventurDetail“, „Inventur“).
-			Assert.Equal("SperrPic|Inventur|Geändert|Beschreibung|Beschriftung|Sperrdatum|Netto EK gesamt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainInventurliste"));
+			// Ohne Schlüssel und Löschvermerk und ohne die Schlüssel der Einträge (vorher „Inventur“, „Geloescht“ und in den Einträgen
+			// „InventurDetail“, „Inventur“).
+			Assert.Equal("SperrPic|Geändert|Beschreibung|Beschriftung|Sperrdatum|Netto EK gesamt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainInventurliste"));
 			Assert.Equal("Artikelnummer|Bezeichnung|Bestand berechnet|Bestand in Lager|Netto EK|MWSt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailInventurlisteneintraege"));
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Ja));
