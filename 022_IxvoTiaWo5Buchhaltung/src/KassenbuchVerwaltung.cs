@@ -452,6 +452,8 @@ namespace IxvoTia.Wo5.Buchhaltung
         // rely on a data set having been loaded first.
         Mapping = TableKassenbuch.GetMappingDictionary();
         Col_Sperrdatum = Mapping["Sperrdatum"];
+        // Den Schlüssel liest der Code mit seinem Namen (Auswahl nach Refresh und Bearbeiten, Beziehung); das Raster zeigt ihn nicht.
+        TableKassenbuch.Columns[KassenBuchID].ColumnMapping = MappingType.Hidden;
       }
 
       return erg;

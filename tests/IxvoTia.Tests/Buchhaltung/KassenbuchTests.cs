@@ -532,6 +532,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				// Darunter seine drei Positionen: auch die erste aus seinem ersten Speichern, dessen Refresh die Liste verborgen hinter
 				// der Maske erreicht (vorher verwarf sie ihn, es fehlte die Vorlagezeile).
 				Assert.Equal("3", Warten("KassenbuchVerwaltung", l => Gezeigt(l).Split('|')[1], "3"));
+				// Die Bücher ohne ihren Schlüssel (vorher „KassenBuch“ vorn); gewählt und mit „Bearbeiten“ geöffnet wird es weiter (unten).
+				Assert.Equal("SperrPic|Startdatum|Beschriftung|Anfangsbestand|Endbestand|Sperrdatum", programm.Lauf.ImFenster("KassenbuchVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKassenbuch"));
 				string vorher = programm.Lauf.ImFenster("KassenbuchVerwaltung", Gezeigt);
 				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
 				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter.
