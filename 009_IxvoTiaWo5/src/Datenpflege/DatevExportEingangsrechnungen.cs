@@ -550,6 +550,10 @@ namespace IxvoTia.Wo5.Datenpflege
 
                 if (acctBinding != null)
                 {
+                    // Den Schlüssel der Rechnungen liest der Code mit seinem Namen (Auswahl nach Refresh, Export über den Primärschlüssel);
+                    // das Raster zeigt ihn nicht.
+                    if (Table.TableName == DataSet_VorgangEingangMain)
+                        Table.Columns[Col_VorgangEingangID_ColumnName].ColumnMapping = MappingType.Hidden;
                     Sources[DataTableIndex] = acctBinding.BindToData(Data); //Hier wir die BindingSource fertig erzeugt und auch befüllt ;-)
                     //Nach der Sicherung darf der Filter nicht mehr aktiviert sein
                     if (DataTableIndex == 0)

@@ -136,6 +136,8 @@ namespace IxvoTia.Tests.Datenpflege
 			}
 			string datei = Path.Combine(programm.Lauf.Ordner, "DATEV-Eingangsrechnungen.csv");
 			var bedient = Exportieren("Eingangsrechnungen nach DATEV exportieren", "DatevExportEingangsrechnungen", datei, "DGVVorgaenge|RechnungsNummer|DATEV-RE-17");
+			// Die Rechnungen ohne ihren Schlüssel (vorher „VorgangEingang“ vorn); exportiert wird die gewählte.
+			Assert.Equal("LaufendeNummer|RechnungsNummer|RechnungsDatum|BuchungsDatum|Lieferant|Rechnungsgegenstand|Betrag", Raster[0]);
 			Assert.Equal("Meldung: Es wurde eine DATEV Datei für die ausgewählten Eingangsrechnungen erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei, bedient.Last());
 			Assert.Equal(new[] { $"{Betrag(119)};\"Datev Holz GmbH Maier\";;70077;\"DATEV-RE-17\";;05032026;\"Papier und Toner\";4930;;{Betrag(19)};17;06032026;" }, File.ReadAllLines(datei));
 		}
