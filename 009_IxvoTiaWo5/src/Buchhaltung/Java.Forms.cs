@@ -319,9 +319,10 @@ namespace IxvoTia.Wo5.Buchhaltung {
                 DataTable masterTable = returnVal.Tables[new TKassenBuch().Name];
                 this.Mapping = OfficeKit.Shared.DataColumnParser.GetMappingDictionary(masterTable);
                 this.Col_Sperrdatum = this.Mapping["Sperrdatum"];
-                // Die inneren Spalten der Einträge (Buch, Historie, Löschvermerk) liest der Code mit ihrem Namen (Beziehung,
-                // Historienfilter wie im Kassenbuch); das Raster zeigt sie nicht.
-                foreach (string Innen in new[] { KassenBuchID, "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID" })
+                // Die Schlüssel der Bücher und Einträge und die inneren Spalten der Einträge (Buch, Historie, Löschvermerk) liest der
+                // Code mit ihrem Namen (Auswahl nach Refresh, Beziehung, Historienfilter wie im Kassenbuch); das Raster zeigt sie nicht.
+                masterTable.Columns[KassenBuchID].ColumnMapping = MappingType.Hidden;
+                foreach (string Innen in new[] { "KassenBuchDetailID", KassenBuchID, "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID" })
                     returnVal.Tables["TKassenBuchDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
             }
 

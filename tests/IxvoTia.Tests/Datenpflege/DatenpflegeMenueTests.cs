@@ -160,8 +160,10 @@ namespace IxvoTia.Tests.Datenpflege
 			string datei = Path.Combine(programm.Lauf.Ordner, "DATEV-Kassenbuch.csv");
 			var bedient = Exportieren("offene Laden-Kassenbücher nach DATEV exportieren", "DatevExportKassenbuecher", datei,
 				"DGVMainKassenbuch|Beschriftung|DATEV März", "DGVDetailKassenbucheintraege|KassenBuchID|" + buch);
-			// Die Einträge ohne ihre inneren Spalten (vorher dazu „KassenBuch“, Historie, Zeitstempel, Löschvermerk, Benutzer, „IsCurrent“).
-			Assert.Equal("KassenBuchDetail|Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto", Raster[1]);
+			// Bücher und Einträge ohne ihre Schlüssel und inneren Spalten (vorher „KassenBuch“ vorn, in den Einträgen „KassenBuchDetail“,
+			// „KassenBuch“, Historie, Zeitstempel, Löschvermerk, Benutzer, „IsCurrent“).
+			Assert.Equal("SperrPic|Beginn|Beschriftung|BestandAnfang|BestandEnde|Sperrdatum", Raster[0]);
+			Assert.Equal("Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto", Raster[1]);
 			Assert.Equal("Meldung: Es wurde eine DATEV Datei für die ausgewählten offene Laden-Kassenbucheinträge erzeugt." + Environment.NewLine + Environment.NewLine + "Exportdatei: " + datei, bedient.Last());
 			Assert.Equal(new[] { $"{Betrag(-25.5m)};;1600;;05032026;4910;\"Briefmarken\";{Betrag(19)};{buch};\"1\";01032026;", $"{Betrag(119)};;1600;;07032026;8400;\"Barverkauf\";{Betrag(19)};{buch};\"2\";01032026;" },
 				File.ReadAllLines(datei));
