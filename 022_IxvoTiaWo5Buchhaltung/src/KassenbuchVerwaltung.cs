@@ -454,6 +454,9 @@ namespace IxvoTia.Wo5.Buchhaltung
         Col_Sperrdatum = Mapping["Sperrdatum"];
         // Den Schlüssel liest der Code mit seinem Namen (Auswahl nach Refresh und Bearbeiten, Beziehung); das Raster zeigt ihn nicht.
         TableKassenbuch.Columns[KassenBuchID].ColumnMapping = MappingType.Hidden;
+        // Ebenso die Schlüssel und inneren Spalten der Einträge (Beziehung, Historienfilter wie im Kassenbuch).
+        foreach (string Innen in new[] { "KassenBuchDetailID", KassenBuchID, "KassenBuchDetailID_Initial", "ZeitStempel", "Geloescht", "BenutzerID" })
+          erg.Tables["TKassenBuchDetail"].Columns[Innen].ColumnMapping = MappingType.Hidden;
       }
 
       return erg;
@@ -521,6 +524,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             DataColumn columnRelevanceState;
             KassenbuchDetailHelper.CreateHistoryFilterFramework(Tab, out tableRelationKassenbuchKassenbuchDetail, out columnParentKassenbuchDetailID, out columnRelevanceState);
             KassenbuchDetailHelper.CalculateHistoryColumns(Tab, columnParentKassenbuchDetailID, columnRelevanceState);
+            // Die errechneten Spalten der Historie liest der Filter mit ihrem Namen; das Raster zeigt sie nicht.
+            columnParentKassenbuchDetailID.ColumnMapping = columnRelevanceState.ColumnMapping = MappingType.Hidden;
 
             bind.ExtraFilter = KassenbuchDetailHelper.GetHistoryRowFilter(false);
             #endregion

@@ -534,6 +534,9 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("3", Warten("KassenbuchVerwaltung", l => Gezeigt(l).Split('|')[1], "3"));
 				// Die Bücher ohne ihren Schlüssel (vorher „KassenBuch“ vorn); gewählt und mit „Bearbeiten“ geöffnet wird es weiter (unten).
 				Assert.Equal("SperrPic|Startdatum|Beschriftung|Anfangsbestand|Endbestand|Sperrdatum", programm.Lauf.ImFenster("KassenbuchVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKassenbuch"));
+				// Die Einträge ohne Schlüssel und innere Spalten (vorher vorn „KassenBuchDetail“, „KassenBuch“, weiter rechts Historie,
+				// Zeitstempel, Löschvermerk, Benutzer und die errechneten Spalten der Historie).
+				Assert.Equal("Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto|Sperrdatum", programm.Lauf.ImFenster("KassenbuchVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailKassenbucheintraege"));
 				string vorher = programm.Lauf.ImFenster("KassenbuchVerwaltung", Gezeigt);
 				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
 				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter.
