@@ -453,7 +453,9 @@ namespace IxvoTia.Wo5.Buchhaltung
         /// Shared Parse handler for the order note, the customer note and the customer rating. It
         /// writes the parsed value into the current row itself and stamps a change time, but only
         /// when the value really differs. Without the equality check, every validation would touch
-        /// the row and mark it changed.
+        /// the row and mark it changed. Eine neue Zeile (vom ersten Buchstaben angelegt) wird immer
+        /// übernommen: unter Mono schreiben die beim Neuaufbau entfernten Bindungen (Monos Binding
+        /// hängt sich nicht von Validating ab) den Text vorher schon hinein.
         /// </summary>
         private void KundeBemerkung_Parse(object sender, ConvertEventArgs e)
         {
@@ -462,7 +464,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // but at last: if any change occurs, update the concerning data row :-)
             DataRowView drvz = (DataRowView)bs.Current;
-            if (!object.Equals(drvz[b.BindingMemberInfo.BindingField], e.Value))
+            if (drvz.IsNew || !object.Equals(drvz[b.BindingMemberInfo.BindingField], e.Value))
             {
                 drvz.BeginEdit();
                 drvz[b.BindingMemberInfo.BindingField] = e.Value;

@@ -225,9 +225,21 @@ namespace IxvoTia.Tests.Buchhaltung
 				? "Dialog: " + dialog.Text : Geladen(f) && Verlauf(f) is string verlauf
 				? verlauf + (((DataGridView)Feld(f, "DGVMainOffenePosten")).Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem is DataRowView v
 				&& Equals(v["_ve_fs_Rechnungsnummer"], Programmlauf.Argument.Replace("OPN", "OPA"))) ? "|mit " : "|ohne ") + Programmlauf.Argument.Replace("OPN", "OPA") : null, neu));
+			// Nach der Vorwahl die erste Bemerkung zur heutigen Rechnung: „AB“ getippt, „Schließen“ speichert sie (vorher ging sie verloren).
+			Assert.Equal("AB", programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
+			{
+				Waehlen(f);
+				var feld = Sichtbar((TextBox)Feld(f, "TxtDetailDetailBemAuftrag"));
+				feld.Focus();
+				feld.SelectedText = "A";
+				feld.SelectedText = "B";
+				Sichtbar((Control)Feld(f, "OkButtonOK")).Focus();
+				return feld.Text;
+			}, argument: neu));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("OffenePostenVerwaltung");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			Assert.Equal("AB", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Bemerkung] FROM [TVorgangBemerkung] WHERE [VorgangID]={rechnungen[1]}").Rows.Cast<DataRow>().Single()[0]);
 		}
 
 		/// <summary>
