@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
 		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
@@ -187,6 +187,38 @@ namespace IxvoTia.Tests.Artikel
 			return null;
 		}
 
+		/// <summary>
+		/// In der Artikelmaske, sobald er zu sehen ist, den Knopf des Arguments geklickt („GruppenEdit“: „. . .“ neben den Gruppen; sonst
+		/// der Knopf an der Auswahl dieses Namens); er öffnet die Grundeinstellungen modal.
+		/// </summary>
+		private static string Knopf(Form maske)
+		{
+			Control feld = (Control)Feld(maske, Programmlauf.Argument);
+			Button knopf = feld as Button ?? feld.Controls.OfType<Button>().Single();
+			if (!knopf.Visible || !knopf.IsHandleCreated)
+				return null;
+			maske.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
+			return "geklickt";
+		}
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: die Seite, auf der sie öffneten.</summary>
+		private static string Seite(Form f) => ((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource && ((Control)Feld(f, "OkButtonCancel")).Visible
+			? Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]) : null;
+
+		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“.</summary>
+		private string Grundeinstellung(string knopf)
+		{
+			string geklickt = null;
+			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
+				geklickt = programm.Lauf.ImFenster("ArtikelDiskret", Knopf, argument: knopf);
+			string seite = null;
+			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
+				seite = programm.Lauf.ImFenster("Settings", Seite);
+			programm.Lauf.ImFenster("Settings", MaskeAbbrechen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("Settings"));
+			return seite;
+		}
+
 		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
 		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
 
@@ -236,6 +268,9 @@ namespace IxvoTia.Tests.Artikel
 			}
 			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
 			Oeffnen("ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel");
+			// „. . .“ neben den Gruppen und der Knopf am Lagerort öffnen die Grundeinstellungen auf ihrer Seite (beide öffneten auf „Anrede“).
+			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit"));
+			Assert.Equal("Lagerort", Grundeinstellung("Lagerort"));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));

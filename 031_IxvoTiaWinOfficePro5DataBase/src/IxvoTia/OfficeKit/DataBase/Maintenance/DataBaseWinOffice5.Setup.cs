@@ -182,6 +182,10 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 return;
             if (!Db.TestExistance("TSharedFolder", new[] { "SharedFolderID" }, new object[] { 1 }))
                 Db.InsertData("TSharedFolder", new[] { "SharedFolderID", "SharedFolderUNC" }, new object[] { 1, (object)MandantShare ?? DBNull.Value }, false, true);
+            // Die Artikelgruppe „Alle“ (ID 1 per Definition): ihr teilt der Import (StdALLEGroupHandler) jeden neuen Artikel zu (vor den Seiten
+            // der Grundeinstellungen, die für ihre Auswahllisten eine leere Zeile 1 anlegen).
+            if (!Db.TestExistance("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID" }, new object[] { 1 }))
+                Db.InsertData("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Visible", "Geloescht" }, new object[] { 1, "Alle", true, false }, false, true);
             // Die Seiten der Grundeinstellungen (030, Settings): Aufruf, Editor (1 Auswahlliste, 2 eigene Seite), DataSet,
             // Name, Tabelle, Sortierfeld, Konfiguration. Die Auswahllisten blenden ihre Zeile mit ID 1 (keine Angabe) aus.
             if (!Db.TestExistance("TSettingsMapping", new string[0], new object[0]))
@@ -196,6 +200,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Vorgang_Skonto", 1, "Vorgang_Skonto", "Skonto", "TVorgangSkonto_Choice", "Bezeichnung", "Vorgang_Skonto" },
                     new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
+                    new object[] { "KIT.Settings.Artikel_Gruppen", 1, "Artikel_Gruppe", "Artikelgruppen", "TArtikelGruppe_FixedChoice", "Bezeichnung", "Artikel_Gruppen" },
+                    new object[] { "KIT.Settings.Artikel_Lagerort", 1, "Artikel_LagerOrt", "Lagerort", "TLagerOrt_FixedChoice", "Bezeichnung", "Artikel_Lagerort" },
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
                     new object[] { "KIT.Settings.Person_Kundennummern", 2, "Person_Kundennummern", "Kundennummern", "TPersonNummer", "PersonNummerID", "Person_Kundennummern" },
                     new object[] { "KIT.Settings.Sucheinstellungen", 2, "", "Sucheinstellungen", "", "", "Sucheinstellungen" },
@@ -329,9 +335,6 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 new object[] { 4, "Barrechnung in Kassenbuch" }, new object[] { 5, "Barrechnung automatisch buchen" } })
                 if (!Db.TestExistance("TVorgangZusaetzeTyp_FixedChoice", new[] { "VorgangZusaetzeTyp_FixedChoiceID" }, new object[] { Typ[0] }))
                     Db.InsertData("TVorgangZusaetzeTyp_FixedChoice", new[] { "VorgangZusaetzeTyp_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { Typ[0], Typ[1], false }, false, true);
-            // Die Artikelgruppe „Alle“ (ID 1 per Definition): ihr teilt der Import (StdALLEGroupHandler) jeden neuen Artikel zu.
-            if (!Db.TestExistance("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID" }, new object[] { 1 }))
-                Db.InsertData("TArtikelGruppe_FixedChoice", new[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Visible", "Geloescht" }, new object[] { 1, "Alle", true, false }, false, true);
         }
     }
 }
