@@ -651,7 +651,11 @@ namespace IxvoTia.Wo5.Artikel
                     Einheit.ResumeChanges();
                 }
                 if (Callback.ResultReceived && Callback.Result != -1)
+                {
                     WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelEinheit_FixedChoiceID"] = Callback.Result;
+                    // Die Auswahl liest ihre Zeilen neu und zeigt die übernommene Einheit (auch eine eben angelegte).
+                    BindChoice(Einheit, WorkingDataSet.Tables["TArtikel"], "TArtikelEinheit_FixedChoice");
+                }
             }
         }
     }

@@ -205,8 +205,21 @@ namespace IxvoTia.Tests.Artikel
 		private static string Seite(Form f) => ((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource && ((Control)Feld(f, "OkButtonCancel")).Visible
 			? Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]) : null;
 
-		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“.</summary>
-		private string Grundeinstellung(string knopf)
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, die Bezeichnung des Arguments, OK, „Übernehmen“.</summary>
+		private static string NeuUebernehmen(Form f)
+		{
+			if (Seite(f) == null || !((Control)Feld(f, "ButtonNew")).Visible)
+				return null;
+			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return "übernommen";
+		}
+
+		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“ (mit neu:
+		/// diesen Eintrag neu angelegt und übernommen).</summary>
+		private string Grundeinstellung(string knopf, string neu = null)
 		{
 			string geklickt = null;
 			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
@@ -214,7 +227,10 @@ namespace IxvoTia.Tests.Artikel
 			string seite = null;
 			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
 				seite = programm.Lauf.ImFenster("Settings", Seite);
-			programm.Lauf.ImFenster("Settings", MaskeAbbrechen, nurAnstossen: true);
+			if (neu == null)
+				programm.Lauf.ImFenster("Settings", MaskeAbbrechen, nurAnstossen: true);
+			else
+				Assert.Equal("übernommen", programm.Lauf.ImFenster("Settings", NeuUebernehmen, argument: neu));
 			Assert.Empty(programm.Geschlossen("Settings"));
 			return seite;
 		}
@@ -271,6 +287,9 @@ namespace IxvoTia.Tests.Artikel
 			// „. . .“ neben den Gruppen und der Knopf am Lagerort öffnen die Grundeinstellungen auf ihrer Seite (beide öffneten auf „Anrede“).
 			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit"));
 			Assert.Equal("Lagerort", Grundeinstellung("Lagerort"));
+			// Am Knopf der Einheit „Stk.“ neu angelegt und übernommen: die Auswahl zeigt sie (sie blieb leer, gespeichert wurde die Einheit doch).
+			Assert.Equal("Einheit", Grundeinstellung("Einheit", "Stk."));
+			Assert.Equal("Stk.", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Einheit").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
