@@ -629,7 +629,12 @@ namespace IxvoTia.Wo5.Artikel
                 // The choice is written to the data row rather than to the combo, and -1 or no
                 // result leaves the row unchanged.
                 if (Callback.ResultReceived && Callback.Result != -1)
+                {
                     WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelMWSt_FixedChoiceID"] = Callback.Result;
+                    // Wie bei der Einheit: beide Auswahlen zeigen den übernommenen Satz, die Preise rechnen mit ihm.
+                    BindChoice(MWSt, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice");
+                    BindChoice(MWSt1, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice");
+                }
             }
         }
 

@@ -217,9 +217,21 @@ namespace IxvoTia.Tests.Artikel
 			return "übernommen";
 		}
 
-		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“ (mit neu:
-		/// diesen Eintrag neu angelegt und übernommen).</summary>
-		private string Grundeinstellung(string knopf, string neu = null)
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster die Zeile der Bezeichnung (Argument) zeigt: diese Zeile gewählt, „Übernehmen“.</summary>
+		private static string ZeileUebernehmen(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "DGV_Details");
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, Programmlauf.Argument)));
+			if (Seite(f) == null || zeile == null)
+				return null;
+			Sichtbar(raster).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return "übernommen";
+		}
+
+		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“ (mit
+		/// aktion: diese mit dem Argument, NeuUebernehmen oder ZeileUebernehmen).</summary>
+		private string Grundeinstellung(string knopf, Func<Form, string> aktion = null, string argument = null)
 		{
 			string geklickt = null;
 			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
@@ -227,10 +239,15 @@ namespace IxvoTia.Tests.Artikel
 			string seite = null;
 			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
 				seite = programm.Lauf.ImFenster("Settings", Seite);
-			if (neu == null)
+			if (aktion == null)
 				programm.Lauf.ImFenster("Settings", MaskeAbbrechen, nurAnstossen: true);
 			else
-				Assert.Equal("übernommen", programm.Lauf.ImFenster("Settings", NeuUebernehmen, argument: neu));
+			{
+				string getan = null;
+				for (int i = 0; i < 50 && getan == null; i++, Thread.Sleep(200))
+					getan = programm.Lauf.ImFenster("Settings", aktion, argument: argument);
+				Assert.Equal("übernommen", getan);
+			}
 			Assert.Empty(programm.Geschlossen("Settings"));
 			return seite;
 		}
@@ -288,8 +305,13 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit"));
 			Assert.Equal("Lagerort", Grundeinstellung("Lagerort"));
 			// Am Knopf der Einheit „Stk.“ neu angelegt und übernommen: die Auswahl zeigt sie (sie blieb leer, gespeichert wurde die Einheit doch).
-			Assert.Equal("Einheit", Grundeinstellung("Einheit", "Stk."));
+			Assert.Equal("Einheit", Grundeinstellung("Einheit", NeuUebernehmen, "Stk."));
 			Assert.Equal("Stk.", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Einheit").Text));
+			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
+			// Am Knopf der Mehrwertsteuer „19 % Menü“ gewählt und übernommen: die Auswahl zeigt ihn (sie zeigte weiter 7 %, die Zeile hielt 19 %);
+			// danach wieder 7 %.
+			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "19 % Menü"));
+			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "MWSt").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
