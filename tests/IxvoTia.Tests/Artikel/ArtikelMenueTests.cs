@@ -327,6 +327,10 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
+			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
+			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
+				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
+				.Single(c => c.OwningColumn.HeaderText == "MWSt").FormattedValue.ToString()));
 			// „Bearbeiten“, die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
 			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
 			// ersten Zeigen eine Änderung).
