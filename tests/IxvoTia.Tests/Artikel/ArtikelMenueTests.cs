@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
 
 		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
@@ -187,6 +187,71 @@ namespace IxvoTia.Tests.Artikel
 			return null;
 		}
 
+		/// <summary>
+		/// In der Artikelmaske, sobald er zu sehen ist, den Knopf des Arguments geklickt („GruppenEdit“: „. . .“ neben den Gruppen; sonst
+		/// der Knopf an der Auswahl dieses Namens); er öffnet die Grundeinstellungen modal.
+		/// </summary>
+		private static string Knopf(Form maske)
+		{
+			Control feld = (Control)Feld(maske, Programmlauf.Argument);
+			Button knopf = feld as Button ?? feld.Controls.OfType<Button>().Single();
+			if (!knopf.Visible || !knopf.IsHandleCreated)
+				return null;
+			maske.BeginInvoke(new Action(Sichtbar(knopf).PerformClick));
+			return "geklickt";
+		}
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: die Seite, auf der sie öffneten.</summary>
+		private static string Seite(Form f) => ((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource && ((Control)Feld(f, "OkButtonCancel")).Visible
+			? Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]) : null;
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, die Bezeichnung des Arguments, OK, „Übernehmen“.</summary>
+		private static string NeuUebernehmen(Form f)
+		{
+			if (Seite(f) == null || !((Control)Feld(f, "ButtonNew")).Visible)
+				return null;
+			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return "übernommen";
+		}
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster die Zeile der Bezeichnung (Argument) zeigt: diese Zeile gewählt, „Übernehmen“.</summary>
+		private static string ZeileUebernehmen(Form f)
+		{
+			var raster = (DataGridView)Feld(f, "DGV_Details");
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, Programmlauf.Argument)));
+			if (Seite(f) == null || zeile == null)
+				return null;
+			Sichtbar(raster).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return "übernommen";
+		}
+
+		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“ (mit
+		/// aktion: diese mit dem Argument, NeuUebernehmen oder ZeileUebernehmen).</summary>
+		private string Grundeinstellung(string knopf, Func<Form, string> aktion = null, string argument = null)
+		{
+			string geklickt = null;
+			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
+				geklickt = programm.Lauf.ImFenster("ArtikelDiskret", Knopf, argument: knopf);
+			string seite = null;
+			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
+				seite = programm.Lauf.ImFenster("Settings", Seite);
+			if (aktion == null)
+				programm.Lauf.ImFenster("Settings", MaskeAbbrechen, nurAnstossen: true);
+			else
+			{
+				string getan = null;
+				for (int i = 0; i < 50 && getan == null; i++, Thread.Sleep(200))
+					getan = programm.Lauf.ImFenster("Settings", aktion, argument: argument);
+				Assert.Equal("übernommen", getan);
+			}
+			Assert.Empty(programm.Geschlossen("Settings"));
+			return seite;
+		}
+
 		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
 		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
 
@@ -236,6 +301,17 @@ namespace IxvoTia.Tests.Artikel
 			}
 			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
 			Oeffnen("ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel");
+			// „. . .“ neben den Gruppen und der Knopf am Lagerort öffnen die Grundeinstellungen auf ihrer Seite (beide öffneten auf „Anrede“).
+			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit"));
+			Assert.Equal("Lagerort", Grundeinstellung("Lagerort"));
+			// Am Knopf der Einheit „Stk.“ neu angelegt und übernommen: die Auswahl zeigt sie (sie blieb leer, gespeichert wurde die Einheit doch).
+			Assert.Equal("Einheit", Grundeinstellung("Einheit", NeuUebernehmen, "Stk."));
+			Assert.Equal("Stk.", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Einheit").Text));
+			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
+			// Am Knopf der Mehrwertsteuer „19 % Menü“ gewählt und übernommen: die Auswahl zeigt ihn (sie zeigte weiter 7 %, die Zeile hielt 19 %);
+			// danach wieder 7 %.
+			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "19 % Menü"));
+			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "MWSt").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
@@ -251,6 +327,10 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
+			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
+			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
+				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
+				.Single(c => c.OwningColumn.HeaderText == "MWSt").FormattedValue.ToString()));
 			// „Bearbeiten“, die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
 			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
 			// ersten Zeigen eine Änderung).
