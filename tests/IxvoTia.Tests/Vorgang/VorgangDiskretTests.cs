@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -291,7 +292,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
 		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Das Angebot wird dort auch zur Kostenschätzung, die Rechnung zur
 		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie;
-		/// aus der Liste als PDF ausgegeben, fragt der Druck-Manager nach ihrem Bericht (vorher „Plugin not registered“ ihres Druckdienstes, nichts geschah).
+		/// aus der Liste als PDF ausgegeben, schreibt der Bericht „Standard“ die Datei mit ihrer Nummer, Kunde und Positionen (vorher fragte der Druck-Manager
+		/// nach dem Bericht, den sein Auslieferungsstand für diese Arten nicht hatte).
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -344,8 +346,8 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows[0][0].ToString(), folge["VorgangHistorieID"].ToString());
 			}
 
-			// Jede als PDF aus der Liste (Druckmenü unter „Vorgang“): ihr Druckdienst zeigt den Druckdialog, nach „OK“ fragt der Druck-Manager
-			// nach dem Bericht, den er für diese Arten nicht hat (vorher „Plugin not registered“, nichts geschah).
+			// Jede als PDF aus der Liste (Druckmenü unter „Vorgang“): Druckdialog „OK“, im Dateidialog ein Dateiname; die Datei (vom Stand-in der
+			// Engine) hält Nummer, Kunde und Positionen (vorher fragte der Druck-Manager nach dem Bericht, den er für diese Arten nicht hatte).
 			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			foreach (int art in new[] { 23, 15, 19 })
 			{
@@ -355,7 +357,18 @@ namespace IxvoTia.Tests.Vorgang
 					gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", PrintManager.DruckMenueTests.VorgangWaehlen, argument: nummer);
 				Assert.Equal("gewählt", gewaehlt);
 				programm.Lauf.ImFenster("VorgangVerwaltung", PrintManager.DruckMenueTests.VorgangDruckmenue, nurAnstossen: true, argument: "PrintAsPDF");
-				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
+				string datei = Path.Combine(programm.Lauf.Ordner, nummer + ".pdf"), gefragt = null;
+				for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && gefragt == null && DateTime.Now < bis; Thread.Sleep(300))
+				{
+					try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+					try { programm.Lauf.ImFenster("DialogForm", PrintManager.DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+					try { gefragt = programm.Lauf.ImFenster("MessageBoxForm", PrintManager.DruckMenueTests.Nein, TimeSpan.Zero); } catch (TimeoutException) { }
+				}
+				Assert.True(File.Exists(datei), "keine Datei. Meldung: " + gefragt);
+				string inhalt = File.ReadAllText(datei);
+				Assert.Contains("TVorgang.VorgangNummer = " + nummer + "\n", inhalt);
+				Assert.Contains("TVorgang.Firma = Gärtnerei Blatt\n", inhalt);
+				Assert.Equal(3, inhalt.Split(new[] { "[Zeile " }, StringSplitOptions.None).Count(z => z.Contains(" TVorgangDetail]")));
 			}
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
