@@ -375,6 +375,15 @@ namespace IxvoTia.Tests.Vorgang
 			string zurueck = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((zurueck ?? "").Contains("Küche Holz") && !zurueck.EndsWith("Liste: ")) && !(zurueck ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				zurueck = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			// „Bearbeiten“ auf der Kette: die Maske der Historie zeigt ihre Bezeichnung, eine neue mit „Schließen“ gespeichert (vorher öffnete
+			// nichts, im Protokoll: „Informationen zur DatenStruktur <KIT.VorgangHistorie.Allgemein.bo> konnten nicht gefunden werden!“).
+			programm.Lauf.ImFenster("VorgangVerwaltung", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "OkButtonEdit")); ((dynamic)ImPlugin.Feld(f, "CmdEdit")).PerformExecute(); return null; }, nurAnstossen: true);
+			string bezeichnung = programm.Lauf.ImFenster("VorgangHistorie", f => { var feld = ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")); string alt = feld.Text; feld.Text = "Küche Holz, Eiche"; return alt; }, TimeSpan.FromSeconds(60));
+			programm.Lauf.ImFenster("VorgangHistorie", f => { ((IButtonControl)ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "OkButtonOK"))).PerformClick(); return null; }, nurAnstossen: true);
+			var historieMeldungen = programm.Geschlossen("VorgangHistorie");
+			string umbenannt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(umbenannt ?? "").Contains("Küche Holz, Eiche: ") && !(umbenannt ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				umbenannt = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			// Seite „ABO Rechnung“, Entf auf der ABO-Rechnung und „Ja“ (vorher fragte Entf dort nicht: das Raster nahm die Zeile
 			// nur aus der Ansicht, in der Datenbank blieb sie): sie steht als gelöscht in der Datenbank, auch wieder geöffnet nicht in der Liste.
 			string abo = null;
@@ -416,6 +425,10 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Equal("", gewechselt);
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (zurueck ?? "").Split('\n'));
+			Assert.Equal("Küche Holz", bezeichnung);
+			Assert.Empty(historieMeldungen);
+			Assert.Contains("Küche Holz, Eiche: A-1001,AB-1001,ABO-1,R-1001", (umbenannt ?? "").Split('\n'));
+			Assert.Contains("Küche Holz, Eiche", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Bezeichnung] FROM [TVorgangHistorie]").Rows.Cast<DataRow>().Select(r => r[0]));
 			string[] liste = zeilen.Split('\n');
 			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
 			Assert.Contains("Auftragsbestätigung_netto|AB-1001|wartend|119.00", liste.Select(z => z.Replace(',', '.')));
