@@ -795,6 +795,23 @@ namespace IxvoTia.Wo5.Korrespondenz
             base.Initialize();
         }
 
+        protected override void FinishInitDefault_PreBinding(string DataSetKey, Dictionary<string, BindingSourceToDataGridMapping> Mappings)
+        {
+            base.FinishInitDefault_PreBinding(DataSetKey, Mappings);
+
+            // Typ (Seitenfilter), Text und Zusätze des Kurzbriefs (Vorschau), Empfänger und Löschvermerk liest der Code mit ihrem
+            // Namen aus der Zeile; das Raster zeigt sie nicht. Der Schlüssel bleibt (Auswahl über die Spalte der Liste).
+            FastSerializableDataSet Daten = GetDataSet(DataSetKey);
+            if (Daten == null)
+                return;
+            if (DataSetKey == DataSetKey_Korrespondenz)
+                foreach (string Innen in new[] { "KorrespondenzTyp_FixedChoiceID", "Text", "PersonID_Fremd", "Anlage", "Bitte", "PNr", "Geloescht" })
+                    Daten.Tables[DataSet_Korrespondenz].Columns[Innen].ColumnMapping = MappingType.Hidden;
+            else if (DataSetKey == DataSetKey_KorrespondenzTextVorlagen)
+                foreach (string Innen in new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Text", "Geloescht" })
+                    Daten.Tables[DataSet_KorrespondenzTextVorlagen].Columns[Innen].ColumnMapping = MappingType.Hidden;
+        }
+
         protected override void FinishInitDefault_PostBinding(string DataSetKey, Dictionary<string, BindingSourceToDataGridMapping> Mappings)
         {
             base.FinishInitDefault_PostBinding(DataSetKey, Mappings);

@@ -225,6 +225,9 @@ namespace IxvoTia.Tests.Korrespondenz
 
 			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
 			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", KurzbriefWaehlen, text));
+			// Die Liste ohne ihre inneren Spalten (vorher dazu Typ, Text als RTF, Empfänger, Anlage, Bitte, PNr, Löschvermerk).
+			Assert.Equal("Korrespondenz|Datum|Betreff|Anrede|Firma|Vorname|Nachname|Ort",
+				programm.Lauf.ImFenster("KorrespondenzVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKorrespondenz"));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
 			string betreffe = text;
