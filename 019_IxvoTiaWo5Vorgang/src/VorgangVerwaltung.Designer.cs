@@ -738,6 +738,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVMainHistory.SortInfoProviders.Add(new OKGridBase.SortByColumnInfoProviderSetup() { Provider = this.OkButtonSortSplit, HeaderText = "Historie sortieren" });
             this.DGVMainHistory.TabIndex = 4;
             this.DGVMainHistory.VScrollValue = 0;
+            this.DGVMainHistory.CellDoubleClick += this.DGVMainXXX_CellDoubleClick;
             // 
             // kryptonContextMenuHeading1
             // 
