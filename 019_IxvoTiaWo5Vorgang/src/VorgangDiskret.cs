@@ -19,7 +19,7 @@ using IxvoTia.Wo5.Tools;
 namespace IxvoTia.Wo5.Vorgang
 {
     /// <summary>
-    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Kostenschätzung/Auftragsbestätigung/Rechnung/Schlussrechnung/Korrekturrechnung/Bestellung, netto und brutto, und Lieferschein).
+    /// Die Maske eines Vorgangs (Plug-in "KIT.VorgangDiskret", Angebot/Kostenschätzung/Auftragsbestätigung/Rechnung/Schlussrechnung/ABO-Rechnung/Korrekturrechnung/Bestellung, netto und brutto, und Lieferschein).
     /// Ihr Code stand nicht im Baum; hier ihre schlichteste Form aus ihren Aufrufern: die VorgangVerwaltung ruft sie mit
     /// "NeuVonTemplate", "NeuAlsKopie" und "Bearbeiten" und dem Vorgangsart-Teil (z.B. "AngebotNetto", Konstruktor mit
     /// Schlüssel, Rückmeldung, Vorgaben), den Folgevorgang einer Historie mit Person, Quellvorgängen und Historie
@@ -44,6 +44,8 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+KostenschaetzungBrutto", "Kostenschätzung", "Neu", "Erstellen Sie eine neue Kostenschätzung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+SchlussrechnungNetto", "Schlussrechnung", "Neu", "Erstellen Sie eine neue Schlussrechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+SchlussrechnungBrutto", "Schlussrechnung", "Neu", "Erstellen Sie eine neue Schlussrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungNetto_ABO", "ABO Rechnung", "Neu", "Erstellen Sie eine neue ABO Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuVonTemplate+RechnungBrutto_ABO", "ABO Rechnung", "Neu", "Erstellen Sie eine neue ABO Rechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AngebotNetto", "Angebot", "Neu als Kopie", "Erstellen Sie ein Angebot als Kopie eines bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+AuftragsbestätigungNetto", "Auftragsbestätigung", "Neu als Kopie", "Erstellen Sie eine Auftragsbestätigung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto", "Rechnung", "Neu als Kopie", "Erstellen Sie eine Rechnung als Kopie einer bestehenden.", "#E20E41")]
@@ -59,6 +61,8 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+KostenschaetzungBrutto", "Kostenschätzung", "Neu als Kopie", "Erstellen Sie eine Kostenschätzung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+SchlussrechnungNetto", "Schlussrechnung", "Neu als Kopie", "Erstellen Sie eine Schlussrechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+SchlussrechnungBrutto", "Schlussrechnung", "Neu als Kopie", "Erstellen Sie eine Schlussrechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungNetto_ABO", "ABO Rechnung", "Neu als Kopie", "Erstellen Sie eine ABO Rechnung als Kopie einer bestehenden.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "NeuAlsKopie+RechnungBrutto_ABO", "ABO Rechnung", "Neu als Kopie", "Erstellen Sie eine ABO Rechnung als Kopie einer bestehenden.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotNetto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AngebotBrutto", "Angebot", "bearbeiten", "Bearbeiten Sie dieses Angebot.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+AuftragsbestätigungNetto", "Auftragsbestätigung", "bearbeiten", "Bearbeiten Sie diese Auftragsbestätigung.", "#E20E41")]
@@ -74,6 +78,8 @@ namespace IxvoTia.Wo5.Vorgang
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+KostenschaetzungBrutto", "Kostenschätzung", "bearbeiten", "Bearbeiten Sie diese Kostenschätzung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+SchlussrechnungNetto", "Schlussrechnung", "bearbeiten", "Bearbeiten Sie diese Schlussrechnung.", "#E20E41")]
     [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+SchlussrechnungBrutto", "Schlussrechnung", "bearbeiten", "Bearbeiten Sie diese Schlussrechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungNetto_ABO", "ABO Rechnung", "bearbeiten", "Bearbeiten Sie diese ABO Rechnung.", "#E20E41")]
+    [GUIPlugin("KIT", "VorgangDiskret", "Bearbeiten+RechnungBrutto_ABO", "ABO Rechnung", "bearbeiten", "Bearbeiten Sie diese ABO Rechnung.", "#E20E41")]
     public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
     {
         TypedTableTypedKey<TVorgang, int> CtorID;
@@ -152,6 +158,8 @@ namespace IxvoTia.Wo5.Vorgang
                     case "KostenschaetzungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto;
                     case "SchlussrechnungNetto": return (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto;
                     case "SchlussrechnungBrutto": return (int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto;
+                    case "RechnungNetto_ABO": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO;
+                    case "RechnungBrutto_ABO": return (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO;
                     default: throw new InvalidOperationException("Diese Vorgangsart wird nicht unterstützt!");
                 }
             }
@@ -166,8 +174,9 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     case TVorgangTyp_FixedChoice.ID.Angebot_netto: case TVorgangTyp_FixedChoice.ID.Angebot_brutto: return NumberGroupBase.NumberGroupIdentifer.Angebot;
                     case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto: case TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto: return NumberGroupBase.NumberGroupIdentifer.Auftragsbestätigung;
-                    // Die Schlussrechnung hat keinen eigenen Kreis (NumberGroupIdentifer kennt keinen): sie zählt als Rechnung.
+                    // Schluss- und ABO-Rechnung haben keinen eigenen Kreis (NumberGroupIdentifer kennt keinen): sie zählen als Rechnung.
                     case TVorgangTyp_FixedChoice.ID.Rechnung_netto: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto:
+                    case TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO: case TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO:
                     case TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto: case TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Rechnung;
                     case TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto: case TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto: return NumberGroupBase.NumberGroupIdentifer.Kostenschätzung;
                     case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto: case TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto: return NumberGroupBase.NumberGroupIdentifer.Korrekturrechnung;

@@ -291,6 +291,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// übernehmen Kunde und Positionen, tragen die nächste Nummer ihres Nummernkreises und stehen mit dem Angebot in einer
 		/// Historie; „Alle Vorgänge“ zeigt alle drei mit ihrem Status. Das Angebot wird dort auch zur Kostenschätzung, die Rechnung zur
 		/// Korrekturrechnung und diese zur Bestellung (vorher „Plugin not registered“, die Maske öffnete nicht): mit Kunde, Positionen und der nächsten Nummer ihres Kreises in derselben Historie.
+		/// Eine ABO-Rechnung aus der Seite „ABO Rechnung“ ▸ „Neu“ trägt die nächste Nummer der Rechnungen und steht in ihrer eigenen Historie.
 		/// </summary>
 		[Fact]
 		public void Angebot_wird_Auftrag_und_Auftrag_wird_Rechnung_mit_der_naechsten_Nummer()
@@ -342,6 +343,57 @@ namespace IxvoTia.Tests.Vorgang
 				Assert.Equal(3, Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangDetailID] FROM [TVorgangDetail] WHERE [VorgangID]={folge["VorgangID"]}").Rows.Count);
 				Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangHistorieID] FROM [TVorgangHistorieDetail] WHERE [VorgangID]={rechnung["VorgangID"]}").Rows[0][0].ToString(), folge["VorgangHistorieID"].ToString());
 			}
+
+			// Seite „ABO Rechnung“ ▸ „Neu“ ▸ „ABO Rechnung“ (vorher „Plugin not registered“, die Maske öffnete nicht): die nächste Nummer der
+			// Rechnungen, eine eigene Historie.
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(500))
+				gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", NeueAboRechnung, argument: "wählen");
+			Assert.Equal("ja", gewaehlt);
+			programm.Lauf.ImFenster("VorgangVerwaltung", NeueAboRechnung, nurAnstossen: true, argument: "");
+			Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: kunde + ";Gärtnerei Blatt;;"));
+			Speichern(programm);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			List<string> meldungen = programm.Geschlossen("VorgangVerwaltung");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			DataRow abo = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT v.[VorgangNummer],[BetragZahlung],h.[Bezeichnung] FROM [TVorgang] v JOIN [TVorgangHistorieDetail] d ON d.[VorgangID]=v.[VorgangID] "
+				+ $"JOIN [TVorgangHistorie] h ON h.[VorgangHistorieID]=d.[VorgangHistorieID] WHERE v.[PersonID_Fremd]={kunde} AND v.[VorgangTyp_FixedChoiceID]=31").Rows.Cast<DataRow>().Single();
+			Assert.Equal(praefix + (zaehlerVorher + 2).ToString("00"), (string)abo["VorgangNummer"]);
+			Assert.Equal(226m, Convert.ToDecimal(abo["BetragZahlung"]));
+			Assert.Equal("ABO Rechnung " + abo["VorgangNummer"], abo["Bezeichnung"]);
+		}
+
+		/// <summary>
+		/// In der Liste, Seite „ABO Rechnung“ (wie ein Benutzer ihren Reiter wählt; mit dem Argument „wählen“ nur das: „ja“): „Neu“ und im
+		/// Menü unter „Vorgang - netto“ „ABO Rechnung“; null, solange die Seite nicht gewählt oder ihre Liste nicht geladen ist.
+		/// </summary>
+		private static string NeueAboRechnung(Form liste)
+		{
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorContent", Intern) == null) typ = typ.BaseType;
+			object navigator = typ.GetField("OkNavigatorContent", Intern).GetValue(liste);
+			Control seite = ((System.Collections.IEnumerable)navigator.GetType().GetProperty("Pages").GetValue(navigator)).Cast<Control>().Single(p => p.Name == "ABO Rechnung");
+			if (navigator.GetType().GetProperty("SelectedPage").GetValue(navigator) != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			// Erst mit ihrer Liste, wie ein Benutzer sie sieht.
+			if (!Sichtbar((DataGridView)Feld(liste, "DGVMainABOVorgaenge")).Columns.Cast<DataGridViewColumn>().Any(c => c.DataPropertyName == "Vorgangsnummer"))
+				return null;
+			if (Programmlauf.Argument == "wählen")
+				return "ja";
+			// Das Menü, wie es beim Aufklappen von „Neu“ entsteht.
+			dynamic knopf = Sichtbar((Control)Feld(liste, "OkButtonNewSplit"));
+			liste.GetType().GetMethod("CreateCMI_MainNew", Intern).Invoke(liste, new object[] { seite.Name, true });
+			foreach (object eintrag in (System.Collections.IEnumerable)knopf.KitContextMenuItems.Items)
+				if (eintrag is IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem e && e.Text == "ABO Rechnung")
+				{
+					e.PerformClick();
+					return "geklickt";
+				}
+			return "kein Eintrag";
 		}
 
 		/// <summary>In der Liste, Seite „Historie“: die Nummern, die die Detailliste „Vorgänge“ der gewählten Historie zeigt (Nummer,Nummer).</summary>
