@@ -112,6 +112,51 @@ namespace IxvoTia.Wo5.Artikel
             BindChoice(Einheit, Artikel, "TArtikelEinheit_FixedChoice");
             BindChoice(MWSt, Artikel, "TArtikelMWSt_FixedChoice");
             BindChoice(MWSt1, Artikel, "TArtikelMWSt_FixedChoice");
+            BindLagerort();
+            BindGruppen();
+        }
+
+        /// <summary>
+        /// Der Lagerort zeigt die Zeilen seiner festen Auswahl (ID 1: keine Angabe) und schreibt den Schlüssel in den Bestand des Artikels
+        /// (die Bindung, die die fehlende Konfiguration der Maske herstellte). Auch nach dem Knopf am Lagerort: liest die Zeilen neu.
+        /// </summary>
+        private void BindLagerort()
+        {
+            var LagerOrte = new DataTable("TLagerOrt_FixedChoice");
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("ArtD_Choice"))
+                Db.FillTable(LagerOrte, "SELECT * FROM [TLagerOrt_FixedChoice] ORDER BY [LagerOrt_FixedChoiceID]");
+            DB_LagerOrt.ColumnName = "LagerOrt_FixedChoiceID";
+            Lagerort.DataBindings.Clear();
+            Lagerort.DataSource = LagerOrte;
+            Lagerort.DisplayMember = "Bezeichnung";
+            Lagerort.ValueMember = "LagerOrt_FixedChoiceID";
+            Lagerort.DataBindings.Add("SelectedValue", DB_LagerOrt, "ValueObject", true, DataSourceUpdateMode.OnPropertyChanged, 1);
+        }
+
+        /// <summary>
+        /// Die Gruppen zeigen die Artikelgruppen außer „Alle“ (ID 1: ihr gehört jeder Artikel an, wie im Import, StdALLEGroupHandler); jede
+        /// angehakte hat eine Zeile der Zuordnung des Artikels. Auch nach „. . .“: liest die Gruppen neu.
+        /// </summary>
+        private void BindGruppen()
+        {
+            // Der Arbeits-DataSet hält nur die Zuordnung dieses Artikels; neue Zeilen gehören ihm (auch mit dem vorläufigen Schlüssel eines
+            // neuen Artikels, den die Liste nicht aus einem Filter nehmen kann).
+            DataTable Zuordnung = ((DataSet)WorkingDataSet).Tables["TArtikelGruppenZuordnung"];
+            Zuordnung.Columns["ArtikelID"].DefaultValue = ((DataSet)WorkingDataSet).Tables[0].Rows[0]["ArtikelID"];
+            if (Zuordnung.Select("[ArtikelGruppe_FixedChoiceID] = 1").Length == 0)
+            {
+                DataRow Alle = Zuordnung.NewRow();
+                Alle["ArtikelGruppe_FixedChoiceID"] = 1;
+                Zuordnung.Rows.Add(Alle);
+            }
+            var ArtikelGruppen = new DataTable("TArtikelGruppe_FixedChoice");
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("ArtD_Choice"))
+                Db.FillTable(ArtikelGruppen, "SELECT * FROM [TArtikelGruppe_FixedChoice]");
+            Gruppen.DataSource = new BindingSource(ArtikelGruppen, null) { Sort = "Bezeichnung" };
+            Gruppen.DisplayMember = "Bezeichnung";
+            Gruppen.Filter = "[ArtikelGruppe_FixedChoiceID] <> 1";
+            Gruppen.CommonMember = "ArtikelGruppe_FixedChoiceID";
+            Gruppen.ResultDataSource = new BindingSource(Zuordnung, null);
         }
 
         /// <summary>

@@ -598,6 +598,8 @@ namespace IxvoTia.Wo5.Artikel
                 // then set to the item whose first column equals the returned key.
                 if (Callback.ResultReceived && Callback.Result != -1)
                 {
+                    // Die Auswahl liest ihre Zeilen neu (auch ein eben angelegter Lagerort steht darin).
+                    BindLagerort();
                     for (int k = 0; k < Lagerort.Items.Count; k++)
                         if ((int)((DataRowView)Lagerort.Items[k])[0] == Callback.Result)
                             Lagerort.SelectedIndex = k;

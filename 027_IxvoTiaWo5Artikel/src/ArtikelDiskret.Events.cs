@@ -38,7 +38,8 @@ namespace IxvoTia.Wo5.Artikel
                 // leaves the selection unchanged.
                 if (Callback.ResultReceived && Callback.Result != -1) // Was out of bound should be ignored.
                 {
-                    // Edit executed --> select that entry
+                    // Edit executed --> select that entry (die Liste liest die Gruppen neu, auch eine eben angelegte)
+                    BindGruppen();
                     for (Int32 i = 0; i < Gruppen.Items.Count; i++)
                     {
                         // There is no break, so if an ID occurs more than once the last matching

@@ -252,6 +252,14 @@ namespace IxvoTia.Tests.Artikel
 			return seite;
 		}
 
+		/// <summary>Der Lagerort, die angehakten Gruppen und alle Gruppen der Liste (Lagerort|Gruppe,…|Gruppe,…), wie die Artikelmaske sie zeigt.</summary>
+		private static string LagerortUndGruppen(Form maske)
+		{
+			var gruppen = Sichtbar(ArtikelMasken.Feld<CheckedListBox>(maske, "Gruppen"));
+			return Sichtbar(ArtikelMasken.Feld<ComboBox>(maske, "Lagerort")).Text + "|" + string.Join(",", gruppen.CheckedItems.Cast<object>().Select(gruppen.GetItemText))
+				+ "|" + string.Join(",", gruppen.Items.Cast<object>().Select(gruppen.GetItemText));
+		}
+
 		/// <summary>Der Bruttopreis der Preisgruppe 1, wie die Maske ihn zeigt.</summary>
 		private static string Brutto(Form maske) => ArtikelMasken.Feld<Control>(maske, "BruttoVK1").Text;
 
@@ -301,9 +309,12 @@ namespace IxvoTia.Tests.Artikel
 			}
 			programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
 			Oeffnen("ArtikelDiskret", "Artikelnummer=M-1|Bezeichnung=Menüartikel");
-			// „. . .“ neben den Gruppen und der Knopf am Lagerort öffnen die Grundeinstellungen auf ihrer Seite (beide öffneten auf „Anrede“).
-			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit"));
-			Assert.Equal("Lagerort", Grundeinstellung("Lagerort"));
+			// „. . .“ neben den Gruppen und der Knopf am Lagerort öffnen die Grundeinstellungen auf ihrer Seite (beide öffneten auf „Anrede“);
+			// dort „Dachbau“ bzw. „Halle 1“ angelegt und übernommen: die Gruppe ist angehakt, der Lagerort gewählt (beide Listen blieben leer),
+			// die Gruppe „Alle“ steht nicht zur Wahl.
+			Assert.Equal("Artikelgruppen", Grundeinstellung("GruppenEdit", NeuUebernehmen, "Dachbau"));
+			Assert.Equal("Lagerort", Grundeinstellung("Lagerort", NeuUebernehmen, "Halle 1"));
+			Assert.Equal("Halle 1|Dachbau|Dachbau", programm.Lauf.ImFenster("ArtikelDiskret", LagerortUndGruppen));
 			// Am Knopf der Einheit „Stk.“ neu angelegt und übernommen: die Auswahl zeigt sie (sie blieb leer, gespeichert wurde die Einheit doch).
 			Assert.Equal("Einheit", Grundeinstellung("Einheit", NeuUebernehmen, "Stk."));
 			Assert.Equal("Stk.", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Einheit").Text));
@@ -321,6 +332,12 @@ namespace IxvoTia.Tests.Artikel
 			Func<string> preis = () => string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, Preis).Rows.Cast<DataRow>()
 				.SelectMany(z => new[] { z[0], z[1] }).Select(w => Math.Round(Convert.ToDecimal(w), 2).ToString("0.00", CultureInfo.InvariantCulture)));
 			Assert.Equal("20.00|21.40", preis());
+			// Gespeichert: der Lagerort im Bestand, die Gruppe und „Alle“ (ihr gehört jeder Artikel an) in der Zuordnung.
+			Assert.Equal("Halle 1|Alle,Dachbau", Db.Tabelle(programm.Lauf.MandantDb, "SELECT l.[Bezeichnung] FROM [TLagerOrt_FixedChoice] l JOIN [TArtikelBestand] b "
+				+ "ON b.[LagerOrt_FixedChoiceID]=l.[LagerOrt_FixedChoiceID] JOIN [TArtikel] a ON a.[ArtikelID]=b.[ArtikelID] WHERE a.[Nummer]='M-1'").Rows[0][0] + "|"
+				+ string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TArtikelGruppe_FixedChoice] g JOIN [TArtikelGruppenZuordnung] z "
+				+ "ON z.[ArtikelGruppe_FixedChoiceID]=g.[ArtikelGruppe_FixedChoiceID] JOIN [TArtikel] a ON a.[ArtikelID]=z.[ArtikelID] WHERE a.[Nummer]='M-1' "
+				+ "ORDER BY g.[Bezeichnung]").Rows.Cast<DataRow>().Select(z => z[0])));
 
 			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
 			string details = null;
@@ -331,11 +348,12 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
 				.Single(c => c.OwningColumn.HeaderText == "MWSt").FormattedValue.ToString()));
-			// „Bearbeiten“, die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
+			// „Bearbeiten“ (zeigt Lagerort und Gruppe), die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
 			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
 			// ersten Zeigen eine Änderung).
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
+			Assert.Equal("Halle 1|Dachbau|Dachbau", programm.Lauf.ImFenster("ArtikelDiskret", LagerortUndGruppen));
 			Assert.Equal("100.00%", programm.Lauf.ImFenster("ArtikelDiskret", Kalkulation));
 			programm.Lauf.ImFenster("ArtikelDiskret", MaskeAbbrechen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelDiskret"));
