@@ -125,6 +125,10 @@ namespace IxvoTia.Wo5.Vorgang
         {
             if (DGVMainVorgaenge.DataSource == null)
                 return;
+            // Monos Raster wählt beim Entfernen eines gelöschten Vorgangs die nächste Zeile, solange es die Zeile noch hat: dann
+            // steht die Auswahl hinter dem Ende der Liste, die Summe folgt nach dem Entfernen (CalculateAllRowsSum).
+            if (DGVMainVorgaenge.Rows.GetLastRow(DataGridViewElementStates.Selected) >= DGVMainVorgaenge.DataSource.Count)
+                return;
             var myAttachedDataTable = ((BindingSource)DGVMainVorgaenge.DataSource).GetAttachedDataTable();
             var myColumn = DataColumnParser.FindColumn("Zahlungsbetrag", myAttachedDataTable);
 

@@ -55,9 +55,6 @@ namespace IxvoTia.Tests.Vorgang
 					db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
 						new object[] { vorgang, "0001", "1", 1, "Arbeitsplatte", 1.0, 100m, 0.19 }, true, false);
 				}
-				// Ein Angebot ohne Kette, das der Test löscht.
-				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
-					new object[] { DateTime.Today, 3, 4, "A-1002", kunde, "Schreinerei Holz", 119m, false }, true, false);
 				// Eine ABO-Rechnung ohne Kette mit ihrem (nicht aktivierten) Auftrag der Aufgabenplanung, die der Test löscht.
 				int abo = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
 					new object[] { DateTime.Today, 31, 8, "ABO-2", kunde, "Schreinerei Holz", 119m, false }, true, false);
@@ -66,6 +63,11 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TJobZuordnungVorgang", new[] { "JobDescriptionID", "VorgangID" }, new object[] { auftrag, abo }, true, false);
 				foreach (string nummer in new[] { "R-2001", "R-2002" })
 				{
+					// Ein Angebot ohne Kette, das der Test löscht, in der Liste vor der letzten Zeile (wie am Bildschirm gesehen: danach
+					// wählt das Raster die letzte).
+					if (nummer == "R-2002")
+						db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+							new object[] { DateTime.Today, 3, 4, "A-1002", kunde, "Schreinerei Holz", 119m, false }, true, false);
 					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
 						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
 					if (nummer == "R-2002")
@@ -130,6 +132,20 @@ namespace IxvoTia.Tests.Vorgang
 			grid.Focus();
 			typeof(Control).GetMethod("WndProc", Intern).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
 			return null;
+		}
+
+		/// <summary>
+		/// Die Zeilen der Liste ohne Vorgang (am Bildschirm leer) und die „Summe Zahlungsbeträge“ im Fuß neben der Summe der gezeigten
+		/// Vorgänge, je nur die Ziffern („leer: n, Fuß: Ziffern, Liste: Ziffern“).
+		/// </summary>
+		private static string Fuss(Form liste)
+		{
+			var grid = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVMainVorgaenge", Intern).GetValue(liste));
+			var fuss = ImPlugin.Sichtbar((Control)liste.GetType().GetField("SumZahlungsbetraege", Intern).GetValue(liste));
+			var zeilen = grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
+			decimal summe = zeilen.Select(r => r.DataBoundItem).OfType<DataRowView>().Sum(v => v["Zahlungsbetrag"] is DBNull ? 0m : Convert.ToDecimal(v["Zahlungsbetrag"]));
+			Func<string, string> ziffern = text => new string(text.Where(char.IsDigit).ToArray());
+			return $"leer: {zeilen.Count(r => !(r.DataBoundItem is DataRowView))}, Fuß: {ziffern(fuss.Text)}, Liste: {ziffern(summe.ToString("0.00"))}";
 		}
 
 		/// <summary>
@@ -350,6 +366,10 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && geloescht.Contains("A-1002"); Thread.Sleep(500))
 				geloescht = programm.Lauf.ImFenster("VorgangVerwaltung", Zeilen);
 			Assert.DoesNotContain("A-1002", geloescht);
+			// Keine leere Zeile am Ende und die „Summe Zahlungsbeträge“ ohne das gelöschte Angebot (vorher blieben beide: Monos Raster
+			// wählte beim Entfernen der Zeile eine hinter dem Ende der Liste, die Summe der markierten warf).
+			string fuss = programm.Lauf.ImFenster("VorgangVerwaltung", Fuss);
+			Assert.Matches("^leer: 0, Fuß: (\\d+), Liste: \\1$", fuss);
 			Assert.Equal("True", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TVorgang] WHERE [VorgangNummer]='A-1002'").Rows.Cast<DataRow>().Select(r => r[0])));
 			// Die Positionen der gewählten Rechnung, ans rechte Ende gerollt: ihre letzte Spalte steht ganz im Raster.
 			string gerollt = null;
