@@ -63,11 +63,14 @@ namespace IxvoTia.Tests.Vorgang
 				db.InsertData("TJobZuordnungVorgang", new[] { "JobDescriptionID", "VorgangID" }, new object[] { auftrag, abo }, true, false);
 				foreach (string nummer in new[] { "R-2001", "R-2002" })
 				{
-					// Ein Angebot ohne Kette, das der Test löscht, in der Liste vor der letzten Zeile (wie am Bildschirm gesehen: danach
+					// Ein zweites Angebot der Kette, das der Test löscht, in der Liste vor der letzten Zeile (wie am Bildschirm gesehen: danach
 					// wählt das Raster die letzte).
 					if (nummer == "R-2002")
-						db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					{
+						int angebot = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
 							new object[] { DateTime.Today, 3, 4, "A-1002", kunde, "Schreinerei Holz", 119m, false }, true, false);
+						db.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { historie, angebot }, true, false);
+					}
 					int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "BetragZahlung", "BetragGezahlt", "Geloescht" },
 						new object[] { DateTime.Today.AddDays(-40), 11, 1, nummer, 50m, 0m, false }, true, false);
 					if (nummer == "R-2002")
@@ -431,7 +434,8 @@ namespace IxvoTia.Tests.Vorgang
 			// „VorgangMahnung“, „VorgangFahrzeug“ und je „Vorgang“).
 			Assert.Equal(new[] { "Bezeichnung|Wert|Prozent / Bezeichnung|Betrag", "Datum|Stufe|Fällig|Zahlungsbetrag|Aufschlag|Gezahlt",
 				"Kennzeichen|FIN|Hersteller|Modell|Erstzulassung|Einheit|Laufleistung" }, detailseiten);
-			// Die Kette auf der Seite "Historie": alle vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer).
+			// Die Kette auf der Seite "Historie": ihre vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer), ohne
+			// das gelöschte Angebot A-1002 (vorher stand es weiter darin).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Contains("Liste: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
 			Assert.Equal("", gewechselt);
