@@ -156,6 +156,10 @@ namespace IxvoTia.Wo5.Personen
                     continue;
                 }
 
+                // Schlüssel und Typ der Personen liest der Code mit ihrem Namen (Auswahl nach Refresh und Bearbeiten, Seitenfilter);
+                // das Raster zeigt sie nicht.
+                if (td == 0 && (DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen))
+                    table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
                 Sources[td] = binding.BindToData(Data);
                 // Only the first table of a data set gets a search session and a filter drop down
                 // entry.

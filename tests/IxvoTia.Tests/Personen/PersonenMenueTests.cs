@@ -110,6 +110,8 @@ namespace IxvoTia.Tests.Personen
 
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
+			// Ohne Schlüssel und Typ der Person (vorher „Person“ und „PersonTyp“ vorn).
+			Assert.StartsWith("BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenFremd"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
@@ -137,6 +139,8 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 150 && string.IsNullOrEmpty(eigene); i++, Thread.Sleep(200))
 				eigene = programm.Lauf.ImFenster("PersonVerwaltung", EigeneListe);
 			Assert.Equal("Muster GmbH", eigene);
+			// Ebenso ohne Schlüssel und Typ (vorher „Person“ und „PersonTyp“ vorn).
+			Assert.StartsWith("Standard|Anrede|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenEigen"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
