@@ -251,6 +251,8 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && details?.Contains("21") != true; i++, Thread.Sleep(200))
 				details = programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1");
 			Assert.Matches("20[.,]00.*21[.,]40", details);
+			// Ohne Schlüssel und Typ des Artikels (vorher „Artikel“ und „ArtikelTyp“ vorn).
+			Assert.Equal("Nummer|Bezeichnung|DecimalPlace|Einheit|MWSt|Matchcode|EANCode|Gewicht|Breite|Hoehe|Tiefe", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainArtikel"));
 			// „Bearbeiten“, die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
 			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
 			// ersten Zeigen eine Änderung).
@@ -635,6 +637,8 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && gezeigt != "gezeigt"; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster("ArtikelVerwaltung", Rechtsklick, argument: "DGVMainFahrzeuge");
 			Assert.Equal("gezeigt", gezeigt);
+			// Ohne Schlüssel und Typ des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn).
+			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung|Geloescht", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
