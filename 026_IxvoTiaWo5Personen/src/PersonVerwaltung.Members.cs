@@ -184,10 +184,11 @@ namespace IxvoTia.Wo5.Personen
             }
         }
 
-        // Die Detaildaten werden erst geladen, wenn ihre Seite gewählt wird.
+        // Die Detaildaten werden erst geladen, wenn ihre Seite gewählt wird; die Knöpfe der Detailleiste richten sich nach ihr.
         private void OkNavigatorDetail_Selected(object sender, KryptonPageEventArgs e)
         {
             UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
+            SetAdditionalDetailButtons(e.Item.Name);
         }
 
         private void OkNavigatorDetail_SelectedPageChanged(object sender, EventArgs e)

@@ -269,7 +269,8 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text
 		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
-		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext).
+		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
+		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -288,6 +289,7 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
 				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
 			Assert.Equal("Anbei die Unterlagen.", text);
+			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -302,6 +304,14 @@ namespace IxvoTia.Tests.Personen
 				return null;
 			string text = Sichtbar(feld).Text.Trim();
 			return text == "" ? null : text;
+		}
+
+		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
+		private static string AuftraegeKnoepfe(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailVorgaenge"];
+			return ((dynamic)Feld(maske, "CmdNewDetail")).Enabled + "|" + ((dynamic)Feld(maske, "CmdFilterDetail")).Enabled;
 		}
 
 		/// <summary>Wählt die erste Zeile der Hauptliste der Verwaltung und führt den Befehl (Argument) aus, wie sein Knopf es tut.</summary>
