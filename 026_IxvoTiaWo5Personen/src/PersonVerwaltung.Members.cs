@@ -126,6 +126,8 @@ namespace IxvoTia.Wo5.Personen
             PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
             FastSerializableDataSet result = this.SessionOffenePostenEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePosten, DataSetKey_OffenePosten);
+            // Die Stammdaten zeigen sie unter „Offene Rechnungen“.
+            AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePostenSimple);
         }
 
         // Die Kunden eines Vertreters: Personen, deren Beziehung auf den Vertreter zeigt.

@@ -271,6 +271,7 @@ namespace IxvoTia.Tests.Personen
 		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
 		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
+		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -282,6 +283,8 @@ namespace IxvoTia.Tests.Personen
 				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_9" + kunde });
 				db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Betreff", "Text", "Geloescht" },
 					new object[] { 1, kunde, DateTime.Today, "Unterlagen", @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\pard\f0 Anbei die Unterlagen.\par}", false }, true, false);
+				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, 11, 1, "R-" + kunde, kunde, firma, 119m, false }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal(firma, Gesucht(firma));
@@ -289,6 +292,10 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
 				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
 			Assert.Equal("Anbei die Unterlagen.", text);
+			string offen = null;
+			for (int i = 0; i < 100 && offen == null; i++, Thread.Sleep(200))
+				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
+			Assert.StartsWith("R-", offen);
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
@@ -304,6 +311,17 @@ namespace IxvoTia.Tests.Personen
 				return null;
 			string text = Sichtbar(feld).Text.Trim();
 			return text == "" ? null : text;
+		}
+
+		/// <summary>Die Seite Stammdaten: die Nummern unter „Offene Rechnungen“, sobald sie dastehen.</summary>
+		private static string OffeneRechnungen(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailStammdatenFremd"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailOffenePostenSimple");
+			if (!raster.Visible || raster.Rows.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));
 		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
