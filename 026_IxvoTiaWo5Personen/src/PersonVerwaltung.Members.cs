@@ -126,6 +126,8 @@ namespace IxvoTia.Wo5.Personen
             PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
             FastSerializableDataSet result = this.SessionOffenePostenEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePosten, DataSetKey_OffenePosten);
+            // Die Stammdaten zeigen sie unter „Offene Rechnungen“.
+            AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePostenSimple);
         }
 
         // Die Kunden eines Vertreters: Personen, deren Beziehung auf den Vertreter zeigt.
@@ -184,10 +186,11 @@ namespace IxvoTia.Wo5.Personen
             }
         }
 
-        // Die Detaildaten werden erst geladen, wenn ihre Seite gewählt wird.
+        // Die Detaildaten werden erst geladen, wenn ihre Seite gewählt wird; die Knöpfe der Detailleiste richten sich nach ihr.
         private void OkNavigatorDetail_Selected(object sender, KryptonPageEventArgs e)
         {
             UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
+            SetAdditionalDetailButtons(e.Item.Name);
         }
 
         private void OkNavigatorDetail_SelectedPageChanged(object sender, EventArgs e)
