@@ -290,6 +290,7 @@ namespace IxvoTia.Wo5.Personen {
             BindFixedChoice(Bewertung, DB_Bewertung, "ValueObject", "TPersonBewertung_FixedChoice", 1);
             BindFixedChoice(Zahlungsziel, MainSource, "VorgangZahlungsZiel_ChoiceID", "TVorgangZahlungsZiel_Choice", null);
             BindFixedChoice(Skonto, MainSource, "VorgangSkonto_ChoiceID", "TVorgangSkonto_Choice", null);
+            BindGruppen();
 
             // PersonTypeID is odd here (1, 3 or 5). This overwrites the even key copied from the
             // template, so the new record gets the actual record type instead of the
@@ -311,6 +312,24 @@ namespace IxvoTia.Wo5.Personen {
             cbx.DisplayMember = "Bezeichnung";
             cbx.ValueMember = TableName.Substring(1) + "ID";
             cbx.DataBindings.Add("SelectedValue", Source, Member, true, DataSourceUpdateMode.OnPropertyChanged, NullValue);
+        }
+
+        /// <summary>
+        /// Die Gruppen zeigen die Kundengruppen außer der Zeile 1 (keine Angabe; die Serienbriefe zählen jede Person zu ihr); jede angehakte
+        /// hat eine Zeile der Zuordnung der Person (die Bindung, die die fehlende Konfiguration der Maske herstellte). Auch nach „Gruppen
+        /// bearbeiten“: liest die Gruppen neu.
+        /// </summary>
+        private void BindGruppen() {
+            DataTable Zuordnung = WorkingDataSet.Tables["TPersonGruppenZuordnung"];
+            Zuordnung.Columns["PersonID"].DefaultValue = WorkingDataSet.Tables[0].Rows[0]["PersonID"];
+            var PersonGruppen = new DataTable("TPersonGruppe_FixedChoice");
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers Db = DbManager.CreateMainDbAccess("PD_Choice"))
+                Db.FillTable(PersonGruppen, "SELECT * FROM [TPersonGruppe_FixedChoice]");
+            Gruppen.DataSource = new BindingSource(PersonGruppen, null) { Sort = "Bezeichnung" };
+            Gruppen.DisplayMember = "Bezeichnung";
+            Gruppen.Filter = "[PersonGruppe_FixedChoiceID] <> 1";
+            Gruppen.CommonMember = "PersonGruppe_FixedChoiceID";
+            Gruppen.ResultDataSource = new BindingSource(Zuordnung, null);
         }
 
         /// <summary>Die Auswahl mit den Zeilen, die die Einstellungen hinter ihrem Bearbeiten-Knopf angelegt oder geändert haben.</summary>

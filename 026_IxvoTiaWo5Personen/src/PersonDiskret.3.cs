@@ -563,6 +563,8 @@ namespace IxvoTia.Wo5.Personen
                 {
                     if (cbDlg.Result != -1)
                     {
+                        // Die Liste liest die Gruppen neu, auch eine eben angelegte.
+                        BindGruppen();
                         for (int i = 0; i < Gruppen.Items.Count; i++)
                         {
                             // Every matching item is selected and checked; the last match keeps

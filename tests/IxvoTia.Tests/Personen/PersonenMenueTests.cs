@@ -89,7 +89,10 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
+			Assert.Equal("Kundengruppen|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
 			Speichern("PersonDiskret");
+			Assert.Equal("Stammkunden", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TPerson] p JOIN [TPersonGruppenZuordnung] z ON z.[PersonID]=p.[PersonID] "
+				+ "JOIN [TPersonGruppe_FixedChoice] g ON g.[PersonGruppe_FixedChoiceID]=z.[PersonGruppe_FixedChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Single()[0]);
 			Assert.Equal("4 3 991-12345-67", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID],z.[LeitwegNr] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("14 Tage 14", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Frist] FROM [TPerson] p "
@@ -116,6 +119,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("14 Tage", programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel));
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: "Skonto"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg));
+			Assert.Equal("Stammkunden|Stammkunden", programm.Lauf.ImFenster("PersonDiskret", Gruppen));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift));
 			Speichern("PersonDiskret");
 			string liste = null;
@@ -162,6 +166,52 @@ namespace IxvoTia.Tests.Personen
 			List<string> meldungen = programm.Geschlossen("Settings");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 			return programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: auswahl);
+		}
+
+		/// <summary>
+		/// Die Gruppen der offenen PersonDiskret (Seite Stammdaten): „Gruppen bearbeiten“ öffnet die Grundeinstellungen, dort „Neu“, die Gruppe
+		/// (Argument), OK, „Übernehmen“; gibt die Seite der Grundeinstellungen|die angehakten|alle Gruppen der Liste (vorher war die Liste leer
+		/// und an nichts gebunden, ihr Knopf lag unter dem Rand der Seite).
+		/// </summary>
+		private string GruppeAnlegen(string gruppe)
+		{
+			programm.Lauf.ImFenster("PersonDiskret", GruppenKnopf);
+			string seite = null;
+			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
+				seite = programm.Lauf.ImFenster("Settings", GruppeEingeben, argument: gruppe);
+			List<string> meldungen = programm.Geschlossen("Settings");
+			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			return seite + "|" + programm.Lauf.ImFenster("PersonDiskret", Gruppen);
+		}
+
+		private static string GruppenKnopf(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageStammdaten");
+			Application.DoEvents();
+			maske.BeginInvoke(new Action(Sichtbar((Button)Feld(maske, "GruppenEdit")).PerformClick));
+			return "geklickt";
+		}
+
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, die Bezeichnung (Argument), OK, „Übernehmen“; gibt ihre Seite.</summary>
+		private static string GruppeEingeben(Form f)
+		{
+			if (!(((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource) || !((Control)Feld(f, "ButtonNew")).Visible)
+				return null;
+			string seite = Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]);
+			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
+			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
+			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
+			f.BeginInvoke(new Action(((IButtonControl)Sichtbar((Control)Feld(f, "OkButtonOK"))).PerformClick));
+			return seite;
+		}
+
+		/// <summary>Die Gruppen auf der Seite Stammdaten: die angehakten|alle der Liste.</summary>
+		private static string Gruppen(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageStammdaten");
+			Application.DoEvents();
+			var gruppen = Sichtbar((CheckedListBox)Feld(maske, "Gruppen"));
+			return string.Join(",", gruppen.CheckedItems.Cast<object>().Select(gruppen.GetItemText)) + "|" + string.Join(",", gruppen.Items.Cast<object>().Select(gruppen.GetItemText));
 		}
 
 		/// <summary>Auf der Seite Rechnung den Knopf an der Auswahl des Arguments („Zahlungsziel“, „Skonto“) geklickt, sobald er zu sehen ist (öffnet die Grundeinstellungen modal).</summary>
