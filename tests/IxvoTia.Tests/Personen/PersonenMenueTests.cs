@@ -275,7 +275,8 @@ namespace IxvoTia.Tests.Personen
 		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
 		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
-		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer).
+		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
+		/// (dort stand jeder Vorgang des Kunden).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -288,7 +289,9 @@ namespace IxvoTia.Tests.Personen
 				db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Betreff", "Text", "Geloescht" },
 					new object[] { 1, kunde, DateTime.Today, "Unterlagen", @"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\pard\f0 Anbei die Unterlagen.\par}", false }, true, false);
 				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
-					new object[] { DateTime.Today, 11, 1, "R-" + kunde, kunde, firma, 119m, false }, true, false);
+					new object[] { DateTime.Today, 11, 4, "R-" + kunde, kunde, firma, 119m, false }, true, false);
+				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
+					new object[] { DateTime.Today, 3, 4, "A-" + kunde, kunde, firma, 50m, false }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal(firma, Gesucht(firma));
@@ -300,6 +303,7 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && offen == null; i++, Thread.Sleep(200))
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
 			Assert.StartsWith("R-", offen);
+			Assert.DoesNotContain("A-", offen);
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
