@@ -229,13 +229,21 @@ namespace IxvoTia.Wo5.Vorgang
                 Kopf["Datum"] = DateTime.Today;
                 Kopf["PersonID_Eigen"] = PersonID_Eigen;
                 Kopf["VorgangNummer"] = DBNull.Value;
-                if (BezugAuf_Person is TypedTableTypedKey<TPerson, int> Person && Person.TypedKey > 0)
+                if (configType == WorkingDataSetType.Copy && BezugAuf_Person is TypedTableTypedKey<TPerson, int> Person && Person.TypedKey > 0)
                     Kopf["PersonID_Fremd"] = Person.TypedKey;
                 // Ohne Währung der Vorlage die Standardwährung der Grundeinstellungen („Währung“).
                 if (Kopf["Waehrung_FixedChoiceID"] is DBNull)
                     Kopf["Waehrung_FixedChoiceID"] = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Reference_Waehrung];
             }
             Binden();
+            // Ein neuer Vorgang für den Kunden des Aufrufers (z.B. Adressen (verwalten), Seite Aufträge) wie aus der Suche: Person, Zahlungsziel
+            // und Skonto (PersonIDChanged), dann seine Anschrift in die Zeile (die Bindung zeigt mit dem Fenster die Werte der Zeile).
+            if (configType == WorkingDataSetType.Template && BezugAuf_Person is TypedTableTypedKey<TPerson, int> Kundenschluessel && Kundenschluessel.TypedKey > 0)
+            {
+                Kunde.PersonID = Kundenschluessel.TypedKey;
+                Kunde.LookupDataForPersonID();
+                KundeUebernehmen();
+            }
         }
 
         protected override SqlConditionObject<bool> GetTemplateCondition(AnyTable TableType)

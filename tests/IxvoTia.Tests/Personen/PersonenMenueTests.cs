@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
 		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
@@ -276,7 +276,8 @@ namespace IxvoTia.Tests.Personen
 		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
-		/// (dort stand jeder Vorgang des Kunden).
+		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
+		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma.
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -305,6 +306,15 @@ namespace IxvoTia.Tests.Personen
 			Assert.StartsWith("R-", offen);
 			Assert.DoesNotContain("A-", offen);
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
+			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
+			string gezeigt = null;
+			for (int i = 0; i < 100 && gezeigt == null; i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("VorgangDiskret", m => { dynamic k = Feld(m, "Kunde"); return string.IsNullOrEmpty(k.Firma) ? null : k.Firma + "|" + k.Ort; }, TimeSpan.FromSeconds(20));
+			Assert.Equal(firma + "|Essen", gezeigt);
+			programm.Lauf.ImFenster("VorgangDiskret", m => { Sichtbar((Control)Feld(m, "OkButtonOK")); ((dynamic)Feld(m, "CmdOk")).PerformExecute(); return null; }, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				Assert.Equal("2", Convert.ToString(db.ExecuteScalarExt("SELECT COUNT(*) FROM [TVorgang] WHERE [VorgangTyp_FixedChoiceID]=3 AND [Firma]=@param0", firma)));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -330,6 +340,17 @@ namespace IxvoTia.Tests.Personen
 			if (!raster.Visible || raster.Rows.Count == 0)
 				return null;
 			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));
+		}
+
+		/// <summary>Die Seite Aufträge: „Neu“, im Menü „Angebot“ (netto).</summary>
+		private static string NeuesAngebot(Form maske)
+		{
+			Sichtbar((Control)Feld(maske, "BtnNewDetail"));
+			((dynamic)Feld(maske, "CmdNewDetail")).PerformExecute();
+			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(maske, "ContextMenuDetail");
+			menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>())
+				.First(e => e.Text == "Angebot").PerformClick();
+			return null;
 		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
