@@ -327,7 +327,7 @@ namespace IxvoTia.Tests.Personen
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
 		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
-		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma.
+		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -363,8 +363,16 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal(firma + "|Essen", gezeigt);
 			programm.Lauf.ImFenster("VorgangDiskret", m => { Sichtbar((Control)Feld(m, "OkButtonOK")); ((dynamic)Feld(m, "CmdOk")).PerformExecute(); return null; }, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
+			string nummer;
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
 				Assert.Equal("2", Convert.ToString(db.ExecuteScalarExt("SELECT COUNT(*) FROM [TVorgang] WHERE [VorgangTyp_FixedChoiceID]=3 AND [Firma]=@param0", firma)));
+				nummer = Convert.ToString(db.ExecuteScalarExt("SELECT [VorgangNummer] FROM [TVorgang] WHERE [VorgangTyp_FixedChoiceID]=3 AND [Firma]=@param0 ORDER BY [VorgangID] DESC", firma));
+			}
+			string auftraege = null;
+			for (int i = 0; i < 50 && (auftraege == null || !auftraege.Split('|').Contains(nummer)); i++, Thread.Sleep(200))
+				auftraege = programm.Lauf.ImFenster("PersonVerwaltung", Auftraege);
+			Assert.Contains(nummer, auftraege.Split('|'));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -402,6 +410,10 @@ namespace IxvoTia.Tests.Personen
 				.First(e => e.Text == "Angebot").PerformClick();
 			return null;
 		}
+
+		/// <summary>Die Seite Aufträge: die Nummern ihrer Liste.</summary>
+		private static string Auftraege(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, "DGVDetailVorgaenge")).Rows.Cast<DataGridViewRow>()
+			.Where(z => !z.IsNewRow).Select(z => z.Cells["VorgangNummer"].Value));
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
 		private static string AuftraegeKnoepfe(Form maske)

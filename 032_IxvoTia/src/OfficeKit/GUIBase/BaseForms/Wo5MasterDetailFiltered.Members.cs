@@ -66,6 +66,14 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             CurrentRowSelector Selector = new CurrentRowSelector(DGV, primaryKeyColumnName);
             KitDialogResult Result;
             int ID = CmdNewEditRemote_FromGrid<TableType>(DGV, creationId, mode, Selector, RelatedID, Presets, out Result);
+            // Eine Detailliste lädt ihre Sitzung nur auf Anforderung (ohne Refresh-Dienst): ihre Seite wird vor dem Wählen neu gelesen,
+            // die übrigen Detailseiten beim nächsten Zeigen.
+            if (ID > 0 && !IsMainGrid)
+            {
+                foreach (string DetailPageName in DetailPages.Keys.ToList())
+                    ForceNextDetailPageRefresh(DetailPageName);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
+            }
             // Der Refresh, der eine neue Zeile bringt, kommt meist erst nach der Rückmeldung des Plugins: sie wird dann nach ihm gewählt.
             SelectAfterRefresh = ID > 0 && !Selector.SelectCurrentRowByKey(ID) ? Tuple.Create(DGV, (Func<bool>)(() => Selector.SelectCurrentRowByKey(ID))) : null;
             if (ID > 0 && IsMainGrid)
