@@ -90,9 +90,10 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
 			Assert.Equal("Kundengruppen|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
+			Assert.Equal("Kundengruppen|Handwerker,Stammkunden|Handwerker,Stammkunden", GruppeAnlegen("Handwerker"));
 			Speichern("PersonDiskret");
-			Assert.Equal("Stammkunden", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TPerson] p JOIN [TPersonGruppenZuordnung] z ON z.[PersonID]=p.[PersonID] "
-				+ "JOIN [TPersonGruppe_FixedChoice] g ON g.[PersonGruppe_FixedChoiceID]=z.[PersonGruppe_FixedChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Single()[0]);
+			Assert.Equal("Handwerker,Stammkunden", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TPerson] p JOIN [TPersonGruppenZuordnung] z ON z.[PersonID]=p.[PersonID] "
+				+ "JOIN [TPersonGruppe_FixedChoice] g ON g.[PersonGruppe_FixedChoiceID]=z.[PersonGruppe_FixedChoiceID] WHERE p.[Firma]='Menü Alpha GmbH' ORDER BY g.[Bezeichnung]").Rows.Cast<DataRow>().Select(r => r[0])));
 			Assert.Equal("4 3 991-12345-67", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID],z.[LeitwegNr] "
 				+ "FROM [TPerson] p JOIN [TPersonFremdZusaetze] z ON z.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows[0].ItemArray));
 			Assert.Equal("14 Tage 14", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Frist] FROM [TPerson] p "
@@ -121,13 +122,21 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("14 Tage", programm.Lauf.ImFenster("PersonDiskret", Zahlungsziel));
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", programm.Lauf.ImFenster("PersonDiskret", Gewaehlt, argument: "Skonto"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg));
-			Assert.Equal("Stammkunden|Stammkunden", programm.Lauf.ImFenster("PersonDiskret", Gruppen));
+			Assert.Equal("Handwerker,Stammkunden|Handwerker,Stammkunden", programm.Lauf.ImFenster("PersonDiskret", Gruppen));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
 				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
 			Assert.Equal("Menü Alpha AG", liste);
+			// Die Vorwahl „Gruppe: Stammkunden“ bzw. „Gruppe: Handwerker“ (vorher „no such column: TPersonGruppenZuordnung.PersonGruppe_FixedChoiceID“):
+			// nur der Kunde beider Gruppen; „Alle Fremdadressen“: beide, keiner doppelt (vorher scheiterte die Liste mit den zwei Gruppen
+			// des einen an ihrem Schlüssel: „Failed to enable constraints“).
+			Assert.Equal("Menü Alpha AG,Menü Beta KG", Gesucht("Menü", "Menü Alpha AG,Menü Beta KG"));
+			Assert.Equal("Menü Alpha AG", Vorgewaehlt("Gruppe: Stammkunden", "Menü Alpha AG"));
+			Assert.Equal("Menü Alpha AG,Menü Beta KG", Vorgewaehlt("Alle Fremdadressen", "Menü Alpha AG,Menü Beta KG"));
+			Assert.Equal("Menü Alpha AG", Vorgewaehlt("Gruppe: Handwerker", "Menü Alpha AG"));
+			Assert.Equal("Menü Alpha AG,Menü Beta KG", Vorgewaehlt("Alle Fremdadressen", "Menü Alpha AG,Menü Beta KG"));
 			Assert.Equal("Menü Beta KG", Gesucht("Menü Beta"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
@@ -463,6 +472,24 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && (erwartet != null ? liste != erwartet : liste == null || liste == "" || liste.Split(',').Any(f => !f.StartsWith(text))); i++, Thread.Sleep(200))
 				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
 			return liste;
+		}
+
+		/// <summary>Wählt in der Vorwahl über der Liste den Eintrag; gibt die Firmen der Liste, sobald sie die erwarteten zeigt (sonst die letzten).</summary>
+		private string Vorgewaehlt(string eintrag, string erwartet)
+		{
+			programm.Lauf.ImFenster("PersonVerwaltung", Vorwahl, argument: eintrag);
+			string liste = null;
+			for (int i = 0; i < 100 && liste != erwartet; i++, Thread.Sleep(200))
+				liste = programm.Lauf.ImFenster("PersonVerwaltung", Liste);
+			return liste;
+		}
+
+		/// <summary>Die Vorwahl über der Liste: der Eintrag des Arguments, wie ihre Auswahl ihn wählt.</summary>
+		private static string Vorwahl(Form maske)
+		{
+			var vorwahl = Sichtbar(((IxvoTia.Wo5.GUITools.OKPreselectBar)Feld(maske, "OkPreselectBarMaster")).OkComboBoxPreselect);
+			vorwahl.SelectedIndex = vorwahl.FindStringExact(Programmlauf.Argument);
+			return null;
 		}
 
 		/// <summary>In der Verwaltung: sucht das Argument, sobald die Suche ihre Sitzung im Hintergrund angelegt hat (sonst null).</summary>

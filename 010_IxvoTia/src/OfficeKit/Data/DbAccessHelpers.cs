@@ -628,6 +628,9 @@ namespace IxvoTia.OfficeKit.Data
                     // Ignore gilt den Spalten einer vorhandenen Tabelle; eine Tabelle ohne Spalten erhält die der Abfrage
                     // (so lesen die Auswertungen ihre Ergebnisse in eine neue Tabelle).
                     adapter.MissingSchemaAction = SchemaAction == MissingSchemaAction.Ignore && Table.Columns.Count == 0 ? MissingSchemaAction.Add : SchemaAction;
+                    // Zeilen mit gleichem Primärschlüssel führt Fill zusammen (wie unter .NET, z. B. eine Person mit zwei Gruppen
+                    // in einem Join); Monos Fill fügt sie ohne Ladeoption doppelt an und scheitert dann am Schlüssel.
+                    adapter.FillLoadOption = LoadOption.OverwriteChanges;
                     return adapter.Fill(Table);
                 }
             });
