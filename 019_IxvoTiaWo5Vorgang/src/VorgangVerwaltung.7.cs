@@ -37,7 +37,7 @@ namespace IxvoTia.Wo5.Vorgang {
                     {
                         base.Delete(DataSetKey_AboVorgaenge,
                             DGVMainABOVorgaenge, ((Control)OkNavigatorDetail.SelectedPage).Name,
-                            AnyTable.DeleteRows, (DeletedRows) => { RemoveWindowHistoryEntries(DeletedRows); },
+                            AnyTable.DeleteRows, (DeletedRows) => { RemoveWindowHistoryEntries(DeletedRows); RemoveFromLoadedHistory(DeletedRows); },
                             (RowBox) => { return GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "VorgangTyp_FixedChoiceID", ref RowBox.Rows, true); }
                         , null);
                     }
@@ -45,7 +45,7 @@ namespace IxvoTia.Wo5.Vorgang {
                     {
                         base.Delete(DataSetKey_Vorgaenge,
                             DGVMainVorgaenge, ((Control)OkNavigatorDetail.SelectedPage).Name,
-                            AnyTable.DeleteRows, (DeletedRows) => { RemoveWindowHistoryEntries(DeletedRows); },
+                            AnyTable.DeleteRows, (DeletedRows) => { RemoveWindowHistoryEntries(DeletedRows); RemoveFromLoadedHistory(DeletedRows); },
                             (RowBox) => { return GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "VorgangTyp_FixedChoiceID", ref RowBox.Rows, true); }, null);
                     }
                 }
@@ -169,6 +169,24 @@ namespace IxvoTia.Wo5.Vorgang {
                     IxvoTia.OfficeKit.HistoryService.WindowHistoryPusher.RemoveEntry(WindowKey, PKeyJoin);
                 }
             }
+        }
+
+        /// <summary>
+        /// Takes deleted documents out of the chains of the history page when it is loaded. Deleting only marks a document
+        /// (Geloescht) and its chain rows stay; the history reads only documents not deleted, but its refresh service hears
+        /// nothing of the mark, so the detail list showed the document until the list was opened again.
+        /// </summary>
+        private void RemoveFromLoadedHistory(Dictionary<String, List<DataRow>> DeletedRows)
+        {
+            FastSerializableDataSet History = GetDataSet(DataSetKey_History);
+            if (History == null || !DeletedRows.TryGetValue(typeof(TVorgang).FullName, out List<DataRow> VorgangDataRows))
+                return;
+            foreach (DataRow row in VorgangDataRows)
+                foreach (DataRow ChainRow in History.Tables["TVorgangHistorieDetail"].Select(Col_ColumnName_VorgangID + " = " + row[0]))
+                {
+                    ChainRow.Delete();
+                    ChainRow.AcceptChanges();
+                }
         }
 
         #endregion

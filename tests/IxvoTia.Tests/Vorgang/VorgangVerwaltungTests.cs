@@ -407,6 +407,16 @@ namespace IxvoTia.Tests.Vorgang
 			string umbenannt = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !(umbenannt ?? "").Contains("Küche Holz, Eiche: ") && !(umbenannt ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				umbenannt = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
+			// Bei offener Historie auf "Alle Vorgänge" Entf auf A-1001 und „Ja“, zurück auf "Historie": die Kette ohne A-1001, auch in der
+			// Detailliste „Vorgänge“ (vorher stand es dort bis zum Wiederöffnen der Liste).
+			string alle = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && alle == null; Thread.Sleep(500))
+				alle = programm.Lauf.ImFenster("VorgangVerwaltung", SeiteWaehlen, argument: "Alle Vorgänge");
+			programm.Lauf.ImFenster("VorgangVerwaltung", EntfInDerListe, nurAnstossen: true, argument: "A-1001");
+			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", f => { f.DialogResult = DialogResult.Yes; return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }));
+			string ohneAngebot = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ohneAngebot ?? "").Contains("Küche Holz, Eiche: ") && !ohneAngebot.Contains("A-1001")) && !(ohneAngebot ?? "").StartsWith("Dialog"); Thread.Sleep(500))
+				ohneAngebot = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
 			// Seite „ABO Rechnung“, Entf auf der ABO-Rechnung und „Ja“ (vorher fragte Entf dort nicht: das Raster nahm die Zeile
 			// nur aus der Ansicht, in der Datenbank blieb sie): sie steht als gelöscht in der Datenbank, auch wieder geöffnet nicht in der Liste.
 			string abo = null;
@@ -452,6 +462,8 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("Küche Holz", bezeichnung);
 			Assert.Empty(historieMeldungen);
 			Assert.Contains("Küche Holz, Eiche: A-1001,AB-1001,ABO-1,R-1001", (umbenannt ?? "").Split('\n'));
+			Assert.Contains("Küche Holz, Eiche: AB-1001,ABO-1,R-1001", (ohneAngebot ?? "").Split('\n'));
+			Assert.Contains("Liste: AB-1001,ABO-1,R-1001", (ohneAngebot ?? "").Split('\n'));
 			Assert.Contains("Küche Holz, Eiche", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Bezeichnung] FROM [TVorgangHistorie]").Rows.Cast<DataRow>().Select(r => r[0]));
 			string[] liste = zeilen.Split('\n');
 			Assert.Contains("Angebot_netto|A-1001|fertig|119.00", liste.Select(z => z.Replace(',', '.')));
