@@ -282,6 +282,8 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// <summary>
 		/// Job: die Liste des Schriftverkehrs als PDF. „Schriftverkehr (verwalten)“, im Menü von „Drucken“ „Liste als PDF“: der
 		/// Druckdialog zeigt die Ausgabe PDF (vorher endete der Eintrag in „Diese Ausgabe-Art wird nicht unterstützt.“), „Abbrechen“.
+		/// Noch einmal mit dem Formular „Standard“ und „OK“, im Dateidialog ein Dateiname: die Datei hält den Brief (vorher fragte der
+		/// Druck-Manager „Angeforderter Bericht existiert nicht…“, und es entstand nichts).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_Liste_als_PDF_aus_dem_Menue_von_Drucken()
@@ -300,6 +302,17 @@ namespace IxvoTia.Tests.Korrespondenz
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			}
 			Assert.True(ausgabe == "PDF", "Ausgabe: " + ausgabe + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Schriftverkehr.pdf"), formular = null;
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Druckmenue, nurAnstossen: true, argument: "Liste als PDF");
+			for (DateTime bis = DateTime.Now.AddSeconds(60); !System.IO.File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { formular = programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero) ?? formular; } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("DialogForm", PrintManager.DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			Assert.True(System.IO.File.Exists(datei), "keine Datei. Formular: " + formular + ". Meldungen: " + string.Join(" | ", meldungen));
+			Assert.Equal("Standard", formular);
+			Assert.Contains(betreff, System.IO.File.ReadAllText(datei));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
