@@ -210,6 +210,10 @@ namespace IxvoTia.Tests.Buchhaltung
 			// „InventurDetail“, „Inventur“).
 			Assert.Equal("SperrPic|Geändert|Beschreibung|Beschriftung|Sperrdatum|Netto EK gesamt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainInventurliste"));
 			Assert.Equal("Artikelnummer|Bezeichnung|Bestand berechnet|Bestand in Lager|Netto EK|MWSt", programm.Lauf.ImFenster("InventurlistenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailInventurlisteneintraege"));
+			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, die Datei hält die Liste (vorher „Angeforderter Bericht existiert nicht…“, keine Datei).
+			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Inventurlisten.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "InventurlistenVerwaltung", "CreateCMI_MasterPrint", datei));
+			Assert.Contains("Inventur " + nummer, System.IO.File.ReadAllText(datei));
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der markierte Datensatz gelöscht werden?", programm.Warten("MessageBoxForm", Ja));
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && programm.Lauf.ImFenster("InventurlistenVerwaltung", Beschreibungen).Split('|').Contains("Inventur " + nummer); )

@@ -537,6 +537,11 @@ namespace IxvoTia.Tests.Buchhaltung
 				// Die Einträge ohne Schlüssel und innere Spalten (vorher vorn „KassenBuchDetail“, „KassenBuch“, weiter rechts Historie,
 				// Zeitstempel, Löschvermerk, Benutzer und die errechneten Spalten der Historie).
 				Assert.Equal("Datum|lfd Nummer|Beschreibung|Einnahme|Ausgabe|MWSt|Konto|Sperrdatum", programm.Lauf.ImFenster("KassenbuchVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailKassenbucheintraege"));
+				// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, die Datei hält das Buch mit seinen Positionen (vorher „Angeforderter
+				// Bericht existiert nicht…“, keine Datei).
+				string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Kassenbuecher.pdf");
+				Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "KassenbuchVerwaltung", "CreateCMI_MasterPrint", datei));
+				Assert.Contains("Porto", System.IO.File.ReadAllText(datei));
 				string vorher = programm.Lauf.ImFenster("KassenbuchVerwaltung", Gezeigt);
 				// Ein Filter, der kein Buch übrig lässt: auch die Positionen darunter sind leer (unter Mono blieben die des gewählten Buchs
 				// stehen); „Alle anzeigen“ zeigt das Buch wieder mit den Positionen wie vor dem Filter.

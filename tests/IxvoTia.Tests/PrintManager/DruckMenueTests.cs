@@ -65,6 +65,35 @@ namespace IxvoTia.Tests.PrintManager
 		internal static string Speichern(Form form) => DateiWaehlen(form, Programmlauf.Argument) ? "gespeichert" : null;
 
 		/// <summary>
+		/// In der Verwaltung (fenster) „Drucken“ ▸ „Liste als PDF“ (das Menü baut die Methode menue); im Druckdialog „OK“, im Dateidialog
+		/// datei. Gibt das Formular des Druckdialogs, sobald die Datei da ist, sonst „keine Datei“ mit den Meldungen.
+		/// </summary>
+		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei)
+		{
+			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue);
+			string formular = null;
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { formular = programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero) ?? formular; } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("DialogForm", Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			return File.Exists(datei) ? formular : "keine Datei. Meldungen: " + string.Join(" | ", meldungen);
+		}
+
+		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut; klickt „Liste als PDF“.</summary>
+		private static string ListeAlsPdfKlicken(Form fenster)
+		{
+			dynamic knopf = Sichtbar((Control)Feld(fenster, "OkButtonPrintSplit"));
+			fenster.GetType().GetMethod(Programmlauf.Argument, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, null);
+			foreach (object eintrag in (IEnumerable)knopf.KitContextMenuItems.Items)
+				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Liste als PDF")
+					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+			return null;
+		}
+
+		/// <summary>
 		/// Job: eine Liste als Excel-Datei. „Adressen (verwalten)“, im Druckmenü der Hauptliste „in EXCEL Datei abspeichern“: der
 		/// Druckdialog zeigt den Bericht „Standard“, „OK“; im Dateidialog ein Dateiname. Die Datei (vom Stand-in der Engine geschrieben)
 		/// enthält den Kunden der Liste.
