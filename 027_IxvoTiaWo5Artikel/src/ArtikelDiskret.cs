@@ -163,8 +163,9 @@ namespace IxvoTia.Wo5.Artikel
             MWStWert1.TextChanged += MWStWert1_TextChanged;
             // Nothing writes the rate into MWStWert (the missing business-logic configuration did),
             // so choosing a VAT rate recalculates the prices itself. It is posted like the price
-            // edits, so it runs after the selection change has finished.
-            MWSt.SelectedIndexChanged += (s, args) => { if (Visible) BeginInvoke(new Action<string>(NeuBerechnen), "MWSt"); };
+            // edits, so it runs after the selection change has finished. Not while saving: the answer of the
+            // database merges the VAT list again, which is no choice of the user.
+            MWSt.SelectedIndexChanged += (s, args) => { if (Visible && !WorkingDataSet_IsInsideUpdate) BeginInvoke(new Action<string>(NeuBerechnen), "MWSt"); };
             EANCode.TextChanged += EANCode_TextChanged;
             BtnSpecDefaultDecimalplaces.Click += BtnSpecDefaultDecimalplaces_Click;
 

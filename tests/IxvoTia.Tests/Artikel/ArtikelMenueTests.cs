@@ -285,6 +285,20 @@ namespace IxvoTia.Tests.Artikel
 			return ArtikelMasken.Feld<Control>(verwaltung, "RtfDetailVerkauf").Text;
 		}
 
+		/// <summary>Die Nummer des gewählten Artikels der Liste (ohne gewählte Zeile null).</summary>
+		private static string Gewaehlt(Form verwaltung) => (Sichtbar(ArtikelMasken.Feld<DataGridView>(verwaltung, "DGVMainArtikel")).CurrentRow?.DataBoundItem as DataRowView)?["Nummer"] as string;
+
+		/// <summary>„Neu“ (seine Schaltfläche sichtbar), im Menü, wie es beim Aufklappen entsteht, „mit Voreinstellungen“; öffnet die Maske modal.</summary>
+		private static string NeuMitVoreinstellungen(Form verwaltung)
+		{
+			dynamic knopf = Sichtbar(ArtikelMasken.Feld<Control>(verwaltung, "OkButtonNewSplit"));
+			verwaltung.GetType().GetMethod("CreateContextMenuItems", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly).Invoke(verwaltung, new object[] { "Einzelartikel" });
+			foreach (object eintrag in (System.Collections.IEnumerable)knopf.KitContextMenuItems.Items)
+				if (eintrag is IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem e && e.Text == "mit Voreinstellungen")
+					e.PerformClick();
+			return null;
+		}
+
 		/// <summary>Ein Befehl der Verwaltung (Argument: CmdEdit, CmdDelete; seine Schaltfläche OkButtonEdit/-Delete sichtbar); öffnet ein modales Fenster.</summary>
 		private static string Befehl(Form verwaltung)
 		{
@@ -296,7 +310,8 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Artikel (neu)“: M-1 mit 20 € netto zu 7 % (die Maske rechnet brutto 21,40), gespeichert; „Artikel (verwalten)“ listet ihn
 		/// und zeigt seine Verkaufspreise in den Details; „Bearbeiten“ öffnet ihn, 30 € netto gespeichert (brutto 32,10), die Details
-		/// zeigen den neuen Preis; wieder bearbeitet, zu 19 % (Netto nach Brutto: Ja) brutto 35,70 gezeigt und gespeichert; „Löschen“
+		/// zeigen den neuen Preis; wieder bearbeitet, zu 19 % (Netto nach Brutto: Ja) brutto 35,70 gezeigt und gespeichert; „Neu“ ▸ „mit
+		/// Voreinstellungen“: der gespeicherte M-2 ist gewählt und wird bearbeitet (dann gelöscht); „Löschen“
 		/// fragt nach, mit Ja ist er aus Liste und Datenbank fort.
 		/// </summary>
 		[Fact]
@@ -387,6 +402,31 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Contains("35.70", BruttoGezeigt("35.70"));
 			Speichern("ArtikelDiskret");
 			Assert.Equal("30.00|35.70", preis());
+
+			// „Neu“ ▸ „mit Voreinstellungen“, während M-1 gewählt ist: M-2 gespeichert, die Liste wählt M-2, „Bearbeiten“ öffnet ihn (die Maske
+			// speicherte ohne die Antwort des Datenbank-Managers, meldete den vorläufigen Schlüssel 0, und die Auswahl blieb auf M-1).
+			Assert.Equal("M-1", programm.Lauf.ImFenster("ArtikelVerwaltung", Gewaehlt));
+			programm.Lauf.ImFenster("ArtikelVerwaltung", NeuMitVoreinstellungen, nurAnstossen: true);
+			Oeffnen("ArtikelDiskret", "Artikelnummer=M-2|Bezeichnung=Zweiter Menüartikel");
+			Speichern("ArtikelDiskret");
+			string gewaehlt = null;
+			for (int i = 0; i < 50 && gewaehlt != "M-2"; i++, Thread.Sleep(200))
+				gewaehlt = programm.Lauf.ImFenster("ArtikelVerwaltung", Gewaehlt);
+			Assert.Equal("M-2", gewaehlt);
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
+			string geoeffnet = null;
+			for (int i = 0; i < 50 && geoeffnet != "M-2"; i++, Thread.Sleep(200))
+				geoeffnet = programm.Lauf.ImFenster("ArtikelDiskret", m => m.Visible ? ArtikelMasken.Feld<Control>(m, "Artikelnummer").Text : null);
+			Assert.Equal("M-2", geoeffnet);
+			programm.Lauf.ImFenster("ArtikelDiskret", MaskeAbbrechen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelDiskret"));
+			// M-2 wieder gelöscht, dann M-1.
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
+			Assert.StartsWith("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: "DGVMainArtikel|Nummer").Split(',').Contains("M-2"); i++)
+				Thread.Sleep(200);
+			Assert.Empty(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Nummer] FROM [TArtikel] WHERE [Nummer]='M-2'").Rows);
+			Assert.NotNull(programm.Lauf.ImFenster("ArtikelVerwaltung", Markieren, argument: "M-1"));
 
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.StartsWith("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));

@@ -75,16 +75,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         private Tuple<OKGrid, Func<bool>> SelectAfterRefresh;
 
-        /// <summary>Nach dem Refresh eines DataSets: wählt die von NewEdit vorgemerkte Zeile, wenn ihr Grid an diesem DataSet hängt.</summary>
+        /// <summary>Nach dem Refresh eines DataSets: wählt die von NewEdit vorgemerkte Zeile, wenn ihr Grid an diesem DataSet hängt (bis ein Refresh sie bringt).</summary>
         private void SelectNewRowAfterRefresh(string DataSetKey)
         {
             var Pending = SelectAfterRefresh;
             if (Pending != null && DataSetKey2BindingSourceToDataGridMappings.TryGetValue(DataSetKey, out var Mappings)
-                && Mappings.Values.Any(Mapping => Mapping.Grid == Pending.Item1))
-            {
+                && Mappings.Values.Any(Mapping => Mapping.Grid == Pending.Item1) && Pending.Item2())
                 SelectAfterRefresh = null;
-                Pending.Item2();
-            }
         }
 
         /// <summary>
