@@ -172,6 +172,10 @@ namespace IxvoTia.Wo5.Personen
             this.ZahlungsverkehrKontoToControlBinder.ExposedBindingDetails.AddRange(new[] { this.DB_StandardWährung, this.DB_Bank, this.DB_BLZ, this.DB_Konto, this.DB_KontoBeschreibung, this.DB_KontoInhaber, this.DB_IBAN, this.DB_BIC, this.DB_MandatsrefNr });
             foreach (var Feld in new[] { new { Name = "Inhaber", DB = this.DB_KontoInhaber }, new { Name = "BLZ", DB = this.DB_BLZ }, new { Name = "Bank", DB = this.DB_Bank }, new { Name = "Kontonummer", DB = this.DB_Konto }, new { Name = "IBAN", DB = this.DB_IBAN }, new { Name = "BIC", DB = this.DB_BIC }, new { Name = "MandatsrefNr", DB = this.DB_MandatsrefNr } })
                 this.Konto.DataBindings.Add(Feld.Name, Feld.DB, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, "");
+            // Der Vertreter (Seite „Konto und Vertreter“) an die Beziehung der Person zu ihm (PersonID_Related), wie die Verwaltung sie liest.
+            this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "PersonRelationZuPersonToControlBinder.DataSource", Owner = this.PersonRelationZuPersonToControlBinder, Property = "DataSource" });
+            this.PersonRelationZuPersonToControlBinder.ExposedBindingDetails.Add(this.DB_PersonID_Related);
+            this.Vertreter.DataBindings.Add("PersonID", this.DB_PersonID_Related, "ValueObject", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged, -1);
             // Die Lieferanschrift (Seite „Lieferadresse“) an die Adresse der Person vom Typ 1 (so liest sie die Verwaltung) über ihre DetailBindings.
             this.lateBinder1.BindingProperties.Add(new GUIPropertyAccess { Name = "KorrespondenzToControlBinder.DataSource", Owner = this.KorrespondenzToControlBinder, Property = "DataSource" });
             this.KorrespondenzToControlBinder.Filter = "[PersonAdresseTyp_FixedChoiceID]=1";

@@ -54,7 +54,7 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// Im Auswahlfenster der Schnellsuche am Suchfeld, sobald es bedienbar ist: die Firmen der gelisteten Personen; die Zeile der Firma
 		/// (Argument) gewählt und OK.
 		/// </summary>
-		private static string EmpfaengerWaehlen(Form fenster)
+		internal static string EmpfaengerWaehlen(Form fenster)
 		{
 			Button ok = fenster.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
 			var zeilen = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().ToList();

@@ -67,7 +67,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung, Leitweg-ID, die aus der Rechnungsanschrift übernommene Lieferanschrift und ein über den Knopf der Auswahl angelegtes
-		/// Zahlungsziel und Skonto gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
+		/// Zahlungsziel und Skonto und der Vertreter über das Suchfeld seiner Seite gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
@@ -90,7 +90,11 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
 			Assert.Equal("Kundengruppen|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
+			// Vorher fand die Suche des Vertreters nichts (ihre Datensatzbeschreibung fehlte), und seine Wahl war an nichts gebunden.
+			Assert.Equal("Menü Vertrieb West, Wolf", VertreterGewaehlt("Menü Vertrieb West"));
 			Speichern("PersonDiskret");
+			Assert.Equal("Menü Vertrieb West", Db.Tabelle(programm.Lauf.MandantDb, "SELECT v.[Firma] FROM [TPerson] p JOIN [TPersonRelationZuPerson] r ON r.[PersonID]=p.[PersonID] "
+				+ "JOIN [TPerson] v ON v.[PersonID]=r.[PersonID_Related] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Single()[0]);
 			Assert.Equal("Stammkunden", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TPerson] p JOIN [TPersonGruppenZuordnung] z ON z.[PersonID]=p.[PersonID] "
 				+ "JOIN [TPersonGruppe_FixedChoice] g ON g.[PersonGruppe_FixedChoiceID]=z.[PersonGruppe_FixedChoiceID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Single()[0]);
 			Assert.Equal("4 3 991-12345-67", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID],z.[LeitwegNr] "
@@ -123,6 +127,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg));
 			Assert.Equal("Stammkunden|Stammkunden", programm.Lauf.ImFenster("PersonDiskret", Gruppen));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift));
+			Assert.Equal("Menü Vertrieb West, Wolf", programm.Lauf.ImFenster("PersonDiskret", Vertreter));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -538,6 +543,40 @@ namespace IxvoTia.Tests.Personen
 			if (Programmlauf.Argument != null)
 				Sichtbar((Control)Feld(maske, "LeitwegID")).Text = Programmlauf.Argument;
 			return ((Control)Feld(maske, "LeitwegID")).Text;
+		}
+
+		/// <summary>
+		/// Der Vertreter der offenen PersonDiskret, wie ein Benutzer ihn wählt: auf der Seite „Konto und Vertreter“ der Anfang seiner Firma
+		/// ins Suchfeld (Suche in Feld „Firma,PLZ“), im Auswahlfenster seine Zeile und OK; gibt die Kurzadresse, die die Maske dann zeigt.
+		/// </summary>
+		private string VertreterGewaehlt(string firma)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 5, firma, "Wolf", false }, true, false);
+			programm.Lauf.ImFenster("PersonDiskret", m =>
+			{
+				((dynamic)Feld(m, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(m, "PageKontoUndVertreter");
+				Application.DoEvents();
+				Sichtbar((Control)Feld(Feld(m, "Vertreter"), "Suchfeld")).Text = Programmlauf.Argument;
+				return null;
+			}, nurAnstossen: true, argument: firma.Substring(0, 8));
+			string gelistet = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gelistet == null && DateTime.Now < bis; Thread.Sleep(200))
+				gelistet = programm.Lauf.ImFenster("SearchWindow", Korrespondenz.KorrespondenzMenueTests.EmpfaengerWaehlen, argument: firma);
+			Assert.Equal(firma, gelistet);
+			programm.Geschlossen("SearchWindow");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && string.IsNullOrEmpty(gezeigt); i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("PersonDiskret", Vertreter);
+			return gezeigt;
+		}
+
+		/// <summary>Die Kurzadresse des Vertreters auf der Seite „Konto und Vertreter“.</summary>
+		private static string Vertreter(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageKontoUndVertreter");
+			object vertreter = Feld(maske, "Vertreter");
+			return (string)vertreter.GetType().GetProperty("InfoAnschrift").GetValue(vertreter);
 		}
 
 		/// <summary>Die Lieferanschrift auf der Seite Lieferadresse: mit Argument über den Knopf „Daten aus Rechnungsanschrift“ übernommen;
