@@ -440,16 +440,16 @@ namespace IxvoTia.Wo5.Personen
             return base.UpdateDataSet(DataSetKey, RefreshType);
         }
 
-        // The master data page draws its panes, accounts and groups included, from the data set
+        // The master data pages draw their panes, accounts and groups included, from the data set
         // only when the selected person changes. A refresh often arrives after an edit call has
         // already redrawn the page (it comes from the background), so the page is drawn again
         // once the refresh is merged.
         protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
         {
             base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
-            if (DataSetKey == DataSetKey_PersonenFremd && !IsDisposed)
+            if ((DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen) && !IsDisposed)
             {
-                ForceNextDetailPageRefresh(PageName_PageDetailStammdatenFremd);
+                ForceNextDetailPageRefresh(DataSetKey == DataSetKey_PersonenFremd ? PageName_PageDetailStammdatenFremd : PageName_PageDetailStammdatenEigen);
                 UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, string.Empty);
             }
         }

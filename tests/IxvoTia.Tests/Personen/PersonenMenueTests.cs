@@ -71,7 +71,8 @@ namespace IxvoTia.Tests.Personen
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
-		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten.
+		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten. Die Seite EigeneDaten zeigt
+		/// ein mit „Bearbeiten“ angelegtes Konto nach dem Speichern unter „Konten“.
 		/// </summary>
 		[Fact]
 		public void Kunden_und_Lieferant_aus_dem_Menue_gespeichert_in_der_Verwaltung_gesucht_bearbeitet_geloescht()
@@ -150,6 +151,18 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Muster GmbH", eigene);
 			// Ebenso ohne Schlüssel und Typ (vorher „Person“ und „PersonTyp“ vorn).
 			Assert.StartsWith("Standard|Anrede|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenEigen"));
+			// Mit „Bearbeiten“ ein Konto angelegt und gespeichert: die Seite zeigt es unter „Konten“ (vorher erst nach erneutem Öffnen der Liste).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { ((dynamic)Feld(m, "CmdEdit")).PerformExecute(); return null; }, nurAnstossen: true);
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
+				Thread.Sleep(200);
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigenKontoIntern", KontoEingeben, argument: "Verwaltungskonto|Muster GmbH|DE12500105170648489890|INGDDEFFXXX") == null; i++)
+				Thread.Sleep(200);
+			programm.Geschlossen("PersonEigenKontoIntern");
+			Speichern("PersonEigen");
+			string konten = null;
+			for (int i = 0; i < 100 && konten?.Contains("Verwaltungskonto") != true; i++, Thread.Sleep(200))
+				konten = programm.Lauf.ImFenster("PersonVerwaltung", m => Sichtbar((Control)Feld(m, "RtfDetailEigenKonto")).Text);
+			Assert.Contains("Verwaltungskonto", konten);
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
