@@ -279,6 +279,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
                 if (mMapping != null)
                 {
+                    // Die Schlüssel der Einträge liest der Code mit ihrem Namen (Auswahl, Vordruck, Konto); das Raster zeigt sie nicht.
+                    if (i == 0)
+                        foreach (string Innen in new[] { TagesDrucklisteID, "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "VorgangID", "ZahlungsverkehrKontoID" })
+                            mDetailTable.Columns[Innen].ColumnMapping = MappingType.Hidden;
                     Sources[i] = mMapping.BindToData(Data);
 
                     // Only the first table gets a search session and a filter drop-down. Every

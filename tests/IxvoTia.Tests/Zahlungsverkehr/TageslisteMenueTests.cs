@@ -310,6 +310,9 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			for (DateTime bis = DateTime.Now.AddSeconds(60); nummern == null && DateTime.Now < bis; Thread.Sleep(500))
 				nummern = programm.Lauf.ImFenster("EigenueberweisungTagesliste", Eintraege, argument: nummer);
 			Assert.True(nummern != null, "nicht in der Tagesliste. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
+			// Ohne die Schlüssel der Einträge (vorher vorn TagesDruckliste|TagesDrucklisteTyp|Person|Person|Vorgang, hinten das Konto).
+			Assert.Equal("Datum|Rechnungsdatum|RechnungsNr|KundenNr|Zahlungbetrag|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X",
+				programm.Lauf.ImFenster("EigenueberweisungTagesliste", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain"));
 
 			DateTime beginn = DateTime.Now.AddSeconds(-1);
 			programm.Lauf.ImFenster("EigenueberweisungTagesliste", AnkreuzenUndDrucken, nurAnstossen: true, argument: nummer + ";" + konto);
