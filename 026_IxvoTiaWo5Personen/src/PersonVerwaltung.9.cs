@@ -160,6 +160,12 @@ namespace IxvoTia.Wo5.Personen
                 // das Raster zeigt sie nicht.
                 if (td == 0 && (DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen))
                     table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
+                // Ebenso die Schlüssel der Kunden eines Vertreters und der offenen Posten (ihre Seiten binden zuerst diese Tabellen;
+                // die nachgeladenen Zeilen kommen ebenso ohne sie, siehe RefreshDetailKundeVonVAndAttach).
+                if (td == 0 && DataSetKey == DataSetKey_KundenVonV)
+                    table.Columns["PersonID"].ColumnMapping = table.Columns["PersonID_Related"].ColumnMapping = MappingType.Hidden;
+                if (td == 0 && DataSetKey == DataSetKey_OffenePosten)
+                    table.Columns["VorgangID"].ColumnMapping = table.Columns["PersonID_Fremd"].ColumnMapping = MappingType.Hidden;
                 Sources[td] = binding.BindToData(Data);
                 // Only the first table of a data set gets a search session and a filter drop down
                 // entry.

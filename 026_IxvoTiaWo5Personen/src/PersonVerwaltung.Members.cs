@@ -125,6 +125,8 @@ namespace IxvoTia.Wo5.Personen
             PersonIDMaster = new LITERAL<int>(ID);
             PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
             FastSerializableDataSet result = this.SessionOffenePostenEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
+            // Die Schlüssel liest Bearbeiten mit ihrem Namen; die Raster zeigen sie nicht.
+            result.Tables[TableName_Vorgang].Columns["VorgangID"].ColumnMapping = result.Tables[TableName_Vorgang].Columns["PersonID_Fremd"].ColumnMapping = MappingType.Hidden;
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePosten, DataSetKey_OffenePosten);
             // Die Stammdaten zeigen sie unter „Offene Rechnungen“.
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePostenSimple);
@@ -136,6 +138,8 @@ namespace IxvoTia.Wo5.Personen
             PersonIDMaster = new LITERAL<int>(ID);
             PersonID_RelatedGleichMaster = new EQUAL<int>(PersonID_Related, PersonIDMaster);
             FastSerializableDataSet result = this.SessionKundenEinesVertreters.GetDataSet(PersonID_RelatedGleichMaster);
+            // Ebenso die Schlüssel der Kunden und ihres Vertreters.
+            result.Tables[TableName_Person].Columns["PersonID"].ColumnMapping = result.Tables[TableName_Person].Columns["PersonID_Related"].ColumnMapping = MappingType.Hidden;
             AttachDataToDetailGrid(result, TableName_Person, DGVDetailKundenVonV, DataSetKey_KundenVonV);
         }
 

@@ -140,6 +140,13 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
+			// Der Vertreter zeigt auf seiner Seite Kunden den Kunden, ohne dessen und seinen eigenen Schlüssel (vorher vorn „Person|Person“).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { dynamic navigator = Feld(m, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["Vertreter"]; return null; });
+			Assert.Equal("Menü Vertrieb West", Gesucht("Menü Vertrieb"));
+			string kunden = null;
+			for (int i = 0; i < 100 && kunden == null; i++, Thread.Sleep(200))
+				kunden = programm.Lauf.ImFenster("PersonVerwaltung", KundenDesVertreters);
+			Assert.Equal("Firma|Vorname|Nachname|Ort Menü Alpha AG", kunden);
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 
@@ -373,6 +380,8 @@ namespace IxvoTia.Tests.Personen
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
 			Assert.StartsWith("R-", offen);
 			Assert.DoesNotContain("A-", offen);
+			// Ohne die Schlüssel des Vorgangs und der Person (vorher vorn „Vorgang|Person“).
+			Assert.StartsWith("Datum|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
 			string gezeigt = null;
@@ -419,6 +428,18 @@ namespace IxvoTia.Tests.Personen
 			menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>())
 				.First(e => e.Text == "Angebot").PerformClick();
 			return null;
+		}
+
+		/// <summary>Die Seite Kunden des gewählten Vertreters: Überschriften und Firmen ihres Rasters, sobald es Zeilen zeigt.</summary>
+		private static string KundenDesVertreters(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailKundenVonV"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailKundenVonV");
+			if (!raster.Visible || raster.Rows.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText))
+				+ " " + string.Join(",", raster.Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Firma"].Value));
 		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
