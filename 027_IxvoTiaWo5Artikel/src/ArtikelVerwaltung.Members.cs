@@ -230,6 +230,8 @@ namespace IxvoTia.Wo5.Artikel
             FastSerializableDataSet FSDS = SessionArtikelEinerArtikelkombination.GetDataSet(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(
                 new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>(TableName_ArtikelSetDetail, "ArtikelID_Kopf"),
                 new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(masterID)));
+            // Die Schlüssel der Teile und der Kombination zeigt das Raster nicht (wie die Hauptliste).
+            FSDS.Tables[TableName_ArtikelSetDetail].Columns["ArtikelSetDetailID"].ColumnMapping = FSDS.Tables[TableName_ArtikelSetDetail].Columns["ArtikelID_Kopf"].ColumnMapping = System.Data.MappingType.Hidden;
             AttachDataToDetailGrid(FSDS, TableName_ArtikelSetDetail, DGVDetailArtikelAuswahl);
         }
 

@@ -655,6 +655,8 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && teile != "MKT-2,MKT-1"; i++, Thread.Sleep(200))
 				teile = programm.Lauf.ImFenster("ArtikelVerwaltung", Teile, argument: "MKT-S");
 			Assert.Equal("MKT-2,MKT-1", teile);
+			// Ohne die Schlüssel der Teile und der Kombination (vorher vorn „ArtikelSetDetail|Artikel“).
+			Assert.Equal("Position|Artikel Nr|Bezeichnung|Anzahl|Einheit", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailArtikelAuswahl"));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("ArtikelVerwaltung");
 		}
