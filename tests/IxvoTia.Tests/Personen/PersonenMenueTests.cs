@@ -67,11 +67,12 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// „Kunde (neu)“ zweimal: die Maske zeigt die nächste Nummer aus dem Kundenkreis der eigenen Firma; eine falsche E-Mail-Adresse
 		/// zeigt den Hinweis der Maske, berichtigt verschwindet er; Preisgruppe, Bewertung, Leitweg-ID, die aus der Rechnungsanschrift übernommene Lieferanschrift und ein über den Knopf der Auswahl angelegtes
-		/// Zahlungsziel und Skonto gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
+		/// Zahlungsziel und Skonto und der Vertreter über das Suchfeld seiner Seite gewählt; mit OK gespeichert trägt der Kunde seine Nummer (der Datenbank-Manager
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
-		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten.
+		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten. Die Seite EigeneDaten zeigt
+		/// ein mit „Bearbeiten“ angelegtes Konto nach dem Speichern unter „Konten“.
 		/// </summary>
 		[Fact]
 		public void Kunden_und_Lieferant_aus_dem_Menue_gespeichert_in_der_Verwaltung_gesucht_bearbeitet_geloescht()
@@ -91,7 +92,11 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
 			Assert.Equal("Kundengruppen|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
 			Assert.Equal("Kundengruppen|Handwerker,Stammkunden|Handwerker,Stammkunden", GruppeAnlegen("Handwerker"));
+			// Vorher fand die Suche des Vertreters nichts (ihre Datensatzbeschreibung fehlte), und seine Wahl war an nichts gebunden.
+			Assert.Equal("Menü Vertrieb West, Wolf", VertreterGewaehlt("Menü Vertrieb West"));
 			Speichern("PersonDiskret");
+			Assert.Equal("Menü Vertrieb West", Db.Tabelle(programm.Lauf.MandantDb, "SELECT v.[Firma] FROM [TPerson] p JOIN [TPersonRelationZuPerson] r ON r.[PersonID]=p.[PersonID] "
+				+ "JOIN [TPerson] v ON v.[PersonID]=r.[PersonID_Related] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Single()[0]);
 			Assert.Equal("Handwerker,Stammkunden", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT g.[Bezeichnung] FROM [TPerson] p JOIN [TPersonGruppenZuordnung] z ON z.[PersonID]=p.[PersonID] "
 				+ "JOIN [TPersonGruppe_FixedChoice] g ON g.[PersonGruppe_FixedChoiceID]=z.[PersonGruppe_FixedChoiceID] WHERE p.[Firma]='Menü Alpha GmbH' ORDER BY g.[Bezeichnung]").Rows.Cast<DataRow>().Select(r => r[0])));
 			Assert.Equal("4 3 991-12345-67", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[PersonPreisGruppe_FixedChoiceID],z.[PersonBewertung_FixedChoiceID],z.[LeitwegNr] "
@@ -124,6 +129,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg));
 			Assert.Equal("Handwerker,Stammkunden|Handwerker,Stammkunden", programm.Lauf.ImFenster("PersonDiskret", Gruppen));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift));
+			Assert.Equal("Menü Vertrieb West, Wolf", programm.Lauf.ImFenster("PersonDiskret", Vertreter));
 			Speichern("PersonDiskret");
 			string liste = null;
 			for (int i = 0; i < 100 && liste != "Menü Alpha AG"; i++, Thread.Sleep(200))
@@ -143,6 +149,13 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
+			// Der Vertreter zeigt auf seiner Seite Kunden den Kunden, ohne dessen und seinen eigenen Schlüssel (vorher vorn „Person|Person“).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { dynamic navigator = Feld(m, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["Vertreter"]; return null; });
+			Assert.Equal("Menü Vertrieb West", Gesucht("Menü Vertrieb"));
+			string kunden = null;
+			for (int i = 0; i < 100 && kunden == null; i++, Thread.Sleep(200))
+				kunden = programm.Lauf.ImFenster("PersonVerwaltung", KundenDesVertreters);
+			Assert.Equal("Firma|Vorname|Nachname|Ort Menü Alpha AG", kunden);
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 
@@ -154,6 +167,18 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Muster GmbH", eigene);
 			// Ebenso ohne Schlüssel und Typ (vorher „Person“ und „PersonTyp“ vorn).
 			Assert.StartsWith("Standard|Anrede|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenEigen"));
+			// Mit „Bearbeiten“ ein Konto angelegt und gespeichert: die Seite zeigt es unter „Konten“ (vorher erst nach erneutem Öffnen der Liste).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { ((dynamic)Feld(m, "CmdEdit")).PerformExecute(); return null; }, nurAnstossen: true);
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
+				Thread.Sleep(200);
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigenKontoIntern", KontoEingeben, argument: "Verwaltungskonto|Muster GmbH|DE12500105170648489890|INGDDEFFXXX") == null; i++)
+				Thread.Sleep(200);
+			programm.Geschlossen("PersonEigenKontoIntern");
+			Speichern("PersonEigen");
+			string konten = null;
+			for (int i = 0; i < 100 && konten?.Contains("Verwaltungskonto") != true; i++, Thread.Sleep(200))
+				konten = programm.Lauf.ImFenster("PersonVerwaltung", m => Sichtbar((Control)Feld(m, "RtfDetailEigenKonto")).Text);
+			Assert.Contains("Verwaltungskonto", konten);
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -364,6 +389,8 @@ namespace IxvoTia.Tests.Personen
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
 			Assert.StartsWith("R-", offen);
 			Assert.DoesNotContain("A-", offen);
+			// Ohne die Schlüssel des Vorgangs und der Person (vorher vorn „Vorgang|Person“).
+			Assert.StartsWith("Datum|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
 			string gezeigt = null;
@@ -423,6 +450,18 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Seite Aufträge: die Nummern ihrer Liste.</summary>
 		private static string Auftraege(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, "DGVDetailVorgaenge")).Rows.Cast<DataGridViewRow>()
 			.Where(z => !z.IsNewRow).Select(z => z.Cells["VorgangNummer"].Value));
+
+		/// <summary>Die Seite Kunden des gewählten Vertreters: Überschriften und Firmen ihres Rasters, sobald es Zeilen zeigt.</summary>
+		private static string KundenDesVertreters(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailKundenVonV"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailKundenVonV");
+			if (!raster.Visible || raster.Rows.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText))
+				+ " " + string.Join(",", raster.Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Firma"].Value));
+		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
 		private static string AuftraegeKnoepfe(Form maske)
@@ -577,6 +616,40 @@ namespace IxvoTia.Tests.Personen
 			if (Programmlauf.Argument != null)
 				Sichtbar((Control)Feld(maske, "LeitwegID")).Text = Programmlauf.Argument;
 			return ((Control)Feld(maske, "LeitwegID")).Text;
+		}
+
+		/// <summary>
+		/// Der Vertreter der offenen PersonDiskret, wie ein Benutzer ihn wählt: auf der Seite „Konto und Vertreter“ der Anfang seiner Firma
+		/// ins Suchfeld (Suche in Feld „Firma,PLZ“), im Auswahlfenster seine Zeile und OK; gibt die Kurzadresse, die die Maske dann zeigt.
+		/// </summary>
+		private string VertreterGewaehlt(string firma)
+		{
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 5, firma, "Wolf", false }, true, false);
+			programm.Lauf.ImFenster("PersonDiskret", m =>
+			{
+				((dynamic)Feld(m, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(m, "PageKontoUndVertreter");
+				Application.DoEvents();
+				Sichtbar((Control)Feld(Feld(m, "Vertreter"), "Suchfeld")).Text = Programmlauf.Argument;
+				return null;
+			}, nurAnstossen: true, argument: firma.Substring(0, 8));
+			string gelistet = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gelistet == null && DateTime.Now < bis; Thread.Sleep(200))
+				gelistet = programm.Lauf.ImFenster("SearchWindow", Korrespondenz.KorrespondenzMenueTests.EmpfaengerWaehlen, argument: firma);
+			Assert.Equal(firma, gelistet);
+			programm.Geschlossen("SearchWindow");
+			string gezeigt = null;
+			for (int i = 0; i < 50 && string.IsNullOrEmpty(gezeigt); i++, Thread.Sleep(200))
+				gezeigt = programm.Lauf.ImFenster("PersonDiskret", Vertreter);
+			return gezeigt;
+		}
+
+		/// <summary>Die Kurzadresse des Vertreters auf der Seite „Konto und Vertreter“.</summary>
+		private static string Vertreter(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageKontoUndVertreter");
+			object vertreter = Feld(maske, "Vertreter");
+			return (string)vertreter.GetType().GetProperty("InfoAnschrift").GetValue(vertreter);
 		}
 
 		/// <summary>Die Lieferanschrift auf der Seite Lieferadresse: mit Argument über den Knopf „Daten aus Rechnungsanschrift“ übernommen;
