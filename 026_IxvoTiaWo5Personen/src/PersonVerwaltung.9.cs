@@ -160,6 +160,11 @@ namespace IxvoTia.Wo5.Personen
                 // das Raster zeigt sie nicht.
                 if (td == 0 && (DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen))
                     table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
+                // Ebenso Schlüssel, Typ, Person und Löschvermerk der Detaillisten (Auswahl nach Neu und Bearbeiten, Kontextmenü).
+                if (td == 0 && (DataSetKey == DataSetKey_Vorgaenge || DataSetKey == DataSetKey_Umsaetze || DataSetKey == DataSetKey_OffenePosten || DataSetKey == DataSetKey_Korrespondenz || DataSetKey == DataSetKey_KundenVonV))
+                    foreach (string innen in new[] { "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Geloescht", "KorrespondenzID", "KorrespondenzTyp_FixedChoiceID", "PersonID", "PersonID_Related" })
+                        if (table.Columns.Contains(innen))
+                            table.Columns[innen].ColumnMapping = MappingType.Hidden;
                 Sources[td] = binding.BindToData(Data);
                 // Only the first table of a data set gets a search session and a filter drop down
                 // entry.

@@ -126,7 +126,8 @@ namespace IxvoTia.Wo5.Personen
             PersonID_FremdDetailGleichMaster = new EQUAL<int>(PersonID_FremdDetailVorgang, PersonIDMaster);
             FastSerializableDataSet result = this.SessionOffenePostenEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster);
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePosten, DataSetKey_OffenePosten);
-            // Die Stammdaten zeigen sie unter „Offene Rechnungen“.
+            // Die Stammdaten zeigen sie unter „Offene Rechnungen“ (ohne Schlüssel und Person, wie die Seite Offene Posten).
+            result.Tables[TableName_Vorgang].Columns["VorgangID"].ColumnMapping = result.Tables[TableName_Vorgang].Columns["PersonID_Fremd"].ColumnMapping = MappingType.Hidden;
             AttachDataToDetailGrid(result, TableName_Vorgang, DGVDetailOffenePostenSimple);
         }
 

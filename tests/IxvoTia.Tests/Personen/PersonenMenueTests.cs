@@ -327,7 +327,8 @@ namespace IxvoTia.Tests.Personen
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
 		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
-		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste).
+		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
+		/// ohne Schlüssel, Typ, Person und Löschvermerk.
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -355,6 +356,7 @@ namespace IxvoTia.Tests.Personen
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
 			Assert.StartsWith("R-", offen);
 			Assert.DoesNotContain("A-", offen);
+			Assert.Equal("Datum|VorgangNummer|BetragZahlung|BetragGezahlt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
 			string gezeigt = null;
@@ -373,6 +375,8 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 50 && (auftraege == null || !auftraege.Split('|').Contains(nummer)); i++, Thread.Sleep(200))
 				auftraege = programm.Lauf.ImFenster("PersonVerwaltung", Auftraege);
 			Assert.Contains(nummer, auftraege.Split('|'));
+			// Die Liste ohne Schlüssel, Typ, Person und Löschvermerk (vorher „Vorgang|VorgangTyp|Person|…|Geloescht“).
+			Assert.Equal("Datum|VorgangNummer|BetragGesamt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
