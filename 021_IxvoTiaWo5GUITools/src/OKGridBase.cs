@@ -1755,6 +1755,16 @@ namespace IxvoTia.Wo5.GUITools
 			base.OnCellClick(e);
 		}
 
+		/// <summary>
+		/// A double click often opens a mask modally: the mouse the grid took on the click is released first
+		/// (under Mono the grid kept it, and a mask of another plug-in got no mouse click).
+		/// </summary>
+		protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)
+		{
+			Capture = false;
+			base.OnCellDoubleClick(e);
+		}
+
 		string CellNavigationInfo
 		{
 			get

@@ -328,7 +328,7 @@ namespace IxvoTia.Tests.Personen
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
 		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
-		/// ohne Schlüssel, Typ, Person und Löschvermerk.
+		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -377,6 +377,17 @@ namespace IxvoTia.Tests.Personen
 			Assert.Contains(nummer, auftraege.Split('|'));
 			// Die Liste ohne Schlüssel, Typ, Person und Löschvermerk (vorher „Vorgang|VorgangTyp|Person|…|Geloescht“).
 			Assert.Equal("Datum|VorgangNummer|BetragGesamt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
+			// Am Bildschirm (xdotool) das Angebot mit Doppelklick geöffnet und mit der Maus auf „Abbrechen“ geklickt: die Maske schließt
+			// (vorher hielt das Raster die Maus, die Maske bekam keinen Mausklick).
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonVerwaltung", AuftragAmBildschirm, argument: nummer)} click --repeat 2 --delay 80 1");
+			string abbrechen = programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				Control knopf = Sichtbar((Control)Feld(m, "OkButtonCancel"));
+				Point mitte = knopf.PointToScreen(new Point(knopf.Width / 2, knopf.Height / 2));
+				return mitte.X + " " + mitte.Y;
+			}, TimeSpan.FromSeconds(20));
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {abbrechen} sleep 1 click 1");
+			programm.Geschlossen("VorgangDiskret");
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -418,6 +429,17 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Seite Aufträge: die Nummern ihrer Liste.</summary>
 		private static string Auftraege(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, "DGVDetailVorgaenge")).Rows.Cast<DataGridViewRow>()
 			.Where(z => !z.IsNewRow).Select(z => z.Cells["VorgangNummer"].Value));
+
+		/// <summary>Die Seite Aufträge: die Bildschirmmitte der ersten sichtbaren Zelle des Vorgangs mit der Nummer des Arguments („x y“ für xdotool).</summary>
+		private static string AuftragAmBildschirm(Form maske)
+		{
+			var liste = Sichtbar((DataGridView)Feld(maske, "DGVDetailVorgaenge"));
+			DataGridViewCell zelle = liste.Rows.Cast<DataGridViewRow>().First(z => Equals(z.Cells["VorgangNummer"].Value, Programmlauf.Argument)).Cells
+				.Cast<DataGridViewCell>().First(c => c.Visible);
+			Rectangle rechteck = liste.GetCellDisplayRectangle(zelle.ColumnIndex, zelle.RowIndex, true);
+			Point mitte = liste.PointToScreen(new Point(rechteck.X + rechteck.Width / 2, rechteck.Y + rechteck.Height / 2));
+			return mitte.X + " " + mitte.Y;
+		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
 		private static string AuftraegeKnoepfe(Form maske)
