@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "KorrespondenzDiskret", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
 		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
@@ -323,7 +323,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text
 		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
-		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
+		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext), „Bearbeiten“ öffnet ihn (vorher eine Meldung). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
 		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
@@ -351,6 +351,11 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
 				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
 			Assert.Equal("Anbei die Unterlagen.", text);
+			// „Bearbeiten“ der Seite öffnet den Brief (vorher „There was no valid Korrespondenz-Typ for the selected Data.“).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { Sichtbar((Control)Feld(m, "BtnEditDetail")); ((dynamic)Feld(m, "CmdEditDetail")).PerformExecute(); return null; }, nurAnstossen: true);
+			Assert.Equal("Unterlagen", programm.Lauf.ImFenster("KorrespondenzDiskret", m => ((Control)Feld(m, "Betreff")).Text, TimeSpan.FromSeconds(20)));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m => { Sichtbar((Control)Feld(m, "OkButtonCancel")); m.DialogResult = DialogResult.Cancel; m.Close(); return null; }, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
 			string offen = null;
 			for (int i = 0; i < 100 && offen == null; i++, Thread.Sleep(200))
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
