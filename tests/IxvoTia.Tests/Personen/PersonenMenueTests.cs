@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "KorrespondenzDiskret", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
 		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
@@ -357,11 +357,12 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>
 		/// Job: der Schriftverkehr eines Kunden auf der Seite Schriftverkehr von „Adressen (verwalten)“. Ein Brief des Kunden (sein Text
 		/// als Rtf gespeichert, wie die Maske ihn schreibt); der Kunde in der Verwaltung gesucht, die Seite Schriftverkehr gewählt: das
-		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
+		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext), „Bearbeiten“ öffnet ihn (vorher eine Meldung). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
 		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
-		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste).
+		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
+		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -384,13 +385,18 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
 				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
 			Assert.Equal("Anbei die Unterlagen.", text);
+			// „Bearbeiten“ der Seite öffnet den Brief (vorher „There was no valid Korrespondenz-Typ for the selected Data.“).
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { Sichtbar((Control)Feld(m, "BtnEditDetail")); ((dynamic)Feld(m, "CmdEditDetail")).PerformExecute(); return null; }, nurAnstossen: true);
+			Assert.Equal("Unterlagen", programm.Lauf.ImFenster("KorrespondenzDiskret", m => ((Control)Feld(m, "Betreff")).Text, TimeSpan.FromSeconds(20)));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m => { Sichtbar((Control)Feld(m, "OkButtonCancel")); m.DialogResult = DialogResult.Cancel; m.Close(); return null; }, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
 			string offen = null;
 			for (int i = 0; i < 100 && offen == null; i++, Thread.Sleep(200))
 				offen = programm.Lauf.ImFenster("PersonVerwaltung", OffeneRechnungen);
 			Assert.StartsWith("R-", offen);
 			Assert.DoesNotContain("A-", offen);
 			// Ohne die Schlüssel des Vorgangs und der Person (vorher vorn „Vorgang|Person“).
-			Assert.StartsWith("Datum|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
+			Assert.Equal("Datum|VorgangNummer|BetragZahlung|BetragGezahlt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
 			string gezeigt = null;
@@ -409,6 +415,19 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 50 && (auftraege == null || !auftraege.Split('|').Contains(nummer)); i++, Thread.Sleep(200))
 				auftraege = programm.Lauf.ImFenster("PersonVerwaltung", Auftraege);
 			Assert.Contains(nummer, auftraege.Split('|'));
+			// Die Liste ohne Schlüssel, Typ, Person und Löschvermerk (vorher „Vorgang|VorgangTyp|Person|…|Geloescht“).
+			Assert.Equal("Datum|VorgangNummer|BetragGesamt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
+			// Am Bildschirm (xdotool) das Angebot mit Doppelklick geöffnet und mit der Maus auf „Abbrechen“ geklickt: die Maske schließt
+			// (vorher hielt das Raster die Maus, die Maske bekam keinen Mausklick).
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonVerwaltung", AuftragAmBildschirm, argument: nummer)} click --repeat 2 --delay 80 1");
+			string abbrechen = programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				Control knopf = Sichtbar((Control)Feld(m, "OkButtonCancel"));
+				Point mitte = knopf.PointToScreen(new Point(knopf.Width / 2, knopf.Height / 2));
+				return mitte.X + " " + mitte.Y;
+			}, TimeSpan.FromSeconds(20));
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {abbrechen} sleep 1 click 1");
+			programm.Geschlossen("VorgangDiskret");
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -461,6 +480,17 @@ namespace IxvoTia.Tests.Personen
 				return null;
 			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText))
 				+ " " + string.Join(",", raster.Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Firma"].Value));
+		}
+
+		/// <summary>Die Seite Aufträge: die Bildschirmmitte der ersten sichtbaren Zelle des Vorgangs mit der Nummer des Arguments („x y“ für xdotool).</summary>
+		private static string AuftragAmBildschirm(Form maske)
+		{
+			var liste = Sichtbar((DataGridView)Feld(maske, "DGVDetailVorgaenge"));
+			DataGridViewCell zelle = liste.Rows.Cast<DataGridViewRow>().First(z => Equals(z.Cells["VorgangNummer"].Value, Programmlauf.Argument)).Cells
+				.Cast<DataGridViewCell>().First(c => c.Visible);
+			Rectangle rechteck = liste.GetCellDisplayRectangle(zelle.ColumnIndex, zelle.RowIndex, true);
+			Point mitte = liste.PointToScreen(new Point(rechteck.X + rechteck.Width / 2, rechteck.Y + rechteck.Height / 2));
+			return mitte.X + " " + mitte.Y;
 		}
 
 		/// <summary>Die Seite Aufträge: ob Neu und Filter der Detailleiste frei sind.</summary>
