@@ -665,9 +665,14 @@ namespace IxvoTia.Wo5.GUITools
 				return;
 			}
 
-			// WM_PRINT needs a window handle, so one is created here if the control has none yet.
+			// WM_PRINT needs a window handle, so one is created here if the control has none yet. Zuerst das des Elternfensters (eine
+			// nie gezeigte Seite): ohne es legte Mono das Fenster des Rasters außerhalb an und hängt es später nicht ein (.NET tut es).
 			if (!IsHandleCreated)
+			{
+				if (Parent != null && !Parent.IsHandleCreated)
+					_ = Parent.Handle;
 				this.CreateHandle();
+			}
 			int w = Width;
 			int h = Height;
 			var res = new Bitmap(w, h);

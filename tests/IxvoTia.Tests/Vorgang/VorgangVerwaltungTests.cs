@@ -206,6 +206,22 @@ namespace IxvoTia.Tests.Vorgang
 			return null;
 		}
 
+		/// <summary>In der Domäne des Plug-ins: wählt die Detailseite mit dem Text (Argument) und gibt, sobald sie gewählt ist, die Namen
+		/// ihrer Raster von oben nach unten, wenn jedes auf dem Bildschirm in der Seite steht; vorher null.</summary>
+		private static string DetailseiteRaster(Form liste)
+		{
+			Type typ = liste.GetType();
+			while (typ.GetField("OkNavigatorDetail", Intern) == null) typ = typ.BaseType;
+			var navigator = (TabControl)typ.GetField("OkNavigatorDetail", Intern).GetValue(liste);
+			TabPage seite = ImPlugin.Sichtbar(navigator).TabPages.Cast<TabPage>().Single(p => p.Text == Programmlauf.Argument);
+			if (navigator.SelectedTab != seite)
+			{
+				navigator.GetType().GetProperty("SelectedPage").SetValue(navigator, seite);
+				return null;
+			}
+			return string.Join(" / ", seite.Controls.OfType<DataGridView>().OrderBy(r => r.Top).Select(r => ImPlugin.Sichtbar(r).Name));
+		}
+
 		/// <summary>Schließt einen offenen Dialog des Plug-ins (sonst antwortet das Hauptmenü nicht mehr) und gibt seinen Text.</summary>
 		private static string DialogSchliessen(Form liste)
 		{
@@ -379,6 +395,15 @@ namespace IxvoTia.Tests.Vorgang
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && gerollt == null; Thread.Sleep(500))
 				gerollt = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenRollen, argument: "R-1001");
 			string positionen = programm.Lauf.ImFenster("VorgangVerwaltung", PositionenSpalten);
+			// Erst die Seite "Historie", zurück auf "Alle Vorgänge" und dann zum ersten Mal die Detailseite „Abzüge und Zuschläge“: beide
+			// Raster stehen auf der Seite (vorher lag das obere außerhalb, am Bildschirm blieb seine Fläche leer).
+			string historieZuerst = null, alleZuerst = null, abzuegeNachHistorie = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && historieZuerst == null; Thread.Sleep(500))
+				historieZuerst = programm.Lauf.ImFenster("VorgangVerwaltung", SeiteWaehlen, argument: "Historie");
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && alleZuerst == null; Thread.Sleep(500))
+				alleZuerst = programm.Lauf.ImFenster("VorgangVerwaltung", SeiteWaehlen, argument: "Alle Vorgänge");
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && abzuegeNachHistorie == null; Thread.Sleep(500))
+				abzuegeNachHistorie = programm.Lauf.ImFenster("VorgangVerwaltung", DetailseiteRaster, argument: "Abzüge und Zuschläge");
 			var detailseiten = new[] { "Abzüge und Zuschläge", "Mahnungsverlauf", "Autos" }.Select(seite =>
 			{
 				string spalten = null;
@@ -453,6 +478,7 @@ namespace IxvoTia.Tests.Vorgang
 			// „VorgangMahnung“, „VorgangFahrzeug“ und je „Vorgang“).
 			Assert.Equal(new[] { "Bezeichnung|Wert|Prozent / Bezeichnung|Betrag", "Datum|Stufe|Fällig|Zahlungsbetrag|Aufschlag|Gezahlt",
 				"Kennzeichen|FIN|Hersteller|Modell|Erstzulassung|Einheit|Laufleistung" }, detailseiten);
+			Assert.Equal("DGVDetailAbzuegeZuschlaege / DGVDetailAbzuegeZuschlaegeBetragsmaessig", abzuegeNachHistorie);
 			// Die Kette auf der Seite "Historie": ihre vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer), ohne
 			// das gelöschte Angebot A-1002 (vorher stand es weiter darin).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
