@@ -665,8 +665,8 @@ namespace IxvoTia.Wo5.GUITools
 				return;
 			}
 
-			// WM_PRINT needs a window handle, so one is created here if the control has none yet. Zuerst das des Elternfensters (eine
-			// nie gezeigte Seite): ohne es legte Mono das Fenster des Rasters außerhalb an und hängt es später nicht ein (.NET tut es).
+			// WM_PRINT needs a window handle, so one is created here if the control has none yet. The parent's (a page never shown)
+			// comes first: without it Mono creates the grid's window outside and never re-parents it later (.NET does).
 			if (!IsHandleCreated)
 			{
 				if (Parent != null && !Parent.IsHandleCreated)
