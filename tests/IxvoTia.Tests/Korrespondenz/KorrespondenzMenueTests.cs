@@ -302,16 +302,8 @@ namespace IxvoTia.Tests.Korrespondenz
 				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
 			}
 			Assert.True(ausgabe == "PDF", "Ausgabe: " + ausgabe + ". Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
-			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Schriftverkehr.pdf"), formular = null;
-			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Druckmenue, nurAnstossen: true, argument: "Liste als PDF");
-			for (DateTime bis = DateTime.Now.AddSeconds(60); !System.IO.File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
-			{
-				try { formular = programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero) ?? formular; } catch (TimeoutException) { }
-				try { programm.Lauf.ImFenster("DialogForm", PrintManager.DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
-				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
-			}
-			Assert.True(System.IO.File.Exists(datei), "keine Datei. Formular: " + formular + ". Meldungen: " + string.Join(" | ", meldungen));
-			Assert.Equal("Standard", formular);
+			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Schriftverkehr.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "KorrespondenzVerwaltung", "OkButtonPrintSplit_DropDown", datei));
 			Assert.Contains(betreff, System.IO.File.ReadAllText(datei));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));

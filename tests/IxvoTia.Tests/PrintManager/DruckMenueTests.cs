@@ -86,7 +86,8 @@ namespace IxvoTia.Tests.PrintManager
 		private static string ListeAlsPdfKlicken(Form fenster)
 		{
 			dynamic knopf = Sichtbar((Control)Feld(fenster, "OkButtonPrintSplit"));
-			fenster.GetType().GetMethod(Programmlauf.Argument, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, null);
+			MethodInfo methode = fenster.GetType().GetMethod(Programmlauf.Argument, BindingFlags.Instance | BindingFlags.NonPublic);
+			methode.Invoke(fenster, new object[methode.GetParameters().Length]);
 			foreach (object eintrag in (IEnumerable)knopf.KitContextMenuItems.Items)
 				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Liste als PDF")
 					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);

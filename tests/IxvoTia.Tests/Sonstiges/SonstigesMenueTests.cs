@@ -82,17 +82,6 @@ namespace IxvoTia.Tests.Sonstiges
 			return eintraege == 3 ? "3" : null;
 		}
 
-		/// <summary>Das Menü von „Drucken“ der Verwaltung, wie es beim Betreten des Schalters entsteht; klickt „Liste als PDF“.</summary>
-		private static string ListeAlsPdf(Form verwaltung)
-		{
-			Control drucken = Sichtbar((Control)Feld(verwaltung, "OkButtonPrintSplit"));
-			verwaltung.GetType().GetMethod("OkButtonPrintSplit_GotFocus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(verwaltung, new object[] { null, null });
-			object eintrag = ((System.Collections.IEnumerable)((dynamic)drucken).KitContextMenuItems.Items).Cast<object>()
-				.FirstOrDefault(e => e.GetType().GetProperty("Text")?.GetValue(e) as string == "Liste als PDF");
-			eintrag?.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
-			return eintrag == null ? "kein Eintrag" : "geklickt";
-		}
-
 		/// <summary>Die Summe der gewählten Liste in der Verwaltung.</summary>
 		private static string Summe(Form verwaltung) =>
 			Convert.ToString(((DataGridView)Feld(verwaltung, "DGVMain")).CurrentRow.Cells["_vflt2_f_GesamtSumme"].Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -140,17 +129,8 @@ namespace IxvoTia.Tests.Sonstiges
 			Assert.Equal("324.7", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Summe));
 			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, OK, ein Dateiname; die Datei hält die Liste (vorher fragte der
 			// Druck-Manager „Angeforderter Bericht existiert nicht…“, und es entstand nichts).
-			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Berechnungslisten.pdf"), formular = null;
-			var druckmeldungen = new List<string>();
-			programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", ListeAlsPdf, nurAnstossen: true);
-			for (DateTime bis = DateTime.Now.AddSeconds(60); !System.IO.File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
-			{
-				try { formular = programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero) ?? formular; } catch (TimeoutException) { }
-				try { programm.Lauf.ImFenster("DialogForm", PrintManager.DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
-				try { druckmeldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
-			}
-			Assert.True(System.IO.File.Exists(datei), "keine Datei. Formular: " + formular + ". Meldungen: " + string.Join(" | ", druckmeldungen));
-			Assert.Equal("Standard", formular);
+			string datei = System.IO.Path.Combine(programm.Lauf.Ordner, "Berechnungslisten.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "FreieBerechnungslisteVerwalten", "OkButtonPrintSplit_GotFocus", datei));
 			Assert.Contains("Dachausbau Menü", System.IO.File.ReadAllText(datei));
 			// Die Voreinstellung (ohne Beschreibung) ist keine Liste der Verwaltung (sie stand als leere Zeile darin).
 			Assert.DoesNotContain("", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Beschreibungen).Split('|'));
