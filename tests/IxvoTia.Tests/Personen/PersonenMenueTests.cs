@@ -360,7 +360,8 @@ namespace IxvoTia.Tests.Personen
 		/// Textfeld zeigt den Text des Briefs (vorher stand dort der Rtf-Quelltext). Auf der Seite Aufträge
 		/// sind Neu und Filter der Detailleiste frei (sie blieben gesperrt, ihre Rechte wurden nur beim Wechsel der Hauptseite gesetzt).
 		/// Eine Rechnung des Kunden: die Seite Stammdaten zeigt sie unter „Offene Rechnungen“ (das Raster blieb leer), sein Angebot nicht
-		/// (dort stand jeder Vorgang des Kunden). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
+		/// (dort stand jeder Vorgang des Kunden); auf der Seite Offene Posten öffnet Bearbeiten die gefilterte Offene-Posten-Liste mit ihr
+		/// (es öffnete sich nichts). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste).
 		/// </summary>
 		[Fact]
@@ -391,6 +392,19 @@ namespace IxvoTia.Tests.Personen
 			Assert.DoesNotContain("A-", offen);
 			// Ohne die Schlüssel des Vorgangs und der Person (vorher vorn „Vorgang|Person“).
 			Assert.StartsWith("Datum|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailOffenePostenSimple"));
+			// Seite Offene Posten, Bearbeiten: die gefilterte Offene-Posten-Liste mit der Rechnung (vorher öffnete sich nichts).
+			string posten = null;
+			for (int i = 0; i < 100 && posten == null; i++, Thread.Sleep(200))
+				posten = programm.Lauf.ImFenster("PersonVerwaltung", OffenePosten);
+			Assert.Equal(offen, posten);
+			programm.Lauf.ImFenster("PersonVerwaltung", m => { Sichtbar((Control)Feld(m, "BtnEditDetail")); ((dynamic)Feld(m, "CmdEditDetail")).PerformExecute(); return null; }, nurAnstossen: true);
+			string gefiltert = null;
+			for (int i = 0; i < 100 && gefiltert == null; i++, Thread.Sleep(200))
+				gefiltert = programm.Lauf.ImFenster("OffenePostenVerwaltung", m => { var r = (DataGridView)Feld(m, "DGVMainOffenePosten"); return r.Rows.Count == 0 ? null
+					: string.Join("|", Sichtbar(r).Rows.Cast<DataGridViewRow>().Select(z => ((DataRowView)z.DataBoundItem)["_ve_fs_Rechnungsnummer"])); }, TimeSpan.FromSeconds(20));
+			Assert.Equal(offen, gefiltert);
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("OffenePostenVerwaltung");
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
 			programm.Lauf.ImFenster("PersonVerwaltung", NeuesAngebot, nurAnstossen: true);
 			string gezeigt = null;
@@ -431,6 +445,17 @@ namespace IxvoTia.Tests.Personen
 			dynamic navigator = Feld(maske, "OkNavigatorDetail");
 			navigator.SelectedPage = navigator.Pages["PageDetailStammdatenFremd"];
 			var raster = (DataGridView)Feld(maske, "DGVDetailOffenePostenSimple");
+			if (!raster.Visible || raster.Rows.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));
+		}
+
+		/// <summary>Die Seite Offene Posten: die Nummern ihrer Liste, sobald sie dastehen.</summary>
+		private static string OffenePosten(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailOffenePosten"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailOffenePosten");
 			if (!raster.Visible || raster.Rows.Count == 0)
 				return null;
 			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));

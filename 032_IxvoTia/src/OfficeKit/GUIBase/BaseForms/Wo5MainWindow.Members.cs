@@ -435,7 +435,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     }
                     else
                     {
-                        using (PluginContainer<IModalUIPlugin> pluginContainer = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)loader.CreatePluginInstance(CreationID, PluginParams)))
+                        IPlugin created = loader.CreatePluginInstance(CreationID, PluginParams);
+                        // Zum Bearbeiten nimmt manches Plugin nur den Schlüssel (die gefilterte Offene-Posten-Liste): dann ohne Rückmeldung.
+                        if (created == null && Mode == CallMode.Edit_NoResult)
+                            created = loader.CreatePluginInstance(CreationID, Key);
+                        using (PluginContainer<IModalUIPlugin> pluginContainer = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)created))
                         {
                             if (pluginContainer.Plugin == null)
                                 return 0;
