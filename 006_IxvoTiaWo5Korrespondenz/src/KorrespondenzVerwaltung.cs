@@ -799,13 +799,13 @@ namespace IxvoTia.Wo5.Korrespondenz
         {
             base.FinishInitDefault_PreBinding(DataSetKey, Mappings);
 
-            // Typ (Seitenfilter), Text und Zusätze des Kurzbriefs (Vorschau), Empfänger und Löschvermerk liest der Code mit ihrem
-            // Namen aus der Zeile; das Raster zeigt sie nicht. Der Schlüssel bleibt (Auswahl über die Spalte der Liste).
+            // Schlüssel (Auswahl nach Neu und Bearbeiten über die Bindung), Typ (Seitenfilter), Text und Zusätze des Kurzbriefs
+            // (Vorschau), Empfänger und Löschvermerk liest der Code mit ihrem Namen aus der Zeile; das Raster zeigt sie nicht.
             FastSerializableDataSet Daten = GetDataSet(DataSetKey);
             if (Daten == null)
                 return;
             if (DataSetKey == DataSetKey_Korrespondenz)
-                foreach (string Innen in new[] { "KorrespondenzTyp_FixedChoiceID", "Text", "PersonID_Fremd", "Anlage", "Bitte", "PNr", "Geloescht" })
+                foreach (string Innen in new[] { "KorrespondenzID", "KorrespondenzTyp_FixedChoiceID", "Text", "PersonID_Fremd", "Anlage", "Bitte", "PNr", "Geloescht" })
                     Daten.Tables[DataSet_Korrespondenz].Columns[Innen].ColumnMapping = MappingType.Hidden;
             else if (DataSetKey == DataSetKey_KorrespondenzTextVorlagen)
                 foreach (string Innen in new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Text", "Geloescht" })

@@ -502,8 +502,8 @@ namespace IxvoTia.Wo5.Korrespondenz
             // Adds a bool column to the first table that is not part of the stored data. It holds
             // the print ticks, so its name must never match a real column.
             DataSet.Tables[0].Columns.Add(CheckColumnName, typeof(bool));
-            // Art, Gruppe, Bewertung (Symbol) und Löschvermerk der Person liest der Code aus der Zeile; das Raster zeigt sie nicht.
-            foreach (string Innen in new[] { "PersonTyp_FixedChoiceID", "Bewertung", "PersonGruppe_FixedChoiceID", "Geloescht" })
+            // Schlüssel, Art, Gruppe, Bewertung (Symbol) und Löschvermerk der Person liest der Code aus der Zeile; das Raster zeigt sie nicht.
+            foreach (string Innen in new[] { "PersonID", "PersonTyp_FixedChoiceID", "Bewertung", "PersonGruppe_FixedChoiceID", "Geloescht" })
                 DataSet.Tables[0].Columns[Innen].ColumnMapping = MappingType.Hidden;
 
             base.FinishInitDefault_PreBinding(DataSetKey, Mappings);

@@ -359,8 +359,8 @@ namespace IxvoTia.Wo5.Korrespondenz
 					// Drucken relevante Spalten
 			MDB.Tables[0].Columns.Add(CheckColumnName, typeof(Boolean));
 			MDB.Tables[0].Columns.Add(DruckAnzahlColumnName, typeof(System.Int32));
-			// Art und Personen des Eintrags (Schlüssel) zeigt das Raster nicht; die Anschrift steht daneben.
-			foreach (string Innen in new[] { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd" })
+			// Schlüssel, Art und Personen des Eintrags zeigt das Raster nicht; die Anschrift steht daneben.
+			foreach (string Innen in new[] { "TagesDrucklisteID", "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd" })
 				MDB.Tables[0].Columns[Innen].ColumnMapping = MappingType.Hidden;
 
 			base.FinishInitDefault_PreBinding(DataSetKey, Mappings);

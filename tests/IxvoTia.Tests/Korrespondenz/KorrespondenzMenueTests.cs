@@ -225,8 +225,8 @@ namespace IxvoTia.Tests.Korrespondenz
 
 			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
 			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", KurzbriefWaehlen, text));
-			// Die Liste ohne ihre inneren Spalten (vorher dazu Typ, Text als RTF, Empfänger, Anlage, Bitte, PNr, Löschvermerk).
-			Assert.Equal("Korrespondenz|Datum|Betreff|Anrede|Firma|Vorname|Nachname|Ort",
+			// Die Liste ohne ihre inneren Spalten (vorher dazu Schlüssel, Typ, Text als RTF, Empfänger, Anlage, Bitte, PNr, Löschvermerk).
+			Assert.Equal("Datum|Betreff|Anrede|Firma|Vorname|Nachname|Ort",
 				programm.Lauf.ImFenster("KorrespondenzVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKorrespondenz"));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
@@ -569,9 +569,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(new[] { "Sehr geehrte Damen und Herren,", "Sehr geehrter Herr Schulz" + zeichen + "," }, gespeichert.Rows.Cast<DataRow>().Select(r => (string)r["Anrede"]));
 			Assert.Equal(new[] { erste, zweiter }, gespeichert.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PersonID_Fremd"])));
 			Assert.Contains("Dokument.Fremddaten.Strasse = Nebenweg 2\n", IxvoTia.Tests.PrintManager.DruckTests.Druckausgabe(beginn, "Schulz" + zeichen));
-			// Die Empfänger ohne ihre inneren Spalten (vorher dazu Art, Bewertung als Zahl, Gruppe, Löschvermerk).
+			// Die Empfänger ohne ihre inneren Spalten (vorher dazu Schlüssel, Art, Bewertung als Zahl, Gruppe, Löschvermerk).
 			string raster = programm.Lauf.ImFenster("SerienKorrespondenz", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonen");
-			Assert.True(raster == "BewPic|Person|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|Strasse|PLZ|Ort|Land|Kundennummer|Fax|Email|X", raster);
+			Assert.True(raster == "BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|Strasse|PLZ|Ort|Land|Kundennummer|Fax|Email|X", raster);
 			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("SerienKorrespondenz");
 			// Danach ist die Mandantendatenbank gleich wieder beschreibbar (vorher sperrte die Konfiguration, die das Programm dabei
@@ -601,9 +601,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			}
 			Assert.True(etikett != null, "Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 			Assert.Contains("TTagesDruckliste.Strasse = Nebenweg 2\n", etikett);
-			// Die Einträge ohne Art und Personen (vorher „TagesDrucklisteTyp“ und zweimal „Person“).
+			// Die Einträge ohne Schlüssel, Art und Personen (vorher „TagesDruckliste“, „TagesDrucklisteTyp“ und zweimal „Person“).
 			raster = programm.Lauf.ImFenster("TagesKorrespondenz", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonen");
-			Assert.True(raster == "TagesDruckliste|Datum|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X|Druckanzahl", raster);
+			Assert.True(raster == "Datum|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X|Druckanzahl", raster);
 			programm.Lauf.ImFenster("TagesKorrespondenz", Schliessen, nurAnstossen: true);
 			meldungen = programm.Geschlossen("TagesKorrespondenz");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
