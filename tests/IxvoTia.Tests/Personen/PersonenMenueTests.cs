@@ -385,6 +385,8 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && text == null; i++, Thread.Sleep(200))
 				text = programm.Lauf.ImFenster("PersonVerwaltung", SchriftverkehrText);
 			Assert.Equal("Anbei die Unterlagen.", text);
+			// Der Text steht nur im Textfeld, nicht als Spalte (vorher „Text“ mit dem Rtf-Quelltext).
+			Assert.Equal("Typ|Datum|Betreff|Anlage|Bitte|PNr", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailKorrespondenz"));
 			// „Bearbeiten“ der Seite öffnet den Brief (vorher „There was no valid Korrespondenz-Typ for the selected Data.“).
 			programm.Lauf.ImFenster("PersonVerwaltung", m => { Sichtbar((Control)Feld(m, "BtnEditDetail")); ((dynamic)Feld(m, "CmdEditDetail")).PerformExecute(); return null; }, nurAnstossen: true);
 			Assert.Equal("Unterlagen", programm.Lauf.ImFenster("KorrespondenzDiskret", m => ((Control)Feld(m, "Betreff")).Text, TimeSpan.FromSeconds(20)));
