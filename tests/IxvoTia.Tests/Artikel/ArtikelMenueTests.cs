@@ -363,8 +363,8 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
 				.Single(c => c.OwningColumn.HeaderText == "MWSt").FormattedValue.ToString()));
-			// Ohne Schlüssel und Typ des Artikels (vorher „Artikel“ und „ArtikelTyp“ vorn).
-			Assert.Equal("Nummer|Bezeichnung|DecimalPlace|Einheit|MWSt|Matchcode|EANCode|Gewicht|Breite|Hoehe|Tiefe", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainArtikel"));
+			// Ohne Schlüssel, Typ und Nachkommastellen des Artikels (vorher „Artikel“ und „ArtikelTyp“ vorn, „DecimalPlace“ nach der Bezeichnung).
+			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt|Matchcode|EANCode|Gewicht|Breite|Hoehe|Tiefe", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainArtikel"));
 			// „Bearbeiten“ (zeigt Lagerort und Gruppe), die Kalkulation angesehen, „Abbrechen“ ohne Änderung: die Maske schließt ohne Rückfrage (das Raster der Kalkulation
 			// schrieb beim Zeichnen, auch verdeckt, den Prozentsatz der Preisgruppe 1 in die Zeile; ein Feld der Seite ohne Wert meldete beim
 			// ersten Zeigen eine Änderung).
