@@ -445,6 +445,9 @@ namespace IxvoTia.Wo5.Sonstiges
                 // service.
                 if (mapping != null)
                 {
+                    // Schlüssel (Auswahl der neuen Liste) und Löschvermerk (Abgleich) liest der Code mit ihrem Namen; die Liste zeigt sie nicht.
+                    if (i == 0)
+                        table.Columns[FreieBerechnungsListeID].ColumnMapping = table.Columns["Geloescht"].ColumnMapping = MappingType.Hidden;
                     Sources[i] = mapping.BindToData(Data);
 
                     // Only the first table, the master list, gets a search session and a filter

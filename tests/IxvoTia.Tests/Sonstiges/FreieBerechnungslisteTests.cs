@@ -182,7 +182,7 @@ namespace IxvoTia.Tests.Sonstiges
 					((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)verwaltung).Initialize(Aufruf("FreieBerechnungslisteVerwaltung", "Allgemein"), globale);
 					verwaltung.Show();
 					var liste = Feld<DataGridView>(verwaltung, "DGVMain");
-					Func<DataGridViewRow> zeile = () => liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => neu.Equals(Convert.ToInt32(r.Cells["FreieBerechnungsListeID"].Value)));
+					Func<DataGridViewRow> zeile = () => liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow && neu.Equals(Convert.ToInt32(((DataRowView)r.DataBoundItem)["FreieBerechnungsListeID"])));
 					Warten(() => zeile() != null);
 					Assert.Equal("Dachausbau", zeile().Cells["_v_fs_Beschreibung"].Value);
 					liste.CurrentCell = zeile().Cells["_v_fs_Beschreibung"];

@@ -133,9 +133,9 @@ namespace IxvoTia.Tests.Sonstiges
 
 			programm.Lauf.MenueeintragOeffnen("freie Berechnungsliste (verwalten)");
 			Assert.Equal("3", programm.Warten("FreieBerechnungslisteVerwalten", Waehlen, "Dachausbau Menü"));
-			// Die Liste zeigt Beschreibung, Beschriftung und Summe, nicht Typ, Änderungsdatum und Überschriften der Einträge.
+			// Die Liste zeigt Beschreibung, Beschriftung und Summe, nicht Schlüssel, Typ, Änderungsdatum, Überschriften der Einträge und Löschvermerk.
 			string spalten = programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain");
-			Assert.Contains("Beschreibung|Beschriftung|GesamtSumme", spalten);
+			Assert.Equal("Beschreibung|Beschriftung|GesamtSumme", spalten);
 			// Die Summe der Liste ist gespeichert (sie stand mit 0.00 da).
 			Assert.Equal("324.7", programm.Lauf.ImFenster("FreieBerechnungslisteVerwalten", Summe));
 			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, OK, ein Dateiname; die Datei hält die Liste (vorher fragte der
