@@ -906,7 +906,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// „Rechnung (neu)“: ein Freitext über „Artikel suchen...“ kommt als eine Zeile, ohne Meldung; eine Artikelkombination (Artikeltyp 5,
 		/// wie „Artikelkombination (neu)“ sie speichert) über ihre Bezeichnung in der neuen Zeile gesucht und gewählt: an ihrer Stelle steht
-		/// ihre Stückliste mit deren Anzahl und dem Preis des Teils (Preisgruppe 1, vorher ohne Preis), die Summen zählen ihn.
+		/// ihre Stückliste mit deren Anzahl und dem Preis des Teils (Preisgruppe 1, vorher ohne Preis), ein Teil mit festem Preis mit diesem
+		/// (vorher der seiner Preisgruppe: die Suche las die Preise der Stückliste nicht), die Summen zählen sie.
 		/// </summary>
 		[Fact]
 		public void Freitext_und_Artikelkombination_aus_der_Suche_einfuegen()
@@ -915,8 +916,12 @@ namespace IxvoTia.Tests.Vorgang
 			{
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, "KB-1", "Regalboden", 2 }, true, false);
 				int kombi = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 5, "KS-1", "Regalsatz" }, true, false);
-				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar" }, new object[] { kombi, artikel, "KB-1", "Regalboden", 4.0, 0.19m, true }, true, false);
+				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar", "PositionIntern" }, new object[] { kombi, artikel, "KB-1", "Regalboden", 4.0, 0.19m, true, "0010" }, true, false);
 				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 12.5m, 14.88m }, true, false);
+				// Ein Teil mit festem Preis („Preisvorgabe aus Preisgruppe“ der Kombination): er kommt mit diesem, nicht mit dem seiner Preisgruppe.
+				int winkel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, "KB-2", "Winkel", 2 }, true, false);
+				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { winkel, 1, 3m, 3.57m }, true, false);
+				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar", "PositionIntern", "Netto", "Brutto" }, new object[] { kombi, winkel, "KB-2", "Winkel", 8.0, 0.19m, true, "0020", 2.5m, 2.98m }, true, false);
 				db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 7, "FX-1", "Montage nach Aufwand" }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
@@ -924,15 +929,15 @@ namespace IxvoTia.Tests.Vorgang
 			BezeichnungSuchen("Regalsa", "KS-1");
 			// Die Zeile der Suche steht nicht mehr als leere Position daneben: sie nimmt den Teil der Stückliste auf.
 			string zeilen = null;
-			for (int i = 0; i < 50 && zeilen != "FX-1|1|,KB-1|4|12.50"; i++, Thread.Sleep(200))
+			for (int i = 0; i < 50 && zeilen != "FX-1|1|,KB-1|4|12.50,KB-2|8|2.50"; i++, Thread.Sleep(200))
 				zeilen = programm.Lauf.ImFenster("VorgangDiskret", m => string.Join(",", ((DataGridView)Feld(m, "DGVPositionen")).Rows.Cast<DataGridViewRow>()
 					.Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem)
 					.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}|{1}|{2:0.00}", v["_vew_Artikel Nr"], v["_vewflt2_Anzahl"], v["_vewcy2_Preis"]))));
-			Assert.Equal("FX-1|1|,KB-1|4|12.50", zeilen);
+			Assert.Equal("FX-1|1|,KB-1|4|12.50,KB-2|8|2.50", zeilen);
 			string summen = null;
-			for (int i = 0; i < 50 && summen != "50.00|9.50|59.50"; i++, Thread.Sleep(200))
+			for (int i = 0; i < 50 && summen != "70.00|13.30|83.30"; i++, Thread.Sleep(200))
 				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
-			Assert.Equal("50.00|9.50|59.50", summen);
+			Assert.Equal("70.00|13.30|83.30", summen);
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 		}
