@@ -371,6 +371,24 @@ namespace IxvoTia.Wo5.Artikel
                 else if (sender is OKButton)
                     mode = ((OKButton)sender).Name == "BtnAlleErzeugen" ? Local_PreiseBerechnenContextMenuIdentifiers.Alle : Local_PreiseBerechnenContextMenuIdentifiers.Berechnete;
 
+                // Erzeugen: jede Preisgruppe ohne Preiszeile bekommt eine mit ihrem Prozentsatz (wie „fehlende Preisgruppen
+                // anlegen“ der Sammeländerung); das Raster zeigt nur die Zeilen der Preistabelle.
+                if (mode == Local_PreiseBerechnenContextMenuIdentifiers.Alle)
+                {
+                    BindingSource Preise = (BindingSource)FixedSizeBindingList_PreisGruppe.DataSource;
+                    DataRow Artikel = ((DataRowView)((BindingSource)Preise.DataSource).Current).Row;
+                    var Gruppen = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<TArtikelPreisGruppe_FixedChoice.ID, double>>();
+                    // Die Preisgruppen aus der Datenbank: die Maske lädt nur die der vorhandenen Preiszeilen.
+                    foreach (DataRow Gruppe in ArtikelDiskretCalculator.GetPreisGruppenInfos((TArtikelPreisGruppe_FixedChoice.ID[])Enum.GetValues(typeof(TArtikelPreisGruppe_FixedChoice.ID)), null))
+                    {
+                        double Prozent = 1.0;
+                        ArtikelDiskretCalculator.GetValueFromRow(Gruppe, "Prozent", ref Prozent);
+                        Gruppen.Add(new System.Collections.Generic.KeyValuePair<TArtikelPreisGruppe_FixedChoice.ID, double>((TArtikelPreisGruppe_FixedChoice.ID)Convert.ToInt32(Gruppe["ArtikelPreisGruppe_FixedChoiceID"]), Prozent));
+                    }
+                    ArtikelDiskretCalculator.GetPreisGruppenRows(new TypedTableTypedKey<TArtikel, int>((int)Artikel["ArtikelID"]), DataTableInBindingSourceTools.GetAttachedDataTable(Preise),
+                        Gruppen.ToArray(), ArtikelDiskretCalculator.GetPreisGruppeOptions.CreateNewIfMissing | ArtikelDiskretCalculator.GetPreisGruppeOptions.AddNewRowsToTable);
+                }
+
                 decimal BaseNetto, BaseBrutto;
                 GetBaseVKs(out BaseNetto, out BaseBrutto);
                 if (mode == Local_PreiseBerechnenContextMenuIdentifiers.Berechnete)

@@ -180,6 +180,23 @@ namespace IxvoTia.Tests.Artikel
 			return Convert.ToString(raster.Rows[0].Cells["ProzentVonEKColumn"].FormattedValue);
 		}
 
+		/// <summary>
+		/// In der Artikelmaske auf der Seite „Preiskalkulation und Lieferant“ „Alle Preise berechnen bzw. erzeugen“ geklickt (die Meldung
+		/// danach ist modal).
+		/// </summary>
+		private static string AllePreiseErzeugen(Form maske)
+		{
+			dynamic seiten = ArtikelMasken.Feld<Control>(maske, "OkNavigatorContent");
+			seiten.SelectedPage = ArtikelMasken.Feld<dynamic>(maske, "PagePreiskalkulation");
+			maske.BeginInvoke(new Action(Sichtbar(ArtikelMasken.Feld<Button>(maske, "BtnAlleErzeugen")).PerformClick));
+			return null;
+		}
+
+		/// <summary>Die Zeilen der Kalkulation (Preisgruppe|Netto, durch Komma getrennt), wie ihr Raster sie zeigt.</summary>
+		private static string KalkulationZeilen(Form maske) => string.Join(",", Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVKalkulation")).Rows
+			.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem)
+			.Select(v => string.Format(CultureInfo.InvariantCulture, "{0}|{1:0.00}", v["ArtikelPreisGruppe_FixedChoiceID"], v["Netto"])));
+
 		/// <summary>„Abbrechen“ der Maske (seine Schaltfläche sichtbar).</summary>
 		private static string MaskeAbbrechen(Form maske)
 		{
@@ -509,7 +526,8 @@ namespace IxvoTia.Tests.Artikel
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_vew_Artikel Nr"]));
 
 		/// <summary>
-		/// „Artikelkombination (neu)“ aus zwei Artikeln, die „Artikel (neu)“ mit Nettopreis anlegt: beide über „suchen…“ der Stückliste im
+		/// „Artikelkombination (neu)“ aus zwei Artikeln, die „Artikel (neu)“ mit Nettopreis anlegt (der erste mit „Alle Preise berechnen bzw.
+		/// erzeugen“: Preise aller Preisgruppen): beide über „suchen…“ der Stückliste im
 		/// Auswahlfenster der Suche gewählt, mit der Preisvorgabe aus Preisgruppe 1 tragen die Zeilen die Preise der Artikel in dieser Gruppe;
 		/// gespeichert (Artikeltyp 5), „Artikelkombinationen (verwalten)“ listet sie.
 		/// </summary>
@@ -520,6 +538,21 @@ namespace IxvoTia.Tests.Artikel
 			{
 				programm.Lauf.MenueeintragOeffnen("Artikel (neu)");
 				Oeffnen("ArtikelDiskret", teil);
+				if (teil.Contains("MK-1"))
+				{
+					// „Alle Preise berechnen bzw. erzeugen“ der Kalkulation: je Preisgruppe eine Zeile, 10,00 mal ihr Prozentsatz, so gespeichert
+					// (das Raster des neuen Artikels zeigte nur die Zeile der Preisgruppe 1 und der Knopf legte keine an).
+					string erwartet = string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [ArtikelPreisGruppe_FixedChoiceID],[Prozent] FROM [TArtikelPreisGruppe_FixedChoice] " +
+						"ORDER BY [ArtikelPreisGruppe_FixedChoiceID]").Rows.Cast<DataRow>().Select(z => string.Format(CultureInfo.InvariantCulture, "{0}|{1:0.00}", z[0], 10m * Convert.ToDecimal(z[1]))));
+					programm.Lauf.ImFenster("ArtikelDiskret", AllePreiseErzeugen, nurAnstossen: true);
+					Assert.StartsWith("Alle Preise wurden berechnet", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+					Assert.Equal(erwartet, programm.Lauf.ImFenster("ArtikelDiskret", KalkulationZeilen));
+					Speichern("ArtikelDiskret");
+					Assert.Equal(erwartet, string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [ArtikelPreisGruppe_FixedChoiceID],[Netto] FROM [TArtikelPreisVK] INNER JOIN [TArtikel] " +
+						"ON [TArtikel].[ArtikelID] = [TArtikelPreisVK].[ArtikelID] WHERE [Nummer]='MK-1' ORDER BY [ArtikelPreisGruppe_FixedChoiceID]").Rows.Cast<DataRow>()
+						.Select(z => string.Format(CultureInfo.InvariantCulture, "{0}|{1:0.00}", z[0], Convert.ToDecimal(z[1])))));
+					continue;
+				}
 				Speichern("ArtikelDiskret");
 			}
 			programm.Lauf.MenueeintragOeffnen("Artikelkombination (neu)");
