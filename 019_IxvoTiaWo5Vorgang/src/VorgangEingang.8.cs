@@ -143,6 +143,11 @@ namespace IxvoTia.Wo5.Vorgang
                     Feedback.Await(() => ZF_Helper.ValidateShowImport(DB, this, Feedback, Auswahl, true, uXml, Html, Json));
                 }
             }
+            catch (NoAccessException ex)
+            {
+                // Der E-Rechnungsdienst ist nicht erreichbar: seine Meldung statt des unbehandelten Fehlers.
+                MessageBox.Show(this, ex.Message, "E-Rechnung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             finally
             {
                 Cursor = Cursors.Default;

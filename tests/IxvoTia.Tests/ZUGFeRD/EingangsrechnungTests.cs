@@ -136,6 +136,22 @@ namespace IxvoTia.Tests.ZUGFeRD
 			throw new TimeoutException("Eingangsrechnung bleibt offen: " + gezeigt + " / " + string.Join(" | ", bedient));
 		}
 
+		/// <summary>Liest die Datei über die Maske ein, bis sie eine Meldung zeigt, und schließt sie; gibt die bedienten Fenster zurück.</summary>
+		private string OhneDienstEinlesen(string datei)
+		{
+			programm.Lauf.MenueeintragOeffnen("E-Rechnung einlesen (neu)");
+			programm.Lauf.ImFenster("VorgangEingang", Einlesen, nurAnstossen: true);
+			var bedient = new List<string>();
+			for (DateTime bis = DateTime.Now.AddMinutes(2); DateTime.Now < bis && !bedient.Any(b => b.StartsWith("Meldung")); Thread.Sleep(100))
+			{
+				string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, argument: datei);
+				if (schritt != "")
+					bedient.Add(schritt);
+			}
+			UngespeichertSchliessen();
+			return string.Join(" | ", bedient);
+		}
+
 		/// <summary>Ein Lieferant, wie ihn die Zuordnung nach seiner USt-IdNr. findet.</summary>
 		private int Lieferant(string firma, string ustId)
 		{
@@ -159,6 +175,10 @@ namespace IxvoTia.Tests.ZUGFeRD
 			int papier = Lieferant("Papier Lieferant KG", "DE111222333"), eigen = Lieferant("Eigen AG", "DE123456789");
 			string vonHand = Path.Combine(programm.Lauf.Ordner, "L-77.xml"), geschrieben = Path.Combine(programm.Lauf.Ordner, "RE-2026-0042.xml");
 			File.WriteAllText(vonHand, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")));
+
+			// Ohne E-Rechnungsdienst: die Maske meldet, dass er nicht erreichbar ist (vorher ein unbehandelter Fehler: „The constructor to
+			// deserialize an object of type 'System.Net.Http.HttpRequestException' was not found“).
+			Assert.Contains("Meldung: Anmeldung beim Validierungsservice aktuell nicht möglich", OhneDienstEinlesen(vonHand));
 
 			var bedient = new List<string>();
 			using (Stand_in("http://localhost:8080/"))

@@ -8,6 +8,7 @@ using OF.Zugferd.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 
 namespace OF.Zugferd.ZUGFeRD_Import
 {
@@ -75,7 +76,18 @@ namespace OF.Zugferd.ZUGFeRD_Import
             if (Params.Length == 3 && Params[0] is byte[] file && Params[1] is ICallbackMessages<Tuple<string, byte[]>> importFiles && Params[2] is ICallbackMessages<string[]> importMessages)
             {
                 var isPdf = file.Length > 4 && file[0] == '%' && file[1] == 'P' && file[2] == 'D' && file[3] == 'F';
-                var response = isPdf ? Mustang.ImportFacade.ValidatePdf(file).GetResult() : Mustang.ImportFacade.ValidateXml(file).GetResult();
+                OF.Zugferd.ImportResponse response;
+                try
+                {
+                    response = isPdf ? Mustang.ImportFacade.ValidatePdf(file).GetResult() : Mustang.ImportFacade.ValidateXml(file).GetResult();
+                }
+                // Dienst nicht erreichbar (protokolliert): die HttpRequestException (auch die innere der Anmeldung) kommt unter Mono
+                // nicht über die Grenze der Domäne (ihr fehlt der Konstruktor zum Deserialisieren), der Aufrufer bekäme statt der
+                // Meldung einen Serialisierungsfehler; so geht die Meldung der Anmeldung ohne sie.
+                catch (Exception ex) when (ex is HttpRequestException || ex is NoAccessException)
+                {
+                    throw new NoAccessException("Anmeldung beim Validierungsservice aktuell nicht möglich. Sind Sie mit dem Internet verbunden?");
+                }
                 importFiles.SendFiles(response);
                 if (response.Messages != null)
                     importMessages.SendMessage(response.Messages);
