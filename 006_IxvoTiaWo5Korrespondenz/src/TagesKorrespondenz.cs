@@ -382,10 +382,14 @@ namespace IxvoTia.Wo5.Korrespondenz
 				// existing row to that value in one step, instead of writing each row. Rows added
 				// later also start with this value.
 				DataColumn TreeNodeColumn = new DataColumn(CheckColumnName, typeof(Boolean));
+				// Die neue Spalte kommt an die Stelle der alten (vor Druckanzahl): Monos Raster liest die Zellen über die Stelle
+				// der Spalte, am Ende stand das Häkchen in „Druckanzahl“ („True“) und „X“ zeigte die Druckanzahl.
+				int Stelle = Table.Columns[CheckColumnName].Ordinal;
 				
 				Table.Columns.Remove(CheckColumnName);
 				TreeNodeColumn.DefaultValue = checkBoxChecked;
 				Table.Columns.Add(TreeNodeColumn);
+				TreeNodeColumn.SetOrdinal(Stelle);
 			}
 			finally
 			{

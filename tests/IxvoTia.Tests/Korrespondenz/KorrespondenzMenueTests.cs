@@ -596,6 +596,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Die Einträge ohne Schlüssel, Art und Personen (vorher „TagesDruckliste“, „TagesDrucklisteTyp“ und zweimal „Person“).
 			raster = programm.Lauf.ImFenster("TagesKorrespondenz", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonen");
 			Assert.True(raster == "Datum|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X|Druckanzahl", raster);
+			// Kontextmenü „Druckhäkchen“ ▸ „Setzen“: der Empfänger steht in X angehakt, die Druckanzahl wie gespeichert (vorher stand
+			// „True“ in Druckanzahl und X zeigte die Druckanzahl).
+			Assert.Equal("True|Druckanzahl wie gespeichert", programm.Lauf.ImFenster("TagesKorrespondenz", HaekchenSetzen, argument: "Schulz" + zeichen));
 			programm.Lauf.ImFenster("TagesKorrespondenz", Schliessen, nurAnstossen: true);
 			meldungen = programm.Geschlossen("TagesKorrespondenz");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
@@ -696,6 +699,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
 			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
+		}
+
+		/// <summary>
+		/// In der Tagesliste „Druckhäkchen“ ▸ „Setzen“ aus dem Kontextmenü des Rasters; gibt für den Empfänger (Argument: Nachname), was
+		/// die Zellen X und Druckanzahl zeigen.
+		/// </summary>
+		private static string HaekchenSetzen(Form liste)
+		{
+			var raster = Sichtbar((DataGridView)Feld(liste, "DGVMainPersonen"));
+			((dynamic)Feld(liste, "MenuItem_Setzen")).PerformClick();
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().Single(r => !r.IsNewRow && ((DataRowView)r.DataBoundItem)["Nachname"] as string == Programmlauf.Argument);
+			object anzahl = zeile.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Druckanzahl").Value;
+			return zeile.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "X").Value + "|"
+				+ (Equals(anzahl, ((DataRowView)zeile.DataBoundItem)["_vewint_Druckanzahl"]) ? "Druckanzahl wie gespeichert" : "Druckanzahl " + anzahl);
 		}
 	}
 }
