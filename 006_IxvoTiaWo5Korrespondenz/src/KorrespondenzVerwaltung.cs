@@ -452,6 +452,16 @@ namespace IxvoTia.Wo5.Korrespondenz
             finally { this.IsRefreshing = Helper; }
 }
 
+        // Während des Refresh hält das Raster die Listenereignisse seiner Quelle an (SuspendPaint), ihr CurrentItemChanged kommt
+        // nicht an: die Vorschau der gewählten Zeile wird nach dem Einspielen neu gebaut (sonst blieb nach dem Speichern eines aus der
+        // Liste bearbeiteten Kurzbriefs die alte Vorschau stehen, bis die Seite gewechselt wurde).
+        protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
+        {
+            base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
+            if (DataSetKey == DataSetKey_Korrespondenz && !IsDisposed)
+                KorrespondenzDataSource_CurrentItemChanged(null, null);
+        }
+
         /// <summary>
         /// Reloading through the filtered manager may not raise CurrentItemChanged, so the preview
         /// for the visible page is rebuilt by hand here.

@@ -228,6 +228,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Die Liste ohne ihre inneren Spalten (vorher dazu Schlüssel, Typ, Text als RTF, Empfänger, Anlage, Bitte, PNr, Löschvermerk).
 			Assert.Equal("Datum|Betreff|Anrede|Firma|Vorname|Nachname|Ort",
 				programm.Lauf.ImFenster("KorrespondenzVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKorrespondenz"));
+			// „Bearbeiten“, dazu „Original“ angehakt, OK: die Vorschau der Liste zeigt es gleich (vorher blieb sie bis zu einem
+			// Seitenwechsel alt).
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
+			programm.Warten("KorrespondenzDiskret", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == Programmlauf.Argument ? "" : null, text);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m =>
+			{
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Sichtbar((Control)Feld(m, "Original")), new object[] { EventArgs.Empty });
+				return Ok(m);
+			}, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzDiskret"));
+			string vorschau = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); vorschau?.Contains("Original") != true && DateTime.Now < bis; Thread.Sleep(200))
+				vorschau = programm.Lauf.ImFenster("KorrespondenzVerwaltung", v => Sichtbar((Control)Feld(v, "RtfDetailKurzBrief")).Text);
+			Assert.Contains("+ Original", vorschau);
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
 			string betreffe = text;
@@ -343,6 +357,14 @@ namespace IxvoTia.Tests.Korrespondenz
 			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			zeile.Selected = true;
 			return "gewählt";
+		}
+
+		/// <summary>„Bearbeiten“ der Verwaltung, wie seine Schaltfläche (die Maske ist modal).</summary>
+		private static string Bearbeiten(Form verwaltung)
+		{
+			Sichtbar((Control)Feld(verwaltung, "OkButtonEdit"));
+			((dynamic)Feld(verwaltung, "CmdEdit")).PerformExecute();
+			return null;
 		}
 
 		/// <summary>„Löschen“ der Verwaltung, wie seine Schaltfläche (die Rückfrage ist modal).</summary>
