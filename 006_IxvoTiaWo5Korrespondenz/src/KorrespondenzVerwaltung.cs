@@ -453,12 +453,16 @@ namespace IxvoTia.Wo5.Korrespondenz
 }
 
         // Während des Refresh hält das Raster die Listenereignisse seiner Quelle an (SuspendPaint), ihr CurrentItemChanged kommt
-        // nicht an: die Vorschau der gewählten Zeile wird nach dem Einspielen neu gebaut (sonst blieb nach dem Speichern eines aus der
-        // Liste bearbeiteten Kurzbriefs die alte Vorschau stehen, bis die Seite gewechselt wurde).
+        // nicht an: die Vorschau der gewählten Zeile der sichtbaren Seite wird nach dem Einspielen neu gebaut (sonst blieb nach dem
+        // Speichern eines aus der Liste bearbeiteten Kurzbriefs oder Standardbriefs die alte Vorschau stehen, bis die Seite wechselte).
         protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
         {
             base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
-            if (DataSetKey == DataSetKey_Korrespondenz && !IsDisposed)
+            if (IsDisposed || DataSetKey != (OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief ? DataSetKey_KorrespondenzTextVorlagen : DataSetKey_Korrespondenz))
+                return;
+            if (DataSetKey == DataSetKey_KorrespondenzTextVorlagen)
+                KorrespondenzTextVorlagenDataSource_CurrentItemChanged(null, null);
+            else
                 KorrespondenzDataSource_CurrentItemChanged(null, null);
         }
 

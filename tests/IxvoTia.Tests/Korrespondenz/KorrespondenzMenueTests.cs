@@ -359,6 +359,19 @@ namespace IxvoTia.Tests.Korrespondenz
 			return "gewählt";
 		}
 
+		/// <summary>In der Verwaltung auf der Seite Standardbrief: der Standardbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
+		private static string StandardbriefWaehlen(Form verwaltung)
+		{
+			dynamic navigator = Feld(verwaltung, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["Standardbrief"];
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenzTextVorlagen");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as DataRowView)?["Betreff"] as string == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return "gewählt";
+		}
+
 		/// <summary>„Bearbeiten“ der Verwaltung, wie seine Schaltfläche (die Maske ist modal).</summary>
 		private static string Bearbeiten(Form verwaltung)
 		{
@@ -658,6 +671,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(betreff + "|wir laden Sie herzlich ein.", gezeigt);
 			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("SerienKorrespondenz");
+			// „Schriftverkehr (verwalten)“, Seite Standardbrief: der Standardbrief mit „Bearbeiten“ geöffnet, Text ergänzt, OK: die Vorschau
+			// zeigt den neuen Text gleich (vorher blieb sie bis zu einem Seitenwechsel alt).
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", StandardbriefWaehlen, betreff));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
+			programm.Warten("KorrespondenzVorlage", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == "" ? null : "");
+			programm.Lauf.ImFenster("KorrespondenzVorlage", m => { Sichtbar((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text = "wir laden Sie zum Fest ein."; return Ok(m); }, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVorlage"));
+			string vorschau = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); vorschau?.Contains("Fest") != true && DateTime.Now < bis; Thread.Sleep(200))
+				vorschau = programm.Lauf.ImFenster("KorrespondenzVerwaltung", v => Sichtbar((Control)Feld(v, "RtfDetailKorrespondenz")).Text);
+			Assert.Equal("wir laden Sie zum Fest ein.", vorschau?.Trim());
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
 
 		/// <summary>
