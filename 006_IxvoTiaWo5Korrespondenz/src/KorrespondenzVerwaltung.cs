@@ -452,6 +452,20 @@ namespace IxvoTia.Wo5.Korrespondenz
             finally { this.IsRefreshing = Helper; }
 }
 
+        // Während des Refresh hält das Raster die Listenereignisse seiner Quelle an (SuspendPaint), ihr CurrentItemChanged kommt
+        // nicht an: die Vorschau der gewählten Zeile der sichtbaren Seite wird nach dem Einspielen neu gebaut (sonst blieb nach dem
+        // Speichern eines aus der Liste bearbeiteten Kurzbriefs oder Standardbriefs die alte Vorschau stehen, bis die Seite wechselte).
+        protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<FastSerializableDataSet> sender, FastSerializableDataSet RefreshSet, string DataSetKey, bool CleanDS = true)
+        {
+            base.RefreshDataSetImp(sender, RefreshSet, DataSetKey, CleanDS);
+            if (IsDisposed || DataSetKey != (OkNavigatorContent.SelectedPage.Name == PageName_StandardBrief ? DataSetKey_KorrespondenzTextVorlagen : DataSetKey_Korrespondenz))
+                return;
+            if (DataSetKey == DataSetKey_KorrespondenzTextVorlagen)
+                KorrespondenzTextVorlagenDataSource_CurrentItemChanged(null, null);
+            else
+                KorrespondenzDataSource_CurrentItemChanged(null, null);
+        }
+
         /// <summary>
         /// Reloading through the filtered manager may not raise CurrentItemChanged, so the preview
         /// for the visible page is rebuilt by hand here.

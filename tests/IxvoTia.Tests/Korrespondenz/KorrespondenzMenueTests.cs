@@ -228,6 +228,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Die Liste ohne ihre inneren Spalten (vorher dazu Schlüssel, Typ, Text als RTF, Empfänger, Anlage, Bitte, PNr, Löschvermerk).
 			Assert.Equal("Datum|Betreff|Anrede|Firma|Vorname|Nachname|Ort",
 				programm.Lauf.ImFenster("KorrespondenzVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainKorrespondenz"));
+			// „Bearbeiten“, dazu „Original“ angehakt, OK: die Vorschau der Liste zeigt es gleich (vorher blieb sie bis zu einem
+			// Seitenwechsel alt).
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
+			programm.Warten("KorrespondenzDiskret", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == Programmlauf.Argument ? "" : null, text);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m =>
+			{
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Sichtbar((Control)Feld(m, "Original")), new object[] { EventArgs.Empty });
+				return Ok(m);
+			}, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzDiskret"));
+			string vorschau = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); vorschau?.Contains("Original") != true && DateTime.Now < bis; Thread.Sleep(200))
+				vorschau = programm.Lauf.ImFenster("KorrespondenzVerwaltung", v => Sichtbar((Control)Feld(v, "RtfDetailKurzBrief")).Text);
+			Assert.Contains("+ Original", vorschau);
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Loeschen, nurAnstossen: true);
 			Assert.Equal("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
 			string betreffe = text;
@@ -343,6 +357,27 @@ namespace IxvoTia.Tests.Korrespondenz
 			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 			zeile.Selected = true;
 			return "gewählt";
+		}
+
+		/// <summary>In der Verwaltung auf der Seite Standardbrief: der Standardbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
+		private static string StandardbriefWaehlen(Form verwaltung)
+		{
+			dynamic navigator = Feld(verwaltung, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["Standardbrief"];
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenzTextVorlagen");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as DataRowView)?["Betreff"] as string == Programmlauf.Argument);
+			if (zeile == null)
+				return null;
+			Sichtbar(liste).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			return "gewählt";
+		}
+
+		/// <summary>„Bearbeiten“ der Verwaltung, wie seine Schaltfläche (die Maske ist modal).</summary>
+		private static string Bearbeiten(Form verwaltung)
+		{
+			Sichtbar((Control)Feld(verwaltung, "OkButtonEdit"));
+			((dynamic)Feld(verwaltung, "CmdEdit")).PerformExecute();
+			return null;
 		}
 
 		/// <summary>„Löschen“ der Verwaltung, wie seine Schaltfläche (die Rückfrage ist modal).</summary>
@@ -596,6 +631,9 @@ namespace IxvoTia.Tests.Korrespondenz
 			// Die Einträge ohne Schlüssel, Art und Personen (vorher „TagesDruckliste“, „TagesDrucklisteTyp“ und zweimal „Person“).
 			raster = programm.Lauf.ImFenster("TagesKorrespondenz", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonen");
 			Assert.True(raster == "Datum|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X|Druckanzahl", raster);
+			// Kontextmenü „Druckhäkchen“ ▸ „Setzen“: der Empfänger steht in X angehakt, die Druckanzahl wie gespeichert (vorher stand
+			// „True“ in Druckanzahl und X zeigte die Druckanzahl).
+			Assert.Equal("True|Druckanzahl wie gespeichert", programm.Lauf.ImFenster("TagesKorrespondenz", HaekchenSetzen, argument: "Schulz" + zeichen));
 			programm.Lauf.ImFenster("TagesKorrespondenz", Schliessen, nurAnstossen: true);
 			meldungen = programm.Geschlossen("TagesKorrespondenz");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
@@ -633,6 +671,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(betreff + "|wir laden Sie herzlich ein.", gezeigt);
 			programm.Lauf.ImFenster("SerienKorrespondenz", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("SerienKorrespondenz");
+			// „Schriftverkehr (verwalten)“, Seite Standardbrief: der Standardbrief mit „Bearbeiten“ geöffnet, Text ergänzt, OK: die Vorschau
+			// zeigt den neuen Text gleich (vorher blieb sie bis zu einem Seitenwechsel alt).
+			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
+			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", StandardbriefWaehlen, betreff));
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
+			programm.Warten("KorrespondenzVorlage", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == "" ? null : "");
+			programm.Lauf.ImFenster("KorrespondenzVorlage", m => { Sichtbar((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text = "wir laden Sie zum Fest ein."; return Ok(m); }, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVorlage"));
+			string vorschau = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); vorschau?.Contains("Fest") != true && DateTime.Now < bis; Thread.Sleep(200))
+				vorschau = programm.Lauf.ImFenster("KorrespondenzVerwaltung", v => Sichtbar((Control)Feld(v, "RtfDetailKorrespondenz")).Text);
+			Assert.Equal("wir laden Sie zum Fest ein.", vorschau?.Trim());
+			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzVerwaltung"));
 		}
 
 		/// <summary>
@@ -696,6 +748,20 @@ namespace IxvoTia.Tests.Korrespondenz
 			zeile["_vw_f_X"] = true;
 			liste.BeginInvoke(new Action(() => liste.GetType().GetMethod("CmdPrint_Execute", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(liste, new object[] { null, EventArgs.Empty })));
 			return zeile["Strasse"] + "|" + zeile["PLZ"] + " " + zeile["Ort"];
+		}
+
+		/// <summary>
+		/// In der Tagesliste „Druckhäkchen“ ▸ „Setzen“ aus dem Kontextmenü des Rasters; gibt für den Empfänger (Argument: Nachname), was
+		/// die Zellen X und Druckanzahl zeigen.
+		/// </summary>
+		private static string HaekchenSetzen(Form liste)
+		{
+			var raster = Sichtbar((DataGridView)Feld(liste, "DGVMainPersonen"));
+			((dynamic)Feld(liste, "MenuItem_Setzen")).PerformClick();
+			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().Single(r => !r.IsNewRow && ((DataRowView)r.DataBoundItem)["Nachname"] as string == Programmlauf.Argument);
+			object anzahl = zeile.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Druckanzahl").Value;
+			return zeile.Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "X").Value + "|"
+				+ (Equals(anzahl, ((DataRowView)zeile.DataBoundItem)["_vewint_Druckanzahl"]) ? "Druckanzahl wie gespeichert" : "Druckanzahl " + anzahl);
 		}
 	}
 }
