@@ -364,6 +364,7 @@ namespace IxvoTia.Tests.Personen
 		/// (es öffnete sich nichts). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
 		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
+		/// Die Seite Autos zeigt das Fahrzeug des Kunden (vorher fehlte ihre Beschreibung: eine Meldung, die Seite blieb leer).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -379,6 +380,8 @@ namespace IxvoTia.Tests.Personen
 					new object[] { DateTime.Today, 11, 4, "R-" + kunde, kunde, firma, 119m, false }, true, false);
 				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
 					new object[] { DateTime.Today, 3, 4, "A-" + kunde, kunde, firma, 50m, false }, true, false);
+				int auto = db.InsertData("TFahrzeug", new[] { "FahrzeugTyp_FixedChoiceID", "KFZKennzeichen", "Geloescht" }, new object[] { 1, "E-S " + kunde, false }, true, false);
+				db.InsertData("TPersonFahrzeug", new[] { "PersonID", "FahrzeugID", "Von" }, new object[] { kunde, auto, DateTime.Today });
 			}
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal(firma, Gesucht(firma));
@@ -444,6 +447,13 @@ namespace IxvoTia.Tests.Personen
 			}, TimeSpan.FromSeconds(20));
 			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {abbrechen} sleep 1 click 1");
 			programm.Geschlossen("VorgangDiskret");
+			// Seite Autos: das Fahrzeug des Kunden (vorher „Informationen zur DatenStruktur <KIT.PersonVerwaltung_Autos.Allgemein.grid> konnten nicht
+			// gefunden werden!“, die Seite blieb leer und danach zeigte jede Seite die Stammdaten).
+			string autos = null;
+			for (int i = 0; i < 100 && autos == null; i++, Thread.Sleep(200))
+				autos = programm.Lauf.ImFenster("PersonVerwaltung", Autos);
+			Assert.StartsWith("E-S ", autos);
+			Assert.Equal("Kennzeichen|FIN|Erstzulassung|Von|Bis", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailAutos"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -480,6 +490,15 @@ namespace IxvoTia.Tests.Personen
 			if (!raster.Visible || raster.Rows.Count == 0)
 				return null;
 			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));
+		}
+
+		/// <summary>Die Seite Autos: die Kennzeichen ihrer Liste, sobald sie dastehen.</summary>
+		private static string Autos(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailAutos"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailAutos");
+			return !raster.Visible || raster.Rows.Count == 0 ? null : string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Kennzeichen"].Value));
 		}
 
 		/// <summary>Die Seite Aufträge: „Neu“, im Menü „Angebot“ (netto).</summary>
