@@ -330,6 +330,7 @@ namespace IxvoTia.Wo5.Personen
             this.UStIdNr.Size = new System.Drawing.Size(300, 22);
             this.HGrpStammdaten.Panel.Controls.Add(this.UStIdLbl);
             this.HGrpStammdaten.Panel.Controls.Add(this.UStIdNr);
+            this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "USTIdNr", Owner = this.UStIdNr, Property = "Text" });
             this.HGrpStammdaten.Size = new System.Drawing.Size(480, 312);
             this.HGrpZusaetze.Name = "HGrpZusaetze";
             this.HGrpZusaetze.ValuesPrimary.Heading = "Kommunikation";

@@ -784,7 +784,7 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Konten der eigenen Daten, wie ihre Liste sie zeigt (Bezeichnung IBAN).</summary>
 		private static string Konten(Form maske) => string.Join("|", ((ListBox)Feld(maske, "Konten")).Items.Cast<DataRowView>().Select(r => r["Bezeichnung"] + " " + r["IBAN"]));
 
-		/// <summary>„Aktuelle Eigene Daten“: eine falsche E-Mail-Adresse zeigt den Hinweis der Maske; Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang,
+		/// <summary>„Aktuelle Eigene Daten“: eine falsche E-Mail-Adresse zeigt den Hinweis der Maske; Ort, Telefon, E-Mail, Fußzeile, USt-IdNr., E-Mail-Zugang,
 		/// ein Druckschalter und ein neues Konto der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
@@ -794,6 +794,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.EndsWith("|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", programm.Lauf.ImFenster("PersonEigen", Gezeigt));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
 			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
+			programm.Lauf.ImFenster("PersonEigen", m => { Sichtbar(Gerollt((ScrollableControl)Feld(m, "PageAllgemein"), (Control)Feld(m, "UStIdNr"))).Text = "DE123456789"; return null; });
 			programm.Lauf.ImFenster("PersonEigen", EMailZugang, argument: "smtp.muster.de|587|info|geheim|info@muster.de");
 			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
 				Thread.Sleep(200);
@@ -809,6 +810,8 @@ namespace IxvoTia.Tests.Personen
 				gezeigt = programm.Lauf.ImFenster("PersonEigen", Gezeigt);
 			Assert.Equal("Muster GmbH|Neustadt|0511 2|", gezeigt);
 			Assert.Equal("Sitz Neustadt", programm.Lauf.ImFenster("PersonEigen", Fusszeile1));
+			// Die USt-IdNr. (vorher an nichts gebunden: getippt, gespeichert und neu geöffnet leer).
+			Assert.Equal("DE123456789", programm.Lauf.ImFenster("PersonEigen", m => ((Control)Feld(m, "UStIdNr")).Text));
 			Assert.Equal("smtp.muster.de 587 info info@muster.de True", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT m.[SmtpServer],m.[SmtpPort],m.[SmtpUser],m.[SenderEmail],z.[Print_AbsenderHeaderLogo] "
 				+ "FROM [TEMailSettings] m JOIN [TPersonEigenZusaetze] z ON z.[PersonID]=m.[PersonID] JOIN [TPerson] p ON p.[PersonID]=m.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("smtp.muster.de|587|info|geheim|info@muster.de|True", programm.Lauf.ImFenster("PersonEigen", EMailZugang));
