@@ -324,6 +324,10 @@ namespace IxvoTia.Wo5.Personen
             this.PageStammdaten.Controls.Add(this.HGrpBemerkungen);
             this.PageStammdaten.Controls.Add(this.HGrpZusaetze);
             this.PageStammdaten.Controls.Add(this.HGrpStammdaten);
+            // Tab-Reihenfolge von oben nach unten: Anschrift, Kommunikation, Bemerkungen (hinzugefügt sind sie von unten nach oben, wie Dock Top es verlangt).
+            this.HGrpStammdaten.TabIndex = 0;
+            this.HGrpZusaetze.TabIndex = 1;
+            this.HGrpBemerkungen.TabIndex = 2;
             // PageLieferadresse
             this.PageLieferadresse.Name = "PageLieferadresse";
             this.PageLieferadresse.Text = "Lieferadresse";

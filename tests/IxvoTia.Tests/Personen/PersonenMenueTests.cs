@@ -84,6 +84,9 @@ namespace IxvoTia.Tests.Personen
 			// Am Bildschirm „Ex“ in die Anrede getippt und Tab: die eine passende Anrede der Nachschlageliste (vorher übernahm die Suche den
 			// einzigen Treffer schon nach dem „E“, das „x“ kam vor ihn: „xExzellenz“).
 			Assert.Equal("Exzellenz", AnredeGetippt("Ex"));
+			// Am Bildschirm Tab im Ort: weiter zur Briefanrede der Kommunikation (vorher auf „Schließen“, die Gruppen der Seite standen in der
+			// Tab-Reihenfolge von unten nach oben).
+			Assert.Equal("Briefanrede", NachOrtTab());
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg, argument: "991-12345-67"));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift, argument: "übernehmen"));
@@ -346,6 +349,14 @@ namespace IxvoTia.Tests.Personen
 				gezeigt = programm.Lauf.ImFenster("PersonDiskret", m => ((Control)Feld(Feld(m, "Stammdaten"), "_Anrede")).Text);
 			}
 			return gezeigt;
+		}
+
+		/// <summary>Am Bildschirm (xdotool) in den Ort der Anschrift geklickt und Tab gedrückt; gibt den Namen des Felds, das danach den Fokus hat.</summary>
+		private string NachOrtTab()
+		{
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonDiskret", m => { Control ort = Sichtbar((Control)Feld(Feld(m, "Stammdaten"), "_Ort")); Point mitte = ort.PointToScreen(new Point(ort.Width / 2, ort.Height / 2)); return mitte.X + " " + mitte.Y; })} click 1 sleep 1 key Tab");
+			Thread.Sleep(1000);
+			return programm.Lauf.ImFenster("PersonDiskret", m => { Control aktiv = m.ActiveControl; while (aktiv is ContainerControl c && c.ActiveControl != null) aktiv = c.ActiveControl; return aktiv?.Name; });
 		}
 
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
