@@ -493,6 +493,10 @@ namespace IxvoTia.Wo5.Personen
             this.PageAllgemein.Controls.Add(this.HGrpBriefAuftrag);
             this.PageAllgemein.Controls.Add(this.HGrpZusaetze);
             this.PageAllgemein.Controls.Add(this.HGrpStammdaten);
+            // Tab-Reihenfolge von oben nach unten: Anschrift, Kommunikation, Brief und Auftrag (hinzugefügt sind sie von unten nach oben, wie Dock Top es verlangt).
+            this.HGrpStammdaten.TabIndex = 0;
+            this.HGrpZusaetze.TabIndex = 1;
+            this.HGrpBriefAuftrag.TabIndex = 2;
             // PageLogoKonten
             this.PageLogoKonten.AutoScroll = true;
             this.PageLogoKonten.Name = "PageLogoKonten";

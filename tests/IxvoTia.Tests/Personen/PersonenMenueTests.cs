@@ -86,7 +86,7 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Exzellenz", AnredeGetippt("Ex"));
 			// Am Bildschirm Tab im Ort: weiter zur Briefanrede der Kommunikation (vorher auf „Schließen“, die Gruppen der Seite standen in der
 			// Tab-Reihenfolge von unten nach oben).
-			Assert.Equal("Briefanrede", NachOrtTab());
+			Assert.Equal("Briefanrede", NachTab("PersonDiskret", "Stammdaten._Ort"));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg, argument: "991-12345-67"));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift, argument: "übernehmen"));
@@ -351,12 +351,12 @@ namespace IxvoTia.Tests.Personen
 			return gezeigt;
 		}
 
-		/// <summary>Am Bildschirm (xdotool) in den Ort der Anschrift geklickt und Tab gedrückt; gibt den Namen des Felds, das danach den Fokus hat.</summary>
-		private string NachOrtTab()
+		/// <summary>Am Bildschirm (xdotool) in das Feld geklickt (Pfad seiner Felder, z. B. „Stammdaten._Ort“) und Tab gedrückt; gibt den Namen des Felds, das danach den Fokus hat.</summary>
+		private string NachTab(string fenster, string feld)
 		{
-			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonDiskret", m => { Control ort = Sichtbar((Control)Feld(Feld(m, "Stammdaten"), "_Ort")); Point mitte = ort.PointToScreen(new Point(ort.Width / 2, ort.Height / 2)); return mitte.X + " " + mitte.Y; })} click 1 sleep 1 key Tab");
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster(fenster, m => { Control f = Sichtbar((Control)Programmlauf.Argument.Split('.').Aggregate((object)m, Feld)); Point mitte = f.PointToScreen(new Point(f.Width / 2, f.Height / 2)); return mitte.X + " " + mitte.Y; }, argument: feld)} click 1 sleep 1 key Tab");
 			Thread.Sleep(1000);
-			return programm.Lauf.ImFenster("PersonDiskret", m => { Control aktiv = m.ActiveControl; while (aktiv is ContainerControl c && c.ActiveControl != null) aktiv = c.ActiveControl; return aktiv?.Name; });
+			return programm.Lauf.ImFenster(fenster, m => { Control aktiv = m.ActiveControl; while (aktiv is ContainerControl c && c.ActiveControl != null) aktiv = c.ActiveControl; return aktiv?.Name; });
 		}
 
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
@@ -801,6 +801,8 @@ namespace IxvoTia.Tests.Personen
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
+			// Am Bildschirm Tab in der USt-IdNr. (dem letzten Feld der Anschrift): weiter zu Telefon 1 (vorher auf „Schließen“).
+			Assert.Equal("Telefon1", NachTab("PersonEigen", "UStIdNr"));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info.muster.de");
 			Assert.EndsWith("|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", programm.Lauf.ImFenster("PersonEigen", Gezeigt));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
