@@ -330,6 +330,7 @@ namespace IxvoTia.Wo5.Personen
             this.UStIdNr.Size = new System.Drawing.Size(300, 22);
             this.HGrpStammdaten.Panel.Controls.Add(this.UStIdLbl);
             this.HGrpStammdaten.Panel.Controls.Add(this.UStIdNr);
+            this.lateBinder1.BindingProperties.Add(new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIPropertyAccess { Name = "USTIdNr", Owner = this.UStIdNr, Property = "Text" });
             this.HGrpStammdaten.Size = new System.Drawing.Size(480, 312);
             this.HGrpZusaetze.Name = "HGrpZusaetze";
             this.HGrpZusaetze.ValuesPrimary.Heading = "Kommunikation";
@@ -492,6 +493,10 @@ namespace IxvoTia.Wo5.Personen
             this.PageAllgemein.Controls.Add(this.HGrpBriefAuftrag);
             this.PageAllgemein.Controls.Add(this.HGrpZusaetze);
             this.PageAllgemein.Controls.Add(this.HGrpStammdaten);
+            // Tab-Reihenfolge von oben nach unten: Anschrift, Kommunikation, Brief und Auftrag (hinzugefügt sind sie von unten nach oben, wie Dock Top es verlangt).
+            this.HGrpStammdaten.TabIndex = 0;
+            this.HGrpZusaetze.TabIndex = 1;
+            this.HGrpBriefAuftrag.TabIndex = 2;
             // PageLogoKonten
             this.PageLogoKonten.AutoScroll = true;
             this.PageLogoKonten.Name = "PageLogoKonten";

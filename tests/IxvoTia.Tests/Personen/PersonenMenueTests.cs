@@ -84,6 +84,9 @@ namespace IxvoTia.Tests.Personen
 			// Am Bildschirm „Ex“ in die Anrede getippt und Tab: die eine passende Anrede der Nachschlageliste (vorher übernahm die Suche den
 			// einzigen Treffer schon nach dem „E“, das „x“ kam vor ihn: „xExzellenz“).
 			Assert.Equal("Exzellenz", AnredeGetippt("Ex"));
+			// Am Bildschirm Tab im Ort: weiter zur Briefanrede der Kommunikation (vorher auf „Schließen“, die Gruppen der Seite standen in der
+			// Tab-Reihenfolge von unten nach oben).
+			Assert.Equal("Briefanrede", NachTab("PersonDiskret", "Stammdaten._Ort"));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen, argument: "Preisgruppe4|Gesperrt"));
 			Assert.Equal("991-12345-67", programm.Lauf.ImFenster("PersonDiskret", Leitweg, argument: "991-12345-67"));
 			Assert.Equal("Menü Alpha GmbH|Essen", programm.Lauf.ImFenster("PersonDiskret", Lieferanschrift, argument: "übernehmen"));
@@ -348,6 +351,14 @@ namespace IxvoTia.Tests.Personen
 			return gezeigt;
 		}
 
+		/// <summary>Am Bildschirm (xdotool) in das Feld geklickt (Pfad seiner Felder, z. B. „Stammdaten._Ort“) und Tab gedrückt; gibt den Namen des Felds, das danach den Fokus hat.</summary>
+		private string NachTab(string fenster, string feld)
+		{
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster(fenster, m => { Control f = Sichtbar((Control)Programmlauf.Argument.Split('.').Aggregate((object)m, Feld)); Point mitte = f.PointToScreen(new Point(f.Width / 2, f.Height / 2)); return mitte.X + " " + mitte.Y; }, argument: feld)} click 1 sleep 1 key Tab");
+			Thread.Sleep(1000);
+			return programm.Lauf.ImFenster(fenster, m => { Control aktiv = m.ActiveControl; while (aktiv is ContainerControl c && c.ActiveControl != null) aktiv = c.ActiveControl; return aktiv?.Name; });
+		}
+
 		/// <summary>Was die Auswahl „Zahlungsziel“ zeigt.</summary>
 		private static string Zahlungsziel(Form maske) => ((Control)Feld(maske, "Zahlungsziel")).Text;
 
@@ -364,6 +375,7 @@ namespace IxvoTia.Tests.Personen
 		/// (es öffnete sich nichts). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
 		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
+		/// Die Seite Autos zeigt das Fahrzeug des Kunden (vorher fehlte ihre Beschreibung: eine Meldung, die Seite blieb leer).
 		/// </summary>
 		[Fact]
 		public void Schriftverkehr_eines_Kunden_in_der_Verwaltung_mit_seinem_Text()
@@ -379,6 +391,8 @@ namespace IxvoTia.Tests.Personen
 					new object[] { DateTime.Today, 11, 4, "R-" + kunde, kunde, firma, 119m, false }, true, false);
 				db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "BetragZahlung", "Geloescht" },
 					new object[] { DateTime.Today, 3, 4, "A-" + kunde, kunde, firma, 50m, false }, true, false);
+				int auto = db.InsertData("TFahrzeug", new[] { "FahrzeugTyp_FixedChoiceID", "KFZKennzeichen", "Geloescht" }, new object[] { 1, "E-S " + kunde, false }, true, false);
+				db.InsertData("TPersonFahrzeug", new[] { "PersonID", "FahrzeugID", "Von" }, new object[] { kunde, auto, DateTime.Today });
 			}
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal(firma, Gesucht(firma));
@@ -444,6 +458,13 @@ namespace IxvoTia.Tests.Personen
 			}, TimeSpan.FromSeconds(20));
 			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {abbrechen} sleep 1 click 1");
 			programm.Geschlossen("VorgangDiskret");
+			// Seite Autos: das Fahrzeug des Kunden (vorher „Informationen zur DatenStruktur <KIT.PersonVerwaltung_Autos.Allgemein.grid> konnten nicht
+			// gefunden werden!“, die Seite blieb leer und danach zeigte jede Seite die Stammdaten).
+			string autos = null;
+			for (int i = 0; i < 100 && autos == null; i++, Thread.Sleep(200))
+				autos = programm.Lauf.ImFenster("PersonVerwaltung", Autos);
+			Assert.StartsWith("E-S ", autos);
+			Assert.Equal("Kennzeichen|FIN|Erstzulassung|Von|Bis", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailAutos"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
@@ -480,6 +501,15 @@ namespace IxvoTia.Tests.Personen
 			if (!raster.Visible || raster.Rows.Count == 0)
 				return null;
 			return string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["VorgangNummer"].Value));
+		}
+
+		/// <summary>Die Seite Autos: die Kennzeichen ihrer Liste, sobald sie dastehen.</summary>
+		private static string Autos(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailAutos"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailAutos");
+			return !raster.Visible || raster.Rows.Count == 0 ? null : string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Kennzeichen"].Value));
 		}
 
 		/// <summary>Die Seite Aufträge: „Neu“, im Menü „Angebot“ (netto).</summary>
@@ -765,16 +795,19 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Konten der eigenen Daten, wie ihre Liste sie zeigt (Bezeichnung IBAN).</summary>
 		private static string Konten(Form maske) => string.Join("|", ((ListBox)Feld(maske, "Konten")).Items.Cast<DataRowView>().Select(r => r["Bezeichnung"] + " " + r["IBAN"]));
 
-		/// <summary>„Aktuelle Eigene Daten“: eine falsche E-Mail-Adresse zeigt den Hinweis der Maske; Ort, Telefon, E-Mail, Fußzeile, E-Mail-Zugang,
+		/// <summary>„Aktuelle Eigene Daten“: eine falsche E-Mail-Adresse zeigt den Hinweis der Maske; Ort, Telefon, E-Mail, Fußzeile, USt-IdNr., E-Mail-Zugang,
 		/// ein Druckschalter und ein neues Konto der eigenen Firma geändert und gespeichert; neu geöffnet zeigt die Maske sie.</summary>
 		[Fact]
 		public void Eigene_Daten_aus_dem_Menue_gespeichert_und_wieder_gezeigt()
 		{
 			programm.Lauf.MenueeintragOeffnen("Aktuelle Eigene Daten");
+			// Am Bildschirm Tab in der USt-IdNr. (dem letzten Feld der Anschrift): weiter zu Telefon 1 (vorher auf „Schließen“).
+			Assert.Equal("Telefon1", NachTab("PersonEigen", "UStIdNr"));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info.muster.de");
 			Assert.EndsWith("|Bitte prüfen Sie die EMailadresse, da diese sehr wahrscheinlich noch nicht korrekt ist!", programm.Lauf.ImFenster("PersonEigen", Gezeigt));
 			programm.Lauf.ImFenster("PersonEigen", Eingeben, argument: "|Neustadt|0511 2|info@muster.de");
 			programm.Lauf.ImFenster("PersonEigen", Fusszeile1, argument: "Sitz Neustadt");
+			programm.Lauf.ImFenster("PersonEigen", m => { Sichtbar(Gerollt((ScrollableControl)Feld(m, "PageAllgemein"), (Control)Feld(m, "UStIdNr"))).Text = "DE123456789"; return null; });
 			programm.Lauf.ImFenster("PersonEigen", EMailZugang, argument: "smtp.muster.de|587|info|geheim|info@muster.de");
 			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
 				Thread.Sleep(200);
@@ -790,6 +823,8 @@ namespace IxvoTia.Tests.Personen
 				gezeigt = programm.Lauf.ImFenster("PersonEigen", Gezeigt);
 			Assert.Equal("Muster GmbH|Neustadt|0511 2|", gezeigt);
 			Assert.Equal("Sitz Neustadt", programm.Lauf.ImFenster("PersonEigen", Fusszeile1));
+			// Die USt-IdNr. (vorher an nichts gebunden: getippt, gespeichert und neu geöffnet leer).
+			Assert.Equal("DE123456789", programm.Lauf.ImFenster("PersonEigen", m => ((Control)Feld(m, "UStIdNr")).Text));
 			Assert.Equal("smtp.muster.de 587 info info@muster.de True", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT m.[SmtpServer],m.[SmtpPort],m.[SmtpUser],m.[SenderEmail],z.[Print_AbsenderHeaderLogo] "
 				+ "FROM [TEMailSettings] m JOIN [TPersonEigenZusaetze] z ON z.[PersonID]=m.[PersonID] JOIN [TPerson] p ON p.[PersonID]=m.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("smtp.muster.de|587|info|geheim|info@muster.de|True", programm.Lauf.ImFenster("PersonEigen", EMailZugang));
