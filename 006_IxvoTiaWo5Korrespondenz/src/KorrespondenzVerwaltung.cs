@@ -808,7 +808,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 foreach (string Innen in new[] { "KorrespondenzID", "KorrespondenzTyp_FixedChoiceID", "Text", "PersonID_Fremd", "Anlage", "Bitte", "PNr", "Geloescht" })
                     Daten.Tables[DataSet_Korrespondenz].Columns[Innen].ColumnMapping = MappingType.Hidden;
             else if (DataSetKey == DataSetKey_KorrespondenzTextVorlagen)
-                foreach (string Innen in new[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Text", "Geloescht" })
+                foreach (string Innen in new[] { "KorrespondenzTextVorlagenID", "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Text", "Geloescht" })
                     Daten.Tables[DataSet_KorrespondenzTextVorlagen].Columns[Innen].ColumnMapping = MappingType.Hidden;
         }
 

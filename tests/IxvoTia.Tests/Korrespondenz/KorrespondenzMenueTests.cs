@@ -112,7 +112,7 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// Seite Schriftverkehr zeigt die Einträge der Korrespondenz; „Brief (neu)“ öffnet die Maske (aus der Vorlage der
 		/// Voreinstellungen): Kunde, „Standardbrief...“, im Auswahlfenster der Suche der gespeicherte Standardbrief; die Maske übernimmt
 		/// Betreff und Text in den Editor, „OK“. In „Schriftverkehr (verwalten)“ steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn
-		/// wieder mit seinem Text.
+		/// wieder mit seinem Text. Die Seite Standardbrief listet die Standardbriefe ohne ihren Schlüssel.
 		/// </summary>
 		[Fact]
 		public void Brief_aus_dem_Hauptmenue_schreiben_speichern_finden_und_wieder_oeffnen()
@@ -172,6 +172,8 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", gezeigt);
 			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzDiskret");
+			// Die Seite Standardbrief ohne ihre inneren Spalten (vorher vorn der Schlüssel „KorrespondenzTextVorlagen“).
+			Assert.Equal("Betreff|Schlüsselworte|Gültig bis", programm.Warten("KorrespondenzVerwaltung", Standardbriefe, betreff));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzVerwaltung");
 		}
@@ -329,6 +331,17 @@ namespace IxvoTia.Tests.Korrespondenz
 			string ausgabe = ((ComboBox)Feld(dialog, "CbxZiel")).Text;
 			Sichtbar((Button)Feld(dialog, "BtnAbbrechen")).PerformClick();
 			return ausgabe;
+		}
+
+		/// <summary>In der Verwaltung auf der Seite Standardbrief: die Überschriften ihrer Liste, sobald sie den Standardbrief mit dem Betreff (Argument) zeigt.</summary>
+		private static string Standardbriefe(Form verwaltung)
+		{
+			dynamic navigator = Feld(verwaltung, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["Standardbrief"];
+			var liste = (DataGridView)Feld(verwaltung, "DGVMainKorrespondenzTextVorlagen");
+			if (!liste.Rows.Cast<DataGridViewRow>().Any(r => ((r.DataBoundItem as DataRowView)?["Betreff"] as string)?.Trim() == Programmlauf.Argument))
+				return null;
+			return string.Join("|", Sichtbar(liste).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 		}
 
 		/// <summary>In der Verwaltung auf der Seite Kurzbrief: der Kurzbrief mit dem Betreff (Argument) gewählt, sobald er gelistet ist.</summary>
