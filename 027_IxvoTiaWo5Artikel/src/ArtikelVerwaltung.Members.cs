@@ -163,11 +163,12 @@ namespace IxvoTia.Wo5.Artikel
             BindingSourceToDataGridMapping Binding = GetBinding(DataSetKey, Data.Tables[0].TableName);
             // Schlüssel und Typ (ArtikelID/ArtikelTyp_FixedChoiceID bzw. FahrzeugID/FahrzeugTyp_FixedChoiceID) liest der Code mit ihrem
             // Namen (Auswahl nach Refresh und Bearbeiten, Seitenfilter, Detailseiten); das Raster zeigt sie nicht. Ebenso die
-            // Nachkommastellen des Artikels (DecimalPlace, Format der Preise in den Details).
+            // Nachkommastellen des Artikels (DecimalPlace, Format der Preise in den Details) und der Löschvermerk der Fahrzeuge (Abgleich).
             string Art = Data.Tables[0].TableName.Substring(1);
             Data.Tables[0].Columns[Art + "ID"].ColumnMapping = Data.Tables[0].Columns[Art + "Typ_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
-            if (Data.Tables[0].Columns.Contains("DecimalPlace"))
-                Data.Tables[0].Columns["DecimalPlace"].ColumnMapping = MappingType.Hidden;
+            foreach (string Innen in new[] { "DecimalPlace", "Geloescht" })
+                if (Data.Tables[0].Columns.Contains(Innen))
+                    Data.Tables[0].Columns[Innen].ColumnMapping = MappingType.Hidden;
             Sources[0] = Binding.BindToData(Data);
             Searches[0] = OkSearchBarMaster.CreateSession(null);
             TablesForChangeService = new[] { Data.Tables[0] };

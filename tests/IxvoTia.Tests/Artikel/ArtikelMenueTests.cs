@@ -777,8 +777,8 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && gezeigt != "gezeigt"; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster("ArtikelVerwaltung", Rechtsklick, argument: "DGVMainFahrzeuge");
 			Assert.Equal("gezeigt", gezeigt);
-			// Ohne Schlüssel und Typ des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn).
-			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung|Geloescht", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
+			// Ohne Schlüssel, Typ und Löschvermerk des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn, „Geloescht“ hinten).
+			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
