@@ -91,6 +91,14 @@ namespace IxvoTia.Wo5.Artikel
             OKBindingSource Preise = Detail("TArtikelPreisVK");
             // Die Spalten der Kalkulation entstehen aus der Preistabelle (neu, sobald die Liste sich zurücksetzt): ihre Stellen neu suchen.
             DGVKalkulation.ColumnAdded += (s, e) => nettoPreisColIndex = bruttoPreisColIndex = prozentColIndex = -1;
+            // Schlüssel, Preisgruppe und gespeicherte Prozente der Preiszeilen liest die Kalkulation aus ihren Zellen; das Raster zeigt sie
+            // nicht (die Prozente zeigt „% von (EK+fester Aufschlag)“).
+            DGVKalkulation.DataBindingComplete += (s, e) =>
+            {
+                foreach (DataGridViewColumn Innen in DGVKalkulation.Columns)
+                    if (new[] { "ArtikelPreisVKID", "ArtikelID", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" }.Contains(Innen.DataPropertyName))
+                        Innen.Visible = false;
+            };
             FixedSizeBindingList_PreisGruppe.DataSource = Preise;
             DGVKalkulation.DataSource = Preise;
             VKDetailsToControlBinder.DataSource = Preise;

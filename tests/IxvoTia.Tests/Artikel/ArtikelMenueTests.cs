@@ -372,6 +372,9 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Assert.Equal("Halle 1|Dachbau|Dachbau", programm.Lauf.ImFenster("ArtikelDiskret", LagerortUndGruppen));
 			Assert.Equal("100.00%", programm.Lauf.ImFenster("ArtikelDiskret", Kalkulation));
+			// Das Raster der Kalkulation ohne Schlüssel, Preisgruppe und gespeicherte Prozente der Preiszeile (vorher „ArtikelPreisVK|Artikel“
+			// nach den Prozenten, „Prozent|ArtikelPreisGruppe“ hinten).
+			Assert.Equal("Preisgruppe|% von (EK+fester Aufschlag)||Netto|Brutto", programm.Lauf.ImFenster("ArtikelDiskret", Spalten, argument: "DGVKalkulation"));
 			programm.Lauf.ImFenster("ArtikelDiskret", MaskeAbbrechen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelDiskret"));
 			// Die Nachkommastellen des Artikels zeigt „Bearbeiten“ im Feld der Kalkulation (es zeigte immer 0) und speichert sie wieder.
