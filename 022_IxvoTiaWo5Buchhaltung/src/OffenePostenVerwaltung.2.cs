@@ -232,6 +232,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				if(bm != null)
 				{
+					// Schlüssel, Art, Status, Personen und Löschvermerk der Rechnung, Schlüssel, Rechnung, Mahntext und Absender ihrer Mahnungen
+					// liest der Code mit ihrem Namen aus der Zeile (Auswahl, Mahnung, Abgleich); die Raster zeigen sie nicht. Die Mahnstufe
+					// bleibt eine Spalte (die Menüs lesen ihre Zelle).
+					foreach(string Innen in new[] { "VorgangID", "Vorgangstyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "Geloescht",
+						"VorgangMahnungID", "VorgangMahnungDetail_FixedChoiceID", "PersonEigenHistorieID" })
+						if(t.Columns.Contains(Innen))
+							t.Columns[Innen].ColumnMapping = MappingType.Hidden;
 					Sources[i] = bm.BindToData(Data);
 					// Only the first table gets the search session and the filter drop-down.
 					if(i == 0)

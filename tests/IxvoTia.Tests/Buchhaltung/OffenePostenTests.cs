@@ -160,6 +160,11 @@ namespace IxvoTia.Tests.Buchhaltung
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && verlaufListe == null; Thread.Sleep(500))
 				verlaufListe = programm.Lauf.ImFenster("OffenePostenVerwaltung", Verlauf, argument: nummer);
 			Assert.Equal("Stufe 2", verlaufListe);
+			// Liste und Mahnungsverlauf ohne ihre inneren Spalten (vorher „Vorgang“ nach „Datum Buchung“, „Vorgangstyp|VorgangStatus|Person|Person“
+			// nach dem Fälligkeitsdatum, „Geloescht“ nach „Betrag gezahlt“; im Verlauf vorn „VorgangMahnung|Vorgang“).
+			Assert.Equal("Gebucht|Datum Buchung|Änderungsdatum|Rechnungsnummer|Rechnungsdatum|Fälligkeit|Kundennummer|Firma|Nachname|Gesamtbetrag|Zahlungsbetrag|Betrag gezahlt|Mahnstufe|Aktuelle Fälligkeit|Restbetrag|Restbetrag(Skonto)",
+				programm.Lauf.ImFenster("OffenePostenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainOffenePosten"));
+			Assert.Equal("Datum|Mahnstufe|Fällig|Zahlungsbetrag|Betrag gezahlt|Aufschlag", programm.Lauf.ImFenster("OffenePostenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailMahnungsverlauf"));
 			// Der Mahnlauf stempelt die Zeile der Liste (Änderungsdatum); OK speichert sie ohne Konflikt mit dem Mahnlauf.
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
 			meldungen.AddRange(programm.Geschlossen("OffenePostenVerwaltung"));

@@ -411,6 +411,8 @@ namespace IxvoTia.Tests.Personen
 				gefiltert = programm.Lauf.ImFenster("OffenePostenVerwaltung", m => { var r = (DataGridView)Feld(m, "DGVMainOffenePosten"); return r.Rows.Count == 0 ? null
 					: string.Join("|", Sichtbar(r).Rows.Cast<DataGridViewRow>().Select(z => ((DataRowView)z.DataBoundItem)["_ve_fs_Rechnungsnummer"])); }, TimeSpan.FromSeconds(20));
 			Assert.Equal(offen, gefiltert);
+			// Ohne Schlüssel, Art, Status, Personen und Löschvermerk der Rechnung (vorher „Vorgang“ nach „Datum Buchung“).
+			Assert.StartsWith("Gebucht|Datum Buchung|Änderungsdatum|Rechnungsnummer|", programm.Lauf.ImFenster("OffenePostenVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainOffenePosten"));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("OffenePostenVerwaltung");
 			Assert.Equal("True|True", programm.Lauf.ImFenster("PersonVerwaltung", AuftraegeKnoepfe));
