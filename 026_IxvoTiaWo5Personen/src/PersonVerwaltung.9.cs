@@ -156,10 +156,10 @@ namespace IxvoTia.Wo5.Personen
                     continue;
                 }
 
-                // Schlüssel und Typ der Personen liest der Code mit ihrem Namen (Auswahl nach Refresh und Bearbeiten, Seitenfilter);
-                // das Raster zeigt sie nicht.
+                // Schlüssel, Typ und Löschvermerk der Personen liest der Code mit ihrem Namen (Auswahl nach Refresh und Bearbeiten, Seitenfilter,
+                // Abgleich); das Raster zeigt sie nicht.
                 if (td == 0 && (DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen))
-                    table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
+                    table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = table.Columns["Geloescht"].ColumnMapping = MappingType.Hidden;
                 // Ebenso Schlüssel, Typ, Person und Löschvermerk der Detaillisten (Auswahl nach Neu und Bearbeiten, Kontextmenü) und der
                 // Text des Schriftverkehrs (Rtf; das Textfeld der Seite zeigt ihn).
                 if (td == 0 && (DataSetKey == DataSetKey_Vorgaenge || DataSetKey == DataSetKey_Umsaetze || DataSetKey == DataSetKey_OffenePosten || DataSetKey == DataSetKey_Korrespondenz || DataSetKey == DataSetKey_KundenVonV))

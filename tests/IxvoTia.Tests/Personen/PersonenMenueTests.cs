@@ -119,8 +119,10 @@ namespace IxvoTia.Tests.Personen
 
 			programm.Lauf.MenueeintragOeffnen("Adressen (verwalten)");
 			Assert.Equal("Menü Alpha GmbH", Gesucht("Menü Alpha"));
-			// Ohne Schlüssel und Typ der Person (vorher „Person“ und „PersonTyp“ vorn).
-			Assert.StartsWith("BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenFremd"));
+			// Ohne Schlüssel, Typ und Löschvermerk der Person (vorher „Person“ und „PersonTyp“ vorn, „Geloescht“ nach „USTIdNr“).
+			string spalten = programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenFremd");
+			Assert.StartsWith("BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|", spalten);
+			Assert.Contains("|USTIdNr|Kundennummer|", spalten);
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
@@ -165,8 +167,10 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 150 && string.IsNullOrEmpty(eigene); i++, Thread.Sleep(200))
 				eigene = programm.Lauf.ImFenster("PersonVerwaltung", EigeneListe);
 			Assert.Equal("Muster GmbH", eigene);
-			// Ebenso ohne Schlüssel und Typ (vorher „Person“ und „PersonTyp“ vorn).
-			Assert.StartsWith("Standard|Anrede|Titel|Vorname|Nachname|Firma|", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenEigen"));
+			// Ebenso ohne Schlüssel, Typ und Löschvermerk (vorher „Person“ und „PersonTyp“ vorn, „Geloescht“ nach „USTIdNr“).
+			spalten = programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenEigen");
+			Assert.StartsWith("Standard|Anrede|Titel|Vorname|Nachname|Firma|", spalten);
+			Assert.Contains("|USTIdNr|Fusszeilentext1|", spalten);
 			// Mit „Bearbeiten“ ein Konto angelegt und gespeichert: die Seite zeigt es unter „Konten“ (vorher erst nach erneutem Öffnen der Liste).
 			programm.Lauf.ImFenster("PersonVerwaltung", m => { ((dynamic)Feld(m, "CmdEdit")).PerformExecute(); return null; }, nurAnstossen: true);
 			for (int i = 0; i < 50 && programm.Lauf.ImFenster("PersonEigen", KontoNeu) == null; i++)
