@@ -389,6 +389,9 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Assert.Equal("Halle 1|Dachbau|Dachbau", programm.Lauf.ImFenster("ArtikelDiskret", LagerortUndGruppen));
 			Assert.Equal("100.00%", programm.Lauf.ImFenster("ArtikelDiskret", Kalkulation));
+			// Das Raster der Kalkulation ohne Schlüssel, Preisgruppe und gespeicherte Prozente der Preiszeile (vorher „ArtikelPreisVK|Artikel“
+			// nach den Prozenten, „Prozent|ArtikelPreisGruppe“ hinten).
+			Assert.Equal("Preisgruppe|% von (EK+fester Aufschlag)||Netto|Brutto", programm.Lauf.ImFenster("ArtikelDiskret", Spalten, argument: "DGVKalkulation"));
 			programm.Lauf.ImFenster("ArtikelDiskret", MaskeAbbrechen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelDiskret"));
 			// Die Nachkommastellen des Artikels zeigt „Bearbeiten“ im Feld der Kalkulation (es zeigte immer 0) und speichert sie wieder.
@@ -810,8 +813,8 @@ namespace IxvoTia.Tests.Artikel
 			for (int i = 0; i < 50 && gezeigt != "gezeigt"; i++, Thread.Sleep(200))
 				gezeigt = programm.Lauf.ImFenster("ArtikelVerwaltung", Rechtsklick, argument: "DGVMainFahrzeuge");
 			Assert.Equal("gezeigt", gezeigt);
-			// Ohne Schlüssel und Typ des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn).
-			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung|Geloescht", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
+			// Ohne Schlüssel, Typ und Löschvermerk des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn, „Geloescht“ hinten).
+			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
