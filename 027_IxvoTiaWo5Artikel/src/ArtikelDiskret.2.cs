@@ -91,6 +91,12 @@ namespace IxvoTia.Wo5.Artikel
             OKBindingSource Preise = Detail("TArtikelPreisVK");
             // Die Spalten der Kalkulation entstehen aus der Preistabelle (neu, sobald die Liste sich zurücksetzt): ihre Stellen neu suchen.
             DGVKalkulation.ColumnAdded += (s, e) => nettoPreisColIndex = bruttoPreisColIndex = prozentColIndex = -1;
+            // Bezeichnung und Prozent jeder Preisgruppe liest die Kalkulation aus dem Arbeits-DataSet; geladen sind nur die der
+            // vorhandenen Preiszeilen: alle dazu (sonst schrieb das Raster einer neuen Preiszeile keinen Prozentsatz).
+            DataTable PreisGruppen = ((DataSet)WorkingDataSet).Tables["TArtikelPreisGruppe_FixedChoice"];
+            foreach (DataRow Gruppe in ArtikelDiskretCalculator.GetPreisGruppenInfos((TArtikelPreisGruppe_FixedChoice.ID[])Enum.GetValues(typeof(TArtikelPreisGruppe_FixedChoice.ID)), null))
+                if (PreisGruppen.Select("[ArtikelPreisGruppe_FixedChoiceID]=" + Gruppe["ArtikelPreisGruppe_FixedChoiceID"]).Length == 0)
+                    PreisGruppen.LoadDataRow(PreisGruppen.Columns.Cast<DataColumn>().Select(c => Gruppe[c.ColumnName]).ToArray(), true);
             FixedSizeBindingList_PreisGruppe.DataSource = Preise;
             DGVKalkulation.DataSource = Preise;
             VKDetailsToControlBinder.DataSource = Preise;

@@ -378,7 +378,7 @@ namespace IxvoTia.Wo5.Artikel
                     BindingSource Preise = (BindingSource)FixedSizeBindingList_PreisGruppe.DataSource;
                     DataRow Artikel = ((DataRowView)((BindingSource)Preise.DataSource).Current).Row;
                     var Gruppen = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<TArtikelPreisGruppe_FixedChoice.ID, double>>();
-                    // Die Preisgruppen aus der Datenbank: die Maske lädt nur die der vorhandenen Preiszeilen.
+                    // Die Preisgruppen aus der Datenbank.
                     foreach (DataRow Gruppe in ArtikelDiskretCalculator.GetPreisGruppenInfos((TArtikelPreisGruppe_FixedChoice.ID[])Enum.GetValues(typeof(TArtikelPreisGruppe_FixedChoice.ID)), null))
                     {
                         double Prozent = 1.0;
@@ -539,6 +539,9 @@ namespace IxvoTia.Wo5.Artikel
                     else
                         lRow.Cells[NettoColumnIndex].Value = Calculations.BruttoToNetto(Convert.ToDecimal(Wert), MWStSatz);
                 }
+                // Die Zeile hält ihre Bindung in Bearbeitung (wie in BtnPreiseBerechnen_Click): das Feld VK1 zeigte beim Bearbeiten
+                // eines Artikels mit Prozentsatz den alten Preis.
+                (DGVKalkulation.DataSource as BindingSource)?.EndEdit();
 
                 // Only the edited row is redrawn, because both of its price cells may have
                 // changed.

@@ -364,6 +364,10 @@ namespace IxvoTia.Tests.Artikel
 			Func<string> preis = () => string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, Preis).Rows.Cast<DataRow>()
 				.SelectMany(z => new[] { z[0], z[1] }).Select(w => Math.Round(Convert.ToDecimal(w), 2).ToString("0.00", CultureInfo.InvariantCulture)));
 			Assert.Equal("20.00|21.40", preis());
+			// Die Preiszeile trägt den Prozentsatz ihrer Preisgruppe, auch ohne gezeigte Kalkulation (sie blieb leer, und „Preisgruppen neu
+			// berechnen“ der Sammeländerung brach mit „Prozent von Einkauf+Zuschlag wurde nicht gesetzt …“ ab).
+			Assert.Equal("1|1", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Prozent],g.[Prozent] FROM [TArtikelPreisVK] p JOIN [TArtikel] a ON a.[ArtikelID]=p.[ArtikelID] " +
+				"JOIN [TArtikelPreisGruppe_FixedChoice] g ON g.[ArtikelPreisGruppe_FixedChoiceID]=p.[ArtikelPreisGruppe_FixedChoiceID] WHERE a.[Nummer]='M-1'").Rows[0].ItemArray.Select(Convert.ToString)));
 			// Gespeichert: der Lagerort im Bestand, die Gruppe und „Alle“ (ihr gehört jeder Artikel an) in der Zuordnung.
 			Assert.Equal("Halle 1|Alle,Dachbau", Db.Tabelle(programm.Lauf.MandantDb, "SELECT l.[Bezeichnung] FROM [TLagerOrt_FixedChoice] l JOIN [TArtikelBestand] b "
 				+ "ON b.[LagerOrt_FixedChoiceID]=l.[LagerOrt_FixedChoiceID] JOIN [TArtikel] a ON a.[ArtikelID]=b.[ArtikelID] WHERE a.[Nummer]='M-1'").Rows[0][0] + "|"
