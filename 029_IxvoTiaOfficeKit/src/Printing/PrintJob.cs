@@ -337,7 +337,7 @@ namespace IxvoTia.OfficeKit.Printing
             LabelCard = Card,
             ReportJob = List,
             PrintDirect = Label,
-            Pdf24 = Card
+            Pdf24 = List
         }
 
 

@@ -395,8 +395,8 @@ namespace IxvoTia.Tests.Buchhaltung
 
 		/// <summary>
 		/// „offenes Laden-Zusatzkassenbuch (neu)“, Beschreibung, im Menü „Drucken“ „drucken“ (vorher war das Menü leer), im Druckdialog
-		/// OK (der Bericht existiert nicht): der Druck speichert das neue Buch mit der Beschreibung (vorher ohne sie und ohne Endbestand,
-		/// und danach galten beide als gespeichert).
+		/// OK (Bericht „Standard“; vorher fragte der Druck-Manager „Angeforderter Bericht existiert nicht…“): der Druck hält die Beschreibung
+		/// und speichert das neue Buch mit ihr (vorher ohne sie und ohne Endbestand, und danach galten beide als gespeichert).
 		/// </summary>
 		[Fact]
 		public void Zusatzkassenbuch_drucken_speichert_Beschreibung()
@@ -407,8 +407,9 @@ namespace IxvoTia.Tests.Buchhaltung
 			{
 				Assert.Equal("0.00 €|0.00 €", Warten("KassenbuchDiskret", Bestaende, "0.00 €|0.00 €"));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { ImPlugin.Sichtbar((Control)ImPlugin.Feld(f, "Beschreibung")).Text = "Zusatzdruck"; return null; });
+				DateTime beginn = DateTime.Now.AddSeconds(-1);
 				programm.Lauf.ImFenster("KassenbuchDiskret", Drucken, nurAnstossen: true, argument: "OkButtonPrintSplit|CreatePrintContextMenuItems");
-				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
+				Assert.Contains("TKassenBuch.Beschriftung = Zusatzdruck", PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, "Zusatzdruck"));
 				Assert.Equal("Zusatzdruck", programm.Lauf.ImFenster("KassenbuchDiskret", Abfrage, argument: "SELECT [Beschriftung] FROM [TKassenBuch] WHERE [KassenBuchTyp_FixedChoiceID] = 3 ORDER BY [KassenBuchID] DESC"));
 			}
 			finally
@@ -514,9 +515,12 @@ namespace IxvoTia.Tests.Buchhaltung
 				Assert.Equal("OK", Warten("KassenbuchNew", LetzterMonat, "OK"));
 				Assert.Equal("1:", Warten("KassenbuchDiskret", Positionen, "1:"));
 				Assert.Equal("120.50 €|20.25 €|100.25 €", programm.Lauf.ImFenster("KassenbuchDiskret", Buchen));
-				// „Drucken“ speichert Einnahme und Ausgabe; die Liste, verborgen hinter der Maske, bekommt sie über ihren Refresh-Dienst.
+				// „Drucken“ speichert Einnahme und Ausgabe; die Liste, verborgen hinter der Maske, bekommt sie über ihren Refresh-Dienst. Der Druck
+				// (Bericht „Standard“) hält die Positionen (vorher „Angeforderter Bericht existiert nicht…“).
+				DateTime beginn = DateTime.Now.AddSeconds(-1);
 				programm.Lauf.ImFenster("KassenbuchDiskret", Drucken, nurAnstossen: true, argument: "OkButtonPrintSplit|CreatePrintContextMenuItems");
-				Assert.Equal("Angeforderter Bericht existiert nicht. Soll er erstellt werden?", PrintManager.DruckMenueTests.DruckdialogBisFrage(programm.Lauf, PrintManager.DruckMenueTests.DruckdialogOk));
+				string gedruckt = PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, "TKassenBuchDetail.Beschreibung = Porto");
+				Assert.Contains("TKassenBuchDetail.Beschreibung = Wechselgeld", gedruckt);
 				programm.Lauf.ImFenster("KassenbuchDiskret", Sperren, nurAnstossen: true);
 				Assert.StartsWith("Sind Sie sicher, daß Sie das offene Laden-Kassenbuch sperren wollen?", programm.Lauf.ImFenster("MessageBoxForm", ImPlugin.Bestaetigen));
 				programm.Lauf.ImFenster("KassenbuchDiskret", f => { Klicken(f, "OkButtonOK"); return null; }, nurAnstossen: true);

@@ -65,12 +65,12 @@ namespace IxvoTia.Tests.PrintManager
 		internal static string Speichern(Form form) => DateiWaehlen(form, Programmlauf.Argument) ? "gespeichert" : null;
 
 		/// <summary>
-		/// In der Verwaltung (fenster) „Drucken“ ▸ „Liste als PDF“ (das Menü baut die Methode menue); im Druckdialog „OK“, im Dateidialog
+		/// In der Verwaltung oder Maske (fenster) „Drucken“ ▸ „Liste als PDF“ oder eintrag (das Menü baut die Methode menue); im Druckdialog „OK“, im Dateidialog
 		/// datei. Gibt das Formular des Druckdialogs, sobald die Datei da ist, sonst „keine Datei“ mit den Meldungen.
 		/// </summary>
-		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei)
+		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei, string eintrag = "Liste als PDF")
 		{
-			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue);
+			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue + "|" + eintrag);
 			string formular = null;
 			var meldungen = new List<string>();
 			for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
@@ -82,14 +82,15 @@ namespace IxvoTia.Tests.PrintManager
 			return File.Exists(datei) ? formular : "keine Datei. Meldungen: " + string.Join(" | ", meldungen);
 		}
 
-		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut; klickt „Liste als PDF“.</summary>
+		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut („Methode|Eintrag“); klickt den Eintrag.</summary>
 		private static string ListeAlsPdfKlicken(Form fenster)
 		{
+			string[] methodeUndEintrag = Programmlauf.Argument.Split('|');
 			dynamic knopf = Sichtbar((Control)Feld(fenster, "OkButtonPrintSplit"));
-			MethodInfo methode = fenster.GetType().GetMethod(Programmlauf.Argument, BindingFlags.Instance | BindingFlags.NonPublic);
+			MethodInfo methode = fenster.GetType().GetMethod(methodeUndEintrag[0], BindingFlags.Instance | BindingFlags.NonPublic);
 			methode.Invoke(fenster, new object[methode.GetParameters().Length]);
 			foreach (object eintrag in (IEnumerable)knopf.KitContextMenuItems.Items)
-				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == "Liste als PDF")
+				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == methodeUndEintrag[1])
 					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
 			return null;
 		}
@@ -157,6 +158,21 @@ namespace IxvoTia.Tests.PrintManager
 				try { gefragt = lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero); } catch (TimeoutException) { }
 			}
 			return gefragt;
+		}
+
+		/// <summary>Bedient den Druckdialog („OK“) bis zur Ausgabe des Stand-ins der Engine seit beginn, die text enthält; gibt sie, sonst „keine
+		/// Ausgabe“ mit den Meldungen (jede Frage: „Nein“).</summary>
+		internal static string DruckdialogBisAusgabe(Programmlauf lauf, DateTime beginn, string text)
+		{
+			string ausgabe = null;
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); ausgabe == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { lauf.ImFenster("PrintSetupDialog", DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { meldungen.Add(lauf.ImFenster("MessageBoxForm", Nein, TimeSpan.Zero)); } catch (TimeoutException) { }
+				ausgabe = DruckTests.Druckausgabe(beginn, text);
+			}
+			return ausgabe ?? "keine Ausgabe. Meldungen: " + string.Join(" | ", meldungen);
 		}
 
 		/// <summary>

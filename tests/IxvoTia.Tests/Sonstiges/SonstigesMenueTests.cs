@@ -116,6 +116,14 @@ namespace IxvoTia.Tests.Sonstiges
 			Assert.Equal("Dachausbau Menü|Ziegel,Folie,Dachlatten|240;59.7;25|324.7", programm.Warten("FreieBerechnungslisteDiskret", Anlegen));
 			// Die Schlüssel der Einträge sind keine Spalten des Benutzers (Tab aus der letzten Spalte führt ins Datum der neuen Zeile).
 			Assert.Equal("Datum|Beschreibung|Anzahl|Einzelpreis|Faktor|Summe", programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Artikel.ArtikelMenueTests.Spalten, argument: "DGVPositionen"));
+			// „Drucken“ ▸ „ExportToPDF“: Formular „Standard“, die Datei hält Beschreibung, Zeilen und Summe der Maske (vorher fragte der
+			// Druck-Manager „Angeforderter Bericht existiert nicht…“; mit einem Bericht kam nur der Kopf ohne Zeilen und ohne die Eingaben).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Berechnungsliste.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "FreieBerechnungslisteDiskret", "OkButtonPrintSplit_GotFocus", pdf, "ExportToPDF"));
+			string gedruckt = System.IO.File.ReadAllText(pdf);
+			Assert.Contains("TFreieBerechnungsListe.Beschreibung = Dachausbau Menü", gedruckt);
+			Assert.Contains("TFreieBerechnungsListeDetail.Beschreibung = Ziegel", gedruckt);
+			Assert.Contains("TFreieBerechnungsListe.Gesamt = 324.7", gedruckt);
 			programm.Lauf.ImFenster("FreieBerechnungslisteDiskret", Befehl, nurAnstossen: true, argument: "OkButtonOK|CmdOk");
 			List<string> meldungen = programm.Geschlossen("FreieBerechnungslisteDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));

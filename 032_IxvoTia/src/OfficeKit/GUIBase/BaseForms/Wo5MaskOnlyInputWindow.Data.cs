@@ -640,6 +640,8 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint = true)
         {
             IPrintAdapter PA = ((IPrintRemoter)this).WrappedPA;
+            // Laufende Eingaben in die Hauptzeile (wie beim Schließen mit OK): der Druckdienst erhält eine Kopie ohne sie.
+            MainSource?.EndEdit();
             var PJ = new PrintJob(PrintOwner, DisplayName, WorkingDataSet, ProjectType) { OutputTarget = Target, PrintAsList = false };
             if (RemotePrintParams != null)
             {
