@@ -134,6 +134,13 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Equal("12.00|10.00|30.00|25.00", programm.Warten("InventurlisteDiskret", Zaehlen, nummer));
 			// „Artikel mit Anzahl <= 0 entfernen“: der Artikel ohne Bestand geht aus der Liste, der gezählte bleibt.
 			Assert.Equal("0|1", programm.Warten("InventurlisteDiskret", NullEntfernen, nummer));
+			// „Drucken“ ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält Beschreibung und Eintrag (vorher „Angeforderter Bericht
+			// existiert nicht…“, keine Datei).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Inventurliste.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "InventurlisteDiskret", "OkButtonPrintSplit_GotFocus", pdf, "als PDF abspeichern"));
+			string gedruckt = System.IO.File.ReadAllText(pdf);
+			Assert.Contains("Inventur " + nummer, gedruckt);
+			Assert.Contains("Schrauben M4", gedruckt);
 
 			Klicke("BtnInventurlisteSperren");
 			Assert.StartsWith("Sind Sie sicher, daß Sie die Inventurliste sperren wollen?", programm.Warten("MessageBoxForm", Ja));
