@@ -68,9 +68,9 @@ namespace IxvoTia.Tests.PrintManager
 		/// In der Verwaltung oder Maske (fenster) „Drucken“ ▸ „Liste als PDF“ oder eintrag (das Menü baut die Methode menue); im Druckdialog „OK“, im Dateidialog
 		/// datei. Gibt das Formular des Druckdialogs, sobald die Datei da ist, sonst „keine Datei“ mit den Meldungen.
 		/// </summary>
-		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei, string eintrag = "Liste als PDF")
+		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei, string eintrag = "Liste als PDF", string ueberschrift = "")
 		{
-			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue + "|" + eintrag);
+			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue + "|" + eintrag + "|" + ueberschrift);
 			string formular = null;
 			var meldungen = new List<string>();
 			for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
@@ -82,16 +82,25 @@ namespace IxvoTia.Tests.PrintManager
 			return File.Exists(datei) ? formular : "keine Datei. Meldungen: " + string.Join(" | ", meldungen);
 		}
 
-		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut („Methode|Eintrag“); klickt den Eintrag.</summary>
+		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut („Methode|Eintrag|Überschrift“); klickt den ersten Eintrag
+		/// (unter der Überschrift, falls genannt).</summary>
 		private static string ListeAlsPdfKlicken(Form fenster)
 		{
 			string[] methodeUndEintrag = Programmlauf.Argument.Split('|');
 			dynamic knopf = Sichtbar((Control)Feld(fenster, "OkButtonPrintSplit"));
 			MethodInfo methode = fenster.GetType().GetMethod(methodeUndEintrag[0], BindingFlags.Instance | BindingFlags.NonPublic);
 			methode.Invoke(fenster, new object[methode.GetParameters().Length]);
+			bool darunter = methodeUndEintrag[2] == "";
 			foreach (object eintrag in (IEnumerable)knopf.KitContextMenuItems.Items)
-				if (eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string == methodeUndEintrag[1])
+			{
+				string text = eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string;
+				darunter |= text == methodeUndEintrag[2];
+				if (darunter && text == methodeUndEintrag[1])
+				{
 					eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+					break;
+				}
+			}
 			return null;
 		}
 
