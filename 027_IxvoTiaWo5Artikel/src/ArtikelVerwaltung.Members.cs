@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
@@ -118,6 +119,13 @@ namespace IxvoTia.Wo5.Artikel
             SetGridLayout(DGVDetailFahrzeugePersonenZugeordnet, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // Der Rechtsklick in die Artikelliste bietet die Sammeländerung der markierten Artikel an.
             DGVMainArtikel.MouseDown += DGVMainArtikel_MouseDown;
+            // Die Detailseiten der Fahrzeuge laden ihre Daten erst, wenn ihre Seite gewählt wird (wie PersonVerwaltung).
+            OkNavigatorDetail.Selected += OkNavigatorDetail_Selected;
+        }
+
+        private void OkNavigatorDetail_Selected(object sender, OfficeKit.Krypton.Navigator.KryptonPageEventArgs e)
+        {
+            UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.IfNeeded, e.Item.Name);
         }
 
         // Die DataSets der Hauptlisten: alle Artikel (je Seite nach dem Artikeltyp gefiltert) und die Fahrzeuge.
@@ -196,6 +204,9 @@ namespace IxvoTia.Wo5.Artikel
             DetailTyps.Add(PageName_DetailDetails, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailFreitext, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailAuswahlArtikel, new DetailPage(Col_ColumnName_ArtikelID));
+            DetailTyps.Add(PageName_DetailFahrzeuge, new DetailPage(Col_ColumnName_FahrzeugID));
+            DetailTyps.Add(PageName_DetailFahrzeugeInVorgaengenEnthalten, new DetailPage(Col_ColumnName_FahrzeugID));
+            DetailTyps.Add(PageName_DetailFahrzeugePersonenZugeordnet, new DetailPage(Col_ColumnName_FahrzeugID));
             base.InitOnDemandDetailDataHandler(MasterGridMapping, DetailTyps, OkNavigatorDetail);
             MainPageName = ConfigIdF ?? PageName_Artikel;
         }
@@ -208,6 +219,47 @@ namespace IxvoTia.Wo5.Artikel
                 RefreshDetailFreitextAndAttach(dataRowView, masterID);
             else if (detailPageName == PageName_DetailAuswahlArtikel)
                 RefreshDetailArtikelAuswahlAndAttach(masterID);
+            else if (detailPageName == PageName_DetailFahrzeuge)
+                RefreshDetailFahrzeugAndAttach(dataRowView, masterID);
+            else if (detailPageName == PageName_DetailFahrzeugeInVorgaengenEnthalten)
+                AttachDataToDetailGrid(SessionFahrzeugeInVorgaengenEnthalten.GetDataSet(FahrzeugIDGleich(new TVorgangFahrzeug().Name, masterID)), new TVorgangFahrzeug().Name, DGVDetailFahrzeugeInVorgaengenEnthalten);
+            else if (detailPageName == PageName_DetailFahrzeugePersonenZugeordnet)
+                AttachDataToDetailGrid(SessionPersonenAutoZugeordnet.GetDataSet(FahrzeugIDGleich(new TPersonFahrzeug().Name, masterID)), new TPersonFahrzeug().Name, DGVDetailFahrzeugePersonenZugeordnet);
+        }
+
+        // Die Zeilen der Vorgänge bzw. Personen (TVorgangFahrzeug, TPersonFahrzeug) zum gewählten Fahrzeug.
+        private static IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int> FahrzeugIDGleich(string TableName, int masterID)
+        {
+            return new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>(TableName, Col_ColumnName_FahrzeugID),
+                new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(masterID));
+        }
+
+        // Die Seite Details eines Fahrzeugs: seine Daten aus der Zeile der Liste (ohne Zeile leer).
+        private void RefreshDetailFahrzeugAndAttach(DataRowView drv, int ID)
+        {
+            sB.Length = 0;
+            if (ID != -1)
+            {
+                IDH.StartDoc(sB, _Size.SIZE14, RtfDetailAuto.Font.Name);
+                IDH.AddParagraph(sB, IDH.GetStr("KFZKennzeichen", drv.Row), FontStyle.Bold);
+                foreach (var Feld in new[] { new { Text = "FIN: ", Spalte = "FIN" }, new { Text = "HSN: ", Spalte = "HSN" }, new { Text = "TSN: ", Spalte = "TSN" },
+                    new { Text = "Erstzulassung: ", Spalte = "Erstzulassung" }, new { Text = "HU/AU: ", Spalte = "HUAU" },
+                    new { Text = "Letzter Service: ", Spalte = "LetzterService" }, new { Text = "Laufleistung: ", Spalte = "Laufleistung" } })
+                {
+                    object Wert = drv.Row[Feld.Spalte];
+                    if (Wert is DateTime)
+                        Wert = ((DateTime)Wert).ToShortDateString();
+                    if (Wert != DBNull.Value && Wert.ToString() != string.Empty)
+                    {
+                        IDH.AddSingleText(sB, Feld.Text, FontStyle.Regular, _Color.Red);
+                        IDH.AddParagraph(sB, Wert.ToString());
+                    }
+                }
+                foreach (string Zeile in rgxLines.Split(IDH.GetStr("Bemerkung", drv.Row)))
+                    IDH.AddParagraph(sB, Zeile, FontStyle.Regular);
+                IDH.EndDoc(sB);
+            }
+            RtfDetailAuto.Rtf = sB.ToString();
         }
 
         // Die Detailseiten zeichnen den Artikel nur bei einem Wechsel der Zeile; der Refresh nach dem Speichern kommt oft erst
@@ -272,8 +324,33 @@ namespace IxvoTia.Wo5.Artikel
                 return _SessionArtikelEinerArtikelkombination;
             }
         }
-        private ISession SessionPersonenAutoZugeordnet { get { return _SessionPersonenAutoZugeordnet; } }
-        private ISession SessionFahrzeugeInVorgaengenEnthalten { get { return _SessionFahrzeugeInVorgaengenEnthalten; } }
+        // Die Personen eines Fahrzeugs (TPersonFahrzeug) nach Von, die Vorgänge (TVorgangFahrzeug) nach dem Datum, die neuesten zuerst.
+        private ISession SessionPersonenAutoZugeordnet
+        {
+            get
+            {
+                if (_SessionPersonenAutoZugeordnet == null)
+                    _SessionPersonenAutoZugeordnet = CreateFahrzeugSession("PersonenAutoZugeordnet", new TPersonFahrzeug().Name, "Von");
+                return _SessionPersonenAutoZugeordnet;
+            }
+        }
+        private ISession SessionFahrzeugeInVorgaengenEnthalten
+        {
+            get
+            {
+                if (_SessionFahrzeugeInVorgaengenEnthalten == null)
+                    _SessionFahrzeugeInVorgaengenEnthalten = CreateFahrzeugSession("FahrzeugeInVorgaengenEnthalten", new TVorgang().Name, "Datum");
+                return _SessionFahrzeugeInVorgaengenEnthalten;
+            }
+        }
+        private ISession CreateFahrzeugSession(string DataSetKey, string TableName, string SortField)
+        {
+            string DataSetURL, FilterConfigName;
+            GetDataSetAccessStrings(DataSetKey, out DataSetURL, out FilterConfigName);
+            return DbManager.CreateSession(ObjectBag.DataBaseManager, DataSetURL, new IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT(
+                new IxvoTia.OfficeKit.Data.Conditions.SqlConditionObjectArray<IxvoTia.OfficeKit.Data.Conditions.Sorting.Sorting>(new IxvoTia.OfficeKit.Data.Conditions.Sorting.DESC<DateTime>(
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<DateTime>(TableName, SortField)))));
+        }
 
         // Die Vorauswahl lädt die Liste neu.
         private void OkPreselectBarMaster_ApplyPreselect(object sender, EventArgs e)

@@ -517,6 +517,30 @@ namespace IxvoTia.Tests.Artikel
 			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).SkipWhile(u => u != "Nummer"));
 		}
 
+		/// <summary>
+		/// Das Fahrzeug (Argument: Kennzeichen|Seite|Feld[|Spalte|Spalte]) in der Liste gewählt, seine Detailseite gezeigt: der Text des Felds
+		/// (Zeilen mit „|“) bzw. die erste Zeile des Rasters („Spalte: Spalte“), sobald sie dastehen.
+		/// </summary>
+		private static string FahrzeugDetail(Form maske)
+		{
+			string[] a = Programmlauf.Argument.Split('|');
+			var liste = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVMainFahrzeuge"));
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => (z.DataBoundItem as DataRowView)?["KFZKennzeichen"] as string == a[0]);
+			if (zeile == null)
+				return null;
+			if (liste.CurrentRow != zeile)
+				liste.CurrentCell = zeile.Cells["KFZKennzeichen"];
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages[a[1]];
+			if (a.Length == 3)
+			{
+				string text = Sichtbar(ArtikelMasken.Feld<Control>(maske, a[2])).Text;
+				return text.Length == 0 ? null : text.Replace("\n", "|");
+			}
+			var raster = ArtikelMasken.Feld<DataGridView>(maske, a[2]);
+			return !raster.Visible || raster.Rows.Count == 0 ? null : Sichtbar(raster).Rows[0].Cells[a[3]].Value + ": " + raster.Rows[0].Cells[a[4]].Value;
+		}
+
 		/// <summary>Die Nummern der Stückliste der Artikelkombination.</summary>
 		/// <summary>Die sichtbaren Spalten des Rasters (Argument: sein Feld) in der Reihenfolge, in der die Maske sie zeigt.</summary>
 		internal static string Spalten(Form maske) => string.Join("|", Sichtbar((DataGridView)Feld(maske, Programmlauf.Argument)).Columns.Cast<DataGridViewColumn>()
@@ -790,11 +814,23 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
 		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
-		/// angelegt; „Fahrzeuge (verwalten)“ listet es.
+		/// angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
+		/// Details (seine Daten), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
 		/// </summary>
 		[Fact]
 		public void Fahrzeug_aus_dem_Menue_braucht_die_Zusatzlizenz_und_steht_dann_in_der_Verwaltung()
 		{
+			string kennzeichen = "E-D " + Guid.NewGuid().ToString("N").Substring(0, 4).ToUpper();
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+			{
+				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Geloescht" }, new object[] { 1, "Halter " + kennzeichen, "Essen", false }, true, false);
+				int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "Geloescht" },
+					new object[] { DateTime.Today, 11, 4, "R-" + kennzeichen, kunde, "Halter " + kennzeichen, false }, true, false);
+				int auto = db.InsertData("TFahrzeug", new[] { "FahrzeugTyp_FixedChoiceID", "KFZKennzeichen", "FIN", "Laufleistung", "Geloescht" },
+					new object[] { 1, kennzeichen, "WVWZZZ1JZXW000042", 45000d, false }, true, false);
+				db.InsertData("TPersonFahrzeug", new[] { "PersonID", "FahrzeugID", "Von" }, new object[] { kunde, auto, DateTime.Today });
+				db.InsertData("TVorgangFahrzeug", new[] { "VorgangID", "FahrzeugID", "KFZKennzeichen" }, new object[] { rechnung, auto, kennzeichen });
+			}
 			// Vorher das Kontextmenü der Liste (Rechtsklick) und die Verwaltung geschlossen: das mit ihr entsorgte Menü bekäme sonst den
 			// nächsten Klick des Plug-ins („Nein“ auf die Lizenzmeldung: „Cannot access a disposed object“, die Maske blieb gesperrt).
 			programm.Lauf.MenueeintragOeffnen("Fahrzeuge (verwalten)");
@@ -812,6 +848,13 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("gezeigt", gezeigt);
 			// Ohne Schlüssel und Typ des Fahrzeugs (vorher „Fahrzeug“ und „FahrzeugTyp“ vorn).
 			Assert.Equal("KFZKennzeichen|FIN|HSN|TSN|Erstzulassung|HUAU|LetzterService|Laufleistung|Bemerkung|Geloescht", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVMainFahrzeuge"));
+			// Die Detailseiten des gewählten Fahrzeugs (vorher blieben alle drei leer).
+			Assert.Contains("FIN: WVWZZZ1JZXW000042", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeuge|RtfDetailAuto"));
+			Assert.StartsWith(kennzeichen, programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeuge|RtfDetailAuto"));
+			Assert.Equal("R-" + kennzeichen + ": Halter " + kennzeichen, programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeugeInVorgaengenEnthalten|DGVDetailFahrzeugeInVorgaengenEnthalten|Nummer|Firma"));
+			Assert.Equal("Nummer|Datum|Firma|Laufleistung|Einheit", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailFahrzeugeInVorgaengenEnthalten"));
+			Assert.Equal("Halter " + kennzeichen + ": Essen", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeugePersonenZugeordnet|DGVDetailFahrzeugePersonenZugeordnet|Firma|Ort"));
+			Assert.Equal("Firma|Vorname|Nachname|Ort|Von|Bis", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailFahrzeugePersonenZugeordnet"));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
