@@ -867,6 +867,13 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("Nummer|Datum|Firma|Laufleistung|Einheit", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailFahrzeugeInVorgaengenEnthalten"));
 			Assert.Equal("Halter " + kennzeichen + ": Essen", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeugePersonenZugeordnet|DGVDetailFahrzeugePersonenZugeordnet|Firma|Ort"));
 			Assert.Equal("Firma|Vorname|Nachname|Ort|Von|Bis", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailFahrzeugePersonenZugeordnet"));
+			// Löschen (vorher „Informationen zur DatenStruktur <KIT.TFahrzeugDelete.Memento.grid> …“): als gelöscht markiert, fort aus der Liste.
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
+			Assert.StartsWith("Soll der ausgewählte Datensatz gelöscht werden?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
+			for (int i = 0; i < 50 && programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: "DGVMainFahrzeuge|KFZKennzeichen").Split(',').Contains(kennzeichen); i++)
+				Thread.Sleep(200);
+			Assert.DoesNotContain(kennzeichen, programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: "DGVMainFahrzeuge|KFZKennzeichen").Split(','));
+			Assert.Equal("True", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Geloescht] FROM [TFahrzeug] WHERE [KFZKennzeichen]='" + kennzeichen + "'").Rows[0][0].ToString());
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 			programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
