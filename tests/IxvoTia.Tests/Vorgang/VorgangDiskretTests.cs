@@ -274,20 +274,10 @@ namespace IxvoTia.Tests.Vorgang
 		/// </summary>
 		private void Folgevorgang(string nummer, string eintrag)
 		{
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			string bereit = null;
-			// Selten zeigt die eben geöffnete Liste die Historie ohne den letzten Folgevorgang (offen, README): dann wie ein Benutzer
-			// schließen und noch einmal öffnen.
-			for (int versuch = 0; bereit == null && versuch < 2; versuch++)
-			{
-				if (versuch > 0)
-				{
-					programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
-					programm.Geschlossen("VorgangVerwaltung");
-				}
-				programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
-				for (DateTime bis = DateTime.Now.AddSeconds(40); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
-					bereit = programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, argument: nummer + ";" + eintrag + ";wählen");
-			}
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, argument: nummer + ";" + eintrag + ";wählen");
 			Assert.Equal("ja", bereit);
 			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: nummer + ";" + eintrag);
 			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);

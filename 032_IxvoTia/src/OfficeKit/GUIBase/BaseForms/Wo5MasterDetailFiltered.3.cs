@@ -911,9 +911,9 @@ und öffnen Sie es erneut.",
         protected virtual bool FinishInitDefault(string DataSetKey, bool IsDataSetOnDemand)
         {
             // The grids are bound now unless the set is loaded on demand and the first init is
-            // still running. In that case binding is deferred and only the NoBindingDemandYet hook
-            // runs.
-            if ((IsDataSetOnDemand && InitFinished) || !IsDataSetOnDemand)
+            // still running or its data is not loaded yet. In that case binding is deferred and
+            // only the NoBindingDemandYet hook runs.
+            if ((IsDataSetOnDemand && InitFinished && GetDataSet(DataSetKey) != null) || !IsDataSetOnDemand)
             {
                 if (!DataSetKey2BindingSourceToDataGridMappings.TryGetValue(DataSetKey, out var mappings))
                 {
