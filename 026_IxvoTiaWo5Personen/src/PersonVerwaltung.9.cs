@@ -160,10 +160,10 @@ namespace IxvoTia.Wo5.Personen
                 // das Raster zeigt sie nicht.
                 if (td == 0 && (DataSetKey == DataSetKey_PersonenFremd || DataSetKey == DataSetKey_PersonenEigen))
                     table.Columns["PersonID"].ColumnMapping = table.Columns["PersonTyp_FixedChoiceID"].ColumnMapping = MappingType.Hidden;
-                // Ebenso Schlüssel, Typ, Person und Löschvermerk der Detaillisten (Auswahl nach Neu und Bearbeiten, Kontextmenü) und der
-                // Text des Schriftverkehrs (Rtf; das Textfeld der Seite zeigt ihn).
-                if (td == 0 && (DataSetKey == DataSetKey_Vorgaenge || DataSetKey == DataSetKey_Umsaetze || DataSetKey == DataSetKey_OffenePosten || DataSetKey == DataSetKey_Korrespondenz || DataSetKey == DataSetKey_KundenVonV))
-                    foreach (string innen in new[] { "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Geloescht", "KorrespondenzID", "KorrespondenzTyp_FixedChoiceID", "PersonID", "PersonID_Related", "Text" })
+                // Ebenso Schlüssel, Typ, Person und Löschvermerk der Detaillisten (Auswahl nach Neu und Bearbeiten, Kontextmenü), der
+                // Text des Schriftverkehrs (Rtf; das Textfeld der Seite zeigt ihn) und der Schlüssel der Artikel eines Lieferanten.
+                if (td == 0 && (DataSetKey == DataSetKey_Vorgaenge || DataSetKey == DataSetKey_Umsaetze || DataSetKey == DataSetKey_OffenePosten || DataSetKey == DataSetKey_Korrespondenz || DataSetKey == DataSetKey_KundenVonV || DataSetKey == DataSetKey_ArtikelMitAllenPreisen1))
+                    foreach (string innen in new[] { "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Geloescht", "KorrespondenzID", "KorrespondenzTyp_FixedChoiceID", "PersonID", "PersonID_Related", "Text", "ArtikelID" })
                         if (table.Columns.Contains(innen))
                             table.Columns[innen].ColumnMapping = MappingType.Hidden;
                 Sources[td] = binding.BindToData(Data);

@@ -152,6 +152,11 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
+			// Seite Artikel des Lieferanten ohne den Schlüssel des Artikels (vorher vorn „Artikel“).
+			string artikel = null;
+			for (int i = 0; i < 100 && artikel == null; i++, Thread.Sleep(200))
+				artikel = programm.Lauf.ImFenster("PersonVerwaltung", ArtikelDesLieferanten);
+			Assert.Equal("Nummer|Nummer bei Lieferant|Bezeichnung|EK|Bestand", artikel);
 			// Der Vertreter zeigt auf seiner Seite Kunden den Kunden, ohne dessen und seinen eigenen Schlüssel (vorher vorn „Person|Person“).
 			programm.Lauf.ImFenster("PersonVerwaltung", m => { dynamic navigator = Feld(m, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["Vertreter"]; return null; });
 			Assert.Equal("Menü Vertrieb West", Gesucht("Menü Vertrieb"));
@@ -510,6 +515,17 @@ namespace IxvoTia.Tests.Personen
 			navigator.SelectedPage = navigator.Pages["PageDetailAutos"];
 			var raster = (DataGridView)Feld(maske, "DGVDetailAutos");
 			return !raster.Visible || raster.Rows.Count == 0 ? null : string.Join("|", Sichtbar(raster).Rows.Cast<DataGridViewRow>().Select(z => z.Cells["Kennzeichen"].Value));
+		}
+
+		/// <summary>Die Seite Artikel des gewählten Lieferanten: die Überschriften ihres Rasters, sobald es gebunden ist.</summary>
+		private static string ArtikelDesLieferanten(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages["PageDetailArtikel"];
+			var raster = (DataGridView)Feld(maske, "DGVDetailArtikel1");
+			if (!raster.Visible || raster.Columns.Count == 0)
+				return null;
+			return string.Join("|", Sichtbar(raster).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 		}
 
 		/// <summary>Die Seite Aufträge: „Neu“, im Menü „Angebot“ (netto).</summary>
