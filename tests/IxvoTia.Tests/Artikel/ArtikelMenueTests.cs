@@ -836,6 +836,8 @@ namespace IxvoTia.Tests.Artikel
 			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
 			{
 				int kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Ort", "Geloescht" }, new object[] { 1, "Halter " + kennzeichen, "Essen", false }, true, false);
+				// Mit seinen Zusätzen wie jeder Kunde (die Liste der offenen Posten bindet die Rechnung an sie).
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, 80000 + kunde }, true, false);
 				int rechnung = db.InsertData("TVorgang", new[] { "Datum", "VorgangTyp_FixedChoiceID", "VorgangStatus_FixedChoiceID", "VorgangNummer", "PersonID_Fremd", "Firma", "Geloescht" },
 					new object[] { DateTime.Today, 11, 4, "R-" + kennzeichen, kunde, "Halter " + kennzeichen, false }, true, false);
 				int auto = db.InsertData("TFahrzeug", new[] { "FahrzeugTyp_FixedChoiceID", "KFZKennzeichen", "FIN", "Laufleistung", "Geloescht" },
