@@ -324,6 +324,14 @@ namespace IxvoTia.Tests.Artikel
 			return null;
 		}
 
+		/// <summary>„Freitext (neu)“: FT-M1 „Montagehinweis“ gespeichert, „Artikelfreitexte (verwalten)“ listet ihn (die Maske warf beim Öffnen
+		/// „Object reference …“: ein Freitext hat keine Preisgruppen).</summary>
+		[Fact]
+		public void Freitext_aus_dem_Menue_angelegt_steht_in_der_Verwaltung()
+		{
+			AnlegenUndFinden("Freitext (neu)", "ArtikelDiskret", "Artikelnummer=FT-M1|Bezeichnung=Montagehinweis", "Artikelfreitexte (verwalten)", "DGVMainArtikel|Nummer");
+		}
+
 		/// <summary>
 		/// „Artikel (neu)“: M-1 mit 20 € netto zu 7 % (die Maske rechnet brutto 21,40), gespeichert; „Artikel (verwalten)“ listet ihn
 		/// und zeigt seine Verkaufspreise in den Details; „Bearbeiten“ öffnet ihn, 30 € netto gespeichert (brutto 32,10), die Details
