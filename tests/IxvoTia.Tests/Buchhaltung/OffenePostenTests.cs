@@ -88,11 +88,14 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>Der Mahnlauf der gewählten Rechnung: „Zahlungserinnerung drucken“ aus dem Kontextmenü der Liste.</summary>
-		private static string Erinnern(Form liste)
+		private static string Erinnern(Form liste) => Mahnen(liste, "Zahlungserinnerung_Print");
+
+		/// <summary>Der Mahnlauf der gewählten Rechnung mit dem Eintrag (mahnart) aus dem Kontextmenü der Liste.</summary>
+		private static string Mahnen(Form liste, string mahnart)
 		{
 			Waehlen(liste);
 			Type art = liste.GetType().GetNestedType("Local_CallType_OffenePostenMahnen", BindingFlags.NonPublic | BindingFlags.Public);
-			var eintrag = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem { Tag = Enum.Parse(art, "Zahlungserinnerung_Print") };
+			var eintrag = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem { Tag = Enum.Parse(art, mahnart) };
 			liste.GetType().GetMethod("Mahnen", Intern).Invoke(liste, new object[] { eintrag, EventArgs.Empty });
 			return null;
 		}
@@ -187,6 +190,16 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Contains("|Stufe|Fällig|", "|" + spalten + "|");
 			Assert.DoesNotContain("_", spalten);
 			Assert.DoesNotContain("VorgangID", spalten);
+
+			// Danach „1.te Mahnung drucken“: der Druckdialog gibt sie mit dem Bericht „Standard“ aus (vorher „Angeforderter Bericht existiert
+			// nicht. Soll er erstellt werden?“, keine Ausgabe).
+			programm.Lauf.MenueeintragOeffnen("Offene Posten und Mahnungsverlauf (verwalten)");
+			Assert.Equal("ja", programm.Warten("OffenePostenVerwaltung", f => Waehlen(f) == null ? null : "ja", nummer));
+			DateTime beginn = DateTime.Now;
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", f => Mahnen(f, "ErsteMahnung_Print"), nurAnstossen: true, argument: nummer);
+			Assert.Contains(nummer, PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, nummer));
+			programm.Lauf.ImFenster("OffenePostenVerwaltung", Ok, nurAnstossen: true);
+			programm.Geschlossen("OffenePostenVerwaltung");
 		}
 
 		/// <summary>Die Liste ist geladen und gebunden (davor lehnt ein Wechsel der Vorwahl mit „System ausgelastet“ ab).</summary>
