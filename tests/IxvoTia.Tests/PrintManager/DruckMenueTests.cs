@@ -107,7 +107,7 @@ namespace IxvoTia.Tests.PrintManager
 		/// <summary>
 		/// Job: eine Liste als Excel-Datei. „Adressen (verwalten)“, im Druckmenü der Hauptliste „in EXCEL Datei abspeichern“: der
 		/// Druckdialog zeigt den Bericht „Standard“, „OK“; im Dateidialog ein Dateiname. Die Datei (vom Stand-in der Engine geschrieben)
-		/// enthält den Kunden der Liste.
+		/// enthält den Kunden der Liste. Ebenso „Adress-Stammdaten“ als PDF.
 		/// </summary>
 		[Fact]
 		public void Adressliste_aus_dem_Menue_als_Excel_Datei()
@@ -126,6 +126,11 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.True(File.Exists(datei), "keine Datei. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 			Assert.Equal(new[] { "Standard" }, formulare);
 			Assert.Contains(firma, File.ReadAllText(datei));
+			// „Adress-Stammdaten“ ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält den Kunden (vorher „Angeforderter Bericht
+			// existiert nicht…“, keine Datei).
+			string pdf = Path.Combine(programm.Lauf.Ordner, "Adress-Stammdaten.pdf");
+			Assert.Equal("Standard", ListeAlsPdf(programm, "PersonVerwaltung", "CreateCMI_MainPrint", pdf, "als PDF abspeichern", "Adress-Stammdaten"));
+			Assert.Contains(firma, File.ReadAllText(pdf));
 			programm.Lauf.ImFenster("PersonVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("PersonVerwaltung");
 		}
