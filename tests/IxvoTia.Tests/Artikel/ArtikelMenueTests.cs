@@ -385,6 +385,10 @@ namespace IxvoTia.Tests.Artikel
 			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Artikel.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
+			// Ebenso „Bestände“ ▸ „als PDF abspeichern“ (vorher die Frage, keine Datei).
+			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Bestaende.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Bestände"));
+			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
 			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
