@@ -102,9 +102,10 @@ namespace IxvoTia.Wo5.Artikel
             // Bezeichnung und Prozent jeder Preisgruppe liest die Kalkulation aus dem Arbeits-DataSet; geladen sind nur die der
             // vorhandenen Preiszeilen: alle dazu (sonst schrieb das Raster einer neuen Preiszeile keinen Prozentsatz); ein Freitext hat keine.
             DataTable PreisGruppen = ((DataSet)WorkingDataSet).Tables["TArtikelPreisGruppe_FixedChoice"];
-            foreach (DataRow Gruppe in ArtikelDiskretCalculator.GetPreisGruppenInfos((TArtikelPreisGruppe_FixedChoice.ID[])Enum.GetValues(typeof(TArtikelPreisGruppe_FixedChoice.ID)), null))
-                if (PreisGruppen != null && PreisGruppen.Select("[ArtikelPreisGruppe_FixedChoiceID]=" + Gruppe["ArtikelPreisGruppe_FixedChoiceID"]).Length == 0)
-                    PreisGruppen.LoadDataRow(PreisGruppen.Columns.Cast<DataColumn>().Select(c => Gruppe[c.ColumnName]).ToArray(), true);
+            if (PreisGruppen != null)
+                foreach (DataRow Gruppe in ArtikelDiskretCalculator.GetPreisGruppenInfos((TArtikelPreisGruppe_FixedChoice.ID[])Enum.GetValues(typeof(TArtikelPreisGruppe_FixedChoice.ID)), null))
+                    if (PreisGruppen.Select("[ArtikelPreisGruppe_FixedChoiceID]=" + Gruppe["ArtikelPreisGruppe_FixedChoiceID"]).Length == 0)
+                        PreisGruppen.LoadDataRow(PreisGruppen.Columns.Cast<DataColumn>().Select(c => Gruppe[c.ColumnName]).ToArray(), true);
             FixedSizeBindingList_PreisGruppe.DataSource = Preise;
             DGVKalkulation.DataSource = Preise;
             VKDetailsToControlBinder.DataSource = Preise;
