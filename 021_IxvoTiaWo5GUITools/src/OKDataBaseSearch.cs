@@ -178,6 +178,8 @@ namespace IxvoTia.Wo5.GUITools
 
                 if (result.SearchDialogMemento != null)
                     SearchMemento = result.SearchDialogMemento;
+                if (result.ExtraViewMemento != null)
+                    Settings.ExtraDetailInitSettings.ExtraViewMemento = result.ExtraViewMemento;
 
                 switch (result.Action)
                 {

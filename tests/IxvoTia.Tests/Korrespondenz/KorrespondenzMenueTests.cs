@@ -80,6 +80,40 @@ namespace IxvoTia.Tests.Korrespondenz
 			return "gewählt";
 		}
 
+		/// <summary>Im neuen Brief (Argument: Kunde): der Empfänger wie aus der Kundensuche, dann „letzter Inhalt...“, sobald wählbar.</summary>
+		private static string LetzterInhalt(Form maske)
+		{
+			object kunde = Sichtbar((Control)Feld(maske, "Kunde"));
+			kunde.GetType().GetProperty("PersonID").SetValue(kunde, int.Parse(Programmlauf.Argument));
+			kunde.GetType().GetMethod("OnSearchSuccessful", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(kunde, null);
+			var letzterInhalt = Sichtbar((Control)Feld(maske, "LetzterInhalt"));
+			if (!letzterInhalt.Enabled)
+				return null;
+			maske.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(letzterInhalt, new object[] { EventArgs.Empty })));
+			return "geklickt";
+		}
+
+		/// <summary>
+		/// Im Auswahlfenster von „letzter Inhalt...“, sobald es den Brief mit dem Betreff (Argument) listet: ihn gewählt, der Text der
+		/// Ansicht unter der Liste (ein sichtbares Textfeld), dann OK.
+		/// </summary>
+		private static string InhaltZeigen(Form fenster)
+		{
+			IEnumerable<Control> Alle(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Alle(k)));
+			Button ok = Alle(fenster).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+			DataGridViewRow zeile = fenster.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()
+				.FirstOrDefault(z => Equals(z.Cells["Betreff"].Value, Programmlauf.Argument));
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeile == null)
+				return null;
+			Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Betreff"];
+			RichTextBox ansicht = Alle(fenster).OfType<RichTextBox>().FirstOrDefault();
+			if (ansicht != null && ansicht.Text == "")
+				return null;
+			string text = ansicht == null ? "keine Ansicht" : Sichtbar(ansicht).Text.Trim();
+			Sichtbar(ok).PerformClick();
+			return text;
+		}
+
 		/// <summary>Speichert die Maske mit „OK“.</summary>
 		private static string Ok(Form maske)
 		{
@@ -176,6 +210,16 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal("Betreff|Schlüsselworte|Gültig bis", programm.Warten("KorrespondenzVerwaltung", Standardbriefe, betreff));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzVerwaltung");
+
+			// „letzter Inhalt...“ im nächsten Brief: unter der Liste zeigt das Auswahlfenster den Text des gewählten Briefs lesbar (vorher
+			// nur als RTF in der Spalte Text), OK übernimmt Betreff und Text.
+			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
+			Assert.Equal("geklickt", programm.Warten("KorrespondenzDiskret", LetzterInhalt, kunde.ToString()));
+			Assert.Equal("vielen Dank fuer Ihr Angebot.", programm.Warten("SearchWindow", InhaltZeigen, betreff));
+			programm.Geschlossen("SearchWindow");
+			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", programm.Warten("KorrespondenzDiskret", Gezeigt));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("KorrespondenzDiskret");
 		}
 
 		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>

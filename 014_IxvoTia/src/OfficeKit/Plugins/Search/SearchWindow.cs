@@ -38,6 +38,7 @@ namespace IxvoTia.OfficeKit.Plugins.Search
         private CallbackMessages<byte[]> RemoteControl;
         private DataBaseSearch.RemoteSearchSessionCall RemoteCall;
         private FastSerializableDataSet Data;
+        private IxvoTia.Wo5.Tools.ExtraControlBase ExtraView;
         private bool ResultSent;
 
         private SearchWindow()
@@ -149,6 +150,22 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             Data = RemoteCall.GetDataSet(Settings.SearchSession, Settings.Preselect as SqlConditionObject<bool> ?? Objects.CONST_LITERAL.TRUE_BOOL);
             if (Data == null || Data.Tables.Count == 0) return;
             Grid.DataSource = Data.Tables[0].DefaultView;
+            // Die Zusatzansicht der Suche unter dem Raster, an seiner aktuellen Zeile: RTF zeigt den Text der Spalte ColumnName
+            // formatiert (Korrespondenz), EK_VK_Fixed die Zeilen der Beziehung dieses Namens (die Preise bzw. Teile eines Artikels).
+            if (Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.RTF || Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.EK_VK_Fixed)
+            {
+                IxvoTia.Wo5.GUITools.OKBindingSource Zeile = new IxvoTia.Wo5.GUITools.OKBindingSource(Data.Tables[0].DefaultView);
+                Grid.DataSource = Zeile;
+                var Farben = new IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle(Settings.CallingPluginColor.GetValueOrDefault());
+                ExtraView = Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.RTF
+                    ? (IxvoTia.Wo5.Tools.ExtraControlBase)new IxvoTia.Wo5.Tools.RTFView(Zeile, Settings.ExtraDetailInitSettings, Farben)
+                    : new IxvoTia.Wo5.Tools.GridView(Zeile, Settings.ExtraDetailInitSettings, Farben);
+                ExtraView.Dock = DockStyle.Bottom;
+                this.Controls.Add(ExtraView);
+                this.Controls.SetChildIndex(ExtraView, 1);
+                // Erst im gezeigten Fenster: Monos RichTextBox verliert die Formatierung eines RTF, das vor ihrem Handle kommt.
+                this.Shown += (s, e) => ExtraView.Connect();
+            }
             ApplySearchText(Settings.SelectedColumn, Settings.InitialSearchtext);
             // Nachschlagen nach dem Schlüssel (PrimaryKey ohne volle Liste, etwa „Auffrischen“ einer Person nach ihrer PersonID):
             // nur die Zeile dieses Datensatzes (vorher alle Zeilen der Sitzung, das Fenster fragte nach ihm).
@@ -259,6 +276,9 @@ namespace IxvoTia.OfficeKit.Plugins.Search
         {
             if (ResultNotify == null) return;
             DataBaseSearch.SearchResultInfos Result = new DataBaseSearch.SearchResultInfos { Action = Action };
+            // Die Spalten der Zusatzansicht (Breite, Reihenfolge, Sortierung) gehen zurück an die Suche, die sie in ihren Einstellungen aufhebt.
+            IxvoTia.OfficeKit.Memento.IMemento Ansicht = (ExtraView as IxvoTia.OfficeKit.Memento.IMementoOwner)?.GetState();
+            if (Ansicht != null) Result.ExtraViewMemento = Ansicht.SerializeToBuffer();
             if (Action != DataBaseSearch.RequestedAction.Cancel && Data != null && Data.Tables.Count > 0)
             {
                 FastSerializableDataSet Chosen = (FastSerializableDataSet)Data.Clone();
