@@ -117,6 +117,7 @@ namespace IxvoTia.Wo5.Artikel
             SetGridLayout(DGVDetailEnthaltenIn, Wo5MainWindow.GridAppearance.DetailReadOnly);
             SetGridLayout(DGVDetailFahrzeugeInVorgaengenEnthalten, Wo5MainWindow.GridAppearance.DetailReadOnly);
             SetGridLayout(DGVDetailFahrzeugePersonenZugeordnet, Wo5MainWindow.GridAppearance.DetailReadOnly);
+            SetGridLayout(DGVDetailReifen, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // Der Rechtsklick in die Artikelliste bietet die Sammeländerung der markierten Artikel an.
             DGVMainArtikel.MouseDown += DGVMainArtikel_MouseDown;
             // Die Detailseiten der Fahrzeuge laden ihre Daten erst, wenn ihre Seite gewählt wird (wie PersonVerwaltung).
@@ -261,6 +262,15 @@ namespace IxvoTia.Wo5.Artikel
                 IDH.EndDoc(sB);
             }
             RtfDetailAuto.Rtf = sB.ToString();
+            // Das Raster „Reifen“: die Reifen des Fahrzeugs aus der Kindtabelle der Liste (wie Einkauf und Preise der Artikel), ohne ihre Schlüssel.
+            DataSet Liste = GetDataSet(DataSetKey_Fahrzeug);
+            if (Liste == null)
+                return;
+            DataTable Reifen = Liste.Tables[new TReifen().Name], Gezeigt = Reifen.Clone();
+            Gezeigt.Columns["ReifenID"].ColumnMapping = Gezeigt.Columns[Col_ColumnName_FahrzeugID].ColumnMapping = MappingType.Hidden;
+            foreach (DataRow Zeile in Reifen.Select(Col_ColumnName_FahrzeugID + " = " + ID.ToString()))
+                Gezeigt.ImportRow(Zeile);
+            AttachDataToDetailGrid(Gezeigt, DGVDetailReifen);
         }
 
         // Die Detailseiten zeichnen den Artikel nur bei einem Wechsel der Zeile; der Refresh nach dem Speichern kommt oft erst

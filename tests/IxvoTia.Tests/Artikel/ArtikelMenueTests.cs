@@ -839,7 +839,7 @@ namespace IxvoTia.Tests.Artikel
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
 		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
 		/// angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
-		/// Details (seine Daten), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
+		/// Details (seine Daten und Reifen), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
 		/// </summary>
 		[Fact]
 		public void Fahrzeug_aus_dem_Menue_braucht_die_Zusatzlizenz_und_steht_dann_in_der_Verwaltung()
@@ -856,6 +856,8 @@ namespace IxvoTia.Tests.Artikel
 					new object[] { 1, kennzeichen, "WVWZZZ1JZXW000042", 45000d, false }, true, false);
 				db.InsertData("TPersonFahrzeug", new[] { "PersonID", "FahrzeugID", "Von" }, new object[] { kunde, auto, DateTime.Today });
 				db.InsertData("TVorgangFahrzeug", new[] { "VorgangID", "FahrzeugID", "KFZKennzeichen" }, new object[] { rechnung, auto, kennzeichen });
+				int hersteller = db.InsertData("TReifenHersteller_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Hersteller " + kennzeichen, false }, true, false);
+				db.InsertData("TReifen", new[] { "FahrzeugID", "ReifenHersteller_FixedChoiceID", "Groesse", "DOT", "Profiltiefe" }, new object[] { auto, hersteller, "205/55 R16", (short)2319, 6.5d });
 			}
 			// Vorher das Kontextmenü der Liste (Rechtsklick) und die Verwaltung geschlossen: das mit ihr entsorgte Menü bekäme sonst den
 			// nächsten Klick des Plug-ins („Nein“ auf die Lizenzmeldung: „Cannot access a disposed object“, die Maske blieb gesperrt).
@@ -877,6 +879,9 @@ namespace IxvoTia.Tests.Artikel
 			// Die Detailseiten des gewählten Fahrzeugs (vorher blieben alle drei leer).
 			Assert.Contains("FIN: WVWZZZ1JZXW000042", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeuge|RtfDetailAuto"));
 			Assert.StartsWith(kennzeichen, programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeuge|RtfDetailAuto"));
+			// Daneben das Raster „Reifen“ mit seinen Reifen (vorher blieb es leer).
+			Assert.Equal("Hersteller " + kennzeichen + ": 205/55 R16", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeuge|DGVDetailReifen|Hersteller|Größe"));
+			Assert.Equal("Position|Hersteller|Typ|Einsatzart|Größe|DOT|Profiltiefe|Lagerort", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailReifen"));
 			Assert.Equal("R-" + kennzeichen + ": Halter " + kennzeichen, programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeugeInVorgaengenEnthalten|DGVDetailFahrzeugeInVorgaengenEnthalten|Nummer|Firma"));
 			Assert.Equal("Nummer|Datum|Firma|Laufleistung|Einheit", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailFahrzeugeInVorgaengenEnthalten"));
 			Assert.Equal("Halter " + kennzeichen + ": Essen", programm.Warten("ArtikelVerwaltung", FahrzeugDetail, kennzeichen + "|PageDetailFahrzeugePersonenZugeordnet|DGVDetailFahrzeugePersonenZugeordnet|Firma|Ort"));
