@@ -142,9 +142,10 @@ namespace IxvoTia.Wo5.Artikel
             SetLableForeColors();
             SetLableBackColors();
 
-            // Applies the read-only preset first. The lines below then re-enable editing, row
-            // deletion and row headers, so they must stay after this call.
-            base.SetGridLayout(DGVReifenAllgemein, GridAppearance.DetailReadOnly);
+            // Applies the editable preset first (new rows allowed; the preset mode turns them off in
+            // HandleConfigIdPsOnInitialization). The lines below then set the edit mode, row deletion and row
+            // headers, so they must stay after this call.
+            base.SetGridLayout(DGVReifenAllgemein, GridAppearance.MasterEditable_NoAutomticLayout);
 
             DGVReifenAllgemein.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             DGVReifenAllgemein.AllowUserToDeleteRows = true;

@@ -672,6 +672,19 @@ namespace IxvoTia.Tests.Artikel
 				"ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] WHERE [TArtikel].[Nummer]='MKM-S' ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(z => (string)z[0]));
 		}
 
+		/// <summary>Auf der Seite „Reifen / Lagerung“ des Fahrzeugs: das Argument in „Größe“ der neuen Zeile getippt; gibt die Spalten des Rasters.</summary>
+		private static string ReifenTippen(Form maske)
+		{
+			dynamic navigator = Feld(maske, "OkNavigatorContent");
+			navigator.SelectedPage = navigator.Pages["PageReifen"];
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVReifenAllgemein"));
+			raster.CurrentCell = raster.Rows[raster.NewRowIndex].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == "Größe");
+			raster.BeginEdit(true);
+			Sichtbar(raster.EditingControl).Text = Programmlauf.Argument;
+			raster.EndEdit();
+			return string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
+		}
+
 		/// <summary>In der Stückliste: das Argument in „Artikel Nr“ der neuen Zeile getippt und die Eingabe beendet (sucht die Nummer).</summary>
 		private static string NummerTippen(Form maske)
 		{
@@ -838,7 +851,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
 		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
-		/// angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
+		/// mit einem Reifen (Seite „Reifen / Lagerung“) angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
 		/// Details (seine Daten und Reifen), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
 		/// </summary>
 		[Fact]
@@ -901,7 +914,14 @@ namespace IxvoTia.Tests.Artikel
 			programm.Lauf.Zusatzlizenzen("OF.PL.Fahrzeugstamm");
 			try
 			{
-				AnlegenUndFinden("Fahrzeug (neu)", "FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
+				// Auf der Seite „Reifen / Lagerung“ ein Reifen eingetragen und mit dem Fahrzeug gespeichert (vorher blieb das Raster leer, ohne Spalten).
+				programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
+				Oeffnen("FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009");
+				Assert.Equal("Position|Hersteller|Typ|Einsatzart|Größe|DOT|Lagerort|Profiltiefe", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenTippen, argument: "195/65 R15"));
+				Speichern("FahrzeugstammDiskret");
+				Finden("M-FZ 1", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
+				Assert.Equal("195/65 R15", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Groesse] FROM [TReifen] INNER JOIN [TFahrzeug] ON [TFahrzeug].[FahrzeugID] = [TReifen].[FahrzeugID] " +
+					"WHERE [KFZKennzeichen]='M-FZ 1'").Rows[0][0]);
 			}
 			finally
 			{
