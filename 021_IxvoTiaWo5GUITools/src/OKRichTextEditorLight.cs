@@ -110,7 +110,9 @@ namespace IxvoTia.Wo5.GUITools {
     {
       // When focus leaves the whole control the selection is collapsed to its end, so a kept
       // selection is not shown highlighted. (Mono validates also while the form disposes its controls: then there is no form.)
-      if (this.FindForm() is Form OwnerForm && OwnerForm.ActiveControl != this && RtfBox.SelectionLength > 0) { RtfBox.Select(RtfBox.SelectionStart + RtfBox.SelectionLength, 0); }
+      // Asked is the container that holds the editor (a split container around it keeps its own active control, the form's
+      // is then that container), so a click on Bold or into the font size box keeps the selection it formats.
+      if (this.FindForm() != null && this.Parent.GetContainerControl() is ContainerControl Container && Container.ActiveControl != this && RtfBox.SelectionLength > 0) { RtfBox.Select(RtfBox.SelectionStart + RtfBox.SelectionLength, 0); }
     }
 
     /// <summary>

@@ -114,6 +114,25 @@ namespace IxvoTia.Tests.Korrespondenz
 			return text;
 		}
 
+		/// <summary>
+		/// Im Editor der Maske: „vielen Dank“ markiert, ein Klick auf „Fett“ (der Knopf nimmt den Fokus wie unter der Maus), dann in der
+		/// Schriftgröße 16 gewählt.
+		/// </summary>
+		private static string Formatieren(Form maske)
+		{
+			object editor = Feld(maske, "Editor");
+			var text = Sichtbar((RichTextBox)Feld(editor, "RtfBox"));
+			text.Focus();
+			text.Select(text.Text.IndexOf("vielen Dank"), "vielen Dank".Length);
+			var fett = Sichtbar((Control)Feld(editor, "BtnBold"));
+			fett.Focus();
+			typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fett, new object[] { EventArgs.Empty });
+			var groesse = Sichtbar((ComboBox)Feld(editor, "CmbBoxFontSize"));
+			groesse.Focus();
+			groesse.SelectedItem = "16";
+			return null;
+		}
+
 		/// <summary>Speichert die Maske mit „OK“.</summary>
 		private static string Ok(Form maske)
 		{
@@ -145,7 +164,8 @@ namespace IxvoTia.Tests.Korrespondenz
 		/// Job: einen Brief an einen Kunden aus einem Standardbrief schreiben, speichern, in der Liste finden und wieder öffnen. Die
 		/// Seite Schriftverkehr zeigt die Einträge der Korrespondenz; „Brief (neu)“ öffnet die Maske (aus der Vorlage der
 		/// Voreinstellungen): Kunde, „Standardbrief...“, im Auswahlfenster der Suche der gespeicherte Standardbrief; die Maske übernimmt
-		/// Betreff und Text in den Editor, „OK“. In „Schriftverkehr (verwalten)“ steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn
+		/// Betreff und Text in den Editor, dort wird „vielen Dank“ markiert fett und 16 Punkt groß, „OK“. In „Schriftverkehr (verwalten)“
+		/// steht er mit seinem Empfänger; „Bearbeiten“ öffnet ihn
 		/// wieder mit seinem Text. Die Seite Standardbrief listet die Standardbriefe ohne ihren Schlüssel.
 		/// </summary>
 		[Fact]
@@ -191,9 +211,13 @@ namespace IxvoTia.Tests.Korrespondenz
 			for (DateTime bis = DateTime.Now.AddSeconds(30); eingefuegt == null && DateTime.Now < bis; Thread.Sleep(200))
 				eingefuegt = programm.Lauf.ImFenster("KorrespondenzDiskret", Gezeigt);
 			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", eingefuegt);
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Formatieren);
 			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("KorrespondenzDiskret");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
+			// Das gespeicherte RTF hält „vielen Dank“ fett in 16 Punkt (vorher hob der Fokuswechsel zum Knopf die Markierung auf: nichts wurde formatiert).
+			string rtf = (string)Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Text] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde).Rows[0][0];
+			Assert.Contains(@"\b \fs32 vielen Dank\fs16\b0  fuer", rtf);
 
 			programm.Lauf.MenueeintragOeffnen("Schriftverkehr (verwalten)");
 			string empfaenger = null;
