@@ -383,7 +383,8 @@ namespace IxvoTia.Tests.Personen
 		/// (dort stand jeder Vorgang des Kunden); auf der Seite Offene Posten öffnet Bearbeiten die gefilterte Offene-Posten-Liste mit ihr
 		/// (es öffnete sich nichts). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
-		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
+		/// ohne Schlüssel, Typ, Person und Löschvermerk; dort gibt Drucken ▸ Liste ▸ „als PDF abspeichern“ mit dem Bericht „Standard“ die Datei mit der
+		/// Rechnung (vorher fragte der Druck-Manager nach dem Bericht). Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
 		/// Die Seite Autos zeigt das Fahrzeug des Kunden (vorher fehlte ihre Beschreibung: eine Meldung, die Seite blieb leer).
 		/// </summary>
 		[Fact]
@@ -458,6 +459,11 @@ namespace IxvoTia.Tests.Personen
 			Assert.Contains(nummer, auftraege.Split('|'));
 			// Die Liste ohne Schlüssel, Typ, Person und Löschvermerk (vorher „Vorgang|VorgangTyp|Person|…|Geloescht“).
 			Assert.Equal("Datum|VorgangNummer|BetragGesamt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
+			// Seite Aufträge, Drucken ▸ Liste ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält die Rechnung (vorher „Angeforderter
+			// Bericht existiert nicht. Soll er erstellt werden?“, keine Datei).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, firma + " Auftraege.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "PersonVerwaltung", "PageDetailVorgaenge", pdf, "als PDF abspeichern", "Liste", DetailDrucken));
+			Assert.Contains("TVorgang.VorgangNummer = " + offen + "\n", System.IO.File.ReadAllText(pdf));
 			// Am Bildschirm (xdotool) das Angebot mit Doppelklick geöffnet und mit der Maus auf „Abbrechen“ geklickt: die Maske schließt
 			// (vorher hielt das Raster die Maus, die Maske bekam keinen Mausklick).
 			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonVerwaltung", AuftragAmBildschirm, argument: nummer)} click --repeat 2 --delay 80 1");
@@ -542,6 +548,30 @@ namespace IxvoTia.Tests.Personen
 			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(maske, "ContextMenuDetail");
 			menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>())
 				.First(e => e.Text == "Angebot").PerformClick();
+			return null;
+		}
+
+		/// <summary>Die Detailseite des Arguments („Seite|Eintrag|Überschrift“), ihr Knopf Drucken: klickt im Menü den Eintrag unter der Überschrift.</summary>
+		private static string DetailDrucken(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages[argument[0]];
+			Sichtbar((Control)Feld(maske, "BtnPrintDetail"));
+			((dynamic)Feld(maske, "CmdPrintDetail")).PerformExecute();
+			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(maske, "ContextMenuDetail");
+			bool darunter = false;
+			foreach (object eintrag in menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.Cast<object>()))
+			{
+				string text = eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string;
+				darunter |= text == argument[2];
+				if (darunter && eintrag is IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem && text == argument[1])
+				{
+					// Wie ein Mausklick auf den gezeigten Eintrag: das Menü schließt, der Eintrag läuft.
+					((ContextMenuStrip)menue).Items.OfType<ToolStripMenuItem>().First(m => m.Tag == eintrag).PerformClick();
+					break;
+				}
+			}
 			return null;
 		}
 

@@ -66,11 +66,12 @@ namespace IxvoTia.Tests.PrintManager
 
 		/// <summary>
 		/// In der Verwaltung oder Maske (fenster) „Drucken“ ▸ „Liste als PDF“ oder eintrag (das Menü baut die Methode menue); im Druckdialog „OK“, im Dateidialog
-		/// datei. Gibt das Formular des Druckdialogs, sobald die Datei da ist, sonst „keine Datei“ mit den Meldungen.
+		/// datei. Gibt das Formular des Druckdialogs, sobald die Datei da ist, sonst „keine Datei“ mit den Meldungen. Ein anderes Menü bedient
+		/// klicken (Argument wie oben).
 		/// </summary>
-		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei, string eintrag = "Liste als PDF", string ueberschrift = "")
+		internal static string ListeAlsPdf(HinterDerLizenz programm, string fenster, string menue, string datei, string eintrag = "Liste als PDF", string ueberschrift = "", Func<Form, string> klicken = null)
 		{
-			programm.Lauf.ImFenster(fenster, ListeAlsPdfKlicken, nurAnstossen: true, argument: menue + "|" + eintrag + "|" + ueberschrift);
+			programm.Lauf.ImFenster(fenster, klicken ?? ListeAlsPdfKlicken, nurAnstossen: true, argument: menue + "|" + eintrag + "|" + ueberschrift);
 			string formular = null;
 			var meldungen = new List<string>();
 			for (DateTime bis = DateTime.Now.AddSeconds(60); !File.Exists(datei) && DateTime.Now < bis; Thread.Sleep(300))
