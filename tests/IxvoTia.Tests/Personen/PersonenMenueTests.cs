@@ -71,7 +71,8 @@ namespace IxvoTia.Tests.Personen
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
-		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten. Die Seite EigeneDaten zeigt
+		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten, seine Preisliste (mit allen Preisen) geht
+		/// als PDF mit dem Bericht „Standard“ in eine Datei. Die Seite EigeneDaten zeigt
 		/// ein mit „Bearbeiten“ angelegtes Konto nach dem Speichern unter „Konten“.
 		/// </summary>
 		[Fact]
@@ -152,6 +153,13 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
 			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
+			// Ein Artikel des Lieferanten (Einkauf) mit einem Verkaufspreis.
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int papier = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "ML-1", "Lieferpapier" }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "PersonID", "Netto" }, new object[] { papier, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='Menü Liefer AG'").Rows[0][0], 3.5m });
+				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Brutto", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { papier, 4.2m, 5m, 1 });
+			}
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
 			// Seite Artikel des Lieferanten ohne den Schlüssel des Artikels (vorher vorn „Artikel“).
@@ -159,6 +167,13 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && artikel == null; i++, Thread.Sleep(200))
 				artikel = programm.Lauf.ImFenster("PersonVerwaltung", ArtikelDesLieferanten);
 			Assert.Equal("Nummer|Nummer bei Lieferant|Bezeichnung|EK|Bestand", artikel);
+			// Drucken ▸ Preisliste (mit allen Preisen) ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält den Artikel mit seinem Preis (vorher
+			// „Informationen zur DatenStruktur <KIT.PersonVerwaltung_ArtikelMitAllenPreisen.Allgemein.grid> konnten nicht gefunden werden!“).
+			string preisliste = System.IO.Path.Combine(programm.Lauf.Ordner, "Preisliste Menue Liefer AG.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "PersonVerwaltung", "PageDetailArtikel", preisliste, "als PDF abspeichern", "Preisliste (mit allen Preisen)", DetailDrucken));
+			string preise = System.IO.File.ReadAllText(preisliste);
+			Assert.Contains("TArtikel.Bezeichnung = Lieferpapier\n", preise);
+			Assert.Contains("TArtikelPreisVK.Netto = 4.2\n", preise);
 			// Der Vertreter zeigt auf seiner Seite Kunden den Kunden, ohne dessen und seinen eigenen Schlüssel (vorher vorn „Person|Person“).
 			programm.Lauf.ImFenster("PersonVerwaltung", m => { dynamic navigator = Feld(m, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["Vertreter"]; return null; });
 			Assert.Equal("Menü Vertrieb West", Gesucht("Menü Vertrieb"));
