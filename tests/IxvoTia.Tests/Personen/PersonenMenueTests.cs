@@ -71,7 +71,8 @@ namespace IxvoTia.Tests.Personen
 		/// schreibt ihn in der Domäne KIT_Required, während der Nummernkreis der Plug-in-Domäne seinen Zähler in offener Transaktion hält).
 		/// „Lieferant (neu)“: die nächste Nummer des Lieferantenkreises. „Adressen (verwalten)“: die Suche der Liste findet jeden Kunden;
 		/// der eine, gewählt und mit „Bearbeiten“ geöffnet, steht umbenannt in der offenen Liste (ihr Refresh-Dienst bekommt die gespeicherte Zeile); der andere, gewählt und mit „Löschen“ nach der
-		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten. Die Seite EigeneDaten zeigt
+		/// Rückfrage der Verwaltung gelöscht, fehlt dann; den Lieferanten zeigt nur die Seite der Lieferanten, seine Preisliste (mit allen Preisen) geht
+		/// als PDF mit dem Bericht „Standard“ in eine Datei. Die Seite EigeneDaten zeigt
 		/// ein mit „Bearbeiten“ angelegtes Konto nach dem Speichern unter „Konten“.
 		/// </summary>
 		[Fact]
@@ -152,6 +153,13 @@ namespace IxvoTia.Tests.Personen
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdDelete");
 			Assert.Contains("Wollen Sie wirklich den ausgewählten Kunden inklusive aller zugehöriger Daten löschen?", programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen));
 			Assert.Equal("Menü Alpha AG", Gesucht("Menü", "Menü Alpha AG"));
+			// Ein Artikel des Lieferanten (Einkauf) mit einem Verkaufspreis.
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				int papier = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "ML-1", "Lieferpapier" }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "PersonID", "Netto" }, new object[] { papier, Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonID] FROM [TPerson] WHERE [Firma]='Menü Liefer AG'").Rows[0][0], 3.5m });
+				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Brutto", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { papier, 4.2m, 5m, 1 });
+			}
 			programm.Lauf.ImFenster("PersonVerwaltung", Lieferanten);
 			Assert.Equal("Menü Liefer AG", Gesucht("Menü Liefer"));
 			// Seite Artikel des Lieferanten ohne den Schlüssel des Artikels (vorher vorn „Artikel“).
@@ -159,6 +167,13 @@ namespace IxvoTia.Tests.Personen
 			for (int i = 0; i < 100 && artikel == null; i++, Thread.Sleep(200))
 				artikel = programm.Lauf.ImFenster("PersonVerwaltung", ArtikelDesLieferanten);
 			Assert.Equal("Nummer|Nummer bei Lieferant|Bezeichnung|EK|Bestand", artikel);
+			// Drucken ▸ Preisliste (mit allen Preisen) ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält den Artikel mit seinem Preis (vorher
+			// „Informationen zur DatenStruktur <KIT.PersonVerwaltung_ArtikelMitAllenPreisen.Allgemein.grid> konnten nicht gefunden werden!“).
+			string preisliste = System.IO.Path.Combine(programm.Lauf.Ordner, "Preisliste Menue Liefer AG.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "PersonVerwaltung", "PageDetailArtikel", preisliste, "als PDF abspeichern", "Preisliste (mit allen Preisen)", DetailDrucken));
+			string preise = System.IO.File.ReadAllText(preisliste);
+			Assert.Contains("TArtikel.Bezeichnung = Lieferpapier\n", preise);
+			Assert.Contains("TArtikelPreisVK.Netto = 4.2\n", preise);
 			// Der Vertreter zeigt auf seiner Seite Kunden den Kunden, ohne dessen und seinen eigenen Schlüssel (vorher vorn „Person|Person“).
 			programm.Lauf.ImFenster("PersonVerwaltung", m => { dynamic navigator = Feld(m, "OkNavigatorContent"); navigator.SelectedPage = navigator.Pages["Vertreter"]; return null; });
 			Assert.Equal("Menü Vertrieb West", Gesucht("Menü Vertrieb"));
@@ -383,7 +398,8 @@ namespace IxvoTia.Tests.Personen
 		/// (dort stand jeder Vorgang des Kunden); auf der Seite Offene Posten öffnet Bearbeiten die gefilterte Offene-Posten-Liste mit ihr
 		/// (es öffnete sich nichts). Auf der Seite Aufträge „Neu“ ▸ „Angebot“: die Maske zeigt den Kunden mit Firma und Ort
 		/// (sie blieb leer), OK speichert das Angebot mit seiner Firma; die Seite Aufträge zeigt es gleich (vorher erst nach dem Neuöffnen der Liste),
-		/// ohne Schlüssel, Typ, Person und Löschvermerk. Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
+		/// ohne Schlüssel, Typ, Person und Löschvermerk; dort gibt Drucken ▸ Liste ▸ „als PDF abspeichern“ mit dem Bericht „Standard“ die Datei mit der
+		/// Rechnung (vorher fragte der Druck-Manager nach dem Bericht). Mit Doppelklick geöffnet schließt ein Mausklick auf Abbrechen die Maske (vorher nicht).
 		/// Die Seite Autos zeigt das Fahrzeug des Kunden (vorher fehlte ihre Beschreibung: eine Meldung, die Seite blieb leer).
 		/// </summary>
 		[Fact]
@@ -458,6 +474,11 @@ namespace IxvoTia.Tests.Personen
 			Assert.Contains(nummer, auftraege.Split('|'));
 			// Die Liste ohne Schlüssel, Typ, Person und Löschvermerk (vorher „Vorgang|VorgangTyp|Person|…|Geloescht“).
 			Assert.Equal("Datum|VorgangNummer|BetragGesamt", programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVDetailVorgaenge"));
+			// Seite Aufträge, Drucken ▸ Liste ▸ „als PDF abspeichern“: Formular „Standard“, die Datei hält die Rechnung (vorher „Angeforderter
+			// Bericht existiert nicht. Soll er erstellt werden?“, keine Datei).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, firma + " Auftraege.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "PersonVerwaltung", "PageDetailVorgaenge", pdf, "als PDF abspeichern", "Liste", DetailDrucken));
+			Assert.Contains("TVorgang.VorgangNummer = " + offen + "\n", System.IO.File.ReadAllText(pdf));
 			// Am Bildschirm (xdotool) das Angebot mit Doppelklick geöffnet und mit der Maus auf „Abbrechen“ geklickt: die Maske schließt
 			// (vorher hielt das Raster die Maus, die Maske bekam keinen Mausklick).
 			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Lauf.ImFenster("PersonVerwaltung", AuftragAmBildschirm, argument: nummer)} click --repeat 2 --delay 80 1");
@@ -542,6 +563,30 @@ namespace IxvoTia.Tests.Personen
 			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(maske, "ContextMenuDetail");
 			menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>())
 				.First(e => e.Text == "Angebot").PerformClick();
+			return null;
+		}
+
+		/// <summary>Die Detailseite des Arguments („Seite|Eintrag|Überschrift“), ihr Knopf Drucken: klickt im Menü den Eintrag unter der Überschrift.</summary>
+		private static string DetailDrucken(Form maske)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages[argument[0]];
+			Sichtbar((Control)Feld(maske, "BtnPrintDetail"));
+			((dynamic)Feld(maske, "CmdPrintDetail")).PerformExecute();
+			var menue = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)Feld(maske, "ContextMenuDetail");
+			bool darunter = false;
+			foreach (object eintrag in menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>().SelectMany(g => g.Items.Cast<object>()))
+			{
+				string text = eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string;
+				darunter |= text == argument[2];
+				if (darunter && eintrag is IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem && text == argument[1])
+				{
+					// Wie ein Mausklick auf den gezeigten Eintrag: das Menü schließt, der Eintrag läuft.
+					((ContextMenuStrip)menue).Items.OfType<ToolStripMenuItem>().First(m => m.Tag == eintrag).PerformClick();
+					break;
+				}
+			}
 			return null;
 		}
 
