@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -25,7 +26,7 @@ namespace IxvoTia.Tests.Personen
 		private readonly HinterDerLizenz programm;
 		public PersonenMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "KorrespondenzDiskret", "PersonVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "PrintSetupDialog", "DialogForm", "Settings", "PersonDiskret", "PersonEigen", "VorgangDiskret", "KorrespondenzDiskret", "PersonVerwaltung");
 
 		/// <summary>In der Maske (PersonDiskret, PersonEigen): Firma|Ort|Telefon1|E-Mail|Straße|PLZ des Arguments in die sichtbaren Felder
 		/// eingeben (leere bleiben); gibt die gezeigte Kundennummer.</summary>
@@ -112,6 +113,9 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("1 Menü Alpha GmbH Ruhrallee 5 45138 Essen", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT a.[PersonAdresseTyp_FixedChoiceID],a.[Firma],a.[Strasse],a.[PLZ],a.[Ort] FROM [TPerson] p "
 				+ "JOIN [TPersonAdresse] a ON a.[PersonID]=p.[PersonID] WHERE p.[Firma]='Menü Alpha GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("K_0002", PersonEingeben("Kunde (neu)", "Menü Beta KG|Bonn")[0]);
+			// „Drucken“ der Maske als PDF: Formular „Standard“, die Datei hält den Kunden (vorher zeigte der Druckdialog kein Formular, nach
+			// „OK“ kam „Angeforderter Bericht existiert nicht…“, keine Datei).
+			Assert.Equal("Standard", MaskeAlsPdf("PersonDiskret", DruckenKlicken, "Menü Beta KG"));
 			Speichern("PersonDiskret");
 			Assert.Equal("L_0001", PersonEingeben("Lieferant (neu)", "Menü Liefer AG|Ulm|||Donaustr. 9|89073")[0]);
 			Speichern("PersonDiskret");
@@ -623,6 +627,49 @@ namespace IxvoTia.Tests.Personen
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
+		/// <summary>Im Druckdialog, sobald bedienbar: die Ausgabe „PDF“ und „OK“; gibt das Formular.</summary>
+		private static string DruckdialogPdf(Form dialog)
+		{
+			if (dialog.Visible && ((Button)Feld(dialog, "BtnOK")).CanSelect)
+				Sichtbar((ComboBox)Feld(dialog, "CbxZiel")).SelectedItem = "PDF";
+			return PrintManager.DruckMenueTests.DruckdialogOk(dialog);
+		}
+
+		/// <summary>In der Maske „Drucken“, wie ein Klick auf den Knopf.</summary>
+		private static string DruckenKlicken(Form maske)
+		{
+			Sichtbar((Control)Feld(maske, "OkButtonPrint"));
+			((dynamic)Feld(maske, "CmdPrint")).PerformExecute();
+			return null;
+		}
+
+		/// <summary>In den eigenen Daten: Seite „Logo und Konten“, dort „Testdruck“ wie ein Klick.</summary>
+		private static string TestdruckKlicken(Form maske)
+		{
+			((dynamic)Feld(maske, "OkNavigatorContent")).SelectedPage = (dynamic)Feld(maske, "PageLogoKonten");
+			Application.DoEvents();
+			Sichtbar((Button)Feld(maske, "BtnTestdruck")).PerformClick();
+			return null;
+		}
+
+		/// <summary>In der Maske (fenster) gedruckt (drucken klickt), im Druckdialog „PDF“ und „OK“, im Dateidialog ein Dateiname. Gibt das
+		/// Formular des Druckdialogs, sobald die Datei den Text enthält, sonst „keine Datei“ mit den Meldungen.</summary>
+		private string MaskeAlsPdf(string fenster, Func<Form, string> drucken, string text)
+		{
+			string datei = Path.Combine(programm.Lauf.Ordner, fenster + ".pdf");
+			File.Delete(datei);
+			programm.Lauf.ImFenster(fenster, drucken, nurAnstossen: true);
+			string formular = null;
+			var meldungen = new List<string>();
+			for (DateTime bis = DateTime.Now.AddSeconds(60); !(File.Exists(datei) && File.ReadAllText(datei).Contains(text)) && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { formular = programm.Lauf.ImFenster("PrintSetupDialog", DruckdialogPdf, TimeSpan.Zero) ?? formular; } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("DialogForm", PrintManager.DruckMenueTests.Speichern, TimeSpan.Zero, argument: datei); } catch (TimeoutException) { }
+				try { meldungen.Add(programm.Lauf.ImFenster("MessageBoxForm", Bestaetigen, TimeSpan.Zero)); } catch (TimeoutException) { }
+			}
+			return File.Exists(datei) ? formular : "keine Datei. Meldungen: " + string.Join(" | ", meldungen);
+		}
+
 		/// <summary>Sucht in der offenen Verwaltung und gibt die Firmen der Hauptliste, sobald sie nur noch Treffer (oder die erwarteten) zeigt, sonst nach 20 s.</summary>
 		private string Gesucht(string text, string erwartet = null)
 		{
@@ -851,6 +898,8 @@ namespace IxvoTia.Tests.Personen
 				+ "FROM [TEMailSettings] m JOIN [TPersonEigenZusaetze] z ON z.[PersonID]=m.[PersonID] JOIN [TPerson] p ON p.[PersonID]=m.[PersonID] WHERE p.[Firma]='Muster GmbH'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			Assert.Equal("smtp.muster.de|587|info|geheim|info@muster.de|True", programm.Lauf.ImFenster("PersonEigen", EMailZugang));
 			Assert.Contains("Geschäftskonto Neustadt DE02120300000000202051", programm.Lauf.ImFenster("PersonEigen", Konten).Split('|'));
+			// „Testdruck“ (Seite Logo und Konten) als PDF: Formular „Standard“ (vorher kein Formular, „Angeforderter Bericht existiert nicht…“).
+			Assert.Equal("Standard", MaskeAlsPdf("PersonEigen", TestdruckKlicken, "Muster GmbH"));
 			Assert.Equal("Muster GmbH 70", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT p.[Firma],kz.[ScheckEinreicherSchlüsselNr] FROM [TZahlungsverkehrKonto] k "
 				+ "JOIN [TPerson] p ON p.[PersonID]=k.[PersonID] JOIN [TZahlungsverkehrKontoZusaetze] kz ON kz.[ZahlungsverkehrKontoID]=k.[ZahlungsverkehrKontoID] WHERE k.[Bezeichnung]='Geschäftskonto Neustadt'").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray))));
 			// Das Standardkonto der Zusätze (Vorbelegung der Zahlungsmasken).
