@@ -364,7 +364,7 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "19 % Menü"));
 			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "MWSt").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
-			Oeffnen("ArtikelDiskret", "NettoVK1=20");
+			Oeffnen("ArtikelDiskret", "NettoVK1=20|BestandFrei=17");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Speichern("ArtikelDiskret");
 			const string Preis = "SELECT [Netto],[Brutto] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] " +
@@ -393,10 +393,11 @@ namespace IxvoTia.Tests.Artikel
 			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Artikel.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
-			// Ebenso „Bestände“ ▸ „als PDF abspeichern“ (vorher die Frage, keine Datei).
+			// Ebenso „Bestände“ ▸ „als PDF abspeichern“ (vorher die Frage, keine Datei); die Datei hält den Bestand (sie hielt ihn nicht).
 			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Bestaende.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Bestände"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
+			Assert.Contains("TArtikelBestand.BestandFrei = 17", System.IO.File.ReadAllText(pdf));
 			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
