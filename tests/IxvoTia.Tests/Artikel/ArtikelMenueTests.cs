@@ -84,14 +84,21 @@ namespace IxvoTia.Tests.Artikel
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
-		/// <summary>Die Verwaltung des Menüeintrags listet den Wert in ihrer Liste (Raster|Spalte).</summary>
-		private void Finden(string wert, string verwaltung, string liste)
+		/// <summary>Die Verwaltung des Menüeintrags listet den Wert in ihrer Liste (Raster|Spalte); ist drucken genannt (die Überschrift im Menü
+		/// „Drucken“), gibt deren „als PDF abspeichern“ mit dem Formular „Standard“ eine Datei, die den Wert hält.</summary>
+		private void Finden(string wert, string verwaltung, string liste, string drucken = null)
 		{
 			programm.Lauf.MenueeintragOeffnen(verwaltung);
 			string werte = "";
 			for (int i = 0; i < 50 && !werte.Split(',').Contains(wert); i++, Thread.Sleep(200))
 				werte = programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: liste);
 			Assert.Contains(wert, werte.Split(','));
+			if (drucken != null)
+			{
+				string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, drucken + ".pdf");
+				Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", drucken));
+				Assert.Contains("TArtikel.Nummer = " + wert, System.IO.File.ReadAllText(pdf));
+			}
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("ArtikelVerwaltung");
 		}
@@ -398,6 +405,11 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Bestände"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
 			Assert.Contains("TArtikelBestand.BestandFrei = 17", System.IO.File.ReadAllText(pdf));
+			// „Artikel mit allen Preisen“: die Datei hält den Artikel mit seinem Preis (vorher „Informationen zur DatenStruktur
+			// <KIT.ArtikelVerwaltung_ArtikelMitAllenPreisen.Allgemein.grid> konnten nicht gefunden werden!“, keine Datei).
+			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "AllePreise.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel mit allen Preisen"));
+			Assert.Contains("TArtikelPreisVK.NettoVK = 20", System.IO.File.ReadAllText(pdf));
 			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
@@ -635,7 +647,8 @@ namespace IxvoTia.Tests.Artikel
 			string[] teile = lesen(Preise);
 			Assert.Equal(new[] { "MK-1|10.00", "MK-2|4.00" }, teile.Select(t => t.Substring(0, t.LastIndexOf('|'))));
 			Assert.Equal(teile, lesen(Zeilen));
-			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer");
+			// Dort „Drucken“ ▸ „Artikelkombination“ ▸ „als PDF abspeichern“ (vorher „Angeforderter Bericht existiert nicht…“, keine Datei).
+			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer", "Artikelkombination");
 		}
 
 		/// <summary>
