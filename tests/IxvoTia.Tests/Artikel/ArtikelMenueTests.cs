@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelListChoices", "LabelOffsetDialog", "PrintSetupDialog", "ArtikelVerwaltung");
 
 		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
@@ -410,6 +410,19 @@ namespace IxvoTia.Tests.Artikel
 			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "AllePreise.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel mit allen Preisen"));
 			Assert.Contains("TArtikelPreisVK.NettoVK = 20", System.IO.File.ReadAllText(pdf));
+			// „Etiketten“ ▸ „drucken“: Formular „Standard“, Preise (netto, Preisgruppe 1) und erstes Etikett mit „OK“: das Etikett hält M-1 mit
+			// seinem Preis (vorher „Fehler bei Druckvorgang: Object reference not set to an instance of an object“).
+			DateTime beginn = DateTime.Now;
+			programm.Lauf.ImFenster("ArtikelVerwaltung", PrintManager.DruckMenueTests.ListeAlsPdfKlicken, nurAnstossen: true, argument: "OkButtonPrintSplit_DropDown|drucken|Etiketten");
+			string etikett = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); etikett == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("ArtikelListChoices", f => { ((Button)Sichtbar(ArtikelMasken.Feld<Control>(f, "BtnOk"))).PerformClick(); return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				etikett = PrintManager.DruckTests.Druckausgabe(beginn, "TArtikel.Nummer = M-1");
+			}
+			Assert.Contains("TArtikel.Preis VK = 20", etikett ?? "keine Ausgabe");
 			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()

@@ -84,7 +84,7 @@ namespace IxvoTia.Tests.PrintManager
 
 		/// <summary>Das Menü von „Drucken“, wie die Methode im Argument es baut („Methode|Eintrag|Überschrift“); klickt den ersten Eintrag
 		/// (unter der Überschrift, falls genannt).</summary>
-		private static string ListeAlsPdfKlicken(Form fenster)
+		internal static string ListeAlsPdfKlicken(Form fenster)
 		{
 			string[] methodeUndEintrag = Programmlauf.Argument.Split('|');
 			dynamic knopf = Sichtbar((Control)Feld(fenster, "OkButtonPrintSplit"));
