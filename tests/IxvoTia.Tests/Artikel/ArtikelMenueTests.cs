@@ -25,7 +25,7 @@ namespace IxvoTia.Tests.Artikel
 		private readonly HinterDerLizenz programm;
 		public ArtikelMenueTests(HinterDerLizenz programm) { this.programm = programm; }
 
-		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelVerwaltung");
+		public void Dispose() => programm.Aufraeumen("MessageBoxForm", "SearchWindow", "Settings", "ArtikelDiskret", "FahrzeugstammDiskret", "ArtikelKombinationDiskret", "ArtikelAuswertung", "ArtikelListChoices", "LabelOffsetDialog", "PrintSetupDialog", "ArtikelVerwaltung");
 
 		/// <summary>In der Maske, sobald sie sichtbar ist: die Felder des Arguments (Feld=Wert|…) eingeben; gibt den Text des ersten Feldes.</summary>
 		private static string Eingeben(Form maske)
@@ -84,14 +84,21 @@ namespace IxvoTia.Tests.Artikel
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
-		/// <summary>Die Verwaltung des Menüeintrags listet den Wert in ihrer Liste (Raster|Spalte).</summary>
-		private void Finden(string wert, string verwaltung, string liste)
+		/// <summary>Die Verwaltung des Menüeintrags listet den Wert in ihrer Liste (Raster|Spalte); ist drucken genannt (die Überschrift im Menü
+		/// „Drucken“), gibt deren „als PDF abspeichern“ mit dem Formular „Standard“ eine Datei, die den Wert hält.</summary>
+		private void Finden(string wert, string verwaltung, string liste, string drucken = null)
 		{
 			programm.Lauf.MenueeintragOeffnen(verwaltung);
 			string werte = "";
 			for (int i = 0; i < 50 && !werte.Split(',').Contains(wert); i++, Thread.Sleep(200))
 				werte = programm.Lauf.ImFenster("ArtikelVerwaltung", Spalte, argument: liste);
 			Assert.Contains(wert, werte.Split(','));
+			if (drucken != null)
+			{
+				string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, drucken + ".pdf");
+				Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", drucken));
+				Assert.Contains("TArtikel.Nummer = " + wert, System.IO.File.ReadAllText(pdf));
+			}
 			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("ArtikelVerwaltung");
 		}
@@ -364,7 +371,7 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "19 % Menü"));
 			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "MWSt").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
-			Oeffnen("ArtikelDiskret", "NettoVK1=20");
+			Oeffnen("ArtikelDiskret", "NettoVK1=20|BestandFrei=17");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			Speichern("ArtikelDiskret");
 			const string Preis = "SELECT [Netto],[Brutto] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] " +
@@ -393,10 +400,29 @@ namespace IxvoTia.Tests.Artikel
 			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Artikel.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
-			// Ebenso „Bestände“ ▸ „als PDF abspeichern“ (vorher die Frage, keine Datei).
+			// Ebenso „Bestände“ ▸ „als PDF abspeichern“ (vorher die Frage, keine Datei); die Datei hält den Bestand (sie hielt ihn nicht).
 			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Bestaende.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Bestände"));
 			Assert.Contains("TArtikel.Bezeichnung = Menüartikel", System.IO.File.ReadAllText(pdf));
+			Assert.Contains("TArtikelBestand.BestandFrei = 17", System.IO.File.ReadAllText(pdf));
+			// „Artikel mit allen Preisen“: die Datei hält den Artikel mit seinem Preis (vorher „Informationen zur DatenStruktur
+			// <KIT.ArtikelVerwaltung_ArtikelMitAllenPreisen.Allgemein.grid> konnten nicht gefunden werden!“, keine Datei).
+			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "AllePreise.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "OkButtonPrintSplit_DropDown", pdf, "als PDF abspeichern", "Artikel mit allen Preisen"));
+			Assert.Contains("TArtikelPreisVK.NettoVK = 20", System.IO.File.ReadAllText(pdf));
+			// „Etiketten“ ▸ „drucken“: Formular „Standard“, Preise (netto, Preisgruppe 1) und erstes Etikett mit „OK“: das Etikett hält M-1 mit
+			// seinem Preis (vorher „Fehler bei Druckvorgang: Object reference not set to an instance of an object“).
+			DateTime beginn = DateTime.Now;
+			programm.Lauf.ImFenster("ArtikelVerwaltung", PrintManager.DruckMenueTests.ListeAlsPdfKlicken, nurAnstossen: true, argument: "OkButtonPrintSplit_DropDown|drucken|Etiketten");
+			string etikett = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); etikett == null && DateTime.Now < bis; Thread.Sleep(300))
+			{
+				try { programm.Lauf.ImFenster("PrintSetupDialog", PrintManager.DruckMenueTests.DruckdialogOk, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("ArtikelListChoices", f => { ((Button)Sichtbar(ArtikelMasken.Feld<Control>(f, "BtnOk"))).PerformClick(); return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				try { programm.Lauf.ImFenster("LabelOffsetDialog", f => { f.DialogResult = DialogResult.OK; return null; }, TimeSpan.Zero); } catch (TimeoutException) { }
+				etikett = PrintManager.DruckTests.Druckausgabe(beginn, "TArtikel.Nummer = M-1");
+			}
+			Assert.Contains("TArtikel.Preis VK = 20", etikett ?? "keine Ausgabe");
 			// Die Liste zeigt den Satz in Prozent wie die Vorgänge (sie zeigte 0.07).
 			Assert.Equal("7.00%", programm.Lauf.ImFenster("ArtikelVerwaltung", v => ArtikelMasken.Feld<DataGridView>(v, "DGVMainArtikel").Rows.Cast<DataGridViewRow>()
 				.Single(r => !r.IsNewRow && Equals(((DataRowView)r.DataBoundItem)["Nummer"], "M-1")).Cells.Cast<DataGridViewCell>()
@@ -634,7 +660,8 @@ namespace IxvoTia.Tests.Artikel
 			string[] teile = lesen(Preise);
 			Assert.Equal(new[] { "MK-1|10.00", "MK-2|4.00" }, teile.Select(t => t.Substring(0, t.LastIndexOf('|'))));
 			Assert.Equal(teile, lesen(Zeilen));
-			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer");
+			// Dort „Drucken“ ▸ „Artikelkombination“ ▸ „als PDF abspeichern“ (vorher „Angeforderter Bericht existiert nicht…“, keine Datei).
+			Finden("MKS-1", "Artikelkombinationen (verwalten)", "DGVMainArtikel|Nummer", "Artikelkombination");
 		}
 
 		/// <summary>
