@@ -107,6 +107,11 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.True(zeile != null && zeile.StartsWith("200.00|226.00| Summen "), zeile);
 			// Noch einmal neu berechnet: dieselben Zahlen.
 			Assert.Equal(zeile, NeuBerechnenUndAnzeigen(nummer));
+			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, die Datei hält die Rechnung (vorher „Angeforderter Bericht existiert nicht…“,
+			// keine Datei; mit Bericht brach der Druck ab, die Zeilen der Liste stehen in keinem DataSet).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Umsatz.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "Umsatzlisten", "OkButtonPrintSplit_GotFocus", pdf));
+			Assert.Contains("Reporting.Auftragsnummer = " + nummer, System.IO.File.ReadAllText(pdf));
 			programm.Lauf.ImFenster("Umsatzlisten", Schliessen, nurAnstossen: true);
 			List<string> meldungen = programm.Geschlossen("Umsatzlisten");
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));

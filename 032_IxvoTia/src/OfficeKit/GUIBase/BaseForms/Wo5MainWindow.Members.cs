@@ -307,11 +307,18 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return Result;
         }
 
-        /// <summary>Wie GetSortedFilteredDataSet(Data, Rows) für den DataSet, an den das Grid gebunden ist.</summary>
+        /// <summary>Wie GetSortedFilteredDataSet(Data, Rows) für den DataSet, an den das Grid gebunden ist (eine Tabelle ohne DataSet, wie die
+        /// der Umsatzlisten: ein DataSet mit ihrem Schema).</summary>
         protected SimmoTech.Utils.Data.FastSerializableDataSet GetSortedFilteredDataSet(DataGridView Grid, DataRow[] Rows)
         {
             DataTable Table = Rows.Length > 0 ? Rows[0].Table : DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)Grid.DataSource);
-            return GetSortedFilteredDataSet((SimmoTech.Utils.Data.FastSerializableDataSet)Table.DataSet, Rows);
+            var Data = (SimmoTech.Utils.Data.FastSerializableDataSet)Table.DataSet;
+            if (Data == null)
+            {
+                Data = new SimmoTech.Utils.Data.FastSerializableDataSet();
+                Data.Tables.Add(Table.Clone());
+            }
+            return GetSortedFilteredDataSet(Data, Rows);
         }
 
         /// <summary>
