@@ -1163,7 +1163,7 @@ ORDER BY
           break;
         case Local_CallType_PrintSend.Print_Main_ListAsPDF:
         case Local_CallType_PrintSend.Print_Main_ChartAsPDF:
-          target = PrintJob.Targets.Email;
+          target = PrintJob.Targets.PDF;
           break;
         case Local_CallType_PrintSend.Print_Main_ListAsEXCEL:
           target = PrintJob.Targets.ExcelExport;

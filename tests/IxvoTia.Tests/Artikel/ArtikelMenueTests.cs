@@ -141,6 +141,11 @@ namespace IxvoTia.Tests.Artikel
 					ergebnis = programm.Lauf.ImFenster("ArtikelAuswertung", Auswerten, argument: jahr);
 				Assert.Equal(erwartet, ergebnis);
 			}
+			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, die Datei hält den Renner (vorher bot der Druckdialog „EMail“ statt PDF, ohne
+			// Formular; mit Bericht brach der Druck ab, die Zeilen der Liste stehen in keinem DataSet).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Renner.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelAuswertung", "OkButtonPrintSplit_GotFocus", pdf));
+			Assert.Contains("Reporting.Nummer = RM-1", System.IO.File.ReadAllText(pdf));
 			programm.Lauf.ImFenster("ArtikelAuswertung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelAuswertung"));
 		}
