@@ -75,6 +75,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             // des DataSets der Maske, die die Kopie nicht hat (Clone brach ab): die leere Sicht gibt die Spalten ohne Ausdruck,
             // ImportRow ihre Werte.
             DataTable tZaehlprotokoll = new DataView(GuiKit.DataTableInBindingSourceTools.GetAttachedDataTable(DGVZaehlprotokoll.DataSource), "false", null, DataViewRowState.CurrentRows).ToTable();
+            // Die Sortierhilfe der Auswahlspalte („… (Text)“) kann der Druck-Manager nicht als Feld benennen; den Text gibt die Beziehung zu den Zahlungsmitteln.
+            foreach (DataGridViewColumn col in DGVZaehlprotokoll.Columns)
+                if (col is GuiKit.OKChoiceDropDownColumn dd && dd.HasSortHelperColumn)
+                    tZaehlprotokoll.Columns.Remove(dd.SortHelperColumn.ColumnName);
             foreach (DataRow rZaehlprotokoll in rowsZaehlprotokolle)
                 tZaehlprotokoll.ImportRow(rZaehlprotokoll);
 

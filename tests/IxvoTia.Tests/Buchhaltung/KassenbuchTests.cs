@@ -271,8 +271,8 @@ namespace IxvoTia.Tests.Buchhaltung
 		}
 
 		/// <summary>
-		/// Kassenbericht drucken: im Zählprotokoll so viel gezählt, wie das Kassenbuch hat (0), „Weiter >“, im Menü „Drucken“ des
-		/// Tagesabschlusses „drucken“: der Druckdialog (Abbrechen: der Bericht bleibt ungesperrt). Vorher brach der Druck davor ab (die
+		/// Kassenbericht drucken: im Zählprotokoll so viel gezählt, wie das Kassenbuch hat (0), das Zählprotokoll gedruckt, „Weiter >“, im Menü
+		/// „Drucken“ des Tagesabschlusses „drucken“: der Druckdialog (Abbrechen). Vorher brach der Druck davor ab (die
 		/// Prüfung der laufenden Nummern las eine Spalte ohne Tabelle; die Kopie des Zählprotokolls für den Druck fand die Beziehung
 		/// ihrer Rechenspalte nicht).
 		/// </summary>
@@ -285,6 +285,11 @@ namespace IxvoTia.Tests.Buchhaltung
 			{
 				Assert.Equal("T.-Abschluss", Warten("KassenbuchDiskret", TagesabschlussOeffnen, "T.-Abschluss"));
 				Assert.Equal("15|0.00 €|500 Euro", Warten("Zaehlprotokoll", Zaehlen, "15|0.00 €|500 Euro", "0"));
+				// Zählprotokoll „drucken“ (Bericht „Standard“; vorher fragte der Druck-Manager „Angeforderter Bericht existiert nicht…“, mit
+				// Bericht brach der Druck ab: die Sortierhilfe „Zahlungsmittel (Text)“ der Kopie kann er nicht als Feld benennen).
+				DateTime beginn = DateTime.Now;
+				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintZaehlprotokollSplit|CreatePrintZaehlprotokollContextMenuItems");
+				Assert.Contains(".Bezeichnung = 500 Euro", PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, "Dokument.Spezialdaten.ZaehlProtokollSumme = 0"));
 				programm.Lauf.ImFenster("Zaehlprotokoll", f => { Klicken(f, "BtnForewardOK"); return null; });
 				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintTagesberichtSplit|CreatePrintTagesberichtContextMenuItems");
 				Assert.Equal("Abbrechen", Warten("PrintSetupDialog", DruckdialogAbbrechen, "Abbrechen"));
