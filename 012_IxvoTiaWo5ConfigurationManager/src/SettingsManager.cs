@@ -546,13 +546,15 @@ Bitte laden Sie die Daten in offenen Verwaltungsfenstern erneut. Unter umstände
                 if (ObjectBag.DataBaseManager == null) throw new InvalidOperationException("Settingszugriff vor Initialisierung des Datenbank Managers nicht möglich!");
                 // Reloads from the database when the cache was dropped, and also on every access
                 // while the stored refresh mode is OpenerNotice. If no memento with a dictionary
-                // is found, the previous cache is kept unchanged.
+                // is found, the previous cache is kept unchanged. So is a cache that another
+                // thread set meanwhile (a save, which reloads first): this read may be older.
                 if (  _Settings == null ||(SettingsRefreshMode)new SettingsDictionaryContainer(_Settings)[GlobalSetting.SettingsRefreshMode] == SettingsRefreshMode.OpenerNotice)
                 {
+                    var Before = _Settings;
                     var Memento = GlobalSettingsMemento.Deserializer.FromDbConfigs(null, GlobalSettingsConfigName, DbConfigLevel.Management, GetType().Assembly.GetName()) as GlobalSettingsMemento;
                     if (Memento != null && Memento.Dictionary != null)
                     {
-                        _Settings = Memento.Dictionary;
+                        Interlocked.CompareExchange(ref _Settings, Memento.Dictionary, Before);
                         // Takes the time of the last signalled request, not the current time, so
                         // CheckForNewGlobalSettings does not signal the same database timestamp
                         // again.
@@ -739,8 +741,10 @@ Bitte laden Sie die Daten in offenen Verwaltungsfenstern erneut. Unter umstände
                     ++_SettingsGeneration;
                     // The own write time becomes the refresh time. The equal timestamp then does
                     // not count as newer in CheckForNewGlobalSettings, so the own change is not
-                    // reloaded.
-                    SettingsRefreshTime = TimeStamp;
+                    // reloaded. It also becomes the request time, which a reload (the next save
+                    // starts with one) takes as refresh time: an older one let the timer signal
+                    // the own change during that save and reload the values it replaces.
+                    SettingsRefreshTime = RefreshRequestTime = TimeStamp;
                     return true;
                 }
                 else _Settings = OldSettings;
