@@ -297,6 +297,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                 // In every branch the editor is overwritten with the merged result. If no branch
                 // applies, the empty scratch box is assigned.
                 Editor.Rtf = TmpRTF1.Rtf;
+                // Wie beim Standardbrief: Monos RTF-Feld meldet einen gesetzten Rtf-Text nicht als Änderung, der Text geht
+                // ausdrücklich in seine Bindung (sonst speicherte die Maske nur den Betreff).
+                foreach (System.Windows.Forms.Binding EditorBinding in Editor.DataBindings)
+                  EditorBinding.WriteValue();
                 break;
             }
           }

@@ -176,6 +176,26 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal("Betreff|Schlüsselworte|Gültig bis", programm.Warten("KorrespondenzVerwaltung", Standardbriefe, betreff));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzVerwaltung");
+			// Noch ein Brief an ihn aus seinem Schriftverkehr: „Brief (neu)“, Empfänger, „an Empfänger...“ (mit dem einen Brief ohne
+			// Auswahlfenster); Betreff und Text stehen in der Maske, „OK“ speichert beide (vorher blieb der Text leer).
+			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: "Firma" + zeichen.Substring(0, 3));
+			Assert.Equal("Firma" + zeichen, programm.Warten("SearchWindow", EmpfaengerWaehlen, "Firma" + zeichen));
+			programm.Geschlossen("SearchWindow");
+			Assert.Equal("True", programm.Warten("KorrespondenzDiskret", m =>
+			{
+				var schriftverkehr = Sichtbar((Control)Feld(m, "AnEmpfaenger"));
+				if (((dynamic)Feld(m, "Kunde")).PersonID.ToString() != Programmlauf.Argument || !schriftverkehr.Enabled)
+					return null;
+				m.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schriftverkehr, new object[] { EventArgs.Empty })));
+				return "True";
+			}, kunde.ToString()));
+			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", programm.Warten("KorrespondenzDiskret", Gezeigt));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzDiskret"));
+			DataTable briefe = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Betreff], [Text] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde);
+			Assert.Equal(2, briefe.Rows.Count);
+			Assert.All(briefe.Rows.Cast<DataRow>(), r => Assert.Contains("vielen Dank fuer Ihr Angebot.", r[0] + "|" + r[1]));
 		}
 
 		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>
