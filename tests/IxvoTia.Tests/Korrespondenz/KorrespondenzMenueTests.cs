@@ -710,6 +710,11 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", StandardbriefWaehlen, betreff));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
 			programm.Warten("KorrespondenzVorlage", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == "" ? null : "");
+			// „Drucken“ ▸ „PDF“: der Druckdialog zeigt den Bericht „Standard“, die Datei hält den Standardbrief (vorher „Angeforderter
+			// Bericht existiert nicht…“, keine Datei).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Standardbrief " + zeichen + ".pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "KorrespondenzVorlage", "OkButtonPrintSplit_GotFocus", pdf, "PDF"));
+			Assert.Contains(betreff, System.IO.File.ReadAllText(pdf));
 			programm.Lauf.ImFenster("KorrespondenzVorlage", m => { Sichtbar((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text = "wir laden Sie zum Fest ein."; return Ok(m); }, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("KorrespondenzVorlage"));
 			string vorschau = null;
