@@ -244,6 +244,26 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", programm.Warten("KorrespondenzDiskret", Gezeigt));
 			programm.Lauf.ImFenster("KorrespondenzDiskret", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("KorrespondenzDiskret");
+			// Noch ein Brief an ihn aus seinem Schriftverkehr: „Brief (neu)“, Empfänger, „an Empfänger...“ (mit dem einen Brief ohne
+			// Auswahlfenster); Betreff und Text stehen in der Maske, „OK“ speichert beide (vorher blieb der Text leer).
+			programm.Lauf.MenueeintragOeffnen("Brief (neu)");
+			programm.Lauf.ImFenster("KorrespondenzDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: "Firma" + zeichen.Substring(0, 3));
+			Assert.Equal("Firma" + zeichen, programm.Warten("SearchWindow", EmpfaengerWaehlen, "Firma" + zeichen));
+			programm.Geschlossen("SearchWindow");
+			Assert.Equal("True", programm.Warten("KorrespondenzDiskret", m =>
+			{
+				var schriftverkehr = Sichtbar((Control)Feld(m, "AnEmpfaenger"));
+				if (((dynamic)Feld(m, "Kunde")).PersonID.ToString() != Programmlauf.Argument || !schriftverkehr.Enabled)
+					return null;
+				m.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schriftverkehr, new object[] { EventArgs.Empty })));
+				return "True";
+			}, kunde.ToString()));
+			Assert.Equal(betreff + "|vielen Dank fuer Ihr Angebot.", programm.Warten("KorrespondenzDiskret", Gezeigt));
+			programm.Lauf.ImFenster("KorrespondenzDiskret", Ok, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("KorrespondenzDiskret"));
+			DataTable briefe = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Betreff], [Text] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde);
+			Assert.Equal(2, briefe.Rows.Count);
+			Assert.All(briefe.Rows.Cast<DataRow>(), r => Assert.Contains("vielen Dank fuer Ihr Angebot.", r[0] + "|" + r[1]));
 		}
 
 		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>
@@ -758,6 +778,11 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Equal("gewählt", programm.Warten("KorrespondenzVerwaltung", StandardbriefWaehlen, betreff));
 			programm.Lauf.ImFenster("KorrespondenzVerwaltung", Bearbeiten, nurAnstossen: true);
 			programm.Warten("KorrespondenzVorlage", m => ((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text.Trim() == "" ? null : "");
+			// „Drucken“ ▸ „PDF“: der Druckdialog zeigt den Bericht „Standard“, die Datei hält den Standardbrief (vorher „Angeforderter
+			// Bericht existiert nicht…“, keine Datei).
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "Standardbrief " + zeichen + ".pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "KorrespondenzVorlage", "OkButtonPrintSplit_GotFocus", pdf, "PDF"));
+			Assert.Contains(betreff, System.IO.File.ReadAllText(pdf));
 			programm.Lauf.ImFenster("KorrespondenzVorlage", m => { Sichtbar((Control)Feld(Feld(m, "Editor"), "RtfBox")).Text = "wir laden Sie zum Fest ein."; return Ok(m); }, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("KorrespondenzVorlage"));
 			string vorschau = null;
