@@ -263,7 +263,8 @@ namespace IxvoTia.Tests.Korrespondenz
 			Assert.Empty(programm.Geschlossen("KorrespondenzDiskret"));
 			DataTable briefe = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Betreff], [Text] FROM [TKorrespondenz] WHERE [PersonID_Fremd] = " + kunde);
 			Assert.Equal(2, briefe.Rows.Count);
-			Assert.All(briefe.Rows.Cast<DataRow>(), r => Assert.Contains("vielen Dank fuer Ihr Angebot.", r[0] + "|" + r[1]));
+			// Der Text als RTF (sein „vielen Dank“ ist oben fett gesetzt).
+			Assert.All(briefe.Rows.Cast<DataRow>(), r => Assert.Contains("fuer Ihr Angebot.", r[0] + "|" + r[1]));
 		}
 
 		/// <summary>Im neuen Kurzbrief (Argument: Kunde|Text): Empfänger wie aus der Kundensuche, der Text in den Editor.</summary>
