@@ -39,10 +39,11 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// Der Kunde über seine Suche, wie ein Benutzer ihn wählt: seine Firma ins Feld „Kunde“ getippt (ab zwei Zeichen öffnet die
 		/// schnelle Suche das Auswahlfenster am Feld), dort seine Zeile gewählt und mit OK übernommen; wartet, bis die Maske ihn trägt.
+		/// Ebenso in einer anderen Maske mit der Personensuche „Kunde“ (fenster).
 		/// </summary>
-		internal static void KundeSuchen(HinterDerLizenz programm, int kunde, string firma)
+		internal static void KundeSuchen(HinterDerLizenz programm, int kunde, string firma, string fenster = "VorgangDiskret")
 		{
-			programm.Lauf.ImFenster("VorgangDiskret", m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: firma);
+			programm.Lauf.ImFenster(fenster, m => { Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")).Text = Programmlauf.Argument; return null; }, nurAnstossen: true, argument: firma);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
@@ -59,7 +60,7 @@ namespace IxvoTia.Tests.Vorgang
 			programm.Geschlossen("SearchWindow");
 			string person = null;
 			for (int i = 0; i < 50 && person != kunde.ToString(); i++, Thread.Sleep(200))
-				person = programm.Lauf.ImFenster("VorgangDiskret", m => ((dynamic)Feld(m, "Kunde")).PersonID.ToString());
+				person = programm.Lauf.ImFenster(fenster, m => ((dynamic)Feld(m, "Kunde")).PersonID.ToString());
 			Assert.Equal(kunde.ToString(), person);
 		}
 

@@ -44,20 +44,10 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 					new object[] { eigen, Geschaeftskonto, "Muster GmbH", "Musterbank", "DE89370400440532013000", "COBADEFFXXX" }, true, false);
 		}
 
-		/// <summary>
-		/// In „SEPA-Überweisung (neu)“ (Argument: Lieferant;Firma;Konto): der Empfänger in der Personensuche (Person, Kontoinhaber, IBAN,
-		/// BIC), das eigene Konto gewählt; gibt die IBAN, die die Maske zum eigenen Konto zeigt.
-		/// </summary>
+		/// <summary>In „SEPA-Überweisung (neu)“ (Argument: Konto): das eigene Konto gewählt; gibt die IBAN, die die Maske zu ihm zeigt.</summary>
 		private static string Empfaenger(Form maske)
 		{
-			string[] a = Programmlauf.Argument.Split(';');
-			dynamic kunde = Sichtbar((Control)Feld(maske, "Kunde"));
-			kunde.LieferFirma = a[1];
-			kunde.PersonID = int.Parse(a[0]);
-			kunde.Inhaber = a[1];
-			kunde.IBAN = "DE02120300000000202051";
-			kunde.BIC = "BYLADEM1001";
-			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(a[2]);
+			Sichtbar((ComboBox)Feld(maske, "EigenesKonto")).SelectedValue = int.Parse(Programmlauf.Argument);
 			return Sichtbar((Control)Feld(maske, "EIBAN")).Text;
 		}
 
@@ -80,9 +70,9 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 		}
 
 		/// <summary>
-		/// Job: „SEPA-Überweisung (neu)“ aus dem Hauptmenü an einen Lieferanten (IBAN, BIC), vom eigenen Konto, Betrag und zwei Zeilen
-		/// Verwendungszweck, mit OK gespeichert: der Auftrag (Art 11) steht mit Empfänger, eigenem Konto, Betrag und Zwecken in der Datenbank.
-		/// Eine Prüfung der IBAN hat der Code nicht.
+		/// Job: „SEPA-Überweisung (neu)“ aus dem Hauptmenü an einen Lieferanten (über die Personensuche gewählt, mit seinem Konto: IBAN, BIC),
+		/// vom eigenen Konto, Betrag und zwei Zeilen Verwendungszweck, mit OK gespeichert: der Auftrag (Art 11) steht mit Empfänger (Konto,
+		/// Name und Anschrift), eigenem Konto, Betrag und Zwecken in der Datenbank. Eine Prüfung der IBAN hat der Code nicht.
 		/// </summary>
 		[Fact]
 		public void SEPA_Ueberweisung_aus_dem_Menue_speichern()
@@ -90,9 +80,14 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			string firma = "Holz " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
 			int konto = EigenesKonto(), lieferant;
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Geloescht" }, new object[] { 3, firma, "Holz", false }, true, false);
+			{
+				lieferant = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "NachName", "Strasse", "PLZ", "Ort", "Geloescht" },
+					new object[] { 3, firma, "Holz", "Waldweg 3", "79098", "Freiburg", false }, true, false);
+				db.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Inhaber", "IBAN", "BIC" }, new object[] { lieferant, firma, "DE02120300000000202051", "BYLADEM1001" }, true, false);
+			}
 			programm.Lauf.MenueeintragOeffnen("SEPA-Überweisung (neu)");
-			Assert.Equal("DE89370400440532013000", programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Empfaenger, argument: $"{lieferant};{firma};{konto}"));
+			Vorgang.VorgangDiskretTests.KundeSuchen(programm, lieferant, firma, "ZahlungsVorgangDiskret");
+			Assert.Equal("DE89370400440532013000", programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Empfaenger, argument: konto.ToString()));
 			foreach (string eingabe in new[] { "Betrag=250", "VZweck1=Rechnung 4711", "VZweck2=Kunde 99", "Datum=" })
 				programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Eingeben, argument: eingabe);
 			programm.Lauf.ImFenster("ZahlungsVorgangDiskret", Ok, nurAnstossen: true);
@@ -102,6 +97,8 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			DataRow zeile = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT * FROM [TZahlungsverkehrVorgang] WHERE [PersonID_Fremd]={lieferant}").Rows.Cast<DataRow>().Single();
 			Assert.Equal(11, Convert.ToInt32(zeile["ZahlungsverkehrVorgangTyp_FixedChoiceID"]));
 			Assert.Equal(firma + "|DE02120300000000202051|BYLADEM1001", $"{zeile["FKontoInhaber"]}|{zeile["FIBAN"]}|{zeile["FBIC"]}");
+			// Name und Anschrift des Empfängers aus der Suche (vorher leer: die Suche lieferte keine Anschrift für die Liefer-Felder).
+			Assert.Equal(firma + "|Holz|Waldweg 3|79098|Freiburg", $"{zeile["FFirma"]}|{zeile["FNachName"]}|{zeile["FStrasse"]}|{zeile["FPLZ"]}|{zeile["FOrt"]}");
 			Assert.Equal(konto, Convert.ToInt32(zeile["ZahlungsverkehrKontoID_Eigen"]));
 			Assert.Equal("DE89370400440532013000|COBADEFFXXX", $"{zeile["EIBAN"]}|{zeile["EBIC"]}");
 			Assert.Equal(250m, Convert.ToDecimal(zeile["Betrag"]));
