@@ -87,6 +87,11 @@ namespace IxvoTia.Wo5.Artikel
                 SessionArtikelEinerArtikelkombination.Dispose();
             }
 
+            if (_SessionArtikelInVorgaengenEnthalten != null)
+            {
+                SessionArtikelInVorgaengenEnthalten.Dispose();
+            }
+
             if (_SessionPersonenAutoZugeordnet != null)
             {
                 SessionPersonenAutoZugeordnet.Dispose();

@@ -206,6 +206,7 @@ namespace IxvoTia.Wo5.Artikel
             DetailTyps.Add(PageName_DetailDetails, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailFreitext, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailAuswahlArtikel, new DetailPage(Col_ColumnName_ArtikelID));
+            DetailTyps.Add(PageName_DetailEnthaltenIn, new DetailPage(Col_ColumnName_ArtikelID));
             DetailTyps.Add(PageName_DetailFahrzeuge, new DetailPage(Col_ColumnName_FahrzeugID));
             DetailTyps.Add(PageName_DetailFahrzeugeInVorgaengenEnthalten, new DetailPage(Col_ColumnName_FahrzeugID));
             DetailTyps.Add(PageName_DetailFahrzeugePersonenZugeordnet, new DetailPage(Col_ColumnName_FahrzeugID));
@@ -221,6 +222,8 @@ namespace IxvoTia.Wo5.Artikel
                 RefreshDetailFreitextAndAttach(dataRowView, masterID);
             else if (detailPageName == PageName_DetailAuswahlArtikel)
                 RefreshDetailArtikelAuswahlAndAttach(masterID);
+            else if (detailPageName == PageName_DetailEnthaltenIn)
+                RefreshDetailEnthaltenInAndAttach(masterID);
             else if (detailPageName == PageName_DetailFahrzeuge)
                 RefreshDetailFahrzeugAndAttach(dataRowView, masterID);
             else if (detailPageName == PageName_DetailFahrzeugeInVorgaengenEnthalten)
@@ -301,6 +304,18 @@ namespace IxvoTia.Wo5.Artikel
             AttachDataToDetailGrid(FSDS, TableName_ArtikelSetDetail, DGVDetailArtikelAuswahl);
         }
 
+        // Die Seite „enthalten in“: die nicht gelöschten Vorgänge, in deren Positionen (TVorgangDetail über ArtikelID) der Artikel steht;
+        // Schlüssel und Typ des Vorgangs liest der Doppelklick unter ihrem Namen, das Raster zeigt sie nicht.
+        private void RefreshDetailEnthaltenInAndAttach(int masterID)
+        {
+            FastSerializableDataSet FSDS = SessionArtikelInVorgaengenEnthalten.GetDataSet(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(
+                new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>(new TVorgangDetail().Name, Col_ColumnName_ArtikelID),
+                new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(masterID)));
+            DataTable Vorgaenge = FSDS.Tables[new TVorgang().Name];
+            Vorgaenge.Columns[Col_ColumnName_VorgangID].ColumnMapping = Vorgaenge.Columns[FieldName_VorgangTyp_FixedChoiceID].ColumnMapping = MappingType.Hidden;
+            AttachDataToDetailGrid(FSDS, Vorgaenge.TableName, DGVDetailEnthaltenIn);
+        }
+
         // Die Detailseiten folgen dem Raster der gezeigten Seite.
         protected override void CleanupPageContents_PostStoreSelections(OfficeKit.Krypton.Navigator.KryptonPage ActualPage, OfficeKit.Krypton.Navigator.KryptonPage PageToShow)
         {
@@ -315,8 +330,9 @@ namespace IxvoTia.Wo5.Artikel
                 ((OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
-        // Detail-Sitzungen der Artikelkombinationen und Fahrzeuge; beim Schließen freigegeben.
+        // Detail-Sitzungen der Artikel, Artikelkombinationen und Fahrzeuge; beim Schließen freigegeben.
         private ISession _SessionArtikelEinerArtikelkombination;
+        private ISession _SessionArtikelInVorgaengenEnthalten;
         private ISession _SessionPersonenAutoZugeordnet;
         private ISession _SessionFahrzeugeInVorgaengenEnthalten;
         private ISession SessionArtikelEinerArtikelkombination
@@ -343,6 +359,16 @@ namespace IxvoTia.Wo5.Artikel
                 if (_SessionPersonenAutoZugeordnet == null)
                     _SessionPersonenAutoZugeordnet = CreateFahrzeugSession("PersonenAutoZugeordnet", new TPersonFahrzeug().Name, "Von");
                 return _SessionPersonenAutoZugeordnet;
+            }
+        }
+        // Die Vorgänge eines Artikels nach dem Datum, die neuesten zuerst (wie die eines Fahrzeugs).
+        private ISession SessionArtikelInVorgaengenEnthalten
+        {
+            get
+            {
+                if (_SessionArtikelInVorgaengenEnthalten == null)
+                    _SessionArtikelInVorgaengenEnthalten = CreateFahrzeugSession("ArtikelInVorgaengenEnthalten", new TVorgang().Name, "Datum");
+                return _SessionArtikelInVorgaengenEnthalten;
             }
         }
         private ISession SessionFahrzeugeInVorgaengenEnthalten

@@ -150,6 +150,17 @@ namespace IxvoTia.Tests.Artikel
 			}
 			programm.Lauf.ImFenster("ArtikelAuswertung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("ArtikelAuswertung"));
+			// „Artikel (verwalten)“, RM-1, Detailseite „in Vorgängen enthalten“: die Rechnung (die Seite blieb leer); ihr „Drucken“ ▸ „als PDF
+			// abspeichern“ mit dem Formular „Standard“ gibt eine Datei mit der Nummer (vorher weder Zeile noch Datei).
+			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
+			Assert.Equal("RE-2002-1: Rechnung_netto", programm.Warten("ArtikelVerwaltung", ArtikelDetail, "RM-1|PageDetailEnthaltenIn|DGVDetailEnthaltenIn|Nummer|Typ"));
+			Assert.Equal("Typ|Nummer|Datum|Firma", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailEnthaltenIn"));
+			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "EnthaltenIn.pdf");
+			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "PageDetailEnthaltenIn", pdf, "als PDF abspeichern",
+				"Liste 'enthalten in Vorgängen'", Personen.PersonenMenueTests.DetailDrucken));
+			Assert.Contains("TVorgang.Nummer = RE-2002-1", System.IO.File.ReadAllText(pdf));
+			programm.Lauf.ImFenster("ArtikelVerwaltung", Schliessen, nurAnstossen: true);
+			Assert.Empty(programm.Geschlossen("ArtikelVerwaltung"));
 		}
 
 		/// <summary>In der Artikelmaske die Mehrwertsteuer (Argument: ihre Bezeichnung) wählen.</summary>
@@ -587,6 +598,22 @@ namespace IxvoTia.Tests.Artikel
 				string text = Sichtbar(ArtikelMasken.Feld<Control>(maske, a[2])).Text;
 				return text.Length == 0 ? null : text.Replace("\n", "|");
 			}
+			var raster = ArtikelMasken.Feld<DataGridView>(maske, a[2]);
+			return !raster.Visible || raster.Rows.Count == 0 ? null : Sichtbar(raster).Rows[0].Cells[a[3]].Value + ": " + raster.Rows[0].Cells[a[4]].Value;
+		}
+
+		/// <summary>Wie FahrzeugDetail für den Artikel der Liste mit der Nummer im Argument (Nummer|Seite|Raster|Spalte|Spalte).</summary>
+		private static string ArtikelDetail(Form maske)
+		{
+			string[] a = Programmlauf.Argument.Split('|');
+			var liste = ArtikelMasken.Feld<DataGridView>(maske, "DGVMainArtikel");
+			DataGridViewRow zeile = liste.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => (z.DataBoundItem as DataRowView)?["Nummer"] as string == a[0]);
+			if (zeile == null)
+				return null;
+			if (Sichtbar(liste).CurrentRow != zeile)
+				liste.CurrentCell = zeile.Cells["Nummer"];
+			dynamic navigator = Feld(maske, "OkNavigatorDetail");
+			navigator.SelectedPage = navigator.Pages[a[1]];
 			var raster = ArtikelMasken.Feld<DataGridView>(maske, a[2]);
 			return !raster.Visible || raster.Rows.Count == 0 ? null : Sichtbar(raster).Rows[0].Cells[a[3]].Value + ": " + raster.Rows[0].Cells[a[4]].Value;
 		}

@@ -571,7 +571,7 @@ namespace IxvoTia.Tests.Personen
 		}
 
 		/// <summary>Die Detailseite des Arguments („Seite|Eintrag|Überschrift“), ihr Knopf Drucken: klickt im Menü den Eintrag unter der Überschrift.</summary>
-		private static string DetailDrucken(Form maske)
+		internal static string DetailDrucken(Form maske)
 		{
 			string[] argument = Programmlauf.Argument.Split('|');
 			dynamic navigator = Feld(maske, "OkNavigatorDetail");
