@@ -160,7 +160,7 @@ namespace IxvoTia.Tests.Artikel
 			programm.Lauf.MenueeintragOeffnen("Artikel (verwalten)");
 			Assert.Equal("RE-2002-1: Rechnung_netto", programm.Warten("ArtikelVerwaltung", ArtikelDetail, "RM-1|PageDetailEnthaltenIn|DGVDetailEnthaltenIn|Nummer|Typ"));
 			Assert.Equal("Typ|Nummer|Datum|Firma", programm.Lauf.ImFenster("ArtikelVerwaltung", Spalten, argument: "DGVDetailEnthaltenIn"));
-			string pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "EnthaltenIn.pdf");
+			pdf = System.IO.Path.Combine(programm.Lauf.Ordner, "EnthaltenIn.pdf");
 			Assert.Equal("Standard", PrintManager.DruckMenueTests.ListeAlsPdf(programm, "ArtikelVerwaltung", "PageDetailEnthaltenIn", pdf, "als PDF abspeichern",
 				"Liste 'enthalten in Vorgängen'", Personen.PersonenMenueTests.DetailDrucken));
 			Assert.Contains("TVorgang.Nummer = RE-2002-1", System.IO.File.ReadAllText(pdf));
