@@ -145,7 +145,8 @@ namespace IxvoTia.Wo5.GUITools
             OKCombobox ctl = DataGridView.EditingControl as OKCombobox;
             if (ctl != null)
             {
-                if ((GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected)
+                // Mono hat kein EditingPanel (NotImplementedException): dort bleibt der Hintergrund des Grids.
+                if ((GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected && Type.GetType("Mono.Runtime") == null)
                 {
                     DataGridView.EditingPanel.BackColor = dataGridViewCellStyle.SelectionBackColor;
                 }
@@ -391,6 +392,21 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
         #endregion paint
+
+        /// <summary>
+        /// Monos Auswahlzelle nimmt den gewählten Text als Wert („Hinten is not a valid value for Int32“): die Zeile der Auswahl mit
+        /// diesem Text gibt ihren Wert.
+        /// </summary>
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            if (DataSource is BindingSource bs && !string.IsNullOrEmpty(DisplayMember) && !string.IsNullOrEmpty(ValueMember))
+            {
+                var row = DataTableInBindingSourceTools.GetAttachedDataTable(bs).Select().FirstOrDefault(r => Equals(r[DisplayMember].ToString(), formattedValue));
+                if (row != null)
+                    return row[ValueMember];
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
     }
     #endregion
 

@@ -685,6 +685,25 @@ namespace IxvoTia.Tests.Artikel
 			return string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 		}
 
+		/// <summary>Auf der Seite „Reifen / Lagerung“ in der Zeile des Reifens: in der Auswahl der Spalte (Argument: Spalte=Eintrag) den Eintrag gewählt; gibt die Einträge der Auswahl.</summary>
+		private static string ReifenWaehlen(Form maske)
+		{
+			string[] teile = Programmlauf.Argument.Split('=');
+			var raster = Sichtbar(ArtikelMasken.Feld<DataGridView>(maske, "DGVReifenAllgemein"));
+			raster.CurrentCell = raster.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.HeaderText == teile[0]);
+			raster.BeginEdit(true);
+			var auswahl = (ComboBox)Sichtbar(raster.EditingControl);
+			var eintraege = auswahl.Items.Cast<object>().Select(auswahl.GetItemText).ToList();
+			if (!eintraege.Contains(teile[1]))
+			{
+				raster.CancelEdit();
+				return string.Join("|", eintraege);
+			}
+			auswahl.SelectedIndex = eintraege.IndexOf(teile[1]);
+			raster.EndEdit();
+			return string.Join("|", eintraege);
+		}
+
 		/// <summary>In der Stückliste: das Argument in „Artikel Nr“ der neuen Zeile getippt und die Eingabe beendet (sucht die Nummer).</summary>
 		private static string NummerTippen(Form maske)
 		{
@@ -851,7 +870,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
 		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
-		/// mit einem Reifen (Seite „Reifen / Lagerung“) angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
+		/// mit einem Reifen (Seite „Reifen / Lagerung“, Position und Einsatzart aus ihren Auswahlen gewählt) angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
 		/// Details (seine Daten und Reifen), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
 		/// </summary>
 		[Fact]
@@ -918,10 +937,16 @@ namespace IxvoTia.Tests.Artikel
 				programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
 				Oeffnen("FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009");
 				Assert.Equal("Position|Hersteller|Typ|Einsatzart|Größe|DOT|Lagerort|Profiltiefe", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenTippen, argument: "195/65 R15"));
+				// Position und Einsatzart aus ihren Auswahlen gewählt (vorher waren beide leer).
+				Assert.Equal("Vorne|Hinten", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenWaehlen, argument: "Position=Hinten"));
+				Assert.Equal("Sommer|Winter|Ganzjahr", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenWaehlen, argument: "Einsatzart=Winter"));
 				Speichern("FahrzeugstammDiskret");
 				Finden("M-FZ 1", "Fahrzeuge (verwalten)", "DGVMainFahrzeuge|KFZKennzeichen");
 				Assert.Equal("195/65 R15", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Groesse] FROM [TReifen] INNER JOIN [TFahrzeug] ON [TFahrzeug].[FahrzeugID] = [TReifen].[FahrzeugID] " +
 					"WHERE [KFZKennzeichen]='M-FZ 1'").Rows[0][0]);
+				Assert.Equal("Hinten|Winter", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TReifenPosition_FixedChoice].[Bezeichnung], [TReifenEinsatzart_FixedChoice].[Bezeichnung] FROM [TReifen] " +
+					"INNER JOIN [TFahrzeug] ON [TFahrzeug].[FahrzeugID] = [TReifen].[FahrzeugID] INNER JOIN [TReifenPosition_FixedChoice] ON [TReifenPosition_FixedChoice].[ReifenPosition_FixedChoiceID] = [TReifen].[ReifenPosition_FixedChoiceID] " +
+					"INNER JOIN [TReifenEinsatzart_FixedChoice] ON [TReifenEinsatzart_FixedChoice].[ReifenEinsatzart_FixedChoiceID] = [TReifen].[ReifenEinsatzart_FixedChoiceID] WHERE [KFZKennzeichen]='M-FZ 1'").Rows[0].ItemArray));
 			}
 			finally
 			{

@@ -202,6 +202,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
                     new object[] { "KIT.Settings.Artikel_Gruppen", 1, "Artikel_Gruppe", "Artikelgruppen", "TArtikelGruppe_FixedChoice", "Bezeichnung", "Artikel_Gruppen" },
                     new object[] { "KIT.Settings.Artikel_Lagerort", 1, "Artikel_LagerOrt", "Lagerort", "TLagerOrt_FixedChoice", "Bezeichnung", "Artikel_Lagerort" },
+                    new object[] { "KIT.Settings.Reifen_Hersteller", 1, "Reifen_Hersteller", "Reifenhersteller", "TReifenHersteller_FixedChoice", "Bezeichnung", "Reifen_Hersteller" },
+                    new object[] { "KIT.Settings.Reifen_Typ", 1, "Reifen_Typ", "Reifentyp", "TReifenTyp_FixedChoice", "Bezeichnung", "Reifen_Typ" },
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
                     new object[] { "KIT.Settings.Person_Kundennummern", 2, "Person_Kundennummern", "Kundennummern", "TPersonNummer", "PersonNummerID", "Person_Kundennummern" },
                     new object[] { "KIT.Settings.Sucheinstellungen", 2, "", "Sucheinstellungen", "", "", "Sucheinstellungen" },
@@ -250,7 +252,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 typeof(DataTableTyping.TBerechnungsGruppe_FixedChoice.ID),
                 typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID),
                 // die Arten der Kassenbuchzeilen (das Zählprotokoll, 022, druckt jede Zeile mit ihrer Art)
-                typeof(DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID) })
+                typeof(DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID),
+                // Position und Einsatzart der Reifen (Auswahlen der Seite „Reifen / Lagerung“ der Fahrzeuge, 027)
+                typeof(DataTableTyping.TReifenPosition_FixedChoice.ID), typeof(DataTableTyping.TReifenEinsatzart_FixedChoice.ID) })
             {
                 string Tabelle = Art.DeclaringType.Name, Schluessel = Tabelle.Substring(1) + "ID";
                 bool Preisgruppe = Art == typeof(DataTableTyping.TArtikelPreisGruppe_FixedChoice.ID);
