@@ -226,9 +226,12 @@ namespace IxvoTia.Tests.Grundeinstellungen
 		[Fact]
 		public void Auftragsnummern_Praefix_und_Zaehler_der_Rechnung_setzen()
 		{
-			List<string> werte = Bedienen("Auftragsnummern", (Zeilen, "_v_Typ,_vew_Präfix"), (Setzen, "VorgangTyp_FixedChoiceID=11;_vew_Präfix=RE-;_vew_Aktuell=41"));
+			List<string> werte = Bedienen("Auftragsnummern", (Zeilen, "_v_Typ,_vew_Präfix"), (Artikel.ArtikelMenueTests.Spalten, "DGV_Details"),
+				(Setzen, "_i_VorgangTyp_FixedChoiceID=11;_vew_Präfix=RE-;_vew_Aktuell=41"));
 			Assert.Contains("Rechnung_netto|R_", werte[0].Split(';'));
-			Assert.Equal("RE-41", werte[1]);
+			// Person und Vorgangsart sind Schlüssel (die Vorgangsart zeigt die Seite als Typ), keine Spalten.
+			Assert.Equal("Typ|Kodierung|Präfix|Datumsformat|Start|Aktuell|Maximum|Inkrementwert|Nummerformat|Postfix|Editierbar", werte[1]);
+			Assert.Equal("RE-41", werte[2]);
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT PraeFix, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID=11").Rows[0];
 			Assert.Equal(new object[] { "RE-", 41L }, new[] { kreis[0], Convert.ToInt64(kreis[1]) });
 
@@ -250,7 +253,9 @@ namespace IxvoTia.Tests.Grundeinstellungen
 			DataRow kreis = Db.Tabelle(programm.Lauf.MandantDb, "SELECT [PersonNummerID],[Aktuell] FROM [TPersonNummer] WHERE [PersonTyp_FixedChoiceID]=1 AND [PraeFix]='K_'").Rows[0];
 			try
 			{
-				Bedienen("Kundennummern", (Zeilen, "_vew_Präfix"), (Setzen, "PersonNummerID=" + kreis[0] + ";_vew_Präfix=KD-;_vew_Aktuell=41"));
+				List<string> werte = Bedienen("Kundennummern", (Zeilen, "_vew_Präfix"), (Artikel.ArtikelMenueTests.Spalten, "DGV_Details"),
+					(Setzen, "PersonNummerID=" + kreis[0] + ";_vew_Präfix=KD-;_vew_Aktuell=41"));
+				Assert.Equal("Präfix|Start|Aktuell|Maximum|Inkrementwert|Nummerformat|Postfix", werte[1]);
 				programm.Lauf.MenueeintragOeffnen("Kunde (neu)");
 				string nummer = null;
 				for (int i = 0; i < 100 && string.IsNullOrEmpty(nummer); i++, Thread.Sleep(200))
