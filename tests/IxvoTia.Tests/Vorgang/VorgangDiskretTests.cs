@@ -936,7 +936,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
 		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
-		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert.
+		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche.
 		/// </summary>
 		[Fact]
 		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
@@ -944,6 +944,7 @@ namespace IxvoTia.Tests.Vorgang
 			int kunde = Kunde(programm, "Markthalle Zwei");
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
+				db.InsertData("TPersonAdresse", new[] { "PersonID", "PersonAdresseTyp_FixedChoiceID", "Firma", "Strasse", "PLZ", "Ort" }, new object[] { kunde, 1, "Markthalle Lager", "Hafenweg 2", "20457", "Hamburg" }, true, false);
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Markiert", 0.19, false }, true, false);
 				foreach (object[] a in new[] { new object[] { "MA-1", 10m, 11.9m }, new object[] { "MA-2", 20m, 23.8m } })
 				{
@@ -953,6 +954,12 @@ namespace IxvoTia.Tests.Vorgang
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
 			KundeSuchen(programm, kunde, "Markthalle Zwei");
+			// Vorher blieb die Lieferanschrift leer: die Kundensuche lieferte keine Lieferadresse.
+			Assert.Equal("Markthalle Zwei|Markthalle Lager|Hafenweg 2|20457|Hamburg", programm.Lauf.ImFenster("VorgangDiskret", m =>
+			{
+				dynamic k = Feld(m, "Kunde");
+				return string.Join("|", (string)k.Firma, (string)k.LieferFirma, (string)k.LieferStrasse, (string)k.LieferPLZ, (string)k.LieferOrt);
+			}));
 			programm.Lauf.ImFenster("VorgangDiskret", ArtikelSuchen, nurAnstossen: true);
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
