@@ -421,7 +421,7 @@ namespace IxvoTia.Wo5.GUITools
             ST.InitialPrimaryKey = this.PersonID;
             // GetFastSearchDefinition returns null when no column is selected or the index is
             // beyond the configured data sets, and this line dereferences the result.
-            ST.SearchColumn = ST.FastSearch.DisplayName;
+            ST.SearchColumn = _SearchComponent.GetSearchColumn(ST.FastSearch);
             // The index is read once and captured, so the state is written back to the same slot
             // it was read from even if the selection changes during the search.
             int ConfigIndex = SucheInFeld.SelectedIndex;

@@ -169,6 +169,18 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
+        /// Die Spaltenkombination, für die eine schnelle Suche steht (FastSearch_FirmaPLZ: "Firma (Nachname),PLZ"),
+        /// sonst ihr DisplayName (Kundennummer).
+        /// </summary>
+        internal string GetSearchColumn(OKSearchDataSetDefinitionBase FastSearch)
+        {
+            if (Optimizations != null)
+                foreach (Tuple<OKSearchDataSetDefinition, string> optimization in Optimizations)
+                    if (optimization.Item1 == FastSearch) return optimization.Item2;
+            return FastSearch.DisplayName;
+        }
+
+        /// <summary>
         /// Die Suche nach Name/Firma kann über die schnellen Suchen laufen, sobald die Sitzung der
         /// vollen Suche steht (deren Spalten die schnellen Suchen teilen).
         /// </summary>

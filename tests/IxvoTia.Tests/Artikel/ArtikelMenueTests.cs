@@ -389,7 +389,38 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20|BestandFrei=17");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
+			// Auf der Seite „Preiskalkulation und Lieferant“ „Bre“ ins Suchfeld des Lieferanten (die Auswahl „in Feld“ ist dort nicht zu sehen,
+			// es sucht in „Firma (Nachname),PLZ“): das Auswahlfenster zeigt die Lieferantin ohne Firma, OK trägt sie ein, gespeichert steht sie im
+			// Einkauf des Artikels (vorher suchte das Feld nur in der Firma, das Fenster blieb leer).
+			int brettner;
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", programm.Lauf.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+				brettner = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "PLZ", "Geloescht" }, new object[] { 3, "Anna", "Brettner", "12345", false }, true, false);
+			programm.Lauf.ImFenster("ArtikelDiskret", m =>
+			{
+				ArtikelMasken.Feld<dynamic>(m, "OkNavigatorContent").SelectedPage = ArtikelMasken.Feld<dynamic>(m, "PagePreiskalkulation");
+				Sichtbar((Control)Feld(Feld(m, "Lieferant"), "Suchfeld")).Text = "Bre";
+				return null;
+			}, nurAnstossen: true);
+			string lieferantGewaehlt = null;
+			for (int i = 0; i < 100 && lieferantGewaehlt == null; i++, Thread.Sleep(200))
+				lieferantGewaehlt = programm.Lauf.ImFenster("SearchWindow", f =>
+				{
+					Button ok = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+					DataGridViewRow zeile = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Nachname"].Value, "Brettner"));
+					if (!f.Visible || ok == null || !ok.CanSelect || zeile == null)
+						return null;
+					Sichtbar(zeile.DataGridView).CurrentCell = zeile.Cells["Nachname"];
+					Sichtbar(ok).PerformClick();
+					return "gewählt";
+				});
+			Assert.Equal("gewählt", lieferantGewaehlt);
+			programm.Geschlossen("SearchWindow");
+			string lieferant = null;
+			for (int i = 0; i < 50 && lieferant != brettner.ToString(); i++, Thread.Sleep(200))
+				lieferant = programm.Lauf.ImFenster("ArtikelDiskret", m => ((dynamic)Feld(m, "Lieferant")).PersonID.ToString());
+			Assert.Equal(brettner.ToString(), lieferant);
 			Speichern("ArtikelDiskret");
+			Assert.Equal(brettner, Convert.ToInt32(Db.Tabelle(programm.Lauf.MandantDb, "SELECT e.[PersonID] FROM [TArtikelEinkauf] e JOIN [TArtikel] a ON a.[ArtikelID]=e.[ArtikelID] WHERE a.[Nummer]='M-1'").Rows[0][0]));
 			const string Preis = "SELECT [Netto],[Brutto] FROM [TArtikel] INNER JOIN [TArtikelPreisVK] ON [TArtikelPreisVK].[ArtikelID] = [TArtikel].[ArtikelID] " +
 				"WHERE [Nummer]='M-1' AND [ArtikelPreisGruppe_FixedChoiceID]=1";
 			Func<string> preis = () => string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, Preis).Rows.Cast<DataRow>()

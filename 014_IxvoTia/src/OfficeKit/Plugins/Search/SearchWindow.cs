@@ -194,7 +194,10 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             var Filter = new System.Collections.Generic.List<string>();
             for (int i = 0; i < Math.Min(Columns.Length, Texts.Length); i++)
             {
-                string Part = Texts[i].TrimStart().TrimEnd('*'), Col = Columns[i].Trim();
+                string Part = Texts[i].TrimStart().TrimEnd('*'), Col = Columns[i].Trim(), Ersatz = null;
+                // „Firma (Nachname)“ (Personensuche): die Firma, bei einer Person ohne Firma ihr Nachname.
+                int Klammer = Col.IndexOf(" (");
+                if (Klammer > 0 && Col.EndsWith(")")) { Ersatz = Col.Substring(Klammer + 2, Col.Length - Klammer - 3); Col = Col.Substring(0, Klammer); }
                 // „*“ am Anfang: der Text steht irgendwo in der Spalte („*Angebot“).
                 string Anfang = Part.StartsWith("*") ? "*" : string.Empty;
                 Part = Part.TrimStart('*');
@@ -207,7 +210,10 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 if (Prozent && double.TryParse(Part.Replace("%", string.Empty), out double Zahl)) Part = Zahl.ToString();
                 string Escaped = Part.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
                 string Wert = Prozent ? "[{0}] * 100" : "[{0}]";
-                Filter.Add(string.Format("Convert(" + Wert + ", 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang));
+                string Bedingung = string.Format("Convert(" + Wert + ", 'System.String') LIKE '{2}{1}*'", Col.Replace("]", "\\]"), Escaped, Anfang);
+                if (Ersatz != null && Table.Columns.Contains(Ersatz))
+                    Bedingung = string.Format("({0} OR (ISNULL([{1}], '') = '' AND Convert([{2}], 'System.String') LIKE '{4}{3}*'))", Bedingung, Col.Replace("]", "\\]"), Ersatz.Replace("]", "\\]"), Escaped, Anfang);
+                Filter.Add(Bedingung);
             }
             Table.DefaultView.RowFilter = string.Join(" AND ", Filter);
         }
