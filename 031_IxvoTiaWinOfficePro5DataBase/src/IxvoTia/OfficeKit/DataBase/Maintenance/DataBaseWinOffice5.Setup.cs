@@ -202,6 +202,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
                     new object[] { "KIT.Settings.Artikel_Gruppen", 1, "Artikel_Gruppe", "Artikelgruppen", "TArtikelGruppe_FixedChoice", "Bezeichnung", "Artikel_Gruppen" },
                     new object[] { "KIT.Settings.Artikel_Lagerort", 1, "Artikel_LagerOrt", "Lagerort", "TLagerOrt_FixedChoice", "Bezeichnung", "Artikel_Lagerort" },
+                    new object[] { "KIT.Settings.Fahrzeug_Hersteller", 1, "Fahrzeug_Hersteller", "Fahrzeughersteller", "TFahrzeugHersteller_FixedChoice", "Bezeichnung", "Fahrzeug_Hersteller" },
+                    new object[] { "KIT.Settings.Fahrzeug_Modellbezeichnung", 1, "Fahrzeug_Modellbezeichnung", "Modellbezeichnung", "TFahrzeugModellbezeichnung_FixedChoice", "Bezeichnung", "Fahrzeug_Modellbezeichnung" },
                     new object[] { "KIT.Settings.Reifen_Hersteller", 1, "Reifen_Hersteller", "Reifenhersteller", "TReifenHersteller_FixedChoice", "Bezeichnung", "Reifen_Hersteller" },
                     new object[] { "KIT.Settings.Reifen_Typ", 1, "Reifen_Typ", "Reifentyp", "TReifenTyp_FixedChoice", "Bezeichnung", "Reifen_Typ" },
                     new object[] { "KIT.Settings.Artikel_Preisgruppen", 2, "Artikel_Preisgruppen", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "Bezeichnung", "Artikel_Preisgruppen" },
