@@ -131,9 +131,6 @@ namespace IxvoTia.Tests.Personen
 			string spalten = programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenFremd");
 			Assert.StartsWith("BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|", spalten);
 			Assert.Contains("|USTIdNr|Kundennummer|", spalten);
-			// Klick auf den Spaltenkopf „Anrede in Korrespondenz“, zweimal: aufsteigend, dann absteigend sortiert (vorher unbehandelter Fehler
-			// „value“: Monos BindingSource trennte den Namen der Spalte am Leerzeichen).
-			Assert.Equal("Ascending|Descending [Anrede in Korrespondenz] DESC", programm.Lauf.ImFenster("PersonVerwaltung", NachAnredeSortiert));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
@@ -762,17 +759,6 @@ namespace IxvoTia.Tests.Personen
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
 
 		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
-		/// <summary>Die Kundenliste nach „Anrede in Korrespondenz“ sortiert, wie zwei Klicks auf den Spaltenkopf: die Richtung nach jedem Klick und die Sortierung der Liste.</summary>
-		private static string NachAnredeSortiert(Form maske)
-		{
-			DataGridView raster = Sichtbar((DataGridView)Feld(maske, "DGVMainPersonenFremd"));
-			DataGridViewColumn spalte = raster.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == "Anrede in Korrespondenz");
-			raster.Sort(spalte, System.ComponentModel.ListSortDirection.Ascending);
-			string erster = spalte.HeaderCell.SortGlyphDirection.ToString();
-			raster.Sort(spalte, System.ComponentModel.ListSortDirection.Descending);
-			return erster + "|" + spalte.HeaderCell.SortGlyphDirection + " " + ((DataView)((BindingSource)raster.DataSource).List).Sort;
-		}
-
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["_v_f_Firma"]));
 

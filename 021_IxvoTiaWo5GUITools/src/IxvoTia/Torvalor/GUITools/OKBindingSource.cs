@@ -70,8 +70,7 @@ namespace IxvoTia.Wo5.GUITools
 
         /// <summary>
         /// Eine Sortierung, die gesetzt wird, bevor eine Liste gebunden ist (z.B. im Designer-Code), gilt ab
-        /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"), auch mit Leerzeichen ("[Anrede in Korrespondenz]":
-        /// die bekommt die DataView selbst, Monos BindingSource trennt den Namen am Leerzeichen). Monos BindingSource nimmt
+        /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"). Monos BindingSource nimmt
         /// beides nicht an. Ebenso eine Sortierung der Liste einer Beziehung über einer leeren Elternliste (unter
         /// Mono eine BindingList&lt;IBindingList&gt;, die nicht sortiert): sie gilt, sobald die Elternliste eine Zeile hat.
         /// </summary>
@@ -82,8 +81,6 @@ namespace IxvoTia.Wo5.GUITools
             {
                 if (DataSource == null || ListeUeberLeererElternliste)
                     SortOhneListe = value;
-                else if (value != null && List is System.Data.DataView liste && System.Text.RegularExpressions.Regex.IsMatch(value, @"\[[^\]]* "))
-                    liste.Sort = value;
                 else
                     base.Sort = value?.Replace("[", "").Replace("]", "");
             }
