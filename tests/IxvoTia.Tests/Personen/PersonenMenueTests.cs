@@ -131,6 +131,9 @@ namespace IxvoTia.Tests.Personen
 			string spalten = programm.Lauf.ImFenster("PersonVerwaltung", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMainPersonenFremd");
 			Assert.StartsWith("BewPic|Anrede|Anrede in Korrespondenz|Titel|Vorname|Nachname|Firma|", spalten);
 			Assert.Contains("|USTIdNr|Kundennummer|", spalten);
+			// Klick auf den Spaltenkopf „Anrede in Korrespondenz“, zweimal: aufsteigend, dann absteigend sortiert, die Liste und ihre
+			// BindingSource kennen die Sortierung (vorher unbehandelter Fehler „value“: Monos BindingSource trennte den Namen am Leerzeichen).
+			Assert.Equal("Ascending|Descending [Anrede in Korrespondenz] DESC|[Anrede in Korrespondenz] DESC", programm.Lauf.ImFenster("PersonVerwaltung", NachAnredeSortiert));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
@@ -757,6 +760,19 @@ namespace IxvoTia.Tests.Personen
 		/// <summary>Die Firmen der Liste der eigenen Daten.</summary>
 		private static string EigeneListe(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenEigen")).Rows.Cast<DataGridViewRow>()
 			.Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["Firma"]));
+
+		/// <summary>Die Kundenliste nach „Anrede in Korrespondenz“ sortiert, wie zwei Klicks auf den Spaltenkopf: die Richtung nach jedem Klick,
+		/// die Sortierung der Liste und die ihrer BindingSource.</summary>
+		private static string NachAnredeSortiert(Form maske)
+		{
+			DataGridView raster = Sichtbar((DataGridView)Feld(maske, "DGVMainPersonenFremd"));
+			DataGridViewColumn spalte = raster.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == "Anrede in Korrespondenz");
+			raster.Sort(spalte, System.ComponentModel.ListSortDirection.Ascending);
+			string erster = spalte.HeaderCell.SortGlyphDirection.ToString();
+			raster.Sort(spalte, System.ComponentModel.ListSortDirection.Descending);
+			BindingSource quelle = (BindingSource)raster.DataSource;
+			return erster + "|" + spalte.HeaderCell.SortGlyphDirection + " " + ((DataView)quelle.List).Sort + "|" + quelle.Sort;
+		}
 
 		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
 		private static string Liste(Form maske) => string.Join(",", ((DataGridView)Feld(maske, "DGVMainPersonenFremd")).Rows.Cast<DataGridViewRow>()

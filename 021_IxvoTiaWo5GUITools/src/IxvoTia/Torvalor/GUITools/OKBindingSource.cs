@@ -38,6 +38,9 @@ namespace IxvoTia.Wo5.GUITools
         readonly Lazy<MethodInfo> miChangeRecordState = new Lazy<MethodInfo>(() => 
             typeof(CurrencyManager).GetMethod("ChangeRecordState", System.Reflection.BindingFlags.NonPublic| System.Reflection.BindingFlags.Instance));
 
+        readonly Lazy<FieldInfo> fiSort = new Lazy<FieldInfo>(() =>
+            typeof(BindingSource).GetField("sort", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance));
+
         public bool IsEventSuspended { get { return SuspendEventCount > 0; } }
 
         /// <summary>
@@ -71,7 +74,9 @@ namespace IxvoTia.Wo5.GUITools
         /// <summary>
         /// Eine Sortierung, die gesetzt wird, bevor eine Liste gebunden ist (z.B. im Designer-Code), gilt ab
         /// der Bindung; Spaltennamen dürfen in Klammern stehen ("[Name] DESC"). Monos BindingSource nimmt
-        /// beides nicht an. Ebenso eine Sortierung der Liste einer Beziehung über einer leeren Elternliste (unter
+        /// beides nicht an; einen Namen mit Leerzeichen ("[Anrede in Korrespondenz] DESC") trennt sie am Leerzeichen: nach
+        /// ihm wird über seine Spalte sortiert (ApplySort), und die BindingSource behält die Sortierung als ihre.
+        /// Ebenso eine Sortierung der Liste einer Beziehung über einer leeren Elternliste (unter
         /// Mono eine BindingList&lt;IBindingList&gt;, die nicht sortiert): sie gilt, sobald die Elternliste eine Zeile hat.
         /// </summary>
         public new string Sort
@@ -81,6 +86,13 @@ namespace IxvoTia.Wo5.GUITools
             {
                 if (DataSource == null || ListeUeberLeererElternliste)
                     SortOhneListe = value;
+                else if (value != null && System.Text.RegularExpressions.Regex.Match(value, @"^\s*\[([^\]]* [^\]]*)\](\s+(ASC|DESC))?\s*$",
+                    System.Text.RegularExpressions.RegexOptions.IgnoreCase) is var spalte && spalte.Success)
+                {
+                    ApplySort(GetItemProperties(null)[spalte.Groups[1].Value], string.Equals(spalte.Groups[3].Value, "DESC", StringComparison.OrdinalIgnoreCase)
+                        ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending);
+                    fiSort.Value.SetValue(this, value);
+                }
                 else
                     base.Sort = value?.Replace("[", "").Replace("]", "");
             }
