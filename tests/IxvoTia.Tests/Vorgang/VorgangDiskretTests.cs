@@ -182,6 +182,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// dazu über „Artikel suchen...“ im Auswahlfenster der Suche der Artikel VS-1 (Preisgruppe 1: 20,00, Preisgruppe 2: 30,00, 19 %):
 		/// er kommt mit dem Preis der Preisgruppe des Kunden; die Maske zeigt die Summen ihrer Berechnung, speichert mit der nächsten
 		/// Angebotsnummer und dem Skonto des Kunden (TVorgangSkonto, das offene Posten und E-Rechnung lesen), und „Alle Vorgänge“ zeigt das Angebot.
+		/// Eine Bestellung („Neu“ ▸ „Bestellung“) nimmt VS-1 aus der Suche mit seinem Einkauf.
 		/// </summary>
 		[Fact]
 		public void Angebot_mit_Artikeln_und_Freitext_erfassen_speichern_und_in_der_Liste_finden()
@@ -196,6 +197,7 @@ namespace IxvoTia.Tests.Vorgang
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "ArtikelMWSt_FixedChoiceID", "DecimalPlace" }, new object[] { 1, "VS-1", "Vesperbrett", mwst, 2 }, true, false);
 				foreach (object[] preis in new[] { new object[] { 1, 20m, 23.8m }, new object[] { 2, 30m, 35.7m } })
 					db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, preis[0], preis[1], preis[2] }, true, false);
+				db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto", "Nummer" }, new object[] { artikel, 12.5m, "B-77" }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Angebot (neu)");
 			KundeSuchen(programm, kunde, "Bäckerei Korn");
@@ -216,9 +218,24 @@ namespace IxvoTia.Tests.Vorgang
 				.Select(r => r[0] + (r[0].Equals("Vesperbrett") ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " {0:0.00}", r[1]) : ""))));
 
 			string zeilen = ListeZeigt((string)angebot["VorgangNummer"]);
+			// Dort „Neu“ ▸ „Bestellung“ und VS-1 über „Artikel suchen...“: er kommt mit seinem Einkauf 12,50 (vorher „Object reference not
+			// set…“: die Suche lud keinen Einkauf, aus dem die Bestellung ihren Preis nimmt).
+			programm.Lauf.ImFenster("VorgangVerwaltung", NeueBestellung, nurAnstossen: true);
+			Assert.Equal("12.50|2.38|14.88", ArtikelEinfuegen(programm, "VS-1"));
+			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
+			programm.Geschlossen("VorgangDiskret");
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 			Assert.Contains($"Angebot_netto|{angebot["VorgangNummer"]}|keinStatus|261.70", zeilen.Split('\n'));
+		}
+
+		/// <summary>In der Liste, Seite „Alle Vorgänge“: „Neu“ und im Menü unter „Vorgang - netto“ „Bestellung“.</summary>
+		private static string NeueBestellung(Form liste)
+		{
+			dynamic knopf = Sichtbar((Control)Feld(liste, "OkButtonNewSplit"));
+			liste.GetType().GetMethod("CreateCMI_MainNew", Intern).Invoke(liste, new object[] { "Alle Vorgänge", true });
+			((System.Collections.IEnumerable)knopf.KitContextMenuItems.Items).OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().First(e => e.Text == "Bestellung").PerformClick();
+			return null;
 		}
 
 		/// <summary>In der Liste: wählt die Zeile mit der Nummer (erster Teil des Arguments); null, solange sie fehlt.</summary>
