@@ -273,6 +273,7 @@ namespace IxvoTia.Wo5.Vorgang
                     KundeUebernehmen();
                     ZahlungszielUebernehmen();
                     SkontoUebernehmen();
+                    LieferadresseUebernehmen();
                 }
             };
             // Nach dem Handler gebunden: die Bindung schreibt die gewählte Person (sichtbare Maske) erst nach ihm in die Zeile.
@@ -327,6 +328,29 @@ namespace IxvoTia.Wo5.Vorgang
         private void SkontoUebernehmen()
         {
             WahlDesKundenUebernehmen("VorgangSkonto", "[TVorgangSkonto_Choice].[Frist],[TVorgangSkonto_Choice].[Wert]", Neu => { });
+        }
+
+        /// <summary>
+        /// Die Lieferadresse des gewählten Kunden (TPersonAdresse vom Typ 1, die seine Suche in der Lieferanschrift zeigt) als einzige Zeile
+        /// TVorgangLieferAdresse des Vorgangs, wie die E-Rechnung sie liest (ShipToTradeParty); ohne Lieferadresse keine Zeile (die Suche
+        /// zeigt dann seine Anschrift, die E-Rechnung nimmt die des Vorgangs).
+        /// </summary>
+        private void LieferadresseUebernehmen()
+        {
+            DataTable Adresse;
+            using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_LieferAdresse"))
+                Adresse = Db.DbQueryTable("SELECT [Anrede],[Titel],[VorName],[NachName],[Firma],[Zusatz1],[Zusatz2],[Strasse],[PLZ],[Ort],[Land] " +
+                    "FROM [TPersonAdresse] WHERE [PersonID]=@param0 AND [PersonAdresseTyp_FixedChoiceID]=1", Kunde.PersonID);
+            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
+            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangLieferAdresse"))
+                Alt.Delete();
+            if (Adresse.Rows.Count == 0)
+                return;
+            DataRow Neu = WorkingDataSet.Tables["TVorgangLieferAdresse"].NewRow();
+            Neu["VorgangID"] = Kopf["VorgangID"];
+            foreach (DataColumn Spalte in Adresse.Columns)
+                Neu[Spalte.ColumnName] = Adresse.Rows[0][Spalte];
+            WorkingDataSet.Tables["TVorgangLieferAdresse"].Rows.Add(Neu);
         }
 
         /// <summary>

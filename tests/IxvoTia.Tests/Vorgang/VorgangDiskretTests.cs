@@ -936,7 +936,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
 		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
-		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche.
+		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche und im gespeicherten Vorgang.
 		/// </summary>
 		[Fact]
 		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
@@ -977,6 +977,9 @@ namespace IxvoTia.Tests.Vorgang
 			Speichern(programm);
 			Assert.Equal("1 MA-1|2 MA-2", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Position],[Nummer] FROM [TVorgangDetail] INNER JOIN [TVorgang] " +
 				$"ON [TVorgang].[VorgangID] = [TVorgangDetail].[VorgangID] WHERE [PersonID_Fremd]={kunde} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+			// Vorher hielt der Vorgang keine Lieferadresse (TVorgangLieferAdresse blieb leer).
+			Assert.Equal("Markthalle Lager|Hafenweg 2|20457|Hamburg", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].* FROM [TVorgangLieferAdresse] " +
+				$"INNER JOIN [TVorgang] ON [TVorgang].[VorgangID] = [TVorgangLieferAdresse].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Select(r => string.Join("|", r["Firma"], r["Strasse"], r["PLZ"], r["Ort"]))));
 		}
 
 		/// <summary>

@@ -104,7 +104,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
-		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr., dem Zahlungsziel „14 Tage netto“ und 2 % Skonto in 10 Tagen: der Kunde über seine Suche, ER-1
+		/// „Rechnung (neu)“ für einen neuen Kunden mit Land, USt-IdNr., Lieferadresse, dem Zahlungsziel „14 Tage netto“ und 2 % Skonto in 10 Tagen: der Kunde über seine Suche, ER-1
 		/// und ER-2 über „Artikel suchen...“, die Zahlungsart gewählt; gespeichert und in „Aufträge (verwalten)“ als PDF ausgegeben. Gibt das
 		/// XML der E-Rechnung, die die Maske danach im Vorgang speicherte (PersitedZUGFeRD), und die Nummer der Rechnung.
 		/// </summary>
@@ -127,6 +127,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 						int skonto = db.InsertData("TVorgangSkonto_Choice", new[] { "Bezeichnung", "Frist", "Wert" }, new object[] { "2 % Skonto", 10, 0.02 }, true, false);
 						db.ExecuteQueryExt("UPDATE [TPerson] SET [VorgangSkonto_ChoiceID]=@param0 WHERE [PersonID]=@param1", skonto, kunde);
 						db.ExecuteQueryExt("UPDATE [TPersonFremdZusaetze] SET [PersonPreisGruppe_FixedChoiceID]=1 WHERE [PersonID]=@param0", kunde);
+						db.InsertData("TPersonAdresse", new[] { "PersonID", "PersonAdresseTyp_FixedChoiceID", "Firma", "Strasse", "PLZ", "Ort", "Land" }, new object[] { kunde, 1, "Backstube Lager", "Mühlenweg 5", "20457", "Hamburg", "DE" }, true, false);
 					}
 					Vorgang.VorgangDiskretTests.KundeSuchen(programm, kunde, firma);
 					Vorgang.VorgangDiskretTests.ArtikelEinfuegen(programm, "ER-1");
@@ -145,7 +146,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// „ZUGFeRD-Einstellungen“ die Zuordnung „Zahlungsart“ gewählt (das Raster zeigt Bezeichnung und Code, nicht den Schlüssel; vorher
 		/// stand „VorgangZahlungsArt“ davor), „Überweisung“ bekommt über „Bearbeiten...“ in der Codeauswahl
 		/// statt 58 den Code 30, „Schließen“ speichert. Dann eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart
-		/// „Überweisung“: die E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, beide Positionen, die MWSt-Aufstellung, die
+		/// „Überweisung“: die E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, seine Lieferadresse, beide Positionen, die MWSt-Aufstellung, die
 		/// Summen der Rechnung und den neuen Code.
 		/// </summary>
 		[Fact]
@@ -173,6 +174,10 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Firma] FROM [TVorgang] WHERE [VorgangNummer]='{nummer}'").Rows[0][0],
 				ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "SpecifiedLegalOrganization", "TradingBusinessName"));
 			Assert.Equal("DE", ERechnungTests.Wert(vereinbarung, "BuyerTradeParty", "PostalTradeAddress", "CountryID"));
+			// Die Lieferadresse des Kunden als Lieferort (vorher kam sie nicht in den Vorgang).
+			var lieferort = tx.Element(ram + "ApplicableHeaderTradeDelivery")?.Element(ram + "ShipToTradeParty");
+			Assert.Equal("Backstube Lager|Mühlenweg 5|20457|Hamburg|DE", string.Join("|", ERechnungTests.Wert(lieferort, "Name"), ERechnungTests.Wert(lieferort, "PostalTradeAddress", "LineOne"),
+				ERechnungTests.Wert(lieferort, "PostalTradeAddress", "PostcodeCode"), ERechnungTests.Wert(lieferort, "PostalTradeAddress", "CityName"), ERechnungTests.Wert(lieferort, "PostalTradeAddress", "CountryID")));
 			var positionen = tx.Elements(ram + "IncludedSupplyChainTradeLineItem").ToDictionary(p => ERechnungTests.Wert(p, "SpecifiedTradeProduct", "Name"));
 			Assert.Equal(new[] { "Brötchenkorb", "Mehl 25 kg" }, positionen.Keys.OrderBy(n => n));
 			Assert.Equal(50m, Betrag(positionen["Brötchenkorb"], "SpecifiedLineTradeSettlement", "SpecifiedTradeSettlementLineMonetarySummation", "LineTotalAmount"));
