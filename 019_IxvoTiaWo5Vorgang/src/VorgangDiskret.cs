@@ -341,16 +341,7 @@ namespace IxvoTia.Wo5.Vorgang
             using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_LieferAdresse"))
                 Adresse = Db.DbQueryTable("SELECT [Anrede],[Titel],[VorName],[NachName],[Firma],[Zusatz1],[Zusatz2],[Strasse],[PLZ],[Ort],[Land] " +
                     "FROM [TPersonAdresse] WHERE [PersonID]=@param0 AND [PersonAdresseTyp_FixedChoiceID]=1", Kunde.PersonID);
-            DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
-            foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TVorgangLieferAdresse"))
-                Alt.Delete();
-            if (Adresse.Rows.Count == 0)
-                return;
-            DataRow Neu = WorkingDataSet.Tables["TVorgangLieferAdresse"].NewRow();
-            Neu["VorgangID"] = Kopf["VorgangID"];
-            foreach (DataColumn Spalte in Adresse.Columns)
-                Neu[Spalte.ColumnName] = Adresse.Rows[0][Spalte];
-            WorkingDataSet.Tables["TVorgangLieferAdresse"].Rows.Add(Neu);
+            AlsEinzigeZeileUebernehmen("VorgangLieferAdresse", Adresse, Neu => { });
         }
 
         /// <summary>
@@ -363,6 +354,12 @@ namespace IxvoTia.Wo5.Vorgang
             using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_" + Art))
                 Wahl = Db.DbQueryTable(string.Format("SELECT [T{0}_Choice].[Bezeichnung] AS [Beschreibung],{1} FROM [TPerson] INNER JOIN [T{0}_Choice] " +
                     "ON [TPerson].[{0}_ChoiceID] = [T{0}_Choice].[{0}_ChoiceID] WHERE [TPerson].[PersonID]=@param0", Art, Spalten), Kunde.PersonID);
+            AlsEinzigeZeileUebernehmen(Art, Wahl, Ergaenzen);
+        }
+
+        /// <summary>Die erste Zeile der Quelle als einzige Zeile T&lt;Art&gt; des Vorgangs, ergänzt vor dem Einfügen; ohne Zeile keine.</summary>
+        private void AlsEinzigeZeileUebernehmen(string Art, DataTable Wahl, Action<DataRow> Ergaenzen)
+        {
             DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];
             foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_T" + Art))
                 Alt.Delete();
