@@ -449,7 +449,23 @@ namespace IxvoTia.Tests.Grundeinstellungen
 				return decimal.Parse(oben, System.Globalization.CultureInfo.InvariantCulture);
 			}).ToList();
 			Assert.Equal(new[] { gezeigt[0], gezeigt[0] + 1, gezeigt[0] + 2 }, gezeigt);
+
+			// Rand oben erhöht, ohne zu speichern, dann „Auf Grundeinstellung zurücksetzen“ ▸ Ja: die Maske zeigt das ausgelieferte Briefpapier
+			// (der Handler speicherte die offene Änderung erst nach dem Zurücksetzen, über die Grundeinstellung).
+			programm.Lauf.MenueeintragOeffnen("Briefpapier");
+			Assert.Equal(gezeigt[0] + 3, decimal.Parse(programm.Lauf.ImFenster("ReportSettings", RandOben), System.Globalization.CultureInfo.InvariantCulture));
+			programm.Lauf.ImFenster("ReportSettings", Klicken, nurAnstossen: true, argument: "BtnReset");
+			Assert.StartsWith("Wollen Sie das Briefpapier auf den Auslieferungszustand zurücksetzen?", programm.Warten("MessageBoxForm", Bestaetigen));
+			string zurueckgesetzt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); zurueckgesetzt != "0" && DateTime.Now < bis; Thread.Sleep(200))
+				zurueckgesetzt = programm.Lauf.ImFenster("ReportSettings", RandObenGezeigt);
+			Assert.Equal("0", zurueckgesetzt);
+			programm.Lauf.ImFenster("ReportSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
+			Assert.Empty(programm.Geschlossen("ReportSettings"));
 		}
+
+		/// <summary>Der Wert, den das sichtbare Feld „Oben“ der äußeren Ränder zeigt.</summary>
+		private static string RandObenGezeigt(Form f) => ((decimal)((dynamic)Sichtbar((Control)Feld(f, "txtRandOben"))).Value).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 		/// <summary>Das sichtbare Feld „Oben“ der äußeren Ränder um 1 mm erhöht (so hat „Schließen“ zu speichern); gibt den Wert, den es zeigte.</summary>
 		private static string RandOben(Form f)

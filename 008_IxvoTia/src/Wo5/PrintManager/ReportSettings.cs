@@ -649,11 +649,12 @@ namespace IxvoTia.Wo5.PrintManager
 		}
 
 		/// <summary>
-		/// After the reset the selection handler is reused to reload the default paper and refresh
-		/// controls and preview.
+		/// The selection handler first stores pending edits, so the reset covers them too, and after
+		/// the reset reloads the default paper and refreshes controls and preview.
 		/// </summary>
 		private void BtnReset_Click(object sender, EventArgs e)
 		{
+			CBxBerichtstypen_SelectedValueChanged(null, null);
 			LOGIC.ResetPageReport();
 			CBxBerichtstypen_SelectedValueChanged(null, null);
 		}
