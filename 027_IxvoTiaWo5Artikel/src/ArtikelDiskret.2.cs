@@ -176,12 +176,12 @@ namespace IxvoTia.Wo5.Artikel
 
         /// <summary>
         /// Die Auswahl cbx zeigt alle Zeilen der Auswahltabelle (Bezeichnung) und schreibt den Schlüssel der gewählten in die Zeile
-        /// des Artikels. Der Arbeits-DataSet hält nur die Zeile des Artikels; die übrigen kommen unverändert dazu, damit jede gewählte
-        /// ihre Zeile dort hat.
+        /// des Artikels (ebenso des Fahrzeugs, FahrzeugstammDiskret). Der Arbeits-DataSet hält nur die Zeile des Artikels; die übrigen kommen
+        /// unverändert dazu, damit jede gewählte ihre Zeile dort hat.
         /// </summary>
-        private void BindChoice(OKCombobox cbx, DataTable Artikel, string TableName)
+        internal static void BindChoice(OKCombobox cbx, DataTable Artikel, string TableName)
         {
-            DataTable Choices = ((DataSet)WorkingDataSet).Tables[TableName];
+            DataTable Choices = Artikel.DataSet.Tables[TableName];
             if (Choices == null || Artikel.Rows.Count == 0)
                 return;
             var Read = new DataTable(TableName);

@@ -374,6 +374,10 @@ namespace IxvoTia.Wo5.Artikel
 
             // CtorID is null for a new vehicle. For "VonSichSelbst", WType stays Undefined.
             this.WorkingDataSet = this.CreatedBusinessLogic<TFahrzeug>(CtorID, WType, typeof(BusinessClassBase), this.lateBinder1);
+            // Hersteller, Modellbezeichnung und Einheit als Auswahl ihrer Spalte des Fahrzeugs, wie Einheit und MWSt des Artikels.
+            ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice");
+            ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice");
+            ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice");
             
             if (WType == WorkingDataSetType.CreateFromTemplate)
             {
@@ -726,7 +730,9 @@ namespace IxvoTia.Wo5.Artikel
 		{
 			using (TypedPrimaryKeyCallback<TFahrzeugModellbezeichnung_FixedChoice, int> CallBack = new TypedPrimaryKeyCallback<TFahrzeugModellbezeichnung_FixedChoice, int>(this, -1))
 			{
-                int curID = Convert.ToInt16(this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugModellbezeichnung_FixedChoiceID"]);
+                // Without a model yet (new vehicle) it opens with -1, like the article's unit.
+                object curIDWert = this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugModellbezeichnung_FixedChoiceID"];
+                int curID = Convert.IsDBNull(curIDWert) ? -1 : Convert.ToInt16(curIDWert);
                 // Changes from the combo are suspended while the edit dialog is open. The finally
                 // block resumes them even if the dialog throws.
                 this.Modellbezeichnung.SuspendChanges();
@@ -742,7 +748,13 @@ namespace IxvoTia.Wo5.Artikel
 				// -1 is the default the callback was created with, so it means nothing was chosen.
 				// The value is written to the data row, not to the combo.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
+				{
+					// Die Auswahl liest ihre Zeilen vorher neu (eine eben angelegte verlangt beim Bearbeiten die Beziehung zur Auswahl) und zeigt
+					// danach die übernommene, wie beim Artikel.
+					ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice");
 					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugModellbezeichnung_FixedChoiceID"] = CallBack.Result;
+					ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice");
+				}
 			}
 		}
 
@@ -750,7 +762,8 @@ namespace IxvoTia.Wo5.Artikel
 		{
 			using (TypedPrimaryKeyCallback<TFahrzeugHersteller_FixedChoice, int> CallBack = new TypedPrimaryKeyCallback<TFahrzeugHersteller_FixedChoice, int>(this, -1))
 			{
-                int curID = Convert.ToInt16(this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugHersteller_FixedChoiceID"]);
+                object curIDWert = this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugHersteller_FixedChoiceID"];
+                int curID = Convert.IsDBNull(curIDWert) ? -1 : Convert.ToInt16(curIDWert);
                 this.Hersteller.SuspendChanges();
                 try
                 {
@@ -763,7 +776,11 @@ namespace IxvoTia.Wo5.Artikel
 
 				// -1 means no maker was chosen. Only a real choice replaces the row value.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
+				{
+					ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice");
 					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugHersteller_FixedChoiceID"] = CallBack.Result;
+					ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice");
+				}
 			}
 		}
 
@@ -771,7 +788,8 @@ namespace IxvoTia.Wo5.Artikel
 		{
 			using (TypedPrimaryKeyCallback<TArtikelEinheit_FixedChoice, int> CallBack = new TypedPrimaryKeyCallback<TArtikelEinheit_FixedChoice, int>(this, -1))
 			{
-                int curID = Convert.ToInt16(this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["ArtikelEinheit_FixedChoiceID"]);
+                object curIDWert = this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["ArtikelEinheit_FixedChoiceID"];
+                int curID = Convert.IsDBNull(curIDWert) ? -1 : Convert.ToInt16(curIDWert);
                 this.LaufleistungEinheit.SuspendChanges();
                 try
                 {
@@ -786,7 +804,11 @@ namespace IxvoTia.Wo5.Artikel
 
 				// -1 means no unit was chosen. Only a real choice replaces the row value.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
+				{
+					ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice");
 					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["ArtikelEinheit_FixedChoiceID"] = CallBack.Result;
+					ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice");
+				}
 			}
 		}
 		#endregion

@@ -271,11 +271,11 @@ namespace IxvoTia.Tests.Artikel
 
 		/// <summary>Der Knopf (Argument von Knopf) der offenen Artikelmaske: gibt die Seite der Grundeinstellungen, dort „Abbrechen“ (mit
 		/// aktion: diese mit dem Argument, NeuUebernehmen oder ZeileUebernehmen).</summary>
-		private string Grundeinstellung(string knopf, Func<Form, string> aktion = null, string argument = null)
+		private string Grundeinstellung(string knopf, Func<Form, string> aktion = null, string argument = null, string maske = "ArtikelDiskret")
 		{
 			string geklickt = null;
 			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
-				geklickt = programm.Lauf.ImFenster("ArtikelDiskret", Knopf, argument: knopf);
+				geklickt = programm.Lauf.ImFenster(maske, Knopf, argument: knopf);
 			string seite = null;
 			for (int i = 0; i < 150 && seite == null; i++, Thread.Sleep(200))
 				seite = programm.Lauf.ImFenster("Settings", Seite);
@@ -775,6 +775,15 @@ namespace IxvoTia.Tests.Artikel
 			return string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 		}
 
+		/// <summary>In der Maske in der Auswahl (Argument: Feld=Eintrag) den Eintrag gewählt; gibt ihren Text.</summary>
+		private static string AuswahlWaehlen(Form maske)
+		{
+			string[] teile = Programmlauf.Argument.Split('=');
+			var auswahl = Sichtbar(ArtikelMasken.Feld<ComboBox>(maske, teile[0]));
+			auswahl.SelectedIndex = auswahl.Items.Cast<object>().ToList().FindIndex(e => auswahl.GetItemText(e) == teile[1]);
+			return auswahl.Text;
+		}
+
 		/// <summary>Auf der Seite „Reifen / Lagerung“ in der Zeile des Reifens: in der Auswahl der Spalte (Argument: Spalte=Eintrag) den Eintrag gewählt; gibt die Einträge der Auswahl.</summary>
 		private static string ReifenWaehlen(Form maske)
 		{
@@ -960,7 +969,7 @@ namespace IxvoTia.Tests.Artikel
 		/// <summary>
 		/// „Fahrzeug (neu)“ verlangt die Zusatzlizenz OF.PL.Fahrzeugstamm: ohne sie meldet die Lizenzprüfung der Maske (die Testlizenz
 		/// der Anmeldung trägt keine Zusatzlizenz) und schließt sie, auch nach dem Kontextmenü der Liste in „Fahrzeuge (verwalten)“ (das sich vorher am Bildschirm mit Escape und einem Klick daneben schließt). Mit ihr (im Test gegeben, `Lauf.Zusatzlizenzen`) wird ein Fahrzeug aus dem Menü
-		/// mit einem Reifen (Seite „Reifen / Lagerung“, Position und Einsatzart aus ihren Auswahlen gewählt) angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
+		/// mit Hersteller (am Knopf angelegt), Modellbezeichnung und Einheit und einem Reifen (Seite „Reifen / Lagerung“, Position und Einsatzart aus ihren Auswahlen gewählt) angelegt; „Fahrzeuge (verwalten)“ listet es. Ein Fahrzeug mit Rechnung und Kunde: in der Liste gewählt zeigen die Detailseiten
 		/// Details (seine Daten und Reifen), „in Vorgängen enthalten“ (die Rechnung) und „Personen zugeordnet“ (den Kunden); vorher blieben alle drei leer.
 		/// </summary>
 		[Fact]
@@ -980,6 +989,8 @@ namespace IxvoTia.Tests.Artikel
 				db.InsertData("TVorgangFahrzeug", new[] { "VorgangID", "FahrzeugID", "KFZKennzeichen" }, new object[] { rechnung, auto, kennzeichen });
 				int hersteller = db.InsertData("TReifenHersteller_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Hersteller " + kennzeichen, false }, true, false);
 				db.InsertData("TReifen", new[] { "FahrzeugID", "ReifenHersteller_FixedChoiceID", "Groesse", "DOT", "Profiltiefe" }, new object[] { auto, hersteller, "205/55 R16", (short)2319, 6.5d });
+				db.InsertData("TFahrzeugModellbezeichnung_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Golf " + kennzeichen, false }, true, false);
+				db.InsertData("TArtikelEinheit_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "km " + kennzeichen, false }, true, false);
 			}
 			// Vorher das Kontextmenü der Liste (Rechtsklick) und die Verwaltung geschlossen: das mit ihr entsorgte Menü bekäme sonst den
 			// nächsten Klick des Plug-ins („Nein“ auf die Lizenzmeldung: „Cannot access a disposed object“, die Maske blieb gesperrt).
@@ -1026,6 +1037,12 @@ namespace IxvoTia.Tests.Artikel
 				// Auf der Seite „Reifen / Lagerung“ ein Reifen eingetragen und mit dem Fahrzeug gespeichert (vorher blieb das Raster leer, ohne Spalten).
 				programm.Lauf.MenueeintragOeffnen("Fahrzeug (neu)");
 				Oeffnen("FahrzeugstammDiskret", "KFZKennzeichen=M-FZ 1|FIN=WVWZZZ1JZXW000009");
+				// Am Knopf des Herstellers „VW“ angelegt und übernommen: die Auswahl zeigt ihn (vorher „Object cannot be cast from DBNull to other
+				// types“, das neue Fahrzeug hat noch keinen); Modellbezeichnung und Einheit aus ihren Auswahlen gewählt (vorher waren alle drei leer).
+				Assert.Equal("Fahrzeughersteller", Grundeinstellung("Hersteller", NeuUebernehmen, "VW", "FahrzeugstammDiskret"));
+				Assert.Equal("VW", programm.Lauf.ImFenster("FahrzeugstammDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Hersteller").Text));
+				Assert.Equal("Golf " + kennzeichen, programm.Lauf.ImFenster("FahrzeugstammDiskret", AuswahlWaehlen, argument: "Modellbezeichnung=Golf " + kennzeichen));
+				Assert.Equal("km " + kennzeichen, programm.Lauf.ImFenster("FahrzeugstammDiskret", AuswahlWaehlen, argument: "LaufleistungEinheit=km " + kennzeichen));
 				Assert.Equal("Position|Hersteller|Typ|Einsatzart|Größe|DOT|Lagerort|Profiltiefe", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenTippen, argument: "195/65 R15"));
 				// Position und Einsatzart aus ihren Auswahlen gewählt (vorher waren beide leer).
 				Assert.Equal("Vorne|Hinten", programm.Lauf.ImFenster("FahrzeugstammDiskret", ReifenWaehlen, argument: "Position=Hinten"));
@@ -1037,6 +1054,11 @@ namespace IxvoTia.Tests.Artikel
 				Assert.Equal("Hinten|Winter", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TReifenPosition_FixedChoice].[Bezeichnung], [TReifenEinsatzart_FixedChoice].[Bezeichnung] FROM [TReifen] " +
 					"INNER JOIN [TFahrzeug] ON [TFahrzeug].[FahrzeugID] = [TReifen].[FahrzeugID] INNER JOIN [TReifenPosition_FixedChoice] ON [TReifenPosition_FixedChoice].[ReifenPosition_FixedChoiceID] = [TReifen].[ReifenPosition_FixedChoiceID] " +
 					"INNER JOIN [TReifenEinsatzart_FixedChoice] ON [TReifenEinsatzart_FixedChoice].[ReifenEinsatzart_FixedChoiceID] = [TReifen].[ReifenEinsatzart_FixedChoiceID] WHERE [KFZKennzeichen]='M-FZ 1'").Rows[0].ItemArray));
+				Assert.Equal("M-FZ 1|VW|Golf " + kennzeichen + "|km " + kennzeichen, string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [KFZKennzeichen], [TFahrzeugHersteller_FixedChoice].[Bezeichnung], " +
+					"[TFahrzeugModellbezeichnung_FixedChoice].[Bezeichnung], [TArtikelEinheit_FixedChoice].[Bezeichnung] FROM [TFahrzeug] " +
+					"INNER JOIN [TFahrzeugHersteller_FixedChoice] ON [TFahrzeugHersteller_FixedChoice].[FahrzeugHersteller_FixedChoiceID] = [TFahrzeug].[FahrzeugHersteller_FixedChoiceID] " +
+					"INNER JOIN [TFahrzeugModellbezeichnung_FixedChoice] ON [TFahrzeugModellbezeichnung_FixedChoice].[FahrzeugModellbezeichnung_FixedChoiceID] = [TFahrzeug].[FahrzeugModellbezeichnung_FixedChoiceID] " +
+					"INNER JOIN [TArtikelEinheit_FixedChoice] ON [TArtikelEinheit_FixedChoice].[ArtikelEinheit_FixedChoiceID] = [TFahrzeug].[ArtikelEinheit_FixedChoiceID]").Rows[0].ItemArray));
 			}
 			finally
 			{
