@@ -206,13 +206,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.SuspendLayout();
             try
             {
+                // The anchor first: it undocks the grid (SetGridLayout docked it to Fill), else under Mono it keeps the whole
+                // panel (the height below does not apply to a docked grid) and lies under the detail panel.
+                DGVMain.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 DGVMain.Location = new System.Drawing.Point(0, 0);
                 // The grid fills the part of the split panel above the detail panel, which is
                 // docked to the bottom. Anchoring on all sides keeps that division when the panel
                 // is resized.
                 DGVMain.Height = OkSplitContainerMasterDetail.Height - Panel_Detail.Height;
                 DGVMain.Width = OkSplitContainerMasterDetail.Width;
-                DGVMain.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
 
             }

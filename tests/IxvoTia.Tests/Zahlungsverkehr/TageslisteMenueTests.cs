@@ -259,6 +259,16 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			return nummern.Contains(Programmlauf.Argument) ? string.Join(",", nummern) : null;
 		}
 
+		/// <summary>In der Tagesliste: null, wenn die waagrechte Bildlaufleiste der Liste sichtbar über den Zusatzeinstellungen liegt.</summary>
+		private static string RasterUeberDenZusatzeinstellungen(Form liste)
+		{
+			var raster = (DataGridView)Feld(liste, "DGVMain");
+			var leiste = (Control)typeof(DataGridView).GetProperty("HorizontalScrollBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(raster);
+			var zusatz = (Control)Feld(liste, "Panel_Detail");
+			try { Sichtbar(leiste); } catch (InvalidOperationException e) { return e.Message; }
+			return raster.Bottom <= zusatz.Top ? null : "Liste bis " + raster.Bottom + ", Zusatzeinstellungen ab " + zusatz.Top;
+		}
+
 		/// <summary>
 		/// In der Tagesliste (Argument: Nummer;Konto): die Zeile der Rechnung angehakt, das eigene Konto gewählt und „Drucken“ (öffnet den
 		/// Druckdialog modal); in einem Schritt, damit kein Neuladen der Liste dazwischen den Haken nimmt.
@@ -310,6 +320,8 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			// Ohne die Schlüssel der Einträge (vorher vorn TagesDruckliste|TagesDrucklisteTyp|Person|Person|Vorgang, hinten das Konto).
 			Assert.Equal("Datum|Rechnungsdatum|RechnungsNr|KundenNr|Zahlungbetrag|Anrede|Titel|Vorname|Nachname|Firma|Zusatz1|Zusatz2|Strasse|PLZ|Ort|Land|X",
 				programm.Lauf.ImFenster("EigenueberweisungTagesliste", Artikel.ArtikelMenueTests.Spalten, argument: "DGVMain"));
+			// Die Liste endet über den Zusatzeinstellungen: ihre Bildlaufleiste (das Häkchen X steht rechts) ist zu sehen und zu greifen.
+			Assert.Null(programm.Lauf.ImFenster("EigenueberweisungTagesliste", RasterUeberDenZusatzeinstellungen));
 
 			DateTime beginn = DateTime.Now.AddSeconds(-1);
 			programm.Lauf.ImFenster("EigenueberweisungTagesliste", AnkreuzenUndDrucken, nurAnstossen: true, argument: nummer + ";" + konto);
