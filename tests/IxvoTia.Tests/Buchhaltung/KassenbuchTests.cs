@@ -260,19 +260,9 @@ namespace IxvoTia.Tests.Buchhaltung
 			return null;
 		}
 
-		/// <summary>Im Druckdialog, sobald bedienbar: „Abbrechen“.</summary>
-		private static string DruckdialogAbbrechen(Form dialog)
-		{
-			var abbrechen = (Button)ImPlugin.Feld(dialog, "BtnAbbrechen");
-			if (!dialog.Visible || !abbrechen.CanSelect)
-				return null;
-			ImPlugin.Sichtbar(abbrechen).PerformClick();
-			return abbrechen.Text;
-		}
-
 		/// <summary>
 		/// Kassenbericht drucken: im Zählprotokoll so viel gezählt, wie das Kassenbuch hat (0), das Zählprotokoll gedruckt, „Weiter >“, im Menü
-		/// „Drucken“ des Tagesabschlusses „drucken“: der Druckdialog (Abbrechen). Vorher brach der Druck davor ab (die
+		/// „Drucken“ des Tagesabschlusses „drucken“: der Druckdialog, „OK“ gibt den Kassenbericht aus. Vorher brach der Druck davor ab (die
 		/// Prüfung der laufenden Nummern las eine Spalte ohne Tabelle; die Kopie des Zählprotokolls für den Druck fand die Beziehung
 		/// ihrer Rechenspalte nicht).
 		/// </summary>
@@ -291,8 +281,10 @@ namespace IxvoTia.Tests.Buchhaltung
 				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintZaehlprotokollSplit|CreatePrintZaehlprotokollContextMenuItems");
 				Assert.Contains(".Bezeichnung = 500 Euro", PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, "Dokument.Spezialdaten.ZaehlProtokollSumme = 0"));
 				programm.Lauf.ImFenster("Zaehlprotokoll", f => { Klicken(f, "BtnForewardOK"); return null; });
+				// Kassenbericht „drucken“ (Bericht „Standard“; vorher fragte der Druck-Manager „Angeforderter Bericht existiert nicht…“).
+				beginn = DateTime.Now;
 				programm.Lauf.ImFenster("Zaehlprotokoll", Drucken, nurAnstossen: true, argument: "OkButtonPrintTagesberichtSplit|CreatePrintTagesberichtContextMenuItems");
-				Assert.Equal("Abbrechen", Warten("PrintSetupDialog", DruckdialogAbbrechen, "Abbrechen"));
+				Assert.Contains("TKassenbericht.LaufendeNummer = 1", PrintManager.DruckMenueTests.DruckdialogBisAusgabe(programm.Lauf, beginn, "Dokument.Spezialdaten.KassenbuchSoll = 0"));
 			}
 			finally
 			{
