@@ -1005,6 +1005,9 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
                 BE_Navigator_BT.Width = OkPanelContent.Width - this.DateButtonBarWidth;
                 BE_Navigator_BT.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right));
 
+                // SetGridLayout (MasterReadOnly) dockte das Raster (Fill); unter Mono behält es beim Setzen des Ankers die Lage des
+                // Docks und liegt mit den Spaltenköpfen unter den Reitern.
+                this.DGVMain.Dock = System.Windows.Forms.DockStyle.None;
                 this.DGVMain.Location = new System.Drawing.Point(0, this.NavigatorHeight + this.PaddingTop + 1);
                 // The grid's height is whatever remains below the navigator and above the footer,
                 // minus the padding and the 1 px border line.

@@ -53,6 +53,19 @@ namespace IxvoTia.Tests.Buchhaltung
 				+ " Summen " + string.Join("|", new[] { "SumNettoerloesGes", "SumBruttoGes", "SumGezahltGes" }.Select(s => ((Control)Feld(liste, s)).Text));
 		}
 
+		/// <summary>
+		/// Die Spaltenköpfe des Rasters DGVMain liegen frei, nicht unter der Reiterleiste „Navigator“: „frei“, sonst beide Lagen auf dem
+		/// Bildschirm.
+		/// </summary>
+		private static string SpaltenkoepfeFrei(Form liste)
+		{
+			var raster = Sichtbar((DataGridView)Feld(liste, "DGVMain"));
+			var reiter = (Control)Feld(liste, "Navigator");
+			var koepfe = raster.RectangleToScreen(new System.Drawing.Rectangle(0, 0, raster.Width, raster.ColumnHeadersHeight));
+			var leiste = reiter.RectangleToScreen(reiter.ClientRectangle);
+			return koepfe.IntersectsWith(leiste) ? koepfe + " unter " + leiste : "frei";
+		}
+
 		/// <summary>„Summen und Nettoerlöse neu berechnen ...“ und „Anzeigen“: die Meldung der Neuberechnung, dann was die Liste zeigt.</summary>
 		private string NeuBerechnenUndAnzeigen(string nummer)
 		{
@@ -105,6 +118,8 @@ namespace IxvoTia.Tests.Buchhaltung
 				heute = programm.Lauf.ImFenster("Umsatzlisten", Heute);
 			string zeile = NeuBerechnenUndAnzeigen(nummer);
 			Assert.True(zeile != null && zeile.StartsWith("200.00|226.00| Summen "), zeile);
+			// Die Spaltenköpfe liegen unter den Reitern frei (vorher lag das Raster gedockt unter ihnen, die erste Zeile halb verdeckt).
+			Assert.Equal("frei", programm.Lauf.ImFenster("Umsatzlisten", SpaltenkoepfeFrei));
 			// Noch einmal neu berechnet: dieselben Zahlen.
 			Assert.Equal(zeile, NeuBerechnenUndAnzeigen(nummer));
 			// „Drucken“ ▸ „Liste als PDF“: Formular „Standard“, die Datei hält die Rechnung (vorher „Angeforderter Bericht existiert nicht…“,
