@@ -499,10 +499,15 @@ namespace IxvoTia.Tests.Artikel
 			string kalkulation = programm.Lauf.ImFenster("ArtikelDiskret", KalkulationMehrwertsteuer);
 			Assert.StartsWith("7 % Menü|", kalkulation);
 			Assert.Contains("19 % Menü", kalkulation);
+			// Am Knopf der Einheit „Karton“ neu angelegt und übernommen: gespeichert hält der Artikel ihn (beim Bearbeiten vorher
+			// „ForeignKeyConstraint TArtikel_TArtikelEinheit_FixedChoice requires the child key values …“, er behielt „Stk.“).
+			Assert.Equal("Einheit", Grundeinstellung("Einheit", NeuUebernehmen, "Karton"));
 			Oeffnen("ArtikelDiskret", "NettoVK1=30");
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
 			Assert.Equal("30.00|32.10", preis());
+			Assert.Equal("Karton", Db.Tabelle(programm.Lauf.MandantDb, "SELECT e.[Bezeichnung] FROM [TArtikelEinheit_FixedChoice] e JOIN [TArtikel] a "
+				+ "ON a.[ArtikelEinheit_FixedChoiceID]=e.[ArtikelEinheit_FixedChoiceID] WHERE a.[Nummer]='M-1'").Rows[0][0]);
 			Assert.Equal(3L, Convert.ToInt64(Db.Tabelle(programm.Lauf.MandantDb, "SELECT [DecimalPlace] FROM [TArtikel] WHERE [Nummer]='M-1'").Rows[0][0]));
 			// Die offene Liste zeichnet die Seite „Details“ nach dem Refresh der gespeicherten Zeile neu.
 			for (int i = 0; i < 50 && details?.Contains("32") != true; i++, Thread.Sleep(200))
