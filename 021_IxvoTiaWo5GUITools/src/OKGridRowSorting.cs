@@ -152,6 +152,9 @@ namespace IxvoTia.Wo5.GUITools
             string column = SortingColumnName;
             if (ApplyBlockSorting || Rows.Any(r => GetSortValue(r, column) == null))
                 ApplySorting(Rows);
+            // Ohne ApplyBlockSorting gilt die Reihenfolge der eigenen Sortierwerte des Blocks (etwa die Stückliste einer
+            // Artikelkombination, die in der Reihenfolge ihrer Datensätze geladen ist), nicht die des Arrays.
+            Array.Copy(Rows.OrderBy(r => GetSortValue(r, column), StringComparer.Ordinal).ToArray(), Rows, Rows.Length);
 
             List<DataRow> existing = GetRowsInOrder(column);
             List<DataRow> heads = existing.Where(r => GetLevel(GetSortValue(r, column)) == 0).ToList();

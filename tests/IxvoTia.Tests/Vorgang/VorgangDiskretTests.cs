@@ -924,12 +924,13 @@ namespace IxvoTia.Tests.Vorgang
 			{
 				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, "KB-1", "Regalboden", 2 }, true, false);
 				int kombi = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 5, "KS-1", "Regalsatz" }, true, false);
-				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar", "PositionIntern" }, new object[] { kombi, artikel, "KB-1", "Regalboden", 4.0, 0.19m, true, "0010" }, true, false);
 				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { artikel, 1, 12.5m, 14.88m }, true, false);
 				// Ein Teil mit festem Preis („Preisvorgabe aus Preisgruppe“ der Kombination): er kommt mit diesem, nicht mit dem seiner Preisgruppe.
 				int winkel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung", "DecimalPlace" }, new object[] { 1, "KB-2", "Winkel", 2 }, true, false);
 				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto", "Brutto" }, new object[] { winkel, 1, 3m, 3.57m }, true, false);
 				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar", "PositionIntern", "Netto", "Brutto" }, new object[] { kombi, winkel, "KB-2", "Winkel", 8.0, 0.19m, true, "0020", 2.5m, 2.98m }, true, false);
+				// Der erste Teil (PositionIntern 0010) nach dem zweiten angelegt: er kommt trotzdem zuerst (vorher in der Reihenfolge der Datensätze).
+				db.InsertData("TArtikelSetDetail", new[] { "ArtikelID_Kopf", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "MWSt", "Sichtbar", "PositionIntern" }, new object[] { kombi, artikel, "KB-1", "Regalboden", 4.0, 0.19m, true, "0010" }, true, false);
 				db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 7, "FX-1", "Montage nach Aufwand" }, true, false);
 			}
 			programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
