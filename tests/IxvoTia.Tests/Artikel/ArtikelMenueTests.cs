@@ -387,6 +387,15 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "19 % Menü"));
 			Assert.Equal("19 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "MWSt").Text));
 			Assert.Equal("7 % Menü", programm.Lauf.ImFenster("ArtikelDiskret", Mehrwertsteuer, argument: "7 % Menü"));
+			// Die Seite „Einfügeoptionen“: Typ (die Zuschläge 9 und 12), Gruppe (7) und Berechnungsvorschrift (4) bieten nach „<nicht überschreiben>“
+			// ihre Einträge (vorher nur diesen).
+			Assert.Equal("3|8|5", programm.Lauf.ImFenster("ArtikelDiskret", m =>
+			{
+				ArtikelMasken.Feld<dynamic>(m, "OkNavigatorContent").SelectedPage = ArtikelMasken.Feld<dynamic>(m, "PageEinfuegeoptionen");
+				string gezeigt = string.Join("|", new[] { "Typ", "Gruppe", "Berechnungsvorschrift" }.Select(n => Sichtbar(ArtikelMasken.Feld<ComboBox>(m, n)).Items.Count));
+				ArtikelMasken.Feld<dynamic>(m, "OkNavigatorContent").SelectedPage = ArtikelMasken.Feld<dynamic>(m, "PageAllgemein");
+				return gezeigt;
+			}));
 			Oeffnen("ArtikelDiskret", "NettoVK1=20|BestandFrei=17");
 			Assert.Contains("21.40", BruttoGezeigt("21.40"));
 			// Auf der Seite „Preiskalkulation und Lieferant“ „Bre“ ins Suchfeld des Lieferanten (die Auswahl „in Feld“ ist dort nicht zu sehen,

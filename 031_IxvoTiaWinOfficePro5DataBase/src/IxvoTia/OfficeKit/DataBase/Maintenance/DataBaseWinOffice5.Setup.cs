@@ -252,6 +252,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 typeof(DataTableTyping.TVorgangTyp_FixedChoice.ID), typeof(DataTableTyping.TVorgangStatus_FixedChoice.ID),
                 // die Berechnungsgruppen der Positionen (die Umsatzliste, 022, liest die Vorgangssummen nur mit ihrer Gruppe)
                 typeof(DataTableTyping.TBerechnungsGruppe_FixedChoice.ID),
+                // Typ und Berechnungsvorschrift der Seite „Einfügeoptionen“ der Artikelmaske (027; ihre Auswahlen boten sonst nur „<nicht überschreiben>“)
+                typeof(DataTableTyping.TVorgangDetailTyp_FixedChoice.ID), typeof(DataTableTyping.TBerechnungsVorschrift_FixedChoice.ID),
                 typeof(DataTableTyping.TVorgangMahnungStufe_FixedChoice.ID), typeof(DataTableTyping.TVorgangMahnungVorgehen_FixedChoice.ID),
                 // die Arten der Kassenbuchzeilen (das Zählprotokoll, 022, druckt jede Zeile mit ihrer Art)
                 typeof(DataTableTyping.TKassenBuchDetailTyp_FixedChoice.ID),
