@@ -1002,7 +1002,7 @@ namespace IxvoTia.Tests.Vorgang
 
 		/// <summary>
 		/// Im Auswahlfenster der Suche, sobald es die Zeilen der Nummern (Argument: durch Komma getrennt) zeigt: ohne Sortierung diese Zeilen
-		/// markiert und OK; gibt die Überschriften seiner sichtbaren Spalten.
+		/// markiert und OK; gibt die Überschriften seiner sichtbaren Spalten und, nach „/“, die der Preisansicht darunter.
 		/// </summary>
 		private static string UnsortiertWaehlen(Form fenster)
 		{
@@ -1010,12 +1010,14 @@ namespace IxvoTia.Tests.Vorgang
 			DataGridView raster = fenster.Controls.OfType<DataGridView>().Single();
 			string[] nummern = Programmlauf.Argument.Split(',');
 			DataGridViewRow[] zeilen = raster.Rows.Cast<DataGridViewRow>().Where(z => nummern.Contains(z.Cells["Nummer"].Value as string)).ToArray();
-			if (!fenster.Visible || ok == null || !ok.CanSelect || zeilen.Length != nummern.Length)
+			DataGridView preise = (DataGridView)Feld(Feld(fenster, "ExtraView"), "okGrid1");
+			if (!fenster.Visible || ok == null || !ok.CanSelect || zeilen.Length != nummern.Length || preise.Rows.Count == 0)
 				return null;
+			string preisspalten = string.Join("|", Sichtbar(preise).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 			Sichtbar(raster).ClearSelection();
 			foreach (DataGridViewRow zeile in zeilen)
 				zeile.Selected = true;
-			string spalten = string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
+			string spalten = string.Join("|", raster.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText)) + " / " + preisspalten;
 			Sichtbar(ok).PerformClick();
 			return spalten;
 		}
@@ -1024,7 +1026,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“: drei im Auswahlfenster von „Artikel suchen...“ markierte Artikel, ohne das Fenster zu sortieren: sie kommen in
 		/// der Reihenfolge, in der das Fenster sie zeigt (nach Nummer), mit den Positionen 1 bis 3 (vorher umgekehrt: ohne Sortierung nahm
 		/// die Suche ihre Suchspalte absteigend). Das Fenster zeigt Nummer, Bezeichnung, Einheit und MWSt, nicht den Schlüssel und die Art,
-		/// die die Übernahme unter ihrem Namen liest (vorher vorn „Artikel“ und „ArtikelTyp“).
+		/// die die Übernahme unter ihrem Namen liest (vorher vorn „Artikel“ und „ArtikelTyp“); ebenso zeigt seine Preisansicht Netto und
+		/// Brutto ohne die Schlüssel (vorher ArtikelPreisVK, Artikel, ArtikelPreisGruppe).
 		/// </summary>
 		[Fact]
 		public void Drei_markierte_Artikel_ohne_Sortierung_kommen_in_der_Reihenfolge_des_Fensters()
@@ -1040,7 +1043,7 @@ namespace IxvoTia.Tests.Vorgang
 			string gewaehlt = null;
 			for (int i = 0; i < 100 && gewaehlt == null; i++, Thread.Sleep(200))
 				gewaehlt = programm.Lauf.ImFenster("SearchWindow", UnsortiertWaehlen, argument: "UA-1,UA-2,UA-3");
-			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt", gewaehlt);
+			Assert.Equal("Nummer|Bezeichnung|Einheit|MWSt / Netto|Brutto", gewaehlt);
 			programm.Geschlossen("SearchWindow");
 			string zeilen = null;
 			for (int i = 0; i < 50 && (zeilen ?? "").Split(',').Length < 3; i++, Thread.Sleep(200))

@@ -156,6 +156,15 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             {
                 IxvoTia.Wo5.GUITools.OKBindingSource Zeile = new IxvoTia.Wo5.GUITools.OKBindingSource(Data.Tables[0].DefaultView);
                 Grid.DataSource = Zeile;
+                // Auch die Zusatzansicht zeigt Schlüssel und Arten ohne Beziehung zu einer Elterntabelle nicht (die Beziehung, an der sie hängt,
+                // zählt nicht, wie in FilterableColumnsSource); das Einfügen liest sie weiter unter ihrem Namen (Artikel, ArtikelPreisGruppe).
+                DataRelation Ansicht = Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.EK_VK_Fixed && Data.Relations.Contains(Settings.ExtraDetailInitSettings.ViewColumnName)
+                    ? Data.Relations[Settings.ExtraDetailInitSettings.ViewColumnName] : null;
+                if (Ansicht != null)
+                    foreach (DataColumn Spalte in Ansicht.ChildTable.Columns)
+                        if (new DataColumnParser.DataColumnParseResult(Spalte.ColumnName).IDType != DataColumnParser.IDTypes.None
+                            && !Ansicht.ChildTable.ParentRelations.Cast<DataRelation>().Any(r => r != Ansicht && r.ChildColumns[0] == Spalte))
+                            Spalte.ColumnMapping = MappingType.Hidden;
                 var Farben = new IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle(Settings.CallingPluginColor.GetValueOrDefault());
                 ExtraView = Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.RTF
                     ? (IxvoTia.Wo5.Tools.ExtraControlBase)new IxvoTia.Wo5.Tools.RTFView(Zeile, Settings.ExtraDetailInitSettings, Farben)
