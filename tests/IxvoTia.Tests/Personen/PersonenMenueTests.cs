@@ -95,8 +95,8 @@ namespace IxvoTia.Tests.Personen
 			Assert.Equal("14 Tage", ZahlungszielAnlegen("14 Tage|14"));
 			Assert.Equal("offen", ZahlungszielPfeilGeklickt());
 			Assert.Equal("2 % bei Zahlung in 10 Tagen", AuswahlAnlegen("Skonto", "2 % bei Zahlung in 10 Tagen|10|2"));
-			Assert.Equal("Kundengruppen|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
-			Assert.Equal("Kundengruppen|Handwerker,Stammkunden|Handwerker,Stammkunden", GruppeAnlegen("Handwerker"));
+			Assert.Equal("Kundengruppen: Bezeichnung|Stammkunden|Stammkunden", GruppeAnlegen("Stammkunden"));
+			Assert.Equal("Kundengruppen: Bezeichnung|Handwerker,Stammkunden|Handwerker,Stammkunden", GruppeAnlegen("Handwerker"));
 			// Vorher fand die Suche des Vertreters nichts (ihre Datensatzbeschreibung fehlte), und seine Wahl war an nichts gebunden.
 			Assert.Equal("Menü Vertrieb West, Wolf", VertreterGewaehlt("Menü Vertrieb West"));
 			Speichern("PersonDiskret");
@@ -264,12 +264,14 @@ namespace IxvoTia.Tests.Personen
 			return "geklickt";
 		}
 
-		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, die Bezeichnung (Argument), OK, „Übernehmen“; gibt ihre Seite.</summary>
+		/// <summary>In den Grundeinstellungen, sobald ihr Raster gebunden ist: „Neu“, die Bezeichnung (Argument), OK, „Übernehmen“; gibt ihre Seite
+		/// und die sichtbaren Spalten ihres Rasters (ohne das innere Visible, das die Maske beim Speichern selbst setzt; vorher stand es als Spalte da).</summary>
 		private static string GruppeEingeben(Form f)
 		{
 			if (!(((DataGridView)Feld(f, "DGV_Details")).DataSource is BindingSource) || !((Control)Feld(f, "ButtonNew")).Visible)
 				return null;
-			string seite = Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]);
+			string seite = Convert.ToString(((DataRowView)((ListBox)Feld(f, "ListKategorie")).SelectedItem)?["GUI_Name"]) + ": " + string.Join("|",
+				Sichtbar((DataGridView)Feld(f, "DGV_Details")).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
 			Sichtbar((Button)Feld(f, "ButtonNew")).PerformClick();
 			Sichtbar((Control)Feld(f, "TextTxt")).Text = Programmlauf.Argument;
 			Sichtbar((Button)Feld(f, "ButtonOK")).PerformClick();
