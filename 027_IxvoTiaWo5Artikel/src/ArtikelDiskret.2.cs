@@ -194,7 +194,11 @@ namespace IxvoTia.Wo5.Artikel
             DataRow Row = Artikel.Rows[0];
             cbx.DataSource = Choices.DefaultView;
             cbx.DisplayMember = DataColumnParser.FindColumn("Bezeichnung", Choices).ColumnName;
-            cbx.SelectedIndex = Choices.DefaultView.Cast<DataRowView>().ToList().FindIndex(r => Equals(r[Key], Row[Key]));
+            Action Waehlen = () => cbx.SelectedIndex = Choices.DefaultView.Cast<DataRowView>().ToList().FindIndex(r => Equals(r[Key], Row[Key]));
+            Waehlen();
+            // Ein Refresh des Arbeits-DataSets (etwa nachdem am Knopf ein Eintrag angelegt ist) setzt die Zeilen der Auswahl zurück; unter
+            // Mono steht die Auswahl danach leer: sie wählt wieder die Zeile des Artikels.
+            Choices.DefaultView.ListChanged += (s, args) => { if (args.ListChangedType == ListChangedType.Reset) Waehlen(); };
             cbx.SelectedIndexChanged += (s, args) =>
             {
                 if (cbx.SelectedItem is DataRowView Choice && !Equals(Row[Key], Choice[Key]))

@@ -499,9 +499,12 @@ namespace IxvoTia.Tests.Artikel
 			string kalkulation = programm.Lauf.ImFenster("ArtikelDiskret", KalkulationMehrwertsteuer);
 			Assert.StartsWith("7 % Menü|", kalkulation);
 			Assert.Contains("19 % Menü", kalkulation);
-			// Am Knopf der Einheit „Karton“ neu angelegt und übernommen: gespeichert hält der Artikel ihn (beim Bearbeiten vorher
-			// „ForeignKeyConstraint TArtikel_TArtikelEinheit_FixedChoice requires the child key values …“, er behielt „Stk.“).
+			// Am Knopf der Einheit „Karton“ neu angelegt und übernommen: die Auswahl zeigt ihn (sie stand nach dem Refresh der Maske leer),
+			// gespeichert hält der Artikel ihn (beim Bearbeiten vorher „ForeignKeyConstraint TArtikel_TArtikelEinheit_FixedChoice requires
+			// the child key values …“, er behielt „Stk.“).
 			Assert.Equal("Einheit", Grundeinstellung("Einheit", NeuUebernehmen, "Karton"));
+			Thread.Sleep(1000); // der Refresh der Maske kommt nach dem Übernehmen
+			Assert.Equal("Karton", programm.Lauf.ImFenster("ArtikelDiskret", m => ArtikelMasken.Feld<ComboBox>(m, "Einheit").Text));
 			Oeffnen("ArtikelDiskret", "NettoVK1=30");
 			Assert.Contains("32.10", BruttoGezeigt("32.10"));
 			Speichern("ArtikelDiskret");
