@@ -177,9 +177,10 @@ namespace IxvoTia.Wo5.Artikel
         /// <summary>
         /// Die Auswahl cbx zeigt alle Zeilen der Auswahltabelle (Bezeichnung) und schreibt den Schlüssel der gewählten in die Zeile
         /// des Artikels (ebenso des Fahrzeugs, FahrzeugstammDiskret). Der Arbeits-DataSet hält nur die Zeile des Artikels; die übrigen kommen
-        /// unverändert dazu, damit jede gewählte ihre Zeile dort hat.
+        /// unverändert dazu, damit jede gewählte ihre Zeile dort hat. Wert (der am Knopf übernommene Schlüssel) kommt erst danach in die
+        /// Zeile: ein eben angelegter Eintrag verlangt beim Bearbeiten seine Zeile in der Auswahl (die Beziehung zu ihr).
         /// </summary>
-        internal static void BindChoice(OKCombobox cbx, DataTable Artikel, string TableName)
+        internal static void BindChoice(OKCombobox cbx, DataTable Artikel, string TableName, object Wert = null)
         {
             DataTable Choices = Artikel.DataSet.Tables[TableName];
             if (Choices == null || Artikel.Rows.Count == 0)
@@ -192,6 +193,8 @@ namespace IxvoTia.Wo5.Artikel
                 if (Choices.Rows.Find(Choice[Key]) == null)
                     Choices.LoadDataRow(Choices.Columns.Cast<DataColumn>().Select(c => Choice[c.ColumnName]).ToArray(), true);
             DataRow Row = Artikel.Rows[0];
+            if (Wert != null)
+                Row[Key] = Wert;
             cbx.DataSource = Choices.DefaultView;
             cbx.DisplayMember = DataColumnParser.FindColumn("Bezeichnung", Choices).ColumnName;
             Action Waehlen = () => cbx.SelectedIndex = Choices.DefaultView.Cast<DataRowView>().ToList().FindIndex(r => Equals(r[Key], Row[Key]));

@@ -633,11 +633,8 @@ namespace IxvoTia.Wo5.Artikel
                 // result leaves the row unchanged.
                 if (Callback.ResultReceived && Callback.Result != -1)
                 {
-                    // Wie bei der Einheit: die Sätze vorher neu gelesen (ein eben angelegter), danach zeigen beide Auswahlen den übernommenen
-                    // Satz, die Preise rechnen mit ihm.
-                    BindChoice(MWSt, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice");
-                    WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelMWSt_FixedChoiceID"] = Callback.Result;
-                    BindChoice(MWSt, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice");
+                    // Wie bei der Einheit: beide Auswahlen zeigen den übernommenen Satz (auch einen eben angelegten), die Preise rechnen mit ihm.
+                    BindChoice(MWSt, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice", Callback.Result);
                     BindChoice(MWSt1, WorkingDataSet.Tables["TArtikel"], "TArtikelMWSt_FixedChoice");
                 }
             }
@@ -662,11 +659,8 @@ namespace IxvoTia.Wo5.Artikel
                 }
                 if (Callback.ResultReceived && Callback.Result != -1)
                 {
-                    // Die Auswahl liest ihre Zeilen vorher neu (eine eben angelegte verlangt beim Bearbeiten die Beziehung zur Auswahl) und zeigt
-                    // danach die übernommene Einheit, wie beim Fahrzeug.
-                    BindChoice(Einheit, WorkingDataSet.Tables["TArtikel"], "TArtikelEinheit_FixedChoice");
-                    WorkingDataSet.Tables["TArtikel"].Rows[0]["ArtikelEinheit_FixedChoiceID"] = Callback.Result;
-                    BindChoice(Einheit, WorkingDataSet.Tables["TArtikel"], "TArtikelEinheit_FixedChoice");
+                    // Die Auswahl liest ihre Zeilen neu und zeigt die übernommene Einheit (auch eine eben angelegte).
+                    BindChoice(Einheit, WorkingDataSet.Tables["TArtikel"], "TArtikelEinheit_FixedChoice", Callback.Result);
                 }
             }
         }

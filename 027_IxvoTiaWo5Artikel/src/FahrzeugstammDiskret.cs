@@ -747,14 +747,9 @@ namespace IxvoTia.Wo5.Artikel
 
 				// -1 is the default the callback was created with, so it means nothing was chosen.
 				// The value is written to the data row, not to the combo.
+				// Die Auswahl liest ihre Zeilen neu und zeigt die übernommene (auch eine eben angelegte), wie beim Artikel.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
-				{
-					// Die Auswahl liest ihre Zeilen vorher neu (eine eben angelegte verlangt beim Bearbeiten die Beziehung zur Auswahl) und zeigt
-					// danach die übernommene, wie beim Artikel.
-					ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice");
-					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugModellbezeichnung_FixedChoiceID"] = CallBack.Result;
-					ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice");
-				}
+					ArtikelDiskret.BindChoice(Modellbezeichnung, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugModellbezeichnung_FixedChoice", CallBack.Result);
 			}
 		}
 
@@ -776,11 +771,7 @@ namespace IxvoTia.Wo5.Artikel
 
 				// -1 means no maker was chosen. Only a real choice replaces the row value.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
-				{
-					ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice");
-					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["FahrzeugHersteller_FixedChoiceID"] = CallBack.Result;
-					ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice");
-				}
+					ArtikelDiskret.BindChoice(Hersteller, WorkingDataSet.Tables["TFahrzeug"], "TFahrzeugHersteller_FixedChoice", CallBack.Result);
 			}
 		}
 
@@ -804,11 +795,7 @@ namespace IxvoTia.Wo5.Artikel
 
 				// -1 means no unit was chosen. Only a real choice replaces the row value.
 				if (CallBack.ResultReceived && CallBack.Result != -1)
-				{
-					ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice");
-					this.WorkingDataSet.Tables["TFahrzeug"].Rows[0]["ArtikelEinheit_FixedChoiceID"] = CallBack.Result;
-					ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice");
-				}
+					ArtikelDiskret.BindChoice(LaufleistungEinheit, WorkingDataSet.Tables["TFahrzeug"], "TArtikelEinheit_FixedChoice", CallBack.Result);
 			}
 		}
 		#endregion

@@ -64,8 +64,7 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                 {
                     DataColumnParser.DataColumnParseResult Result = new DataColumnParser.DataColumnParseResult(Spalte.DataPropertyName);
                     Spalte.HeaderText = Result.DataColumnName;
-                    Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible && (Result.IDType == DataColumnParser.IDTypes.None
-                        || Data.Tables[0].ParentRelations.Cast<DataRelation>().Any(r => r.ChildColumns[0].ColumnName == Spalte.DataPropertyName));
+                    Spalte.Visible = Result.IsGridColumn && Result.IsGridVisible && !OhneElterntabelle(Data.Tables[0], Spalte.DataPropertyName);
                     Spalte.DefaultCellStyle.Format = FloatFormatHelpers.GetFormat(Result, Einstellungen);
                 }
             };
@@ -162,8 +161,7 @@ namespace IxvoTia.OfficeKit.Plugins.Search
                     ? Data.Relations[Settings.ExtraDetailInitSettings.ViewColumnName] : null;
                 if (Ansicht != null)
                     foreach (DataColumn Spalte in Ansicht.ChildTable.Columns)
-                        if (new DataColumnParser.DataColumnParseResult(Spalte.ColumnName).IDType != DataColumnParser.IDTypes.None
-                            && !Ansicht.ChildTable.ParentRelations.Cast<DataRelation>().Any(r => r != Ansicht && r.ChildColumns[0] == Spalte))
+                        if (OhneElterntabelle(Ansicht.ChildTable, Spalte.ColumnName, Ansicht))
                             Spalte.ColumnMapping = MappingType.Hidden;
                 var Farben = new IxvoTia.OfficeKit.Krypton.Toolkit.PluginColorStyle(Settings.CallingPluginColor.GetValueOrDefault());
                 ExtraView = Settings.ExtraDetailView == DataBaseSearch.SearchSettings.ExtraView.RTF
@@ -188,6 +186,11 @@ namespace IxvoTia.OfficeKit.Plugins.Search
             if (Data.Tables[0].DefaultView.Count == 1)
                 Send(DataBaseSearch.RequestedAction.None);
         }
+
+        /// <summary>Ein Schlüssel oder eine Art ohne Beziehung zu einer Elterntabelle (außer Ausser): die Listen des Fensters zeigen sie nicht.</summary>
+        private static bool OhneElterntabelle(DataTable Tabelle, string Spalte, DataRelation Ausser = null) =>
+            new DataColumnParser.DataColumnParseResult(Spalte).IDType != DataColumnParser.IDTypes.None
+            && !Tabelle.ParentRelations.Cast<DataRelation>().Any(r => r != Ausser && r.ChildColumns[0].ColumnName == Spalte);
 
         /// <summary>
         /// Zeigt nur die Zeilen, deren Spalte mit dem Suchtext beginnt („*“ am Ende: beliebig weiter, am Anfang: beliebig davor,
