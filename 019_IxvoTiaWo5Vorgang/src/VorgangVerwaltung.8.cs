@@ -627,6 +627,9 @@ namespace IxvoTia.Wo5.Vorgang
             KryptonContextMenuItems Items = new KryptonContextMenuItems();
             ContextMenuDetail.PluginStyle = PCS;
 
+            Items.Items.Add(CMCHelper.CreateMenuHeading("Liste"));
+            Items.Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend.ToFragment, PrintDetailList));
+            Items.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.ToFile, PrintDetailList));
             Items.Items.Add(CMCHelper.CreateMenuHeading("Vorgang"));
 
             Items.Items.Add(CMCHelper.CreateItem("drucken", Wo5MainWindow.CallType_PrintSend.Print, PrintDetailDistinct));

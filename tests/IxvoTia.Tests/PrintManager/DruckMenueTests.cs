@@ -317,8 +317,70 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.True(File.Exists(datei), "keine Datei. Meldungen: " + string.Join(" | ", meldungen.Concat(programm.Lauf.Meldungen())));
 			Assert.Contains(angebot, File.ReadAllText(datei));
 			Assert.Contains(auftrag, File.ReadAllText(datei));
+			// Seite „Historie“, die Kette gewählt, am Drucken der Detailliste „Vorgänge“ unter „Liste“ „als PDF abspeichern“: Formular
+			// „Standard“, die Datei hält die Vorgänge der Kette (vorher bot das Menü nur „Vorgang“).
+			gewaehlt = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); gewaehlt == null && DateTime.Now < bis; Thread.Sleep(300))
+				gewaehlt = programm.Lauf.ImFenster("VorgangVerwaltung", KetteWaehlen, argument: auftrag);
+			Assert.Equal("gewählt", gewaehlt);
+			string kette = Path.Combine(programm.Lauf.Ordner, "VorgaengeEinerHistorie.pdf");
+			Assert.Equal("Standard", ListeAlsPdf(programm, "VorgangVerwaltung", "", kette, "als PDF abspeichern", "Liste", DetailDruckmenueKlicken));
+			Assert.Contains("Vorgangsnummer = " + angebot + "\n", File.ReadAllText(kette));
+			Assert.Contains("Vorgangsnummer = " + auftrag + "\n", File.ReadAllText(kette));
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
+		}
+
+		/// <summary>
+		/// In der Vorgangsliste die Seite „Historie“ und die Kette mit dem Vorgang (Argument); „gewählt“, sobald ihre Detailliste „Vorgänge“
+		/// ihn zeigt (sonst null).
+		/// </summary>
+		private static string KetteWaehlen(Form liste)
+		{
+			dynamic navigator = Feld(liste, "OkNavigatorContent");
+			dynamic seite = ((IEnumerable)navigator.Pages).Cast<Control>().Single(p => p.Name == "Historie");
+			if (navigator.SelectedPage != seite)
+			{
+				navigator.SelectedPage = seite;
+				return null;
+			}
+			var ketten = (DataGridView)Feld(liste, "DGVMainHistory");
+			DataGridViewRow zeile = ketten.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v
+				&& v.Row.GetChildRows("TVorgangHistorie_TVorgangHistorieDetail").Any(d => Equals(d["Vorgangsnummer"], Programmlauf.Argument)));
+			if (zeile == null)
+				return null;
+			if (ketten.CurrentRow != zeile)
+			{
+				Sichtbar(ketten).CurrentCell = zeile.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+				return null;
+			}
+			return ((DataGridView)Feld(liste, "DGVDetailVorgaenge")).Rows.Cast<DataGridViewRow>()
+				.Any(r => r.DataBoundItem is DataRowView v && Equals(v["Vorgangsnummer"], Programmlauf.Argument)) ? "gewählt" : null;
+		}
+
+		/// <summary>Das Menü am Drucken-Knopf der Detailliste, wie es beim Klick entsteht; klickt den Eintrag unter der Überschrift (Argument wie
+		/// bei ListeAlsPdfKlicken).</summary>
+		private static string DetailDruckmenueKlicken(Form liste)
+		{
+			string[] argument = Programmlauf.Argument.Split('|');
+			Sichtbar((Control)Feld(liste, "BtnPrintDetail"));
+			((dynamic)Feld(liste, "CmdPrintDetail")).PerformExecute();
+			dynamic menue = Feld(liste, "ContextMenuDetail");
+			bool darunter = false;
+			foreach (dynamic gruppe in (IEnumerable)menue.Items)
+				foreach (object eintrag in (IEnumerable)gruppe.Items)
+				{
+					string text = eintrag.GetType().GetProperty("Text")?.GetValue(eintrag) as string;
+					darunter |= text == argument[2];
+					if (darunter && text == argument[1])
+					{
+						menue.Close();
+						eintrag.GetType().GetMethod("PerformClick").Invoke(eintrag, null);
+						return null;
+					}
+				}
+			menue.Close();
+			return null;
 		}
 
 		/// <summary>Was die Vorprüfung der E-Rechnung nach der Ausgabe der letzten Rechnung meldete (RechnungAusgeben).</summary>
