@@ -254,7 +254,7 @@ namespace IxvoTia.Wo5.Vorgang
                 new OfficeKit.Data.Conditions.Objects.LITERAL<int>(VorgangTypID + 1));
         }
 
-        BindingSource Kopfbindung;
+        BindingSource Kopfbindung, Lieferbindung;
 
         /// <summary>Die Steuerelemente an die Spalten des Vorgangs, das Raster an seine Positionen.</summary>
         private void Binden()
@@ -263,6 +263,13 @@ namespace IxvoTia.Wo5.Vorgang
             foreach (var Bound in new Dictionary<string, string> { { "Firma", "Firma" }, { "Nachname", "NachName" }, { "Vorname", "VorName" },
                 { "Strasse", "Strasse" }, { "PLZ", "PLZ" }, { "Ort", "Ort" }, { "Land", "Land" }, { "UStId", "USTIdNr" }, { "Kundennummer", "PersonNummer" } })
                 Kunde.DataBindings.Add(Bound.Key, Main, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
+            // Die Lieferanschrift der Suche an die Lieferadresse des Vorgangs (seine einzige Zeile TVorgangLieferAdresse), wie die des Kunden
+            // an seine Adresse (PersonDiskret): sie zeigt die Zeile, eine Änderung landet in ihr. Ohne Zeile zeigt sie die Suche und legt keine an.
+            Lieferbindung = new BindingSource(Main, "TVorgang_TVorgangLieferAdresse");
+            foreach (var Bound in new Dictionary<string, string> { { "LieferAnrede", "Anrede" }, { "LieferTitel", "Titel" }, { "LieferVorname", "VorName" },
+                { "LieferNachname", "NachName" }, { "LieferFirma", "Firma" }, { "LieferZusatz1", "Zusatz1" }, { "LieferZusatz2", "Zusatz2" },
+                { "LieferStrasse", "Strasse" }, { "LieferPLZ", "PLZ" }, { "LieferOrt", "Ort" }, { "LieferLand", "Land" } })
+                Kunde.DataBindings.Add(Bound.Key, Lieferbindung, Bound.Value, true, DataSourceUpdateMode.OnPropertyChanged);
             // Die gewählte Person gleich mit Anschrift, Zahlungsziel und Skonto in die Zeile: ein Neuladen der Bindung (z.B. nach einer
             // neuen Position) zeigte sonst wieder die leere Zeile.
             Kunde.PersonIDChanged += (s, e) =>
@@ -528,9 +535,10 @@ namespace IxvoTia.Wo5.Vorgang
             base.OnSaveOnExit(e);
             if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null)
             {
-                // Die Eingaben über die Bindung des Kopfes (ein eigener CurrencyManager des DataSets warf unter Mono mit dem Raster
+                // Die Eingaben über die Bindungen des Kopfes und der Lieferadresse (ein eigener CurrencyManager des DataSets warf unter Mono mit dem Raster
                 // der Positionen beim nächsten Schreiben in den Kopf, das Speichern misslang).
                 Kopfbindung.EndEdit();
+                Lieferbindung.EndEdit();
                 KundeUebernehmen();
                 Berechnen();
                 DataRow Kopf = WorkingDataSet.Tables[0].Rows[0];

@@ -954,7 +954,8 @@ namespace IxvoTia.Tests.Vorgang
 		/// <summary>
 		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
 		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
-		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche und im gespeicherten Vorgang.
+		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche und, mit der dort geänderten Straße, im gespeicherten Vorgang;
+		/// wieder geöffnet zeigt die Lieferanschrift sie.
 		/// </summary>
 		[Fact]
 		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
@@ -992,12 +993,46 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal("0.00|0.00|0.00", programm.Lauf.ImFenster("VorgangDiskret", Summen));
 			programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "MA-1");
 			Assert.Equal("30.00|5.70|35.70", programm.Lauf.ImFenster("VorgangDiskret", Menge, argument: "MA-2"));
+			// Die Lieferstraße geändert (vorher zeigte das Feld nur die Suche, die Änderung ging verloren).
+			programm.Lauf.ImFenster("VorgangDiskret", Lieferstrasse, argument: "Torweg 5");
 			Speichern(programm);
 			Assert.Equal("1 MA-1|2 MA-2", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [Position],[Nummer] FROM [TVorgangDetail] INNER JOIN [TVorgang] " +
 				$"ON [TVorgang].[VorgangID] = [TVorgangDetail].[VorgangID] WHERE [PersonID_Fremd]={kunde} ORDER BY [PositionIntern]").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
-			// Vorher hielt der Vorgang keine Lieferadresse (TVorgangLieferAdresse blieb leer).
-			Assert.Equal("Markthalle Lager|Hafenweg 2|20457|Hamburg", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].* FROM [TVorgangLieferAdresse] " +
+			// Vorher hielt der Vorgang keine Lieferadresse (TVorgangLieferAdresse blieb leer), dann die der Suche statt der geänderten.
+			Assert.Equal("Markthalle Lager|Torweg 5|20457|Hamburg", string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].* FROM [TVorgangLieferAdresse] " +
 				$"INNER JOIN [TVorgang] ON [TVorgang].[VorgangID] = [TVorgangLieferAdresse].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>().Select(r => string.Join("|", r["Firma"], r["Strasse"], r["PLZ"], r["Ort"]))));
+			// Über „Aufträge (verwalten)“ ▸ Bearbeiten wieder geöffnet zeigt die Lieferanschrift die Zeile des Vorgangs (vorher blieb sie leer).
+			string nummer = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde}").Rows[0][0];
+			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
+			string bereit = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
+				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", Bereit, argument: nummer);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Bearbeiten, nurAnstossen: true, argument: nummer);
+			string liefer = null;
+			for (int i = 0; i < 50 && liefer != "Markthalle Lager|Torweg 5"; i++, Thread.Sleep(200))
+				liefer = programm.Lauf.ImFenster("VorgangDiskret", Lieferstrasse);
+			Assert.Equal("Markthalle Lager|Torweg 5", liefer);
+			// Beim Bearbeiten geändert und gespeichert landet die Straße in der Zeile.
+			programm.Lauf.ImFenster("VorgangDiskret", Lieferstrasse, argument: "Torweg 7");
+			Speichern(programm);
+			Assert.Equal("Torweg 7", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].[Strasse] FROM [TVorgangLieferAdresse] " +
+				$"INNER JOIN [TVorgang] ON [TVorgang].[VorgangID] = [TVorgangLieferAdresse].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows[0][0]);
+			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("VorgangVerwaltung");
+		}
+
+		/// <summary>Die Lieferstraße der Kundensuche: mit Argument überschrieben, wie ein Benutzer das Feld (in Sicht gerollt) beschreibt; gibt Firma|Straße der Lieferanschrift.</summary>
+		private static string Lieferstrasse(Form maske)
+		{
+			dynamic kunde = Feld(maske, "Kunde");
+			var strasse = (Control)Feld(kunde, "_LieferStrasse");
+			if (Programmlauf.Argument != null)
+			{
+				strasse.Focus();
+				Application.DoEvents();
+				Sichtbar(strasse).Text = Programmlauf.Argument;
+			}
+			return kunde.LieferFirma + "|" + kunde.LieferStrasse;
 		}
 
 		/// <summary>
