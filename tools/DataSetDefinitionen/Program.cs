@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
+using IxvoTia.OfficeKit.Data.Conditions.Compare;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase;
 
 namespace IxvoTia.DataSetDefinitionen
@@ -128,7 +130,10 @@ namespace IxvoTia.DataSetDefinitionen
             string Alias = (string)Tabelle.Attribute("Alias");
             string Select = SelectAus(Tabelle);
             XElement[] Beziehungen = Tabelle.Elements("Relation").ToArray();
-            var Definition = new TableDefinition(Name, Alias, Select, null, Beziehungen.Length);
+            // <Where Field="Spalte" Equals="Zahl"/>: die feste Einschränkung der Tabelle (WhereRestriction), z.B. eine von zwei Listen einer Tabelle.
+            XElement Wo = Tabelle.Element("Where");
+            var Definition = new TableDefinition(Name, Alias, Select, Wo == null ? null
+                : new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(Name, Pflicht(Wo, "Field", null)), new LITERAL<int>((int)Wo.Attribute("Equals"))), Beziehungen.Length);
             string Concurrency = (string)Tabelle.Attribute("Concurrency");
             if (Concurrency != null)
                 Definition.ConcurrencyHandling = (TableDefinition.ConcurrencyType)Enum.Parse(typeof(TableDefinition.ConcurrencyType), Concurrency);

@@ -103,13 +103,18 @@ namespace IxvoTia.Tests.Grundeinstellungen
 
 		/// <summary>
 		/// Job: „Auswahlboxinhalte“, Kategorie MWSt, „Neu“, „19 %“ mit dem Wert 19 (getippt in Prozent); gespeichert als Anteil 0,19,
-		/// mit dem Artikel und Vorgänge rechnen (nicht 19, also 1900 %).
+		/// mit dem Artikel und Vorgänge rechnen (nicht 19, also 1900 %). Ebenso „Abzüge und Zuschläge vor Rechnungsbetrag“: „Rabatt 10“ mit -10,
+		/// gespeichert als Prozent -0,1 mit Zeitpunkt 1, wie der Vorgang ihn rechnet (vorher fehlte die Kategorie).
 		/// </summary>
 		[Fact]
 		public void MWSt_Satz_in_Prozent_anlegen()
 		{
-			Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "MWSt"), (Neu, "19 %|19"), (Zeilen, "Bezeichnung"));
+			Bedienen("Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", (Kategorie, "MWSt"), (Neu, "19 %|19"), (Zeilen, "Bezeichnung"),
+				(Kategorie, "Abzüge und Zuschläge vor Rechnungsbetrag"), (Neu, "Rabatt 10|-10"), (Zeilen, "Bezeichnung"));
 			Assert.Equal(0.19, Convert.ToDouble(Db.Tabelle(programm.Lauf.MandantDb, "SELECT Wert FROM TArtikelMWSt_FixedChoice WHERE Bezeichnung='19 %'").Rows[0][0]), 3);
+			DataRow rabatt = Db.Tabelle(programm.Lauf.MandantDb, "SELECT Prozent, VorgangZuschlagAbzugZeitpunkt_FixedChoiceID FROM TVorgangZuschlagAbzugArt_LookUp WHERE Bezeichnung='Rabatt 10'").Rows[0];
+			Assert.Equal(-0.1, Convert.ToDouble(rabatt[0]), 3);
+			Assert.Equal(1, Convert.ToInt32(rabatt[1]));
 		}
 
 		/// <summary>

@@ -198,6 +198,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { "KIT.Settings.Vorgang_Zahlungsart", 1, "Vorgang_Zahlungsart", "Zahlungsart", "TVorgangZahlungsArt_FixedChoice", "Bezeichnung", "Vorgang_Zahlungsart" },
                     new object[] { "KIT.Settings.Vorgang_Zahlungsziel", 1, "Vorgang_Zahlungsziel", "Zahlungsziel", "TVorgangZahlungsZiel_Choice", "Bezeichnung", "Vorgang_Zahlungsziel" },
                     new object[] { "KIT.Settings.Vorgang_Skonto", 1, "Vorgang_Skonto", "Skonto", "TVorgangSkonto_Choice", "Bezeichnung", "Vorgang_Skonto" },
+                    new object[] { "KIT.Settings.Vorgang_ZuschlagAbzugVRB", 1, "Vorgang_ZuschlagAbzugArtVRB", "Abzüge und Zuschläge vor Rechnungsbetrag", "TVorgangZuschlagAbzugArt_LookUp", "Bezeichnung", "Vorgang_ZuschlagAbzugVRB" },
+                    new object[] { "KIT.Settings.Vorgang_ZuschlagAbzugNRB", 1, "Vorgang_ZuschlagAbzugArtNRB", "Abzüge und Zuschläge nach Rechnungsbetrag", "TVorgangZuschlagAbzugArt_LookUp", "Bezeichnung", "Vorgang_ZuschlagAbzugNRB" },
                     new object[] { "KIT.Settings.Artikel_Einheit", 1, "Artikel_Einheit", "Einheit", "TArtikelEinheit_FixedChoice", "Bezeichnung", "Artikel_Einheit" },
                     new object[] { "KIT.Settings.Artikel_MWSt", 1, "Artikel_MWSt", "MWSt", "TArtikelMWSt_FixedChoice", "Bezeichnung", "Artikel_MWSt" },
                     new object[] { "KIT.Settings.Artikel_Gruppen", 1, "Artikel_Gruppe", "Artikelgruppen", "TArtikelGruppe_FixedChoice", "Bezeichnung", "Artikel_Gruppen" },
@@ -230,6 +232,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             // ohne sie bekäme die erste dort angelegte Zahlungsart die ID 2 und stünde nicht in der Liste.
             if (!Db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, new object[] { 2 }))
                 Db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung", "Geloescht" }, new object[] { 2, "Bar", false }, false, true);
+            // Die Abzüge und Zuschläge (030) blenden wie die Zahlungsarten ID 1 und 2 aus: ohne Zeile 2 bekäme die erste dort angelegte die ID 2.
+            if (!Db.TestExistance("TVorgangZuschlagAbzugArt_LookUp", new[] { "VorgangZuschlagAbzugArt_LookUpID" }, new object[] { 2 }))
+                Db.InsertData("TVorgangZuschlagAbzugArt_LookUp", new[] { "VorgangZuschlagAbzugArt_LookUpID", "Bezeichnung" }, new object[] { 2, "" }, false, true);
             // Die freien Berechnungslisten (023): Typen (1 Liste, 2 Voreinstellung), Rechenoperatoren (IDs wie in
             // FreieBerechnungslisteDiskret.CalculateRow) und die Voreinstellung, nach der neue Listen angelegt werden.
             if (!Db.TestExistance("TFreieBerechnungsListeTyp_FixedChoice", new string[0], new object[0]))
