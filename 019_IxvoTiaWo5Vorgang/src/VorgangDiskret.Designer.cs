@@ -23,6 +23,9 @@ namespace IxvoTia.Wo5.Vorgang
         private OKCombobox Zahlungsart;
         private OKHeaderGroupForMask HGrpPositionen;
         private OKGrid DGVPositionen;
+        private OKHeaderGroupForMask HGrpZuschlagAbzug;
+        private OKGrid DGVZuschlagAbzug;
+        private OKButton ZuschlagAbzugHinzufuegen;
         private OKHeaderGroupForMask HGrpSummen;
         private Label NettoLbl;
         private OKFormatBox Netto;
@@ -56,6 +59,9 @@ namespace IxvoTia.Wo5.Vorgang
             this.Zahlungsart = new OKCombobox();
             this.HGrpPositionen = new OKHeaderGroupForMask();
             this.DGVPositionen = new OKGrid();
+            this.HGrpZuschlagAbzug = new OKHeaderGroupForMask();
+            this.DGVZuschlagAbzug = new OKGrid();
+            this.ZuschlagAbzugHinzufuegen = new OKButton();
             this.HGrpSummen = new OKHeaderGroupForMask();
             this.NettoLbl = new Label();
             this.Netto = new OKFormatBox();
@@ -70,6 +76,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.ownedSearchDefinitionExtender1 = new IxvoTia.Wo5.GUIBase.Helpers.OwnedSearchDefinitionExtender(this.components);
             ((ISupportInitialize)(this.Kunde)).BeginInit();
             ((ISupportInitialize)(this.DGVPositionen)).BeginInit();
+            ((ISupportInitialize)(this.DGVZuschlagAbzug)).BeginInit();
             ((ISupportInitialize)(this.artikelGridHelper)).BeginInit();
             ((ISupportInitialize)(this.okGridRowSorting)).BeginInit();
             this.SuspendLayout();
@@ -161,7 +168,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpPositionen.Name = "HGrpPositionen";
             this.HGrpPositionen.Panel.Controls.Add(this.DGVPositionen);
             this.HGrpPositionen.Panel.Controls.Add(this.ArtikelSuchen);
-            this.HGrpPositionen.Size = new Size(860, 292);
+            this.HGrpPositionen.Size = new Size(860, 192);
             this.HGrpPositionen.TabIndex = 2;
             this.HGrpPositionen.ValuesPrimary.Heading = "Positionen";
             this.HGrpPositionen.ValuesPrimary.Image = null;
@@ -188,6 +195,28 @@ namespace IxvoTia.Wo5.Vorgang
             this.artikelGridHelper.NeedActualPreisgruppeID += new ArtikelGridHelper.GetIDCallback(this.artikelGridHelper_NeedActualPreisgruppeID);
             this.okGridRowSorting.Activated = true;
             this.okGridRowSorting.Owner = this.DGVPositionen;
+            // 
+            // Abzüge und Zuschläge (TVorgangZuschlagAbzug): das Raster und der Knopf, der einen Eintrag der Grundeinstellungen übernimmt
+            // 
+            this.DGVZuschlagAbzug.Name = "DGVZuschlagAbzug";
+            this.DGVZuschlagAbzug.PersistedGlobalSettings = this.PersistedGlobalSettings;
+            this.DGVZuschlagAbzug.TabIndex = 0;
+            this.ZuschlagAbzugHinzufuegen.Dock = DockStyle.Right;
+            this.ZuschlagAbzugHinzufuegen.Name = "ZuschlagAbzugHinzufuegen";
+            this.ZuschlagAbzugHinzufuegen.Size = new Size(160, 60);
+            this.ZuschlagAbzugHinzufuegen.TabIndex = 1;
+            this.ZuschlagAbzugHinzufuegen.Text = "Abzug/Zuschlag...";
+            this.ZuschlagAbzugHinzufuegen.Click += new System.EventHandler(this.ZuschlagAbzugHinzufuegen_Click);
+            this.HGrpZuschlagAbzug.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.HGrpZuschlagAbzug.HeaderVisibleSecondary = false;
+            this.HGrpZuschlagAbzug.Location = new Point(15, 418);
+            this.HGrpZuschlagAbzug.Name = "HGrpZuschlagAbzug";
+            this.HGrpZuschlagAbzug.Panel.Controls.Add(this.DGVZuschlagAbzug);
+            this.HGrpZuschlagAbzug.Panel.Controls.Add(this.ZuschlagAbzugHinzufuegen);
+            this.HGrpZuschlagAbzug.Size = new Size(860, 92);
+            this.HGrpZuschlagAbzug.TabIndex = 3;
+            this.HGrpZuschlagAbzug.ValuesPrimary.Heading = "Abzüge und Zuschläge";
+            this.HGrpZuschlagAbzug.ValuesPrimary.Image = null;
             // 
             // Summen
             // 
@@ -220,7 +249,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.HGrpSummen.Panel.Controls.Add(this.BruttoLbl);
             this.HGrpSummen.Panel.Controls.Add(this.Brutto);
             this.HGrpSummen.Size = new Size(860, 80);
-            this.HGrpSummen.TabIndex = 3;
+            this.HGrpSummen.TabIndex = 4;
             this.HGrpSummen.ValuesPrimary.Heading = "Summen";
             this.HGrpSummen.ValuesPrimary.Image = null;
             // 
@@ -231,6 +260,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.OkPanelContent.Controls.Add(this.HGrpKunde);
             this.OkPanelContent.Controls.Add(this.HGrpVorgang);
             this.OkPanelContent.Controls.Add(this.HGrpPositionen);
+            this.OkPanelContent.Controls.Add(this.HGrpZuschlagAbzug);
             this.OkPanelContent.Controls.Add(this.HGrpSummen);
             this.AutoScaleMode = AutoScaleMode.Inherit;
             this.ClientSize = new Size(1008, 730);
@@ -239,6 +269,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.Text = "office freund  -  Mandant: ";
             ((ISupportInitialize)(this.Kunde)).EndInit();
             ((ISupportInitialize)(this.DGVPositionen)).EndInit();
+            ((ISupportInitialize)(this.DGVZuschlagAbzug)).EndInit();
             ((ISupportInitialize)(this.artikelGridHelper)).EndInit();
             ((ISupportInitialize)(this.okGridRowSorting)).EndInit();
             this.ResumeLayout(false);

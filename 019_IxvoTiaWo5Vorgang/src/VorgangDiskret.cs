@@ -293,6 +293,12 @@ namespace IxvoTia.Wo5.Vorgang
             WorkingDataSet.Tables["TVorgangDetail"].RowDeleted += (s, e) => Berechnen();
             WorkingDataSet.Tables["TVorgangDetail"].TableNewRow += Position_NewRow;
             WorkingDataSet.Tables["TVorgangDetail"].RowChanged += Position_Uebernommen;
+            // Die Abzüge und Zuschläge des Vorgangs (GetReducingPercentage rechnet die vor dem Rechnungsbetrag): jede neue und jede gelöschte rechnet neu.
+            SetGridLayout(DGVZuschlagAbzug, GridAppearance.MasterReadOnly);
+            DGVZuschlagAbzug.AllowUserToDeleteRows = true;
+            DGVZuschlagAbzug.DataSource = new OKBindingSource(Main, "TVorgang_TVorgangZuschlagAbzug");
+            WorkingDataSet.Tables["TVorgangZuschlagAbzug"].RowChanged += (s, e) => Berechnen();
+            WorkingDataSet.Tables["TVorgangZuschlagAbzug"].RowDeleted += (s, e) => Berechnen();
             ZusaetzeBinden();
             ZahlungsartBinden();
         }
@@ -421,6 +427,32 @@ namespace IxvoTia.Wo5.Vorgang
             string Hinten = WorkingDataSet.Tables[0].Rows[0].GetChildRows("TVorgang_TVorgangDetail").Length.ToString();
             if (Equals(e.Row[Spalte], Nummer) && Nummer != Hinten)
                 e.Row[Spalte] = Hinten;
+        }
+
+        /// <summary>
+        /// „Abzug/Zuschlag...“: die Liste „Abzüge und Zuschläge vor Rechnungsbetrag“ der Grundeinstellungen wie die Knöpfe an Zahlungsziel
+        /// und Skonto des Kunden (026); der übernommene Eintrag kommt mit Bezeichnung, Wert, Prozent und Zeitpunkt als Zeile in den Vorgang.
+        /// </summary>
+        private void ZuschlagAbzugHinzufuegen_Click(object sender, EventArgs e)
+        {
+            using (var Auswahl = new TypedPrimaryKeyCallback<TVorgangZuschlagAbzugArt_LookUp, int>(this, -1))
+            {
+                GUIHelpers.ShowModalPlugin("KIT.Settings.Vorgang_ZuschlagAbzugVRB", new object[]
+                    { TableKeyCreator.CreateTypedTableKey(typeof(TVorgangZuschlagAbzugArt_LookUp), -1), Auswahl.CallBack });
+                if (!Auswahl.ResultReceived || Auswahl.Result == -1)
+                    return;
+                DataTable Art;
+                using (IDbAccessHelpers Db = DbManager.CreateMainDbAccess("VgD_ZuschlagAbzug"))
+                    Art = Db.DbQueryTable("SELECT [Bezeichnung],[Wert],[Prozent],[VorgangZuschlagAbzugZeitpunkt_FixedChoiceID] FROM [TVorgangZuschlagAbzugArt_LookUp] " +
+                        "WHERE [VorgangZuschlagAbzugArt_LookUpID]=@param0", Auswahl.Result);
+                DataTable Tabelle = WorkingDataSet.Tables["TVorgangZuschlagAbzug"];
+                var Spalten = DataColumnParser.GetMappingDictionary(Tabelle, true);
+                DataRow Neu = Tabelle.NewRow();
+                Neu[Spalten["Vorgang"]] = WorkingDataSet.Tables[0].Rows[0]["VorgangID"];
+                foreach (DataColumn Spalte in Art.Columns)
+                    Neu[Spalten[DataColumnParser.GetParsedName(Spalte.ColumnName)]] = Art.Rows[0][Spalte];
+                Tabelle.Rows.Add(Neu);
+            }
         }
 
         protected override void InitializeNavigation()

@@ -231,7 +231,7 @@ namespace IxvoTia.Tests.Artikel
 		/// In der Artikelmaske, sobald er zu sehen ist, den Knopf des Arguments geklickt („GruppenEdit“: „. . .“ neben den Gruppen; sonst
 		/// der Knopf an der Auswahl dieses Namens); er öffnet die Grundeinstellungen modal.
 		/// </summary>
-		private static string Knopf(Form maske)
+		internal static string Knopf(Form maske)
 		{
 			Control feld = (Control)Feld(maske, Programmlauf.Argument);
 			Button knopf = feld as Button ?? feld.Controls.OfType<Button>().Single();
@@ -258,7 +258,7 @@ namespace IxvoTia.Tests.Artikel
 		}
 
 		/// <summary>In den Grundeinstellungen, sobald ihr Raster die Zeile der Bezeichnung (Argument) zeigt: diese Zeile gewählt, „Übernehmen“.</summary>
-		private static string ZeileUebernehmen(Form f)
+		internal static string ZeileUebernehmen(Form f)
 		{
 			var raster = (DataGridView)Feld(f, "DGV_Details");
 			DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => z.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, Programmlauf.Argument)));

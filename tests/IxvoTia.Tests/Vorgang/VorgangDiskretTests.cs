@@ -561,25 +561,51 @@ namespace IxvoTia.Tests.Vorgang
 			return "ja";
 		}
 
-		/// <summary>In der Liste: sobald die Zeile der Nummer den Zahlbetrag 238 trägt, die Summe im Fuß und die der Zeilen.</summary>
+		/// <summary>In der Liste: sobald die Zeile der Nummer den Zahlbetrag 214,20 trägt, die Summe im Fuß und die der Zeilen.</summary>
 		private static string FussUndZeilen(Form liste)
 		{
 			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
 			var zeilen = grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).OfType<DataRowView>().ToList();
-			if (!zeilen.Any(v => Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument) && Convert.ToDecimal(v["Zahlungsbetrag"]) == 238m))
+			if (!zeilen.Any(v => Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument) && Convert.ToDecimal(v["Zahlungsbetrag"]) == 214.2m))
 				return null;
 			decimal fuss = decimal.Parse(Sichtbar((Control)Feld(liste, "SumZahlungsbetraege")).Text.Replace("€", "").Trim());
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1:0.00}", fuss, zeilen.Sum(v => v["Zahlungsbetrag"] is DBNull ? 0m : Convert.ToDecimal(v["Zahlungsbetrag"])));
 		}
 
+		/// <summary>Am Knopf „Abzug/Zuschlag...“ in den Grundeinstellungen die Zeile der Bezeichnung übernommen; gibt die Summen der Maske.</summary>
+		private string ZuschlagAbzugUebernehmen(string bezeichnung)
+		{
+			string geklickt = null;
+			for (int i = 0; i < 50 && geklickt == null; i++, Thread.Sleep(200))
+				geklickt = programm.Lauf.ImFenster("VorgangDiskret", Artikel.ArtikelMenueTests.Knopf, argument: "ZuschlagAbzugHinzufuegen");
+			string getan = null;
+			for (int i = 0; i < 150 && getan == null; i++, Thread.Sleep(200))
+				getan = programm.Lauf.ImFenster("Settings", Artikel.ArtikelMenueTests.ZeileUebernehmen, argument: bezeichnung);
+			Assert.Equal("übernommen", getan);
+			Assert.Empty(programm.Geschlossen("Settings"));
+			return programm.Lauf.ImFenster("VorgangDiskret", Summen);
+		}
+
+		/// <summary>Die erste Zeile der Abzüge und Zuschläge gewählt und Entf, wie die Tastatur; gibt die Summen.</summary>
+		private static string ZuschlagAbzugEntfernen(Form maske)
+		{
+			var raster = Sichtbar((DataGridView)Feld(maske, "DGVZuschlagAbzug"));
+			raster.CurrentCell = raster.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+			typeof(Control).GetMethod("WndProc", Intern).Invoke(raster, new object[] { Message.Create(raster.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+			return Summen(maske);
+		}
+
 		/// <summary>
-		/// Eine Rechnung aus „Aufträge (verwalten)“ bearbeitet (Menge 1 → 2) und gespeichert: die offene Liste zeigt den neuen
-		/// Zahlbetrag, und die Summe der Zahlbeträge im Fuß folgt ihm.
+		/// Eine Rechnung aus „Aufträge (verwalten)“ bearbeitet (Menge 1 → 2, dazu am Knopf „Abzug/Zuschlag...“ der Rabatt -10 % vor
+		/// Rechnungsbetrag: die Summen rechnen ihn ein, Entf in seiner Zeile nimmt ihn heraus; vorher hatte die Maske kein Steuerelement dafür)
+		/// und gespeichert: die offene Liste zeigt den neuen Zahlbetrag, und die Summe der Zahlbeträge im Fuß folgt ihm.
 		/// </summary>
 		[Fact]
 		public void Bearbeitete_Rechnung_aendert_die_Summe_im_Fuss_der_Liste()
 		{
 			Anlegen(Kunde(programm, "Imkerei Wabe"), "Imkerei Wabe", 11, 1, "R_Wabe", 119m, "Honig 0001");
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TVorgangZuschlagAbzugArt_LookUp", new[] { "Bezeichnung", "Prozent", "VorgangZuschlagAbzugZeitpunkt_FixedChoiceID" }, new object[] { "Rabatt Wabe", -0.1, 1 }, true, false);
 			programm.Lauf.MenueeintragOeffnen("Aufträge (verwalten)");
 			string bereit = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(60); bereit == null && DateTime.Now < bis; Thread.Sleep(500))
@@ -590,7 +616,13 @@ namespace IxvoTia.Tests.Vorgang
 			for (int i = 0; i < 100 && menge == null; i++, Thread.Sleep(200))
 				menge = programm.Lauf.ImFenster("VorgangDiskret", MengeZwei);
 			Assert.Equal("ja", menge);
+			Assert.Equal("180.00|34.20|214.20", ZuschlagAbzugUebernehmen("Rabatt Wabe"));
+			Assert.Equal("200.00|38.00|238.00", programm.Lauf.ImFenster("VorgangDiskret", ZuschlagAbzugEntfernen));
+			Assert.Equal("180.00|34.20|214.20", ZuschlagAbzugUebernehmen("Rabatt Wabe"));
 			Speichern(programm);
+			Assert.Equal("Rabatt Wabe -0.1 1", string.Join(" ", Db.Tabelle(programm.Lauf.MandantDb, "SELECT z.[Bezeichnung],z.[Prozent],z.[VorgangZuschlagAbzugZeitpunkt_FixedChoiceID] " +
+				"FROM [TVorgangZuschlagAbzug] z JOIN [TVorgang] v ON z.[VorgangID]=v.[VorgangID] WHERE v.[VorgangNummer]='R_Wabe'").Rows.Cast<DataRow>().Single()
+				.ItemArray.Select(w => Convert.ToString(w, System.Globalization.CultureInfo.InvariantCulture))));
 
 			// Der Fuß folgt der neu geladenen Zeile einen Augenblick später: gewartet, bis er ihr folgt (längstens 30 s).
 			string fuss = null;
