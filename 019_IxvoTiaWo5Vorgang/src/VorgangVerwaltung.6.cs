@@ -490,13 +490,13 @@ namespace IxvoTia.Wo5.Vorgang
             }
         }
         /// <summary>
-        /// Returns the Vorgang id of the first row in _Dependency ascending order for the given
+        /// Returns the Vorgang id of the first row in _Dependency descending order (the latest stage) for the given
         /// history, and gives its foreign person id through iRelatedID. Both stay -1 when no row
         /// matches.
         /// </summary>
         private int GetPrimaryIDOfHighestDependencyRow(int iVorgangHistorieID, out int iRelatedID)
         {
-            DataRow[] highestDependencyRow = DGVDetailVorgaenge.DataSource.GetAttachedDataTable().Select("VorgangHistorieID = " + iVorgangHistorieID.ToString(), "_Dependency ASC");
+            DataRow[] highestDependencyRow = DGVDetailVorgaenge.DataSource.GetAttachedDataTable().Select("VorgangHistorieID = " + iVorgangHistorieID.ToString(), "_Dependency DESC");
 
             int retVal = -1;
 
