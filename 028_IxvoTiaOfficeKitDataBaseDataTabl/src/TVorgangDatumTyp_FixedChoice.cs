@@ -17,7 +17,8 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			Liefer_Datum = 3,
 			Buchungs_Datum = 4,
 			Storno_Datum = 5,
-			MahnungDatum = 6,
+			// The booking date of the open items (022 GetBuchungsDatumRow); the sales lists read it as Buchungs_Datum.
+			MahnungDatum = Buchungs_Datum,
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace IxvoTia.Tests.Buchhaltung
 		/// <summary>
 		/// Job: eine offene Rechnung über 238,00; der Auszug zahlt 238,00 mit ihrer Nummer im Verwendungszweck. Nach dem Import ordnen
 		/// die offenen Posten die Zahlung der Rechnung zu (voller Treffer) und buchen sie: gezahlt 238,00, Rest 0,00; OK speichert sie
-		/// als gebucht.
+		/// als gebucht, mit dem Buchungsdatum, das die Umsatzlisten lesen.
 		/// </summary>
 		[Fact]
 		public void Zahlung_aus_dem_Bankauszug_wird_ihrer_Rechnung_zugeordnet_und_gebucht()
@@ -128,6 +128,10 @@ namespace IxvoTia.Tests.Buchhaltung
 			// Gespeichert: gezahlt 238,00, Status gebucht (5); die Rechnung ist kein offener Posten mehr.
 			DataRow gespeichert = Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [BetragGezahlt],[VorgangStatus_FixedChoiceID] FROM [TVorgang] WHERE [VorgangID]={rechnung}").Rows[0];
 			Assert.Equal("238|5", Convert.ToDecimal(gespeichert[0]).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "|" + gespeichert[1]);
+			// Das Buchungsdatum (der Tag des Auszugs) steht, wo „Gesamtumsätze“ mit „Bu-Datum“ es lesen (vorher unter einer anderen
+			// Datumsart: die Umsatzliste zeigte die Rechnung ohne Buchungsdatum und fand sie mit „Bu-Datum“ nicht).
+			Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), string.Join(",", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Datum] FROM [A_Umsaetze_DatumBuchung] WHERE [VorgangID]={rechnung}")
+				.Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r[0]).ToString("yyyy-MM-dd"))));
 		}
 
 		/// <summary>„Import starten“ ohne „Bestehende Daten aktualisieren“ und „Nicht vorhandene Daten anlegen“: die Maske nennt beide Optionen.</summary>
