@@ -231,6 +231,9 @@ namespace IxvoTia.Wo5.Vorgang
                 Kopf["VorgangNummer"] = DBNull.Value;
                 if (configType == WorkingDataSetType.Copy && BezugAuf_Person is TypedTableTypedKey<TPerson, int> Person && Person.TypedKey > 0)
                     Kopf["PersonID_Fremd"] = Person.TypedKey;
+                // Ein neuer Vorgang (auch Kopie, Folgevorgang) ist nicht gebucht: das Buchungsdatum der Quelle („Datum Buchung“ der offenen Posten) bleibt bei ihr.
+                foreach (DataRow Gebucht in WorkingDataSet.Tables["TVorgangDatum"].Select("VorgangDatumTyp_FixedChoiceID=" + (int)TVorgangDatumTyp_FixedChoice.ID.Buchungs_Datum))
+                    Gebucht.Delete();
                 // Ohne Währung der Vorlage die Standardwährung der Grundeinstellungen („Währung“).
                 if (Kopf["Waehrung_FixedChoiceID"] is DBNull)
                     Kopf["Waehrung_FixedChoiceID"] = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.Reference_Waehrung];

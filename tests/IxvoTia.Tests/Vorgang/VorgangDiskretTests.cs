@@ -484,7 +484,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// sie steht nicht mehr in der Historie, die Liste zeigt das Angebot, der Vorgang selbst bleibt (vorher meldete das Löschen
 		/// „Informationen zur DatenStruktur &lt;KIT.TVorgangHistorieDetailDelete.Memento.grid&gt; konnten nicht gefunden werden!“).
 		/// Eine Rechnung, vorher ebenso der Historie hinzugefügt, übernimmt die Positionen der (um die des Angebots) erweiterten
-		/// Auftragsbestätigung, der letzten Stufe (vorher die des Angebots).
+		/// Auftragsbestätigung, der letzten Stufe (vorher die des Angebots), ohne deren Buchungsdatum.
 		/// </summary>
 		[Fact]
 		public void Folgevorgang_steht_gleich_in_der_Detailliste_der_Historie()
@@ -519,11 +519,16 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(auftrag, programm.Lauf.ImFenster("VorgangDiskret", m => ((Control)Feld(m, "VorgangNummer")).Text));
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
-			// „Zu Historie hinzufügen“ ▸ Rechnung übernimmt die Positionen der letzten Stufe, der Auftragsbestätigung (vorher die des Angebots, 226.00); abgebrochen.
+			// „Zu Historie hinzufügen“ ▸ Rechnung übernimmt die Positionen der letzten Stufe, der Auftragsbestätigung (vorher die des Angebots, 226.00),
+			// nicht aber ihr Buchungsdatum (wie nach „Gebucht“ in den offenen Posten; vorher stand der neue Vorgang dort und in den Umsätzen als gebucht); abgebrochen.
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TVorgangDatum", new[] { "VorgangID", "VorgangDatumTyp_FixedChoiceID", "Datum" }, new object[] {
+					Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=7").Rows[0][0], 4, DateTime.Today }, true, false);
 			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: angebot + ";Rechnung - netto");
-			for (int i = 0; i < 50 && summen != "400.00|52.00|452.00"; i++, Thread.Sleep(200))
-				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
-			Assert.Equal("400.00|52.00|452.00", summen);
+			for (int i = 0; i < 50 && summen != "400.00|52.00|452.00 ohne Buchungsdatum"; i++, Thread.Sleep(200))
+				summen = programm.Lauf.ImFenster("VorgangDiskret", m => Summen(m) + (((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDatum"]
+					.Select("VorgangDatumTyp_FixedChoiceID=4").Length == 0 ? " ohne Buchungsdatum" : " mit Buchungsdatum"));
+			Assert.Equal("400.00|52.00|452.00 ohne Buchungsdatum", summen);
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 
