@@ -313,6 +313,11 @@ namespace IxvoTia.Wo5.Vorgang
             var Felder = new Dictionary<string, string> { { "Firma", Kunde.Firma }, { "NachName", Kunde.Nachname }, { "VorName", Kunde.Vorname },
                 { "Strasse", Kunde.Strasse }, { "PLZ", Kunde.PLZ }, { "Ort", Kunde.Ort }, { "Land", Kunde.Land }, { "USTIdNr", Kunde.UStId },
                 { "PersonNummer", Kunde.Kundennummer } };
+            // Die Zusätze des bisherigen Kunden (Zeile seiner Person, die Beziehung gibt den Schlüssel nicht weiter) nur aus dem DataSet,
+            // nicht aus der Datenbank: sonst scheiterte der Kopf am Ende seiner Bearbeitung; der Druck liest die des neuen nach.
+            if (!Equals(Kopf["PersonID_Fremd"], Kunde.PersonID))
+                foreach (DataRow Alt in Kopf.GetChildRows("TVorgang_TPersonFremdZusaetze"))
+                    Alt.Table.Rows.Remove(Alt);
             Uebernehmen(Kopf, "PersonID_Fremd", Kunde.PersonID > 0 ? (object)Kunde.PersonID : DBNull.Value);
             foreach (var Feld in Felder)
                 Uebernehmen(Kopf, Feld.Key, string.IsNullOrEmpty(Feld.Value) ? (object)DBNull.Value : Feld.Value);

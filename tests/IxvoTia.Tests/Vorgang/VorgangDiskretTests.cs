@@ -955,7 +955,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
 		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
 		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche und, mit der dort geänderten Straße, im gespeicherten Vorgang;
-		/// wieder geöffnet zeigt die Lieferanschrift sie.
+		/// wieder geöffnet zeigt die Lieferanschrift sie. Beim Bearbeiten ein anderer Kunde gewählt: gespeichert trägt der Vorgang ihn.
 		/// </summary>
 		[Fact]
 		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
@@ -964,6 +964,8 @@ namespace IxvoTia.Tests.Vorgang
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				db.InsertData("TPersonAdresse", new[] { "PersonID", "PersonAdresseTyp_FixedChoiceID", "Firma", "Strasse", "PLZ", "Ort" }, new object[] { kunde, 1, "Markthalle Lager", "Hafenweg 2", "20457", "Hamburg" }, true, false);
+				// Seine Zusätze mit Kundennummer, wie „Kunde (neu)“ sie anlegt.
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K-MZ2" }, true, false);
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Markiert", 0.19, false }, true, false);
 				foreach (object[] a in new[] { new object[] { "MA-1", 10m, 11.9m }, new object[] { "MA-2", 20m, 23.8m } })
 				{
@@ -1017,6 +1019,14 @@ namespace IxvoTia.Tests.Vorgang
 			Speichern(programm);
 			Assert.Equal("Torweg 7", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].[Strasse] FROM [TVorgangLieferAdresse] " +
 				$"INNER JOIN [TVorgang] ON [TVorgang].[VorgangID] = [TVorgangLieferAdresse].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows[0][0]);
+			// Beim Bearbeiten einen anderen Kunden (ohne Lieferadresse) gewählt und gespeichert: der Vorgang trägt ihn, ohne Lieferadresse (vorher
+			// „Cannot make this change because constraints are enforced on relation TVorgang_TPersonFremdZusaetze …“, Unbehandelter Fehler).
+			int zweiter = Kunde(programm, "Markthalle Drei");
+			programm.Lauf.ImFenster("VorgangVerwaltung", Bearbeiten, nurAnstossen: true, argument: nummer);
+			KundeSuchen(programm, zweiter, "Markthalle Drei");
+			Speichern(programm);
+			Assert.Equal($"{nummer}|Markthalle Drei|0", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [VorgangNummer],[Firma],(SELECT COUNT(*) FROM [TVorgangLieferAdresse] " +
+				$"WHERE [TVorgangLieferAdresse].[VorgangID] = [TVorgang].[VorgangID]) FROM [TVorgang] WHERE [PersonID_Fremd]={zweiter}").Rows[0].ItemArray));
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 		}
