@@ -114,16 +114,15 @@ namespace IxvoTia.Wo5.GUITools
             // Base runs first so TextChanged subscribers see the change before any fast search is
             // raised.
             base.OnTextChanged(e);
-            if (string.IsNullOrEmpty(Text))
+            if (Text.Length < 2)
             {
-                // Clearing the box re-arms the two-character trigger, so the next search term
-                // fires again.
+                // Clearing the box, or typing over its selected text (the first character replaces it), re-arms the
+                // two-character trigger, so the next search term fires again.
                 SearchOn2OrMore = true;
             }
             else
             {
-                // Fires at most once per non-empty stretch: typing "ab" fires, "abc" does not,
-                // deleting back to "a" does not re-arm.
+                // Fires at most once per stretch of two or more characters: typing "ab" fires, "abc" does not.
                 if (SearchOn2OrMore && (Text.Length >= 2) && SearchAutoOpen)
                 {
                     SearchOn2OrMore = false;

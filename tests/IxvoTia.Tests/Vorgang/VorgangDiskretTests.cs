@@ -697,7 +697,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// Zeile folgt (vorher öffnete das Verlassen die Suche der Bezeichnung, das Loslassen des Klicks brach sie ab, der Text war weg).
 		/// Dann Preis 80 und Anzahl 2 per Klick in ihre Zelle: ohne Satz zählt die Position nicht (so gewollt); in MWSt „23“ und Tab, die
 		/// leere Nachschlageliste lässt ihn mit Return stehen, und mit der Übernahme der Zeile zählt sie (vorher blieben die Summen 0, bis
-		/// sich die Zeile noch einmal änderte); mit Kunde gespeichert.
+		/// sich die Zeile noch einmal änderte); mit Kunde gespeichert, der zweite im selben Suchfeld über den markierten Text getippt.
 		/// </summary>
 		[Fact]
 		public void Bezeichnung_in_der_neuen_Zeile_bleibt_nach_einem_Klick_in_eine_andere_Zelle()
@@ -752,9 +752,18 @@ namespace IxvoTia.Tests.Vorgang
 				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
 			Assert.Equal("160.00|36.80|196.80", summen);
 			KundeSuchen(programm, kunde, "Montagebau Ast");
+			// Im selben Suchfeld den Text markiert und „Zweit“ darübergetippt: die Suche öffnet wieder, Return wählt den anderen Kunden (vorher
+			// suchte das Feld erst wieder, nachdem es leer war; der erste Kunde blieb).
+			int zweiter = Kunde(programm, "Zweitbau Ast");
+			string suchfeld = programm.Warten("VorgangDiskret", m => { var f = Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")); Point p = f.PointToScreen(new Point(f.Width / 2, f.Height / 2)); return p.X + " " + p.Y; });
+			Xdotool($"mousemove {suchfeld} click 1 sleep 0.5 key ctrl+a type --delay 60 Zweit");
+			Assert.Equal("ja", programm.Warten("SearchWindow", f => f.Visible ? "ja" : null));
+			Xdotool("key Return");
+			programm.Geschlossen("SearchWindow");
+			Assert.Equal(zweiter.ToString(), programm.Warten("VorgangDiskret", m => ((dynamic)Feld(m, "Kunde")).PersonID.ToString() == Programmlauf.Argument ? Programmlauf.Argument : null, zweiter.ToString()));
 			Speichern(programm);
 			Assert.Equal("196.80|Montage 2.00 80.00 0.23", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgang].[BetragZahlung],[Bezeichnung],[Anzahl],[Preis],[MWSt] " +
-				$"FROM [TVorgang] INNER JOIN [TVorgangDetail] ON [TVorgangDetail].[VorgangID]=[TVorgang].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>()
+				$"FROM [TVorgang] INNER JOIN [TVorgangDetail] ON [TVorgangDetail].[VorgangID]=[TVorgang].[VorgangID] WHERE [PersonID_Fremd]={zweiter}").Rows.Cast<DataRow>()
 				.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1} {2:0.00} {3:0.00} {4:0.00}", r[0], r[1], r[2], r[3], r[4]))));
 		}
 
