@@ -747,7 +747,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// Zeile folgt (vorher öffnete das Verlassen die Suche der Bezeichnung, das Loslassen des Klicks brach sie ab, der Text war weg).
 		/// Dann Preis 80 und Anzahl 2 per Klick in ihre Zelle: ohne Satz zählt die Position nicht (so gewollt); in MWSt „23“ und Tab, die
 		/// leere Nachschlageliste lässt ihn mit Return stehen, und mit der Übernahme der Zeile zählt sie (vorher blieben die Summen 0, bis
-		/// sich die Zeile noch einmal änderte); mit Kunde gespeichert.
+		/// sich die Zeile noch einmal änderte); mit Kunde gespeichert, der zweite im selben Suchfeld über den markierten Text getippt.
 		/// </summary>
 		[Fact]
 		public void Bezeichnung_in_der_neuen_Zeile_bleibt_nach_einem_Klick_in_eine_andere_Zelle()
@@ -802,9 +802,18 @@ namespace IxvoTia.Tests.Vorgang
 				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
 			Assert.Equal("160.00|36.80|196.80", summen);
 			KundeSuchen(programm, kunde, "Montagebau Ast");
+			// Im selben Suchfeld den Text markiert und „Zweit“ darübergetippt: die Suche öffnet wieder, Return wählt den anderen Kunden (vorher
+			// suchte das Feld erst wieder, nachdem es leer war; der erste Kunde blieb).
+			int zweiter = Kunde(programm, "Zweitbau Ast");
+			string suchfeld = programm.Warten("VorgangDiskret", m => { var f = Sichtbar((Control)Feld(Feld(m, "Kunde"), "Suchfeld")); Point p = f.PointToScreen(new Point(f.Width / 2, f.Height / 2)); return p.X + " " + p.Y; });
+			Xdotool($"mousemove {suchfeld} click 1 sleep 0.5 key ctrl+a type --delay 60 Zweit");
+			Assert.Equal("ja", programm.Warten("SearchWindow", f => f.Visible ? "ja" : null));
+			Xdotool("key Return");
+			programm.Geschlossen("SearchWindow");
+			Assert.Equal(zweiter.ToString(), programm.Warten("VorgangDiskret", m => ((dynamic)Feld(m, "Kunde")).PersonID.ToString() == Programmlauf.Argument ? Programmlauf.Argument : null, zweiter.ToString()));
 			Speichern(programm);
 			Assert.Equal("196.80|Montage 2.00 80.00 0.23", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgang].[BetragZahlung],[Bezeichnung],[Anzahl],[Preis],[MWSt] " +
-				$"FROM [TVorgang] INNER JOIN [TVorgangDetail] ON [TVorgangDetail].[VorgangID]=[TVorgang].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows.Cast<DataRow>()
+				$"FROM [TVorgang] INNER JOIN [TVorgangDetail] ON [TVorgangDetail].[VorgangID]=[TVorgang].[VorgangID] WHERE [PersonID_Fremd]={zweiter}").Rows.Cast<DataRow>()
 				.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}|{1} {2:0.00} {3:0.00} {4:0.00}", r[0], r[1], r[2], r[3], r[4]))));
 		}
 
@@ -1005,7 +1014,7 @@ namespace IxvoTia.Tests.Vorgang
 		/// „Rechnung (neu)“: zwei im Auswahlfenster von „Artikel suchen...“ markierte Artikel (nach „Nummer“ sortiert) kommen mit den
 		/// Positionen 1 und 2 (vorher beide 1: ihre Zeilen entstehen vor der ersten Übernahme); ohne Menge zählen sie in keiner Summe (die
 		/// Suche setzt keine), mit der Menge 1 je Zeile beide; so gespeichert. Die Lieferadresse des Kunden steht in der Lieferanschrift seiner Suche und, mit der dort geänderten Straße, im gespeicherten Vorgang;
-		/// wieder geöffnet zeigt die Lieferanschrift sie.
+		/// wieder geöffnet zeigt die Lieferanschrift sie. Beim Bearbeiten ein anderer Kunde gewählt: gespeichert trägt der Vorgang ihn.
 		/// </summary>
 		[Fact]
 		public void Zwei_markierte_Artikel_aus_der_Suche_stehen_mit_ihren_Positionen()
@@ -1014,6 +1023,8 @@ namespace IxvoTia.Tests.Vorgang
 			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
 			{
 				db.InsertData("TPersonAdresse", new[] { "PersonID", "PersonAdresseTyp_FixedChoiceID", "Firma", "Strasse", "PLZ", "Ort" }, new object[] { kunde, 1, "Markthalle Lager", "Hafenweg 2", "20457", "Hamburg" }, true, false);
+				// Seine Zusätze mit Kundennummer, wie „Kunde (neu)“ sie anlegt.
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K-MZ2" }, true, false);
 				int mwst = db.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 % Markiert", 0.19, false }, true, false);
 				foreach (object[] a in new[] { new object[] { "MA-1", 10m, 11.9m }, new object[] { "MA-2", 20m, 23.8m } })
 				{
@@ -1067,6 +1078,14 @@ namespace IxvoTia.Tests.Vorgang
 			Speichern(programm);
 			Assert.Equal("Torweg 7", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [TVorgangLieferAdresse].[Strasse] FROM [TVorgangLieferAdresse] " +
 				$"INNER JOIN [TVorgang] ON [TVorgang].[VorgangID] = [TVorgangLieferAdresse].[VorgangID] WHERE [PersonID_Fremd]={kunde}").Rows[0][0]);
+			// Beim Bearbeiten einen anderen Kunden (ohne Lieferadresse) gewählt und gespeichert: der Vorgang trägt ihn, ohne Lieferadresse (vorher
+			// „Cannot make this change because constraints are enforced on relation TVorgang_TPersonFremdZusaetze …“, Unbehandelter Fehler).
+			int zweiter = Kunde(programm, "Markthalle Drei");
+			programm.Lauf.ImFenster("VorgangVerwaltung", Bearbeiten, nurAnstossen: true, argument: nummer);
+			KundeSuchen(programm, zweiter, "Markthalle Drei");
+			Speichern(programm);
+			Assert.Equal($"{nummer}|Markthalle Drei|0", string.Join("|", Db.Tabelle(programm.Lauf.MandantDb, "SELECT [VorgangNummer],[Firma],(SELECT COUNT(*) FROM [TVorgangLieferAdresse] " +
+				$"WHERE [TVorgangLieferAdresse].[VorgangID] = [TVorgang].[VorgangID]) FROM [TVorgang] WHERE [PersonID_Fremd]={zweiter}").Rows[0].ItemArray));
 			programm.Lauf.ImFenster("VorgangVerwaltung", Schliessen, nurAnstossen: true);
 			programm.Geschlossen("VorgangVerwaltung");
 		}
