@@ -258,9 +258,15 @@ namespace IxvoTia.Tests.PrintManager
 			return "kein Zusatz: " + string.Join(", ", zusaetze.Items.Cast<object>());
 		}
 
-		/// <summary>In der Vorgangsliste („Alle Vorgänge“): wählt die Zeile mit der Nummer (Argument); null, solange sie fehlt.</summary>
+		/// <summary>
+		/// In der Vorgangsliste („Alle Vorgänge“): wählt die Zeile mit der Nummer (Argument); null, solange sie fehlt oder die Liste auffrischt
+		/// (Statuszeile „Daten werden aktualisiert!“, z. B. nach einem Druck): das Auffrischen stellt danach die Zeile wieder her, die es vorfand,
+		/// und der nächste Druck gab den vorigen Vorgang aus.
+		/// </summary>
 		internal static string VorgangWaehlen(Form liste)
 		{
+			if (Feld(liste, "_InsideRefreshDataSetMRE") != null)
+				return null;
 			var grid = (DataGridView)Feld(liste, "DGVMainVorgaenge");
 			DataGridViewRow zeile = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is DataRowView v && Equals(v["_ve_fs_Vorgangsnummer"], Programmlauf.Argument));
 			if (zeile == null)
