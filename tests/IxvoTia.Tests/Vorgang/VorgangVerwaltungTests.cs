@@ -80,6 +80,7 @@ namespace IxvoTia.Tests.Vorgang
 						db.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "VorgangDetailTyp_FixedChoiceID", "Bezeichnung", "Preis" },
 							new object[] { rechnung, "0002", 9, "Frachtzuschlag", 7.5m }, true, false);
 						db.InsertData("TVorgangZuschlagAbzug", new[] { "VorgangID", "Bezeichnung", "Wert" }, new object[] { rechnung, "Skonto", -3.0 }, true, false);
+						db.InsertData("TVorgangZuschlagAbzug", new[] { "VorgangID", "Bezeichnung", "Prozent" }, new object[] { rechnung, "Rabatt", -0.1 }, true, false);
 						db.InsertData("TVorgangFahrzeug", new[] { "VorgangID", "KFZKennzeichen", "Hersteller", "Modell" }, new object[] { rechnung, "KI-HZ 12", "VW", "Golf" }, true, false);
 					}
 				}
@@ -340,6 +341,15 @@ namespace IxvoTia.Tests.Vorgang
 			return mitte.X + " " + mitte.Y;
 		}
 
+		/// <summary>In der Domäne des Plug-ins: je Zeile der Zu-/Abschläge ihre Bezeichnung und der Text ihrer Zelle Prozent („Bezeichnung: Text|…“).</summary>
+		private static string AbzuegeProzent(Form liste)
+		{
+			var raster = ImPlugin.Sichtbar((DataGridView)liste.GetType().GetField("DGVDetailAbzuegeZuschlaege", Intern).GetValue(liste));
+			DataGridViewColumn prozent = raster.Columns.Cast<DataGridViewColumn>().First(s => s.Visible && s.HeaderText == "Prozent");
+			return string.Join("|", raster.Rows.Cast<DataGridViewRow>().Where(z => z.DataBoundItem is DataRowView)
+				.Select(z => ((DataRowView)z.DataBoundItem)["Bezeichnung"] + ": " + z.Cells[prozent.Index].FormattedValue));
+		}
+
 		/// <summary>
 		/// In der Domäne des Plug-ins: die Überschriften der sichtbaren Spalten der Positionen in ihrer Reihenfolge und der Text der
 		/// Zelle MWSt ihrer ersten Zeile („Überschrift|…: Text“).
@@ -411,6 +421,11 @@ namespace IxvoTia.Tests.Vorgang
 					spalten = programm.Lauf.ImFenster("VorgangVerwaltung", DetailSpalten, argument: "R-2002|" + seite);
 				return spalten;
 			}).ToList();
+			// Der Satz eines Abzugs auf der Seite „Abzüge und Zuschläge“ in Prozent wie in der Maske (vorher -0.1).
+			string abzugProzent = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && abzugProzent == null; Thread.Sleep(500))
+				abzugProzent = programm.Lauf.ImFenster("VorgangVerwaltung", DetailSpalten, argument: "R-2002|Abzüge und Zuschläge") == null ? null
+					: programm.Lauf.ImFenster("VorgangVerwaltung", AbzuegeProzent);
 			string ketten = null;
 			for (DateTime bis = DateTime.Now.AddSeconds(30); DateTime.Now < bis && !((ketten ?? "").Contains("Küche Holz") && !ketten.EndsWith("Liste: ")) && !(ketten ?? "").StartsWith("Dialog"); Thread.Sleep(500))
 				ketten = programm.Lauf.ImFenster("VorgangVerwaltung", Historie);
@@ -479,6 +494,7 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(new[] { "Bezeichnung|Wert|Prozent / Bezeichnung|Betrag", "Datum|Stufe|Fällig|Zahlungsbetrag|Aufschlag|Gezahlt",
 				"Kennzeichen|FIN|Hersteller|Modell|Erstzulassung|Einheit|Laufleistung" }, detailseiten);
 			Assert.Equal("DGVDetailAbzuegeZuschlaege / DGVDetailAbzuegeZuschlaegeBetragsmaessig", abzuegeNachHistorie);
+			Assert.Contains("Rabatt: -10.00%", (abzugProzent ?? "").Split('|'));
 			// Die Kette auf der Seite "Historie": ihre vier Vorgänge, auch in ihrer Detailliste „Vorgänge“ (unter Mono blieb sie leer), ohne
 			// das gelöschte Angebot A-1002 (vorher stand es weiter darin).
 			Assert.Contains("Küche Holz: A-1001,AB-1001,ABO-1,R-1001", (ketten ?? "").Split('\n'));
