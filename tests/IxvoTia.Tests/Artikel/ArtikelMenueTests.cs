@@ -220,6 +220,20 @@ namespace IxvoTia.Tests.Artikel
 			.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (DataRowView)r.DataBoundItem)
 			.Select(v => string.Format(CultureInfo.InvariantCulture, "{0}|{1:0.00}", v["ArtikelPreisGruppe_FixedChoiceID"], v["Netto"])));
 
+		/// <summary>Die Bildschirmmitte des Feldes (Argument) der Artikelmaske, bei einer Spalte der Kalkulation (…Column) ihrer Zelle in der
+		/// ersten Zeile, die Seite gewählt („x y“ für xdotool); null, solange es nicht zu sehen ist.</summary>
+		private static string AmBildschirm(Form maske)
+		{
+			Control feld = Programmlauf.Argument.EndsWith("Column") ? ArtikelMasken.Feld<DataGridView>(maske, "DGVKalkulation") : ArtikelMasken.Feld<Control>(maske, Programmlauf.Argument);
+			if (feld is DataGridView)
+				ArtikelMasken.Feld<dynamic>(maske, "OkNavigatorContent").SelectedPage = ArtikelMasken.Feld<dynamic>(maske, "PagePreiskalkulation");
+			Rectangle r = feld is DataGridView raster ? raster.GetCellDisplayRectangle(raster.Columns[Programmlauf.Argument].Index, 0, true) : feld.ClientRectangle;
+			if (!maske.Visible || !feld.Visible || r.Width == 0)
+				return null;
+			Point p = Sichtbar(feld).PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+			return p.X + " " + p.Y;
+		}
+
 		/// <summary>„Abbrechen“ der Maske (seine Schaltfläche sichtbar).</summary>
 		private static string MaskeAbbrechen(Form maske)
 		{
@@ -539,6 +553,22 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal("M-1", programm.Lauf.ImFenster("ArtikelVerwaltung", Gewaehlt));
 			programm.Lauf.ImFenster("ArtikelVerwaltung", NeuMitVoreinstellungen, nurAnstossen: true);
 			Oeffnen("ArtikelDiskret", "Artikelnummer=M-2|Bezeichnung=Zweiter Menüartikel");
+			// Am Bildschirm (xdotool): EK 2, Netto 3 und Bestand „-5“ je mit Tab, am Knopf der Mehrwertsteuer 7 % übernommen; in der Kalkulation
+			// „187.5“ mit Return in „% von (EK+fester Aufschlag)“, ein Klick in die Rechnen-Zelle: Netto 3,75, gespeichert ohne Meldung (vorher
+			// „Unbehandelter Fehler“ aus DataView.OnListChanged: das Feld Brutto schrieb den gerundeten Preis 4,01 mitten in die Meldung der
+			// Preiszeile zurück, „DataTable internal index is corrupted“).
+			foreach (string[] f in new[] { new[] { "EK", "2" }, new[] { "NettoVK1", "3" }, new[] { "BestandFrei", "-5" } })
+			{
+				Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Warten("ArtikelDiskret", AmBildschirm, f[0])} click 1 sleep 0.5 key ctrl+a");
+				Vorgang.VorgangDiskretTests.Xdotool($"type --delay 60 -- {f[1]}");
+				Vorgang.VorgangDiskretTests.Xdotool("key Tab sleep 0.5");
+			}
+			Assert.Equal("MWSt", Grundeinstellung("MWSt", ZeileUebernehmen, "7 % Menü"));
+			Thread.Sleep(1000); // der Refresh der Maske kommt nach dem Übernehmen
+			Vorgang.VorgangDiskretTests.Xdotool($"mousemove {programm.Warten("ArtikelDiskret", AmBildschirm, "ProzentVonEKColumn")} click --repeat 2 --delay 80 1 sleep 1 key ctrl+a");
+			Vorgang.VorgangDiskretTests.Xdotool("type --delay 60 187.5");
+			Vorgang.VorgangDiskretTests.Xdotool($"key Return sleep 1 mousemove {programm.Warten("ArtikelDiskret", AmBildschirm, "TriggerRowCalcColumn")} click 1 sleep 1");
+			Assert.Equal("1|3.75", programm.Lauf.ImFenster("ArtikelDiskret", KalkulationZeilen));
 			Speichern("ArtikelDiskret");
 			string gewaehlt = null;
 			for (int i = 0; i < 50 && gewaehlt != "M-2"; i++, Thread.Sleep(200))

@@ -170,8 +170,22 @@ namespace IxvoTia.OfficeKit.Business
             if (e.ListChangedType == ListChangedType.Reset)
                 RebuildFilteredSource();
             else
-                OnValuesChanged();
+            {
+                // Mitten in der Meldung schreibt keine Bindung zurück: ein Feld, das den Wert gerundet zeigt (Brutto 4,0125 als 4,01), schrieb
+                // ihn sonst in die Zeile, bevor die übrigen Indizes der Tabelle die Änderung kannten („DataTable internal index is corrupted“).
+                ReportingListChange = true;
+                try
+                {
+                    OnValuesChanged();
+                }
+                finally
+                {
+                    ReportingListChange = false;
+                }
+            }
         }
+
+        private bool ReportingListChange;
 
         private void Parent_CurrentChanged(object sender, EventArgs e)
         {
@@ -403,7 +417,7 @@ namespace IxvoTia.OfficeKit.Business
                 }
                 set
                 {
-                    if (Owner == null || string.IsNullOrEmpty(ColumnName))
+                    if (Owner == null || string.IsNullOrEmpty(ColumnName) || Owner.ReportingListChange)
                         return;
                     if (object.Equals(value, ValueObject))
                         return;
