@@ -503,8 +503,6 @@ namespace IxvoTia.Wo5.GUITools
 			base.OnDataSourceChanged(e);
 			CheckColumns = AutoGenerateColumns;
 			PerserveState = false;
-			if (!OKDataSourceSet && BindingBeimSetzen != null)
-				OnDataBindingComplete(BindingBeimSetzen);
 		}
 
 		protected override void OnDataMemberChanged(EventArgs e)
@@ -999,9 +997,8 @@ namespace IxvoTia.Wo5.GUITools
     protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
 		{
 			// Mono meldet das Binden schon beim Setzen der Quelle, vor DataSourceChanged (.NET danach): der Setter meldet es nach
-			// DataSourceChanged, wenn dessen Handler (ArtikelGridHelper) schon auf OwnBindingComplete warten; über die Basis gesetzt
-			// meldet es OnDataSourceChanged, sobald DataSource die neue Quelle nennt (vorher prüfte DoOwnBinding die Spalten ohne ihre Tabelle).
-			if (OKDataSourceSet || base.DataSource != gridBS)
+			// DataSourceChanged, wenn dessen Handler (ArtikelGridHelper) schon auf OwnBindingComplete warten.
+			if (OKDataSourceSet)
 			{
 				BindingBeimSetzen = e;
 				return;

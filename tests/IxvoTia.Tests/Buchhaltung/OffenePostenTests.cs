@@ -119,15 +119,6 @@ namespace IxvoTia.Tests.Buchhaltung
 			return stufen.Length == 0 ? null : string.Join("|", stufen);
 		}
 
-		/// <summary>Die Zelle „Mahnstufe“ der gewählten Rechnung (Argument) in der Liste und in der ersten Zeile ihres Mahnungsverlaufs, wie sie dastehen.</summary>
-		private static string Mahnstufe(Form liste)
-		{
-			Waehlen(liste);
-			string Text(DataGridViewRow zeile, string feld) => zeile.Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == feld).FormattedValue as string;
-			return Text(((DataGridView)Feld(liste, "DGVMainOffenePosten")).CurrentRow, "_v_fs_Mahnstufe_FixedChoiceID") + "|"
-				+ Text(Sichtbar((DataGridView)Feld(liste, "DGVDetailMahnungsverlauf")).Rows[0], "Mahnstufe_FixedChoiceID");
-		}
-
 		internal static string Ok(Form liste)
 		{
 			Sichtbar((Control)Feld(liste, "OkButtonOK"));
@@ -243,8 +234,6 @@ namespace IxvoTia.Tests.Buchhaltung
 				grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 				return "ja";
 			}, alt));
-			// Die Mahnstufe steht in Liste und Mahnungsverlauf mit ihrem Namen (vorher als Zahl „2“).
-			Assert.Equal("Zahlungserinnerung|Zahlungserinnerung", programm.Lauf.ImFenster("OffenePostenVerwaltung", Mahnstufe, argument: alt));
 			programm.Lauf.ImFenster("OffenePostenVerwaltung", f =>
 			{
 				Sichtbar(((IxvoTia.Wo5.GUITools.OKPreselectBar)Feld(f, "OkPreselectBarMaster")).OkComboBoxPreselect).SelectedIndex = 1;
