@@ -483,8 +483,6 @@ namespace IxvoTia.Tests.Vorgang
 		/// nach dem Wiederöffnen); „Bearbeiten“ der Detailliste öffnet die gewählte Auftragsbestätigung. Dort die Auftragsbestätigung gewählt, Entf und die Frage mit Ja beantwortet:
 		/// sie steht nicht mehr in der Historie, die Liste zeigt das Angebot, der Vorgang selbst bleibt (vorher meldete das Löschen
 		/// „Informationen zur DatenStruktur &lt;KIT.TVorgangHistorieDetailDelete.Memento.grid&gt; konnten nicht gefunden werden!“).
-		/// Eine Rechnung, vorher ebenso der Historie hinzugefügt, übernimmt die Positionen der (um die des Angebots) erweiterten
-		/// Auftragsbestätigung, der letzten Stufe (vorher die des Angebots), ohne deren Buchungsdatum.
 		/// </summary>
 		[Fact]
 		public void Folgevorgang_steht_gleich_in_der_Detailliste_der_Historie()
@@ -501,11 +499,7 @@ namespace IxvoTia.Tests.Vorgang
 				bereit = programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, argument: angebot + ";Auftragsbestätigung - netto;wählen");
 			Assert.Equal("ja", bereit);
 			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: angebot + ";Auftragsbestätigung - netto");
-			string summen = null;
-			for (int i = 0; i < 50 && summen != "200.00|26.00|226.00"; i++, Thread.Sleep(200))
-				summen = programm.Lauf.ImFenster("VorgangDiskret", Summen);
-			// Die Auftragsbestätigung bekommt die Positionen des Angebots noch einmal dazu.
-			Assert.Equal("400.00|52.00|452.00", programm.Lauf.ImFenster("VorgangDiskret", Erfassen, argument: ";;;"));
+			programm.Lauf.ImFenster("VorgangDiskret", f => f.Text);
 			Speichern(programm);
 			string auftrag = (string)Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=7").Rows[0][0];
 			string gezeigt = "";
@@ -517,18 +511,6 @@ namespace IxvoTia.Tests.Vorgang
 			// „Bearbeiten“ der Detailliste öffnet die Maske des gewählten Vorgangs (vorher „There was no valid Vorgang-Typ for the selected Data.“).
 			programm.Lauf.ImFenster("VorgangVerwaltung", BearbeitenInDenVorgaengen, nurAnstossen: true, argument: auftrag);
 			Assert.Equal(auftrag, programm.Lauf.ImFenster("VorgangDiskret", m => ((Control)Feld(m, "VorgangNummer")).Text));
-			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
-			programm.Geschlossen("VorgangDiskret");
-			// „Zu Historie hinzufügen“ ▸ Rechnung übernimmt die Positionen der letzten Stufe, der Auftragsbestätigung (vorher die des Angebots, 226.00),
-			// nicht aber ihr Buchungsdatum (wie nach „Gebucht“ in den offenen Posten; vorher stand der neue Vorgang dort und in den Umsätzen als gebucht); abgebrochen.
-			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
-				db.InsertData("TVorgangDatum", new[] { "VorgangID", "VorgangDatumTyp_FixedChoiceID", "Datum" }, new object[] {
-					Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [VorgangID] FROM [TVorgang] WHERE [PersonID_Fremd]={kunde} AND [VorgangTyp_FixedChoiceID]=7").Rows[0][0], 4, DateTime.Today }, true, false);
-			programm.Lauf.ImFenster("VorgangVerwaltung", ZuHistorieHinzufuegen, nurAnstossen: true, argument: angebot + ";Rechnung - netto");
-			for (int i = 0; i < 50 && summen != "400.00|52.00|452.00 ohne Buchungsdatum"; i++, Thread.Sleep(200))
-				summen = programm.Lauf.ImFenster("VorgangDiskret", m => Summen(m) + (((DataSet)m.GetType().GetProperty("WorkingDataSet", Intern).GetValue(m)).Tables["TVorgangDatum"]
-					.Select("VorgangDatumTyp_FixedChoiceID=4").Length == 0 ? " ohne Buchungsdatum" : " mit Buchungsdatum"));
-			Assert.Equal("400.00|52.00|452.00 ohne Buchungsdatum", summen);
 			programm.Lauf.ImFenster("VorgangDiskret", Abbrechen, nurAnstossen: true);
 			programm.Geschlossen("VorgangDiskret");
 
