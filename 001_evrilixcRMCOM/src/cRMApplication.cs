@@ -106,7 +106,7 @@ namespace evrilix.cRM.COM
                     }
                     else
                     {
-                        finalizer = new Finalizer(application);
+                        finalizer = new Finalizer(temp);
                         this.application = null;
                         throw new ArgumentNullException(string.Format("Unable to find COM-Instance for evrilix Relationship Manager with process id '{0}'", processID));
                     }
