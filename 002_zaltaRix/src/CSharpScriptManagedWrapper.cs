@@ -55,6 +55,7 @@ namespace zaltaRix
 				CSharpScriptUnmanagedWrapper* nativeWrapper = _cSharpScriptUnmanagedWrapper;
 				Module1.mn(nativeWrapper);
 				Module1.delete((void*)nativeWrapper, 48u);
+				_cSharpScriptUnmanagedWrapper = null;
 			}
 		}
 	#endregion
@@ -82,16 +83,22 @@ namespace zaltaRix
 			if (_cSharpScriptUnmanagedWrapper->numberOfFunctions > 0)
 				_cSharpScript.AddDelegate(Constants.PARSER.GENERICFUNCTIONNAME, new FunctionHandler(FunctionHandlerWrapper));
 
-			_cSharpScript.ProcessScript(code, false, bIncludeDebugInformation);
+			try
+			{
+				_cSharpScript.ProcessScript(code, false, bIncludeDebugInformation);
 
-			// ForceLogging covers a single run, so it is cleared once ProcessScript returns. If
-			// ProcessScript throws, neither this reset nor the COM release below runs.
-			ResetOneTimeVariables();
-
-			// Releases every host object added through AddHostObject. After this, the script side
-			// can no longer use them through these wrappers.
-			foreach (object elemObject in _comObjects)
-				Marshal.FinalReleaseComObject(elemObject);
+				// ForceLogging covers a single run, so it is cleared once ProcessScript returns. If
+				// ProcessScript throws, this reset is skipped, but the COM release below still runs.
+				ResetOneTimeVariables();
+			}
+			finally
+			{
+				// Releases every host object added through AddHostObject. After this, the script side
+				// can no longer use them through these wrappers.
+				foreach (object elemObject in _comObjects)
+					Marshal.FinalReleaseComObject(elemObject);
+				_comObjects.Clear();
+			}
 		}
 
 		/// <summary>Aborts the script execution.</summary>
