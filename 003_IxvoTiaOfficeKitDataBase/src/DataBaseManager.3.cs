@@ -105,14 +105,12 @@ namespace IxvoTia.OfficeKit.DataBase
                 bool firstField1b = true;
                 for (int RowSetId = 0; RowSetId < RowSetsForMerge.Count; RowSetId++)
                 {
+                    firstField1a = true;
 
-                    // The row is added and accepted with no values so that it exists as Unchanged.
-                    // The original values are then written as its baseline.
-                    // CreateRowWithDesiredState adds it to the table a second time, so this call
-                    // and that Rows.Add must stay in step.
+                    // The row stays detached while the original values are written into it.
+                    // CreateRowWithDesiredState adds it to the table and accepts it, so those
+                    // values become its baseline.
                     DataRow CopyRow = MergeTable.NewRow();
-                    MergeTable.Rows.Add(CopyRow);
-                    CopyRow.AcceptChanges();
                     DataRowState DesiredState = DataRowState.Detached;
 
                     for (int RowId = 0; RowId < RowSetsForMerge[0].Count; RowId++)
@@ -173,10 +171,9 @@ namespace IxvoTia.OfficeKit.DataBase
                             DataColumn destinationColumn = MergeTable.Columns[thisFieldInfo.Ordinal];
 
                             DataColumn ToUpdateColumn = CurrentToUpdateTable.Columns[FieldPair.Value.Ordinal];
-                            // Only the very first field of the whole merge takes this path. For
-                            // that field the row's original key value goes into the merged row and
-                            // the IN list. Because firstField1a goes false after that field, later
-                            // row sets add no key to RefreshMergeTableAlias_Ids.
+                            // Only the first field of each row set takes this path. For that
+                            // field the row's original key value goes into the merged row and
+                            // the IN list.
                             if (firstField1a)
                             {
                                 var Orig = thisRow[ToUpdateColumn, DataRowVersion.Original];
@@ -186,10 +183,9 @@ namespace IxvoTia.OfficeKit.DataBase
                             else
                             {
 
-                                // CopyRow was created by NewRow and then added, so a column that
-                                // was never assigned holds DBNull, not null. This branch only runs
-                                // for a value that is really null.
-                                if (!firstColumn && CopyRow[destinationColumn] == null)
+                                // CopyRow was created by NewRow, so a column that was never
+                                // assigned holds DBNull. This branch only runs for such a column.
+                                if (!firstColumn && CopyRow.IsNull(destinationColumn))
                                 {
                                     CopyRow[destinationColumn] = thisRow[ToUpdateColumn, DataRowVersion.Original];
                                     destinationColumn.ExtendedProperties.Remove("IsSet");
@@ -229,8 +225,9 @@ namespace IxvoTia.OfficeKit.DataBase
                                 // on.
                                 if (!firstField1b && !firstColumn)
                                 {
-                                    // "IsSet" sits on the column, not on the row, so it stays set
-                                    // for later merged rows. For a later source writing the same
+                                    // "IsSet" sits on the column, not on the row; it is removed
+                                    // when each merged row's original values are written. For a
+                                    // later source writing the same
                                     // column, a differing value aborts the delegate. Rows not yet
                                     // handled are then neither compared nor removed from their
                                     // tables.
@@ -348,6 +345,8 @@ namespace IxvoTia.OfficeKit.DataBase
             // If the admin tools plugin cannot be created, the application is forced to shut down.
             if (DbAction == null)
             {
+                using (new PluginContainer<IOperationFeedback>((MarshalByRefObject)_FeedBack))
+                    _FeedBack.Finished();
                 throw new  ErrorHandler.ForceShutDownException(
                     string.Format(
                     "Datenbank AdminTools konnten nicht geladen werden.{0}" +
