@@ -178,10 +178,10 @@ namespace IxvoTia.OfficeKit.DataBase {
                     ChildTableHelper.NeedsReversedRelation.Add(NeedsReversedRelation);
                     ChildTableHelper.ParentRelationNames.Add(ParentTableDefinition.ChildRelationNames[i]);
                   });
-              if(ChildTableHelper.Parents.Count > 0) {
-                // The cycle check only runs once the child already has a parent, since a node
-                // without parents cannot close a loop through this link yet.
-                if(ChildTableHelper.IsAncestorOf(ChildTableHelper)) {
+              if(ChildTableHelper.Children.Count > 0 || ChildTableHelper == ParentTableHelper) {
+                // This link closes a loop only when a path already leads from the child down to
+                // the parent, so the check runs when the child has children or is the parent.
+                if(ChildTableHelper == ParentTableHelper || ChildTableHelper.IsAncestorOf(ParentTableHelper)) {
                   throw (new Exception("Recursive DataSet Relations!"));
                 } else {
                   // With allChoices set, the child of a OneToOne relation is flagged as a choice
@@ -279,9 +279,8 @@ namespace IxvoTia.OfficeKit.DataBase {
           // and {1} receives the main-table condition.
           Sql = string.Format(myStringBuilder.ToString(), CreateMainCondition(TH.Db.GetDbType(), (SqlConditionObject<Boolean>)TH.Definition.WhereRestriction, null), MainTableCondition);
         } else {
-          // The restriction is only appended when it is not null or FALSE and the sub-select text
-          // is not empty.
-          if(!SqlConditionObject<Boolean>.IsNullOrFALSE(TH.Definition.WhereRestriction) && !string.IsNullOrEmpty(Sql)) {
+          // The restriction is only appended when it is not null or TRUE.
+          if(!SqlConditionObject<Boolean>.IsNullOrTRUE(TH.Definition.WhereRestriction)) {
             myStringBuilder.Append(" WHERE ");
             DbAccessHelpers.RenderSqlCondition(TH.Db.GetDbType(), myStringBuilder, (SqlConditionObject<Boolean>)TH.Definition.WhereRestriction, null);
           }
