@@ -586,13 +586,21 @@ namespace IxvoTia.OfficeKit.DataBase
 
                 public bool IsAncestorOf(TreeNode Node)
                 {
-                    // Only the first parent is checked: the loop returns on its first pass, so
-                    // other parents of a node are never searched.
+                    return IsAncestorOf(Node, new Dictionary<TreeNode, object>());
+                }
+
+                private bool IsAncestorOf(TreeNode Node, Dictionary<TreeNode, object> Visited)
+                {
+                    // Every parent of a node is searched; each node is visited only once.
                     foreach (TreeNode ParentNode in Node.Parents)
                     {
                         if (ParentNode == this)
                             return true;
-                        return IsAncestorOf(ParentNode);
+                        if (Visited.ContainsKey(ParentNode))
+                            continue;
+                        Visited.Add(ParentNode, null);
+                        if (IsAncestorOf(ParentNode, Visited))
+                            return true;
                     }
                     return false;
                 }
@@ -898,18 +906,18 @@ namespace IxvoTia.OfficeKit.DataBase
 
             internal void RegisterJob()
             {
-                // ++ and -- on a volatile field are not atomic, so jobs that register or finish at
-                // the same time from several threads can miss counts.
-                JobCount++;
+                // The count is changed atomically, so jobs may register or finish from several
+                // threads at the same time.
+                System.Threading.Interlocked.Increment(ref JobCount);
             }
 
             internal void JobDestroy()
             {
-                JobCount--;
+                int Remaining = System.Threading.Interlocked.Decrement(ref JobCount);
                 // The dictionary destroys itself when the last registered job ends; a job ending
                 // without having been registered drives the count below zero and Destroy never
                 // runs.
-                if (JobCount == 0)
+                if (Remaining == 0)
                     this.Destroy();
             }
             #endregion
