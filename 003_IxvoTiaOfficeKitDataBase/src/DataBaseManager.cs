@@ -83,7 +83,7 @@ namespace IxvoTia.OfficeKit.DataBase
             int maxSyncDistance = Properties.Settings.Default.MaxSyncRelationDistance;
             if (Info is null)
                 return true;
-            var Owner = RunningRefreshServiceOwners[Thread.CurrentThread];
+            RunningRefreshServiceOwners.TryGetValue(Thread.CurrentThread, out var Owner);
             if (Owner is null)
                 return true;
             int distance = Owner.OwnershipDistance(Info);
@@ -104,7 +104,10 @@ namespace IxvoTia.OfficeKit.DataBase
         protected override List<object> GetManagementInfo()
         {
             var result = base.GetManagementInfo();
-            foreach (var th in activeRefreshServices.ToArray())
+            RefreshService[] services;
+            lock (activeRefreshServices)
+                services = activeRefreshServices.ToArray();
+            foreach (var th in services)
                 th.AddInfos(result);
 
             return result;
@@ -113,8 +116,13 @@ namespace IxvoTia.OfficeKit.DataBase
         protected override void Dispose(bool disposing)
         {
             if (disposing)
-                foreach (var th in activeRefreshServices.ToArray())
+            {
+                RefreshService[] services;
+                lock (activeRefreshServices)
+                    services = activeRefreshServices.ToArray();
+                foreach (var th in services)
                     th.Dispose();
+            }
 
             base.Dispose(disposing);
         }
@@ -393,11 +401,11 @@ namespace IxvoTia.OfficeKit.DataBase
                     sb.Append('[');
                     if (Parameters.Length > 0)
                     {
-                        sb.Append(Parameters[0].ToString());
+                        sb.Append(Parameters[0]?.ToString());
                         for (int i = 1; i < Parameters.Length; i++)
                         {
                             sb.Append(',');
-                            sb.Append(Parameters[i].ToString());
+                            sb.Append(Parameters[i]?.ToString());
                         }
                     }
                     sb.Append(']');
