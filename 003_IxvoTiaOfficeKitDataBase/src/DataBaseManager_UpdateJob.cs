@@ -61,7 +61,8 @@ namespace IxvoTia.OfficeKit.DataBase {
                                 }
                                 // Each parent is kept only once, so InfosMissing and Sort handle
                                 // each edge a single time.
-                                if (!tuis.RequiredTablesForUpdateEntries.Contains(
+                                if (parent != tuis &&
+                                    !tuis.RequiredTablesForUpdateEntries.Contains(
                                         parent)) {
                                     tuis.RequiredTablesForUpdateEntries.Add(
                                         parent);
@@ -219,11 +220,12 @@ namespace IxvoTia.OfficeKit.DataBase {
                     }
                     SortNode = null;
                     if (RequiredTablesForUpdateEntries != null) {
+                        var required = RequiredTablesForUpdateEntries.ToArray();
+                        RequiredTablesForUpdateEntries.Clear();
                         foreach (TableUpdateInfoCollection tuic in
-                            RequiredTablesForUpdateEntries) {
+                            required) {
                             tuic.Destroy();
                         }
-                        RequiredTablesForUpdateEntries.Clear();
                     }
                 }
             }
@@ -857,12 +859,16 @@ namespace IxvoTia.OfficeKit.DataBase {
 
                         // Keep database values: the row takes the current database values as its
                         // original version, and then the client values are set again as pending
-                        // changes. The row stays modified and is skipped for now, so a later
-                        // update no longer conflicts on stale original values.
+                        // changes. The row stays modified (a deleted row is deleted again) and is
+                        // skipped for now, so a later update no longer conflicts on stale original
+                        // values.
                         if (action ==
                             ConcurrencyStrategy
                                 .LastWriterLooses
                         ) {
+                            if (deleted) {
+                                e.Row.RejectChanges();
+                            }
                             var colvals =
                                 e.Row.ItemArray;
                             for (int i = 0;
@@ -886,7 +892,9 @@ namespace IxvoTia.OfficeKit.DataBase {
                             }
                             // If the client values equal the database values, the row would come
                             // out unchanged. SetModified makes sure it is still written.
-                            if (e.Row.RowState ==
+                            if (deleted) {
+                                e.Row.Delete();
+                            } else if (e.Row.RowState ==
                                 DataRowState
                                     .Unchanged) {
                                 e.Row
@@ -896,18 +904,22 @@ namespace IxvoTia.OfficeKit.DataBase {
                                 UpdateStatus
                                     .SkipCurrentRow;
                         } else {
-                            // Overwrite: the client values are written through the refetched
-                            // table, which carries the current originals, and the adapter
+                            // Overwrite: the client values (or the delete) are written through the
+                            // refetched table, which carries the current originals, and the adapter
                             // continues as if the row had succeeded.
-                            foreach (DataColumn
-                                column in
-                                dt.Columns) {
-                                DataSetHelpers.ForceSetColumnOnRow(
-                                    found, column,
-                                    e.Row[column
-                                        .ColumnName,
-                                        DataRowVersion
-                                            .Current]);
+                            if (deleted) {
+                                found.Delete();
+                            } else {
+                                foreach (DataColumn
+                                    column in
+                                    dt.Columns) {
+                                    DataSetHelpers.ForceSetColumnOnRow(
+                                        found, column,
+                                        e.Row[column
+                                            .ColumnName,
+                                            DataRowVersion
+                                                .Current]);
+                                }
                             }
                             Db.UpdateDataTable(
                                 dt, sqlStr);
