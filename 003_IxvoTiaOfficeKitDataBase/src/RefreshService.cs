@@ -326,13 +326,14 @@ namespace IxvoTia.OfficeKit.DataBase
 
 						void DoRefreshBackground(object state)
 						{
+							var OwnsDispose = true;
 							try
 							{
-								HandleRowsForRefreshImp(Db, RowsForRefresh, true, Success, DoDispose);
+								OwnsDispose = HandleRowsForRefreshImp(Db, RowsForRefresh, true, Success, DoDispose);
 							}
 							finally
 							{
-								DoDispose();
+								if (OwnsDispose) DoDispose();
 
 								// The job is destroyed through the Db transaction call only after
 								// DoDispose, balancing the RegisterJob above.
@@ -362,7 +363,8 @@ namespace IxvoTia.OfficeKit.DataBase
 
 					lock (RefreshSyncRoot)
 					{
-						if (disposed) return false;
+						// With false the caller leaves Db alone: it is released here or by the refresh task.
+						if (disposed) { DoDispose(); return false; }
 						RefreshSyncEvent.Reset();
 						if (IsBigRefreshSet)
 						{
@@ -416,6 +418,7 @@ namespace IxvoTia.OfficeKit.DataBase
 									DoRefresh(Db, Success);
 									RefreshPool = null;
 
+									RefreshSyncEvent.Set();
 									return true;
 								}
 							}
