@@ -90,7 +90,7 @@ namespace KIT.GlobalTasks.Binding
                     // When the GUI already holds the value, the whole call returns Neutral and the
                     // database branch is never reached.
                     if (object.Equals(Added,Value)) { return FlowDescision.Neutral; }
-                    if ((Value == null && !DestType.IsValueType) || DestType.IsAssignableFrom(Value.GetType()))
+                    if ((Value == null && !DestType.IsValueType) || (Value != null && DestType.IsAssignableFrom(Value.GetType())))
                     {
                         BL_DEBUG.SetValue(GUIProp, Value, null);
                     }
@@ -102,6 +102,7 @@ namespace KIT.GlobalTasks.Binding
                     {
                         Value = BL_DEBUG.GetValue(DBProp, null);
                         if (object.Equals(Added, Value)) { return FlowDescision.Neutral; }
+                        if (Value == null && DestType.IsValueType) { return FlowDescision.Neutral; }
                         if ((Value == null && !DestType.IsValueType) || DestType.IsAssignableFrom(Value.GetType()))
                         {
                             BL_DEBUG.SetValue(GUIProp, Value, null);
@@ -121,7 +122,7 @@ namespace KIT.GlobalTasks.Binding
                     object Added = BL_DEBUG.GetValue(DBProp_Write, null);
                     var DestType = DBProp_Write.PropertyType;
                     object Value = OriginalValue;
-                    if (object.Equals(Added, Value)) { return FlowDescision.Neutral; }
+                    if (object.Equals(Added, Value)) { return Status == 1 ? FlowDescision.No : FlowDescision.Neutral; }
                     if ((Value == null && !DestType.IsValueType) || (Value != null && DestType.IsAssignableFrom(Value.GetType())))
                     {
                         BL_DEBUG.SetValue(DBProp_Write, Value, null);
