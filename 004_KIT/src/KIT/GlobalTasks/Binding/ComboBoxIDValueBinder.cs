@@ -111,6 +111,7 @@ namespace KIT.GlobalTasks.Binding
         /// </summary>
         private void Initialize(BusinessClassBase.ChoiceBusinessObject ChoiceTarget, bool ValueProvided)
         {
+            if (ChoiceTarget == null) { return; }
             IPropertyAccessGetSetValue Target2Prop = this[(int)Parameters.ComboBoxSelectedIndex] as IPropertyAccessGetSetValue;
             IPropertyAccessSetValue DisplayMemberProp = this[(int) Parameters.DisplayMember] as IPropertyAccessSetValue;
             IPropertyAccessSetValue SourceTargetProp = this[(int) Parameters.SourceTarget] as IPropertyAccessSetValue;
