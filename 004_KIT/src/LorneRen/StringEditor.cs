@@ -60,8 +60,10 @@ namespace LorneRen
             {
                 ((IPropertyAccessSetValue)this[(int)Parameters.EditValue]).Value = QuestionBox.EditValue;
                 
+                QuestionBox.Dispose();
                 return FlowDescision.next;
             }
+            QuestionBox.Dispose();
             return FlowDescision.exit;
         }
     }
