@@ -70,7 +70,8 @@ namespace OfficeKit.IxvoTia.GlobalTasks
             BindingSource BS = null;
             // The cached source is reused only for an unchanged key name and a stored source;
             // detail rows never store one.
-            if (object.Equals(KeyName, this.ColName) && this.BS != null)
+            if (object.Equals(KeyName, this.ColName) && this.BS != null && this.BS == DGV.DataSource
+                && !(this.BS[DGVCVEA.RowIndex] is DetailBindingCombinationObject))
             {
                 BS = this.BS;//BS auf lokal setzen, wenn key==ColName(Param0) aktuell ist
             }
@@ -97,6 +98,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 DataColumn KeyCol = global::IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(KeyName, SourceDataTable);
                 if (KeyCol == null) { return FlowDescision.exit; }//falls keyCol nicht existiert, dann mimimi
                 // Only the first child column of each relation is compared with the key column.
+                this.DR = null;
                 foreach (DataRelation relation in SourceDataTable.ParentRelations)
                 {//falls irgendetwas schief geht im Relation-Herstellen für Key, dann MiMimi
                     if (relation.ChildColumns[0] == KeyCol)
@@ -105,7 +107,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                         break;
                     }
                 }
-                // Also fails when no relation matched and none was cached before.
+                // Fails when no relation matched.
                 if (this.DR == null) { return FlowDescision.exit; }
 
                 this.ColName = KeyName;
@@ -113,7 +115,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
             }
 
             // The display column is looked up again when missing or renamed.
-            if (DispCol == null || !object.Equals(this.DispColName, DispColName))
+            if (DispCol == null || !object.Equals(this.DispColName, DispColName) || DispCol.Table != DR.ParentTable)
             {
                 this.DispColName = null;
                 this.DispCol = DataColumnParser.FindColumn(DispColName, DR.ParentTable);
@@ -137,9 +139,12 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 // With several rows, a new shown row is created and its parent found by a select
                 // on the first key column.
                 DataR = DataTableInBindingSourceTools.CreateNewShownDataRow(BS);
-                // The key is formatted into the filter without quotes, so the select matches
-                // numeric keys such as "[Id]=42".
-                DataRow[] ParentRow = DR.ParentTable.Select(String.Format("[{0}]={1}", DR.ParentColumns[0].ColumnName, DataR[DR.ChildColumns[0]]));
+                // The key is quoted and escaped in the filter, so the select matches text keys
+                // as well as numeric keys such as "[Id]='42'".
+                object KeyValue = DataR[DR.ChildColumns[0]];
+                if (KeyValue == null || KeyValue == DBNull.Value) { return FlowDescision.exit; }
+                DataRow[] ParentRow = DR.ParentTable.Select(String.Format("[{0}]='{1}'", DR.ParentColumns[0].ColumnName,
+                    Convert.ToString(KeyValue, System.Globalization.CultureInfo.InvariantCulture).Replace("'", "''")));
                 if (ParentRow.Length == 0) { return FlowDescision.exit; }//falls die fremdschlüsselsuche fehl läuft, dann mimimi
                 // The edited value goes into the parent table, so every child row that shares this
                 // parent shows the change.
