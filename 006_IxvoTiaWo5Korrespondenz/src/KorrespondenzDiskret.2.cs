@@ -163,14 +163,14 @@ namespace IxvoTia.Wo5.Korrespondenz
             var table = this.WorkingDataSet.Tables[0];
             var Row0 = table.Rows[0];
 
-            // These lookups throw if the source table lacks any of these five mapped columns, even
-            // though the switch below treats every column as optional.
-            var PersonCol = SCC["Person"];
-            var AnredeCol = SCC["Anrede"];
+            // These lookups yield null if the source table lacks any of these five mapped columns,
+            // matching the switch below, which treats every column as optional.
+            var PersonCol = SCC.ContainsKey("Person") ? SCC["Person"] : null;
+            var AnredeCol = SCC.ContainsKey("Anrede") ? SCC["Anrede"] : null;
 
-            var TitelCol = SCC["Titel"];
-            var NachnameCol = SCC["Nachname"];
-            var REAGCol = SCC["Anrede in Korrespondenz"];
+            var TitelCol = SCC.ContainsKey("Titel") ? SCC["Titel"] : null;
+            var NachnameCol = SCC.ContainsKey("Nachname") ? SCC["Nachname"] : null;
+            var REAGCol = SCC.ContainsKey("Anrede in Korrespondenz") ? SCC["Anrede in Korrespondenz"] : null;
 
 
             Dictionary<string, DataColumn> CC = DataColumnParser.GetMappingDictionary(table);
