@@ -230,6 +230,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     TypeOfWorkingDataSet = WorkingDataSetType.Neu;
                     break;
                 case "SendAsEMail":
+                case "SendAsFax":
                 case "Print":
                 case "PrintAsPDF":
                 case "Bearbeiten":
