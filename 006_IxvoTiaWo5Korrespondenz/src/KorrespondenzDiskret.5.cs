@@ -160,11 +160,11 @@ namespace IxvoTia.Wo5.Korrespondenz
                     }
                 return;
                 }
-            // For any config other than Fax or EMail, the Tag stays null. The cast in
-            // CmdPrint_Execute would then throw.
+            // Any config other than EMail is sent as a fax, matching the address check above.
             switch (ConfigIdF)
                 {
                 case "Fax":
+                default:
                     KCMI.Tag = CallType_PrintSend.KorrespondenzDiskret_PrintSendFax;
                     break;
                 case "EMail":
