@@ -619,7 +619,8 @@ namespace IxvoTia.Wo5.Korrespondenz
       /// </summary>
       void BtnSignatur_Click(object sender, EventArgs e)
       {
-         OKRB WarkingRtb = new OKRB();
+         using (OKRB WarkingRtb = new OKRB())
+         {
          string newSignatur = string.Empty;
 
          Local_CallType cMode = Local_CallType.EigeneDaten;
@@ -668,6 +669,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                } // Current FK
             } // row.count>0
          } // table not empty        
+         } // using WarkingRtb
       } // BtnSignatur_Click
 
 
