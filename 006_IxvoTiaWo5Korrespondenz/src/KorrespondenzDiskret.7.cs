@@ -297,6 +297,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 // In every branch the editor is overwritten with the merged result. If no branch
                 // applies, the empty scratch box is assigned.
                 Editor.Rtf = TmpRTF1.Rtf;
+                TmpRTF1.Dispose();
+                TmpRTF2.Dispose();
                 // Wie beim Standardbrief: Monos RTF-Feld meldet einen gesetzten Rtf-Text nicht als Änderung, der Text geht
                 // ausdrücklich in seine Bindung (sonst speicherte die Maske nur den Betreff).
                 foreach (System.Windows.Forms.Binding EditorBinding in Editor.DataBindings)
@@ -369,6 +371,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 // The editor is assigned once with the merged RTF. If no option matches, it is
                 // assigned an empty box.
                 Editor.Rtf = TmpRTF1.Rtf;
+                TmpRTF1.Dispose();
+                TmpRTF2.Dispose();
                 // Monos RTF-Feld meldet einen gesetzten Rtf-Text nicht als Änderung: der Text geht ausdrücklich in seine
                 // Bindung (sonst stellt die nächste Aktualisierung der Bindungen den alten Text wieder her).
                 foreach (System.Windows.Forms.Binding EditorBinding in Editor.DataBindings)
