@@ -131,8 +131,8 @@ namespace IxvoTia.Wo5.Korrespondenz
 				return;
 			}
 			DataTable AttachedDataTable = DataTableInBindingSourceTools.GetAttachedDataTable(this.AttachmentSource);
-			// The limit counts all rows of the table, including rows already marked deleted.
-			if (AttachedDataTable.Rows.Count >= 10)
+			// The limit counts the current rows of the table; rows already marked deleted are not counted.
+			if (AttachedDataTable.Select(null, null, DataViewRowState.CurrentRows).Length >= 10)
 			{
 				MessageBox.Show("Es können nur maximal 10 Anhänge hinzugefügt werden!", "office freund", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return;
@@ -181,7 +181,16 @@ namespace IxvoTia.Wo5.Korrespondenz
 			}
 			// All buttons are rebuilt from the binding source on every call, so this must run
 			// after each add or delete to keep the panel in step.
+			Control[] oldControls = new Control[this.Anhaenge.Controls.Count];
+			this.Anhaenge.Controls.CopyTo(oldControls, 0);
 			this.Anhaenge.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				if (oldControl != this.AttachmentButtonTemplate)
+				{
+					oldControl.Dispose();
+				}
+			}
 			DataTable AttachedDataTable = DataTableInBindingSourceTools.GetAttachedDataTable(this.AttachmentSource);
 			DataColumn dataColumn = DataColumnParser.FindColumn("Beschreibung", AttachedDataTable);
 			DataColumn dataColumn2 = DataColumnParser.FindColumn("Content", AttachedDataTable);
