@@ -90,7 +90,8 @@ namespace IxvoTia.Wo5.Korrespondenz
       }
       else if (string.Equals(menuItem.Text, AttachmentItemSaveAs.Text))
       {
-        byte[] content = (byte[])row[DataColumnParser.FindColumn("Content", row.Table)];
+        byte[] content = row[DataColumnParser.FindColumn("Content", row.Table)] as byte[]
+          ?? GetAttachment(row[DataColumnParser.FindColumn("StorageLocation", row.Table)].ToString());
         using (SaveFileDialog dlg = new SaveFileDialog())
         {
           dlg.FileName = control.Text;
@@ -123,7 +124,8 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         // den Attachment aus der Datenbank erzeugen
         string tempFilePath = Path.Combine(path, control.Text);
-        byte[] content = (byte[])row[DataColumnParser.FindColumn("Content", row.Table)];
+        byte[] content = row[DataColumnParser.FindColumn("Content", row.Table)] as byte[]
+          ?? GetAttachment(row[DataColumnParser.FindColumn("StorageLocation", row.Table)].ToString());
         string execFilePath = null;
         using (var attachmentFilePathSession = FileAccessRightsSession<AccessInfo<OpenAttachmentTempDirRights>>.New<NoImpersonation>(tempFilePath, true, true))
         {
@@ -359,7 +361,7 @@ namespace IxvoTia.Wo5.Korrespondenz
           $"Der Pfad zum Ordner zur Speicherung von Email Anhängen ist zu lang. " +
           $"Der Pfad darf maximal {255 - (storeNameFormat.Length - 3)} Zeichen lang sein!");
       }
-      name = name.Substring(0, Math.Min(maxNameLen, name.Length));
+      name = name.Substring(0, Math.Min(maxNameLen - 2, name.Length));
       const int maxSuffix = 99;
       string storePath;
       // Tries index 00, 01, … until a free file name is found; the first free one wins, so
