@@ -216,8 +216,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 if (ActualAttachedRow != -1)
                 {
                     string KorrTxt = IDH.GetStr(this.Col_TextVorlagen.ColumnName, ActualAttachedRowView.Row);
-                    // An empty template text leaves the previous preview in place. Only a missing
-                    // row, handled in the else branch below, clears it.
+                    // An empty template text clears the preview, as a missing row does in the
+                    // else branch below.
                     if (!string.IsNullOrEmpty(KorrTxt))
                     {
                             // A temporary box turns the stored text, set through RtfExt, into
@@ -228,6 +228,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                             RTFHelper.RtfExt = KorrTxt;
                                 this.RtfDetailKorrespondenz.Rtf = RTFHelper.Rtf;
                         }
+                    }
+                    else
+                    {
+                        this.RtfDetailKorrespondenz.Rtf = string.Empty;
                     }
                 }
                 else
@@ -306,8 +310,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                             Int32 Temp = IDH.GetInt(this.Col_PNr.ColumnName, ActualAttachedRowView.Row);
                         // With PNr at zero or below, no option lines are built, and sB is not
-                        // finished or assigned. The short-letter box then keeps whatever content
-                        // it had before.
+                        // finished or assigned. The short-letter box is then cleared.
                         if (Temp > 0)
                         {
                             sBTemp.Remove(0, sBTemp.Length);
@@ -433,6 +436,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                                 IDH.EndDoc(sB);
 
                                 this.RtfDetailKurzBrief.Rtf = sB.ToString();
+                    }
+                    else
+                    {
+                        this.RtfDetailKurzBrief.Rtf = string.Empty;
                     }
                 }
                 else
