@@ -418,6 +418,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     {
                         // A false result cancels the close and is handled as an update conflict in
                         // the finally block.
+                        wasSaved = false;
                         wasSaved = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet);
                         e.Cancel = !wasSaved;
                         if (WorkingDataSet.Tables.Count > 0 && WorkingDataSet.Tables[0].Rows.Count > 0)
@@ -431,9 +432,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
                 finally
                 {
-                    // Also runs when UpdateDataSet throws after wasSaved has been set to false.
-                    // When the update throws before that, wasSaved is still true, so no conflict
-                    // handling takes place.
+                    // Also runs when UpdateDataSet throws; wasSaved has been set to false before
+                    // the call, so conflict handling takes place.
                     if (!wasSaved)
                     {
                         IxvoTia.Wo5.GUITools.GUIHelpers.KonkurrenzSimpleHandling(this);
@@ -454,8 +454,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
 
                 // Reports the primary key of the first main row to the caller on every completed
-                // close, including Cancel and saves with no changes.
-                if (NewKorrespondenzTextVorlagenID_Callback != null && WorkingDataSet != null && WorkingDataSet.Tables[0].Rows.Count > 0)
+                // close with OK, including saves with no changes.
+                if (this.DialogResult == System.Windows.Forms.DialogResult.OK && NewKorrespondenzTextVorlagenID_Callback != null && WorkingDataSet != null && WorkingDataSet.Tables[0].Rows.Count > 0)
                     NewKorrespondenzTextVorlagenID_Callback.SendMessage(new TypedTableTypedKey<TKorrespondenzTextVorlagen, int>((int)WorkingDataSet.Tables[0].Rows[0][WorkingDataSet.Tables[0].PrimaryKey[0]]));
             }
         }
