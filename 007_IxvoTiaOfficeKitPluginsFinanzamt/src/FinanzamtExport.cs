@@ -270,8 +270,12 @@ namespace IxvoTia.OfficeKit.Plugins.Finanzamt
                         {
                             // Passing false adds no base folder entry, so index.xml, the DTD and
                             // the CSVs sit at the root of the zip. If the dialog is cancelled, no
-                            // zip is written, but the success message below is still shown.
+                            // zip is written and the form stays open.
                             System.IO.Compression.ZipFile.CreateFromDirectory(sessionIdea.TempPath, sfd.FileName, System.IO.Compression.CompressionLevel.Optimal, false);
+                        }
+                        else
+                        {
+                            return;
                         }
                     }
                 }
