@@ -269,8 +269,9 @@ namespace IxvoTia.Wo5.Email
                 // OAuth2 always connects on port 587 with StartTls and ignores the port and SSL
                 // flag in the settings.
                 await client.ConnectAsync(smtp.SmtpServer, 587, SecureSocketOptions.StartTls);
-                // The user name for SASL is taken from the token's account, not from SmtpUser.
-                var oauth2 = new SaslMechanismOAuth2(auth.Account.Username, auth.AccessToken);
+                // The user name for SASL is taken from the token's account, or from SmtpUser when
+                // the token has no account.
+                var oauth2 = new SaslMechanismOAuth2(auth.Account?.Username ?? smtp.SmtpUser, auth.AccessToken);
 
                 await client.AuthenticateAsync(oauth2);
             }
@@ -390,15 +391,16 @@ namespace IxvoTia.Wo5.Email
                 {
                     feedback.Doing("Email: Verbindung aufbauen...");
 
-                    // This path calls Connect directly and skips ConnectAndAuthenticateAsync, so
-                    // OAuth2 settings are not handled here.
-                    if (!client.Connect(feedback, smtp, out string status, throwExceptions: throwExceptions))
+                    // This path connects through ConnectAndAuthenticateAsync, so OAuth2 settings
+                    // are handled here as well.
+                    var connected = await client.ConnectAndAuthenticateAsync(feedback, smtp, throwExceptions);
+                    if (!connected.Item1)
                     {
                         return false;
                     }
 
                     feedback.Doing("Email: anmelden...");
-                    if (smtp.SmtpPassword != null) // <= Sonderfall: Server stellt keine Authentifizierung bereit.
+                    if (smtp.SmtpPassword != null && !client.IsAuthenticated) // <= Sonderfall: Server stellt keine Authentifizierung bereit.
                     {
                         client.Authenticate(smtp.SmtpUser, GetPWD(smtp.SmtpPassword));
                     }
@@ -434,8 +436,7 @@ namespace IxvoTia.Wo5.Email
 
         internal static bool SendEmailWithDotNet(this SmtpSettings smtp, MailMessage Message, int tries = 3, bool throwExceptions = true)
         {
-            System.Net.Mail.SmtpClient sc;
-            sc = new System.Net.Mail.SmtpClient(smtp.SmtpServer, smtp.iSmtpPort);
+            using var sc = new System.Net.Mail.SmtpClient(smtp.SmtpServer, smtp.iSmtpPort);
             sc.EnableSsl = smtp.bSmtpSSL;
 
             if (smtp.SmtpPassword != null) // <= Sonderfall: Server stellt keine Authentifizierung bereit.
@@ -522,8 +523,8 @@ namespace IxvoTia.Wo5.Email
         #region PopBeforeSMTP
         private static bool PopBeforeSMTP(string server, int PopPort, string userName, string password, bool SSL)
         {
-            // The POP login only sends USER, PASS and QUIT. Server replies are never read, so a
-            // rejected password still returns true. False comes only from SSL or stream failures.
+            // The POP login sends USER, PASS and QUIT. The greeting and the replies to USER and
+            // PASS must start with +OK, otherwise false is returned, as for SSL or stream failures.
             using (TcpClient client = new TcpClient(server, PopPort))
             {
                 using (Stream networkStream = client.GetStream())
@@ -598,9 +599,26 @@ namespace IxvoTia.Wo5.Email
 
         private static void SendUserPassQuit(Stream stream, string uN, string pd)
         {
+            ExpectOkResponse(stream);
             SendCommand(stream, "USER", uN);
+            ExpectOkResponse(stream);
             SendCommand(stream, "PASS", pd);
+            ExpectOkResponse(stream);
             SendCommand(stream, "QUIT", string.Empty);
+        }
+
+        private static void ExpectOkResponse(Stream stream)
+        {
+            var line = new System.Text.StringBuilder();
+            int b;
+            while ((b = stream.ReadByte()) != -1 && b != '\n')
+            {
+                line.Append((char)b);
+            }
+            if (!line.ToString().StartsWith("+OK", StringComparison.Ordinal))
+            {
+                throw new IOException($"POP3: {line.ToString().TrimEnd()}");
+            }
         }
 
         private static void SendCommand(Stream stream, string command, string parameter)
