@@ -70,8 +70,9 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
                     if ((float)countReAccessed / (float)countNewCreation < LL20Helpers.MinReaccessFactorCaching)
                     {//** caching not efficient enough
                         efficientAccess = get;
-                        // Entries cleared here are not disposed, even with disposeItems set.
-                        _cache.Clear();
+                        // With disposeItems set the entries are kept, so that Dispose still disposes them.
+                        if (!disposeItems)
+                            _cache.Clear();
                     }
                 }
             }
