@@ -30,10 +30,11 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
                 TextResult = GetReportTextImpl(Report, ref enc);
                 if (ReportVariables.HasEncodingErrors(TextResult))
                 {
-                    // This exception is built but not thrown, so text with encoding errors from
-                    // the first read is still returned.
+                    // Text with encoding errors from the first read raises this exception, so the
+                    // fallback reads below are tried.
                     InvalidDataException ex = new InvalidDataException(TextResult);
                     ex.Data["Encoding"] = enc;
+                    throw ex;
                 }
             }
             catch (Exception ex)
