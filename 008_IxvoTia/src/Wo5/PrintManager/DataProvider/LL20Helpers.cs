@@ -272,7 +272,7 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
             return new EfficiencyCache<byte[], Bitmap>(CreateImageFromBytes, disposeItems: true);
         }
         /// <summary>
-        /// A single shared 1x1 bitmap stands in for empty or undecodable image data.
+        /// A shared 1x1 bitmap, copied for each use, stands in for empty or undecodable image data.
         /// </summary>
         private static Bitmap EmptyBitmap = new Bitmap(1, 1);
         private static Bitmap CreateImageFromBytes(byte[] input)
@@ -293,7 +293,7 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
             }
             if (result == null)
             {
-                result = EmptyBitmap;
+                result = (Bitmap)EmptyBitmap.Clone();
             }
             return result;
         }
