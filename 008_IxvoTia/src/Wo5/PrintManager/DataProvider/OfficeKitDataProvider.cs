@@ -205,7 +205,7 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
 
             public TranslateRequest(DataColumn DataColumn)
             {
-                this.name = DataColumn.ColumnName;
+                this.name = string.Format("[{0}].[{1}]", DataColumn.Table.TableName, DataColumn.ColumnName);
                 this.source = Source.KIT;
                 this.dataColumn = DataColumn;
             }
@@ -445,7 +445,7 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
         /// </summary>
         private IEnumerable<KeyValuePair<TranslateRequest, LLColumnInfo>> GetColumnMappingCacheItems(TranslateRequest request, LLColumnInfo ColumnInfo)
         {
-            yield return new KeyValuePair<TranslateRequest, LLColumnInfo>(new TranslateRequest(ColumnInfo.KITColumnName, TranslateRequest.Source.KIT), ColumnInfo);
+            yield return new KeyValuePair<TranslateRequest, LLColumnInfo>(new TranslateRequest(request.name, request.source), ColumnInfo);
             if (ColumnInfo.LLColumns != null)
                 foreach (var llColumn in ColumnInfo.LLColumns)
                     if (llColumn.ColumnName != ColumnInfo.KITColumnName)
