@@ -171,7 +171,7 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
                     return "null";
                 case LlExpressionPart.Number:
                     if (arguments[0] != null)
-                        return arguments[0].ToString();
+                        return Convert.ToString(arguments[0], System.Globalization.CultureInfo.InvariantCulture);
                     return "null";
                 case LlExpressionPart.Date:
                     if (arguments[0] != null)
@@ -230,9 +230,9 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
                         case "ENDSWITH":
                             return string.Format("({0} LIKE '%{1}')", arguments[0], EscapeArgumentForRowFilter(arguments[1].ToString()));
                         case "CONTAINS":
-                            // The value is placed without added wildcards, so the pattern only
-                            // matches what the argument itself contains.
-                            return string.Format("({0} LIKE '{1}')", arguments[0], EscapeArgumentForRowFilter(arguments[1].ToString()));
+                            // The value is wrapped in wildcards, so the pattern matches text that
+                            // contains the argument anywhere.
+                            return string.Format("({0} LIKE '%{1}%')", arguments[0], EscapeArgumentForRowFilter(arguments[1].ToString()));
                         case "MID$":
                             {
                                 // The report offset starts at zero and SUBSTRING at one, so offset
@@ -244,19 +244,19 @@ namespace IxvoTia.Wo5.PrintManager.DataProvider
                                 if (argumentCount == 3)
                                     return string.Format("(SUBSTRING({0},{1},{2}))", arguments[0], off + 1, arguments[2]);
 
-                                return string.Empty;
+                                return null;
                             }
                         case "LEFT$":
                             return string.Format("(SUBSTRING({0},1,{1}))", arguments[0], arguments[1]);
                         case "LEN":
                             return string.Format("(LEN({0}))", arguments[0]);
                         case "EMPTY":
-                            // With one argument only an empty string counts; with more, text of
-                            // only blanks also counts as empty.
+                            // With one argument only an empty string counts; with more, the second
+                            // argument decides whether text of only blanks also counts as empty.
                             if (argumentCount == 1)
                                 return string.Format("(LEN({0})=0)", arguments[0]);
                             else
-                                return string.Format("(LEN(TRIM({0}))=0)", arguments[0]);
+                                return string.Format("(IIF({1},LEN(TRIM({0}))=0,LEN({0})=0))", arguments[0], arguments[1]);
                         case "ATRIM$":
                             return string.Format("(TRIM({0}))", arguments[0]);
                         case "COND":
