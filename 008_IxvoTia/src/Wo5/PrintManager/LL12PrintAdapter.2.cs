@@ -105,7 +105,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                 // name from the Firma, Vorname and Nachname fields
                                                 // of the Fremddaten record. Atrim$ removes the
                                                 // surrounding blanks.
-                                                string ps = String.Format("Atrim$({0}.Firma + If (IsNullOrEmpty ('{0}.Firma'), '', ', ') + {0}.Vorname + ' ' + {0}.Nachname)", "Dokument.Fremddaten");
+                                                string ps = String.Format("Atrim$({0}.Firma + If (IsNullOrEmpty ({0}.Firma), '', ', ') + {0}.Vorname + ' ' + {0}.Nachname)", "Dokument.Fremddaten");
                                                 LL.Core.LlSetDefaultProjectParameter("LL.FAX.RecipName", ps, LlProjectParameterFlag.LlTypeChar);
                                                 ps = String.Format("{0}.Fax", "Dokument.Fremddaten");
                                                 LL.Core.LlSetDefaultProjectParameter("LL.FAX.RecipNumber", ps, LlProjectParameterFlag.LlTypeChar);
@@ -199,7 +199,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                 object fd;
                                                 if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Fremddaten", out fd))
                                                 {
-                                                    string ps = String.Format("Atrim$({0}.Firma + If (IsNullOrEmpty ('{0}.Firma'), '', ', ') + {0}.Vorname + ' ' + {0}.Nachname)", "Dokument.Fremddaten");
+                                                    string ps = String.Format("Atrim$({0}.Firma + If (IsNullOrEmpty ({0}.Firma), '', ', ') + {0}.Vorname + ' ' + {0}.Nachname)", "Dokument.Fremddaten");
                                                     LL.Core.LlSetDefaultProjectParameter("LL.FAX.RecipName", ps, LlProjectParameterFlag.LlTypeChar);
                                                     ps = String.Format("{0}.Fax", "Dokument.Fremddaten");
                                                     LL.Core.LlSetDefaultProjectParameter("LL.FAX.RecipNumber", ps, LlProjectParameterFlag.LlTypeChar);
