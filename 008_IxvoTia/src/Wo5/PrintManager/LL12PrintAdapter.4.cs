@@ -384,6 +384,7 @@ namespace IxvoTia.Wo5.PrintManager
                 }
                 catch (Exception ex) {
                     MessageBox.Show(ex.Message, "Wasserzeichen Berechnungs-Fehler");
+                    font?.Dispose();
                     return;
                 }
 
@@ -391,13 +392,14 @@ namespace IxvoTia.Wo5.PrintManager
                     using (var brush = new SolidBrush(FontColor)) {
                         if (Outlining) {
                             float penWidth = Math.Max(1, (((float)(textsize.Height) * OutlineWidthInPercentOfHeight) / 100));
-                            StringFormat currentsf = new StringFormat();
-                            currentsf.Alignment = StringAlignment.Center;
-                            currentsf.LineAlignment = StringAlignment.Center;
-                            System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
-                            gp.AddString(Text, font.FontFamily, (int)font.Style, font.Size, rect, currentsf);
-                            using (var outlinePen = new Pen(brush, penWidth)) {
-                                e.Graphics.DrawPath(outlinePen, gp);
+                            using (StringFormat currentsf = new StringFormat())
+                            using (System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath()) {
+                                currentsf.Alignment = StringAlignment.Center;
+                                currentsf.LineAlignment = StringAlignment.Center;
+                                gp.AddString(Text, font.FontFamily, (int)font.Style, font.Size, rect, currentsf);
+                                using (var outlinePen = new Pen(brush, penWidth)) {
+                                    e.Graphics.DrawPath(outlinePen, gp);
+                                }
                             }
                         }
                         else {
@@ -407,6 +409,9 @@ namespace IxvoTia.Wo5.PrintManager
                 }
                 catch (Exception ex) {
                     MessageBox.Show(ex.Message, "Wasserzeichen Darstellungsfehler");
+                }
+                finally {
+                    font.Dispose();
                 }
 
             }
@@ -437,7 +442,7 @@ namespace IxvoTia.Wo5.PrintManager
                     case 5:
                         str = p[4];
                         float OutlineWidthInPercentOfHeightFloat;
-                        if (str != null && float.TryParse(str, out OutlineWidthInPercentOfHeightFloat))
+                        if (str != null && float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out OutlineWidthInPercentOfHeightFloat))
                             OutlineWidthInPercentOfHeight = OutlineWidthInPercentOfHeightFloat;
                         goto case 4;
                     case 4:
@@ -456,7 +461,7 @@ namespace IxvoTia.Wo5.PrintManager
                     case 2:
                         str = p[1];
                         float F;
-                        if (str != null && float.TryParse(str, out F))
+                        if (str != null && float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out F))
                             FontSize = F;
                         goto case 1;
 
@@ -536,7 +541,7 @@ namespace IxvoTia.Wo5.PrintManager
                 switch (Result) {
                     case DialogResult.OK:
                     case DialogResult.Yes:
-                        e.Parameters = GetFromWatermarkParameters(e.Name, dlg.Font.FontFamily, dlg.Font.Size, dlg.Font.Style, true, 2, dlg.Color);
+                        e.Parameters = GetFromWatermarkParameters(e.Name, dlg.Font.FontFamily, dlg.Font.Size, dlg.Font.Style, Outlining, OutlineWidthInPercentOfHeight, dlg.Color);
                         break;
                     default: break;
                 }
