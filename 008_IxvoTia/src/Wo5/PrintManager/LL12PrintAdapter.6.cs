@@ -209,7 +209,7 @@ namespace IxvoTia.Wo5.PrintManager
 	{
 		public int LabelsPerPage = -1;
 		public int LabelsPerCopy = -1;
-		public int NextOffset;
+		public int NextOffset = -1;
 		public int NumberOfActualCopy = -1;
 		public Boolean ShowOffsetDialogEachTime = true;
 
