@@ -242,7 +242,7 @@ namespace IxvoTia.Wo5.PrintManager
                                 case VarName_LogoBreite:
                                     {
                                         float Newest;
-                                        if (!float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out Newest))
+                                        if (float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out Newest))
                                         {
                                             int NewestAsInt = (int)Math.Round(Newest);
                                             if (LogoSetup.LogoBreiteInfo == null)
@@ -269,7 +269,7 @@ namespace IxvoTia.Wo5.PrintManager
                                 case VarName_LogoHoehe: // Höhe
                                     {
                                         float Newest;
-                                        if (!float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out Newest))
+                                        if (float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out Newest))
                                         {
                                             int NewestAsInt = (int)Math.Round(Newest);
                                             if (LogoSetup.LogoHoeheInfo == null)
@@ -427,7 +427,7 @@ namespace IxvoTia.Wo5.PrintManager
                                         break;
                                 case "Logo_Breite":
                                     float LogoBreite;
-                                    if (!float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out LogoBreite))
+                                    if (float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out LogoBreite))
                                     {
                                         int LogoBreiteasInt = (int)Math.Round(LogoBreite);
                                         if (LogoSetup.LogoBreiteInfo == null)
@@ -453,7 +453,7 @@ namespace IxvoTia.Wo5.PrintManager
                                 case "Logo_Höhe": // Höhe
                                     {
                                         float LogoHoehe;
-                                        if (!float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out LogoHoehe))
+                                        if (float.TryParse(OldVI.Formula.Trim(), NumberStyles.Any, NumberFormatInfo.InvariantInfo, out LogoHoehe))
                                         {
                                             int LogoHoehenAsInt = (int)Math.Round(LogoHoehe);
                                             if (LogoSetup.LogoHoeheInfo == null)
