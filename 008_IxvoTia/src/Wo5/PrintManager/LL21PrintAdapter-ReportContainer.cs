@@ -41,8 +41,8 @@ namespace IxvoTia.Wo5.PrintManager
                     // zero value is also replaced.
                     case "0:0:0":
                         Page.LogoAutomaticSize = LogoAutomaticSize;
-                        Page.LogoOben = LogoOben;
-                        Page.LogoRechts = LogoRechts;
+                        Page.LogoOben = Page.LogoOben;
+                        Page.LogoRechts = Page.LogoRechts;
                         // Unlike the lines below, this tests for non-zero first, but it has the
                         // same effect: the page value is kept unless it is 0.
                         Page.AbsBreite = Page.AbsBreite != 0 ? Page.AbsBreite : AbsBreite;
