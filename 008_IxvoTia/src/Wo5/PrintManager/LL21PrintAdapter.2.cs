@@ -289,7 +289,7 @@ namespace IxvoTia.Wo5.PrintManager
                                         {
                                             try
                                             {
-                                                Wo5.PrintManager.Properties.Settings.Default.PDFSaveLocation = System.IO.Path.GetDirectoryName(sfd.FileName);
+                                                Wo5.PrintManager.Properties.Settings.Default.XLSSaveLocation = System.IO.Path.GetDirectoryName(sfd.FileName);
                                                 // The settings are saved on a pool thread so the
                                                 // dialog is not held up. If the work item cannot be
                                                 // queued, they are saved on this thread instead.
@@ -715,9 +715,9 @@ namespace IxvoTia.Wo5.PrintManager
                     {
                         if (outline)
                         {
-                            // The pen width is the text height plus the outline percentage of the
-                            // factor, never less than 1.
-                            float fPenSize = Math.Max(1F, sz.Height + (float)factor * dOutlinePercent / 100.0f);
+                            // The pen width is the outline percentage of the scaled text height,
+                            // never less than 1.
+                            float fPenSize = Math.Max(1F, sz.Height * (float)factor * dOutlinePercent / 100.0f);
                             System.Drawing.StringFormat _Format = new System.Drawing.StringFormat();
                             _Format.Alignment = StringAlignment.Center;
                             _Format.LineAlignment = StringAlignment.Center;
@@ -727,6 +727,8 @@ namespace IxvoTia.Wo5.PrintManager
                             {
                                 e.Graphics.DrawPath(p, gp);
                             }
+                            gp.Dispose();
+                            _Format.Dispose();
                         }
                         else
                         {
@@ -737,6 +739,10 @@ namespace IxvoTia.Wo5.PrintManager
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message, "Wasserzeichen Darstellungsfehler");
+                }
+                finally
+                {
+                    wmFont.Dispose();
                 }
             }
         }
