@@ -621,13 +621,13 @@ namespace IxvoTia.Wo5.PrintManager
 
                 storedRCp = null;
 
-                // The write is lazy, so this polls until reading back the user pack gives a result
+                // The write is lazy, so this polls until reading back the written pack gives a result
                 // equal to the pack just written. The arguments are 10 and 500, as the helper
-                // expects them. With the factory override, the read-back still compares against
-                // the user pack.
+                // expects them. With the factory override, the read-back compares against
+                // the factory pack.
                 DbAccessHelpers.MainDbWaitLazyWrite(10, () =>
                 {
-                    storedRCp = GetReports()[0];
+                    storedRCp = GetReports()[overrideFactorySettings ? 1 : 0];
                     return RCP.Equals(storedRCp);
                 }, 500);
             }
@@ -931,7 +931,7 @@ namespace IxvoTia.Wo5.PrintManager
 
                 Report.SerializeToDbConfig(BerichtsName, DbConfigLevel.Factory, typeof(LL21PrintAdapter).Assembly.GetName(), false);
 
-                DbAccessHelpers.MainDbWaitLazyWrite(() => Memento.Deserializer.FromDbConfigs(null, BerichtsName, DbConfigLevel.Factory, typeof(LL21PrintAdapter).Assembly.GetName()).Equals(Report), 500);
+                DbAccessHelpers.MainDbWaitLazyWrite(() => object.Equals(Memento.Deserializer.FromDbConfigs(null, BerichtsName, DbConfigLevel.Factory, typeof(LL21PrintAdapter).Assembly.GetName()), Report), 500);
             }
             finally
             {
