@@ -430,7 +430,8 @@ namespace IxvoTia.Wo5.PrintManager
 				{
 					GetDefaultSettings();
 				}
-				using (PrintSetupDialog printSetupDialog = new PrintSetupDialog(new PrintSetupLogic(this), null))
+				using (PrintSetupLogic printSetupLogic = new PrintSetupLogic(this))
+				using (PrintSetupDialog printSetupDialog = new PrintSetupDialog(printSetupLogic, null))
 				{
 					switch (printSetupDialog.ShowDialogWithShortCut(this))
 					{
