@@ -125,10 +125,10 @@ namespace IxvoTia.Wo5.PrintManager
                                 break;
 
                             case TaskStatus.Canceled:
-                                // The following assignment overwrites this, so a canceled task is
-                                // still stored, and reading it throws.
+                                // A canceled task is dropped and any earlier pending task is
+                                // cleared, so reading does not throw.
                                 _PrinterSettingsLazy = null;
-                                break;
+                                return;
                         }
                     }
 
@@ -152,7 +152,7 @@ namespace IxvoTia.Wo5.PrintManager
                                 value.Start();
                                 break;
 
-                            // Unlike PrinterSettingsLazy, a canceled task is dropped here and any
+                            // As in PrinterSettingsLazy, a canceled task is dropped here and any
                             // earlier pending task is cleared.
                             case TaskStatus.Canceled: _PrinterSettingsFirstLazy = null; return;
                         }
