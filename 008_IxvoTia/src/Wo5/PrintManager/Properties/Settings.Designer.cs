@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.PrintManager.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("string.empty")]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
         [global::System.Configuration.SettingsDescription("speicher den letzten PDF Speicherpfad")]
         public string PDFSaveLocation {
             get {
@@ -28,7 +28,7 @@ namespace IxvoTia.Wo5.PrintManager.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("string.empty")]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string XLSSaveLocation {
             get {
                 return ((string)(this["XLSSaveLocation"]));
