@@ -319,7 +319,7 @@ namespace IxvoTia.Wo5.PrintManager
             this.Report = Report;
 
             Text = "Einstellungen für den Druckbericht: " + this.Report.DisplayName;
-            System.Drawing.Text.InstalledFontCollection InstalledFontsRetriver = new System.Drawing.Text.InstalledFontCollection();
+            using System.Drawing.Text.InstalledFontCollection InstalledFontsRetriver = new System.Drawing.Text.InstalledFontCollection();
 
             DefaultFont.DataSource = InstalledFontsRetriver.Families;
             DefaultFont.DisplayMember = "Name";
@@ -469,6 +469,7 @@ namespace IxvoTia.Wo5.PrintManager
                     }
                 }
                 DefaultFont.Text = this.InitFont;
+                if (this.InitFont != null && DefaultFont.Text != this.InitFont) DefaultFont.SelectedIndex = -1;
             }
         }
 
@@ -601,7 +602,7 @@ namespace IxvoTia.Wo5.PrintManager
             var BTNColumn2 = new OKBindingSource(new DataView(VarTable, $"[{VarDisplayType}] IN({(int)VariableDisplayType.ColumnWidth},{(int)VariableDisplayType.X_ColumnWidth})", null, DataViewRowState.CurrentRows));
             BTNColumn2.Sort = $"[{VarSorting}] ASC, [{VarDisplayType}] ASC";
             var BTN2 = new OKBindingSource(new DataView(VarTable, $"[{VarDisplayType}]={(int)VariableDisplayType.PraefixedBool}", null, DataViewRowState.CurrentRows));
-            BTNColumn1.Sort = $"[{VarSorting}] ASC";
+            BTN2.Sort = $"[{VarSorting}] ASC";
             DGVTexte.AutoGenerateColumns = false;
             DGVBreiten.AutoGenerateColumns = false;
             DGVOptionen.AutoGenerateColumns = false;
@@ -692,10 +693,11 @@ namespace IxvoTia.Wo5.PrintManager
             HandleDefaultFontSize();
             using (MemoryStream ms = new MemoryStream())
             {
-                // Output is UTF-16 LE with BOM (Encoding.Unicode). The detected encoding is kept
+                // Output uses the configured encout encoding if set, otherwise UTF-16 LE with BOM
+                // (Encoding.Unicode). The detected encoding is kept
                 // only when decoding showed errors, because in that case the replacement
                 // characters were confined to variable lines.
-                using (StreamWriter sw = this.DecodingHasErrors ? new StreamWriter(ms, this.Encoding) : new StreamWriter(ms, Encoding.Unicode))
+                using (StreamWriter sw = OverrideOutputEncoding != null ? new StreamWriter(ms, OverrideOutputEncoding) : this.DecodingHasErrors ? new StreamWriter(ms, this.Encoding) : new StreamWriter(ms, Encoding.Unicode))
                 {
                     sw.Write(UnchangedStart);
                     RenderVariableBlock(sw);
@@ -735,7 +737,7 @@ namespace IxvoTia.Wo5.PrintManager
 
         private void HandleDefaultFont()
         {
-            string newVal = DefaultFont.Text;
+            string newVal = DefaultFont.SelectedIndex < 0 ? (this.InitFont ?? string.Empty) : DefaultFont.Text;
             if (FontRow == null)
             {
                 if (newVal.Equals(this.InitFont)) return;
