@@ -28,7 +28,7 @@ namespace IxvoTia.evrilix.ListLabel12
             // null name.
             this._Name = (string)item.Key;
             this._Value = item.Value;
-            this._Type = item.GetType();
+            this._Type = item.Value != null ? item.Value.GetType() : null;
         }
 
         #endregion
