@@ -326,6 +326,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 
 		private FieldCollection m_Fields;
 		private LlLanguage m_Language;
+		private int m_CultureLCID;
 
 		/// <summary>
 		/// Static, so the one-job-at-a-time rule spans every ListLabel instance in the process, not
@@ -678,7 +679,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		///   This option determines if preview files are to be stored as compressed files.
 		/// </summary>
 		[LlCategoryAttribute(CategoryPreview)]
-		[DefaultValue(false)]
+		[DefaultValue(true)]
 		[Description("The preview files are stored in a compressed format.")]
 		public bool CompressStorage {
 			get { return Core.LlGetOption(LlOption.COMPRESSSTORAGE) == 1; }
@@ -987,6 +988,9 @@ namespace IxvoTia.evrilix.ListLabel12 {
 			// engine-side option, so the current values are read first and written back
 			// afterwards.
 			set {
+				if (value != m_Language) {
+					m_CultureLCID = 0;
+				}
 				m_Language = value;
 
 				// The snapshot and restore happen only when a job was open; during construction
@@ -1041,7 +1045,11 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				// The RTF version option is set before LlJobOpen; MaxRTFVersion changes reach the
 				// engine only through this reopen.
 				Core.LlSetOption(LlOption.RTF_VERSION, m_MaxRTFVersion);
-				Core.LlJobOpen((int)Language);
+				if (m_CultureLCID != 0) {
+					Core.LlJobOpenLCID(m_CultureLCID);
+				} else {
+					Core.LlJobOpen((int)Language);
+				}
 
 				if (open) {
 					LicensingInfo = tmpLicensingInfo;
@@ -1099,9 +1107,13 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				string subKeyName = string.Format("{0}{1}",
 				 @"Software\evrilix\CMBTLL\"
 				 , Process.GetCurrentProcess().ProcessName);
-				// Throws when the key or its LastFile value is missing, because the results are
-				// not checked for null.
-				return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKeyName).GetValue("LastFile").ToString();
+				// Returns null when the key or its LastFile value is missing.
+				Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKeyName);
+				if (key == null) {
+					return null;
+				}
+				object lastFile = key.GetValue("LastFile");
+				return lastFile == null ? null : lastFile.ToString();
 			}
 		}
 
@@ -1518,6 +1530,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				m_oDataViewManager = dvm;
 			} else if (DataSource is DataSet) {
 				m_oDataSet = DataSource as DataSet;
+				m_oDataViewManager = null;
 			}
 
 			// For preview-control mode the old document or file name is dropped first so the
@@ -1727,7 +1740,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				// The preview file takes the project name with a .ll extension, placed in tempPath
 				// when one is given.
 				string filepath = Path.ChangeExtension(fileName, ".ll");
-				if (tempPath != string.Empty) {
+				if (!string.IsNullOrEmpty(tempPath)) {
 					string projectFileName = Path.GetFileName(filepath);
 					filepath = Path.Combine(tempPath, projectFileName);
 				}
@@ -1807,9 +1820,9 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				SimpleDesign(null, (IntPtr)GetActiveWindow(), designerTitle, projectType, projectFile, showFileSelect);
 			}
 			finally {
-				// The wrapper is restored only when both were captured; since a null DataMember
-				// leaves bindingMember null, a BindingSource with no member is not restored.
-				if (bindingMember != null && bindingSource != null) {
+				// The wrapper is restored whenever it was captured, together with the caller's
+				// member, even when that member is null.
+				if (bindingSource != null) {
 					this.DataSource = bindingSource;
 					this.DataMember = bindingMember;
 				}
@@ -1860,7 +1873,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				#endregion
 			}
 			finally {
-				if (bindingMember != null && bindingSource != null) {
+				if (bindingSource != null) {
 					this.DataSource = bindingSource;
 					this.DataMember = bindingMember;
 				}
@@ -2293,13 +2306,17 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		/// </returns>
 		public object EvaluateExpression(string expression, bool includeFields) {
 			// A handle of 0 means the expression did not parse; the handle is freed after
-			// evaluation, but not if the evaluation throws.
+			// evaluation, even if the evaluation throws.
 			int hExpression = Core.LlExprParse(expression, includeFields);
 			if (hExpression == 0) {
 				throw new LL_Expression_Exception(string.Format("Expression invalid: \"{0}\"", Core.LlExprError()));
 			}
-			object eval_value = Core.LlExprEvaluateVar(hExpression);
-			Core.LlExprFree(hExpression);
+			object eval_value;
+			try {
+				eval_value = Core.LlExprEvaluateVar(hExpression);
+			} finally {
+				Core.LlExprFree(hExpression);
+			}
 
 			return eval_value;
 		}
@@ -2551,9 +2568,10 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				this.Debug = LlDebug.ON | LlDebug.LOG_TO_FILE;
 			}
 
-			if (culture != null)
+			if (culture != null) {
+				m_CultureLCID = culture.LCID;
 				Core.LlJobOpenLCID(culture.LCID);
-			else {
+			} else {
 				m_Language = language;
 				Core.LlJobOpen((int)language);
 			}
@@ -3083,6 +3101,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				m_oDataViewManager = dvm;
 			} else if (DataSource is DataSet) {
 				m_oDataSet = DataSource as DataSet;
+				m_oDataViewManager = null;
 			}
 
 			// With no DataMember every table and relation is declared; with one, only that table
@@ -3820,7 +3839,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 
 			if ((int)printMode == PreviewControlPrintMode) {
 				string filepath = Path.ChangeExtension(projectFile, ".ll");
-				if (tempPath != string.Empty) {
+				if (!string.IsNullOrEmpty(tempPath)) {
 					string projectFileName = Path.GetFileName(filepath);
 					filepath = Path.Combine(tempPath, projectFileName);
 				}
