@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Reflection;
 
 using System.Security;
@@ -232,9 +233,10 @@ namespace IxvoTia.evrilix.ListLabel12
                 {
                     foreach (DataRow row in schemaTable.Rows)
                     {
-                        // Two result columns with the same name make Columns.Add throw a
-                        // DuplicateNameException.
-                        DataColumn column = new DataColumn((string)row["ColumnName"], (Type)row["DataType"]);
+                        // A repeated column name gets a generated default name, since the cache
+                        // row is filled by ordinal.
+                        string columnName = (string)row["ColumnName"];
+                        DataColumn column = new DataColumn(dt.Columns.Contains(columnName) ? null : columnName, (Type)row["DataType"]);
                         dt.Columns.Add(column);
                     }
                      
@@ -396,6 +398,18 @@ namespace IxvoTia.evrilix.ListLabel12
             _Record = record;
         }
 
+        // formats a key value as a culture-independent filter expression literal
+        private static string FormatFilterValue(object value)
+        {
+            if (value is String)
+                return "'" + ((String)value).Replace("'", "''") + "'";
+            if (value is Guid)
+                return "Convert('" + ((Guid)value).ToString() + "', 'System.Guid')";
+            if (value is DateTime)
+                return "#" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture) + "#";
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
         //---------------------------------------------------------------------
         // implementation IEnumerable
         //
@@ -445,10 +459,10 @@ namespace IxvoTia.evrilix.ListLabel12
                         // keys are filtered by their first key column alone.
                         object value = row[relation.ParentColumns[0]];
                         // Strings are quoted with doubled single quotes; other values are
-                        // formatted with the current culture. Example: O'Neil becomes
+                        // formatted independently of the culture. Example: O'Neil becomes
                         // [Name]='O''Neil'.
                         DataView tempView = new DataView(relation.ChildTable,
-                          String.Format(value is String ? "[{0}]='{1}'" : "[{0}]={1}", relation.ChildColumns[0].ColumnName, value is String ? ((String)value).Replace("'", "''") : value)
+                          String.Format("[{0}]={1}", relation.ChildColumns[0].ColumnName, FormatFilterValue(value))
                           , null, DataViewRowState.CurrentRows);
                         // The empty filtered view is added as a single element of the list, next
                         // to any DataRows from other relations.
@@ -500,7 +514,7 @@ namespace IxvoTia.evrilix.ListLabel12
                     {
                         object value = row[relation.ParentColumns[0]];
                         DataView tempView = new DataView(relation.ChildTable,
-                          String.Format(value is String ? "[{0}]='{1}'" : "[{0}]={1}", relation.ChildColumns[0].ColumnName, value is String ? ((String)value).Replace("'", "''") : value)
+                          String.Format("[{0}]={1}", relation.ChildColumns[0].ColumnName, FormatFilterValue(value))
                           , null, DataViewRowState.CurrentRows);
                         array.Add(tempView);
                     }
