@@ -431,7 +431,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 BEDGVFeldZuordnungUnten.Width = HGpEinstellungen.Width;
                 BEDGVFeldZuordnungUnten.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
-                DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVImportDatenTop.Height);
+                DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVFeldZuordnungOben.Height);
                 DGVFeldZuordnung.Width = HGpEinstellungen.Panel.Width;
                 // The mapping grid gets the panel height minus both button panels and both border
                 // edges, so it sits exactly between them.
@@ -478,7 +478,7 @@ namespace IxvoTia.Wo5.Datenpflege
             {
                 dt.EndLoadData();
 
-                ((BindingSource)DGVFeldZuordnung.DataSource).ResetBindings(false);
+                ((BindingSource)DGVImportDaten.DataSource).ResetBindings(false);
             }
 
             // On the early return for a missing table, the wait cursor is not reset here.
