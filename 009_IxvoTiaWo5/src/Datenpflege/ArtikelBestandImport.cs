@@ -16,6 +16,7 @@ using System.Text;
 using SimmoTech.Utils.Data;
 
 using System.Collections;
+using System.Globalization;
 
 namespace IxvoTia.Wo5.Datenpflege
 {
@@ -303,7 +304,7 @@ namespace IxvoTia.Wo5.Datenpflege
 					this.DC_LagerBezeichnung = DataColumnParser.FindColumn("Bezeichnung", this.T_LagerFC);
 				}
 
-				valString = valString.Trim();
+				valString = valString != null ? valString.Trim() : null;
 
 				if (!String.IsNullOrEmpty(valString))
 				{
@@ -568,7 +569,7 @@ namespace IxvoTia.Wo5.Datenpflege
 					// Pending adjustments ride along in RowError as Calculate elements, because
 					// the base sync overwrites the row values; they are read back once
 					// base.HandleSync returns true. Existing error text stays in front.
-					subRow.RowError = String.Format("{0}" +
+					subRow.RowError = String.Format(CultureInfo.InvariantCulture, "{0}" +
 						(Verrechnen ? "<Calculate Column=\"{1}\" Value=\"{2}\"/>" : "") +
 						((LagerLoeschen && BestandDbNull) ? "<Calculate Column=\"{3}\" Value=\"\"/>" : ""),
 						subRow.RowError, BRCJ.BestandColumn.ColumnName, subRow[BRCJ.BestandColumn], BRCJ.LagerColumn.ColumnName);
