@@ -222,7 +222,8 @@ namespace IxvoTia.Wo5.Datenpflege.DATANORMImport
                 else
                 {
                     double val;
-                    if (double.TryParse(valString.Trim(), out val))
+                    if (double.TryParse(valString.Trim(), NumberStyles.Float, CultureInfo.CurrentCulture, out val)
+                        || double.TryParse(valString.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                         localDoubleValue = val;
                 }
 
