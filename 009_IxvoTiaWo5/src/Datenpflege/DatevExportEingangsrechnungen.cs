@@ -267,6 +267,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 // date leaves the date part empty.
                 string fileBase = $"[{_LaufendeNummer}]-{DatumFolder:dd.MM.yyyy}-";
 
+                var written = new HashSet<string>();
                 //zwecks Esceladlock-retry
                 for (int retrycounter = 0; retrycounter < 2; retrycounter++)
                 {
@@ -280,6 +281,7 @@ namespace IxvoTia.Wo5.Datenpflege
                         if (retrycounter == 0 && tInfo != null && tInfo.Any(f => !File.Exists(f.file)))
                             continue;
 
+                        var pending = new List<KeyValuePair<string, byte[]>>();
                         //ausgeben
                         if (tInfo != null)
                         {
@@ -292,34 +294,33 @@ namespace IxvoTia.Wo5.Datenpflege
                                 {
                                     if (bTryReadErrohrRecht)
                                     {
-                                        ZipArchiveEntry demo = files.CreateEntry(fileBase + Path.GetFileName(t.file) + ".vorschau.html");
-                                        using (var mstream = new MemoryStream(t.fileInfos.GetBytes("display.html")))
-                                        using (Stream entry = demo.Open())
-                                        {
-                                            mstream.CopyTo(entry);
-                                        }
+                                        pending.Add(new KeyValuePair<string, byte[]>(fileBase + Path.GetFileName(t.file) + ".vorschau.html", t.fileInfos.GetBytes("display.html")));
                                     }
 
                                     if (bTryWriteErrohradWrite)
                                     {
-                                        ZipArchiveEntry demo = files.CreateEntry(fileBase + Path.GetFileName(t.file));
-                                        using (var mstream = new MemoryStream(File.ReadAllBytes(t.file)))
-                                        using (Stream entry = demo.Open())
-                                        {
-                                            mstream.CopyTo(entry);
-                                        }
+                                        pending.Add(new KeyValuePair<string, byte[]>(fileBase + Path.GetFileName(t.file), File.ReadAllBytes(t.file)));
                                     }
                                 }
                                 else if (bTryWriteErrohradWrite && !bOnlyEInvoices)
                                 {
-                                    ZipArchiveEntry demo = files.CreateEntry(fileBase + "[keine-ERechnung]-" + Path.GetFileName(t.file));
-                                    using (var mstream = new MemoryStream(File.ReadAllBytes(t.file)))
-                                    using (Stream entry = demo.Open())
-                                    {
-                                        mstream.CopyTo(entry);
-                                    }
+                                    pending.Add(new KeyValuePair<string, byte[]>(fileBase + "[keine-ERechnung]-" + Path.GetFileName(t.file), File.ReadAllBytes(t.file)));
                                 }
                             }
+                        }
+                        // All files are read before any entry is created; entries written by an
+                        // earlier pass are not added again.
+                        var writtenBefore = new HashSet<string>(written);
+                        foreach (var p in pending)
+                        {
+                            if (writtenBefore.Contains(p.Key))
+                                continue;
+                            ZipArchiveEntry demo = files.CreateEntry(p.Key);
+                            using (Stream entry = demo.Open())
+                            {
+                                entry.Write(p.Value, 0, p.Value.Length);
+                            }
+                            written.Add(p.Key);
                         }
                         ErrorHandler.WriteMessageFileToLog(
                             $"WriteAttachedFiles-try({retrycounter + 1}).success",
