@@ -114,6 +114,7 @@ namespace IxvoTia.Wo5.Datenpflege
             base.OnShown (e);
 
             fillMVDSDataGridView (false);
+            SetStateToGrid ();
         }
 
         protected override void AfterLastAktionenItem ()
