@@ -52,11 +52,13 @@ namespace IxvoTia.OfficeKit.ImportFramework
                                      .ToCharArray().Where(c => !InvChars.Contains(c)).ToArray();
       var   Target   = Path.Combine(OfficeKitHelpers.GetApplicationDataPath(Wo5Consts.PrgSectionBase), new string(FileName) + FileExtension);
       bool  RetVal   = false;
+      bool  Written  = false;
 
       try
       {
         var DataSetBytes = AdoNetHelper.SerializeDataSet(TargetDataSet);
         File.WriteAllBytes(Target, DataSetBytes);
+        Written = true;
         DataSetBytes = null;
         DataSetHelpers.CleanDS(TargetDataSet);
         TargetDataSet.Dispose();
@@ -69,10 +71,13 @@ namespace IxvoTia.OfficeKit.ImportFramework
       }
       finally
       {
-        // Runs even when writing or updating throws; if the file was never written, ReadAllBytes
-        // throws here instead. The reloaded set goes only to a local.
-        TargetDataSet = (FastSerializableDataSet)AdoNetHelper.DeserializeDataSet(new FastSerializableDataSet(),
-                                                                                 File.ReadAllBytes(Target));
+        // Runs even when writing or updating throws; the file is reloaded only once it was fully
+        // written. The reloaded set goes only to a local.
+        if (Written)
+        {
+          TargetDataSet = (FastSerializableDataSet)AdoNetHelper.DeserializeDataSet(new FastSerializableDataSet(),
+                                                                                   File.ReadAllBytes(Target));
+        }
         // On failure the file is kept on disk.
         if (RetVal)
         {
