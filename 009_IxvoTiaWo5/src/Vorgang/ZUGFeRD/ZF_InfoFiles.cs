@@ -36,9 +36,9 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                     // cannot be added twice from one folder.
                     _files.Add(fileName, null);
 
-                    // The comparison uses the full lowercased path, not the file name. Because of
-                    // this, every file ends up in _other.
-                    switch (f.ToLower())
+                    // The comparison uses the file name, matching the case-sensitive keys.
+                    // Files that are not known end up in _other.
+                    switch (fileName)
                     {
                         case cDaten:
                         case cHtml:
