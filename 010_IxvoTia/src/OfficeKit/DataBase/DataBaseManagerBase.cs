@@ -536,8 +536,8 @@ namespace IxvoTia.OfficeKit.DataBase
                 if (IsInstance == null) return false;
 
                 // The list is built from the stored array; a setup that was deserialized without
-                // definitions has a null array here, which makes the List constructor throw.
-                Tables = new List<TableDefinition>(IsInstance.DataSetDefinition);
+                // definitions has a null array here, which gives an empty list.
+                Tables = new List<TableDefinition>(IsInstance.DataSetDefinition ?? new TableDefinition[0]);
                 return true;
             }
 
