@@ -98,9 +98,10 @@ namespace IxvoTia.OfficeKit.DataBase
 			}
 			else
 				sb.Append(" -1 ");
+			if (sb[sb.Length - 1] == '(') //every value was empty
+				sb.Append(" -1 ");
 				
-			// Replaces the trailing comma with the closing bracket. If every value is empty, this
-			// replaces the "(" instead, leaving "col IN)".
+			// Replaces the trailing comma (or trailing space) with the closing bracket.
 			sb[sb.Length - 1] = ')';
 			return sb;
 		}
