@@ -426,6 +426,8 @@ namespace IxvoTia.Wo5.ConfigurationManager
                 catch
                 {
                     //falsches Assembly..
+                    if (configAccessStrings.Count > 0 || optionalConfigAccessStrings.Count > 0)
+                        throw;
                 }
                 // An assembly that fails to load, or declares no config, produces no pack.
                 if (accessStringsLiterals.Count == 0 && optionalConfigAccessStrings.Count == 0)
@@ -588,6 +590,8 @@ namespace IxvoTia.Wo5.ConfigurationManager
 
             FastSerializableDataSet KnownConfigs;
             KnownConfigs = GetGlobalConfigsFromDb(AccessStringLiterals.ToArray(), null);
+            try
+            {
 
             //Masse-Operation vorbereiten..
             foreach (DataTable table in KnownConfigs.Tables)
@@ -755,6 +759,11 @@ namespace IxvoTia.Wo5.ConfigurationManager
                 Trace.WriteLine("RefreshDefaultConfig: -> Neue und geänderte Konfigurations-Daten schreiben...", "ConfigManager");
             // Written only after EndLoadData, so the tables are back in normal state.
             WriteUpdatesToDb(KnownConfigs);
+            }
+            finally
+            {
+                KnownConfigs.Dispose();
+            }
 
             if (Loader.PublicTrace.TraceVerbose)
                 Trace.WriteLine("RefreshDefaultConfig: -> Aufräumen... (Aufgaben als erledigt kennzeichnen)", "ConfigManager");
