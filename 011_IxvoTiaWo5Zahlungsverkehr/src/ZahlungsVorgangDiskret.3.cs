@@ -141,9 +141,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 switch (Pair.Key)
                 {
-                    // This key carries a table prefix, unlike the other source keys, so it only
-                    // matches if the mapping returns qualified names.
-                    case "TTagesDruckliste.Person(Fremd)":
+                    // This key is unqualified, like the other source keys.
+                    case "Person(Fremd)":
                         mZahlung[ZST_Spalten["Person(Fremd)"]] = SourceRow[ZQS_PersonFremd.Ordinal];
                         break;
 
@@ -160,12 +159,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         break;
 
                     case "RechnungsNr":
-                        // The prefix is always added, so the text is never empty and this check
-                        // always passes; an empty invoice number still gives a reference line with
-                        // only the label. The invoice number goes on reference line 1 and the
+                        // The check looks at the source value, so an empty invoice number adds no
+                        // reference line. The invoice number goes on reference line 1 and the
                         // customer number on line 2.
                         wert2 = "Rechnungs-Nr.: " + SourceRow[mRechnungsNr.Ordinal];
-                        if (wert2 != string.Empty)
+                        if (SourceRow[mRechnungsNr.Ordinal].ToString() != string.Empty)
                         {
                             //Den Datensatz erstellen, und die Werte einfügen
                             var row = mVorgangDetail.NewRow();
@@ -180,7 +178,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
                      case "KundenNr":
                         wert = "Kunden-Nr.: " + SourceRow[mKundenNr.Ordinal];
-                        if (wert != string.Empty)
+                        if (SourceRow[mKundenNr.Ordinal].ToString() != string.Empty)
                         {
                             //Den Datensatz erstellen, und die Werte einfügen
                             var row = mVorgangDetail.NewRow();
