@@ -52,13 +52,27 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             }
         }
 
+        private readonly object jobLock = new object();
+
         private void JobTimerExecute(object state)
         {
             // Stops the timer while jobs run so a slow run cannot overlap the next one.
-            timer.Change(-1, -1);
+            Timer current = timer;
+            if (current == null)
+                return;
             try
             {
-                this.JobService.DoJobsAutomaticCall();
+                current.Change(-1, -1);
+                lock (jobLock)
+                {
+                    JobService js = this.JobService;
+                    if (js != null)
+                        js.DoJobsAutomaticCall();
+                }
+            }
+            catch (Exception)
+            {
+                // A failed run must not end the process; the next run is still scheduled below.
             }
             finally
             {
@@ -67,7 +81,15 @@ namespace IxvoTia.OfficeKit.Plugins.Services
                 Timer t = timer;
                 // Re-arms even when the job run throws, keeping the hourly schedule alive.
                 if (t != null)
-                    t.Change(Intervall, TimeSpan.FromMilliseconds(-1));
+                {
+                    try
+                    {
+                        t.Change(Intervall, TimeSpan.FromMilliseconds(-1));
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
+                }
             }
         }
 
@@ -89,10 +111,13 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             // Stops the timer before the JobService is disposed.
             this.Exit();
             base.Dispose(disposing);
-            if (this.jobService != null)
+            lock (jobLock)
             {
-                this.jobService.Dispose();
-                this.jobService = null;
+                if (this.jobService != null)
+                {
+                    this.jobService.Dispose();
+                    this.jobService = null;
+                }
             }
         }
 
