@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.Tools
     {
         #region Fields
 
-        private bool _DrawBorder;
+        private bool _DrawBorder = true;
         #endregion
         
         #region Constructor, Destructor
@@ -106,15 +106,15 @@ namespace IxvoTia.Wo5.Tools
 
             // With neither label visible the info block takes no height, so the content panel
             // starts right under the border.
-            if (!this.okLblDescription.Visible && !this.okLblHeaderText.Visible)
+            if (string.IsNullOrEmpty(this.okLblDescription.Text) && string.IsNullOrEmpty(this.okLblHeaderText.Text))
             {
                 this.okPnlInfos.Visible = false;
             }
             else
             {
                 this.okPnlInfos.Visible = true;
-                InfoHeight = (this.okLblHeaderText.Visible ? this.okLblHeaderText.Height : 0) +
-                            (this.okLblDescription.Visible ? this.okLblDescription.Height : 0);
+                InfoHeight = (!string.IsNullOrEmpty(this.okLblHeaderText.Text) ? this.okLblHeaderText.Height : 0) +
+                            (!string.IsNullOrEmpty(this.okLblDescription.Text) ? this.okLblDescription.Height : 0);
 
                 this.okPnlInfos.Height = InfoHeight;
             }
