@@ -46,7 +46,7 @@ namespace IxvoTia.Wo5.Tools
             // Connected is still false at this point, so this call only leaves the grid unbound.
             RefreshBinding();
 
-            this.Source.DataSourceChanged += new EventHandler(okGrid1_ColumnChanged);
+            this.Source.DataSourceChanged += new EventHandler(Source_DataSourceChanged);
             this.Source.CurrentChanged += new EventHandler(Source_CurrentChanged);
 
             this.okGrid1.ColumnWidthChanged += new DataGridViewColumnEventHandler(okGrid1_ColumnChanged);
