@@ -53,6 +53,7 @@ namespace IxvoTia.Wo5.Tools
 			StyleHelper.ActiveStyle(this.okPnlExtra, PCS);
 
 			this.Source.CurrentChanged += new EventHandler(Source_CurrentChanged);
+			this.Disposed += new EventHandler(RTFView_Disposed);
 		}
 
 		private void RefreshText()
@@ -134,6 +135,13 @@ namespace IxvoTia.Wo5.Tools
 		void Source_CurrentChanged(object sender, EventArgs e)
 		{			
 			RefreshText();
+		}
+		private void RTFView_Disposed(object sender, EventArgs e)
+		{
+			if (this.Source != null)
+			{
+				this.Source.CurrentChanged -= new EventHandler(Source_CurrentChanged);
+			}
 		}
 		#endregion
 
