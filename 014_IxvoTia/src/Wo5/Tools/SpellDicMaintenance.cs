@@ -220,6 +220,8 @@ namespace IxvoTia.Wo5.Tools
                     Woerterbuch.EndLoadData();
                 }
 
+                Woerterbuch.AcceptChanges();
+
                 // Detaches from the old binding source before it is replaced, so CurrentChanged
                 // does not fire during the swap or stay attached to a discarded source.
                 this.okGrid1.DataSource.CurrentChanged -= DataSource_CurrentChanged;
@@ -229,6 +231,7 @@ namespace IxvoTia.Wo5.Tools
                 this.okGrid1.DataSource.CurrentChanged += DataSource_CurrentChanged;
 
                 this.okSearchBar1.Init(OKSearchBar.Mode.DataColumnExpression, Woerterbuch, "_Search");
+                this.okSearchBar1.GUIRefreshNeeded -= okSearchBar1_GUIRefreshNeeded;
                 this.okSearchBar1.GUIRefreshNeeded += okSearchBar1_GUIRefreshNeeded;
             }
             finally
