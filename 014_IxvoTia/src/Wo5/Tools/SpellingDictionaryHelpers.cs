@@ -138,6 +138,8 @@ namespace IxvoTia.Wo5.Tools
                         // Reset on every pass so a FULLSTRIP seen in an aborted first pass does
                         // not carry over.
                         fullstrip = 0;
+                        ptable.Clear();
+                        stable.Clear();
                         parse_aff_file(affixfile);
                     }
                 }
@@ -528,7 +530,7 @@ namespace IxvoTia.Wo5.Tools
                     {
                         wp = 0;
                         for (cond = 0; cond < affent.numconds; cond++)
-                            if ((affent.conds[word[wp++]] & (1 << cond)) == 0)
+                            if (word[wp] >= SET_SIZE || (affent.conds[word[wp++]] & (1 << cond)) == 0)
                                 break;
                         if (cond >= affent.numconds)
                         {
@@ -572,7 +574,7 @@ namespace IxvoTia.Wo5.Tools
                         // Conditions are tested on the original word, including the characters
                         // about to be stripped.
                         for (cond = affent.numconds; --cond >= 0; )
-                            if ((affent.conds[word[--tmp]] & (1 << cond)) == 0)
+                            if (word[tmp - 1] >= SET_SIZE || (affent.conds[word[--tmp]] & (1 << cond)) == 0)
                                 break;
                         if (cond < 0)
                         {
@@ -596,18 +598,18 @@ namespace IxvoTia.Wo5.Tools
         {
             int j, k;
             int wp = 0;
+            int first = words.Count;
             for (j = 0; j < stable.Count; ++j)
             {
                 if (ap.IndexOf(stable[j].aep[0].achar) != -1)
                     suf_add(words, ts, wl, stable[j].aep, stable[j].num);
             }
             // The count is taken before prefixing, so forms created in this loop are not prefixed
-            // again. Index 0 has pallow 0 in a list from CreateWordList, so starting at 1 skips
-            // nothing.
+            // again. Only forms added for this root, from index first on, are considered.
             wp = words.Count;
-            if (wp > 1)
+            if (wp > first)
             {
-                for (k = 1; k < wp; k++)
+                for (k = first; k < wp; k++)
                 {
                     if (words[k].pallow == 0) continue;
                     for (j = 0; j < ptable.Count; j++)
