@@ -38,6 +38,7 @@ namespace IxvoTia.Wo5.Tools
             RefreshText();
 
             this.Source.CurrentChanged += new EventHandler(Source_CurrentChanged);
+            this.Disposed += delegate { this.Source.CurrentChanged -= new EventHandler(Source_CurrentChanged); };
 
             StyleHelper.ActiveStyle(this.okPnlExtra, PCS);
         }
