@@ -79,9 +79,10 @@ namespace OF.TaskScheduler
             switch (TaskInfo.TriggerType)
             {
                 case TriggerType.Once:
-                    // A one-time task is deleted ten days after it has expired; the boundaries set
-                    // below are skipped for it.
+                    // A one-time task ends at its expiry, or at its first start when it has none, and
+                    // is deleted ten days after it has expired; the boundaries set below are skipped for it.
                     trigger = new TimeTrigger(TaskInfo.FirstStart);
+                    trigger.EndBoundary = TaskInfo.Expires != DateTime.MaxValue && TaskInfo.Expires != DateTime.MinValue ? TaskInfo.Expires : TaskInfo.FirstStart;
                     td.Settings.DeleteExpiredTaskAfter = TimeSpan.FromDays(10);
                     break;
                 case TriggerType.Daily:
