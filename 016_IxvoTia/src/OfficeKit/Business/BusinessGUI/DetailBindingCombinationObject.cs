@@ -75,7 +75,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
         }
 
         /// <summary>
-        /// Filtered requests get null. Only an unfiltered request returns the events.
+        /// Filtered requests get the events that match every attribute of the filter.
         /// </summary>
         public EventDescriptorCollection GetEvents(Attribute[] attributes)
         {
@@ -83,7 +83,32 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
             {
                 return this.GetEvents();
             }
-            return null;
+            List<EventDescriptor> filtered = new List<EventDescriptor>();
+            foreach (EventDescriptor ev in this.GetEvents())
+            {
+                if (MatchesFilter(ev, attributes))
+                {
+                    filtered.Add(ev);
+                }
+            }
+            return new EventDescriptorCollection(filtered.ToArray());
+        }
+
+        private static bool MatchesFilter(MemberDescriptor member, Attribute[] attributes)
+        {
+            foreach (Attribute attribute in attributes)
+            {
+                if (attribute == null)
+                {
+                    continue;
+                }
+                Attribute own = member.Attributes[attribute.GetType()];
+                if (own == null ? !attribute.IsDefaultAttribute() : !attribute.Match(own))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>
@@ -108,7 +133,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
         }
 
         /// <summary>
-        /// As with events, only unfiltered requests are answered; any filter gives null.
+        /// As with events, a filter returns only the properties matching every attribute of it.
         /// </summary>
         public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
         {
@@ -116,7 +141,15 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
             {
                 return this.GetProperties();
             }
-            return null;
+            List<PropertyDescriptor> filtered = new List<PropertyDescriptor>();
+            foreach (PropertyDescriptor property in this.GetProperties())
+            {
+                if (MatchesFilter(property, attributes))
+                {
+                    filtered.Add(property);
+                }
+            }
+            return new PropertyDescriptorCollection(filtered.ToArray());
         }
 
         /// <summary>
