@@ -79,8 +79,9 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
 				}
 				foreach (object itemObject in this)
 				{
-					DataRow row = itemObject as DataRow;
-					if (row != null)
+					DataRowView rowView = itemObject as DataRowView;
+					DataRow row = rowView != null ? rowView.Row : itemObject as DataRow;
+					if (row != null && row.Table.Columns.Contains("__RowsBusinessObject"))
 					{
 						BusinessClassBase BO = GetCachedBOFromRow(row);
 						if (BO != null)
