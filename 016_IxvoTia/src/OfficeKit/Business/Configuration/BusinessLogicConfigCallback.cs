@@ -226,6 +226,7 @@ namespace IxvoTia.OfficeKit.Business.Configuration
                     break;
                 case MessageType.ConfigCancel:
                     dropMode = true;
+                    success = true;
                     break;
 
                 case MessageType.ConfigCancelAndResetToSaved:
@@ -352,7 +353,6 @@ namespace IxvoTia.OfficeKit.Business.Configuration
             Type type = Type.ReflectionOnlyGetType(AssemblyQualifiedName, true, true);
             bool hasSerializableAttribute = type.IsSerializable;
             bool hasDefaultConstructor = type.GetConstructor(Type.EmptyTypes) != null;
-            bool hasEditorAttribute = Attribute.IsDefined(type, typeof(EditorAttribute));
             return  hasSerializableAttribute;
         }
 
@@ -532,7 +532,7 @@ namespace IxvoTia.OfficeKit.Business.Configuration
                 // holds. Index 0 (the newline) is not used by the format string.
                 try
                 {
-                    _TypedInitValue = (TypeToEdit)value;
+                    _TypedInitValue = value == null ? default(TypeToEdit) : (TypeToEdit)value;
                 }
                 catch
                 {
