@@ -46,6 +46,14 @@ namespace IxvoTia.OfficeKit.Business
             this._BindingProperties = new GUIPropertyAccessCollection(this);
             this._BindingEvents = new GUIEventAccessCollection(this);
         }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.Editor != null)
+            {
+                this.Editor.Dispose();
+            }
+            base.Dispose(disposing);
+        }
         public override System.ComponentModel.ISite Site
         {
             get
