@@ -129,8 +129,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
             public override Type MementoOwnerType { get { return typeof(BusinessLogic); } }
 
             /// <summary>
-            /// Optimizations and variables are flagged only when task lists exist. A logic with no
-            /// task lists therefore writes just the flags, and any variables are dropped on save.
+            /// Optimizations are flagged only when task lists exist. Variables are flagged on their
+            /// own, so a logic with no task lists still writes its variables.
             /// </summary>
             private BitVector32 GetSerializationFlags()
             {
@@ -141,8 +141,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
                     // Both optimization tables must be present and non-empty. If only one were
                     // written, the reader could not tell which array it was reading.
                     flags[HasOptimizations] = ((EventOptimization != null) && (PropertyOptimization != null) && (EventOptimization.Length != 0) && (PropertyOptimization.Length != 0));
-                    flags[HasBLVariables] = (BLVariableInfos != null) && (BLVariableInfos.Length != 0);
                 }
+                flags[HasBLVariables] = (BLVariableInfos != null) && (BLVariableInfos.Length != 0);
                 return flags;
             }
 
@@ -178,13 +178,14 @@ namespace IxvoTia.OfficeKit.Business.Logic
                         }
                     }
 
-                    if (flags[HasBLVariables])
+                }
+
+                if (flags[HasBLVariables])
+                {
+                    writer.WriteOptimized(BLVariableInfos.Length);
+                    for (int k = 0; k < BLVariableInfos.Length; k++)
                     {
-                        writer.WriteOptimized(BLVariableInfos.Length);
-                        for (int k = 0; k < BLVariableInfos.Length; k++)
-                        {
-                         writer.WriteObject(BLVariableInfos[k]);
-                        }
+                     writer.WriteObject(BLVariableInfos[k]);
                     }
                 }
             }
@@ -220,13 +221,14 @@ namespace IxvoTia.OfficeKit.Business.Logic
                         }
                     }
 
-                    if (flags[HasBLVariables])
+                }
+
+                if (flags[HasBLVariables])
+                {
+                    BLVariableInfos = new IMemento[reader.ReadOptimizedInt32()];
+                    for (int k = 0; k < BLVariableInfos.Length; k++)
                     {
-                        BLVariableInfos = new IMemento[reader.ReadOptimizedInt32()];
-                        for (int k = 0; k < BLVariableInfos.Length; k++)
-                        {
-                            BLVariableInfos[k] = (IMemento)reader.ReadObject();
-                        }
+                        BLVariableInfos[k] = (IMemento)reader.ReadObject();
                     }
                 }
             }
@@ -348,9 +350,9 @@ namespace IxvoTia.OfficeKit.Business.Logic
             where BusinessLogicVariableType : BusinessLogicVariable, new()
         {
             
-            // Iterates BLVariableInfos without a null check. A memento read back with no variables
-            // flag leaves this array null.
-            foreach (IMemento state in BLI.BLVariableInfos)
+            // A memento read back with no variables flag leaves BLVariableInfos null, which is
+            // treated as empty.
+            foreach (IMemento state in BLI.BLVariableInfos ?? new IMemento[0])
             {
                 BusinessLogicVariable var = new BusinessLogicVariableType();
                 ((IMementoOwner)var).SetState(state);
@@ -380,7 +382,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         {
             TaskLists = new List<TaskList>();
             // 2.) erstelle und Initialisiere die TaskLists! (setze TriggerEvents)
-            foreach (IMemento state in BLI.TaskListInfos)
+            foreach (IMemento state in BLI.TaskListInfos ?? new IMemento[0])
             {
                 TaskList nTL = new TaskListType();
                 nTL.Init(EventSources, PropertySources, BLSync);
