@@ -79,13 +79,13 @@ namespace IxvoTia.OfficeKit.Business.Logic
             public override void set(object value)
             {
                 // ggf. weiter verändern
-                if (value != _value)
+                if (!object.Equals(value, _value))
                 {
                     BeforePropertySetExtraArg BPSEA = new BeforePropertySetExtraArg(_value, value);
 
                     // members of business logic can change value, so first check...
                     OnBeforeChange(BPSEA);
-                    if (BPSEA.newValue != _value)
+                    if (!object.Equals(BPSEA.newValue, _value))
                     {
                         // set the value if changed.
                         __value = BPSEA.newValue;
