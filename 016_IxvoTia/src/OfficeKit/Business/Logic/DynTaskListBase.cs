@@ -41,7 +41,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 
         protected DynTaskListBase(List<IEventAccessCollection> allEvents, int NumOfRegEvents, List<IPropertyAccessCollection> allProperties, int NumOfRegProperties, int NumOfTasks, int NumOfVariables)
         {
-            // Only sizes capacities here; the Init* helpers write by index, so slots must already
+            // Creates the empty slots here; the Init* helpers write by index, so slots must already
             // exist before those calls.
             Init(allEvents, NumOfRegEvents, allProperties, NumOfRegProperties, NumOfTasks, NumOfVariables);
         }
@@ -109,7 +109,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
                 // fresh factory.
                 if (_Factory == null)
                 {
-                    _Factory = new TaskListFactory();
+                    _Factory = _ConfigurationMode ? (ITaskListFactory)new TaskListConfigurationFactory() : new TaskListFactory();
                 }
                 return _Factory;
             }
@@ -145,14 +145,14 @@ namespace IxvoTia.OfficeKit.Business.Logic
         protected internal void Init(List<IEventAccessCollection> allEvents, int NumOfRegEvents, List<IPropertyAccessCollection> allProperties, int NumOfRegProperties, int NumOfTasks, int NumOfVariables)
         {
             this.allEvents = allEvents;
-            // Capacity only: Count stays 0, so the indexer assignments in InitEventAccess and the
-            // other Init* helpers throw ArgumentOutOfRangeException unless items are added first.
-            this.Events = new List<IEventAccess>(NumOfRegEvents);
+            // Each list is filled with null slots, so the indexer assignments in InitEventAccess and
+            // the other Init* helpers have an existing entry to replace.
+            this.Events = new List<IEventAccess>(new IEventAccess[NumOfRegEvents]);
             this.allProperties = allProperties;
             // Registered properties and task variables share one list, so a parameter index can
             // point at either kind.
-            this.PropertiesAndVars = new List<IPropertyAccess>(NumOfRegProperties + NumOfVariables);
-            this.Tasks = new List<ITask>(NumOfTasks);
+            this.PropertiesAndVars = new List<IPropertyAccess>(new IPropertyAccess[NumOfRegProperties + NumOfVariables]);
+            this.Tasks = new List<ITask>(new ITask[NumOfTasks]);
         }
         protected void PostInitCleanup()
         {
