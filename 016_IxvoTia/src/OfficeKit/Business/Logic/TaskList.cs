@@ -254,7 +254,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 					Var.VariableInitInfo = m.SerializeToBuffer();
 				// A match needs the same name, the same type (compared as a Type or as an
 				// assembly-qualified name), and init buffers that are either both absent or of
-				// equal length.
+				// equal contents.
 				int ExistingVarStateIndex = TLI.FindVarIndex(Var);
 				if( ExistingVarStateIndex < 0)
 				{
@@ -607,25 +607,27 @@ namespace IxvoTia.OfficeKit.Business.Logic
 				for(int j = 0; j < tli.EventSource.Length; j++)
 				{
 					string Name = tli.EventSource[j].Name;
+					string Key = Name + "|" + tli.EventSource[j].SourceRefIndex.ToString();
 					List<LoaderOptimization.User> UserList;
-					if(!EOpts.TryGetValue(Name, out UserList))
+					if(!EOpts.TryGetValue(Key, out UserList))
 					{
 						UserList = new List<LoaderOptimization.User>();
-						EOpts.Add(Name, UserList);
+						EOpts.Add(Key, UserList);
 					}
-					// Grouping uses the name alone, not SourceRefIndex. Two sources with the same
-					// name in different collections end up in one group.
+					// Grouping uses the name together with SourceRefIndex. Two sources with the same
+					// name in different collections end up in separate groups.
 					UserList.Add(new LoaderOptimization.User(i, j));
 				}
 
 				for(int j = 0; j < tli.PropertySource.Length; j++)
 				{
 					string Name = tli.PropertySource[j].Name;
+					string Key = Name + "|" + tli.PropertySource[j].SourceRefIndex.ToString();
 					List<LoaderOptimization.User> UserList;
-					if(!POpts.TryGetValue(Name, out UserList))
+					if(!POpts.TryGetValue(Key, out UserList))
 					{
 						UserList = new List<LoaderOptimization.User>();
-						POpts.Add(Name, UserList);
+						POpts.Add(Key, UserList);
 					}
 					UserList.Add(new LoaderOptimization.User(i, j));
 				}
@@ -635,7 +637,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
 			int index = 0;
 			foreach(KeyValuePair<string, List<LoaderOptimization.User>> kp in EOpts)
 			{
-				EventOptimizations[index] = new LoaderOptimization(kp.Key, kp.Value.ToArray());
+				LoaderOptimization.User First = kp.Value[0];
+				EventOptimizations[index] = new LoaderOptimization(((TaskListInfo)States[First.TaskListIndex]).EventSource[First.TaskListInfoSourceIndex].Name, kp.Value.ToArray());
 				index++;
 			}
 
@@ -643,7 +646,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
 			index = 0;
 			foreach(KeyValuePair<string, List<LoaderOptimization.User>> kp in POpts)
 			{
-				PropertyOptimizations[index] = new LoaderOptimization(kp.Key, kp.Value.ToArray());
+				LoaderOptimization.User First = kp.Value[0];
+				PropertyOptimizations[index] = new LoaderOptimization(((TaskListInfo)States[First.TaskListIndex]).PropertySource[First.TaskListInfoSourceIndex].Name, kp.Value.ToArray());
 				index++;
 			}
 		}
@@ -811,12 +815,24 @@ namespace IxvoTia.OfficeKit.Business.Logic
 							return i;
 						}
 					}
-					else if(Var.VariableInitInfo != null && vi.VariableInitInfo.Length == Var.VariableInitInfo.Length)
+					else if(Var.VariableInitInfo != null && BuffersEqual(vi.VariableInitInfo, Var.VariableInitInfo))
 					{
 						return i;
 					}
 				}
 				return -1;
+			}
+
+			private static bool BuffersEqual(byte[] a, byte[] b)
+			{
+				if(a.Length != b.Length)
+					return false;
+				for(int k = 0; k < a.Length; k++)
+				{
+					if(a[k] != b[k])
+						return false;
+				}
+				return true;
 			}
 
 			#region Main Data (de)serialization functions
