@@ -40,6 +40,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			bool nonPublic = Property.ReflectedType.Assembly == base.GetType().Assembly;
 			this.GetAccessor = Property.GetGetMethod(nonPublic);
 			this.SetAccessor = Property.GetSetMethod(nonPublic);
+			this.PropertyInfo = Property;
 		}
 
 		/// <summary>
@@ -61,6 +62,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			}
 			this.GetAccessor = ProtoType.GetAccessor;
 			this.SetAccessor = ProtoType.SetAccessor;
+			this.PropertyInfo = ProtoType.PropertyInfo;
 		}
 
 		/// <summary>
@@ -90,6 +92,10 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 		{
 			if (disposing)
 			{
+				if (this.Provider != null)
+				{
+					this.Provider.OwnerChanged -= new EventHandler(this.Provider_OwnerChanged);
+				}
 				this.cachedValue = null;
 				this.GetAccessor = null;
 				this.SetAccessor = null;
