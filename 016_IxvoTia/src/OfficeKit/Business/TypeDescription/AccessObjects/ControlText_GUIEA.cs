@@ -107,7 +107,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
                     if (base.Name != m) {
                         base.Name = m;
                     }
-                    return _Name = m;
+                    return m;
                 }
                 else {
                     return base.Name;
