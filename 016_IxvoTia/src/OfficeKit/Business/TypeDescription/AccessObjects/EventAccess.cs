@@ -30,7 +30,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
             }
             else {
                 Init(Name, Owner, EventCategory);
-                Connector = new EventDescriptorConnector((System.ComponentModel.EventDescriptor) MD, Delegate.CreateDelegate(typeof(EventHandler), this, GetType().GetMethod("EventReceiver")));
+                Connector = new EventDescriptorConnector((System.ComponentModel.EventDescriptor) MD, Delegate.CreateDelegate(((System.ComponentModel.EventDescriptor) MD).EventType, this, GetType().GetMethod("EventReceiver")));
             }
         }
 
@@ -52,14 +52,14 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 
         /// <summary>
         /// EventReceiver takes (object, EventArgs). It is bound as EventHandler for EventHandler
-        /// and its subclasses, and as EventHandler&lt;EventArgs&gt; for every other handler type.
+        /// and its subclasses, and as the event's own handler type for every other handler type.
         /// </summary>
         private Delegate CreateReceiverDelegate(Type EventHandlerType) {
             if (EventHandlerType == typeof(EventHandler) || EventHandlerType.IsSubclassOf(typeof(EventHandler))) {
                 return Delegate.CreateDelegate(typeof(EventHandler), this, "EventReceiver");
             }
             else {
-                return Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), this, "EventReceiver");
+                return Delegate.CreateDelegate(EventHandlerType, this, GetType().GetMethod("EventReceiver"));
             }
         }
 
@@ -274,9 +274,13 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
                 this.Args = Args;
                 object Sndr = _sender;
                 _sender = sender;
-                _Trigger(this);
-                _sender = Sndr;
-                this.Args = null;
+                try {
+                    _Trigger(this);
+                }
+                finally {
+                    _sender = Sndr;
+                    this.Args = null;
+                }
             }
         }
 
