@@ -36,6 +36,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
             else
             {
                 _Event = MD.Name;
+                _EventIsValueChanged = false;
             }
             // CreateEventsOnParentPropertyAccess is still false here, so assigning the parent
             // wires nothing during construction.
@@ -92,6 +93,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         {
             ParentPropertyAccess = Prototype.ParentPropertyAccess;
             _Event = Prototype._Event;
+            _EventIsValueChanged = Prototype._EventIsValueChanged;
             _Owner = Prototype._Owner;
         }
         #endregion
@@ -113,7 +115,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
             {
                 // RefreshEventSource runs before _Owner is replaced, because it needs the old
                 // owner to disconnect. A change to or from null, or to a different type, rewires
-                // the event. Switching to another owner of the same type only swaps the reference.
+                // the event. Switching to another owner of the same type rewires it as well.
                 if (_Owner != value)
                 {
                     Component OldOwner = _Owner;
@@ -132,6 +134,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                         _Owner = value;
                         return;
                     }
+                    RefreshEventSource(OldOwner, value);
                     _Owner = value;
                 }
             }
@@ -184,7 +187,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                         {
                             IxvoTia.Wo5.GUITools.EventExtenderProviderDesignerFilterService.IExtenderEventProvider eep = ((IxvoTia.Wo5.GUITools.EventExtenderProviderDesignerFilterService.IExtenderEventDescriptor)ed).Owner;
                             ChangeEvent(eep.GetAddDelegate(Event), eep.GetRemoveDelegate(Event), newOwner);
-                            Provider = eep as Component;
+                            _Provider = eep as Component;
                             return;
                         }
                         else
@@ -237,13 +240,12 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         {
             get
             {
-                // While _Name is empty the name follows GetAutoName and is pushed into base. After
-                // that it is cached in _Name.
+                // While _Name is empty the name follows GetAutoName and is pushed into base. An
+                // assigned name is kept in _Name.
                 if (string.IsNullOrEmpty(_Name))
                 {
                     string AutoName = GetAutoName();
                     if (base.Name != AutoName) base.Name = AutoName;
-                    _Name = AutoName;
                     return AutoName;
                 }
                 return base.Name;
