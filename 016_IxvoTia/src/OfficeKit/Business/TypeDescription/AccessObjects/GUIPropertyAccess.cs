@@ -161,15 +161,16 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                 // declares.
                 this.PropertyType = (BTA == null) ? PD.PropertyType : BTA.PropertyType ;
                 
-                if (PD.SupportsChangeEvents)
+                if (PD.SupportsChangeEvents && (OldPD == null || !OldPD.SupportsChangeEvents || _LateBinder == null))
                 {
                     CreateEventAccess();
                     return;
                 }
                 else
                 {
-                    // When switching from a property with change events to one without, this
-                    // object's ValueChanged events are removed from Events and from the binder.
+                    // When switching from a property with change events, this object's
+                    // ValueChanged events are removed from Events and from the binder, and a new
+                    // one is created if the new property has change events.
                     // They are collected first because Events cannot change while it is being
                     // enumerated. The binder must be set.
                     if (OldPD != null && OldPD.SupportsChangeEvents)
@@ -189,6 +190,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                             ((IxvoTia.Wo5.GUITools.Design.IOwnedByLateBinder)this).LateBinder.BindingEvents.Remove(ev);
                         }
                     }
+                    if (PD.SupportsChangeEvents) CreateEventAccess();
                 }
             }
         }
