@@ -25,7 +25,6 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         }
         protected override string GetKeyForItem(IPropertyAccess item)
         {
-            SpreadContext(item);
             return base.GetKeyForItem(item);
         }
 
