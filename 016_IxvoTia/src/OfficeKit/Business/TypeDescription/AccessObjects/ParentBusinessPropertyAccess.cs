@@ -14,14 +14,17 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 
 		public ParentBusinessPropertyAccess(PropertyInfo Property, object Owner) : base(Property, Owner)
 		{
+			this.Init();
 		}
 
 		public ParentBusinessPropertyAccess(IBusinessTypeDescriptorProvider Provider, PropertyInfo Property) : base(Provider, Property)
 		{
+			this.Init();
 		}
 
 		public ParentBusinessPropertyAccess(ParentBusinessPropertyAccess Prototype) : base(Prototype)
 		{
+			this.Init();
 		}
 
 		/// <summary>
@@ -47,7 +50,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 		/// </summary>
 		protected void Init()
 		{
-			this.ChangedEventHandler = new EventHandler(this.PropertyChangedHandler);
+			this.ChangedEventHandler = new EventHandler<EventArgs>(this.PropertyChangedHandler);
 		}
 
 		private void PropertyChangedHandler(object sender, EventArgs Args)
