@@ -128,11 +128,25 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 
 			private ParameterInfo[] parameters;
 
+			/// <summary>
+			/// Rebinds the handler's target and method as an EventHandler of EventArgs, so the
+			/// handler removed later compares equal to the one added. The method must take EventArgs.
+			/// </summary>
+			private static EventHandler<EventArgs> ToBaseHandler(object handler)
+			{
+				Delegate typedHandler = (Delegate)handler;
+				if (typedHandler == null || typedHandler is EventHandler<EventArgs>)
+				{
+					return (EventHandler<EventArgs>)typedHandler;
+				}
+				return (EventHandler<EventArgs>)Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), typedHandler.Target, typedHandler.Method);
+			}
+
 			public BusinessChildEventMethodInfo(EventMethodCall method)
 			{
 				this.method = method;
 				// Declared parameters are the target and an EventHandler of EventArgsType, while
-				// Invoke casts the handler to EventHandler of EventArgs.
+				// Invoke converts the handler to an EventHandler of EventArgs.
 				this.parameters = BusinessChildEventMethodInfo.BusinessChildEventParameterInfo.CreateParameterInfos(new Type[]
 				{
 					typeof(IBusinessEventArrays),
@@ -146,7 +160,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 			/// </summary>
 			public override object Invoke(object obj, BindingFlags invokeAttr, Binder binder, object[] parameters, System.Globalization.CultureInfo culture)
 			{
-				this.method((IBusinessEventArrays)obj, (EventHandler<EventArgs>)parameters[0]);
+				this.method((IBusinessEventArrays)obj, BusinessChildEventMethodInfo.ToBaseHandler(parameters[0]));
 				return null;
 			}
 
