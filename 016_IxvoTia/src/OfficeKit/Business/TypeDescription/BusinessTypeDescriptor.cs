@@ -515,8 +515,14 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 
             IBusinessEventArrays IAccessObjectCreator.GetBusinessEventArrays(IBusinessPropertyAccess ParentPropertyAccess)
             {
-                // Casting throws if the owner does not implement IBusinessEventArrays; callers
+                // A forwarded property takes its event arrays from its forward object. Otherwise
+                // casting throws if the owner does not implement IBusinessEventArrays; callers
                 // only reach this when the HasEventArrays bit is set.
+                ForwardingPropertyInfo forwardPropInfo = ((IBusinessPropertyAccessInternal)ParentPropertyAccess).GetPropertyInfo() as ForwardingPropertyInfo;
+                if (forwardPropInfo != null && Owner is IBusinessTypeDescriptorForward)
+                {
+                    return (IBusinessEventArrays)((IBusinessTypeDescriptorForward)Owner).GetForwardObject(forwardPropInfo.ForwardObjectIdentityIndex);
+                }
                 return (IBusinessEventArrays)Owner;
             }
             #endregion
