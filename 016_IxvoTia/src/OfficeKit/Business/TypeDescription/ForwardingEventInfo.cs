@@ -49,11 +49,12 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 		}
 
 		/// <summary>
-		/// Always returns a wrapper, even when the real event has no raise method.
+		/// Returns a wrapper, or null when the real event has no raise method.
 		/// </summary>
 		public override MethodInfo GetRaiseMethod(bool nonPublic)
 		{
-			return new ForwardingMethodInfo(this.RealEventInfo.GetRaiseMethod(nonPublic), this.ForwardObjectIdentityIndex);
+			MethodInfo RealRaiseMethod = this.RealEventInfo.GetRaiseMethod(nonPublic);
+			return RealRaiseMethod == null ? null : new ForwardingMethodInfo(RealRaiseMethod, this.ForwardObjectIdentityIndex);
 		}
 
 		public override MethodInfo GetRemoveMethod(bool nonPublic)
