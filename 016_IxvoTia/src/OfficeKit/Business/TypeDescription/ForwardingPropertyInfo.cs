@@ -75,9 +75,10 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 
 		public override MethodInfo GetGetMethod(bool nonPublic)
 		{
-			// A real getter that is absent still gets wrapped, so the result is never null even
-			// when the property cannot be read.
-			return new ForwardingMethodInfo(this.RealPropertyInfo.GetGetMethod(nonPublic), this.ForwardObjectIdentityIndex);
+			// A real getter that is absent yields null; a present one is wrapped so that it
+			// also forwards.
+			MethodInfo getter = this.RealPropertyInfo.GetGetMethod(nonPublic);
+			return getter == null ? null : new ForwardingMethodInfo(getter, this.ForwardObjectIdentityIndex);
 		}
 
 		public override ParameterInfo[] GetIndexParameters()
@@ -87,7 +88,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 
 		public override MethodInfo GetSetMethod(bool nonPublic)
 		{
-			return new ForwardingMethodInfo(this.RealPropertyInfo.GetSetMethod(nonPublic), this.ForwardObjectIdentityIndex);
+			MethodInfo setter = this.RealPropertyInfo.GetSetMethod(nonPublic);
+			return setter == null ? null : new ForwardingMethodInfo(setter, this.ForwardObjectIdentityIndex);
 		}
 
 		/// <summary>
