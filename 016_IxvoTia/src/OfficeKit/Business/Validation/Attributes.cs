@@ -196,7 +196,7 @@ namespace IxvoTia.OfficeKit.Business.Validation
 
                 }
 
-            } else
+            } else if (value != null)
 
             {
 
@@ -325,9 +325,9 @@ namespace IxvoTia.OfficeKit.Business.Validation
 
 
 
-                // This is a separate if rather than else-if, so a value that is both an empty
-                // ICollection and an ICollection<object> adds two results.
-                if (value is ICollection<object>)
+                // This is an else-if, so a value that is both an empty ICollection and an
+                // ICollection<object> adds only one result.
+                else if (value is ICollection<object>)
 
                 {
 
