@@ -156,6 +156,9 @@ namespace IxvoTia.Wo5.GUITools.Design
                 case Keys.Shift:
                 case Keys.Control:
                 case Keys.Alt:
+                case Keys.ShiftKey:
+                case Keys.ControlKey:
+                case Keys.Menu:
                     target = sender;
                     break;
                 case Keys.Prior:
@@ -206,7 +209,7 @@ namespace IxvoTia.Wo5.GUITools.Design
                     int currentRow = this.dataGridView1.CurrentCellAddress.Y;
                     int currentColumn = this.dataGridView1.CurrentCellAddress.X;
 
-                    switch (e.KeyCode)
+                    switch (lastRow < 0 || currentColumn < 0 ? Keys.None : e.KeyCode)
                     {
                         case Keys.Down:
                             this.dataGridView1.CurrentCell = this.dataGridView1[currentColumn, Math.Min(lastRow, currentRow + 1)];
@@ -268,7 +271,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 
         private void PropertyDescriptorListBox_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (!this.isCategoryRow(this.dataGridView1.Rows[e.RowIndex]))
+            if (e.RowIndex >= 0 && !this.isCategoryRow(this.dataGridView1.Rows[e.RowIndex]))
             {
                 this.AcceptSelectAndExit();
             }
