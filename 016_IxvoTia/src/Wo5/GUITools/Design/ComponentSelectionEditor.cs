@@ -102,17 +102,17 @@ namespace IxvoTia.Wo5.GUITools.Design
           string fieldName = comp.Site.Name;
           var fieldType = comp.GetType();
           // A component is listed when the root type has no field of that name, or when the field
-          // is not private and is either declared in the root's assembly or public. Any other
+          // is not private and is either declared in the root's assembly or public or protected. Any other
           // component is reported in a message box and left out.
           var fieldInfo = RootComponent.GetType().GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 
           //Field must be not Private
           //      and (must have the the same Assebly as the RootComponent
-          //           or must be Public
+          //           or must be Public or Protected
           if (fieldInfo == null
-              || ((fieldInfo.Attributes & FieldAttributes.Private) == 0
+              || ((fieldInfo.Attributes & FieldAttributes.FieldAccessMask) != FieldAttributes.Private
                   && (fieldInfo.DeclaringType.Assembly == RootComponent.GetType().Assembly
-                      || (fieldInfo.Attributes & FieldAttributes.Public) != 0)
+                      || fieldInfo.IsPublic || fieldInfo.IsFamily || fieldInfo.IsFamilyOrAssembly)
                  )
              )
           {
