@@ -163,7 +163,7 @@ namespace IxvoTia.Wo5.GUITools.Design
     {
 
       // Enter on a header row is not suppressed and does not close the list.
-      if (e.KeyCode == Keys.Return && !isCategoryRow(dataGridView1.CurrentRow))
+      if (e.KeyCode == Keys.Return && dataGridView1.CurrentRow != null && !isCategoryRow(dataGridView1.CurrentRow))
       {
         e.SuppressKeyPress = true;
         AcceptSelectAndExit();
@@ -172,7 +172,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 
     private void PropertyDescriptorListBox_CellClick(object sender, DataGridViewCellEventArgs e)
     {
-      if (!isCategoryRow(dataGridView1.Rows[e.RowIndex]))
+      if (e.RowIndex >= 0 && !isCategoryRow(dataGridView1.Rows[e.RowIndex]))
       {
         AcceptSelectAndExit();
       }
