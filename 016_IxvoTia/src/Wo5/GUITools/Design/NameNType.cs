@@ -78,7 +78,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 
     public override int GetHashCode()
     {
-      return this.Name.GetHashCode() ^ this.Type.GetHashCode();
+      return this.Name.GetHashCode() ^ (this.Type == null ? 0 : this.Type.GetHashCode());
     }
 
   }
