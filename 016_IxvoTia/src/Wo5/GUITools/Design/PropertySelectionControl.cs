@@ -39,6 +39,11 @@ namespace IxvoTia.Wo5.GUITools.Design
             label1.Dock = DockStyle.Top;
         }
 
+        protected override void OnParentChanged(EventArgs e) {
+            base.OnParentChanged(e);
+            this.label1.Parent = this.Parent;
+        }
+
         public PropertySelectionControl(int CurrentRow, IWindowsFormsEditorService CloseService) : this(CloseService) {
             this.initCurrRow = CurrentRow;
             this._Selection = CurrentRow;
