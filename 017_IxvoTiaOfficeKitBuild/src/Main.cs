@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace IxvoTia.OfficeKit.Build
 {
@@ -98,8 +99,8 @@ namespace IxvoTia.OfficeKit.Build
 				}
 			}
 
-			//entferne alle Zeilenumbrueche und alle Leerzeichen, die auf ein Leerzeichen folgen.
-			file = Regex.Replace(file, @"\r|\n|((?<=\s)\s)", string.Empty);
+			//ersetze alle Zeilenumbrueche durch Leerzeichen und entferne alle Leerzeichen, die auf ein Leerzeichen folgen.
+			file = Regex.Replace(Regex.Replace(file, @"\r|\n", " "), @"(?<=\s)\s", string.Empty);
 
 			return file;
 		}
@@ -112,12 +113,13 @@ namespace IxvoTia.OfficeKit.Build
 		{
 			get
 			{
-				if (_todaysCount == 0)
+				if (Volatile.Read(ref _todaysCount) == 0)
 				{
 					// The first space-separated token is the date and the third is the count; if
 					// parsing fails, _todaysCount stays 0 and this block re-runs on every call.
-					int.TryParse(_info.Value.Split(new char[] { ' ' })[2], out _todaysCount);
-					_version = new Version(Version_SoftwareReleaseDate.Year - 2000, Version_SoftwareReleaseDate.Month, Version_SoftwareReleaseDate.Day, _todaysCount);
+					int.TryParse(_info.Value.Split(new char[] { ' ' })[2], out int count);
+					_version = new Version(Version_SoftwareReleaseDate.Year - 2000, Version_SoftwareReleaseDate.Month, Version_SoftwareReleaseDate.Day, count);
+					Volatile.Write(ref _todaysCount, count);
 				}
 
 				return _version;
@@ -136,9 +138,9 @@ namespace IxvoTia.OfficeKit.Build
 		/// <param name="assembly">Assembly, die Referenzen zur hier referenzierten Version der <c>OF.Versions</c> hat.</param>
 		public static bool BelongsToSameVersion(Assembly assembly)
 		{
-			// The first lookup runs without the lock; the lock and the second lookup keep two
+			// The first lookup holds the lock only for the read; the lock and the second lookup keep two
 			// threads from adding the same key, which would throw in Add.
-			if (!Cache.TryGetValue(assembly, out bool isok))
+			if (!TryGetCached(assembly, out bool isok))
 			{
 				lock (Cache)
 				{
@@ -167,6 +169,14 @@ namespace IxvoTia.OfficeKit.Build
 			}
 
 			return isok;
+		}
+
+		private static bool TryGetCached(Assembly assembly, out bool isok)
+		{
+			lock (Cache)
+			{
+				return Cache.TryGetValue(assembly, out isok);
+			}
 		}
 
 		public static void EnsureSameVersion(Assembly assembly)
