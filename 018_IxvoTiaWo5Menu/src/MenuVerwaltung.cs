@@ -200,7 +200,7 @@ namespace IxvoTia.Wo5.Menu
             // changes. Answering No keeps the dialog open.
             if (DialogResult != DialogResult.OK) // Bei OK wird nicht gefragt
             {
-                if (Session.MenuInfo.DataSet.HasChanges())
+                if (Session != null && Session.MenuInfo.DataSet.HasChanges())
                 {
                     if (MessageBox.Show("Wollen Sie das Fenster wirklich ohne Ihre Änderungen zu speichern verlassen?",
                         "Abbrechen", MessageBoxButtons.YesNo) == DialogResult.No)
@@ -236,7 +236,7 @@ namespace IxvoTia.Wo5.Menu
             {
                 // The session is kept while closing is cancelled, because the dialog stays open
                 // and still needs it.
-                if (!e.Cancel)
+                if (!e.Cancel && Session != null)
                     Session.Dispose();
             }
         }
