@@ -24,7 +24,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
     internal sealed class ArtikelImportWorker : ImportWorkerForms
     {
         internal ArtikelImportSession Session { get { return (ArtikelImportSession)base.Session; } }
-        private static TVorgangDetailTyp_FixedChoice.ID[] ArtikelTypen;
+        private static TVorgangDetailTyp_FixedChoice.ID[] ArtikelTypen = { TVorgangDetailTyp_FixedChoice.ID.DefaultTyp };
 
         public ArtikelImportWorker(ArtikelImportSession Session)
             : base(Session)
