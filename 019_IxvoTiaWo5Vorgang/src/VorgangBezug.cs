@@ -96,6 +96,8 @@ namespace IxvoTia.Wo5.Vorgang
 
     private void DGVVorgaenge_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
+      if (e.RowIndex < 0)
+        return;
       this.DialogResult = System.Windows.Forms.DialogResult.OK;
     }
 
