@@ -191,10 +191,12 @@ namespace IxvoTia.Wo5.Vorgang
             }
             catch (Exception e)
             {
+                MessageBox.Show(this, e.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
 
-            // This runs even if summing failed, so the dependent values are always recalculated
-            // from whatever the header fields now show.
+            // This runs only if summing succeeded, so the dependent values are recalculated
+            // from the new header fields.
             RefreshCalculatedValues(null, null);
         }
 
