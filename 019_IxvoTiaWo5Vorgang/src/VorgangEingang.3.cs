@@ -207,11 +207,13 @@ namespace IxvoTia.Wo5.Vorgang
                         }
                         else
                         {
+                            iRabattbetrag = 0;
                             Rabattbetrag.ValueText = 0.ToString();
                         }
                     }
                     else
                     {
+                        iRabattbetrag = 0;
                         Rabattbetrag.ValueText = 0.ToString();
                     }
                 }
