@@ -346,8 +346,9 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 using (TypedPrimaryKeyCallback<TVorgangEingangKonto_FixedChoice, int> KontoCallback = new TypedPrimaryKeyCallback<TVorgangEingangKonto_FixedChoice, int>(this, -1))
                 {
-                    // Convert.ToInt16 limits the ID to the short range and fails on DBNull.
-                    int tmpVorgangEinggangKontoFixedChoiceID = Convert.ToInt16(this.WorkingDataSet.Tables["TVorgangEingang"].Rows[0]["VorgangEingangKonto_FixedChoiceID"]);
+                    // An empty account field is passed as -1, the same value the callback uses for no account.
+                    object tmpKontoValue = this.WorkingDataSet.Tables["TVorgangEingang"].Rows[0]["VorgangEingangKonto_FixedChoiceID"];
+                    int tmpVorgangEinggangKontoFixedChoiceID = tmpKontoValue is DBNull ? -1 : Convert.ToInt32(tmpKontoValue);
                     // Stop change events from the account control while the settings plugin runs.
                     Konto.SuspendChanges();
                     try
