@@ -252,7 +252,7 @@ namespace IxvoTia.Wo5.Vorgang
 		}
 		private void CallLieferantAsEdit()
 		{
-			Lieferant.CmdCallEdit ??= new OKCommand { Enabled = Lieferant.PersonID <= 0, Text = "Lieferant bearbeiten" };
+			Lieferant.CmdCallEdit ??= new OKCommand { Enabled = Lieferant.PersonID > 0, Text = "Lieferant bearbeiten" };
 			Lieferant.CmdCallEdit.PerformExecute();
 		}
 
