@@ -273,9 +273,8 @@ namespace IxvoTia.Wo5.Vorgang
             MenuItem_DetailAbzuegeZuschlaege = CreateMenuItem("DetailAbzuegeZuschlaege", PageDetailAbzuegeZuschlaege.Text, OnDetailNavMenuItemClick, 2);
             MenuItem_DetailMahnungsablauf = CreateMenuItem("DetailMahnungsablauf", PageDetailMahnungsablauf.Text, OnDetailNavMenuItemClick, 3);
             MenuItem_DetailVorgaenge = CreateMenuItem("DetailVorgaenge", PageDetailVorgaenge.Text, OnDetailNavMenuItemClick, 4);
-            // This item shares index 4 with the documents item, so both select the same detail
-            // page position.
-            MenuItem_DetailAutos = CreateMenuItem("DetailAutos", PageDetailAutos.Text, OnDetailNavMenuItemClick, 4);
+            // This item takes the index of the cars page in the detail navigator.
+            MenuItem_DetailAutos = CreateMenuItem("DetailAutos", PageDetailAutos.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailAutos));
 
             // Each preset supplies one where condition per data set key, and the regular and
             // subscription document sets use the same condition; a key without a condition would
