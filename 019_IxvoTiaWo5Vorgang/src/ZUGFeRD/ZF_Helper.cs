@@ -310,6 +310,8 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                 // The temporary file is deleted only when the exit event of the started process is
                 // raised.
                 Process p = Process.Start(tempFilePath);
+                if (p == null)
+                    return;
                 p.Exited += (s, a) =>
                 {
                     try
@@ -639,12 +641,12 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
             try
             {
                 // Any failure, including a missing service, gives null instead of throwing. The
-                // service is always invoked with "Einheiten", whatever the key is.
+                // service is invoked with the given key.
                 if (CodesService.Value.TryGetTarget(out IModalServicePlugin service))
                 {
                     string[] codes = null;
                     using (var callback = new CallbackMessages<string[]>("zugferdCodes", (s, d) => codes = d))
-                        if (service.InvokeService("Einheiten", callback.Marshalled) == KitServiceResult.OK)
+                        if (service.InvokeService(Key, callback.Marshalled) == KitServiceResult.OK)
                             return codes;
                 }
             }
@@ -851,7 +853,10 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
         }
         internal static byte[] EmbedXmlIntoPDF(object owner, byte[] xml, KeyValuePair<string, byte[]> pdf, string token, DateTime? date,IOperationFeedback feeback)
         {
-            return _EmbedXmlIntoPDF(GetZUGFeRDService("EmbedInvoiceXmlInPdf"), owner, xml, pdf, token, date, feeback);
+            var service = GetZUGFeRDService("EmbedInvoiceXmlInPdf");
+            if (service == null)
+                return null;
+            return _EmbedXmlIntoPDF(service, owner, xml, pdf, token, date, feeback);
         }
         internal static byte[] _EmbedXmlIntoPDF(IModalServicePlugin service, object owner, byte[] xml, KeyValuePair<string, byte[]> pdf, string token, DateTime? date, IOperationFeedback feeback)
         {
