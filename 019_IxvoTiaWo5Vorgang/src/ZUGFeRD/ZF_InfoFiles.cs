@@ -32,15 +32,15 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                     string name = Path.GetFileName(s);
                     _files.Add(name,null);
 
-                    // The full path is lowercased here, so it never equals a bare file name and
-                    // every file lands in _other.
-                    string test = s.ToLower();
+                    // The bare file name is lowercased here and compared to the lowercased known
+                    // names; anything else lands in _other.
+                    string test = name.ToLower();
                     if (
                         test != cDaten &&
                         test != cHtml &&
                         test != cPdf &&
                         test != cInfo &&
-                        test != cRechnung)
+                        test != cRechnung.ToLower())
                     {
                         _other.Add(s);
                     }
