@@ -1372,7 +1372,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       {
         get
         {
-          return GesamtMWSt - GesamtMWSt_DurchlaufendNichtSkontierbar;
+          return GesamtMWSt_Durchlaufend - GesamtMWSt_DurchlaufendNichtSkontierbar;
         }
       }
       #endregion Durchlaufend Skontierbar
@@ -2091,7 +2091,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
     {
       if (!IsDisposed && !Disposing)
       {
-        IsDirty = RefreshCalculationGroupList();
+        IsDirty |= RefreshCalculationGroupList();
         InvokeCalculateResult(Owner);
       }
     }
@@ -2680,7 +2680,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       if (!InvokeNotAllowed)
         Owner.BeginInvoke(new CalcGroup_PerformRefreshInvoker(CalcGroup_PerformRefresh), sender, ticket);
       else
-        CalcGroup_PerformRefresh(sender, e);
+        CalcGroup_PerformRefresh(sender, ticket);
     }
     void CalcGroup_PerformRefresh(object sender, object e)
     {
@@ -4002,6 +4002,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                   Math.Floor(timetillFinish.TotalMinutes), timetillFinish.Seconds), KitMessageType.Information);
           }
 
+          GlobalSettingsCopy = GlobalSettings.GetIndependenCopy();
           InitRoundingSettings(GlobalSettingsCopy, row, false);
 
           var red_percent = GetReducingPercentage(row, RelationZuschlagAbzug);
