@@ -301,14 +301,15 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 									if (TargetColMaps.TryGetValue("Netto Preis", out TargetDataPrice))
 									{
-										// This conversion has no DBNull guard, unlike the "Preis"
-										// branch above.
-										decimal PriceDef = Convert.ToDecimal(SourceFoundPreisRows[0][SourceColMaps["Netto"]] as IConvertible);
+										// Like the "Preis" branch above, DBNull becomes 0.
+										object ObjNetto = SourceFoundPreisRows[0][SourceColMaps["Netto"]];
+										decimal PriceDef = Convert.IsDBNull(ObjNetto) ? 0m : Convert.ToDecimal(ObjNetto as IConvertible);
 										TargetRow[TargetDataPrice] = Calculations.Round(PriceDef, DecPlaces);
 									}
 									if (TargetColMaps.TryGetValue("Brutto Preis", out TargetDataPrice))
 									{
-										decimal PriceDef = Convert.ToDecimal(SourceFoundPreisRows[0][SourceColMaps["Brutto"]] as IConvertible);
+										object ObjBrutto = SourceFoundPreisRows[0][SourceColMaps["Brutto"]];
+										decimal PriceDef = Convert.IsDBNull(ObjBrutto) ? 0m : Convert.ToDecimal(ObjBrutto as IConvertible);
 										TargetRow[TargetDataPrice] = Calculations.Round(PriceDef, DecPlaces);
 									}
 								}
