@@ -216,7 +216,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 										DataRow[] Group = Row.GetChildRows("TArtikel_TArtikelSetDetail");
 										Array.Sort(Group, DGVArtikelSortGroupChildren);
 
-										InsertMultipleRows(t, Group, InsertIndex, CurrCol, Append, out int errZA, out int errSR);
+										InsertMultipleRows(t, Group, InsertIndex, CurrCol, Append, Preisgruppe, out int errZA, out int errSR);
 										NotifyInsertErrors(errZA, errSR);
 									}
 									break;
@@ -280,7 +280,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 							// All collected rows go in as one block, so the sort positions and the
 							// cursor are computed only once.
-							InsertMultipleRows(t, Group.ToArray(), InsertIndex, CurrCol, Append, out int errZA, out int errSR);
+							InsertMultipleRows(t, Group.ToArray(), InsertIndex, CurrCol, Append, Preisgruppe, out int errZA, out int errSR);
 
 							NotifyInsertErrors(errZA, errSR);
 						}
@@ -328,7 +328,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				);
 		}
 
-		private void InsertMultipleRows(DataTable t, DataRow[] Group, int InsertIndex, int CurrCol, bool Append, out int errZA, out int errSR)
+		private void InsertMultipleRows(DataTable t, DataRow[] Group, int InsertIndex, int CurrCol, bool Append, int Preisgruppe, out int errZA, out int errSR)
 		{
 			// The out values are set first so they are defined even before the detail group is
 			// built.
