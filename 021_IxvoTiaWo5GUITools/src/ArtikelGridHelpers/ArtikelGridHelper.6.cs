@@ -99,7 +99,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                 DGV[ZF_EinheitColumn.Index, RowIndex].Value = SearchTable.Rows[0][CZF];
 
                                 }
-                                else if (Cell.Value != helper)
+                                else if (!object.Equals(Cell.Value, helper))
                                 {
                                 // The code is cleared only when the value moved away from both the
                                 // lookup and the original. A user who returns to the original text
@@ -217,7 +217,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                 DataGridViewColumn ZF_EinheitColumn = DGV.Columns.Cast<DataGridViewColumn>().Where(c => DataColumnParser.GetParsedName(c.DataPropertyName).Equals(ZUGFeRD_MWStCategory)).FirstOrDefault();
                                 DGV[ZF_EinheitColumn.Index, RowIndex].Value = SearchTable.Rows[0][CZF];
                             }
-                            else if (Cell.Value != helper)
+                            else if (!object.Equals(Cell.Value, helper))
                             {
                                 if (!Cell.IsInEditMode || !object.Equals(TextEditor.Text, helperFormatted))
                                 {
@@ -399,7 +399,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                         DataGridView DGV = EditingControl.EditingControlDataGridView;
 
                         DataTable SearchTable = FDS.Tables[0];
-                        decimal Preis = Convert.ToDecimal(SearchTable.Rows[0][DataColumnParser.FindColumn("Netto", SearchTable)] as IConvertible);
+                        object PreisValue = SearchTable.Rows[0][DataColumnParser.FindColumn("Netto", SearchTable)];
+                        decimal Preis = Convert.IsDBNull(PreisValue) ? 0m : Convert.ToDecimal(PreisValue as IConvertible);
                         int DecimalPlace = Math.Max(2, Convert.ToInt32(SearchTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SearchTable)] as IConvertible));
                         int RowIndex = EditingControl.EditingControlRowIndex;
                         DataGridViewCell Cell = DGV[DGV.CurrentCellAddress.X, RowIndex];
@@ -452,7 +453,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                         DataGridView DGV = EditingControl.EditingControlDataGridView;
 
                         DataTable SearchTable = FDS.Tables[0];
-                        decimal Preis = Convert.ToDecimal(SearchTable.Rows[0][DataColumnParser.FindColumn("Brutto", SearchTable)] as IConvertible);
+                        object PreisValue = SearchTable.Rows[0][DataColumnParser.FindColumn("Brutto", SearchTable)];
+                        decimal Preis = Convert.IsDBNull(PreisValue) ? 0m : Convert.ToDecimal(PreisValue as IConvertible);
                         int DecimalPlace = Math.Max(2, Convert.ToInt32(SearchTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SearchTable)] as IConvertible));
                         int RowIndex = EditingControl.EditingControlRowIndex;
                         DataGridViewCell Cell = DGV[DGV.CurrentCellAddress.X, RowIndex];
