@@ -59,9 +59,20 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
             if (typCol != null)
             {
-                if ( !string.IsNullOrEmpty ( _ExtraTypeFilter ) && !focusFilter.Contains ( _ExtraTypeFilter ) )
+                if ( !string.IsNullOrEmpty ( _ExtraTypeFilter ) && ( string.IsNullOrEmpty ( focusFilter ) || !focusFilter.Contains ( _ExtraTypeFilter ) ) )
                 {
-                    focusFilter = string.Format ( "({0}) AND ({1})", focusFilter, _ExtraTypeFilter );
+                    if ( string.IsNullOrEmpty ( focusFilter ) )
+                    {
+                        focusFilter = _ExtraTypeFilter;
+                    }
+                    else if ( !string.IsNullOrEmpty ( oldTypeFilter ) && focusFilter.Contains ( oldTypeFilter ) )
+                    {
+                        focusFilter = focusFilter.Replace ( oldTypeFilter, _ExtraTypeFilter );
+                    }
+                    else
+                    {
+                        focusFilter = string.Format ( "({0}) AND ({1})", focusFilter, _ExtraTypeFilter );
+                    }
                     grsFilterChanged = true;
                 }
 
@@ -76,7 +87,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     // name is replaced by the lookup table's primary key column, so the same
                     // expression selects rows in the drop-down source. The method takes the first
                     // key column only.
-                    string key = _ExtraTypeFilter.Replace ( typCol.ColumnName, pkCol.ColumnName );
+                    string key = ( _ExtraTypeFilter ?? string.Empty ).Replace ( typCol.ColumnName, pkCol.ColumnName );
 
                     // The handler is detached while the drop-down filter is rewritten.
                     // TypSource_FilterChanged runs the filter logic again, so leaving it attached
@@ -88,7 +99,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     }
                     else
                     {
-                        if ( !string.IsNullOrEmpty ( oldTypeFilter ) && typSource.Contains ( oldTypeFilter ) )
+                        if ( !string.IsNullOrEmpty ( oldTypeFilter ) && typSource.Filter.Contains ( oldTypeFilter ) )
                         {
                             if ( string.IsNullOrEmpty ( key ) )
                             {
@@ -506,7 +517,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                 // A value from the first default row is preferred. When there is
                                 // none, or it is empty too, fixed fallbacks are used for Gruppe
                                 // and Berechnungsvorschrift, and other columns stay empty.
-                                object defvalue = DGVArtikel_DefaultRows != null ? DGVArtikel_DefaultRows[0][col] : val;
+                                object defvalue = DGVArtikel_DefaultRows != null && DGVArtikel_DefaultRows.Length > 0 ? DGVArtikel_DefaultRows[0][col] : val;
                                 if ( defvalue.Equals ( val ) )
                                 {
                                     switch ( new DataColumnParseResult ( col ).ExtDataColumnName )
@@ -596,7 +607,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
                         // When the current cell is the Bezeichnung column, the outer text box
                         // follows the editor text while the user types.
-                        if ( colIndex != -1 && string.Equals ( DGVArtikel.Columns[colIndex].DataPropertyName, bezColum.ColumnName ) )
+                        if ( colIndex != -1 && bezColum != null && string.Equals ( DGVArtikel.Columns[colIndex].DataPropertyName, bezColum.ColumnName ) )
                         {
                             Bezeichnung_RegisterUpdateWhileEditing ( );
                         }
