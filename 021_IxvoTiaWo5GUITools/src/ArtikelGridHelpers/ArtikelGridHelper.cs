@@ -58,7 +58,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
     private KryptonContextMenuItems ArtikelExtrasMenu = new KryptonContextMenuItems();
 
-    private bool _ArtikelPositionsnummernMenuEnabled;
+    private bool _ArtikelPositionsnummernMenuEnabled = true;
     [Description("Enable Or Disable ArtikelPositionsnummernMenu")]
     [DefaultValue(true)]
     public bool ArtikelPositionsnummernMenuEnabled
@@ -73,7 +73,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       }
     }
 
-    private bool _ArtikelExtrasMenuEnabled;
+    private bool _ArtikelExtrasMenuEnabled = true;
     [Description("Enbale Or Disable ArtikelExtrasMenu")]
     [DefaultValue(true)]
     public bool ArtikelExtrasMenuEnabled
@@ -238,7 +238,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
         // In the designer, assigning the sorting helper also sets ArtikelGrid to the grid that
         // helper belongs to.
-        if (DesignMode && ArtikelGrid != value.Owner)
+        if (DesignMode && value != null && ArtikelGrid != value.Owner)
         {
           ArtikelGrid = value.Owner;
         }
@@ -366,13 +366,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       // here.
       this.DGVArtikel.KitContextMenu.RegisterMenuPart(this.DGVArtikel.KitContextMenu.AvailableMenuNames[0], this.ArtikelExtrasMenu);
       this.DGVArtikel.KitContextMenu.AvailableMenuAccesses[0].ContextMenuShowing += ArtikelExtrasMenuShowing;
-      // Both menu flags are set to true here, after any value assigned through the properties
+      // Both menu flags start as true and keep any value assigned through the properties
       // before ExtraInit.
-      _ArtikelExtrasMenuEnabled = true;
 
       this.DGVArtikel.KitContextMenu.RegisterMenuPart(this.DGVArtikel.KitContextMenu.AvailableMenuNames[0], ArtikelPositionsnummernMenu);
       this.DGVArtikel.KitContextMenu.AvailableMenuAccesses[0].ContextMenuShowing += ArtikelPositionsnummernMenuShowing;
-      _ArtikelPositionsnummernMenuEnabled = true;
 
       this.DataBaseSearch_ArtikelPreis.EndInit();
       this.DataBaseSearchArtikel.EndInit();
