@@ -185,6 +185,7 @@ namespace IxvoTia.Wo5.GUITools
 
                     if (fileset != null)
                     {
+                        string[] files = fileset.files;
                         Action<string> ChangeRootDirName = (path) => { };
 
                         if (changeRootDirNameNecessary)
@@ -215,10 +216,10 @@ namespace IxvoTia.Wo5.GUITools
                                 var newDirName = Path.Combine(Path.GetDirectoryName(fileset.path), dirName);
                                 ImpersonatedIO.Directory<OFAdmin>.Move(fileset.path, newDirName);
                                 // The rename succeeds and the renamed folder's listing is
-                                // returned. ChangeRootDirName still runs in the finally block.
+                                // taken. ChangeRootDirName still runs in the finally block.
                                 FolderNames[Key] = new Tuple<bool, string>(true, newDirName);
 
-                                return ImpersonatedIO.Directory<OFUser>.GetFiles(newDirName, patternFileNames);
+                                files = ImpersonatedIO.Directory<OFUser>.GetFiles(newDirName, patternFileNames);
                             }
                             catch
                             {
@@ -237,7 +238,11 @@ namespace IxvoTia.Wo5.GUITools
                             ChangeRootDirName(fileset.root);
                         }
 
-                        return fileset.files;
+                        // The contents were moved to another root, so the listing is taken again.
+                        if (!FolderNames.ContainsKey(Key))
+                            return GetFiles(Key, pattern, dirName);
+
+                        return files;
                     }
                 }
             }
@@ -371,7 +376,7 @@ namespace IxvoTia.Wo5.GUITools
                                 var newDirectoryPath = Path.Combine(Root, newFolderName);
 
 
-                                if (!fn.Equals(fn, StringComparison.InvariantCultureIgnoreCase))
+                                if (!fn.Equals(newFolderName, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     if (Directory.Exists(newDirectoryPath))
                                         throw new Exception("Inconsistend File Structure");
