@@ -42,6 +42,11 @@ namespace IxvoTia.Wo5.GUITools
 				.PadLeft(8, '0');
 
 			if (!Directory<OFUser>.Exists(_path_VerknuepfteDateien_Root)) ensure_Path_VerknuepfteDateien_Root_exists(_path_VerknuepfteDateien_Root);
+			if (!Directory<OFUser>.Exists(_path_VerknuepfteDateien_Root))
+			{
+				error = "Es ist ein Fehler bei der Bestimmung des Verknüpfte-Dateien Detailordners aufgetreten.";
+				return null;
+			}
 
 			if (Directory<OFUser>.Exists(_path_VerknuepfteDateien_Root))
 			{
@@ -63,8 +68,8 @@ namespace IxvoTia.Wo5.GUITools
 						OfficeKitHelpers.CleanPathName(_detailName, ' ').Replace(" ", "_"));
 				}
 			}
-			// If the root could not be created, the path is still empty here; the check inside
-			// then skips the call and an empty string, not null, is returned with no error set.
+			// If the root could not be created, null is returned above with an error set; an
+			// empty path here is skipped by the check inside.
 			ensure_path_VerknuepfteDateien_Detail_exists(_path_VerknuepfteDateien_Detail_1M);
 			return _path_VerknuepfteDateien_Detail_1M;
 		}
