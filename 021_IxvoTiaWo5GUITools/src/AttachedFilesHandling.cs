@@ -249,10 +249,27 @@ namespace IxvoTia.Wo5.GUITools
                         }, token)
                     .ContinueWith(t =>
                             {
-                                // A faulted task is dropped without a message, so the grid keeps
-                                // its "being determined" text.
-                                if (t.IsCanceled || token.IsCancellationRequested || t.IsFaulted)
+                                // A faulted task is logged and reported on the UI thread instead
+                                // of leaving the grid with its "being determined" text.
+                                if (t.IsCanceled || token.IsCancellationRequested)
                                     return;
+
+                                if (t.IsFaulted)
+                                {
+                                    Exception ex = t.Exception.GetBaseException();
+                                    ErrorHandler.WriteMessageFileToLog(Kennung + "AttachedFiles.err", ErrorHandler.GetDebugInfo(ex));
+                                    string text = "Verknüpfte Dateien konnten nicht ermittelt werden: " + ex.Message;
+                                    Owner.BeginInvoke(new Action(() =>
+                                    {
+                                        if (token.IsCancellationRequested)
+                                            return;
+                                        if (DGV != null)
+                                            DGV.InfoGridNoData = text;
+                                        else
+                                            MessageBox.Show(text);
+                                    }));
+                                    return;
+                                }
 
                                 Tuple <string, DateTime>[] detailFiles = t.Result;
 
