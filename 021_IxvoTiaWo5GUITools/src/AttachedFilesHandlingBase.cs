@@ -45,6 +45,7 @@ namespace IxvoTia.Wo5.GUITools {
             this.DirName = DirName;
             this.Kennung = Kennung;
 
+            if (SearchPattern != null) this.SearchPattern = SearchPattern;
             if (RefreshGuiHandler != null) RefreshGUI = RefreshGuiHandler;
             if (UserRightHandler != null) CheckUserRight = UserRightHandler;
         }
@@ -106,7 +107,11 @@ namespace IxvoTia.Wo5.GUITools {
                         case DialogResult.Yes:
                             // The shared folder is resolved only after a file was picked, so
                             // cancelling never touches it.
-                            string pfPathFull = GetFullPath(path);
+                            string pfRoot = EnsurePathRoot(false);
+                            if (string.IsNullOrEmpty(pfRoot)) {
+                                return null;
+                            }
+                            string pfPathFull = Path.Combine(pfRoot, path);
 
                             Tuple<bool, string> response = AttachFileAction(pfPathFull, OpenFileDialog.FileName);
 
@@ -214,14 +219,22 @@ namespace IxvoTia.Wo5.GUITools {
                             if (DateTime.Now.Subtract(timeStamp) > TimeSpan.FromSeconds(1) && File<NoImpersonation>.Exists(showFilePath)) {
                                 File<NoImpersonation>.Delete(showFilePath);
                             }
-                            if (this.OpenAttachementProcesses != null) {
-                                OpenAttachementProcesses.Remove(p);
+                            lock (SyncRoot) {
+                                if (this.OpenAttachementProcesses != null) {
+                                    OpenAttachementProcesses.Remove(p);
+                                }
                             }
+                            p.Dispose();
                         };
                         // Add runs only if Start did not throw. A failure shows the message and
                         // leaves the copy in place.
-                        p.Start();
-                        OpenAttachementProcesses.Add(p, copyTempFilePath);
+                        lock (SyncRoot) {
+                            if (p.Start()) {
+                                OpenAttachementProcesses.Add(p, copyTempFilePath);
+                            } else {
+                                p.Dispose();
+                            }
+                        }
 
                     } catch (Exception ex) {
                         MessageBox.Show(string.Format("Anhang konnte nicht geöffnet werden:{0}{1}", System.Environment.NewLine, ex.Message), string.Format("Anhang: {1}", System.Environment.NewLine, tempFileName));
