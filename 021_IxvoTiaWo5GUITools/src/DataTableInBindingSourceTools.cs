@@ -246,7 +246,8 @@ namespace IxvoTia.Wo5.GUITools
 					Object[] finds = new Object[st.Length];
 					for (int i = 0; i < st.Length; ++i)
 					{
-						var x = st[i].Trim().Split(' ')[0];
+						var t = st[i].Trim();
+						var x = t.StartsWith("[") ? t.Substring(1, t.IndexOf(']') - 1) : t.Split(' ')[0];
 						var y = dataRow.Table.Columns[x];
 						var oo = dataRow[y];
 						finds[i] = oo;
