@@ -86,6 +86,7 @@ namespace IxvoTia.Wo5.GUITools
       {
         RemoveService();
       }
+      base.Dispose(disposing);
     }
   }
 
