@@ -144,8 +144,15 @@ namespace IxvoTia.Wo5.GUITools
             else if (editType == typeof(OKDateOffsetEditingControl) && value is string && !string.IsNullOrEmpty((string)value))
             {
                 // Empty date-offset text is left unparsed. Other text reaches the base formatter
-                // as a DateOffset.
-                returnObj = DateOffset.Parse((string)value);
+                // as a DateOffset or DateOffsetExtra, following the ValueType.
+                if (this.ValueType == typeof(DateOffsetExtra))
+                {
+                    returnObj = DateOffsetExtra.Parse((string)value);
+                }
+                else
+                {
+                    returnObj = DateOffset.Parse((string)value);
+                }
             }
 
 
@@ -339,7 +346,7 @@ namespace IxvoTia.Wo5.GUITools
                         // itself.
                         return (Type)typeObject;
                     }
-                    if (typeof(SqlCondition<,>).IsInstanceOfType(typeObject))
+                    if (typeObject != null)
                     {
                         for (Type objectType = typeObject.GetType(); objectType != null; objectType = objectType.BaseType)
                         {
