@@ -38,13 +38,13 @@ namespace IxvoTia.Wo5.GUITools
             }
 
 
-            // A null template passes through to the base. Any other template must have a type that
-            // FilterEditorGUI_DataGridViewValueCell can be assigned to, or the setter throws.
+            // A null template passes through to the base. Any other template must be a
+            // FilterEditorGUI_DataGridViewValueCell or a subclass of it, or the setter throws.
             set
             {
                 // Ensure that the cell used for the template is a FilterEditorGUI_DataGridViewValueCell.
                 if (value != null &&
-                    !value.GetType().IsAssignableFrom(typeof(FilterEditorGUI_DataGridViewValueCell)))
+                    !typeof(FilterEditorGUI_DataGridViewValueCell).IsAssignableFrom(value.GetType()))
                 {
                     throw new InvalidCastException("Must be a FilterEditorGUI_DataGridViewValueCell");
                 }
