@@ -166,8 +166,8 @@ namespace IxvoTia.Wo5.GUITools
 					return (ConditionObjects)(-(Int32)SetFilterImp( (SqlConditionObject<Boolean>) Filter.GetObjectTreeLeftSide(), FilterParts ));
 
 				case ConditionObjects.AND:
-					if (SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(), FilterParts) != ConditionObjects.OR &&
-						SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(), FilterParts) != ConditionObjects.OR)
+					if (SetFilterSubImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(), FilterParts) != ConditionObjects.OR &&
+						SetFilterSubImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(), FilterParts) != ConditionObjects.OR)
 						return ConditionObjects.AND;
 					else
 						throw this.FilterToComplexForEditor();
@@ -179,12 +179,12 @@ namespace IxvoTia.Wo5.GUITools
 					{
 						// Null entries in the array are skipped.
 						if (cond == null) continue;
-						if (SetFilterImp(cond, FilterParts) == ConditionObjects.OR) throw this.FilterToComplexForEditor();
+						if (SetFilterSubImp(cond, FilterParts) == ConditionObjects.OR) throw this.FilterToComplexForEditor();
 					}
 					return ConditionObjects.AND;
 				case ConditionObjects.OR:
-					if (SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(), FilterParts) != ConditionObjects.AND &&
-						SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(), FilterParts) != ConditionObjects.AND)
+					if (SetFilterSubImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(), FilterParts) != ConditionObjects.AND &&
+						SetFilterSubImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(), FilterParts) != ConditionObjects.AND)
 						return ConditionObjects.OR;
 					else
 						throw this.FilterToComplexForEditor();
@@ -195,7 +195,7 @@ namespace IxvoTia.Wo5.GUITools
 					foreach (SqlConditionObject<Boolean> cond in ANY_Array)
 					{
 						if (cond == null) continue;
-						if (SetFilterImp(cond, FilterParts) == ConditionObjects.AND) throw this.FilterToComplexForEditor();
+						if (SetFilterSubImp(cond, FilterParts) == ConditionObjects.AND) throw this.FilterToComplexForEditor();
 					}
 					return ConditionObjects.OR;
 				default:
@@ -205,6 +205,13 @@ namespace IxvoTia.Wo5.GUITools
 						throw this.FilterTypeNotSupportedByEditor();
 					return END;
 			}
+		}
+
+		private ConditionObjects SetFilterSubImp(SqlConditionObject<Boolean> Filter, IList<FilterPart> FilterParts)
+		{
+			ConditionObjects Result = SetFilterImp(Filter, FilterParts);
+			if ((Int32)Result < 0) throw this.FilterToComplexForEditor();
+			return Result;
 		}
 
 		private Exception FilterToComplexForEditor()
