@@ -7,8 +7,8 @@ namespace IxvoTia.Wo5.GUITools
 	public static class FocusDebugger
 	{
 		/// <summary>
-		/// Holds each control's color from before its last focus. Entries are never removed, so the
-		/// controls stay referenced.
+		/// Holds each control's color from before its last focus. Entries are removed when the
+		/// color is restored, so the controls are not kept referenced.
 		/// </summary>
 		static Dictionary<Control, Color> ColorDic = new Dictionary<Control, Color>();
 
@@ -33,6 +33,11 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				ctrl.Enter -= Ctrl_Enter;
 				ctrl.Leave -= Ctrl_Leave;
+				if (ColorDic.ContainsKey(ctrl))
+				{
+					ctrl.BackColor = ColorDic[ctrl];
+					ColorDic.Remove(ctrl);
+				}
 				RemoveFocusWatcher(ctrl);
 			}
 		}
@@ -44,13 +49,15 @@ namespace IxvoTia.Wo5.GUITools
 			if (ColorDic.ContainsKey(Ctrl))
 			{
 				Ctrl.BackColor = ColorDic[Ctrl];
+				ColorDic.Remove(Ctrl);
 			}
 		}
 
 		private static void Ctrl_Enter(object sender, EventArgs e)
 		{
 			Control Ctrl = sender as Control;
-			ColorDic[Ctrl] = Ctrl.BackColor;
+			// A color that matches the parent is treated as inherited; Color.Empty restores inheritance.
+			ColorDic[Ctrl] = (Ctrl.Parent != null && Ctrl.BackColor == Ctrl.Parent.BackColor) ? Color.Empty : Ctrl.BackColor;
 			Ctrl.BackColor = Color.Red;
 		}
 		
