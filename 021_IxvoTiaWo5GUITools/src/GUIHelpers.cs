@@ -423,9 +423,10 @@ namespace IxvoTia.Wo5.GUITools
                 else
                 {
                     // A row without a history after one that had a history breaks the rule. The
-                    // other order (no history first, then one with a history) is not caught here.
-                    if (lastVorgangHistorieID != -1)
+                    // marker -2 makes a later row with a history break it as well.
+                    if (lastVorgangHistorieID != -1 && lastVorgangHistorieID != -2)
                         return false;
+                    lastVorgangHistorieID = -2;
                 }
 
                 // A DBNull VorgangTyp throws InvalidCastException on this cast instead of
@@ -987,7 +988,7 @@ namespace IxvoTia.Wo5.GUITools
                     {
                         // A row with a DateTime in DatumSperrung counts as locked and is skipped.
                         // DBNull or any other value leaves it deletable.
-                        if (dateLockedColumn != null && (dataView[rowIndex].Row[dateLockedColumn] is System.DateTime))
+                        if (DGV.NewRowIndex != rowIndex && dateLockedColumn != null && (dataView[rowIndex].Row[dateLockedColumn] is System.DateTime))
                         {
                             continue;
                         }
