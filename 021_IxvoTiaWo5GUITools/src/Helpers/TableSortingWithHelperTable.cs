@@ -204,11 +204,17 @@ namespace IxvoTia.Wo5.GUITools.Helpers
 
             #region Helfer Infrastruktur
 
-            // If a helper table with this name already exists, nothing is created, so the helper
-            // fields stay unset from this call.
-            if( !BindeTable.DataSet.Tables.Contains( TableSortingWithHelperTable.SortTableHelperName ) )
+            // A helper table or relation name that is already taken in the DataSet gets a numeric
+            // suffix, so each sorter has its own helper table and relation.
+            string HelperTableName = TableSortingWithHelperTable.SortTableHelperName;
+            for( int n = 1; BindeTable.DataSet.Tables.Contains( HelperTableName ); n++ )
+                HelperTableName = TableSortingWithHelperTable.SortTableHelperName + n;
+            string HelperRelationName = SortHelperRelationName;
+            for( int n = 1; BindeTable.DataSet.Relations.Contains( HelperRelationName ); n++ )
+                HelperRelationName = SortHelperRelationName + n;
+
             {
-                this._SortHelperTable = BindeTable.DataSet.Tables.Add( SortTableHelperName );
+                this._SortHelperTable = BindeTable.DataSet.Tables.Add( HelperTableName );
 
                 this.Col_ID = new DataColumn( SortTableHelper_ID, typeof( int ) );
                 this.Col_SortRef = new DataColumn( SortTableHelper_SortRef, typeof( int ) );
@@ -220,7 +226,7 @@ namespace IxvoTia.Wo5.GUITools.Helpers
            
                 // The relation is added without constraints, so helper rows need not match a
                 // parent row.
-                this._SortHelperRelation = BindeTable.ParentRelations.Add( SortHelperRelationName, Col_SortRef, IxvoTia.OfficeKit.Plugin.DbManager.EnsurePrimaryKey( BindeTable, /*forceCreate*/ false )[0], /*createConstraints*/ false );
+                this._SortHelperRelation = BindeTable.ParentRelations.Add( HelperRelationName, Col_SortRef, IxvoTia.OfficeKit.Plugin.DbManager.EnsurePrimaryKey( BindeTable, /*forceCreate*/ false )[0], /*createConstraints*/ false );
             }
             #endregion
 
