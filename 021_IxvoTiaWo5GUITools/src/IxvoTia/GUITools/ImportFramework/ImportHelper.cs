@@ -522,6 +522,8 @@ namespace IxvoTia.GUITools.ImportFramework
             {
                 this.oldValue = this.DGVFeldZuordnung.CurrentCell.Value;
                 this.ec = (OKChoiceDropDownEditingControl)this.DGVFeldZuordnung.EditingControl;
+                this.ec.DropDown -= new EventHandler(ec_DropDown);
+                this.ec.DropDownClosed -= new EventHandler(ec_DropDownClosed);
                 this.ec.DropDown += new EventHandler(ec_DropDown);
                 this.ec.DropDownClosed += new EventHandler(ec_DropDownClosed);
             }
@@ -587,12 +589,12 @@ namespace IxvoTia.GUITools.ImportFramework
                                 && (e.State & DataGridViewElementStates.ReadOnly) == DataGridViewElementStates.ReadOnly)
             {
                 e.Handled = true;
-                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);
-
                 using (Brush backBrush = new SolidBrush(e.CellStyle.BackColor))
                 {
                     e.Graphics.FillRectangle(backBrush, e.CellBounds);
                 }
+
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);
             }
         }
 
