@@ -584,7 +584,7 @@ namespace IxvoTia.Wo5.GUITools
                     new DBFIELD<int>(dynDBFieldName));
                 // Wraps the condition in the chosen some-or-all detail type, closed over the field
                 // type.
-                obj = (SqlConditionObject<bool>)Activator.CreateInstance(_DtlVglType.MakeGenericType(new Type[] { FieldType }), recordids, obj);
+                obj = (SqlConditionObject<bool>)Activator.CreateInstance(DtlVglType.MakeGenericType(new Type[] { FieldType }), recordids, obj);
             }
             return obj;
         }
