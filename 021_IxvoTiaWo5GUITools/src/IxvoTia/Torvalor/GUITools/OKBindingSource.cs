@@ -197,6 +197,7 @@ namespace IxvoTia.Wo5.GUITools
                     OnFilterChanged(EventArgs.Empty);
                     LastFilter = this.Filter;
                 }
+                CheckContext();
                 if (SecureContext)
                 {
                     PermissionSet ps = new PermissionSet(PermissionState.Unrestricted);
