@@ -565,6 +565,7 @@ namespace IxvoTia.Wo5.GUITools
                 ContextMenuTriggered[MenuId].DynamicInvoke(AvailableMenuAccesses[MenuId], System.EventArgs.Empty);
 
             var ContextMenu = GetContextMenu(MenuId);
+            if (ContextMenu == null) return null;
 
             // The handlers are declared first and assigned after so that each lambda can refer to
             // itself to unsubscribe.
