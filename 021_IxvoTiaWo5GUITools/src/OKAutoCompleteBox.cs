@@ -75,6 +75,7 @@ namespace IxvoTia.Wo5.GUITools
                     OnSearchRequest(this, e);
                 }
             }
+            base.OnKeyPress(e);
         }
 
         protected override void Dispose(bool disposing)
