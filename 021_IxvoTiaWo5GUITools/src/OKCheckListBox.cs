@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
 
@@ -71,8 +72,12 @@ namespace IxvoTia.Wo5.GUITools
 
                 FilterBindingSource.DataSource = atvV;
                 // A Filter set before the collection was attached is applied now.
-                if (!string.IsNullOrEmpty(this.Filter))
-                    this.FilterBindingSource.Filter = this.Filter;
+                if (!string.IsNullOrEmpty(this._Filter))
+                {
+                    if (string.IsNullOrEmpty(BaseFilter))
+                        BaseFilter = bool.TrueString;
+                    this.FilterBindingSource.Filter = string.Format("({0})AND({1})", BaseFilter, this._Filter);
+                }
                 this.ListBox.DataSource = FilterBindingSource;
 
                 // Subscribed last so the assignments above do not run the check-state refresh too
@@ -102,7 +107,7 @@ namespace IxvoTia.Wo5.GUITools
                     if (null == filterBS.GetAttachedDataView()) //case of invalid data source
                         return null;
 
-                    _FilterBindingSource = filterBS;
+                    return filterBS;
                 }
 
                 if (null == _FilterBindingSource)
@@ -137,7 +142,10 @@ namespace IxvoTia.Wo5.GUITools
                     AttachBusinessClassCollection((BindingSource)value);
                 }
                 else
+                {
+                    RemoveBusinessClassCollection();
                     this.ListBox.DataSource = value;
+                }
             }
         }
 
@@ -353,9 +361,8 @@ namespace IxvoTia.Wo5.GUITools
             if (!ResultTable.Columns.Contains(this.CommonMember))
                 return false;
 
-            // e.Index is taken as the row position in DataSource, so the list must show DataSource
-            // in the same order.
-            object Key = ((BindingSource)this.DataSource).GetDataRow(e.Index)[this.CommonMember];
+            // e.Index is taken as the row position in the list the ListBox shows.
+            object Key = ((BindingSource)this.ListBox.DataSource).GetDataRow(e.Index)[this.CommonMember];
             string select = CreateResultSelect(Filters, this.CommonMember, Key);
 
             if (e.NewValue == CheckState.Checked)
@@ -372,7 +379,7 @@ namespace IxvoTia.Wo5.GUITools
                         // The new row gets the values the result source's filters require, so it
                         // stays visible through that source, and then gets the key.
                         newRow.ApplyFiltersToRow(Filters);
-                        newRow[this.CommonMember] = ((BindingSource)this.DataSource).GetDataRow(e.Index)[this.CommonMember];
+                        newRow[this.CommonMember] = Key;
                         ResultTable.Rows.Add(newRow);
                     }
                 }
@@ -399,12 +406,16 @@ namespace IxvoTia.Wo5.GUITools
             StringBuilder select = new StringBuilder();
             select.Append("([").Append(Field).Append("]=");
             string textKey = Key as string;
-            // String keys are quoted with single quotes doubled; other keys are written with their
-            // default text form. Key 7 with filter "Id=3" gives "([Code]=7) AND (Id=3)".
+            // String keys are quoted with single quotes doubled; Guid and DateTime keys are quoted,
+            // and other keys are written in invariant text form. Key 7 with filter "Id=3" gives "([Code]=7) AND (Id=3)".
             if (textKey != null)
                 select.Append('\'').Append(textKey.Replace("'", "''")).Append('\'');
+            else if (Key is Guid)
+                select.Append('\'').Append(Key).Append('\'');
+            else if (Key is DateTime)
+                select.Append('#').Append(((DateTime)Key).ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture)).Append('#');
             else
-                select.Append(Key);
+                select.Append(Convert.ToString(Key, CultureInfo.InvariantCulture));
             select.Append(')');
             foreach (string filter in Filters)
                 select.Append(" AND (").Append(filter).Append(')');
@@ -426,7 +437,7 @@ namespace IxvoTia.Wo5.GUITools
             if (!ResultTable.Columns.Contains(this.CommonMember))
                 return false;
 
-            BindingSource DataSource = ((BindingSource)this.DataSource);
+            BindingSource DataSource = ((BindingSource)this.ListBox.DataSource);
             for (int DataSourceIndex = 0; DataSourceIndex < DataSource.Count; DataSourceIndex++)
             {
                 DataRow drv = DataSource.GetDataRow(DataSourceIndex);
