@@ -5,6 +5,7 @@ using System.Data.Common;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
+using System.Globalization;
 
 namespace IxvoTia.Wo5.GUITools
 {
@@ -364,16 +365,15 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     // This cast assumes DataSource is a BindingSource; any other source throws
                     // here.
-                    var datarows = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource).Select($"[{ValueMember}]={((value == null || value is DBNull) ? 1 : value)}");
+                    var datarows = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource).Select($"[{ValueMember}]={ToFilterLiteral((value == null || value is DBNull) ? 1 : value)}");
 
                     if (datarows.Length == 1)
                     {
                         return datarows[0][DisplayMember].ToString();
                     }
-                    // When the lookup does not find exactly one row, the cell is queued for
-                    // repaint and null is returned for now.
-                    DataGridView.Invoke(new Action<DataGridViewCell>(DataGridView.InvalidateCell), this);
-                    return null;
+                    // When the lookup does not find exactly one row, the base formatting is
+                    // used instead.
+                    return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
 
                 }
                 // Monos Auswahlzelle schlägt den Text zum Wert nicht nach (sie zeigt den Wert selbst): die Zeile der Auswahl mit
@@ -390,6 +390,15 @@ namespace IxvoTia.Wo5.GUITools
             {
                 throw;
             }
+        }
+
+        private static string ToFilterLiteral(object value)
+        {
+            if (value is string s)
+            {
+                return "'" + s.Replace("'", "''") + "'";
+            }
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
         #endregion paint
 
