@@ -57,7 +57,7 @@ namespace IxvoTia.Wo5.GUITools {
             TypeConverter formattedValueTypeConverter,
             DataGridViewDataErrorContexts context) {
 
-            value = GetFormattedValueImp( value);
+            value = GetFormattedValueImp( value, rowIndex);
 
             return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
         }
@@ -68,11 +68,15 @@ namespace IxvoTia.Wo5.GUITools {
         /// the refresh flag is cleared.
         /// </summary>
         private object GetFormattedValueImp(object value) {
+            return GetFormattedValueImp(value, RowIndex);
+        }
+
+        private object GetFormattedValueImp(object value, int rowIndex) {
             if (OwningColumn.IsDataBound) {
                 value = GetFormattedValue(SourceTable, value);
             }
-            else if (RowIndex >= 0) {
-                value = GetFormattedValue( DataGridView.Rows[RowIndex]);
+            else if (rowIndex >= 0) {
+                value = GetFormattedValue( DataGridView.Rows[rowIndex]);
             }
             needsRefresh = false;
             return value;
@@ -127,7 +131,7 @@ namespace IxvoTia.Wo5.GUITools {
             return CombiningReplacer.Replace(CombiningFormat, delegate(Match m) {
                 if (m.Groups["Col"].Success) {
                     DataGridViewCell cell = Row.Cells[m.Groups["Col"].Value];
-                    if (cell == this) {
+                    if (cell == this || cell.ColumnIndex == ColumnIndex) {
                         return m.Value;
                     }
                     return cell.FormattedValue.ToString();
@@ -138,7 +142,7 @@ namespace IxvoTia.Wo5.GUITools {
                             ? m.Groups["Delimiter"].Value
                             : String.Empty;
                     foreach (DataGridViewCell cell in Row.Cells) {
-                        if (cell == this) {
+                        if (cell == this || cell.ColumnIndex == ColumnIndex) {
                             continue;
                         }
                         res.Append(cell.FormattedValue);
@@ -212,7 +216,7 @@ namespace IxvoTia.Wo5.GUITools {
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
             // Recompute only when flagged; otherwise the grid's formatted value is painted as is.
             if (needsRefresh) {
-                formattedValue = GetFormattedValueImp(value);
+                formattedValue = GetFormattedValueImp(value, rowIndex);
             }
             base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
         }
