@@ -63,7 +63,9 @@ namespace IxvoTia.Wo5.GUITools {
             switch (e.ListChangedType) {
                 case ListChangedType.ItemAdded:
                 case ListChangedType.ItemChanged: 
-                    RefreshRow(this.DataGridView.CurrentRow, true);
+                    if (this.DataGridView.CurrentRow != null) {
+                        RefreshRow(this.DataGridView.CurrentRow, true);
+                    }
                     break;
                 case ListChangedType.PropertyDescriptorAdded:
                 case ListChangedType.PropertyDescriptorDeleted:
