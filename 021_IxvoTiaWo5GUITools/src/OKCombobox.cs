@@ -52,7 +52,7 @@ namespace IxvoTia.Wo5.GUITools
 			this._EditButton.ImageTransparentColor = Color.Black;
 			this._EditButton.Style = PaletteButtonStyle.OfficeQAT;
 			this.ButtonSpecs.Add(this._EditButton);
-			this.Click += OnEditButtonClick;
+			this._EditButton.Click += OnEditButtonClick;
 
 		}
 		
@@ -354,8 +354,8 @@ namespace IxvoTia.Wo5.GUITools
 				{
 					// Deferred with BeginInvoke so the rebinding does not run inside the source's
 					// own DataSourceChanged notification; it is skipped if another source was
-					// assigned meanwhile.
-					BeginInvoke((ThreadStart)delegate { DataSource = bs; });
+					// assigned meanwhile. Setting null clears DisplayMember, so it is set again.
+					BeginInvoke((ThreadStart)delegate { var displayMember = DisplayMember; DataSource = null; DisplayMember = displayMember; DataSource = bs; });
 				}
 			}
 		}
@@ -449,9 +449,9 @@ namespace IxvoTia.Wo5.GUITools
 					if (this.SynchronizingCurrentItems) return;
 					this.SynchronizingCurrentItems = true;
 					try {						
-						// The caller's list is assumed to have the same order as the copy here, so
-						// the position is copied directly.
-						this.BaseSource.Position = this.SpecialDeleteHandlingDataSource.Position;
+						// The position in the caller's list is mapped into the copy through
+						// SelectedIndex.
+						this.SelectedIndex = this.SpecialDeleteHandlingDataSource.Position;
 					}
 					finally
 					{
@@ -523,8 +523,8 @@ namespace IxvoTia.Wo5.GUITools
 		[Category("KIT.SpecialDeleteHandling"), Description("TRUE tries to treat the Selected value as persisted value, if special delete handling is available"), DefaultValue(false)]
 		public bool PersistedValueHandling {
 			get {
-				// This assignment resets the backing field each time the getter runs.
-				return this._PersistedValueHandling = false;
+				// Returns the stored flag.
+				return this._PersistedValueHandling;
 			}
 			set	{
 				this._PersistedValueHandling = value;
@@ -563,7 +563,14 @@ namespace IxvoTia.Wo5.GUITools
 					if (!this._UsesSpecialDeleteHandling) {
 						return this.Items.IndexOf(this.SuspendedItem);
 					} else {
-						return ((OKBindingSource)this.DataSource).IndexOf(this.SuspendedItem);
+						var suspendedView = this.SuspendedItem as DataRowView;
+						if (suspendedView == null) { return -1; }
+						foreach (DataRowView suspendedView2 in ((OKBindingSource)this.DataSource)) {
+							if (object.ReferenceEquals(suspendedView.Row, suspendedView2.Row)) {
+								return ((OKBindingSource)this.DataSource).IndexOf(suspendedView2);
+							}
+						}
+						return -1;
 					}
 				}
 				if (this._UsesSpecialDeleteHandling)
@@ -636,9 +643,17 @@ namespace IxvoTia.Wo5.GUITools
 				// Only the first primary key column is used, so a row of a table with a composite
 				// key is matched on that column alone.
 				pkColumnName = DbManager.EnsurePrimaryKey(item.DataView.Table, false)[0].ColumnName;
-				pkValue = item[pkColumnName];
+				pkValue = FormatFilterValue(item[pkColumnName]);
 			}
 			this.BaseSource.Filter = string.Format(filterPattern,this._DeletedColumnName,pkColumnName,pkValue);
+		}
+
+		private static string FormatFilterValue(object value)
+		{
+			var text = value as string;
+			if (text != null) { return "'" + text.Replace("'", "''") + "'"; }
+			if (value is DateTime) { return "#" + ((DateTime)value).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#"; }
+			return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public bool IsChangeSuspended => SuspendChangesCount > 0;
