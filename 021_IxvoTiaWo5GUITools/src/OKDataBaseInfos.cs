@@ -242,7 +242,16 @@ namespace IxvoTia.Wo5.GUITools
             yield return new InfoEintrag("Db schreibbar", writable ? "JA" : "NEIN");
             if (available)
             {
-                foreach (var item in GetDbFilesFolder(DbType, ConnectionString, token))
+                var files = new List<Tuple<string, string>>();
+                try
+                {
+                    foreach (var f in GetDbFilesFolder(DbType, ConnectionString, token))
+                    {
+                        files.Add(f);
+                    }
+                }
+                catch { }
+                foreach (var item in files)
                 {
                     if (token.IsCancellationRequested)
                     {
@@ -316,12 +325,13 @@ namespace IxvoTia.Wo5.GUITools
 
         /// <summary>
         /// Key lookup in DbConnectionStringBuilder ignores case, so "PASSWORD" or "User ID" are
-        /// removed too. Aliases such as "pwd" or "uid" are not matched by these keys.
+        /// removed too. The alias "pwd" is removed as well; other aliases such as "uid" are not matched.
         /// </summary>
         private static string RemoveLogonInfo(string ConnectionString)
         {
             var cs = new DbConnectionStringBuilder() { ConnectionString = ConnectionString };
             cs.Remove("Password");
+            cs.Remove("pwd");
             cs.Remove("user id");
             return cs.ConnectionString;
         }
@@ -346,9 +356,9 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>
-        /// Yields label/value pairs. Physical file paths are only read when the server name starts
-        /// with this machine's name or with "(localdb)". That check queries master with integrated
-        /// security.
+        /// Yields label/value pairs. Physical file paths are only read when the server's host name is
+        /// this machine's name or the server name starts with "(localdb)". That check queries master
+        /// with integrated security.
         /// </summary>
         internal static IEnumerable<Tuple<string, string>> GetDbFilesFolder(DataBaseTypes DbType, string ConnString, CancellationToken token)
         {
@@ -372,9 +382,12 @@ namespace IxvoTia.Wo5.GUITools
                     yield return new Tuple<string, string>("Datenbank", table);
                     if (!string.IsNullOrEmpty(server))
                     {
-                        // A prefix match, so "PC1\SQLEXPRESS" counts as local on machine PC1. It
-                        // would also match a different machine named "PC10".
-                        if (server.ToLower().StartsWith(Environment.MachineName.ToLower()) || server.ToLower().StartsWith("(localdb)"))
+                        // The host part before any instance name or port must equal the machine
+                        // name (optionally with a domain suffix), so "PC1\SQLEXPRESS" counts as
+                        // local on machine PC1, but a different machine named "PC10" does not.
+                        string host = server.Split('\\', ',')[0].ToLower();
+                        string machine = Environment.MachineName.ToLower();
+                        if (host == machine || host.StartsWith(machine + ".") || server.ToLower().StartsWith("(localdb)"))
                         {
                             yield return new Tuple<string, string>("PC ist Server", "JA");
                             scb.InitialCatalog = "master";
