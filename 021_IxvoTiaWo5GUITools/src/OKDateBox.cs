@@ -20,6 +20,7 @@ namespace IxvoTia.Wo5.GUITools
         protected KryptonContextMenu ContextMenuDate;
         ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
         object LastDate;
+        DateTime ContextMenuDateDay;
 
         #endregion Fields
 
@@ -61,10 +62,16 @@ namespace IxvoTia.Wo5.GUITools
         /// <returns></returns>
         protected virtual void AddContextMenuDate()
         {
-            // The menu is built once and then reused. Its labels and day tags are worked out when
-            // it is first opened, so they stay tied to the day it was built.
+            // The menu is built once and then reused while the day stays the same. Its labels and
+            // day tags are worked out when it is built, so it is built again after the day changes.
+            if (ContextMenuDate != null && ContextMenuDateDay != DateTime.Today)
+            {
+                ContextMenuDate.Dispose();
+                ContextMenuDate = null;
+            }
             if (ContextMenuDate == null)
             {
+                ContextMenuDateDay = DateTime.Today;
                 DateOffset LastDateOffset = new DateOffset();
                 KryptonContextMenuItems CMIParent = new KryptonContextMenuItems();
                 KryptonContextMenuItem CMIthis;
