@@ -331,6 +331,7 @@ namespace IxvoTia.Wo5.GUITools
                         // handled key never reaches the text box a second time.
                         return;
                     };
+                    base.WndProc(ref m);
                     break;
 
                 default:
@@ -431,12 +432,12 @@ namespace IxvoTia.Wo5.GUITools
                     // let the dataGridView handle the key.
                     return SelectionStart != Text.Length || SelectionLength != 0;
 
-                case Keys.C | Keys.Control:
-                case Keys.X | Keys.Control:
+                case Keys.C when (key & Keys.Control) == Keys.Control:
+                case Keys.X when (key & Keys.Control) == Keys.Control:
                     return SelectionLength > 0 || !dataGridViewWantsInputKey;
-                case Keys.V | Keys.Control:
-                case Keys.Z | Keys.Control:
-                case Keys.A | Keys.Control:
+                case Keys.V when (key & Keys.Control) == Keys.Control:
+                case Keys.Z when (key & Keys.Control) == Keys.Control:
+                case Keys.A when (key & Keys.Control) == Keys.Control:
                     return true;
                 default:
                     break;
