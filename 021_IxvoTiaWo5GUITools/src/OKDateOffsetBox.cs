@@ -142,6 +142,7 @@ namespace IxvoTia.Wo5.GUITools
           // A null value becomes a zero offset from the default start point.
           value = new DateOffset(default(TimeSpan));
         }
+        AddContextMenuDate();
         CurrentOffset = (DateOffsets)value.StartPoint;
         AdjustCheckedState();
         Text = value.GetResultDateTime().ToShortDateString();
