@@ -125,9 +125,9 @@ namespace IxvoTia.Wo5.GUITools
     }
     public bool ShouldSerializeIconAlignment(IComponent ErrorOwner)
     {
-      // Alignment is serialized only when it differs from TopLeft, and only for controls, because
+      // Alignment is serialized only when it differs from MiddleRight, and only for controls, because
       // non-controls share GlobalErrorIconAlignment.
-      return ErrorOwner is Control && GetIconAlignment(ErrorOwner) != ErrorIconAlignment.TopLeft;
+      return ErrorOwner is Control && GetIconAlignment(ErrorOwner) != ErrorIconAlignment.MiddleRight;
     }
 
     public void SetIconPadding(IComponent ErrorOwner, int IconPadding)
@@ -185,7 +185,7 @@ namespace IxvoTia.Wo5.GUITools
     {
       get
       {
-        return GetError(ActualControl);
+        return ActualControl == null ? null : GetError(ActualControl);
       }
       set
       {
@@ -366,9 +366,9 @@ namespace IxvoTia.Wo5.GUITools
       EventHandler handler;
       if (!ErrorChangedHandler.TryGetValue(component, out handler))
       {
-        // The first handler is rebuilt from its MethodInfo alone, without a target, so it must be
-        // a static method; later handlers are combined as they are.
-        handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), value.Method);
+        // The first handler is rebuilt from its target and MethodInfo; later handlers are combined
+        // as they are.
+        handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), value.Target, value.Method);
         ErrorChangedHandler[component] = handler;
       }
       else
