@@ -549,11 +549,11 @@ namespace IxvoTia.Wo5.GUITools
                 this.owner = owner;
                 this.session = session;
                  
-                // The thread's existing session is closed before a new one is opened, so injected
+                // The thread's existing session is set aside before a new one is opened, so injected
                 // feedback starts with an empty log and default progress.
                 owner.ActiveSession = session;
-                owner.Finished();
-                owner.ExitLock();
+                lock (owner.SessionDic)
+                    owner.SessionDic.Remove(Thread.CurrentThread);
                 owner.ActiveSession = injected = owner.EnterLock(true);
                 owner.RefreshLayout(injected);
             }
@@ -566,6 +566,9 @@ namespace IxvoTia.Wo5.GUITools
                 // A destroyed session is never made active again.
                 if (session == null || session.IsValid)
                 {
+                    if (session != null)
+                        lock (owner.SessionDic)
+                            owner.SessionDic[Thread.CurrentThread] = session;
                     owner.ActiveSession = session;
                     owner.RefreshLayout(session);
                 }
@@ -623,6 +626,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 this.Owner = Owner;
                 Application.ThreadExit += Application_ThreadExit;
+                Owner.Disposed += (s, e) => Application.ThreadExit -= Application_ThreadExit;
             }
 
             void Application_ThreadExit(object sender, EventArgs e)
@@ -680,6 +684,7 @@ namespace IxvoTia.Wo5.GUITools
             Session S;
             Thread T = Thread.CurrentThread;
 
+            lock (SessionDic)
             if (!SessionDic.TryGetValue(T, out S) || S == null || !S.IsValid)
             {
                 // The stale entry must be removed first because Dictionary.Add throws on a
