@@ -279,6 +279,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 if (WorkingDataSet_RefreshService != null)
                 {
+                    bSaved = false;
                     bSaved = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null);
                     // After a successful update the primary key of the first row becomes the
                     // window's key, so a new record gets its database ID for the history entry.
