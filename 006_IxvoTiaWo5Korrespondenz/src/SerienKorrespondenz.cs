@@ -1006,7 +1006,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         private void BtnSignatur_Click(object sender, EventArgs e)
         {
-            var RTB = new OKRichTextBox();
+            using var RTB = new OKRichTextBox();
 
             string signatur = string.Empty;
 
