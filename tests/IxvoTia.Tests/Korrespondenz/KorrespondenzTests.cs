@@ -128,6 +128,30 @@ namespace IxvoTia.Tests.Korrespondenz
 		}
 
 		/// <summary>
+		/// Ein gespeichertes Fax öffnet sich zum Senden (KIT.KorrespondenzDiskret.SendAsFax+Fax) mit seinem Inhalt, nicht als
+		/// neues Fax nach den Voreinstellungen.
+		/// </summary>
+		[Fact]
+		public void Fax_oeffnet_sich_zum_Senden_mit_seinem_Inhalt()
+		{
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			{
+				Form maske = Maske("NeuVonTemplate+Fax", null, manager);
+				var kundeFeld = Feld<Control>(maske, "Kunde");
+				kundeFeld.GetType().GetProperty("PersonID").SetValue(kundeFeld, kunde);
+				Feld<Control>(maske, "Betreff").Text = "Ihre Bestellung";
+				Application.DoEvents();
+				Speichern(maske);
+
+				int schluessel = Convert.ToInt32(Db.Tabelle(erst.MandantDb,
+					"SELECT [KorrespondenzID] FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = 3 AND [Betreff] = 'Ihre Bestellung'").Rows.Cast<DataRow>().Single()[0]);
+				maske = Maske("SendAsFax+Fax", schluessel, manager);
+				Assert.Equal("Ihre Bestellung", Feld<Control>(maske, "Betreff").Text);
+				maske.Close();
+			}
+		}
+
+		/// <summary>
 		/// Ein Standardbrief (Plugin KIT.KorrespondenzVorlage.NeuVonTemplate+Standardbrief) mit Betreff und Text wird gespeichert
 		/// und steht in der Liste der Standardbriefe der Verwaltung.
 		/// </summary>
