@@ -52,6 +52,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             {
                // Without a refresh service nothing is written, ResultSaveChanges stays true, and
                // the form is marked clean anyway.
+               ResultSaveChanges = false;
                ResultSaveChanges = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, default(Data.RefreshType));
 
                // ID der (en)new record feststellen, wenn neu und gespeichert
