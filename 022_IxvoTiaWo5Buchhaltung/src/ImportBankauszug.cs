@@ -429,7 +429,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 this.BEDGVFeldZuordnungUnten.Width = HGpEinstellungen.Width;
                 this.BEDGVFeldZuordnungUnten.Anchor = (AnchorStyles)((int)AnchorStyles.Bottom | (int)AnchorStyles.Left | (int)AnchorStyles.Right);
 
-                this.DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVImportDatenTop.Height);
+                this.DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVFeldZuordnungOben.Height);
                 this.DGVFeldZuordnung.Width = HGpEinstellungen.Panel.Width;
                 this.DGVFeldZuordnung.Height = HGpEinstellungen.Panel.Height - PanelFeldzuordnungLaden.Height - PanelFeldzuordnungSpeichern.Height - this.BEDGVFeldZuordnungOben.Height - this.BEDGVFeldZuordnungUnten.Height;
                 this.DGVFeldZuordnung.Anchor = (AnchorStyles)((int)AnchorStyles.Top | (int)AnchorStyles.Bottom | (int)AnchorStyles.Left | (int)AnchorStyles.Right);
@@ -461,7 +461,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             finally
             {
                 DT.EndLoadData();
-                ((OKBindingSource)DGVFeldZuordnung.DataSource).ResetBindings(false);
+                ((OKBindingSource)DGVImportDaten.DataSource).ResetBindings(false);
             }
             Cursor.Current = Cursors.Default;
         }

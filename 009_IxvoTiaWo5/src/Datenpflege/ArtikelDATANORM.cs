@@ -412,7 +412,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 BEDGVFeldZuordnungUnten.Width = HGpEinstellungen.Width;
                 BEDGVFeldZuordnungUnten.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
-                DGVFeldZuordnung.Location = new System.Drawing.Point(0, PanelFeldzuordnungLaden.Height + BEDGVImportDatenTop.Height);
+                DGVFeldZuordnung.Location = new System.Drawing.Point(0, PanelFeldzuordnungLaden.Height + BEDGVFeldZuordnungOben.Height);
                 DGVFeldZuordnung.Width = HGpEinstellungen.Panel.Width;
                 DGVFeldZuordnung.Height = HGpEinstellungen.Panel.Height - 
                                             PanelFeldzuordnungLaden.Height - 
@@ -458,7 +458,7 @@ namespace IxvoTia.Wo5.Datenpflege
             finally
             {
                 IMPORTTable.EndLoadData();
-                DGVFeldZuordnung.DataSource.ResetBindings(false);
+                DGVImportDaten.DataSource.ResetBindings(false);
             }
 
             Cursor.Current = Cursors.Default;

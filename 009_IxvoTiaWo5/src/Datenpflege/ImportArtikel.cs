@@ -484,7 +484,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 this.BEDGVFeldZuordnungUnten.Width = this.HGpEinstellungen.Width;
                 this.BEDGVFeldZuordnungUnten.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Left) | AnchorStyles.Right);
 
-                this.DGVFeldZuordnung.Location = new System.Drawing.Point(0, this.PanelFeldzuordnungLaden.Height + this.BEDGVImportDatenTop.Height);
+                this.DGVFeldZuordnung.Location = new System.Drawing.Point(0, this.PanelFeldzuordnungLaden.Height + this.BEDGVFeldZuordnungOben.Height);
                 this.DGVFeldZuordnung.Width = this.HGpEinstellungen.Panel.Width;
                 this.DGVFeldZuordnung.Height = this.HGpEinstellungen.Panel.Height - this.PanelFeldzuordnungLaden.Height - this.PanelFeldzuordnungSpeichern.Height - this.BEDGVFeldZuordnungOben.Height - this.BEDGVFeldZuordnungUnten.Height;
                 this.DGVFeldZuordnung.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right;
@@ -515,7 +515,7 @@ namespace IxvoTia.Wo5.Datenpflege
             finally
             {
                 dt.EndLoadData();
-                DGVFeldZuordnung.DataSource.ResetBindings(false);
+                DGVImportDaten.DataSource.ResetBindings(false);
             }
             Cursor.Current = Cursors.Default;
         }

@@ -498,7 +498,7 @@ namespace IxvoTia.Wo5.Datenpflege
                 BEDGVFeldZuordnungUnten.Anchor = AnchorStyles.Left | AnchorStyles.Bottom | AnchorStyles.Right;
 
 
-                DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVImportDatenTop.Height);
+                DGVFeldZuordnung.Location = new Point(0, PanelFeldzuordnungLaden.Height + BEDGVFeldZuordnungOben.Height);
                 DGVFeldZuordnung.Width = this.HGpEinstellungen.Panel.Width;
                 // The mapping grid takes the height left between the load and save panels and both
                 // border edges.
@@ -537,9 +537,9 @@ namespace IxvoTia.Wo5.Datenpflege
             finally
             {
                 dt.EndLoadData();
-                // The mapping grid's bindings are refreshed so that views depending on the import
-                // table redraw.
-                DGVFeldZuordnung.DataSource.ResetBindings(false);
+                // The import grid's bindings are refreshed so that it redraws the changed check
+                // marks.
+                DGVImportDaten.DataSource.ResetBindings(false);
             }
             Cursor.Current = Cursors.Default;
         }
