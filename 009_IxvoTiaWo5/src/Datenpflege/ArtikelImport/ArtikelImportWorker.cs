@@ -167,7 +167,8 @@ internal sealed class ArtikelImportWorker : ImportWorkerForms
 			else
 			{
 				double result2;
-				if (double.TryParse(valString.Trim(), out result2))
+				if (double.TryParse(valString.Trim(), NumberStyles.Float, CultureInfo.CurrentCulture, out result2)
+					|| double.TryParse(valString.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out result2))
 				{
 					num2 = result2;
 				}
