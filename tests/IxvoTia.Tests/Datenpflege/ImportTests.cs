@@ -249,5 +249,51 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal(new[] { "901 8", "902 6" }, Db.Tabelle(erst.MandantDb, "SELECT [ArtikelID],[BestandFrei] FROM [TArtikelBestand] WHERE [ArtikelID] IN (901,902) ORDER BY [ArtikelID]")
 				.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]}").ToArray());
 		}
+
+		/// <summary>Führt den Schritt wie an einem deutschen Arbeitsplatz aus (Dezimalkomma), auch im Faden des Imports.</summary>
+		private static void Deutsch(Action schritt)
+		{
+			var vorher = (Thread.CurrentThread.CurrentCulture, System.Globalization.CultureInfo.DefaultThreadCurrentCulture);
+			Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try { schritt(); }
+			finally { (Thread.CurrentThread.CurrentCulture, System.Globalization.CultureInfo.DefaultThreadCurrentCulture) = vorher; }
+		}
+
+		/// <summary>Ein Bestand mit Nachkommastelle (2,5) wird an einem deutschen Arbeitsplatz mit dem Bestand (5) verrechnet.</summary>
+		[Fact]
+		public void Bestand_mit_Dezimalkomma_verrechnen()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				db.InsertData("TArtikel", new[] { "ArtikelID", "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 903, 1, "B-3", "Lagerartikel B-3" }, false, true);
+				db.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { 903, 5.0 });
+				db.InsertData("TArtikelGruppenZuordnung", new[] { "ArtikelID", "ArtikelGruppe_FixedChoiceID" }, new object[] { 903, 1 });
+			}
+
+			List<string> meldungen = null;
+			Deutsch(() => meldungen = Importieren("ArtikelBestand", "OfficeFreund - IMPORTMAPPING ARTIKELBESTAND", true, new[] { "Nr;Menge", "B-3;2,5" },
+				"*\"Nr\" -> \"Artikelnummer\":\"\"", "\"Menge\" -> \"BestandFrei\":\"\""));
+
+			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet", Assert.Single(meldungen));
+			Assert.Equal(7.5, Convert.ToDouble(Db.Tabelle(erst.MandantDb, "SELECT [BestandFrei] FROM [TArtikelBestand] WHERE [ArtikelID]=903").Rows[0][0]));
+		}
+
+		/// <summary>Der Steuersatz 0.19 ist an einem deutschen Arbeitsplatz der vorhandene Satz von 19 % (kein neuer von 1900 %), im CSV- wie im DATANORM-Import.</summary>
+		[Fact]
+		public void Steuersatz_mit_Dezimalpunkt_ist_der_vorhandene_Satz()
+		{
+			Deutsch(() =>
+			{
+				Importieren("ImportArtikel", "OfficeFreund - IMPORTMAPPING ARTIKEL", true, new[] { "Nr;Text;Steuer", "A-300;Mutter M6;0.19" },
+					"*\"Nr\" -> \"Nummer\":\"\"", "\"Text\" -> \"Bezeichnung\":\"\"", "\"Steuer\" -> \"MWSt\":\"\"");
+				Importieren("ArtikelDATANORM", "OfficeFreund - IMPORTMAPPING DATANORM", false, new[] { "A;N;D-320;00;Muffe 15 mm;;1;0;Stück;000000120;0.19;;" },
+					"*\"F3\" -> \"Nummer\":\"\"", "\"F5\" -> \"Bezeichnung\":\"\"", "\"F11\" -> \"MWSt\":\"\"");
+			});
+
+			DataTable artikel = Db.Tabelle(erst.MandantDb, "SELECT [TArtikel].[Nummer],[TArtikelMWSt_FixedChoice].[Wert] FROM [TArtikel] INNER JOIN [TArtikelMWSt_FixedChoice] " +
+				"ON [TArtikelMWSt_FixedChoice].[ArtikelMWSt_FixedChoiceID]=[TArtikel].[ArtikelMWSt_FixedChoiceID] WHERE [Nummer] IN ('A-300','D-320') ORDER BY [Nummer]");
+			Assert.Equal(new[] { "A-300 0.19", "D-320 0.19" },
+				artikel.Rows.Cast<DataRow>().Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", r[0], r[1])).ToArray());
+		}
 	}
 }
