@@ -113,6 +113,37 @@ namespace IxvoTia.Tests.Vorgang
 			Assert.Equal(vorher, Db.Tabelle(erst.MandantDb, "SELECT [VorgangEingangID] FROM [TVorgangEingang]").Rows.Count);
 		}
 
+		/// <summary>
+		/// Der Zahlbetrag zieht den Rabattbetrag ab, den die Maske zeigt: ein Rabatt von -10 % auf 119 zeigt 0 als Rabattbetrag,
+		/// der Zahlbetrag bleibt 119 (vorher 130,90); ein Rabatt von 10 % (107,10), wieder auf 0 % gesetzt, ebenso (vorher 107,10).
+		/// </summary>
+		[Fact]
+		public void Zahlbetrag_zieht_nur_den_gezeigten_Rabattbetrag_ab()
+		{
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Form maske = NeueEingangsrechnung(manager))
+			{
+				var daten = (DataSet)maske.GetType().GetProperty("WorkingDataSet", Intern | BindingFlags.Public).GetValue(maske);
+				DataTable mwst = daten.Tables["TVorgangEingangDetail"];
+				DataRow zeile = mwst.NewRow();
+				zeile["_i_VorgangEingangID"] = daten.Tables["TVorgangEingang"].Rows[0]["VorgangEingangID"];
+				mwst.Rows.Add(zeile);
+				zeile["_vewprc_MWSt"] = 0.19;
+				zeile["_vewcy2_Brutto"] = 119m;
+				Application.DoEvents();
+
+				dynamic Box(string name) => maske.GetType().GetField(name, Intern).GetValue(maske);
+				Box("Rabatt").ValueText = -0.1m;
+				Assert.Equal(0m, Convert.ToDecimal(Box("Rabattbetrag").ValueText));
+				Assert.Equal(119m, Convert.ToDecimal(Box("Zahlbetrag").ValueText));
+				Box("Rabatt").ValueText = 0.1m;
+				Assert.Equal(107.10m, Convert.ToDecimal(Box("Zahlbetrag").ValueText));
+				Box("Rabatt").ValueText = 0m;
+				Assert.Equal(0m, Convert.ToDecimal(Box("Rabattbetrag").ValueText));
+				Assert.Equal(119m, Convert.ToDecimal(Box("Zahlbetrag").ValueText));
+			}
+		}
+
 		[Fact]
 		public void Eingangsrechnung_erfassen_und_speichern()
 		{
