@@ -269,10 +269,10 @@ namespace IxvoTia.Wo5.Vorgang
 
             // The last argument becomes the Tag that OnDetailNavMenuItemClick reads as the detail
             // page index.
-            MenuItem_DetailPositions = CreateMenuItem("DetailPositions", PageDetailPositions.Text, OnDetailNavMenuItemClick, 1);
-            MenuItem_DetailAbzuegeZuschlaege = CreateMenuItem("DetailAbzuegeZuschlaege", PageDetailAbzuegeZuschlaege.Text, OnDetailNavMenuItemClick, 2);
-            MenuItem_DetailMahnungsablauf = CreateMenuItem("DetailMahnungsablauf", PageDetailMahnungsablauf.Text, OnDetailNavMenuItemClick, 3);
-            MenuItem_DetailVorgaenge = CreateMenuItem("DetailVorgaenge", PageDetailVorgaenge.Text, OnDetailNavMenuItemClick, 4);
+            MenuItem_DetailPositions = CreateMenuItem("DetailPositions", PageDetailPositions.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailPositions));
+            MenuItem_DetailAbzuegeZuschlaege = CreateMenuItem("DetailAbzuegeZuschlaege", PageDetailAbzuegeZuschlaege.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailAbzuegeZuschlaege));
+            MenuItem_DetailMahnungsablauf = CreateMenuItem("DetailMahnungsablauf", PageDetailMahnungsablauf.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailMahnungsablauf));
+            MenuItem_DetailVorgaenge = CreateMenuItem("DetailVorgaenge", PageDetailVorgaenge.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailVorgaenge));
             // This item takes the index of the cars page in the detail navigator.
             MenuItem_DetailAutos = CreateMenuItem("DetailAutos", PageDetailAutos.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailAutos));
 

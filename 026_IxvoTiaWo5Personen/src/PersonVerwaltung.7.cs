@@ -64,19 +64,19 @@ namespace IxvoTia.Wo5.Personen
                     break;
             }
 
-            // All items share the "DetailPositions" group, and the trailing number is passed as
-            // their order. New detail pages need a free number here.
-            MenuItem_DetailStammdatenFremd = CreateMenuItem("DetailPositions", PageDetailStammdatenFremd.Text, OnDetailNavMenuItemClick, 1);
-            MenuItem_DetailVorgaenge = CreateMenuItem("DetailPositions", PageDetailVorgaenge.Text, OnDetailNavMenuItemClick, 2);
-            MenuItem_DetailKorrespondenz = CreateMenuItem("DetailPositions", PageDetailKorrespondenz.Text, OnDetailNavMenuItemClick, 3);
-            MenuItem_DetailUmsaetze = CreateMenuItem("DetailPositions", PageDetailUmsaetze.Text, OnDetailNavMenuItemClick, 4);
-            MenuItem_DetailArtikel0 = CreateMenuItem("DetailPositions", PageDetailArtikel0.Text, OnDetailNavMenuItemClick, 5);
-            MenuItem_DetailArtikel = CreateMenuItem("DetailPositions", PageDetailArtikel.Text, OnDetailNavMenuItemClick, 6);
-            MenuItem_DetailKundenVonV = CreateMenuItem("DetailPositions", PageDetailKundenVonV.Text, OnDetailNavMenuItemClick, 7);
-            MenuItem_DetailOffenePosten = CreateMenuItem("DetailPositions", PageDetailOffenePosten.Text, OnDetailNavMenuItemClick, 8);
-            MenuItem_DetailStammdatenEigen = CreateMenuItem("DetailPositions", PageDetailStammdatenEigen.Text, OnDetailNavMenuItemClick, 9);
-            MenuItem_DetailVerknuepfteDateien = CreateMenuItem("DetailPositions", PageDetailVerknuepfteDateien.Text, OnDetailNavMenuItemClick, 10);
-            MenuItem_DetailAutos = CreateMenuItem("DetailPositions", PageDetailAutos.Text, OnDetailNavMenuItemClick, 11);
+            // All items share the "DetailPositions" group; the Tag is the page's index in the
+            // detail navigator, which OnDetailNavMenuItemClick selects.
+            MenuItem_DetailStammdatenFremd = CreateMenuItem("DetailPositions", PageDetailStammdatenFremd.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailStammdatenFremd));
+            MenuItem_DetailVorgaenge = CreateMenuItem("DetailPositions", PageDetailVorgaenge.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailVorgaenge));
+            MenuItem_DetailKorrespondenz = CreateMenuItem("DetailPositions", PageDetailKorrespondenz.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailKorrespondenz));
+            MenuItem_DetailUmsaetze = CreateMenuItem("DetailPositions", PageDetailUmsaetze.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailUmsaetze));
+            MenuItem_DetailArtikel0 = CreateMenuItem("DetailPositions", PageDetailArtikel0.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailArtikel0));
+            MenuItem_DetailArtikel = CreateMenuItem("DetailPositions", PageDetailArtikel.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailArtikel));
+            MenuItem_DetailKundenVonV = CreateMenuItem("DetailPositions", PageDetailKundenVonV.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailKundenVonV));
+            MenuItem_DetailOffenePosten = CreateMenuItem("DetailPositions", PageDetailOffenePosten.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailOffenePosten));
+            MenuItem_DetailStammdatenEigen = CreateMenuItem("DetailPositions", PageDetailStammdatenEigen.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailStammdatenEigen));
+            MenuItem_DetailVerknuepfteDateien = CreateMenuItem("DetailPositions", PageDetailVerknuepfteDateien.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailVerknuepfteDateien));
+            MenuItem_DetailAutos = CreateMenuItem("DetailPositions", PageDetailAutos.Text, OnDetailNavMenuItemClick, OkNavigatorDetail.Pages.IndexOf(PageDetailAutos));
 
 
             Preselection pre1 = new Preselection("Alle Fremdadressen");
