@@ -41,12 +41,14 @@ namespace IxvoTia.Wo5.GUITools
 
     }
     IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem[] items;
+    IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu itemsMenu;
     protected override void AddContextMenuDate()
     {
       base.AddContextMenuDate();
-      // The offset items are built only once; without this check every call from the
-      // DateOffset_Value getter would append another submenu.
-      if (items == null)
+      // The offset items are built only once per menu; without this check every call from the
+      // DateOffset_Value getter would append another submenu. The base builds a new menu when
+      // the day has changed, and that one gets the items too.
+      if (itemsMenu != ContextMenuDate)
       {
         var dom = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
         dom.Items.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuHeading("relativen Datums-Offset berechnen von"));
@@ -64,6 +66,8 @@ namespace IxvoTia.Wo5.GUITools
         }
         ContextMenuDate.Items.Add(dom);
         items = dom2.ToArray();
+        itemsMenu = ContextMenuDate;
+        AdjustCheckedState();
       }
     }
     void item_Click(object sender, EventArgs e)
