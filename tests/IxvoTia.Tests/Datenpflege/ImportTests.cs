@@ -107,6 +107,11 @@ namespace IxvoTia.Tests.Datenpflege
 				object helfer = maske.GetType().GetField("ImportHelper", Intern)?.GetValue(maske) ?? Feld<object>(maske, "DATANORMHelper");
 				helfer.GetType().GetProperty("ImportReader").SetValue(helfer, new CsvLeser { Datei = datei });
 				helfer.GetType().GetMethod("LoadImportData").Invoke(helfer, new object[] { kopfzeile });
+				if (NachDemLaden != null)
+				{
+					Application.DoEvents();
+					NachDemLaden(maske);
+				}
 
 				// Die Frage, ob Zeilen mit nicht zuweisbaren Werten doch importiert werden sollen: Nein (ohne sie weiter); die Frage,
 				// ob von einer nicht ganz passenden Zuordnung die möglichen Zuordnungen übernommen werden sollen: Ja.
@@ -121,6 +126,9 @@ namespace IxvoTia.Tests.Datenpflege
 			}
 			return meldungen;
 		}
+
+		/// <summary>Sieht die Maske an, nachdem sie die Datei geladen hat (vor der Zuordnung).</summary>
+		protected Action<Form> NachDemLaden;
 
 		/// <summary>
 		/// Behandelt jedes modale Fenster (Meldung), sobald es sichtbar ist, bis zum Dispose; nach 60 s wird ein noch offenes
@@ -212,6 +220,19 @@ namespace IxvoTia.Tests.Datenpflege
 				artikel.Rows.Cast<DataRow>().Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3}", r[0], r[1], r[2], r[3])).ToArray());
 		}
 	
+		[Fact]
+		public void Artikelimport_zeigt_Mehrwertsteuer_und_Einheit_mit_ihrer_Bezeichnung()
+		{
+			// Die Auswahlen binden ihre Quelle (mit Spalte „Geloescht“) nach, sobald sie Daten hat; dabei ging DisplayMember
+			// verloren, und sie zeigten „System.Data.DataRowView“ statt der Bezeichnung.
+			string[] anzeige = null;
+			NachDemLaden = maske => anzeige = new[] { Feld<ComboBox>(maske, "MWSt").DisplayMember, Feld<ComboBox>(maske, "Einheit").DisplayMember };
+			Importieren("ImportArtikel", "OfficeFreund - IMPORTMAPPING ARTIKEL", true, new[] { "Nr;Text", "A-300;Mutter M6" },
+				"*\"Nr\" -> \"Nummer\":\"\"", "\"Text\" -> \"Bezeichnung\":\"\"");
+
+			Assert.Equal(new[] { "Bezeichnung", "Bezeichnung" }, anzeige);
+		}
+
 		[Fact]
 		public void Artikel_aus_DATANORM_importieren()
 		{
