@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using IxvoTia.OfficeKit.Data;
@@ -44,6 +46,19 @@ namespace IxvoTia.Tests.Framework
 				Assert.Equal(erwartet.OrderBy(r => r.Item1), daten.Relations.Cast<DataRelation>().Select(r => (r.RelationName, r.ParentTable.TableName,
 					r.ParentColumns.Single().ColumnName, r.ChildTable.TableName, r.ChildColumns.Single().ColumnName)).OrderBy(r => r.Item1));
 			}
+		}
+
+		/// <summary>Der Tabellenbaum der Fabrik: ein Vorfahr, der nur über den zweiten Elternknoten erreicht wird, wird gefunden (so schließt keine Beziehung unbemerkt einen Kreis).</summary>
+		[Fact]
+		public void Vorfahr_ueber_den_zweiten_Elternknoten_wird_gefunden()
+		{
+			Type knoten = typeof(DataBaseManager).GetNestedType("DataSetFactory", BindingFlags.NonPublic).GetNestedType("TreeNode", BindingFlags.NonPublic);
+			object vorfahr = Activator.CreateInstance(knoten), erster = Activator.CreateInstance(knoten), zweiter = Activator.CreateInstance(knoten), kind = Activator.CreateInstance(knoten);
+			IList Eltern(object k) => (IList)knoten.GetField("Parents").GetValue(k);
+			Eltern(kind).Add(erster);
+			Eltern(kind).Add(zweiter);
+			Eltern(zweiter).Add(vorfahr);
+			Assert.Equal(true, knoten.GetMethod("IsAncestorOf", new[] { knoten }).Invoke(vorfahr, new[] { kind }));
 		}
 	}
 }

@@ -94,6 +94,15 @@ namespace IxvoTia.Tests.SkriptHuelle
 		}
 
 		[Fact]
+		public void Zweites_Dispose_gibt_die_native_Seite_nicht_noch_einmal_frei()
+		{
+			CSharpScriptManagedWrapper huelle = NeueHuelle();
+			huelle.Dispose();
+			Assert.True(huelle.GetCSharpScriptUnmanagedWrapper() == null);
+			huelle.Dispose();
+		}
+
+		[Fact]
 		public void Optionen_aendern_nur_bei_gueltigem_Wert()
 		{
 			using (CSharpScriptManagedWrapper huelle = NeueHuelle())
