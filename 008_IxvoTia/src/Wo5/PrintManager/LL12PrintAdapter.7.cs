@@ -86,8 +86,8 @@ namespace IxvoTia.Wo5.PrintManager
                     case "0:0:0":
                         // Keine Layout-Variablen übernommen
                         Page.LogoAutomaticSize = this.LogoAutomaticSize;
-                        Page.LogoOben = this.LogoOben;
-                        Page.LogoRechts = this.LogoRechts;
+                        Page.LogoOben = Page.LogoOben;
+                        Page.LogoRechts = Page.LogoRechts;
                         Page.AbsBreite = Page.AbsBreite == 0 ? this.AbsBreite : Page.AbsBreite;
                         Page.AbsHoehe = Page.AbsHoehe == 0 ? this.AbsHoehe : Page.AbsHoehe;
                         Page.AbsOben = Page.AbsOben == 0 ? this.AbsOben : Page.AbsOben;
