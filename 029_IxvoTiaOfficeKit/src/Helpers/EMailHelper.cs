@@ -183,8 +183,8 @@ namespace IxvoTia.OfficeKit.Helpers
         }
 
         /// <summary>
-        /// Opens a POP3 connection and writes USER, PASS and QUIT. Server replies are not read, so
-        /// the result only reflects whether the SSL handshake and the writes succeeded. Exceptions
+        /// Opens a POP3 connection and writes USER, PASS and QUIT. The greeting and the replies to
+        /// USER and PASS must start with +OK, otherwise the result is false. Exceptions
         /// from the TcpClient constructor, such as an unknown host, are not caught here and reach
         /// the caller's retry loop.
         /// </summary>
@@ -265,9 +265,24 @@ namespace IxvoTia.OfficeKit.Helpers
         /// </summary>
         private static void SendUserPassQuit(Stream stream, string uN, string pd)
         {
+            ExpectOkResponse(stream);
             SendCommand(stream, "USER", uN);
+            ExpectOkResponse(stream);
             SendCommand(stream, "PASS", pd);
+            ExpectOkResponse(stream);
             SendCommand(stream, "QUIT", string.Empty);
+        }
+        /// <summary>
+        /// Reads one reply line; a reply other than +OK throws, which the caller turns into false.
+        /// </summary>
+        private static void ExpectOkResponse(Stream stream)
+        {
+            var line = new System.Text.StringBuilder();
+            int b;
+            while ((b = stream.ReadByte()) != -1 && b != '\n')
+                line.Append((char)b);
+            if (!line.ToString().StartsWith("+OK", StringComparison.Ordinal))
+                throw new IOException($"POP3: {line.ToString().TrimEnd()}");
         }
         /// <summary>
         /// Writes one CRLF-terminated line in ASCII, where characters outside ASCII become '?'. An
