@@ -80,6 +80,43 @@ namespace IxvoTia.Tests.PrintManager
 		public void Dispose() => listener.Stop();
 	}
 
+	/// <summary>Ein POP3-Server auf 127.0.0.1 (freier Port), der USER annimmt und das Kennwort abweist.</summary>
+	internal sealed class Pop3Abweiser : IDisposable
+	{
+		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+		public Pop3Abweiser()
+		{
+			listener.Start();
+			new Thread(Bedienen) { IsBackground = true }.Start();
+		}
+
+		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		void Bedienen()
+		{
+			try
+			{
+				using (var client = listener.AcceptTcpClient())
+				using (var stream = client.GetStream())
+				using (var reader = new StreamReader(stream, Encoding.ASCII))
+				using (var writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
+				{
+					writer.WriteLine("+OK POP3 bereit");
+					string zeile;
+					while ((zeile = reader.ReadLine()) != null && !zeile.StartsWith("QUIT"))
+						writer.WriteLine(zeile.StartsWith("PASS") ? "-ERR Anmeldung fehlgeschlagen" : "+OK");
+				}
+			}
+			catch (IOException) { }
+			catch (SocketException) { }
+			catch (ObjectDisposedException) { }
+			catch (InvalidOperationException) { }
+		}
+
+		public void Dispose() => listener.Stop();
+	}
+
 	/// <summary>
 	/// Der SMTP-Dienst des Druck-Managers (SmtpCheckService, über EmailFacade und MailKit), so wie der
 	/// Einstellungsdialog der eigenen Daten ihn mit den SMTP-Einstellungen aufruft.
@@ -125,6 +162,23 @@ namespace IxvoTia.Tests.PrintManager
 
 			Assert.Equal(KitServiceResult.ActionError, ergebnis);
 			Assert.Contains(meldungen, m => m.Contains("Verbindungsversuche fehlgeschlagen:"));
+		}
+
+		[Fact]
+		public void Abgewiesenes_POP_Kennwort_macht_die_Pruefung_ungueltig()
+		{
+			using (var pop = new Pop3Abweiser())
+			using (var kennwort = new SimmoTech.Utils.Serialization.SerializationWriter())
+			{
+				kennwort.WriteOptimized("falsch");
+				var smtp = new SmtpSettings { SmtpServer = "127.0.0.1", PopBeforeSmtp = true, PopServer = "127.0.0.1", PopPort = pop.Port, PopUser = "buero", PopPassword = kennwort.ToArray(), PopSSL = false };
+				var (meldungen, dialog, fortschritt) = Rueckkanaele();
+
+				var ergebnis = Dienst().InvokeService(smtp, dialog, fortschritt);
+
+				Assert.Equal(KitServiceResult.ActionError, ergebnis);
+				Assert.Contains(meldungen, m => m.StartsWith("Smtp Daten ungültig"));
+			}
 		}
 
 		[Fact]
