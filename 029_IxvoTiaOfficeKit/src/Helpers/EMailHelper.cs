@@ -89,7 +89,7 @@ namespace IxvoTia.OfficeKit.Helpers
         /// </summary>
         public static bool SendEmail(MailMessage Message, SmtpAccess Smtp)
         {
-            SmtpClient SC = new SmtpClient(Smtp.SmtpServer, Smtp.SmtpPort);
+            using SmtpClient SC = new SmtpClient(Smtp.SmtpServer, Smtp.SmtpPort);
             SC.EnableSsl = Smtp.SmtpSSL;
             if (Smtp.SmtpPassword != null)
             {
