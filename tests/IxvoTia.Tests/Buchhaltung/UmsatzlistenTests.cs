@@ -132,6 +132,46 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.True(meldungen.Count == 0, string.Join(" | ", meldungen));
 		}
 
+		/// <summary>
+		/// Zwei fertige Rechnungen aus „Rechnung (neu)“ (wie oben); die erste rundet ihre Summen auf 0 Stellen (eigene Rundung des Vorgangs,
+		/// TVorgang.Rounding_Summen_DecimalPlace), die zweite hat keine eigene, ihre Artikel kosten 50,13 statt 50,00: nach „Summen und
+		/// Nettoerlöse neu berechnen ...“ steht die zweite mit den zwei Stellen der Grundeinstellung, 200,26 netto und 226,31 brutto
+		/// (vorher erbte sie die Rundung der ersten: 200,00 und 226,00).
+		/// </summary>
+		[Fact]
+		public void Neuberechnen_rundet_die_naechste_Rechnung_nicht_mit_der_Rundung_der_vorigen()
+		{
+			string firma = "Rundung " + Guid.NewGuid().ToString("N").Substring(0, 8) + " KG";
+			int kunde = Vorgang.VorgangDiskretTests.Kunde(programm, firma);
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+				db.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { kunde, "K_8" + kunde });
+			for (int i = 0; i < 2; i++)
+			{
+				programm.Lauf.MenueeintragOeffnen("Rechnung (neu)");
+				Assert.Equal("200.00|26.00|226.00", programm.Lauf.ImFenster("VorgangDiskret", Vorgang.VorgangDiskretTests.Erfassen, argument: kunde + ";" + firma + ";;"));
+				Vorgang.VorgangDiskretTests.Speichern(programm);
+			}
+			string nummer;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.MandantDb, DataBaseTypes.SqlServer))
+			{
+				DataTable vorgaenge = db.DbQueryTable("SELECT [VorgangID],[VorgangNummer] FROM [TVorgang] WHERE [PersonID_Fremd]=@param0 ORDER BY [VorgangID]", kunde);
+				Assert.Equal(2, vorgaenge.Rows.Count);
+				nummer = (string)vorgaenge.Rows[1][1];
+				db.ExecuteQuery("UPDATE [TVorgang] SET [Rounding_Summen_DecimalPlace]=0 WHERE [VorgangID]=@param0", null, vorgaenge.Rows[0][0]);
+				db.ExecuteQuery("UPDATE [TVorgangDetail] SET [Preis]=@param0 WHERE [VorgangID]=@param1 AND [Preis]=@param2", null, 50.13m, vorgaenge.Rows[1][0], 50m);
+				db.ExecuteQuery("UPDATE [TVorgang] SET [VorgangStatus_FixedChoiceID]=4 WHERE [PersonID_Fremd]=@param0", null, kunde);
+			}
+
+			programm.Lauf.MenueeintragOeffnen("Gesamtumsätze (ansehen)");
+			string heute = null;
+			for (DateTime bis = DateTime.Now.AddSeconds(60); heute == null && DateTime.Now < bis; Thread.Sleep(500))
+				heute = programm.Lauf.ImFenster("Umsatzlisten", Heute);
+			string zeile = NeuBerechnenUndAnzeigen(nummer);
+			Assert.True(zeile != null && zeile.StartsWith("200.26|226.31| Summen "), zeile);
+			programm.Lauf.ImFenster("Umsatzlisten", Schliessen, nurAnstossen: true);
+			programm.Geschlossen("Umsatzlisten");
+		}
+
 		/// <summary>„Anzeigen“ ohne Zeitraum: das Fenster meldet die fehlenden Daten und zeigt keine Zeilen.</summary>
 		[Fact]
 		public void Ohne_Zeitraum_meldet_das_Fenster_die_fehlenden_Daten()
