@@ -102,6 +102,34 @@ namespace IxvoTia.Tests.Artikel
 				"Es sind Änderungen in der Artikelkombination die noch nicht gespeichert wurden.\n\nWollen Sie wirklich abbrechen?".Replace("\n", Environment.NewLine) }, meldungen);
 		}
 
+		/// <summary>Über „suchen…“ der Artikelkombination: das Auswahlfenster wählt die Zeile der Nummer, OK.</summary>
+		private static void AusDerSucheEinfuegen(Form maske, string nummer)
+		{
+			DateTime bis = DateTime.Now.AddSeconds(30);
+			var uhr = new System.Windows.Forms.Timer { Interval = 200 };
+			uhr.Tick += (s, e) =>
+			{
+				Form fenster = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SearchWindow" && f.Visible);
+				Button ok = fenster?.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+				if (fenster != null && ok != null && ok.CanSelect)
+				{
+					var raster = fenster.Controls.OfType<DataGridView>().Single();
+					DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, nummer));
+					if (zeile == null)
+						return;
+					uhr.Stop();
+					raster.CurrentCell = zeile.Cells["Nummer"];
+					ok.PerformClick();
+				}
+				else if (DateTime.Now > bis)
+				{
+					uhr.Stop();
+					fenster?.Close();
+				}
+			};
+			Grundeinstellungen.GrundeinstellungenTests.MitSuchfenster(uhr, () => Feld<dynamic>(maske, "CmdSearchArtikel").PerformExecute());
+		}
+
 		/// <summary>
 		/// Eine Artikelkombination aus zwei Einzelartikeln, eingefügt über „suchen…“ (das Auswahlfenster wählt die Zeile der Nummer)
 		/// mit der Preisvorgabe aus Preisgruppe 2: die Stückliste trägt deren Netto- und Bruttopreise; gespeichert (Artikeltyp 5) und in der
@@ -118,32 +146,6 @@ namespace IxvoTia.Tests.Artikel
 						db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Brutto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" },
 							new object[] { artikel, a[gruppe + 1], (decimal)a[gruppe + 1] * 1.19m, 1.0, gruppe }, true, false);
 				}
-			Action<Form, string> einfuegen = (maske, nummer) =>
-			{
-				DateTime bis = DateTime.Now.AddSeconds(30);
-				var uhr = new System.Windows.Forms.Timer { Interval = 200 };
-				uhr.Tick += (s, e) =>
-				{
-					Form fenster = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SearchWindow" && f.Visible);
-					Button ok = fenster?.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
-					if (fenster != null && ok != null && ok.CanSelect)
-					{
-						var raster = fenster.Controls.OfType<DataGridView>().Single();
-						DataGridViewRow zeile = raster.Rows.Cast<DataGridViewRow>().FirstOrDefault(z => Equals(z.Cells["Nummer"].Value, nummer));
-						if (zeile == null)
-							return;
-						uhr.Stop();
-						raster.CurrentCell = zeile.Cells["Nummer"];
-						ok.PerformClick();
-					}
-					else if (DateTime.Now > bis)
-					{
-						uhr.Stop();
-						fenster?.Close();
-					}
-				};
-				Grundeinstellungen.GrundeinstellungenTests.MitSuchfenster(uhr, () => Feld<dynamic>(maske, "CmdSearchArtikel").PerformExecute());
-			};
 			List<string> meldungen = Bedienen("ArtikelKombinationDiskret", "NeuVonTemplate+Artikelkombination", new object[0], maske => new Action[]
 			{
 				() =>
@@ -153,8 +155,8 @@ namespace IxvoTia.Tests.Artikel
 					Feld<RadioButton>(maske, "RbPreisAusPreisgruppe").Checked = true;
 					Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue = 2;
 				},
-				() => einfuegen(maske, "K-1"),
-				() => einfuegen(maske, "K-2"),
+				() => AusDerSucheEinfuegen(maske, "K-1"),
+				() => AusDerSucheEinfuegen(maske, "K-2"),
 			});
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
 			DataTable stueckliste = Db.Tabelle(erst.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[Netto],[Brutto] FROM [TArtikelSetDetail] INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] " +
@@ -165,6 +167,37 @@ namespace IxvoTia.Tests.Artikel
 			// Wiedergefunden: die Artikelverwaltung, Seite Artikelkombination, listet sie.
 			Assert.Contains("KS-1", Liste("Artikelkombination", "DGVMainArtikel", "Nummer", out meldungen));
 			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+		}
+
+		/// <summary>
+		/// Ebenso ein Artikel, dessen Preis in Preisgruppe 2 nur netto steht (Brutto leer): er kommt ohne Meldung mit seinem Nettopreis in
+		/// die Stückliste, die Artikelkombination wird gespeichert (vorher brach das Einfügen an dem leeren Brutto mit einer
+		/// InvalidCastException ab, die Stückliste blieb leer).
+		/// </summary>
+		[Fact]
+		public void Artikelkombination_aus_einem_Artikel_ohne_Bruttopreis_der_Preisgruppe_wird_gespeichert()
+		{
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				int artikel = db.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "DecimalPlace", "Nummer", "Bezeichnung" }, new object[] { 1, 2, "K-3", "Leiste" }, true, false);
+				db.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "Prozent", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { artikel, 8m, 1.0, 2 }, true, false);
+			}
+			List<string> meldungen = Bedienen("ArtikelKombinationDiskret", "NeuVonTemplate+Artikelkombination", new object[0], maske => new Action[]
+			{
+				() =>
+				{
+					Feld<Control>(maske, "Nummer").Text = "KS-3";
+					Feld<Control>(maske, "Bezeichnung").Text = "Rahmenleisten";
+					Feld<RadioButton>(maske, "RbPreisAusPreisgruppe").Checked = true;
+					Feld<ComboBox>(maske, "CbxPreisgruppe").SelectedValue = 2;
+				},
+				() => AusDerSucheEinfuegen(maske, "K-3"),
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			DataTable stueckliste = Db.Tabelle(erst.MandantDb, "SELECT [TArtikelSetDetail].[Nummer],[Netto] FROM [TArtikelSetDetail] INNER JOIN [TArtikel] ON [TArtikel].[ArtikelID] = [TArtikelSetDetail].[ArtikelID_Kopf] " +
+				"WHERE [TArtikel].[Nummer]='KS-3' AND [TArtikel].[ArtikelTyp_FixedChoiceID]=5");
+			Assert.Equal(new[] { "K-3|8" }, stueckliste.Rows.Cast<DataRow>().Select(z => z["Nummer"] + "|" +
+				Math.Round(Convert.ToDecimal(z["Netto"]), 2).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
 		}
 
 		[Fact]
