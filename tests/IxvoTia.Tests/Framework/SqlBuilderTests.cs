@@ -43,5 +43,11 @@ namespace IxvoTia.Tests.Framework
 		{
 			Assert.Equal("[ID] IN( -1)", new sqlIN("[ID]", new List<string>()).CreateSQLClause());
 		}
+
+		[Fact]
+		public void IN_Liste_nur_mit_leeren_Werten_wird_zu_minus_eins()
+		{
+			Assert.Equal("[ID] IN( -1)", new sqlIN("[ID]", new List<string> { "", "" }).CreateSQLClause());
+		}
 	}
 }
