@@ -48,6 +48,7 @@ namespace IxvoTia.Wo5.Tools
 
             this.Source.DataSourceChanged += new EventHandler(Source_DataSourceChanged);
             this.Source.CurrentChanged += new EventHandler(Source_CurrentChanged);
+            this.Disposed += delegate { this.Source.DataSourceChanged -= new EventHandler(Source_DataSourceChanged); this.Source.CurrentChanged -= new EventHandler(Source_CurrentChanged); };
 
             this.okGrid1.ColumnWidthChanged += new DataGridViewColumnEventHandler(okGrid1_ColumnChanged);
             this.okGrid1.ColumnSortModeChanged += new DataGridViewColumnEventHandler(okGrid1_ColumnChanged);
