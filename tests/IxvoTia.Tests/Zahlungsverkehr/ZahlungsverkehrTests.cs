@@ -227,6 +227,52 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.Contains("TZahlungsverkehrVorgang.Betrag = 99", vordruck);
 		}
 
+		/// <summary>
+		/// Die Tagesliste mit einer Rechnung ohne Kundennummer: der Vordruck nimmt den Kunden des Eintrags als Zahler, und eine Zeile
+		/// „Kunden-Nr.:“ ohne Nummer steht nicht im Verwendungszweck.
+		/// </summary>
+		[Fact]
+		public void Tagesliste_ohne_Kundennummer_druckt_den_Kunden_ohne_leere_Zeile()
+		{
+			string nummer = "R-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			int kunde, heute;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				kunde = db.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 2, "Kunz", "Kunz OHG", false }, true, false);
+				int rechnung = db.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "Datum", "VorgangNummer", "BetragZahlung", "Firma", "Geloescht" },
+					new object[] { 4, eigen, kunde, DateTime.Today, nummer, 12m, "Kunz OHG", false }, true, false);
+				heute = db.InsertData("TTagesDruckliste", new[] { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "PersonID_Fremd", "VorgangID", "Datum" },
+					new object[] { 2, eigen, kunde, rechnung, DateTime.Today }, true, false);
+			}
+			var meldungen = new List<string>();
+			DateTime beginn = DateTime.Now.AddSeconds(-1);
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { }))
+			{
+				PrintManager.DruckTests.Ausliefern();
+				var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
+					.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
+				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
+					.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
+				liste.Show();
+				DataTable eintraege = null;
+				for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + heute).Length == 0); Thread.Sleep(20))
+				{
+					Application.DoEvents();
+					eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
+				}
+				foreach (DataRow zeile in eintraege.Rows)
+					zeile["_vw_f_X"] = (int)zeile["TagesDrucklisteID"] == heute;
+				liste.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(liste, new object[] { null, EventArgs.Empty });
+				liste.Close();
+			}
+			Assert.Empty(meldungen);
+			string vordruck = PrintManager.DruckTests.Druckausgabe(beginn, nummer);
+			Assert.NotNull(vordruck);
+			Assert.Contains("TZahlungsverkehrVorgang.Person(Fremd) = " + kunde, vordruck);
+			Assert.DoesNotContain("Kunden-Nr.:", vordruck);
+		}
+
 		[Fact]
 		public void Ohne_eigenes_Konto_wird_nicht_gespeichert()
 		{
