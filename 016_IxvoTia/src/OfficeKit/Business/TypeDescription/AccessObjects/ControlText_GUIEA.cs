@@ -54,7 +54,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
             get { return _Owner; }
             set {
                 // The event source is re-targeted when an owner is first set, cleared, or replaced
-                // by one of another type. A same-type replacement only updates the field.
+                // by another one, of another type or of the same type.
                 if (_Owner != value) {
                     Component old = _Owner;
                     if (_Owner == null || value == null) {
@@ -67,6 +67,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
                         _Owner = value;
                     }
                     else {
+                        RefreshEventSource(old, value);
                         _Owner = value;
                     }
                 }
