@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Business.Logic;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.GUITools;
 using Xunit;
@@ -55,6 +59,37 @@ namespace IxvoTia.Tests.Framework
 
 			Assert.True(Memento.Deserializer.FromBuffer(alt.ToArray(), out IMemento geladen));
 			Assert.Equal(2, ((OKGridConfiguration)geladen).ColumnConfList.Count);
+		}
+
+		/// <summary>Eine Geschäftslogik mit einer eigenen Variablen und (noch) ohne Aufgabenlisten.</summary>
+		private sealed class Logik : BusinessLogic
+		{
+			public Logik() : base(new List<IEventAccessCollection>(), new List<IPropertyAccessCollection>(), new ReaderWriterLock()) { }
+
+			private sealed class Variable : BusinessLogicVariable
+			{
+				public Variable(string name) { Name = name; PropertyType = typeof(string); }
+			}
+
+			public void NeueVariable(string name)
+			{
+				SetState(new BusinessLogicInfo(new TaskList[0]));
+				PropertySources[0].Add(new Variable(name));
+			}
+
+			public int Variablen => PropertySources[0].Count;
+		}
+
+		[Fact]
+		public void Geschäftslogik_ohne_Aufgabenlisten_behält_ihre_Variablen_über_Speichern_und_Laden()
+		{
+			var logik = new Logik();
+			logik.NeueVariable("Rabatt");
+
+			var geladen = new Logik();
+			Assert.True(geladen.SetState(Memento.Deserializer.FromBuffer(logik.GetState().SerializeToBuffer())));
+
+			Assert.Equal(1, geladen.Variablen);
 		}
 	}
 }
