@@ -976,6 +976,7 @@ namespace IxvoTia.Wo5.Artikel
                {
                   if(this.WorkingDataSet_RefreshService != null)
                   {
+                     Success = false;
                      Success = this.WorkingDataSet_RefreshService.UpdateDataSet(this.WorkingDataSet, null,
                         default(RefreshType));
                      // A failed save cancels closing, so the user can retry.
