@@ -484,6 +484,7 @@ namespace IxvoTia.Wo5.Artikel
                     if (WorkingDataSet_RefreshService != null)
                     {
                         // With the refresh of its own answer the new article gets the key the database gave it.
+                        RowsUpdated = false;
                         RowsUpdated = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, default(RefreshType));
                         // A failed update keeps the form open so the user can resolve the
                         // conflict.
