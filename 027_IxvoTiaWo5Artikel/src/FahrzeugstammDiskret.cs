@@ -678,6 +678,7 @@ namespace IxvoTia.Wo5.Artikel
                     {
                         if (this.WorkingDataSet_RefreshService != null)
                         {
+                            dataUpdated = false;
                             dataUpdated = this.WorkingDataSet_RefreshService.UpdateDataSet(this.WorkingDataSet);
                             // A failed update cancels the close and leaves the form open for
                             // another try.
