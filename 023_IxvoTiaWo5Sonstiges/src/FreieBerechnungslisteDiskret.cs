@@ -767,6 +767,7 @@ namespace IxvoTia.Wo5.Sonstiges
           {
             if (WorkingDataSet_RefreshService != null)
             {
+              UpdatedGood = false;
               UpdatedGood = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.EnsureRefresh);
               // A failed update cancels closing and keeps the form dirty. KonkurrenzSimpleHandling
               // is called in the finally block when the update did not succeed.
