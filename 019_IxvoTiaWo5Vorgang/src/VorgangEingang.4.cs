@@ -184,6 +184,7 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         if (WorkingDataSet_RefreshService != null)
                         {
+                            SuccessfullySaved = false;
                             SuccessfullySaved = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null); //Savecheck über ID 
                             // A failed update keeps the window open; the finally block then runs
                             // the concurrency handling.
