@@ -264,6 +264,7 @@ namespace IxvoTia.Wo5.Vorgang
 				{
 					if (this.WorkingDataSet_RefreshService != null)
 					{
+						result = false;
 						result = this.WorkingDataSet_RefreshService.UpdateDataSet(this.WorkingDataSet);
 						e.Cancel = !result;
 
