@@ -1093,6 +1093,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     {
                         if (WorkingDataSet_RefreshService != null)
                         {
+                            ret = false;
                             ret = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto);
                             e.Cancel = !ret;
                             // After saving, CtorID holds the key of the stored main row, so a new
