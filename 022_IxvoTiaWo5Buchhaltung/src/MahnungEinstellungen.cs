@@ -310,6 +310,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					//Speichern
 					if (WorkingDataSet_RefreshService != null)
 					{
+						UpdateResult = false;
 						UpdateResult = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null);
 
 						// A failed update cancels the close, so the form stays open with the
