@@ -406,6 +406,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     Raster?.SuspendListChangedEvents();
                     try
                     {
+                        TransferOk = false;
                         TransferOk = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Auto);
                     }
                     finally
