@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
-using System.Globalization;
 
 namespace IxvoTia.Wo5.GUITools
 {
@@ -365,7 +364,7 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     // This cast assumes DataSource is a BindingSource; any other source throws
                     // here.
-                    var datarows = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource).Select($"[{ValueMember}]={ToFilterLiteral((value == null || value is DBNull) ? 1 : value)}");
+                    var datarows = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource).Select($"[{ValueMember}]={IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.FormatFilterValue((value == null || value is DBNull) ? 1 : value)}");
 
                     if (datarows.Length == 1)
                     {
@@ -390,15 +389,6 @@ namespace IxvoTia.Wo5.GUITools
             {
                 throw;
             }
-        }
-
-        private static string ToFilterLiteral(object value)
-        {
-            if (value is string s)
-            {
-                return "'" + s.Replace("'", "''") + "'";
-            }
-            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
         #endregion paint
 

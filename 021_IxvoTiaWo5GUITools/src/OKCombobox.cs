@@ -643,17 +643,9 @@ namespace IxvoTia.Wo5.GUITools
 				// Only the first primary key column is used, so a row of a table with a composite
 				// key is matched on that column alone.
 				pkColumnName = DbManager.EnsurePrimaryKey(item.DataView.Table, false)[0].ColumnName;
-				pkValue = FormatFilterValue(item[pkColumnName]);
+				pkValue = IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.FormatFilterValue(item[pkColumnName]);
 			}
 			this.BaseSource.Filter = string.Format(filterPattern,this._DeletedColumnName,pkColumnName,pkValue);
-		}
-
-		private static string FormatFilterValue(object value)
-		{
-			var text = value as string;
-			if (text != null) { return "'" + text.Replace("'", "''") + "'"; }
-			if (value is DateTime) { return "#" + ((DateTime)value).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#"; }
-			return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public bool IsChangeSuspended => SuspendChangesCount > 0;

@@ -285,7 +285,7 @@ namespace IxvoTia.OfficeKit.Business
         /// <summary>
         /// Ein Wert in der Schreibweise von DataView.RowFilter.
         /// </summary>
-        private static string FormatFilterValue(object Value)
+        internal static string FormatFilterValue(object Value)
         {
             if (Value is string || Value is Guid || Value is char)
                 return "'" + Value.ToString().Replace("'", "''") + "'";

@@ -815,24 +815,12 @@ namespace IxvoTia.OfficeKit.Business.Logic
 							return i;
 						}
 					}
-					else if(Var.VariableInitInfo != null && BuffersEqual(vi.VariableInitInfo, Var.VariableInitInfo))
+					else if(Var.VariableInitInfo != null && System.Linq.Enumerable.SequenceEqual(vi.VariableInitInfo, Var.VariableInitInfo))
 					{
 						return i;
 					}
 				}
 				return -1;
-			}
-
-			private static bool BuffersEqual(byte[] a, byte[] b)
-			{
-				if(a.Length != b.Length)
-					return false;
-				for(int k = 0; k < a.Length; k++)
-				{
-					if(a[k] != b[k])
-						return false;
-				}
-				return true;
 			}
 
 			#region Main Data (de)serialization functions
