@@ -52,6 +52,23 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 
 		private static T Feld<T>(object ziel, string name) => (T)ziel.GetType().GetField(name, Intern).GetValue(ziel);
 
+		/// <summary>Öffnet die Tagesliste der Eigenüberweisungen und wartet, bis ihr Eintrag <paramref name="eintrag"/> in der Liste steht.</summary>
+		private static Form TageslisteOeffnen(DataBaseManager manager, int eintrag, out DataTable eintraege)
+		{
+			var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
+				.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
+			((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
+				.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
+			liste.Show();
+			eintraege = null;
+			for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + eintrag).Length == 0); Thread.Sleep(20))
+			{
+				Application.DoEvents();
+				eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
+			}
+			return liste;
+		}
+
 		/// <summary>
 		/// Öffnet ZahlungsVorgangDiskret mit der Konfiguration (wie der Menüeintrag KIT.ZahlungsVorgangDiskret.&lt;Konfiguration&gt;) und den
 		/// Parametern des Aufrufs, führt die Schritte aus, schließt die Maske mit OK (lehnt sie das ab: bricht ab) und gibt die
@@ -197,17 +214,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			using (PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { }))
 			{
 				PrintManager.DruckTests.Ausliefern();
-				var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
-					.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
-					.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
-				liste.Show();
-				DataTable eintraege = null;
-				for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + heute).Length == 0); Thread.Sleep(20))
-				{
-					Application.DoEvents();
-					eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
-				}
+				Form liste = TageslisteOeffnen(manager, heute, out DataTable eintraege);
 				DataRow zeile = eintraege.Select("[TagesDrucklisteID] = " + heute).Single();
 				Assert.Equal(nummer, zeile["RechnungsNr"]);
 				Assert.Empty(eintraege.Select("[TagesDrucklisteID] = " + alt));
@@ -250,17 +257,7 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			using (PrintManager.DruckTests.Druckumgebung(erst, manager, meldungen, dialog => { }))
 			{
 				PrintManager.DruckTests.Ausliefern();
-				var liste = (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Zahlungsverkehr", "IxvoTia.Wo5.Zahlungsverkehr.dll"))
-					.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true));
-				((IxvoTia.OfficeKit.GUIBase.BaseForms.KitPluginForm)liste).Initialize((PluginHostInfo.PluginInitInfo)typeof(PluginHostInfo.PluginInitInfo).GetConstructors(Intern)
-					.Single(c => c.GetParameters().Length == 4).Invoke(new object[] { "KIT", "EigenueberweisungTagesliste", "Allgemein", null }), new FrameworksGlobalObjects { DataBaseManager = manager });
-				liste.Show();
-				DataTable eintraege = null;
-				for (var ende = DateTime.Now.AddSeconds(30); DateTime.Now < ende && (eintraege == null || eintraege.Select("[TagesDrucklisteID] = " + heute).Length == 0); Thread.Sleep(20))
-				{
-					Application.DoEvents();
-					eintraege = ((Feld<DataGridView>(liste, "DGVMain").DataSource as BindingSource)?.List as DataView)?.Table;
-				}
+				Form liste = TageslisteOeffnen(manager, heute, out DataTable eintraege);
 				foreach (DataRow zeile in eintraege.Rows)
 					zeile["_vw_f_X"] = (int)zeile["TagesDrucklisteID"] == heute;
 				liste.GetType().GetMethod("CmdPrint_Execute", Intern).Invoke(liste, new object[] { null, EventArgs.Empty });
