@@ -264,7 +264,10 @@ namespace IxvoTia.Wo5.GUITools
 
 		private void CopyCellContentToClipBoard(object sender, EventArgs e)
 		{
-			Clipboard.SetText(Rows[CurrentCellAddress.Y].Cells[CurrentCellAddress.X].Value.ToString());
+			if (CurrentCellAddress.X < 0 || CurrentCellAddress.Y < 0) return;
+			object cellValue = Rows[CurrentCellAddress.Y].Cells[CurrentCellAddress.X].Value;
+			if (cellValue == null || string.IsNullOrEmpty(cellValue.ToString())) return;
+			Clipboard.SetText(cellValue.ToString());
 		}
 
 		private void CopySelectRowsToClipBoard(object sender, EventArgs e)
@@ -383,7 +386,7 @@ namespace IxvoTia.Wo5.GUITools
 					DataColumn dc = dt.Columns[c.DataPropertyName];
 					// The editor's max length follows the DataColumn MaxLength. Zero or negative
 					// means unlimited, and the editor is left untouched.
-					if (dc.MaxLength > 0)
+					if (dc != null && dc.MaxLength > 0)
 						if (e.Control is TextBoxBase)
 							((TextBoxBase)e.Control).MaxLength = dc.MaxLength;
 						else if (e.Control is KryptonTextBox)
@@ -922,14 +925,16 @@ namespace IxvoTia.Wo5.GUITools
 		}
 
 		/// <summary>
-		/// Vertauscht die Werte der nicht schreibgeschützten Zellen der aktuellen Zeile mit denen der folgenden Zeile
+		/// Vertauscht die Werte der nicht schreibgeschützten Zellen der aktuellen Zeile mit denen der Nachbarzeile in der angegebenen Richtung
 		/// </summary>
 		public void MoveRow(RowMoveDirection MRD)
 		{
 			DataGridViewRow r = CurrentRow;
-			// The row below the current one is always used, whatever direction is passed. Only
+			// The row above or below the current one is used, depending on the direction. Only
 			// cells that are not read only swap their values.
-			DataGridViewRow rNext = Rows[r.Index + 1];
+			int targetIndex = MRD == RowMoveDirection.Up ? r.Index - 1 : r.Index + 1;
+			if (targetIndex < 0 || targetIndex >= Rows.Count) return;
+			DataGridViewRow rNext = Rows[targetIndex];
 			for (int i = 0; i < r.Cells.Count; i++)
 			{
 				if (!r.Cells[i].ReadOnly)
@@ -983,14 +988,19 @@ namespace IxvoTia.Wo5.GUITools
 		internal void AutoSizeRows()
 		{
 			// inOnScroll blocks re-entry while SetRowHeightMode resizes rows, since that can cause
-			// scroll or size events. It is cleared on every call, including calls that did
-			// nothing.
+			// scroll or size events. It is cleared only by the call that set it.
 			if (!inOnScroll && rowHeight == RowHeightEnum.Optimal)
 			{
 				this.inOnScroll = true;
-				SetRowHeightMode(RowHeightEnum.Optimal);
+				try
+				{
+					SetRowHeightMode(RowHeightEnum.Optimal);
+				}
+				finally
+				{
+					this.inOnScroll = false;
+				}
 			}
-			this.inOnScroll = false;
 		}
     #endregion
 
@@ -1302,16 +1312,21 @@ namespace IxvoTia.Wo5.GUITools
 
 				//Erfolg
 				CheckColumns = false;
+				bool unboundResetDone = false;
 				foreach (DataGridViewColumn c in NewColumns)
 				{
 					// The first new column that is not data bound turns auto generation off and
-					// resets the bindings, then the loop stops. ApplySpecialColumnCellStyle is not
-					// called for that column or for any column after it.
+					// resets the bindings once. ApplySpecialColumnCellStyle is not called for
+					// columns that are not data bound.
 					if (!c.IsDataBound)
 					{
-						base.AutoGenerateColumns = false;
-						DataSource.ResetBindings(false);
-						break;
+						if (!unboundResetDone)
+						{
+							base.AutoGenerateColumns = false;
+							DataSource.ResetBindings(false);
+							unboundResetDone = true;
+						}
+						continue;
 					}
 					ApplySpecialColumnCellStyle(c);
 				}
@@ -1676,10 +1691,8 @@ namespace IxvoTia.Wo5.GUITools
 					OKChoiceDropDownColumn ch = dataGridViewColumn as OKChoiceDropDownColumn;
 					if ((ch != null) && (ch.HasSortHelperColumn || ch.CreateSortHelperColumn()))
 					{
-						// The direction comes from the current glyph, not from the argument. The
-						// sort uses the helper column of the data view by name, with " DESC"
-						// appended for descending order.
-						direction = dataGridViewColumn.HeaderCell.SortGlyphDirection == SortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+						// The direction comes from the argument. The sort uses the helper column
+						// of the data view by name, with " DESC" appended for descending order.
 						var col = ch.SortHelperColumn;
 						var sortdir = direction == ListSortDirection.Ascending ? col.ColumnName : col.ColumnName + " DESC";
 						DataSource.Sort = sortdir;
@@ -1947,7 +1960,7 @@ namespace IxvoTia.Wo5.GUITools
 								{
 									DataGridViewComboBoxCell cbc = (DataGridViewComboBoxCell)HelperCell;
 									IList l = cbc.DataSource as IList;
-									if (l.Count > 0)
+									if (l != null && l.Count > 0)
 									{
 										var props = TypeDescriptor.GetProperties(l[0]);
 										var propdisplay = props[cbc.DisplayMember];
@@ -1982,7 +1995,7 @@ namespace IxvoTia.Wo5.GUITools
 							string result_Message = ErrorMessage.Insert(0, kvp.Key + ": ").ToString();
 							// Each error entry is appended with " - ". A message equal to the
 							// current text replaces it instead of being doubled.
-							e.ErrorText = e.ErrorText != result_Message ? e.ErrorText + " - " + result_Message : result_Message;
+							e.ErrorText = (!string.IsNullOrEmpty(e.ErrorText) && e.ErrorText != result_Message) ? e.ErrorText + " - " + result_Message : result_Message;
 						}
 					}
 				}

@@ -134,6 +134,9 @@ namespace IxvoTia.Tests.Personen
 			// Klick auf den Spaltenkopf „Anrede in Korrespondenz“, zweimal: aufsteigend, dann absteigend sortiert, die Liste und ihre
 			// BindingSource kennen die Sortierung (vorher unbehandelter Fehler „value“: Monos BindingSource trennte den Namen am Leerzeichen).
 			Assert.Equal("Ascending|Descending [Anrede in Korrespondenz] DESC|[Anrede in Korrespondenz] DESC", programm.Lauf.ImFenster("PersonVerwaltung", NachAnredeSortiert));
+			// Im Kontextmenü der Liste „Zelleninhalt kopieren“ auf der leeren Zelle „Titel“ (vorher unbehandelter Fehler „text“: Monos
+			// Zwischenablage nimmt keinen leeren Text).
+			Assert.Equal("", programm.Lauf.ImFenster("PersonVerwaltung", LeereZelleKopiert));
 			programm.Lauf.ImFenster("PersonVerwaltung", Befehl, nurAnstossen: true, argument: "CmdEdit");
 			Assert.Equal("K_0001|Menü Alpha AG|Essen|0201 1|", string.Join("|", Eingegeben("Menü Alpha AG|")));
 			Assert.Equal("Preisgruppe4|Gesperrt", programm.Lauf.ImFenster("PersonDiskret", Auswahlen));
@@ -774,6 +777,17 @@ namespace IxvoTia.Tests.Personen
 			raster.Sort(spalte, System.ComponentModel.ListSortDirection.Descending);
 			BindingSource quelle = (BindingSource)raster.DataSource;
 			return erster + "|" + spalte.HeaderCell.SortGlyphDirection + " " + ((DataView)quelle.List).Sort + "|" + quelle.Sort;
+		}
+
+		/// <summary>Die Zelle „Titel“ der ersten Zeile der Kundenliste (leer), im Kontextmenü „Zelleninhalt kopieren“ gewählt; gibt ihren Text.</summary>
+		private static string LeereZelleKopiert(Form maske)
+		{
+			var raster = Sichtbar((IxvoTia.Wo5.GUITools.OKGrid)Feld(maske, "DGVMainPersonenFremd"));
+			raster.CurrentCell = raster[raster.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == "Titel").Index, 0];
+			var menue = new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
+			typeof(IxvoTia.Wo5.GUITools.OKGrid).GetMethod("ContextMenu_CreateMultiSelect", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(raster, new object[] { menue });
+			menue.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().Single(e => e.Text == "Zelleninhalt kopieren").PerformClick();
+			return Convert.ToString(raster.CurrentCell.Value);
 		}
 
 		/// <summary>Die Firmen der Hauptliste der Verwaltung.</summary>
