@@ -745,6 +745,7 @@ namespace IxvoTia.Wo5.GUITools
 				bool changedscrollpos = false;
 				if (!PaintSuspended && PaintSuspendImg != null)
 				{
+					PaintSuspendImg.Dispose();
 					PaintSuspendImg = null;
 					if (Loader.PublicTrace.TraceVerbose)
 					{
@@ -867,7 +868,7 @@ namespace IxvoTia.Wo5.GUITools
 						SuspendLayout();
 						try
 						{
-							if (changedscrollpos)
+							if (changedscrollpos && !PaintSuspendedScrollBarsNeedReset)
 							{
 								HScrollValue = _HScrollValue;
 								VScrollValue = _VScrollValue;
@@ -906,7 +907,10 @@ namespace IxvoTia.Wo5.GUITools
 		{
 			base.OnPaintBackground(pevent);
 
-			pevent.Graphics.FillRectangle(Brushes.DarkMagenta, pevent.ClipRectangle);
+			using (var lBrush = new SolidBrush(BackgroundColor))
+			{
+				pevent.Graphics.FillRectangle(lBrush, pevent.ClipRectangle);
+			}
 		}
 		protected override void OnPaint(PaintEventArgs e)
 		{
@@ -930,7 +934,7 @@ namespace IxvoTia.Wo5.GUITools
 				e.Graphics.DrawImage(PaintSuspendImg, 0, 0);
 				if (e.ClipRectangle.Height > PaintSuspendImg.Height)
 				{
-					e.Graphics.FillRectangle(new SolidBrush(Color.WhiteSmoke), 0, PaintSuspendImg.Height, e.ClipRectangle.Width, e.ClipRectangle.Height - PaintSuspendImg.Height);
+					e.Graphics.FillRectangle(Brushes.WhiteSmoke, 0, PaintSuspendImg.Height, e.ClipRectangle.Width, e.ClipRectangle.Height - PaintSuspendImg.Height);
 				}
 				PaintRequested = true;
 				PRR = PRR.HasValue ? Rectangle.Union(PRR.Value, e.ClipRectangle) : e.ClipRectangle;
@@ -1081,6 +1085,7 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				e.ThrowException = false;
 				displayErrorDialogIfNoHandler = false;
+				return;
 			}
 			CurrentDataError = arrayKey;
 			try
@@ -1109,8 +1114,11 @@ namespace IxvoTia.Wo5.GUITools
 							default:
 								// Monos EndEdit übernimmt den Text des Eingabefelds ohne Rücksicht auf den Kontext (die Meldung kam
 								// sonst immer wieder): das Eingabefeld bekommt erst den alten Wert der Zelle zurück.
-								this.EditingControl.Text = Convert.ToString(this.CurrentCell.FormattedValue);
-								((IDataGridViewEditingControl)this.EditingControl).EditingControlValueChanged = false;
+								if (this.EditingControl != null)
+								{
+									this.EditingControl.Text = Convert.ToString(this.CurrentCell.FormattedValue);
+									((IDataGridViewEditingControl)this.EditingControl).EditingControlValueChanged = false;
+								}
 								this.NotifyCurrentCellDirty(false);
 								this.EndEdit(DataGridViewDataErrorContexts.InitialValueRestoration);
 								e.ThrowException = false;
@@ -1743,6 +1751,9 @@ namespace IxvoTia.Wo5.GUITools
 					case MouseButtons.None:
 						lClick = CellNav_Click.None;
 						break;
+					case MouseButtons.Left:
+						lClick = CellNav_Click.Left;
+						break;
 					case MouseButtons.Right:
 						lClick = CellNav_Click.Right;
 						break;
@@ -1958,6 +1969,7 @@ namespace IxvoTia.Wo5.GUITools
 			// first; any other key removes a pending handler.
 			if (e.Modifiers == Keys.None && e.KeyCode == Keys.Delete)
 			{
+				this.KeyUp -= new KeyEventHandler(OKGridBase_DeleteKeyUp);
 				this.KeyUp += new KeyEventHandler(OKGridBase_DeleteKeyUp);
 			}
 			else
