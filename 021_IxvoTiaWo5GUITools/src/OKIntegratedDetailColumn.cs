@@ -53,7 +53,7 @@ namespace IxvoTia.Wo5.GUITools
         /// <summary>
         /// Hides the base property only to give the designer a default value.
         /// </summary>
-        [DefaultValue(typeof(DataGridViewColumnSortMode), "Automatic")]
+        [DefaultValue(typeof(DataGridViewColumnSortMode), "NotSortable")]
         public new DataGridViewColumnSortMode SortMode
         {
             get { return base.SortMode; }
@@ -186,7 +186,7 @@ namespace IxvoTia.Wo5.GUITools
             if (ret != null)
             {
                 ret._ValueColumnName = _ValueColumnName;
-                ret._ValueColumn = ValueColumn;
+                ret._ValueColumn = _ValueColumn;
 
                 ret._SourceTable = _SourceTable;
                 ret._Expression = _Expression;
@@ -271,7 +271,7 @@ namespace IxvoTia.Wo5.GUITools
             // empty string; with several matches the first row wins.
             object key = base.GetValue(rowIndex);
 
-            if (SourceTable == null)
+            if (SourceTable == null || key == null || key == DBNull.Value)
             {
                 return string.Empty;
             };
