@@ -53,21 +53,25 @@ namespace IxvoTia.Wo5.GUITools {
             set {
                 //Import
                 if (CryptingHelpers.ByteArraysEqual(LogoData, value) == false) {
-                    // A null value reaches the MemoryStream constructor outside the try, so it
-                    // throws instead of being ignored.
-                    using (MemoryStream ms = new MemoryStream(value)) {
-                        try {
-                            Image i = System.Drawing.Image.FromStream(ms);
-                            Image = i;
-                            // Cleared rather than set to value, so the next read re-encodes in
-                            // SaveImageFormat and may differ from the bytes passed in.
-                            _LogoData = null;
-                            OnLogoDataChanged(new EventArgs());
-                        } catch {
-                            // Bytes that are not a readable image are silently ignored; the image
-                            // and cache stay as they were.
-                            return;
-                        }
+                    // A null value clears the logo.
+                    if (value == null) {
+                        DeleteImage();
+                        return;
+                    }
+                    // The stream is not disposed: the image reads from it as long as it lives
+                    // (a copy would lose the resolution that the DPI of the logo is taken from).
+                    MemoryStream ms = new MemoryStream(value);
+                    try {
+                        Image i = System.Drawing.Image.FromStream(ms);
+                        Image = i;
+                        // Cleared rather than set to value, so the next read re-encodes in
+                        // SaveImageFormat and may differ from the bytes passed in.
+                        _LogoData = null;
+                        OnLogoDataChanged(new EventArgs());
+                    } catch {
+                        // Bytes that are not a readable image are silently ignored; the image
+                        // and cache stay as they were.
+                        return;
                     }
                 }
             }
@@ -193,15 +197,16 @@ namespace IxvoTia.Wo5.GUITools {
             Image img = Clipboard.GetImage();
             // Same-image pastes raise no change event.
             if (object.Equals(this.Image, img) == false) {
-                // _LogoData is not cleared here or in PasteImage, so an earlier cached export may
-                // still be returned.
+                // _LogoData is cleared so the next read encodes the pasted image.
                 this.Image = img;
+                this._LogoData = null;
                 OnLogoDataChanged(new EventArgs());
             }
         }
 
         public void PasteImage(Image img) {
             this.Image = img;
+            this._LogoData = null;
             OnLogoDataChanged(new EventArgs());
         }
         public void DeleteImage() {
