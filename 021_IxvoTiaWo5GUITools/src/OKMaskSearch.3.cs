@@ -16,6 +16,10 @@ namespace IxvoTia.Wo5.GUITools
 {
     public sealed partial class OKMaskSearch : UserControl, ISupportInitialize, IGUIPropertyAccessProvider, IGUIEventAccessProvider, IGUIAccessorProvider, IMementoOwner
     {
+        // Distance the StammdatenEigen rows are currently moved up, or 0 when they are at their
+        // original positions.
+        private int stammdatenEigenShift;
+
         /// <summary>
         /// Rebuilds the whole panel arrangement from ShowMode, OrientationMode and ViewMode, then
         /// sets this control's Height to fit the visible panels. Every pass first hides all content
@@ -116,6 +120,14 @@ namespace IxvoTia.Wo5.GUITools
                     this._Kundennummer.Visible = true;
                     this.UStIdLbl.Visible = true;
                     this._UStId.Visible = true;
+
+                    // Rows moved up by a previous StammdatenEigen pass go back to their original
+                    // positions.
+                    if (this.stammdatenEigenShift != 0)
+                    {
+                        this.MoveStammdatenEigenRows(this.stammdatenEigenShift);
+                        this.stammdatenEigenShift = 0;
+                    }
 
                     // The first button spec on the customer number field is shown only in
                     // Mode.input. The count check prevents an index error when no button spec is
@@ -301,6 +313,7 @@ namespace IxvoTia.Wo5.GUITools
                             // _Kundennummer still being at their original positions when this
                             // runs.
                             int move_up = this._Anrede.Top - this._Kundennummer.Top;
+                            this.stammdatenEigenShift = move_up;
 
                             this.AnredeTitelLbl.Top -= move_up;
                             this._Anrede.Top -= move_up;
@@ -766,6 +779,7 @@ namespace IxvoTia.Wo5.GUITools
                             GUIHelpers.SetInputControlInfoStyle(this._Bank, col_back, col_fore, is_enable);
                             GUIHelpers.SetInputControlInfoStyle(this._Kontonummer, col_back, col_fore, is_enable);
                             GUIHelpers.SetInputControlInfoStyle(this._IBAN, col_back, col_fore, is_enable);
+                            GUIHelpers.SetInputControlInfoStyle(this._BIC, col_back, col_fore, is_enable);
                             GUIHelpers.SetInputControlInfoStyle(this._MandatsrefNr, col_back, col_fore, is_enable);
 
                             break;
@@ -785,6 +799,14 @@ namespace IxvoTia.Wo5.GUITools
             finally
             {
                 this.InsideAdjustLayout = false;
+            }
+        }
+
+        private void MoveStammdatenEigenRows(int delta)
+        {
+            foreach (Control c in new Control[] { this.AnredeTitelLbl, this._Anrede, this._Titel, this.VornameLbl, this._Vorname, this.NachnameLbl, this._Nachname, this.FirmaLbl, this._Firma, this.Zusatz1Lbl, this._Zusatz1, this.Zusatz2Lbl, this._Zusatz2, this.StrasseLbl, this._Strasse, this.LandPLZOrtLbl, this._Land, this._PLZ, this._Ort })
+            {
+                c.Top += delta;
             }
         }
     }
