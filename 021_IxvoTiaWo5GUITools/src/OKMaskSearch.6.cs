@@ -459,8 +459,10 @@ namespace IxvoTia.Wo5.GUITools
             // definition without an owner is rejected with NotSupportedException.
             foreach (OKSearchDataSetDefinitionBase SearchDescriptor in _SearchComponent.FastSearchDataSets)
                 if (SearchDescriptor is OKSearchDataSetDefinition)
+                {
                 if (((OKSearchDataSetDefinition)SearchDescriptor).Owner == null)
                     ((OKSearchDataSetDefinition)SearchDescriptor).Owner = this;
+                }
                 else if ((SearchDescriptor is OKSearchDataSetDefinition_PluginOwned)&&(((OKSearchDataSetDefinition_PluginOwned)SearchDescriptor).Owner==null))
                     throw new NotSupportedException("PluginOwned SearchSession cannot be a MaskSearch SearchSession!");
             }
