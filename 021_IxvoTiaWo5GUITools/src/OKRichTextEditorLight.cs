@@ -1205,7 +1205,10 @@ namespace IxvoTia.Wo5.GUITools {
     /// </summary>
     private void RefreshSpellingChecker(string Text) {
       if (this.Speller != null) {
-        var Tempdic = new Dictionary<string, object>(IgnoreWords);
+        Dictionary<string, object> Tempdic;
+        lock (IgnoreWords) {
+          Tempdic = new Dictionary<string, object>(IgnoreWords);
+        }
         var Words = new List<string>();
 
         int p = 0;
@@ -1342,7 +1345,9 @@ namespace IxvoTia.Wo5.GUITools {
         case Local_SpellContextMenuIdentifiers.Ignore_ForAll:
           if (this.LBPossibleErrors.SelectedItem == null) break;
           var key = (SpellingResult)this.LBPossibleErrors.SelectedItem;
-          this.IgnoreWords[key.Word] = null;
+          lock (this.IgnoreWords) {
+            this.IgnoreWords[key.Word] = null;
+          }
           var bs = (OKBindingSource)this.LBPossibleErrors.DataSource;
           bs.List.Remove(key);
           // The list is rebound directly instead of checking again, as only one entry is gone.
@@ -1350,7 +1355,9 @@ namespace IxvoTia.Wo5.GUITools {
           break;
         case Local_SpellContextMenuIdentifiers.Clear_TempGlobalIgnores:
           if (this.IgnoreWords.Count <= 0) break;
-          this.IgnoreWords.Clear();
+          lock (this.IgnoreWords) {
+            this.IgnoreWords.Clear();
+          }
           this.RefreshSpellingChecker();
           break;
         default: throw new Exception("falscher Aufruf der Ignore Anweisung");
@@ -1399,7 +1406,7 @@ namespace IxvoTia.Wo5.GUITools {
     /// runs against a disposed control.
     /// </summary>
     protected override void Dispose(bool disposing) {
-      if (disposing && (components != null)) {
+      if (disposing) {
         if (this.SpellingRefreshTimer != null) {
           this.SpellingRefreshTimer.Enabled = false;
           this.SpellingRefreshTimer.Dispose();
@@ -1409,7 +1416,7 @@ namespace IxvoTia.Wo5.GUITools {
           ((IDisposable)this._Speller).Dispose();
           this._Speller = null;
         }
-        components.Dispose();
+        if (components != null) components.Dispose();
       }
 
       base.Dispose(disposing);
@@ -1569,7 +1576,7 @@ namespace IxvoTia.Wo5.GUITools {
       this.CmdCut.ImageLarge = null;
       this.CmdCut.ImageSmall = global::IxvoTia.Wo5.GUITools.Properties.Resources.Cut_16;
       this.CmdCut.ShortcutKeyDisplayString = "Strg+X";
-      this.CmdCut.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.W)));
+      this.CmdCut.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.X)));
       this.CmdCut.Text = "";
       this.CmdCut.TextLine1 = "";
       this.CmdCut.TextLine2 = "";
