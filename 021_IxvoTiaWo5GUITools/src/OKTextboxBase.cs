@@ -164,7 +164,7 @@ namespace IxvoTia.Wo5.GUITools
                         if (NextControl.CanFocus && NextControl.TabStop)
                             NextControl.Focus();
                         else
-                            GUIHelpers.GoToNextControlInTabOrder(NextControl, true); //der angegebene Control ist nicht aktiv dato. --> Control leiter leiter herunter
+                            GUIHelpers.GoToNextControlInTabOrder(NextControl, !e.Shift); //der angegebene Control ist nicht aktiv dato. --> Control leiter leiter herunter
 
                         // Suppressed so the key does not also reach the inner textbox.
                         e.SuppressKeyPress = true;
