@@ -134,7 +134,7 @@ namespace IxvoTia.Wo5.GUITools
             else
             {
                 base.StateActive.Back.Color1 = base.StateCommon.Back.Color1;
-                base.StateActive.Content.Color1 = base.StateCommon.Back.Color1;
+                base.StateActive.Content.Color1 = base.StateCommon.Content.Color1;
             }
             base.OnLeave(e);
             // Raised with empty info on every leave so listeners can clear what OnEnter showed.
