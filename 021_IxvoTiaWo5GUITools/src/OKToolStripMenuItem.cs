@@ -114,6 +114,7 @@ namespace IxvoTia.Wo5.GUITools
             this.Enabled = command.Enabled;
             this.Text = command.Text;
             this.Image = command.ImageSmall;
+            this.Checked = command.Checked;
             this.Visible = command.Visible;
 
             this.ShowShortcutKeys = command.ShowShortcutKeys;
