@@ -377,7 +377,7 @@ namespace IxvoTia.Wo5.GUITools
                     
                     if (TargetIndex == 0)
                     {
-                        TargetIndex = _ControlledNavigator.Pages.Count;
+                        TargetIndex = -1;
                     }
                     if (TargetIndex != -1)
                     {
@@ -551,6 +551,10 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     _ControllerHeight = value;
                     UpdateGUI();
+                    if (!DesignMode && _ControlledNavigator != null)
+                    {
+                        AdjustLayout();
+                    }
                 }
             }
         }
