@@ -106,9 +106,10 @@ namespace IxvoTia.Wo5.GUITools
             IDCallback = new CallbackMessages<TypedTableTypedKey<TableType, PrimaryKeyType>>(this, new CallbackMessageHandler<TypedTableTypedKey<TableType, PrimaryKeyType>>(IDReceiver));
             MarshalByRefObject pluginInternal =
                 Loader.GetLocalLoader().CreatePluginInstance(PluginCreationID, PrimaryKey, this.IDCallback) as MarshalByRefObject;
-            // This constructor always treats the plugin as a modal UI plugin, so InvokeService has
-            // no service container here.
-            this.PC = new PluginContainer<IModalUIPlugin>(pluginInternal);
+            // A plugin may implement both interfaces; whichever it does not implement leaves its
+            // container null.
+            if (pluginInternal is IModalUIPlugin) this.PC = new PluginContainer<IModalUIPlugin>(pluginInternal);
+            if (pluginInternal is IModalServicePlugin) this.SPC = new PluginContainer<IModalServicePlugin>(pluginInternal);
         }
 
 		public PluginCallSession(string PluginCreationID, TypedTableTypedKey<TableType, PrimaryKeyType> PrimaryKey, Dictionary<string,string> ValueDictionary)
