@@ -92,6 +92,7 @@ namespace IxvoTia.Wo5.GUITools
 			using (SerializationReader r = new SerializationReader(ByteArr))
 			{
 				obj.DeserializeOwnedData(r, null);
+				propertyGrid1.Refresh();
 			}
 		}
 
