@@ -21,6 +21,7 @@ namespace System.Windows.Forms
 
     public class FilterEditorGUI_DropDownCell : DataGridViewComboBoxCell
     {
+        private bool repaintQueued;
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
             try
@@ -38,13 +39,18 @@ namespace System.Windows.Forms
                         DataRow te = ds.Rows.Cast<DataRow>().Where(row => object.Equals(row[this.ValueMember], value)).FirstOrDefault();
                         if (te != null)
                         {
+                            repaintQueued = false;
                             return te[this.DisplayMember].ToString();
                         }
                         else
                         {
-                            // No row holds this value yet, so the cell is queued for a repaint and
+                            // No row holds this value yet, so the cell is queued for one repaint and
                             // shown empty until then.
-                            base.DataGridView.Invoke(new Action<DataGridViewCell>(base.DataGridView.InvalidateCell), this);
+                            if (!repaintQueued)
+                            {
+                                repaintQueued = true;
+                                base.DataGridView.Invoke(new Action<DataGridViewCell>(base.DataGridView.InvalidateCell), this);
+                            }
                             return null;
                         }
                     }
