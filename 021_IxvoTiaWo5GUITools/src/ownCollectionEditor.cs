@@ -27,7 +27,7 @@ namespace IxvoTia.Wo5.GUITools
 			foreach (Type type in types)
 			{
 				// Only include public, non-abstract types which have a default constructor
-				if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && ((type.Attributes & TypeAttributes.NotPublic) == 0))
+				if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null && type.IsVisible)
 					newTypes.Add(type);
 			}
 			// Can be empty when no candidate qualifies.
