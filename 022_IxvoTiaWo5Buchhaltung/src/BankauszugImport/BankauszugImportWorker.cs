@@ -252,7 +252,7 @@ namespace IxvoTia.Wo5.Buchhaltung.BankauszugImport {
 			public DataColumn WaehrungColumn {
 				get {
 					if (_WaehrungColumn == null) {
-						_WaehrungColumn = DataColumnParser.FindColumn("Waehrung", base.TargetTables[0]);
+						_WaehrungColumn = DataColumnParser.FindColumn("Währung", base.TargetTables[0]);
 					}
 					return _WaehrungColumn;
 				}
