@@ -238,8 +238,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                 throw new System.IO.InvalidDataException("Das folgende Kassenbuch befindet sich in einem ungültigem Zustand! Automatisiert können keine Einträge hinzugefügt werden!");
             }
 
-            // The check uses today's date, not EntrieStart.
-            if (KBH.IsGesperrt(EntryDate))
+            // The check uses the first day of the next month (EntrieStart).
+            if (KBH.IsGesperrt(EntrieStart))
             {
                 Cursor.Current = Cursors.Default;
                 KD.Dispose();
@@ -249,7 +249,16 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             string Anmerkung_Base = string.Format(EntryUsageFormat, EntryDate);
 
-            ExtAddEntriesToKB(KD, Anmerkung_Base, EntrieStart, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            try
+            {
+                ExtAddEntriesToKB(KD, Anmerkung_Base, EntrieStart, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            }
+            catch
+            {
+                KD.Dispose();
+                Cursor.Current = Cursors.Default;
+                throw;
+            }
 
             KD.DoClose();
             Cursor.Current = Cursors.Default;
@@ -324,7 +333,17 @@ namespace IxvoTia.Wo5.Buchhaltung
                 EntryDate = CheckEntryDate;
             }
 
-            bool RetVal = ExtAddEntriesToKB(KD, Anmerkung_Base, EntryDate, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            bool RetVal;
+            try
+            {
+                RetVal = ExtAddEntriesToKB(KD, Anmerkung_Base, EntryDate, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            }
+            catch
+            {
+                KD.Dispose();
+                Cursor.Current = Cursors.Default;
+                throw;
+            }
 
             KD.DoClose();
             Cursor.Current = Cursors.Default;
