@@ -173,8 +173,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 								// The date is set on the row and then accepted, so the row stays
 								// Unchanged. Otherwise the next call would see a modified locked
 								// report and throw.
-								KassenberichtRow[DatumSperrung_BerichtCol] = DatumSperrung.Value;
-								KassenberichtRow.AcceptChanges();
+								if (Success)
+								{
+									KassenberichtRow[DatumSperrung_BerichtCol] = DatumSperrung.Value;
+									KassenberichtRow.AcceptChanges();
+								}
 							}
 						}
 						catch (Exception e3)
@@ -423,6 +426,18 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 			try
 			{
+				if (MainRow.RowState != DataRowState.Added)
+				{
+					byte[] DbComputerID;
+					object DbBenutzerID, DbTimeStamp;
+					if (GetSperrInfoFromDB((int)MainRow[DbManager.EnsurePrimaryKey(MainTable)[0]], out DbComputerID, out DbBenutzerID, out DbTimeStamp)
+						&& !(DbComputerID is null) && DbTimeStamp is DateTime && ((DateTime)DbTimeStamp).Date >= DateTime.Today
+						&& (!CryptingHelpers.ByteArraysEqual(DbComputerID, PrincipalAccess.CurrentIdentity.ComputerUID) || !PrincipalAccess.CurrentIdentity.BenutzerID.Equals(DbBenutzerID)))
+					{
+						return false;
+					}
+				}
+
 				DateTime Now = DbAccessHelpers.Db_Now_Short;
 
 				MainRow[colOffenComputerID] = PrincipalAccess.CurrentIdentity.ComputerUID;
@@ -450,7 +465,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 			}
 			catch (Exception ex)
 			{
-				ErrorHandler.GetDebugInfo(ex);
+				Trace.TraceError(ErrorHandler.GetDebugInfo(ex));
+				if (MainRow.RowState == DataRowState.Modified)
+				{
+					MainRow.RejectChanges();
+				}
 			}
 
 			return false;
@@ -492,7 +511,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			}
 			catch (Exception ex)
 			{
-				ErrorHandler.GetDebugInfo(ex);
+				Trace.TraceError(ErrorHandler.GetDebugInfo(ex));
 			}
 
 			return false;
@@ -520,7 +539,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		}
 
 		public bool IsKassenbuchGesperrt // Kombination abfragen, da Sperrung über ReadOnly geregelt wird und die eigenen des späteren Hinzufügender Zeier-Anteile ja wieder mit gesperrt (aufgehoben) werden sollen
-		{ get { return IsKassenbuchReadOnly || MainRow["DatumSperrung"] is DateTime; } }
+		{ get { return IsKassenbuchReadOnly || (IsKassenbuchExisting && MainRow["DatumSperrung"] is DateTime); } }
 
 		public bool IsTagesSperrungBereitsKorrekt => IsKassenbuchGesperrt || IsGesperrt(SperrDatum);
 
@@ -584,6 +603,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (IsKassenbuchGesperrt)
 			{
 				return true;
+			}
+
+			if (!IsKassenbuchExisting)
+			{
+				return false;
 			}
 
 			MainRow["DatumSperrung"] = SperrDatum.Date;
