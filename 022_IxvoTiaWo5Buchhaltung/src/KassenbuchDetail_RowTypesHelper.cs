@@ -541,8 +541,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             if (row == null)
                 return false;
 
-            // Row states without a value here fail at this cast, before the switch is reached.
-            var pk = (int)row[colPK_Original];
+            // New rows have no original key yet, so the value is read as nullable here.
+            var pk = row[colPK_Original] as int?;
 
             switch (row.RowState)
             {
@@ -933,22 +933,32 @@ namespace IxvoTia.Wo5.Buchhaltung
             var DirNameZipBak = DirNameZip + ".bak";
 
             var srcF = DirName;
+            bool moved = false;
+            bool created = false;
             try
             {
                 if (File.Exists(DirNameZipBak))
                     File.Delete(DirNameZipBak);
                 if (File.Exists(DirNameZip))
+                {
                     File.Move(DirNameZip, DirNameZipBak);
+                    moved = true;
+                }
                 System.IO.Compression.ZipFile.CreateFromDirectory(srcF, DirNameZip);
+                created = true;
             }
             finally
             {
                 if (File.Exists(DirNameZipBak))
                 {
-                    if (File.Exists(DirNameZip))
+                    if (File.Exists(DirNameZip) && (created || !moved))
                         File.Delete(DirNameZipBak);
                     else
+                    {
+                        if (File.Exists(DirNameZip))
+                            File.Delete(DirNameZip);
                         File.Move(DirNameZipBak, DirNameZip);
+                    }
                 }
             }
         }
@@ -965,23 +975,33 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 var DirNameBak = DirName;
                 var DirNameTemp = DirNameBak + "_Backup";
+                bool moved = false;
+                bool extracted = false;
 
                 try
                 {
                     if (Directory.Exists(DirNameTemp))
                         Directory.Delete(DirNameTemp, true);
                     if (Directory.Exists(DirNameBak))
+                    {
                         Directory.Move(DirNameBak, DirNameTemp);
+                        moved = true;
+                    }
                     System.IO.Compression.ZipFile.ExtractToDirectory(DirNameZip, DirNameBak);
+                    extracted = true;
                 }
                 finally
                 {
                     if (Directory.Exists(DirNameTemp))
                     {
-                        if (Directory.Exists(DirNameBak))
+                        if (Directory.Exists(DirNameBak) && (extracted || !moved))
                             Directory.Delete(DirNameTemp, true);
                         else
+                        {
+                            if (Directory.Exists(DirNameBak))
+                                Directory.Delete(DirNameBak, true);
                             Directory.Move(DirNameTemp, DirNameBak);
+                        }
                     }
                 }
             }
@@ -1084,9 +1104,9 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var s = r[colSperrDatum];
                 // Every entry dated on or before the lock day is locked. Entries that already had
                 // a lock keep their earlier stamp. New stamps are today's date, not the lock date.
-                if (d is DateTime && SperrDatum >= (DateTime)d)
+                if (d is DateTime && SperrDatum >= ((DateTime)d).Date)
                 {
-                    if (SperrDatum == (DateTime)d)
+                    if (SperrDatum == ((DateTime)d).Date)
                         hatSperrzeile = true;
                     if (!(s is DateTime))
                     {
