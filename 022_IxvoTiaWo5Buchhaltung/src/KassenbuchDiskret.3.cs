@@ -454,6 +454,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                                 }
                                 catch (Exception ex)
                                 {
+                                    res = false;
                                     // If a brand-new cash book fails to save after the lock was
                                     // already released, the write access is requested again so
                                     // that the still unsaved record stays protected.
