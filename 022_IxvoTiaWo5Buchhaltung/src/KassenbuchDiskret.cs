@@ -351,7 +351,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                         //CountNewRow wird schon beim Eingeben in getippte Zeile mitgezählt!
                         //(und sofort beim Sichtbarmachen der ein Zelle)
                         //In diesem Fall wird die leere Zeile weggeworfen (=nach Paste angelegt)
-                        DataRowView TmpRowView = DGVPositionen.DataSource.GetDataRowView(0);
+                        DataRowView TmpRowView = DGVPositionen.DataSource.GetDataRowView(Pos);
                         // A row typed into but not yet committed is still in edit mode; cancelling
                         // both the grid edit and the row view edit first lets the row be removed
                         // without the grid re-committing it.
@@ -432,8 +432,16 @@ namespace IxvoTia.Wo5.Buchhaltung
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception Exc)
             {
+                System.Diagnostics.Trace.TraceError("##Error## Einfügen von Kassenbuchzeilen fehlgeschlagen!{0}{1}", Environment.NewLine, ErrorHandler.GetDebugInfo(Exc));
+
+                MessageBox.Show(
+                    "Die Zeilen aus der Zwischenablage konnten nicht (vollständig) eingefügt werden.",
+                    "Zeilen aus Zwischenablage einfügen",
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Warning);
+
                 // Any failure while reading or inserting clears this clipboard format, so the "am
                 // Ende anhängen" entry is no longer offered for data that cannot be pasted.
                 Clipboard.SetData(ClipBoardRowFormat, null);
