@@ -431,7 +431,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             KassenbuchDiskretState state = new KassenbuchDiskretState();
             // A read-only grid's state is not read from the grid; the state cached at load is used
             // instead.
-            Memento currentGridState = dgv.ReadOnly ? DGVPositionenStateCache : (Memento)DGVPositionen.GetState();
+            Memento currentGridState = DGVPositionen.ReadOnly ? DGVPositionenStateCache : (Memento)DGVPositionen.GetState();
             if (currentGridState == null)
                 throw new InvalidDataException("Kassenbuch Positionen Grid Konfiguration fehlt! Bitte wenden Sie sich an den Support!");
             state.PositionenGridState = currentGridState;
