@@ -1074,7 +1074,7 @@ namespace IxvoTia.Wo5.Buchhaltung
       // Preselects "selected rows only" from the current grid selection.
       PJ.PrintSelectedOnly = Preset_PrintSelectedOnly(DGVMainKassenbuch);
 
-      return base.HandlePrintJob(PA, PJ, performPrint);
+      return base.HandlePrintJob(PA, PJ, performPrint, extra);
     }
 
     protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
