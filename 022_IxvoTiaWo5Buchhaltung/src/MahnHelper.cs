@@ -349,10 +349,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch (ApplyFristType)
             {
                 case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum:
-                    // With a null due date on the invoice the base stays today; otherwise a
-                    // non-date value uses invoice date plus the invoice term, e.g. invoice date
-                    // plus 14 days.
-                    if (!(MainRow[Col_RechnungFaelligkeit] is DBNull))
+                    // A stored due date on the invoice is the base; without one, invoice date
+                    // plus the invoice term is used, e.g. invoice date plus 14 days.
+                    if (MainRow[Col_RechnungFaelligkeit] is DateTime || (MainRow[Col_RechnungDatum] is DateTime && MainRow[Col_RechungFrist] is int))
                     {
                         Offset = MainRow[Col_RechnungFaelligkeit] is DateTime ? (DateTime)MainRow[Col_RechnungFaelligkeit] : ((DateTime)MainRow[Col_RechnungDatum]).AddDays((int)MainRow[Col_RechungFrist]);
                     }
