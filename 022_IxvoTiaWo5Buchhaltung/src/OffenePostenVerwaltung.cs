@@ -559,12 +559,13 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // Copy a row select in navigator into a BS reposition
                     object value = drv.Row[DataColumnParser.FindColumn("Person(Fremd)", drv.Row.Table)];
 
-                    // Find returns -1 when the customer has no additions row yet. The position is
-                    // then left unset, though the controls stay enabled.
-                    b.Position = ((BindingSource)b).Find("PersonID", value);
+                    // Find returns -1 when the customer has no additions row yet. The customer
+                    // note and rating are then locked.
+                    int pos = ((BindingSource)b).Find("PersonID", value);
+                    b.Position = pos;
 
-                    TxtDetailDetailBemKunde.Enabled = true;
-                    Bewertung.Enabled = true;
+                    TxtDetailDetailBemKunde.Enabled = pos >= 0;
+                    Bewertung.Enabled = pos >= 0;
 
                     // Ohne Bemerkung zum Vorgang leert .NETs Bindung das Feld, Monos lässt den Text des vorigen stehen.
                     if (drv.Row.GetChildRows(DataSet_VorgangBemerkung).Length == 0)
