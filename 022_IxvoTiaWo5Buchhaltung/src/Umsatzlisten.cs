@@ -1259,7 +1259,8 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
 
         private void UnbindCalculation(OKBindingSource BS)
         {
-            BS.ListChanged -= CalculateAllRowsSum;
+            if(BS != null)
+                BS.ListChanged -= CalculateAllRowsSum;
             DGVMain.SelectionChanged -= CalculateSelectedRowSum;
             Navigator.SelectedPageChanged -= CalculateSelectedRowSum;
         }
