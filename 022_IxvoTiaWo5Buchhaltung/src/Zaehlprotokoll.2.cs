@@ -170,10 +170,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             string filterManipulator = string.Format("[KassenberichtID]={0}", ((DataRowView)BS.Current).Row["KassenberichtID"]);
             fbSumme.ValueText = ZaehlProtTable.Compute("Sum([_vcy2_Wert])", filterManipulator);
             // Compute returns DBNull when no row matches or all values are null. In that case the
-            // sum shows "0".
+            // sum is set to zero.
             if (!(fbSumme.ValueText is decimal))
             {
-                fbSumme.ValueText = "0";
+                fbSumme.ValueText = decimal.Zero;
             }
             // Difference = counted sum minus cash book balance, for example 480.50 - 500.00 =
             // -19.50 (a shortfall). When only the balance is a decimal the result is its negative.
