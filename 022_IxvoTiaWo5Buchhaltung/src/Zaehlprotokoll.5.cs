@@ -350,7 +350,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			{
 				BitVector32 Flags = new BitVector32();
 				Flags[HasZaehlProtGrid] = (this.ZaehlProtGrid != null);
-				Flags[HasKassPosGrid]   = (this.KassPosGrid   != null);
+				Flags[HasKassPosGrid]   = Flags[HasKassPosGrid] || (this.KassPosGrid   != null);
 				return Flags;
 			}
 
