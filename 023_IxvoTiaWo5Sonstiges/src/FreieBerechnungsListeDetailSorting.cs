@@ -50,13 +50,11 @@ namespace IxvoTia.Wo5.Sonstiges
                             compareResult = string.Compare(prefix1, prefix2);
                             if (compareResult != 0) return compareResult;
 
-                            int int1;
-                            int.TryParse(match1.Groups["INT"].Value, out int1);
-                            int int2;
-                            int.TryParse(match2.Groups["INT"].Value, out int2);
-                            // Difference of the parsed values gives sign only; a value that fails
-                            // TryParse counts as 0.
-                            compareResult = int1 - int2;
+                            string int1 = match1.Groups["INT"].Value.TrimStart('0');
+                            string int2 = match2.Groups["INT"].Value.TrimStart('0');
+                            // Numbers compare by value of any length: without leading zeros the
+                            // longer digit run is larger, equal lengths compare digit by digit.
+                            compareResult = int1.Length != int2.Length ? int1.Length - int2.Length : string.CompareOrdinal(int1, int2);
                             if (compareResult != 0) return compareResult;
 
                             string suffix1 = match1.Groups["post"].Value;
