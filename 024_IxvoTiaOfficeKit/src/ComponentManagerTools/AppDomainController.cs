@@ -252,14 +252,19 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
             string key = GetAppDomainKey(PHI);
 
             AppDomainInfo ret;
-            // Lookup and creation are not done under one lock, so two threads can both miss here;
-            // the second add then throws on the duplicate key inside the AppDomainInfo
-            // constructor.
-            if (!PluginFolderToAppDomain.TryGetValue(key, out ret)) {
-                if (PHI.AllowsRemoteServer && PHI.RemoteServerAvailable)
-                    ret = CreatePluginDomainInfo(key, PHI);
-                else
-                    ret = CreatePluginDomainInfo(key, PHI.PrivateBinPaths);
+            // Lookup runs under the reader lock; creation repeats the lookup under the writer
+            // lock, so two threads that both miss here end up with the same entry.
+            DomainAccessLock.AcquireReaderLock(20000);
+            try {
+                if (!PluginFolderToAppDomain.TryGetValue(key, out ret)) {
+                    if (PHI.AllowsRemoteServer && PHI.RemoteServerAvailable)
+                        ret = CreatePluginDomainInfo(key, PHI);
+                    else
+                        ret = CreatePluginDomainInfo(key, PHI.PrivateBinPaths);
+                }
+            }
+            finally {
+                DomainAccessLock.ReleaseReaderLock();
             }
 
             // The server is started only for local domains; for a RemoteServerInfo the server
@@ -442,8 +447,11 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
 
             IRemoteLoader domainLoader =
                             Loader.GetRemoteLoader(aDomain, ServerDbHelpers.SetDbServerAccess);
-            if (domainLoader == null)
+            if (domainLoader == null) {
+                AppDomain.Unload(aDomain);
                 return null;
+            }
+            bool created = false;
 
             domainLoader.ObjectBag = RequiredComponentsManager.GetInstance().ObjectBag;
             Loader.ConnectPluginRequestHandler(domainLoader, ME.RemoteLoader_PluginCreationRequested);
@@ -454,7 +462,10 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
                 try {
                     // The AppDomainInfo constructor adds itself to PluginFolderToAppDomain, so it
                     // must be built while the writer lock is held.
-                    ret = new AppDomainInfoReal(this, UseFolderPath, aDomain, domainLoader, isExternalPlugin);
+                    if (!PluginFolderToAppDomain.TryGetValue(UseFolderPath, out ret)) {
+                        ret = new AppDomainInfoReal(this, UseFolderPath, aDomain, domainLoader, isExternalPlugin);
+                        created = true;
+                    }
                 }
                 finally {
                     this.DomainAccessLock.DowngradeFromWriterLock(ref lc);
@@ -463,10 +474,24 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
             else {
                 this.DomainAccessLock.AcquireWriterLock(40000);
                 try {
-                    ret = new AppDomainInfoReal(this, UseFolderPath, aDomain, domainLoader, isExternalPlugin);
+                    if (!PluginFolderToAppDomain.TryGetValue(UseFolderPath, out ret)) {
+                        ret = new AppDomainInfoReal(this, UseFolderPath, aDomain, domainLoader, isExternalPlugin);
+                        created = true;
+                    }
                 }
                 finally {
                     this.DomainAccessLock.ReleaseWriterLock();
+                }
+            }
+
+            if (!created) {
+                Loader.UnregisterRemoteLoader(aDomain);
+                try {
+                    AppDomain.Unload(aDomain);
+                }
+                catch (Exception) {
+                    if (Debugger.IsAttached)
+                        Debugger.Break();
                 }
             }
 
@@ -490,7 +515,8 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
             if (this.DomainAccessLock.IsReaderLockHeld) {
                 LockCookie lc = this.DomainAccessLock.UpgradeToWriterLock(40000);
                 try {
-                    ret = new RemoteServerInfo(this, UseFolderPath, PHI.AssemblyName, PHI.key, PHI.RemoteServerUri);
+                    if (!PluginFolderToAppDomain.TryGetValue(UseFolderPath, out ret))
+                        ret = new RemoteServerInfo(this, UseFolderPath, PHI.AssemblyName, PHI.key, PHI.RemoteServerUri);
                 }
                 finally {
                     this.DomainAccessLock.DowngradeFromWriterLock(ref lc);
@@ -499,7 +525,8 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools {
             else {
                 this.DomainAccessLock.AcquireWriterLock(40000);
                 try {
-                    ret = new RemoteServerInfo(this, UseFolderPath, PHI.AssemblyName, PHI.key, PHI.RemoteServerUri);
+                    if (!PluginFolderToAppDomain.TryGetValue(UseFolderPath, out ret))
+                        ret = new RemoteServerInfo(this, UseFolderPath, PHI.AssemblyName, PHI.key, PHI.RemoteServerUri);
                 }
                 finally {
                     this.DomainAccessLock.ReleaseWriterLock();
