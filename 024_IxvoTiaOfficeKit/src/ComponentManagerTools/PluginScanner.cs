@@ -135,9 +135,8 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
                 } else
                 {
                     ignoreEntriesAdded = true;
-                    // The key keeps the file's original case, but the next read lower-cases it
-                    // again.
-                    IgnoreEntries[Path.GetFileName(tfErrorAssembly.ap)] = cNewIgnoreEntry;
+                    // The key is lower-cased, matching the keys read from the file.
+                    IgnoreEntries[Path.GetFileName(tfErrorAssembly.ap).ToLower()] = cNewIgnoreEntry;
                 }
             }
             // weiter geht's nur, wenn wir Administratorrechte haben
@@ -221,7 +220,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
         private static bool IsRequiredComponentsFolder(string path)
         {
             // Strips a "file:\" prefix from URI-style locations. DirectoryInfo.Equals compares
-            // references, so two separate instances never count as equal.
+            // references, so the full paths are compared instead, ignoring case.
             if (path.StartsWith("file"))
             {
                 // file:\\....
@@ -230,7 +229,7 @@ namespace IxvoTia.OfficeKit.ComponentManagerTools
             DirectoryInfo di = new DirectoryInfo(path);
 
             DirectoryInfo diReq = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins\\KIT_Required"));
-            return diReq.Equals(di);
+            return string.Equals(diReq.FullName.TrimEnd('\\', '/'), di.FullName.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
