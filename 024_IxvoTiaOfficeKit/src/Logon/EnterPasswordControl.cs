@@ -85,10 +85,11 @@ namespace IxvoTia.OfficeKit.Logon
             //Do nothing but wait and check the flags.  Once the flags tell us that the
             //user has completed thier input, we can exit this loop and return control to the caller.
             DialogResult = System.Windows.Forms.DialogResult.None;
-            // The loop ends only when a handler sets the flag. DoEvents pumps the messages that
+            // The loop ends when a handler sets the flag or when this control is disposed along
+            // with its hosting window. DoEvents pumps the messages that
             // deliver those clicks and keys, and without it this thread would never see them. The
             // 25 ms sleep keeps the wait from spinning at full CPU.
-            while (DialogResult == System.Windows.Forms.DialogResult.None)
+            while (DialogResult == System.Windows.Forms.DialogResult.None && !this.IsDisposed)
             {
                 //'Thread.Sleep for about 25ms to give all those
                 //'background thread a chance to do some work before we check the flag
