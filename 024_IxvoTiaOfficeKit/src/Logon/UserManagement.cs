@@ -1661,7 +1661,7 @@ namespace IxvoTia.OfficeKit.Logon
                             // Example: Users.info.bkp(<date>_001), then _002 while that name
                             // exists. The original path length keeps the base name from growing on
                             // each attempt.
-                            newPath = newPath.Substring(0, pathLength) + ".bkp(" + DateTime.Today.ToShortDateString() + "_" + i.ToString("000") + ")";
+                            newPath = newPath.Substring(0, pathLength) + ".bkp(" + DateTime.Today.ToString("yyyy-MM-dd") + "_" + i.ToString("000") + ")";
                             i++;
                         } while (File.Exists(newPath));
                         File.Copy(UserManagement.path, newPath);
