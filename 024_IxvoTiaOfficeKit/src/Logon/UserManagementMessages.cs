@@ -132,7 +132,7 @@ namespace IxvoTia.OfficeKit.Logon
         }
 
         /// <summary>
-        /// Gives the part before the first backslash, the machine of a "machine\instance" source,
+        /// Gives the part before the first backslash and any comma-separated port, the machine of a "machine\instance" source,
         /// with "(localdb)" swapped for this machine's name. Split always yields at least one
         /// element, so null is never reached; an empty source gives an empty string.
         /// </summary>
@@ -141,6 +141,7 @@ namespace IxvoTia.OfficeKit.Logon
             string[] parts = DataSource.Split('\\');
             if (parts.Length > 0)
             {
+                parts[0] = parts[0].Split(',')[0];
                 if (parts[0].ToLower() == "(localdb)")
                 {
                     parts[0] = Environment.MachineName;
@@ -168,8 +169,8 @@ namespace IxvoTia.OfficeKit.Logon
                 if (!string.IsNullOrEmpty(computerName))
                 {
                     var pingSender = new Ping();
-                    // A comma-separated port such as "srv,1433" is left in the host name here, so
-                    // that ping goes to a name that cannot resolve and ends in the catch.
+                    // A comma-separated port such as "srv,1433" has already been dropped from the
+                    // host name here, so ping goes to the machine name alone.
                     var result = pingSender.Send(computerName, 3 * 1000); // Wait 3 seconds
                     return result.Status;
                 }
