@@ -445,10 +445,12 @@ namespace IxvoTia.OfficeKit.Logon
                     if (callargs.ConfigID == "DB_BackupAutomaticCheck" && !FrameworkSecurityHelper.IsWindowsAdministrator())
                     {
                         ComponentManager.GetInstance().PluginCreationRequested("#Internal.DbAdminTools", new ParamContainer(new object[] { "DB_BackupAutomatic", "WithoutQuery" }));
+                        new PluginContainer<IModalUIPlugin>((MarshalByRefObject)_DatabaseAdminPlugin).Dispose();
                         return false;
                     }
                     using (PluginContainer<IModalUIPlugin> _AdminPlugin = new PluginContainer<IModalUIPlugin>((MarshalByRefObject)_DatabaseAdminPlugin))
                     {
+						before();
 						var result= _AdminPlugin.Plugin.OpenModal();
                         if (result != KitDialogResult.OK)
                         {
