@@ -102,11 +102,11 @@ namespace IxvoTia.OfficeKit.ManagementPages
 			this.btnRefresh.Values.Text = "Informationen aktualisieren";
 			this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
 			// 
-			// PrintManagerInfoPage
+			// ZUGFeRDManagerInfoPage
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
-			this.Name = "PrintManagerInfoPage";
-			this.PageName = "PrintManager Info";
+			this.Name = "ZUGFeRDManagerInfoPage";
+			this.PageName = "ZUGFeRDManager Info";
 			this.Size = new System.Drawing.Size(1312, 722);
 			this.groupBox1.ResumeLayout(false);
 			this.groupBox1.PerformLayout();
