@@ -101,8 +101,9 @@ namespace IxvoTia.OfficeKit
         // The loop polls every 25 ms until a task is signalled or the worker is disposed; a
         // cleared field (set to null on dispose) also ends it, so callers must expect a return
         // with no task queued.
-        while (WaitingForTask != null &&
-              !WaitingForTask.WaitOne(25, true) &&
+        ManualResetEvent waitHandle;
+        while ((waitHandle = WaitingForTask) != null &&
+              !WaitSignalled(waitHandle) &&
               !disposed)
         {
           if (Owner.disposed) { Dispose(); return; }
@@ -132,6 +133,11 @@ namespace IxvoTia.OfficeKit
           nCountToLog = (nCountToLog + 1) % 250;
         }
       }
+      private static bool WaitSignalled(ManualResetEvent waitHandle)
+      {
+        try { return waitHandle.WaitOne(25, true); }
+        catch (ObjectDisposedException) { return true; }
+      }
       void TaskLoop()
       {
         ApplicationErrorHandling.AddGlobalErrorHandler();
@@ -149,8 +155,9 @@ namespace IxvoTia.OfficeKit
             NotifyFinished = Notifys.Dequeue();
             // The event is reset under the same lock used by AddTask, so a task enqueued
             // concurrently cannot be lost between the dequeue and the reset.
-            if (Tasks.Count == 0 && !disposed)
-              WaitingForTask.Reset();
+            ManualResetEvent waitHandle = WaitingForTask;
+            if (Tasks.Count == 0 && !disposed && waitHandle != null)
+              try { waitHandle.Reset(); } catch (ObjectDisposedException) { }
           }
           if (Task != null)
           {
