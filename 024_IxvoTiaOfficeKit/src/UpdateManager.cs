@@ -63,8 +63,9 @@ namespace IxvoTia.OfficeKit {
 
         private void CheckForUpdatesAsyncAndNotifySync(UpdateQueryInfo qi, bool IsInstallAfterClose = false) {
             if (File.Exists(ControlAutoUpdateFacade.UpdaterPath) == false) {
-                MessageBox.Show("Prüfung auf neue Version", "Der AutoUpdater wurde nicht gefunden.", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Der AutoUpdater wurde nicht gefunden.", "Prüfung auf neue Version", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Trace.TraceError("Der AutoUpdater wurde nicht gefunden. Der ermittelte Pfad ist: " + ControlAutoUpdateFacade.UpdaterPath);
+                return;
             }
             // Blocks the caller until the whole check, ask and act chain has finished. It pumps
             // the Windows message queue every 100 ms so that windows on this thread keep painting
