@@ -47,7 +47,7 @@ namespace IxvoTia.OfficeKit.UpdateManagerGUI {
                 KryptonButton newBtn = this.CreateFromTemplate(btnTemplate);
                 newBtn.Tag = a.Action;
                 newBtn.Text = a.ButtonText;
-                btn.DialogResult = DialogResult.Ignore;
+                newBtn.DialogResult = DialogResult.Ignore;
             }
             // The template only supplies size, palette, position and docking for the created
             // buttons, so it is taken out of the panel once they exist.
