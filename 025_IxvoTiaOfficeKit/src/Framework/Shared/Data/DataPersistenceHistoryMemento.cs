@@ -38,15 +38,23 @@ namespace IxvoTia.OfficeKit.Framework.Shared.Data
     #region Serialization
 
     /// <summary>
-    /// HasData is set only when the first table has at least one row, so an empty or row-less set
+    /// HasData is set only when some table has at least one row, so an empty or row-less set
     /// is written as no data.
     /// </summary>
     private BitVector32 GetSerializationState()
     {
       return new BitVector32
       {
-        [HasData] = Data != null && Data.Tables.Count > 0 && Data.Tables[0].Rows.Count > 0
+        [HasData] = Data != null && HasAnyRows()
       };
+    }
+
+    private bool HasAnyRows()
+    {
+      foreach (System.Data.DataTable table in Data.Tables)
+        if (table.Rows.Count > 0)
+          return true;
+      return false;
     }
 
     /// <summary>
