@@ -51,9 +51,8 @@ namespace IxvoTia.OfficeKit.Framework.Shared.TaskScheduler
         }
         public static Entry ChangeWeeklyCmd(string Name, Entry oldEntry, DateTime startTime, DayOfWeek offset, ProcessStartInfo info, TimeSpan? TimeLimit=null)
         {
-            // Builds a fresh entry; oldEntry and the given TimeLimit are not used, so the limit is
-            // always the one-hour default.
-            return NewWeeklyCmd(Name, startTime, offset, info,null);
+            // Builds a fresh entry; oldEntry is not used.
+            return NewWeeklyCmd(Name, startTime, offset, info,TimeLimit);
         }
     }
 }
