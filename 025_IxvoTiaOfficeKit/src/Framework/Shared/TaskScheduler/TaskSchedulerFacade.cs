@@ -37,7 +37,7 @@ namespace IxvoTia.OfficeKit.Framework.Shared.TaskScheduler
       }
       // The task name is built from the title and date, e.g. title "Call" at 09:30 gives
       // "Reminder-Call-yyMMdd-0930" with that day's digits.
-      return wts.CreateTask(string.Format("Reminder-{1}-{0:yyMMdd-hhmm}", Date, Title), new Entry() { TriggerType = TriggerType.Once, FirstStart = Date, ActionMessage = Message, ActionMessageTitle = Title });
+      return wts.CreateTask(string.Format("Reminder-{1}-{0:yyMMdd-HHmm}", Date, Title), new Entry() { TriggerType = TriggerType.Once, FirstStart = Date, ActionMessage = Message, ActionMessageTitle = Title });
     }
 
   }
