@@ -59,9 +59,9 @@ namespace IxvoTia.OfficeKit.Framework.Shared.Wizard
                     CurrentSessionState = upgraded.DowngradeToPrevious();
                     if (handler.InitStageFromNext(wizard, CurrentSessionState))
                     {
-                        // This sets the flag on the upgraded object, not on the restored session
-                        // that CurrentSessionState now holds.
-                        upgraded.LastStepDirection = WizardStepDirection.StepFailed;
+                        // This sets the flag on the restored session that CurrentSessionState
+                        // now holds.
+                        CurrentSessionState.LastStepDirection = WizardStepDirection.StepFailed;
                         return false;
                     }
                     else
@@ -99,7 +99,7 @@ namespace IxvoTia.OfficeKit.Framework.Shared.Wizard
                     CurrentSessionState = downgraded.UpgradeToNext();
                     if (handler.InitStageFromPrevious(wizard,CurrentSessionState))
                     {
-                        downgraded.LastStepDirection = WizardStepDirection.StepFailed;
+                        CurrentSessionState.LastStepDirection = WizardStepDirection.StepFailed;
                         return false;
                     } 
                     else
