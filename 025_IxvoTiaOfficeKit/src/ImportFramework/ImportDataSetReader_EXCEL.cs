@@ -53,14 +53,10 @@ namespace IxvoTia.OfficeKit.ImportFramework
                 else
                     ConnStr += ";HDR=No\"";
 
-                // The caller's sheet name is always cleared, so the first table is always used and
-                // the existence check below never runs.
-                SheetName = null;
-
                 conn.ConnectionString = ConnStr;
-                // Up to three open attempts; after three failed retries the loop ends with the
-                // connection still closed and the schema query below throws.
-                for (int i = 0; i < 3 && conn.State != ConnectionState.Open; i++)
+                // Open attempts repeat for as long as the user chooses Retry; the loop only ends
+                // with the connection open, a return of null, or a rethrown error.
+                for (int i = 0; conn.State != ConnectionState.Open; i++)
                 {
                     try
                     {
