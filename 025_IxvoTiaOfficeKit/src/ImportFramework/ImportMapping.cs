@@ -151,10 +151,10 @@ namespace IxvoTia.OfficeKit.ImportFramework
                 if (sbErrors.Length > 0)
                 {
                     // With no handler, or a handler that refuses, any line error discards the
-                    // whole load and null is returned.
+                    // whole load and the collected errors are thrown as a FormatException.
                     if (IgnoreErrorsHandler == null || !IgnoreErrorsHandler(sbErrors.ToString()))
                     {
-                        return null;
+                        throw new FormatException(sbErrors.ToString());
                     }
                 }
 
@@ -364,8 +364,8 @@ namespace IxvoTia.OfficeKit.ImportFramework
 
             #region Vorhandene MappingDefs Laden...
 
-            // MIs is null when loading was refused. FillMappingTable then throws on the null
-            // array.
+            // When loading is refused, the loader throws a FormatException with the collected
+            // errors.
             ImportMapping.MappingInfo[] MIs = ImportMapping.MappingInfo.LoadImportMapping(MappingDefs, SourceTable, FILEHEADER, OnLoadImportMappingError);
 
             #endregion
@@ -468,11 +468,12 @@ namespace IxvoTia.OfficeKit.ImportFramework
                     {
                         String TargetName = parentRow[MappingTargetDisp].ToString();
                         String RegEx = localRow[MappingRegEx].ToString();
+                        String Detail = parentRow[MappingTargetDetailKennung].ToString();
                         String S = localRow[MappingUse4Sync].Equals(true) ? "*" : string.Empty;
-                        // The RegEx and DetailKenn values are not written in the quoted ":" form
-                        // that the loader reads back. Only the source, the target and the '*'
-                        // prefix take part in the round trip.
-                        string Def = string.Format("{3}\"{0}\"\t->\t\"{1}\"{2}", SourceName, TargetName, RegEx, S);
+                        // A set RegEx is written in the quoted ":" form that the loader reads back,
+                        // with the DetailKenn value, or a non-numeric placeholder, before it.
+                        String Extra = RegEx.Length == 0 ? string.Empty : string.Format(":\"{0}\" mit Regex \"{1}\"", Detail.Length == 0 ? "-" : Detail, RegEx);
+                        string Def = string.Format("{3}\"{0}\"\t->\t\"{1}\"{2}", SourceName, TargetName, Extra, S);
                         MappingDefs.Add(Def);
                     }
                 }
