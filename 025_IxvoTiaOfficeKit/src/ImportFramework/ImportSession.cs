@@ -157,11 +157,12 @@ namespace IxvoTia.OfficeKit.ImportFramework
                 Cursor.Current = Cursors.WaitCursor;
                 try
                 {
-                    // Both the property and the local are assigned. When the reader returns null,
-                    // ImportDataSet becomes null while SourceInfo already holds the new file name.
-                    ImportDataSet = ResDS = DataSetReader.GetDataSet(FileName, FirstRowContainsFieldlNames, ref ErrMsg);
+                    // The result is kept in the local first. ImportDataSet only takes it when the
+                    // reader returns a dataset, so it stays consistent with Mapping and FillDataSet.
+                    ResDS = DataSetReader.GetDataSet(FileName, FirstRowContainsFieldlNames, ref ErrMsg);
                     if (ResDS != null)
                     {
+                        ImportDataSet = ResDS;
                         // JOB: extend data set with additional columns (check box etc.)
                         CreateExtraImportColumns();
 
