@@ -825,6 +825,10 @@ namespace IxvoTia.OfficeKit.ImportFramework
                         {
                             HandleImportUpdateSucceeded(Feedback, UpdateCnt, TotalCnt, SyncCnt, MultiSyncCnt, showFeedback);
                         }
+                        else
+                        {
+                            return false;
+                        }
                     }
 
                 }
@@ -1365,6 +1369,9 @@ namespace IxvoTia.OfficeKit.ImportFramework
 
         protected virtual void RemoveImportedRow(DataRow TargetRow2Remove,string reason = null)
         {
+            if (TargetRow2Remove.RowState == DataRowState.Detached)
+                return;
+
             // Only rows of the main target table carry the reference column that points back to
             // the source row, so rows of detail tables skip the source bookkeeping.
             if (TargetRow2Remove.Table == RefToSourceColumn.Table)
