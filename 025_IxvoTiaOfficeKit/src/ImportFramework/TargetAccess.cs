@@ -311,9 +311,11 @@ namespace IxvoTia.OfficeKit.ImportFramework {
                                 ColumnProps |= MappingColumnProps.flag_Allowed4Sync;
                                 SyncEditable.Remove(ParsedTargetColumn.ExtDataColumnName);
                             }
-                        // With NoMapping null, no column gets the mapping flag; with an empty
-                        // list, every column gets it.
-                        if (NoMapping != null)
+                        // With NoMapping null, every column gets the mapping flag; otherwise
+                        // only columns not in the list get it.
+                        if (NoMapping == null)
+                            ColumnProps |= MappingColumnProps.flag_Allowed4Mapping;
+                        else
                         {
                             if (NoMapping.Contains(ParsedTargetColumn.ExtDataColumnName))
                                 NoMapping.Remove(ParsedTargetColumn.ExtDataColumnName);
