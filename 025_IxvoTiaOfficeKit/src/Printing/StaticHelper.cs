@@ -116,9 +116,9 @@ namespace IxvoTia.OfficeKit.Printing
 				}
 				catch (Exception)
 				{
-					// A failed add is not rethrown; without a debugger attached the value is
-					// silently not added.
+					// A failed add breaks into an attached debugger and is then rethrown to the caller.
 					Debugger.Break();
+					throw;
 				}
 			}
 		}
