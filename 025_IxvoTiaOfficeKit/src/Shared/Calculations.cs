@@ -645,8 +645,8 @@ namespace IxvoTia.OfficeKit.Shared
 
             /// <summary>
             /// Static list shared by all groups, so a Reset on a table is suppressed while any
-            /// group is refreshing it. The list is locked while adding and removing;
-            /// MyTableInRefresh reads it without the lock.
+            /// group is refreshing it. The list is locked while adding, removing and reading it in
+            /// MyTableInRefresh.
             /// </summary>
             static List<DataTable> TableInGroupRefreshList = new List<DataTable>();
 
@@ -655,8 +655,11 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 get
                 {
-                    return TableInGroupRefreshList.Exists(
-                        testee => this.Data.Table == testee);
+                    lock (TableInGroupRefreshList)
+                    {
+                        return TableInGroupRefreshList.Exists(
+                            testee => this.Data.Table == testee);
+                    }
                 }
             }
 #line default // allow break exception
@@ -693,10 +696,10 @@ namespace IxvoTia.OfficeKit.Shared
                             {
                                 Valid &= Calculator.CalculateRow(drv.Row);
                             }
-                            // After a failed row, HasDirtyRows is set to false, so the next
-                            // non-forced refresh skips the recalculation and returns true. Setting
-                            // it to true after success also flags new sums.
-                            HasDirtyRows = Valid;
+                            // After a failed row, HasDirtyRows stays true, so the next non-forced
+                            // refresh recalculates the rows. Setting it to true also flags new
+                            // sums.
+                            HasDirtyRows = !Valid;
                         }
                         finally
                         {
@@ -988,7 +991,7 @@ namespace IxvoTia.OfficeKit.Shared
                         {
                             Valid &= Calculator.CalculateRow(drv.Row);
                         }
-                        HasDirtyRows = Valid;
+                        HasDirtyRows = !Valid;
                     }
                     finally
                     {
@@ -1495,10 +1498,12 @@ namespace IxvoTia.OfficeKit.Shared
                 finally
                 {
                     // A row that came in Deleted was restored by RejectChanges to read its
-                    // Original amount; deleting it again here puts it back into the Deleted state
-                    // whether the calculation succeeded or threw.
+                    // Original amount; the computed change is accepted into the Original version
+                    // and deleting it again here puts it back into the Deleted state whether the
+                    // calculation succeeded or threw.
                     if (NewState != Row.RowState && NewState == DataRowState.Deleted)
                     {
+                        Row.AcceptChanges();
                         Row.Delete();
                     }
                 }
@@ -2182,7 +2187,7 @@ namespace IxvoTia.OfficeKit.Shared
             {
                 get
                 {
-                    if(!(_Default is InputType))
+                    if(!(_Default is InputType) && typeof(InputType).IsValueType)
                         _Default = Activator.CreateInstance(typeof(InputType));
 
                     return (InputType)_Default;
