@@ -92,7 +92,7 @@ namespace IxvoTia.OfficeKit.Shared
             /// </summary>
             public DataColumnParseResult (string DataColumnName, BitVector32 Flags)
             {
-                this.DataColumn = DataColumnName;
+                this._DataColumnName = DataColumnName;
                 this.Flags = new BitVector32 (this.Flags.Data | Flags.Data);
             }
 
@@ -257,6 +257,7 @@ namespace IxvoTia.OfficeKit.Shared
                     {
                         if ( !value )
                         {
+                            HasPrefix = true;
                             IsGridColumn = true;
                         }
                     }
