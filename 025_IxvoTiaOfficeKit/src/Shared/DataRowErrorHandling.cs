@@ -466,7 +466,15 @@ namespace IxvoTia.OfficeKit.Shared
                 {
                     if (!string.Equals(this.LastError, this.Row.RowError) || this.ColumnErrors == null)
                     {
-                        this.ColumnErrors = DataRowErrorHandling.GetColumnErrors(this.Row);
+                        this.LastError = this.Row.RowError;
+                        try
+                        {
+                            this.ColumnErrors = DataRowErrorHandling.GetColumnErrors(this.Row);
+                        }
+                        catch (XmlException)
+                        {
+                            this.ColumnErrors = null;
+                        }
                     }
                 }
                 else
