@@ -198,9 +198,8 @@ namespace IxvoTia.OfficeKit.Shared
                 decimals = Edit.GetDecimalsFromFormat(Format, DecimalPlace);
             }
 
-            // Capped at the last character so Append never reads past the end; with no separator
-            // the last character is therefore appended a second time.
-            int index = Math.Min(DecimalPlace + decimals + 1, Format.Length - 1);
+            // Capped at the end of the format so Append never reads past the end.
+            int index = Math.Min(DecimalPlace + decimals + 1, Format.Length);
             sb.Append(Format, index, Format.Length - index); // Output suffix wihtout changes, may contain a escape char (\%)
             return sb.ToString();
         }
@@ -353,7 +352,7 @@ namespace IxvoTia.OfficeKit.Shared
                     decimals = Editor.GetDecimalsFromFormat(Format, DecimalPlace);
                 }
                 
-                int index = Math.Min(DecimalPlace + decimals + 1, Format.Length - 1);
+                int index = Math.Min(DecimalPlace + decimals + 1, Format.Length);
                 sb.Append(Format, index, Format.Length - index); // Output suffix (\ct, % etc.)
             }
             return sb.ToString();
