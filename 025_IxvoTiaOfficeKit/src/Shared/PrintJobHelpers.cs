@@ -46,8 +46,7 @@ namespace IxvoTia.OfficeKit.Shared
                             // Image columns stored as bytes are turned into an Image. Other
                             // values, including DBNull, are stored as they are.
                             if (obj is byte[])
-                                using (System.IO.MemoryStream ms = new System.IO.MemoryStream((byte[])obj))
-                                    obj = System.Drawing.Image.FromStream(ms);
+                                obj = System.Drawing.Image.FromStream(new System.IO.MemoryStream((byte[])obj));
                             break;
                         case ColumnTypes.Standard:
                         case ColumnTypes.Date:
