@@ -337,13 +337,12 @@ namespace IxvoTia.OfficeKit.Shared
 						// the query returned nothing, so the next call tries again.
 						PersonEigenHistorieIDApplied = PersonEigenHistorieID.HasValue;
 					}
-					// With no data found the user is told, and an empty row is added so that
-					// printing can go on with blank variables instead of failing.
+					// With no data found the user is told, and a detached empty row is returned so
+					// that printing can go on with blank variables instead of failing.
 					if (PersonEigen.Rows.Count == 0)
 					{
 						MessageBox.Show("Keine Eigenpersonen Daten gefunden!");
-						PersonEigen.Rows.Add(PersonEigen.NewRow());
-						return PersonEigen.Rows[0];
+						return PersonEigen.NewRow();
 
 					}
 					return PersonEigen.Rows[0];
@@ -461,7 +460,7 @@ namespace IxvoTia.OfficeKit.Shared
 			lock (PersitedPersonSyncLock)
 				using (var CD = GetPersonEigenDataSetOnDemand(PersonID))
 				{
-					var cdValue = CD.Tables[0].Rows[0][cPersonEigenHistorieID];
+					var cdValue = CD.Tables[0].Rows.Count > 0 ? CD.Tables[0].Rows[0][cPersonEigenHistorieID] : null;
 					// An existing history ID is reused, so a snapshot is created only once until
 					// the column is cleared.
 					if (cdValue is int)
