@@ -63,10 +63,10 @@ namespace IxvoTia.Wo5.Personen
             int sumAll = 0;
 
             // Berechnung der gewichteten Summe
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < 12 && i < pureDigits.Length; i++)
             {
-                // Requires at least 12 digits after cleaning. A shorter string throws
-                // IndexOutOfRangeException here, and digits past the twelfth are ignored.
+                // Weighs at most the first 12 digits after cleaning, and digits past the twelfth
+                // are ignored.
                 int digValue = pureDigits[i] - '0';
                 sumAll += digValue * multiplicators[i];
             }
