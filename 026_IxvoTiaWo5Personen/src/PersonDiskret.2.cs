@@ -408,14 +408,14 @@ namespace IxvoTia.Wo5.Personen {
 
         protected override DataRow GetNewMainRow(DataTable MainTable) {
             var retVal = base.GetNewMainRow(MainTable);
-            // The same +1 as in GetTemplateCondition, so a new main row always carries the even
-            // key (2, 4 or 6) whatever ConfigIdP is.
-            retVal[PersonTyp_FixedChoiceID] = PersonTypeID + (ConfigIdP != "Grundeinstellung" ? 1 : 0);
+            // A new main row carries PersonTypeID as is: the even key (2, 4 or 6) in
+            // Grundeinstellung and the odd key for an actual record otherwise.
+            retVal[PersonTyp_FixedChoiceID] = PersonTypeID;
             return retVal;
         }
 
         protected override void HandleDetailInit(DataRelation Relation, DataRow ParentRow, object ParentKey, DataRow[] RowsForParent, bool isNeu = false) {
-            base.HandleDetailInit(Relation, ParentRow, ParentKey, RowsForParent);
+            base.HandleDetailInit(Relation, ParentRow, ParentKey, RowsForParent, isNeu);
         }
 
         protected override void MakeTemplateChildTables(DataTable Table) {
