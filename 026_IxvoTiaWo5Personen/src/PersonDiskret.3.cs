@@ -149,12 +149,13 @@ namespace IxvoTia.Wo5.Personen
                         {
                             // Do not throw - just cancel the saving and leave the mask open
                             fSave = false;
+                            break;
                         }
                     }
                     catch (DataException e)
                     {
                         // After Yes or No the loop goes on to its next pass. On the third pass
-                        // this ends the loop with fSave still true even though nothing was saved.
+                        // this ends the loop with fSave false, as nothing was saved.
                         if (e.Message.StartsWith("Nummernkreis"))
                         {
                             // The message without its leading "Nummernkreis" prefix and the
@@ -169,6 +170,7 @@ namespace IxvoTia.Wo5.Personen
                                 string.Format("Nummer erzeugen ({0}/3)", i + 1),
                                 MessageBoxButtons.YesNoCancel,
                                 MessageBoxIcon.Asterisk);
+                            fSave = false;
 
                             switch (result)
                             {
