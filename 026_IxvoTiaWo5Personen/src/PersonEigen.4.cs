@@ -22,11 +22,11 @@ namespace IxvoTia.Wo5.Personen
     private void Konten_SelectedIndexChanged(object sender, EventArgs e)
     {
       DataRowView drv = this.Konten.SelectedItem as DataRowView;
-      // With no selection, the detail view is cleared and the default checkbox keeps its current
-      // state.
+      // With no selection, the detail view is cleared and the default checkbox is hidden.
       if (drv == null)
       {
         this.KontoDetail.Rtf = string.Empty;
+        this.ChIsStandard.Visible = false;
         return;
       }
 
@@ -389,8 +389,8 @@ namespace IxvoTia.Wo5.Personen
           filename = open.FileName;
           try
           {
-            // Image.FromFile keeps the file locked while the image is in use.
-            System.Drawing.Image img = System.Drawing.Image.FromFile(filename);
+            // The file is read into memory, so it is not held open while the image is in use.
+            System.Drawing.Image img = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(filename)));
             if (img != null)
             {
               this.Logo.PasteImage(img);
