@@ -58,8 +58,8 @@ namespace IxvoTia.Wo5.Personen
 				EmailAuthMode.Visible = false;
 			}
 
-			// Each mode fixes the SSL box: LOGIN and Plain start without SSL, the MD5 modes and
-			// OAuth2 force SSL on and hide the box.
+			// Each mode fixes the SSL box: the StartTLS modes show it and keep its state, SSL on connect,
+			// Auto and OAuth2 force SSL on and hide the box.
 			switch( (DataTableTyping.TEMailSettings.AuthType)EmailAuthMode.SelectedValue )
 			{
 				case DataTableTyping.TEMailSettings.AuthType.Guess:
@@ -74,7 +74,6 @@ namespace IxvoTia.Wo5.Personen
 				case DataTableTyping.TEMailSettings.AuthType.StartTLS:
 					HGrpEMailOAuth2.Visible = false;
 					SmtpSSL.Visible = true;
-					SmtpSSL.Checked = false;
 					break;
 				case DataTableTyping.TEMailSettings.AuthType.SslOnConnect:
 				case DataTableTyping.TEMailSettings.AuthType.Auto:
