@@ -58,6 +58,8 @@ namespace IxvoTia.Wo5.Personen
         }
 
         iz.PopSSL.Checked = this.PopSSL.Checked;
+        iz.PopUser.Text = this.PopUser.Text;
+        iz.PopPassword.Text = this.PopPassword.Text;
         #region Style
 
         iz.PanInfo.StateNormal.Color1 = this.PCS.Mittel;
