@@ -62,8 +62,6 @@ namespace IxvoTia.Wo5.Personen
 
         public PersonEigenKonto()
         {
-            InitializeComponent();
-
             SuspendLayout();
             InitializeComponent( );
             // This runs after InitializeComponent, which sets AutoScaleMode.Inherit, so DPI
