@@ -178,6 +178,7 @@ namespace IxvoTia.Wo5.Personen
                         spezialDaten.Add("DruckeUmrandung", DruckeUmrandung);
                         spezialDaten.Add("Versandart", Versandart);
                         PJ.ExtraSettings["Dokument.Spezialdaten"] = spezialDaten;
+                        VEE.Dispose();
                     }
                     else
                     {
