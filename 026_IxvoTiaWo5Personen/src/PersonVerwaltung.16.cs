@@ -115,9 +115,10 @@ namespace IxvoTia.Wo5.Personen
 
             if (DGVMainPersonenEigen.Columns[e.ColumnIndex] == IsStandard)
             {
-                // Unlike the rating handler, this one does not check dr for null before reading
-                // the table.
+                // Like the rating handler, rows with no data row behind them get no icon.
                 DataRow dr = DGVMainPersonenEigen.DataSource.GetDataRow(e.RowIndex);
+                if (dr == null)
+                    return;
                 DataTable dt = dr.Table;
 
                 // object.Equals compares boxed values, so an int key matches the stored setting
