@@ -44,7 +44,7 @@ namespace IxvoTia.Wo5.Personen
                 case "ArtikelEinesVertretersAusArtikel":
                 case "ArtikelEinesVertretersAusMahnung":
                     StartPageMaster = PageName_Vertreter;
-                    PageKeyToActualDetailPage[StartPageMaster] = PageDetailArtikel;
+                    PageKeyToActualDetailPage[StartPageMaster] = PageDetailStammdatenFremd;
                     break;
                 case "EigeneKonten":
                 // The own-company page name itself is also accepted as a context, so a caller can
