@@ -355,10 +355,10 @@ namespace IxvoTia.Wo5.Personen
                 return;
             }
 
-            // Reads SelectedPage.Name without a null check, unlike the lookup of nsp above.
+            // Uses the null-safe page name nsp looked up above.
             if (!this.DetailPageIsFiltered.TryGetValue(string.Format("[{0}][{1}]",
                 this.ActualPageName,
-                OkNavigatorDetail.SelectedPage.Name),
+                nsp),
                 out string filterInfo))
             {
                 filterInfo = null;
