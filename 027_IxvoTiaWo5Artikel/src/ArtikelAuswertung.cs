@@ -280,16 +280,16 @@ SELECT
     vd.Einheit as Einheit_in_Vorgang,
     e_inA.Bezeichnung as Standard_Einheit,
     ae.Netto as EK,
-    IIf(v.[VorgangTyp_FixedChoiceID] IN(11, 13),vd.[Preis],(vd.[Preis]/1+vd.[MWSt])) as Netto_Einzeln,
+    IIf(v.[VorgangTyp_FixedChoiceID] IN(11, 13),vd.[Preis],(vd.[Preis]/(1+vd.[MWSt]))) as Netto_Einzeln,
 	-- Experimentell: Hier wird die neueste Bestellung zum Artikel gesucht, die älter ist als der Vorgang und dort der EK entnommen
-    (SELECT TOP 1 IIf(v.[VorgangTyp_FixedChoiceID]= 21, vdt.[Preis], (vdt.[Preis]/1+vd.[MWSt]))
+    (SELECT TOP 1 IIf(vt.[VorgangTyp_FixedChoiceID]= 21, vdt.[Preis], (vdt.[Preis]/(1+vd.[MWSt])))
 		FROM TVorgang vt
             INNER JOIN TVorgangDetail vdt ON vt.VorgangID = vdt.VorgangID
         WHERE vt.VorgangTyp_FixedChoiceID IN(19,21)
             AND vt.Datum<v.Datum
             AND vdt.ArtikelID = vd.ArtikelID
         ORDER BY vt.Datum DESC) AS EK_Zum_Zeitpunkt,
-    (SELECT TOP 1 IIf(v.[VorgangTyp_FixedChoiceID]= 21, vdt.[Preis], (vdt.[Preis]/1+vd.[MWSt]))
+    (SELECT TOP 1 IIf(vt.[VorgangTyp_FixedChoiceID]= 21, vdt.[Preis], (vdt.[Preis]/(1+vd.[MWSt])))
 		FROM TVorgang vt
             INNER JOIN TVorgangDetail vdt ON vt.VorgangID = vdt.VorgangID
         WHERE vt.VorgangTyp_FixedChoiceID IN(19,21)
@@ -1113,8 +1113,8 @@ ORDER BY
       // A positive key means the article was saved. The grid is then re-queried so changed prices
       // affect the ranking.
       if (newMasterKey > 0) {
-        engager.SelectCurrentRowByKey(newMasterKey);
         this.Anzeigen_Click(null, EventArgs.Empty);
+        engager.SelectCurrentRowByKey(newMasterKey);
       }
     }
 
