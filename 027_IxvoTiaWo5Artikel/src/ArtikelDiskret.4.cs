@@ -16,14 +16,14 @@ namespace IxvoTia.Wo5.Artikel
             // Alle vom Nutzer Vordefinierten Prozentsätze entfernen sollen
             PercentOfEKBuffer.Clear();
 
-            // SharedRow is used so that clearing the cells does not unshare every row; only
+            // Each visible row is taken unshared so that its cell can be reset; only
             // visible rows are reset.
             int rowIndex = DGVKalkulation.Rows.GetFirstRow(DataGridViewElementStates.Visible);
             while (rowIndex != -1)
             {
                 // Setting DBNull together with the cleared buffer makes the next CellValueNeeded
                 // load the default level.
-                DGVKalkulation.Rows.SharedRow(rowIndex).Cells[ProzentVonEKColumn.Index].Value = DBNull.Value;
+                DGVKalkulation.Rows[rowIndex].Cells[ProzentVonEKColumn.Index].Value = DBNull.Value;
                 rowIndex = DGVKalkulation.Rows.GetNextRow(rowIndex, DataGridViewElementStates.Visible);
             }
             MessageBox.Show("Die Standard %-Stufen wurden eingelesen.", "OfficeFreund", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
