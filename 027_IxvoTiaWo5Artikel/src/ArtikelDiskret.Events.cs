@@ -87,7 +87,8 @@ namespace IxvoTia.Wo5.Artikel
                     bool Gueltig = true;
 
                     // Digits are read from right to left with a 1-based position i counted from
-                    // the left. Even positions are weighted 3 and odd positions 1. For example,
+                    // the left. The rightmost digit and every second digit to its left are
+                    // weighted 3, the others 1. For example,
                     // "000000000001" gives a sum of 1*3 = 3, so the check digit is (10 - 3) % 10 =
                     // 7.
                     for (int i = Len; i >= 1; i -= 1)
@@ -100,7 +101,7 @@ namespace IxvoTia.Wo5.Artikel
                             break;
                         }
                         Wert = Convert.ToInt32(_EANCode.Substring(i - 1, 1));
-                        if (i % 2 == 0)
+                        if ((Len - i) % 2 == 0)
                         {
                             Ergebnis += Wert * 3;
                         }
@@ -209,6 +210,8 @@ namespace IxvoTia.Wo5.Artikel
             while (lfRow > -1)
             {
                 DataGridViewRow Row = DGVKalkulation.Rows.SharedRow(lfRow);
+                if (Row.Index == -1)
+                    Row = DGVKalkulation.Rows[lfRow];
                 object objNetto = Row.Cells[NettoColumn.Index].Value;
                 object objBrutto = Row.Cells[BruttoColumn.Index].Value;
                 // The percentage cell is unboxed as a double before being converted to decimal, so
@@ -337,6 +340,8 @@ namespace IxvoTia.Wo5.Artikel
             try
             {
                 DataGridViewRow Row = DGVKalkulation.Rows.SharedRow(RowIndex);
+                if (Row.Index == -1)
+                    Row = DGVKalkulation.Rows[RowIndex];
                 // Each group price is the base price times the row's factor, e.g. base 10.00 * 1.5
                 // = 15.00 for both the net and the gross column.
                 decimal Faktor = Convert.ToDecimal(Row.Cells[ProzentVonEKColumn.Index].Value);
