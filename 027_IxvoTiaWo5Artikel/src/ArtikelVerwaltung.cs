@@ -247,9 +247,8 @@ namespace IxvoTia.Wo5.Artikel {
                                     IDH.AddParagraph(sBTemp,
                                                      vsTemp);
                                     NotHad = false;
-                                    // Had set here carries over into the extras box. A blank line
-                                    // after the group section then appears even when no visible
-                                    // group was listed.
+                                    // Had set here is cleared again before the extras box is
+                                    // built.
                                     Had = true;
                                 }
 
@@ -290,6 +289,7 @@ namespace IxvoTia.Wo5.Artikel {
                                      RtfDetailZusaetze.Font.Name.ToString());
 
                         // Gruppen
+                        Had = false;
                         dt = new DataTable("Gruppen");
                         dt = ((DataSet)GetDataSet("Artikel")).Tables[TableName_ArtikelGruppenZuordnung];
 
