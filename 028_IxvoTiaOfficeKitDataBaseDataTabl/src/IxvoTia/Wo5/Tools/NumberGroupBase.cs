@@ -244,9 +244,9 @@ namespace IxvoTia.Wo5.Tools
             }
             if (DateTimeFormat == null)
             {
-                // In .NET "mm" means minutes, not month, so this fallback yields year followed by
-                // minutes.
-                DateTimeFormat = "yyyymm";
+                // In .NET "MM" means month, so this fallback yields year followed by two-digit
+                // month.
+                DateTimeFormat = "yyyyMM";
             }
             // Output order is prefix, date, counter, postfix; a null prefix or postfix adds
             // nothing.
