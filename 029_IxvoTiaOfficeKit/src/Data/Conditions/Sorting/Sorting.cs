@@ -166,7 +166,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions.Sorting
 
             sb.Append("ORDER BY ");
             if (inverted)
-                this.RenderInverted<PatternSourceType>(sb, null, null);
+                this.RenderInverted<PatternSourceType>(sb, null, SubSelectInfos);
             else
                 this.Render<PatternSourceType>(sb, null, SubSelectInfos);
         }
