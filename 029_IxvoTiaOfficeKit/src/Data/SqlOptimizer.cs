@@ -19,10 +19,13 @@ namespace IxvoTia.OfficeKit.Data
         {
             SqlOptimizer Optimizer;
 
-            if (!Singletons.TryGetValue(DbType, out Optimizer))
+            lock (SyncLock)
             {
-                Optimizer = new SqlOptimizer(DbType);
-                Singletons[DbType] = Optimizer;
+                if (!Singletons.TryGetValue(DbType, out Optimizer))
+                {
+                    Optimizer = new SqlOptimizer(DbType);
+                    Singletons[DbType] = Optimizer;
+                }
             }
 
             return Optimizer;                
