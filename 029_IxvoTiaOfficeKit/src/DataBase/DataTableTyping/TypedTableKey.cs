@@ -85,7 +85,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 		{
 			// Same null check as above; a null Key throws before a key is created.
 			Key.GetType();
-			return base.CreateTypedTableKeyFromProtoType(Key);
+			return CreateTypedTableTypedKeyFromProtoType((KeyType)Key);
 		}
         /// <see cref="TypedTableKey{TableType}.ToString()"/>
 		public override string ToString()
