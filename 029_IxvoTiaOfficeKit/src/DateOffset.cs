@@ -78,7 +78,7 @@ namespace IxvoTia.OfficeKit
         /// </summary>
         public virtual DateTime GetResultDateTime(DateTime StartPointBase)
         {
-            var Cal = CultureInfo.CurrentCulture.Calendar;
+            var Cal = new GregorianCalendar();
             DateTime tmp;
             switch (this.StartPoint)
             {
