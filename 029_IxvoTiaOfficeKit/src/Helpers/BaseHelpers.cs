@@ -94,14 +94,14 @@ namespace IxvoTia.OfficeKit.Helpers
     {
         public void Push(Action UndoAction)
         {
-            if (UndoAction == null) base.Push(null);
+            if (UndoAction == null) base.Push(() => true);
             else Push(() => { UndoAction(); return true; });
         }
         public void PushUndoBlock(UndoActions UndoActions)
         {
             // The nested block is undone as one step, and its overall result counts toward this
             // one. A null block adds nothing.
-            if (UndoActions != null) Push(() => UndoActions.UndoAll());
+            if (UndoActions != null) base.Push(() => UndoActions.UndoAll());
         }
         public bool UndoAll()
         {
