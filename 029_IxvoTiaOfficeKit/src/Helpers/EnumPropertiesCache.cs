@@ -23,9 +23,9 @@ namespace IxvoTia.OfficeKit.Helpers
                 throw new ArgumentException($"{myType.FullName} muss von System.Enum abgeleitet sein.");
 
             }
-            // Two member names sharing one numeric value make ToDictionary throw on the duplicate
-            // key.
-            return ((EnumType[])Enum.GetValues(myType)).Select(e => new EnumProperties<EnumType>(e)).ToDictionary(ep => ep.Enum);
+            // Two member names sharing one numeric value yield the same value twice; only the first
+            // is kept so each key occurs once.
+            return ((EnumType[])Enum.GetValues(myType)).Distinct().Select(e => new EnumProperties<EnumType>(e)).ToDictionary(ep => ep.Enum);
         }
     }
 }
