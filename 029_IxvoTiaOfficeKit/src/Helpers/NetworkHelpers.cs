@@ -350,7 +350,8 @@ namespace IxvoTia.OfficeKit.Helpers
 
         /// <summary>
         /// A server that does not appear in network browsing counts as unavailable even if it is
-        /// reachable. The share match is exact and case-sensitive against the whole argument.
+        /// reachable. The share match is exact and case-sensitive against the share name taken from
+        /// the argument.
         /// </summary>
         public static bool NetShareIsAvailable<Impersonator>(string shareName) where Impersonator:ImpersonatorBase, new()
         {
@@ -358,11 +359,12 @@ namespace IxvoTia.OfficeKit.Helpers
             if (!NetServerIsAvailable(serverName))
                 return false;
             var entries = EnumNetShares<Impersonator>(serverName);
+            var netName = shareName.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).FirstOrDefault() ?? shareName;
             if (entries.Length == 1 && entries[0].shi1_netname.StartsWith("ERROR="))
                 return false;
             foreach (var entry in entries)
             {
-                if (String.Equals(entry.shi1_netname, shareName))
+                if (String.Equals(entry.shi1_netname, netName))
                     return true;
             }
             return false;
@@ -653,7 +655,8 @@ namespace IxvoTia.OfficeKit.Helpers
                     ipart = (byte)((i >> (bytesCount - 1 - idx) * 8) & 0xFF)
                 }).Select(a => (byte)((a.b & a.m) | (a.ipart & a.im))).ToArray());
 
-                lsttasks.Add(new Ping().SendPingAsync(ipAddress, 3000));
+                var ping = new Ping();
+                lsttasks.Add(ping.SendPingAsync(ipAddress, 3000).ContinueWith(t => { ping.Dispose(); return t; }).Unwrap());
             }
             return lsttasks;
         }
@@ -840,6 +843,8 @@ namespace IxvoTia.OfficeKit.Helpers
 
             List<SERVER_INFO_101> lstServers = new List<NetworkHelpers.SERVER_INFO_101>();
             var lret = NetServerEnum(null, 101, out IntPtr bufptr, -1, ref entriesread, ref totalentries, ServerType, null, IntPtr.Zero);
+            if (bufptr != IntPtr.Zero)
+                NetApiBufferFree(bufptr);
             throw new Win32Exception((int)lret);
         }
     }
