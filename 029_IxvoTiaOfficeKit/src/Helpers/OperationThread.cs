@@ -123,7 +123,14 @@ namespace IxvoTia.OfficeKit.Helpers
             // Read into a local because Run sets ThreadSync to null when it ends. Null is treated
             // as "already exited".
             var Sync = ThreadSync;
-            return Sync == null ? true : Sync.WaitOne(millisecondsTimeout, true);
+            try
+            {
+                return Sync == null ? true : Sync.WaitOne(millisecondsTimeout, true);
+            }
+            catch(ObjectDisposedException)
+            {
+                return true;
+            }
         }
 
         private void Invoke()
@@ -612,9 +619,12 @@ namespace IxvoTia.OfficeKit.Helpers
                             }
                             _Feedback = CreateFeedBack();
                             LifetimeGuard = new LifetimeServices.PluginContainer<OperationThread.IOperationFeedback>((MarshalByRefObject)_Feedback);
-                            while(Recorder.Count > 0)
+                            lock(this.Recorder)
                             {
-                                Recorder.Dequeue().PlayTo(_Feedback);
+                                while(Recorder.Count > 0)
+                                {
+                                    Recorder.Dequeue().PlayTo(_Feedback);
+                                }
                             }
                         }
                     }
@@ -644,7 +654,7 @@ namespace IxvoTia.OfficeKit.Helpers
                     // The extra 100 ms makes the timer fire after ShowTime. DoRecording then sees
                     // the show time as passed and tries to create the instance.
                     var T = (int)ShowTime.Subtract(DateTime.Now).TotalMilliseconds + 100;
-                    t = new System.Threading.Timer(o => HandleFeedbackStartError(o), 0, T, -1);
+                    t = new System.Threading.Timer(o => { try { HandleFeedbackStartError(o); } catch(Exception) { } }, 0, T, -1);
                 }
             }
 
@@ -685,7 +695,7 @@ namespace IxvoTia.OfficeKit.Helpers
 
                         if(Retry)
                         {
-                            t = new System.Threading.Timer(o => HandleFeedbackStartError(o), Retries + 1, 250, -1);
+                            t = new System.Threading.Timer(o => { try { HandleFeedbackStartError(o); } catch(Exception) { } }, Retries + 1, 250, -1);
                         }
                     }
                 }
