@@ -157,7 +157,10 @@ namespace IxvoTia.Wo5.Email
         /// </summary>
         public void SetOAuth<T>(string propertyName, T value)
         {
-            this.JsonObject[propertyName] = JToken.FromObject(value);
+            if (value == null)
+                this.JsonObject.Remove(propertyName);
+            else
+                this.JsonObject[propertyName] = JToken.FromObject(value);
             this.JsonContent = this.JsonObject.ToString(Newtonsoft.Json.Formatting.None);
         }
         public string OAuthAppID
