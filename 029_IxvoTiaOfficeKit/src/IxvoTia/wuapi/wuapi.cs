@@ -235,6 +235,13 @@ namespace IxvoTia.wuapi
             }
             catch (Exception Ex)
             {
+                lock (SyncLock)
+                {
+                    if (search != null && search.IsFaulted)
+                    {
+                        search = null;
+                    }
+                }
                 Error = Ex;
             }
             return new string[0];
@@ -289,7 +296,9 @@ namespace IxvoTia.wuapi
                 {
                     // Each level is opened read-only. A missing level leaves res null, and the
                     // walk stops.
-                    res = res.OpenSubKey(i, false);
+                    var next = res.OpenSubKey(i, false);
+                    res.Dispose();
+                    res = next;
                     if (res == null)
                     {
                         break;
@@ -297,6 +306,7 @@ namespace IxvoTia.wuapi
                 }
                 if (res != null)
                 {
+                    res.Dispose();
                     return true;
                 }
 
@@ -305,7 +315,12 @@ namespace IxvoTia.wuapi
                 res = Registry.LocalMachine;
                 foreach (var i in WU_RebootRequiredKeyAdmin)
                 {
-                    res = res.OpenSubKey(i, false);
+                    var next = res.OpenSubKey(i, false);
+                    if (res != Registry.LocalMachine)
+                    {
+                        res.Dispose();
+                    }
+                    res = next;
                     if (res == null)
                     {
                         break;
@@ -314,6 +329,10 @@ namespace IxvoTia.wuapi
 
                 if (res != null)
                 {
+                    if (res != Registry.LocalMachine)
+                    {
+                        res.Dispose();
+                    }
                     return true;
                 }
 
@@ -369,7 +388,7 @@ namespace IxvoTia.wuapi
                         .AppendLine("Bitte starten Sie office freund erneut, wenn die Updates abgeschlossen sind.")
                         .AppendLine();
                 }
-                if (SR != null && SR.Length > 1)
+                if (SR != null && SR.Length > 0)
                 {
                     Res.AppendLine("Achtung: Ihr System ist evtl. nicht auf dem aktuellen Windows Stand:")
                         .AppendLine()
