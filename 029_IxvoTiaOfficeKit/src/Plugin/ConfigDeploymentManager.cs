@@ -315,7 +315,7 @@ namespace IxvoTia.OfficeKit.Plugin
                     && CurrentColumn != MajorVersionColumn
                     && CurrentColumn != MinorVersionColumn)
                 {
-                    NewRow[CurrentColumn] = ConfigDataRow[CurrentColumn];
+                    NewRow[CurrentColumn] = ConfigDataRow[CurrentColumn.ColumnName];
                 }
             }
 
