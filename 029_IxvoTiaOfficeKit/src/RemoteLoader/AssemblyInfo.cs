@@ -124,6 +124,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 		{
 			CachedAssemblyStorage cas;
 			Assembly Assembly;
+			lock (AssemblyShortName)
 			if (!LoadedAssemblies.TryGetAssembyWithCheck(AssemblyName, out Assembly, out cas))
 			{
 				string mainPart = AssemblyName.Split(',')[0];
