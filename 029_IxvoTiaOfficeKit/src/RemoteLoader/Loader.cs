@@ -98,6 +98,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 // Removes the first entry holding this loader.
                 foreach (var kp in RemoteLoaders) if (kp.Value==RemoteLoader) {
                     RemoveRemoteLoader(kp);
+                    if (l!=null) l.Dispose();
                     return;
                 }
                 l.Dispose();
