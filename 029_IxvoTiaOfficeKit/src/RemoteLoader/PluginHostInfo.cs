@@ -418,7 +418,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader {
         /// throws.
         /// </summary>
         public override int GetHashCode() {
-            return AssemblyName.GetHashCode() ^ AssemblyPath.GetHashCode() ^ AssemblyPublicKey.GetHashCode() ^ InitInfo.PluginCreationId.GetHashCode();
+            return AssemblyName.GetHashCode() ^ AssemblyPath.GetHashCode() ^ AssemblyPublicKey.Aggregate(17, (h, b) => unchecked(h * 31 + b)) ^ InitInfo.PluginCreationId.GetHashCode();
         }
 
         public override string ToString() {
