@@ -153,7 +153,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             // Only senders that are MarshalByRefObject are forwarded, as TransmittedEventHandler
             // takes one. Events from other senders, or raised with no subscribers, are silently
             // ignored.
-            if (sender is MarshalByRefObject && Transmitter != null)
+            var transmitter = Transmitter;
+            if (sender is MarshalByRefObject && transmitter != null)
             {
                 var ea = new EventArgsWrapped(e);
                 var ex = new List<RemotingException>();
@@ -161,7 +162,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 // allowed. Each subscriber runs separately, and one whose call fails remotely is
                 // dropped for good. Only the first RemotingException is rethrown after all have
                 // run. Any other exception ends the loop at once.
-                foreach (TransmittedEventHandler d in Transmitter.GetInvocationList())
+                foreach (TransmittedEventHandler d in transmitter.GetInvocationList())
                 {
                     try
                     {
