@@ -11,7 +11,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 	internal sealed class SingletonPluginFactory
 	{
 		private SingletonPluginFactory() { }
-		static Dictionary<SingletonKey, MarshalByRefObject> Instances;
+		static Dictionary<SingletonKey, MarshalByRefObject> Instances = new Dictionary<SingletonKey, MarshalByRefObject>();
 
 		internal static SingletonType GetInstance<SingletonType>(Type PluginType, object[] CtorParams) where SingletonType : class
 		{
