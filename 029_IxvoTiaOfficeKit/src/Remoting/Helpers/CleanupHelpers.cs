@@ -13,7 +13,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers
         private static System.Reflection.FieldInfo[] Fields = typeof(t).GetFields(System.Reflection.BindingFlags.Instance
                                                             | System.Reflection.BindingFlags.NonPublic
                                                             | System.Reflection.BindingFlags.Public)
-                                                            .Where(fi => fi.FieldType.IsClass)
+                                                            .Where(fi => fi.FieldType.IsClass || fi.FieldType.IsInterface)
                                                             .ToArray();
 
         /// <summary>
