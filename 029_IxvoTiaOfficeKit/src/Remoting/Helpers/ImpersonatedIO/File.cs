@@ -484,7 +484,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static string[] ReadAllLines(string path, Encoding encoding)
         {
             // A byte order mark in the file takes precedence over encoding.
-            return (string[])i.Impersonate(() => File.ReadAllLines(path, encoding), "ReadAllBytes", d("path", path), d("encoding", encoding));
+            return (string[])i.Impersonate(() => File.ReadAllLines(path, encoding), "ReadAllLines", d("path", path), d("encoding", encoding));
         }
 
 
@@ -545,7 +545,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static IWrap<IEnumerable<string>, Impersonator> ReadLines(string path, Encoding encoding)
         {
             // As with the overload above, reading happens during enumeration.
-            return (IWrap<IEnumerable<string>, Impersonator>)(object)i.Impersonate(() => File.ReadLines(path, encoding), "ReadAllBytes", d("path", path), d("encoding", encoding));
+            return (IWrap<IEnumerable<string>, Impersonator>)(object)i.Impersonate(() => File.ReadLines(path, encoding), "ReadLines", d("path", path), d("encoding", encoding));
         }
 
         /// <summary>
