@@ -58,11 +58,15 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO {
         public static void DoOn<Type, Impersonator>(this IWrap<Type, Impersonator> WrappedType, Action<Type> ActionForWrappedType) where Impersonator : ImpersonatorBase, new() {
             // The wrapped value is read inside the lambda, so the action receives it and runs
             // while impersonating.
+            if (!IxvoTia.OfficeKit.Security.FrameworkSecurityHelper.IsSaveCaller())
+                throw new System.Security.SecurityException("Zugriff auf Impersonierung in diesem Kontext nicht erlaubt!");
             IIO<Impersonator>.i.Impersonate(() => ActionForWrappedType(WrappedType.Value));
         }
         /// <inheritdoc cref="DoOn{Type}(IWrap{Type}, Action{Type})"/>
         /// <typeparam name="TResult"></typeparam>
         public static TResult DoOn<Type, Impersonator, TResult>(this IWrap<Type, Impersonator> WrappedType, Func<Type, TResult> FuncForWrappedType) where Impersonator : ImpersonatorBase, new() {
+            if (!IxvoTia.OfficeKit.Security.FrameworkSecurityHelper.IsSaveCaller())
+                throw new System.Security.SecurityException("Zugriff auf Impersonierung in diesem Kontext nicht erlaubt!");
             return IIO<Impersonator>.i.Impersonate(() => FuncForWrappedType(WrappedType.Value));
         }
 
@@ -77,8 +81,8 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO {
         /// <exception cref="Remoting.Helpers.ImpersonatedIO.ImpersonationAccessException"></exception>
         public static void InvokeAs<Impersonator>(this Action action) where Impersonator : ImpersonatorBase, new() {
             // The caller check runs before Impersonate, so a refused caller gets a
-            // SecurityException and nothing runs under the other identity. DoOn and the Directory
-            // wrappers make no such check.
+            // SecurityException and nothing runs under the other identity. DoOn makes the same
+            // check; the Directory wrappers make no such check.
             if (!IxvoTia.OfficeKit.Security.FrameworkSecurityHelper.IsSaveCaller())
                 throw new System.Security.SecurityException("Zugriff auf Impersonierung in diesem Kontext nicht erlaubt!");
             IIO<Impersonator>.i.Impersonate(action);
