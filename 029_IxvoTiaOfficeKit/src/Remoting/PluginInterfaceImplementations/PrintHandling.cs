@@ -103,9 +103,8 @@ namespace IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations
 				if ( PJ.OutputTarget == PrintJob.Targets.PDF && SendPDFEmail )
 				{
 					Result = PA.PerformVirtualPrintJob( out PDFData );
-					// Stays true once any pass produced bytes. The attachment is the last pass's
-					// output.
-					AnyAttachments |= PDFData != null && PDFData.Length != 0;
+					// Reflects only the last pass, whose output is the attachment.
+					AnyAttachments = PDFData != null && PDFData.Length != 0;
 				}
 				else
 				{
@@ -164,8 +163,11 @@ namespace IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations
 				if ( PA is IDisposable )
 					( ( IDisposable ) PA ).Dispose();
 				// The caller's data set is detached before CleanUp.
-				PJ.Data = null;
-				PJ.CleanUp();
+				if ( PJ != null )
+				{
+					PJ.Data = null;
+					PJ.CleanUp();
+				}
 			}
 		}
 	}
