@@ -58,7 +58,7 @@ namespace IxvoTia.OfficeKit.Security
 			}
 			else if (IncludeVersion)
 			{
-				return CreateSHAHash(name.ToString());
+				return CreateSHAHash(name.ToString(), Salt);
 			}
 			else
 			{
