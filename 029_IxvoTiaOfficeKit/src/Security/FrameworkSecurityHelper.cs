@@ -387,7 +387,7 @@ namespace IxvoTia.OfficeKit.Security
             public override System.Security.IPermission CreatePermission()
             {
                 // Identity permissions cannot be unrestricted.
-                if (m_unrestricted)
+                if (m_unrestricted || Unrestricted)
                     throw new ArgumentException("Unrestricted permissions not allowed in identity permissions.");
                 // Unknown becomes the empty None state instead of a keyed permission.
                 if (key == KnownPublicKeys.Unknown)
