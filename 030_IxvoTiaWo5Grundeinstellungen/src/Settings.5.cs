@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
         {
             // A current cell with no column leaves the preview unchanged; only a missing row
             // clears it.
-            if (DGV_Details.CurrentCellAddress.X < 0)
+            if (DGV_Details.CurrentCellAddress.X < 0 && DGV_Details.CurrentCellAddress.Y >= 0)
                 return;
             if (DGV_Details.CurrentCellAddress.Y < 0)
             {
