@@ -180,9 +180,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         case "Vorgang_Typ":
                         case "Person_Kundennummern":
                         {
-                            // Here the close is cancelled without returning, so for the customer
-                            // number scheme the option settings further down are still written
-                            // even when the table save failed.
+                            // Here too a failed write cancels the close and returns at once, so for
+                            // the customer number scheme the option settings further down are not
+                            // written when the table save failed.
                             if (this.ObjectBag.DataBaseManager.UpdateDataSet(
                                     (FastSerializableDataSet)((BindingSource)DGV_Details.DataSource).DataSource) == false)
                             {
@@ -190,6 +190,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                                     "Es ist ein Fehler beim schreiben der Daten in die Datenbank aufgetreten!",
                                     "OfficeFreund", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 e.Cancel = true;
+                                return;
                             }
                             break;
                         }
