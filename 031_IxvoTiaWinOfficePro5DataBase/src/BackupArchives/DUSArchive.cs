@@ -178,8 +178,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.BackupArchives
         {
             FileName = ArchiveFile;
             archive = ZipFile.Open(ArchiveFile, ZipArchiveMode.Read);
-            // Any read failure leaves the object unpersisted with no open archive, and the
-            // exception is not rethrown.
+            // Any read failure closes the archive and the exception is rethrown.
             try
             {
                 ValidateExisting();
@@ -198,6 +197,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.BackupArchives
             {
                 archive.Dispose();
                 archive = null;
+                throw;
             }
         }
 
