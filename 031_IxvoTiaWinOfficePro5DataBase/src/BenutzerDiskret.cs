@@ -777,13 +777,13 @@ namespace IxvoTia.WinOfficePro5.DataBase
                 IgnoreCheckListRechteEvents = f;
             }
 
-            // The lookup uses R, but a new entry is stored under SelectedScope; these differ only
-            // when the scope is unchecked.
+            // The lookup uses R, and a new entry is stored under R as well; R differs from
+            // SelectedScope only when the scope is unchecked.
             if (!RightsChanged.TryGetValue(R, out list))
             {
                 list = new bool[CheckListRechte.Items.Count];
                 Enumerable.Repeat(false, list.Length).ToArray().CopyTo(list, 0);
-                RightsChanged[SelectedScope] = list;
+                RightsChanged[R] = list;
 
             }
 
@@ -1274,7 +1274,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
         /// current CompanyKey.
         /// </summary>
         [Bindable(true)]
-        public byte[] KeyHash { get { return _KeyHash; } set { _KeyHash = value; Kennwort2.Enabled = Kennwort.Enabled = CryptingHelpers.ByteArraysEqual(value, CryptingHelpers.CreateSHAHash(CompanyKey)); } }
+        public byte[] KeyHash { get { return _KeyHash; } set { _KeyHash = value; Kennwort2.Enabled = Kennwort.Enabled = CryptingHelpers.ByteArraysEqual(value, CryptingHelpers.CreateSHAHash(_CompanyKey)); } }
 
         private byte[] _KeyHash;
         public byte[] CompanyKey
