@@ -213,9 +213,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
 			}
 
 			DataRowView drv = (DataRowView)DGVBenutzer.DataSource.Current;
-			// BenutzerID 1 is the administrator account and is never deletable. Only the current
-			// grid row is checked, not every row in RowsForDelete.
-			if (IDH.GetInt(Col_BenutzerID.ColumnName, drv.Row) == 1)
+			// BenutzerID 1 is the administrator account and is never deletable. The current
+			// grid row and every row in RowsForDelete are checked.
+			if (IDH.GetInt(Col_BenutzerID.ColumnName, drv.Row) == 1 || RowsForDelete.Any(r => IDH.GetInt(Col_BenutzerID.ColumnName, r) == 1))
 			{
 				MessageBox.Show("Der Administrator kann nicht gelöscht werden!", "Benutzer löschen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return false;
