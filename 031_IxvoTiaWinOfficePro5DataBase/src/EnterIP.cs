@@ -271,7 +271,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
                 // The lookup is started before the ping so it runs while Send blocks.
                 var resAsim = NetworkHelpers.ResolveIPAsync(this.IP);
                 // Send blocks the UI thread for up to 3000 ms.
-                var result = new Ping().Send(this.IP, 3000);
+                PingReply result;
+                using (var ping = new Ping())
+                    result = ping.Send(this.IP, 3000);
                 // The 5 s wait starts only after the ping returns, so the lookup can take about 8
                 // s in all.
                 if(resAsim.Wait(1000 * 5) == false)     // five seconds timeout to resolve
