@@ -80,7 +80,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 				// The name is rebuilt from the current database time on every read, so two reads
 				// can return different names. The shared folder is preferred, and the logging path
 				// is used when it is empty.
-				string Filename = string.Format("BackupWiederherstellungTODOs{0:yymmdd-hhMMssf}.xml", DbAccessHelpers.Db_Now_Short);
+				string Filename = string.Format("BackupWiederherstellungTODOs{0:yyMMdd-HHmmssf}.xml", DbAccessHelpers.Db_Now_Short);
 				if (null != TODOs
 					&& null != TODOs.TargetBenutzerDb4TODOs
 					&& !string.IsNullOrEmpty(TODOs.TargetBenutzerDb4TODOs.SharedFolder))
@@ -146,7 +146,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 					DataRow dr = 
 						MandantsTab.Rows.Cast<DataRow>().Where(
 							a => 
-								a[colName].Equals(item.Name)
+								a.RowState != DataRowState.Deleted
+								&& a[colName].Equals(item.Name)
 								&& CryptingHelpers.ByteArraysEqual(a[colDbId] as byte[], item.DataBaseID)).FirstOrDefault();
 					// A row matches only if the name is equal and the database id is byte-equal.
 					// Only the first match is used. Jobs with no matching row are skipped without
@@ -163,7 +164,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 					DataRow dr =
 						MandantsTab.Rows.Cast<DataRow>().Where(
 							a =>
-								a[colName].Equals(reg_old.Name)
+								a.RowState != DataRowState.Deleted
+								&& a[colName].Equals(reg_old.Name)
 								&& CryptingHelpers.ByteArraysEqual(a[colDbId] as byte[], reg_old.DataBaseID)).FirstOrDefault();
 					if (null != dr)
 					{
@@ -219,10 +221,12 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 					}
 				}
 				
-				// The data set is written only when something changed. With no changes, ret stays
-				// false.
+				// The data set is written only when something changed. With no changes, the pass
+				// counts as successful.
 				if (ds.HasChanges())
 					ret = PlugIn.UpdateDataSet(ds);
+				else
+					ret = true;
 			}
 			catch (Exception)
 			{ ret = false; }
@@ -413,8 +417,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 
 			// Removing the last session disposes the engine, and that disposal applies the
 			// collected jobs.
-			if (!SessionsAtWork(self))
-				FinalizeSessionEngine(self);
+			lock (self)
+				if (!SessionsAtWork(self))
+					FinalizeSessionEngine(self);
 
 		}
 
