@@ -400,7 +400,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades {
 
          return new Task<bool>(() => {
             int timeout = (int)Math.Floor(Settings.Default.RestoreBackupCmdTimeout.TotalSeconds);
-            SqlExecuteFacade.SqlExecuteWorker(
+            var executed = SqlExecuteFacade.SqlExecuteWorker(
                feedback,
                connectionProvider: () => MSSqlServer.GetMasterDbConnection(minf.SqlServerType, minf.ServerName),
                Action: Context,
@@ -422,6 +422,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades {
                      )
                   );
                });
+            if (!executed)
+               return false;
             mblock.AddEntry(backupFile, (f) => File.OpenRead(Path.Combine(path, f)));
             mblock.Info.BackupFileName = backupFile;
             return true;
@@ -1707,7 +1709,7 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
                   try {
                      var jobresult = toExecute(job);
                      if (!jobresult) failedJobs.Add(job.ToIdString());
-                     success &= jobresult;
+                     if (!jobresult) success = false;
                   } catch (Exception ex) {
                      var jid = job.ToIdString();
                      ErrorHandler.WriteMessageFileToLog("BackupJob.err", jid + ":" + Environment.NewLine + ErrorHandler.GetDebugInfo(ex));
@@ -2637,7 +2639,8 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
             }
 
             if (MSSqlServer.IsServerValid(serverName, out servType)) {
-               serverName = restoreOptions.ServerName;
+               if (!string.IsNullOrEmpty(restoreOptions.ServerName))
+                  serverName = restoreOptions.ServerName;
                if (serverType == 0 || servType == serverType) {
                   _cacheServName = serverName;
                   _cacheType = servType;
@@ -2727,6 +2730,7 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
 
          protected override bool PreExecuteValidationImpl(RestoreJob initiator) {
             if (!PreExecuteValidationFiles()) return false;
+            if (DbRestorer == null) return true;
             return PreExecuteValidationOf(DbRestorer, initiator);
          }
          bool PreExecuteValidationFiles() {
@@ -2736,6 +2740,7 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
          protected override bool PostExecuteValidationImpl(RestoreJob initiator) {
 
             if (!PostExecuteValidationFiles()) return false;
+            if (DbRestorer == null) return true;
             return PostExecuteValidationOf(DbRestorer, initiator);
          }
 
