@@ -222,7 +222,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                                 {
                                     ex.Data.Add("Undo-Error", "Das Rückgängig machen der Benutzerdatenbank-Erzeugung ist fehlgeschlagen:" + Environment.NewLine + ex2.Message);
                                     ex.Data.Add("Undo-Error-Full", ex2.GetDebugInfo());
-                                    throw;
+                                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex).Throw();
                                 }
                             }
                             throw;
