@@ -57,7 +57,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 
             private void Dispose(bool v)
             {
-                if (!this.disposed)
+                if (!this.disposed && v)
                 {
                     System.Threading.Monitor.Exit(Messages);
                     this.disposed = true;
@@ -559,7 +559,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             var naka = unmatchedCurrentMandantEntries.Select(current => new
             {
                 current,
-                RestoredDbIdMatches = infosOfMandantDbsToBeRestoredFromBackup.Where(restored => object.Equals(restored.DataBaseID, current.DataBaseID)).ToArray(),
+                RestoredDbIdMatches = infosOfMandantDbsToBeRestoredFromBackup.Where(restored => CryptingHelpers.ByteArraysEqual(restored.DataBaseID, current.DataBaseID)).ToArray(),
                 SameNameDbOnServer = infosOfMandantDbsToBeRestoredFromBackup.SingleOrDefault(restored => current.DbName.Equals(restored.DbName)), // There can be only 1 DB on a server with a specified name
             }).ToArray();
 
@@ -631,7 +631,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             var naka = unmatchedRestoredMandantEntries.Select(restored => new
             {
                 restored,
-                DbIdMatches = infosOfMandantDbsOfCurrentlyAvailable.Where(current => object.Equals(current.DataBaseID, restored.DataBaseID)).ToArray(),
+                DbIdMatches = infosOfMandantDbsOfCurrentlyAvailable.Where(current => CryptingHelpers.ByteArraysEqual(current.DataBaseID, restored.DataBaseID)).ToArray(),
                 DbNameMatch = infosOfMandantDbsOfCurrentlyAvailable.SingleOrDefault(current => restored.DbName.Equals(current.DbName)), // There can be only 1 Db with a specified Name on MS SQL Server Only
             }).ToArray();
 
@@ -837,9 +837,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 case ShareTestResult.CreateShare:
                     var path = MandantFacade.GetShareFromDbPath(restored.DatenDirectory, restored.Name);
                     // For a path with a trailing separator, GetFileName returns an empty string,
-                    // so GetDirectoryName is used instead; e.g. "\\\\srv\\M1\\" gives
-                    // "\\\\srv\\M1", and "\\\\srv\\M1" gives "M1".
-                    var share = restored.SharedFolder.EndsWith("\\") || restored.SharedFolder.EndsWith("/") ? Path.GetDirectoryName(restored.SharedFolder) : Path.GetFileName(restored.SharedFolder);
+                    // so the trailing separators are trimmed first; e.g. "\\\\srv\\M1\\" gives
+                    // "M1", and "\\\\srv\\M1" gives "M1".
+                    var share = restored.SharedFolder.EndsWith("\\") || restored.SharedFolder.EndsWith("/") ? Path.GetFileName(restored.SharedFolder.TrimEnd('\\', '/')) : Path.GetFileName(restored.SharedFolder);
                     return new ContextAwareJob("Mandanten-Dateifreigabe erzeugen", restored, () =>
                     {
                         var currentShare = UserRequestHandlers.CreateMandantShare<DbDataRights, MandantShareRights>(true, path, share, UndoActions);
