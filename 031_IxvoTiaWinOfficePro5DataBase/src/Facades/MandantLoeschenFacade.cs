@@ -430,9 +430,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
 			{
 				uar.UndoAll();
 			}
-			catch (Exception)
+			catch (Exception oex)
 			{
-				message = message + Environment.NewLine + message;
+				message = message + Environment.NewLine + "Rückgängig machen von erfolgreichen Teilen der Löschung gescheitert!" + Environment.NewLine + oex.Message;
+				ErrorHandler.WriteMessageFileToLog("MandantLöschen.err", message + Environment.NewLine + ErrorHandler.GetDebugInfo(oex));
 			}
 			MessageBox.Show("Beim entfernen der Datenbank ist ein Problem aufgetreten: " + Environment.NewLine + message, "Fehler", MessageBoxButtons.OK);
 			return CleanServerResult.Error;
