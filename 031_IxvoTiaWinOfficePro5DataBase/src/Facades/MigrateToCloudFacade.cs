@@ -50,10 +50,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                     process.StartInfo = startInfo;
                     process.Start();
 
+                    // Read the output from the standard error (for error handling) concurrently
+                    var errorTask = process.StandardError.ReadToEndAsync();
                     // Read the output from the standard output
                     string output = process.StandardOutput.ReadToEnd();
-                    // Read the output from the standard error (for error handling)
-                    string error = process.StandardError.ReadToEnd();
+                    string error = errorTask.Result;
 
                     process.WaitForExit();
 
