@@ -131,8 +131,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
         /// <summary>
         /// Writes the verdict into the marker file and returns true only when the result has the
         /// expected three tables and no row carries a RepairLevel. If the table count is not three,
-        /// the format message is set but the method still writes an empty (OK) marker and returns
-        /// true.
+        /// the format message is set and false is returned without writing an OK marker.
         /// </summary>
         private static bool HandleResultDataSet(string path, FastSerializableDataSet ds, bool IsFullCheck, string DBName, out string Message)
         {
@@ -176,6 +175,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                         return false;
                     }
                 }
+                if (Message != null) return false;
                 // An empty marker is what AlreadyCheckedAndOKImpl reads as CheckedAndOK for the
                 // rest of the day.
                 WriteAllText(s, f, @"");
@@ -270,8 +270,8 @@ CREATE TABLE #CheckDB
     ,[DbFragId] int 
     ,[ObjectID] int 
     ,[IndexId] int 
-    ,[PartitionId] int 
-    ,[AllocUnitId] int 
+    ,[PartitionId] bigint 
+    ,[AllocUnitId] bigint 
     ,[RidDbId] int 
     ,[RidPruId] int 
     ,[File] int 
