@@ -109,11 +109,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             Func<SqlConnection> CreateConnection = connectionProvider;
             string Context = Action;
             Func<Session, bool> SqlWorker = Call;
-            SqlInfoMessageEventHandler d = (s, a) => CreateFeedback(feedback, Context, a);
             bool WorkResult = false;
             using (var db = CreateConnection())
             {
                 Session sq = new Session(feedback, db, Context);
+                SqlInfoMessageEventHandler d = (s, a) => CreateFeedback(feedback, sq.Context, a);
                 db.Open();
                 // The handler is attached after Open and removed in finally, so messages reach
                 // this feedback only during the worker.
