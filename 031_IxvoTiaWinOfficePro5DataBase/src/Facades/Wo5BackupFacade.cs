@@ -35,9 +35,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
             {
                 try
                 {
-                    // The source is opened for read and write, so a read-only or locked backup
-                    // file fails here.
-                    using (var srcfs = new FileStream(SourceFile, FileMode.Open, FileAccess.ReadWrite))
+                    // The source is opened for reading only, so a read-only backup file can be
+                    // extracted.
+                    using (var srcfs = new FileStream(SourceFile, FileMode.Open, FileAccess.Read, FileShare.Read))
                     using (var GZs = new GZipStream(srcfs, CompressionMode.Decompress))
                     {
                         // An existing destination is replaced, never appended to.
@@ -95,7 +95,17 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                 DestinationFile = GetDestinationFileName();
                 // Extraction failures surface as the original exception rather than a bool.
                 if (!ExtractFileFromBackup(SourceFile, DestinationFile, out Exception x))
+                {
+                    try
+                    {
+                        if (File<Admin>.Exists(DestinationFile))
+                            File<Admin>.Delete(DestinationFile);
+                        if (FolderCreated && Directory<Admin>.Exists(FolderName))
+                            Directory<Admin>.Delete(FolderName);
+                    }
+                    catch { }
                     throw x;
+                }
                 // Records whether the extracted file exists, so Dispose deletes only a file that
                 // extraction produced.
                 FileCreated = File<Admin>.Exists(DestinationFile);
