@@ -384,7 +384,14 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 			DbUtil.CheckColumn(Db, "TVorgang", "Firma", "nvarchar(100)");
 			DbUtil.CheckColumn(Db, "TVorgang", "Zusatz1", "nvarchar(100)");
 			DbUtil.CheckColumn(Db, "TVorgang", "Zusatz2", "nvarchar(100)");
-			DbUtil.CheckColumn(Db, "TVorgang", "PLZ", "nvarchar(8)");
+			if (DataBaseUtils.ExistColumn(Db, "TVorgang", "PLZ") == false)
+			{
+				DbUtil.CheckColumn(Db, "TVorgang", "PLZ", "nvarchar(10)");
+			}
+			else
+			{
+				DbUtil.AlterColumn(Db, "TVorgang", "PLZ", "nvarchar(10)");
+			}
 			// Same pattern as SenderEmail: create if missing, otherwise alter the existing column
 			// to nvarchar(100).
 			if (DataBaseUtils.ExistColumn(Db, "TVorgang", "Strasse") == false)
@@ -1034,7 +1041,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 			}
 			else
 			{
-				DbUtil.CheckColumn(Db, "TArtikelGruppe_FixedChoice", "Bezeichnung", "nvarchar(100)");
+				DbUtil.AlterColumn(Db, "TArtikelGruppe_FixedChoice", "Bezeichnung", "nvarchar(100)");
 			}
 			DbUtil.CheckColumn(Db, "TArtikelGruppe_FixedChoice", "Geloescht", "bit", "False");
 			DbUtil.CheckColumn(Db, "TArtikelGruppe_FixedChoice", "Visible", "bit", "True");
