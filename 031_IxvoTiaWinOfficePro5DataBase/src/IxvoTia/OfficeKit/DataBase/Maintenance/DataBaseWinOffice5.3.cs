@@ -137,9 +137,9 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             bool First = true;
             // Placeholders: {0} main table, {1} primary key, {2} detail table, {3} detail key. OLE
             // DB gets a NOT EXISTS form instead of the aliased LEFT JOIN delete.
-            string deletePattern = "DELETE a FROM {2} AS a LEFT JOIN {0} AS b ON a.{3} = b.{1} WHERE b.{1} IS NULL";
+            string deletePattern = "DELETE a FROM {2} AS a LEFT JOIN {0} AS b ON a.{3} = b.{1} WHERE b.{1} IS NULL AND NOT(a.{3} IS NULL)";
             if (IsOledb)
-                deletePattern = "DELETE {2}.* FROM {2} WHERE NOT EXISTS(SELECT 1 FROM {0} WHERE {0}.{1} = {2}.{3})";
+                deletePattern = "DELETE {2}.* FROM {2} WHERE NOT({2}.{3} IS NULL) AND NOT EXISTS(SELECT 1 FROM {0} WHERE {0}.{1} = {2}.{3})";
             foreach (string detailTable in DetailTables)
             {
                 if (!First)
