@@ -113,11 +113,17 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         private static void AdoxCreateClass(string ConnectionString)
         {
             ADOX.Catalog cat = new ADOX.CatalogClass();
-            cat.Create(ConnectionString);
-            // Releasing the COM catalog and collecting lets the provider drop its handle on the
-            // new file.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(cat);
-            GC.Collect();
+            try
+            {
+                cat.Create(ConnectionString);
+            }
+            finally
+            {
+                // Releasing the COM catalog and collecting lets the provider drop its handle on the
+                // new file.
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(cat);
+                GC.Collect();
+            }
         }
         /// <summary>
         /// Builds an OLE DB string; PassWord must not be null because its Length is read. Example:
