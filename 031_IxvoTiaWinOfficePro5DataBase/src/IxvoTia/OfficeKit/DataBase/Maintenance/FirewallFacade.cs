@@ -89,15 +89,16 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         }
 
         /// <summary>
-        /// Looks up a rule by name within FWGroup and creates it only when none exists, so repeated
-        /// calls never add duplicates. An existing rule keeps its old settings and the callback is
-        /// not run for it.
+        /// Looks up a rule by name and application within FWGroup and creates it only when none exists,
+        /// so repeated calls never add duplicates. An existing rule keeps its old settings and is not
+        /// changed by the callback.
         /// </summary>
         private static bool CreateRule(string Name, Func<INetFwRule, INetFwRule> getRuleContentCallback)
         {
             var fwPolicy2 = (INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID(@"HNetCfg.FwPolicy2"));
+            var appName = getRuleContentCallback.Invoke((INetFwRule)Activator.CreateInstance(Type.GetTypeFromProgID(@"HNetCfg.FWRule"))).ApplicationName;
             INetFwRule firewallRule = fwPolicy2.Rules.OfType<INetFwRule>().Where(x => x.Grouping == FWGroup)
-                .Where(x => x.Name == Name).FirstOrDefault();
+                .Where(x => x.Name == Name && string.Equals(x.ApplicationName, appName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
             if (firewallRule == null)
             {
