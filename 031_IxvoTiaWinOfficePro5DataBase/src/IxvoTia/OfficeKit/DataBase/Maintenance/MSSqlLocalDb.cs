@@ -288,12 +288,15 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                             Output.Add(new Tuple<string, bool>(S, false));
                         if (!String.IsNullOrEmpty(E))
                         {
-                            Output.Add(new Tuple<string, bool>(E, false));
+                            Output.Add(new Tuple<string, bool>(E, true));
                             hasErrors = false;
                         }
                         Thread.Sleep(10);
                     }
                 }
+
+                if (proc.ExitCode != 0)
+                    hasErrors = false;
 
                 // The exit code line is appended after all output.
                 Output.Add(new Tuple<string, bool>("ExitCode: " + proc.ExitCode.ToString(), !hasErrors));
