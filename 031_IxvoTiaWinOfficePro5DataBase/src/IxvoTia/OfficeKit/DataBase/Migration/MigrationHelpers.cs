@@ -828,7 +828,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
             DataBaseUtils.DeleteTable(Db, cMWSt_References);
             DataBaseUtils.DeleteView(Db, cMWStNew_Incl_References);
 
-            DataBaseUtils.DeleteTable(Db, cNettoPreis_Aus_BruttoDetail_Sum);
+            DataBaseUtils.DeleteView(Db, cNettoPreis_Aus_BruttoDetail_Sum);
             // The net revenue result table goes in the same step as the net price name above it.
             DataBaseUtils.DeleteTable(Db, cNettoErloes_AusBrutto);
 
