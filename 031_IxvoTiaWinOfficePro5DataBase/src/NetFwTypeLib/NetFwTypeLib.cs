@@ -90,6 +90,7 @@ namespace NetFwTypeLib
         //
         // Returns:
         //     The protocol number for this rule.
+        void _VtblGap1_2();
         [DispId(5)]
         int Protocol { [DispId(5)] get; [param: In] [DispId(5)] set; }
         //
@@ -108,6 +109,7 @@ namespace NetFwTypeLib
         //
         // Returns:
         //     The local address for this rule.
+        void _VtblGap2_2();
         [DispId(8)]
         string LocalAddresses { [return: MarshalAs(UnmanagedType.BStr)] [DispId(8)] get; [param: MarshalAs(UnmanagedType.BStr)][param: In] [DispId(8)] set; }
         //
@@ -117,6 +119,7 @@ namespace NetFwTypeLib
         //
         // Returns:
         //     The direction for this rule.
+        void _VtblGap3_4();
         [DispId(11)]
         NET_FW_RULE_DIRECTION_ Direction { [DispId(11)] get; [param: In] [DispId(11)] set; }
         //
@@ -127,6 +130,7 @@ namespace NetFwTypeLib
         // Returns:
         //     **true** if the firewall rule is enabled; **false** if the firewall
         //     rule is disabled.
+        void _VtblGap4_4();
         [DispId(14)]
         bool Enabled { [DispId(14)] get; [param: In] [DispId(14)] set; }
         //
@@ -155,6 +159,7 @@ namespace NetFwTypeLib
         // Returns:
         //     The action the firewall should perform when the conditions specified
         //     by the rule are met.
+        void _VtblGap5_2();
         [DispId(18)]
         NET_FW_ACTION_ Action{ [DispId(18)] get; [param: In] [DispId(18)] set; }
     }
@@ -172,6 +177,7 @@ namespace NetFwTypeLib
         // Parameters:
         //   rule:
         //     The firewall rule to add.
+        void _VtblGap1_1();
         [DispId(2)]
         void Add([MarshalAs(UnmanagedType.Interface)][In] INetFwRule rule);
     }
