@@ -17,18 +17,19 @@ namespace IxvoTia.WinOfficePro5.DataBase.NetworkHelper
 		{
 			// WMI Win32_Share.Create. Only exceptions raised by WMI reach the caller; the result
 			// value returned by the method is not inspected.
-			ManagementClass managementClass = new ManagementClass("win32_share");
-			ManagementBaseObject inParams = managementClass.GetMethodParameters("Create");
-
-			inParams["Description"] = description;
-			inParams["Name"] = name;
-			inParams["Path"] = path;
-			inParams["Type"] = SHARE_TYPE.STYPE_DISKTREE;
-			inParams["MaximumAllowed"] = null; // int unlimited
-			inParams["Password"] = null; // null password
-			// A null access argument passes no security descriptor to Create.
-			inParams["Access"] = access?.sd;
-			managementClass.InvokeMethod("Create", inParams, null);
+			using (ManagementClass managementClass = new ManagementClass("win32_share"))
+			using (ManagementBaseObject inParams = managementClass.GetMethodParameters("Create"))
+			{
+				inParams["Description"] = description;
+				inParams["Name"] = name;
+				inParams["Path"] = path;
+				inParams["Type"] = SHARE_TYPE.STYPE_DISKTREE;
+				inParams["MaximumAllowed"] = null; // int unlimited
+				inParams["Password"] = null; // null password
+				// A null access argument passes no security descriptor to Create.
+				inParams["Access"] = access?.sd;
+				managementClass.InvokeMethod("Create", inParams, null);
+			}
 		}
 
 		internal static void UpgradeSharePermission(string name, SecurityDescriptor access)
