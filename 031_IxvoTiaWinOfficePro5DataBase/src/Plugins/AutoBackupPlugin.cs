@@ -79,9 +79,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
         {
             string configPath = Path.Combine(globalSharedFolder, AutoBackupInfo_SubFolder, AutoBackupConfig_InfoFile);
 
-            // StartTime uses "hh", a 12-hour clock with no AM/PM marker, so 14:30 is written as
-            // "02:30".
-            string infoContent = $"[AutoBackup]\r\nMode=Daily_DayOfTheWeek\r\nTargetFolder={Folder}\r\nStartTime={StartTime:hh:mm}";
+            // StartTime uses "HH", a 24-hour clock, so 14:30 is written as
+            // "14:30".
+            string infoContent = $"[AutoBackup]\r\nMode=Daily_DayOfTheWeek\r\nTargetFolder={Folder}\r\nStartTime={StartTime:HH:mm}";
 
             WriteAutoBackupInfo(configPath, infoContent);
         }
@@ -119,7 +119,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
             // TryParse sets its out value to default, Sunday, and not to -1.
             string[] args = Environment.GetCommandLineArgs();
             DayOfWeek dayOffset = (DayOfWeek)(-1);
-            if (args.Length > 6) Enum.TryParse(args[6], out dayOffset);
+            if (args.Length > 6 && !Enum.TryParse(args[6], out dayOffset)) dayOffset = (DayOfWeek)(-1);
             Offset = dayOffset;
         }
 
