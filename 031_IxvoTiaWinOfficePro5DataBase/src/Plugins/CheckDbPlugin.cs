@@ -167,9 +167,14 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
                         Application.DoEvents();
                     }
                     // Continue means work can go on. Handled means the user chose to stop or the
-                    // DB is damaged. A ForceShutDownException thrown inside Check reaches the
-                    // catch wrapped in an AggregateException, which is then reported as Failed.
+                    // DB is damaged. A ForceShutDownException thrown inside Check arrives
+                    // wrapped in an AggregateException and is passed on unwrapped, so the
+                    // user's choice to quit ends the program.
                     return TaskToPerform.Result ? KitServiceResult.Continue : KitServiceResult.Handled;
+                }
+                catch (AggregateException ae) when (ae.InnerException is ErrorHandler.ForceShutDownException)
+                {
+                    throw ae.InnerException;
                 }
                 catch (Exception)
                 {
@@ -191,12 +196,12 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
 
         private bool Check(string DataBaseName)
         {
+            IDbAccessHelpers DbAccess = null;
             try
             {
                 // A null DataBaseName gives the file name ".info".
                 string CheckPath = Path.Combine(CommonShare, "CheckDb", DataBaseName + ".info");
                 string Msg;
-                IDbAccessHelpers DbAccess = null;
                 bool WaitForOtherSession = false;
 
                 // Only IsCurrentlyExecuted keeps the loop running. Every other state clears
@@ -306,6 +311,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
 
                 return true;
             }
+            catch (ErrorHandler.ForceShutDownException)
+            {
+                throw;
+            }
             catch (Exception e)
             {
                 ErrorHandler.WriteMessageFileToLog("CheckDb.err",
@@ -314,6 +323,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Plugins
                 );
                 // Wir nicht gemeldet -> keine Fehlermeldung für user
                 return true;
+            }
+            finally
+            {
+                DbAccess?.Dispose();
             }
         }
 
