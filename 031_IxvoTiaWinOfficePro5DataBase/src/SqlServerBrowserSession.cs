@@ -42,6 +42,19 @@ namespace IxvoTia.WinOfficePro5.DataBase
             catch (Exception e)
             {
                 Trace.TraceError("SQL Server Browser konnte nicht gestartet werden:{0}{1}", Environment.NewLine, ErrorHandling.ErrorHandler.GetDebugInfo(e));
+                if (sc != null)
+                {
+                    try
+                    {
+                        if (currentStartMode != initStartMode)
+                            ServiceHelper.ChangeStartMode(sc, initStartMode);
+                    }
+                    catch (Exception restoreError)
+                    {
+                        Trace.TraceError("Startmodus von SQL Server Browser konnte nicht zurückgesetzt werden:{0}{1}", Environment.NewLine, ErrorHandling.ErrorHandler.GetDebugInfo(restoreError));
+                    }
+                    sc.Dispose();
+                }
                 sc = null;
                 initStatus = (ServiceProcess.ServiceControllerStatus)(-1);
                 Exception = e;
@@ -119,6 +132,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
                 case ServiceProcess.ServiceControllerStatus.Stopped:
                     EnsureStartMode();
                     sc.Start();
+                    sc.WaitForStatus(ServiceProcess.ServiceControllerStatus.Running, TimeSpan.FromSeconds(10));
                     sc.Pause();
                     sc.WaitForStatus(ServiceProcess.ServiceControllerStatus.Paused, TimeSpan.FromSeconds(10));
                     break;
