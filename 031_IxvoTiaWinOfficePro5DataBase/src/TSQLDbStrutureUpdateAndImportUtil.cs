@@ -40,10 +40,16 @@ namespace IxvoTia.WinOfficePro5.DataBase
         {
             // base.Exit comes first so pending work can still read from the Access connection
             // before it is closed.
-            base.Exit();
-            AccessConnection.Close(true);
-            AccessConnection = null;
-            _ExitAction?.Invoke();
+            try
+            {
+                base.Exit();
+            }
+            finally
+            {
+                AccessConnection.Close(true);
+                AccessConnection = null;
+                _ExitAction?.Invoke();
+            }
         }
 
         protected override void TableAction(TableInfo CurrentTableInfo)
