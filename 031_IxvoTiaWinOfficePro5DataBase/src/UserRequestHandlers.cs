@@ -298,10 +298,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
                     if (!string.IsNullOrEmpty(i.shi2_path))
                     {
                         DirectoryInfo tmp = new DirectoryInfo(i.shi2_path);
-                        // DirectoryInfo.ToString gives the path as it was passed in, so a match
-                        // needs the same spelling, including case and any trailing separator. The
-                        // first matching share wins.
-                        if (DI.ToString().Equals(tmp.ToString()))
+                        // Full paths are compared without trailing separators and ignoring case.
+                        // The first matching share wins.
+                        if (string.Equals(DI.FullName.TrimEnd('\\', '/'), tmp.FullName.TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase))
                         {
                             test = true;
                             dirName = string.Format(@"\\{0}\{1}", Environment.MachineName, i.shi2_netname);
@@ -556,7 +555,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 	                            new SharePermissions.ACE(OFAdmin.GetGroupSID()),
 	                            new SharePermissions.ACE(OFAdmin.GetSID())
 	                        });
-                        SharePermissions.UpgradeSharePermission(ShareName, sd);
+                        SharePermissions.UpgradeSharePermission(Path.GetFileName(SharePath), sd);
                     }
                     else
                     {
