@@ -45,9 +45,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.DbBackup
             this.AppendGUIElement<DbBackupStage_TargetFile, DbBackupHandler_TargetFile, DbBackupWizardSession>(data);
             this.AppendGUIElement<DbBackupStage_Summery, DbBackupHandler_Summery, DbBackupWizardSession>(data);
 
-            // Needs _Mandanten set, so the parameterless constructor leaves it null and this line
-            // throws.
-            data.AvailableMandants = new System.Collections.ObjectModel.ReadOnlyCollection<OFDataBaseInfo>(_Mandanten.ToArray());
+            // Uses _Mandanten when set; the parameterless constructor leaves it null, which gives an
+            // empty list.
+            data.AvailableMandants = new System.Collections.ObjectModel.ReadOnlyCollection<OFDataBaseInfo>((_Mandanten ?? Enumerable.Empty<OFDataBaseInfo>()).ToArray());
         }
 
         /// <summary>
