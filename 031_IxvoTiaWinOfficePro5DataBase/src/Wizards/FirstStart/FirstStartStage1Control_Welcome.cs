@@ -39,6 +39,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
         private volatile OKBindingSource QIIBindingSource = null;
         private QuickInstallInfo currentQII;
         /// <summary>
+        /// Set when a refresh arrives before RunAnbinden has stored the found info.
+        /// </summary>
+        private bool anbindenValidatePending = false;
+        /// <summary>
         /// Set only after cleaning the server fails. BindToSession then asks the user to confirm
         /// before the wizard may continue.
         /// </summary>
@@ -259,6 +263,25 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             {
                 WFOwner.SetValidationError(null);
             }
+
+            if (anbindenValidatePending)
+            {
+                anbindenValidatePending = false;
+                RunAnbindenValidated();
+            }
+        }
+
+        /// <summary>
+        /// Runs RunAnbindenValidated once RunAnbinden has stored the found info.
+        /// </summary>
+        private void RunAnbindenValidatedWhenStored()
+        {
+            if (currentQII == null)
+            {
+                anbindenValidatePending = true;
+                return;
+            }
+            RunAnbindenValidated();
         }
 
         private void RunAnbindenFail(string Message)
@@ -343,16 +366,23 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                 };
 
                 // For these install types no list is shown. A refresh therefore skips the binding
-                // wait and goes straight to RunAnbindenValidated, which stores the found info in
+                // wait and goes to RunAnbindenValidated, which stores the found info in
                 // the session.
                 switch (session.InstallType)
                 {
+                    case InstallType.Automatic:
+                        GUIRefreshCallback = bind =>
+                        {
+                            bind();
+                            RunAnbindenValidatedWhenStored();
+                        };
+                        break;
                     case InstallType.Client | InstallType.Automatic:
                     case InstallType.Workstation | InstallType.Automatic:
                         erpOnly = true;
                         GUIRefreshCallback = bind => {
                             bind();
-                            RunAnbindenValidated();
+                            RunAnbindenValidatedWhenStored();
                         };
                         break;
                     case InstallType.Server:
