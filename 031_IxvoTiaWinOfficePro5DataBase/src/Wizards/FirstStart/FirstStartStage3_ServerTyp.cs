@@ -41,10 +41,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 						{
                             var ini = OfficeKitHelpers.GetInstallationIni(true, null);
 							bool forceSQlServer = false;
-							// A missing or unreadable forcesqlserver entry leaves the flag false,
-							// so the instance choice stage is shown.
+							// A missing or unreadable forcesqlserver entry sets the flag when an
+							// instance name is configured; otherwise the instance choice stage is shown.
 							if (!bool.TryParse(ini["support", "forcesqlserver"], out forceSQlServer) && !string.IsNullOrEmpty(ini["database", "instancename"])) {
-								forceSQlServer = false;
+								forceSQlServer = true;
 							}
 							if (!forceSQlServer) {
                                 sess.InsertNextStage(new StageKey<FirstStartStage4a_Server, FirstStartWizardSession>());
