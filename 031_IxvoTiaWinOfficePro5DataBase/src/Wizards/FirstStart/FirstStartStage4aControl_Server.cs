@@ -152,7 +152,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                 {
                     SetValidationError("Verfügbare Server wurden ermittelt, jedoch ist der erforderliche Server " + base.Session.Server2Use + " nicht verfügbar!", "Der erforderliche Server " + base.Session.Server2Use + " kann nicht gefunden werden!");
                 }
-                else if (!base.Session.ServerInitiallySet || (cbxServerSelect.SelectedValue as string)?.EndsWith(base.Session.Server2Use, StringComparison.OrdinalIgnoreCase) != true)
+                else if ((cbxServerSelect.SelectedValue as string)?.EndsWith(base.Session.Server2Use, StringComparison.OrdinalIgnoreCase) != true)
                 {
                     SetValidationError("Zuvor ausgewählter Server " + base.Session.Server2Use + " kann nicht mehr gefunden werden!", "Verfügbare Server wurden ermittelt, jedoch ist der zuvor gewählte Server " + base.Session.Server2Use + " nicht mehr verfügbar!");
                 }
