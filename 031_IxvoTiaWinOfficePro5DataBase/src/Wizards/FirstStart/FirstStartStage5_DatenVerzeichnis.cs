@@ -148,9 +148,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                     try
                     {
                         // A relative path is resolved against the current directory here, so the
-                        // rooted check below rarely fails.
+                        // rooted check below looks at the path as entered.
                         var FullPath = Path.GetFullPath(Session.MandantVerzeichnis);
-                        if (!Path.IsPathRooted(FullPath))
+                        if (!Path.IsPathRooted(Session.MandantVerzeichnis))
                         {
                             args.ErrorDescription = "Verzeichnispfad darf nicht relativ sein.";
                         }
