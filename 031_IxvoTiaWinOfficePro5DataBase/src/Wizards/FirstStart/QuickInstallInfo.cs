@@ -43,7 +43,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             UserID = fsr.UserID;
             Server2Use = fsr.Server2Use;
             CompanyKey = fsr.CompanyKey;
-            ConnectionString = Encode(fsr.ConnectionString);
+            ConnectionString = fsr.ConnectionString;
             _Display = GetDisplay();
         }
 
@@ -55,7 +55,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             UserID = cred.UserId;
             Server2Use = bDb.Server;
             CompanyKey = CryptingHelpers.CreateCryptoArray("Ihr Firmenpasswort", 20);
-            ConnectionString = Encode(MSSqlServer.GetConnectionString(bDb.ServerType, bDb.Server, bDb.DbName, cred, false, true));
+            ConnectionString = MSSqlServer.GetConnectionString(bDb.ServerType, bDb.Server, bDb.DbName, cred, false, true);
             _Display = GetDisplay();
         }
         /// <summary>
@@ -142,16 +142,20 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             }
             ValidationTask = System.Threading.Tasks.Task.Run(() =>
             {
-                if (MSSqlServer.IsServerValid(Server2Use, out MSSqlServer.ServerType type))
+                bool serverValid = MSSqlServer.IsServerValid(Server2Use, out MSSqlServer.ServerType type);
+                lock (this)
                 {
-                    _Display = MSSqlServer.GetDisplayText(Server2Use, type);
+                    if (serverValid)
+                    {
+                        _Display = MSSqlServer.GetDisplayText(Server2Use, type);
+                    }
+                    else
+                    {
+                        _Display = string.Format("{0} (Überprüfung fehlgeschlagen)", Server2Use);
+                        isValid = false;
+                    }
+                    DisplayValidated = true;
                 }
-                else
-                {
-                    _Display = string.Format("{0} (Überprüfung fehlgeschlagen)", Server2Use);
-                    isValid = false;
-                }
-                DisplayValidated = true;
                 if (RefreshCallback != null)
                 {
                     RefreshCallback.Invoke(() =>
@@ -203,8 +207,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
                     Password = ConvertToString(quickInstallIni[section, "Password"]),
                     ConnectionString = ConvertToString(quickInstallIni[section, "ConnectionString"])
                 };
-                instance._Display = instance.GetDisplay();
-                instance.RefreshCallback = RefreshCallback;
+                lock (instance)
+                {
+                    instance.RefreshCallback = RefreshCallback;
+                    instance._Display = instance.GetDisplay();
+                }
 
                 if (String.IsNullOrEmpty(instance.CommonShare))
                 {
@@ -228,7 +235,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
             string iniPath = Path.Combine(SharedFolder, "InstallInfos/QuickAttachInfo.ini");
             using (var session = FileAccessRightsSession<AccessInfo<QuickInitInfoRights>>.New<ImpersonatedIO.OFAdmin>(iniPath, true, true, null))
             {
-                IniFile_InMemory ini = new IniFile_InMemory<ImpersonatedIO.OFAdmin>(iniPath, isReadOnly: true, firstStart: true, bubbleExceptions: false);
+                IniFile_InMemory ini = new IniFile_InMemory<ImpersonatedIO.OFAdmin>(iniPath, isReadOnly: false, firstStart: true, bubbleExceptions: false);
                 ini[section, "ConnectionString"] = Encode(ConnectionString);
                 ini[section, "DataBaseName"] = DataBaseName;
                 ini[section, "Server2Use"] = Server2Use;
