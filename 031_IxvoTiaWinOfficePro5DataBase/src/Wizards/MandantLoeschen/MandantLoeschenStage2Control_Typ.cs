@@ -70,8 +70,8 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen
 			rbDeregisterDetach.Enabled = true;
 
 			// The state is evaluated only while no type is chosen yet; a type already in the
-			// session, e.g. when returning to this step, is kept and only reflected by the radio
-			// buttons below.
+			// session, e.g. when returning to this step, is kept and reflected by the radio
+			// buttons below, with the buttons limited again for a registration-only state.
 			if (session.LoeschTyp == MandantLoeschenType.None)
 			{
 				bool bFoundInfo = false;
@@ -173,6 +173,15 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantLoeschen
 						this.PendingAbortRequest = true;
 						break;
 				}
+			}
+			else if (session.MandantInfo.MandantState == MandantState.Known
+				|| session.MandantInfo.MandantState == (MandantState.Known | MandantState.DbServerAvailable)
+				|| (session.MandantInfo.MandantState == MandantState.Unknown
+					&& session.MandantInfo.Server == ""
+					&& session.MandantInfo.Name == ""))
+			{
+				rbDeleteAll.Enabled = false;
+				rbDeregisterDetach.Enabled = false;
 			}
 
 			switch (session.LoeschTyp)
