@@ -181,8 +181,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu {
 							++MandantCount;
 							undoActions.Clear();
 							undoActions = null;
+							return NewMandantResult.Success;
 						}
-						return NewMandantResult.Success;
+						return NewMandantResult.ErrorUnknown;
 					} catch (Exception fromEx) {
 						string logMessage = fb.GetMessageLog();
 						logMessage += Environment.NewLine + "============ Aborted by Exception ===========" + Environment.NewLine 
