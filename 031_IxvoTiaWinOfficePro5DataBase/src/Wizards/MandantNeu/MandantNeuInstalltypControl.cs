@@ -69,11 +69,18 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
             //Terminal server wird erkannt und abhängig vom Installtype auf Cliententsprechend korrigiert!!!
             InstallType it = OfficeKitHelpers.GetInstallTypeOfThisInstance(out Server, out SqlServer);
             // A server found from the installation is adopted only when the session has none yet,
-            // and it is marked as set initially so the first branch handles it on later visits.
+            // and, where this installation type allows creating a company, it is marked as set
+            // initially so the first branch handles it on later visits.
             if (string.IsNullOrWhiteSpace(Session.Server2Use) && !string.IsNullOrWhiteSpace(Server))
             {
                 Session.Server2Use = Server.Trim();
-                Session.ServerInitiallySet = true;
+                if (it == InstallType.LocalMode || it == InstallType.TerminalLocal ||
+                    it == InstallType.TerminalClient || it == InstallType.TerminalClientSQLExpress ||
+                    it == InstallType.Internal_TerminalClient || it == InstallType.Internal_TerminalClientSQLExpress ||
+                    it == InstallType.None)
+                {
+                    Session.ServerInitiallySet = true;
+                }
             }
             switch (it)
             {
