@@ -49,6 +49,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 		public override void BindFromSession(MandantNeuWizardSession Session)
 		{
 			base.BindFromSession(Session);
+			this.ExceptionOnBinding = null;
 
 			if (base.Session.UebernameTyp == UebernameTyp.DUS_FullBackup)
 			{
@@ -96,6 +97,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 			{
 				Owner.SetValidationError("Dieses Fenster ist nur für die Auswahl einer Datenbank aus einem Vollbackup geeignet.");
 				Owner.RequestPreviousStep(false);
+				return;
 			}
 
 			// Reports a binding failure that happened while no owner was available to show it.
@@ -103,6 +105,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.MandantNeu
 			{
 				Owner.SetValidationError(ExceptionOnBinding);
 				Owner.RequestPreviousStep(false);
+				return;
 			}
 
 			// Runs the selection handler once so the details box and the validation state match
