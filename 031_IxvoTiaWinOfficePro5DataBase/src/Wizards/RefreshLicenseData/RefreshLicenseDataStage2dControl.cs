@@ -62,7 +62,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
         /// This is escaped because it is pasted into a character class below. Only the characters
         /// escaped here are protected there.
         /// </summary>
-        static private String testedExtraChars = Regex.Escape("§%&@$€()[]{}=+-*#,;:.!?_|<>\"/\\");
+        static private String testedExtraChars = Regex.Escape("§%&@$€()[]{}=+-*#,;:.!?_|<>\"/\\").Replace("]", "\\]").Replace("-", "\\-");
         /// <summary>
         /// Each of these lookaheads requires at least N occurrences anywhere in the text. With N =
         /// 3, "aBcDeF1G" fails UpperCase, because it has four capitals, not three, scattered.
@@ -88,6 +88,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
         /// reported valid at least once.
         /// </summary>
         private BitVector32 Validations;
+        private bool accountCompletedRetryPosted;
         private const int NumOfUpperCase = 3;
         private const int NumOfExtraChars = 3;
         private const int NumOfLowerCase = 3;
@@ -200,10 +201,10 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
             // actually flips.
             bool Enabled = tbEmail.Enabled;
             btRegisterAndTest.Enabled = cbxDatenschutz.Enabled = tbEmail.Enabled = tbFirma.Enabled = tbNachname.Enabled
-                = tbVorname.Enabled = tbPassword.Enabled = tbPasswordWdh.Enabled = cbxAGBs.Enabled = sperren;
+                = tbVorname.Enabled = tbPassword.Enabled = tbPasswordWdh.Enabled = cbxAGBs.Enabled = !sperren;
             if (sperren)
                 this.okInfo.Text = "Es liegt bereits eine Lizenz vor." + Environment.NewLine + "Gehen Sie einfach weiter zur nächsten Seite.";
-            if (Enabled != sperren)
+            if (Enabled == sperren)
                 WFOwner?.SelectFirstChildControlInTabOrder();
         }
 
@@ -439,10 +440,15 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.RefreshLicenseData
                             break;
                         case OnlineLicenseTools.AccountCreationStage.AccountCompleted:     // Cleanly created a Account -> complete license order, activation with OLD and Retriving of license blob
                             // The account is done but the licence is not, so the click is posted
-                            // again to continue the order. It repeats as long as this stage comes
-                            // back.
-                            if (!IsDisposed && !Disposing)
+                            // again to continue the order. It is posted once; if this stage comes
+                            // back again, the user can click once more.
+                            if (!accountCompletedRetryPosted && !IsDisposed && !Disposing)
+                            {
+                                accountCompletedRetryPosted = true;
                                 BeginInvoke(new EventHandler(btRegisterAndTest_Click), btRegisterAndTest, null);
+                            }
+                            else
+                                accountCompletedRetryPosted = false;
                             break;
                         case OnlineLicenseTools.AccountCreationStage.AccountCreated:       // Cleanly created account, but email not yet activated
                             // Enabling the button again lets the user click once more and enter
