@@ -177,7 +177,7 @@ public static class ApplicationErrorHandling
 
     private static void ScreenShot(Screen screen, string fileName)
     {
-        Bitmap bitMap = ApplicationErrorHandling.ScreenShot(screen);
+        using Bitmap bitMap = ApplicationErrorHandling.ScreenShot(screen);
 
         byte[] data;
         using (MemoryStream memory = new())
@@ -238,7 +238,7 @@ public static class ApplicationErrorHandling
     private static DialogResult ShowDialogInternal(string strWhatHappened, string strHowUserAffected, string strWhatUserCanDo, string strMoreDetails, MessageBoxButtons Buttons, MessageBoxIcon Icon, ApplicationErrorHandling.UserErrorDefaultButton DefaultButton)
     {
         ApplicationErrorHandling.ProcessStrings(ref strWhatHappened, ref strHowUserAffected, ref strWhatUserCanDo, ref strMoreDetails);
-        ExceptionDialog dialog = new();
+        using ExceptionDialog dialog = new();
         dialog.Text = ErrorHandler.ReplaceStringVals(dialog.Text);
         dialog.ErrorBox.Text = strWhatHappened;
         dialog.ScopeBox.Text = strHowUserAffected;
@@ -339,7 +339,9 @@ public static class ApplicationErrorHandling
                 break;
         }
 
-        return dialog.ShowDialog();
+        DialogResult result = dialog.ShowDialog();
+        dialog.PictureBox1.Image?.Dispose();
+        return result;
     }
 
     private static void ProcessStrings(ref string strWhatHappened, ref string strHowUserAffected, ref string strWhatUserCanDo, ref string strMoreDetails)
