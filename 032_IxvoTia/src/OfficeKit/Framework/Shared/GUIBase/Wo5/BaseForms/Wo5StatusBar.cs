@@ -53,11 +53,11 @@ namespace IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms
 
                 // Layin LEFT to RIGHT
                 int XPosition = 0;
-                // YPosition starts below the top edge only while that edge is hidden; when visible
+                // YPosition starts below the top edge only while that edge is visible; when hidden
                 // it is 0.
-                int YPosition = (BorderStatusBarTop.Height);
+                int YPosition = 0;
                 if (BorderStatusBarTop.Visible)
-                    YPosition = 0;
+                    YPosition = (BorderStatusBarTop.Height);
 
                 OkPanelContainer.Dock = DockStyle.Fill;
 
@@ -110,11 +110,10 @@ namespace IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms
                 RootStatusBarUser.Height = StatusBarMainHeight;
                 // The user column is measured from the right edge using ButtonBarWidth, so it
                 // keeps its place when the text columns change width.
-                RootStatusBarUser.Left = this.Width - ButtonBarWidth + BorderStatusBarDiv3.Width;
+                RootStatusBarUser.Left = this.Width - ButtonBarWidth;
                 RootStatusBarUser.Top = YPosition;
-                // This anchor is set on the animation cell, not on the user label, and replaces
-                // the left anchor set for it earlier in this pass.
-                AnimatedGifContainer.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+                // The user column is anchored to the right edge.
+                RootStatusBarUser.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
 
 
             }
