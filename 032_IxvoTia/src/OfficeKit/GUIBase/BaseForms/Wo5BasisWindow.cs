@@ -322,6 +322,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 			if(image != null)
 			{
 				//Fenster mit Speichern Dialog aufbauen.
+				using(image)
 				using(SaveFileDialog dlg = new SaveFileDialog())
 				{
 					dlg.DefaultExt = strExtension;
