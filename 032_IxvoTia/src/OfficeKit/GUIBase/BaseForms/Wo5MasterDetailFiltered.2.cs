@@ -40,13 +40,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 KryptonPage np;
                 // Several PageInfo entries share one page name, one per data set; only the first
-                // creates the page, the later ones are skipped because the name is then in
-                // ExistingPages.
+                // creates the page, the later ones add their data set key to the memento of the
+                // page created before.
                 if (!ExistingPages.TryGetValue(C.Page, out np))
                 {
                     // CreatePageFromProtoType leaves the page in BeginInit here, so the tag and
                     // memento are filled before EndInit below.
-                    np = CreatePageFromProtoType(ProtoType, C);
+                    np = CreatePageFromProtoType(ProtoType, C, true);
                     ExistingPages.Add(C.Page, np);
                     // A page memento may already be set by an overridden CreatePageFromProtoType;
                     // a new one is only created when the tag holds something else.
@@ -76,6 +76,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     ControlMementos[GetControlPath(this.OkSplitContainerMasterDetail)] = null;
                     np.EndInit();
                     NewPages.Add(np);
+                }
+                else if (NewPages.Contains(np))
+                {
+                    ((PageMemento)np.Tag).TableInfos[C.Key] = new Dictionary<string, FilteredTableOnPageMemento>();
                 }
             }
 
@@ -603,14 +607,14 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// <summary>
         /// Grids with a stored selection are suspended with a snapshot, so the old picture stays on
         /// screen until the selection is restored; grids without one are cleared to the current
-        /// row. Returns null for a page without memento.
+        /// row. Returns an empty list for a page without memento.
         /// </summary>
         private List<GridSelectionRestoreInfos> GridSelectionRestore_SuspendPaint(KryptonPage PageToShow)
         {
             PageMemento DPInfo = GetInfosFromPage(PageToShow);
             if (DPInfo == null)
             {
-                return null;
+                return new List<GridSelectionRestoreInfos>();
             }
             List<GridSelectionRestoreInfos> GridsToRestore = new List<GridSelectionRestoreInfos>();
             foreach (KeyValuePair<string, Dictionary<string, FilteredTableOnPageMemento>> T in DPInfo.TableInfos)
@@ -621,7 +625,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 List<BindingSourceToDataGridMapping> ControlMappings = bs2grid == null ? null : new List<BindingSourceToDataGridMapping>(bs2grid.Values);
                 if (ds == null)
                 {
-                    foreach (var m in ControlMappings)
+                    foreach (var m in ControlMappings ?? new List<BindingSourceToDataGridMapping>())
                     {
                         if (m.Grid is OKGridBase)
                         {
