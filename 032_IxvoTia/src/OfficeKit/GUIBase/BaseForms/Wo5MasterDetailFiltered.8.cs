@@ -539,6 +539,14 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     Task<object> resetSL = Task.Run(() => { return PrepareRestoreSelection(Grid); });
 
                     resetCC.Wait();
+                    // All row lookups must finish before the current cell is moved, because moving
+                    // it can commit a pending edit and change the source index.
+                    resetSL.Wait();
+                    Task<int>[] rowLookups = resetSL.Result as Task<int>[];
+                    if (rowLookups != null)
+                    {
+                        Task.WaitAll(rowLookups);
+                    }
                     RestoreCurrentCell(Grid, resetCC.Result);
                     // Setting the current cell may select its row, so the selection is cleared
                     // after it and before the saved rows are applied.
