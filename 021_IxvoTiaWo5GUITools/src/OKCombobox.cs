@@ -258,7 +258,7 @@ namespace IxvoTia.Wo5.GUITools
 							gotoControl.Focus();
 						}
 						else {
-							GUIHelpers.GoToNextControlInTabOrder(gotoControl, true);
+							GUIHelpers.GoToNextControlInTabOrder(gotoControl, !e.Shift);
 						}
 						e.SuppressKeyPress = true;
 					}
