@@ -76,6 +76,20 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(new[] { 30m, 32.1m }, new[] { artikel["Netto"], artikel["Brutto"] }.Select(w => Math.Round(Convert.ToDecimal(w), 2)));
 		}
 
+		/// <summary>Sieben Ziffern eines EAN-8 ohne Prüfziffer: die Maske zeigt die Prüfziffer 0 (12345670; vorher, von links gewichtet, 8).</summary>
+		[Fact]
+		public void EAN8_Code_zeigt_seine_Pruefziffer()
+		{
+			string pruefziffer = null;
+			List<string> meldungen = Bedienen("ArtikelDiskret", "NeuVonTemplate+Einzelartikel", new object[0], maske => new Action[]
+			{
+				() => { Feld<Control>(maske, "Artikelnummer").Text = "E-8"; Feld<Control>(maske, "Bezeichnung").Text = "Etikett"; Feld<Control>(maske, "EANCode").Text = "1234567"; },
+				() => pruefziffer = Feld<Control>(maske, "EANCodePruefziffer").Text,
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			Assert.Equal("0", pruefziffer);
+		}
+
 		[Fact]
 		public void Ohne_Artikelnummer_meldet_die_Maske()
 		{
