@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace IxvoTia.Tests.Framework
@@ -35,6 +36,34 @@ namespace IxvoTia.Tests.Framework
 			for (int i = 0; i < 100 && !programm.Lauf.Meldungen().Contains(frage); i++)
 				Thread.Sleep(200);
 			Assert.Contains(frage, programm.Lauf.Meldungen());
+		}
+
+		/// <summary>
+		/// Schließt der Benutzer das Fenster, in dem die Kennwortabfrage wartet, bricht die Abfrage die Anmeldung ab
+		/// (LogonAbortException), statt weiter auf einen Knopf des entsorgten Steuerelements zu warten.
+		/// </summary>
+		[Fact]
+		public void Geschlossenes_Fenster_beendet_die_wartende_Kennwortabfrage()
+		{
+			Exception ergebnis = null;
+			var fensterThread = new Thread(() =>
+			{
+				using (var fenster = new Form())
+				{
+					var abfrage = new IxvoTia.OfficeKit.Logon.EnterPasswordControl { Dock = DockStyle.Fill };
+					fenster.Controls.Add(abfrage);
+					fenster.Show();
+					var schliessen = new System.Windows.Forms.Timer { Interval = 300 };
+					schliessen.Tick += (s, e) => { schliessen.Stop(); fenster.Close(); };
+					schliessen.Start();
+					try { abfrage.ShowDialog("Administrator", 1); }
+					catch (Exception ex) { ergebnis = ex; }
+				}
+			}) { IsBackground = true };
+			fensterThread.SetApartmentState(ApartmentState.STA);
+			fensterThread.Start();
+			Assert.True(fensterThread.Join(TimeSpan.FromSeconds(20)), "Die Kennwortabfrage wartet nach dem Schließen des Fensters weiter.");
+			Assert.IsType<IxvoTia.OfficeKit.Logon.LogonAbortException>(ergebnis);
 		}
 
 		/// <summary>
