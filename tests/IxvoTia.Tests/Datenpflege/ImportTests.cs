@@ -187,6 +187,18 @@ namespace IxvoTia.Tests.Datenpflege
 			Assert.Equal(new object[] { "Eva" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [VorName] IN ('Eva','Dora')").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
 		}
 
+		[Fact]
+		public void Zeile_ohne_Name_und_Firma_laesst_der_Import_aus()
+		{
+			// Zwei Felder der Zeile sind nicht zuweisbar: zwei Fragen, beide „Nein“; die zweite entfernt dieselbe Zeile noch einmal.
+			var meldungen = Importieren(new[] { "Name;Firma;Vorname", "Kern;;Jan", ";;Tom" },
+				"*\"Name\" -> \"NachName\":\"\"", "\"Firma\" -> \"Firma\":\"\"", "\"Vorname\" -> \"VorName\":\"\"");
+
+			Assert.Equal(3, meldungen.Count);
+			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen[2]);
+			Assert.Equal(new object[] { "Jan" }, Db.Tabelle(erst.MandantDb, "SELECT [VorName] FROM [TPerson] WHERE [VorName] IN ('Jan','Tom')").Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+		}
+
 
 		[Fact]
 		public void Zuordnung_mit_fehlender_Spalte_uebernimmt_die_moeglichen_Zuordnungen()
