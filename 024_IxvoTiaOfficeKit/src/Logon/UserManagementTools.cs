@@ -307,7 +307,8 @@ namespace IxvoTia.OfficeKit.Logon
 
 		/// <summary>
 		/// The integrity check is advisory. Every outcome except a service result of Error returns
-		/// true, including an unavailable service or an exception, which is only shown and logged.
+		/// true, including an unavailable service or an exception, which is only shown and logged;
+		/// only the shutdown the user chose in the check is passed on.
 		/// </summary>
 		internal static bool CheckLogonDb(string BenutzerDbCon)
 		{
@@ -332,6 +333,10 @@ namespace IxvoTia.OfficeKit.Logon
 			}
 			catch (Exception ex)
 			{
+				if (ex is ErrorHandler.ForceShutDownException)
+				{
+					throw;
+				}
 				System.Windows.Forms.MessageBox.Show("Die Integrität der Anmeldedatenbank konnte nicht überprüft werden.\r\n\r\nWenn Sie diese Meldung nur vereinzelt beim Start erhalten,\r\ndas Programm jedoch startet, können Sie dies ignorieren!\r\n\r\nTritt die Meldung täglich an einem der Rechner auf,\r\nsollten Sie dies bei unserem Support melden.", "Routineüberprüfung nicht möglich", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ErrorHandler.WriteMessageFileToLog("CheckDb-AnmeldeDb.err", ErrorHandler.GetDebugInfo(ex), 3, null);
 			}
@@ -362,6 +367,10 @@ namespace IxvoTia.OfficeKit.Logon
 			}
 			catch (Exception ex)
 			{
+				if (ex is ErrorHandler.ForceShutDownException)
+				{
+					throw;
+				}
 				System.Windows.Forms.MessageBox.Show("Die Integrität der Mandanten-Datenbank konnte nicht überprüft werden.\r\n\r\nWenn Sie diese Meldung nur vereinzelt beim Start erhalten,\r\ndas Programm jedoch startet, können Sie dies ignorieren!\r\n\r\nTritt die Meldung an einem der Rechner auf,\r\nsollten Sie dies bei unserem Support melden.", "Routineüberprüfung nicht möglich", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				ErrorHandler.WriteMessageFileToLog("CheckDb-MandantDb.err", ErrorHandler.GetDebugInfo(ex), 3, null);
 			}
