@@ -189,5 +189,22 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(("Muster GmbH", "OF_Muster", erst.MandantFreigabe, Path.GetFullPath(erst.Ordner)), (info.AnzeigeName, info.DbName, info.SharedFolder, info.DatenDirectory));
 			Assert.Equal(erst.MandantId, info.DataBaseID);
 		}
+
+		/// <summary>
+		/// Die Anschrift einer Person geht in den Vorgang: eine zehnstellige PLZ (TPerson nvarchar(10)) paßt in die Zeile von
+		/// TVorgang, wie die Masken sie laden (mit Schema); vorher hielt TVorgang nur 8 Zeichen.
+		/// </summary>
+		[Fact]
+		public void Vorgang_nimmt_die_zehnstellige_PLZ_einer_Person_auf()
+		{
+			DataTable person = new DataTable("TPerson"), vorgang = new DataTable("TVorgang");
+			using (var db = DbAccessHelpers.New("Test", erst.MandantDb, DataBaseTypes.SqlServer))
+			{
+				db.FillTable(person, "SELECT [PLZ] FROM [TPerson] WHERE 1=0", MissingSchemaAction.AddWithKey);
+				db.FillTable(vorgang, "SELECT [PLZ] FROM [TVorgang] WHERE 1=0", MissingSchemaAction.AddWithKey);
+			}
+			DataRow anschrift = person.Rows.Add("12345-6789");
+			Assert.Equal("12345-6789", vorgang.Rows.Add(anschrift["PLZ"])["PLZ"]);
+		}
 	}
 }
