@@ -196,6 +196,7 @@ namespace NetFwTypeLib
         // Returns:
         //     The enumerator that provides access to the firewall rules that are
         //     in effect.
+        void _VtblGap1_11();
         [DispId(7)]
         INetFwRules Rules { [return: MarshalAs(UnmanagedType.Interface)] [DispId(7)] get; }
 
@@ -212,6 +213,7 @@ namespace NetFwTypeLib
         //
         //   enable:
         //     **true** to enable the group; **false** to disable the group.
+        void _VtblGap2_1();
         [DispId(9)]
         void EnableRuleGroup([In] int profileTypesBitmask, [In][MarshalAs(UnmanagedType.BStr)] string group, [In] bool enable);
     }
