@@ -66,6 +66,42 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal("OF_Muster", BenutzerDbFacade.GetInfoFor(mandanten.Tables["TDataBase"].Rows.Cast<DataRow>().Single(), petra, erst.FirmenSchluessel).DbName);
 		}
 
+		[Fact]
+		public void Administrator_unter_mehreren_markierten_Benutzern_wird_nicht_geloescht()
+		{
+			RightFlagDictionary rechte;
+			using (var db = DbAccessHelpers.New("Test", erst.BenutzerDb, DataBaseTypes.SqlServer))
+			{
+				int hans = db.InsertData("TBenutzer", new[] { "VorName", "NachName", "Geloescht" }, new object[] { "Hans", "Muster", false }, true, false);
+				db.InsertData("TAuthentifizierung", new[] { "NickName", "BenutzerID", "Visible" }, new object[] { "Hans", hans, -1 });
+				rechte = UserAccessRights.FillRightsDictionary(db, 1, 1, 1);
+			}
+			// Alle Benutzer markiert, aktuelle Zeile ist Hans: „Löschen“ weist ab, statt nach dem Löschen (auch des Administrators) zu fragen.
+			Form verwaltung = null;
+			var meldungen = new List<string>();
+			object Feld(string feld)
+			{
+				for (Type typ = verwaltung.GetType(); ; typ = typ.BaseType)
+					if (typ.GetField(feld, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) is FieldInfo f)
+						return f.GetValue(verwaltung);
+			}
+			DataGridView Liste() => (DataGridView)Feld("DGVBenutzer");
+			Oeffnen(Angemeldet("Administrator", rechte), f => verwaltung = f, new Queue<KeyValuePair<Func<bool>, Action>>(new[]
+			{
+				new KeyValuePair<Func<bool>, Action>(() => verwaltung != null && verwaltung.Visible && (bool)verwaltung.GetType().GetProperty("InitFinished", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(verwaltung)
+					&& Liste().RowCount > 1, () =>
+				{
+					var hans = Liste().Rows.Cast<DataGridViewRow>().First(r => Convert.ToInt32(((DataRowView)r.DataBoundItem).Row["BenutzerID"]) != 1);
+					Liste().CurrentCell = hans.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+					Liste().SelectAll();
+					((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonCommand)Feld("CmdDelete")).PerformExecute();
+				}),
+				new KeyValuePair<Func<bool>, Action>(() => meldungen.Count == 1, () => verwaltung.Close()),
+			}), meldungen);
+			Assert.Equal(new[] { "Der Administrator kann nicht gelöscht werden!" }, meldungen);
+			Assert.Single(Db.Tabelle(erst.BenutzerDb, "SELECT AuthentifizierungID FROM TAuthentifizierung WHERE BenutzerID = 1").Rows);
+		}
+
 		/// <summary>Der angemeldete Benutzer, wie UserManagement.SetPrincipal ihn baut: mit seinen Rechten aus der Benutzerdatenbank.</summary>
 		private System.Security.Principal.IPrincipal Angemeldet(string name, RightFlagDictionary rechte)
 		{
@@ -120,10 +156,18 @@ namespace IxvoTia.Tests.Framework
 				// Beim Schließen speichert sie, was ihre Liste noch als geändert hält (nach dem Refresh des Speicherns nichts).
 				new KeyValuePair<Func<bool>, Action>(() => true, () => verwaltung.Close()),
 			});
-			return Oberflaeche(benutzer, () =>
+			Oeffnen(benutzer, f => verwaltung = f, schritte, meldungen);
+			return meldungen;
+		}
+
+		/// <summary>Öffnet BenutzerVerwaltung wie FirstStartTools.CallAnyPlugin und führt dabei die Schritte aus (Meldungen in meldungen).</summary>
+		private void Oeffnen(System.Security.Principal.IPrincipal benutzer, Action<Form> geoeffnet, Queue<KeyValuePair<Func<bool>, Action>> schritte, List<string> meldungen)
+		{
+			Oberflaeche(benutzer, () =>
 			{
-				verwaltung = (Form)Activator.CreateInstance(typeof(IxvoTia.WinOfficePro5.DataBase.BenutzerVerwaltung), DataBaseTypes.SqlServer, erst.BenutzerDb, "Muster GmbH", 1,
+				var verwaltung = (Form)Activator.CreateInstance(typeof(IxvoTia.WinOfficePro5.DataBase.BenutzerVerwaltung), DataBaseTypes.SqlServer, erst.BenutzerDb, "Muster GmbH", 1,
 					new byte[0], erst.FirmenSchluessel, IxvoTia.OfficeKit.Logon.MainLicense.CreateTestLicense("OF"));
+				geoeffnet(verwaltung);
 				var init = (IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.PluginInitInfo)typeof(IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.PluginInitInfo)
 					.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic).Single(c => c.GetParameters().Length == 4)
 					.Invoke(new object[] { "KIT", "BenutzerVerwaltung", "Allgemein+Benutzer", null });
