@@ -39,10 +39,11 @@ namespace IxvoTia.WinOfficePro5.DataBase.NetworkHelper
 				// Backslashes are doubled before quotes are escaped, so the backslash added before
 				// a quote is not doubled again. For example, a\b'c becomes a\\b\'c.
 				var escapedName = name?.Replace("\\", "\\\\").Replace("'", "\\'");
-				ManagementObject mo = new ManagementObject(new ManagementClass($"Win32_Share").Path?.ToString() + $".Name='{escapedName}'");
-				// Here access must not be null. A null access throws, and the exception is wrapped
-				// below.
-				mo.InvokeMethod("SetShareInfo", new object[] { null, null, access.sd });
+				using (ManagementClass managementClass = new ManagementClass($"Win32_Share"))
+				using (ManagementObject mo = new ManagementObject(managementClass.Path?.ToString() + $".Name='{escapedName}'"))
+					// Here access must not be null. A null access throws, and the exception is wrapped
+					// below.
+					mo.InvokeMethod("SetShareInfo", new object[] { null, null, access.sd });
 			}
 			catch (Exception exc)
 			{
