@@ -178,25 +178,17 @@ namespace IxvoTia.OfficeKit.DataBase {
                     ChildTableHelper.NeedsReversedRelation.Add(NeedsReversedRelation);
                     ChildTableHelper.ParentRelationNames.Add(ParentTableDefinition.ChildRelationNames[i]);
                   });
-              if(ChildTableHelper.Children.Count > 0 || ChildTableHelper == ParentTableHelper) {
-                // This link closes a loop only when a path already leads from the child down to
-                // the parent, so the check runs when the child has children or is the parent.
-                if(ChildTableHelper == ParentTableHelper || ChildTableHelper.IsAncestorOf(ParentTableHelper)) {
-                  throw (new Exception("Recursive DataSet Relations!"));
-                } else {
-                  // With allChoices set, the child of a OneToOne relation is flagged as a choice
-                  // table.
-                  if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
-                    ChildTableHelper.isChoice = true;
-                  }
-                  createTreeConnection();
-                }
-              } else {
-                if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
-                  ChildTableHelper.isChoice = true;
-                }
-                createTreeConnection();
+              // This link closes a loop when the child is the parent, or when a path already leads
+              // from the child down to the parent, which needs the child to have children.
+              if(ChildTableHelper == ParentTableHelper || (ChildTableHelper.Children.Count > 0 && ChildTableHelper.IsAncestorOf(ParentTableHelper))) {
+                throw (new Exception("Recursive DataSet Relations!"));
               }
+              // With allChoices set, the child of a OneToOne relation is flagged as a choice
+              // table.
+              if((ParentTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice) && allChoices) {
+                ChildTableHelper.isChoice = true;
+              }
+              createTreeConnection();
             }
             ParentTableHelper = ParentTableHelper.Next;
           }

@@ -138,45 +138,35 @@ namespace IxvoTia.OfficeKit.Build
 		/// <param name="assembly">Assembly, die Referenzen zur hier referenzierten Version der <c>OF.Versions</c> hat.</param>
 		public static bool BelongsToSameVersion(Assembly assembly)
 		{
-			// The first lookup holds the lock only for the read; the lock and the second lookup keep two
-			// threads from adding the same key, which would throw in Add.
-			if (!TryGetCached(assembly, out bool isok))
+			// Lookup and insert run under one lock, so two threads cannot add the same key, which
+			// would throw in Add.
+			bool isok;
+			lock (Cache)
 			{
-				lock (Cache)
+				if (!Cache.TryGetValue(assembly, out isok))
 				{
-					if (!Cache.TryGetValue(assembly, out isok))
+					AssemblyName versionAssemblyName = typeof(BuildVersion).Assembly.GetName();
+
+					var reference = assembly.GetReferencedAssemblies();
+					// An assembly that does not reference this assembly at all counts as
+					// compatible.
+					isok = true;
+					foreach (AssemblyName assemblyName in reference)
 					{
-						AssemblyName versionAssemblyName = typeof(BuildVersion).Assembly.GetName();
-
-						var reference = assembly.GetReferencedAssemblies();
-						// An assembly that does not reference this assembly at all counts as
-						// compatible.
-						isok = true;
-						foreach (AssemblyName assemblyName in reference)
+						if (assemblyName.Name == versionAssemblyName.Name)
 						{
-							if (assemblyName.Name == versionAssemblyName.Name)
-							{
-								// The full name compares version, culture and public key token,
-								// not just the name.
-								isok = assemblyName.FullName == versionAssemblyName.FullName;
-								break;
-							}
+							// The full name compares version, culture and public key token,
+							// not just the name.
+							isok = assemblyName.FullName == versionAssemblyName.FullName;
+							break;
 						}
-
-						Cache.Add(assembly, isok);
 					}
+
+					Cache.Add(assembly, isok);
 				}
 			}
 
 			return isok;
-		}
-
-		private static bool TryGetCached(Assembly assembly, out bool isok)
-		{
-			lock (Cache)
-			{
-				return Cache.TryGetValue(assembly, out isok);
-			}
 		}
 
 		public static void EnsureSameVersion(Assembly assembly)

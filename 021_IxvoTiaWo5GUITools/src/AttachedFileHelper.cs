@@ -48,25 +48,22 @@ namespace IxvoTia.Wo5.GUITools
 				return null;
 			}
 
-			if (Directory<OFUser>.Exists(_path_VerknuepfteDateien_Root))
+			// Matching only on the "*_" plus ID suffix finds the contact's folder even after
+			// the company or last name changed, e.g. "Old_Name_00004711".
+			var _fileNames = Directory<OFUser>.GetDirectories(_path_VerknuepfteDateien_Root, "*_" + _pattern);
+			// When more than one folder matches, the first one returned is used.
+			if (_fileNames.Length > 0) _path_VerknuepfteDateien_Detail_1M = _fileNames[0];
+			else
 			{
-				// Matching only on the "*_" plus ID suffix finds the contact's folder even after
-				// the company or last name changed, e.g. "Old_Name_00004711".
-				var _fileNames = Directory<OFUser>.GetDirectories(_path_VerknuepfteDateien_Root, "*_" + _pattern);
-				// When more than one folder matches, the first one returned is used.
-				if (_fileNames.Length > 0) _path_VerknuepfteDateien_Detail_1M = _fileNames[0];
-				else
-				{
-					// A new folder is named company, last name and padded ID joined with
-					// underscores, e.g. "Acme_Smith_00004711".
-					var _detailName = OfficeKitHelpers.ConcatStrings(new[] { Firma, Nachname, _pattern }, "_");
+				// A new folder is named company, last name and padded ID joined with
+				// underscores, e.g. "Acme_Smith_00004711".
+				var _detailName = OfficeKitHelpers.ConcatStrings(new[] { Firma, Nachname, _pattern }, "_");
 
-					// Characters not allowed in a path are turned into spaces, and all spaces then
-					// into underscores.
-					_path_VerknuepfteDateien_Detail_1M = Path.Combine(
-						_path_VerknuepfteDateien_Root,
-						OfficeKitHelpers.CleanPathName(_detailName, ' ').Replace(" ", "_"));
-				}
+				// Characters not allowed in a path are turned into spaces, and all spaces then
+				// into underscores.
+				_path_VerknuepfteDateien_Detail_1M = Path.Combine(
+					_path_VerknuepfteDateien_Root,
+					OfficeKitHelpers.CleanPathName(_detailName, ' ').Replace(" ", "_"));
 			}
 			// If the root could not be created, null is returned above with an error set; an
 			// empty path here is skipped by the check inside.

@@ -563,14 +563,7 @@ namespace IxvoTia.Wo5.GUITools
 					if (!this._UsesSpecialDeleteHandling) {
 						return this.Items.IndexOf(this.SuspendedItem);
 					} else {
-						var suspendedView = this.SuspendedItem as DataRowView;
-						if (suspendedView == null) { return -1; }
-						foreach (DataRowView suspendedView2 in ((OKBindingSource)this.DataSource)) {
-							if (object.ReferenceEquals(suspendedView.Row, suspendedView2.Row)) {
-								return ((OKBindingSource)this.DataSource).IndexOf(suspendedView2);
-							}
-						}
-						return -1;
+						return this.IndexInDataSource(this.SuspendedItem as DataRowView);
 					}
 				}
 				if (this._UsesSpecialDeleteHandling)
@@ -579,15 +572,7 @@ namespace IxvoTia.Wo5.GUITools
 					// -1 means nothing is selected, or the selected row is not found in the
 					// caller's list.
 					if (index == -1 ) { return -1; }
-					var rowView = this.Items[index] as DataRowView;
-					if (rowView == null) { return -1; }
-					foreach (DataRowView rowView2 in ((OKBindingSource)this.DataSource) )					{
-						if (object.ReferenceEquals(rowView.Row, rowView2.Row))
-						{
-							return ((OKBindingSource)this.DataSource).IndexOf(rowView2);
-						}
-					}
-					return -1;
+					return this.IndexInDataSource(this.Items[index] as DataRowView);
 				}
 				return base.SelectedIndex;
 			}
@@ -619,6 +604,22 @@ namespace IxvoTia.Wo5.GUITools
 					base.SelectedIndex = value;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Index of the row of rowView in the caller's list, or -1 for no row or a row not found there.
+		/// </summary>
+		private int IndexInDataSource(DataRowView rowView)
+		{
+			if (rowView == null) { return -1; }
+			foreach (DataRowView rowView2 in ((OKBindingSource)this.DataSource) )
+			{
+				if (object.ReferenceEquals(rowView.Row, rowView2.Row))
+				{
+					return ((OKBindingSource)this.DataSource).IndexOf(rowView2);
+				}
+			}
+			return -1;
 		}
 
 		/// <summary>

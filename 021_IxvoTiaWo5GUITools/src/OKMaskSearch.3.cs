@@ -314,33 +314,7 @@ namespace IxvoTia.Wo5.GUITools
                             // runs.
                             int move_up = this._Anrede.Top - this._Kundennummer.Top;
                             this.stammdatenEigenShift = move_up;
-
-                            this.AnredeTitelLbl.Top -= move_up;
-                            this._Anrede.Top -= move_up;
-                            this._Titel.Top -= move_up;
-
-                            this.VornameLbl.Top -= move_up;
-                            this._Vorname.Top -= move_up;
-
-                            this.NachnameLbl.Top -= move_up;
-                            this._Nachname.Top -= move_up;
-
-                            this.FirmaLbl.Top -= move_up;
-                            this._Firma.Top -= move_up;
-
-                            this.Zusatz1Lbl.Top -= move_up;
-                            this._Zusatz1.Top -= move_up;
-
-                            this.Zusatz2Lbl.Top -= move_up;
-                            this._Zusatz2.Top -= move_up;
-
-                            this.StrasseLbl.Top -= move_up;
-                            this._Strasse.Top -= move_up;
-
-                            this.LandPLZOrtLbl.Top -= move_up;
-                            this._Land.Top -= move_up;
-                            this._PLZ.Top -= move_up;
-                            this._Ort.Top -= move_up;
+                            this.MoveStammdatenEigenRows(-move_up);
 
                             // Placed at the very top, without the search offset used by the other
                             // views.

@@ -438,7 +438,6 @@ namespace IxvoTia.Wo5.Buchhaltung
                                 {
                                     if (WorkingDataSet_RefreshService is not null)
                                     {
-                                        res = false;
                                         res = WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet);
 
                                         if (SortHelper is not null)

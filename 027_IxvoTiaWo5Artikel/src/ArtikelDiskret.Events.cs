@@ -209,9 +209,7 @@ namespace IxvoTia.Wo5.Artikel
             int lfRow = DGVKalkulation.Rows.GetFirstRow(DataGridViewElementStates.Visible); // -1 = keine gefunden.
             while (lfRow > -1)
             {
-                DataGridViewRow Row = DGVKalkulation.Rows.SharedRow(lfRow);
-                if (Row.Index == -1)
-                    Row = DGVKalkulation.Rows[lfRow];
+                DataGridViewRow Row = DGVKalkulation.Rows[lfRow];
                 object objNetto = Row.Cells[NettoColumn.Index].Value;
                 object objBrutto = Row.Cells[BruttoColumn.Index].Value;
                 // The percentage cell is unboxed as a double before being converted to decimal, so
@@ -339,9 +337,7 @@ namespace IxvoTia.Wo5.Artikel
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                DataGridViewRow Row = DGVKalkulation.Rows.SharedRow(RowIndex);
-                if (Row.Index == -1)
-                    Row = DGVKalkulation.Rows[RowIndex];
+                DataGridViewRow Row = DGVKalkulation.Rows[RowIndex];
                 // Each group price is the base price times the row's factor, e.g. base 10.00 * 1.5
                 // = 15.00 for both the net and the gross column.
                 decimal Faktor = Convert.ToDecimal(Row.Cells[ProzentVonEKColumn.Index].Value);

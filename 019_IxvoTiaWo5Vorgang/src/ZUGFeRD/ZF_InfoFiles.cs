@@ -32,15 +32,9 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                     string name = Path.GetFileName(s);
                     _files.Add(name,null);
 
-                    // The bare file name is lowercased here and compared to the lowercased known
-                    // names; anything else lands in _other.
-                    string test = name.ToLower();
-                    if (
-                        test != cDaten &&
-                        test != cHtml &&
-                        test != cPdf &&
-                        test != cInfo &&
-                        test != cRechnung.ToLower())
+                    // The bare file name is compared to the known names ignoring case; anything else
+                    // lands in _other.
+                    if (!Array.Exists(_keys, key => string.Equals(key, name, StringComparison.OrdinalIgnoreCase)))
                     {
                         _other.Add(s);
                     }

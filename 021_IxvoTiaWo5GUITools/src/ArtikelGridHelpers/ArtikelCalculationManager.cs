@@ -3976,9 +3976,6 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       int rownum = page * RowsPerPage;
       int Every_n_loop = 8;
 
-      // A separate copy, so per-document rounding overrides do not change the caller's settings.
-      Settings GlobalSettingsCopy = GlobalSettings.GetIndependenCopy();
-
       foreach (DataRow row in AktTable.Select())
       {
         count++;
@@ -4002,7 +3999,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                   Math.Floor(timetillFinish.TotalMinutes), timetillFinish.Seconds), KitMessageType.Information);
           }
 
-          GlobalSettingsCopy = GlobalSettings.GetIndependenCopy();
+          // A separate copy per document, so its rounding overrides change neither the caller's
+          // settings nor the next document's.
+          Settings GlobalSettingsCopy = GlobalSettings.GetIndependenCopy();
           InitRoundingSettings(GlobalSettingsCopy, row, false);
 
           var red_percent = GetReducingPercentage(row, RelationZuschlagAbzug);

@@ -56,7 +56,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
                 conn.ConnectionString = ConnStr;
                 // Open attempts repeat for as long as the user chooses Retry; the loop only ends
                 // with the connection open, a return of null, or a rethrown error.
-                for (int i = 0; conn.State != ConnectionState.Open; i++)
+                while (conn.State != ConnectionState.Open)
                 {
                     try
                     {

@@ -654,8 +654,16 @@ namespace IxvoTia.OfficeKit.Helpers
                     // The extra 100 ms makes the timer fire after ShowTime. DoRecording then sees
                     // the show time as passed and tries to create the instance.
                     var T = (int)ShowTime.Subtract(DateTime.Now).TotalMilliseconds + 100;
-                    t = new System.Threading.Timer(o => { try { HandleFeedbackStartError(o); } catch(Exception) { } }, 0, T, -1);
+                    t = new System.Threading.Timer(HandleFeedbackStartErrorQuietly, 0, T, -1);
                 }
+            }
+
+            /// <summary>
+            /// Timer callback: HandleFeedbackStartError, whose errors must not end the timer thread.
+            /// </summary>
+            private void HandleFeedbackStartErrorQuietly(object context)
+            {
+                try { HandleFeedbackStartError(context); } catch(Exception) { }
             }
 
             /// <summary>
@@ -695,7 +703,7 @@ namespace IxvoTia.OfficeKit.Helpers
 
                         if(Retry)
                         {
-                            t = new System.Threading.Timer(o => { try { HandleFeedbackStartError(o); } catch(Exception) { } }, Retries + 1, 250, -1);
+                            t = new System.Threading.Timer(HandleFeedbackStartErrorQuietly, Retries + 1, 250, -1);
                         }
                     }
                 }

@@ -839,7 +839,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades
                     // For a path with a trailing separator, GetFileName returns an empty string,
                     // so the trailing separators are trimmed first; e.g. "\\\\srv\\M1\\" gives
                     // "M1", and "\\\\srv\\M1" gives "M1".
-                    var share = restored.SharedFolder.EndsWith("\\") || restored.SharedFolder.EndsWith("/") ? Path.GetFileName(restored.SharedFolder.TrimEnd('\\', '/')) : Path.GetFileName(restored.SharedFolder);
+                    var share = Path.GetFileName(restored.SharedFolder.TrimEnd('\\', '/'));
                     return new ContextAwareJob("Mandanten-Dateifreigabe erzeugen", restored, () =>
                     {
                         var currentShare = UserRequestHandlers.CreateMandantShare<DbDataRights, MandantShareRights>(true, path, share, UndoActions);

@@ -79,13 +79,7 @@ namespace IxvoTia.Tests.Framework
 			// Alle Benutzer markiert, aktuelle Zeile ist Hans: „Löschen“ weist ab, statt nach dem Löschen (auch des Administrators) zu fragen.
 			Form verwaltung = null;
 			var meldungen = new List<string>();
-			object Feld(string feld)
-			{
-				for (Type typ = verwaltung.GetType(); ; typ = typ.BaseType)
-					if (typ.GetField(feld, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) is FieldInfo f)
-						return f.GetValue(verwaltung);
-			}
-			DataGridView Liste() => (DataGridView)Feld("DGVBenutzer");
+			DataGridView Liste() => (DataGridView)ImPlugin.Feld(verwaltung, "DGVBenutzer");
 			Oeffnen(Angemeldet("Administrator", rechte), f => verwaltung = f, new Queue<KeyValuePair<Func<bool>, Action>>(new[]
 			{
 				new KeyValuePair<Func<bool>, Action>(() => verwaltung != null && verwaltung.Visible && (bool)verwaltung.GetType().GetProperty("InitFinished", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(verwaltung)
@@ -94,7 +88,7 @@ namespace IxvoTia.Tests.Framework
 					var hans = Liste().Rows.Cast<DataGridViewRow>().First(r => Convert.ToInt32(((DataRowView)r.DataBoundItem).Row["BenutzerID"]) != 1);
 					Liste().CurrentCell = hans.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
 					Liste().SelectAll();
-					((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonCommand)Feld("CmdDelete")).PerformExecute();
+					((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonCommand)ImPlugin.Feld(verwaltung, "CmdDelete")).PerformExecute();
 				}),
 				new KeyValuePair<Func<bool>, Action>(() => meldungen.Count == 1, () => verwaltung.Close()),
 			}), meldungen);

@@ -391,18 +391,12 @@ namespace IxvoTia.Wo5.Email
                 {
                     feedback.Doing("Email: Verbindung aufbauen...");
 
-                    // This path connects through ConnectAndAuthenticateAsync, so OAuth2 settings
-                    // are handled here as well.
+                    // This path connects and logs on through ConnectAndAuthenticateAsync, so OAuth2
+                    // settings are handled here as well.
                     var connected = await client.ConnectAndAuthenticateAsync(feedback, smtp, throwExceptions);
                     if (!connected.Item1)
                     {
                         return false;
-                    }
-
-                    feedback.Doing("Email: anmelden...");
-                    if (smtp.SmtpPassword != null && !client.IsAuthenticated) // <= Sonderfall: Server stellt keine Authentifizierung bereit.
-                    {
-                        client.Authenticate(smtp.SmtpUser, GetPWD(smtp.SmtpPassword));
                     }
 
                     feedback.Doing("Email: Nachricht erzeugen...");

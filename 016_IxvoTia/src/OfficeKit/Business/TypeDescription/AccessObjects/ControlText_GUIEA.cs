@@ -53,23 +53,11 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
         public Component Owner {
             get { return _Owner; }
             set {
-                // The event source is re-targeted when an owner is first set, cleared, or replaced
-                // by another one, of another type or of the same type.
+                // The event source is re-targeted whenever the owner changes: when it is first set,
+                // cleared, or replaced by another one of any type.
                 if (_Owner != value) {
-                    Component old = _Owner;
-                    if (_Owner == null || value == null) {
-                        RefreshEventSource(old, value);
-                        _Owner = value;
-                        return;
-                    }
-                    if (_Owner.GetType() != value.GetType()) {
-                        RefreshEventSource(old, value);
-                        _Owner = value;
-                    }
-                    else {
-                        RefreshEventSource(old, value);
-                        _Owner = value;
-                    }
+                    RefreshEventSource(_Owner, value);
+                    _Owner = value;
                 }
             }
         }

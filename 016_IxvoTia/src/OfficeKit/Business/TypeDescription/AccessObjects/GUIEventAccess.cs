@@ -114,27 +114,11 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
             set
             {
                 // RefreshEventSource runs before _Owner is replaced, because it needs the old
-                // owner to disconnect. A change to or from null, or to a different type, rewires
-                // the event. Switching to another owner of the same type rewires it as well.
+                // owner to disconnect. Every change of the owner rewires the event: to or from
+                // null, to a different type, or to another owner of the same type.
                 if (_Owner != value)
                 {
-                    Component OldOwner = _Owner;
-                    if (_Owner != null && value != null)
-                    {
-                        if (_Owner.GetType () != value.GetType ())
-                        {
-                            RefreshEventSource(OldOwner, value);
-                            _Owner = value;
-                            return;
-                        }
-                    }
-                    else
-                    {
-                        RefreshEventSource(OldOwner, value);
-                        _Owner = value;
-                        return;
-                    }
-                    RefreshEventSource(OldOwner, value);
+                    RefreshEventSource(_Owner, value);
                     _Owner = value;
                 }
             }
