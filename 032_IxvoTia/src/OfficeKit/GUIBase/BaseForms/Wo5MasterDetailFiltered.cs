@@ -351,7 +351,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 				try
 				{
 					detailBindingSource.DataMember = dataMember;
-					detailBindingSource.DataSource = dataSet;
+					detailBindingSource.DataSource = localDataSet;
 					okDetailGrid.DataSource = detailBindingSource;
 				}
 				finally
