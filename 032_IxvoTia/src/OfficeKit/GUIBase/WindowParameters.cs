@@ -229,7 +229,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 			if (RemotingServices.IsTransparentProxy(Owner)) {
 				if (Params.Length > 0) {
 					foreach (var Param in Params) {
-						// A null entry in Params throws NullReferenceException here.
+						// A null entry in Params carries no type and is forwarded unchecked.
+						if (Param == null) continue;
 						Type Tp = Param.GetType();
 						// Strings, enums and structs such as Point are not primitive, so they pass
 						// only if their exact type is exported by one of the two assemblies.
@@ -238,8 +239,9 @@ namespace IxvoTia.OfficeKit.GUIBase {
 							// locked, so two threads can both build it; whichever is assigned last
 							// is kept.
 							if (Types == null) {
-								Types = new List<Type>(typeof(WindowParameters).Assembly.GetExportedTypes());
-								Types.AddRange(typeof(IPlugin).Assembly.GetExportedTypes());
+								var AllTypes = new List<Type>(typeof(WindowParameters).Assembly.GetExportedTypes());
+								AllTypes.AddRange(typeof(IPlugin).Assembly.GetExportedTypes());
+								Types = AllTypes;
 							}
 							// Matches exact types only, so a subclass of an exported type is
 							// rejected.
