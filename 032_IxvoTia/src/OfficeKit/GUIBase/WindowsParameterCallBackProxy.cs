@@ -43,9 +43,10 @@ namespace IxvoTia.OfficeKit.GUIBase {
 				// A remote owner that has already gone throws RemotingException. That exception is
 				// ignored so the local subscriber is still removed.
 				try {
-					// The forwarder is removed from the owner even while other local subscribers
-					// remain. They receive nothing until the next add registers it again.
-					Owner.AfterShown -= OnAfterShown;
+					// The forwarder is removed from the owner only when no other local subscribers
+					// remain.
+					if (_AfterShown - value == null)
+						Owner.AfterShown -= OnAfterShown;
 				} catch (System.Runtime.Remoting.RemotingException) { } finally {
 					_AfterShown -= value;
 				}
@@ -65,7 +66,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 			}
 			remove {
 				try {
-					Owner.BeforeClosing -= OnBeforeClosing;
+					if (_BeforeClosing - value == null)
+						Owner.BeforeClosing -= OnBeforeClosing;
 				} catch (System.Runtime.Remoting.RemotingException) { } finally {
 					_BeforeClosing -= value;
 				}
@@ -82,10 +84,14 @@ namespace IxvoTia.OfficeKit.GUIBase {
 				Owner.VisibleChange += OnVisibleChange;
 			}
 			remove {
-				// Unlike AfterShown, a RemotingException here is not caught, and the local
-				// subscriber stays registered.
-				Owner.VisibleChange -= OnVisibleChange;
-				_VisibleChange -= value;
+				// As with AfterShown, a RemotingException here is ignored so the local
+				// subscriber is still removed.
+				try {
+					if (_VisibleChange - value == null)
+						Owner.VisibleChange -= OnVisibleChange;
+				} catch (System.Runtime.Remoting.RemotingException) { } finally {
+					_VisibleChange -= value;
+				}
 			}
 		}
 
@@ -125,7 +131,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 				Owner.LocationChange += OnLocationChange;
 			}
 			remove {
-				Owner.LocationChange -= OnLocationChange;
+				if (_LocationChange - value == null)
+					Owner.LocationChange -= OnLocationChange;
 				_LocationChange -= value;
 			}
 		}
@@ -141,7 +148,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 				Owner.SizeChange += OnSizeChange;
 			}
 			remove {
-				Owner.SizeChange -= OnSizeChange;
+				if (_SizeChange - value == null)
+					Owner.SizeChange -= OnSizeChange;
 				_SizeChange -= value;
 			}
 		}
@@ -155,7 +163,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 			}
 			remove {
 				try {
-					Owner.MaximizingView -= OnMaximizingView;
+					if (_MaximizingView - value == null)
+						Owner.MaximizingView -= OnMaximizingView;
 				} catch (System.Runtime.Remoting.RemotingException) { } finally {
 					_MaximizingView -= value;
 				}
@@ -170,7 +179,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 			}
 			remove {
 				try {
-					Owner.MinimizingView -= OnMinimizingView;
+					if (_MinimizingView - value == null)
+						Owner.MinimizingView -= OnMinimizingView;
 				} catch (System.Runtime.Remoting.RemotingException) { } finally {
 					_MinimizingView -= value;
 				}
@@ -185,7 +195,8 @@ namespace IxvoTia.OfficeKit.GUIBase {
 			}
 			remove {
 				try {
-					Owner.NormalizingView -= OnNormalizingView;
+					if (_NormalizingView - value == null)
+						Owner.NormalizingView -= OnNormalizingView;
 				} catch (System.Runtime.Remoting.RemotingException) { } finally {
 					_NormalizingView -= value;
 				}
