@@ -83,7 +83,7 @@ namespace IxvoTia.OfficeKit.Helpers
                 this.thread = new Thread(p => Application.Run(this));
                 this.thread.Start();
             }
-            else if (Handle == IntPtr.Zero)
+            else if (Handle != IntPtr.Zero)
             {
                 this.thread = thread;
                 ShowInvoke();
@@ -419,16 +419,18 @@ namespace IxvoTia.OfficeKit.Helpers
         private int MainProgressMode = -2;
         private int SubProgressMode = -2;
 
-        private delegate void PromilleSetInvoker(int value, ProgressBar PB, ref int Mode);
         private void PromilleSet(int value, ProgressBar PB, ref int Mode)
         {
             lock (SyncLock)
             {
                 if (InvokeRequired)
                 {
-                    // Queued to the UI thread. The ref argument is passed by value through
-                    // BeginInvoke.
-                    BeginInvoke(new PromilleSetInvoker(PromilleSet), value, PB, Mode);
+                    // Queued to the UI thread. The mode field that belongs to the bar is passed by
+                    // reference there.
+                    if (PB == MainprogressBar)
+                        BeginInvoke(new MethodInvoker(() => PromilleSet(value, PB, ref MainProgressMode)));
+                    else
+                        BeginInvoke(new MethodInvoker(() => PromilleSet(value, PB, ref SubProgressMode)));
                     return;
                 }
                 switch (value)
@@ -447,10 +449,10 @@ namespace IxvoTia.OfficeKit.Helpers
                         if (PB.Style != ProgressBarStyle.Continuous)
                         {
                             PB.Style = ProgressBarStyle.Continuous;
-                            PB.Step = Math.Abs(SubProgressBar.Step);
+                            PB.Step = Math.Abs(PB.Step);
                             PB.RightToLeftLayout = false;
                         }
-                        PB.Value = value; break;
+                        PB.Value = value; Mode = value; break;
                 }
                 // Every progress update also acts as a heartbeat for the stepped modes.
                 Trigger();
