@@ -138,17 +138,20 @@ namespace IxvoTia.OfficeKit
 
             public bool SetHistory(WrappedWindowHistory History)
             {
-                return System.Threading.ThreadPool.QueueUserWorkItem((a)=>
+                lock (this.Service)
                 {
-                    this.Service.SetHistory(History);
-                });
+                    return this.Service.SetHistory(History);
+                }
             }
 
             public bool StoreHistory()
             {
                 return System.Threading.ThreadPool.QueueUserWorkItem((a) =>
                 {
-                    this.Service.StoreHistory();
+                    lock (this.Service)
+                    {
+                        this.Service.StoreHistory();
+                    }
                 });
             }
 
