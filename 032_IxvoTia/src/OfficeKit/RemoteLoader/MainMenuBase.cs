@@ -297,7 +297,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader {
                 _MenuPluginClick?.Invoke(this, new PluginIdEventArgs(PluginId));
             } finally {
                 ModalPluginOpened = false;
-                if (!IsDisposed && Disposing && !Visible) {
+                if (!IsDisposed && !Disposing && !Visible) {
                     Visible = true;
                 }
             }
