@@ -1236,15 +1236,15 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 Feedback.SendMessage(string.Format("alte {0}-Daten säubern", Key), KitMessageType.Status | KitMessageType.Detail);
             }
 
-            UnregisterDataSet(Key, oldData);
-
             // Returning the same data instance means nothing is registered again, and the key
-            // counts as loaded only when DataSetOnDemand is set. The previous registration was
-            // already removed by UnregisterDataSet, so the filter infos for that data are gone.
+            // counts as loaded only when DataSetOnDemand is set. The previous registration is
+            // kept in that case, together with the filter infos for that data.
             if (e.Data == oldData)
             {
                 return (e.DataSetOnDemand);
             }
+
+            UnregisterDataSet(Key, oldData);
 
             if (Feedback != null)
             {
@@ -1304,7 +1304,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                     {
                         foreach (string name in fdt.GetAvailableFilterNames())
                         {
-                            mapping.Add(name, fdt);
+                            if (!mapping.ContainsKey(name)) { mapping.Add(name, fdt); }
                         }
                     }
                     foreach (KeyValuePair<string, SqlConditionObject> kvp in e.RequiredFilters)
@@ -1324,10 +1324,9 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 }
             }
 
-            // Filter services line up with tables by index. Tables without context menus append
-            // null, which shifts any later loaded service to a different index. Example: with two
-            // loaded services and table 0 having no menu, index 0 is overwritten in meaning while
-            // null is appended at index 2.
+            // Filter services line up with tables by index. Tables without context menus get
+            // null at their own index; the loaded services move on to the following tables, as
+            // SaveOnExit stores only the services of tables that have one.
             for (int i = 0; i < e.Data.Tables.Count; i++)
             {
                 DataTable Table = e.Data.Tables[i];
@@ -1350,7 +1349,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 }
                 else
                 {
-                    FilterServices.Add(null);
+                    FilterServices.Insert(i, null);
                 }
 
                 DataColumn ChangesColumn = null;
@@ -2289,21 +2288,21 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 if (FilterInfos != null)
                 {
                     // Binding is suspended while the info removes its columns, so bound controls
-                    // do not react to each column change. Every info is expected to have a binding
-                    // source here.
+                    // do not react to each column change. An info without a binding source is
+                    // disposed directly.
                     foreach (DataTableFilterInfo DTFI in FilterInfos)
                     {
                         OKBindingSource bgs = DTFI.BindingSource;
-                        bgs.SuspendBinding();
-                        bgs.SuspendListChangedEvents();
+                        bgs?.SuspendBinding();
+                        bgs?.SuspendListChangedEvents();
                         try
                         {
                             DTFI.Dispose();
                         }
                         finally
                         {
-                            bgs.ResumeBinding();
-                            bgs.ResumeListChangedEvents();
+                            bgs?.ResumeBinding();
+                            bgs?.ResumeListChangedEvents();
                         }
                     }
                 }
