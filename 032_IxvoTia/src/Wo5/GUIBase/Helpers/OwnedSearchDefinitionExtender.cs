@@ -148,9 +148,13 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
             extendee.GetInitInfo = this._Owner != null ? ((IProvidePluginInitInfoDelegate)this._Owner).GetDelegate() : new GetInitInfoDelegate(
                 delegate ()
                 {
-                    // Replaces itself on first call; if the owner is still null, GetInitInfo
-                    // becomes null and the following call throws a NullReferenceException.
-                    extendee.GetInitInfo = this._Owner != null ? ((IProvidePluginInitInfoDelegate)this._Owner).GetDelegate() : null;
+                    // Replaces itself once an owner is known; while the owner is still null it
+                    // stays installed and returns an empty result.
+                    if (this._Owner == null)
+                    {
+                        return null;
+                    }
+                    extendee.GetInitInfo = ((IProvidePluginInitInfoDelegate)this._Owner).GetDelegate();
                     return extendee.GetInitInfo();
                 }
                 );
@@ -177,7 +181,11 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                     extendee.GetInitInfo = new GetInitInfoDelegate(
                         delegate ()
                         {
-                            extendee.GetInitInfo = this._Owner != null ? ((IProvidePluginInitInfoDelegate)this._Owner).GetDelegate() : null;
+                            if (this._Owner == null)
+                            {
+                                return null;
+                            }
+                            extendee.GetInitInfo = ((IProvidePluginInitInfoDelegate)this._Owner).GetDelegate();
                             return extendee.GetInitInfo();
                         }
                         );
