@@ -140,29 +140,32 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                     break;
             }
 
-            // Focus calls in the constructor run before the handle exists and may have no effect;
-            // Default overrides the focus chosen above only when the requested button is visible.
-            switch (Default)
+            // Focus calls in the constructor run before the handle exists and may have no effect,
+            // so Default is applied once the form is shown, only when the requested button is visible.
+            this.Shown += delegate
             {
-                case MessageBoxDefaultButton.Button2:
-                    if (this.button2.Visible)
-                    {
-                        this.button2.Focus();
-                    }
-                    break;
-                case MessageBoxDefaultButton.Button3:
-                    if (this.button3.Visible)
-                    {
-                        this.button3.Focus();
-                    }
-                    break;
-                case MessageBoxDefaultButton.Button1:
-                    if (this.button1.Visible)
-                    {
-                        this.button1.Focus();
-                    }
-                    break;
-            }
+                switch (Default)
+                {
+                    case MessageBoxDefaultButton.Button2:
+                        if (this.button2.Visible)
+                        {
+                            this.button2.Focus();
+                        }
+                        break;
+                    case MessageBoxDefaultButton.Button3:
+                        if (this.button3.Visible)
+                        {
+                            this.button3.Focus();
+                        }
+                        break;
+                    case MessageBoxDefaultButton.Button1:
+                        if (this.button1.Visible)
+                        {
+                            this.button1.Focus();
+                        }
+                        break;
+                }
+            };
 
 
             this.SizeButtons();
@@ -171,16 +174,16 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
         {
             // Each button gets a third of the width minus both paddings. For example, a width of
             // 300 with 5 px padding each side gives 300/3 - 10 = 90 px per button.
-            int newWidth = this.Width / 3 - this.Padding.Horizontal;
+            int newWidth = this.ClientSize.Width / 3 - this.Padding.Horizontal;
             button1.Width = newWidth;
             button2.Width = newWidth;
             button3.Width = newWidth;
 
-            // Uses the outer Width, including the border, not ClientSize, so the right button can
-            // sit partly under the frame.
-            button1.Left = this.Width - this.Padding.Right - button1.Width;
+            // Uses ClientSize, not the outer Width including the border, so the right button stays
+            // inside the client area.
+            button1.Left = this.ClientSize.Width - this.Padding.Right - button1.Width;
             button3.Left = Padding.Left;
-            button2.Left = this.Width / 2 - newWidth / 2;
+            button2.Left = this.ClientSize.Width / 2 - newWidth / 2;
 
         }
 
