@@ -167,7 +167,7 @@ namespace IxvoTia.Wo5.GUIBase.Wizard
             }
             else
                 if (alreadyValidated)
-                return !string.IsNullOrWhiteSpace(ErrorMessage);
+                return string.IsNullOrWhiteSpace(ErrorMessage);
             return null;
         }
 
