@@ -344,17 +344,21 @@ namespace IxvoTia.Wo5.GUIBase.Wizard
             ValidationText = message;
             toolTip.SetToolTip(btnErrorInfo, message);
         }
+        private int flashCount;
+        private Color flashOriginalColor;
         private void FlashBackGround(OKButton btnErrorInfo)
         {
             // The colour is set through BeginInvoke because the reset runs on a thread-pool
             // continuation and must be marshalled back to the UI thread.
             Action<Color> SetColor = col => btnErrorInfo.BeginInvoke(new Action(() => { btnErrorInfo.StateCommon.Back.Color1 = col; }));
 
-            // The original colour is captured before flashing so it can be restored one second
-            // later.
-            var Color = btnErrorInfo.StateCommon.Back.Color1;
+            // The original colour is captured before the first of any overlapping flashes so it
+            // can be restored one second after the last one.
+            if (flashCount++ == 0)
+                flashOriginalColor = btnErrorInfo.StateCommon.Back.Color1;
+            var Color = flashOriginalColor;
             SetColor(Color.Red);
-            Task.Delay(1000).ContinueWith(t => SetColor(Color));
+            Task.Delay(1000).ContinueWith(t => btnErrorInfo.BeginInvoke(new Action(() => { if (--flashCount == 0) btnErrorInfo.StateCommon.Back.Color1 = Color; })));
         }
         protected virtual void ShowValidationMessageControl()
         {
