@@ -18,7 +18,7 @@ namespace IxvoTia.ZUGFeRD.V2p0
 		/// be separated by spaces, slashes or hyphens, with surrounding whitespace allowed. Letters
 		/// or an at sign make it fail, so such values are treated as URIs below.
 		/// </summary>
-		private static Regex IsComNumber = new Regex(@"^\s*\+?((\s|\/|\-)*[1234567890]+)+\s*$", RegexOptions.Compiled);
+		private static Regex IsComNumber = new Regex(@"^\s*\+?(?>(\s|\/|\-)*[1234567890]+)+\s*$", RegexOptions.Compiled);
 		/// <summary>
 		/// Konvertiert das Datum ins ZUGFeRD-Datumsformat
 		/// </summary>
@@ -165,15 +165,14 @@ namespace IxvoTia.ZUGFeRD.V2p0
 				case "VA ":
 				case "VA_":
 					schemaID = "VA";
-					// Cuts from the untrimmed input, so leading whitespace before the prefix
-					// shifts the cut; with a clean "VA_DE123" the result is "DE123" with scheme
-					// "VA".
-					t = TaxID.Substring(schemaID.Length + 1);
+					// Cuts from the trimmed input; with "VA_DE123" the result is "DE123" with
+					// scheme "VA".
+					t = t.Substring(schemaID.Length + 1);
 					break;
 				case "FC ":
 				case "FC_":
 					schemaID = "FC";
-					t = TaxID.Substring(schemaID.Length + 1);
+					t = t.Substring(schemaID.Length + 1);
 					break;
 				default:
 					// Without a prefix the scheme is guessed: two leading word characters select
