@@ -110,15 +110,14 @@ namespace IxvoTia.ZUGFeRD.V2p1p1 {
                 case "VA ":
                 case "VA_":
                     sId = "VA";
-                    // The value is cut from the untrimmed TaxID, not from the trimmed string.
-                    // Leading whitespace therefore shifts the cut, and trailing whitespace is kept
-                    // in the value.
-                    TaxIDString = TaxID.Substring(sId.Length + 1);
+                    // The value is cut from the trimmed string, so surrounding whitespace is not
+                    // kept in the value.
+                    TaxIDString = TaxIDString.Substring(sId.Length + 1);
                     break;
                 case "FC ":
                 case "FC_":
                     sId = "FC";
-                    TaxIDString = TaxID.Substring(sId.Length + 1);
+                    TaxIDString = TaxIDString.Substring(sId.Length + 1);
                     break;
                 default:
                     // Without a prefix, the scheme is VA when the text starts with two word
@@ -209,7 +208,7 @@ namespace IxvoTia.ZUGFeRD.V2p1p1 {
         /// Matches phone-like text: an optional leading "+", then digit groups separated by spaces,
         /// "/" or "-". For example, "+49 30/123-45" matches. Any letter makes it fail.
         /// </summary>
-        static Regex IsComNumber = new Regex(@"^\s*\+?((\s|\/|\-)*[1234567890]+)+\s*$", RegexOptions.Compiled);
+        static Regex IsComNumber = new Regex(@"^\s*\+?(\s|\/|\-)*[1234567890]+((\s|\/|\-)+[1234567890]+)*\s*$", RegexOptions.Compiled);
         /// <summary>
         /// The DefaultValue attribute on each member holds the scheme code written to the URI ID.
         /// </summary>
