@@ -109,16 +109,16 @@ namespace IxvoTia.ZUGFeRD.V2p3p0
 				case "VA_":
 					{
 						schemaID = "VA";
-						// Cuts from the untrimmed input, so leading whitespace shifts the cut. For
+						// Cuts from the trimmed value. For
 						// "VA_DE123" the two-letter scheme plus separator drops 3 characters,
 						// leaving "DE123".
-						value = TaxID.Substring(schemaID.Length + 1); break;
+						value = value.Substring(schemaID.Length + 1); break;
 					}
 				case "FC ":
 				case "FC_":
 					{
 						schemaID = "FC";
-						value = TaxID.Substring(schemaID.Length + 1); break;
+						value = value.Substring(schemaID.Length + 1); break;
 					}
 				default:
 					{
@@ -283,8 +283,8 @@ namespace IxvoTia.ZUGFeRD.V2p3p0
 		{
 			if (CountryID == null)
 				return null;
-			// Throws NullReferenceException when the wrapper exists but its Value is null.
-			return CountryID.Value.ToString();
+			// Returns null when the wrapper exists but its Value is null.
+			return CountryID.Value?.ToString();
 		}
 		#endregion
 
