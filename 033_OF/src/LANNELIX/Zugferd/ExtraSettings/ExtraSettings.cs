@@ -307,8 +307,8 @@ namespace OF.Zugferd.ExtraSettings
 
         [Synthax("#{0}: tt.mm.jjjj - tt.mm.jjjj | {1}", "[Datum] - [Datum]", "", false)]
         [Synthax("#{0}: tt.mm.jjjj bis tt.mm.jjjj | {1}", "[Datum] bis [Datum]", "", false)]
-        [Synthax("#{0}: mmmm jjjj", "[Monatsname] [Jahr] | {1}", "Monatsname: 3 Buchstaben oder ausgeschrieben", false)]
-        [Synthax("#{0}: mmmm", "[Monatsname] | {1}", "Monatsname: 3 Buchstaben oder ausgeschrieben | Das Jahr wir vom Rechnungsdatum übernommen", false)]
+        [Synthax("#{0}: mmmm jjjj | {1}", "[Monatsname] [Jahr]", "Monatsname: 3 Buchstaben oder ausgeschrieben", false)]
+        [Synthax("#{0}: mmmm | {1}", "[Monatsname]", "Monatsname: 3 Buchstaben oder ausgeschrieben | Das Jahr wir vom Rechnungsdatum übernommen", false)]
         DateRange = 1,
 
         /// <summary>
