@@ -65,8 +65,8 @@ namespace OF.Zugferd.ExtraSettings
         /// this class is first used, not the German culture used for date parsing.
         /// </summary>
         static Regex zeitraumParser = new Regex(
-            @"^\s*((?<von>\d{1,2}.\d{1,2}.\d{4})(\s*(-|bis|to|until)\s*)(?<bis>\d{1,2}.\d{1,2}.\d{4}))|(?<period>(?<year>\d{4})|(?<named>((?<months>"
-                + String.Join("|", monthNamesShort) + "|" + String.Join("|", monthNamesLong) + @"))(?<yearNamed>\s\d{4})?))\s*$")
+            @"^\s*(((?<von>\d{1,2}.\d{1,2}.\d{4})(\s*(-|bis|to|until)\s*)(?<bis>\d{1,2}.\d{1,2}.\d{4}))|(?<period>(?<year>\d{4})|(?<named>((?<months>"
+                + String.Join("|", monthNamesShort) + "|" + String.Join("|", monthNamesLong) + @"))(?<yearNamed>\s\d{4})?)))\s*$")
             ;
         /// <summary>
         /// This is the same pattern as vorTextParser but with Multiline, so ^ and $ match at every
