@@ -28,6 +28,7 @@ namespace OF.Zugferd.Mustang {
                                     // The continuation stores the bytes; awaiting it keeps Task
                                     // from completing before bytes is set.
                                     await s.CopyToAsync(ms).ContinueWith(t => {
+                                        t.GetAwaiter().GetResult();
                                         s.Close();
                                         s.Dispose();
                                         bytes = ms.ToArray();
