@@ -130,6 +130,8 @@ namespace OF.Zugferd.Mustang
 				(u, c, h) => this.AddFile(u, c,
 				new fileData(xml, cFileNameXml, cMimeXml, "file"), this.HandleResponse, h),
 				header => header.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*")));
+			if (result == null)
+				result = new ImportResponse { IsValid = false, Messages = new string[] { "Fehler beim Aufruf des Validierungsservices." } };
 			result.OrigXml = xml;
 
 			// The follow-up conversions are queued on the response rather than awaited here. Each
@@ -151,6 +153,9 @@ namespace OF.Zugferd.Mustang
 				outgoing, date,
 				(u1, c1, h1) => this.AddFile(u1, c1, new fileData(pdf, cFileNamePdf, cMimePdf, "file"), this.HandleResponse, h1),
 				header => header.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*")));
+
+			if (response == null)
+				response = new ImportResponse { IsValid = false, Messages = new string[] { "Fehler beim Aufruf des Validierungsservices." } };
 
 			async Task GetRestData()
 			{
@@ -444,7 +449,7 @@ namespace OF.Zugferd.Mustang
 								var result = new ImportResponse();
 								// A text/plain body is the validation report. Only non-GET calls
 								// parse it as XML, because a ping answers with plain "pong".
-								if (resultContentContent != null && resultContentContent.Headers.ContentType.MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase))
+								if (resultContentContent != null && string.Equals(resultContentContent.Headers.ContentType?.MediaType, "text/plain", StringComparison.OrdinalIgnoreCase))
 								{
 									var text = await resultContentContent.ReadAsStringAsync();
 									if(method != HttpMethod.Get)
@@ -481,7 +486,7 @@ namespace OF.Zugferd.Mustang
 									}
 									result.XmlValidationResult = DebugHelpers.GetBytes(text);
 								}
-								else if (resultContentContent != null && resultContentContent.Headers.ContentType.MediaType.Equals("text/json", StringComparison.OrdinalIgnoreCase))
+								else if (resultContentContent != null && string.Equals(resultContentContent.Headers.ContentType?.MediaType, "text/json", StringComparison.OrdinalIgnoreCase))
 								{
 									var text = await resultContentContent.ReadAsStringAsync();
 									result.Json = DebugHelpers.GetBytes(text);
@@ -503,7 +508,7 @@ namespace OF.Zugferd.Mustang
 							exceptions.Add(ex);
 							var info = ErrorHandler.GetDebugInfo(ex);
 							code = response.IsSuccessStatusCode ? "Unerwartete Antwort vom Webservice:" : response.ReasonPhrase;
-							responseBody = response.IsSuccessStatusCode ? response.Content.Headers.ContentType.MediaType
+							responseBody = response.IsSuccessStatusCode ? response.Content.Headers.ContentType?.MediaType
 								:(await response.Content.ReadAsStringAsync());
 							ex.Data["reason"] = code;
 							ex.Data["body"] = responseBody;
