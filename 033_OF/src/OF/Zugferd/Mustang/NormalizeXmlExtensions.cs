@@ -13,7 +13,7 @@ namespace OF.Zugferd.Mustang {
                 if (element.Name.Namespace != XNamespace.None) {
                     namespaceUris.Add(element.Name.Namespace.NamespaceName);
                 }
-                foreach (var attribute in element.Attributes().Where(a => a.Name.Namespace != XNamespace.None)) {
+                foreach (var attribute in element.Attributes().Where(a => a.Name.Namespace != XNamespace.None && !a.IsNamespaceDeclaration && a.Name.Namespace != XNamespace.Xml)) {
                     namespaceUris.Add(attribute.Name.Namespace.NamespaceName);
                 }
             }
@@ -46,6 +46,7 @@ namespace OF.Zugferd.Mustang {
             }
 
             // 5. Copy elements and attributes without namespace declarations
+            foreach (var attribute in doc.Root.Attributes().Where(a => !a.IsNamespaceDeclaration)) newRoot.Add(new XAttribute(attribute.Name, attribute.Value));
             CopyContent(doc.Root.Nodes(), newRoot);
 
             // 6. Return the normalized XML as a string
