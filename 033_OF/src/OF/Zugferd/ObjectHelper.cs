@@ -68,7 +68,7 @@ namespace OF.Zugferd
                 else
                 if (p.p.PropertyType == typeof(string))
                 {
-                    p.p.SetValue(obj, p.value);
+                    p.p.SetValue(obj, val);
                 }
                 else
                 if (p.p.PropertyType.BaseType == typeof(Enum))
