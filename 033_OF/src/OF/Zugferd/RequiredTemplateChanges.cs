@@ -235,9 +235,19 @@ namespace OF.Zugferd
             this.templateRows = templateRows;
             this.optionsEinheit = optionsEinheit;
             this.optionsSteuerkategorie = optionsSteuerkategorie;
-            // The caller's array itself becomes the data source, so the grid shows the same
-            // DataRow instances the caller holds.
-            this.gridTemplates.DataSource = this.templateRows;
+            // The caller's rows are copied into a table that becomes the data source, so the grid
+            // binds to the rows' column values.
+            this.gridTemplates.DataSource = ToTable(this.templateRows);
+        }
+
+        private static DataTable ToTable(DataRow[] rows)
+        {
+            if (rows == null)
+                return null;
+            DataTable table = rows.Length > 0 ? rows[0].Table.Clone() : new DataTable();
+            foreach (DataRow row in rows)
+                table.ImportRow(row);
+            return table;
         }
     }
 }
