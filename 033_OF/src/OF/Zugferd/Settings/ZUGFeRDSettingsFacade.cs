@@ -80,7 +80,7 @@ namespace OF.Zugferd.Settings {
             var success         = new Func<bool>(() => changesSuccess && storageSuccess && templatesSuccess && exception == null);
             // The transaction commits even if AutosetAll reported incomplete items, because
             // changesSuccess is left out here. Storing what could be set is still wanted.
-            var storageSucceeded= new Func<bool>(() => storageSuccess && templatesSuccess && exception == null);
+            var storageSucceeded= new Func<bool>(() => storageSuccess && exception == null);
 
             Trace.TraceInformation($"IN ZUGFeRD.DoAutoSettings()");
             changesSuccess = DoAutoSettingsFor(items, out var message);
