@@ -145,7 +145,7 @@ namespace OF.Zugferd
                            rs3 => rs3.Test(rs4 => rs4.All(r => (r.GetNullable<Double>("MWSt") is { } mwst && mwst > 0) || 
                                                               (r.GetNullable<Double>("MWSt") is { } mwst2 && mwst2 == 0 && !string.IsNullOrEmpty(r.Get<String>("ZF_Steuerkategorie", true)))), "Posten dürfen keinen MWSt > 0% besitzen"),
                            rs3 => rs3.Test(rs4 => rs4.All(r => !string.IsNullOrEmpty(r.Get<String>("ZF_Steuerkategorie", true))), "In allen in Rechnung gestellten Positionen muss ZF_Steuerkategorie gesetzt sein"),
-                           rs3 => rs3.Test(rs4 => rs4.Select(r => r.Get<String>("ZF_Steuerkategorie", true)).Where(sk => "S".Equals(sk, StringComparison.OrdinalIgnoreCase)).AllEqual(), "Die ZF_Steuerkategorie für 0% muss in allen Positionen identisch sein."),
+                           rs3 => rs3.Test(rs4 => rs4.Select(r => r.Get<String>("ZF_Steuerkategorie", true)).Where(sk => !"S".Equals(sk, StringComparison.OrdinalIgnoreCase)).AllEqual(), "Die ZF_Steuerkategorie für 0% muss in allen Positionen identisch sein."),
                            rs3 => rs3.Test(rs4 => !String.IsNullOrWhiteSpace(rs4.Select(r => r.Get<String>("ZF_Steuerkategorie", true)).Where(sk => !"S".Equals(sk, StringComparison.OrdinalIgnoreCase)).Select(kat => kat switch
                                {
                                    "E" => PreValidateDataExtensions._Convert<String>(SettingsManager.GetSetting(SettingsManager.GlobalSetting.ZUGFeRD_VATEX_E), out var exempt) ? exempt : null,
@@ -262,7 +262,7 @@ namespace OF.Zugferd
                    p => p.Rows[0].Test(r => GUIHelpers.IsEmailValid(r.Get<String>("Email", true)), "Für XRechnung muss der Käufer über eine gültige Email verfügen")),
                a => NoError(a)),
 
-           t => t.VorgangLieferadresse.Test(v => v != null && v.Rows.Count == 0 || v.Rows.Count == 1, "Es darf maximal eine Lieferadresse geben!",
+           t => t.VorgangLieferadresse.Test(v => v != null && (v.Rows.Count == 0 || v.Rows.Count == 1), "Es darf maximal eine Lieferadresse geben!",
                v => v.AsEnumerable().Where(r => r.HasVersion(DataRowVersion.Current)).Any(rs => rs.Test(rows=> rows.Count() == 0, "Es darf keine Datenzeile für Lieferadressen geben."),
                    lr => lr.First().IsEmpty("Die Lieferadresse muss vollständig leer sein.", null),
                    flr => flr.First().All(r => r.Test(row => !String.IsNullOrWhiteSpace(row.Get<String>("Land", true)),
