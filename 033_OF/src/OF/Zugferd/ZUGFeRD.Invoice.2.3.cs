@@ -215,8 +215,8 @@ namespace OF.Zugferd
         /// SellerOrderReferencedDocument and BuyerOrderReferencedDocument are null after
         /// construction, so these helpers are handed null until a document is assigned.
         /// </summary>
-        public Dictionary<string, object> Auftragsbestaetigung { get => ObjectHelper<KI.ReferencedDocumentType>.ToDictionary(_agreement.SellerOrderReferencedDocument); set => ObjectHelper<KI.ReferencedDocumentType>.SetFromDictionary(_agreement.SellerOrderReferencedDocument, value); }
-        public Dictionary<string, object> Bestellung { get => ObjectHelper<KI.ReferencedDocumentType>.ToDictionary(_agreement.BuyerOrderReferencedDocument); set => ObjectHelper<KI.ReferencedDocumentType>.SetFromDictionary(_agreement.BuyerOrderReferencedDocument, value); }
+        public Dictionary<string, object> Auftragsbestaetigung { get => ObjectHelper<KI.ReferencedDocumentType>.ToDictionary(_agreement.SellerOrderReferencedDocument); set { if (_agreement.SellerOrderReferencedDocument == null) _agreement.SellerOrderReferencedDocument = new KI.ReferencedDocumentType(); ObjectHelper<KI.ReferencedDocumentType>.SetFromDictionary(_agreement.SellerOrderReferencedDocument, value); } }
+        public Dictionary<string, object> Bestellung { get => ObjectHelper<KI.ReferencedDocumentType>.ToDictionary(_agreement.BuyerOrderReferencedDocument); set { if (_agreement.BuyerOrderReferencedDocument == null) _agreement.BuyerOrderReferencedDocument = new KI.ReferencedDocumentType(); ObjectHelper<KI.ReferencedDocumentType>.SetFromDictionary(_agreement.BuyerOrderReferencedDocument, value); } }
 
         #region Settlement Summation
 
@@ -233,7 +233,7 @@ namespace OF.Zugferd
         /// <summary>
         /// Different than Zugferd 1.0: Tax Total Amount is an array of tax amounts. In EUROPEN case, usually only one element. 
         /// </summary>
-        public decimal TaxTotalAmount { get => _summation.TaxTotalAmount.FirstOrDefault().ToDotNet().NullToDefault(); set { if (_summation.TaxTotalAmount == null || _summation.TaxTotalAmount.Length == 0) _summation.TaxTotalAmount = new KI.AmountType[1]; _summation.TaxTotalAmount[0] = value.ToZUGFeRD(CC); } }
+        public decimal TaxTotalAmount { get => (_summation.TaxTotalAmount ?? new KI.AmountType[0]).FirstOrDefault().ToDotNet().NullToDefault(); set { if (_summation.TaxTotalAmount == null || _summation.TaxTotalAmount.Length == 0) _summation.TaxTotalAmount = new KI.AmountType[1]; _summation.TaxTotalAmount[0] = value.ToZUGFeRD(CC); } }
         public decimal TotalPrepaidAmount { get => _summation.TotalPrepaidAmount.ToDotNet().NullToDefault(); set => _summation.TotalPrepaidAmount = value.ToZUGFeRD(); }
 
         #endregion
@@ -340,8 +340,8 @@ namespace OF.Zugferd
 
         /// <summary>
         /// Returns the validation stylesheet bytes, or null if neither a cached copy nor the
-        /// installed file exists. A cached copy in the application data folder wins when the
-        /// installed file is missing or older by creation time. Otherwise the installed file is
+        /// installed file exists. A cached copy in the application data folder is used only when
+        /// the installed file is missing. Otherwise the installed file is
         /// copied over the cache and returned.
         /// </summary>
         internal byte[] GenerateSchematronValidator()
@@ -356,7 +356,7 @@ namespace OF.Zugferd
 
             if (File.Exists(validator1))
             {
-                if (!File.Exists(xsltValidator1) || File.GetCreationTime(validator1) > File.GetCreationTime(xsltValidator1))
+                if (!File.Exists(xsltValidator1))
                 {
                     return File.ReadAllBytes(validator1);
                 }
