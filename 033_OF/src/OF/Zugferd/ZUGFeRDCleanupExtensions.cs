@@ -49,13 +49,13 @@ namespace OF.Zugferd
 						// Array?
 						if (pt.IsArray)
 						{
-							// Only reference-type element arrays work here; for a value-type array
-							// such as int[] the cast gives null and Length throws.
-							var elements = (v as object[]);
+							// A value-type array such as int[] is boxed into an object[]; its items
+							// always count as content.
+							var elements = (v as object[]) ?? ((Array)v).Cast<object>().ToArray();
 							if (elements.Length > 0)
 							{
 								var newvalues = elements.Where(
-									i => !IsEmptyOrNullOrInList(i, propagateEmpty, EnsureAndAdd(l, o))).ToArray();
+									i => pt.GetElementType().IsValueType || !IsEmptyOrNullOrInList(i, propagateEmpty, EnsureAndAdd(l, o))).ToArray();
 
 								// An array whose items are all empty is not rewritten here; the
 								// property is set to null below instead.
@@ -107,7 +107,7 @@ namespace OF.Zugferd
 
 		static List<object> EnsureAndAdd(this List<object> list, object value)
 		{
-			if (list == null) list = new List<object>();
+			list = list == null ? new List<object>() : new List<object>(list);
 			if (!list.Contains(value)) list.Add(value);
 			return list;
 		}
