@@ -221,7 +221,9 @@ namespace OF.Zugferd
                         // back together with the mappings if anything fails.
                         if (!errorDuringSave)
                         {
+                            errorDuringSave = true;
                             AdjustVorgangTemplates(db);
+                            errorDuringSave = false;
                         }
                     }
                     finally
@@ -229,7 +231,7 @@ namespace OF.Zugferd
                         // Commits only when no item failed and nothing else set Cancel; a single
                         // failed Store rolls back every mapping written before it, so the database
                         // never holds a partial set.
-                        db.CloseTransaction(!e.Cancel);
+                        db.CloseTransaction(!e.Cancel && !errorDuringSave);
                         db.Close(Wo5);
                     }
                 }
@@ -317,8 +319,8 @@ namespace OF.Zugferd
 
         private void DGV_Details_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            // Header clicks report a column index of -1 and are ignored.
-            if (e.ColumnIndex < 0)
+            // Header clicks report a column or row index of -1 and are ignored.
+            if (e.ColumnIndex < 0 || e.RowIndex < 0)
             {
                 return;
             }
