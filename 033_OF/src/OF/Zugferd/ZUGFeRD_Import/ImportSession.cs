@@ -207,7 +207,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 			{
 				// The same content object is reused on each try. The token is read again on each
 				// try, so a token renewed meanwhile gets used.
-				using var request = new HttpRequestMessage(HttpMethod.Post, uri) 
+				var request = new HttpRequestMessage(HttpMethod.Post, uri) 
 				{ 
 					Content = content
 				};
