@@ -54,7 +54,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 			{
 				using var stream = new MemoryStream(zip);
 				using var archive = new ZipArchive(stream, ZipArchiveMode.Read);
-				this.entry = archive.GetEntry(entry);
+				this.entry = archive.Entries.First(e => e.Name == entry);
 				using var s = this.entry.Open();
 				using var ms = new MemoryStream();
 				// bytes is set inside the continuation, so GetBytes and GetBytesAsync return it
@@ -62,6 +62,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 				await s.CopyToAsync(ms).ContinueWith(t =>
 				{
 					s.Close(); s.Dispose();
+					t.GetAwaiter().GetResult();
 					bytes = ms.ToArray();
 				});
 			});
