@@ -15,7 +15,7 @@ namespace IxvoTia.ZUGFeRD.V2p3p0
         /// split by spaces, slashes or hyphens, with surrounding whitespace allowed. Letters or @
         /// make the match fail.
         /// </summary>
-        private static readonly Regex IsComNumber = new Regex(@"^\s*\+?((\s|\/|\-)*[1234567890]+)+\s*$", RegexOptions.Compiled);
+        private static readonly Regex IsComNumber = new Regex(@"^\s*\+?(?>(\s|\/|\-)*[1234567890]+)+\s*$", RegexOptions.Compiled);
 
         #region Converters
         public static DateTimeType ToZUGFeRD(this DateTime? Date)
