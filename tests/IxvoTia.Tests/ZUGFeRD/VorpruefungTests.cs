@@ -58,12 +58,14 @@ namespace IxvoTia.Tests.ZUGFeRD
 			return (IModalServicePlugin)RemotingServices.Unmarshal(plugin.GetService(name, new object[0]));
 		}
 
-		private static (KitServiceResult, string) Pruefe(string kundenLand)
+		private static (KitServiceResult, string) Pruefe(string kundenLand) => Pruefe(Rechnung(kundenLand));
+
+		private static (KitServiceResult, string) Pruefe(FastSerializableDataSet rechnung)
 		{
 			string meldung = null;
 			var dienst = Dienst("PrevalidateData");
 			using (var rueckruf = new CallbackMessages<string>(null, (s, m) => meldung = m))
-				return (dienst.InvokeService(Rechnung(kundenLand), EigeneDaten(), new DataTable("TPersonFremd"), rueckruf.Marshalled), meldung);
+				return (dienst.InvokeService(rechnung, EigeneDaten(), new DataTable("TPersonFremd"), rueckruf.Marshalled), meldung);
 		}
 
 		[Fact]
@@ -78,6 +80,28 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 			(_, meldung) = Pruefe("DE");
 			Assert.DoesNotContain("Käuferadresse", meldung ?? "");
+		}
+
+		/// <summary>
+		/// Eine Rechnung mit 19 % und zwei Positionen zu 0 %: verschiedene ZUGFeRD-Kategorien für 0 % (Z und E) meldet die Vorprüfung
+		/// (vorher ging nur die Kategorie S in den Vergleich und die Rechnung kam durch), die gleiche Kategorie nicht.
+		/// </summary>
+		[Fact]
+		public void Verschiedene_Steuerkategorien_fuer_null_Prozent_meldet_die_Vorpruefung()
+		{
+			FastSerializableDataSet Mit(string kategorie)
+			{
+				var rechnung = Rechnung("DE");
+				rechnung.Tables["TVorgangDetail"].Rows.Add("3", "Buch", "C62", "Z", 1, 10m, 10m, 0.0);
+				rechnung.Tables["TVorgangDetail"].Rows.Add("4", "Versand", "C62", kategorie, 1, 5m, 5m, 0.0);
+				return rechnung;
+			}
+			var (ergebnis, meldung) = Pruefe(Mit("E"));
+			Assert.Equal(KitServiceResult.ModalUINeeded, ergebnis);
+			Assert.Contains("Die ZF_Steuerkategorie für 0% muss in allen Positionen identisch sein.", meldung);
+
+			(_, meldung) = Pruefe(Mit("Z"));
+			Assert.DoesNotContain("identisch", meldung ?? "");
 		}
 	}
 }
