@@ -215,6 +215,26 @@ namespace IxvoTia.Tests.ZUGFeRD
 		}
 
 		/// <summary>
+		/// Der Leistungszeitraum aus dem Kopftext der Rechnung („#Leistungszeitraum: …“): zwei Daten „von - bis“ stehen als BG-14 in
+		/// der E-Rechnung; ein einzelnes Datum ist kein Zeitraum und wird als Formatfehler gemeldet, nicht als das ganze Jahr geschrieben.
+		/// </summary>
+		[Fact]
+		public void Leistungszeitraum_im_Kopftext_steht_in_der_E_Rechnung_ein_einzelnes_Datum_ist_ein_Formatfehler()
+		{
+			FastSerializableDataSet MitKopftext(string text)
+			{
+				var r = Rechnung();
+				r.Tables["TVorgang"].Rows[0]["KopfText"] = text;
+				return r;
+			}
+			var zeitraum = ERechnung(MitKopftext("#Leistungszeitraum: 01.11.2026 - 30.11.2026")).Descendants(ram + "BillingSpecifiedPeriod").Single();
+			Assert.Equal("20261101|20261130", Wert(zeitraum, "StartDateTime") + "|" + Wert(zeitraum, "EndDateTime"));
+
+			var fehler = Assert.ThrowsAny<Exception>(() => ERechnung(MitKopftext("#Leistungszeitraum: 15.11.2026")));
+			Assert.Equal("#Leistungszeitraum muss ein gültiges Format besitzen.", Assert.IsType<FormatException>(fehler.GetBaseException()).Message);
+		}
+
+		/// <summary>
 		/// Die Zahlungsart kommt aus der Auswahlliste TVorgangZahlungsArt_FixedChoice, deren ZUGFeRD-Code die
 		/// ZUGFeRD-Einstellungen setzen: die Zahlungsart "Bar" (ID 2 vom Erststart) ohne Code im Mandanten, die automatischen Einstellungen
 		/// (ZUGFeRDSettingsFacade.DoAutoSettingsFor, Zuordnung "Zahlungsart") ordnen sie nach der Bezeichnung zu und
