@@ -434,9 +434,9 @@ namespace OF.Zugferd.Mustang
 			{
 				
 				// GET requests carry no body, so the ping calls can pass a null content.
-				using (var request = method == HttpMethod.Get
+				var request = method == HttpMethod.Get
 					? new HttpRequestMessage(method, uri)
-					: new HttpRequestMessage(method, uri) { Content = content })
+					: new HttpRequestMessage(method, uri) { Content = content };
 				{
 					ImportFacade.AddTokenAndCustomHeaders(request.Headers, this.token, addHeaders);
 					using (var response = await this.httpClient.SendAsync(request))

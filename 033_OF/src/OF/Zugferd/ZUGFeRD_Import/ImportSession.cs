@@ -275,7 +275,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 			var exceptions = new List<Exception>();
 			for (var i = 0; i < countOfTries; i++)
 			{
-				using var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
+				var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
 				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
 				using var response = await httpClient.SendAsync(request);
 				try
