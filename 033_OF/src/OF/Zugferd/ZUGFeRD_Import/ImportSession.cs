@@ -250,7 +250,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 					exceptions.Add(e);
 					var info = ErrorHandler.GetDebugInfo(e);
 					code = response.IsSuccessStatusCode ? "Unerwartete Antwort vom Webservice:" : response.ReasonPhrase;
-					responseBody = response.IsSuccessStatusCode ? response.Content.Headers.ContentType.MediaType : await response.Content.ReadAsStringAsync();
+					responseBody = response.IsSuccessStatusCode ? response.Content.Headers.ContentType?.MediaType : await response.Content.ReadAsStringAsync();
 					e.Data["reason"] = code;
 					e.Data["body"] = responseBody;
 					e.Data["try"] = i;
@@ -282,7 +282,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 				{
 					// A success status with any other media type is treated as a failure and
 					// retried.
-					if (response.IsSuccessStatusCode && response.Content.Headers.ContentType.MediaType == cMimePdf)
+					if (response.IsSuccessStatusCode && response.Content.Headers.ContentType?.MediaType == cMimePdf)
 					{
 						return await response.Content.ReadAsByteArrayAsync();
 					}
@@ -293,7 +293,7 @@ namespace OF.Zugferd.ZUGFeRD_Import
 					exceptions.Add(e);
 					var info  = ErrorHandler.GetDebugInfo(e);
 					code = response.IsSuccessStatusCode ? "Unerwartete Antwort vom Webservice:" : response.ReasonPhrase;
-					body = response.IsSuccessStatusCode ? response.Content.Headers.ContentType.MediaType : await response.Content.ReadAsStringAsync();
+					body = response.IsSuccessStatusCode ? response.Content.Headers.ContentType?.MediaType : await response.Content.ReadAsStringAsync();
 					e.Data["reason"] = code;
 					e.Data["body"] = body;
 					e.Data["try"] = i;
