@@ -79,5 +79,14 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(KitServiceResult.Error, ergebnis);
 			Assert.Contains(meldungen, m => m.Contains("BT-44"));
 		}
+
+		[Fact]
+		public void Einlesen_einer_E_Rechnung_an_der_die_Pruefung_scheitert_meldet_den_Fehler()
+		{
+			var (ergebnis, dateien, meldungen) = Einlesen(VonHand.Replace("<ram:TaxTotalAmount currencyID=\"EUR\">9.50</ram:TaxTotalAmount>", "<ram:TaxTotalAmount currencyID=\"EUR\"></ram:TaxTotalAmount>"));
+			Assert.Equal(KitServiceResult.Error, ergebnis);
+			Assert.Contains(meldungen, m => m.Contains("Validierungsservice"));
+			Assert.Contains("oXML", dateien.Keys);
+		}
 	}
 }
