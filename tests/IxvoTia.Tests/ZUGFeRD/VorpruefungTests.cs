@@ -102,6 +102,13 @@ namespace IxvoTia.Tests.ZUGFeRD
 
 			(_, meldung) = Pruefe(Mit("Z"));
 			Assert.DoesNotContain("identisch", meldung ?? "");
+
+			// Kategorie E zuerst, ohne hinterlegte Begründung: die Vorprüfung meldet die fehlende Begründung.
+			var nurE = Rechnung("DE");
+			nurE.Tables["TVorgangDetail"].Rows.Add("3", "Buch", "C62", "E", 1, 10m, 10m, 0.0);
+			(ergebnis, meldung) = Pruefe(nurE);
+			Assert.Equal(KitServiceResult.ModalUINeeded, ergebnis);
+			Assert.Contains("Begründungen für die benutzen 0% MWSt Kategorien", meldung);
 		}
 	}
 }

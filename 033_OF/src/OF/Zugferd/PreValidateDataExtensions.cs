@@ -78,7 +78,7 @@ namespace OF.Zugferd
             // An exact type match is taken without conversion, so boxed values of the requested
             // type never reach Convert.ChangeType.
             if (val is type) value = (type)val;
-            else if (val is DBNull)
+            else if (val is DBNull || val == null)
             {
                 if (typeof(type).IsValueType)
                 {
