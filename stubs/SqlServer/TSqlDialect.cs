@@ -10,7 +10,7 @@
 //   ISNULL(a,b) -> IFNULL(a,b);  LEN(x) -> LENGTH(x);  LEFT(x,n) / RIGHT(x,n) -> substr(..);  YEAR/MONTH/DAY(x), DATEPART(teil, x) -> CAST(strftime(..)
 //   AS INTEGER) (Woche/Wochentag wie SET DATEFIRST 1);  CONCAT(a, b, ..) -> (IFNULL(a,'') || IFNULL(b,'') ..)
 //   CONVERT(typ, x[, stil]) -> CAST(x AS typ);  CAST('1753-1-1' AS datetime) -> '1753-01-01 00:00:00' (Daten als Text);  'a' + x (neben einer Zeichenkette) -> 'a' || x
-//   N'..' -> '..';  '2020-01-02T10:00:00Z' -> '2020-01-02 10:00:00' (Form der gespeicherten Daten);  dbo.X / [dbo].[X] -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
+//   N'..' -> '..';  '2020-01-02T10:00:00Z' -> '2020-01-02 10:00:00' (Form der gespeicherten Daten);  dbo.X / [dbo].[X], ebenso Schema of -> X;  Typnamen: nvarchar(max) -> nvarchar, smalldatetime und
 //   datetime2(n) -> DATETIME (so liest Mono.Data.Sqlite sie als DateTime)
 //   DB_NAME() -> Name der Datenbank der Verbindung; DB_ID(x)/DB_NAME(id) -> SQLite-Funktionen
 //   (StandInFunctions); OBJECT_ID(x) -> Unterabfrage auf sys.objects; SERVERPROPERTY('..'),
@@ -427,14 +427,14 @@ namespace IxvoTia.Stubs.SqlServer
             return list;
         }
 
-        /// <summary>Läßt dbo. bzw. [dbo]. vor Namen weg (SQLite kennt kein Schema dbo).</summary>
+        /// <summary>Läßt dbo. bzw. [dbo]. (ebenso of.) vor Namen weg (SQLite kennt keine Schemas).</summary>
         public static List<Tok> StripDbo(List<Tok> Tokens)
         {
             var list = new List<Tok>(Tokens.Count);
             for (int i = 0; i < Tokens.Count; i++)
             {
                 var t = Tokens[i];
-                if ((t.Kind == TokKind.Word || t.Kind == TokKind.Ident) && string.Equals(t.Name, "dbo", StringComparison.OrdinalIgnoreCase)
+                if ((t.Kind == TokKind.Word || t.Kind == TokKind.Ident) && (string.Equals(t.Name, "dbo", StringComparison.OrdinalIgnoreCase) || string.Equals(t.Name, "of", StringComparison.OrdinalIgnoreCase))
                     && i + 1 < Tokens.Count && Tokens[i + 1].IsOp(".") && (i == 0 || !Tokens[i - 1].IsOp(".")))
                 {
                     i++;
