@@ -145,7 +145,8 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// Jobs: eine gültige E-Rechnung; eine in den ZUGFeRD-Einstellungen geänderte Zuordnung steht in der nächsten. Erst in
 		/// „ZUGFeRD-Einstellungen“ die Zuordnung „Zahlungsart“ gewählt (das Raster zeigt Bezeichnung und Code, nicht den Schlüssel; vorher
 		/// stand „VorgangZahlungsArt“ davor), „Überweisung“ bekommt über „Bearbeiten...“ in der Codeauswahl
-		/// statt 58 den Code 30, „Schließen“ speichert. Dann eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart
+		/// statt 58 den Code 30, „zeige ZUGFeRD Menüeinträge“ angehakt, „Schließen“ speichert (mit dem Haken passt es auch die Vorgangs-Voreinstellungen an;
+		/// vorher endete das mit „no such table: of.TVorgangDetail“ und speicherte nichts). Dann eine Rechnung aus dem Menü (ERechnungAusDemMenue) mit der Zahlungsart
 		/// „Überweisung“: die E-Rechnung im Vorgang trägt Verkäufer (mit Konto), Käufer, seine Lieferadresse, beide Positionen, die MWSt-Aufstellung, die
 		/// Summen der Rechnung und den neuen Code.
 		/// </summary>
@@ -160,6 +161,13 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal("Zuordnung für Zahlungsart Überweisung", programm.Warten("CodeSelect", CodeWaehlen, "30"));
 			Assert.Equal("geklickt", programm.Warten("CodeSelect", Klicken, "btOK"));
 			Assert.Equal("Bezeichnung,ZUGFeRD:30", programm.Warten("ZUGFeRDSettings", ZuordnungWaehlen, "Zahlungsart|Überweisung"));
+			Assert.Equal("angehakt", programm.Lauf.ImFenster("ZUGFeRDSettings", f =>
+			{
+				var haken = Sichtbar((CheckBox)Feld(f, "cbxZUGFeRDzeigen"));
+				if (!haken.Enabled) return "gesperrt";
+				haken.Checked = true;
+				return "angehakt";
+			}));
 			programm.Lauf.ImFenster("ZUGFeRDSettings", Klicken, nurAnstossen: true, argument: "OkButtonClose");
 			Assert.Empty(programm.Geschlossen("ZUGFeRDSettings"));
 
