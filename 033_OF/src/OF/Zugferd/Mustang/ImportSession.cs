@@ -130,8 +130,6 @@ namespace OF.Zugferd.Mustang
 				(u, c, h) => this.AddFile(u, c,
 				new fileData(xml, cFileNameXml, cMimeXml, "file"), this.HandleResponse, h),
 				header => header.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*")));
-			if (result == null)
-				result = new ImportResponse { IsValid = false, Messages = new string[] { "Fehler beim Aufruf des Validierungsservices." } };
 			result.OrigXml = xml;
 
 			// The follow-up conversions are queued on the response rather than awaited here. Each
@@ -153,9 +151,6 @@ namespace OF.Zugferd.Mustang
 				outgoing, date,
 				(u1, c1, h1) => this.AddFile(u1, c1, new fileData(pdf, cFileNamePdf, cMimePdf, "file"), this.HandleResponse, h1),
 				header => header.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*")));
-
-			if (response == null)
-				response = new ImportResponse { IsValid = false, Messages = new string[] { "Fehler beim Aufruf des Validierungsservices." } };
 
 			async Task GetRestData()
 			{
@@ -346,9 +341,11 @@ namespace OF.Zugferd.Mustang
 			Func<Uri, mc, Action<HttpRequestHeaders>, Task<ImportResponse>> contentHandler,
 			Action<HttpRequestHeaders> addHeaders = null) where mc : MultipartContent, new()
 		{
-			// Every validation call asks the service to report notices as well.
+			// Every validation call asks the service to report notices as well. A failed call
+			// (HandleResponse gives null) becomes an invalid response with a message.
 			return await this.Call<ImportResponse, mc>(uri, outgoing, date, contentHandler,
-				addHeaders, q => q["ignoreNotices"] = "false");
+				addHeaders, q => q["ignoreNotices"] = "false")
+				?? new ImportResponse { IsValid = false, Messages = new string[] { "Fehler beim Aufruf des Validierungsservices." } };
 		}
 
 		internal async Task<T> Call<T, mc>(string uri, bool outgoing, DateTime? date,
