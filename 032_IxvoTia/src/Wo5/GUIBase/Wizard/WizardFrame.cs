@@ -356,9 +356,8 @@ namespace IxvoTia.Wo5.GUIBase.Wizard
             // can be restored one second after the last one.
             if (flashCount++ == 0)
                 flashOriginalColor = btnErrorInfo.StateCommon.Back.Color1;
-            var Color = flashOriginalColor;
             SetColor(Color.Red);
-            Task.Delay(1000).ContinueWith(t => btnErrorInfo.BeginInvoke(new Action(() => { if (--flashCount == 0) btnErrorInfo.StateCommon.Back.Color1 = Color; })));
+            Task.Delay(1000).ContinueWith(t => btnErrorInfo.BeginInvoke(new Action(() => { if (--flashCount == 0) btnErrorInfo.StateCommon.Back.Color1 = flashOriginalColor; })));
         }
         protected virtual void ShowValidationMessageControl()
         {
