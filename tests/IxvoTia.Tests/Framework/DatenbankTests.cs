@@ -110,7 +110,10 @@ namespace IxvoTia.Tests.Framework
 	[Collection(Sammlung)]
 	public class DatenbankTests : IClassFixture<Erststart>
 	{
-		/// <summary>Klassen mit eigenem Erststart laufen nacheinander (IXVOTIA_SQLITE_DIR gilt für den ganzen Prozess).</summary>
+		/// <summary>
+		/// Klassen mit eigenem Erststart laufen nacheinander (IXVOTIA_SQLITE_DIR gilt für den ganzen Prozess), ebenso die, die im
+		/// Testprozess Plug-in-Ordner durchsuchen (ComponentManager.GetInstance und die Lader-Tabelle sind nicht threadsicher).
+		/// </summary>
 		public const string Sammlung = "Datenbank";
 		private readonly Erststart erst;
 		public DatenbankTests(Erststart erst) { this.erst = erst; }

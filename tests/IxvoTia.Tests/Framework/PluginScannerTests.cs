@@ -20,6 +20,7 @@ namespace IxvoTia.Tests.Framework
 		public void Initialize(PluginHostInfo.PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag) { }
 	}
 
+	[Collection(DatenbankTests.Sammlung)]
 	public class PluginScannerTests
 	{
 		/// <summary>Wie der Start (Logon.PluginScanner) über den ComponentManager einen Ordner durchsucht.</summary>

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace IxvoTia.Tests.PrintManager
 {
+	[Collection(IxvoTia.Tests.Framework.DatenbankTests.Sammlung)]
 	public class PluginTests
 	{
 		/// <summary>
