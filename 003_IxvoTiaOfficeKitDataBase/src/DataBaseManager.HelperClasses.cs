@@ -1014,9 +1014,9 @@ namespace IxvoTia.OfficeKit.DataBase
                 // A deleted row only gives access to its Original version, so the key is read from
                 // there.
                 if (Row.RowState == DataRowState.Deleted)
-                    ((object[])Keys)[0] = Row[JoinTableKeyColumn, DataRowVersion.Original];
+                    Keys[0] = Row[JoinTableKeyColumn, DataRowVersion.Original];
                 else
-                    ((object[])Keys)[0] = Row[JoinTableKeyColumn];
+                    Keys[0] = Row[JoinTableKeyColumn];
                 AddMainTableInfo(Row, MainTableKey);
             }
 
@@ -1029,12 +1029,12 @@ namespace IxvoTia.OfficeKit.DataBase
                 if (Row.RowState == DataRowState.Deleted)
                     for (int a = 0; a < PKColumns.Length; a++)
                     {
-                        ((Object[])this.Keys)[a] = Row[PKColumns[a], DataRowVersion.Original];
+                        this.Keys[a] = Row[PKColumns[a], DataRowVersion.Original];
                     }
                 else
                     for (int a = 0; a < PKColumns.Length; a++)
                     {
-                        ((Object[])this.Keys)[a] = Row[PKColumns[a]];
+                        this.Keys[a] = Row[PKColumns[a]];
                     }
             }
 
@@ -1046,12 +1046,12 @@ namespace IxvoTia.OfficeKit.DataBase
                     {
                         try
                         {
-                            this._Types = new Type[((object[])Keys).Length];
+                            this._Types = new Type[Keys.Length];
                             for (int a = 0; a < _Types.Length; a++)
                             {
                                 // A null key value throws here, which is turned into the message
                                 // below; DBNull is a value and passes.
-                                _Types[a] = ((object[])Keys)[a].GetType();
+                                _Types[a] = Keys[a].GetType();
                             }
                         }
                         catch (NullReferenceException)
@@ -1067,7 +1067,7 @@ namespace IxvoTia.OfficeKit.DataBase
             {
                 get
                 {
-                    return ((object[])Keys)[index];
+                    return Keys[index];
                 }
             }
 
@@ -1075,7 +1075,7 @@ namespace IxvoTia.OfficeKit.DataBase
             {
                 get
                 {
-                    return ((object[])Keys).Length;
+                    return Keys.Length;
                 }
             }
 
@@ -1086,29 +1086,29 @@ namespace IxvoTia.OfficeKit.DataBase
                 {
                     Type[] xTypes = x.Types;
                     Type[] yTypes = y.Types;
-                    int n = Math.Min(((object[])x.Keys).Length, ((object[])y.Keys).Length);
+                    int n = Math.Min(x.Keys.Length, y.Keys.Length);
                     int RV = 0;
                     for (int a = 0; a < n && RV == 0; a++)
                     {
                         //ArgumentException if parameters have not the same type = PrimaryKeys are incompatible Tables
                         if (xTypes[a] != yTypes[a])
                             throw new ArgumentException("PrimaryKeys are not of compatible Tables!");
-                        IComparable Compare = ((object[])x.Keys)[a] as IComparable;
+                        IComparable Compare = x.Keys[a] as IComparable;
                         if (Compare != null)
                         {
-                            RV = System.Collections.Comparer.DefaultInvariant.Compare(Compare, ((object[])y.Keys)[a]);
+                            RV = System.Collections.Comparer.DefaultInvariant.Compare(Compare, y.Keys[a]);
                         }
                         else
                         {
                             // Values that are not IComparable are ordered by hash code, so this
                             // order is not stable between runs and equal hashes count as equal.
-                            RV = Comparer<int>.Default.Compare(((object[])x.Keys)[a].GetHashCode(), ((object[])y.Keys)[a].GetHashCode());
+                            RV = Comparer<int>.Default.Compare(x.Keys[a].GetHashCode(), y.Keys[a].GetHashCode());
                         }
                     }
                     if (RV != 0)
                         return RV;
                     // When the shared positions match, the shorter key sorts first.
-                    return Comparer<Int32>.Default.Compare(((object[])x.Keys).Length, ((object[])y.Keys).Length);
+                    return Comparer<Int32>.Default.Compare(x.Keys.Length, y.Keys.Length);
                 }
             }
 
@@ -1185,7 +1185,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 this.Keys = new object[RowsForMerge.Count];
                 for (int a = 0; a < RowsForMerge.Count; a++)
                 {
-                    ((object[])this.Keys)[a] = RowsForMerge[a].TableForUpdate;
+                    this.Keys[a] = RowsForMerge[a].TableForUpdate;
                 }
             }
         }

@@ -333,7 +333,7 @@ namespace IxvoTia.OfficeKit.DataBase
         }
         protected override int UpdateDataBaseImpl(bool WithVersionCheck)
         {
-            var cKITLoader = (ILocalLoader)Loader.GetLocalLoader();
+            var cKITLoader = Loader.GetLocalLoader();
            
             MarshalByRefObject DbAction = cKITLoader.CreatePluginInstance("KIT.DbAdminTools.CheckStructure") as MarshalByRefObject;
             // With the version check the feedback window shows only after ten seconds. Without it
@@ -562,7 +562,7 @@ namespace IxvoTia.OfficeKit.DataBase
                     // refresh of the owner from that data.
                     if( string.IsNullOrEmpty(URI) )
                     {
-                        retval = ((FastSerializableDataSet)(RefreshFactory.GetDataSet(ref RefreshTree, this.Condition, Sorting, true)));
+                        retval = RefreshFactory.GetDataSet(ref RefreshTree, this.Condition, Sorting, true);
                         UpdateRequestedRefreshes(retval, true);
                         if (First)
                         {

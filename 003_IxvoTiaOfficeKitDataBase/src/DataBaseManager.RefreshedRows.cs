@@ -335,7 +335,7 @@ namespace IxvoTia.OfficeKit.DataBase
                         SQL_.Append(")) OR (((");
                         AddRowsClause.CreateSQLClause(SQL_);
                         SQL_.Append(") AND (");
-                        DbAccessHelpers.RenderSqlCondition(DbType, SQL_, (SqlConditionObject<bool>)SRC, SQLData_);
+                        DbAccessHelpers.RenderSqlCondition(DbType, SQL_, SRC, SQLData_);
                         if (!string.IsNullOrEmpty(Cond))
                         {
                             SQL_.Append(")) OR ((").Append(Cond);

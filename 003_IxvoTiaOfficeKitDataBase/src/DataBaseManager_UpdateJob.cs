@@ -528,7 +528,7 @@ namespace IxvoTia.OfficeKit.DataBase {
                     rows.Add(
                         new PrimaryKeyChangeInfo(
                             e.Row, PKColumn, oldPK,
-                            (int)(object)KITArgs.DbPrimaryKeyAfterInsert));
+                            (int)KITArgs.DbPrimaryKeyAfterInsert));
                     // The key column may be read-only in the client schema. It has to be made
                     // writable before the temporary key can be replaced.
                     if (PKColumn.ReadOnly) {
