@@ -68,7 +68,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.SerialCallTyp = Typ;
             this.configIdF = EnumProperties<KorrespondenzTyp>.GetDisplay(Typ);
             this.configIdP = "NeuVonTemplate";
-            this.PrintOwner = (string)(object)EnumProperties<KorrespondenzTyp>.GetDefaultValue(Typ);
+            this.PrintOwner = (string)EnumProperties<KorrespondenzTyp>.GetDefaultValue(Typ);
 
             // Die Maske wird nie gezeigt: ihre gebundenen Steuerelemente bekommen ihr Fenster selbst, sonst übertragen
             // ihre Bindungen (unter Mono) nichts in den Arbeits-DataSet.
