@@ -351,14 +351,14 @@ namespace IxvoTia.Wo5.Korrespondenz
         {
             switch (Kunde.PersonBewertung_FixedChoiceID)
             {
-                case 1:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Good_:
                     HGrpKunde.ButtonSpecs[0].Image = Resources.Good_16;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.Color1 = Color.Transparent;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.ColorAngle = (float)0.0;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.Solid;
                     HGrpKunde.ValuesPrimary.Heading = "Kundendaten";
                     break;
-                case 2:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Warning_:
                     HGrpKunde.ButtonSpecs[0].Image = Resources.Warning_16;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.Color1 = Color.Transparent;
                     // Color2 is set only for ratings 2 and 3; the Solid style used by the other
@@ -368,7 +368,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     HGrpKunde.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.SolidRightDiagonalMiddle;
                     HGrpKunde.ValuesPrimary.Heading = "Kunde ist auffällig";
                     break;
-                case 3:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Stop_:
                     HGrpKunde.ButtonSpecs[0].Image = Resources.Stop_16;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.Color1 = Color.Transparent;
                     HGrpKunde.StateNormal.HeaderPrimary.Back.Color2 = Color.Red;
