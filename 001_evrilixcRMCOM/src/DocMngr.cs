@@ -150,8 +150,7 @@ namespace evrilix.cRM.COM
             System.Object item = this.docmngr.GetType().InvokeMember("AppendFileExt2", BindingFlags.InvokeMethod, null, this.docmngr, methodArgs);
             if (item != null)
             {
-                Record record = new Record(item);
-                return record;
+                return new Record(item);
             }
 
             return null;

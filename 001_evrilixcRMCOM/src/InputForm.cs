@@ -84,8 +84,7 @@ namespace evrilix.cRM.COM
         {
             object[] args = { fieldName };
 
-            object result = this.inputForm.GetType().InvokeMember("GetContentsValueByName", System.Reflection.BindingFlags.InvokeMethod, null, this.inputForm, args);
-            return result;
+            return this.inputForm.GetType().InvokeMember("GetContentsValueByName", System.Reflection.BindingFlags.InvokeMethod, null, this.inputForm, args);
         }
 
         /// <summary>

@@ -57,40 +57,35 @@ public partial class  cRMApplication : IDisposable {
     public string HTTPGet(string sUrl, string sHeaderData) {
         // The dynamic result is converted to string on return, so a non-string result from the
         // host fails at runtime with a binder exception; a null result passes through as null.
-        dynamic retVal = application.HTTPGet(sUrl, sHeaderData);
-        return retVal;
+        return application.HTTPGet(sUrl, sHeaderData);
     }
 
     /// <summary>
     /// Wraps document property access for the HTTPPost method. Use this property when possible for performance reasons.
     /// </summary>
     public string HTTPPost(string sUrl, string sHeaderData, string sBodyData) {
-        dynamic retVal = application.HTTPPost(sUrl, sHeaderData, sBodyData);
-        return retVal;
+        return application.HTTPPost(sUrl, sHeaderData, sBodyData);
     }
 
     /// <summary>
     /// Wraps document property access for the HTTPPut method. Use this property when possible for performance reasons.
     /// </summary>
     public string HTTPPut(string sUrl, string sHeaderData, string sBodyData) {
-        dynamic retVal = application.HTTPPut(sUrl, sHeaderData, sBodyData);
-        return retVal;
+        return application.HTTPPut(sUrl, sHeaderData, sBodyData);
     }
 
     /// <summary>
     /// Wraps document property access for the HTTPPatch method. Use this property when possible for performance reasons.
     /// </summary>
     public string HTTPPatch(string sUrl, string sHeaderData, string sBodyData) {
-        dynamic retVal = application.HTTPPatch(sUrl, sHeaderData, sBodyData);
-        return retVal;
+        return application.HTTPPatch(sUrl, sHeaderData, sBodyData);
     }
 
     /// <summary>
     /// Wraps document property access for the HTTPDelete method. Use this property when possible for performance reasons.
     /// </summary>
     public string HTTPDelete(string sUrl, string sHeaderData) {
-        dynamic retVal = application.HTTPDelete(sUrl, sHeaderData);
-        return retVal;
+        return application.HTTPDelete(sUrl, sHeaderData);
     }
 
     /// <summary>
@@ -138,8 +133,7 @@ public partial class  cRMApplication : IDisposable {
     /// Wraps document property access for the OAuthRedirectDialog method. Use this property when possible for performance reasons.
     /// </summary>
     public string OAuthRedirectDialog(string sUrl) {
-        dynamic retVal = application.OAuthRedirectDialog(sUrl);
-        return retVal;
+        return application.OAuthRedirectDialog(sUrl);
     }
 }
 }
