@@ -430,8 +430,7 @@ namespace IxvoTia.Wo5.Korrespondenz
       {
         return null;
       }
-      byte[] buf = ImpersonatedIO.File<OFUser>.ReadAllBytes(path);
-      return buf;
+      return ImpersonatedIO.File<OFUser>.ReadAllBytes(path);
     }
 
 

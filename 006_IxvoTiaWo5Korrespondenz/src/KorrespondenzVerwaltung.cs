@@ -1277,9 +1277,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 PJ.PrintSelectedOnly = base.Preset_PrintSelectedOnly(DGVMainKorrespondenz);
             }
 
-            KitPrintJobResult Result = base.HandlePrintJob(PA, PJ, performPrint);
-
-            return Result;
+            return base.HandlePrintJob(PA, PJ, performPrint);
         }
 
         protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, FastSerializableDataSet Data)
