@@ -50,8 +50,7 @@ namespace IxvoTia.Wo5.PrintManager
                 okButton.Enabled = false;
                 char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
                 StringBuilder stringBuilder = new StringBuilder();
-                char[] array = invalidFileNameChars;
-                foreach (char c in array)
+                foreach (char c in invalidFileNameChars)
                 {
                     // Control and whitespace characters are not listed, keeping the message
                     // readable.

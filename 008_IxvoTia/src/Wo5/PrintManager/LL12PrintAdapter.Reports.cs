@@ -642,8 +642,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             // Order matters: index 0 is the user pack, which every edit method reads and writes,
             // and index 1 the system pack. Either entry may be null.
-            var RCPs = new LLReportContainerPackBase[2] { Pack1, Pack };
-            return RCPs;
+            return new LLReportContainerPackBase[2] { Pack1, Pack };
         }
 
         private void StoreReports(LLReportContainerPackBase RCP)

@@ -253,8 +253,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
           // A change counts as an owner change when either side is null or the owner names differ.
           // The flag only accumulates here and is reset by GetDefaultSettings.
-          bool JobOWnerChanged = _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner);
-          this.PrintJobOwnerChanged |= JobOWnerChanged;
+          this.PrintJobOwnerChanged |= _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner);
           _PrintJobInfos = value;
           // Cached data belongs to the previous job. Clearing it forces EnsurePrintData to rebuild
           // from the new job.

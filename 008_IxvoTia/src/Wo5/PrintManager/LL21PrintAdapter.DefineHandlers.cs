@@ -58,8 +58,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             if (devMod != null)
             {
-                string devName = devMod.dmDeviceName;
-                printerSettings.PrinterName = devName;
+                printerSettings.PrinterName = devMod.dmDeviceName;
                 if (printerSettings.IsValid)
                 {
                     PageSettingsHelpers.SetHdevmode(printerSettings.DefaultPageSettings != null ? printerSettings.DefaultPageSettings : new System.Drawing.Printing.PageSettings(), devMod);
@@ -775,8 +774,7 @@ namespace IxvoTia.Wo5.PrintManager
         private LlPrintMode GetDestination(PrintJob printJob)
         {
             var basePrintOptions = printJob.OutputTarget;
-            LlPrintMode llPrintMode = LlPrintMode.ExportCustom;
-            return llPrintMode;
+            return LlPrintMode.ExportCustom;
         }
     }
 }

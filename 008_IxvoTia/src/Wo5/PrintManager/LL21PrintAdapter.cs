@@ -372,8 +372,7 @@ namespace IxvoTia.Wo5.PrintManager
 					// A change counts as an owner change when either side is null or the owner
 					// strings differ. A job with the same owner only drops the cached data and
 					// does not force a settings reload.
-					bool flag = _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner);
-					PrintJobOwnerChanged |= flag;
+					PrintJobOwnerChanged |= _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner);
 					_PrintJobInfos = value;
 					// Cached print data belongs to the previous job; dispose it so EnsurePrintData
 					// rebuilds it from the new job.
