@@ -36,8 +36,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     string s = Zeichen.ToString();
                     if (s != null)
                     {
-                        int length = s.Length;
-                        if (length == 1)
+                        if (s.Length == 1)
                         {
                             Zeichen = s[0];
                             switch (Zeichen)
