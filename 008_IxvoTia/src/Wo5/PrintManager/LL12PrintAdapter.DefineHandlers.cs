@@ -102,9 +102,9 @@ namespace IxvoTia.Wo5.PrintManager
                                     PdfPath = Path.GetDirectoryName(dlg.FileName);
                                     PdfFile = Path.GetFileName(dlg.FileName);
                                 }
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", (String)"Export.File", (String)PdfFile);
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", (String)"Export.Path", (String)PdfPath);
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", (String)"Export.Quiet", (String)"1");
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", "Export.File", PdfFile);
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", "Export.Path", PdfPath);
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "PDF", "Export.Quiet", "1");
                             break;
                         case "XLS":
                             LL.Core.LlPrintSetOptionString(LlPrintOptionString.Export, "XLS");
@@ -176,15 +176,15 @@ namespace IxvoTia.Wo5.PrintManager
                                     XlsPath = Path.GetDirectoryName(dlg.FileName);
                                     XlsFile = Path.GetFileName(dlg.FileName);
                                 }
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", (String)"Export.File", (String)XlsFile);
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", (String)"Export.Path", (String)XlsPath);
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", (String)"Export.Quiet", (String)"1");
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", "Export.File", XlsFile);
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", "Export.Path", XlsPath);
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "XLS", "Export.Quiet", "1");
                             break;
                         case "EMAIL":
                             LL.Core.LlPrintSetOptionString(LlPrintOptionString.Export, "HTML");
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", (String)"Export.File", (String)"temp.htm");
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", (String)"Export.Path", EnsureTempOutputPath());
-                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", (String)"Export.Quiet", (String)"1");
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.File", "temp.htm");
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.Path", EnsureTempOutputPath());
+                            LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.Quiet", "1");
                             foreach (var s in (Dictionary<String, object>)PrintJobInfos.ExtraSettings)
                                 if (s.Key.StartsWith("HTML") || s.Key.StartsWith("Export"))
                                     switch (s.Key) {

@@ -82,7 +82,7 @@ namespace IxvoTia.Wo5.PrintManager
                                             // & Label expression that points at the field.
                                             if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Fremddaten", out fd))
                                             {
-                                                string ps = (string)"Dokument.Fremddaten.Email";
+                                                string ps = "Dokument.Fremddaten.Email";
                                                 LL.Core.LlSetDefaultProjectParameter("LL.MAIL.To", ps, LlProjectParameterFlag.LlTypeEval);
                                             }
                                         }
@@ -159,7 +159,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                 object fd;
                                                 if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Fremddaten", out fd))
                                                 {
-                                                    string ps = (string)"Dokument.Fremddaten.Email";
+                                                    string ps = "Dokument.Fremddaten.Email";
                                                     LL.Core.LlSetDefaultProjectParameter("LL.MAIL.To", ps, LlProjectParameterFlag.LlTypeEval);
                                                 }
                                             }
@@ -167,7 +167,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                 object ed;
                                                 if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Eigendaten", out ed))
                                                 {
-                                                    string ps = (string)"Dokument.Eigendaten.Email";
+                                                    string ps = "Dokument.Eigendaten.Email";
                                                     LL.Core.LlSetDefaultProjectParameter("LL.MAIL.From", ps, LlProjectParameterFlag.LlTypeEval);
                                                 }
                                             }
