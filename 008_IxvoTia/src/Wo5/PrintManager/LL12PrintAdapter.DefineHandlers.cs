@@ -36,7 +36,7 @@ namespace IxvoTia.Wo5.PrintManager
                             LL.Core.LlPrintSetOptionString(LlPrintOptionString.Export, "PDF");
                             string PdfPath = null, PdfFile = null;
                             bool QuietPdf = false;
-                            foreach (var s in (Dictionary<String, object>)PrintJobInfos.ExtraSettings)
+                            foreach (var s in PrintJobInfos.ExtraSettings)
                                 if (s.Key.StartsWith("PDF") || s.Key.StartsWith("Export")) {
                                     var key = s.Key;
                                     switch (key) {
@@ -110,7 +110,7 @@ namespace IxvoTia.Wo5.PrintManager
                             LL.Core.LlPrintSetOptionString(LlPrintOptionString.Export, "XLS");
                             string XlsPath = null, XlsFile = null;
                             bool QuietXls = false;
-                            foreach (var s in (Dictionary<String, object>)PrintJobInfos.ExtraSettings)
+                            foreach (var s in PrintJobInfos.ExtraSettings)
                                 if (s.Key.StartsWith("EXCEL") || s.Key.StartsWith("Export")) {
                                     var key = s.Key;
                                     switch (key) {
@@ -185,7 +185,7 @@ namespace IxvoTia.Wo5.PrintManager
                             LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.File", "temp.htm");
                             LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.Path", EnsureTempOutputPath());
                             LL.Core.LlXSetParameter(LlExtensionType.Export, "HTML", "Export.Quiet", "1");
-                            foreach (var s in (Dictionary<String, object>)PrintJobInfos.ExtraSettings)
+                            foreach (var s in PrintJobInfos.ExtraSettings)
                                 if (s.Key.StartsWith("HTML") || s.Key.StartsWith("Export"))
                                     switch (s.Key) {
                                         case "Export.SendAsMail":

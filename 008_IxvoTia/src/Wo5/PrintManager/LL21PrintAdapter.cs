@@ -497,7 +497,7 @@ namespace IxvoTia.Wo5.PrintManager
 			LL.AutoDialogTitle = GetDialogTitle(printJob);
 			LL.AutoDestination = GetDestination(printJob);
 			LL.AutoBoxType = LlBoxType.NormalWait;
-			((Dictionary<string, object>)PrintJobInfos.ExtraSettings).ContainsKey(PrintJob.XtraS_PrintControl.MultiTables);
+			PrintJobInfos.ExtraSettings.ContainsKey(PrintJob.XtraS_PrintControl.MultiTables);
 			LL_AdvancedDataBinding = true;
 			RegisterEvents();
 			LL.AddVarsToFields = true;
