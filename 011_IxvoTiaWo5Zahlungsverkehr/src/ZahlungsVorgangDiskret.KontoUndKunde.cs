@@ -114,7 +114,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
         // remark tooltip is set afterwards, regardless of the rating.
         private void SetBemerkungInfo() {
             switch (Kunde.PersonBewertung_FixedChoiceID) {
-                case 1:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Good_:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Resources.Good_16;
                     // Color2 is not reset in the good and default cases; it stays visible only
                     // while ColorStyle is RadialDiagonal, and Linear at angle 0 with a transparent
@@ -124,7 +124,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.Linear;
                     HGrpKundenDaten.ValuesPrimary.Heading = "Kundendaten";
                     break;
-                case 2:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Warning_:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Resources.Warning_16;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color1 = Color.Transparent;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color2 = Color.FromArgb(234, 234, 00);
@@ -132,7 +132,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.RadialDiagonal;
                     HGrpKundenDaten.ValuesPrimary.Heading = "Kunde ist auffällig";
                     break;
-                case 3:
+                case (int)GlobalContainers.APersonBewertung.peBoty_Stop_:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Resources.Stop_16;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color1 = Color.Transparent;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color2 = Color.Red;
