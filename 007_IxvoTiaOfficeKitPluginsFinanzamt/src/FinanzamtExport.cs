@@ -167,8 +167,7 @@ namespace IxvoTia.OfficeKit.Plugins.Finanzamt
             }
             private string GetTempPath()
             {
-                string s1 = OfficeKitHelpers.GetApplicationDataPath(Wo5Consts.PrgSectionBase);
-                string s = Path.Combine(s1, OfficeKitHelpers.GetAssemblyStorageFolder(GetType().Assembly));
+                string s = Path.Combine(OfficeKitHelpers.GetApplicationDataPath(Wo5Consts.PrgSectionBase), OfficeKitHelpers.GetAssemblyStorageFolder(GetType().Assembly));
                 if (OfficeKitHelpers<NoImpersonation>.EnsureDirectoryExists(s))
                     OfficeKitHelpers<NoImpersonation>.AddDirectorySecurity<IxvoTia.OfficeKit.Helpers.OpenAttachmentTempDirRights>(s);
                 // A new GUID per session keeps concurrent exports from sharing or deleting each
