@@ -258,8 +258,8 @@ namespace IxvoTia.Wo5.PrintManager
             Match m = RelationFieldParser.Match(Name);
             if (m.Success)
             {
-                object[] foo;
-                string[] tr;
+                object[] FormatValues;
+                string[] PostFixes;
 
                 StringBuilder b = new StringBuilder();
 
@@ -271,7 +271,7 @@ namespace IxvoTia.Wo5.PrintManager
                 for (int i = 0; i < Relation.Captures.Count; i++)
                 {
                     string[] parentParts = FieldTest2(Parent.Captures[i].Value);
-                    b = CreateFieldName(b, parentParts, DBNull.Value, out foo, out tr);
+                    b = CreateFieldName(b, parentParts, DBNull.Value, out FormatValues, out PostFixes);
 
                     // If any part cannot be converted, the whole lookup returns null. Null is not
                     // cached, so the same name is parsed again on its next call.
@@ -281,7 +281,7 @@ namespace IxvoTia.Wo5.PrintManager
                     }
 
                     string[] childParts = FieldTest2(Child.Captures[i].Value);
-                    b = CreateFieldName(b.Append('@'), childParts, DBNull.Value, out foo, out tr);
+                    b = CreateFieldName(b.Append('@'), childParts, DBNull.Value, out FormatValues, out PostFixes);
 
                     if (b == null)
                     {
