@@ -293,7 +293,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Fremddaten", out EigenDaten)) {
                 if (EigenDaten is Dictionary<String, Object> FremdDaten)
-                    AddVarsFromDictionary("Dokument.Fremddaten", (Dictionary<String, Object>)FremdDaten);
+                    AddVarsFromDictionary("Dokument.Fremddaten", FremdDaten);
             }
 
             if (PrintJobInfos.ExtraSettings.TryGetValue("Watermark.Draft", out var Name)) {
@@ -506,7 +506,7 @@ namespace IxvoTia.Wo5.PrintManager
                 sb.Append(outlinePercentage.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             sb.Append('|');
             if (FontColor.ToArgb() != fontColor.ToArgb())
-                sb.Append((int)fontColor.ToArgb());
+                sb.Append(fontColor.ToArgb());
 
             var Parameters = sb.ToString();
             if (Parameters.Replace("|", String.Empty).Length > 0)

@@ -308,7 +308,7 @@ namespace IxvoTia.Wo5.PrintManager
 			BitVector32 ctx = GetSerializationContext ();
 			// Context in den Stream schreiben
 			writer.WriteOptimized (ctx);
-			writer.WriteObject ((Object) PS);
+			writer.WriteObject (PS);
 		}
 	#endregion Serialize
 

@@ -145,7 +145,7 @@ namespace IxvoTia.Wo5.PrintManager
                             else
                             {
                                 #region Print Job right now
-                                LL.AutoDestination = (LlPrintMode)Setup.PrintMode;
+                                LL.AutoDestination = Setup.PrintMode;
 
                                 try
                                 {
@@ -428,7 +428,7 @@ namespace IxvoTia.Wo5.PrintManager
                                         using (var prevCtrl = new ListLabelPreviewControl())
                                         {
                                             LL.PreviewControl = prevCtrl;
-                                            ((IxvoTia.evrilix.ListLabel12.ListLabel)LL).Print(null, LL.AutoProjectType, LL.AutoDesignerFile, false, LlPrintMode.PreviewControl, LlBoxType.None, Handle, string.Empty, false, GetTempSessionPath());
+                                            LL.Print(null, LL.AutoProjectType, LL.AutoDesignerFile, false, LlPrintMode.PreviewControl, LlBoxType.None, Handle, string.Empty, false, GetTempSessionPath());
                                             LL.Core.LlCreateSketch(LL.AutoProjectType, LL.AutoDesignerFile);
                                             LL.PreviewControl = null;
                                         }
@@ -556,7 +556,7 @@ namespace IxvoTia.Wo5.PrintManager
                     Mess = e.Message;
                 throw new System.Exception(String.Format("{1}{0}{2}:{3}", Environment.NewLine, t, Mess, e.StackTrace));
             }
-            finally { EnsureLogFileRights.SetNeededRights((String[])null); }
+            finally { EnsureLogFileRights.SetNeededRights(null); }
         }
 
         private KitDialogResult CallAktuelleEigenDaten()

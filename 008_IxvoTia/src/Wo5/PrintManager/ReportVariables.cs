@@ -586,7 +586,7 @@ namespace IxvoTia.Wo5.PrintManager
             var GroupString = defaultValue.ToString("00");
             if (!SortGroups.TryGetValue(groupKey, out var g))
             {
-                g = VarTable.Rows.Add(-1, EnumProperties<VariableGroups>.GetDescription(((VariableGroups)((byte)Group))), null, null, null, null, (int)checckType, GroupString);
+                g = VarTable.Rows.Add(-1, EnumProperties<VariableGroups>.GetDescription(((VariableGroups)((byte)Group))), null, null, null, null, checckType, GroupString);
                 SortGroups[groupKey] = g;
             }
             return GroupString + (checckType == Type ? " " : "_");
