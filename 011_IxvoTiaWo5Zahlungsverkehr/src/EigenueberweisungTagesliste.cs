@@ -177,7 +177,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         protected override void Initialize()
         {
             Add_DataSetBinding(DataSetKey_TagesEigenueberweisungen, DataSet_TagesEigenueberweisungen,
-                (DataGridView)DGVMain);
+                DGVMain);
 
             Add_PageDefinition(DataSetKey_TagesEigenueberweisungen, new PageSource[] { new PageSource(Page_TagesEigenueberweisungsliste) }, new System.ComponentModel.IComponent[] { DGVMain });
 
@@ -296,7 +296,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         KitContextMenuProviderBase.MenuAccess[] menus = new KitContextMenuProviderBase.MenuAccess[]
                         {
                              ((IKitContextMenuProvider)mMapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
-                             ((IKitContextMenuProvider)OkButtonFilterSplit).KitContextMenu.AvailableMenuAccesses[0]
+                             OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0]
                         };
 
                         string menuheaderext = null;
@@ -379,7 +379,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
         void CmdHaeckchenSetzen_Execute(object sender, EventArgs e)
         {
-            if (DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
+            if (DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource))
             {
                 SetDeleteCheck(true);
             }
@@ -387,7 +387,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
         void CmdHaeckchenEntfernen_Execute(object sender, EventArgs e)
         {
-            if (DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
+            if (DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource))
             {
                 SetDeleteCheck(false);
             }
@@ -421,7 +421,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 return KitPrintJobResult.OK;
             }
 
-            if (!DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
+            if (!DataTableInBindingSourceTools.DataAvailable(DGVMain.DataSource))
             {
                 return KitPrintJobResult.DataMismatchError;
             }

@@ -38,7 +38,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr {
         // base SELECT comes from the table's ExtendedProperties and must not already end in a
         // WHERE clause, because a WHERE is appended here.
         private void FillEigenesKonto() {
-            dtEigeneKonten = ((DataSet)WorkingDataSet).Tables[new TZahlungsverkehrKonto().Name];
+            dtEigeneKonten = WorkingDataSet.Tables[new TZahlungsverkehrKonto().Name];
             var listindex = -1;
             var dtPersonEigen = new DataTable("dtPersonEigen");
             var SQLForPersonEigen =

@@ -401,7 +401,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     // es dabei eine Zelle in eine Zeile, die seine Liste gerade verlor (NullReferenceException; der Abgleich brach ab,
                     // ein späteres Speichern legte den Vorgang noch einmal an). Danach holt es die Zeilen unter dem neuen Schlüssel der
                     // Hauptzeile neu: Monos BindingSource folgt ihr nicht von selbst.
-                    var Raster = DGVVZweck.DataSource as OKBindingSource;
+                    var Raster = DGVVZweck.DataSource;
                     string Zeilen = Raster?.DataMember;
                     Raster?.SuspendListChangedEvents();
                     try
