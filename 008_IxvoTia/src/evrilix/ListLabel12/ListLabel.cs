@@ -1805,7 +1805,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 					GenericListHelper listHelper = new GenericListHelper();
 					object orignalData = DataSource;
 					DataSet newData = listHelper.ReturnDatasetFromEnumInterface(DataSource as System.Collections.IEnumerable, DataSource.GetType().GetGenericArguments()[0], DataMember);
-					DataSource = newData as DataSet;
+					DataSource = newData;
 
 					AdvancedAutoDesign(designerTitle, projectType, projectFile, showFileSelect);
 					Core.LlDbAddTable(null);
@@ -1859,7 +1859,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 					GenericListHelper listHelper = new GenericListHelper();
 					object orignalData = DataSource;
 					DataSet newData = listHelper.ReturnDatasetFromEnumInterface(DataSource as System.Collections.IEnumerable, DataSource.GetType().GetGenericArguments()[0], DataMember);
-					DataSource = newData as DataSet;
+					DataSource = newData;
 					AdvancedAutoPrint(projectFile, showFileSelect, printMode, boxType, windowHandle, dialogTitle, showPrintOptions, tempPath);
 					Core.LlDbAddTable(null);
 					DataSource = orignalData;
@@ -2453,7 +2453,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 				break; // Message
 				case NFY_VARIABLEHELPTEXT: {
 					if (VariableHelpText != null) {
-						VariableHelpTextEventArgs avhte = new VariableHelpTextEventArgs(Marshal.PtrToStringUni((IntPtr)lParam));
+						VariableHelpTextEventArgs avhte = new VariableHelpTextEventArgs(Marshal.PtrToStringUni(lParam));
 						OnVariableHelpText(avhte);
 						// The help text is passed back as a task-memory Unicode string pointer
 						// truncated to int, which fits only in a 32-bit process.
@@ -3321,7 +3321,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		}
 
 		public void Print(object userData, LlProject projectType, string projectFile, bool showFileSelect, LlPrintMode printMode, LlBoxType boxType, IWin32Window owner, string dialogTitle, bool showPrintOptions, string tempPath) {
-			{ Print(userData, projectType, projectFile, showFileSelect, printMode, boxType, (IntPtr)owner.Handle, dialogTitle, showPrintOptions, tempPath); }
+			{ Print(userData, projectType, projectFile, showFileSelect, printMode, boxType, owner.Handle, dialogTitle, showPrintOptions, tempPath); }
 		}
 
 		private int PrintDataView(DataView view, int Level, int CurrentTableNo, string sPrintBoxInfo) {
@@ -3459,7 +3459,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		///   Resets the LLXBase pointer.
 		/// </summary>
 		protected internal void RemoveLLXBase() {
-			Core.LlSetOption(LlOption.LLXBASEPOINTER, (int)0);
+			Core.LlSetOption(LlOption.LLXBASEPOINTER, 0);
 		}
 
 		/// <summary>
@@ -3895,7 +3895,7 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		/// </summary>
 		protected internal void UpdateLLXBase() {
 			// reset LLXBase pointer
-			Core.LlSetOption(LlOption.LLXBASEPOINTER, (int)0);
+			Core.LlSetOption(LlOption.LLXBASEPOINTER, 0);
 
 			if ((m_DesignerFunctions.Count > 0) || (m_DesignerObjects.Count > 0)) {
 				// The IUnknown pointer is released right after it is stored; the stored value is
