@@ -22,6 +22,6 @@ namespace IxvoTia.Wo5.Personen
         // Name of the data relation that links account records to their extra account details,
         // built as the two table names joined by an underscore. Instantiating both tables only
         // reads their names, so it changes whenever either table is renamed.
-        private static readonly string DataRelation_KontoZusaetze = ((AnyTable)new TZahlungsverkehrKonto()).Name + "_" + ((AnyTable)new TZahlungsverkehrKontoZusaetze()).Name;
+        private static readonly string DataRelation_KontoZusaetze = new TZahlungsverkehrKonto().Name + "_" + new TZahlungsverkehrKontoZusaetze().Name;
     }
 }

@@ -247,8 +247,8 @@ namespace IxvoTia.Wo5.Personen
                     // "VonSichSelbst" and editing never add them, so they are not duplicated.
                     if (ConfigIdP == ("NeuAlsKopie") || ConfigIdP == ("NeuVonTemplate"))
                     {
-                        CreateKorrespondingVorgangNummernKreis((int)((TableKey)this.CtorID).Key);
-                        CreateKorrespondingPersonNummernKreis((int)((TableKey)this.CtorID).Key);
+                        CreateKorrespondingVorgangNummernKreis((int)this.CtorID.Key);
+                        CreateKorrespondingPersonNummernKreis((int)this.CtorID.Key);
                     }
                 }
             }

@@ -211,7 +211,7 @@ DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_Fixe
                                 // The key is read before the delete because the current row is
                                 // gone afterwards. The default-record check in finally compares
                                 // against it.
-                                primKeyCurrWo5PersonReferenced = (int)((TableKey)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenEigen)).Key;
+                                primKeyCurrWo5PersonReferenced = (int)GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenEigen).Key;
 
                                 Cursor.Current = Cursors.WaitCursor;
                                 Dictionary<String, List<DataRow>> by = new Dictionary<String, List<DataRow>>();
