@@ -88,9 +88,8 @@ namespace IxvoTia.Wo5.Personen
         private static string ReplaceLettersWithPositions(string input)
         {
             string result = "";
-            string upperCaseInput = input;
 
-            foreach (char c in upperCaseInput)
+            foreach (char c in input)
             {
                 if (char.IsLetter(c))
                 {
