@@ -233,7 +233,7 @@ namespace IxvoTia.Wo5.Personen
             // so that row must exist before a vehicle can be added.
             int personId = (int)WorkingDataSet.Tables[0].Rows[0][WorkingDataSet.Tables[0].PrimaryKey[0]];
 
-            DataRow DRAdded = DataTableInBindingSourceTools.CreateNewShownDataRow((BindingSource)DGVFahrzeuge.DataSource);
+            DataRow DRAdded = DataTableInBindingSourceTools.CreateNewShownDataRow(DGVFahrzeuge.DataSource);
             DRAdded[colPersonFahrzeug_Person.ColumnName] = personId;
             if (colSearchResult_Fahrzeug != null)
                 DRAdded[colPersonFahrzeug_Fahrzeug.ColumnName] = SearchResult.Rows[0][colSearchResult_Fahrzeug];

@@ -428,10 +428,10 @@ namespace IxvoTia.Wo5.Personen
 
             using (PersonEigenKontoIntern frm = new PersonEigenKontoIntern())
             {
-                ((KitPluginForm)frm).Initialize(this.PluginInit, this.ObjectBag);
+                frm.Initialize(this.PluginInit, this.ObjectBag);
 
                 EigenKonto_FillFromRow(frm, dr);
-                switch (frm.ShowDialog((IWin32Window)this))
+                switch (frm.ShowDialog(this))
                 {
                     case DialogResult.Yes: //neues Konto einfügen
                     case DialogResult.OK:
@@ -454,13 +454,13 @@ namespace IxvoTia.Wo5.Personen
 
             using (PersonEigenKontoIntern frm = new PersonEigenKontoIntern())
             {
-                ((KitPluginForm)frm).Initialize(this.PluginInit, this.ObjectBag);
+                frm.Initialize(this.PluginInit, this.ObjectBag);
 
                 // New accounts start with the cheque submitter text key "70";
                 // EigenKonto_PushIntoRow therefore always creates an additional row for them.
                 frm.ScheckeinreicherTextSchluessel = "70";
 
-                switch (frm.ShowDialog((IWin32Window)this))
+                switch (frm.ShowDialog(this))
                 {
                     case DialogResult.Yes: //neues Konto einfügen
                     case DialogResult.OK:

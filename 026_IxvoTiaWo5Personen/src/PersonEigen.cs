@@ -101,7 +101,7 @@ namespace IxvoTia.Wo5.Personen
             StyleHelper.ActiveStyle(HGrpLogo, PCS);
             StyleHelper.ActiveStyle(HGrpStammdaten, PCS);
             StyleHelper.ActiveStyle(HGrpZusaetze, PCS);
-            ((KryptonPanel)PanelInternetzugang).StateNormal.Color1 = Wo5Colors.DetailFormBackColor;
+            PanelInternetzugang.StateNormal.Color1 = Wo5Colors.DetailFormBackColor;
             StyleHelper.ActiveStyle(GEigenLogo, PCS);
 
             StyleHelper.ActiveStyle(EMail, PCS);

@@ -40,7 +40,7 @@ namespace IxvoTia.Wo5.Personen
 					// Stays -1 when the grid has no rows, so the subscription check fails and the
 					// full menu is built.
 					int vorgangTyp_FixedChoice = -1;
-					if (((BindingSource)DGVDetailVorgaenge.DataSource).DataAvailable())
+					if (DGVDetailVorgaenge.DataSource.DataAvailable())
 					{
 						vorgangTyp_FixedChoice = DGVDetailVorgaenge.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>();
 					}
@@ -89,7 +89,7 @@ namespace IxvoTia.Wo5.Personen
 					// row. Only when that type yields "EMail" is a send entry placed above the
 					// print entries. The print, PDF and Excel entries below are added even when
 					// the grid is empty.
-					if (((BindingSource)DGVDetailKorrespondenz.DataSource).DataAvailable())
+					if (DGVDetailKorrespondenz.DataSource.DataAvailable())
 					{
 						string menueIDFragment = Constants.PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DGVDetailKorrespondenz.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>());
 
@@ -125,7 +125,7 @@ namespace IxvoTia.Wo5.Personen
 				#region Lieferanten und Artikel
 				case PageName_PageDetailArtikel:
 
-					actionItems.Items.Add(CMCHelper.CreateMenuHeading(((KryptonNavigator)OkNavigatorDetail).SelectedPage.Text + " Liste"));
+					actionItems.Items.Add(CMCHelper.CreateMenuHeading(OkNavigatorDetail.SelectedPage.Text + " Liste"));
 					actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
 					actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
 					actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
@@ -133,7 +133,7 @@ namespace IxvoTia.Wo5.Personen
 					// The price list is offered only when the content navigator is on the supplier
 					// page and the user has the sales right. Its Excel entry additionally needs
 					// the right in the price scope.
-					if (((KryptonNavigator)OkNavigatorContent).SelectedPage.Name == PageName_Lieferanten && UserAccessRights.HasUserRight(StandardScopes.Vertrieb, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
+					if (OkNavigatorContent.SelectedPage.Name == PageName_Lieferanten && UserAccessRights.HasUserRight(StandardScopes.Vertrieb, OfficeKit.UserAccessRights.Right.ProgrammExterneSchnittstelle))
 					{
 						actionItems.Items.Add(CMCHelper.CreateMenuHeading("Preisliste (mit allen Preisen)"));
 						// Price-list entries share the list handler and differ only by call type,
@@ -154,13 +154,13 @@ namespace IxvoTia.Wo5.Personen
 				// Both pages get the same plain list entries, with Excel always offered.
 				case PageName_PageDetailArtikel0:
         case PageName_PageDetailKundenVonV:
-          actionItems.Items.Add(CMCHelper.CreateMenuHeading(((KryptonNavigator)OkNavigatorDetail).SelectedPage.Text + " Liste"));
+          actionItems.Items.Add(CMCHelper.CreateMenuHeading(OkNavigatorDetail.SelectedPage.Text + " Liste"));
           actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
           actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
           actionItems.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
           break;
         case PageName_PageDetailOffenePosten:
-          actionItems.Items.Add(CMCHelper.CreateMenuHeading(((KryptonNavigator)OkNavigatorDetail).SelectedPage.Text + " Liste"));
+          actionItems.Items.Add(CMCHelper.CreateMenuHeading(OkNavigatorDetail.SelectedPage.Text + " Liste"));
           actionItems.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
           actionItems.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
           // Open items check the Excel right in the scope for other persons with a finance

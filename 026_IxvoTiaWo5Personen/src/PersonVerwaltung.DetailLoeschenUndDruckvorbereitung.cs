@@ -41,7 +41,7 @@ namespace IxvoTia.Wo5.Personen
 
       if ( OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVorgaenge )
       {
-        if ( ( (BindingSource)DGVDetailVorgaenge.DataSource ).DataAvailable() &&
+        if ( DGVDetailVorgaenge.DataSource.DataAvailable() &&
             GUIHelpers.HasUserRight( StandardScopes.MahnWesen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailVorgaenge, false ) )
             lock ( InsideDbUpdateLock )
@@ -123,7 +123,7 @@ namespace IxvoTia.Wo5.Personen
       }
       else
       {
-        if ( ( (BindingSource)DGVDetailKorrespondenz.DataSource ).DataAvailable() &&
+        if ( DGVDetailKorrespondenz.DataSource.DataAvailable() &&
             GUIHelpers.HasUserRight( StandardScopes.Adressen, OfficeKit.UserAccessRights.Right.CanDelete, true ) )
           if ( ConfirmDeletion( DGVDetailKorrespondenz, false ) )
             lock ( InsideDbUpdateLock )
@@ -236,12 +236,12 @@ namespace IxvoTia.Wo5.Personen
         // the foreign grid.
         if ( ActualPageName != PageName_Eigen )
         {
-          if ( !( (BindingSource)DGVMainPersonenFremd.DataSource ).DataAvailable() )
+          if ( !DGVMainPersonenFremd.DataSource.DataAvailable() )
             return false;
         }
         else
         {
-          if ( !( (BindingSource)DGVMainPersonenEigen.DataSource ).DataAvailable() )
+          if ( !DGVMainPersonenEigen.DataSource.DataAvailable() )
             return false;
         }
       }
@@ -251,37 +251,37 @@ namespace IxvoTia.Wo5.Personen
         {
           case PageName_PageDetailVorgaenge:
           {
-            if ( !( (BindingSource)DGVDetailVorgaenge.DataSource ).DataAvailable() )
+            if ( !DGVDetailVorgaenge.DataSource.DataAvailable() )
               return false;
             break;
           }
           case PageName_PageDetailKorrespondenz:
           {
-            if ( !( (BindingSource)DGVDetailKorrespondenz.DataSource ).DataAvailable() )
+            if ( !DGVDetailKorrespondenz.DataSource.DataAvailable() )
               return false;
             break;
           }
           case PageName_PageDetailUmsaetze:
           {
-            if ( !( (BindingSource)DGVDetailUmsaetze.DataSource ).DataAvailable() )
+            if ( !DGVDetailUmsaetze.DataSource.DataAvailable() )
               return false;
             break;
           }
           case PageName_PageDetailOffenePosten:
           {
-            if ( !( (BindingSource)DGVDetailOffenePosten.DataSource ).DataAvailable() )
+            if ( !DGVDetailOffenePosten.DataSource.DataAvailable() )
               return false;
             break;
           }
           case PageName_PageDetailArtikel0:
           {
-            if ( !( (BindingSource)DGVDetailArtikel0.DataSource ).DataAvailable() )
+            if ( !DGVDetailArtikel0.DataSource.DataAvailable() )
               return false;
             break;
           }
           case PageName_PageDetailKundenVonV:
           {
-            if ( !( (BindingSource)DGVDetailKundenVonV.DataSource ).DataAvailable() )
+            if ( !DGVDetailKundenVonV.DataSource.DataAvailable() )
               return false;
             break;
           }
@@ -291,19 +291,19 @@ namespace IxvoTia.Wo5.Personen
             // address kinds.
             if ( ActualPageName == PageName_Kunden )
             {
-              if ( !( (BindingSource)DGVDetailArtikel.DataSource ).DataAvailable() )
+              if ( !DGVDetailArtikel.DataSource.DataAvailable() )
                 return false;
             }
             else
             {
-              if ( !( (BindingSource)DGVDetailArtikel1.DataSource ).DataAvailable() )
+              if ( !DGVDetailArtikel1.DataSource.DataAvailable() )
                 return false;
             }
             break;
           }
           case PageName_PageDetailAutos:
           {
-            if ( !( (BindingSource)DGVDetailAutos.DataSource ).DataAvailable() )
+            if ( !DGVDetailAutos.DataSource.DataAvailable() )
               return false;
             break;
           }

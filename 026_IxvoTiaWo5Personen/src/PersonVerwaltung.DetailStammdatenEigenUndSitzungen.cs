@@ -303,8 +303,8 @@ namespace IxvoTia.Wo5.Personen
             // this method runs on every refresh and the binding source may be the same one.
             if ((DGVDetailKorrespondenz.DataSource != null))
             {
-                ((BindingSource)DGVDetailKorrespondenz.DataSource).CurrentItemChanged -= new EventHandler(DataSource_CurrentItemChanged);
-                ((BindingSource)DGVDetailKorrespondenz.DataSource).CurrentItemChanged += new EventHandler(DataSource_CurrentItemChanged);
+                DGVDetailKorrespondenz.DataSource.CurrentItemChanged -= new EventHandler(DataSource_CurrentItemChanged);
+                DGVDetailKorrespondenz.DataSource.CurrentItemChanged += new EventHandler(DataSource_CurrentItemChanged);
                 // This call is made by hand so that the views depending on the current
                 // correspondence row update right away for the new data, without waiting for the
                 // first change event.

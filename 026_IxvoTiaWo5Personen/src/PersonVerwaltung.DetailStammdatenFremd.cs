@@ -226,7 +226,7 @@ namespace IxvoTia.Wo5.Personen
                         // The table created on the line above is replaced right away; the rows
                         // really come from the group assignment table of the PersonenFremd data
                         // set.
-                        dt = ((DataSet)GetDataSet(DataSetKey_PersonenFremd)).Tables[TableName_PersonGruppenZuordnung];
+                        dt = GetDataSet(DataSetKey_PersonenFremd).Tables[TableName_PersonGruppenZuordnung];
 
                         // The filter matches on the numeric ID, and the result is sorted by group
                         // name so the groups are listed alphabetically.
@@ -276,7 +276,7 @@ namespace IxvoTia.Wo5.Personen
                         dt = new DataTable("FremdKonten");
                         // As with the groups, the newly created table is replaced by the account
                         // table of the data set.
-                        dt = ((DataSet)GetDataSet(DataSetKey_PersonenFremd)).Tables[TableName_ZahlungsverkehrKonto];
+                        dt = GetDataSet(DataSetKey_PersonenFremd).Tables[TableName_ZahlungsverkehrKonto];
 
                         // Every account row of this person is listed, in the order the table
                         // returns them.

@@ -137,7 +137,7 @@ namespace IxvoTia.Wo5.Personen
 
                     // The person table is copied so that the duplicated rows and renumbered first
                     // column never touch the table held by the sorted, filtered data set.
-                    DataTable D_T_No_Fil = ((DataSet)(PersonenEigenSortFil0)).Tables[PersonVerwaltung.TableName_Person].Copy();
+                    DataTable D_T_No_Fil = PersonenEigenSortFil0.Tables[PersonVerwaltung.TableName_Person].Copy();
                     // Clone takes only the schema, so the label table starts empty and is filled
                     // by the loop below.
                     DataTable D_T_Fil = D_T_No_Fil.Clone();
@@ -160,7 +160,7 @@ namespace IxvoTia.Wo5.Personen
                         }
                     }
 
-                    ((DataSet)(PersonenEigenSortFil1)).Tables.Add(D_T_Fil);
+                    PersonenEigenSortFil1.Tables.Add(D_T_Fil);
                     return base.PerformPrintJob(PA, PJ, PersonenEigenSortFil1);
                 }
 

@@ -45,7 +45,7 @@ namespace IxvoTia.Wo5.Personen
 					// rows the ID stays -1, which matches no type, so only the plain "new" entries
 					// appear and no copy entry is offered. The cast assumes the grid's DataSource
 					// is a BindingSource and fails otherwise.
-					if (DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource))
+					if (DataTableInBindingSourceTools.DataAvailable(DGVDetailVorgaenge.DataSource))
 					{
 						// The type of the selected document decides which single copy entry is
 						// added. Because each copy entry is tied to one exact type, copying never
@@ -233,7 +233,7 @@ namespace IxvoTia.Wo5.Personen
 					// gets an "als Kopie" entry.
 					int selectKorrespondenzTypID = -1;
 
-					if (DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailKorrespondenz.DataSource))
+					if (DataTableInBindingSourceTools.DataAvailable(DGVDetailKorrespondenz.DataSource))
 					{
 						selectKorrespondenzTypID = DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz);
 					}

@@ -268,7 +268,7 @@ namespace IxvoTia.Wo5.Personen
 							));
 
 			// Copying needs a source row, so the copy entry is only active when the grid has data.
-			if (DataTableInBindingSourceTools.DataAvailable((BindingSource)_dgv.DataSource))
+			if (DataTableInBindingSourceTools.DataAvailable(_dgv.DataSource))
 			{
 				OkButtonNewSplit.KitContextMenuItems.Items.Add(
 					CMCHelper.CreateItem("als Kopie", CmdNewAsCopy.ShortcutKeyDisplayString,

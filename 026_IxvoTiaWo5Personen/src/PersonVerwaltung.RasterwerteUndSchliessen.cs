@@ -84,7 +84,7 @@ namespace IxvoTia.Wo5.Personen
                 return;
             }
 
-            OKBindingSource ossDetail = (OKBindingSource)DGVMainPersonenEigen.DataSource;
+            OKBindingSource ossDetail = DGVMainPersonenEigen.DataSource;
             DataTable dt = ossDetail.GetAttachedDataTable();
 
             //Current row contains the datarow which should be named as standard
