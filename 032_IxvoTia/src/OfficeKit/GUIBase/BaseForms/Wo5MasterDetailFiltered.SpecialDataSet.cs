@@ -23,9 +23,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             // Only element 0 decides the table, so all rows must come from the same typed table.
             if (RowsToGetInNewSet.Length > 0) {
                 Dictionary<int, int> order; //Key is PK and Value is order. Set if sorting should be applied afterwards.
-                string DataSetURL; string ParameterûClass;
+                string DataSetURL; string FilterConfigName;
                 
-                GetDataSetAccessStrings(DataSetKey, out DataSetURL, out ParameterûClass);
+                GetDataSetAccessStrings(DataSetKey, out DataSetURL, out FilterConfigName);
 
                 if (DbSession4DataSetURL == null) DbSession4DataSetURL = new Dictionary<string, IxvoTia.OfficeKit.Plugin.DbManager.ISession>();
                 // One session per DataSetURL is opened lazily and then reused for later calls;
