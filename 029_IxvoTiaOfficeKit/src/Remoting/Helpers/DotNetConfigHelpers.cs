@@ -21,8 +21,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers
             {
                 try
                 {
-                    var result = call();
-                    return result;
+                    return call();
                 }
                 catch (ConfigurationErrorsException ex)
                 {
