@@ -508,14 +508,12 @@ namespace IxvoTia.WinOfficePro5.DataBase.Facades {
                   if (!usePostfix)
                      ZippedFileStreamCallback
                         = (string relPath) => {
-                           var fileStream = File.OpenRead(Path.Combine(basePath, relPath));
-                           return fileStream;
+                           return File.OpenRead(Path.Combine(basePath, relPath));
                         };
                   else
                      ZippedFileStreamCallback
                         = (string relPath) => {
-                           var fileStream = ZipExtensionsLongPath.FileOpenRead(Path.Combine(basePath, relPath));
-                           return fileStream;
+                           return ZipExtensionsLongPath.FileOpenRead(Path.Combine(basePath, relPath));
                         };
                   block.AddEntry(zippath, ZippedFileStreamCallback);
                }
@@ -2263,8 +2261,7 @@ WITH LOGIN = [OFUser]", SqlIdentifierEscape(dataBaseName));
             {// Ansonsten wird aus dem Originalpfad nur der Servername entsprechend angepasst.
                var originalSharePath = ArchivBlock.Info.Share;
                var targetServer = System.Environment.MachineName;
-               var targetSharePath = Regex.Replace(originalSharePath, "^" + Regex.Escape(@"\\") + @"[^\\]+\\", (m) => @"\\" + targetServer+@"\");
-               return targetSharePath;
+               return Regex.Replace(originalSharePath, "^" + Regex.Escape(@"\\") + @"[^\\]+\\", (m) => @"\\" + targetServer+@"\");
             }
          }
 
