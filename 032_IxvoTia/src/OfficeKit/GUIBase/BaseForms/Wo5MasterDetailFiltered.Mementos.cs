@@ -626,8 +626,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             private BitVector32 GetSerializationContext()
             {
-                BitVector32 rtn = new BitVector32();
-                return rtn;
+                return new BitVector32();
             }//meth
 
             public DataSetMemento() : base() { return; }
