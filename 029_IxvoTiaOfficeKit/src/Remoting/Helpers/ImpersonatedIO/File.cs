@@ -268,7 +268,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         {
             // Never throws. Null, invalid paths and missing permissions all yield false, so false
             // does not prove the file is absent.
-            return (bool)i.Impersonate(() => File.Exists(path), "Exists", d("path", path));
+            return i.Impersonate(() => File.Exists(path), "Exists", d("path", path));
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static FileAttributes GetAttributes(string path)
         {
             // A missing file throws FileNotFoundException.
-            return (FileAttributes)i.Impersonate(() => File.GetAttributes(path), "GetAttributes", d("path", path));
+            return i.Impersonate(() => File.GetAttributes(path), "GetAttributes", d("path", path));
         }
 
         /// <summary>
@@ -315,7 +315,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static DateTime GetCreationTime(string path)
         {
             // For a missing path, a fixed placeholder time is returned instead of throwing.
-            return (DateTime)i.Impersonate(() => File.GetCreationTime(path), "GetCreationTime", d("path", path));
+            return i.Impersonate(() => File.GetCreationTime(path), "GetCreationTime", d("path", path));
         }
 
         /// <summary>
@@ -326,7 +326,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         [SecuritySafeCritical]
         public static DateTime GetCreationTimeUtc(string path)
         {
-            return (DateTime)i.Impersonate(() => File.GetCreationTimeUtc(path), "GetCreationTimeUtc", d("path", path));
+            return i.Impersonate(() => File.GetCreationTimeUtc(path), "GetCreationTimeUtc", d("path", path));
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static DateTime GetLastAccessTime(string path)
         {
             // The value can be stale if the volume does not update last-access times.
-            return (DateTime)i.Impersonate(() => File.GetLastAccessTime(path), "GetLastAccessTime", d("path", path));
+            return i.Impersonate(() => File.GetLastAccessTime(path), "GetLastAccessTime", d("path", path));
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         [SecuritySafeCritical]
         public static DateTime GetLastAccessTimeUtc(string path)
         {
-            return (DateTime)i.Impersonate(() => File.GetLastAccessTimeUtc(path), "GetLastAccessTimeUtc", d("path", path));
+            return i.Impersonate(() => File.GetLastAccessTimeUtc(path), "GetLastAccessTimeUtc", d("path", path));
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         [SecuritySafeCritical]
         public static DateTime GetLastWriteTime(string path)
         {
-            return (DateTime)i.Impersonate(() => File.GetLastWriteTime(path), "GetLastWriteTime", d("path", path));
+            return i.Impersonate(() => File.GetLastWriteTime(path), "GetLastWriteTime", d("path", path));
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         [SecuritySafeCritical]
         public static DateTime GetLastWriteTimeUtc(string path)
         {
-            return (DateTime)i.Impersonate(() => File.GetLastWriteTimeUtc(path), "GetLastWriteTimeUtc", d("path", path));
+            return i.Impersonate(() => File.GetLastWriteTimeUtc(path), "GetLastWriteTimeUtc", d("path", path));
         }
 
         /// <summary>
@@ -472,7 +472,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static byte[] ReadAllBytes(string path)
         {
            // Files of 2 GB or more raise IOException, because the result must fit one array.
-           return (byte[])i.Impersonate(() => File.ReadAllBytes(path), "ReadAllBytes", d("path", path));
+           return i.Impersonate(() => File.ReadAllBytes(path), "ReadAllBytes", d("path", path));
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static string[] ReadAllLines(string path, Encoding encoding)
         {
             // A byte order mark in the file takes precedence over encoding.
-            return (string[])i.Impersonate(() => File.ReadAllLines(path, encoding), "ReadAllLines", d("path", path), d("encoding", encoding));
+            return i.Impersonate(() => File.ReadAllLines(path, encoding), "ReadAllLines", d("path", path), d("encoding", encoding));
         }
 
 
@@ -497,7 +497,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         {
             // Lines split at \r, \n or \r\n, and a trailing break adds no empty entry. For
             // example, "a\r\nb\n" gives ["a", "b"].
-            return (string[])i.Impersonate(() => File.ReadAllLines(path), "ReadAllLines", d("path", path));
+            return i.Impersonate(() => File.ReadAllLines(path), "ReadAllLines", d("path", path));
         }
 
         /// <summary>
@@ -509,7 +509,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         public static string ReadAllText(string path)
         {
             // Detects the encoding from a byte order mark and falls back to UTF-8.
-            return (string)i.Impersonate(() => File.ReadAllText(path), "ReadAllText", d("path", path));
+            return i.Impersonate(() => File.ReadAllText(path), "ReadAllText", d("path", path));
         }
 
         /// <summary>
@@ -521,7 +521,7 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO
         [SecuritySafeCritical]
         public static string ReadAllText(string path, Encoding encoding)
         {
-            return (string)i.Impersonate(() => File.ReadAllText(path, encoding), "ReadAllText", d("path", path), d("encoding", encoding));
+            return i.Impersonate(() => File.ReadAllText(path, encoding), "ReadAllText", d("path", path), d("encoding", encoding));
         }
 
         /// <summary>
