@@ -55,7 +55,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
             _OkSearchBarMasterHeight = (int)Math.Round(_OkSearchBarMasterHeight * AutoScaleFactor.Height);
 
-            ConstsAtDpi = (SizeF)CurrentAutoScaleDimensions;
+            ConstsAtDpi = CurrentAutoScaleDimensions;
             return true;
         }
 
