@@ -694,7 +694,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             foreach (DataRow R in SourceRows)
             {
                 DataRow NewRow = DGVPositionen.DataSource.CreateNewShownDataRow();
-                // Die Positionen hängen an der Kindansicht des Buchs (KassenbuchDiskret.2), nicht an der Beziehung, deren Schlüssel
+                // Die Positionen hängen an der Kindansicht des Buchs (KassenbuchDiskret.DataSetAndConfig), nicht an der Beziehung, deren Schlüssel
                 // CreateNewShownDataRow setzt: die Zeile bekam den Schlüssel der Vorlagezeile und landete im Voreinstellungs-Kassenbuch.
                 DataRelation BuchRelation = ((DataSet)WorkingDataSet).Relations["TKassenBuch_TKassenBuchDetail"];
                 NewRow[BuchRelation.ChildColumns[0]] = BuchRelation.ParentTable.Rows[0][BuchRelation.ParentColumns[0]];
