@@ -251,7 +251,7 @@ namespace IxvoTia.Wo5.GUITools
 
 				case ConditionObjects.DtlCONTAINS:
 				case ConditionObjects.DtlALL:
-					return this.TestFilterType((SqlConditionObject<Boolean>)((IDtlSqlCondition)Filter).SubCondtion, out IsDualCondition);
+					return this.TestFilterType(((IDtlSqlCondition)Filter).SubCondtion, out IsDualCondition);
 
 				default:
 					break;

@@ -194,7 +194,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         public static decimal CalculateColumnSum<SourceType>(this OKGrid DGV, DataColumn SourceColumn, string Condition,  bool IgnoreErrors)
         {
-            var defaultDataView = (System.Data.DataView)(DGV.DataSource.List as System.Data.DataView);
+            var defaultDataView = DGV.DataSource.List as System.Data.DataView;
 
             String FilterCondition;
             if (!string.IsNullOrEmpty(Condition))

@@ -373,7 +373,7 @@ namespace IxvoTia.Wo5.GUITools
       }
       else
       {
-        handler = (EventHandler)(EventHandler)Delegate.Combine(handler, value);
+        handler = (EventHandler)Delegate.Combine(handler, value);
         ErrorChangedHandler[component] = handler;
       }
     }

@@ -678,7 +678,7 @@ namespace IxvoTia.Wo5.GUITools
             }
             // The settings value is boxed, so it is cast through object to int. The default
             // customer number range from the settings becomes the key for the number group.
-            CreateTempKundennummer(new OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<OfficeKit.DataBase.DataTableTyping.TPerson, int>((int)(object)Settings[OfficeKit.Plugin.SettingsManager.GlobalSetting.DefaultPersonKundennummernkreis]));
+            CreateTempKundennummer(new OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<OfficeKit.DataBase.DataTableTyping.TPerson, int>((int)Settings[OfficeKit.Plugin.SettingsManager.GlobalSetting.DefaultPersonKundennummernkreis]));
         }
         public event System.ComponentModel.HandledEventHandler RequestedKundenNummerCreation;
 

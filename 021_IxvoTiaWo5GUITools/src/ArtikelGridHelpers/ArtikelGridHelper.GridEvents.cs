@@ -26,7 +26,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         /// </summary>
         private void EnsureFilters ( string oldTypeFilter )
         {
-            OKBindingSource grsBS = DGVArtikel.DataSource as OKBindingSource;
+            OKBindingSource grsBS = DGVArtikel.DataSource;
 
             DataTable focusTable = DataTableInBindingSourceTools.GetAttachedDataTable ( grsBS );
 

@@ -501,7 +501,7 @@ namespace IxvoTia.GUITools.ImportFramework
                 }
                 // Column 4 follows the new target: editable only with strict compare, preset to
                 // true when the target allows Lic.
-                DataGridViewCell dgvCell = (DataGridViewCell)gr[4, e.RowIndex];
+                DataGridViewCell dgvCell = gr[4, e.RowIndex];
                 dgvCell.ReadOnly = ((props & MappingColumnProps.CanUseStrictCompare) == 0);
                 dgvCell.Value = ((props & MappingColumnProps.CanUseLic) == MappingColumnProps.CanUseLic);
                 DGVFeldZuordnung.InvalidateCell(dgvCell);
