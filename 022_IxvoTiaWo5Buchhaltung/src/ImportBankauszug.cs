@@ -443,7 +443,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private void SetDeleteCheck(bool checkBoxChecked)
         {
             Cursor.Current = Cursors.WaitCursor;
-            DataTable DT = ((OKBindingSource)DGVImportDaten.DataSource).GetAttachedDataTable();
+            DataTable DT = DGVImportDaten.DataSource.GetAttachedDataTable();
             if (DT == null) return;
             DT.Select();
             DT.BeginLoadData();
@@ -461,7 +461,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             finally
             {
                 DT.EndLoadData();
-                ((OKBindingSource)DGVImportDaten.DataSource).ResetBindings(false);
+                DGVImportDaten.DataSource.ResetBindings(false);
             }
             Cursor.Current = Cursors.Default;
         }

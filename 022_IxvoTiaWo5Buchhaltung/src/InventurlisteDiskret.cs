@@ -645,7 +645,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 if (User != null)
                 {
-                    User.InventurlisteDiskretSearchStates = (Memento.Memento)InventurlisteDiskretSearchStates.MergeStaticWithUserState(Static.InventurlisteDiskretSearchStates as InventurlisteDiskretSearchStates, User.InventurlisteDiskretSearchStates as InventurlisteDiskretSearchStates);
+                    User.InventurlisteDiskretSearchStates = InventurlisteDiskretSearchStates.MergeStaticWithUserState(Static.InventurlisteDiskretSearchStates as InventurlisteDiskretSearchStates, User.InventurlisteDiskretSearchStates as InventurlisteDiskretSearchStates);
                     return User;
                 }
                 else

@@ -220,7 +220,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             TypedTableTypedKey<TKassenBuch, int> KBKey = TableKeyCreator.CreateTypedTableKey(typeof(TKassenBuch), KassenbuchScope) as TypedTableTypedKey<TKassenBuch, int>;
             Cursor.Current = Cursors.WaitCursor;
 
-            KassenbuchDiskret KD = new KassenbuchDiskret(KBKey, new TypedTableTypedKey<TPerson, int>((int)PersonEigenID), _PluginInit, _ObjectBag, EntrieStart);
+            KassenbuchDiskret KD = new KassenbuchDiskret(KBKey, new TypedTableTypedKey<TPerson, int>(PersonEigenID), _PluginInit, _ObjectBag, EntrieStart);
             //Fehlerhandling
             if (KD == null)
             {
@@ -278,7 +278,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             TypedTableTypedKey<TKassenBuch, int> KBKey = TableKeyCreator.CreateTypedTableKey(typeof(TKassenBuch), KassenbuchScope) as TypedTableTypedKey<TKassenBuch, int>;
             Cursor.Current = Cursors.WaitCursor;
 
-            KassenbuchDiskret KD = new KassenbuchDiskret(KBKey, new TypedTableTypedKey<TPerson, int>((int)PersonEigenID), _PluginInit, _ObjectBag, null);
+            KassenbuchDiskret KD = new KassenbuchDiskret(KBKey, new TypedTableTypedKey<TPerson, int>(PersonEigenID), _PluginInit, _ObjectBag, null);
             //Fehlerhandling
             if (KD == null)
             {

@@ -634,7 +634,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     break;
             }
 
-            var callResult = (KitPrintJobResult)Print(PrintOwner, ConfigIdF,
+            var callResult = Print(PrintOwner, ConfigIdF,
                 printTarget, PrintJob.Types.List, performPrint);
             return callResult;
         }

@@ -879,7 +879,7 @@ namespace IxvoTia.Wo5.Buchhaltung
               StringBuilder SBquery = new StringBuilder("SELECT COUNT(*) FROM TKassenBuch WHERE ");
               OfficeKit.Data.DbAccessHelpers.RenderSqlConditionObject(myDbAccess.GetDbType(), SBquery, cnd);
 
-              if ((int)(object)myDbAccess.ExecuteScalarExt(SBquery.ToString()) > 0)
+              if ((int)myDbAccess.ExecuteScalarExt(SBquery.ToString()) > 0)
               {
                 if (!HasNext)
                 {
@@ -915,7 +915,7 @@ namespace IxvoTia.Wo5.Buchhaltung
               StringBuilder SBquery = new StringBuilder("SELECT COUNT(*) FROM TKassenBuchDetail WHERE ");
               OfficeKit.Data.DbAccessHelpers.RenderSqlConditionObject(myDbAccess.GetDbType(), SBquery, detailRestrict);
 
-              if ((int)(object)myDbAccess.ExecuteScalarExt(SBquery.ToString()) > 0)
+              if ((int)myDbAccess.ExecuteScalarExt(SBquery.ToString()) > 0)
               {
                 MessageBox.Show(@"Das offene Laden-Kassenbuch kann nicht gelöscht werden. Es gibt darin Einträge, die bereits gesperrt sind.", @"offenes Laden-Kassenbuch löschen", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 execDelete = false;

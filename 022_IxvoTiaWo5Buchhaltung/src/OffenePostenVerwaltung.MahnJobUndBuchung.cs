@@ -38,7 +38,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (ModalPluginOpened)
 				return true;
 
-			if (!DataTableInBindingSourceTools.DataAvailable((OKBindingSource)DGVMainOffenePosten.DataSource))
+			if (!DataTableInBindingSourceTools.DataAvailable(DGVMainOffenePosten.DataSource))
 				return false;
 
 			Local_CallType_OffenePostenMahnen PrintCallType = Local_CallType_OffenePostenMahnen.Zahlungserinnerung_Print;
@@ -63,7 +63,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					// Notice if PrintCallType is AsEMail, the customized PrintHandler will force AsPrintJob()
 					PrintCopyOfMahnDetail = true;
 					CreateMahndetails = false;
-					DataRow row = DataTableInBindingSourceTools.GetDataRow((OKBindingSource)DGVDetailMahnungsverlauf.DataSource, DGVDetailMahnungsverlauf.CurrentCellAddress.Y);
+					DataRow row = DataTableInBindingSourceTools.GetDataRow(DGVDetailMahnungsverlauf.DataSource, DGVDetailMahnungsverlauf.CurrentCellAddress.Y);
 
 					if (row == null)
 						return false;
@@ -397,7 +397,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (DGVMainOffenePosten.Columns[e.ColumnIndex] == GebuchtColumn)
 			{
 				// Checkbox hängt mit den boolschen Wert beim vorgang1Status zusammen
-				DataTable glbDataGridRow = DataTableInBindingSourceTools.GetAttachedDataTable((OKBindingSource)DGVMainOffenePosten.DataSource);
+				DataTable glbDataGridRow = DataTableInBindingSourceTools.GetAttachedDataTable(DGVMainOffenePosten.DataSource);
 
 				if (DGVMainOffenePosten.DataSource[e.RowIndex] is DataRowView SourceRowView)
 				{
@@ -471,7 +471,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			if (DGVMainOffenePosten.Columns[e.ColumnIndex] == GebuchtColumn)
 			{
 				// Checkbox hängt mit den boolschen Wert beim vorgang1Status zusammen
-				DataTable p = DataTableInBindingSourceTools.GetAttachedDataTable((OKBindingSource)DGVMainOffenePosten.DataSource);
+				DataTable p = DataTableInBindingSourceTools.GetAttachedDataTable(DGVMainOffenePosten.DataSource);
 				DataRow row = ((DataRowView)DGVMainOffenePosten.DataSource[e.RowIndex]).Row;
 
 				Dictionary<string, DataColumn> cols = DataColumnParser.GetMappingDictionary(p);

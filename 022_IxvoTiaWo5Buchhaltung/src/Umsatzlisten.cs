@@ -1077,7 +1077,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
             {
                 // An empty grid returns false without any message, so nothing is printed for an
                 // empty result.
-                if(!DataTableInBindingSourceTools.DataAvailable((OKBindingSource)this.DGVMain.DataSource))
+                if(!DataTableInBindingSourceTools.DataAvailable(this.DGVMain.DataSource))
                     return false; // ignore error, if reporting is empty
 
                 var callType = Local_CallType_PrintSend.Print_Main_List;
