@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private static string GetDataSetURL(int KBTyp_FixedChoiceID)
         {
             string TypSuffix = string.Empty;
-            if (KBTyp_FixedChoiceID == 1)
+            if (KBTyp_FixedChoiceID == (int)TKassenBuchTyp_FixedChoice.ID.Normal)
                 TypSuffix = "Normal";
             else
                 TypSuffix = "Zusatz";

@@ -165,7 +165,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // returned row, when there is one, supplies the closing balance that becomes the
                 // new book's opening balance.
                 if (helper.GetKassenbuchInfo(out newKBuchDataRow, 
-                    1, ((OfficeKit.Plugin.DbManager)(this.ObjectBag.DataBaseManager)), 
+                    (int)TKassenBuchTyp_FixedChoice.ID.Normal, ((OfficeKit.Plugin.DbManager)(this.ObjectBag.DataBaseManager)), 
                     xmonth, CtorPersonEigenID != null ? (int?)CtorPersonEigenID.TypedKey : null)
                     && newKBuchDataRow != null)
                 {

@@ -47,24 +47,24 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch (wantedMahnstufe)
             {
                 case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
-                    VorgangMahnungDetail_FixedChoiceID = 1;
-                    VorgangMahnungStufe_FixedChoiceID = 2;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
                     break;
                 case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
-                    VorgangMahnungDetail_FixedChoiceID = 2;
-                    VorgangMahnungStufe_FixedChoiceID = 3;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
                     break;
                 case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
-                    VorgangMahnungDetail_FixedChoiceID = 3;
-                    VorgangMahnungStufe_FixedChoiceID = 4;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
                     break;
                 case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
-                    VorgangMahnungDetail_FixedChoiceID = 4;
-                    VorgangMahnungStufe_FixedChoiceID = 5;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
                     break;
                 default:
-                    VorgangMahnungDetail_FixedChoiceID = 1;
-                    VorgangMahnungStufe_FixedChoiceID = 2;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
                     break;
             }
         }

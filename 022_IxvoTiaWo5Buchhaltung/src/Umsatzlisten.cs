@@ -1180,7 +1180,7 @@ ORDER BY DatePart(yyyy,Datum), DatePart(m,Datum), Gruppe, MWSt
             return true;
         }
 
-        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = 0)
+        protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true, PrintJob.Targets extra = PrintJob.Targets.None)
         {
 
             // Every call type set by Prepare_PrintJob is listed here. A new type must be added in

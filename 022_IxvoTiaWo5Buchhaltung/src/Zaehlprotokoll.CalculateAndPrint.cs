@@ -392,7 +392,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         /// Keys and clicks are suppressed while the print job runs and are restored in finally,
         /// even when the print throws.
         /// </summary>
-        private KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool PerformPrint, PrintJob.Targets extra = 0)
+        private KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool PerformPrint, PrintJob.Targets extra = PrintJob.Targets.None)
         {
             SupressKeys();
             SupressClicks();
