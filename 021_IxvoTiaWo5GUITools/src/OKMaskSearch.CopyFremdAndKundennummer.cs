@@ -452,8 +452,7 @@ namespace IxvoTia.Wo5.GUITools
         {
             get
             {
-                var retval = new OfficeKit.Business.GUIAccessParams();
-                return retval;
+                return new OfficeKit.Business.GUIAccessParams();
             }
         }
         #endregion IGUIPropertyAccessProvider Member

@@ -174,8 +174,7 @@ namespace IxvoTia.Wo5.GUITools
                     // Convert.ChangeType throws when the text cannot be converted to the property
                     // type, so one bad value stops the import and the remaining properties are not
                     // set. A property missing from the dictionary keeps its current value.
-                    object value = Convert.ChangeType(Values[prop.Name], prop.PropertyType);
-                    prop.SetValue(this, value);
+                    prop.SetValue(this, Convert.ChangeType(Values[prop.Name], prop.PropertyType));
                 }
             }
         }

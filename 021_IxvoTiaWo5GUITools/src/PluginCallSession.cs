@@ -31,8 +31,7 @@ namespace IxvoTia.Wo5.GUITools
         public static Type CreateSessionType(Type TableType)
         {
             // Closes the two-parameter generic session over the typed table and this key type.
-            Type t = typeof(PluginCallSession<,>).MakeGenericType(new Type[] { TableType, typeof(KeyType) });
-            return t;
+            return typeof(PluginCallSession<,>).MakeGenericType(new Type[] { TableType, typeof(KeyType) });
         }
 
         public static PluginCallSession<KeyType> CreateSession(string PluginCreationID, string TableNamespace, object Key)
@@ -43,8 +42,7 @@ namespace IxvoTia.Wo5.GUITools
 				Key == null ? null : TableKey.CreateTypedTableKey(TableType, Key)};
             // Activator picks the constructor by the argument list, so the three-argument overload
             // here must match the two-argument constructor.
-            PluginCallSession<KeyType> pcs = Activator.CreateInstance(CreateSessionType(TableType), CreationParams) as PluginCallSession<KeyType>;
-            return pcs;
+            return Activator.CreateInstance(CreateSessionType(TableType), CreationParams) as PluginCallSession<KeyType>;
         }
 
         public static PluginCallSession<KeyType> CreateSession(string PluginCreationID, string TableNamespace, object Key, Dictionary<string, string> ValueDictionary)
@@ -54,8 +52,7 @@ namespace IxvoTia.Wo5.GUITools
 				PluginCreationID,
 				Key == null ? null : TableKey.CreateTypedTableKey(TableType, Key),
 				ValueDictionary};
-            PluginCallSession<KeyType> pcs = Activator.CreateInstance(CreateSessionType(TableType), CreationParams) as PluginCallSession<KeyType>;
-            return pcs;
+            return Activator.CreateInstance(CreateSessionType(TableType), CreationParams) as PluginCallSession<KeyType>;
         }
 
         public KitDialogResult Call(ref KeyType PrimaryKey)
