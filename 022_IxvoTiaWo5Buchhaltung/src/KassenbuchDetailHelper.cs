@@ -272,8 +272,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 DataColumn KBD_numEditsTemp1 = null,
                 DataColumn KBD_numEditsTemp2 = null)
             {
-                var ret = new RemoveSession();
-                return ret;
+                return new RemoveSession();
             }
         }
     }

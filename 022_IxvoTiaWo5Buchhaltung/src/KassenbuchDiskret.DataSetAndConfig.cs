@@ -634,9 +634,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                     break;
             }
 
-            var callResult = Print(PrintOwner, ConfigIdF,
+            return Print(PrintOwner, ConfigIdF,
                 printTarget, PrintJob.Types.List, performPrint);
-            return callResult;
         }
         #endregion
 

@@ -214,8 +214,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // The returned object is meant for a using block: the history rows are taken out of
             // the detail table for the save, and disposing it is expected to undo that.
-            IDisposable res = KassenbuchDetailHelper.RemoveSession.RemoveDetailHistory4Save(tcleanup.ToArray(), tsource, Rel_DetailHistorie, KBDID_calcInit, KBD_iscurr, KBD_numEditsAll);
-            return res;
+            return KassenbuchDetailHelper.RemoveSession.RemoveDetailHistory4Save(tcleanup.ToArray(), tsource, Rel_DetailHistorie, KBDID_calcInit, KBD_iscurr, KBD_numEditsAll);
         }
 
         private void AdjustDetails4History(DateTime touchDate)
