@@ -87,22 +87,22 @@ namespace IxvoTia.Wo5.Buchhaltung
 						case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
 							PrintCategory = PrintCategory_Zahlungserinnerung;
 							PrintDisplay = PrintDisplay_Zahlungserinnerung;
-							wantedMahnstufe = 2;
+							wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 							break;
 						case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
 							PrintCategory = PrintCategory_ErsteMahnung;
 							PrintDisplay = PrintDisplay_ErsteMahnung;
-							wantedMahnstufe = 3;
+							wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 							break;
 						case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
 							PrintCategory = PrintCategory_ZweiteMahnung;
 							PrintDisplay = PrintDisplay_ZweiteMahnung;
-							wantedMahnstufe = 4;
+							wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 							break;
 						case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
 							PrintCategory = PrintCategory_DritteMahnung;
 							PrintDisplay = PrintDisplay_DritteMahnung;
-							wantedMahnstufe = 5;
+							wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 							break;
 						default:
 							return false;
@@ -113,28 +113,28 @@ namespace IxvoTia.Wo5.Buchhaltung
 				case Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsEMail:
 					PrintCategory = PrintCategory_Zahlungserinnerung;
 					PrintDisplay = PrintDisplay_Zahlungserinnerung;
-					wantedMahnstufe = 2;
+					wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 				case Local_CallType_OffenePostenMahnen.ErsteMahnung_Print:
 				case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.ErsteMahnung_AsEMail:
 					PrintCategory = PrintCategory_ErsteMahnung;
 					PrintDisplay = PrintDisplay_ErsteMahnung;
-					wantedMahnstufe = 3;
+					wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 					break;
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_Print:
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsEMail:
 					PrintCategory = PrintCategory_ZweiteMahnung;
 					PrintDisplay = PrintDisplay_ZweiteMahnung;
-					wantedMahnstufe = 4;
+					wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 					break;
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_Print:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsPDF:
 				case Local_CallType_OffenePostenMahnen.DritteMahnung_AsEMail:
 					PrintCategory = PrintCategory_DritteMahnung;
 					PrintDisplay = PrintDisplay_DritteMahnung;
-					wantedMahnstufe = 5;
+					wantedMahnstufe = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 					break;
 				default:
 					CreateMahndetails = false;
@@ -265,19 +265,19 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			switch (wantedMahnstufe)
 			{
-				case 2:
+				case (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
 					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
-				case 3:
+				case (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
 					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 					break;
-				case 4:
+				case (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
 					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 					break;
-				case 5:
+				case (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
 					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 					break;
