@@ -24,7 +24,7 @@ namespace IxvoTia.Wo5.GUITools.Design
         {
           if (item is ToolStripMenuItem)
           {
-            ((ToolStripMenuItem)(Object)item).ShowDropDown();
+            ((ToolStripMenuItem)item).ShowDropDown();
           }
         }
       }
