@@ -394,7 +394,7 @@ namespace IxvoTia.Wo5.Tools
                     AvailableFiltersTable.Rows.Add(new object[] {
                     item.Key,
                     FilterService_DataTable.GetDisplayName(item.Key),
-                    (SqlConditionObject<bool>)(object)item.Value
+                    (SqlConditionObject<bool>)item.Value
                     });
                 }
                 // Both binding sources share one table. Each must be reset so that its Filter and
