@@ -132,8 +132,7 @@ namespace IxvoTia.OfficeKit
             return GetMenuEntriesImpl()
                 .Select((a, i) =>
                 {
-                    PluginHostInfo.MenuEntryInfo info = (PluginHostInfo.MenuEntryInfo)a.InitInfo.GuiInfo;
-                    return info;
+                    return (PluginHostInfo.MenuEntryInfo)a.InitInfo.GuiInfo;
                 })
                 .ToArray();
         }
