@@ -892,8 +892,7 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
 
             private KeyValuePair<string, ValueAccessor> TranslateEntry(KeyValuePair<string, string> kv)
             {
-                var info = new KeyValuePair<string, ValueAccessor>(kv.Key, new ValueAccessor(kv.Value, session));
-                return info;
+                return new KeyValuePair<string, ValueAccessor>(kv.Key, new ValueAccessor(kv.Value, session));
             }
 
             /// <summary>
