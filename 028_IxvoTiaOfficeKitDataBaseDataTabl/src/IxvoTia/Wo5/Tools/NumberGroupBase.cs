@@ -273,7 +273,7 @@ namespace IxvoTia.Wo5.Tools
 
         private DataRow GetInfoAndLock(IDbAccessHelpers MainDbAccess, IDbAccessHelpers HelperDbAccess, Enum NumberGroupType, TypedTableTypedKey<TPerson, int> EigenID)
         {
-            bool flag = MainDbAccess.Open();
+            bool CloseMainConnection = MainDbAccess.Open();
             // The main transaction stays open after this method returns; Dispose later commits it
             // or rolls it back.
             MainDbAccess.OpenTransaction();
@@ -292,7 +292,7 @@ namespace IxvoTia.Wo5.Tools
                 }
                 DataRow InfoRow = NumberGroupTable.Rows[0];
 
-                bool flag1 = HelperDbAccess.Open();
+                bool CloseHelperConnection = HelperDbAccess.Open();
                 try
                 {
                     #region Anstehender Update
@@ -376,11 +376,11 @@ namespace IxvoTia.Wo5.Tools
 
                     // Cleared only on full success, so the finally passes false; any earlier exit
                     // closes with true.
-                    flag1 = false;  //markiere abarbeitung sauber beendet. Schließe offene Db-Verbindung vor diesem Punkt in catch ab!
+                    CloseHelperConnection = false;  //markiere abarbeitung sauber beendet. Schließe offene Db-Verbindung vor diesem Punkt in catch ab!
                 }
                 finally
                 {
-                    HelperDbAccess.Close(flag1);
+                    HelperDbAccess.Close(CloseHelperConnection);
                 }
 
                 this.Select = Select;
@@ -391,7 +391,7 @@ namespace IxvoTia.Wo5.Tools
                 // Rolling back the main transaction discards the increment, so a failed
                 // reservation never uses up a number.
                 MainDbAccess.CloseTransaction(false);
-                MainDbAccess.Close(flag);
+                MainDbAccess.Close(CloseMainConnection);
                 throw;
             }
         }
