@@ -1203,10 +1203,10 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
                             }
                     }
 
-                    var text2 = get(key);
-                    if (text2 == null)
+                    var value = get(key);
+                    if (value == null)
                         return "";
-                    return text2.ToString();
+                    return value.ToString();
                 });
             }
 
@@ -1238,13 +1238,13 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
                             column = column.Substring(1);
                             replace = true;
                         }
-                        var text2 = session.mapping["_format_"][column].GetValue(row);
+                        var text = session.mapping["_format_"][column].GetValue(row);
                         if (replace)
                         {
-                            text2 = ReplaceBriefpapierVariables(text2, row);
+                            text = ReplaceBriefpapierVariables(text, row);
                         }
 
-                        return text2;
+                        return text;
                     };
 
                     var lastvalue = toString(0);
@@ -2489,8 +2489,8 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
             if (!string.IsNullOrEmpty(line))
             {
                 var artikelwert = mapping["tradelineitem"]["zwischensumme"].GetDecimalValue(detailrow);
-                var text2 = string.Format(line, artikelwert);
-                sbNotesPosten.Append("Position ").Append(mapping["tradelineitem"]["position"].GetIntValue(detailrow).NullToDefault()).Append(": ").AppendLine(Zeilentyp == (int)TVorgangDetailTyp_FixedChoice.ID.Zwischensumme ? "Zwischensumme" : "Gruppensumme").Append("         ").AppendLine(text2.Replace(Environment.NewLine, Environment.NewLine + "         ")).AppendLine();
+                var text = string.Format(line, artikelwert);
+                sbNotesPosten.Append("Position ").Append(mapping["tradelineitem"]["position"].GetIntValue(detailrow).NullToDefault()).Append(": ").AppendLine(Zeilentyp == (int)TVorgangDetailTyp_FixedChoice.ID.Zwischensumme ? "Zwischensumme" : "Gruppensumme").Append("         ").AppendLine(text.Replace(Environment.NewLine, Environment.NewLine + "         ")).AppendLine();
             }
         }
 
