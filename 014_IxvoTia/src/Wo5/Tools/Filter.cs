@@ -759,7 +759,7 @@ namespace IxvoTia.Wo5.Tools
                   };
 
             List<FilterPart> prtl = new List<FilterPart>(prts);
-            return this.FilterEditorSession.GetFilter((ConditionObjects)ConditionObjects.AND, prtl);
+            return this.FilterEditorSession.GetFilter(ConditionObjects.AND, prtl);
         }
 
 
