@@ -157,8 +157,7 @@ namespace IxvoTia.OfficeKit
         /// </summary>
         internal PluginHostInfo GetPluginInfoFromMenuIndex(int MenuIndex)
         {
-            var list = GetMenuEntriesImpl();
-            return list[MenuIndex];
+            return GetMenuEntriesImpl()[MenuIndex];
         }
 
         internal List<string> GetPluginCreationIds(params Type[] HostTypes)
