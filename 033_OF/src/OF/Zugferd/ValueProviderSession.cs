@@ -95,8 +95,7 @@ namespace OF.Zugferd
 		{
 			get
 			{
-				var val = xtras.TryGetValue("PDF.ZUGFeRD", out var temp);
-				return val && string.Equals(temp as string, "1");
+				return xtras.TryGetValue("PDF.ZUGFeRD", out var temp) && string.Equals(temp as string, "1");
 			}
 		}
 
@@ -104,8 +103,7 @@ namespace OF.Zugferd
 		{
 			get
 			{
-				var val = xtras.TryGetValue("ZUGFeRD.UseXRechnungStandard", out var temp);
-				return val && string.Equals(temp as string, "1");
+				return xtras.TryGetValue("ZUGFeRD.UseXRechnungStandard", out var temp) && string.Equals(temp as string, "1");
 			}
 		}
 	}
