@@ -1318,8 +1318,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             {
                 // Any exception while reading the owner reads as DBNull, which clears the
                 // selection.
-                get { try { return ((BusinessClassBase)Parent).GetProperty(ReferenceId_ParentColumnIndex); } catch { return DBNull.Value; } }
-                private set { ((BusinessClassBase)Parent).SetProperty(ReferenceId_ParentColumnIndex, value); }
+                get { try { return Parent.GetProperty(ReferenceId_ParentColumnIndex); } catch { return DBNull.Value; } }
+                private set { Parent.SetProperty(ReferenceId_ParentColumnIndex, value); }
             }
             public event EventHandler ReferenceIdChanged
             {
