@@ -162,11 +162,11 @@ namespace IxvoTia.Wo5.Korrespondenz
             /// Reports the nested search state so it is handled along with this memento; nothing is
             /// yielded when it is null.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (MaskSearchState != null)
                 {
-                    yield return new gnesteddel(() => MaskSearchState);
+                    yield return new NestedDataGetter(() => MaskSearchState);
                 }
             }
         }

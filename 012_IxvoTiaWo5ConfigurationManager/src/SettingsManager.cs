@@ -109,7 +109,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
             /// <summary>
             /// Yields only non-null values as nested data.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (Dictionary != null)
                     foreach (var item in Dictionary.Values)

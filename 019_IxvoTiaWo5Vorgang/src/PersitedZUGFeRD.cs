@@ -154,7 +154,7 @@ namespace IxvoTia.Wo5.Vorgang
             yield break;
         }
 
-        public override IEnumerable<gnesteddel> GetNestedData()
+        public override IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

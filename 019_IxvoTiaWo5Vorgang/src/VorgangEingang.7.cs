@@ -86,12 +86,12 @@ namespace IxvoTia.Wo5.Vorgang
             /// Only mementos that are present are reported as nested data, which matches the flags
             /// used for serialization.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if ((object)DetailGridState != null)
-                    yield return new gnesteddel(() => DetailGridState);
+                    yield return new NestedDataGetter(() => DetailGridState);
                 if ((object)BezugAufState != null)
-                    yield return new gnesteddel(() => BezugAufState);
+                    yield return new NestedDataGetter(() => BezugAufState);
             }
         }
 
@@ -176,7 +176,7 @@ namespace IxvoTia.Wo5.Vorgang
                 yield return new Accessor(() => BezugAufSearch, (byte[] data) => BezugAufSearch = data);
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }

@@ -290,7 +290,7 @@ namespace IxvoTia.Wo5.GUITools
 		/// <summary>
 		/// Unternester serialisierbarer Zustand, muss manuell behandelt werden, voll für Serlialisierbarkeit erwartet
 		/// </summary>
-		public IEnumerable<gnesteddel> GetNestedData()
+		public IEnumerable<NestedDataGetter> GetNestedData()
 		{
 			// A column holds no nested serializable objects.
 			yield break;

@@ -100,12 +100,12 @@ namespace IxvoTia.Wo5.GUITools
 		/// Each column is handed out as nested data. The foreach variable is fresh per iteration,
 		/// so each delegate returns its own column.
 		/// </summary>
-		public override IEnumerable<gnesteddel> GetNestedData()
+		public override IEnumerable<NestedDataGetter> GetNestedData()
 		{
 			if (ColumnConfList != null)
 			{
 				foreach (OKGridColumnConfiguration item in ColumnConfList)
-					yield return new gnesteddel(() => item);
+					yield return new NestedDataGetter(() => item);
 			}
 		}
 		#endregion

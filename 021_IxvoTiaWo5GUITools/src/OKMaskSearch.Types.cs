@@ -304,7 +304,7 @@ namespace IxvoTia.Wo5.GUITools
 					}
 				}
 			}
-			public override IEnumerable<gnesteddel> GetNestedData()
+			public override IEnumerable<NestedDataGetter> GetNestedData()
 			{
 				yield break;
 			}

@@ -2392,7 +2392,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 yield return new Accessor(delegate() { return MWSt_Lookup; }, delegate(byte[] data) { MWSt_Lookup = data; });
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }
@@ -2461,7 +2461,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     this.InventurlisteDiskretSearchStates = reader.ReadObject() as Memento.Memento;
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 // Only non-null members are reported as nested data.
                 if (this.ArtikelGridState != null)

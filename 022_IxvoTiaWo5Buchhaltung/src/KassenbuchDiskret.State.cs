@@ -108,14 +108,14 @@ namespace IxvoTia.Wo5.Buchhaltung
             /// Only non-null members are reported, matching the set of members the serializer
             /// writes.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
                 {
                 if (this.PositionenGridState != null)
-                    yield return new gnesteddel(() => this.PositionenGridState);
+                    yield return new NestedDataGetter(() => this.PositionenGridState);
                 if (this.KassenbuchDiskretSearchStates != null)
-                    yield return new gnesteddel(() => this.KassenbuchDiskretSearchStates);
+                    yield return new NestedDataGetter(() => this.KassenbuchDiskretSearchStates);
                 if (this.HistoryGridState != null)
-                    yield return new gnesteddel(() => this.HistoryGridState);
+                    yield return new NestedDataGetter(() => this.HistoryGridState);
                 }
             #endregion
             #endregion
@@ -202,7 +202,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 yield return new Memento.Accessor(() => Verwendung_Lookup, (byte[] data) => Verwendung_Lookup = data);
                 }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
                 {
                 yield break;
                 }
@@ -288,7 +288,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 yield break;
                 }
 
-            public IEnumerable<gnesteddel> GetNestedData()
+            public IEnumerable<NestedDataGetter> GetNestedData()
                 {
                 yield break;
                 }

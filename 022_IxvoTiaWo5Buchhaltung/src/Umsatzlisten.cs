@@ -192,18 +192,18 @@ namespace IxvoTia.Wo5.Buchhaltung
             /// Only non-null grid states are reported as nested data, which mirrors the bits
             /// written during serialization.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if(DetailumsatzGridState != null)
-                    yield return new gnesteddel(() => DetailumsatzGridState);
+                    yield return new NestedDataGetter(() => DetailumsatzGridState);
                 if(TagesumsatzGridState != null)
-                    yield return new gnesteddel(() => TagesumsatzGridState);
+                    yield return new NestedDataGetter(() => TagesumsatzGridState);
                 if(WochenumsatzGridState != null)
-                    yield return new gnesteddel(() => WochenumsatzGridState);
+                    yield return new NestedDataGetter(() => WochenumsatzGridState);
                 if(MonatsumsatzGridState != null)
-                    yield return new gnesteddel(() => MonatsumsatzGridState);
+                    yield return new NestedDataGetter(() => MonatsumsatzGridState);
                 if(MonatsumsatzMWStGruppiertGridState != null)
-                    yield return new gnesteddel(() => MonatsumsatzMWStGruppiertGridState);
+                    yield return new NestedDataGetter(() => MonatsumsatzMWStGruppiertGridState);
             }
         }
 

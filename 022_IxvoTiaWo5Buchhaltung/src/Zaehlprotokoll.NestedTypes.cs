@@ -338,10 +338,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 			public IMemento KassPosGrid { get; private set; }
 			public bool IsDirty { get; private set; }
 
-			public override IEnumerable<gnesteddel> GetNestedData()
+			public override IEnumerable<NestedDataGetter> GetNestedData()
 			{
-				yield return new gnesteddel(() => ZaehlProtGrid );
-				yield return new gnesteddel(() => KassPosGrid   );
+				yield return new NestedDataGetter(() => ZaehlProtGrid );
+				yield return new NestedDataGetter(() => KassPosGrid   );
 			}
 
 			#region ISerializationEx Members

@@ -418,11 +418,11 @@ namespace IxvoTia.Wo5.Sonstiges
         }
       }
 
-      public override System.Collections.Generic.IEnumerable<gnesteddel> GetNestedData()
+      public override System.Collections.Generic.IEnumerable<NestedDataGetter> GetNestedData()
       {
         if (PositionenGridState != null)
         {
-          yield return new gnesteddel(() => PositionenGridState);
+          yield return new NestedDataGetter(() => PositionenGridState);
         }
         yield break;
       }

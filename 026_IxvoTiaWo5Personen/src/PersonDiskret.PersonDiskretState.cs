@@ -123,21 +123,21 @@ namespace IxvoTia.Wo5.Personen
 			/// <summary>
 			/// Only non-null fields are reported as nested data.
 			/// </summary>
-			public override IEnumerable<gnesteddel> GetNestedData()
+			public override IEnumerable<NestedDataGetter> GetNestedData()
 			{
 				if (MaskSearchState != null)
 				{
-					yield return new gnesteddel(() => MaskSearchState);
+					yield return new NestedDataGetter(() => MaskSearchState);
 				}
 
 				if (Fahrzeug != null)
 				{
-					yield return new gnesteddel(() => Fahrzeug);
+					yield return new NestedDataGetter(() => Fahrzeug);
 				}
 
 				if (ReifenGridState != null)
 				{
-					yield return new gnesteddel(() => ReifenGridState);
+					yield return new NestedDataGetter(() => ReifenGridState);
 				}
 			}
 

@@ -186,18 +186,18 @@ namespace IxvoTia.Wo5.Artikel
       /// Holt die Mementos aus denen er sich selbst zusammensetzt.
       /// </summary>
       /// <returns>Liste von geschachtelten Elementen.</returns>
-      public override IEnumerable<gnesteddel> GetNestedData()
+      public override IEnumerable<NestedDataGetter> GetNestedData()
       {
         // Only non-null grid states are reported as nested data, which matches the states that get
         // serialized.
         if (this.RennerGridState != null)
-          yield return new gnesteddel(() => { return this.RennerGridState; });
+          yield return new NestedDataGetter(() => { return this.RennerGridState; });
 
         if (this.PennerGridState != null)
-          yield return new gnesteddel(() => { return this.PennerGridState; });
+          yield return new NestedDataGetter(() => { return this.PennerGridState; });
 
         if (this.DetailsGridState != null)
-          yield return new gnesteddel(() => { return this.DetailsGridState; });
+          yield return new NestedDataGetter(() => { return this.DetailsGridState; });
       }
     }
     #endregion

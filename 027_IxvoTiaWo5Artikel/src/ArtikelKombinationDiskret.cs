@@ -671,12 +671,12 @@ namespace IxvoTia.Wo5.Artikel
 
          #region ISerializationData implementation
 
-         public override IEnumerable<gnesteddel> GetNestedData()
+         public override IEnumerable<NestedDataGetter> GetNestedData()
          {
             if(this.PositionenGridState != null)
-               yield return new gnesteddel(() => PositionenGridState);
+               yield return new NestedDataGetter(() => PositionenGridState);
             if(this.ArtikelHelperState != null)
-               yield return new gnesteddel(() => ArtikelHelperState);
+               yield return new NestedDataGetter(() => ArtikelHelperState);
          }
 
          #endregion ISerializationData implementation

@@ -110,13 +110,13 @@ namespace IxvoTia.Wo5.Artikel
                 }
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (ReifenGridState != null)
                 {
                     // Only a present grid state is reported as nested data, matching what
                     // SerializeOwnedData writes.
-                    yield return new gnesteddel(() => ReifenGridState);
+                    yield return new NestedDataGetter(() => ReifenGridState);
                 }
             }
         }

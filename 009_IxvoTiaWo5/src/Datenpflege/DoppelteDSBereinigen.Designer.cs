@@ -721,7 +721,7 @@ namespace IxvoTia.Wo5.Datenpflege
 
             #region ISerializationDataNesting Member
 
-            public override IEnumerable<gnesteddel> GetNestedData ()
+            public override IEnumerable<NestedDataGetter> GetNestedData ()
             {
                 if (DoppelteDSBereinigenGridState != null) yield return delegate { return DoppelteDSBereinigenGridState; };
             }

@@ -265,7 +265,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             {
                 yield break;
             }
-            public IEnumerable<gnesteddel> GetNestedData()
+            public IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }

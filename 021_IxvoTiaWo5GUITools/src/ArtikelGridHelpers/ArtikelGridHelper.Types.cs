@@ -295,7 +295,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			/// <summary>
 			/// This memento has no nested data.
 			/// </summary>
-			public override IEnumerable<gnesteddel> GetNestedData()
+			public override IEnumerable<NestedDataGetter> GetNestedData()
 			{
 				yield break;
 			}

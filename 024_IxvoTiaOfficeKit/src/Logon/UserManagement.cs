@@ -226,7 +226,7 @@ namespace IxvoTia.OfficeKit.Logon
                 yield return new Accessor(GetData, UpdateData);
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }
@@ -978,7 +978,7 @@ namespace IxvoTia.OfficeKit.Logon
                     yield return new Accessor(() => MainLizence, (data) => MainLizence = data);
                 }
 
-                public override IEnumerable<gnesteddel> GetNestedData()
+                public override IEnumerable<NestedDataGetter> GetNestedData()
                 {
                     yield break;
                 }

@@ -1104,7 +1104,7 @@ namespace IxvoTia.OfficeKit.Data
 
 				#endregion IOwnedDataSerializationHandling ... QUACK!
 
-				public override IEnumerable<gnesteddel> GetNestedData()
+				public override IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					if (this.Filters != null)
 					{
@@ -1114,7 +1114,7 @@ namespace IxvoTia.OfficeKit.Data
 							FilterMemento capturedState = FilterStateMemento; 
 							// Each element is copied to its own local before the lambda captures
 							// it.
-							yield return new gnesteddel(() => capturedState);
+							yield return new NestedDataGetter(() => capturedState);
 						}
 					}
 				}
@@ -1227,7 +1227,7 @@ namespace IxvoTia.OfficeKit.Data
 				#endregion IOwnedDataSerializationHandling ... QUACK!
 
 
-				public override IEnumerable<gnesteddel> GetNestedData()
+				public override IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					if (this.FilterInfos != null)
 					{
@@ -1239,7 +1239,7 @@ namespace IxvoTia.OfficeKit.Data
 								{
 									// Muss wohl sein, aber eigentlich nicht ...
 									IOwnedDataSerializable capturedState = FilterInfoDetail; 
-									yield return new gnesteddel(() => capturedState);
+									yield return new NestedDataGetter(() => capturedState);
 								}
 							}
 						}

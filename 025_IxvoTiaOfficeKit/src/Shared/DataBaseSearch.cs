@@ -2000,7 +2000,7 @@ namespace IxvoTia.OfficeKit.Shared {
                         });
             }
 
-            public IEnumerable<gnesteddel> GetNestedData() {
+            public IEnumerable<NestedDataGetter> GetNestedData() {
                 yield break;
             }
         }
@@ -2111,7 +2111,7 @@ namespace IxvoTia.OfficeKit.Shared {
                 yield break;
             }
 
-            public IEnumerable<gnesteddel> GetNestedData() {
+            public IEnumerable<NestedDataGetter> GetNestedData() {
                 yield break;
             }
         }
@@ -2156,7 +2156,7 @@ namespace IxvoTia.OfficeKit.Shared {
                 yield break;
             }
 
-            public IEnumerable<gnesteddel> GetNestedData() {
+            public IEnumerable<NestedDataGetter> GetNestedData() {
                 yield break;
             }
         }

@@ -237,10 +237,10 @@ namespace IxvoTia.OfficeKit.Logon
         #region Memento
         public override Type MementoOwnerType => typeof(MainLicense);
 
-        public override IEnumerable<gnesteddel> GetNestedData()
+        public override IEnumerable<NestedDataGetter> GetNestedData()
         {
             foreach (var client in _Clients_Unfiltered)
-                yield return new gnesteddel(() => client);
+                yield return new NestedDataGetter(() => client);
         }
 
         public override void SerializeOwnedData(SerializationWriter writer, object context)

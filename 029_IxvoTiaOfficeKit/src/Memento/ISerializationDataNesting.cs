@@ -17,6 +17,6 @@ namespace IxvoTia.OfficeKit.Memento
         /// <summary>
         /// Liefert Zugriffe auf die geschachtelten serialisierbaren Objekte.
         /// </summary>
-        IEnumerable<gnesteddel> GetNestedData();
+        IEnumerable<NestedDataGetter> GetNestedData();
     }
 }

@@ -603,7 +603,7 @@ namespace IxvoTia.OfficeKit.Memento
         /// Liefert alle Accessoren geschachtelter Mementos dieses Memento.
         /// </summary>
         /// <returns>Die Accessoren.</returns>
-        public abstract IEnumerable<gnesteddel> GetNestedData();
+        public abstract IEnumerable<NestedDataGetter> GetNestedData();
         #endregion
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace IxvoTia.OfficeKit.Memento
                 }
             }
 
-            foreach (gnesteddel Accessor in nestedDataOwner.GetNestedData())
+            foreach (NestedDataGetter Accessor in nestedDataOwner.GetNestedData())
             {
                 object o = Accessor();
                 if (o is ISerializationDataNesting)
@@ -713,7 +713,7 @@ namespace IxvoTia.OfficeKit.Memento
         /// Liefert alle Accessoren geschachtelter Mementos dieses Memento.
         /// </summary>
         /// <returns>Die Accessoren.</returns>
-        public override IEnumerable<gnesteddel> GetNestedData()
+        public override IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

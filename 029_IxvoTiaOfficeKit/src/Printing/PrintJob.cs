@@ -601,7 +601,7 @@ namespace IxvoTia.OfficeKit.Printing
         {
             yield break;
         }
-        public IEnumerable<gnesteddel> GetNestedData()
+        public IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

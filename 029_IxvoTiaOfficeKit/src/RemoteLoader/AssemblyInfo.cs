@@ -317,7 +317,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         {
             yield break;
         }
-        public IEnumerable<gnesteddel> GetNestedData()
+        public IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

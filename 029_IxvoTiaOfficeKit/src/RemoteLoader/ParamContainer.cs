@@ -164,7 +164,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         {
             throw new NotImplementedException();
         }
-        public System.Collections.Generic.IEnumerable<gnesteddel> GetNestedData()
+        public System.Collections.Generic.IEnumerable<NestedDataGetter> GetNestedData()
         {
             throw new NotImplementedException();
         }

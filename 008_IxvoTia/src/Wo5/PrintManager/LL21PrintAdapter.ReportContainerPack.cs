@@ -262,7 +262,7 @@ namespace IxvoTia.Wo5.PrintManager
                 return (int)hash;
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData( )
+            public override IEnumerable<NestedDataGetter> GetNestedData( )
             {
                 if (Reports != null)
                 {

@@ -235,12 +235,12 @@ namespace IxvoTia.Wo5.PrintManager
             /// <summary>
             /// Null entries in Reports are skipped, so nested data never yields a null container.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (Reports != null)
                     foreach (var item in Reports)
                         if (item != null)
-                            yield return new gnesteddel(() => item);
+                            yield return new NestedDataGetter(() => item);
             }
         }
 

@@ -610,7 +610,7 @@ namespace IxvoTia.OfficeKit.DataBase
                     yield break;
                 }
 
-                public override IEnumerable<gnesteddel> GetNestedData()
+                public override IEnumerable<NestedDataGetter> GetNestedData()
                 {
                     if (DataSetDefinition != null)
                         foreach (var item in DataSetDefinition)
@@ -961,7 +961,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 yield break;
             }
 
-            public IEnumerable<gnesteddel> GetNestedData()
+            public IEnumerable<NestedDataGetter> GetNestedData()
             {
                 // Only the where restriction is nested data; the string and array fields are
                 // handled by SerializeOwnedData.

@@ -347,7 +347,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
                 }
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }

@@ -521,9 +521,9 @@ namespace IxvoTia.OfficeKit.Data.Conditions
         yield break;
       }
 
-      public IEnumerable<gnesteddel> GetNestedData()
+      public IEnumerable<NestedDataGetter> GetNestedData()
       {
-        yield return new gnesteddel(() => Value);
+        yield return new NestedDataGetter(() => Value);
       }
 
       #endregion

@@ -437,7 +437,7 @@ namespace OF.Zugferd
         /// There is no nested serializable data, because the tables are written inline by
         /// SerializeOwnedData.
         /// </summary>
-        public IEnumerable<gnesteddel> GetNestedData()
+        public IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

@@ -78,7 +78,7 @@ namespace OF.Zugferd
 			yield break;
 		}
 
-		public IEnumerable<gnesteddel> GetNestedData()
+		public IEnumerable<NestedDataGetter> GetNestedData()
 		{
 			yield break;
 		}

@@ -491,9 +491,9 @@ namespace IxvoTia.OfficeKit.Business.Configuration
         /// <summary>
         /// Exposes the value as the only nested item that the memento serializes.
         /// </summary>
-        override public IEnumerable<Memento.gnesteddel> GetNestedData()
+        override public IEnumerable<Memento.NestedDataGetter> GetNestedData()
         {
-            yield return new Memento.gnesteddel(delegate()
+            yield return new Memento.NestedDataGetter(delegate()
             {
                 return InitValue;
             });

@@ -239,27 +239,27 @@ namespace IxvoTia.OfficeKit.Business.Logic
             /// Yields every nested memento and table entry so that memento processing can walk into
             /// them. A null array is skipped.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (TaskListInfos != null)
                 {
                     foreach (var item in TaskListInfos)
-                        yield return new gnesteddel(() => item);
+                        yield return new NestedDataGetter(() => item);
                 }
                 if (EventOptimization != null)
                 {
                     foreach (var item in EventOptimization)
-                        yield return new gnesteddel(() => item);
+                        yield return new NestedDataGetter(() => item);
                 }
                 if (PropertyOptimization != null)
                 {
                     foreach (var item in PropertyOptimization)
-                        yield return new gnesteddel(() => item);
+                        yield return new NestedDataGetter(() => item);
                 }
                 if (BLVariableInfos != null)
                 {
                     foreach (var item in BLVariableInfos)
-                        yield return new gnesteddel(() => item);
+                        yield return new NestedDataGetter(() => item);
                 }
             }
 
@@ -546,12 +546,12 @@ namespace IxvoTia.OfficeKit.Business.Logic
                 get { return typeof(BusinessLogic); }
             }
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (TaskListNamingInfos != null)
                 {
                     foreach (var item in TaskListNamingInfos)
-                        yield return new gnesteddel(() => item);
+                        yield return new NestedDataGetter(() => item);
                 }
             }
         }

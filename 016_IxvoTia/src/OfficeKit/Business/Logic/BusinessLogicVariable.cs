@@ -595,7 +595,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 
 
 
-                public override IEnumerable<gnesteddel> GetNestedData()
+                public override IEnumerable<NestedDataGetter> GetNestedData()
                 {
                     yield break;
                 }

@@ -924,27 +924,27 @@ namespace IxvoTia.OfficeKit.Business.Logic
 			/// The nested items are yielded in the order events, properties, tasks, variables,
 			/// which differs from the order of the serialized sections.
 			/// </summary>
-			public override IEnumerable<gnesteddel> GetNestedData()
+			public override IEnumerable<NestedDataGetter> GetNestedData()
 			{
 				if (this.EventSource != null)
 				{
 					foreach (Source item in this.EventSource)
-						yield return new gnesteddel(delegate() { return item; });
+						yield return new NestedDataGetter(delegate() { return item; });
 				}
 				if (this.PropertySource != null)
 				{
 					foreach (Source item in this.PropertySource)
-						yield return new gnesteddel(delegate() { return item; });
+						yield return new NestedDataGetter(delegate() { return item; });
 				}
 				if (this.Tasks != null)
 				{
 					foreach (TaskInfo item in this.Tasks)
-						yield return new gnesteddel(delegate() { return item; });
+						yield return new NestedDataGetter(delegate() { return item; });
 				}
 				if (this.Variables != null)
 				{
 					foreach (VariableInfo item in this.Variables)
-						yield return new gnesteddel(delegate() { return item; });
+						yield return new NestedDataGetter(delegate() { return item; });
 				}
 			}
 
@@ -999,7 +999,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 				{
 					yield break;
 				}
-				public IEnumerable<gnesteddel> GetNestedData()
+				public IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					yield break;
 				}
@@ -1106,12 +1106,12 @@ namespace IxvoTia.OfficeKit.Business.Logic
 					if (TaskInitInfo != null)
 						yield return new It.Memento.Memento.Accessor(delegate() {return TaskInitInfo; }, delegate (byte[] data){ TaskInitInfo = data; });
 				}
-				public IEnumerable<gnesteddel> GetNestedData()
+				public IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					if (this.FlowTaskRefIndexes != null)
 					{
 						foreach (FlowInfo item in this.FlowTaskRefIndexes) 
-							yield return new gnesteddel(delegate() { return item; });
+							yield return new NestedDataGetter(delegate() { return item; });
 					}
 				}
 
@@ -1152,7 +1152,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 						yield break;
 					}
 
-					public IEnumerable<gnesteddel> GetNestedData()
+					public IEnumerable<NestedDataGetter> GetNestedData()
 					{
 						yield break;
 					}
@@ -1236,7 +1236,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 						yield return new It.Memento.Memento.Accessor(delegate() {return VariableInitInfo; }, delegate (byte[] data){ VariableInitInfo = data; });
 				}
 
-				public IEnumerable<gnesteddel> GetNestedData()
+				public IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					yield break;
 				}
@@ -1296,7 +1296,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 					yield break;
 				}
 
-				public IEnumerable<gnesteddel> GetNestedData()
+				public IEnumerable<NestedDataGetter> GetNestedData()
 				{
 					yield break;
 				}
@@ -1371,12 +1371,12 @@ namespace IxvoTia.OfficeKit.Business.Logic
 				yield break;
 			}
 
-			public IEnumerable<gnesteddel> GetNestedData()
+			public IEnumerable<NestedDataGetter> GetNestedData()
 			{
 				if (this.Users != null)
 				{
 					foreach (User item in this.Users) 
-						yield return new gnesteddel(delegate() { return item; });
+						yield return new NestedDataGetter(delegate() { return item; });
 				}
 			}
 

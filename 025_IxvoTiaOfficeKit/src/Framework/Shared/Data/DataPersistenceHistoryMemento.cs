@@ -105,7 +105,7 @@ namespace IxvoTia.OfficeKit.Framework.Shared.Data
     /// <summary>
     /// <inheritdoc />
     /// </summary>
-    public override IEnumerable<gnesteddel> GetNestedData()
+    public override IEnumerable<NestedDataGetter> GetNestedData()
     {
       yield break;
     }

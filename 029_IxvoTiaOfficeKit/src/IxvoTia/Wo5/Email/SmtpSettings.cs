@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Email
             yield break;
         }
 
-        public IEnumerable<gnesteddel> GetNestedData()
+        public IEnumerable<NestedDataGetter> GetNestedData()
         {
             yield break;
         }

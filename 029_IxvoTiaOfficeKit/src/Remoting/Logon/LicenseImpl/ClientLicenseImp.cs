@@ -166,7 +166,7 @@ namespace IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl
             get { return _ValidFrom <= DateTime.Today && _ValidUntil > DateTime.Today; }
         }
 
-        public override System.Collections.Generic.IEnumerable<gnesteddel> GetNestedData()
+        public override System.Collections.Generic.IEnumerable<NestedDataGetter> GetNestedData()
         {
             if (_Addons != null)
             {
@@ -174,7 +174,7 @@ namespace IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl
                 {
                     // Since C# 5 each foreach iteration has its own item, so every delegate
                     // returns its own add-on.
-                    yield return new gnesteddel(() => item);
+                    yield return new NestedDataGetter(() => item);
                 }
             }
         }

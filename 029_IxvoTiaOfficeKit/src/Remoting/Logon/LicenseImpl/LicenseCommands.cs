@@ -96,7 +96,7 @@ namespace IxvoTia.OfficeKit.Remoting.Logon.LicenseImpl
 			}
 		}
 
-		public override IEnumerable< Memento.gnesteddel > GetNestedData()
+		public override IEnumerable< Memento.NestedDataGetter > GetNestedData()
 		{
 			yield break;
 		}

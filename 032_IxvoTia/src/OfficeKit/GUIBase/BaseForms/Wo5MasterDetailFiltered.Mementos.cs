@@ -331,7 +331,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             /// Yields one delegate per non-null child memento so that nested page and data set
             /// mementos can be walked. Null entries are skipped.
             /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (PageInfos != null)
                 {
@@ -340,7 +340,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         if (item != null)
                         {
                             //meth-delegate cannot be converted to a generic _value_ type (iterator scope!), so we need a separate anonymous type along with underlying method conaining this scope
-                            yield return new gnesteddel(() => item);
+                            yield return new NestedDataGetter(() => item);
                         }//if
                     }//using
                 }//if
@@ -351,7 +351,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         if (item != null)
                         {
                             //meth-delegate cannot be converted to a generic _value_ type (iterator scope!), so we need a separate anonymous type along with underlying method conaining this scope
-                            yield return new gnesteddel(() => item);
+                            yield return new NestedDataGetter(() => item);
                         }//if
                     }//using
                 }//if
@@ -586,7 +586,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 return newMemento;
             }//meth
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 if (TableInfos != null)
                 {
@@ -597,7 +597,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                             foreach (var subItem in item.Values)
                             {
                                 //meth-delegate cannot be converted to a generic _value_ type (iterator scope!), so we need a separate anonymous type along with underlying method conaining this scope
-                                yield return new gnesteddel(() => subItem);
+                                yield return new NestedDataGetter(() => subItem);
                             }//foreach
                         }//if
                     }//foreach
@@ -611,7 +611,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                             foreach (var subItem in item.Values)
                             {
                                 //meth-delegate cannot be converted to a generic _value_ type (iterator scope!), so we need a separate anonymous type along with underlying method conaining this scope
-                                yield return new gnesteddel(() => subItem);
+                                yield return new NestedDataGetter(() => subItem);
                             }//foreach
                         }//if
                     }//foreach
@@ -649,7 +649,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 BitVector32 carryInfos = reader.ReadOptimizedBitVector32();
             }//meth
 
-            public override IEnumerable<gnesteddel> GetNestedData()
+            public override IEnumerable<NestedDataGetter> GetNestedData()
             {
                 yield break;
             }//meth

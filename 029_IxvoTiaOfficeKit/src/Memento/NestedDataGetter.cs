@@ -4,5 +4,5 @@ namespace IxvoTia.OfficeKit.Memento
     /// Zugriff auf ein geschachteltes Objekt (siehe <see cref="ISerializationDataNesting.GetNestedData"/>); ist das
     /// Ergebnis selbst ein <see cref="ISerializationDataNesting"/>, geht <see cref="Memento.UpdateInternalData"/> hinein.
     /// </summary>
-    public delegate object gnesteddel();
+    public delegate object NestedDataGetter();
 }
