@@ -61,7 +61,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // The previous IsRefreshing value is kept and restored in the outer finally, so a
             // nested call does not end a refresh that an outer caller started.
-            Helper = IsRefreshing;
+            WasRefreshing = IsRefreshing;
             IsRefreshing = true;
             string l;
             try
@@ -412,7 +412,7 @@ namespace IxvoTia.Wo5.Vorgang
             }
             finally
             {
-                IsRefreshing = Helper;
+                IsRefreshing = WasRefreshing;
             }
         }
         private void OkPreselectBarMaster_ApplyPreselect(object sender, EventArgs e)

@@ -378,7 +378,7 @@ namespace IxvoTia.Wo5.Vorgang
         private const string FilterName_Ohne_Lieferschein = "Ohne Lieferschein";
 
         private bool IsRefreshing = false;
-        private bool Helper = false;
+        private bool WasRefreshing = false;
 
 
         private String[] s;
