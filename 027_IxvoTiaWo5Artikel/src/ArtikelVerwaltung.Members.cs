@@ -99,7 +99,7 @@ namespace IxvoTia.Wo5.Artikel
         private DataTable dt;
         private DataRow[] Rows;
         private bool IsRefreshing;
-        private bool Helper;
+        private bool WasRefreshing;
         private string sqlSelect;
 
         public ArtikelVerwaltung()

@@ -86,7 +86,7 @@ namespace IxvoTia.Wo5.Artikel {
 
             // The previous refresh flag is kept and restored in the outer finally, so an exception
             // while building the text cannot leave the form marked as refreshing.
-            Helper = IsRefreshing;
+            WasRefreshing = IsRefreshing;
             IsRefreshing = true;
             try {
                 // Layout fuer schnellere Performance aussetzen
@@ -414,7 +414,7 @@ namespace IxvoTia.Wo5.Artikel {
                 }
             } finally {
                 // Restores the flag value captured before this refresh.
-                IsRefreshing = Helper;
+                IsRefreshing = WasRefreshing;
             }
         }
 
@@ -424,7 +424,7 @@ namespace IxvoTia.Wo5.Artikel {
         /// </summary>
         private void RefreshDetailFreitextAndAttach(DataRowView drv,
                                                     int ID) {
-            Helper = IsRefreshing;
+            WasRefreshing = IsRefreshing;
 
             IsRefreshing = true;
             try {
@@ -483,7 +483,7 @@ namespace IxvoTia.Wo5.Artikel {
                     LPText.ResumeLayout();
                 }
             } finally {
-                IsRefreshing = Helper;
+                IsRefreshing = WasRefreshing;
             }
         }
     }
