@@ -129,28 +129,28 @@ namespace IxvoTia.Wo5.Vorgang
             switch (mainPageName)
             {
                 case PageName_Angebot:
-                    return isNetto ? 3 : 5;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Angebot_netto : (int)TVorgangTyp_FixedChoice.ID.Angebot_brutto;
 
                 case PageName_Kostenschaetzung:
-                    return isNetto ? 23 : 25;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto : (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto;
 
                 case PageName_Auftragsbestaetigung:
-                    return isNetto ? 7 : 9;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto : (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto;
 
                 case PageName_Lieferschein:
-                    return 1;
+                    return (int)TVorgangTyp_FixedChoice.ID.Lieferschein;
 
                 case PageName_Rechnung:
-                    return isNetto ? 11 : 13;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto : (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto;
 
                 case PageName_Rechnung_ABO:
-                    return isNetto ? 31 : 33;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO : (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO;
 
                 case PageName_Gutschrift:
-                    return isNetto ? 15 : 17;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto : (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto;
 
                 case PageName_Bestellung:
-                    return isNetto ? 19 : 21;
+                    return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto : (int)TVorgangTyp_FixedChoice.ID.Bestellung_brutto;
 
                 default:
                     MessageBox.Show(string.Format("Die Seite {0} hat keine eindeutige Typzuordnung", MainPageName));

@@ -89,7 +89,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a1 -// 
-                        if (VorgangTypID == 3)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Angebot_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)" , CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotNetto", 
@@ -108,7 +108,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a2 -// 
-                        if (VorgangTypID == 23)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungNetto", 
@@ -130,7 +130,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a3 -// 
-                        if (VorgangTypID == 7)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungNetto", 
@@ -152,7 +152,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a4 -// 
-                        if (VorgangTypID == 11)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungNetto", 
@@ -170,7 +170,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a5 -// 
-                        if (VorgangTypID == 27)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungNetto", 
@@ -192,7 +192,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a6 -// 
-                        if (VorgangTypID == 15)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftNetto", 
@@ -213,7 +213,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- a7 -// 
-                        if (VorgangTypID == 19)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Bestellung_netto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungNetto", 
@@ -248,7 +248,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b1 -// 
-                        if (VorgangTypID == 5)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Angebot_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Angebot (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AngebotBrutto", 
@@ -266,7 +266,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b2 -//
-                        if (VorgangTypID == 25)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Kostenschätzung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "KostenschaetzungBrutto", 
@@ -286,7 +286,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b3 -//
-                        if (VorgangTypID == 9)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Auftragsbestätigung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "AuftragsbestätigungBrutto", 
@@ -307,7 +307,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b4 -//
-                        if (VorgangTypID == 13)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "RechnungBrutto", 
@@ -324,7 +324,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b5 -//
-                        if (VorgangTypID == 29)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Schlussrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "SchlussrechnungBrutto", 
@@ -345,7 +345,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b6 -//
-                        if (VorgangTypID == 17)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Korrekturrechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "GutschriftBrutto", 
@@ -365,7 +365,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                       DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                       NewVorgang ) );
                         //--limit-- b7 -// 
-                        if (VorgangTypID == 21)
+                        if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Bestellung_brutto)
                             OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Bestellung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                                   GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                                   "+", "BestellungBrutto", 
@@ -403,7 +403,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                                   DGVMainVorgaenge, Col_ColumnName_VorgangID), 
                                                                                                   NewVorgang ) );
                     //--limit-- b8 //
-                    if (VorgangTypID == 1)
+                    if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Lieferschein)
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "Lieferschein (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+",
                                                                                                                                PageName_Lieferschein, 
@@ -458,7 +458,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                   NewABOVorgang ) );
                     // ID 31 is the net subscription invoice type. Its gross counterpart matches ID
                     // 33, which is again 2 higher.
-                    if (VorgangTypID == 31)
+                    if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_netto_ABO)
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungNetto_ABO", 
@@ -494,7 +494,7 @@ namespace IxvoTia.Wo5.Vorgang
                                                                                                   NewVorgang ) );
                     // The copy entry appears only when the selected row in the subscription grid
                     // has type ID 33.
-                    if (VorgangTypID == 33)
+                    if (VorgangTypID == (int)Ok.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_brutto_ABO)
                         OkButtonNewSplit.KitContextMenuItems.Items.Add ( CMCHelper.CreateItem ( "ABO Rechnung (als Kopie)", CmdNewAsCopy.ShortcutKeyDisplayString, Resources.Copy_16,
                                                                                                                               GetPluginCall ( CompanyID_PluginID_Vorgang, "NeuAlsKopie", 
                                                                                                                                               "+", "RechnungBrutto_ABO", 
