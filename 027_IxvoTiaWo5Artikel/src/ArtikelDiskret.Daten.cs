@@ -363,10 +363,10 @@ namespace IxvoTia.Wo5.Artikel
                             // 1 and 7 are the non-template types that ArtikelTypeID yields for
                             // articles and free texts. Only records of the same kind count as
                             // duplicates.
-                            int ArtikelTyp = 1;
+                            int ArtikelTyp = (int)TArtikelTyp_FixedChoice.ID.Artikel;
                             if(ConfigIdF == "Freitext")
                             {
-                                ArtikelTyp = 7;
+                                ArtikelTyp = (int)TArtikelTyp_FixedChoice.ID.Freitext;
                             }
                             // Single quotes are doubled because the number is placed inside a
                             // quoted SQL literal below.
