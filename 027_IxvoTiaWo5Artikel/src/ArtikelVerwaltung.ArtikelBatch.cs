@@ -411,7 +411,7 @@ namespace IxvoTia.Wo5.Artikel
                 System.Text.StringBuilder s = new System.Text.StringBuilder();
                 s.Append("SELECT TArtikel.ArtikelTyp_FixedChoiceID, TArtikel.ArtikelMWSt_FixedChoiceID AS ArtikelMWSt, TArtikel.ArtikelEinheit_FixedChoiceID AS ArtikelEinheit ");
                 s.Append("FROM TArtikel ");
-                s.Append("WHERE (((TArtikel.ArtikelTyp_FixedChoiceID)="); s.Append(2); s.Append("));");
+                s.Append("WHERE (((TArtikel.ArtikelTyp_FixedChoiceID)="); s.Append((int)TArtikelTyp_FixedChoice.ID.Artikel_Template); s.Append("));");
                 dbAH.FillTable(t2, s.ToString());
                 // When several rows match, only the first one is used.
                 if (t2 != null && t2.Rows.Count > 0)
@@ -422,7 +422,7 @@ namespace IxvoTia.Wo5.Artikel
                 foreach (DataRow row in rows)
                 {
                     // Type 1 and two decimal places are always set, whatever the entry had before.
-                    row[ArtTyp] = 1;
+                    row[ArtTyp] = (int)TArtikelTyp_FixedChoice.ID.Artikel;
                     row[MWSt] = defMWSt;
                     row[Einheit] = defEinheit;
                     row[DPlaces] = 2; //2 Stellen
