@@ -142,8 +142,7 @@ namespace IxvoTia.Wo5.Vorgang
                 // it first.
                 if ((object)FullState == null)
                     return null;
-                VorgangEingangSearchStates retState = new VorgangEingangSearchStates();
-                return retState;
+                return new VorgangEingangSearchStates();
             }
 
             /// <summary>
@@ -158,12 +157,11 @@ namespace IxvoTia.Wo5.Vorgang
                     return User;
                 if ((object)User == null)
                     return Static;
-                VorgangEingangSearchStates retState = new VorgangEingangSearchStates
+                return new VorgangEingangSearchStates
                 {
                     MWStSearch = User.MWStSearch != null ? User.MWStSearch : Static.MWStSearch,
                     BezugAufSearch = User.BezugAufSearch != null ? User.BezugAufSearch : Static.BezugAufSearch
                 };
-                return retState;
             }
 
             /// <summary>
