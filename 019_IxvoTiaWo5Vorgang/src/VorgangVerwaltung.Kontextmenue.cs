@@ -456,8 +456,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Reads the type id of the grid's current row and classifies it as net or gross
             // through the fixed-choice table.
-            int __VorgangTyp = DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGV);
-            return IsCurrentVorgangNetto(__VorgangTyp);
+            return IsCurrentVorgangNetto(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGV));
         }
 
         private void OkButtonNewSplit_GotFocus(object sender, EventArgs e)
