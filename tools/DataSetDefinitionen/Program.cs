@@ -26,6 +26,14 @@ namespace IxvoTia.DataSetDefinitionen
         /// <summary>DataBaseManagerBase.DataSetFactoryBase (geschützt verschachtelt: über Reflection).</summary>
         static readonly Type Fabrik = typeof(DataBaseManagerBase).GetNestedType("DataSetFactoryBase", BindingFlags.NonPublic);
 
+        /// <summary>
+        /// Die Ordner der Teile: die Projektordner der Wurzel und die Teile der Framework-Assembly unter framework/.
+        /// </summary>
+        static IEnumerable<string> Teilordner(string Wurzel)
+        {
+            return Directory.GetDirectories(Wurzel).Concat(Directory.GetDirectories(Path.Combine(Wurzel, "framework"))).OrderBy(d => d, StringComparer.Ordinal);
+        }
+
         static int Main(string[] args)
         {
             if (args.Length != 2)
@@ -38,7 +46,7 @@ namespace IxvoTia.DataSetDefinitionen
             int Anzahl = 0;
             try
             {
-                foreach (string Teil in Directory.GetDirectories(Wurzel).OrderBy(d => d, StringComparer.Ordinal))
+                foreach (string Teil in Teilordner(Wurzel))
                 {
                     string Quellen = Path.Combine(Teil, "DataSets");
                     if (!Directory.Exists(Quellen))
@@ -46,7 +54,7 @@ namespace IxvoTia.DataSetDefinitionen
                     foreach (string Quelle in Directory.GetFiles(Quellen, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
                         Anzahl += SchreibeBeschreibungen(Quelle, Programmordner);
                 }
-                foreach (string Teil in Directory.GetDirectories(Wurzel).OrderBy(d => d, StringComparer.Ordinal))
+                foreach (string Teil in Teilordner(Wurzel))
                     if (Directory.Exists(Path.Combine(Teil, "ConfigPack")))
                         foreach (string Quelle in Directory.GetFiles(Path.Combine(Teil, "ConfigPack"), "*.xml").OrderBy(f => f, StringComparer.Ordinal))
                             Anzahl += SchreibeConfigPack(Quelle, Programmordner);

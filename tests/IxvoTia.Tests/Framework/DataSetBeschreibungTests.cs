@@ -29,7 +29,7 @@ namespace IxvoTia.Tests.Framework
 		public void Beschreibungen_aus_dem_Build_ergeben_Tabellen_und_Beziehungen_ihrer_Quelle()
 		{
 			string wurzel = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-			XElement quelle = XDocument.Load(Path.Combine(wurzel, "031_IxvoTiaWinOfficePro5DataBase/DataSets/BenutzerVerwaltung.xml")).Root;
+			XElement quelle = XDocument.Load(Path.Combine(wurzel, "framework/IxvoTia.WinOfficePro5.DataBase/DataSets/BenutzerVerwaltung.xml")).Root;
 			var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.BenutzerDb);
 			foreach (XElement beschreibung in quelle.Elements("DataSet"))
 			{
