@@ -60,5 +60,31 @@ namespace IxvoTia.Tests.Framework
 			Eltern(zweiter).Add(vorfahr);
 			Assert.Equal(true, knoten.GetMethod("IsAncestorOf", new[] { knoten }).Invoke(vorfahr, new[] { kind }));
 		}
+
+		/// <summary>
+		/// Eine Choice-Beziehung (Artikel.KategorieID auf Kategorie.ID): wer sich am ReferenceIdChanged des Auswahlobjekts
+		/// anmeldet, hört, wenn die Auswahl eine andere Kategorie in den Artikel schreibt.
+		/// </summary>
+		[Fact]
+		public void Auswahlobjekt_meldet_die_geänderte_Referenz()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Auswahltest" };
+			DataTable kategorie = daten.Tables.Add("Kategorie"), artikel = daten.Tables.Add("Artikel");
+			kategorie.PrimaryKey = new[] { kategorie.Columns.Add("ID", typeof(int)) };
+			kategorie.Columns.Add("Name", typeof(string));
+			artikel.PrimaryKey = new[] { artikel.Columns.Add("ID", typeof(int)) };
+			daten.Relations.Add("Kategorie_Artikel", kategorie.Columns["ID"], artikel.Columns.Add("KategorieID", typeof(int)));
+			kategorie.Rows.Add(1, "Werkzeug");
+			kategorie.Rows.Add(2, "Holz");
+			artikel.Rows.Add(7, 1);
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(artikel, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			var auswahl = (IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.ChoiceBusinessObject)bo.GetType().GetProperty("KategorieID").GetValue(bo);
+			int gemeldet = 0;
+			auswahl.ReferenceIdChanged += (s, e) => gemeldet++;
+			auswahl.ChoiceIndex = 1;
+			Assert.Equal(2, artikel.Rows[0]["KategorieID"]);
+			Assert.Equal(1, gemeldet);
+		}
 	}
 }

@@ -1321,7 +1321,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 get { try { return Parent.GetProperty(ReferenceId_ParentColumnIndex); } catch { return DBNull.Value; } }
                 private set { Parent.SetProperty(ReferenceId_ParentColumnIndex, value); }
             }
-            public event EventHandler ReferenceIdChanged
+            public event EventHandler<EventArgs> ReferenceIdChanged
             {
                 // Subscribers are attached to the owner's afterChange slot for the reference
                 // column, not to this object.
