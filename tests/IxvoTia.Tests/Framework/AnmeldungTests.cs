@@ -67,6 +67,22 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Die Unterversion (bei der Testlizenz der Vermerk der Testversion), die der Start nach der Anmeldung in den
+		/// Startbildschirm schreibt, liegt vor dem Bild, das die ganze Fläche füllt.
+		/// </summary>
+		[Fact]
+		public void Startbildschirm_zeigt_die_Unterversion_vor_dem_Bild()
+		{
+			using (var splash = new IxvoTia.OfficeKit.SplashScreenBase())
+			{
+				var unterversion = (Label)typeof(IxvoTia.OfficeKit.SplashScreenBase).GetField("SubVersionInfo",
+					System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(splash);
+				unterversion.Text = "Testversion";
+				Assert.Same(unterversion, unterversion.Parent.GetChildAtPoint(new System.Drawing.Point(unterversion.Left + 5, unterversion.Top + 5)));
+			}
+		}
+
+		/// <summary>
 		/// Ein neuer Mandant (wie MandantNeu unter seiner Lizenzseite ihn anlegt) steht in der Mandantenwahl der Anmeldung;
 		/// vollständig gelöscht (MandantLoeschen) ist er dort fort und mit ihm sein Datenverzeichnis.
 		/// </summary>
