@@ -40,6 +40,7 @@ namespace IxvoTia.OfficeKit.ManagementPages
             // timer1
             // 
             this.timer1.Interval = 5000;
+            this.timer1.Tick += new System.EventHandler(this.InitInfo);
             // 
             // SystemInfoPage
             // 
@@ -47,6 +48,7 @@ namespace IxvoTia.OfficeKit.ManagementPages
             this.Name = "SystemInfoPage";
             this.PageName = "System Info";
             this.Size = new System.Drawing.Size(1316, 591);
+            this.VisibleChanged += new System.EventHandler(this.SystemInfoPage_VisibleChanged);
             this.groupBox1.ResumeLayout(false);
             this.ResumeLayout(false);
         }
