@@ -120,5 +120,37 @@ namespace IxvoTia.Tests.Services
 
 			Assert.Equal(new[] { $"{job} 2026-01-31", $"{job} 2026-02-28", $"{job} 2026-03-31", $"{job} 2026-04-30", $"{job} 2026-05-31" }, Monatsrechnung.Termine);
 		}
+
+		/// <summary>
+		/// Die Netzwerksperre, unter der DoJobsAutomaticCall läuft: warten zwei auf dieselbe Sperre und sehen sie in derselben
+		/// Runde frei werden, erhält sie nur einer; der andere meldet sie belegt (TimeoutException).
+		/// </summary>
+		[Fact]
+		public void Frei_gewordene_Netzwerksperre_erhält_nur_einer_der_Wartenden()
+		{
+			string datei = Path.Combine(erst.Ordner, "Locks", "JobService.DoJobs");
+			Directory.CreateDirectory(Path.GetDirectoryName(datei));
+			File.WriteAllText(datei + ".lock", "");
+			// Beide warten gemeinsam die erste Runde ab (danach ist die Sperre frei) und prüfen dann zugleich.
+			var runde = new System.Threading.Barrier(2, b => { if (b.CurrentPhaseNumber == 0) File.Delete(datei + ".lock"); });
+			int erhalten = 0, belegt = 0;
+			var wartende = Enumerable.Range(0, 2).Select(_ => new System.Threading.Thread(() =>
+			{
+				int aufrufe = 0;
+				try
+				{
+					using (new Wo5.Tools.NetworkFileLock(datei, TimeSpan.FromMilliseconds(800), false,
+						x => { if (aufrufe++ < 2) runde.SignalAndWait(5000); }, TimeSpan.FromHours(2)))
+					{
+						System.Threading.Interlocked.Increment(ref erhalten);
+						System.Threading.Thread.Sleep(1500);
+					}
+				}
+				catch (TimeoutException) { System.Threading.Interlocked.Increment(ref belegt); }
+			})).ToList();
+			wartende.ForEach(t => t.Start());
+			wartende.ForEach(t => t.Join());
+			Assert.Equal((1, 1), (erhalten, belegt));
+		}
 	}
 }

@@ -108,7 +108,16 @@ namespace IxvoTia.Wo5.Tools
 
             using (var rights = FileAccessRightsSession<AccessInfo<HistoryRights>>.New<OFAdmin>(LockFilePath, true, true, null))
             {
-                File<OFAdmin>.Create(LockFilePath).DoOn(stream => stream.Close());
+                // CreateNew: a lock file that another process created after the checks above
+                // makes the lock count as taken instead of being overwritten.
+                try
+                {
+                    File<OFAdmin>.Open(LockFilePath, FileMode.CreateNew).DoOn(stream => stream.Close());
+                }
+                catch (IOException) when (File<OFAdmin>.Exists(LockFilePath))
+                {
+                    throw new TimeoutException(LockFilePath + " verhindert die gewünschte Aktion.");
+                }
             }
 
             // Remembered so that Dispose deletes only the file this instance created, not one that
