@@ -1,5 +1,9 @@
 using System;
 using System.Data;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Business.Logic;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Remoting.Data;
 using Xunit;
 
@@ -36,6 +40,56 @@ namespace IxvoTia.Tests.Framework
 			DataSetHelpers.ReplaceDataInDataSet(gehalten, Ergebnis(typeof(double), 5.0));
 			Assert.Same(tabelle, gehalten.Tables["Artikel"]);
 			Assert.Equal(5.0, tabelle.Rows[0]["Gesamtanzahl"]);
+		}
+
+		/// <summary>Parameter und Ereignis einer Aufgabe, wie die Geschäftslogik sie ihr reicht.</summary>
+		private sealed class Zugriff : IPropertyAccessGetValue, IEventAccess
+		{
+			public object Value { get; set; }
+			public object sender { get; set; }
+			public EventArgs EventArgs { get; set; }
+			public string Name => null;
+			public Type PropertyType => typeof(string);
+			public bool hasReadAccess => true;
+			public bool hasWriteAccess => false;
+			public Type EventArgsType => typeof(DataGridViewCellValueEventArgs);
+			public EventAccessCategory EventCategory => EventAccessCategory.valueEvent;
+			public IPropertyAccess ParentPropertyAccess => null;
+			public event TaskTriggeringEventHandler Trigger { add { } remove { } }
+			public void SetBusinessLogicSync(ReaderWriterLock readerWriterLock) { }
+			public void Dispose() { }
+		}
+
+		/// <summary>
+		/// Rasterzelle aus der Elternzeile (KIT CellValueNeededBinding): wechselt die Schlüsselspalte, gilt deren Relation, und
+		/// ohne eine Relation bleibt die Zelle leer; vorher blieb die alte Relation (und Anzeigespalte) stehen.
+		/// </summary>
+		[Fact]
+		public void Rasterzelle_liest_die_Elternzeile_über_die_Relation_der_aktuellen_Schlüsselspalte()
+		{
+			var ds = new DataSet();
+			DataTable person = ds.Tables.Add("TPerson"), firma = ds.Tables.Add("TFirma"), eintrag = ds.Tables.Add("TEintrag");
+			foreach (DataTable eltern in new[] { person, firma }) { eltern.Columns.Add("ID", typeof(int)); eltern.Columns.Add("Name"); }
+			foreach (string spalte in new[] { "Person", "Firma", "Ohne" }) eintrag.Columns.Add(spalte, typeof(int));
+			ds.Relations.Add(person.Columns["ID"], eintrag.Columns["Person"]);
+			ds.Relations.Add(firma.Columns["ID"], eintrag.Columns["Firma"]);
+			person.Rows.Add(1, "Hans"); firma.Rows.Add(2, "Muster GmbH"); eintrag.Rows.Add(1, 2, 3);
+			var raster = new DataGridView { AutoGenerateColumns = false };
+			raster.Columns.Add("Anzeige", "Anzeige");
+			raster.DataSource = new BindingSource { DataSource = eintrag };
+			var schlüssel = new Zugriff();
+			var aufgabe = new global::OfficeKit.IxvoTia.GlobalTasks.CellValueNeededBinding { [0] = schlüssel, [1] = new Zugriff { Value = "Name" }, [2] = new Zugriff { Value = "Anzeige" } };
+			var zelle = new DataGridViewCellValueEventArgs(0, 0);
+			var ereignis = new Zugriff { sender = raster, EventArgs = zelle };
+
+			schlüssel.Value = "Person";
+			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
+			Assert.Equal("Hans", zelle.Value);
+			schlüssel.Value = "Firma";
+			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
+			Assert.Equal("Muster GmbH", zelle.Value);
+			schlüssel.Value = "Ohne";
+			Assert.Equal(FlowDescision.exit, aufgabe.Invoke(ereignis));
 		}
 	}
 }

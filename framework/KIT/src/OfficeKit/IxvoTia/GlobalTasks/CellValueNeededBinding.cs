@@ -100,6 +100,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 if (KeyCol == null) { return FlowDescision.exit; }//falls keyCol nicht existiert, dann mimimi
                 // Only the first child column of each parent relation is compared, so a relation
                 // on several key columns matches by its first column alone.
+                this.DR = null;
                 foreach(DataRelation relation in SourceDataTable.ParentRelations)
                 {//falls irgendetwas schief geht im Relation-Herstellen für Key, dann MiMimi
                     if (relation.ChildColumns[0] == KeyCol)
@@ -113,8 +114,9 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 
             }
 
-            // The display column is looked up again when it was never found or its name changed.
-            if (DispCol == null|| !object.Equals(this.DispColName, DispColName))
+            // The display column is looked up again when it was never found, its name changed or
+            // it belongs to another parent table than the current relation.
+            if (DispCol == null|| !object.Equals(this.DispColName, DispColName) || DispCol.Table != DR.ParentTable)
             {
                 this.DispColName = null;
                 this.DispCol = DataColumnParser.FindColumn(DispColName, DR.ParentTable);
