@@ -57,6 +57,22 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(new[] { false, true, true, false }, Markiert(filter));
 		}
 
+		/// <summary>
+		/// Die Auswahl nennt den allein angewandten Filter, mit „!“ auch beim Umkehr-Bit; ein verknüpfter Filter wird nicht zur Auswahl.
+		/// </summary>
+		[Fact]
+		public void Auswahl_nennt_Umkehrung_und_bleibt_beim_verknüpften_Filter()
+		{
+			FilterService_DataTable filter = FilterMitZweiBedingungen();
+
+			filter.ApplyFilter("Offen", DataTableFilterMode.UseNormal | DataTableFilterMode.InvertFilter);
+			Assert.Equal("!Offen", filter.SelectedFilter);
+
+			filter.ApplyFilter("Offen", DataTableFilterMode.UseNormal);
+			filter.ApplyFilter("NichtOffen", DataTableFilterMode.UnionOld);
+			Assert.Equal("Offen", filter.SelectedFilter);
+		}
+
 		[Fact]
 		public void Gespeicherte_Filter_kommen_als_Memento_zurück()
 		{

@@ -181,7 +181,6 @@ namespace IxvoTia.OfficeKit.Data
 			public void
 			ApplyFilter(string FilterName, DataTableFilterMode Mode)
 			{
-				string InvertedFilterName   = FilterName;
 				bool InvertFilter			= (Mode & DataTableFilterMode.InvertFilter) == DataTableFilterMode.InvertFilter;
 
 				// Each leading "!" toggles the inversion. For example, "!!Open" with no
@@ -224,7 +223,10 @@ namespace IxvoTia.OfficeKit.Data
 					_lastFilterRenderResult = rendered;
 					// Der Name gilt schon, wenn ApplyFilterExpression GUIRefreshNeeded meldet: unter Mono wendet das Filterfenster aus
 					// seinem eigenen Thread an, die Statuszeile der Liste las ihn sonst manchmal, bevor er hier gesetzt war (den vorigen).
-					_SelectedFilter = InvertedFilterName;
+					if (LogicMode == DataTableFilterMode.UseNormal) // KEINE gemischten Filter in selDataSetType ablegen!
+					{
+						_SelectedFilter = (InvertFilter == true ? "!" : String.Empty) + FilterName;
+					}
 					ApplyFilter(filterCondition, InvertFilter, InvertOld, LogicMode);
 				}
 				catch (Exception ex)
@@ -247,13 +249,6 @@ namespace IxvoTia.OfficeKit.Data
 					Trace.TraceError(ErrorHandler.GetDebugInfo(ex));
 					return;
 				}
-
-				// Selected-Filter
-				if (LogicMode == DataTableFilterMode.UseNormal) // KEINE gemischten Filter in selDataSetType ablegen!
-				{
-					_SelectedFilter = (InvertFilter == true ? "!" : String.Empty) + FilterName;
-				}
-				_SelectedFilter = InvertedFilterName;
 			}
 
 			private void
