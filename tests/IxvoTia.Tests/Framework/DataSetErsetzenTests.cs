@@ -42,6 +42,28 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(5.0, tabelle.Rows[0]["Gesamtanzahl"]);
 		}
 
+		/// <summary>
+		/// Gewählte Zeile eines Suchergebnisses mit Details: Detail ist, was „Haupttabelle_“ heißt; eine Relation mit kürzerem
+		/// Namen (hier der vorgegebene „Relation1“) ist keines und brach das Zusammenstellen ab (IndexOutOfRange).
+		/// </summary>
+		[Fact]
+		public void Minimiertes_Suchergebnis_nimmt_nur_benannte_Details_mit()
+		{
+			var ds = new SimmoTech.Utils.Data.FastSerializableDataSet();
+			DataTable adressbuch = ds.Tables.Add("TAdressbuch"), eintrag = ds.Tables.Add("TEintrag"), notiz = ds.Tables.Add("TNotiz");
+			adressbuch.PrimaryKey = new[] { adressbuch.Columns.Add("ID", typeof(int)) };
+			eintrag.Columns.Add("AdressbuchID", typeof(int));
+			notiz.Columns.Add("AdressbuchID", typeof(int));
+			ds.Relations.Add("TAdressbuch_TEintrag", adressbuch.Columns["ID"], eintrag.Columns["AdressbuchID"]);
+			ds.Relations.Add(adressbuch.Columns["ID"], notiz.Columns["AdressbuchID"]);
+			eintrag.Rows.Add(adressbuch.Rows.Add(1)["ID"]);
+			notiz.Rows.Add(1);
+
+			DataSet minimiert = IxvoTia.OfficeKit.Shared.DataBaseSearch.GetMinimizedDataSetForRow(adressbuch.Rows[0], ds);
+			Assert.Equal(1, minimiert.Tables["TEintrag"].Rows.Count);
+			Assert.Empty(minimiert.Tables["TNotiz"].Rows);
+		}
+
 		/// <summary>Parameter und Ereignis einer Aufgabe, wie die Geschäftslogik sie ihr reicht.</summary>
 		private sealed class Zugriff : IPropertyAccessGetValue, IEventAccess
 		{

@@ -744,7 +744,7 @@ namespace IxvoTia.OfficeKit.Shared {
             DataTable Master = ContainingTable;
             foreach(DataRelation sChild in Master.ChildRelations) {
                 DataTable ChildTable = sChild.ChildTable;
-                if(sChild.RelationName[Master.TableName.Length] == '_' && sChild.RelationName.StartsWith(Master.TableName)) {
+                if(sChild.RelationName.StartsWith(Master.TableName + "_")) {
                     RequiredRowCollection.RowsForTable rs;
                     if(!RequiredRows.TryGetValue(ChildTable, out rs)) {
                         rs = new RequiredRowCollection.RowsForTable();
