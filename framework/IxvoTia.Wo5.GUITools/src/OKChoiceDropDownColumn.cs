@@ -66,12 +66,12 @@ namespace IxvoTia.Wo5.GUITools {
         }
 
         /// <summary>
-        /// A column mode other than None, including NotSet, is returned unchanged. Only None falls
+        /// A column mode other than NotSet, including None, is returned unchanged. Only NotSet falls
         /// back to the grid's AutoSizeColumnsMode, which maps one to one onto the column enum.
         /// </summary>
         internal DataGridViewAutoSizeColumnMode GetInheritedAutoSizeMode(DataGridView dataGridView) {
 
-            if (dataGridView == null || AutoSizeMode != DataGridViewAutoSizeColumnMode.None) {
+            if (dataGridView == null || AutoSizeMode != DataGridViewAutoSizeColumnMode.NotSet) {
                 return AutoSizeMode;
             }
             switch (dataGridView.AutoSizeColumnsMode) {
