@@ -58,7 +58,7 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
-		/// Die Auswahl nennt den allein angewandten Filter, mit „!“ auch beim Umkehr-Bit; ein verknüpfter Filter wird nicht zur Auswahl.
+		/// Die Auswahl nennt den allein angewandten Filter, mit „!“ auch beim Umkehr-Bit; ein verknüpfter Filter (hier „oder“) wird nicht zur Auswahl und verknüpft mit dem vorigen Filter.
 		/// </summary>
 		[Fact]
 		public void Auswahl_nennt_Umkehrung_und_bleibt_beim_verknüpften_Filter()
@@ -71,6 +71,7 @@ namespace IxvoTia.Tests.Framework
 			filter.ApplyFilter("Offen", DataTableFilterMode.UseNormal);
 			filter.ApplyFilter("NichtOffen", DataTableFilterMode.UnionOld);
 			Assert.Equal("Offen", filter.SelectedFilter);
+			Assert.Equal(new[] { true, true, true, false }, Markiert(filter));
 		}
 
 		[Fact]

@@ -227,6 +227,10 @@ namespace IxvoTia.OfficeKit.Data
 					{
 						_SelectedFilter = (InvertFilter == true ? "!" : String.Empty) + FilterName;
 					}
+					else // Eine Verknüpfung (oder/und/Vergleich) verknüpft mit dem vorigen Filter, nicht mit dem "FALSE" von oben.
+					{
+						_FilterColumn.Expression = oldExpression;
+					}
 					ApplyFilter(filterCondition, InvertFilter, InvertOld, LogicMode);
 				}
 				catch (Exception ex)
