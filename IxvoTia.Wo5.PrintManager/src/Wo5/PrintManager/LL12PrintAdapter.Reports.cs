@@ -210,9 +210,9 @@ namespace IxvoTia.Wo5.PrintManager
         #region Im allgemeinen (Toolkit der Prozessfotke)
 
         /// <summary>
-        /// Turns an engine name into prefix/field parts. Results, including null for names that
-        /// cannot be resolved, are cached per name, so the parsing runs once for each distinct
-        /// name.
+        /// Turns an engine name into prefix/field parts. Results are cached per name, so the
+        /// parsing runs once for each distinct name; null for names that cannot be resolved is
+        /// not cached.
         /// </summary>
         private string[] FieldTest(string Name)
         {
@@ -242,13 +242,12 @@ namespace IxvoTia.Wo5.PrintManager
                         return null;
                     }
                     string[] cPrefix = FieldTest2(child.Captures[i].Value);
-                    // Append is called on the result before the null check below, so a null result
-                    // from CreateFieldName throws here instead of reaching that check.
-                    sb = CreateFieldName(sb.Append('@'), cPrefix, DBNull.Value, out FormatValues, out PostFixes).Append(':');
+                    sb = CreateFieldName(sb.Append('@'), cPrefix, DBNull.Value, out FormatValues, out PostFixes);
                     if (sb == null)
                     {
                         return null;
                     }
+                    sb.Append(':');
                 }
 
                 Result = new string[] { sb.ToString(), m.Groups["Field"].Value };
