@@ -60,6 +60,7 @@ namespace IxvoTia.evrilix.ListLabel12
 
             // IDs are 1-based and are only unique within one table.
             int _rowID    = 1;
+            if (tableName.Length == 0) { tableName = targetType.Name; } /// If no inherited object exists, then the table name is needed to be set.
             // The same table name can be reached again from another parent row; rows are then
             // appended to that table.
             DataTable _dataTable = dataSet.Tables[tableName];
@@ -83,7 +84,6 @@ namespace IxvoTia.evrilix.ListLabel12
             {
                 #region CREATING DATATABLE
                 // No table for this exists yet, so it has to be created first
-                if (tableName.Length == 0) { tableName = targetType.Name; } /// If no inherited object exists, then the table name is needed to be set.
                 // Only value types and strings become columns. Other classes and List<T> members
                 // are followed as child tables instead.
                 _dataTable = new DataTable(tableName);
