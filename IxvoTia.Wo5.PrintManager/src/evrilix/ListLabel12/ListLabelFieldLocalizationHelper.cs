@@ -147,8 +147,10 @@ namespace IxvoTia.evrilix.ListLabel12
             if ( fieldPathLevels == 1 )
                 result = tableLocalizationHelper.GetItemDisplayName( fieldPaths[ 0 ], true ) + '.' +
                     GetItemDisplayName( fieldPaths[ 1 ], true );
+            else
+                // Two or more dots without '@' or ':' keep the name itself, so no mapping is sent.
+                result = complexItem;
 
-            // Two or more dots without '@' or ':' give an empty string.
             return result;
         }
 
