@@ -590,15 +590,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 mDbAccessHelpers.FillTable(dtEigeneKonten, cmd_filteredSelect + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.Reference_EigeneDaten)).ToString());
                 mDbAccessHelpers.FillTable(dtPersonEigen, CMD_Select2);
 
+                EigenesKonto.DataSource = this.dtEigeneKonten;
+                EigenesKonto.DisplayMember = "Bezeichnung";
+                EigenesKonto.ValueMember = "ZahlungsverkehrKontoID";
+
                 // The default account is preselected only when exactly one extra-data row exists
-                // for the current own-data person. With none or several, the combo still gets its
-                // items only if this check passes, so it stays unbound otherwise.
+                // for the current own-data person. With none, the combo offers the accounts
+                // without a preselection.
                 if (dtPersonEigen != null && dtPersonEigen.Rows.Count == 1)
                 {
-                    EigenesKonto.DataSource = this.dtEigeneKonten;
-                    EigenesKonto.DisplayMember = "Bezeichnung";
-                    EigenesKonto.ValueMember = "ZahlungsverkehrKontoID";
-
                     object o = dtPersonEigen.Rows[0]["ZahlungsverkehrKontoID"];
                     if (o is Int32)
                     {

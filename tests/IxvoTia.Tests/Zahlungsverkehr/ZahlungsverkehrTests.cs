@@ -270,6 +270,30 @@ namespace IxvoTia.Tests.Zahlungsverkehr
 			Assert.DoesNotContain("Kunden-Nr.:", vordruck);
 		}
 
+		/// <summary>Eigene Daten ohne Zeile der Zusätze (kein Standardkonto): die Tagesliste bietet ihre Konten doch zur Wahl an.</summary>
+		[Fact]
+		public void Tagesliste_ohne_Standardkonto_bietet_die_eigenen_Konten_an()
+		{
+			int heute;
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("Test"))
+			{
+				db.ExecuteQueryExt("DELETE FROM [TPersonEigenZusaetze] WHERE [PersonID]=@param0", eigen);
+				int rechnung = db.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Eigen", "Datum", "VorgangNummer", "BetragZahlung", "Geloescht" },
+					new object[] { 4, eigen, DateTime.Today, "R-" + Guid.NewGuid().ToString("N").Substring(0, 6), 5m, false }, true, false);
+				heute = db.InsertData("TTagesDruckliste", new[] { "TagesDrucklisteTyp_FixedChoiceID", "PersonID_Eigen", "VorgangID", "Datum" }, new object[] { 2, eigen, rechnung, DateTime.Today }, true, false);
+			}
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (PrintManager.DruckTests.Druckumgebung(erst, manager, new List<string>(), dialog => { }))
+			{
+				Form liste = TageslisteOeffnen(manager, heute, out _);
+				var konten = (ComboBox)Feld<Control>(liste, "EigenesKonto");
+				konten.SelectedValue = konto;
+				object gewaehlt = konten.SelectedValue;
+				liste.Close();
+				Assert.Equal(konto, gewaehlt);
+			}
+		}
+
 		[Fact]
 		public void Ohne_eigenes_Konto_wird_nicht_gespeichert()
 		{
