@@ -443,8 +443,8 @@ namespace IxvoTia.Wo5.Vorgang {
                     case Wo5MainWindow.CallType_PrintSend.Print: printCategory = "Print"; break;
                     case Wo5MainWindow.CallType_PrintSend.ToFile_AndPrint_WithAnkPage:
                     case Wo5MainWindow.CallType_PrintSend.PrintAsPDF: printCategory = "PrintAsPDF"; break;
-                    case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint_WithAnkPage:
                     case Wo5MainWindow.CallType_PrintSend.PrintAsEXCEL: printCategory = "PrintAsEXCEL"; break;
+                    case Wo5MainWindow.CallType_PrintSend.ToEMail_AndPrint_WithAnkPage:
                     case Wo5MainWindow.CallType_PrintSend.SendAsEMail:
                     case Wo5MainWindow.CallType_PrintSend.SendAsEMail_WithAnkPage: printCategory = "SendAsEMail"; break;
                 }
