@@ -366,8 +366,9 @@ namespace IxvoTia.Wo5.Buchhaltung {
                 return;
             var dc_Zuordnung = DataColumnParser.FindColumn("Zuordnung", row.Table);
             if (dc_Zuordnung == null) return;
-            // A null match info here is not caught, unlike in the row change handler.
+            // Rows without match info get no tooltip, as in the row change handler.
             Bankauszug_MatchInfo matchInfo = row[dc_Zuordnung] as Bankauszug_MatchInfo;
+            if (matchInfo == null) return;
 
             string infoTxt = string.Empty;
             switch (matchInfo.MatchState) {
