@@ -644,9 +644,9 @@ namespace IxvoTia.Wo5.Datenpflege
                 Session.Einheit = GetSelectedEinheit();
                 Session.MWSt = GetSelectedMWSt();
                 Session.Nachkommastellen = GetSelectedNachkommastellen();
-                // Flags are OR-ed into the existing mode. A flag set in an earlier run stays set
-                // even if its box is unchecked later.
-                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) |
+                // The mode is set anew from both boxes on every run, so a box unchecked since an
+                // earlier run drops its flag.
+                Session.SynchronizationMode = (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) |
                     (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 

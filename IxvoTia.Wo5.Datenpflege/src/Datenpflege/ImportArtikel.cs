@@ -1745,9 +1745,9 @@ namespace IxvoTia.Wo5.Datenpflege
                 Session.MWSt = GetSelectedMWSt();
                 Session.Nachkommastellen = GetSelectedNachkommastellen();
 
-                // The flags are OR-ed into the existing mode, so a flag already set in Session
-                // stays set even when its checkbox is now cleared.
-                Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
+                // The mode is set anew from both checkboxes, so a flag from an earlier run is
+                // dropped when its checkbox is now cleared.
+                Session.SynchronizationMode = (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None) | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 
             private decimal GetSelectedNachkommastellen()

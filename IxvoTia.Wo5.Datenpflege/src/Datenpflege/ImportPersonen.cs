@@ -1539,10 +1539,10 @@ namespace IxvoTia.Wo5.Datenpflege
                 base.Session.Preisgruppe = 1;
 
 
-                // The sync flags are OR-ed into the existing mode. Each checkbox only adds its own
+                // The sync mode is set anew from both checkboxes. Each checkbox adds its own
                 // flag, for example both checked gives Update | Create. The click handler rejects
                 // the case where neither box is checked before this runs.
-                base.Session.SynchronizationMode |= (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None)
+                base.Session.SynchronizationMode = (GUI.ChBestehendeDatenAktualisieren.Checked ? ImportSyncType.SynchronizeMatchedData : ImportSyncType.None)
                     | (GUI.ChNichtVorhandeneDatenAnlegen.Checked ? ImportSyncType.AddUnmatchedData : ImportSyncType.None);
             }
 

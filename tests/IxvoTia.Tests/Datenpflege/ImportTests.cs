@@ -121,6 +121,7 @@ namespace IxvoTia.Tests.Datenpflege
 					Assert.True(((ImportSession)Eigenschaft(helfer, "Session")).LoadImportMapping(new FileInfo(zuordnungsdatei)));
 					Application.DoEvents();
 					Feld<IButtonControl>(maske, "BtnImportStarten").PerformClick();
+					NachDemImport?.Invoke(maske);
 				}
 				maske.Close();
 			}
@@ -129,6 +130,9 @@ namespace IxvoTia.Tests.Datenpflege
 
 		/// <summary>Sieht die Maske an, nachdem sie die Datei geladen hat (vor der Zuordnung).</summary>
 		protected Action<Form> NachDemLaden;
+
+		/// <summary>Bedient die Maske nach dem ersten Import weiter (vor dem Schließen; ihre Meldungen werden mitgezählt).</summary>
+		protected Action<Form> NachDemImport;
 
 		/// <summary>
 		/// Behandelt jedes modale Fenster (Meldung), sobald es sichtbar ist, bis zum Dispose; nach 60 s wird ein noch offenes
@@ -262,6 +266,24 @@ namespace IxvoTia.Tests.Datenpflege
 				artikel.Rows.Cast<DataRow>().Select(r => $"{r[0]} {r[1]} {r[2]}").ToArray());
 		}
 	
+		/// <summary>Ein zweiter Import in derselben Maske ohne „Bestehende Daten aktualisieren“ lässt den schon importierten Artikel unverändert.</summary>
+		[Fact]
+		public void Zweiter_DATANORM_Import_ohne_Aktualisieren_aktualisiert_nichts()
+		{
+			NachDemImport = maske =>
+			{
+				Feld<dynamic>(maske, "ChBestehendeDatenAktualisieren").Checked = false;
+				Application.DoEvents();
+				Feld<IButtonControl>(maske, "BtnImportStarten").PerformClick();
+			};
+			var meldungen = Importieren("ArtikelDATANORM", "OfficeFreund - IMPORTMAPPING DATANORM", false, new[] { "A;N;D-330;00;Kupferrohr 22 mm;;1;0;lfm;000001900;;;" },
+				"*\"F3\" -> \"Nummer\":\"\"", "\"F5\" -> \"Bezeichnung\":\"\"", "\"F9\" -> \"Einheit\":\"\"");
+
+			// Dazwischen meldet unter Mono das Raster der Zuordnung Fehler (der zweite Start lädt die Zuordnung neu); hier zählt das Ergebnis.
+			Assert.StartsWith("Von 1 Datensätzen wurden 1 verarbeitet (neu: 1, aktualisiert: 0 ).", meldungen.First());
+			Assert.StartsWith("Es wurden keine Daten importiert.", meldungen.Last());
+		}
+
 		[Fact]
 		public void Bestand_zweier_Artikel_importieren()
 		{
