@@ -95,6 +95,10 @@ namespace IxvoTia.Wo5.Personen
                     DataSetKeyToLoaderHelper[DataSetKey_OffenePosten] = SessionOffenePostenEinesKunden;
                     goto case "AllDetailOnDemand";
 
+                case DataSetKey_Autos:
+                    DataSetKeyToLoaderHelper[DataSetKey_Autos] = SessionAutosEinesKunden;
+                    goto case "AllDetailOnDemand";
+
                 // Shared tail for both master keys: the where condition is taken from the
                 // preselect bar, indexed by the real key, not by "AllMain".
                 case "AllMain":
