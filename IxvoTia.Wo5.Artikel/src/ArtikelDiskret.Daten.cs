@@ -154,9 +154,9 @@ namespace IxvoTia.Wo5.Artikel
         protected override DataRow GetNewMainRow(DataTable MainTable)
 		{
 			DataRow ReturnValue = base.GetNewMainRow(MainTable);
-			// Stamps the new main row with the same value that GetTemplateCondition uses, so rows
-			// created here get 2 for articles and 8 for free texts.
-			ReturnValue[ArtikelTyp_FixedChoiceID] = ArtikelTypeID + (ConfigIdP == "Grundeinstellung" ? 0 : 1);
+			// Stamps the new main row with the type of this form's mode: 2 for articles and 8 for
+			// free texts in Grundeinstellung (the template), 1 and 7 otherwise.
+			ReturnValue[ArtikelTyp_FixedChoiceID] = ArtikelTypeID;
 			return ReturnValue;
 		}
 

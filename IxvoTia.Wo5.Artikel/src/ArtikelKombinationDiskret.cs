@@ -531,9 +531,8 @@ namespace IxvoTia.Wo5.Artikel
       protected override DataRow GetNewMainRow(DataTable MainTable)
       {
          DataRow row = base.GetNewMainRow(MainTable);
-         // The same offset as in GetTemplateCondition, so a new main row always gets type 6
-         // whatever the mode.
-         row[Col_ArtikelTyp_FixedChoiceID_ColumnName] = this.ArtikelTypeID + (this.ConfigIdP == "Grundeinstellung" ? 0 : +1);
+         // The type of this form's mode: 6 in preset mode (the template), 5 otherwise.
+         row[Col_ArtikelTyp_FixedChoiceID_ColumnName] = this.ArtikelTypeID;
 
          return row;
       }
@@ -557,9 +556,9 @@ namespace IxvoTia.Wo5.Artikel
             if(this.ConfigIdF == "Artikelkombination")
             {
                // Preset mode ("Grundeinstellung") gives 6, every other mode gives 5.
-               // GetTemplateCondition and GetNewMainRow add 1 outside preset mode, so a new or
-               // copied combination is written with 6, and the preset row is searched and written
-               // with 6 as well.
+               // GetTemplateCondition adds 1 outside preset mode, so the preset row is searched
+               // with 6 in every mode; GetNewMainRow writes a new combination with 5 and the preset
+               // row with 6.
                return 6 + (this.ConfigIdP == "Grundeinstellung" ? 0 : -1);
             }
             else

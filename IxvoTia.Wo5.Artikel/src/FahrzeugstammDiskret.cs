@@ -442,10 +442,10 @@ namespace IxvoTia.Wo5.Artikel
         {
             DataRow newMainSchemaRow = base.GetNewMainRow(MainTable); //es muss: base.GetNewMainRow(MainTable); ausgeführt werden 
 
-            // Same rule as the template condition: a new row gets type 2 in both modes. For a row
-            // created from the template, HandleConfigIdPsOnInitialization overwrites it
-            // afterwards.
-            newMainSchemaRow[FahrzeugTyp_FixedChoiceID] = FahrzeugTypID + ((this.ConfigIdP == "Grundeinstellung") ? 0 : 1);
+            // A new row gets the type of this form's mode: 2 in preset mode (the template), 1
+            // otherwise. For a row created from the template, HandleConfigIdPsOnInitialization
+            // overwrites it afterwards.
+            newMainSchemaRow[FahrzeugTyp_FixedChoiceID] = FahrzeugTypID;
             return newMainSchemaRow;
         }
 

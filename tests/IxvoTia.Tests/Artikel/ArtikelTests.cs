@@ -77,6 +77,19 @@ namespace IxvoTia.Tests.Artikel
 		}
 
 		/// <summary>Sieben Ziffern eines EAN-8 ohne Prüfziffer: die Maske zeigt die Prüfziffer 0 (12345670; vorher, von links gewichtet, 8).</summary>
+		/// <summary>„Neu als Kopie“ eines Artikels, den es nicht mehr gibt: die leere Maske speichert einen Artikel (Typ 1), keine Vorlage (Typ 2).</summary>
+		[Fact]
+		public void Kopie_eines_nicht_mehr_vorhandenen_Artikels_wird_als_Artikel_gespeichert()
+		{
+			var schluessel = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikel, int>(987654);
+			List<string> meldungen = Bedienen("ArtikelDiskret", "NeuAlsKopie+Einzelartikel", new object[] { schluessel }, maske => new Action[]
+			{
+				() => { Feld<Control>(maske, "Artikelnummer").Text = "KOPIE-1"; Feld<Control>(maske, "Bezeichnung").Text = "Kopie"; },
+			});
+			Assert.True(meldungen.Count == 0, string.Join("\n", meldungen));
+			Assert.Equal(1L, Convert.ToInt64(Db.Tabelle(erst.MandantDb, "SELECT [ArtikelTyp_FixedChoiceID] FROM [TArtikel] WHERE [Nummer]='KOPIE-1'").Rows.Cast<DataRow>().Single()[0]));
+		}
+
 		[Fact]
 		public void EAN8_Code_zeigt_seine_Pruefziffer()
 		{
