@@ -221,11 +221,10 @@ namespace IxvoTia.Wo5.Grundeinstellungen
         private void set_DetailData(FastSerializableDataSet dataSet)
         {
             OKBindingSource source = new OKBindingSource();
-            // IsRefreshing is saved into Helper here but Helper is assigned after IsRefreshing was
-            // set to true, so the finally block restores true rather than the value held before
-            // the call.
-            this.IsRefreshing = true;
+            // The value IsRefreshing held before the call is saved into Helper, so the finally
+            // block restores it.
             this.Helper = this.IsRefreshing;
+            this.IsRefreshing = true;
 
             try
             {
