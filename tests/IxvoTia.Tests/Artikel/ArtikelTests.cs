@@ -76,7 +76,6 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(new[] { 30m, 32.1m }, new[] { artikel["Netto"], artikel["Brutto"] }.Select(w => Math.Round(Convert.ToDecimal(w), 2)));
 		}
 
-		/// <summary>Sieben Ziffern eines EAN-8 ohne Prüfziffer: die Maske zeigt die Prüfziffer 0 (12345670; vorher, von links gewichtet, 8).</summary>
 		/// <summary>„Neu als Kopie“ eines Artikels, den es nicht mehr gibt: die leere Maske speichert einen Artikel (Typ 1), keine Vorlage (Typ 2).</summary>
 		[Fact]
 		public void Kopie_eines_nicht_mehr_vorhandenen_Artikels_wird_als_Artikel_gespeichert()
@@ -90,6 +89,7 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(1L, Convert.ToInt64(Db.Tabelle(erst.MandantDb, "SELECT [ArtikelTyp_FixedChoiceID] FROM [TArtikel] WHERE [Nummer]='KOPIE-1'").Rows.Cast<DataRow>().Single()[0]));
 		}
 
+		/// <summary>Sieben Ziffern eines EAN-8 ohne Prüfziffer: die Maske zeigt die Prüfziffer 0 (12345670; vorher, von links gewichtet, 8).</summary>
 		[Fact]
 		public void EAN8_Code_zeigt_seine_Pruefziffer()
 		{
