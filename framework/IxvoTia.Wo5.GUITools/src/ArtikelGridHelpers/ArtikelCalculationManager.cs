@@ -3824,6 +3824,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     return result_of_calc.Value;
                 }
 
+                // The page is calculated only once its refresh task has handed it to the refresh service: that
+                // task reads the page's DataSet, which the calculation writes, and a DataSet is not safe for both at once.
+                DataRefreshTask.Wait();
                 calcTask = CreateCalcTask(Feedback, PagedSet, pageCounter, rowPerPage, Count, count, EstimationStart, Exceptions, aborted,
                                           Owner, RSS, GlobalSettings,
                                           ShowMessages);
