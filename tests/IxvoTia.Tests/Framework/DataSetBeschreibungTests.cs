@@ -86,5 +86,27 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(2, artikel.Rows[0]["KategorieID"]);
 			Assert.Equal(1, gemeldet);
 		}
+
+		/// <summary>
+		/// Ein neues Geschäftsobjekt (BusinessClassFactoryNew) auf einer Tabelle mit zwei Pflichtspalten ohne Vorgabe: die neue
+		/// Zeile kommt erst mit den Vorgaben aller Spalten in die Tabelle; vorher wurde sie nach der ersten gesetzten Spalte
+		/// angehängt und das Anhängen warf für die zweite (NoNullAllowedException).
+		/// </summary>
+		[Fact]
+		public void Neues_Geschäftsobjekt_legt_die_Zeile_mit_allen_Pflichtspalten_an()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Neuanlagetest" };
+			DataTable position = daten.Tables.Add("Position");
+			DataColumn id = position.Columns.Add("ID", typeof(int));
+			id.AutoIncrement = true;
+			position.PrimaryKey = new[] { id };
+			position.Columns.Add("Bezeichnung", typeof(string)).AllowDBNull = false;
+			position.Columns.Add("Menge", typeof(decimal)).AllowDBNull = false;
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactoryNew(position, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase));
+			Assert.Equal(string.Empty, bo.GetType().GetProperty("Bezeichnung").GetValue(bo));
+			DataRow zeile = Assert.Single(position.Rows.Cast<DataRow>());
+			Assert.Equal(0m, zeile["Menge"]);
+		}
 	}
 }

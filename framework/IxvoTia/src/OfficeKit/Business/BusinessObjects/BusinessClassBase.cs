@@ -193,6 +193,9 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
 
         private bool IsInsideSet;
 
+        /// <summary>Solange eine neue Zeile ihre Vorgaben bekommt, hängt exit() sie noch nicht an die Tabelle.</summary>
+        private bool IsCreatingRow;
+
         private Dictionary<int, BusinessClassCollection> Details;
 
         private Dictionary<int, ChoiceBusinessObject> Choices;
@@ -366,10 +369,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     {
                         // An index outside the table, such as -1 from BusinessClassFactoryNew,
                         // yields a fresh row. _DataRow is assigned before the loop because each
-                        // _SetProperty below re-enters this getter through init() and exit(). The
-                        // first of those calls already adds the detached row to the table in
-                        // exit().
+                        // _SetProperty below re-enters this getter through init() and exit().
+                        // Those calls leave the detached row out of the table (IsCreatingRow);
+                        // the exit() after the loop adds it once every column has its value.
                         _DataRow = _DataTable.NewRow();
+                        IsCreatingRow = true;
                         foreach (DataColumn CurrDC in _DataTable.Columns)
                         {
                             // Nullable columns start as DBNull and required non-unique columns get
@@ -389,6 +393,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                                 _SetProperty(CurrDC.Ordinal, getUnique(CurrDC));
                             }
                         }
+                        IsCreatingRow = false;
+                        exit();
                     }
                 }
                 return _DataRow;
@@ -787,9 +793,10 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
 
         private void exit()
         {
-            // A new row is added to the table before its edit is ended.
+            // A new row is added to the table before its edit is ended, a row still getting its
+            // defaults only after all of them.
             DataRow DR = this.DataRow;
-            if (DR.RowState == DataRowState.Detached)
+            if (DR.RowState == DataRowState.Detached && !IsCreatingRow)
             {
                 _DataTable.Rows.Add(DR);
             }
