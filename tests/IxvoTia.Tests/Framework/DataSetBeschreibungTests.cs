@@ -108,5 +108,34 @@ namespace IxvoTia.Tests.Framework
 			DataRow zeile = Assert.Single(position.Rows.Cast<DataRow>());
 			Assert.Equal(0m, zeile["Menge"]);
 		}
+
+		/// <summary>Ein Anbieter, der die Eigenschaft "Text" auf ein Feld abbildet.</summary>
+		private sealed class Anbieter : IxvoTia.OfficeKit.Business.IGUIPropertyAccessProvider
+		{
+			public System.Windows.Forms.Control Feld;
+			public IxvoTia.OfficeKit.Business.GUIAccessParams this[string PropertyName] =>
+				new IxvoTia.OfficeKit.Business.GUIAccessParams { InternalAccessName = PropertyName, InternalOwner = Feld };
+		}
+
+		/// <summary>
+		/// Ein Textzugriff (ControlText_GUIPA), dessen ValueChanged schon besteht, bekommt einen Anbieter: das Ereignis hört
+		/// danach auf das Feld des Anbieters; vorher hörte es weiter auf das alte Feld.
+		/// </summary>
+		[Fact]
+		public void Textzugriff_meldet_nach_dem_Wechsel_des_Anbieters_dessen_Feld()
+		{
+			System.Windows.Forms.TextBox alt = new System.Windows.Forms.TextBox(), neu = new System.Windows.Forms.TextBox();
+			var binder = new IxvoTia.OfficeKit.Business.LateBinder();
+			var text = new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.ControlText_GUIPA("Kunde", alt);
+			binder.BindingProperties.Add(text);
+			int gemeldet = 0;
+			binder.BindingEvents["Kunde.ValueChanged"].Trigger += e => { gemeldet++; return IxvoTia.OfficeKit.Business.Logic.FlowDescision.next; };
+
+			text.Provider = new Anbieter { Feld = neu };
+			neu.Text = "neu";
+			Assert.Equal(1, gemeldet);
+			alt.Text = "alt";
+			Assert.Equal(1, gemeldet);
+		}
 	}
 }

@@ -93,7 +93,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
         /// <summary>
         /// Without a LateBinder, only a flag is set so creation can happen once the binder arrives.
         /// An event named "&lt;Name&gt;.ValueChanged" is registered only if the binder does not
-        /// already have it, so repeated calls from the Provider and Property setters add it once.
+        /// already have it, so repeated calls from the Provider and Property setters add it once;
+        /// an existing one of this access is moved to the current owner.
         /// </summary>
         protected override void CreateEventAccess() {
             LateBinder LB = ((IOwnedByLateBinder)this).LateBinder;
@@ -107,6 +108,9 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
                 ((IOwnedByLateBinder)ValueChanged).LateBinder = LB;
                 Events.Add(ValueChanged);
                 LB.BindingEvents.Add(ValueChanged);
+            }
+            else if (LB.BindingEvents[Ev] is ControlText_GUIEA ValueChanged && ValueChanged.ParentPropertyAccess == this) {
+                ValueChanged.Owner = _Owner;
             }
         }
 
