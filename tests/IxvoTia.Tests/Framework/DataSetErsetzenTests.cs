@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Business;
+using IxvoTia.OfficeKit.Business.BusinessGUI;
 using IxvoTia.OfficeKit.Business.Logic;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Remoting.Data;
@@ -111,6 +114,35 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
 			Assert.Equal("Muster GmbH", zelle.Value);
 			schlüssel.Value = "Ohne";
+			Assert.Equal(FlowDescision.exit, aufgabe.Invoke(ereignis));
+		}
+
+		/// <summary>
+		/// Rasterzelle einer Detailzeile (KIT CellValueNeededBinding) über die gefilterte Liste mit mehreren Zeilen und einem
+		/// Textschlüssel: die Elternzeile wird über den Schlüssel in Anführung gesucht, ohne Schlüssel bleibt die Zelle leer;
+		/// vorher stand der Wert ohne Anführung im Filter ("[Kuerzel]=DE" bzw. "[Kuerzel]=") und Select warf.
+		/// </summary>
+		[Fact]
+		public void Rasterzelle_einer_Detailzeile_findet_die_Elternzeile_zum_Textschlüssel()
+		{
+			var ds = new DataSet();
+			DataTable land = ds.Tables.Add("TLand"), anschrift = ds.Tables.Add("TAnschrift");
+			land.Columns.Add("Kuerzel"); land.Columns.Add("Name");
+			anschrift.Columns.Add("Ort"); anschrift.Columns.Add("Land").DefaultValue = "DE";
+			ds.Relations.Add(land.Columns["Kuerzel"], anschrift.Columns["Land"]);
+			land.Rows.Add("DE", "Deutschland"); land.Rows.Add("AT", "Österreich");
+			anschrift.Rows.Add("Berlin", "DE"); anschrift.Rows.Add("Wien", "AT");
+			var detail = new DetailBindingCombinationObject { Owner = new OKDetailBusinessObjectToControlBinder { DataSource = anschrift } };
+			var raster = new DataGridView { AutoGenerateColumns = false };
+			raster.Columns.Add("Anzeige", "Anzeige");
+			raster.DataSource = new BindingSource { DataSource = new List<DetailBindingCombinationObject> { detail } };
+			var aufgabe = new global::OfficeKit.IxvoTia.GlobalTasks.CellValueNeededBinding { [0] = new Zugriff { Value = "Land" }, [1] = new Zugriff { Value = "Name" }, [2] = new Zugriff { Value = "Anzeige" } };
+			var zelle = new DataGridViewCellValueEventArgs(0, 0);
+			var ereignis = new Zugriff { sender = raster, EventArgs = zelle };
+
+			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
+			Assert.Equal("Deutschland", zelle.Value);
+			anschrift.Columns["Land"].DefaultValue = DBNull.Value;
 			Assert.Equal(FlowDescision.exit, aufgabe.Invoke(ereignis));
 		}
 	}

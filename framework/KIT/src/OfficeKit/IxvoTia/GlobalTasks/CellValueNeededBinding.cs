@@ -140,9 +140,12 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 // With several rows, a new shown row is created and the parent is found by a
                 // select on the first parent column.
                 DataR = DataTableInBindingSourceTools.CreateNewShownDataRow(BS);
-                // The key value is formatted into the filter without quotes, so this match works
-                // for numeric keys, for example key 42 gives "[Id]=42".
-                DataRow[] ParentRow = DR.ParentTable.Select(String.Format("[{0}]={1}", DR.ParentColumns[0].ColumnName, DataR[DR.ChildColumns[0]]));    
+                // The key is quoted and escaped in the filter, so the select matches text keys
+                // as well as numeric keys such as "[Id]='42'"; without a key there is no parent.
+                object KeyValue = DataR[DR.ChildColumns[0]];
+                if (KeyValue == null || KeyValue == DBNull.Value) { return FlowDescision.exit; }
+                DataRow[] ParentRow = DR.ParentTable.Select(String.Format("[{0}]='{1}'", DR.ParentColumns[0].ColumnName,
+                    Convert.ToString(KeyValue, System.Globalization.CultureInfo.InvariantCulture).Replace("'", "''")));
                 if (ParentRow.Length == 0) { return FlowDescision.exit; }//falls die fremdschlüsselsuche fehl läuft, dann mimimi
                     DGVCVEA.Value = ParentRow[0][DispCol];
                     return FlowDescision.next;
