@@ -67,5 +67,21 @@ namespace IxvoTia.Tests.Artikel
 			Assert.Equal(50m, Math.Round(Convert.ToDecimal(zeile["_vecy_Umsatz"]), 2));
 			Assert.Equal(10m, Math.Round(Convert.ToDecimal(zeile["_vecy_Netto_Erloes"]), 2));
 		}
+
+		/// <summary>
+		/// Das Menü „Aktionen“ spiegelt den Split-Schalter „Drucken“ der Schalterleiste (Befehl für das automatische Menü) einmal;
+		/// vorher stand er dort zweimal.
+		/// </summary>
+		[Fact]
+		public void Aktionenmenue_zeigt_Drucken_einmal()
+		{
+			int drucken = -1;
+			Assert.Empty(Bedienen("Artikelauswertung", "Allgemein+ArtikelauswertungAusArtikel", new object[0], maske => new Action[]
+			{
+				() => drucken = Feld<ToolStripMenuItem>(maske, "AktionenMenu").DropDownItems.OfType<IxvoTia.Wo5.GUITools.OKToolStripMenuItem>()
+					.Count(eintrag => eintrag.OKCommand == Feld<object>(maske, "CmdPrintSplit")),
+			}));
+			Assert.Equal(1, drucken);
+		}
 	}
 }

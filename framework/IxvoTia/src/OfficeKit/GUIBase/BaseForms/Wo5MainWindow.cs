@@ -141,11 +141,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                                     }
                                 }
 
-                                // This adds a menu item for every split button, even one without a
-                                // command or one already mirrored just above, so a flagged split
-                                // button appears twice.
                                 OKSplitButton b = (OKSplitButton)c;
-                                AktionenMenu.DropDownItems.Add(CreateMenuItem(b.KryptonCommand, "Aktionen"));
                                 b.PluginStyle = PCS;
                             }
                         }
