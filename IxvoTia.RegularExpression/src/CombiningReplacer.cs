@@ -997,7 +997,7 @@ namespace IxvoTia.RegularExpression
                         runtrack[--runtrackpos] = i;
                         runtrack[--runtrackpos] = 4;
                         this.CheckTimeout();
-                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\f\0\0\u0001#$%&+/\\]‰‱"))
+                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\f\0#$%&+/01\\]‰‱"))
                         {
                             state = Backtrack;
                             break;
@@ -1069,7 +1069,7 @@ namespace IxvoTia.RegularExpression
             int runtextpos = this.runtextpos;
             for (; runtextpos < runtextend; runtextpos++)
             {
-                if (System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos], "\0\f\0\0\u0001#$%&+/\\]‰‱"))
+                if (System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos], "\0\f\0#$%&+/01\\]‰‱"))
                 {
                     this.runtextpos = runtextpos;
                     return true;
@@ -1101,7 +1101,7 @@ namespace IxvoTia.RegularExpression
     {
         public FindNumberFormatControlChars()
         {
-            this.pattern = "(?<!\\\\)(\\#|\\0|\\.|\\,|\\%|\\‰|\\+|\\-|\\\\)";
+            this.pattern = "(?<!\\\\)(\\#|0|\\.|\\,|\\%|\\‰|\\+|\\-|\\\\)";
             this.roptions = System.Text.RegularExpressions.RegexOptions.ExplicitCapture;
             this.internalMatchTimeout = new System.TimeSpan(-10000);
             this.factory = new FindNumberFormatControlCharsFactory62();
