@@ -1153,7 +1153,7 @@ namespace IxvoTia.RegularExpression
                             break;
                         }
                         this.CheckTimeout();
-                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\f\0\0\u0001#$%&+/\\]‰‱"))
+                        if (runtextpos >= runtextend || !System.Text.RegularExpressions.RegexRunner.CharInClass(runtext[runtextpos++], "\0\f\0#$%&+/01\\]‰‱"))
                         {
                             state = Backtrack;
                             break;
@@ -1239,7 +1239,7 @@ namespace IxvoTia.RegularExpression
     {
         public FindNumberFormatEscapedChars()
         {
-            this.pattern = "\\\\(\\#|\\0|\\.|\\,|\\%|\\‰|\\+|\\-|\\\\)";
+            this.pattern = "\\\\(\\#|0|\\.|\\,|\\%|\\‰|\\+|\\-|\\\\)";
             this.roptions = System.Text.RegularExpressions.RegexOptions.ExplicitCapture;
             this.internalMatchTimeout = new System.TimeSpan(-10000);
             this.factory = new FindNumberFormatEscapedCharsFactory63();

@@ -17,6 +17,7 @@ namespace IxvoTia.Tests
 		[InlineData(typeof(FindNumberFormatControlChars), "x%", "0=%")]
 		[InlineData(typeof(FindNumberFormatControlChars), "Stk 0", "0=0")]
 		[InlineData(typeof(FindNumberFormatEscapedChars), "a\\%", "0=\\%")]
+		[InlineData(typeof(FindNumberFormatEscapedChars), "a\\0", "0=\\0")]
 		[InlineData(typeof(ConfigPackParser_Version), "Setup_2_10_7.ConfigPack", "minor=10")]
 		[InlineData(typeof(HtmlSpecialCharacterParser), "A &amp; B", "0=&amp;")]
 		[InlineData(typeof(DataColumnNameParser), "_vedt_Datum", "ColumnType=dt")]
