@@ -453,7 +453,14 @@ namespace IxvoTia.Wo5.ConfigurationManager
         #region Change Methods
         private void TimerCall(object state)
         {
-            CheckForUpdateRequests();
+            // An error of the check (an unreachable database, say) ends here: escaping the timer
+            // callback on a pool thread it would end the whole process. The finally of the check
+            // has already re-armed the timer, so the check runs again later.
+            try
+            {
+                CheckForUpdateRequests();
+            }
+            catch { }
         }
 
         private void CheckForUpdateRequests()

@@ -1,5 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting.Helpers.ImpersonatedIO;
 using Xunit;
@@ -49,6 +55,51 @@ namespace IxvoTia.Tests.Framework
 			einstellungen.Customize(GlobalSetting.SettingsRefreshRateInSeconds, 5);
 			Assert.Equal(90, kopie[GlobalSetting.SettingsRefreshRateInSeconds]);
 			Assert.Equal("d", kopie[GlobalSetting.Format_DateShort]);
+		}
+
+		/// <summary>
+		/// Job: der Dienst der Einstellungen (KIT.SettingsManager.Default, aus Plugins/KIT_Required) prüft im Takt seines Zeitgebers
+		/// (Thread des Pools) auf Änderungen anderer Arbeitsplätze; die Datenbank des Mandanten ist gerade nicht erreichbar (es gibt sie
+		/// nicht). Die Prüfung gibt den Fehler nicht aus dem Rückruf hinaus (dort beendete er den ganzen Prozess), der Zeitgeber steht
+		/// wieder für die nächste Prüfung. Geladen sind die Einstellungen „Abgleich alle paar Minuten“, eine Stunde.
+		/// </summary>
+		[Fact]
+		public void Pruefung_im_Zeitgeber_ohne_Datenbank_laeuft_spaeter_wieder()
+		{
+			const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+			Assembly plugin = Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
+			var dienst = (SettingsManager)Activator.CreateInstance(plugin.GetType("IxvoTia.Wo5.ConfigurationManager.SettingsManager", true));
+			string fehlt = @"Data Source=(localdb)\MSSQLLocalDB;Initial Catalog=OF_Fehlt_" + Guid.NewGuid().ToString("N") + ";Integrated Security=True";
+			dienst.GetType().GetField("ObjectBag", Intern).SetValue(dienst, new FrameworksGlobalObjects { DataBaseManager = new DataBaseManager(DataBaseTypes.SqlServer, fehlt) });
+			dienst.GetType().GetField("_Settings", Intern).SetValue(dienst, new Dictionary<GlobalSetting, object>
+				{ { GlobalSetting.SettingsRefreshMode, SettingsManager.SettingsRefreshMode.LazyNetworkPublish }, { GlobalSetting.SettingsRefreshRateInSeconds, 3600 } });
+			var identitaet = new IxvoTia.OfficeKit.Logon.PrincipalAccess.OfficeKitIdentity("Admin", "KIT", new byte[0], 1, "Admin", "Muster", "", "", "", "", 1, new byte[8]);
+			var benutzer = (System.Security.Principal.IPrincipal)Activator.CreateInstance(typeof(IxvoTia.OfficeKit.OfficeKitPrincipal), Intern, null,
+				new object[] { identitaet, null, false, "OF_Muster", "Muster GmbH", Guid.Empty, fehlt, DataBaseTypes.SqlServer, fehlt, DataBaseTypes.SqlServer, null, null }, null);
+			// Der Zugang zur Anmeldung merkt sich den ersten Principal, den ein Thread ohne eigenen nachfragt, der der Konfigurationen
+			// Datenbank und Sitzungen, beide für die ganze Domäne; danach gilt wieder, was vorher galt.
+			var zugang = new[] { typeof(IxvoTia.OfficeKit.Logon.PrincipalAccess), typeof(IxvoTia.OfficeKit.Memento.ConfigAccess) }
+				.SelectMany(t => t.GetFields(BindingFlags.NonPublic | BindingFlags.Static)).Where(f => !f.IsInitOnly && !f.IsLiteral).ToArray();
+			object[] vorher = zugang.Select(f => f.GetValue(null)).ToArray();
+			Exception fehler = null;
+			var zeitgeber = new Thread(() =>
+			{
+				Thread.CurrentPrincipal = benutzer;
+				try { dienst.GetType().GetMethod("TimerCall", Intern).Invoke(dienst, new object[] { null }); }
+				catch (TargetInvocationException e) { fehler = e.InnerException; }
+			});
+			zeitgeber.Start();
+			zeitgeber.Join();
+			try
+			{
+				Assert.Null(fehler);
+				Assert.NotNull(dienst.GetType().GetField("SettingsCheckTimer", Intern).GetValue(dienst));
+			}
+			finally
+			{
+				dienst.InvokeService("SHUTDOWN");
+				for (int i = 0; i < zugang.Length; i++) zugang[i].SetValue(null, vorher[i]);
+			}
 		}
 	}
 }
