@@ -202,5 +202,26 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Equal(new decimal[] { 1, 2 }, kopien);
 			Assert.All(ausgaben, a => Assert.Contains("Global.Einstellungen.NumberOfActualCopy = 1", a));
 		}
+
+		/// <summary>Eine Zeile der Liste im Fall unten: ein Artikel mit Preis.</summary>
+		public sealed class Listenzeile
+		{
+			public string Bezeichnung { get; set; }
+			public decimal Preis { get; set; }
+		}
+
+		/// <summary>
+		/// Job: Daten eines Drucks aus einer Liste von Objekten. Der Druck-Manager macht aus ihnen über GenericListHelper einen DataSet,
+		/// eine Tabelle mit einer Zeile je Objekt; hier aus dem Ergebnis einer LINQ-Abfrage (vorher warf Reset des frischen
+		/// Enumerators NotSupportedException, und es entstand kein DataSet).
+		/// </summary>
+		[Fact]
+		public void Liste_aus_einer_Abfrage_wird_eine_Tabelle_des_Drucks()
+		{
+			var helfer = Activator.CreateInstance(typeof(IxvoTia.Wo5.PrintManager.LL12PrintManager).Assembly.GetType("IxvoTia.evrilix.ListLabel12.GenericListHelper", true), true);
+			IEnumerable<Listenzeile> abfrage = new[] { "Schraube", "Mutter" }.Select(b => new Listenzeile { Bezeichnung = b, Preis = b.Length });
+			var daten = (System.Data.DataSet)helfer.GetType().GetMethod("ReturnDatasetFromEnumInterface").Invoke(helfer, new object[] { abfrage, typeof(Listenzeile), "" });
+			Assert.Equal(new[] { "Schraube", "Mutter" }, daten.Tables["Listenzeile"].Rows.Cast<System.Data.DataRow>().Select(r => (string)r["Bezeichnung"]));
+		}
 	}
 }

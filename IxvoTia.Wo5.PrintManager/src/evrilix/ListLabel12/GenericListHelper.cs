@@ -177,9 +177,9 @@ namespace IxvoTia.evrilix.ListLabel12
                     // A generic non-enumerable object leaves the enumerator null, so it is added
                     // once.
                     IEnumerator _enumItem = (_enumBase != null) ? _enumBase.GetEnumerator() : null;
-                    // Some enumerators throw NotSupportedException on Reset, which this call does
-                    // not catch.
-                    if (_enumItem != null) _enumItem.Reset();
+                    // Iterators (LINQ, yield) throw NotSupportedException on Reset; a fresh
+                    // enumerator already stands before the first element.
+                    if (_enumItem != null) try { _enumItem.Reset(); } catch (NotSupportedException) { }
                     // A null enumerator runs the loop body exactly once, and the break at the end
                     // stops it.
                     while ((_enumItem == null) || _enumItem.MoveNext())
