@@ -203,6 +203,38 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.All(ausgaben, a => Assert.Contains("Global.Einstellungen.NumberOfActualCopy = 1", a));
 		}
 
+		/// <summary>
+		/// Job: einen Bericht in den Einstellungen speichern, umbenennen und löschen, solange der Auftraggeber keine eigenen Berichte
+		/// hat. Ohne Paket „User…“ im Mandanten meldet die Drucksitzung „Der Bericht … kann nicht gespeichert werden!“ bzw. „…
+		/// umbenannt werden!“ und gibt null zurück; nach dem Löschen des letzten eigenen Berichts (das Paket ohne Berichte liest sich
+		/// ohne Liste zurück) meldet Löschen, dass er zum System gehört. Vorher warf sie, weil sie die fehlende Liste las (und unter
+		/// Mono die Meldung mit dem Besitzer aus der Domäne des Aufrufers).
+		/// </summary>
+		[Fact]
+		public void Bericht_ohne_eigene_Berichte_speichern_umbenennen_und_loeschen_meldet()
+		{
+			var meldungen = new List<string>();
+			var ergebnisse = new List<object>();
+			using (var manager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb))
+			using (Druckumgebung(erst, manager, meldungen, dialog => { }))
+			{
+				Assembly druck = typeof(IxvoTia.Wo5.PrintManager.LL12PrintManager).Assembly;
+				Type adapterTyp = druck.GetType("IxvoTia.Wo5.PrintManager.LL12PrintAdapter", true);
+				object adapter = Activator.CreateInstance(adapterTyp, new IxvoTia.Wo5.PrintManager.LL12PrintManager(), IntPtr.Zero);
+				adapterTyp.GetProperty("PrintJobInfos").SetValue(adapter, new IxvoTia.OfficeKit.Printing.PrintJob("Test.Bericht" + Guid.NewGuid().ToString("N").Substring(0, 8), "Test", null));
+				object bericht = Activator.CreateInstance(adapterTyp.GetNestedType("ReportContainer", BindingFlags.NonPublic), true);
+				bericht.GetType().GetProperty("DisplayName").SetValue(bericht, "Standard");
+				ergebnisse.Add(adapterTyp.GetMethod("StoreReportChanges").Invoke(adapter, new[] { bericht, false }));
+				ergebnisse.Add(adapterTyp.GetMethod("RenameReport").Invoke(adapter, new[] { bericht }));
+				ergebnisse.Add(adapterTyp.GetMethod("AddReportAsFromEinstellungen").Invoke(adapter, new[] { bericht }));
+				adapterTyp.GetMethod("DeleteReport").Invoke(adapter, new[] { bericht });
+				adapterTyp.GetMethod("DeleteReport").Invoke(adapter, new[] { bericht });
+			}
+			Assert.Equal(new object[] { null, null, "Standard" }, ergebnisse);
+			Assert.Equal(new[] { "Der Bericht Standard kann nicht gespeichert werden!", "Der Bericht Standard kann nicht umbenannt werden!",
+				"Der Bericht \"Standard\" kann nicht gelöscht werden, da er mit zum System gehört!" }, meldungen);
+		}
+
 		/// <summary>Eine Zeile der Liste im Fall unten: ein Artikel mit Preis.</summary>
 		public sealed class Listenzeile
 		{

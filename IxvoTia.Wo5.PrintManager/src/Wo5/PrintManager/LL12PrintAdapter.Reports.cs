@@ -767,8 +767,8 @@ namespace IxvoTia.Wo5.PrintManager
             LLReportContainerPackBase RCP = GetReports()[0];
 
             // Only the user pack is searched, so layouts that exist only in the system pack cannot
-            // be changed here. A null user pack throws at RCP.Reports.
-            List<LLReportContainerBase> list = new List<LLReportContainerBase>(RCP.Reports);
+            // be changed here. Without a user pack, or with one that has no reports, none is found.
+            List<LLReportContainerBase> list = new List<LLReportContainerBase>(RCP?.Reports ?? new LLReportContainerBase[0]);
             LLReportContainerBase find = list.Find(delegate(LLReportContainerBase Testee)
             {
                 return Testee.DisplayName.Equals(Report.DisplayName);
@@ -776,7 +776,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             if (find == null)
             {
-                MessageBox.Show(this,
+                MessageBox.Show(MeldungsBesitzer,
                     string.Format("Der Bericht {1} kann nicht gespeichert werden!"
                     , Environment.NewLine, Report.DisplayName), "Bericht speichern");
                 return null;
@@ -802,7 +802,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
             LLReportContainerPackBase RCP = GetReports()[0];
 
-            List<LLReportContainerBase> list = new List<LLReportContainerBase>(RCP.Reports);
+            List<LLReportContainerBase> list = new List<LLReportContainerBase>(RCP?.Reports ?? new LLReportContainerBase[0]);
             LLReportContainerBase find = list.Find(delegate(LLReportContainerBase Testee)
             {
                 return Testee.DisplayName.Equals(Report.DisplayName);
@@ -810,7 +810,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             if (find == null)
             {
-                MessageBox.Show(this, string.Format("Der Bericht {1} kann nicht umbenannt werden!", Environment.NewLine, Report.DisplayName), "Bericht umbenennen");
+                MessageBox.Show(MeldungsBesitzer, string.Format("Der Bericht {1} kann nicht umbenannt werden!", Environment.NewLine, Report.DisplayName), "Bericht umbenennen");
                 return null;
             }
 
@@ -831,10 +831,11 @@ namespace IxvoTia.Wo5.PrintManager
         {
             LLReportContainerPackBase RCP = GetReports()[0];
 
-            // No user pack means the layout can only be a system one, so deletion is refused.
-            if (RCP == null)
+            // No user pack (or one without reports) means the layout can only be a system one, so
+            // deletion is refused.
+            if (RCP == null || RCP.Reports == null)
             {
-                MessageBox.Show(this, string.Format("Der Bericht \"{1}\" kann nicht gelöscht werden, da er mit zum System gehört!", Environment.NewLine, Report.DisplayName));
+                MessageBox.Show(MeldungsBesitzer, string.Format("Der Bericht \"{1}\" kann nicht gelöscht werden, da er mit zum System gehört!", Environment.NewLine, Report.DisplayName));
                 return;
             }
             List<LLReportContainerBase> list = new List<LLReportContainerBase>(RCP.Reports);

@@ -827,9 +827,8 @@ namespace IxvoTia.Wo5.PrintManager
         public string RenameReport(LLReportContainerBase Report)
         {
             LLReportContainerPackBase RCP = GetReports()[0];
-            // This assumes a user pack with a reports array exists; a null pack or null array
-            // throws here.
-            List<LLReportContainerBase> Reports = new List<LLReportContainerBase>(RCP.Reports);
+            // Without a user pack, or with one that has no reports, no report is found.
+            List<LLReportContainerBase> Reports = new List<LLReportContainerBase>(RCP?.Reports ?? new LLReportContainerBase[0]);
 
             LLReportContainerBase Dingens = Reports.Find(delegate(LLReportContainerBase Testee)
             {
@@ -864,8 +863,9 @@ namespace IxvoTia.Wo5.PrintManager
         {
             LLReportContainerPackBase RCP = GetReports()[0];
 
-            // Without a user pack, only factory reports exist, and those cannot be deleted.
-            if (RCP == null)
+            // Without a user pack (or with one that has no reports), only factory reports exist,
+            // and those cannot be deleted.
+            if (RCP == null || RCP.Reports == null)
             {
                 MessageBox.Show(this,
                                 string.Format("Der Bericht \"{1}\" kann nicht gelöscht werden, da er mit zum System gehört!",
