@@ -130,12 +130,14 @@ public sealed partial class BenutzerVerwaltung : Wo5MasterDetailFiltered
                             break;
                         }
 
-                    // The filter is set and cleared around the selection so the grid briefly shows
+                    // The filter is set and cleared before the selection so the grid briefly shows
                     // only the row named DatenDBName; the quote doubling keeps a name containing '
                     // from breaking the RowFilter expression, e.g. O'Neil becomes 'O''Neil'.
+                    // selectIndex counts in the unfiltered view, so it is applied only after the
+                    // filter is cleared.
                     dataView.RowFilter = "Bezeichnung = '" + DatenDBName?.Replace("'", "''") + "'";
-                    c.SelectCurrentRowByDGVIndex(selectIndex);
                     dataView.RowFilter = null;
+                    c.SelectCurrentRowByDGVIndex(selectIndex);
                     if (DGVMandanten.CanSelect) DGVMandanten.Select();
 
                     InitialPositioning = true;
