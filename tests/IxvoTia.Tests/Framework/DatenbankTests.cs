@@ -194,6 +194,21 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Die Zusammenfassung am Ende des Assistenten nennt als Datenverzeichnis das auf der Seite davor gewählte (MandantVerzeichnis),
+		/// in dem FirstStartFacade die Datenbank anlegt, nicht den Anwendungsdatenpfad.
+		/// </summary>
+		[Fact]
+		public void Zusammenfassung_des_Erststarts_zeigt_das_gewählte_Datenverzeichnis()
+		{
+			var sitzung = new IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart.FirstStartWizardSession { MandantVerzeichnis = Path.Combine(erst.Ordner, "Eigene Daten") };
+			using (var seite = new IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart.FirstStartStageFinalControl_Zusammenfassung())
+			{
+				seite.BindFromSession(sitzung);
+				Assert.Contains(sitzung.MandantVerzeichnis, ((System.Windows.Forms.Control)seite.Controls.Find("okRichTextBox1", true).Single()).Text);
+			}
+		}
+
+		/// <summary>
 		/// Die Anschrift einer Person geht in den Vorgang: eine zehnstellige PLZ (TPerson nvarchar(10)) paßt in die Zeile von
 		/// TVorgang, wie die Masken sie laden (mit Schema); vorher hielt TVorgang nur 8 Zeichen.
 		/// </summary>

@@ -39,9 +39,9 @@ namespace IxvoTia.WinOfficePro5.DataBase.Wizards.FirstStart
 
                 IDH.AddSingleText(builder, "Daten in Verzeichnis:", FontStyle.Bold);
                 IDH.Tab(builder, 3);
-                // Shows the computed application data path, not MandantVerzeichnis chosen on the
-                // previous page.
-                IDH.AddParagraph(builder, session.UserDbVerzeichnis);
+                // Shows MandantVerzeichnis chosen on the previous page, where the databases are
+                // created.
+                IDH.AddParagraph(builder, session.MandantVerzeichnis);
             }
             IDH.EndDoc(builder);
             okRichTextBox1.Rtf = builder.ToString();
