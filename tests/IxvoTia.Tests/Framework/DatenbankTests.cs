@@ -209,6 +209,31 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Die Serverauswahl einer Liste (MSSqlServerSelectControl): nach den LocalDB-Instanzen ermittelt eine Anfrage nach den Servern
+		/// im Netz sie neu (Rückgabe false), statt die LocalDB-Liste als schon gefüllt stehen zu lassen.
+		/// </summary>
+		[Fact]
+		public void Serverauswahl_ermittelt_nach_den_LocalDB_Instanzen_die_Server_im_Netz()
+		{
+			using (var liste = new IxvoTia.Wo5.GUITools.OKCombobox())
+			{
+				int fertig = 0;
+				void Warten(int anzahl)
+				{
+					for (var ende = DateTime.Now.AddSeconds(60); fertig < anzahl && DateTime.Now < ende; System.Threading.Thread.Sleep(20))
+						System.Windows.Forms.Application.DoEvents();
+					Assert.Equal(anzahl, fertig);
+				}
+				Assert.False(liste.EnsureServerSelectionSource(() => { }, () => fertig++, () => fertig += 100, MSSqlServerSelectControl.SourceCreationState.LocalDb));
+				Warten(1);
+				Assert.NotEmpty((System.Collections.IEnumerable)liste.DataSource);
+
+				Assert.False(liste.EnsureServerSelectionSource(() => { }, () => fertig++, () => fertig++, true));
+				Warten(2);
+			}
+		}
+
+		/// <summary>
 		/// Die Anschrift einer Person geht in den Vorgang: eine zehnstellige PLZ (TPerson nvarchar(10)) paßt in die Zeile von
 		/// TVorgang, wie die Masken sie laden (mit Schema); vorher hielt TVorgang nur 8 Zeichen.
 		/// </summary>

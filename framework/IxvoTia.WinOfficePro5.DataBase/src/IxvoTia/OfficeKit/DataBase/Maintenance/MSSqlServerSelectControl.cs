@@ -50,8 +50,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         }
 
         /// <summary>
-        /// All requested bits must be set. Because LocalDb is 3, it also matches when Client and
-        /// Server are both set, and setting LocalDb sets both of them.
+        /// All requested bits must be set.
         /// </summary>
         private static bool HasSourceStateFlags(this OKCombobox owner, SourceCreationState flags)
         {
@@ -343,8 +342,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
         #region Server Info
 
         /// <summary>
-        /// The values are not distinct bits: LocalDb equals Client | Server. Checking and clearing
-        /// LocalDb therefore affects both flags.
+        /// Each list has its own bit, so checking and clearing one leaves the others unchanged.
         /// </summary>
         [Flags]
         public enum SourceCreationState
@@ -352,7 +350,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             None = 0,
             Client = 1,
             Server = 2,
-            LocalDb = 3,
+            LocalDb = 8,
             BenutzerDbClient = 4,
         }
 
