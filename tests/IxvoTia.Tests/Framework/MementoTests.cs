@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,8 +15,12 @@ using Xunit;
 
 namespace IxvoTia.Tests.Framework
 {
-	public class MementoTests
+	[Collection(DatenbankTests.Sammlung)]
+	public class MementoTests : IClassFixture<Erststart>
 	{
+		private readonly Erststart erst;
+		public MementoTests(Erststart erst) { this.erst = erst; }
+
 		private static OKGridConfiguration Layout(Font schrift)
 		{
 			var layout = new OKGridConfiguration { DefaultRowHeight = OKGrid.RowHeightEnum.Double };
@@ -59,6 +64,27 @@ namespace IxvoTia.Tests.Framework
 
 			Assert.True(Memento.Deserializer.FromBuffer(alt.ToArray(), out IMemento geladen));
 			Assert.Equal(2, ((OKGridConfiguration)geladen).ColumnConfList.Count);
+		}
+
+		/// <summary>
+		/// Jeder Zugriff auf die gespeicherten Konfigurationen läuft in einer ConfigAccessSession: die erste öffnet die Verbindung des
+		/// Konfigurationszugangs, mit dem Ende der letzten ist sie wieder geschlossen (der nächste Open öffnet sie also selbst).
+		/// </summary>
+		[Fact]
+		public void Konfigurationszugang_schließt_seine_Verbindung_am_Ende_der_Sitzung()
+		{
+			FieldInfo zugang = typeof(ConfigAccess).GetField("_Db", BindingFlags.NonPublic | BindingFlags.Static);
+			object vorher = zugang.GetValue(null);
+			using (var db = IxvoTia.OfficeKit.Data.DbAccessHelpers.New("Test", erst.MandantDb, IxvoTia.OfficeKit.Data.DataBaseTypes.SqlServer))
+			try
+			{
+				zugang.SetValue(null, db);
+				using (new ConfigAccess.ConfigAccessSession())
+					Assert.False(db.Open());
+				Assert.True(db.Open());
+				db.Close(true);
+			}
+			finally { zugang.SetValue(null, vorher); }
 		}
 
 		/// <summary>Eine Geschäftslogik mit einer eigenen Variablen und (noch) ohne Aufgabenlisten.</summary>

@@ -959,7 +959,7 @@ namespace IxvoTia.OfficeKit.Memento
 
 				try
 				{
-					if (disposed == false) ConfigAccess.Close();
+					ConfigAccess.Close();
 				}
 				catch
 				{
