@@ -57,5 +57,42 @@ namespace IxvoTia.Tests.Framework
 				Directory.Delete(Path.GetDirectoryName(ordner), true);
 			}
 		}
+
+		/// <summary>
+		/// Ein unbehandelter Fehler beendet den Prozess gleich nach dem Ereignis UnhandledException: der Wächter der Ladevorgänge
+		/// (AssemblyLoadResolveWatcher, wie beim Lesen der Plugin-Typen) schreibt sein Protokoll daher schon dort, nicht erst im
+		/// Dispose, das nicht mehr läuft. Ein eigener Prozess (mono) mit Wächter wirft auf einem Faden; Protokolle im Temp-Ordner.
+		/// </summary>
+		[Fact]
+		public void Ladewächter_schreibt_sein_Protokoll_beim_unbehandelten_Fehler()
+		{
+			string ordner = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName());
+			Directory.CreateDirectory(ordner);
+			try
+			{
+				string programm = Path.Combine(ordner, "Absturz.exe");
+				using (var compiler = new Microsoft.CSharp.CSharpCodeProvider())
+					Assert.Empty(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", typeof(AssemblyInfo).Assembly.Location }, programm)
+						{ GenerateExecutable = true },
+						"class Absturz { static void Main() { new IxvoTia.OfficeKit.Remoting.Helpers.AssemblyLoadResolveWatcher(\"Absturz.info\");"
+						+ " var faden = new System.Threading.Thread(() => { throw new System.InvalidOperationException(\"Absturz im Faden\"); });"
+						+ " faden.Start(); faden.Join(); System.Threading.Thread.Sleep(5000); } }").Errors);
+				var start = new System.Diagnostics.ProcessStartInfo("mono", programm) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+				start.EnvironmentVariables["MONO_PATH"] = Path.GetDirectoryName(typeof(AssemblyInfo).Assembly.Location);
+				start.EnvironmentVariables["TMPDIR"] = ordner;
+				using (var prozess = System.Diagnostics.Process.Start(start))
+				{
+					Task<string> fehler = prozess.StandardError.ReadToEndAsync();
+					prozess.StandardOutput.ReadToEnd();
+					Assert.True(prozess.WaitForExit(60000), "Absturz.exe endet nicht");
+					Assert.Contains("Absturz im Faden", fehler.Result);
+				}
+				Assert.Contains("Absturz im Faden", File.ReadAllText(Assert.Single(Directory.GetFiles(ordner, "Absturz_*.info"))));
+			}
+			finally
+			{
+				Directory.Delete(ordner, true);
+			}
+		}
 	}
 }

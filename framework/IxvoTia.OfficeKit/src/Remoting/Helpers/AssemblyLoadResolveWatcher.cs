@@ -10,7 +10,8 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers
 {
     /// <summary>
     /// Records load, resolve and exception events of the current AppDomain while it is alive.
-    /// Dispose writes the log only if an unhandled exception was seen.
+    /// Dispose writes the log only if an unhandled exception was seen; one that ends the process
+    /// disposes at once.
     /// </summary>
     public class AssemblyLoadResolveWatcher : IDisposable
     {
@@ -49,6 +50,9 @@ namespace IxvoTia.OfficeKit.Remoting.Helpers
             // Only an unhandled exception sets writeLog. First-chance entries alone are never
             // written.
             writeLog = true;
+            // The runtime ends the process right after this event, so a later Dispose would not
+            // run; the log is written here.
+            if (e.IsTerminating) Dispose();
         }
 
         private void CurrentDomain_FirstChanceException(object sender, FirstChanceExceptionEventArgs e)
