@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using IxvoTia.OfficeKit.Plugin;
@@ -55,6 +56,46 @@ namespace IxvoTia.Tests.Framework
 			finally
 			{
 				Directory.Delete(Path.GetDirectoryName(ordner), true);
+			}
+		}
+
+		/// <summary>
+		/// Eine Plugin-Assembly, deren Typen sich nicht laden lassen (die Basisklasse liegt in einer Assembly, die fehlt): die Suche
+		/// meldet sie wie jede andere nicht ladbare Datei im Fehlerdialog (hier „Ignorieren“) und liefert sie nicht, statt sie ohne
+		/// Plugins und ohne Meldung zu übergehen.
+		/// </summary>
+		[Fact]
+		public void Pluginordner_meldet_eine_Assembly_mit_nicht_ladbaren_Typen()
+		{
+			string basis = Path.Combine(Path.GetTempPath(), "IxvoTia.Tests", Path.GetRandomFileName()), ordner = Path.Combine(basis, "KIT_Test");
+			Directory.CreateDirectory(ordner);
+			try
+			{
+				using (var compiler = new Microsoft.CSharp.CSharpCodeProvider())
+				{
+					Assert.Empty(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new string[0], Path.Combine(basis, "Fehlt.dll")),
+						"public class Grundlage { }").Errors);
+					Assert.Empty(compiler.CompileAssemblyFromSource(new System.CodeDom.Compiler.CompilerParameters(new[] { Path.Combine(basis, "Fehlt.dll"),
+						typeof(KitPluginAssemblyAttribute).Assembly.Location }, Path.Combine(ordner, "Defekt.dll")),
+						"[assembly: " + typeof(KitPluginAssemblyAttribute).FullName + "] public class Teil : Grundlage { }").Errors);
+				}
+				File.Delete(Path.Combine(basis, "Fehlt.dll"));
+
+				var meldungen = new List<string>();
+				Task<List<AssemblyInfo>> suche = Task.Run(() => OrdnerDurchsuchen(ordner));
+				for (var ende = DateTime.Now.AddSeconds(30); !suche.IsCompleted && DateTime.Now < ende; System.Threading.Thread.Sleep(200))
+					foreach (var meldung in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+						if (meldung.DialogResult == System.Windows.Forms.DialogResult.None)
+						{
+							meldungen.Add((string)meldung.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(meldung));
+							meldung.BeginInvoke((Action)(() => meldung.DialogResult = System.Windows.Forms.DialogResult.Ignore));
+						}
+				Assert.Empty(suche.Result);
+				Assert.Contains(Path.Combine(ordner, "Defekt.dll"), Assert.Single(meldungen));
+			}
+			finally
+			{
+				Directory.Delete(basis, true);
 			}
 		}
 

@@ -157,6 +157,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 		public AssemblyInfo() { }
 		internal AssemblyInfo(Assembly Assembly, bool onlyInfo)
 		{
+			bool scan = !onlyInfo;
 			if (!onlyInfo && CachedAssembly(Assembly.FullName) != null)
 				onlyInfo = true;
 			_AssemblyName = Assembly.FullName;
@@ -190,7 +191,11 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 					}
 				}
 				catch (Exception)
-				{ }
+				{
+					// Only the scan of a plugin file (Load) passes the error on, so the file is reported as not
+					// available; the listing of the loaded assemblies (onlyInfo) keeps it without plugins.
+					if (scan) throw;
+				}
 			}
 			if (!onlyInfo && PluginInfo != null && PluginInfo.Count > 0)
 				CacheAssembly(Assembly);
