@@ -1500,7 +1500,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Users with the right to create lists may lock and delete. Without it, the header and
             // grid get the info style and become read-only.
-            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.System, UserAccessRights.Right.Create, false))
+            if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Buchhaltung, UserAccessRights.Right.Create, false))
             {
                 this.BtnInventurlisteSperren.Visible = true;
                 this.CmdDelete.Enabled = true;
