@@ -39,9 +39,9 @@ namespace IxvoTia.Wo5.Personen
             }
 
             int checksum = CalculateLeitwegIDChecksum(leitwegID);
-            // A result of 0 is only produced when the rest was 1, and it is reported to the user
+            // A result of -1 is only produced when the rest was 1, and it is reported to the user
             // as an invalid check digit.
-            if (checksum == 0)
+            if (checksum == -1)
             {
                 LeitwegIDPruefungLbl.Text = "Prüfziffer nicht korrekt!";
                 return;
@@ -74,11 +74,11 @@ namespace IxvoTia.Wo5.Personen
             // Berechnung des Prüfsumme-Teils
             int rest = sumAll % 11;
             // Modulo 11 check digit. For example, a sum of 100 leaves rest 1, giving 10, which
-            // becomes 0. A rest of 0 gives 11, which is returned unchanged.
-            int checksum = 11 - rest;
+            // becomes -1 (no valid digit). A rest of 0 gives 11, which becomes 0.
+            int checksum = (11 - rest) % 11;
             if (checksum == 10)
             {
-                checksum = 0;
+                checksum = -1;
             }
 
             return checksum;
