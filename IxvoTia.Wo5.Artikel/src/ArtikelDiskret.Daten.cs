@@ -247,9 +247,6 @@ namespace IxvoTia.Wo5.Artikel
             if (decimal.TryParse(MWStWert.Text, out W))
             {
                 MWStWert.Text = W.ToString((string)PersistedGlobalSettings.Settings[GlobalSetting.Format_Float]);
-            }
-            else
-            {
                 NeuBerechnen("MWSt");
             }
         }
