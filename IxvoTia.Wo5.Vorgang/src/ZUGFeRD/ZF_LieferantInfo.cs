@@ -195,6 +195,8 @@ namespace IxvoTia.Wo5.Vorgang.ZUGFeRD
                         return false;
                     }
                 case ZF_LieferantInfo.MatchStatus.oneLikelyMatch:
+                // Der im Fenster gewählte Lieferant ist der einzige Treffer und passt auch zu Suchen der Rechnung.
+                case ZF_LieferantInfo.MatchStatus.oneLikelyMatch | ZF_LieferantInfo.MatchStatus.withGivenPrimaryKey:
                     message = @"Der Rechnungssteller wurde in der Datenbank gefunden.{0}{0}Bitte überprüfen Sie die Übereinstimmung Ihres Datensatzes mit den Daten in der Rechnung.{0}- Wählen Sie den ersten Eintrag in der Liste, um der Rechnung den gefundenen Datensatz zuzuordnen. {0}{0}- Wählen Sie den zweiten Eintrag, um mit den Daten aus der Rechnung einen neuen Lieferanten anzulegen. {0}{0}E-Rechnung jetzt mit ausgewählten Daten importieren?";
                     if ((result = GridWindow.Show(owner, matchedLieferantenData,
                         string.Format(message, Environment.NewLine),
