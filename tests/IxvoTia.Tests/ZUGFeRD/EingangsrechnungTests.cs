@@ -74,11 +74,12 @@ namespace IxvoTia.Tests.ZUGFeRD
 				case null:
 					return "";
 				case "GridWindow":
-					// Die erste Zeile: der gefundene Lieferant.
+					// Die erste Zeile: der gefundene Lieferant; dahinter der Text über der Liste.
 					var zeilen = (DataGridView)dialog.GetType().GetField("grid", Intern).GetValue(dialog);
 					zeilen.CurrentCell = zeilen.Rows[0].Cells[0];
 					dialog.DialogResult = DialogResult.OK;
-					return "Lieferant: " + string.Join(";", zeilen.Rows.Cast<DataGridViewRow>().Select(z => ((DataRowView)z.DataBoundItem)["Erfolgreiche Suchen"]));
+					return "Lieferant: " + string.Join(";", zeilen.Rows.Cast<DataGridViewRow>().Select(z => ((DataRowView)z.DataBoundItem)["Erfolgreiche Suchen"]))
+						+ " / " + dialog.Controls.OfType<Label>().Single().Text;
 				default:
 					dialog.DialogResult = DialogResult.OK;
 					return dialog.GetType().Name + ": " + dialog.Text;
@@ -224,6 +225,50 @@ namespace IxvoTia.Tests.ZUGFeRD
 			// Mit Lieferantennummer (die Zuordnung findet nur Personen mit Zusätzen).
 			Assert.NotEqual("", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [Nummer] FROM [TPersonFremdZusaetze] WHERE [PersonID]={neu()}").Rows[0][0].ToString());
 			Assert.Equal("L-78", Db.Tabelle(programm.Lauf.MandantDb, $"SELECT [RechnungsNummer] FROM [TVorgangEingang] WHERE [PersonID_Fremd]={neu()}").Rows[0][0]);
+		}
+
+		/// <summary>
+		/// "E-Rechnung einlesen (neu)": eine E-Rechnung eingelesen (die Zuordnung findet den Lieferanten nach seiner USt-IdNr.,
+		/// danach steht er in der Maske), dann dieselbe noch einmal: der Lieferant im Fenster ist der einzige Treffer und passt
+		/// auch zur USt-IdNr.; die Zuordnung fragt wie beim einen Treffer (vorher meldete sie mehrere Treffer, von denen keiner
+		/// mit dem im Fenster Eingangsrechnung ausgewählten Lieferanten übereinstimme).
+		/// </summary>
+		[Fact]
+		public void E_Rechnung_zum_Lieferanten_im_Fenster_noch_einmal_eingelesen()
+		{
+			int kontor = Lieferant("Kontor Lieferant OHG", "DE222333444");
+			string datei = Path.Combine(programm.Lauf.Ordner, "L-79.xml"), erwartet = $"L-79|{kontor}|59.50|50.00/0.19/59.50";
+			File.WriteAllText(datei, EinlesenTests.VonHand.Replace("20261130", DateTime.Today.ToString("yyyyMMdd")).Replace("L-77", "L-79")
+				.Replace("Papier Lieferant KG", "Kontor Lieferant OHG").Replace("DE111222333", "DE222333444"));
+
+			var zuordnungen = new List<string>();
+			var bedient = new List<string>();
+			using (Stand_in("http://localhost:8080/"))
+			{
+				programm.Lauf.MenueeintragOeffnen("E-Rechnung einlesen (neu)");
+				for (int lesung = 1; lesung <= 2; lesung++)
+				{
+					programm.Lauf.ImFenster("VorgangEingang", Einlesen, nurAnstossen: true);
+					string gezeigt = null;
+					// Bis die Zuordnung dieser Lesung bedient ist und die Maske die Rechnung mit dem Lieferanten zeigt.
+					for (DateTime bis = DateTime.Now.AddMinutes(2); DateTime.Now < bis && (zuordnungen.Count < lesung || gezeigt != erwartet); Thread.Sleep(100))
+					{
+						string schritt = programm.Lauf.ImFenster("VorgangEingang", Bedienen, argument: datei);
+						if (schritt.StartsWith("Lieferant: "))
+							zuordnungen.Add(schritt);
+						if (schritt != "")
+							bedient.Add(schritt);
+						else if (zuordnungen.Count == lesung)
+							gezeigt = programm.Lauf.ImFenster("VorgangEingang", Gezeigt);
+					}
+					Assert.True(gezeigt == erwartet, gezeigt + " / " + string.Join(" | ", bedient));
+				}
+			}
+			UngespeichertSchliessen();
+
+			Assert.StartsWith("Lieferant: USTIdNr;Daten aus E-Rechnung / Der Rechnungssteller wurde in der Datenbank gefunden.", zuordnungen[0]);
+			// Die zweite Lesung mit dem Lieferanten im Fenster: derselbe Treffer, dazu die Auswahl im Fenster.
+			Assert.True(zuordnungen[1].StartsWith("Lieferant: USTIdNr, Auswahl im Fenster;Daten aus E-Rechnung / Der Rechnungssteller wurde in der Datenbank gefunden."), zuordnungen[1]);
 		}
 
 		/// <summary>
