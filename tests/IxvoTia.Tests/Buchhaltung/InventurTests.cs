@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.Tests.Framework;
@@ -168,6 +169,45 @@ namespace IxvoTia.Tests.Buchhaltung
 			Assert.Empty(programm.Geschlossen("InventurlisteDiskret"));
 			programm.Lauf.ImFenster("InventurlistenVerwaltung", Schliessen, nurAnstossen: true);
 			Assert.Empty(programm.Geschlossen("InventurlistenVerwaltung"));
+		}
+
+		/// <summary>Die geöffnete Maske, sobald ihr Grid gebunden ist: wie Gesperrt, dazu „Löschen“ frei.</summary>
+		private static string Bearbeitbar(Form maske) => Geladen(maske) != null ? Gesperrt(maske) + "|" + (bool)((dynamic)Feld(maske, "CmdDelete")).Enabled : null;
+
+		/// <summary>
+		/// Ein Benutzer mit allen Rechten im Bereich der Buchhaltung (Bürosoftware, wie der Menüeintrag „Inventurliste (neu)“ ihn
+		/// verlangt), aber ohne Administration, meldet sich an: die neue Inventurliste ist ungesperrt, ihr Grid beschreibbar, „Sperren“
+		/// sichtbar und „Löschen“ frei (vorher galt das Recht „Erstellen“ im Bereich Administration: das Grid war schreibgeschützt und
+		/// „Löschen“ gesperrt). Die Rechte liest erst eine neue Anmeldung; der Angemeldete (Anmeldung 1) bekommt sie statt seines
+		/// Vollzugriffs bis zum Ende des Falls.
+		/// </summary>
+		[Fact]
+		public void Mit_Rechten_der_Buchhaltung_ohne_Administration_ist_die_Inventurliste_bearbeitbar()
+		{
+			const string Bereich = "UPDATE [TAuthentifizierungRightScope] SET [Scope_ChoiceID]=@param0 WHERE [AuthentifizierungID]=1";
+			string gesehen = null;
+			using (var db = DbAccessHelpers.New("Test", programm.Lauf.BenutzerDb, DataBaseTypes.SqlServer))
+				Assert.Equal(1, db.ExecuteQueryExt(Bereich, (int)UserAccessRights.StandardScopesDb.Buerosoftware));
+			try
+			{
+				programm.NeuAnmelden(lauf =>
+				{
+					lauf.MenueeintragOeffnen("Inventurliste (neu)");
+					for (DateTime bis = DateTime.Now.AddMinutes(2); gesehen == null && DateTime.Now < bis; Thread.Sleep(200))
+						gesehen = lauf.ImFenster("InventurlisteDiskret", Bearbeitbar);
+					lauf.ImFenster("InventurlisteDiskret", Schliessen, nurAnstossen: true);
+					// Erst ohne die Maske nimmt das Hauptmenü die Abmeldung an.
+					for (DateTime bis = DateTime.Now.AddMinutes(1); DateTime.Now < bis; Thread.Sleep(200))
+						try { lauf.ImFenster("InventurlisteDiskret", f => null, TimeSpan.Zero); }
+						catch (TimeoutException) { break; }
+				});
+			}
+			finally
+			{
+				using (var db = DbAccessHelpers.New("Test", programm.Lauf.BenutzerDb, DataBaseTypes.SqlServer))
+					db.ExecuteQueryExt(Bereich, (int)UserAccessRights.StandardScopesDb.Vollzugriff);
+			}
+			Assert.Equal("False|False|True|True", gesehen);
 		}
 
 		/// <summary>In der Verwaltung: wählt die Liste „Inventur &lt;Argument&gt;“; null, solange sie fehlt.</summary>
