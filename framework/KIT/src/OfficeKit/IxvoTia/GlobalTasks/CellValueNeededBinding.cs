@@ -68,9 +68,11 @@ namespace OfficeKit.IxvoTia.GlobalTasks
             string KeyName = (string)ParentKeyColumnGV.Value;//param0 festlegen ==keyColumn
             string DispColName = (string)DisplayColumnGV.Value;//param1 festlegen == DIsplayDaten
             BindingSource BS = null;
-            // The cached source is reused only when the key name is unchanged and a source was
-            // stored; detail rows never store one, so they resolve every time.
-            if (object.Equals(KeyName, this.ColName) && this.BS != null)
+            // The cached source is reused only when the key name is unchanged, a source was
+            // stored, the grid still shows it and the row is no detail row; detail rows never
+            // store one, so they resolve every time.
+            if (object.Equals(KeyName, this.ColName) && this.BS != null && this.BS == DGV.DataSource
+                && !(this.BS[DGVCVEA.RowIndex] is DetailBindingCombinationObject))
             {
                 BS = this.BS;//BS auf lokal setzen, wenn key==ColName(Param0) aktuell ist
             }
