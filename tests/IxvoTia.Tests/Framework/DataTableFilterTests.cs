@@ -74,6 +74,31 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(new[] { true, true, true, false }, Markiert(filter));
 		}
 
+		/// <summary>
+		/// Ein Filter mit Unterabfrage (Hilfsspalte in den Positionen), dessen Ausdruck am Ende scheitert, wird zurückgenommen; der
+		/// nächste Filter gilt. Vorher blieb er als letzter stehen, und der nächste wollte seine schon entfernte Hilfsspalte entfernen.
+		/// </summary>
+		[Fact]
+		public void Nach_gescheitertem_Filter_mit_Unterabfrage_gilt_der_nächste()
+		{
+			FilterService_DataTable filter = FilterMitZweiBedingungen();
+			DataTable position = new DataSet().Tables.Add("TPosition");
+			position.DataSet.Tables.Add(filter.TableToFilter);
+			position.Columns.Add("VorgangID", typeof(int));
+			position.Columns.Add("Menge", typeof(int));
+			position.DataSet.Relations.Add("TVorgang_TPosition", filter.TableToFilter.Columns["ID"], position.Columns["VorgangID"]);
+			position.Rows.Add(2, 5);
+			var beziehung = new RELATION<int>(new FULLYQUALIFIEDFIELD<int>("TVorgang", "ID"), new FULLYQUALIFIEDFIELD<int>("TPosition", "VorgangID"));
+			var mitFünf = new DtlCONTAINS<int>(new RELATEDFIELD<int>(beziehung, new DBFIELD<int>("_Fuenf")), new EQUAL<int>(new DBFIELD<int>("Menge"), new LITERAL<int>(5)));
+			filter.Objects["Kaputt"] = new AND(mitFünf, new EQUAL<string>(new DBFIELD<string>("Fehlt"), new LITERAL<string>("x")));
+
+			filter.ApplyFilter("Kaputt", DataTableFilterMode.UseNormal);
+			Assert.False(position.Columns.Contains("_Fuenf"));
+			filter.ApplyFilter("NichtOffen", DataTableFilterMode.UseNormal);
+			Assert.Equal("NichtOffen", filter.SelectedFilter);
+			Assert.Equal(new[] { false, true, true, false }, Markiert(filter));
+		}
+
 		[Fact]
 		public void Gespeicherte_Filter_kommen_als_Memento_zurück()
 		{

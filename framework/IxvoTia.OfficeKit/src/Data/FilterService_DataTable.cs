@@ -239,11 +239,13 @@ namespace IxvoTia.OfficeKit.Data
 					try
 					{
 						// This rolls back by comparing the old result against whatever
-						// _lastFilterRenderResult holds now. If the failure came after line 208,
+						// _lastFilterRenderResult holds now. If the failure came after it was set,
 						// the helper columns of the new filter are removed and the old ones are
 						// rebuilt. If it came earlier, both results are the same filter and its
-						// columns are only re-prepared.
+						// columns are only re-prepared. Afterwards the old result is the last one
+						// again, so the next filter compares against the columns that exist.
 						HandleHelperColumns(oldRenderResult);	// dont change order of calls (needs rendered to be initialized and lastFilterRenderResult to be the new one.
+						_lastFilterRenderResult = oldRenderResult;
 						_FilterColumn.Expression= oldExpression;
 					}
 					catch {}
