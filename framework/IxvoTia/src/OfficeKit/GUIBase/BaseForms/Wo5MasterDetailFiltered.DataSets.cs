@@ -948,7 +948,7 @@ und öffnen Sie es erneut.",
 
                         FilteredDataSetManager.DataTableFilterInfo parentFilterInfo = filteredDataSetManager[parentMapping.Source];
 
-                        if ((parentFilterInfo != null) && (parentMapping.Grid is OKGridBase))
+                        if ((parentFilterInfo != null) && (mapping.Grid is OKGridBase))
                         {
                             parentFilterInfo.DataGridsForPaintSuspend.Add((OKGridBase)mapping.Grid);
                         }
