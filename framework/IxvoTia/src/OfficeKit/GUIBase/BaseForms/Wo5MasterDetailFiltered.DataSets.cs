@@ -86,7 +86,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                                 }
                             }
                         }
-                        foreach (Control c in controls)
+                        foreach (var c in controls)
                         {
                             SetControlState(c, State);
                         }
