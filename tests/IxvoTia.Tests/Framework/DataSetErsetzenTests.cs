@@ -149,33 +149,40 @@ namespace IxvoTia.Tests.Framework
 		/// <summary>
 		/// Rasterzelle einer Detailzeile (KIT CellValueNeededBinding), nachdem dieselbe Aufgabe eine normale Zeile gelesen hat: die
 		/// Detailzeile liest über die gefilterte Liste ihres Binders; vorher nahm sie die gemerkte Liste des Rasters und blieb leer.
+		/// Liest der Binder eine andere Tabelle (hier das Lager), gilt für die normale Zeile danach wieder ihre eigene Relation;
+		/// vorher blieb die des Binders stehen und GetParentRow warf.
 		/// </summary>
 		[Fact]
 		public void Rasterzelle_einer_Detailzeile_nach_einer_normalen_Zeile_liest_die_Liste_des_Binders()
 		{
 			var ds = new DataSet();
-			DataTable land = ds.Tables.Add("TLand"), anschrift = ds.Tables.Add("TAnschrift");
+			DataTable land = ds.Tables.Add("TLand"), anschrift = ds.Tables.Add("TAnschrift"), lager = ds.Tables.Add("TLager");
 			land.Columns.Add("Kuerzel"); land.Columns.Add("Name");
-			anschrift.Columns.Add("Ort"); anschrift.Columns.Add("Land");
+			anschrift.Columns.Add("Ort"); anschrift.Columns.Add("Land"); lager.Columns.Add("Land");
 			ds.Relations.Add(land.Columns["Kuerzel"], anschrift.Columns["Land"]);
+			ds.Relations.Add(land.Columns["Kuerzel"], lager.Columns["Land"]);
 			land.Rows.Add("DE", "Deutschland"); land.Rows.Add("AT", "Österreich");
-			anschrift.Rows.Add("Berlin", "DE"); anschrift.Rows.Add("Wien", "AT");
+			anschrift.Rows.Add("Berlin", "DE"); anschrift.Rows.Add("Wien", "AT"); lager.Rows.Add("DE");
 			var quelle = new BindingSource { DataSource = anschrift };
 			var raster = new DataGridView { AutoGenerateColumns = false };
 			raster.Columns.Add("Anzeige", "Anzeige");
 			raster.DataSource = quelle;
 			var aufgabe = new global::OfficeKit.IxvoTia.GlobalTasks.CellValueNeededBinding { [0] = new Zugriff { Value = "Land" }, [1] = new Zugriff { Value = "Name" }, [2] = new Zugriff { Value = "Anzeige" } };
-			var zelle = new DataGridViewCellValueEventArgs(0, 1);
-			var ereignis = new Zugriff { sender = raster, EventArgs = zelle };
+			var ereignis = new Zugriff { sender = raster };
+			Func<int, object> zelle = zeile =>
+			{
+				var werte = new DataGridViewCellValueEventArgs(0, zeile);
+				ereignis.EventArgs = werte;
+				return aufgabe.Invoke(ereignis) == FlowDescision.next ? werte.Value : "leer";
+			};
 
-			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
-			Assert.Equal("Österreich", zelle.Value);
-			var binder = new OKDetailBusinessObjectToControlBinder { DataSource = anschrift, Filter = "[Ort] = 'Berlin'" };
-			quelle.DataSource = new List<DetailBindingCombinationObject> { new DetailBindingCombinationObject { Owner = binder } };
-			zelle = new DataGridViewCellValueEventArgs(0, 0);
-			ereignis.EventArgs = zelle;
-			Assert.Equal(FlowDescision.next, aufgabe.Invoke(ereignis));
-			Assert.Equal("Deutschland", zelle.Value);
+			Assert.Equal("Österreich", zelle(1));
+			quelle.DataSource = new List<DetailBindingCombinationObject> { new DetailBindingCombinationObject { Owner = new OKDetailBusinessObjectToControlBinder { DataSource = anschrift, Filter = "[Ort] = 'Berlin'" } } };
+			Assert.Equal("Deutschland", zelle(0));
+			quelle.DataSource = new List<DetailBindingCombinationObject> { new DetailBindingCombinationObject { Owner = new OKDetailBusinessObjectToControlBinder { DataSource = lager } } };
+			Assert.Equal("Deutschland", zelle(0));
+			quelle.DataSource = anschrift;
+			Assert.Equal("Österreich", zelle(1));
 		}
 	}
 }

@@ -87,6 +87,9 @@ namespace OfficeKit.IxvoTia.GlobalTasks
                 {//falls DetailBC, dann lokale Sicht rein, ansonten Sicht in 'BS' und lokal
                     sourceBs = ((DetailBindingCombinationObject)sourceBs[DGVCVEA.RowIndex]).Owner.FilteredSource;
                     if (sourceBs == null) { return FlowDescision.exit; }
+                    // The relation found below belongs to the owner's table, so a normal row
+                    // afterwards must not reuse the source stored before.
+                    this.BS = null;
                 }
                 else
                 {
