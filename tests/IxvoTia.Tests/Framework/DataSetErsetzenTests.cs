@@ -150,7 +150,7 @@ namespace IxvoTia.Tests.Framework
 		/// Rasterzelle einer Detailzeile (KIT CellValueNeededBinding), nachdem dieselbe Aufgabe eine normale Zeile gelesen hat: die
 		/// Detailzeile liest über die gefilterte Liste ihres Binders; vorher nahm sie die gemerkte Liste des Rasters und blieb leer.
 		/// Liest der Binder eine andere Tabelle (hier das Lager), gilt für die normale Zeile danach wieder ihre eigene Relation;
-		/// vorher blieb die des Binders stehen und GetParentRow warf.
+		/// vorher blieb die des Binders stehen und GetParentRow warf, beim Lesen wie beim Zurückschreiben.
 		/// </summary>
 		[Fact]
 		public void Rasterzelle_einer_Detailzeile_nach_einer_normalen_Zeile_liest_die_Liste_des_Binders()
@@ -183,6 +183,20 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal("Deutschland", zelle(0));
 			quelle.DataSource = anschrift;
 			Assert.Equal("Österreich", zelle(1));
+
+			// Ebenso beim Zurückschreiben (KIT CellValuePushedBinding): der Wert landet in der Elternzeile.
+			var schreiben = new global::OfficeKit.IxvoTia.GlobalTasks.CellValuePushedBinding { [0] = new Zugriff { Value = "Land" }, [1] = new Zugriff { Value = "Name" }, [2] = new Zugriff { Value = "Anzeige" } };
+			Func<int, string, FlowDescision> setze = (zeile, wert) =>
+			{
+				ereignis.EventArgs = new DataGridViewCellValueEventArgs(0, zeile) { Value = wert };
+				return schreiben.Invoke(ereignis);
+			};
+			Assert.Equal(FlowDescision.next, setze(1, "Austria"));
+			quelle.DataSource = new List<DetailBindingCombinationObject> { new DetailBindingCombinationObject { Owner = new OKDetailBusinessObjectToControlBinder { DataSource = lager } } };
+			Assert.Equal(FlowDescision.next, setze(0, "Germany"));
+			quelle.DataSource = anschrift;
+			Assert.Equal(FlowDescision.next, setze(1, "Österreich"));
+			Assert.Equal(new object[] { "Germany", "Österreich" }, new[] { land.Rows[0]["Name"], land.Rows[1]["Name"] });
 		}
 	}
 }
