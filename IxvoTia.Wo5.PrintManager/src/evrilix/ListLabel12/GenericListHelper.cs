@@ -248,10 +248,11 @@ namespace IxvoTia.evrilix.ListLabel12
                                 /// using "rowID" as the new "foreignKeyID" to establish the data connection to the previous table
                                 foreach (PropertyInfo prop in _infoPropLists)
                                 {
-                                    // For List<T> the element type T becomes the child table's
-                                    // type; other classes are used as they are.
+                                    // For a generic enumerable the element type T of its IEnumerable<T>
+                                    // becomes the child table's type (List<T>: T, Dictionary<K,V>:
+                                    // KeyValuePair<K,V>); other classes are used as they are.
                                     _classTypeChild = prop.PropertyType;
-                                    Type _viewedType = _classTypeChild.IsGenericType ? _classTypeChild.GetGenericArguments()[0] : _classTypeChild;
+                                    Type _viewedType = _classTypeChild.IsGenericType ? (_classTypeChild.GetInterface("IEnumerable`1")?.GetGenericArguments()[0] ?? _classTypeChild) : _classTypeChild;
                                     // A type already on the current path is skipped, which stops
                                     // cycles such as a child pointing back to its parent. Siblings
                                     // of the same type are still processed because of the Remove
