@@ -278,7 +278,7 @@ namespace IxvoTia.evrilix.ListLabel12
                                 foreach (FieldInfo field in _infoFieldLists)
                                 {
                                     _classTypeChild = field.FieldType;
-                                    Type _viewedType = _classTypeChild.IsGenericType ? _classTypeChild.GetGenericArguments()[0] : _classTypeChild;
+                                    Type _viewedType = _classTypeChild.IsGenericType ? (_classTypeChild.GetInterface("IEnumerable`1")?.GetGenericArguments()[0] ?? _classTypeChild) : _classTypeChild;
                                     if (visitedTypeStack.Contains(_viewedType) == false)
                                     {
                                         visitedTypeStack.Add(_viewedType);
