@@ -42,6 +42,10 @@ namespace IxvoTia.evrilix.ListLabel12
             // first item.
             PropertyInfo[]  _infoProp   = null;
             FieldInfo[]     _infoField  = null;
+            // Strings, numbers and dates as list elements (List<string>, List<int>) are stored
+            // themselves in one column "Value"; their own members (Length, MaxValue) are not read,
+            // so both member lists stay empty.
+            bool _isValue = Type.GetTypeCode(targetType) != TypeCode.Object;
             /// Avoid Stack Overflow. Stores Types that needs to skip deepclone.**/
             /// This catch switch works for ignoring the clone of the public member of the type itsself.
             /// Example:
@@ -97,8 +101,9 @@ namespace IxvoTia.evrilix.ListLabel12
                     _dataTable.Columns.Add("__LL__ID", typeof(int)); // Column for tagging as primary key member
                     // Holds the parent's __LL__ID; 0 marks root rows, which have no parent.
                     _dataTable.Columns.Add("__LL__LinkID", typeof(int)); // Column for mapping table together
+                    if (_isValue) { _dataTable.Columns.Add("Value", targetType); }
 
-                    _infoProp = targetType.GetProperties(); // Create all collumns for primitives (includes Strings)
+                    _infoProp = _isValue ? new PropertyInfo[0] : targetType.GetProperties(); // Create all collumns for primitives (includes Strings)
                     foreach (PropertyInfo prop in _infoProp)
                     {
                         // Indexers are skipped because they need arguments.
@@ -119,7 +124,7 @@ namespace IxvoTia.evrilix.ListLabel12
 
                     // Fields follow the same rules as properties; a field and a property with the
                     // same name make Columns.Add throw.
-                    _infoField = targetType.GetFields(); // Create all collumns for primitives (includes Strings)
+                    _infoField = _isValue ? new FieldInfo[0] : targetType.GetFields(); // Create all collumns for primitives (includes Strings)
                     foreach (FieldInfo field in _infoField)
                     {
                         Type _propType = field.FieldType;
@@ -197,6 +202,7 @@ namespace IxvoTia.evrilix.ListLabel12
 
                         if (_enumItem != null) { _item = _enumItem.Current; }
                         else { _item = passedObj; } // if not enumerable then insert only one object
+                        if (_isValue) { _dataRow["Value"] = _item ?? DBNull.Value; _infoProp = new PropertyInfo[0]; _infoField = new FieldInfo[0]; }
 
                         /// If infopropiertes and infofields not set before, the information
                         /// is acquired only for the first object. All following ones will have sam class type
