@@ -333,6 +333,10 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		/// just this one.
 		/// </summary>
 		private static object JobSync = new object();
+		// The thread whose instances hold the job lock and their number; kept under JobSync and
+		// not in the monitor itself, so Dispose on another thread or the finalizer can release it.
+		private static Thread jobThread;
+		private static int jobCount;
 
 		private LlDataSource m_MasterSource;
 		private LlDataSourceEnumerator m_MasterSourceEnumerator;
@@ -411,8 +415,8 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		}
 
 		private ListLabel(LlLanguage language, System.Globalization.CultureInfo culture, bool enableCallbacks, string debugLogFilePath) {
-			// The lock is taken before the engine job is opened, so each instance owns JobSync
-			// from construction until Dispose releases it.
+			// The lock is taken before the engine job is opened, so each instance holds the job
+			// lock from construction until Dispose releases it.
 			GetLock();
 			UserObjects = new System.Collections.Hashtable();
 			UserObjectsDialogs = new System.Collections.Hashtable();
@@ -440,39 +444,39 @@ namespace IxvoTia.evrilix.ListLabel12 {
 
 		private bool GetLock() {
 			// The lock is re-entrant per instance: once this instance holds it, further calls
-			// return at once without entering the monitor again.
+			// return at once without counting again.
 			if (holdsLock) {
 				return true;
 			}
 			// Waits at most two minutes for the process-wide job lock; a second instance on
 			// another thread gets a TimeoutException instead of blocking forever while a print job
-			// runs.
-			if (!Monitor.TryEnter(JobSync, TimeSpan.FromMinutes(2))) {
-				throw new TimeoutException("PrintJob konnte nicht geöffnet werden, da ein anderer Thread noch druckt!");
-			} else {
+			// runs. Instances on the thread that holds it share it.
+			lock (JobSync) {
+				DateTime until = DateTime.UtcNow.AddMinutes(2);
+				while ((jobCount > 0) && (jobThread != Thread.CurrentThread)) {
+					if (!Monitor.Wait(JobSync, Math.Max(0, (int)(until - DateTime.UtcNow).TotalMilliseconds))) {
+						throw new TimeoutException("PrintJob konnte nicht geöffnet werden, da ein anderer Thread noch druckt!");
+					}
+				}
+				jobThread = Thread.CurrentThread;
+				jobCount++;
 				holdsLock = true;
 				return true;
 			}
 		}
 
 		/// <summary>
-		/// Monitor.Exit only succeeds on the thread that entered; a call from another thread
-		/// throws, the throw is swallowed and the flag is cleared anyway.
+		/// Works on any thread, also on the finalizer thread: the instance is counted off and a
+		/// thread waiting in GetLock is woken.
 		/// </summary>
 		private void ReleaseLock() {
 			if (JobSync != null) {
-				try {
+				lock (JobSync) {
+					jobCount--;
 					Monitor.Pulse(JobSync);
-				} catch (Exception e) {
-
 				}
-				try {
-					Monitor.Exit(JobSync);
-				} catch (Exception e) {
-
-				}
-				// Cleared after the exit attempt so a later GetLock on this instance waits for the
-				// monitor again rather than assuming it still holds it.
+				// Cleared after the release so a later GetLock on this instance takes the lock
+				// again rather than assuming it still holds it.
 				holdsLock = false;
 			}
 		}
@@ -2322,8 +2326,8 @@ namespace IxvoTia.evrilix.ListLabel12 {
 		}
 
 		/// <summary>
-		/// The finalizer runs Dispose(false) on the finalizer thread; there the Monitor.Exit in
-		/// ReleaseLock throws and is swallowed, so the lock is left to its owner thread.
+		/// The finalizer runs Dispose(false) on the finalizer thread; there ReleaseLock gives the
+		/// job lock back as well.
 		/// </summary>
 		~ListLabel() {
 			Dispose(false);
