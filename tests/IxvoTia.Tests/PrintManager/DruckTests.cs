@@ -255,5 +255,33 @@ namespace IxvoTia.Tests.PrintManager
 			var daten = (System.Data.DataSet)helfer.GetType().GetMethod("ReturnDatasetFromEnumInterface").Invoke(helfer, new object[] { abfrage, typeof(Listenzeile), "" });
 			Assert.Equal(new[] { "Schraube", "Mutter" }, daten.Tables["Listenzeile"].Rows.Cast<System.Data.DataRow>().Select(r => (string)r["Bezeichnung"]));
 		}
+
+		/// <summary>Ein Auftrag im Fall unten: Mengen je Artikel (Dictionary als Eigenschaft), Preise je Artikel (Dictionary als
+		/// öffentliches Feld) und Stichworte (Liste von Texten).</summary>
+		public sealed class Auftrag
+		{
+			public Dictionary<string, int> Mengen { get; set; }
+			public Dictionary<string, decimal> Preise;
+			public List<string> Stichworte { get; set; }
+		}
+
+		/// <summary>
+		/// Job wie oben, ein Objekt mit Dictionaries und einer Liste von Texten: je Glied eine Untertabelle. Ein Dictionary wird
+		/// eine Tabelle seiner Paare (Key, Value; vorher wurde sie aus dem ersten Typargument gebaut, und das Lesen der Paare warf,
+		/// als Eigenschaft wie als Feld), die Liste von Texten eine Tabelle mit dem Text je Zeile in „Value“ (vorher standen dort
+		/// nur Length und Empty des Typs string).
+		/// </summary>
+		[Fact]
+		public void Dictionaries_und_Textlisten_eines_Objekts_werden_Tabellen_des_Drucks()
+		{
+			var helfer = Activator.CreateInstance(typeof(IxvoTia.Wo5.PrintManager.LL12PrintManager).Assembly.GetType("IxvoTia.evrilix.ListLabel12.GenericListHelper", true), true);
+			var auftrag = new Auftrag { Mengen = new Dictionary<string, int> { { "Schraube", 3 } }, Preise = new Dictionary<string, decimal> { { "Mutter", 0.5m } },
+				Stichworte = new List<string> { "eilig", "Abholung" } };
+			var daten = (System.Data.DataSet)helfer.GetType().GetMethod("ReturnDatasetFromEnumInterface").Invoke(helfer, new object[] { new List<Auftrag> { auftrag }, typeof(Auftrag), "" });
+			Func<string, string[], object[]> werte = (tabelle, spalten) => daten.Tables[tabelle].Rows.Cast<System.Data.DataRow>().SelectMany(r => spalten.Select(s => r[s])).ToArray();
+			Assert.Equal(new object[] { "Schraube", 3 }, werte("Auftrag_Mengen", new[] { "Key", "Value" }));
+			Assert.Equal(new object[] { "Mutter", 0.5m }, werte("Auftrag_Preise", new[] { "Key", "Value" }));
+			Assert.Equal(new object[] { "eilig", "Abholung" }, werte("Auftrag_Stichworte", new[] { "Value" }));
+		}
 	}
 }
