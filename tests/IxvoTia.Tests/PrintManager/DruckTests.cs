@@ -283,5 +283,22 @@ namespace IxvoTia.Tests.PrintManager
 			Assert.Equal(new object[] { "Mutter", 0.5m }, werte("Auftrag_Preise", new[] { "Key", "Value" }));
 			Assert.Equal(new object[] { "eilig", "Abholung" }, werte("Auftrag_Stichworte", new[] { "Value" }));
 		}
+
+		/// <summary>
+		/// Job: ein Druck auf einem Thread, nachdem eine Berichts-Engine auf einem anderen Thread gebaut und auf einem dritten
+		/// freigegeben wurde (vorher blieb die Drucksperre des Prozesses beim bauenden Thread, der neue Druck wartete zwei Minuten
+		/// und warf TimeoutException).
+		/// </summary>
+		[Fact]
+		public void Druck_nach_Freigabe_einer_Engine_auf_einem_anderen_Thread()
+		{
+			IxvoTia.evrilix.ListLabel12.ListLabel engine = null;
+			var bauen = new System.Threading.Thread(() => engine = new IxvoTia.evrilix.ListLabel12.ListLabel());
+			bauen.Start();
+			bauen.Join();
+			engine.Dispose();
+			var drucken = System.Threading.Tasks.Task.Run(() => new IxvoTia.evrilix.ListLabel12.ListLabel().Dispose());
+			Assert.True(drucken.Wait(TimeSpan.FromSeconds(20)), "Die Drucksperre blieb nach der Freigabe belegt.");
+		}
 	}
 }
