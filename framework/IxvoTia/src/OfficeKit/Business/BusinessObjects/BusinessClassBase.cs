@@ -441,7 +441,16 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 // current value, nothing is written and afterChange is not raised.
                 if (!XArg.actualValue.Equals(XArg.newValue))
                 {
-                    _SetProperty(PropertyIndex, XArg.newValue);
+                    // Between BeginEdit and EndEdit the value waits in EditTable; EndEdit writes
+                    // it to the row, CancelEdit drops it.
+                    if (editing)
+                    {
+                        EditTable[PropertyIndex] = XArg.newValue;
+                    }
+                    else
+                    {
+                        _SetProperty(PropertyIndex, XArg.newValue);
+                    }
                     OnAfterPropertySet(PropertyIndex);
                 }
             }
@@ -477,8 +486,10 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
 
         protected object _GetProperty(int PropertyIndex)
         {
-            object Value = DataRow[PropertyIndex];
-            if (Value == DBNull.Value)
+            // A value set since BeginEdit is read from EditTable until EndEdit or CancelEdit; a
+            // pending null reads like the DBNull the row would hold for it.
+            object Value = editing && EditTable.ContainsKey(PropertyIndex) ? EditTable[PropertyIndex] : DataRow[PropertyIndex];
+            if (Value == DBNull.Value || Value == null)
             {
                 // DBNull is never handed out; the column's DefaultValue, or else the type default,
                 // stands in. An Int32 column without DefaultValue that holds DBNull reads as -1.
@@ -781,6 +792,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             {
                 _SetProperty(CurrEntry.Key, CurrEntry.Value);
             }
+            EditTable.Clear();
         }
         #endregion
 
