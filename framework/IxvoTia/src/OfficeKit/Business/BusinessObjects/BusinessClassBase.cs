@@ -780,7 +780,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         void IEditableObject.CancelEdit()
         {
             editing = false;
-            EditTable.Clear();
+            EditTable?.Clear();
             EditTable = null;
         }
 
@@ -788,6 +788,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         {
             // Finish edit transaction - called by DataGridView Update commit!!!
             editing = false;
+            // Without BeginEdit since the object was made or since CancelEdit, nothing is pending.
+            if (EditTable == null)
+            {
+                return;
+            }
             foreach (KeyValuePair<int, object> CurrEntry in EditTable)
             {
                 _SetProperty(CurrEntry.Key, CurrEntry.Value);
