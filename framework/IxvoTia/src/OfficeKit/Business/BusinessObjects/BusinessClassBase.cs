@@ -1250,15 +1250,15 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                         Sources = null;
                         S.Dispose();
                     }
+                    // The collection is shared by all choice objects on the same parent table (see
+                    // the constructor) and stays with the DataSet; only this object's handler is
+                    // removed from it.
                     BusinessClassCollection SC = Choices;
                     if (SC != null)
                     {
-                        Choices = null;
-                        SC.Dispose();
+                        SC.ListChanged -= new ListChangedEventHandler(Choices_ListChanged);
                     }
-                    // Disposing a choice object also disposes its owner and the shared collection.
-                    // Setting Choices to null stores null under Key, which every other choice
-                    // object on the same parent table then reads.
+                    // Disposing a choice object also disposes its owner.
                     BusinessClassBase P = Parent;
                     if (P != null)
                     {
