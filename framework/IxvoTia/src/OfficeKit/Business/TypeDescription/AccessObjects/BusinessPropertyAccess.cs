@@ -166,8 +166,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 					this.BLSync.DowngradeFromWriterLock(ref cookie);
 				}
 			}
-			// On this path, setter exceptions are written to Trace and not rethrown, so a failed
-			// set leaves the caller unaware.
+			// On this path, setter exceptions are written to Trace and then rethrown, as on the
+			// reader-lock path above.
 			this.BLSync.AcquireWriterLock(60000);
 			try
 			{
@@ -199,6 +199,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 					}
 				}
 				Trace.WriteLine(stringBuilder.ToString(), "BusinessPropertyAccess");
+				throw;
 			}
 			finally
 			{
