@@ -137,5 +137,37 @@ namespace IxvoTia.Tests.Framework
 			alt.Text = "alt";
 			Assert.Equal(1, gemeldet);
 		}
+
+		/// <summary>
+		/// IEditableObject eines Geschäftsobjekts: ein nach BeginEdit gesetzter Wert wird von CancelEdit verworfen (vorher stand er
+		/// schon in der Zeile), ein EndEdit danach ohne neues BeginEdit wirft nicht (vorher NullReferenceException), und erst
+		/// EndEdit schreibt einen Wert in die Zeile.
+		/// </summary>
+		[Fact]
+		public void Abgebrochene_Bearbeitung_nimmt_den_Wert_zurück()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Bearbeitungstest" };
+			DataTable kunde = daten.Tables.Add("Kunde");
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("ID", typeof(int)) };
+			kunde.Columns.Add("Name", typeof(string));
+			kunde.Rows.Add(1, "Alt");
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kunde, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			var name = bo.GetType().GetProperty("Name");
+			var bearbeitung = (System.ComponentModel.IEditableObject)bo;
+			bearbeitung.BeginEdit();
+			name.SetValue(bo, "Neu");
+			Assert.Equal("Neu", name.GetValue(bo));
+			bearbeitung.CancelEdit();
+			Assert.Equal("Alt", kunde.Rows[0]["Name"]);
+			bearbeitung.EndEdit();
+			Assert.Equal("Alt", name.GetValue(bo));
+
+			bearbeitung.BeginEdit();
+			name.SetValue(bo, "Neu");
+			Assert.Equal("Alt", kunde.Rows[0]["Name"]);
+			bearbeitung.EndEdit();
+			Assert.Equal("Neu", kunde.Rows[0]["Name"]);
+		}
 	}
 }
