@@ -139,6 +139,32 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Zwei Geschäftsobjekte auf Artikeln mit einer Choice-Beziehung auf Kategorie teilen die Auswahlliste: wird das eine
+		/// freigegeben, wählt das andere weiter; vorher gab die Freigabe die geteilte Liste mit frei und das andere warf.
+		/// </summary>
+		[Fact]
+		public void Freigabe_eines_Geschäftsobjekts_lässt_die_Auswahl_der_anderen_stehen()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Freigabetest" };
+			DataTable kategorie = daten.Tables.Add("Kategorie"), artikel = daten.Tables.Add("Artikel");
+			kategorie.PrimaryKey = new[] { kategorie.Columns.Add("ID", typeof(int)) };
+			artikel.PrimaryKey = new[] { artikel.Columns.Add("ID", typeof(int)) };
+			daten.Relations.Add("Kategorie_Artikel", kategorie.Columns["ID"], artikel.Columns.Add("KategorieID", typeof(int)));
+			kategorie.Rows.Add(1);
+			kategorie.Rows.Add(2);
+			artikel.Rows.Add(7, 1);
+			artikel.Rows.Add(8, 1);
+
+			var erster = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(artikel, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			var zweiter = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(artikel, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 1);
+			erster.GetType().GetProperty("KategorieID").GetValue(erster);
+			var auswahl = (IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.ChoiceBusinessObject)zweiter.GetType().GetProperty("KategorieID").GetValue(zweiter);
+			erster.Dispose();
+			auswahl.ChoiceIndex = 1;
+			Assert.Equal(2, artikel.Rows[1]["KategorieID"]);
+		}
+
+		/// <summary>
 		/// IEditableObject eines Geschäftsobjekts: ein nach BeginEdit gesetzter Wert wird von CancelEdit verworfen (vorher stand er
 		/// schon in der Zeile), ein EndEdit danach ohne neues BeginEdit wirft nicht (vorher NullReferenceException), und erst
 		/// EndEdit schreibt einen Wert in die Zeile.
