@@ -195,5 +195,25 @@ namespace IxvoTia.Tests.Framework
 			bearbeitung.EndEdit();
 			Assert.Equal("Neu", kunde.Rows[0]["Name"]);
 		}
+
+		/// <summary>
+		/// Ein Eigenschaftszugriff (BusinessPropertyAccess) setzt einen Text, der länger ist, als die Spalte erlaubt: der Fehler
+		/// des Setters kommt beim Aufrufer an und der alte Wert bleibt; vorher stand er nur im Trace.
+		/// </summary>
+		[Fact]
+		public void Eigenschaftszugriff_meldet_den_Fehler_des_Setters()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Setzertest" };
+			DataTable kunde = daten.Tables.Add("Kunde");
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("ID", typeof(int)) };
+			kunde.Columns.Add("Kurzname", typeof(string)).MaxLength = 4;
+			kunde.Rows.Add(1, "Abc");
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kunde, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			var zugriff = new IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.BusinessPropertyAccess(bo.GetType().GetProperty("Kurzname"), bo);
+			((IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess)zugriff).SetBusinessLogicSync(new System.Threading.ReaderWriterLock());
+			Assert.Throws<TargetInvocationException>(() => zugriff.set("Zu lang"));
+			Assert.Equal("Abc", kunde.Rows[0]["Kurzname"]);
+		}
 	}
 }
