@@ -109,6 +109,27 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal(0m, zeile["Menge"]);
 		}
 
+		/// <summary>
+		/// Leere Spalten vom Typ Single, Int64 und Int16 lesen sich über die erzeugte Eigenschaft wie Double und Int32 als
+		/// 0 und -1; vorher gab getDefault null und das Auspacken warf.
+		/// </summary>
+		[Fact]
+		public void Leere_Single_Int64_und_Int16_Spalten_lesen_sich_als_Vorgabe()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Zahlentest" };
+			DataTable messung = daten.Tables.Add("Messung");
+			messung.PrimaryKey = new[] { messung.Columns.Add("ID", typeof(int)) };
+			messung.Columns.Add("Gewicht", typeof(float));
+			messung.Columns.Add("Zähler", typeof(long));
+			messung.Columns.Add("Stufe", typeof(short));
+			messung.Rows.Add(1);
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(messung, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			Assert.Equal(0f, bo.GetType().GetProperty("Gewicht").GetValue(bo));
+			Assert.Equal(-1L, bo.GetType().GetProperty("Zähler").GetValue(bo));
+			Assert.Equal((short)-1, bo.GetType().GetProperty("Stufe").GetValue(bo));
+		}
+
 		/// <summary>Ein Anbieter, der die Eigenschaft "Text" auf ein Feld abbildet.</summary>
 		private sealed class Anbieter : IxvoTia.OfficeKit.Business.IGUIPropertyAccessProvider
 		{

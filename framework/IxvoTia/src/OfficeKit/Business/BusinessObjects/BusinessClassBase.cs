@@ -517,7 +517,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     return -1;
                 case "Int32":
                     return -1;
-                case "Float":
+                case "Int64":
+                    return -1L;
+                case "Int16":
+                    return (short)-1;
+                case "Single":
                     return 0f;
                 case "Double":
                     return 0d;
