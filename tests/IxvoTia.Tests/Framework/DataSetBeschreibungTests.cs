@@ -110,6 +110,22 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Ein neues Geschäftsobjekt auf einer leeren Tabelle, deren Schlüssel (int) nicht hochzählt: die erste Zeile bekommt
+		/// den Schlüssel 1; vorher las getUnique die Zeile -1 und warf.
+		/// </summary>
+		[Fact]
+		public void Neues_Geschäftsobjekt_in_leerer_Tabelle_nummeriert_den_Schlüssel()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Erstanlagetest" };
+			DataTable lager = daten.Tables.Add("Lager");
+			lager.PrimaryKey = new[] { lager.Columns.Add("Nr", typeof(int)) };
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactoryNew(lager, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase));
+			Assert.Equal(1, bo.GetType().GetProperty("Nr").GetValue(bo));
+			Assert.Equal(1, Assert.Single(lager.Rows.Cast<DataRow>())["Nr"]);
+		}
+
+		/// <summary>
 		/// Leere Spalten vom Typ Single, Int64 und Int16 lesen sich über die erzeugte Eigenschaft wie Double und Int32 als
 		/// 0 und -1; vorher gab getDefault null und das Auspacken warf.
 		/// </summary>

@@ -406,12 +406,12 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             if (Col.DataType == typeof(int))
             {
                 // The next value is the last row's value plus one: 41 in the last row gives 42.
-                // This follows row order, not the column maximum.
-                return (int)_DataTable.Rows[_DataTable.Rows.Count - 1][Col] + 1;
+                // This follows row order, not the column maximum. An empty table starts at 1.
+                return _DataTable.Rows.Count == 0 ? 1 : (int)_DataTable.Rows[_DataTable.Rows.Count - 1][Col] + 1;
             }
             if (Col.DataType == typeof(byte))
             {
-                return (byte)_DataTable.Rows[_DataTable.Rows.Count - 1][Col] + 1;
+                return _DataTable.Rows.Count == 0 ? 1 : (byte)_DataTable.Rows[_DataTable.Rows.Count - 1][Col] + 1;
             }
             return getDefault(Col.DataType, Col.DefaultValue);
         }
