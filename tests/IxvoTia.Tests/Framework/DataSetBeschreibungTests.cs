@@ -146,6 +146,31 @@ namespace IxvoTia.Tests.Framework
 			Assert.Equal((short)-1, bo.GetType().GetProperty("Stufe").GetValue(bo));
 		}
 
+		/// <summary>
+		/// Detailbeziehungen über einen Text- und einen Datumsschlüssel (Kunde.Nr "K-1" auf Beleg.KundeNr, Kunde.Seit auf
+		/// Beleg.Datum, deutsche Daten): die Detaillisten zeigen die Belege des Schlüssels; vorher stand der Wert ungequotet im
+		/// Filter, der daran warf.
+		/// </summary>
+		[Fact]
+		public void Detailliste_über_Text_und_Datum_zeigt_die_Zeilen_des_Schlüssels()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Detailtexttest", Locale = new System.Globalization.CultureInfo("de-DE") };
+			DataTable kunde = daten.Tables.Add("Kunde"), beleg = daten.Tables.Add("Beleg");
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("Nr", typeof(string)) };
+			beleg.PrimaryKey = new[] { beleg.Columns.Add("ID", typeof(int)) };
+			daten.Relations.Add("Kunde_Beleg", kunde.Columns["Nr"], beleg.Columns.Add("KundeNr", typeof(string)));
+			daten.Relations.Add("Tag_Beleg", kunde.Columns.Add("Seit", typeof(DateTime)), beleg.Columns.Add("Datum", typeof(DateTime)));
+			kunde.Rows.Add("K-1", new DateTime(2026, 5, 1));
+			kunde.Rows.Add("K-2", new DateTime(2026, 5, 2));
+			beleg.Rows.Add(1, "K-1", new DateTime(2026, 5, 2));
+			beleg.Rows.Add(2, "K-2", new DateTime(2026, 5, 1));
+			beleg.Rows.Add(3, "K-1", new DateTime(2026, 5, 1));
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kunde, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			Assert.Equal(2, ((IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassCollection)bo.GetType().GetProperty("Kunde_Beleg").GetValue(bo)).Count);
+			Assert.Equal(2, ((IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassCollection)bo.GetType().GetProperty("Tag_Beleg").GetValue(bo)).Count);
+		}
+
 		/// <summary>Ein Anbieter, der die Eigenschaft "Text" auf ein Feld abbildet.</summary>
 		private sealed class Anbieter : IxvoTia.OfficeKit.Business.IGUIPropertyAccessProvider
 		{

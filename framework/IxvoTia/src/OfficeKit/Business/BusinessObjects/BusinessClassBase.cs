@@ -641,15 +641,15 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 // DBNull key reads as its default.
                 object KeyValue = GetProperty(ParentColumns[0].Ordinal);
                 KeyValues.Add(KeyValue);
-                // Each child column is paired with the current parent value in its ToString form.
-                // Child columns OrderId and Line with values 17 and 2 give "[OrderId]=17 AND
-                // [Line]=2".
-                FilterBuilder.Append('[').Append(ChildColumns[0].ColumnName).Append("]=").Append(KeyValue);
+                // Each child column is paired with the current parent value, quoted and written in
+                // the child table's culture, in which the filter reads it back. Child columns
+                // OrderId and Line with values 17 and 2 give "[OrderId]='17' AND [Line]='2'".
+                FilterBuilder.Append('[').Append(ChildColumns[0].ColumnName).Append("]='").Append(Convert.ToString(KeyValue, ChildTable.Locale).Replace("'", "''")).Append('\'');
                 for (int i = 1; i < ChildColumns.Length; i++)
                 {
                     KeyValue = GetProperty(ParentColumns[i].Ordinal);
                     KeyValues.Add(KeyValue);
-                    FilterBuilder.Append(" AND [").Append(ChildColumns[i].ColumnName).Append("]=").Append(KeyValue);
+                    FilterBuilder.Append(" AND [").Append(ChildColumns[i].ColumnName).Append("]='").Append(Convert.ToString(KeyValue, ChildTable.Locale).Replace("'", "''")).Append('\'');
                 }
 
                 RelationDataRequestEventArgs RequestArgs = new RelationDataRequestEventArgs(KeyValues, Relation);
