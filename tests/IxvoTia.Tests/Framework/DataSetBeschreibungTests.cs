@@ -88,6 +88,27 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Eine Choice-Beziehung auf eine Textspalte außerhalb des Primärschlüssels (Kunde.Land "DE" auf Land.Kürzel): das
+		/// Auswahlobjekt wählt das Land "DE"; vorher stand der Wert ungequotet im Filter, der daran warf.
+		/// </summary>
+		[Fact]
+		public void Auswahlobjekt_über_eine_Textspalte_wählt_die_Zeile_des_Werts()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Auswahltexttest" };
+			DataTable land = daten.Tables.Add("Land"), kunde = daten.Tables.Add("Kunde");
+			land.PrimaryKey = new[] { land.Columns.Add("ID", typeof(int)) };
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("ID", typeof(int)) };
+			daten.Relations.Add("Land_Kunde", land.Columns.Add("Kürzel", typeof(string)), kunde.Columns.Add("Land", typeof(string)));
+			land.Rows.Add(1, "AT");
+			land.Rows.Add(2, "DE");
+			kunde.Rows.Add(7, "DE");
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kunde, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			Assert.Equal(1, ((IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.ChoiceBusinessObject)bo.GetType().GetProperty("Land").GetValue(bo)).ChoiceIndex);
+			Assert.Equal("DE", kunde.Rows[0]["Land"]);
+		}
+
+		/// <summary>
 		/// Ein neues Geschäftsobjekt (BusinessClassFactoryNew) auf einer Tabelle mit zwei Pflichtspalten ohne Vorgabe: die neue
 		/// Zeile kommt erst mit den Vorgaben aller Spalten in die Tabelle; vorher wurde sie nach der ersten gesetzten Spalte
 		/// angehängt und das Anhängen warf für die zweite (NoNullAllowedException).

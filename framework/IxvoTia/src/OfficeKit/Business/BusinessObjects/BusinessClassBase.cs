@@ -1308,10 +1308,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     DataTable DT = DataTableInBindingSourceTools.GetAttachedDataTable(Choices);
                     DataRow DR;
                     // Rows.Find searches only the primary key. Any other key column is searched
-                    // with a filter such as "[Id]=7", and the first hit is taken.
+                    // with a filter such as "[Code]='DE'", the value quoted in the table's culture,
+                    // and the first hit is taken.
                     if (this.UniqueId_ChildColumnIndex != DT.PrimaryKey[0].Ordinal)
                     {
-                        string Filter = string.Format("[{0}]={1}", DT.Columns[this.UniqueId_ChildColumnIndex].ColumnName, RefId.ToString());
+                        string Filter = string.Format("[{0}]='{1}'", DT.Columns[this.UniqueId_ChildColumnIndex].ColumnName, Convert.ToString(RefId, DT.Locale).Replace("'", "''"));
                         DataRow[] Rows = DT.Select(Filter);
                         DR = Rows.Length > 0 ? Rows[0] : null;
                     }
