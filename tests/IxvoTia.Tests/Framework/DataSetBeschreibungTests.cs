@@ -109,6 +109,26 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Eine Tabelle, deren Primärschlüssel zugleich Fremdschlüssel ist (Kundendaten.KundeID auf Kunde.ID): ihr Typ wird
+		/// erzeugt und liest den Kunden; vorher blieb die Eigenschaft für das Schlüsselattribut null und das Erzeugen warf.
+		/// </summary>
+		[Fact]
+		public void Typ_einer_Tabelle_mit_Fremdschlüssel_als_Primärschlüssel_wird_erzeugt()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Schlüsseltest" };
+			DataTable kunde = daten.Tables.Add("Kunde"), kundendaten = daten.Tables.Add("Kundendaten");
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("ID", typeof(int)) };
+			kundendaten.PrimaryKey = new[] { kundendaten.Columns.Add("KundeID", typeof(int)) };
+			daten.Relations.Add("Kunde_Kundendaten", kunde.Columns["ID"], kundendaten.Columns["KundeID"]);
+			kunde.Rows.Add(4);
+			kunde.Rows.Add(5);
+			kundendaten.Rows.Add(5);
+
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kundendaten, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			Assert.Equal(1, ((IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.ChoiceBusinessObject)bo.GetType().GetProperty("KundeID").GetValue(bo)).ChoiceIndex);
+		}
+
+		/// <summary>
 		/// Ein neues Geschäftsobjekt (BusinessClassFactoryNew) auf einer Tabelle mit zwei Pflichtspalten ohne Vorgabe: die neue
 		/// Zeile kommt erst mit den Vorgaben aller Spalten in die Tabelle; vorher wurde sie nach der ersten gesetzten Spalte
 		/// angehängt und das Anhängen warf für die zweite (NoNullAllowedException).

@@ -1890,7 +1890,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 }
                 else if (EmittedHandler.ContainsKey(CurrDC))
                 {
-                    HandleTablesParentRelations(BOBuilder, CurrDC, EmittedHandler[CurrDC], ILH);
+                    PB = HandleTablesParentRelations(BOBuilder, CurrDC, EmittedHandler[CurrDC], ILH);
                 }
                 else
                 {
@@ -1906,8 +1906,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             }
         }
 
-        private static void HandleTablesParentRelations(TypeBuilder BOBuilder, DataColumn ChildKeyColumn, List<DataRelation> DRs, ILHelper ILH)
+        private static PropertyBuilder HandleTablesParentRelations(TypeBuilder BOBuilder, DataColumn ChildKeyColumn, List<DataRelation> DRs, ILHelper ILH)
         {
+            // The property returned for the column is the last relation's choice property (1:1)
+            // or plain column property (1:n).
+            PropertyBuilder ColumnPB = null;
             foreach (DataRelation CurrDR in DRs)
             {
                 List<DataColumn> ChildIDs = new List<DataColumn>(CurrDR.ChildColumns);
@@ -1917,6 +1920,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 if (ParentKeyColumn.Unique)// 1:1 Relation
                 {
                     PropertyBuilder PB = CreateChoiceWrapperProperty(BOBuilder, CurrDR, ChildKeyColumn, ILH, false);
+                    ColumnPB = PB;
 
                     Type[] types = new Type[] { typeof(string) };
                     object[] values = new object[] { CurrDR.RelationName };
@@ -1931,6 +1935,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     // the two person key column names below, a second choice property is added as
                     // well.
                     PropertyBuilder PB = CreateColumnWrapperProperty(BOBuilder, ChildKeyColumn, ILH);
+                    ColumnPB = PB;
 
                     Type[] types = new Type[] { typeof(string) };
                     object[] values = new object[] { CurrDR.RelationName };
@@ -1950,6 +1955,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     }
                 }
             }
+            return ColumnPB;
         }
         private static PropertyBuilder HandleTablesChildRelations(TypeBuilder BOBuilder, DataColumn ParentKeyColumn, List<DataRelation> DRs, ILHelper ILH)
         {
