@@ -169,8 +169,11 @@ namespace IxvoTia.Tests.ZUGFeRD
 		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt.</summary>
 		XDocument ERechnung(FastSerializableDataSet rechnung) => ERechnung(rechnung, anmeldung);
 
-		/// <summary>Das XML, das der Druckdienst für die Rechnung erzeugt (virtueller Druck, wie PrintHandling ihn aufruft).</summary>
-		internal static XDocument ERechnung(FastSerializableDataSet rechnung, OfficeKitPrincipal anmeldung)
+		/// <summary>
+		/// Das XML, das der Druckdienst für die Rechnung erzeugt (virtueller Druck, wie PrintHandling ihn aufruft); pruefung ist
+		/// die erwartete Meldung der Prüfung (null: keine).
+		/// </summary>
+		internal static XDocument ERechnung(FastSerializableDataSet rechnung, OfficeKitPrincipal anmeldung, string pruefung = null)
 		{
 			var plugin = new ZUGFeRDServices();
 			var adapter = (IPrintAdapter)RemotingServices.Unmarshal(plugin.GetService(typeof(IPrintAdapter).FullName, new object[] { IntPtr.Zero }));
@@ -182,7 +185,7 @@ namespace IxvoTia.Tests.ZUGFeRD
 			try
 			{
 				Assert.Equal(KitPrintJobResult.FinishedSuccessfully, adapter.PerformVirtualPrintJob(out byte[] xml));
-				Assert.Null(adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
+				Assert.Equal(pruefung, adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.Validation.SCHEMATRON"]);
 				return XDocument.Parse((string)adapter.PrintJobInfos.ExtraSettings["ZUGFeRD.XML"]);
 			}
 			finally
@@ -212,6 +215,20 @@ namespace IxvoTia.Tests.ZUGFeRD
 			Assert.Equal(220m, decimal.Parse(Wert(summen, "LineTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "GrandTotalAmount"), System.Globalization.CultureInfo.InvariantCulture));
 			Assert.Equal(261.80m, decimal.Parse(Wert(summen, "DuePayableAmount"), System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		/// <summary>
+		/// Ein Käufer mit USt-IdNr., aber ohne Land in der Adresse: die E-Rechnung entsteht mit der USt-IdNr. ohne Länderkennung
+		/// davor, die Prüfung meldet das fehlende Land des Käufers (vorher brach der Druck mit einer NullReferenceException ab).
+		/// </summary>
+		[Fact]
+		public void Kaeufer_mit_USt_IdNr_ohne_Land_ergibt_E_Rechnung_mit_Pruefmeldung()
+		{
+			var rechnung = Rechnung();
+			rechnung.Tables["TVorgang"].Rows[0]["Land"] = DBNull.Value;
+			rechnung.Tables["TVorgang"].Rows[0]["USTIdNr"] = "987654321";
+			var xml = ERechnung(rechnung, anmeldung, "1. [BR-11] Der Ländercode des Käufers (BT-55) fehlt.");
+			Assert.Equal("987654321", Wert(xml, "SupplyChainTradeTransaction", "ApplicableHeaderTradeAgreement", "BuyerTradeParty", "SpecifiedTaxRegistration", "ID"));
 		}
 
 		/// <summary>

@@ -792,7 +792,8 @@ FahrzeugFIN=data.child.TVorgang_TVorgangFahrzeug|[FIN]
         /// </summary>
         private void Fix(TaxRegistrationType[] specifiedTaxRegistration, CountryIDType countryID)
         {
-            if (specifiedTaxRegistration == null)
+            // Without a country there is no prefix to add, so the VAT IDs stay as they are.
+            if (specifiedTaxRegistration == null || countryID == null || countryID.Value == null)
             {
                 return;
             }
