@@ -427,13 +427,18 @@ namespace OF.Zugferd.Mustang
 			string code = "";
 			string responseBody = "";
 			var exceptions = new List<Exception>();
+			// The request disposes the content it sent, so a further try sends a copy of the body
+			// that is read here, before the first try.
+			var body = method == HttpMethod.Get ? null : await content.ReadAsByteArrayAsync();
 			for (int i = 0; i < countOfTries; i++)
 			{
 				
 				// GET requests carry no body, so the ping calls can pass a null content.
 				var request = method == HttpMethod.Get
 					? new HttpRequestMessage(method, uri)
-					: new HttpRequestMessage(method, uri) { Content = content };
+					: new HttpRequestMessage(method, uri) { Content = i == 0 ? (HttpContent)content : new ByteArrayContent(body) };
+				if (request.Content != null)
+					request.Content.Headers.ContentType = content.Headers.ContentType;
 				{
 					ImportFacade.AddTokenAndCustomHeaders(request.Headers, this.token, addHeaders);
 					using (var response = await this.httpClient.SendAsync(request))

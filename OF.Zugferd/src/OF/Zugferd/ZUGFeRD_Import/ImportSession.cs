@@ -203,14 +203,17 @@ namespace OF.Zugferd.ZUGFeRD_Import
 			var code = "";
 			var responseBody = "";
 			var exceptions = new List<Exception>();
+			// The request disposes the content it sent, so a further try sends a copy of the body
+			// that is read here, before the first try.
+			var body = await content.ReadAsByteArrayAsync();
 			for (var i = 0; i < countOfTries; i++)
 			{
-				// The same content object is reused on each try. The token is read again on each
-				// try, so a token renewed meanwhile gets used.
+				// The token is read again on each try, so a token renewed meanwhile gets used.
 				var request = new HttpRequestMessage(HttpMethod.Post, uri) 
 				{ 
-					Content = content
+					Content = i == 0 ? (HttpContent)content : new ByteArrayContent(body)
 				};
+				request.Content.Headers.ContentType = content.Headers.ContentType;
 				request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
 				using var response = await httpClient.SendAsync(request);
 				try
@@ -273,9 +276,12 @@ namespace OF.Zugferd.ZUGFeRD_Import
 			var code = "";
 			var body = "";
 			var exceptions = new List<Exception>();
+			// As in HandleResponse, a further try sends a copy of the body read before the first.
+			var sent = await content.ReadAsByteArrayAsync();
 			for (var i = 0; i < countOfTries; i++)
 			{
-				var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = content };
+				var request = new HttpRequestMessage(HttpMethod.Post, uri) { Content = i == 0 ? (HttpContent)content : new ByteArrayContent(sent) };
+				request.Content.Headers.ContentType = content.Headers.ContentType;
 				request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
 				using var response = await httpClient.SendAsync(request);
 				try
