@@ -752,6 +752,9 @@ Bitte laden Sie die Daten in offenen Verwaltungsfenstern erneut. Unter umstände
                     // starts with one) takes as refresh time: an older one let the timer signal
                     // the own change during that save and reload the values it replaces.
                     SettingsRefreshTime = RefreshRequestTime = TimeStamp;
+                    // A changed refresh mode or timeout starts, re-times or ends the check timer.
+                    // After SHUTDOWN, which refuses START, no timer is started any more.
+                    if (NeedSetRefreshModeTimer && !ShutDown) SetRefreshModeTimer();
                     return true;
                 }
                 else _Settings = OldSettings;

@@ -13,8 +13,12 @@ using GlobalSetting = IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting;
 
 namespace IxvoTia.Tests.Framework
 {
-	public class SettingsTests
+	[Collection(DatenbankTests.Sammlung)]
+	public class SettingsTests : IClassFixture<Erststart>
 	{
+		private readonly Erststart erst;
+		public SettingsTests(Erststart erst) { this.erst = erst; }
+
 		private static KeyValuePair<GlobalSetting, object> Wert(GlobalSetting einstellung, object wert) => new KeyValuePair<GlobalSetting, object>(einstellung, wert);
 
 		[Fact]
@@ -94,6 +98,58 @@ namespace IxvoTia.Tests.Framework
 			{
 				Assert.Null(fehler);
 				Assert.NotNull(dienst.GetType().GetField("SettingsCheckTimer", Intern).GetValue(dienst));
+			}
+			finally
+			{
+				dienst.InvokeService("SHUTDOWN");
+				for (int i = 0; i < zugang.Length; i++) zugang[i].SetValue(null, vorher[i]);
+			}
+		}
+
+		/// <summary>
+		/// Job: Grundeinstellungen, Seite „Netzwerk“: aus „keine automatische Aktualisierung“ (Never) wird „automatisch“ mit einem Abstand
+		/// von einer Stunde; SetSettings speichert beides in der Datenbank des Mandanten. Der Zeitgeber der Prüfung auf Änderungen läuft
+		/// danach (ohne den Mend blieb er aus, bis das Programm neu startete).
+		/// </summary>
+		[Fact]
+		public void Aktualisierung_von_Never_auf_periodisch_stellt_den_Zeitgeber()
+		{
+			const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+			// Die schon geladene Assembly des Dienstes: aus einer zweiten Kopie kämen die gespeicherten Einstellungen beim Lesen nicht
+			// als deren Memento zurück (das Lesen löst den Typ über den Namen auf, also in der ersten).
+			Assembly plugin = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "IxvoTia.Wo5.ConfigurationManager")
+				?? Assembly.Load(File.ReadAllBytes(Path.Combine(HinterDerLizenz.Testordner, "Plugins", "KIT_Required", "IxvoTia.Wo5.ConfigurationManager.dll")));
+			var dienst = (SettingsManager)Activator.CreateInstance(plugin.GetType("IxvoTia.Wo5.ConfigurationManager.SettingsManager", true));
+			dienst.GetType().GetField("ObjectBag", Intern).SetValue(dienst, new FrameworksGlobalObjects { DataBaseManager = new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb) });
+			var identitaet = new IxvoTia.OfficeKit.Logon.PrincipalAccess.OfficeKitIdentity("Admin", "KIT", new byte[0], 1, "Admin", "Muster", "", "", "", "", 1, erst.FirmenSchluessel);
+			var benutzer = (System.Security.Principal.IPrincipal)Activator.CreateInstance(typeof(IxvoTia.OfficeKit.OfficeKitPrincipal), Intern, null,
+				new object[] { identitaet, null, false, "OF_Muster", "Muster GmbH", Guid.Empty, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, null, null }, null);
+			var zugang = new[] { typeof(IxvoTia.OfficeKit.Logon.PrincipalAccess), typeof(IxvoTia.OfficeKit.Memento.ConfigAccess) }
+				.SelectMany(t => t.GetFields(BindingFlags.NonPublic | BindingFlags.Static)).Where(f => !f.IsInitOnly && !f.IsLiteral).ToArray();
+			object[] vorher = zugang.Select(f => f.GetValue(null)).ToArray();
+			// Den Datenbank-Manager der Konfigurationen lädt im Programm der Lader als Plug-in.
+			typeof(IxvoTia.OfficeKit.Memento.ConfigAccess).GetField("dataBaseManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
+			var gesetzt = new List<bool>();
+			object zeitgeber = null;
+			Exception fehler = null;
+			var arbeitsplatz = new Thread(() =>
+			{
+				Thread.CurrentPrincipal = benutzer;
+				try
+				{
+					gesetzt.Add(dienst.SetSettings(new[] { Wert(GlobalSetting.SettingsRefreshMode, SettingsManager.SettingsRefreshMode.Never) }));
+					gesetzt.Add(dienst.SetSettings(new[] { Wert(GlobalSetting.SettingsRefreshMode, SettingsManager.SettingsRefreshMode.LazyNetworkPublish), Wert(GlobalSetting.SettingsRefreshRateInSeconds, 3600) }));
+					zeitgeber = dienst.GetType().GetField("SettingsCheckTimer", Intern).GetValue(dienst);
+				}
+				catch (Exception e) { fehler = e; }
+			});
+			arbeitsplatz.Start();
+			arbeitsplatz.Join();
+			try
+			{
+				Assert.Null(fehler);
+				Assert.Equal(new[] { true, true }, gesetzt);
+				Assert.NotNull(zeitgeber);
 			}
 			finally
 			{
