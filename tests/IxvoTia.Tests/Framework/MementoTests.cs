@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business.Logic;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.Wo5.GUITools;
 using Xunit;
@@ -85,6 +88,53 @@ namespace IxvoTia.Tests.Framework
 				db.Close(true);
 			}
 			finally { zugang.SetValue(null, vorher); }
+		}
+
+		/// <summary>
+		/// Zwei Arbeitsplätze: der eine hat ein Rasterlayout der Firmenebene gelesen (um es neu zu schreiben), der andere setzt es
+		/// inzwischen zurück. Das Schreiben der gelesenen Zeile trifft keine Zeile mehr; ConfigAccess meldet es als Fehler, statt
+		/// zurückzukehren, als wäre gespeichert.
+		/// </summary>
+		[Fact]
+		public void Schreiben_einer_inzwischen_zurückgesetzten_Konfiguration_meldet_den_Fehler()
+		{
+			const BindingFlags Intern = BindingFlags.NonPublic | BindingFlags.Instance;
+			const BindingFlags Statisch = BindingFlags.NonPublic | BindingFlags.Static;
+			var identitaet = new IxvoTia.OfficeKit.Logon.PrincipalAccess.OfficeKitIdentity("Admin", "KIT", new byte[0], 1, "Admin", "Muster", "", "", "", "", 1, erst.FirmenSchluessel);
+			var benutzer = (System.Security.Principal.IPrincipal)Activator.CreateInstance(typeof(IxvoTia.OfficeKit.OfficeKitPrincipal), Intern, null,
+				new object[] { identitaet, null, false, "OF_Muster", "Muster GmbH", Guid.Empty, erst.MandantDb, DataBaseTypes.SqlServer, erst.BenutzerDb, DataBaseTypes.SqlServer, null, null }, null);
+			var zugang = new[] { typeof(IxvoTia.OfficeKit.Logon.PrincipalAccess), typeof(ConfigAccess) }
+				.SelectMany(t => t.GetFields(Statisch)).Where(f => !f.IsInitOnly && !f.IsLiteral).ToArray();
+			object[] vorher = zugang.Select(f => f.GetValue(null)).ToArray();
+			typeof(ConfigAccess).GetField("dataBaseManager", Statisch).SetValue(null, new DataBaseManager(DataBaseTypes.SqlServer, erst.MandantDb));
+			Version version = typeof(MementoTests).Assembly.GetName().Version;
+			Exception fehler = null;
+			bool zurückgesetzt = false;
+			var arbeitsplatz = new Thread(() =>
+			{
+				Thread.CurrentPrincipal = benutzer;
+				try
+				{
+					Layout(SystemFonts.DefaultFont).SerializeToDbConfig("Test.Raster", DbConfigLevel.Management, typeof(MementoTests).Assembly.GetName());
+					var gelesen = (SimmoTech.Utils.Data.FastSerializableDataSet)Db.Ruf(typeof(ConfigAccess), null, "GetWriteConfigDataSet", "Test.Raster", DbConfigLevel.Management, version);
+					ConfigAccess.ResetConfig(null, "Test.Raster", DbConfigLevel.Management, typeof(MementoTests).Assembly.GetName());
+					zurückgesetzt = true;
+					gelesen.Tables[0].Rows[0]["Data"] = Layout(SystemFonts.DefaultFont).SerializeToBuffer();
+					Db.Ruf(typeof(ConfigAccess), null, "SetConfigDataSet", gelesen);
+				}
+				catch (Exception e) { fehler = e; }
+			});
+			try
+			{
+				arbeitsplatz.Start();
+				arbeitsplatz.Join();
+				Assert.True(zurückgesetzt);
+				Assert.IsType<System.Data.DataException>(fehler);
+			}
+			finally
+			{
+				for (int i = 0; i < zugang.Length; i++) zugang[i].SetValue(null, vorher[i]);
+			}
 		}
 
 		/// <summary>Eine Geschäftslogik mit einer eigenen Variablen und (noch) ohne Aufgabenlisten.</summary>

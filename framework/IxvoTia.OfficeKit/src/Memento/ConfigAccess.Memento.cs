@@ -437,6 +437,10 @@ namespace IxvoTia.OfficeKit.Memento
 				}
 				if (!Result && Debugger.IsAttached)
 					Debugger.Break();
+				// A write that did not go through reaches the caller as an error, like an
+				// exception of the database, so no caller takes the data as saved or reset.
+				if (!Result)
+					throw new DataException("Die Konfiguration konnte nicht in die Datenbank geschrieben werden!");
 			}
 		}
 
