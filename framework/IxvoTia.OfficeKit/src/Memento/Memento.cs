@@ -120,7 +120,8 @@ namespace IxvoTia.OfficeKit.Memento
             }
             else
             {
-                SerializeToDbConfigBackGround(new OperationThread.FeedbackProxy("Konfiguration schreiben", "Konfiguration schreiben: " + ConfigName, TimeSpan.FromSeconds(-10)), ConfigName, Level, Version);
+                // Bleibt die Datenbank bei allen Versuchen blockiert, erfährt der Aufrufer es wie ohne Hintergrund-Thread.
+                if (!SerializeToDbConfigBackGround(new OperationThread.FeedbackProxy("Konfiguration schreiben", "Konfiguration schreiben: " + ConfigName, TimeSpan.FromSeconds(-10)), ConfigName, Level, Version)) throw lastException;
             }
         }
         private delegate bool SerializeToDbConfigBackgroundInvoker(OperationThread.IOperationFeedback F, String N, DbConfigLevel L, Version V);
