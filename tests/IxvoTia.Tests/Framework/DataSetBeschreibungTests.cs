@@ -268,6 +268,23 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Ein freigegebenes Geschäftsobjekt meldet sich von RowChanged und ColumnChanged seiner Tabelle ab; vorher blieben
+		/// die Handler dort und hielten das Objekt fest, solange die Tabelle lebte.
+		/// </summary>
+		[Fact]
+		public void Freigegebenes_Geschäftsobjekt_hängt_nicht_mehr_an_seiner_Tabelle()
+		{
+			var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Abmeldetest" };
+			DataTable kunde = daten.Tables.Add("Kunde");
+			kunde.PrimaryKey = new[] { kunde.Columns.Add("ID", typeof(int)) };
+			kunde.Rows.Add(1);
+
+			IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(kunde, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0).Dispose();
+			Assert.Null(typeof(DataTable).GetField("_onRowChangedDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kunde));
+			Assert.Null(typeof(DataTable).GetField("_onColumnChangedDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kunde));
+		}
+
+		/// <summary>
 		/// IEditableObject eines Geschäftsobjekts: ein nach BeginEdit gesetzter Wert wird von CancelEdit verworfen (vorher stand er
 		/// schon in der Zeile), ein EndEdit danach ohne neues BeginEdit wirft nicht (vorher NullReferenceException), und erst
 		/// EndEdit schreibt einen Wert in die Zeile.

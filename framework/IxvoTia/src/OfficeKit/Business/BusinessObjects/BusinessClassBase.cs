@@ -113,7 +113,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                     Dets.Clear();
                 }
                 _DataRow = null;
-                _DataTable = null;
+                SetDataTable(null);
                 PropertyChanged = null;
                 RelationDataRequest = null;
                 Validated = null;
