@@ -2242,9 +2242,14 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             ctor1IL.EmitCall(OpCodes.Callvirt, SetRowIndex, new Type[] { typeof(int) });
 
 
-            // Pops the bool from SetRowIndex. A rejected index leaves _RowIndex at 0, so the
-            // instance binds to the first row.
-            ctor1IL.Emit(OpCodes.Pop);
+            // A rejected index (past the end of the table) throws ArgumentOutOfRangeException
+            // instead of leaving the instance on the first row.
+            Label Bound = ctor1IL.DefineLabel();
+            ctor1IL.Emit(OpCodes.Brtrue_S, Bound);
+            ctor1IL.Emit(OpCodes.Ldstr, "RowIndex");
+            ctor1IL.Emit(OpCodes.Newobj, typeof(ArgumentOutOfRangeException).GetConstructor(new Type[] { typeof(string) }));
+            ctor1IL.Emit(OpCodes.Throw);
+            ctor1IL.MarkLabel(Bound);
             ctor1IL.Emit(OpCodes.Ret);
         }
         #endregion //CreateType Methods
