@@ -285,6 +285,32 @@ namespace IxvoTia.Tests.Framework
 		}
 
 		/// <summary>
+		/// Zwei DataSets gleichen Namens, deren Tabelle Kunde verschiedene Spalten hat: das Geschäftsobjekt des zweiten liest
+		/// seine eigene Spalte (vorher bekam es den Typ des ersten mit dessen Spalten); ein Zeilenindex hinter dem Ende der
+		/// Tabelle wird abgewiesen (vorher band das Objekt still die erste Zeile).
+		/// </summary>
+		[Fact]
+		public void Geschäftsobjekt_folgt_der_Form_seiner_Tabelle_und_weist_eine_fehlende_Zeile_ab()
+		{
+			DataTable Kunde(string spalte, Type typ, object wert)
+			{
+				var daten = new SimmoTech.Utils.Data.FastSerializableDataSet { DataSetName = "Formtest" };
+				DataTable tabelle = daten.Tables.Add("Kunde");
+				tabelle.PrimaryKey = new[] { tabelle.Columns.Add("ID", typeof(int)) };
+				tabelle.Columns.Add(spalte, typ);
+				tabelle.Rows.Add(1, wert);
+				return tabelle;
+			}
+			DataTable erste = Kunde("Umsatz", typeof(decimal), 5m), zweite = Kunde("Name", typeof(string), "Meier");
+
+			IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(erste, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			var bo = IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(zweite, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 0);
+			Assert.Equal("Meier", bo.GetType().GetProperty("Name")?.GetValue(bo));
+			var fehler = Assert.Throws<TargetInvocationException>(() => IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase.BusinessClassFactory(zweite, typeof(IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase), 1));
+			Assert.IsType<ArgumentOutOfRangeException>(fehler.InnerException);
+		}
+
+		/// <summary>
 		/// IEditableObject eines Geschäftsobjekts: ein nach BeginEdit gesetzter Wert wird von CancelEdit verworfen (vorher stand er
 		/// schon in der Zeile), ein EndEdit danach ohne neues BeginEdit wirft nicht (vorher NullReferenceException), und erst
 		/// EndEdit schreibt einen Wert in die Zeile.

@@ -1722,10 +1722,10 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         {
             CheckBaseType(BaseType);
             InitFactories();
-            // Types are cached by name only, built from namespace, DataSet name, table and base
-            // type. Namespace N, DataSet Sales, table Item and base BusinessClassBase give
-            // "N.BusinessClasses.Sales.Item.Main.BusinessClassBase". Two DataSets with the same
-            // name share the first type built.
+            // Types are cached by name only, built from namespace, DataSet name, table, the table's
+            // shape and base type. Namespace N, DataSet Sales, table Item and base BusinessClassBase
+            // give "N.BusinessClasses.Sales.Item.Main.S<shape>.BusinessClassBase". Two DataSets with
+            // the same name share a type only while the table has the same shape.
             string TypeName = GetTypeName(DataSource, DataMember, BaseType);
             Type newBO = FindBusinessClassType(TypeName);
             if (newBO != null)
@@ -1783,6 +1783,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             TypeNameBuilder.Append('.');
             TypeNameBuilder.Append("Main");
             TypeNameBuilder.Append('.');
+            TypeNameBuilder.Append(GetShape(DataSource.Tables[DataMember]));
+            TypeNameBuilder.Append('.');
             TypeNameBuilder.Append(BaseClass.Name);
             return TypeNameBuilder.ToString();
         }
@@ -1790,8 +1792,23 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         public static string GetTypeName(DataRelation Relation, FastSerializableDataSet DataSource, string DataMember, Type BaseClass)
         {
             StringBuilder TypeNameBuilder = new StringBuilder(BaseClass.Namespace);
-            TypeNameBuilder.Append(NamespaceRoot).Append(DataSource.DataSetName).Append('.').Append(Relation.RelationName).Append('.').Append(DataMember == Relation.ChildTable.TableName ? "Child" : "Parent").Append('.').Append(BaseClass.Name);
+            TypeNameBuilder.Append(NamespaceRoot).Append(DataSource.DataSetName).Append('.').Append(Relation.RelationName).Append('.').Append(DataMember == Relation.ChildTable.TableName ? "Child" : "Parent").Append('.').Append(GetShape(DataSource.Tables[DataMember])).Append('.').Append(BaseClass.Name);
             return TypeNameBuilder.ToString();
+        }
+
+        private static string GetShape(DataTable Table)
+        {
+            // The columns with their types and the relations, from which CreateWrappingProperties
+            // builds the properties, so differently shaped tables of the same name get their own
+            // types. A missing table is left to CreateType's ArgumentException.
+            StringBuilder Shape = new StringBuilder();
+            if (Table != null)
+            {
+                foreach (DataColumn CurrDC in Table.Columns) Shape.Append(CurrDC.ColumnName).Append(':').Append(CurrDC.DataType.FullName).Append(';');
+                foreach (DataRelation CurrDR in Table.ParentRelations) Shape.Append('<').Append(CurrDR.RelationName);
+                foreach (DataRelation CurrDR in Table.ChildRelations) Shape.Append('>').Append(CurrDR.RelationName);
+            }
+            return "S" + Shape.ToString().GetHashCode().ToString("X8");
         }
         #endregion
 
