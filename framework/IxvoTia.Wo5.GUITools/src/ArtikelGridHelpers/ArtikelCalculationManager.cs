@@ -3879,8 +3879,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
       DbManager.IPagedSession PSession,
       DbManager DataBaseManager)
     {
+      // The tasks run on pool threads, which can still carry the principal of earlier work (under Mono also from another
+      // AppDomain of the process) and with it another database: they take the caller's, as the splash thread does.
+      var Principal = Thread.CurrentPrincipal;
       return new Task(() =>
       {
+        Thread.CurrentPrincipal = Principal;
         lock (RSS)
           lock (PagedSet)
             PSession.ProvideDataSetForRefresh(PagedSet, DataBaseManager, RSS.RefreshService);
@@ -3895,8 +3899,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                                                  Settings GlobalSettings,
                                                                  bool ShowMessages)
     {
+      var Principal = Thread.CurrentPrincipal;
       return new Task<Tuple<bool?, long, bool>>(() =>
       {
+        Thread.CurrentPrincipal = Principal;
         if (Feedback != null)
           Feedback.SendMessage(string.Format("Neu berechnen: Daten berechnen... Seite {0}", pageCounter),
                                 KitMessageType.Information);
